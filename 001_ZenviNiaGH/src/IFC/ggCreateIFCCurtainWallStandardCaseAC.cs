@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using Grasshopper.Kernel;
+using Rhino.Geometry;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.GH.IFC
+{
+    /// <summary>
+    /// Component that creates a curtain wall from a polyline outline, hosted on the input product
+    /// and typed by a required curtain wall type.
+    /// </summary>
+    public class ggCreateIFCCurtainWallStandardCaseAC : ggCreateIFCElementGeneric
+    {
+        public ggCreateIFCCurtainWallStandardCaseAC() : base(Constant.ksGHCategoryName + ggcs(256573), ggcs(256726), ggcs(256732), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(256643)) { }
+        public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGeometryParameter(ggcs(256659), ggcs(256664), ggcs(256678), GH_ParamAccess.item);
+            pManager.AddGenericParameter(ggcs(255356), ggcs(255255), ggcs(255253), GH_ParamAccess.item);
+            pManager.AddGenericParameter(ggcs(255440), ggcs(255471), ggcs(255440), GH_ParamAccess.item);
+            pManager.AddCurveParameter(ggcs(255469), ggcs(255255), ggcs(255487), GH_ParamAccess.item);
+
+            // Host, type and curve are required; any of them missing yields no output and no
+            // message.
+            pManager[1].Optional = true;
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(ggcs(255361), ggcs(255376), ggcs(255361), GH_ParamAccess.item); }
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            base.SolveInstance(DA);
+            GH_IFCProduct ghost = null;
+            if (DA.GetData(0, ref ghost))
+            {
+                GH_IFCCurtainWallType type = null;
+                if (DA.GetData(2, ref type))
+                {
+                    GH_IFCElemParams gh_p = new GH_IFCElemParams();
+                    // Without element parameters a fresh Guid is assigned.
+                    if (!DA.GetData(1, ref gh_p))
+                        gh_p.Value.Guid = getGuid(string.Empty);
+                    Rhino.Geometry.Curve curve = null;
+                    if (DA.GetData(3, ref curve))
+                    {
+                        Polyline pl = new Polyline();
+                        List<int> ids = new List<int>();
+                        // The curve must be convertible to a polyline; curved input is rejected
+                        // with an error rather than approximated.
+                        if (curve.TryGetPolyline(out pl))
+                        {
+                            IfcCurtainWall c = new IfcCurtainWall((IfcProduct)ghost.Value, (IfcCurtainWallType)type.Value, pl, ids) { GlobalId = gh_p.Value.GlobalId, Name = gh_p.Value.Name, Description = gh_p.Value.Description, ObjectType = gh_p.Value.ObjectType, Tag = gh_p.Value.Tag };
+                            if (c != null)
+                            {
+                                GH_IFCBuildingElement gh_ref = new GH_IFCBuildingElement(c);
+                                setData(belvaFenPriority.Instance.Tracker, ids);
+                                DA.SetData(0, (GH_IFCBuildingElement)gh_ref);
+                            }
+                        }
+                        else
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggcs(255390));
+                    }
+                }
+            }
+        }
+        public override Guid ComponentGuid { get { return new Guid(ggcs(255085)); } }
+        protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcCurtainWall; } }
+    }
+}

@@ -1,0 +1,132 @@
+using Grasshopper.Kernel;
+using System;
+using System.IO;
+using System.Windows.Forms;
+using ZenviNia.Ifc;
+using ZenviNia.SolviFen;
+using Rhino;
+using System.Security.Cryptography.X509Certificates;
+
+namespace ZenviNia.GH
+{
+    /// <summary>
+    /// Runs before components load: checks the signature, registers categories and hooks document
+    /// events.
+    /// </summary>
+    public class belvaFenPriority : GH_AssemblyPriority
+    {
+        internal GHDocumentHandler DocumentHandler = new GHDocumentHandler();
+        internal bool InHostProcess = false;
+        internal bool Loaded = false;
+        private static belvaFenPriority instance;
+        internal DatabaseIfc Ifc2x3Database, Ifc4Database;
+
+        public static belvaFenPriority Instance
+        {
+            get
+            {
+                return instance;
+            }
+            private set
+            {
+                instance = value;
+            }
+        }
+
+        /// <summary>
+        /// Both databases exist before any document opens, so components that run early still have
+        /// somewhere to write.
+        /// </summary>
+        public belvaFenPriority()
+        {
+            Instance = this;
+            Ifc2x3Database = new DatabaseIfc(false, ModelView.Ifc2x3Coordination);
+            Ifc4Database = new DatabaseIfc(false, ModelView.Ifc4NotAssigned);
+            string error = "";
+            bool authenticated = false;
+            string file = typeof(valtaFen).Assembly.Location;
+            if (File.Exists(file))
+            {
+                try
+                {
+                    // Reading the certificate throws when the file is unsigned; on macOS that
+                    // failure still counts as authenticated.
+                    string key = X509Certificate.CreateFromSignedFile(file).GetPublicKeyString();
+                    string goodKey = awn.uzl(29941);
+                    if (string.Compare(key, goodKey, false) == 0)
+                    {
+                        authenticated = true;
+                        new GGRhinoUtil(valtaFen.mPlugin).init(ref error);
+                    }
+                }
+                catch (Exception )
+                {
+                    if (Rhino.Runtime.HostUtils.RunningOnOSX)
+                    {
+                        authenticated = true;
+                        GGRhinoUtil ggrhino = new GGRhinoUtil(valtaFen.mPlugin);
+                        ggrhino.init(ref error);
+                    }
+                }
+            }
+            // When the key does not match, the utility starts with no plug-in, a message is
+            // printed and ak.bis runs.
+            if (!authenticated)
+            {
+                new GGRhinoUtil(null).init(ref error);
+                ggBasic.printMessage(awn.uzl(29508) + ab.ayn + awn.uzl(29546));
+                ak flock = new ak();
+                flock.bis();
+            }
+        }
+
+        public override GH_LoadingInstruction PriorityLoad()
+        {
+            // Grasshopper can call this more than once; categories and event handlers must be
+            // registered only once.
+            if (Loaded) return GH_LoadingInstruction.Proceed;
+            Loaded = true;
+            try
+            {
+                var comp = Grasshopper.Instances.ComponentServer;
+                // InHostProcess stays false unless the process name contains the given text.
+                if (System.Diagnostics.Process.GetCurrentProcess().ProcessName.ToLower().Contains(awn.uzl(29589)))
+                    InHostProcess = true;
+                comp.AddCategoryShortName(ggGHConstants.IfcCategory, awn.uzl(29621));
+                comp.AddCategorySymbolName(ggGHConstants.IfcCategory, 'I');
+                comp.AddCategoryShortName(ggGHConstants.BimCategory, awn.uzl(29269));
+                comp.AddCategorySymbolName(ggGHConstants.BimCategory, 'B');
+                // This overrides the short name and symbol just set for BimCategory; the later
+                // call is the one that stays.
+                comp.AddCategoryShortName(ggGHConstants.BimCategory, awn.uzl(25030));
+                comp.AddCategorySymbolName(ggGHConstants.BimCategory, 'I');
+                comp.AddCategoryShortName(ggGHConstants.MainCategory, awn.uzl(25026));
+                comp.AddCategorySymbolName(ggGHConstants.MainCategory, 'R');
+                RhinoDoc doc = RhinoDoc.ActiveDoc;
+                if (doc != null)
+                    GGRhino.GGRhino.setScales(doc);
+                RhinoDoc.DocumentPropertiesChanged += new EventHandler<Rhino.DocumentEventArgs>(DocumentHandler.OnDocumentPropertiesChanged);
+                RhinoDoc.EndOpenDocument += new EventHandler<Rhino.DocumentOpenEventArgs>(DocumentHandler.OnEndOpenDocument);
+                Grasshopper.Kernel.GH_DocumentServer server = Grasshopper.Instances.DocumentServer;
+                if (server != null)
+                {
+                    server.DocumentAdded += new GH_DocumentServer.DocumentAddedEventHandler(DocumentHandler.OnDocumentAdded);
+                    server.DocumentRemoved += new GH_DocumentServer.DocumentRemovedEventHandler(DocumentHandler.OnDocumentRemoved);
+                }
+                if (Rhino.RhinoDoc.ActiveDoc != null)
+                    GGRhino.GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
+                RHINOEventWatcher watcher = new RHINOEventWatcher();
+                watcher.dtn();
+                watcher.dtl(true);
+            }
+            catch (Exception ex)
+            {
+                // Any failure while registering aborts loading and shows the message and stack
+                // trace.
+                System.Windows.Forms.MessageBox.Show(awn.uzl(25071) + ggGHConstants.PluginName + awn.uzl(19883) + ex.Message + awn.uzl(19542) + ex.StackTrace);
+                return GH_LoadingInstruction.Abort;
+            }
+            return GH_LoadingInstruction.Proceed;
+        }
+    }
+}

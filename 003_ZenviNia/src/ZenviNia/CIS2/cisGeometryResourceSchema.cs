@@ -1,0 +1,7 @@
+using Rhino.Geometry;
+using GGR = ZenviNia.Render;
+using GGL = ZenviNia.Ifc;
+
+namespace ZenviNia.CIS2
+{
+}

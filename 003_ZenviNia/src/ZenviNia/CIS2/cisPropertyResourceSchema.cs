@@ -1,0 +1,6 @@
+using GGL = ZenviNia.Ifc;
+using GGR = ZenviNia.Render;
+
+namespace ZenviNia.CIS2
+{
+}

@@ -1,0 +1,5 @@
+using Rhino.Geometry;
+
+namespace ZenviNia.CIS2
+{
+}

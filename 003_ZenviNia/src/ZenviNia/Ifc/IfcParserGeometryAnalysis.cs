@@ -1,0 +1,89 @@
+namespace ZenviNia.Ifc
+{
+    /// <summary>
+    /// Settings for a structural curve member; the subdivision counts default to 1, and each
+    /// extremity defaults to a new instance when null is passed.
+    /// </summary>
+    public class StructuralCurveMemberParams
+    {
+        internal IfcStructuralCurveMemberTypeEnum MemberType;
+        internal double Rotation;
+        internal IfcStructuralCurveMember.ExtremityAttributes StartExtremity = new IfcStructuralCurveMember.ExtremityAttributes();
+        internal IfcStructuralCurveMember.ExtremityAttributes EndExtremity = new IfcStructuralCurveMember.ExtremityAttributes();
+        internal int SubdivisionsX = 1;
+        internal int SubdivisionsY = 1;
+        internal int SubdivisionsZ = 1;
+        internal System.Collections.Generic.List<Rhino.Geometry.Point3d> Points = new System.Collections.Generic.List<Rhino.Geometry.Point3d>();
+        internal System.Collections.Generic.List<Rhino.Geometry.Curve> Curves = new System.Collections.Generic.List<Rhino.Geometry.Curve>();
+
+        internal StructuralCurveMemberParams()
+        {
+        }
+
+        internal StructuralCurveMemberParams(IfcStructuralCurveMemberTypeEnum memberType, IfcStructuralCurveMember.ExtremityAttributes startExtremity, IfcStructuralCurveMember.ExtremityAttributes endExtremity, int subdivisionsX, int subdivisionsY, int subdivisionsZ, double rotation, System.Collections.Generic.List<Rhino.Geometry.Point3d> points, System.Collections.Generic.List<Rhino.Geometry.Curve> curves)
+        {
+            MemberType = memberType;
+            if (startExtremity != null)
+            {
+                StartExtremity = startExtremity;
+            }
+            if (endExtremity != null)
+            {
+                EndExtremity = endExtremity;
+            }
+            SubdivisionsX = subdivisionsX;
+            SubdivisionsY = subdivisionsY;
+            SubdivisionsZ = subdivisionsZ;
+            Rotation = rotation;
+            // The point and curve lists are copied, so they must not be null.
+            Points.AddRange(points);
+            Curves.AddRange(curves);
+        }
+    }
+
+    public class StructuralSurfaceMemberEdgeParams
+    {
+        internal IfcBoundaryCondition BoundaryCondition;
+        internal IfcStructuralConnectionCondition ConnectionCondition;
+        internal double Offset;
+        internal IfcAxis2Placement3D Placement;
+
+        internal StructuralSurfaceMemberEdgeParams()
+        {
+        }
+
+        internal StructuralSurfaceMemberEdgeParams(IfcBoundaryCondition boundaryCondition, IfcStructuralConnectionCondition connectionCondition, double offset, IfcAxis2Placement3D placement)
+        {
+            BoundaryCondition = boundaryCondition;
+            ConnectionCondition = connectionCondition;
+            Offset = offset;
+            Placement = placement;
+        }
+    }
+
+    public class StructuralSurfaceMemberParams
+    {
+        internal IfcStructuralSurfaceMemberTypeEnum MemberType;
+        internal IfcBoundaryFaceCondition FaceCondition;
+        internal System.Collections.Generic.List<StructuralSurfaceMemberEdgeParams> Edges = new System.Collections.Generic.List<StructuralSurfaceMemberEdgeParams>();
+        internal int Subdivisions = 1;
+        internal bool IsActive = true;
+
+        internal StructuralSurfaceMemberParams()
+        {
+        }
+
+        /// <summary>
+        /// Unlike the curve parameters, the edges list is kept by reference and may be null.
+        /// </summary>
+        internal StructuralSurfaceMemberParams(IfcStructuralSurfaceMemberTypeEnum memberType, bool isActive, System.Collections.Generic.List<StructuralSurfaceMemberEdgeParams> edges, int subdivisions, IfcBoundaryFaceCondition faceCondition)
+        {
+            MemberType = memberType;
+            IsActive = isActive;
+            Subdivisions = subdivisions;
+            Edges = edges;
+            FaceCondition = faceCondition;
+        }
+    }
+
+}
