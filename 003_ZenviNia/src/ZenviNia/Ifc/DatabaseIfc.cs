@@ -1,0 +1,440 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// An IFC model: its entities by instance number, the release and model view it is written
+	/// for, its tolerances and units, and the factory that makes its shared entities.
+	/// </summary>
+	public partial class DatabaseIfc : DatabaseSTEP<BaseClassIfc>
+	{
+		private Guid mDatabaseId = Guid.NewGuid();
+		internal ReleaseVersion mRelease = ReleaseVersion.IFC4;
+		internal ModelView mModelView = ModelView.Ifc4NotAssigned;
+		private double mTolerance = 0.0001, mToleranceAngleRadians = 0.0017453292519943296;
+		internal int mLengthDigits = 5;
+		private double mScaleSI = 1, mScaleAngle = 1;
+		private FormatIfcSerialization mFormat = FormatIfcSerialization.STEP;
+		private string mFileName = "";
+		private FactoryIfc mFactory = null;
+		internal int mDuplicateDepth = 0;
+		internal List<string> mErrors = new List<string>();
+		internal const string mDefaultXmlNamespace = "http://www.buildingsmart-tech.org/ifcXML/IFC4/final";
+		internal string mXmlNamespace = mDefaultXmlNamespace;
+
+		public Guid DatabaseId { get { return mDatabaseId; } }
+		public ReleaseVersion Release { get { return mRelease; } set { mRelease = value; } }
+		public ModelView ModelView { get { return mModelView; } set { mModelView = value; } }
+		/// <summary>
+		/// The distance below which two points are the same; lengths are written to the digits it
+		/// resolves (0.0001 gives 5).
+		/// </summary>
+		public double Tolerance
+		{
+			get { return mTolerance; }
+			set
+			{
+				mTolerance = value;
+				mLengthDigits = Math.Max(2, -1 * (int)(Math.Log10(value) - 1));
+			}
+		}
+		public double ToleranceAngleRadians { get { return mToleranceAngleRadians; } set { mToleranceAngleRadians = value; } }
+		/// <summary>
+		/// Metres per length unit of the model.
+		/// </summary>
+		public double ScaleSI { get { return mScaleSI; } set { mScaleSI = value; } }
+		/// <summary>
+		/// Radians per angle unit of the model.
+		/// </summary>
+		public double ScaleAngle { get { return mScaleAngle; } set { mScaleAngle = value; } }
+		public FormatIfcSerialization Format { get { return mFormat; } set { mFormat = value; } }
+		public string FileName { get { return mFileName; } set { mFileName = value; } }
+		public FactoryIfc Factory { get { return mFactory; } }
+
+		#region Constructors
+		public DatabaseIfc() : this(true, ModelView.Ifc4NotAssigned) { }
+		public DatabaseIfc(ModelView view) : this(true, view) { }
+		public DatabaseIfc(ReleaseVersion release) : this(true, release) { }
+		/// <summary>
+		/// generate: whether new objects are given an owner history.
+		/// </summary>
+		public DatabaseIfc(bool generate, ModelView view) : this(generate, translateMV(view)) { mModelView = view; }
+		public DatabaseIfc(bool generate, ReleaseVersion release) : base()
+		{
+			mRelease = release;
+			mModelView = notAssigned(release);
+			mFactory = new FactoryIfc(this);
+			mFactory.Options.GenerateOwnerHistory = generate;
+		}
+		/// <summary>
+		/// An empty database with the settings of db.
+		/// </summary>
+		public DatabaseIfc(DatabaseIfc db) : this(db.mFactory.Options.GenerateOwnerHistory, db.mRelease)
+		{
+			mModelView = db.mModelView;
+			Tolerance = db.mTolerance;
+			mToleranceAngleRadians = db.mToleranceAngleRadians;
+			mScaleSI = db.mScaleSI;
+			mScaleAngle = db.mScaleAngle;
+			mFormat = db.mFormat;
+			mFactory.Options.AngleUnitsInRadians = db.mFactory.Options.AngleUnitsInRadians;
+		}
+		/// <summary>
+		/// Reads an .ifc (STEP) file, or an .ifczip holding one.
+		/// </summary>
+		public DatabaseIfc(string fileName) : this(true, ModelView.Ifc4NotAssigned)
+		{
+			ReadFile(fileName);
+		}
+		#endregion
+
+		/// <summary>
+		/// Setting an entity here also makes this its database.
+		/// </summary>
+		public override BaseClassIfc this[int index] { set { base[index] = value; if (value != null) value.mDatabase = this; } }
+		internal static ReleaseVersion translateMV(ModelView view)
+		{
+			if (view == ModelView.Ifc2x3Coordination || view == ModelView.Ifc2x3NotAssigned)
+				return ReleaseVersion.IFC2x3;
+			if (view == ModelView.Ifc4X1NotAssigned)
+				return ReleaseVersion.IFC4X1;
+			if (view == ModelView.Ifc4X2NotAssigned)
+				return ReleaseVersion.IFC4X2;
+			if (view == ModelView.Ifc4X3NotAssigned)
+				return ReleaseVersion.IFC4X3;
+			return ReleaseVersion.IFC4;
+		}
+		private static ModelView notAssigned(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return ModelView.Ifc2x3NotAssigned;
+			if (release < ReleaseVersion.IFC4X1)
+				return ModelView.Ifc4NotAssigned;
+			if (release == ReleaseVersion.IFC4X1)
+				return ModelView.Ifc4X1NotAssigned;
+			if (release == ReleaseVersion.IFC4X2)
+				return ModelView.Ifc4X2NotAssigned;
+			return ModelView.Ifc4X3NotAssigned;
+		}
+		/// <summary>
+		/// True while an entity is being duplicated into this database.
+		/// </summary>
+		internal bool DuplicateInProgress() { return mDuplicateDepth > 0; }
+		internal void ErrorLog(string message) { mErrors.Add(message); }
+		public void Dispose() { ClearEntities(); }
+
+		#region STEP schema and header
+		/// <summary>
+		/// The schema name FILE_SCHEMA gives for a release.
+		/// </summary>
+		internal static string SchemaName(ReleaseVersion release)
+		{
+			if (release == ReleaseVersion.IFC4A1 || release == ReleaseVersion.IFC4A2)
+				return "IFC4";
+			return release.ToString().ToUpper();
+		}
+		internal static ReleaseVersion ReleaseFromSchema(string schema)
+		{
+			string s = schema.Trim().ToUpper();
+			foreach (ReleaseVersion release in Enum.GetValues(typeof(ReleaseVersion)))
+			{
+				if (string.Compare(s, release.ToString(), true) == 0)
+					return release;
+			}
+			if (s.StartsWith("IFC4X3"))
+				return ReleaseVersion.IFC4X3;
+			if (s.StartsWith("IFC2X"))
+				return ReleaseVersion.IFC2x3;
+			return ReleaseVersion.IFC4;
+		}
+		private string viewDefinition()
+		{
+			if (mModelView == ModelView.Ifc2x3Coordination)
+				return "CoordinationView_V2.0";
+			if (mModelView == ModelView.Ifc4Reference)
+				return "ReferenceView_V1.2";
+			if (mModelView == ModelView.Ifc4DesignTransfer)
+				return "DesignTransferView_V1.0";
+			return "NotAssigned";
+		}
+		private void setModelViewFromHeader()
+		{
+			mModelView = notAssigned(mRelease);
+			foreach (string description in mFileDescription)
+			{
+				if (description.Contains("CoordinationView") && mRelease < ReleaseVersion.IFC4)
+					mModelView = ModelView.Ifc2x3Coordination;
+				else if (description.Contains("ReferenceView"))
+					mModelView = ModelView.Ifc4Reference;
+				else if (description.Contains("DesignTransferView"))
+					mModelView = ModelView.Ifc4DesignTransfer;
+			}
+		}
+		#endregion
+
+		#region Writing
+		public bool WriteFile() { return WriteFile(mFileName); }
+		/// <summary>
+		/// Writes the model as a STEP physical file (.ifc), or zipped (.ifczip); false without a
+		/// file name.
+		/// </summary>
+		public bool WriteFile(string fileName)
+		{
+			if (string.IsNullOrEmpty(fileName))
+				return false;
+			mFileName = fileName;
+			FolderPath = Path.GetDirectoryName(Path.GetFullPath(fileName));
+			if (string.Compare(Path.GetExtension(fileName), ".ifczip", true) == 0)
+			{
+				if (File.Exists(fileName))
+					File.Delete(fileName);
+				using (ZipArchive archive = ZipFile.Open(fileName, ZipArchiveMode.Create))
+				{
+					ZipArchiveEntry entry = archive.CreateEntry(Path.GetFileNameWithoutExtension(fileName) + ".ifc");
+					using (StreamWriter writer = new StreamWriter(entry.Open()))
+						WriteSTEP(writer, Path.GetFileNameWithoutExtension(fileName) + ".ifc");
+				}
+				return true;
+			}
+			using (StreamWriter writer = new StreamWriter(fileName))
+				WriteSTEP(writer, Path.GetFileName(fileName));
+			return true;
+		}
+		/// <summary>
+		/// The file written in ASCII (ISO 10303-21): the header, then every entity in instance order.
+		/// </summary>
+		internal void WriteSTEP(TextWriter writer, string fileName)
+		{
+			mFileDescription = new List<string>() { "ViewDefinition [" + viewDefinition() + "]" };
+			mImplementationLevel = "2;1";
+			mHeaderFileName = fileName;
+			string application = typeof(DatabaseIfc).Assembly.GetName().Name + " " + typeof(DatabaseIfc).Assembly.GetName().Version.ToString();
+			mPreprocessorVersion = application;
+			mOriginatingSystem = application;
+			writer.Write("ISO-10303-21;\r\n" + HeaderString(SchemaName(mRelease)) + "\r\nDATA;\r\n");
+			foreach (BaseClassIfc entity in this)
+			{
+				string line = entity.StringSTEP(mRelease);
+				if (!string.IsNullOrEmpty(line))
+					writer.Write(line + "\r\n");
+			}
+			writer.Write("ENDSEC;\r\n\r\nEND-ISO-10303-21;\r\n");
+		}
+		/// <summary>
+		/// The length of the model written as a STEP file.
+		/// </summary>
+		internal int StepLength()
+		{
+			using (StringWriter writer = new StringWriter())
+			{
+				WriteSTEP(writer, mFileName);
+				return writer.ToString().Length;
+			}
+		}
+		#endregion
+
+		#region Reading
+		internal void ReadFile(string fileName)
+		{
+			mFileName = fileName;
+			FolderPath = Path.GetDirectoryName(Path.GetFullPath(fileName));
+			if (string.Compare(Path.GetExtension(fileName), ".ifczip", true) == 0)
+			{
+				using (ZipArchive archive = ZipFile.OpenRead(fileName))
+				{
+					ZipArchiveEntry entry = archive.Entries.FirstOrDefault(x => string.Compare(Path.GetExtension(x.Name), ".ifc", true) == 0);
+					if (entry == null)
+						throw new InvalidDataException(fileName + " holds no .ifc file");
+					using (StreamReader reader = new StreamReader(entry.Open()))
+						ReadSTEP(reader.ReadToEnd());
+				}
+				return;
+			}
+			ReadSTEP(File.ReadAllText(fileName));
+		}
+		/// <summary>
+		/// Reads the text of a STEP physical file: each instance is made by its entity name first,
+		/// then every instance reads its attributes, so references in either direction resolve.
+		/// Instances keep their numbers.
+		/// </summary>
+		internal void ReadSTEP(string text)
+		{
+			List<Tuple<BaseClassIfc, string>> instances = new List<Tuple<BaseClassIfc, string>>();
+			ConcurrentDictionary<int, BaseClassIfc> dictionary = new ConcurrentDictionary<int, BaseClassIfc>();
+			bool data = false;
+			foreach (string statement in SplitStatements(text))
+			{
+				if (!data)
+				{
+					if (statement.StartsWith("FILE_", StringComparison.OrdinalIgnoreCase))
+						decodeHeader(statement);
+					else if (string.Compare(statement, "DATA", true) == 0)
+					{
+						if (mFileSchema.Count > 0)
+							mRelease = ReleaseFromSchema(mFileSchema[0]);
+						setModelViewFromHeader();
+						data = true;
+					}
+					continue;
+				}
+				if (!statement.StartsWith("#"))
+					continue;
+				int equals = statement.IndexOf('=');
+				int open = statement.IndexOf('(', equals + 1);
+				if (equals < 0 || open < 0)
+					continue;
+				int id = int.Parse(statement.Substring(1, equals - 1).Trim());
+				string name = statement.Substring(equals + 1, open - equals - 1).Trim();
+				if (name.Length == 0)
+				{
+					ErrorLog("#" + id + ": complex entity instances are not read");
+					continue;
+				}
+				BaseClassIfc entity = Construct(name);
+				if (entity == null)
+				{
+					ErrorLog("#" + id + ": " + name + " is not an IFC class");
+					continue;
+				}
+				this[id] = entity;
+				dictionary[id] = entity;
+				instances.Add(new Tuple<BaseClassIfc, string>(entity, statement.Substring(open + 1, statement.LastIndexOf(')') - open - 1)));
+			}
+			foreach (Tuple<BaseClassIfc, string> instance in instances)
+			{
+				int pos = 0;
+				try
+				{
+					instance.Item1.ParseStep(instance.Item2, ref pos, mRelease, instance.Item2.Length, dictionary);
+				}
+				catch (Exception e)
+				{
+					ErrorLog("#" + instance.Item1.StepId + "= " + instance.Item1.StepClassName + ": " + e.Message);
+				}
+			}
+		}
+		/// <summary>
+		/// The statements of a STEP file, each without its semicolon: quoted strings are kept whole
+		/// and comments left out.
+		/// </summary>
+		internal static List<string> SplitStatements(string text)
+		{
+			List<string> statements = new List<string>();
+			StringBuilder sb = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				char c = text[i];
+				if (quoted)
+				{
+					sb.Append(c);
+					if (c == '\'')
+						quoted = false;
+				}
+				else if (c == '\'')
+				{
+					sb.Append(c);
+					quoted = true;
+				}
+				else if (c == '/' && i + 1 < text.Length && text[i + 1] == '*')
+				{
+					int end = text.IndexOf("*/", i + 2);
+					i = end < 0 ? text.Length : end + 1;
+				}
+				else if (c == ';')
+				{
+					statements.Add(sb.ToString().Trim());
+					sb.Clear();
+				}
+				else if (c != '\r' && c != '\n')
+					sb.Append(c);
+			}
+			return statements;
+		}
+		/// <summary>
+		/// A new instance, without database, of the IFC class named (in any case); null when there is
+		/// no such concrete class.
+		/// </summary>
+		internal static BaseClassIfc Construct(string className)
+		{
+			ConstructorInfo constructor = null;
+			if (!STEPEntity.mConstructors.TryGetValue(className, out constructor))
+			{
+				Type type = STEPEntity.FindType(className, typeof(BaseClassIfc).Namespace);
+				if (type != null && !type.IsAbstract && typeof(BaseClassIfc).IsAssignableFrom(type))
+					constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				STEPEntity.mConstructors.TryAdd(className, constructor);
+			}
+			return constructor == null ? null : constructor.Invoke(new object[0]) as BaseClassIfc;
+		}
+		#endregion
+
+		#region JSON and XML
+		private Dictionary<string, BaseClassIfc> mReadIds = new Dictionary<string, BaseClassIfc>();
+		/// <summary>
+		/// The entity an object of getJson stands for: made here by its "type" (or T), or the one
+		/// read before under its "href".
+		/// </summary>
+		public T ParseJsonObject<T>(JObject obj) where T : IBaseClassIfc
+		{
+			if (obj == null)
+				return default(T);
+			BaseClassIfc result = null;
+			JToken href = obj["href"];
+			if (href != null)
+			{
+				mReadIds.TryGetValue(href.ToString(), out result);
+				return result is T ? (T)(object)result : default(T);
+			}
+			JToken type = obj["type"];
+			result = Construct(type == null ? typeof(T).Name : type.ToString());
+			if (result == null)
+				return default(T);
+			AddEntity(result);
+			JToken id = obj["id"];
+			if (id != null)
+				mReadIds[id.ToString()] = result;
+			result.parseJObject(obj);
+			return result is T ? (T)(object)result : default(T);
+		}
+		/// <summary>
+		/// The entity an element of toXmlElement stands for: made here by its xsi:type, its name
+		/// or T, or the one read before under its "ref".
+		/// </summary>
+		internal T ReadXmlElement<T>(XmlElement element) where T : IBaseClassIfc
+		{
+			if (element == null)
+				return default(T);
+			BaseClassIfc result = null;
+			if (element.HasAttribute("ref"))
+			{
+				mReadIds.TryGetValue(element.GetAttribute("ref"), out result);
+				return result is T ? (T)(object)result : default(T);
+			}
+			string type = element.GetAttribute("type", BaseClassIfc.mXsiNamespace);
+			result = Construct(string.IsNullOrEmpty(type) ? element.LocalName : type);
+			if (result == null)
+				result = Construct(typeof(T).Name);
+			if (result == null)
+				return default(T);
+			AddEntity(result);
+			if (element.HasAttribute("id"))
+				mReadIds[element.GetAttribute("id")] = result;
+			result.ReadXml(element);
+			return result is T ? (T)(object)result : default(T);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// What a duplicate into another database brings with the entity.
+	/// </summary>
+	[Serializable]
+	public class DuplicateOptions
+	{
+		private double mTolerance = 0.0001;
+		private bool mDuplicateDownstream = false, mDuplicateHost = false;
+		private bool mDuplicateProperties = true, mDuplicateAssociations = true, mDuplicateRepresentation = true;
+		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true;
+		private HashSet<BaseClassIfc> mShallowExceptions = new HashSet<BaseClassIfc>();
+
+		public double Tolerance { get { return mTolerance; } set { mTolerance = value; } }
+		/// <summary>
+		/// Also duplicates what the entity holds (the contents of a spatial element, nested parts).
+		/// </summary>
+		public bool DuplicateDownstream { get { return mDuplicateDownstream; } set { mDuplicateDownstream = value; } }
+		/// <summary>
+		/// Also duplicates the spatial element or element that hosts the entity.
+		/// </summary>
+		public bool DuplicateHost { get { return mDuplicateHost; } set { mDuplicateHost = value; } }
+		public bool DuplicateProperties { get { return mDuplicateProperties; } set { mDuplicateProperties = value; } }
+		public bool DuplicateAssociations { get { return mDuplicateAssociations; } set { mDuplicateAssociations = value; } }
+		public bool DuplicateRepresentation { get { return mDuplicateRepresentation; } set { mDuplicateRepresentation = value; } }
+		public bool DuplicatePresentationStyling { get { return mDuplicatePresentationStyling; } set { mDuplicatePresentationStyling = value; } }
+		public bool CommonPropertySets { get { return mCommonPropertySets; } set { mCommonPropertySets = value; } }
+		/// <summary>
+		/// Entities duplicated with their downstream content even when DuplicateDownstream is off.
+		/// </summary>
+		public HashSet<BaseClassIfc> ShallowExceptions { get { return mShallowExceptions; } }
+
+		public DuplicateOptions(double tolerance) { mTolerance = tolerance; }
+		public DuplicateOptions(DuplicateOptions options)
+		{
+			mTolerance = options.mTolerance;
+			mDuplicateDownstream = options.mDuplicateDownstream;
+			mDuplicateHost = options.mDuplicateHost;
+			mDuplicateProperties = options.mDuplicateProperties;
+			mDuplicateAssociations = options.mDuplicateAssociations;
+			mDuplicateRepresentation = options.mDuplicateRepresentation;
+			mDuplicatePresentationStyling = options.mDuplicatePresentationStyling;
+			mCommonPropertySets = options.mCommonPropertySets;
+			mShallowExceptions = new HashSet<BaseClassIfc>(options.mShallowExceptions);
+		}
+	}
+}

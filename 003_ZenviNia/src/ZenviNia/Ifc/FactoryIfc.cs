@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// Makes the entities of one database: duplicates from other databases and the shared
+	/// entities (placements, units, contexts) that other files add to this class.
+	/// </summary>
+	public partial class FactoryIfc
+	{
+		internal DatabaseIfc mDatabase = null;
+		public class GenerateOptions
+		{
+			private bool mGenerateOwnerHistory = true, mAngleUnitsInRadians = true;
+			/// <summary>
+			/// Whether new objects are given an owner history.
+			/// </summary>
+			public bool GenerateOwnerHistory { get { return mGenerateOwnerHistory; } set { mGenerateOwnerHistory = value; } }
+			public bool AngleUnitsInRadians { get { return mAngleUnitsInRadians; } set { mAngleUnitsInRadians = value; } }
+		}
+		private GenerateOptions mOptions = new GenerateOptions();
+		public GenerateOptions Options { get { return mOptions; } }
+		/// <summary>
+		/// For each entity of another database duplicated here, the instance number of its duplicate.
+		/// </summary>
+		internal class DuplicateMapping
+		{
+			private Dictionary<Guid, Dictionary<int, int>> mMapped = new Dictionary<Guid, Dictionary<int, int>>();
+			/// <summary>
+			/// 0 when e has no duplicate here.
+			/// </summary>
+			internal int FindMapped(BaseClassIfc e)
+			{
+				Dictionary<int, int> mapped = null;
+				int result = 0;
+				if (e != null && e.mDatabase != null && mMapped.TryGetValue(e.mDatabase.DatabaseId, out mapped))
+					mapped.TryGetValue(e.StepId, out result);
+				return result;
+			}
+			internal void AddMapping(BaseClassIfc e, int stepId)
+			{
+				if (e == null || e.mDatabase == null)
+					return;
+				Dictionary<int, int> mapped = null;
+				if (!mMapped.TryGetValue(e.mDatabase.DatabaseId, out mapped))
+					mMapped[e.mDatabase.DatabaseId] = mapped = new Dictionary<int, int>();
+				mapped[e.StepId] = stepId;
+			}
+			internal void ClearReferences() { mMapped.Clear(); }
+		}
+		internal DuplicateMapping mDuplicateMapping = new DuplicateMapping();
+
+		internal FactoryIfc(DatabaseIfc db) { mDatabase = db; }
+
+		public T Duplicate<T>(T entity) where T : IBaseClassIfc
+		{
+			return Duplicate(entity, new DuplicateOptions(mDatabase.Tolerance));
+		}
+		/// <summary>
+		/// The entity itself when it is of this database, else its duplicate here, made once
+		/// (with what the options bring) and reused after.
+		/// </summary>
+		public T Duplicate<T>(T entity, DuplicateOptions options) where T : IBaseClassIfc
+		{
+			BaseClassIfc e = entity as BaseClassIfc;
+			if (e == null || e.mDatabase == mDatabase)
+				return entity;
+			int mapped = mDuplicateMapping.FindMapped(e);
+			if (mapped > 0)
+			{
+				BaseClassIfc existing = mDatabase[mapped];
+				if (existing != null)
+					return (T)(object)existing;
+			}
+			return (T)(object)construct(e, options);
+		}
+		/// <summary>
+		/// A new copy even of an entity of this database or one duplicated before. A copied
+		/// IfcRoot takes a new GlobalId: random when suffix is empty, else hashed from the original
+		/// GlobalId and suffix.
+		/// </summary>
+		public BaseClassIfc ForcedDuplicate(BaseClassIfc entity, DuplicateOptions options, string suffix)
+		{
+			BaseClassIfc result = construct(entity, options);
+			IfcRoot root = result as IfcRoot;
+			if (root != null)
+				root.GlobalId = string.IsNullOrEmpty(suffix) ? ParserIfc.EncodeGuid(Guid.NewGuid()) : ParserIfc.HashGlobalID(root.GlobalId + suffix);
+			return result;
+		}
+		/// <summary>
+		/// Calls the class's copy constructor, (DatabaseIfc, the class, DuplicateOptions) or
+		/// (DatabaseIfc, the class).
+		/// </summary>
+		private BaseClassIfc construct(BaseClassIfc e, DuplicateOptions options)
+		{
+			Type type = e.GetType();
+			ConstructorInfo[] constructors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			ConstructorInfo constructor = constructors.FirstOrDefault(x => isCopyConstructor(x.GetParameters(), type, true));
+			object[] arguments = new object[] { mDatabase, e, options };
+			if (constructor == null)
+			{
+				constructor = constructors.FirstOrDefault(x => isCopyConstructor(x.GetParameters(), type, false));
+				arguments = new object[] { mDatabase, e };
+			}
+			if (constructor == null)
+				throw new NotImplementedException(type.Name + " can't be duplicated");
+			mDatabase.mDuplicateDepth++;
+			try
+			{
+				return constructor.Invoke(arguments) as BaseClassIfc;
+			}
+			catch (TargetInvocationException ex)
+			{
+				throw ex.InnerException;
+			}
+			finally
+			{
+				mDatabase.mDuplicateDepth--;
+			}
+		}
+		private static bool isCopyConstructor(ParameterInfo[] parameters, Type type, bool withOptions)
+		{
+			if (parameters.Length != (withOptions ? 3 : 2) || parameters[0].ParameterType != typeof(DatabaseIfc) || parameters[1].ParameterType != type)
+				return false;
+			return !withOptions || parameters[2].ParameterType == typeof(DuplicateOptions);
+		}
+	}
+}

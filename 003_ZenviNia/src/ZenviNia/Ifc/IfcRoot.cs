@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// The root of every object, relationship and property definition: GlobalId, OwnerHistory,
+	/// Name and Description.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcRoot : BaseClassIfc
+	{
+		internal string mGlobalId = "";
+		internal BaseClassIfc mOwnerHistory = null;// IfcOwnerHistory
+		internal string mName = "", mDescription = "";
+
+		/// <summary>
+		/// The GUID in its 22-character IFC form.
+		/// </summary>
+		public string GlobalId { get { return mGlobalId; } set { mGlobalId = value; } }
+		public Guid Guid { get { return ParserIfc.DecodeGlobalID(mGlobalId); } set { mGlobalId = ParserIfc.EncodeGuid(value); } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+
+		protected IfcRoot() : base() { }
+		protected IfcRoot(DatabaseIfc db) : base(db) { mGlobalId = ParserIfc.EncodeGuid(Guid.NewGuid()); }
+		/// <summary>
+		/// The duplicate keeps the GlobalId: it is the same object in another model.
+		/// </summary>
+		protected IfcRoot(DatabaseIfc db, IfcRoot r, DuplicateOptions options) : base(db, r)
+		{
+			mGlobalId = r.mGlobalId;
+			mName = r.mName;
+			mDescription = r.mDescription;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "'" + mGlobalId + "'," + (mOwnerHistory == null ? "$" : "#" + mOwnerHistory.StepId) + "," +
+				(string.IsNullOrEmpty(mName) ? "$" : "'" + ParserSTEP.Encode(mName) + "'") + "," +
+				(string.IsNullOrEmpty(mDescription) ? "$" : "'" + ParserSTEP.Encode(mDescription) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mGlobalId = ParserSTEP.StripString(str, ref pos, len);
+			int ownerHistory = ParserSTEP.StripLink(str, ref pos, len);
+			if (ownerHistory > 0)
+				dictionary.TryGetValue(ownerHistory, out mOwnerHistory);
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["GlobalId"] = mGlobalId;
+			if (options.SerializeOwnerHistory && mOwnerHistory != null)
+				obj["OwnerHistory"] = mOwnerHistory.getJson(this, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			JToken token = obj["GlobalId"];
+			if (token != null)
+				mGlobalId = token.Value<string>();
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("GlobalId", mGlobalId);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("GlobalId"))
+				mGlobalId = xml.Attributes["GlobalId"].Value;
+			if (xml.HasAttribute("Name"))
+				mName = xml.Attributes["Name"].Value;
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.Attributes["Description"].Value;
+		}
+	}
+}
