@@ -15,6 +15,21 @@ using ZenviNia.STEP;
 namespace ZenviNia.Ifc
 {
 	/// <summary>
+	/// How the header of a STEP file is written.
+	/// </summary>
+	public class SerializationOptions
+	{
+		private bool mWriteHeaderComments = false, mWriteFullFilePath = false;
+		/// <summary>
+		/// Names each header attribute in a comment.
+		/// </summary>
+		public bool WriteHeaderComments { get { return mWriteHeaderComments; } set { mWriteHeaderComments = value; } }
+		/// <summary>
+		/// FILE_NAME gives the full path of the file rather than its name.
+		/// </summary>
+		public bool WriteFullFilePath { get { return mWriteFullFilePath; } set { mWriteFullFilePath = value; } }
+	}
+	/// <summary>
 	/// An IFC model: its entities by instance number, the release and model view it is written
 	/// for, its tolerances and units, and the factory that makes its shared entities.
 	/// </summary>
@@ -62,6 +77,12 @@ namespace ZenviNia.Ifc
 		public FormatIfcSerialization Format { get { return mFormat; } set { mFormat = value; } }
 		public string FileName { get { return mFileName; } set { mFileName = value; } }
 		public FactoryIfc Factory { get { return mFactory; } }
+		private SerializationOptions mSerializationOptions = new SerializationOptions();
+		public SerializationOptions SerializationOptions { get { return mSerializationOptions; } }
+		/// <summary>
+		/// The authorization of the file header.
+		/// </summary>
+		public string Authorization { get { return mAuthorization; } set { mAuthorization = value; } }
 
 		#region Constructors
 		public DatabaseIfc() : this(true, ModelView.Ifc4NotAssigned) { }
@@ -187,16 +208,21 @@ namespace ZenviNia.Ifc
 		#region Writing
 		public bool WriteFile() { return WriteFile(mFileName); }
 		/// <summary>
-		/// Writes the model as a STEP physical file (.ifc), or zipped (.ifczip); false without a
-		/// file name.
+		/// Writes the model as a STEP physical file (.ifc), zipped (.ifczip), as ifcXML (.ifcxml)
+		/// or ifcJSON (.ifcjson, .json); a .ifc name takes the extension of Format when that is
+		/// XML or JSON. False without a file name.
 		/// </summary>
 		public bool WriteFile(string fileName)
 		{
 			if (string.IsNullOrEmpty(fileName))
 				return false;
+			string extension = Path.GetExtension(fileName).ToLower();
+			if (extension == ".ifc" && mFormat != FormatIfcSerialization.STEP)
+				fileName = Path.ChangeExtension(fileName, mFormat == FormatIfcSerialization.XML ? ".ifcxml" : ".ifcjson");
 			mFileName = fileName;
 			FolderPath = Path.GetDirectoryName(Path.GetFullPath(fileName));
-			if (string.Compare(Path.GetExtension(fileName), ".ifczip", true) == 0)
+			string name = mSerializationOptions.WriteFullFilePath ? Path.GetFullPath(fileName) : Path.GetFileName(fileName);
+			if (extension == ".ifczip")
 			{
 				if (File.Exists(fileName))
 					File.Delete(fileName);
@@ -204,12 +230,18 @@ namespace ZenviNia.Ifc
 				{
 					ZipArchiveEntry entry = archive.CreateEntry(Path.GetFileNameWithoutExtension(fileName) + ".ifc");
 					using (StreamWriter writer = new StreamWriter(entry.Open()))
-						WriteSTEP(writer, Path.GetFileNameWithoutExtension(fileName) + ".ifc");
+						WriteSTEP(writer, Path.ChangeExtension(name, ".ifc"));
 				}
-				return true;
 			}
-			using (StreamWriter writer = new StreamWriter(fileName))
-				WriteSTEP(writer, Path.GetFileName(fileName));
+			else if (extension == ".ifcxml" || mFormat == FormatIfcSerialization.XML && extension != ".ifcjson" && extension != ".json")
+				XmlDocument().Save(fileName);
+			else if (extension == ".ifcjson" || extension == ".json" || mFormat == FormatIfcSerialization.JSON)
+				File.WriteAllText(fileName, Json().ToString());
+			else
+			{
+				using (StreamWriter writer = new StreamWriter(fileName))
+					WriteSTEP(writer, name);
+			}
 			return true;
 		}
 		/// <summary>
@@ -220,10 +252,9 @@ namespace ZenviNia.Ifc
 			mFileDescription = new List<string>() { "ViewDefinition [" + viewDefinition() + "]" };
 			mImplementationLevel = "2;1";
 			mHeaderFileName = fileName;
-			string application = typeof(DatabaseIfc).Assembly.GetName().Name + " " + typeof(DatabaseIfc).Assembly.GetName().Version.ToString();
-			mPreprocessorVersion = application;
-			mOriginatingSystem = application;
-			writer.Write("ISO-10303-21;\r\n" + HeaderString(SchemaName(mRelease)) + "\r\nDATA;\r\n");
+			mPreprocessorVersion = application();
+			mOriginatingSystem = application();
+			writer.Write("ISO-10303-21;\r\n" + HeaderString(SchemaName(mRelease), mSerializationOptions.WriteHeaderComments) + "\r\nDATA;\r\n");
 			foreach (BaseClassIfc entity in this)
 			{
 				string line = entity.StringSTEP(mRelease);
@@ -231,6 +262,48 @@ namespace ZenviNia.Ifc
 					writer.Write(line + "\r\n");
 			}
 			writer.Write("ENDSEC;\r\n\r\nEND-ISO-10303-21;\r\n");
+		}
+		private static string application()
+		{
+			AssemblyName assembly = typeof(DatabaseIfc).Assembly.GetName();
+			return assembly.Name + " " + assembly.Version.ToString();
+		}
+		/// <summary>
+		/// ifcXML: every entity not already written inside another, in instance order.
+		/// </summary>
+		internal XmlDocument XmlDocument()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.AppendChild(doc.CreateXmlDeclaration("1.0", "UTF-8", null));
+			XmlElement root = doc.CreateElement("ifcXML", mXmlNamespace);
+			doc.AppendChild(root);
+			Dictionary<string, XmlElement> processed = new Dictionary<string, XmlElement>();
+			foreach (BaseClassIfc entity in this)
+			{
+				if (!processed.ContainsKey("i" + entity.StepId))
+					root.AppendChild(entity.toXmlElement(doc, "", null, processed));
+			}
+			return doc;
+		}
+		/// <summary>
+		/// ifcJSON: every entity not already written inside another, in instance order.
+		/// </summary>
+		internal JObject Json()
+		{
+			JObject obj = new JObject();
+			obj["type"] = "ifcJSON";
+			obj["schemaIdentifier"] = SchemaName(mRelease);
+			obj["originatingSystem"] = application();
+			obj["timeStamp"] = DateTime.Now.ToString("s");
+			JArray data = new JArray();
+			BaseClassIfc.SetJsonOptions options = new BaseClassIfc.SetJsonOptions();
+			foreach (BaseClassIfc entity in this)
+			{
+				if (!options.mEncountered.Contains(entity.StepId))
+					data.Add(entity.getJson(null, options));
+			}
+			obj["data"] = data;
+			return obj;
 		}
 		/// <summary>
 		/// The length of the model written as a STEP file.
@@ -250,50 +323,87 @@ namespace ZenviNia.Ifc
 		{
 			mFileName = fileName;
 			FolderPath = Path.GetDirectoryName(Path.GetFullPath(fileName));
-			if (string.Compare(Path.GetExtension(fileName), ".ifczip", true) == 0)
+			string extension = Path.GetExtension(fileName).ToLower();
+			if (extension == ".ifczip")
 			{
 				using (ZipArchive archive = ZipFile.OpenRead(fileName))
 				{
-					ZipArchiveEntry entry = archive.Entries.FirstOrDefault(x => string.Compare(Path.GetExtension(x.Name), ".ifc", true) == 0);
+					ZipArchiveEntry entry = archive.Entries.FirstOrDefault(x => Path.GetExtension(x.Name).StartsWith(".ifc", StringComparison.OrdinalIgnoreCase));
 					if (entry == null)
-						throw new InvalidDataException(fileName + " holds no .ifc file");
+						throw new InvalidDataException(fileName + " holds no IFC file");
 					using (StreamReader reader = new StreamReader(entry.Open()))
-						ReadSTEP(reader.ReadToEnd());
+						ReadText(reader.ReadToEnd());
 				}
-				return;
 			}
-			ReadSTEP(File.ReadAllText(fileName));
+			else
+				ReadText(File.ReadAllText(fileName));
 		}
 		/// <summary>
-		/// Reads the text of a STEP physical file: each instance is made by its entity name first,
-		/// then every instance reads its attributes, so references in either direction resolve.
-		/// Instances keep their numbers.
+		/// A model read from its text: STEP, ifcXML or ifcJSON (or a single entity of either).
+		/// </summary>
+		public static DatabaseIfc ParseString(string text)
+		{
+			DatabaseIfc db = new DatabaseIfc();
+			db.ReadText(text);
+			return db;
+		}
+		internal void ReadText(string text)
+		{
+			string trimmed = text.TrimStart();
+			if (trimmed.StartsWith("<"))
+			{
+				mFormat = FormatIfcSerialization.XML;
+				XmlDocument doc = new XmlDocument();
+				doc.LoadXml(trimmed);
+				XmlElement root = doc.DocumentElement;
+				if (string.Compare(root.LocalName, "ifcXML", true) != 0)
+					ReadXmlElement<BaseClassIfc>(root);
+				else
+				{
+					foreach (XmlNode node in root.ChildNodes)
+						ReadXmlElement<BaseClassIfc>(node as XmlElement);
+				}
+			}
+			else if (trimmed.StartsWith("{"))
+			{
+				mFormat = FormatIfcSerialization.JSON;
+				JObject obj = JObject.Parse(trimmed);
+				JArray data = obj["data"] as JArray;
+				if (data == null)
+					ParseJsonObject<BaseClassIfc>(obj);
+				else
+				{
+					JToken schema = obj["schemaIdentifier"];
+					if (schema != null)
+						mRelease = ReleaseFromSchema(schema.ToString());
+					mModelView = notAssigned(mRelease);
+					foreach (JObject o in data.OfType<JObject>())
+						ParseJsonObject<BaseClassIfc>(o);
+				}
+			}
+			else
+				ReadSTEP(text);
+		}
+		/// <summary>
+		/// Reads the text of a STEP physical file (or only entity instances): each instance is made
+		/// by its entity name first, then every instance reads its attributes, so references in
+		/// either direction resolve. Instances keep their numbers.
 		/// </summary>
 		internal void ReadSTEP(string text)
 		{
+			mFormat = FormatIfcSerialization.STEP;
 			List<Tuple<BaseClassIfc, string>> instances = new List<Tuple<BaseClassIfc, string>>();
 			ConcurrentDictionary<int, BaseClassIfc> dictionary = new ConcurrentDictionary<int, BaseClassIfc>();
-			bool data = false;
 			foreach (string statement in SplitStatements(text))
 			{
-				if (!data)
+				if (statement.StartsWith("FILE_", StringComparison.OrdinalIgnoreCase))
 				{
-					if (statement.StartsWith("FILE_", StringComparison.OrdinalIgnoreCase))
-						decodeHeader(statement);
-					else if (string.Compare(statement, "DATA", true) == 0)
-					{
-						if (mFileSchema.Count > 0)
-							mRelease = ReleaseFromSchema(mFileSchema[0]);
-						setModelViewFromHeader();
-						data = true;
-					}
+					decodeHeader(statement);
 					continue;
 				}
-				if (!statement.StartsWith("#"))
-					continue;
 				int equals = statement.IndexOf('=');
-				int open = statement.IndexOf('(', equals + 1);
-				if (equals < 0 || open < 0)
+				int open = equals < 0 ? -1 : statement.IndexOf('(', equals + 1);
+				if (!statement.StartsWith("#") || open < 0)
 					continue;
 				int id = int.Parse(statement.Substring(1, equals - 1).Trim());
 				string name = statement.Substring(equals + 1, open - equals - 1).Trim();
@@ -312,6 +422,9 @@ namespace ZenviNia.Ifc
 				dictionary[id] = entity;
 				instances.Add(new Tuple<BaseClassIfc, string>(entity, statement.Substring(open + 1, statement.LastIndexOf(')') - open - 1)));
 			}
+			if (mFileSchema.Count > 0)
+				mRelease = ReleaseFromSchema(mFileSchema[0]);
+			setModelViewFromHeader();
 			foreach (Tuple<BaseClassIfc, string> instance in instances)
 			{
 				int pos = 0;

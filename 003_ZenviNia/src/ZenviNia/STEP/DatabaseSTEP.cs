@@ -109,14 +109,16 @@ namespace ZenviNia.STEP
 			return ParserSTEP.SplitList(list).ConvertAll(x => x.Length > 1 ? ParserSTEP.Decode(x.Substring(1, x.Length - 2)) : "");
 		}
 		/// <summary>
-		/// The HEADER section of a file written now, for the given schema.
+		/// The HEADER section of a file written now, for the given schema; with comments, each
+		/// attribute is preceded by its name in ISO 10303-21.
 		/// </summary>
-		internal string HeaderString(string schema)
+		internal string HeaderString(string schema, bool comments)
 		{
-			return "HEADER;\r\nFILE_DESCRIPTION((" + string.Join(",", mFileDescription.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + "),'" + mImplementationLevel + "');\r\n" +
-				"FILE_NAME('" + ParserSTEP.Encode(mHeaderFileName) + "','" + DateTime.Now.ToString("s") + "',(" + headerList(mAuthors) + "),(" + headerList(mOrganizations) + "),'" +
-				ParserSTEP.Encode(mPreprocessorVersion) + "','" + ParserSTEP.Encode(mOriginatingSystem) + "','" + ParserSTEP.Encode(mAuthorization) + "');\r\n" +
-				"FILE_SCHEMA(('" + schema + "'));\r\nENDSEC;\r\n";
+			Func<string, string> c = x => comments ? "/* " + x + " */ " : "";
+			return "HEADER;\r\nFILE_DESCRIPTION(" + c("description") + "(" + string.Join(",", mFileDescription.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")," + c("implementation_level") + "'" + mImplementationLevel + "');\r\n" +
+				"FILE_NAME(" + c("name") + "'" + ParserSTEP.Encode(mHeaderFileName) + "'," + c("time_stamp") + "'" + DateTime.Now.ToString("s") + "'," + c("author") + "(" + headerList(mAuthors) + ")," + c("organization") + "(" + headerList(mOrganizations) + ")," +
+				c("preprocessor_version") + "'" + ParserSTEP.Encode(mPreprocessorVersion) + "'," + c("originating_system") + "'" + ParserSTEP.Encode(mOriginatingSystem) + "'," + c("authorization") + "'" + ParserSTEP.Encode(mAuthorization) + "');\r\n" +
+				"FILE_SCHEMA(" + c("schema_identifiers") + "('" + schema + "'));\r\nENDSEC;\r\n";
 		}
 		private static string headerList(List<string> strings)
 		{
