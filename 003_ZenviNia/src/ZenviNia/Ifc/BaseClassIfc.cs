@@ -31,12 +31,13 @@ namespace ZenviNia.Ifc
 		public virtual string StepClassName { get { return GetType().Name; } }
 
 		#region Constructors
-		protected BaseClassIfc() : base() { }
+		protected BaseClassIfc() : base() { initialize(); }
 		/// <summary>
 		/// Adds the new entity to db under the next instance number.
 		/// </summary>
 		protected BaseClassIfc(DatabaseIfc db) : base()
 		{
+			initialize();
 			if (db != null)
 				db.AddEntity(this);
 		}
@@ -49,6 +50,12 @@ namespace ZenviNia.Ifc
 			db.Factory.mDuplicateMapping.AddMapping(e, StepId);
 		}
 		#endregion
+
+		/// <summary>
+		/// Run by every constructor, before the entity joins a database: where a class attaches
+		/// the handlers of its aggregates.
+		/// </summary>
+		protected virtual void initialize() { }
 
 		#region STEP
 		protected virtual string BuildStringSTEP(ReleaseVersion release) { return ""; }

@@ -385,28 +385,30 @@ namespace ZenviNia.Ifc
 				ReadSTEP(text);
 		}
 		/// <summary>
-		/// Reads the text of a STEP physical file (or only entity instances): each instance is made
-		/// by its entity name first, then every instance reads its attributes, so references in
-		/// either direction resolve. Instances keep their numbers.
+		/// Reads the text of a STEP physical file (or only entity instances, which keep the release
+		/// of this database): each instance is made by its entity name first, then every instance
+		/// reads its attributes, so references in either direction resolve. Instances keep their
+		/// numbers.
 		/// </summary>
 		internal void ReadSTEP(string text)
 		{
 			mFormat = FormatIfcSerialization.STEP;
 			List<Tuple<BaseClassIfc, string>> instances = new List<Tuple<BaseClassIfc, string>>();
 			ConcurrentDictionary<int, BaseClassIfc> dictionary = new ConcurrentDictionary<int, BaseClassIfc>();
+			bool header = false;
 			foreach (string statement in SplitStatements(text))
 			{
 				if (statement.StartsWith("FILE_", StringComparison.OrdinalIgnoreCase))
 				{
+					header = true;
 					decodeHeader(statement);
 					continue;
 				}
-				int equals = statement.IndexOf('=');
-				int open = equals < 0 ? -1 : statement.IndexOf('(', equals + 1);
-				if (!statement.StartsWith("#") || open < 0)
+				int id = 0;
+				string name = "", arguments = "";
+				ParserSTEP.splitLine(statement, out id, out name, out arguments);
+				if (id == 0)
 					continue;
-				int id = int.Parse(statement.Substring(1, equals - 1).Trim());
-				string name = statement.Substring(equals + 1, open - equals - 1).Trim();
 				if (name.Length == 0)
 				{
 					ErrorLog("#" + id + ": complex entity instances are not read");
@@ -420,11 +422,13 @@ namespace ZenviNia.Ifc
 				}
 				this[id] = entity;
 				dictionary[id] = entity;
-				instances.Add(new Tuple<BaseClassIfc, string>(entity, statement.Substring(open + 1, statement.LastIndexOf(')') - open - 1)));
+				instances.Add(new Tuple<BaseClassIfc, string>(entity, arguments));
 			}
-			if (mFileSchema.Count > 0)
+			if (header && mFileSchema.Count > 0)
+			{
 				mRelease = ReleaseFromSchema(mFileSchema[0]);
-			setModelViewFromHeader();
+				setModelViewFromHeader();
+			}
 			foreach (Tuple<BaseClassIfc, string> instance in instances)
 			{
 				int pos = 0;

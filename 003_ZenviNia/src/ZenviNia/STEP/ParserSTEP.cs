@@ -14,7 +14,8 @@ namespace ZenviNia.STEP
 	public static class ParserSTEP
 	{
 		/// <summary>
-		/// The text of the next attribute, trimmed; "$" or "*" when unset or derived.
+		/// The text of the next attribute, trimmed; "$" or "*" when unset or derived. The
+		/// attribute ends at a comma or at the parenthesis that closes the enclosing record.
 		/// </summary>
 		public static string StripField(string s, ref int pos, int len)
 		{
@@ -30,7 +31,11 @@ namespace ZenviNia.STEP
 				else if (c == '(')
 					depth++;
 				else if (c == ')')
+				{
+					if (depth == 0)
+						break;
 					depth--;
+				}
 				else if (c == ',' && depth == 0)
 					break;
 			}
@@ -140,6 +145,82 @@ namespace ZenviNia.STEP
 					return field.Substring(i + 1, field.Length - i - 2).Trim();
 			}
 			return field;
+		}
+		/// <summary>
+		/// Splits an instance, #number=NAME(arguments); with or without its semicolon, into its
+		/// number, entity name and the text between its outer parentheses. A complex instance,
+		/// #number=(A(...)B(...)), gives an empty name and its records as arguments.
+		/// </summary>
+		public static void splitLine(string line, out int number, out string name, out string arguments)
+		{
+			number = 0;
+			name = arguments = "";
+			line = line.Trim().TrimEnd(';').TrimEnd();
+			int equals = line.IndexOf('=');
+			int open = equals < 0 ? -1 : line.IndexOf('(', equals + 1);
+			int close = line.LastIndexOf(')');
+			if (!line.StartsWith("#") || open < 0 || close < open || !int.TryParse(line.Substring(1, equals - 1).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+				return;
+			name = line.Substring(equals + 1, open - equals - 1).Trim();
+			arguments = line.Substring(open + 1, close - open - 1);
+		}
+		/// <summary>
+		/// Finds the next record NAME( of a complex instance in str: position is where its name
+		/// starts (-1 when there is none), label the name, remainder the text after its opening
+		/// parenthesis (its arguments, then the records after it).
+		/// </summary>
+		public static void dag(string str, out int position, out string label, out string remainder)
+		{
+			position = -1;
+			label = remainder = "";
+			bool quoted = false;
+			for (int i = 0; i < str.Length; i++)
+			{
+				char c = str[i];
+				if (c == '\'')
+					quoted = !quoted;
+				else if (!quoted && c == '(')
+				{
+					int start = i;
+					while (start > 0 && (char.IsLetterOrDigit(str[start - 1]) || str[start - 1] == '_'))
+						start--;
+					if (start < i && char.IsLetter(str[start]))
+					{
+						position = start;
+						label = str.Substring(start, i - start);
+						remainder = str.Substring(i + 1);
+						return;
+					}
+				}
+			}
+		}
+		/// <summary>
+		/// The instance with offset added to its number and to every reference in it, so that
+		/// it can join a model whose numbers go up to offset.
+		/// </summary>
+		public static string OffsetIndices(string line, int offset)
+		{
+			StringBuilder sb = new StringBuilder();
+			bool quoted = false;
+			for (int i = 0; i < line.Length; i++)
+			{
+				char c = line[i];
+				sb.Append(c);
+				if (c == '\'')
+					quoted = !quoted;
+				else if (!quoted && c == '#')
+				{
+					int end = i + 1;
+					while (end < line.Length && char.IsDigit(line[end]))
+						end++;
+					if (end > i + 1)
+					{
+						sb.Append(int.Parse(line.Substring(i + 1, end - i - 1), CultureInfo.InvariantCulture) + offset);
+						i = end - 1;
+					}
+				}
+			}
+			return sb.ToString();
 		}
 		public static double ParseDouble(string str)
 		{
