@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -21,7 +22,7 @@ namespace ZenviNia.STEP
 		/// Parameterless constructors found for class names, so reflection runs once per entity type.
 		/// </summary>
 		internal static ConcurrentDictionary<string, ConstructorInfo> mConstructors = new ConcurrentDictionary<string, ConstructorInfo>();
-		private static ConcurrentDictionary<string, Type> mTypes = new ConcurrentDictionary<string, Type>();
+		private static ConcurrentDictionary<string, Dictionary<string, Type>> mTypes = new ConcurrentDictionary<string, Dictionary<string, Type>>();
 
 		protected STEPEntity() { }
 		/// <summary>
@@ -34,12 +35,9 @@ namespace ZenviNia.STEP
 		/// </summary>
 		internal static Type FindType(string className, string nameSpace)
 		{
-			string key = nameSpace + "." + className.ToUpper();
+			Dictionary<string, Type> types = mTypes.GetOrAdd(nameSpace, x => typeof(STEPEntity).Assembly.GetTypes().Where(t => string.Compare(t.Namespace, x) == 0).OrderBy(t => t.IsNested).GroupBy(t => t.Name.ToUpper()).ToDictionary(g => g.Key, g => g.First()));
 			Type type = null;
-			if (mTypes.TryGetValue(key, out type))
-				return type;
-			type = typeof(STEPEntity).Assembly.GetTypes().FirstOrDefault(x => string.Compare(x.Namespace, nameSpace) == 0 && string.Compare(x.Name, className, true) == 0);
-			mTypes.TryAdd(key, type);
+			types.TryGetValue(className.ToUpper(), out type);
 			return type;
 		}
 	}
