@@ -367,19 +367,7 @@ namespace ZenviNia.Ifc
 			else if (trimmed.StartsWith("{"))
 			{
 				mFormat = FormatIfcSerialization.JSON;
-				JObject obj = JObject.Parse(trimmed);
-				JArray data = obj["data"] as JArray;
-				if (data == null)
-					ParseJsonObject<BaseClassIfc>(obj);
-				else
-				{
-					JToken schema = obj["schemaIdentifier"];
-					if (schema != null)
-						mRelease = ReleaseFromSchema(schema.ToString());
-					mModelView = notAssigned(mRelease);
-					foreach (JObject o in data.OfType<JObject>())
-						ParseJsonObject<BaseClassIfc>(o);
-				}
+				ReadJSON(JObject.Parse(trimmed));
 			}
 			else
 				ReadSTEP(text);
@@ -525,6 +513,23 @@ namespace ZenviNia.Ifc
 				mReadIds[id.ToString()] = result;
 			result.parseJObject(obj);
 			return result is T ? (T)(object)result : default(T);
+		}
+		/// <summary>
+		/// The entities of an ifcJSON document (its "data", whose schema it takes), or the one
+		/// entity obj is.
+		/// </summary>
+		public List<IBaseClassIfc> ReadJSON(JObject obj)
+		{
+			JArray data = obj["data"] as JArray;
+			if (data == null)
+				return new List<IBaseClassIfc>() { ParseJsonObject<BaseClassIfc>(obj) };
+			JToken schema = obj["schemaIdentifier"];
+			if (schema != null)
+			{
+				mRelease = ReleaseFromSchema(schema.ToString());
+				mModelView = notAssigned(mRelease);
+			}
+			return data.OfType<JObject>().Select(x => ParseJsonObject<BaseClassIfc>(x) as IBaseClassIfc).ToList();
 		}
 		/// <summary>
 		/// The entity an element of toXmlElement stands for: made here by its xsi:type, its name
