@@ -113,7 +113,7 @@ namespace ZenviNia.Ifc
 			mFactory.Options.AngleUnitsInRadians = db.mFactory.Options.AngleUnitsInRadians;
 		}
 		/// <summary>
-		/// Reads an .ifc (STEP) file, or an .ifczip holding one.
+		/// Reads an .ifc (STEP) file, an .ifczip holding one, or an ifcXML or ifcJSON file.
 		/// </summary>
 		public DatabaseIfc(string fileName) : this(true, ModelView.Ifc4NotAssigned)
 		{
