@@ -12,18 +12,19 @@ namespace Grasshopper.GUI
 		public MouseButtons Button { get; }
 	}
 
-	public class GH_CanvasDocumentChangedEventArgs : EventArgs
-	{
-		public GH_CanvasDocumentChangedEventArgs(GH_Document oldDocument, GH_Document newDocument) { OldDocument = oldDocument; NewDocument = newDocument; }
-		public GH_Document OldDocument { get; }
-		public GH_Document NewDocument { get; }
-	}
 }
 
 namespace Grasshopper.GUI.Canvas
 {
 	public enum GH_ObjectResponse { Ignore, Capture, Release, Handled }
 	public enum GH_CanvasChannel { First, Groups, Wires, Objects, Overlay, Last }
+	public class GH_CanvasDocumentChangedEventArgs : EventArgs
+	{
+		public GH_CanvasDocumentChangedEventArgs(GH_Document oldDocument, GH_Document newDocument) { OldDocument = oldDocument; NewDocument = newDocument; }
+		public GH_Document OldDocument { get; }
+		public GH_Document NewDocument { get; }
+	}
+
 	public enum GH_Palette { Normal, Hidden, Locked, Warning, Error, White, Grey, Black, Pink, Brown, Blue, Transparent }
 
 	public class GH_Viewport
@@ -40,6 +41,7 @@ namespace Grasshopper.GUI.Canvas
 		public GH_Document Document { get; set; }
 		public GH_Viewport Viewport { get; } = new GH_Viewport();
 		public Graphics Graphics { get { return null; } }
+		public bool ModifiersEnabled { get; set; } = true;
 		public void Refresh() { }
 	}
 
@@ -50,6 +52,7 @@ namespace Grasshopper.GUI.Canvas
 		public static GH_Capsule CreateCapsule(RectangleF box, GH_Palette palette) { return new GH_Capsule(box); }
 		public static GH_Capsule CreateTextCapsule(RectangleF box, RectangleF textbox, GH_Palette palette, string text) { return new GH_Capsule(box); }
 		public void AddInputGrip(float y) { }
+		public void AddOutputGrip(float y) { }
 		public void Render(Graphics graphics, bool selected, bool locked, bool hidden) { }
 		public void Dispose() { }
 	}

@@ -48,6 +48,12 @@ namespace Grasshopper.Kernel
 
 	public abstract partial class GH_Component : IGH_BakeAwareObject
 	{
+		public static double DocumentTolerance()
+		{
+			RhinoDoc doc = RhinoDoc.ActiveDoc;
+			return doc == null ? 0.01 : doc.ModelAbsoluteTolerance;
+		}
+
 		public virtual bool IsBakeCapable { get { return true; } }
 		public virtual void BakeGeometry(RhinoDoc doc, List<Guid> obj_ids) { BakeGeometry(doc, null, obj_ids); }
 		/// <summary>Bakes each output item that knows how to bake itself.</summary>

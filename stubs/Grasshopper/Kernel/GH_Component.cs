@@ -56,6 +56,8 @@ namespace Grasshopper.Kernel
 		public string Message { get; set; }
 		public bool Hidden { get; set; }
 		public int RunCount { get; private set; }
+		/// <summary>This host runs no pre-solve pass.</summary>
+		protected bool InPreSolve { get { return false; } }
 
 		public override void CreateAttributes() { m_attributes = new GH_ComponentAttributes(this); }
 

@@ -22,13 +22,21 @@ namespace Grasshopper.Kernel
 		private const int MaxScheduledSolutions = 16;
 		private readonly List<IGH_DocumentObject> m_objects = new List<IGH_DocumentObject>();
 		private readonly ulong m_runtimeId = s_nextId++;
+		private readonly Guid m_documentId = Guid.NewGuid();
+		private readonly Undo.GH_UndoUtil m_undo = new Undo.GH_UndoUtil();
 		private bool m_solving;
 		private bool m_scheduled;
 
 		public GH_Document() { }
 
 		public ulong RuntimeID { get { return m_runtimeId; } }
+		public Guid DocumentID { get { return m_documentId; } }
 		public string FilePath { get; set; }
+		/// <summary>A disabled document runs no solutions.</summary>
+		public bool Enabled { get; set; } = true;
+		/// <summary>The document is not saved by this host, so nothing is marked.</summary>
+		public void Modified() { }
+		public Undo.GH_UndoUtil UndoUtil { get { return m_undo; } }
 		public IList<IGH_DocumentObject> Objects { get { return m_objects.AsReadOnly(); } }
 		public int ObjectCount { get { return m_objects.Count; } }
 
@@ -77,6 +85,8 @@ namespace Grasshopper.Kernel
 			}
 			if (expireAllObjects)
 				ExpireSolution();
+			if (!Enabled)
+				return;
 			m_solving = true;
 			try
 			{
@@ -156,6 +166,15 @@ namespace Grasshopper.Kernel
 		private readonly Dictionary<string, char> m_symbols = new Dictionary<string, char>();
 		public void AddCategoryShortName(string category, string shortName) { m_shortNames[category] = shortName; }
 		public void AddCategorySymbolName(string category, char symbol) { m_symbols[category] = symbol; }
+	}
+}
+
+namespace Grasshopper.Kernel.Undo
+{
+	/// <summary>Undo records are not kept by this host.</summary>
+	public class GH_UndoUtil
+	{
+		public void RecordAddObjectEvent(string name, IEnumerable<IGH_DocumentObject> objects) { }
 	}
 }
 

@@ -67,6 +67,7 @@ namespace Grasshopper.Kernel
 		protected virtual Bitmap Icon { get { return null; } }
 		public Bitmap Icon_24x24 { get { return Icon; } }
 		public virtual bool IconCapableUI { get { return true; } }
+		protected virtual string HelpDescription { get { return Description; } }
 
 		public IGH_Attributes Attributes
 		{
