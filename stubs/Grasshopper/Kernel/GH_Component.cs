@@ -1,6 +1,8 @@
 // Stand-in of the Grasshopper host: components, their parameter server and parameter managers.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Parameters;
@@ -19,7 +21,7 @@ namespace Grasshopper.Kernel
 	}
 
 	/// <summary>The input and output parameters of a component.</summary>
-	public class GH_ComponentParamServer
+	public class GH_ComponentParamServer : IEnumerable<IGH_Param>
 	{
 		private readonly List<IGH_Param> m_input = new List<IGH_Param>();
 		private readonly List<IGH_Param> m_output = new List<IGH_Param>();
@@ -27,6 +29,9 @@ namespace Grasshopper.Kernel
 		public List<IGH_Param> Input { get { return m_input; } }
 		public List<IGH_Param> Output { get { return m_output; } }
 		public IGH_Param GetParam(int index) { return m_input[index]; }
+		/// <summary>All parameters, inputs first.</summary>
+		public IEnumerator<IGH_Param> GetEnumerator() { return m_input.Concat(m_output).GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
 	/// <summary>

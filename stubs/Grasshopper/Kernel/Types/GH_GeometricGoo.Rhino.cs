@@ -1,6 +1,8 @@
 // Stand-in of the Grasshopper host: goo for geometry (points, vectors, planes, lines, curves, breps, meshes...) and their casts.
 using System;
+using System.Drawing;
 using Rhino;
+using Rhino.Display;
 using Rhino.Geometry;
 
 namespace Grasshopper.Kernel.Types
@@ -116,6 +118,8 @@ namespace Grasshopper.Kernel.Types
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Plane(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Plane p = m_value; p.Transform(xform); return new GH_Plane(p); }
 		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return DuplicateGeometry(); }
+		/// <summary>Nothing is drawn by this host.</summary>
+		public static void DrawPlane(DisplayPipeline display, Plane plane, double size, int detail, Color colour, Color xColour, Color yColour) { }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
