@@ -12,6 +12,11 @@ namespace Grasshopper.GUI
 		public MouseButtons Button { get; }
 	}
 
+	/// <summary>A control hosted in a menu (menus are not shown by this host).</summary>
+	public class GH_MenuCustomControl
+	{
+	}
+
 }
 
 namespace Grasshopper.GUI.Canvas

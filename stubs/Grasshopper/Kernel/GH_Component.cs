@@ -131,7 +131,7 @@ namespace Grasshopper.Kernel
 			}
 			foreach (IGH_Param param in m_params.Output)
 				param.Phase = GH_SolutionPhase.Computed;
-			Phase = RuntimeMessageLevel == GH_RuntimeMessageLevel.Error ? GH_SolutionPhase.Failed : GH_SolutionPhase.Computed;
+			Phase = GH_SolutionPhase.Computed;
 		}
 
 		public override bool Write(GH_IWriter writer)
