@@ -2,6 +2,8 @@ using ZenviNia.IDS;
 using System.Xml;
 using System;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Facet with one cardinality and one optional value, written as occurrence bounds before version
 /// 1.0 and as a cardinality attribute from 1.0 on.

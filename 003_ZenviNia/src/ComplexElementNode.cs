@@ -1,6 +1,8 @@
 using ZenviNia.IDS;
 using System.Xml;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Holds up to three schema elements and a text attribute, each written as its own child element.
 /// </summary>

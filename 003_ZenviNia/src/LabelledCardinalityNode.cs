@@ -2,6 +2,8 @@ using ZenviNia.IDS;
 using System.Xml;
 using System;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Linked facet that adds a label, a cardinality and a comment to what the base class writes.
 /// </summary>

@@ -1,6 +1,8 @@
 using ZenviNia.IDS;
 using System.Xml;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Paired element node that adds a link label, cardinality and comment. It does not declare the
 /// Facet interface.

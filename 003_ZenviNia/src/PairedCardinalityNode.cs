@@ -2,6 +2,8 @@ using ZenviNia.IDS;
 using System.Xml;
 using System;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Facet over a pair of schema elements, with its own label, cardinality and comment layered on the
 /// pair's content.

@@ -2,6 +2,8 @@ using ZenviNia.IDS;
 using System.Xml;
 using System;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Context-bound facet holding a reference cardinality and a reference value.
 /// </summary>

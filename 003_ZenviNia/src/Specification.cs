@@ -4,6 +4,8 @@ using System.Linq;
 using System.Xml;
 using ZenviNia.IDS;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Describes one information requirement: an applicability, optional facets and descriptive
 /// attributes, read from and written to XML.

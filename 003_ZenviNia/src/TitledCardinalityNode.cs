@@ -2,6 +2,8 @@ using ZenviNia.IDS;
 using System.Xml;
 using System;
 
+namespace ZenviNia.IDS;
+
 /// <summary>
 /// Section facet with a title, a cardinality and a note. It follows the same versioned write rules
 /// as the other cardinality facets.
