@@ -4,26 +4,28 @@ using System.Xml;
 using System.Drawing;
 using ZenviNia.BCF;
 
+namespace ZenviNia.BCF;
+
 /// <summary>
 /// Component selection, visibility and colouring of one viewpoint; each part is optional and
 /// written only when it carries data.
 /// </summary>
-internal class Components : BcfEntity
+internal class BcfComponents : BcfEntity
 {
     internal ViewSetupHints SetupHints = null;
-    internal ComponentVisibility VisibilityInfo = null;
+    internal BcfComponentVisibility VisibilityInfo = null;
     public override string getKW { get { return ComponentsKeyword; } }
-    internal List<Component> ComponentList = new List<Component>();
-    internal List<ComponentColoring> ColoringList = new List<ComponentColoring>();
+    internal List<BcfComponent> ComponentList = new List<BcfComponent>();
+    internal List<BcfComponentsColoring> ColoringList = new List<BcfComponentsColoring>();
     internal static string ComponentsKeyword = StringTable.DecodeString(9573);
-    internal Components() { }
+    internal BcfComponents() { }
     /// <summary>
     /// Child names are matched case-insensitively and unknown children are ignored, so a node with
     /// no known children yields an empty Components with null hints and visibility.
     /// </summary>
-    internal static Components Parse(XmlNode n)
+    internal static BcfComponents Parse(XmlNode n)
     {
-        Components c = new Components();
+        BcfComponents c = new BcfComponents();
         foreach (XmlNode m in n.ChildNodes)
         {
             if (string.Compare(m.Name, StringTable.DecodeString(9609), true) == 0)
@@ -33,14 +35,14 @@ internal class Components : BcfEntity
                 // Every child of the list element is parsed as a Component, whatever its name, so
                 // stray elements become components with empty ids.
                 foreach (XmlNode x in m.ChildNodes)
-                    c.ComponentList.Add(Component.Parse(x));
+                    c.ComponentList.Add(BcfComponent.Parse(x));
             }
             else if (string.Compare(m.Name, StringTable.DecodeString(9667), true) == 0)
-                c.VisibilityInfo = ComponentVisibility.Parse(m);
+                c.VisibilityInfo = BcfComponentVisibility.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(9516), true) == 0)
             {
                 foreach (XmlNode x in m.ChildNodes)
-                    c.ColoringList.Add(ComponentColoring.Parse(x));
+                    c.ColoringList.Add(BcfComponentsColoring.Parse(x));
             }
         }
         return c;
@@ -59,7 +61,7 @@ internal class Components : BcfEntity
         {
             XmlElement child = xmlDoc.CreateElement(StringTable.DecodeString(9528));
             element.AppendChild(child);
-            foreach (Component component in ComponentList)
+            foreach (BcfComponent component in ComponentList)
                 child.AppendChild(component.ToXml(xmlDoc, bcfVersion));
         }
         // Before version 3 a visibility element is always written, empty when none is set; from
@@ -72,7 +74,7 @@ internal class Components : BcfEntity
         {
             XmlElement child = xmlDoc.CreateElement(StringTable.DecodeString(9492));
             element.AppendChild(child);
-            foreach (ComponentColoring coloring in ColoringList)
+            foreach (BcfComponentsColoring coloring in ColoringList)
                 child.AppendChild(coloring.ToXml(xmlDoc, bcfVersion));
         }
         return element;
@@ -127,14 +129,14 @@ internal class ViewSetupHints : BcfEntity
 /// <summary>
 /// A default visibility for all components plus a list of components that differ from it.
 /// </summary>
-internal class ComponentVisibility : BcfEntity
+internal class BcfComponentVisibility : BcfEntity
 {
     internal bool DefaultVisibility = false;
     public override string getKW { get { return VisibilityKeyword; } }
-    internal List<Component> ExceptionList = new List<Component>();
+    internal List<BcfComponent> ExceptionList = new List<BcfComponent>();
     internal static string VisibilityKeyword = StringTable.DecodeString(9756);
-    internal ComponentVisibility() { }
-    internal ComponentVisibility(bool defaultVisibility)
+    internal BcfComponentVisibility() { }
+    internal BcfComponentVisibility(bool defaultVisibility)
     {
         DefaultVisibility = defaultVisibility;
     }
@@ -142,9 +144,9 @@ internal class ComponentVisibility : BcfEntity
     /// A missing or unparsable default leaves DefaultVisibility false, so exceptions are read
     /// against a hidden default.
     /// </summary>
-    internal static ComponentVisibility Parse(XmlNode n)
+    internal static BcfComponentVisibility Parse(XmlNode n)
     {
-        ComponentVisibility v = new ComponentVisibility();
+        BcfComponentVisibility v = new BcfComponentVisibility();
         XmlAttribute attribute = n.Attributes[StringTable.DecodeString(9920)];
         if (attribute != null)
             bool.TryParse(attribute.Value, out v.DefaultVisibility);
@@ -153,7 +155,7 @@ internal class ComponentVisibility : BcfEntity
             if (string.Compare(m.Name, StringTable.DecodeString(9941), true) == 0)
             {
                 foreach (XmlNode x in m.ChildNodes)
-                    v.ExceptionList.Add(Component.Parse(x));
+                    v.ExceptionList.Add(BcfComponent.Parse(x));
             }
         }
         return v;
@@ -174,7 +176,7 @@ internal class ComponentVisibility : BcfEntity
         {
             XmlElement child = xmlDoc.CreateElement(StringTable.DecodeString(9771));
             element.AppendChild(child);
-            foreach (Component component in ExceptionList)
+            foreach (BcfComponent component in ExceptionList)
                 child.AppendChild(component.ToXml(xmlDoc, bcfVersion));
         }
         element.SetAttribute(StringTable.DecodeString(9784), DefaultVisibility.ToString().ToLower());
@@ -184,14 +186,14 @@ internal class ComponentVisibility : BcfEntity
 /// <summary>
 /// A group of components that share one tint colour.
 /// </summary>
-internal class ComponentColoring : BcfEntity
+internal class BcfComponentsColoring : BcfEntity
 {
     public override string getKW { get { return ColoringKeyword; } }
-    internal List<Component> ColoredComponents = new List<Component>();
+    internal List<BcfComponent> ColoredComponents = new List<BcfComponent>();
     internal Color TintColor = Color.Empty;
     internal static string ColoringKeyword = StringTable.DecodeString(10163);
-    internal ComponentColoring() { }
-    internal ComponentColoring(IEnumerable<Component> components, Color color)
+    internal BcfComponentsColoring() { }
+    internal BcfComponentsColoring(IEnumerable<BcfComponent> components, Color color)
     {
         ColoredComponents.AddRange(components);
         TintColor = color;
@@ -200,9 +202,9 @@ internal class ComponentColoring : BcfEntity
     /// Only the colour is read here; child components are not parsed, so ColoredComponents is
     /// always empty after Parse.
     /// </summary>
-    internal static ComponentColoring Parse(XmlNode n)
+    internal static BcfComponentsColoring Parse(XmlNode n)
     {
-        ComponentColoring c = new ComponentColoring();
+        BcfComponentsColoring c = new BcfComponentsColoring();
         XmlAttribute attribute = n.Attributes[StringTable.DecodeString(9845)];
         if (attribute != null)
         {
@@ -226,7 +228,7 @@ internal class ComponentColoring : BcfEntity
     internal XmlElement BuildColoringElement(XmlDocument xmlDoc, string keyword, double bcfVersion)
     {
         XmlElement element = xmlDoc.CreateElement(keyword);
-        foreach (Component component in ColoredComponents)
+        foreach (BcfComponent component in ColoredComponents)
             element.AppendChild(component.ToXml(xmlDoc, bcfVersion));
         // Color.Empty means no colour, so the attribute is omitted rather than written as an empty
         // value.
@@ -244,7 +246,7 @@ internal class ComponentColoring : BcfEntity
 /// <summary>
 /// One referenced building element with optional source system and tool ids.
 /// </summary>
-internal class Component : BcfEntity
+internal class BcfComponent : BcfEntity
 {
     internal string ComponentId = "";
     internal string OriginatingSystem = "";
@@ -252,8 +254,8 @@ internal class Component : BcfEntity
     internal bool Visible = false, Selected = false;
     public override string getKW { get { return ComponentKeyword; } }
     internal static string ComponentKeyword = StringTable.DecodeString(10092);
-    internal Component() { }
-    internal Component(string componentId)
+    internal BcfComponent() { }
+    internal BcfComponent(string componentId)
         : this()
     {
         ComponentId = componentId;
@@ -262,9 +264,9 @@ internal class Component : BcfEntity
     /// Unlike the other attributes here, visibility and selection use bool.Parse, so a value other
     /// than true or false throws a FormatException instead of being skipped.
     /// </summary>
-    internal static Component Parse(XmlNode n)
+    internal static BcfComponent Parse(XmlNode n)
     {
-        Component c = new Component();
+        BcfComponent c = new BcfComponent();
         XmlAttribute attribute = n.Attributes[StringTable.DecodeString(10129)];
         if (attribute != null)
             c.ComponentId = attribute.Value;

@@ -1,3 +1,5 @@
+namespace ZenviNia.BCF;
+
 internal class Comment : ZenviNia.BCF.BcfEntity
 {
 	internal Comment()
@@ -187,20 +189,20 @@ internal class TopicDetails : ZenviNia.BCF.BcfEntity
     internal static string TopicElementName = StringTable.DecodeString(34020);
 }
 
-internal class Markup : ZenviNia.BCF.BcfEntity
+internal class BcfMarkUp : ZenviNia.BCF.BcfEntity
 {
-	internal ViewpointList ViewpointCollection;
-	internal Topic Topic;
+	internal MarkUpHeader ViewpointCollection;
+	internal BcfTopic Topic;
 	[System.Obsolete("DELETED BCF3.0", false)]
-	internal System.Collections.Generic.List<TopicInfo> ObsoleteTopics = new System.Collections.Generic.List<TopicInfo>();
-	internal Markup()
+	internal System.Collections.Generic.List<BcfComment> ObsoleteTopics = new System.Collections.Generic.List<BcfComment>();
+	internal BcfMarkUp()
 	{ }
-	internal Markup(Topic hdr)
+	internal BcfMarkUp(BcfTopic hdr)
 	{
 		Topic = hdr;
 	}
 	/// <summary>
-	/// Topic must be set before this runs, through the Markup(Topic) constructor. Topic is parsed
+	/// Topic must be set before this runs, through the BcfMarkUp(BcfTopic) constructor. Topic is parsed
 	/// into, and comment nodes are added to Topic.Comments, and the default constructor leaves
 	/// Topic null.
 	/// </summary>
@@ -209,17 +211,17 @@ internal class Markup : ZenviNia.BCF.BcfEntity
 		foreach (System.Xml.XmlNode n in doc.DocumentElement.ChildNodes)
 		{
 			if (string.Compare(n.Name, StringTable.DecodeString(33986), true) == 0)
-				ViewpointCollection = ViewpointList.Parse(n);
+				ViewpointCollection = MarkUpHeader.Parse(n);
 			else if (string.Compare(n.Name, StringTable.DecodeString(34013), true) == 0)
 				Topic.Parse(n);
 			else if (string.Compare(n.Name, StringTable.DecodeString(33831), true) == 0)
 			{
-				Annotation nr = new Annotation();
+				BcfViewpoint nr = new BcfViewpoint();
 				nr.Parse(n);
 				Topic.Comments.Add(nr);
 			}
-			else if (string.Compare(n.Name, TopicInfo.TopicInfoElementName, true) == 0)
-				ObsoleteTopics.Add(TopicInfo.Parse(n));
+			else if (string.Compare(n.Name, BcfComment.TopicInfoElementName, true) == 0)
+				ObsoleteTopics.Add(BcfComment.Parse(n));
 		}
 	}
 
@@ -236,9 +238,9 @@ internal class Markup : ZenviNia.BCF.BcfEntity
 		// under the root. From version 3 on they are left out of this element entirely.
 		if (version < 3)
 		{
-			foreach (TopicInfo x in ObsoleteTopics)
+			foreach (BcfComment x in ObsoleteTopics)
 				n.AppendChild(x.ToXml(doc, version));
-			foreach (Annotation sr in Topic.Comments)
+			foreach (BcfViewpoint sr in Topic.Comments)
 				n.AppendChild(sr.ToXml(doc, version));
         }
         string s = StringTable.DecodeString(33842);
@@ -252,7 +254,7 @@ internal class Markup : ZenviNia.BCF.BcfEntity
 	{
 		System.Xml.XmlDocument d = new System.Xml.XmlDocument();
 		System.Xml.XmlElement e = ToXml(d, version);
-		// ToXml has already attached the element to d, so this branch is skipped for Markup
+		// ToXml has already attached the element to d, so this branch is skipped for markup
 		// output. The check stops a second document element from being added, which would throw.
 		if (e.ParentNode == null)
 			d.AppendChild(e);
@@ -260,18 +262,18 @@ internal class Markup : ZenviNia.BCF.BcfEntity
 	}
 }
 
-internal class ViewpointList : ZenviNia.BCF.BcfEntity
+internal class MarkUpHeader : ZenviNia.BCF.BcfEntity
 {
 	public override string getKW { get { return ViewpointListElementName; } }
 	internal System.Collections.Generic.List<Viewpoint> Viewpoints = new System.Collections.Generic.List<Viewpoint>();
-	internal ViewpointList()
+	internal MarkUpHeader()
 	{
 	}
 	/// <summary>
 	/// The given viewpoints are copied into the list. Later changes to the source sequence do not
 	/// affect this list.
 	/// </summary>
-	internal ViewpointList(System.Collections.Generic.IEnumerable<Viewpoint> fs)
+	internal MarkUpHeader(System.Collections.Generic.IEnumerable<Viewpoint> fs)
 	{
 		Viewpoints.AddRange(fs);
 	}
@@ -280,9 +282,9 @@ internal class ViewpointList : ZenviNia.BCF.BcfEntity
 	/// Child nodes whose names do not match the viewpoint element name are skipped, and order is
 	/// kept.
 	/// </summary>
-	internal static ViewpointList Parse(System.Xml.XmlNode n)
+	internal static MarkUpHeader Parse(System.Xml.XmlNode n)
 	{
-		ViewpointList h = new ViewpointList();
+		MarkUpHeader h = new MarkUpHeader();
 		foreach (System.Xml.XmlNode nn in n.ChildNodes)
 		{
 			if (string.Compare(nn.Name, Viewpoint.ViewpointElementName, true) != 0)
@@ -302,7 +304,7 @@ internal class ViewpointList : ZenviNia.BCF.BcfEntity
 	internal static string ViewpointListElementName = StringTable.DecodeString(33864);
 }
 
-internal class TopicInfo : ZenviNia.BCF.BcfEntity
+internal class BcfComment : ZenviNia.BCF.BcfEntity
 {
 	public override string getKW { get { return TopicInfoElementName; } }
 	internal System.Guid Guid = System.Guid.Empty;
@@ -316,11 +318,11 @@ internal class TopicInfo : ZenviNia.BCF.BcfEntity
 	internal string Author = "";
 	internal string Title = "";
 	internal string Description = "";
-	internal TopicInfo() { }
+	internal BcfComment() { }
 	/// <summary>
 	/// The arguments map in order to Guid, Author, CreationDate and Title.
 	/// </summary>
-	internal TopicInfo(System.Guid id, string flNm, System.DateTime dt, string rfPth)
+	internal BcfComment(System.Guid id, string flNm, System.DateTime dt, string rfPth)
 	{
 		Guid = id;
 		Author = flNm;
@@ -328,9 +330,9 @@ internal class TopicInfo : ZenviNia.BCF.BcfEntity
 		Title = rfPth;
     }
 
-	internal static TopicInfo Parse(System.Xml.XmlNode n)
+	internal static BcfComment Parse(System.Xml.XmlNode n)
 	{
-		TopicInfo h = new TopicInfo();
+		BcfComment h = new BcfComment();
 		System.Xml.XmlAttribute a = n.Attributes[StringTable.DecodeString(33875)];
 		if (a != null)
 			h.Guid = System.Guid.Parse(n.Attributes[StringTable.DecodeString(33875)].Value);
@@ -489,11 +491,11 @@ internal class Viewpoint : ZenviNia.BCF.BcfEntity
 /// Holds a bitmap and writes it as a PNG entry into an open zip archive. The archive stays owned by
 /// the caller.
 /// </summary>
-internal class SnapshotArchiver
+internal class SnapShot
 {
 	internal System.Drawing.Bitmap Snapshot;
 	internal string Name = "";
-	internal SnapshotArchiver(System.Drawing.Bitmap bm)
+	internal SnapShot(System.Drawing.Bitmap bm)
 	{
 		Snapshot = bm;
 	}
@@ -622,10 +624,10 @@ internal class Snippet : ZenviNia.BCF.BcfEntity
 	internal static string SnippetElementName = StringTable.DecodeString(11042);
 }
 
-internal class Annotation : ZenviNia.BCF.BcfEntity
+internal class BcfViewpoint : ZenviNia.BCF.BcfEntity
 {
 	public override string getKW { get { return AnnotationElementName; } }
-	internal VisualizationInfo Link;
+	internal BcfVisualizationInfo Link;
 	internal string Title = "";
 	internal string Description = "";
 	/// <summary>
@@ -634,7 +636,7 @@ internal class Annotation : ZenviNia.BCF.BcfEntity
 	/// </summary>
 	internal int Index = int.MaxValue;
 	internal System.Guid Guid = System.Guid.NewGuid();
-	internal Annotation() { }
+	internal BcfViewpoint() { }
 
 	internal void Parse(System.Xml.XmlNode n)
 	{
@@ -654,7 +656,7 @@ internal class Annotation : ZenviNia.BCF.BcfEntity
 
 	internal override System.Xml.XmlElement ToXml(System.Xml.XmlDocument doc, double version)
 	{
-		// The element name depends on the version, so the same Annotation is written under one
+		// The element name depends on the version, so the same BcfViewpoint is written under one
 		// name below 3 and under AnnotationElementName from 3 on.
 		System.Xml.XmlElement n = doc.CreateElement(version < 3 ? StringTable.DecodeString(11128) : AnnotationElementName);
 		n.SetAttribute(StringTable.DecodeString(11089), Guid.ToString(StringTable.DecodeString(11098)));

@@ -4,29 +4,31 @@ using System.Xml;
 
 using ZenviNia.BCF;
 
+namespace ZenviNia.BCF;
+
 /// <summary>
 /// Camera, markup lines, clipping planes and bitmaps of one viewpoint, read from and written as a
 /// standalone XML document.
 /// </summary>
-internal class VisualizationInfo : BcfEntity
+internal class BcfVisualizationInfo : BcfEntity
 {
     #region Variables
-    internal Components Components;
-    internal PerspectiveCamera PerspectiveCamera;
+    internal BcfComponents Components;
+    internal BcfPerspectiveCamera PerspectiveCamera;
     internal OrthogonalCamera OrthogonalCamera;
     internal System.Guid Guid = System.Guid.NewGuid();
     internal string FileName = "";
     internal List<BcfLine> Lines = new List<BcfLine>();
     internal List<ViewPoint> ClippingPlanes = new List<ViewPoint>();
-    internal List<ViewpointBitmap> Bitmaps = new List<ViewpointBitmap>();
+    internal List<BcfBitmap> Bitmaps = new List<BcfBitmap>();
     #endregion
     #region Constructors
-    internal VisualizationInfo()
+    internal BcfVisualizationInfo()
     { }
     /// <summary>
     /// The file name is built from the id in lower case, so the same id always gives the same name.
     /// </summary>
-    internal VisualizationInfo(System.Guid id)
+    internal BcfVisualizationInfo(System.Guid id)
     {
         Guid = id;
         FileName = StringTable.DecodeString(55008) + Guid.ToString(StringTable.DecodeString(55027)).ToLower();
@@ -42,7 +44,7 @@ internal class VisualizationInfo : BcfEntity
     {
         if (PerspectiveCamera != null)
         {
-            PerspectiveCamera perspective = PerspectiveCamera;
+            BcfPerspectiveCamera perspective = PerspectiveCamera;
             Rhino.Geometry.Point3d viewPoint = perspective.CameraViewPoint.ToPoint3d();
             Rhino.Geometry.Point3d directionPoint = viewPoint + perspective.CameraDirection.ToVector3d();
             Rhino.Geometry.Point3d upPoint = viewPoint + perspective.CameraUpVector.ToVector3d();
@@ -51,7 +53,7 @@ internal class VisualizationInfo : BcfEntity
             upPoint.Transform(xform);
             Rhino.Geometry.Vector3d direction = directionPoint - viewPoint;
             Rhino.Geometry.Vector3d up = upPoint - viewPoint;
-            perspective.CameraViewPoint = new Coordinate(viewPoint.X, viewPoint.Y, viewPoint.Z);
+            perspective.CameraViewPoint = new BcfPoint(viewPoint.X, viewPoint.Y, viewPoint.Z);
             perspective.CameraDirection = new DoubleVector3(direction.X, direction.Y, direction.Z);
             perspective.CameraUpVector = new DoubleVector3(up.X, up.Y, up.Z);
         }
@@ -66,7 +68,7 @@ internal class VisualizationInfo : BcfEntity
             upPoint.Transform(xform);
             Rhino.Geometry.Vector3d direction = directionPoint - viewPoint;
             Rhino.Geometry.Vector3d up = upPoint - viewPoint;
-            orthogonal.CameraViewPoint = new Coordinate(viewPoint.X, viewPoint.Y, viewPoint.Z);
+            orthogonal.CameraViewPoint = new BcfPoint(viewPoint.X, viewPoint.Y, viewPoint.Z);
             orthogonal.CameraDirection = new DoubleVector3(direction.X, direction.Y, direction.Z);
             orthogonal.CameraUpVector = new DoubleVector3(up.X, up.Y, up.Z);
         }
@@ -74,10 +76,10 @@ internal class VisualizationInfo : BcfEntity
         {
             Rhino.Geometry.Point3d point = line.StartPoint.ToPoint3d();
             point.Transform(xform);
-            line.StartPoint = new Coordinate(point.X, point.Y, point.Z);
+            line.StartPoint = new BcfPoint(point.X, point.Y, point.Z);
             point = line.EndPoint.ToPoint3d();
             point.Transform(xform);
-            line.EndPoint = new Coordinate(point.X, point.Y, point.Z);
+            line.EndPoint = new BcfPoint(point.X, point.Y, point.Z);
         }
         // Plane normals get the same tip-point treatment, so they rotate and scale with the
         // transform but ignore translation.
@@ -88,7 +90,7 @@ internal class VisualizationInfo : BcfEntity
             location.Transform(xform);
             directionPoint.Transform(xform);
             Rhino.Geometry.Vector3d direction = directionPoint - location;
-            plane.Position = new Coordinate(location.X, location.Y, location.Z);
+            plane.Position = new BcfPoint(location.X, location.Y, location.Z);
             plane.Direction = new DoubleVector3(direction.X, direction.Y, direction.Z);
         }
         return true;
@@ -98,16 +100,16 @@ internal class VisualizationInfo : BcfEntity
     /// Reads the root's children. Bitmaps are accepted both grouped under a container element and
     /// as loose elements directly under the root. Other children are ignored.
     /// </summary>
-    internal static VisualizationInfo Parse(XmlDocument doc)
+    internal static BcfVisualizationInfo Parse(XmlDocument doc)
     {
-        VisualizationInfo info = new VisualizationInfo();
+        BcfVisualizationInfo info = new BcfVisualizationInfo();
         XmlElement root = doc.DocumentElement;
         foreach (XmlNode n in root.ChildNodes)
         {
             if (string.Compare(n.Name, StringTable.DecodeString(55038), true) == 0)
-                info.Components = Components.Parse(n);
+                info.Components = BcfComponents.Parse(n);
             else if (string.Compare(n.Name, StringTable.DecodeString(54981), true) == 0)
-                info.PerspectiveCamera = PerspectiveCamera.Parse(n);
+                info.PerspectiveCamera = BcfPerspectiveCamera.Parse(n);
             else if (string.Compare(n.Name, StringTable.DecodeString(55002), true) == 0)
                 info.OrthogonalCamera = OrthogonalCamera.Parse(n);
             else if (string.Compare(n.Name, StringTable.DecodeString(54833), true) == 0)
@@ -123,10 +125,10 @@ internal class VisualizationInfo : BcfEntity
             else if (string.Compare(n.Name, StringTable.DecodeString(54802), true) == 0)
             {
                 foreach (XmlNode child in n.ChildNodes)
-                    info.Bitmaps.Add(ViewpointBitmap.Parse(child));
+                    info.Bitmaps.Add(BcfBitmap.Parse(child));
             }
             else if (string.Compare(n.Name, StringTable.DecodeString(55186), true) == 0)
-                info.Bitmaps.Add(ViewpointBitmap.Parse(n));
+                info.Bitmaps.Add(BcfBitmap.Parse(n));
         }
         // With no guid attribute, the random guid from the field initializer stays. A malformed
         // value makes TryParse set the guid to Guid.Empty.
@@ -170,14 +172,14 @@ internal class VisualizationInfo : BcfEntity
         {
             if (schemaVersion < 3)
             {
-                foreach (ViewpointBitmap bitmap in Bitmaps)
+                foreach (BcfBitmap bitmap in Bitmaps)
                     root.AppendChild(bitmap.ToXml(doc, schemaVersion));
             }
             else
             {
                 XmlElement bitmapsNode = doc.CreateElement(StringTable.DecodeString(53283));
                 root.AppendChild(bitmapsNode);
-                foreach (ViewpointBitmap bitmap in Bitmaps)
+                foreach (BcfBitmap bitmap in Bitmaps)
                     bitmapsNode.AppendChild(bitmap.ToXml(doc, schemaVersion));
             }
         }
@@ -212,14 +214,14 @@ internal class VisualizationInfo : BcfEntity
 /// <summary>
 /// Text, optionally linked to a referenced comment.
 /// </summary>
-internal class ReferencedText : BcfEntity
+internal class BcfProjectExtension : BcfEntity
 {
     internal Comment Reference;
     internal string Text;
     public override string getKW { get { return ReferencedTextKeyword; } }
-    internal ReferencedText()
+    internal BcfProjectExtension()
     { }
-    internal ReferencedText(string text)
+    internal BcfProjectExtension(string text)
     {
         Text = text;
     }
@@ -228,9 +230,9 @@ internal class ReferencedText : BcfEntity
     /// The last matching child wins for both the reference and the text. When no text element is
     /// present, Text stays null.
     /// </summary>
-    internal static ReferencedText Parse(XmlNode node)
+    internal static BcfProjectExtension Parse(XmlNode node)
     {
-        ReferencedText referencedText = new ReferencedText();
+        BcfProjectExtension referencedText = new BcfProjectExtension();
         for (int i = 0; i < node.ChildNodes.Count; i++)
         {
             XmlNode n = node.ChildNodes[i];

@@ -6,21 +6,23 @@ using ZenviNia.Ifc;
 using ZenviNia.BCF;
 using Microsoft.VisualBasic;
 
+namespace ZenviNia.BCF;
+
 /// <summary>
 /// A markup line between two points. The endpoints default to the origin.
 /// </summary>
 internal class BcfLine : BcfEntity
 {
     public override string getKW { get { return LineKeyword; } }
-    internal Coordinate StartPoint = new Coordinate(0, 0, 0), EndPoint = new Coordinate(0, 0, 0);
+    internal BcfPoint StartPoint = new BcfPoint(0, 0, 0), EndPoint = new BcfPoint(0, 0, 0);
     internal BcfLine(Rhino.Geometry.Line l)
     {
-        StartPoint = new Coordinate(l.From);
-        EndPoint = new Coordinate(l.To);
+        StartPoint = new BcfPoint(l.From);
+        EndPoint = new BcfPoint(l.To);
     }
     internal BcfLine()
     { }
-    internal BcfLine(Coordinate start, Coordinate end)
+    internal BcfLine(BcfPoint start, BcfPoint end)
     {
         StartPoint = start;
         EndPoint = end;
@@ -35,9 +37,9 @@ internal class BcfLine : BcfEntity
         foreach (XmlNode n in node.ChildNodes)
         {
             if (string.Compare(n.Name, StringTable.DecodeString(54551), true) == 0)
-                BL.StartPoint = Coordinate.Parse(n);
+                BL.StartPoint = BcfPoint.Parse(n);
             else if (string.Compare(n.Name, StringTable.DecodeString(54635), true) == 0)
-                BL.EndPoint = Coordinate.Parse(n);
+                BL.EndPoint = BcfPoint.Parse(n);
         }
         return BL;
     }
@@ -58,12 +60,12 @@ internal class BcfLine : BcfEntity
 }
 
 /// <summary>
-/// Value type, so assigning or passing a Coordinate copies its X, Y and Z.
+/// Value type, so assigning or passing a BcfPoint copies its X, Y and Z.
 /// </summary>
-internal struct Coordinate
+internal struct BcfPoint
 {
     internal double X, Y, Z;
-    internal Coordinate(Rhino.Geometry.Point3d pts)
+    internal BcfPoint(Rhino.Geometry.Point3d pts)
     {
         X = pts.X;
         Y = pts.Y;
@@ -74,7 +76,7 @@ internal struct Coordinate
     {
         return new Rhino.Geometry.Point3d(X, Y, Z);
     }
-    internal Coordinate(double a, double b, double c)
+    internal BcfPoint(double a, double b, double c)
     {
         X = a; Y = b; Z = c;
     }
@@ -87,7 +89,7 @@ internal struct Coordinate
     /// Missing axis elements give 0. Values are parsed with the niDOT format, so input must match
     /// that format or double.Parse throws.
     /// </summary>
-    internal static Coordinate Parse(XmlNode node)
+    internal static BcfPoint Parse(XmlNode node)
     {
         double x = 0, y = 0, z = 0;
         foreach (XmlNode n in node.ChildNodes)
@@ -99,7 +101,7 @@ internal struct Coordinate
             else if (string.Compare(n.Name, StringTable.DecodeString(55266), true) == 0)
                 z = double.Parse(n.InnerText, ZenviNia.ggBasic.niDOT);
         }
-        return new Coordinate(x, y, z);
+        return new BcfPoint(x, y, z);
     }
     /// <summary>
     /// Writes X, Y and Z in that order as children of elem, using the niDOT format to match Parse.

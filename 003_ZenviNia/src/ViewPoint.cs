@@ -1,6 +1,8 @@
 using System.Xml;
 using Rhino.Geometry;
 
+namespace ZenviNia.BCF;
+
 /// <summary>
 /// A perspective camera given by eye position and view direction, read from and written to
 /// viewpoint XML.
@@ -13,14 +15,14 @@ internal class ViewPoint : ZenviNia.BCF.BcfEntity
     }
     static internal string ElementKeyword = "PERSPECTIVE_CAMERA";
 
-    internal Coordinate Position = new Coordinate(0,0,0);
+    internal BcfPoint Position = new BcfPoint(0,0,0);
     internal DoubleVector3 Direction = new DoubleVector3(0, 0, 0);
     internal ViewPoint()
     {
 
     }
 
-    internal ViewPoint(Coordinate viewpoint, DoubleVector3 direction)
+    internal ViewPoint(BcfPoint viewpoint, DoubleVector3 direction)
     {
         Position = viewpoint;
         Direction = direction;
@@ -30,7 +32,7 @@ internal class ViewPoint : ZenviNia.BCF.BcfEntity
     /// </summary>
     internal ViewPoint(Rhino.Geometry.Plane plane)
     {
-        Position = new Coordinate(plane.Origin);
+        Position = new BcfPoint(plane.Origin);
         Direction = new DoubleVector3(plane.Normal);
     }
 
@@ -43,7 +45,7 @@ internal class ViewPoint : ZenviNia.BCF.BcfEntity
         foreach (XmlNode node in n.ChildNodes)
         {
             if (string.Compare(node.Name, "CameraViewPoint", true) == 0)
-                pc.Position = Coordinate.Parse(node);
+                pc.Position = BcfPoint.Parse(node);
             else if (string.Compare(node.Name, "CameraDirection", true) == 0)
                 pc.Direction = DoubleVector3.Parse(node);
         }

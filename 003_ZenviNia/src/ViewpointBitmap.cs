@@ -5,23 +5,25 @@ using System.Xml;
 using ZenviNia;
 using ZenviNia.BCF;
 
+namespace ZenviNia.BCF;
+
 /// <summary>
 /// A viewpoint snapshot image, its camera values and the entry name it gets in the zip package.
 /// </summary>
-internal class ViewpointBitmap : BcfEntity
+internal class BcfBitmap : BcfEntity
 {
     internal BitmapFormat ImageFormat;
     System.Drawing.Bitmap mSnapshotImage = null;
     public override string getKW { get { return ViewpointBitmapKeyword; } }
     internal string Filename = "";
     internal string ZipEntryName = "";
-    internal Coordinate CameraViewPoint = new Coordinate(0, 0, 0);
+    internal BcfPoint CameraViewPoint = new BcfPoint(0, 0, 0);
     internal DoubleVector3 CameraDirection = new DoubleVector3(0, 0, 0), CameraUpVector = new DoubleVector3(0, 0, 0);
     internal double FieldOfView = 45.0;
     private string mSnapshotFile = "";
     internal static string ViewpointBitmapKeyword = StringTable.DecodeString(8881);
-    internal ViewpointBitmap() { }
-    private ViewpointBitmap(Coordinate pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView)
+    internal BcfBitmap() { }
+    private BcfBitmap(BcfPoint pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView)
     {
         CameraViewPoint = pt;
         CameraDirection = dir;
@@ -32,7 +34,7 @@ internal class ViewpointBitmap : BcfEntity
     /// The format is decided by whether the extension contains a given marker; any other extension
     /// counts as PNG.
     /// </summary>
-    internal ViewpointBitmap(string fileSnapshot, Coordinate pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView)
+    internal BcfBitmap(string fileSnapshot, BcfPoint pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView)
      : this(pt, dir, up, fieldOfView)
     {
         Filename = Path.GetFileName(fileSnapshot);
@@ -43,7 +45,7 @@ internal class ViewpointBitmap : BcfEntity
     /// Any extension on the given name is replaced by the one matching the format; a dot at index 0
     /// is kept because only positions above 0 are cut.
     /// </summary>
-    internal ViewpointBitmap(System.Drawing.Bitmap image, string name, BitmapFormat type, Coordinate pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView) : this(pt, dir, up, fieldOfView)
+    internal BcfBitmap(System.Drawing.Bitmap image, string name, BitmapFormat type, BcfPoint pt, DoubleVector3 dir, DoubleVector3 up, double fieldOfView) : this(pt, dir, up, fieldOfView)
     {
         mSnapshotImage = image;
         Filename = name;
@@ -53,9 +55,9 @@ internal class ViewpointBitmap : BcfEntity
         Filename += type == BitmapFormat.PNG ? StringTable.DecodeString(8495) : StringTable.DecodeString(8490);
         ImageFormat = type;
     }
-    internal static ViewpointBitmap Parse(XmlNode n)
+    internal static BcfBitmap Parse(XmlNode n)
     {
-        ViewpointBitmap b = new ViewpointBitmap();
+        BcfBitmap b = new BcfBitmap();
         foreach (XmlNode m in n.ChildNodes)
         {
             // Two element names are accepted for the format. An unrecognised value is ignored, so
@@ -65,7 +67,7 @@ internal class ViewpointBitmap : BcfEntity
             else if (string.Compare(m.Name, StringTable.DecodeString(8459), true) == 0)
                 b.Filename = m.InnerText;
             else if (string.Compare(m.Name, StringTable.DecodeString(8478), true) == 0)
-                b.CameraViewPoint = Coordinate.Parse(m);
+                b.CameraViewPoint = BcfPoint.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(8551), true) == 0)
                 b.CameraDirection = DoubleVector3.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(8558), true) == 0)

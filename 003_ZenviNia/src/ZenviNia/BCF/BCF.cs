@@ -18,12 +18,12 @@ namespace ZenviNia.BCF
     public class DefineSnapshot
     {
         #region Variables
-        internal VisualizationInfo Visualization;
+        internal BcfVisualizationInfo Visualization;
         internal bool CreateNewView = true;
         internal string ViewName = "", SnapshotName = "";
         #endregion
         #region Constructor
-        internal DefineSnapshot(VisualizationInfo parent, string title)
+        internal DefineSnapshot(BcfVisualizationInfo parent, string title)
         {
             Visualization = parent;
             ViewName = title;
@@ -88,7 +88,7 @@ namespace ZenviNia.BCF
         /// redraw comes first so the bitmap shows the camera that was just set, not the previous
         /// frame.
         /// </summary>
-        internal SnapshotArchiver CaptureImage(Rhino.RhinoDoc doc)
+        internal SnapShot CaptureImage(Rhino.RhinoDoc doc)
         {
             Rhino.Display.RhinoView view = FindOrCreateView(doc);
             if (view == null)
@@ -100,7 +100,7 @@ namespace ZenviNia.BCF
             {
                 // The archive takes SnapshotName as it stands, so it may be empty even when the
                 // view got the fallback title.
-                SnapshotArchiver viewpoint = new SnapshotArchiver(snapshot) { Name = SnapshotName };
+                SnapShot viewpoint = new SnapShot(snapshot) { Name = SnapshotName };
                 return viewpoint;
             }
             return null;
@@ -149,16 +149,15 @@ namespace ZenviNia.BCF
             return doc;
         }
     }
-}
 
 /// <summary>
 /// A single issue topic. Int.MinValue for Index and DateTime.MinValue for the modified and due
 /// dates mean "unset", and unset values are left out when writing.
 /// </summary>
-internal class Topic : BcfEntity
+internal class BcfTopic : BcfEntity
 {
     internal ReferenceLink Snippet;
-    internal Markup RelatedTopic;
+    internal BcfMarkUp RelatedTopic;
     public override string getKW { get { return TopicKeyword; } }
     internal List<DefineSnapshot> Snapshots = new List<DefineSnapshot>();
     internal System.Guid Guid = System.Guid.Empty;
@@ -171,13 +170,13 @@ internal class Topic : BcfEntity
     internal DateTime ModifiedDate = DateTime.MinValue;
     internal DateTime DueDate = DateTime.MinValue;
     internal List<Snippet> Viewpoints = new List<Snippet>();
-    internal List<TopicInfo> DocumentReferences = new List<TopicInfo>();
-    internal List<Annotation> Comments = new List<Annotation>();
+    internal List<BcfComment> DocumentReferences = new List<BcfComment>();
+    internal List<BcfViewpoint> Comments = new List<BcfViewpoint>();
     internal List<System.Guid> RelatedTopics = new List<System.Guid>();
-    internal List<SnapshotArchiver> SnapshotImages = new List<SnapshotArchiver>();
-    internal Topic()
+    internal List<SnapShot> SnapshotImages = new List<SnapShot>();
+    internal BcfTopic()
     { }
-    internal Topic(System.Guid id, string creator, DateTime date, string author)
+    internal BcfTopic(System.Guid id, string creator, DateTime date, string author)
     {
         Guid = id;
         Title = creator;
@@ -229,8 +228,8 @@ internal class Topic : BcfEntity
                 Stage = NodeL2.InnerText;
             else if (string.Compare(NodeL2.Name, ReferenceLink.ReferenceLinkElementName, true) == 0)
                 Snippet = ReferenceLink.Parse(NodeL2);
-            else if (string.Compare(NodeL2.Name, global::Snippet.SnippetElementName, true) == 0)
-                Viewpoints.Add(global::Snippet.Parse(NodeL2));
+            else if (string.Compare(NodeL2.Name, ZenviNia.BCF.Snippet.SnippetElementName, true) == 0)
+                Viewpoints.Add(ZenviNia.BCF.Snippet.Parse(NodeL2));
             else if (string.Compare(NodeL2.Name, StringTable.DecodeString(8983), true) == 0)
             {
                 XmlAttribute attID = NodeL2.Attributes["Guid"];
@@ -243,12 +242,12 @@ internal class Topic : BcfEntity
             }
             else if (string.Compare(NodeL2.Name, StringTable.DecodeString(9056), true) == 0)
             {
-                Annotation c = new Annotation();
+                BcfViewpoint c = new BcfViewpoint();
                 c.Parse(NodeL2);
                 Comments.Add(c);
             }
-            else if (string.Compare(NodeL2.Name, TopicInfo.TopicInfoElementName, true) == 0)
-                DocumentReferences.Add(TopicInfo.Parse(NodeL2));
+            else if (string.Compare(NodeL2.Name, BcfComment.TopicInfoElementName, true) == 0)
+                DocumentReferences.Add(BcfComment.Parse(NodeL2));
         }
     }
     /// <summary>
@@ -359,14 +358,14 @@ internal class Topic : BcfEntity
             {
                 elem2 = doc.CreateElement(StringTable.DecodeString(56658));
                 topicNode.AppendChild(elem2);
-                foreach (TopicInfo info in DocumentReferences)
+                foreach (BcfComment info in DocumentReferences)
                     elem2.AppendChild(info.ToXml(doc, schemaVersion));
             }
             if (Comments.Count > 0)
             {
                 elem2 = doc.CreateElement(StringTable.DecodeString(56667));
                 topicNode.AppendChild(elem2);
-                foreach (Annotation comment in Comments)
+                foreach (BcfViewpoint comment in Comments)
                     elem2.AppendChild(comment.ToXml(doc, schemaVersion));
             }
         }
@@ -377,4 +376,5 @@ internal class Topic : BcfEntity
     /// Element name shared by ToXml and getKW.
     /// </summary>
     internal static string TopicKeyword = StringTable.DecodeString(54725);
+}
 }

@@ -17,19 +17,18 @@ namespace ZenviNia.BCF
         internal double ViewToWorldScale = 1.0;
         internal BcfCamera() { }
     }
-}
 /// <summary>
 /// A perspective camera: eye point, view direction, up vector and field of view, all in file units.
 /// </summary>
-internal class PerspectiveCamera : BcfCamera
+internal class BcfPerspectiveCamera : BcfCamera
 {
     public override string getKW { get { return PerspectiveCameraKeyword; } }
     internal static string PerspectiveCameraKeyword = StringTable.DecodeString(8255);
-    internal Coordinate CameraViewPoint = new Coordinate(0, 0, 0);
+    internal BcfPoint CameraViewPoint = new BcfPoint(0, 0, 0);
     internal DoubleVector3 CameraDirection = new DoubleVector3(0, 0, 0), CameraUpVector = new DoubleVector3(0, 0, 0);
     internal double FieldOfView = 1.0;
-    internal PerspectiveCamera() { }
-    internal PerspectiveCamera(Coordinate pt, DoubleVector3 direction, DoubleVector3 up, double fieldOfView)
+    internal BcfPerspectiveCamera() { }
+    internal BcfPerspectiveCamera(BcfPoint pt, DoubleVector3 direction, DoubleVector3 up, double fieldOfView)
     {
         CameraViewPoint = pt;
         CameraDirection = direction;
@@ -40,13 +39,13 @@ internal class PerspectiveCamera : BcfCamera
     /// Numbers are parsed with ggBasic.niDOT, so the decimal separator does not depend on the
     /// machine locale; a malformed number throws.
     /// </summary>
-    internal static PerspectiveCamera Parse(XmlNode n)
+    internal static BcfPerspectiveCamera Parse(XmlNode n)
     {
-        PerspectiveCamera p = new PerspectiveCamera();
+        BcfPerspectiveCamera p = new BcfPerspectiveCamera();
         foreach (XmlNode m in n.ChildNodes)
         {
             if (string.Compare(m.Name, StringTable.DecodeString(10106), true) == 0)
-                p.CameraViewPoint = Coordinate.Parse(m);
+                p.CameraViewPoint = BcfPoint.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(10067), true) == 0)
                 p.CameraDirection = DoubleVector3.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(8355), true) == 0)
@@ -89,10 +88,10 @@ internal class PerspectiveCamera : BcfCamera
     /// The direction is the full target-minus-location vector, scaled like the location, not a unit
     /// vector. FieldOfView is not taken from the viewport and keeps its default of 1.0.
     /// </summary>
-    internal PerspectiveCamera(RhinoViewport rhVP)
+    internal BcfPerspectiveCamera(RhinoViewport rhVP)
     {
         double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
-        CameraViewPoint = new Coordinate(rhVP.CameraLocation * scale);
+        CameraViewPoint = new BcfPoint(rhVP.CameraLocation * scale);
         CameraDirection = new DoubleVector3((rhVP.CameraTarget - rhVP.CameraLocation) * scale);
         // The up vector is a direction, so it is copied without unit scaling.
         CameraUpVector = new DoubleVector3(rhVP.CameraUp.X, rhVP.CameraUp.Y, rhVP.CameraUp.Z);
@@ -118,11 +117,11 @@ internal class OrthogonalCamera : BcfCamera
 {
     public override string getKW { get { return OrthogonalCameraKeyword; } }
     internal static string OrthogonalCameraKeyword = StringTable.DecodeString(8651);
-    internal Coordinate CameraViewPoint = new Coordinate(0, 0, 0);
+    internal BcfPoint CameraViewPoint = new BcfPoint(0, 0, 0);
     internal DoubleVector3 CameraDirection = new DoubleVector3(0, 0, 0), CameraUpVector = new DoubleVector3(0, 0, 0);
     internal double FieldOfView = 45.0;
     internal OrthogonalCamera() { }
-    internal OrthogonalCamera(Coordinate pt, DoubleVector3 direction, DoubleVector3 up, double fieldOfView)
+    internal OrthogonalCamera(BcfPoint pt, DoubleVector3 direction, DoubleVector3 up, double fieldOfView)
     {
         CameraViewPoint = pt;
         CameraDirection = direction;
@@ -135,7 +134,7 @@ internal class OrthogonalCamera : BcfCamera
         foreach (XmlNode m in n.ChildNodes)
         {
             if (string.Compare(m.Name, StringTable.DecodeString(8204), true) == 0)
-                o.CameraViewPoint = Coordinate.Parse(m);
+                o.CameraViewPoint = BcfPoint.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(8293), true) == 0)
                 o.CameraDirection = DoubleVector3.Parse(m);
             else if (string.Compare(m.Name, StringTable.DecodeString(8309), true) == 0)
@@ -179,7 +178,7 @@ internal class OrthogonalCamera : BcfCamera
     internal OrthogonalCamera(RhinoViewport rhVP)
     {
         double scale = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
-        CameraViewPoint = new Coordinate(rhVP.CameraLocation * scale);
+        CameraViewPoint = new BcfPoint(rhVP.CameraLocation * scale);
         CameraDirection = new DoubleVector3((rhVP.CameraTarget - rhVP.CameraLocation) * scale);
         CameraUpVector = new DoubleVector3(rhVP.CameraUp.X, rhVP.CameraUp.Y, rhVP.CameraUp.Z);
     }
@@ -190,4 +189,5 @@ internal class OrthogonalCamera : BcfCamera
         view.SetCameraTarget(location + new Rhino.Geometry.Vector3d(CameraDirection.X, CameraDirection.Y, CameraDirection.Z) * ZenviNia.SolviFen.GGRhino.mScaleToCAD, false);
         view.CameraUp = new Rhino.Geometry.Vector3d(CameraUpVector.X, CameraUpVector.Y, CameraUpVector.Z);
     }
+}
 }
