@@ -123,7 +123,7 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
   /// Builds a transition curve segment. oterm2 is set true when the previous element starts (or is
   /// offset) within angle tolerance of this spiral's station.
   /// </summary>
-  IfcCurveSegment2D AlignmentElement.IfcCurveSegment2D(DatabaseIfc d, AlignmentElement oterm, IfcCurveSegment2D previous, Vector2d v, ConversionTolerances cfg, IfcRepresentationItem.GeometryGenerateOptions o, IfcProduct.GeometryCache g, out bool oterm2)
+  IfcCurveSegment2D AlignmentElement.CreateSegment(DatabaseIfc d, AlignmentElement oterm, IfcCurveSegment2D previous, Vector2d v, ConversionTolerances cfg, IfcRepresentationItem.GeometryGenerateOptions o, IfcProduct.GeometryCache g, out bool oterm2)
   {
     bool ccw = Clockwise == clockwise.ccw;
 
@@ -191,7 +191,7 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
   /// Builds a horizontal alignment segment. Unlike the curve version there is no fallback to the
   /// previous segment's tangent when the rotation is near zero.
   /// </summary>
-  public IfcAlignmentHorizontalSegment IfcAlignmentHorizontalSegment(DatabaseIfc db, AlignmentElement previousTerm, IfcAlignmentHorizontalSegment previousSegment, Vector2d off, ConversionTolerances cfg, out bool oterm2)
+  public IfcAlignmentHorizontalSegment CreateSegment(DatabaseIfc db, AlignmentElement previousTerm, IfcAlignmentHorizontalSegment previousSegment, Vector2d off, ConversionTolerances cfg, out bool oterm2)
   {
     bool ccw = Clockwise == clockwise.ccw;
 
