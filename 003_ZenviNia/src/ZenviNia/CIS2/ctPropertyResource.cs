@@ -11,6 +11,13 @@ namespace ZenviNia.CIS2
     /// </summary>
     List<property_definition> Properties { get; }
   }
+  /// <summary>
+  /// Original EXPRESS Name = 'characterized_product_definition': the SELECT of product_definition
+  /// and product_definition_relationship
+  /// </summary>
+  public interface characterized_product_definition
+  {
+  }
   public interface represented_definition
   {
     /// <summary>
