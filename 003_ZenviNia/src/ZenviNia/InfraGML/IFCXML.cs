@@ -238,4 +238,113 @@ namespace ZenviNia.InfraGML
             return new IfcAlignment2DHorizontal(list);
         }
     }
+    [XmlType(Namespace = "http://www.opengis.net/infragml/alignment/1.0")]
+    public class Alignment2DHorSegment
+    {
+        public Alignment2DHorSegment() { }
+        /// <summary>Coordinates of the line string: x and y of each point in turn</summary>
+        public List<double> posList = new List<double>();
+        /// <summary>
+        /// Reads the coordinates of a posList element, or of the first posList inside a LineString.
+        /// Points given with a third coordinate (srsDimension 3) keep only x and y.
+        /// </summary>
+        internal static Alignment2DHorSegment Parse(XmlNode node)
+        {
+            Alignment2DHorSegment ret = new Alignment2DHorSegment();
+            int dimension;
+            List<double> values = ParsePositions(node, out dimension);
+            for (int i = 0; i + 1 < values.Count; i += dimension)
+            {
+                ret.posList.Add(values[i]);
+                ret.posList.Add(values[i + 1]);
+            }
+            return ret;
+        }
+        /// <summary>
+        /// Collects the numbers of every posList at or below node in document order, with the point
+        /// dimension given by the nearest srsDimension attribute (2 when none is given).
+        /// </summary>
+        internal static List<double> ParsePositions(XmlNode node, out int dimension)
+        {
+            dimension = 2;
+            List<double> values = new List<double>();
+            List<XmlNode> lists = new List<XmlNode>();
+            if (string.Compare(node.LocalName, "posList", true) == 0)
+                lists.Add(node);
+            else
+                lists.AddRange(node.SelectNodes(".//*[local-name()='posList']").Cast<XmlNode>());
+            foreach (XmlNode list in lists)
+            {
+                for (XmlNode n = list; n != null && n != node.ParentNode; n = n.ParentNode)
+                {
+                    XmlAttribute att = n.Attributes == null ? null : n.Attributes["srsDimension"];
+                    if (att != null)
+                    {
+                        int.TryParse(att.Value, out dimension);
+                        break;
+                    }
+                }
+                foreach (string s in list.InnerText.Split(" \t\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
+                    values.Add(double.Parse(s, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            if (dimension < 2)
+                dimension = 2;
+            return values;
+        }
+        /// <summary>
+        /// One line segment for each pair of consecutive points, in the order of the line string.
+        /// </summary>
+        internal List<IfcAlignment2DHorizontalSegment> ToIFC(DatabaseIfc model)
+        {
+            List<IfcAlignment2DHorizontalSegment> result = new List<IfcAlignment2DHorizontalSegment>();
+            for (int i = 3; i < posList.Count; i += 2)
+            {
+                double x = posList[i - 3], y = posList[i - 2];
+                double dx = posList[i - 1] - x, dy = posList[i] - y;
+                IfcLineSegment2D line = new IfcLineSegment2D(new IfcCartesianPoint(model, x, y), Math.Atan2(dy, dx), Math.Sqrt(dx * dx + dy * dy));
+                result.Add(new IfcAlignment2DHorizontalSegment(line));
+            }
+            return result;
+        }
+    }
+    [XmlType(Namespace = "http://www.opengis.net/infragml/alignment/1.0")]
+    public class Alignment2DVertical
+    {
+        public Alignment2DVertical() { }
+        /// <summary>Points of the profile: distance along and height of each point in turn</summary>
+        public List<double> posList = new List<double>();
+        /// <summary>
+        /// Reads the points of every posList of the vertical curve in document order; a point that
+        /// repeats the previous one (the shared end of two segments) is read once.
+        /// </summary>
+        internal static Alignment2DVertical Parse(XmlNode node)
+        {
+            Alignment2DVertical ret = new Alignment2DVertical();
+            int dimension;
+            List<double> values = Alignment2DHorSegment.ParsePositions(node, out dimension);
+            for (int i = 0; i + 1 < values.Count; i += dimension)
+            {
+                int count = ret.posList.Count;
+                if (count > 1 && ret.posList[count - 2] == values[i] && ret.posList[count - 1] == values[i + 1])
+                    continue;
+                ret.posList.Add(values[i]);
+                ret.posList.Add(values[i + 1]);
+            }
+            return ret;
+        }
+        /// <summary>
+        /// One constant gradient segment between each pair of consecutive points.
+        /// </summary>
+        internal IfcAlignment2DVertical ToIFC(DatabaseIfc model)
+        {
+            List<IfcAlignment2DVerticalSegment> segments = new List<IfcAlignment2DVerticalSegment>();
+            for (int i = 3; i < posList.Count; i += 2)
+            {
+                double distAlong = posList[i - 3], height = posList[i - 2];
+                double length = posList[i - 1] - distAlong;
+                segments.Add(new IfcAlignment2DVerSegLine(model, distAlong, length, height, (posList[i] - height) / length));
+            }
+            return new IfcAlignment2DVertical(segments);
+        }
+    }
 }
