@@ -85,7 +85,7 @@ namespace ZenviNia.CIS2
                 return db[mapped[StepId]] as ZenviNia.Ifc.IfcSurface;
             // The position and the radius are scaled by the same factor so the cylinder stays
             // consistent in the target units.
-            ZenviNia.Ifc.IfcSurface surf = new ZenviNia.Ifc.IfcCylindricalSurface(Position.fcq(db, scale, mapped), scale * Radius);
+            ZenviNia.Ifc.IfcSurface surf = new ZenviNia.Ifc.IfcCylindricalSurface(Position.ConvertAxis2Placement3D(db, scale, mapped), scale * Radius);
             // Recording the mapping after creation means a second request for this StepId returns
             // the same surface. Adding the same key twice would throw, so the lookup above must
             // come first.

@@ -29,7 +29,7 @@ namespace ZenviNia.CIS2
 				return null;
 			return Placement.convert(db, scale, ids);
 		}
-		internal override bool getPlane(out Rhino.Geometry.Plane pln, double tolerance)
+		internal override bool isXYPlane(out Rhino.Geometry.Plane pln, double tolerance)
 		{
 			// A conic always lies in its placement plane, so this never returns false.
 			pln = Placement.Plane();

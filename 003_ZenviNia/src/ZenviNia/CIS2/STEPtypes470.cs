@@ -50,7 +50,7 @@ namespace ZenviNia.CIS2
                 return new IfcLine(new IfcCartesianPoint(m, p1.X, p1.Y), new IfcVector(new IfcDirection(m, p2.X - p1.X, p2.Y - p1.Y), 1));
             return new IfcLine(new IfcCartesianPoint(m, p1), new IfcVector(m.Factory.Direction(p2.X - p1.X, p2.Y - p1.Y, p2.Z - p1.Z), 1));
         }
-        internal override bool tryGetPlane(out Plane p, double tolerance)
+        internal override bool isXYPlane(out Plane p, double tolerance)
         {
             Point3d p1 = StartPoint.ToPoint3d();
             Vector3d v1 = (database[DirectionId] as direction).ToVector3d();
@@ -283,7 +283,7 @@ namespace ZenviNia.CIS2
             IfcPlane ip;
             if (mapping.ContainsKey(StepId))
                 return m[mapping[StepId]] as IfcSurface;
-            ip = new IfcPlane(Position.ConvertToIfcAxis2Placement3D(m, scale, mapping));
+            ip = new IfcPlane(Position.ConvertAxis2Placement3D(m, scale, mapping));
             mapping.Add(StepId, ip.StepId);
             return ip;
         }

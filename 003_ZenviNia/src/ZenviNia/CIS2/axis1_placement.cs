@@ -31,7 +31,7 @@ namespace ZenviNia.CIS2
 				return db[mapping[StepId]] as IfcAxis1Placement;
 			// An axis link of zero or less means no axis, and null is passed so the IFC default
 			// applies; Axis would otherwise look up a missing entity.
-			IfcAxis1Placement result = new IfcAxis1Placement(Location.ConvertPoint(db, scale, mapping), axisLink > 0 ? Axis.ToIfcDirection(db, mapping) : null);
+			IfcAxis1Placement result = new IfcAxis1Placement(Location.ToIfcCartesianPoint(db, scale, mapping), axisLink > 0 ? Axis.ToIfcDirection(db, mapping) : null);
 			mapping.Add(StepId, result.StepId);
 			return result;
 		}

@@ -43,7 +43,7 @@ namespace ZenviNia.CIS2
 				return db[mapping[StepId]] as IfcAxis2Placement3D;
 			// Each direction is converted only when its link is positive; otherwise null leaves
 			// the IFC default in place.
-			IfcAxis2Placement3D result = new IfcAxis2Placement3D(Location.ConvertPoint(db, scale, mapping), axisLink > 0 ? Axis.ToIfcDirection(db, mapping) : null, refDirectionLink > 0 ? RefDirection.ToIfcDirection(db, mapping) : null);
+			IfcAxis2Placement3D result = new IfcAxis2Placement3D(Location.ToIfcCartesianPoint(db, scale, mapping), axisLink > 0 ? Axis.ToIfcDirection(db, mapping) : null, refDirectionLink > 0 ? RefDirection.ToIfcDirection(db, mapping) : null);
 			mapping.Add(StepId, result.StepId);
 			return result;
 		}

@@ -83,7 +83,7 @@ namespace ZenviNia.CIS2
 		protected knot_type mKnot_spec = knot_type.unspecified;
 		protected bounded_curve() { }
 		protected bounded_curve(bounded_curve curve) : base(curve) { }
-		internal override bool getPlane(out Rhino.Geometry.Plane pln, double tolerance)
+		internal override bool isXYPlane(out Rhino.Geometry.Plane pln, double tolerance)
 		{
 			if (isBSplineCurveWithKnots)
 			{

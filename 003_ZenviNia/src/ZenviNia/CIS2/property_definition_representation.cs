@@ -183,9 +183,9 @@ namespace ZenviNia.CIS2 {
     }
     internal override ZenviNia.Ifc.IfcSurface convert(ZenviNia.Ifc.DatabaseIfc m, double d, Dictionary<int, int> map) {
       if (map.ContainsKey(base.StepId)) { return m[map[base.StepId]] as ZenviNia.Ifc.IfcSurface; }
-      // Only the radius is scaled here; the placement scales its own location through Position.fcq
+      // Only the radius is scaled here; the placement scales its own location through Position.ConvertAxis2Placement3D
       // with the same d.
-      ZenviNia.Ifc.IfcSurface ifcSurface = new ZenviNia.Ifc.IfcSphericalSurface(Position.fcq(m, d, map), d * Radius);
+      ZenviNia.Ifc.IfcSurface ifcSurface = new ZenviNia.Ifc.IfcSphericalSurface(Position.ConvertAxis2Placement3D(m, d, map), d * Radius);
       map.Add(base.StepId, ifcSurface.StepId);
       return ifcSurface;
     }
@@ -234,7 +234,7 @@ namespace ZenviNia.CIS2 {
         // The planarity test uses the target tolerance divided by d, which expresses it in source
         // units. For example, a tolerance of 0.001 with d = 0.001 gives 1 source unit. A curve
         // that is neither a circle nor planar within that tolerance yields no surface.
-        if (curve.__nc52c5cb159fd21bc7eede5ba(out plane, m.Tolerance / d)) {
+        if (curve.isXYPlane(out plane, m.Tolerance / d)) {
           Rhino.Geometry.Vector3d vectorToRhino = ExtrusionDirection.Direction.ToVector3d();
           // The plane is re-oriented so its Y axis is perpendicular to both the extrusion
           // direction and the curve plane's X axis, and its X axis is perpendicular to that Y axis
@@ -353,7 +353,7 @@ namespace ZenviNia.CIS2 {
       if (map.ContainsKey(base.StepId)) { return m[map[base.StepId]] as ZenviNia.Ifc.IfcSurface; }
       // Both radii are scaled by d. For example, with d = 0.001 radii of 500 and 50 become 0.5 and
       // 0.05.
-      ZenviNia.Ifc.IfcSurface ifcSurface = new ZenviNia.Ifc.IfcToroidalSurface(Position.fcq(m, d, map), d * MajorRadius, d * MinorRadius);
+      ZenviNia.Ifc.IfcSurface ifcSurface = new ZenviNia.Ifc.IfcToroidalSurface(Position.ConvertAxis2Placement3D(m, d, map), d * MajorRadius, d * MinorRadius);
       map.Add(base.StepId, ifcSurface.StepId);
       return ifcSurface;
     }
