@@ -85,22 +85,22 @@ class PipeNetwork : LandXmlBase
             // chamber, and its pipe ends fall back to the octree.
             if (s.boundary != null)
             {
-                if(s.boundary.Height > 0)
-                    profile = new IfcRectangleHollowProfileDef(db, "", s.boundary.Width, s.boundary.Depth, s.boundary.Height);
+                if(s.boundary.Extent > 0)
+                    profile = new IfcRectangleHollowProfileDef(db, "", s.boundary.End, s.boundary.Start, s.boundary.Extent);
                 else
-                    profile = new IfcRectangleProfileDef(db, "", s.boundary.Width, s.boundary.Depth);
+                    profile = new IfcRectangleProfileDef(db, "", s.boundary.End, s.boundary.Start);
             }
             else if (s.dimension != null)
             {
-                if (s.dimension.WallThickness > 0)
-                    profile = new IfcCircleHollowProfileDef(db, "", s.dimension.Diameter / 2, s.dimension.WallThickness);
+                if (s.dimension.Magnitude > 0)
+                    profile = new IfcCircleHollowProfileDef(db, "", s.dimension.Offset / 2, s.dimension.Magnitude);
                 else
-                    profile = new IfcCircleProfileDef(db, "", s.dimension.Diameter / 2);
+                    profile = new IfcCircleProfileDef(db, "", s.dimension.Offset / 2);
             }
             if (profile != null)
             {
                 IfcLocalPlacement localPlacement = new IfcLocalPlacement(building.ObjectPlacement,
-                    new IfcAxis2Placement3D(new IfcCartesianPoint(db, s.Info.Center.X + off.X, s.Info.Center.Y + off.Y, s.Height + off.Z)));
+                    new IfcAxis2Placement3D(new IfcCartesianPoint(db, s.Info.ToPoint3d().X + off.X, s.Info.ToPoint3d().Y + off.Y, s.Height + off.Z)));
                 // The extrusion depth is Width minus Height, placed upward from Height; the two
                 // values are taken as top and base levels.
                 IfcProductDefinitionShape pds = IfcProductDefinitionShape.FromSolid(new IfcExtrudedAreaSolid(profile, s.Width - s.Height), new List<int>());
@@ -195,8 +195,8 @@ class PipeNetwork : LandXmlBase
                 }
                 // Z defaults to off.Z and is overwritten by a matching invert entry. The invert
                 // Size replaces Z outright, so off.Z is not added to it.
-                Point3d start = new Point3d(s0.Info.Center.X + off.X, s0.Info.Center.Y + off.Y, off.Z);
-                Point3d end = new Point3d(s1.Info.Center.X + off.X, s1.Info.Center.Y + off.Y, off.Z);
+                Point3d start = new Point3d(s0.Info.ToPoint3d().X + off.X, s0.Info.ToPoint3d().Y + off.Y, off.Z);
+                Point3d end = new Point3d(s1.Info.ToPoint3d().X + off.X, s1.Info.ToPoint3d().Y + off.Y, off.Z);
                 ProfileEntry invStart = null;
                 foreach (ProfileEntry sInv in s0.Entries)
                 {
