@@ -1,0 +1,1380 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// The kernel schema: object definitions, objects, contexts, type objects and the relationships
+	/// that tie them together. Each relationship keeps the inverse lists of the objects it relates.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcObjectDefinition : IfcRoot, IfcDefinitionSelect
+	{
+		internal SET<IfcRelAssigns> mHasAssignments = new SET<IfcRelAssigns>();
+		internal IfcRelNests mNests = null;
+		internal SET<IfcRelNests> mIsNestedBy = new SET<IfcRelNests>();
+		internal IfcRelDeclares mHasContext = null;
+		internal SET<IfcRelAggregates> mIsDecomposedBy = new SET<IfcRelAggregates>();
+		internal IfcRelAggregates mDecomposes = null;
+		internal SET<IfcRelAssociates> mHasAssociations = new SET<IfcRelAssociates>();
+
+		public SET<IfcRelAssigns> HasAssignments { get { return mHasAssignments; } }
+		public IfcRelNests Nests { get { return mNests; } set { if (mNests != null) mNests.mRelatedObjects.Remove(this); mNests = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
+		public SET<IfcRelNests> IsNestedBy { get { return mIsNestedBy; } }
+		public IfcRelDeclares HasContext { get { return mHasContext; } }
+		public SET<IfcRelAggregates> IsDecomposedBy { get { return mIsDecomposedBy; } }
+		public IfcRelAggregates Decomposes { get { return mDecomposes; } set { if (mDecomposes != null) mDecomposes.mRelatedObjects.Remove(this); mDecomposes = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
+		internal IfcRelAggregates ParentAggregation { get { return mDecomposes; } }
+		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
+
+		protected IfcObjectDefinition() : base() { }
+		protected IfcObjectDefinition(DatabaseIfc db) : base(db) { }
+		protected IfcObjectDefinition(DatabaseIfc db, IfcObjectDefinition o, DuplicateOptions options) : base(db, o, options)
+		{
+			// Associations (materials, classifications, documents) follow the copy; the
+			// relationship is shared when the associated resource is already mapped.
+			foreach (IfcRelAssociates associates in o.mHasAssociations)
+			{
+				IfcRelAssociates dup = db.Factory.Duplicate(associates, new DuplicateOptions(options) { DuplicateDownstream = false });
+				dup.RelatedObjects.Add(this);
+			}
+		}
+
+		/// <summary>
+		/// The first aggregation of this object takes every aggregated child; one is created when
+		/// there is none. A child already aggregated elsewhere is moved here.
+		/// </summary>
+		public bool AddAggregated(IfcObjectDefinition child)
+		{
+			if (child == null || child == this)
+				return false;
+			if (mIsDecomposedBy.Count == 0)
+			{
+				new IfcRelAggregates(this, child);
+				return true;
+			}
+			IfcRelAggregates rel = mIsDecomposedBy.First();
+			if (rel.mRelatedObjects.Contains(child))
+				return false;
+			rel.RelatedObjects.Add(child);
+			return true;
+		}
+		public bool AddNested(IfcObjectDefinition child)
+		{
+			if (child == null || child == this)
+				return false;
+			if (mIsNestedBy.Count == 0)
+			{
+				new IfcRelNests(this, child);
+				return true;
+			}
+			IfcRelNests rel = mIsNestedBy.First();
+			if (rel.mRelatedObjects.Contains(child))
+				return false;
+			rel.RelatedObjects.Add(child);
+			return true;
+		}
+		/// <summary>
+		/// The material association is shared with other objects of the same material; the
+		/// previous material association of this object is dropped.
+		/// </summary>
+		public void SetMaterial(IfcMaterialSelect material)
+		{
+			foreach (IfcRelAssociatesMaterial rel in mHasAssociations.OfType<IfcRelAssociatesMaterial>().ToList())
+				rel.RelatedObjects.Remove(this);
+			if (material != null)
+				new IfcRelAssociatesMaterial(material, this);
+		}
+		public IfcMaterialSelect MaterialSelect()
+		{
+			IfcRelAssociatesMaterial rel = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault();
+			return rel == null ? null : rel.RelatingMaterial;
+		}
+		public void AddMaterial(IfcMaterialSelect material)
+		{
+			new IfcRelAssociatesMaterial(material, this);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcObject : IfcObjectDefinition
+	{
+		private string mObjectType = "";
+		internal SET<IfcRelDeclares> mIsDeclaredBy = new SET<IfcRelDeclares>();
+		internal SET<IfcRelDefinesByObject> mDeclares = new SET<IfcRelDefinesByObject>();
+		internal IfcRelDefinesByType mIsTypedBy = null;
+		internal SET<IfcRelDefinesByProperties> mIsDefinedBy = new SET<IfcRelDefinesByProperties>();
+
+		public string ObjectType { get { return mObjectType; } set { mObjectType = value ?? ""; } }
+		public SET<IfcRelDeclares> IsDeclaredBy { get { return mIsDeclaredBy; } }
+		public IfcRelDefinesByType IsTypedBy { get { return mIsTypedBy; } set { if (mIsTypedBy != null) mIsTypedBy.mRelatedObjects.Remove(this); mIsTypedBy = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
+		public SET<IfcRelDefinesByProperties> IsDefinedBy { get { return mIsDefinedBy; } }
+		public IfcTypeObject RelatingType() { return mIsTypedBy == null ? null : mIsTypedBy.RelatingType; }
+
+		protected IfcObject() : base() { }
+		protected IfcObject(DatabaseIfc db) : base(db) { }
+		protected IfcObject(DatabaseIfc db, IfcObject o, DuplicateOptions options) : base(db, o, options)
+		{
+			mObjectType = o.mObjectType;
+			if (o.mIsTypedBy != null)
+			{
+				IfcTypeObject type = db.Factory.Duplicate(o.mIsTypedBy.RelatingType, new DuplicateOptions(options) { DuplicateDownstream = false });
+				setRelatingType(type);
+			}
+			foreach (IfcRelDefinesByProperties rdp in o.mIsDefinedBy)
+			{
+				IfcRelDefinesByProperties dup = db.Factory.Duplicate(rdp, new DuplicateOptions(options) { DuplicateDownstream = false });
+				dup.RelatedObjects.Add(this);
+			}
+		}
+		/// <summary>
+		/// A type shares one typing relationship with all its occurrences; this object leaves its
+		/// previous type first.
+		/// </summary>
+		public void setRelatingType(IfcTypeObject type)
+		{
+			if (type == null)
+			{
+				IsTypedBy = null;
+				return;
+			}
+			if (mIsTypedBy != null && mIsTypedBy.RelatingType == type)
+				return;
+			if (type.mTypes != null)
+				IsTypedBy = type.mTypes;
+			else
+				IsTypedBy = new IfcRelDefinesByType(this, type);
+		}
+		/// <summary>
+		/// Property sets are shared through their defining relationship; one is created for a set
+		/// not yet defining anything.
+		/// </summary>
+		public void AddPropertySet(IfcPropertySetDefinition pset)
+		{
+			foreach (IfcRelDefinesByProperties rel in mIsDefinedBy)
+				if (rel.RelatingPropertyDefinition.Contains(pset))
+					return;
+			new IfcRelDefinesByProperties(this, pset);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mObjectType) ? ",$" : ",'" + ParserSTEP.Encode(mObjectType) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mObjectType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC4 context of a project or project library. IFC2x3 writes the project with the same
+	/// attributes, directly below IfcObject.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcContext : IfcObject
+	{
+		private string mLongName = "";
+		private string mPhase = "";
+		internal SET<IfcRepresentationContext> mRepresentationContexts = new SET<IfcRepresentationContext>();
+		private IfcUnitAssignment mUnitsInContext = null;
+		internal SET<IfcRelDeclares> mDeclares = new SET<IfcRelDeclares>();
+
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+		public string Phase { get { return mPhase; } set { mPhase = value ?? ""; } }
+		public SET<IfcRepresentationContext> RepresentationContexts { get { return mRepresentationContexts; } }
+		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
+		public new SET<IfcRelDeclares> Declares { get { return mDeclares; } }
+
+		protected IfcContext() : base() { }
+		protected IfcContext(DatabaseIfc db) : base(db) { }
+		protected IfcContext(DatabaseIfc db, IfcContext c, DuplicateOptions options) : base(db, c, options)
+		{
+			mLongName = c.mLongName;
+			mPhase = c.mPhase;
+			foreach (IfcRepresentationContext context in c.mRepresentationContexts)
+				mRepresentationContexts.Add(db.Factory.Duplicate(context, options));
+			if (c.mUnitsInContext != null)
+				mUnitsInContext = db.Factory.Duplicate(c.mUnitsInContext, options);
+		}
+		/// <summary>
+		/// Declares a definition within this context, sharing the first declaring relationship.
+		/// </summary>
+		public void AddDeclared(IfcDefinitionSelect definition)
+		{
+			if (mDeclares.Count == 0)
+				new IfcRelDeclares(this, definition);
+			else if (!mDeclares.First().mRelatedDefinitions.Contains(definition))
+				mDeclares.First().RelatedDefinitions.Add(definition);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mLongName) ? ",$" : ",'" + ParserSTEP.Encode(mLongName) + "'") +
+				(string.IsNullOrEmpty(mPhase) ? ",$" : ",'" + ParserSTEP.Encode(mPhase) + "'") +
+				(mRepresentationContexts.Count == 0 ? ",$" : ",(" + string.Join(",", mRepresentationContexts.Select(x => "#" + x.StepId)) + ")") +
+				(mUnitsInContext == null ? ",$" : ",#" + mUnitsInContext.StepId);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPhase = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (int id in ParserSTEP.StripListLink(str, ref pos, len))
+				if (dictionary.TryGetValue(id, out BaseClassIfc context) && context is IfcRepresentationContext rc)
+					mRepresentationContexts.Add(rc);
+			int units = ParserSTEP.StripLink(str, ref pos, len);
+			if (units > 0 && dictionary.TryGetValue(units, out BaseClassIfc ua))
+				mUnitsInContext = ua as IfcUnitAssignment;
+		}
+	}
+
+	[Serializable]
+	public partial class IfcProject : IfcContext, IfcSpatialReferenceSelect
+	{
+		internal IfcProject() : base() { }
+		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// A project in a database becomes that database's project; it is declared with the units
+		/// of the database and a model context.
+		/// </summary>
+		public IfcProject(DatabaseIfc db, string name) : base(db)
+		{
+			Name = name;
+			initProject(IfcUnitAssignment.Length.Millimetre);
+		}
+		public IfcProject(DatabaseIfc db, string name, IfcUnitAssignment.Length length) : base(db)
+		{
+			Name = name;
+			initProject(length);
+		}
+		/// <summary>
+		/// The project is made in the database of the spatial element, which is aggregated under it.
+		/// </summary>
+		public IfcProject(IfcSpatialElement facility, string name, IfcUnitAssignment.Length length) : base(facility.Database)
+		{
+			Name = name;
+			initProject(length);
+			AddAggregated(facility);
+		}
+		public IfcProject(IfcSpatialElement facility, string name) : this(facility, name, IfcUnitAssignment.Length.Millimetre) { }
+		public IfcProject(IfcSpatialElement facility, string name, IfcUnitAssignment units) : base(facility.Database)
+		{
+			Name = name;
+			initProject(IfcUnitAssignment.Length.Millimetre);
+			if (units != null)
+				UnitsInContext = units;
+			AddAggregated(facility);
+		}
+		private void initProject(IfcUnitAssignment.Length length)
+		{
+			mDatabase.Project = this;
+			UnitsInContext = new IfcUnitAssignment(mDatabase).SetUnits(length);
+			IfcGeometricRepresentationContext context = mDatabase.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model);
+			if (context != null)
+				mRepresentationContexts.Add(context);
+		}
+		/// <summary>
+		/// The building reached first through the aggregation tree, site by site.
+		/// </summary>
+		public IfcBuilding UppermostBuilding()
+		{
+			foreach (IfcObjectDefinition o in IsDecomposedBy.SelectMany(x => x.RelatedObjects))
+			{
+				if (o is IfcBuilding building)
+					return building;
+				foreach (IfcObjectDefinition c in o.IsDecomposedBy.SelectMany(x => x.RelatedObjects))
+					if (c is IfcBuilding b)
+						return b;
+			}
+			return null;
+		}
+		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
+		public IfcSpatialElement RootElement() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(); }
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcProjectLibrary : IfcContext
+	{
+		internal IfcProjectLibrary() : base() { }
+		internal IfcProjectLibrary(DatabaseIfc db, IfcProjectLibrary l, DuplicateOptions options) : base(db, l, options) { }
+		public IfcProjectLibrary(DatabaseIfc db, string name) : base(db) { Name = name; }
+		public IfcProjectLibrary(IfcProject project, string name) : base(project.Database)
+		{
+			Name = name;
+			new IfcRelDeclares(project, this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? "" : base.BuildStringSTEP(release); }
+	}
+
+	#region Type objects
+	[Serializable]
+	public partial class IfcTypeObject : IfcObjectDefinition
+	{
+		private string mApplicableOccurrence = "";
+		internal SET<IfcPropertySetDefinition> mHasPropertySets = new SET<IfcPropertySetDefinition>();
+		internal IfcRelDefinesByType mTypes = null;
+
+		public string ApplicableOccurrence { get { return mApplicableOccurrence; } set { mApplicableOccurrence = value ?? ""; } }
+		public SET<IfcPropertySetDefinition> HasPropertySets { get { return mHasPropertySets; } }
+		public IfcRelDefinesByType Types { get { return mTypes; } }
+		public IfcRelDefinesByType ObjectTypeOf { get { return mTypes; } }
+
+		internal IfcTypeObject() : base() { }
+		protected IfcTypeObject(DatabaseIfc db) : base(db) { }
+		public IfcTypeObject(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcTypeObject(DatabaseIfc db, IfcTypeObject t, DuplicateOptions options) : base(db, t, options)
+		{
+			mApplicableOccurrence = t.mApplicableOccurrence;
+			foreach (IfcPropertySetDefinition pset in t.mHasPropertySets)
+				mHasPropertySets.Add(db.Factory.Duplicate(pset, options));
+		}
+		public void AddPropertySet(IfcPropertySetDefinition pset) { if (!mHasPropertySets.Contains(pset)) mHasPropertySets.Add(pset); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mApplicableOccurrence) ? ",$" : ",'" + ParserSTEP.Encode(mApplicableOccurrence) + "'") +
+				(mHasPropertySets.Count == 0 ? ",$" : ",(" + string.Join(",", mHasPropertySets.Select(x => "#" + x.StepId)) + ")");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mApplicableOccurrence = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (int id in ParserSTEP.StripListLink(str, ref pos, len))
+				if (dictionary.TryGetValue(id, out BaseClassIfc pset) && pset is IfcPropertySetDefinition psd)
+					mHasPropertySets.Add(psd);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
+	{
+		internal LIST<IfcRepresentationMap> mRepresentationMaps = new LIST<IfcRepresentationMap>();
+		private string mTag = "";
+		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
+
+		public LIST<IfcRepresentationMap> RepresentationMaps { get { return mRepresentationMaps; } }
+		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
+		public SET<IfcRelAssignsToProduct> ReferencedBy { get { return mReferencedBy; } }
+
+		protected IfcTypeProduct() : base() { }
+		protected IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		protected IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
+		{
+			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
+				mRepresentationMaps.Add(db.Factory.Duplicate(map, options));
+			mTag = t.mTag;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (mRepresentationMaps.Count == 0 ? ",$" : ",(" + string.Join(",", mRepresentationMaps.Select(x => "#" + x.StepId)) + ")") +
+				(string.IsNullOrEmpty(mTag) ? ",$" : ",'" + ParserSTEP.Encode(mTag) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			foreach (int id in ParserSTEP.StripListLink(str, ref pos, len))
+				if (dictionary.TryGetValue(id, out BaseClassIfc map) && map is IfcRepresentationMap rm)
+					mRepresentationMaps.Add(rm);
+			mTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcTypeProcess : IfcTypeObject
+	{
+		private string mIdentification = "", mLongDescription = "", mProcessType = "";
+		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
+		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
+		public string ProcessType { get { return mProcessType; } set { mProcessType = value ?? ""; } }
+
+		protected IfcTypeProcess() : base() { }
+		protected IfcTypeProcess(DatabaseIfc db) : base(db) { }
+		protected IfcTypeProcess(DatabaseIfc db, IfcTypeProcess t, DuplicateOptions options) : base(db, t, options) { mIdentification = t.mIdentification; mLongDescription = t.mLongDescription; mProcessType = t.mProcessType; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + optionalString(mIdentification) + optionalString(mLongDescription) + optionalString(mProcessType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mLongDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mProcessType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal static string optionalString(string s) { return string.IsNullOrEmpty(s) ? ",$" : ",'" + ParserSTEP.Encode(s) + "'"; }
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcTypeResource : IfcTypeObject, IfcResourceSelect
+	{
+		private string mIdentification = "", mLongDescription = "", mResourceType = "";
+		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
+		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
+		public string ResourceType { get { return mResourceType; } set { mResourceType = value ?? ""; } }
+
+		protected IfcTypeResource() : base() { }
+		protected IfcTypeResource(DatabaseIfc db) : base(db) { }
+		protected IfcTypeResource(DatabaseIfc db, IfcTypeResource t, DuplicateOptions options) : base(db, t, options) { mIdentification = t.mIdentification; mLongDescription = t.mLongDescription; mResourceType = t.mResourceType; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mIdentification) + IfcTypeProcess.optionalString(mLongDescription) + IfcTypeProcess.optionalString(mResourceType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mLongDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mResourceType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Relationships
+	[Serializable]
+	public abstract partial class IfcRelationship : IfcRoot
+	{
+		protected IfcRelationship() : base() { }
+		protected IfcRelationship(DatabaseIfc db) : base(db) { }
+		protected IfcRelationship(DatabaseIfc db, IfcRelationship r, DuplicateOptions options) : base(db, r, options) { }
+		internal static string writeSet(IEnumerable<BaseClassIfc> items) { return "(" + string.Join(",", items.Where(x => x != null).Select(x => "#" + x.StepId)) + ")"; }
+		internal static string writeLink(BaseClassIfc item) { return item == null ? "$" : "#" + item.StepId; }
+		internal static T link<T>(ConcurrentDictionary<int, BaseClassIfc> dictionary, int id) where T : class
+		{
+			BaseClassIfc result = null;
+			if (id > 0 && dictionary.TryGetValue(id, out result))
+				return result as T;
+			return null;
+		}
+		internal static List<T> links<T>(ConcurrentDictionary<int, BaseClassIfc> dictionary, List<int> ids) where T : class
+		{
+			List<T> result = new List<T>();
+			foreach (int id in ids)
+			{
+				T t = link<T>(dictionary, id);
+				if (t != null)
+					result.Add(t);
+			}
+			return result;
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcRelDecomposes : IfcRelationship
+	{
+		protected IfcRelDecomposes() : base() { }
+		protected IfcRelDecomposes(DatabaseIfc db) : base(db) { }
+		protected IfcRelDecomposes(DatabaseIfc db, IfcRelDecomposes r, DuplicateOptions options) : base(db, r, options) { }
+	}
+
+	/// <summary>
+	/// Whole and parts: the relating object lists this relationship in IsDecomposedBy, each part
+	/// in Decomposes.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelAggregates : IfcRelDecomposes
+	{
+		private IfcObjectDefinition mRelatingObject = null;
+		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
+
+		public IfcObjectDefinition RelatingObject
+		{
+			get { return mRelatingObject; }
+			set
+			{
+				if (mRelatingObject == value)
+					return;
+				if (mRelatingObject != null)
+					mRelatingObject.mIsDecomposedBy.Remove(this);
+				mRelatingObject = value;
+				if (value != null && !value.mIsDecomposedBy.Contains(this))
+					value.mIsDecomposedBy.Add(this);
+			}
+		}
+		public SET<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+
+		internal IfcRelAggregates() : base() { }
+		internal IfcRelAggregates(DatabaseIfc db, IfcRelAggregates r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingObject = db.Factory.Duplicate(r.mRelatingObject, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
+		}
+		public IfcRelAggregates(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		public IfcRelAggregates(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
+		public IfcRelAggregates(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcObjectDefinition o in e.NewItems)
+					if (o != null && o.mDecomposes != this)
+					{
+						if (o.mDecomposes != null)
+							o.mDecomposes.mRelatedObjects.Remove(o);
+						o.mDecomposes = this;
+					}
+			if (e.OldItems != null)
+				foreach (IfcObjectDefinition o in e.OldItems)
+					if (o != null && o.mDecomposes == this)
+						o.mDecomposes = null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingObject == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingObject.StepId + "," + writeSet(mRelatedObjects);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingObject = link<IfcObjectDefinition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedObjects.AddRange(links<IfcObjectDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// Ordered nesting: the relating object lists this relationship in IsNestedBy, each nested
+	/// object in Nests.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelNests : IfcRelDecomposes
+	{
+		private IfcObjectDefinition mRelatingObject = null;
+		internal LIST<IfcObjectDefinition> mRelatedObjects = new LIST<IfcObjectDefinition>();
+
+		public IfcObjectDefinition RelatingObject
+		{
+			get { return mRelatingObject; }
+			set
+			{
+				if (mRelatingObject == value)
+					return;
+				if (mRelatingObject != null)
+					mRelatingObject.mIsNestedBy.Remove(this);
+				mRelatingObject = value;
+				if (value != null && !value.mIsNestedBy.Contains(this))
+					value.mIsNestedBy.Add(this);
+			}
+		}
+		public LIST<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+
+		internal IfcRelNests() : base() { }
+		internal IfcRelNests(DatabaseIfc db, IfcRelNests r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingObject = db.Factory.Duplicate(r.mRelatingObject, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
+		}
+		public IfcRelNests(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		public IfcRelNests(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
+		public IfcRelNests(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcObjectDefinition o in e.NewItems)
+					if (o != null && o.mNests != this)
+					{
+						if (o.mNests != null)
+							o.mNests.mRelatedObjects.Remove(o);
+						o.mNests = this;
+					}
+			if (e.OldItems != null)
+				foreach (IfcObjectDefinition o in e.OldItems)
+					if (o != null && o.mNests == this)
+						o.mNests = null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingObject == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingObject.StepId + "," + writeSet(mRelatedObjects);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingObject = link<IfcObjectDefinition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedObjects.AddRange(links<IfcObjectDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// IFC4: the opening voids the element; IFC2x3 writes the same attributes below IfcRelConnects.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelVoidsElement : IfcRelDecomposes
+	{
+		private IfcElement mRelatingBuildingElement = null;
+		private IfcFeatureElementSubtraction mRelatedOpeningElement = null;
+
+		public IfcElement RelatingBuildingElement
+		{
+			get { return mRelatingBuildingElement; }
+			set { if (mRelatingBuildingElement != null) mRelatingBuildingElement.mHasOpenings.Remove(this); mRelatingBuildingElement = value; if (value != null && !value.mHasOpenings.Contains(this)) value.mHasOpenings.Add(this); }
+		}
+		public IfcFeatureElementSubtraction RelatedOpeningElement
+		{
+			get { return mRelatedOpeningElement; }
+			set { if (mRelatedOpeningElement != null) mRelatedOpeningElement.mVoidsElement = null; mRelatedOpeningElement = value; if (value != null) value.mVoidsElement = this; }
+		}
+
+		internal IfcRelVoidsElement() : base() { }
+		internal IfcRelVoidsElement(DatabaseIfc db, IfcRelVoidsElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingBuildingElement = db.Factory.Duplicate(r.mRelatingBuildingElement, new DuplicateOptions(options) { DuplicateDownstream = false });
+			RelatedOpeningElement = db.Factory.Duplicate(r.mRelatedOpeningElement, options);
+		}
+		public IfcRelVoidsElement(IfcElement host, IfcFeatureElementSubtraction opening) : base(host.Database)
+		{
+			RelatingBuildingElement = host;
+			RelatedOpeningElement = opening;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingBuildingElement == null || mRelatedOpeningElement == null)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingBuildingElement.StepId + ",#" + mRelatedOpeningElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedOpeningElement = link<IfcFeatureElementSubtraction>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelProjectsElement : IfcRelDecomposes
+	{
+		private IfcElement mRelatingElement = null;
+		private IfcFeatureElementAddition mRelatedFeatureElement = null;
+
+		public IfcElement RelatingElement
+		{
+			get { return mRelatingElement; }
+			set { if (mRelatingElement != null) mRelatingElement.mHasProjections.Remove(this); mRelatingElement = value; if (value != null && !value.mHasProjections.Contains(this)) value.mHasProjections.Add(this); }
+		}
+		public IfcFeatureElementAddition RelatedFeatureElement
+		{
+			get { return mRelatedFeatureElement; }
+			set { if (mRelatedFeatureElement != null) mRelatedFeatureElement.mProjectsElements = null; mRelatedFeatureElement = value; if (value != null) value.mProjectsElements = this; }
+		}
+
+		internal IfcRelProjectsElement() : base() { }
+		internal IfcRelProjectsElement(DatabaseIfc db, IfcRelProjectsElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingElement = db.Factory.Duplicate(r.mRelatingElement, new DuplicateOptions(options) { DuplicateDownstream = false });
+			RelatedFeatureElement = db.Factory.Duplicate(r.mRelatedFeatureElement, options);
+		}
+		public IfcRelProjectsElement(IfcElement host, IfcFeatureElementAddition projection) : base(host.Database)
+		{
+			RelatingElement = host;
+			RelatedFeatureElement = projection;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingElement == null || mRelatedFeatureElement == null)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingElement.StepId + ",#" + mRelatedFeatureElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedFeatureElement = link<IfcFeatureElementAddition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcRelDeclares : IfcRelationship
+	{
+		private IfcContext mRelatingContext = null;
+		internal SET<IfcDefinitionSelect> mRelatedDefinitions = new SET<IfcDefinitionSelect>();
+
+		public IfcContext RelatingContext
+		{
+			get { return mRelatingContext; }
+			set { if (mRelatingContext != null) mRelatingContext.mDeclares.Remove(this); mRelatingContext = value; if (value != null && !value.mDeclares.Contains(this)) value.mDeclares.Add(this); }
+		}
+		public SET<IfcDefinitionSelect> RelatedDefinitions { get { return mRelatedDefinitions; } }
+
+		internal IfcRelDeclares() : base() { }
+		internal IfcRelDeclares(DatabaseIfc db, IfcRelDeclares r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingContext = db.Factory.Duplicate(r.mRelatingContext, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedDefinitions.AddRange(r.mRelatedDefinitions.Select(x => db.Factory.Duplicate(x as BaseClassIfc, options) as IfcDefinitionSelect));
+		}
+		public IfcRelDeclares(IfcContext context) : base(context.Database) { RelatingContext = context; }
+		public IfcRelDeclares(IfcContext context, IfcDefinitionSelect definition) : this(context) { mRelatedDefinitions.Add(definition); }
+		public IfcRelDeclares(IfcContext context, IEnumerable<IfcDefinitionSelect> definitions) : this(context) { mRelatedDefinitions.AddRange(definitions); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedDefinitions.CollectionChanged += relatedDefinitions_CollectionChanged;
+		}
+		private void relatedDefinitions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcDefinitionSelect d in e.NewItems)
+				{
+					if (d is IfcObjectDefinition od)
+						od.mHasContext = this;
+					else if (d is IfcPropertyDefinition pd)
+						pd.mHasContext = this;
+				}
+			if (e.OldItems != null)
+				foreach (IfcDefinitionSelect d in e.OldItems)
+				{
+					if (d is IfcObjectDefinition od && od.mHasContext == this)
+						od.mHasContext = null;
+					else if (d is IfcPropertyDefinition pd && pd.mHasContext == this)
+						pd.mHasContext = null;
+				}
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatingContext == null || mRelatedDefinitions.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingContext.StepId + "," + writeSet(mRelatedDefinitions.OfType<BaseClassIfc>());
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingContext = link<IfcContext>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedDefinitions.AddRange(links<IfcDefinitionSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcRelDefines : IfcRelationship
+	{
+		protected IfcRelDefines() : base() { }
+		protected IfcRelDefines(DatabaseIfc db) : base(db) { }
+		protected IfcRelDefines(DatabaseIfc db, IfcRelDefines r, DuplicateOptions options) : base(db, r, options) { }
+	}
+
+	/// <summary>
+	/// Property sets of objects: each object lists this relationship in IsDefinedBy and each set
+	/// in DefinesOccurrence. IFC4 allows several sets (IfcPropertySetDefinitionSet); IFC2x3 writes
+	/// the first.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelDefinesByProperties : IfcRelDefines
+	{
+		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
+		internal SET<IfcPropertySetDefinition> mRelatingPropertyDefinition = new SET<IfcPropertySetDefinition>();
+
+		public SET<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+		public SET<IfcPropertySetDefinition> RelatingPropertyDefinition { get { return mRelatingPropertyDefinition; } }
+
+		internal IfcRelDefinesByProperties() : base() { }
+		internal IfcRelDefinesByProperties(DatabaseIfc db, IfcRelDefinesByProperties r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRelatingPropertyDefinition.AddRange(r.mRelatingPropertyDefinition.Select(x => db.Factory.Duplicate(x, options)));
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
+		}
+		public IfcRelDefinesByProperties(IfcPropertySetDefinition pset) : base(pset.Database) { mRelatingPropertyDefinition.Add(pset); }
+		public IfcRelDefinesByProperties(IfcObjectDefinition related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.Add(related); }
+		public IfcRelDefinesByProperties(IEnumerable<IfcObjectDefinition> related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.AddRange(related); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+			mRelatingPropertyDefinition.CollectionChanged += relatingPropertyDefinition_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcObjectDefinition o in e.NewItems)
+				{
+					if (o is IfcObject obj && !obj.mIsDefinedBy.Contains(this))
+						obj.mIsDefinedBy.Add(this);
+					else if (o is IfcContext context && !context.mIsDefinedBy.Contains(this))
+						context.mIsDefinedBy.Add(this);
+				}
+			if (e.OldItems != null)
+				foreach (IfcObjectDefinition o in e.OldItems)
+					if (o is IfcObject obj)
+						obj.mIsDefinedBy.Remove(this);
+		}
+		private void relatingPropertyDefinition_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcPropertySetDefinition pset in e.NewItems)
+					if (pset != null && !pset.mDefinesOccurrence.Contains(this))
+						pset.mDefinesOccurrence.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcPropertySetDefinition pset in e.OldItems)
+					if (pset != null)
+						pset.mDefinesOccurrence.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatedObjects.Count == 0 || mRelatingPropertyDefinition.Count == 0)
+				return "";
+			string psets = mRelatingPropertyDefinition.Count == 1 || release < ReleaseVersion.IFC4 ? "#" + mRelatingPropertyDefinition.First().StepId : writeSet(mRelatingPropertyDefinition);
+			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + "," + psets;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedObjects.AddRange(links<IfcObjectDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			// A single set is a link; a set of sets (IFC4) is a list of links.
+			while (pos < len && str[pos] == ' ')
+				pos++;
+			if (pos < len && str[pos] == '(')
+				mRelatingPropertyDefinition.AddRange(links<IfcPropertySetDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			else
+			{
+				IfcPropertySetDefinition pset = link<IfcPropertySetDefinition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+				if (pset != null)
+					mRelatingPropertyDefinition.Add(pset);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Typing of occurrences: the type holds this relationship in Types, each occurrence in
+	/// IsTypedBy.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelDefinesByType : IfcRelDefines
+	{
+		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
+		private IfcTypeObject mRelatingType = null;
+
+		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
+		public IfcTypeObject RelatingType
+		{
+			get { return mRelatingType; }
+			set { if (mRelatingType != null && mRelatingType.mTypes == this) mRelatingType.mTypes = null; mRelatingType = value; if (value != null) value.mTypes = this; }
+		}
+
+		internal IfcRelDefinesByType() : base() { }
+		internal IfcRelDefinesByType(DatabaseIfc db, IfcRelDefinesByType r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingType = db.Factory.Duplicate(r.mRelatingType, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
+		}
+		public IfcRelDefinesByType(IfcTypeObject type) : base(type.Database) { RelatingType = type; }
+		public IfcRelDefinesByType(IfcObject related, IfcTypeObject type) : this(type) { mRelatedObjects.Add(related); }
+		public IfcRelDefinesByType(IEnumerable<IfcObject> related, IfcTypeObject type) : this(type) { mRelatedObjects.AddRange(related); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcObject o in e.NewItems)
+					if (o != null && o.mIsTypedBy != this)
+					{
+						if (o.mIsTypedBy != null)
+							o.mIsTypedBy.mRelatedObjects.Remove(o);
+						o.mIsTypedBy = this;
+					}
+			if (e.OldItems != null)
+				foreach (IfcObject o in e.OldItems)
+					if (o != null && o.mIsTypedBy == this)
+						o.mIsTypedBy = null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingType == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingType.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			List<IfcObject> related = links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len));
+			RelatingType = link<IfcTypeObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedObjects.AddRange(related);
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcRelDefinesByObject : IfcRelDefines
+	{
+		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
+		private IfcObject mRelatingObject = null;
+
+		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
+		public IfcObject RelatingObject
+		{
+			get { return mRelatingObject; }
+			set { if (mRelatingObject != null) mRelatingObject.mDeclares.Remove(this); mRelatingObject = value; if (value != null && !value.mDeclares.Contains(this)) value.mDeclares.Add(this); }
+		}
+
+		internal IfcRelDefinesByObject() : base() { }
+		internal IfcRelDefinesByObject(DatabaseIfc db, IfcRelDefinesByObject r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingObject = db.Factory.Duplicate(r.mRelatingObject, options);
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatingObject == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingObject.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedObjects.AddRange(links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			RelatingObject = link<IfcObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcRelDefinesByTemplate : IfcRelDefines
+	{
+		internal SET<IfcPropertySetDefinition> mRelatedPropertySets = new SET<IfcPropertySetDefinition>();
+		private IfcPropertySetTemplate mRelatingTemplate = null;
+
+		public SET<IfcPropertySetDefinition> RelatedPropertySets { get { return mRelatedPropertySets; } }
+		public IfcPropertySetTemplate RelatingTemplate { get { return mRelatingTemplate; } set { mRelatingTemplate = value; } }
+
+		internal IfcRelDefinesByTemplate() : base() { }
+		internal IfcRelDefinesByTemplate(DatabaseIfc db, IfcRelDefinesByTemplate r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingTemplate = db.Factory.Duplicate(r.mRelatingTemplate, options);
+			mRelatedPropertySets.AddRange(r.mRelatedPropertySets.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelDefinesByTemplate(IEnumerable<IfcPropertySetDefinition> related, IfcPropertySetTemplate template) : base(template.Database)
+		{
+			mRelatingTemplate = template;
+			mRelatedPropertySets.AddRange(related);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatingTemplate == null || mRelatedPropertySets.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedPropertySets) + ",#" + mRelatingTemplate.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedPropertySets.AddRange(links<IfcPropertySetDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mRelatingTemplate = link<IfcPropertySetTemplate>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	#region Assignments
+	/// <summary>
+	/// Assignment of objects: each related object lists this relationship in HasAssignments.
+	/// RelatedObjectsType is written unset; IFC2x3 assigns objects only.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcRelAssigns : IfcRelationship
+	{
+		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
+		public SET<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+
+		protected IfcRelAssigns() : base() { }
+		protected IfcRelAssigns(DatabaseIfc db) : base(db) { }
+		protected IfcRelAssigns(DatabaseIfc db, IfcRelAssigns r, DuplicateOptions options) : base(db, r, options)
+		{
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
+		}
+		protected IfcRelAssigns(IfcObjectDefinition related) : base(related.Database) { mRelatedObjects.Add(related); }
+		protected IfcRelAssigns(IEnumerable<IfcObjectDefinition> related, DatabaseIfc db) : base(db) { mRelatedObjects.AddRange(related.Where(x => x != null)); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcObjectDefinition o in e.NewItems)
+					if (o != null && !o.mHasAssignments.Contains(this))
+						o.mHasAssignments.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcObjectDefinition o in e.OldItems)
+					if (o != null)
+						o.mHasAssignments.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			IEnumerable<IfcObjectDefinition> related = release < ReleaseVersion.IFC4 ? mRelatedObjects.Where(x => x is IfcObject) : mRelatedObjects;
+			return base.BuildStringSTEP(release) + "," + writeSet(related) + ",$";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedObjects.AddRange(links<IfcObjectDefinition>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			ParserSTEP.StripField(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssignsToGroup : IfcRelAssigns
+	{
+		private IfcGroup mRelatingGroup = null;
+		public IfcGroup RelatingGroup
+		{
+			get { return mRelatingGroup; }
+			set { if (mRelatingGroup != null) mRelatingGroup.mIsGroupedBy.Remove(this); mRelatingGroup = value; if (value != null && !value.mIsGroupedBy.Contains(this)) value.mIsGroupedBy.Add(this); }
+		}
+
+		internal IfcRelAssignsToGroup() : base() { }
+		internal IfcRelAssignsToGroup(DatabaseIfc db, IfcRelAssignsToGroup r, DuplicateOptions options) : base(db, r, options) { RelatingGroup = db.Factory.Duplicate(r.mRelatingGroup, new DuplicateOptions(options) { DuplicateDownstream = false }); }
+		public IfcRelAssignsToGroup(IfcGroup group) : base(group.Database) { RelatingGroup = group; }
+		public IfcRelAssignsToGroup(IfcObjectDefinition related, IfcGroup group) : base(related) { RelatingGroup = group; }
+		public IfcRelAssignsToGroup(IEnumerable<IfcObjectDefinition> related, IfcGroup group) : base(related, group.Database) { RelatingGroup = group; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingGroup == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingGroup.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingGroup = link<IfcGroup>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssignsToProduct : IfcRelAssigns
+	{
+		private IfcProductSelect mRelatingProduct = null;
+		public IfcProductSelect RelatingProduct
+		{
+			get { return mRelatingProduct; }
+			set
+			{
+				if (mRelatingProduct is IfcProduct oldProduct) oldProduct.mReferencedBy.Remove(this);
+				else if (mRelatingProduct is IfcTypeProduct oldType) oldType.mReferencedBy.Remove(this);
+				mRelatingProduct = value;
+				if (value is IfcProduct product && !product.mReferencedBy.Contains(this)) product.mReferencedBy.Add(this);
+				else if (value is IfcTypeProduct type && !type.mReferencedBy.Contains(this)) type.mReferencedBy.Add(this);
+			}
+		}
+
+		internal IfcRelAssignsToProduct() : base() { }
+		internal IfcRelAssignsToProduct(DatabaseIfc db, IfcRelAssignsToProduct r, DuplicateOptions options) : base(db, r, options) { RelatingProduct = db.Factory.Duplicate(r.mRelatingProduct as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProductSelect; }
+		public IfcRelAssignsToProduct(IfcObjectDefinition related, IfcProductSelect relating) : base(related) { RelatingProduct = relating; }
+		public IfcRelAssignsToProduct(IEnumerable<IfcObjectDefinition> related, IfcProductSelect relating) : base(related, (relating as BaseClassIfc).Database) { RelatingProduct = relating; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingProduct == null || mRelatedObjects.Count == 0 || (release < ReleaseVersion.IFC4 && !(mRelatingProduct is IfcProduct)))
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingProduct.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingProduct = link<IfcProductSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssignsToProcess : IfcRelAssigns
+	{
+		private IfcProcessSelect mRelatingProcess = null;
+		private IfcMeasureWithUnit mQuantityInProcess = null;
+		public IfcProcessSelect RelatingProcess
+		{
+			get { return mRelatingProcess; }
+			set
+			{
+				if (mRelatingProcess is IfcProcess oldProcess) oldProcess.mOperatesOn.Remove(this);
+				mRelatingProcess = value;
+				if (value is IfcProcess process && !process.mOperatesOn.Contains(this)) process.mOperatesOn.Add(this);
+			}
+		}
+		public IfcMeasureWithUnit QuantityInProcess { get { return mQuantityInProcess; } set { mQuantityInProcess = value; } }
+
+		internal IfcRelAssignsToProcess() : base() { }
+		internal IfcRelAssignsToProcess(DatabaseIfc db, IfcRelAssignsToProcess r, DuplicateOptions options) : base(db, r, options) { RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProcessSelect; }
+		public IfcRelAssignsToProcess(IfcProcessSelect relating, IfcObjectDefinition related) : base(related) { RelatingProcess = relating; }
+		public IfcRelAssignsToProcess(IfcProcessSelect relating, IEnumerable<IfcObjectDefinition> related) : base(related, (relating as BaseClassIfc).Database) { RelatingProcess = relating; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingProcess == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingProcess.StepId + "," + writeLink(mQuantityInProcess);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingProcess = link<IfcProcessSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mQuantityInProcess = link<IfcMeasureWithUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssignsToControl : IfcRelAssigns
+	{
+		private IfcControl mRelatingControl = null;
+		public IfcControl RelatingControl
+		{
+			get { return mRelatingControl; }
+			set { if (mRelatingControl != null) mRelatingControl.mControls.Remove(this); mRelatingControl = value; if (value != null && !value.mControls.Contains(this)) value.mControls.Add(this); }
+		}
+
+		internal IfcRelAssignsToControl() : base() { }
+		internal IfcRelAssignsToControl(DatabaseIfc db, IfcRelAssignsToControl r, DuplicateOptions options) : base(db, r, options) { RelatingControl = db.Factory.Duplicate(r.mRelatingControl, new DuplicateOptions(options) { DuplicateDownstream = false }); }
+		public IfcRelAssignsToControl(IfcControl relating, IfcObjectDefinition related) : base(related) { RelatingControl = relating; }
+		public IfcRelAssignsToControl(IfcControl relating, IEnumerable<IfcObjectDefinition> related) : base(related, relating.Database) { RelatingControl = relating; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingControl == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingControl.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingControl = link<IfcControl>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC2x3 only: tasks assigned to a work control with their schedule time. IFC4 writes the
+	/// plain control assignment (the time is held by the task there).
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelAssignsTasks : IfcRelAssignsToControl
+	{
+		private IfcScheduleTimeControl mTimeForTask = null;
+		public IfcScheduleTimeControl TimeForTask { get { return mTimeForTask; } set { mTimeForTask = value; } }
+
+		internal IfcRelAssignsTasks() : base() { }
+		internal IfcRelAssignsTasks(DatabaseIfc db, IfcRelAssignsTasks r, DuplicateOptions options) : base(db, r, options) { mTimeForTask = db.Factory.Duplicate(r.mTimeForTask, options); }
+		public IfcRelAssignsTasks(IfcWorkControl relating, IfcTask related) : base(relating, related) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcRelAssignsToControl" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (string.IsNullOrEmpty(str) || release >= ReleaseVersion.IFC4)
+				return str;
+			return str + "," + writeLink(mTimeForTask);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				mTimeForTask = link<IfcScheduleTimeControl>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Associations
+	/// <summary>
+	/// Association of external information: each related definition lists this relationship in
+	/// HasAssociations.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcRelAssociates : IfcRelationship
+	{
+		internal SET<IfcDefinitionSelect> mRelatedObjects = new SET<IfcDefinitionSelect>();
+		public SET<IfcDefinitionSelect> RelatedObjects { get { return mRelatedObjects; } }
+
+		protected IfcRelAssociates() : base() { }
+		protected IfcRelAssociates(DatabaseIfc db) : base(db) { }
+		protected IfcRelAssociates(DatabaseIfc db, IfcRelAssociates r, DuplicateOptions options) : base(db, r, options)
+		{
+			if (options.DuplicateDownstream)
+				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x as BaseClassIfc, new DuplicateOptions(options) { DuplicateHost = false }) as IfcDefinitionSelect));
+		}
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedObjects.CollectionChanged += relatedObjects_CollectionChanged;
+		}
+		private void relatedObjects_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcDefinitionSelect d in e.NewItems)
+				{
+					if (d is IfcObjectDefinition od && !od.mHasAssociations.Contains(this))
+						od.mHasAssociations.Add(this);
+					else if (d is IfcPropertyDefinition pd && !pd.mHasAssociations.Contains(this))
+						pd.mHasAssociations.Add(this);
+				}
+			if (e.OldItems != null)
+				foreach (IfcDefinitionSelect d in e.OldItems)
+				{
+					if (d is IfcObjectDefinition od)
+						od.mHasAssociations.Remove(this);
+					else if (d is IfcPropertyDefinition pd)
+						pd.mHasAssociations.Remove(this);
+				}
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects.OfType<BaseClassIfc>());
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedObjects.AddRange(links<IfcDefinitionSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssociatesMaterial : IfcRelAssociates
+	{
+		private IfcMaterialSelect mRelatingMaterial = null;
+		public IfcMaterialSelect RelatingMaterial
+		{
+			get { return mRelatingMaterial; }
+			set
+			{
+				if (mRelatingMaterial is IfcMaterialDefinition oldDefinition) oldDefinition.mAssociatedTo.Remove(this);
+				mRelatingMaterial = value;
+				if (value is IfcMaterialDefinition definition && !definition.mAssociatedTo.Contains(this)) definition.mAssociatedTo.Add(this);
+			}
+		}
+
+		internal IfcRelAssociatesMaterial() : base() { }
+		internal IfcRelAssociatesMaterial(DatabaseIfc db, IfcRelAssociatesMaterial r, DuplicateOptions options) : base(db, r, options) { RelatingMaterial = db.Factory.Duplicate(r.mRelatingMaterial as BaseClassIfc, options) as IfcMaterialSelect; }
+		public IfcRelAssociatesMaterial(IfcMaterialSelect material) : base((material as BaseClassIfc).Database) { RelatingMaterial = material; }
+		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IfcDefinitionSelect related) : this(material) { mRelatedObjects.Add(related); }
+		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IEnumerable<IfcDefinitionSelect> related) : this(material) { mRelatedObjects.AddRange(related); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingMaterial == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingMaterial.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingMaterial = link<IfcMaterialSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssociatesClassification : IfcRelAssociates
+	{
+		private IfcClassificationSelect mRelatingClassification = null;
+		public IfcClassificationSelect RelatingClassification
+		{
+			get { return mRelatingClassification; }
+			set
+			{
+				if (mRelatingClassification is IfcClassificationReference oldReference) oldReference.mClassificationRefForObjects.Remove(this);
+				else if (mRelatingClassification is IfcClassification oldClassification) oldClassification.mClassificationForObjects.Remove(this);
+				mRelatingClassification = value;
+				if (value is IfcClassificationReference reference && !reference.mClassificationRefForObjects.Contains(this)) reference.mClassificationRefForObjects.Add(this);
+				else if (value is IfcClassification classification && !classification.mClassificationForObjects.Contains(this)) classification.mClassificationForObjects.Add(this);
+			}
+		}
+
+		internal IfcRelAssociatesClassification() : base() { }
+		internal IfcRelAssociatesClassification(DatabaseIfc db, IfcRelAssociatesClassification r, DuplicateOptions options) : base(db, r, options) { RelatingClassification = db.Factory.Duplicate(r.mRelatingClassification as BaseClassIfc, options) as IfcClassificationSelect; }
+		public IfcRelAssociatesClassification(IfcClassificationSelect classification) : base((classification as BaseClassIfc).Database) { RelatingClassification = classification; }
+		public IfcRelAssociatesClassification(IfcClassificationSelect classification, IfcDefinitionSelect related) : this(classification) { mRelatedObjects.Add(related); }
+		public IfcRelAssociatesClassification(IfcClassificationSelect classification, IEnumerable<IfcDefinitionSelect> related) : this(classification) { mRelatedObjects.AddRange(related); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingClassification == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingClassification.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingClassification = link<IfcClassificationSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssociatesDocument : IfcRelAssociates
+	{
+		private IfcDocumentSelect mRelatingDocument = null;
+		public IfcDocumentSelect RelatingDocument
+		{
+			get { return mRelatingDocument; }
+			set
+			{
+				if (mRelatingDocument is IfcDocumentReference oldReference) oldReference.mDocumentRefForObjects.Remove(this);
+				mRelatingDocument = value;
+				if (value is IfcDocumentReference reference && !reference.mDocumentRefForObjects.Contains(this)) reference.mDocumentRefForObjects.Add(this);
+			}
+		}
+
+		internal IfcRelAssociatesDocument() : base() { }
+		internal IfcRelAssociatesDocument(DatabaseIfc db, IfcRelAssociatesDocument r, DuplicateOptions options) : base(db, r, options) { RelatingDocument = db.Factory.Duplicate(r.mRelatingDocument as BaseClassIfc, options) as IfcDocumentSelect; }
+		public IfcRelAssociatesDocument(IfcDocumentSelect document) : base((document as BaseClassIfc).Database) { RelatingDocument = document; }
+		public IfcRelAssociatesDocument(IfcDocumentSelect document, IfcDefinitionSelect related) : this(document) { mRelatedObjects.Add(related); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingDocument == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingDocument.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingDocument = link<IfcDocumentSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelAssociatesLibrary : IfcRelAssociates
+	{
+		private IfcLibrarySelect mRelatingLibrary = null;
+		public IfcLibrarySelect RelatingLibrary { get { return mRelatingLibrary; } set { mRelatingLibrary = value; } }
+
+		internal IfcRelAssociatesLibrary() : base() { }
+		internal IfcRelAssociatesLibrary(DatabaseIfc db, IfcRelAssociatesLibrary r, DuplicateOptions options) : base(db, r, options) { RelatingLibrary = db.Factory.Duplicate(r.mRelatingLibrary as BaseClassIfc, options) as IfcLibrarySelect; }
+		public IfcRelAssociatesLibrary(IfcLibrarySelect library) : base((library as BaseClassIfc).Database) { RelatingLibrary = library; }
+		public IfcRelAssociatesLibrary(IfcLibrarySelect library, IfcDefinitionSelect related) : this(library) { mRelatedObjects.Add(related); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingLibrary == null || mRelatedObjects.Count == 0)
+				return "";
+			return base.BuildStringSTEP(release) + ",#" + mRelatingLibrary.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingLibrary = link<IfcLibrarySelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+	#endregion
+}
