@@ -8,6 +8,11 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
+	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
+	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
+	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess
+	public interface IfcResourceSelect : IBaseClassIfc { } // IfcResource, IfcTypeResource
+
 	/// <summary>
 	/// The kernel schema: object definitions, objects, contexts, type objects and the relationships
 	/// that tie them together. Each relationship keeps the inverse lists of the objects it relates.
@@ -310,7 +315,7 @@ namespace ZenviNia.Ifc
 			Name = name;
 			new IfcRelDeclares(project, this);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? "" : base.BuildStringSTEP(release); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release); }
 	}
 
 	#region Type objects
@@ -388,7 +393,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
-	public abstract partial class IfcTypeProcess : IfcTypeObject
+	public abstract partial class IfcTypeProcess : IfcTypeObject, IfcProcessSelect
 	{
 		private string mIdentification = "", mLongDescription = "", mProcessType = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
@@ -534,7 +539,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingObject == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingObject.StepId + "," + writeSet(mRelatedObjects);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -605,7 +610,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingObject == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingObject.StepId + "," + writeSet(mRelatedObjects);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -650,7 +655,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingBuildingElement == null || mRelatedOpeningElement == null)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingBuildingElement.StepId + ",#" + mRelatedOpeningElement.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -692,7 +697,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingElement == null || mRelatedFeatureElement == null)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingElement.StepId + ",#" + mRelatedFeatureElement.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -754,7 +759,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingContext == null || mRelatedDefinitions.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingContext.StepId + "," + writeSet(mRelatedDefinitions.OfType<BaseClassIfc>());
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -833,7 +838,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatedObjects.Count == 0 || mRelatingPropertyDefinition.Count == 0)
-				return "";
+				return null;
 			string psets = mRelatingPropertyDefinition.Count == 1 || release < ReleaseVersion.IFC4 ? "#" + mRelatingPropertyDefinition.First().StepId : writeSet(mRelatingPropertyDefinition);
 			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + "," + psets;
 		}
@@ -906,7 +911,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingType == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingType.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -941,7 +946,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingObject == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingObject.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -975,7 +980,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4 || mRelatingTemplate == null || mRelatedPropertySets.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedPropertySets) + ",#" + mRelatingTemplate.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1055,7 +1060,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingGroup == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingGroup.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1090,7 +1095,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingProduct == null || mRelatedObjects.Count == 0 || (release < ReleaseVersion.IFC4 && !(mRelatingProduct is IfcProduct)))
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingProduct.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1125,7 +1130,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingProcess == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingProcess.StepId + "," + writeLink(mQuantityInProcess);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1154,7 +1159,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingControl == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingControl.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1273,7 +1278,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingMaterial == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingMaterial.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1309,7 +1314,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingClassification == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingClassification.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1342,7 +1347,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingDocument == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingDocument.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1366,7 +1371,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingLibrary == null || mRelatedObjects.Count == 0)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mRelatingLibrary.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1376,5 +1381,83 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+	[Serializable]
+	public abstract partial class IfcRelConnects : IfcRelationship
+	{
+		protected IfcRelConnects() : base() { }
+		protected IfcRelConnects(DatabaseIfc db) : base(db) { }
+		protected IfcRelConnects(DatabaseIfc db, IfcRelConnects r, DuplicateOptions options) : base(db, r, options) { }
+	}
+
+	/// <summary>
+	/// Precedence of two processes: the relating process lists it in IsPredecessorTo, the related
+	/// one in IsSuccessorFrom. IFC2x3 writes the lag as a time measure, IFC4 as an IfcLagTime.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelSequence : IfcRelConnects
+	{
+		private IfcProcess mRelatingProcess = null, mRelatedProcess = null;
+		private IfcLagTime mTimeLag = null;
+		public IfcSequenceEnum mSequenceType = IfcSequenceEnum.NOTDEFINED;
+		private string mUserDefinedSequenceType = "";
+
+		public IfcProcess RelatingProcess
+		{
+			get { return mRelatingProcess; }
+			set { if (mRelatingProcess != null) mRelatingProcess.mIsPredecessorTo.Remove(this); mRelatingProcess = value; if (value != null && !value.mIsPredecessorTo.Contains(this)) value.mIsPredecessorTo.Add(this); }
+		}
+		public IfcProcess RelatedProcess
+		{
+			get { return mRelatedProcess; }
+			set { if (mRelatedProcess != null) mRelatedProcess.mIsSuccessorFrom.Remove(this); mRelatedProcess = value; if (value != null && !value.mIsSuccessorFrom.Contains(this)) value.mIsSuccessorFrom.Add(this); }
+		}
+		public IfcLagTime TimeLag { get { return mTimeLag; } set { mTimeLag = value; } }
+		public IfcSequenceEnum SequenceType { get { return mSequenceType; } set { mSequenceType = value; } }
+		public string UserDefinedSequenceType { get { return mUserDefinedSequenceType; } set { mUserDefinedSequenceType = value ?? ""; } }
+
+		internal IfcRelSequence() : base() { }
+		internal IfcRelSequence(DatabaseIfc db, IfcRelSequence r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess, options);
+			RelatedProcess = db.Factory.Duplicate(r.mRelatedProcess, options);
+			if (r.mTimeLag != null)
+				mTimeLag = db.Factory.Duplicate(r.mTimeLag, options);
+			mSequenceType = r.mSequenceType;
+			mUserDefinedSequenceType = r.mUserDefinedSequenceType;
+		}
+		public IfcRelSequence(IfcProcess relating, IfcProcess related) : base(relating.Database)
+		{
+			RelatingProcess = relating;
+			RelatedProcess = related;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingProcess == null || mRelatedProcess == null)
+				return null;
+			string str = base.BuildStringSTEP(release) + ",#" + mRelatingProcess.StepId + ",#" + mRelatedProcess.StepId;
+			if (release < ReleaseVersion.IFC4)
+			{
+				// IFC2x3: TimeLag is a mandatory time measure and SequenceType is mandatory.
+				IfcSequenceEnum type = mSequenceType == IfcSequenceEnum.USERDEFINED ? IfcSequenceEnum.NOTDEFINED : mSequenceType;
+				return str + ",0.," + IfcProduct.enumValue(type);
+			}
+			return str + "," + writeLink(mTimeLag) + (mSequenceType == IfcSequenceEnum.NOTDEFINED ? ",$" : "," + IfcProduct.enumValue(mSequenceType)) + IfcTypeProcess.optionalString(mUserDefinedSequenceType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingProcess = link<IfcProcess>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedProcess = link<IfcProcess>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+			{
+				ParserSTEP.StripField(str, ref pos, len);
+				mSequenceType = IfcProduct.parseEnum(str, ref pos, len, IfcSequenceEnum.NOTDEFINED);
+				return;
+			}
+			mTimeLag = link<IfcLagTime>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mSequenceType = IfcProduct.parseEnum(str, ref pos, len, IfcSequenceEnum.NOTDEFINED);
+			mUserDefinedSequenceType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
 	#endregion
 }

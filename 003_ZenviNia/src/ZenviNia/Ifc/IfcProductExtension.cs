@@ -332,7 +332,7 @@ namespace ZenviNia.Ifc
 	/// A space: IFC2x3 writes InteriorOrExteriorSpace where IFC4 writes PredefinedType.
 	/// </summary>
 	[Serializable]
-	public partial class IfcSpace : IfcSpatialStructureElement
+	public partial class IfcSpace : IfcSpatialStructureElement, IfcSpaceBoundarySelect
 	{
 		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
 		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
@@ -385,7 +385,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcSpatialZoneTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -396,7 +396,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
-	public partial class IfcExternalSpatialElement : IfcSpatialElement
+	public partial class IfcExternalSpatialElement : IfcSpatialElement, IfcSpaceBoundarySelect
 	{
 		private IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
@@ -411,7 +411,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return "";
+				return null;
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcExternalSpatialElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -510,12 +510,12 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			IfcSpaceTypeEnum type = release < ReleaseVersion.IFC4 && mPredefinedType > IfcSpaceTypeEnum.SPACE ? IfcSpaceTypeEnum.USERDEFINED : mPredefinedType;
-			return base.BuildStringSTEP(release) + "," + enumValue(type) + (release < ReleaseVersion.IFC4 ? "" : IfcTypeProcess.optionalString(mLongName));
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(type) + (release < ReleaseVersion.IFC4 ? "" : IfcTypeProcess.optionalString(mLongName));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
-			mPredefinedType = parseEnum(str, ref pos, len, IfcSpaceTypeEnum.NOTDEFINED);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpaceTypeEnum.NOTDEFINED);
 			if (release >= ReleaseVersion.IFC4)
 				mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
@@ -528,7 +528,7 @@ namespace ZenviNia.Ifc
 	/// connections and coverings.
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcElement : IfcProduct, IfcInterferenceSelect, IfcStructuralActivityAssignmentSelect
+	public abstract partial class IfcElement : IfcProduct, IfcInterferenceSelect
 	{
 		private string mTag = "";
 		internal SET<IfcRelFillsElement> mFillsVoids = new SET<IfcRelFillsElement>();
@@ -693,7 +693,7 @@ namespace ZenviNia.Ifc
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release > ReleaseVersion.IFC2x3 && mDatabase.Release < ReleaseVersion.IFC4X1 ? base.StepClassName : "IfcOpeningElement"; } }
 	}
 
-	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	[Serializable]
 	public partial class IfcProjectionElement : IfcFeatureElementAddition
 	{
 		private IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
@@ -747,10 +747,12 @@ namespace ZenviNia.Ifc
 	/// A group of objects, assigned through IfcRelAssignsToGroup (IsGroupedBy).
 	/// </summary>
 	[Serializable]
-	public partial class IfcGroup : IfcObject
+	public partial class IfcGroup : IfcObject, IfcSpatialReferenceSelect
 	{
 		internal SET<IfcRelAssignsToGroup> mIsGroupedBy = new SET<IfcRelAssignsToGroup>();
+		internal SET<IfcRelReferencedInSpatialStructure> mReferencedInStructures = new SET<IfcRelReferencedInSpatialStructure>();
 		public SET<IfcRelAssignsToGroup> IsGroupedBy { get { return mIsGroupedBy; } }
+		public SET<IfcRelReferencedInSpatialStructure> ReferencedInStructures { get { return mReferencedInStructures; } }
 
 		internal IfcGroup() : base() { }
 		internal IfcGroup(DatabaseIfc db, IfcGroup g, DuplicateOptions options) : base(db, g, options)
@@ -782,9 +784,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcSystem : IfcGroup
 	{
 		internal IfcRelServicesBuildings mServicesBuildings = null;
-		internal SET<IfcRelServicesBuildings> mServicesFacilities = new SET<IfcRelServicesBuildings>();
 		public IfcRelServicesBuildings ServicesBuildings { get { return mServicesBuildings; } }
-		public SET<IfcRelServicesBuildings> ServicesFacilities { get { return mServicesFacilities; } }
 
 		internal IfcSystem() : base() { }
 		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options) { }
@@ -955,6 +955,786 @@ namespace ZenviNia.Ifc
 				return;
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionPortTypeEnum.NOTDEFINED);
 			mSystemType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionSystemEnum.NOTDEFINED);
+		}
+	}
+	#endregion
+
+	#region Relationships
+	public interface IfcSpatialReferenceSelect : IBaseClassIfc { } // IfcGroup, IfcProduct
+	public interface IfcInterferenceSelect : IBaseClassIfc { } // IfcElement, IfcSpatialElement
+	public interface IfcSpaceBoundarySelect : IBaseClassIfc { } // IfcSpace, IfcExternalSpatialElement
+
+	/// <summary>
+	/// Products and groups referenced (not contained) by a spatial element: the element lists it in
+	/// ReferencesElements, each product or group in ReferencedInStructures.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelReferencedInSpatialStructure : IfcRelConnects
+	{
+		internal SET<IfcSpatialReferenceSelect> mRelatedElements = new SET<IfcSpatialReferenceSelect>();
+		private IfcSpatialElement mRelatingStructure = null;
+
+		public SET<IfcSpatialReferenceSelect> RelatedElements { get { return mRelatedElements; } }
+		public IfcSpatialElement RelatingStructure
+		{
+			get { return mRelatingStructure; }
+			set { if (mRelatingStructure != null) mRelatingStructure.mReferencesElements.Remove(this); mRelatingStructure = value; if (value != null && !value.mReferencesElements.Contains(this)) value.mReferencesElements.Add(this); }
+		}
+
+		internal IfcRelReferencedInSpatialStructure() : base() { }
+		internal IfcRelReferencedInSpatialStructure(DatabaseIfc db, IfcRelReferencedInSpatialStructure r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingStructure = db.Factory.Duplicate(r.mRelatingStructure, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedElements.AddRange(r.mRelatedElements.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelReferencedInSpatialStructure(IfcSpatialElement host) : base(host.Database) { RelatingStructure = host; }
+		public IfcRelReferencedInSpatialStructure(IfcSpatialReferenceSelect related, IfcSpatialElement host) : this(host) { mRelatedElements.Add(related); }
+		public IfcRelReferencedInSpatialStructure(IEnumerable<IfcSpatialReferenceSelect> related, IfcSpatialElement host) : this(host) { mRelatedElements.AddRange(related); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedElements.CollectionChanged += relatedElements_CollectionChanged;
+		}
+		private void relatedElements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcSpatialReferenceSelect r in e.NewItems)
+				{
+					if (r is IfcProduct p && !p.mReferencedInStructures.Contains(this))
+						p.mReferencedInStructures.Add(this);
+					else if (r is IfcGroup g && !g.mReferencedInStructures.Contains(this))
+						g.mReferencedInStructures.Add(this);
+				}
+			if (e.OldItems != null)
+				foreach (IfcSpatialReferenceSelect r in e.OldItems)
+				{
+					if (r is IfcProduct p)
+						p.mReferencedInStructures.Remove(this);
+					else if (r is IfcGroup g)
+						g.mReferencedInStructures.Remove(this);
+				}
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// Groups are referenced from IFC4X3 on.
+			IEnumerable<BaseClassIfc> related = mRelatedElements.OfType<BaseClassIfc>().Where(x => release >= ReleaseVersion.IFC4X3 || x is IfcProduct);
+			if (mRelatingStructure == null || !related.Any())
+				return null;
+			return base.BuildStringSTEP(release) + "," + writeSet(related) + ",#" + mRelatingStructure.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedElements.AddRange(links<IfcSpatialReferenceSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			RelatingStructure = link<IfcSpatialElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A system serving spatial elements: the system holds it in ServicesBuildings, each element
+	/// in ServicedBySystems.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelServicesBuildings : IfcRelConnects
+	{
+		private IfcSystem mRelatingSystem = null;
+		internal SET<IfcSpatialElement> mRelatedBuildings = new SET<IfcSpatialElement>();
+
+		public IfcSystem RelatingSystem
+		{
+			get { return mRelatingSystem; }
+			set { if (mRelatingSystem != null && mRelatingSystem.mServicesBuildings == this) mRelatingSystem.mServicesBuildings = null; mRelatingSystem = value; if (value != null) value.mServicesBuildings = this; }
+		}
+		public SET<IfcSpatialElement> RelatedBuildings { get { return mRelatedBuildings; } }
+
+		internal IfcRelServicesBuildings() : base() { }
+		internal IfcRelServicesBuildings(DatabaseIfc db, IfcRelServicesBuildings r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSystem = db.Factory.Duplicate(r.mRelatingSystem, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedBuildings.AddRange(r.mRelatedBuildings.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateDownstream = false })));
+		}
+		public IfcRelServicesBuildings(IfcSystem system, IfcSpatialElement building) : base(system.Database)
+		{
+			RelatingSystem = system;
+			AddRelated(building);
+		}
+		public void AddRelated(IfcSpatialElement building)
+		{
+			if (building != null && !mRelatedBuildings.Contains(building))
+				mRelatedBuildings.Add(building);
+		}
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedBuildings.CollectionChanged += relatedBuildings_CollectionChanged;
+		}
+		private void relatedBuildings_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcSpatialElement s in e.NewItems)
+					if (s != null && !s.mServicedBySystems.Contains(this))
+						s.mServicedBySystems.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcSpatialElement s in e.OldItems)
+					if (s != null)
+						s.mServicedBySystems.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSystem == null || mRelatedBuildings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSystem.StepId + "," + writeSet(mRelatedBuildings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSystem = link<IfcSystem>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedBuildings.AddRange(links<IfcSpatialElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// Two elements connected, optionally with the geometry of the connection: the relating
+	/// element lists it in ConnectedTo, the related one in ConnectedFrom.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsElements : IfcRelConnects
+	{
+		private IfcConnectionGeometry mConnectionGeometry = null;
+		private IfcElement mRelatingElement = null, mRelatedElement = null;
+
+		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
+		public IfcElement RelatingElement
+		{
+			get { return mRelatingElement; }
+			set { if (mRelatingElement != null) mRelatingElement.mConnectedTo.Remove(this); mRelatingElement = value; if (value != null && !value.mConnectedTo.Contains(this)) value.mConnectedTo.Add(this); }
+		}
+		public IfcElement RelatedElement
+		{
+			get { return mRelatedElement; }
+			set { if (mRelatedElement != null) mRelatedElement.mConnectedFrom.Remove(this); mRelatedElement = value; if (value != null && !value.mConnectedFrom.Contains(this)) value.mConnectedFrom.Add(this); }
+		}
+
+		internal IfcRelConnectsElements() : base() { }
+		internal IfcRelConnectsElements(DatabaseIfc db, IfcRelConnectsElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			if (r.mConnectionGeometry != null)
+				mConnectionGeometry = db.Factory.Duplicate(r.mConnectionGeometry, options);
+			RelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+		}
+		public IfcRelConnectsElements(IfcElement relating, IfcElement related) : base(relating.Database)
+		{
+			RelatingElement = relating;
+			RelatedElement = related;
+		}
+		public IfcRelConnectsElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related) : this(relating, related) { mConnectionGeometry = geometry; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingElement == null || mRelatedElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + "," + writeLink(mConnectionGeometry) + ",#" + mRelatingElement.StepId + ",#" + mRelatedElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mConnectionGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelConnectsPathElements : IfcRelConnectsElements
+	{
+		internal List<int> mRelatingPriorities = new List<int>(), mRelatedPriorities = new List<int>();
+		private IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
+		public IfcConnectionTypeEnum RelatedConnectionType { get { return mRelatedConnectionType; } set { mRelatedConnectionType = value; } }
+		public IfcConnectionTypeEnum RelatingConnectionType { get { return mRelatingConnectionType; } set { mRelatingConnectionType = value; } }
+
+		internal IfcRelConnectsPathElements() : base() { }
+		internal IfcRelConnectsPathElements(DatabaseIfc db, IfcRelConnectsPathElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRelatingPriorities.AddRange(r.mRelatingPriorities);
+			mRelatedPriorities.AddRange(r.mRelatedPriorities);
+			mRelatedConnectionType = r.mRelatedConnectionType;
+			mRelatingConnectionType = r.mRelatingConnectionType;
+		}
+		public IfcRelConnectsPathElements(IfcElement relating, IfcConnectionTypeEnum relatingType, IfcElement related, IfcConnectionTypeEnum relatedType) : base(relating, related)
+		{
+			mRelatingConnectionType = relatingType;
+			mRelatedConnectionType = relatedType;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + ",(" + string.Join(",", mRelatingPriorities) + "),(" + string.Join(",", mRelatedPriorities) + ")," + IfcProduct.enumValue(mRelatedConnectionType) + "," + IfcProduct.enumValue(mRelatingConnectionType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatingPriorities = ParserSTEP.StripListInt(str, ref pos, len);
+			mRelatedPriorities = ParserSTEP.StripListInt(str, ref pos, len);
+			mRelatedConnectionType = IfcProduct.parseEnum(str, ref pos, len, IfcConnectionTypeEnum.NOTDEFINED);
+			mRelatingConnectionType = IfcProduct.parseEnum(str, ref pos, len, IfcConnectionTypeEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// A connection realized by other elements (fasteners, welds): each realizing element lists
+	/// it in IsConnectionRealization.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
+	{
+		internal SET<IfcElement> mRealizingElements = new SET<IfcElement>();
+		private string mConnectionType = "";
+		public SET<IfcElement> RealizingElements { get { return mRealizingElements; } }
+		public string ConnectionType { get { return mConnectionType; } set { mConnectionType = value ?? ""; } }
+
+		internal IfcRelConnectsWithRealizingElements() : base() { }
+		internal IfcRelConnectsWithRealizingElements(DatabaseIfc db, IfcRelConnectsWithRealizingElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRealizingElements.AddRange(r.mRealizingElements.Select(x => db.Factory.Duplicate(x, options)));
+			mConnectionType = r.mConnectionType;
+		}
+		public IfcRelConnectsWithRealizingElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related, IfcElement realizing) : base(geometry, relating, related)
+		{
+			if (realizing != null)
+				mRealizingElements.Add(realizing);
+		}
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRealizingElements.CollectionChanged += realizingElements_CollectionChanged;
+		}
+		private void realizingElements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcElement element in e.NewItems)
+					if (element != null && !element.mIsConnectionRealization.Contains(this))
+						element.mIsConnectionRealization.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcElement element in e.OldItems)
+					if (element != null)
+						element.mIsConnectionRealization.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || mRealizingElements.Count == 0)
+				return null;
+			return str + "," + writeSet(mRealizingElements) + IfcTypeProcess.optionalString(mConnectionType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRealizingElements.AddRange(links<IfcElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mConnectionType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Two ports connected: the relating port lists it in ConnectedTo, the related port in
+	/// ConnectedFrom.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsPorts : IfcRelConnects
+	{
+		private IfcPort mRelatingPort = null, mRelatedPort = null;
+		private IfcElement mRealizingElement = null;
+		public IfcPort RelatingPort
+		{
+			get { return mRelatingPort; }
+			set { if (mRelatingPort != null) mRelatingPort.mConnectedTo.Remove(this); mRelatingPort = value; if (value != null && !value.mConnectedTo.Contains(this)) value.mConnectedTo.Add(this); }
+		}
+		public IfcPort RelatedPort
+		{
+			get { return mRelatedPort; }
+			set { if (mRelatedPort != null) mRelatedPort.mConnectedFrom.Remove(this); mRelatedPort = value; if (value != null && !value.mConnectedFrom.Contains(this)) value.mConnectedFrom.Add(this); }
+		}
+		public IfcElement RealizingElement { get { return mRealizingElement; } set { mRealizingElement = value; } }
+
+		internal IfcRelConnectsPorts() : base() { }
+		internal IfcRelConnectsPorts(DatabaseIfc db, IfcRelConnectsPorts r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPort = db.Factory.Duplicate(r.mRelatingPort, options);
+			RelatedPort = db.Factory.Duplicate(r.mRelatedPort, options);
+			if (r.mRealizingElement != null)
+				mRealizingElement = db.Factory.Duplicate(r.mRealizingElement, options);
+		}
+		public IfcRelConnectsPorts(IfcPort relating, IfcPort related) : base(relating.Database)
+		{
+			RelatingPort = relating;
+			RelatedPort = related;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingPort == null || mRelatedPort == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPort.StepId + ",#" + mRelatedPort.StepId + "," + writeLink(mRealizingElement);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRealizingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A port of an element (IFC2x3; IFC4 nests ports): the port holds it in ContainedIn, the
+	/// element in HasPorts.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsPortToElement : IfcRelConnects
+	{
+		private IfcPort mRelatingPort = null;
+		private IfcElement mRelatedElement = null;
+		public IfcPort RelatingPort
+		{
+			get { return mRelatingPort; }
+			set { if (mRelatingPort != null && mRelatingPort.mContainedIn == this) mRelatingPort.mContainedIn = null; mRelatingPort = value; if (value != null) value.mContainedIn = this; }
+		}
+		public IfcElement RelatedElement
+		{
+			get { return mRelatedElement; }
+			set { if (mRelatedElement != null) mRelatedElement.mHasPorts.Remove(this); mRelatedElement = value; if (value != null && !value.mHasPorts.Contains(this)) value.mHasPorts.Add(this); }
+		}
+
+		internal IfcRelConnectsPortToElement() : base() { }
+		internal IfcRelConnectsPortToElement(DatabaseIfc db, IfcRelConnectsPortToElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPort = db.Factory.Duplicate(r.mRelatingPort, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+		}
+		public IfcRelConnectsPortToElement(IfcPort port, IfcElement element) : base(port.Database)
+		{
+			RelatingPort = port;
+			RelatedElement = element;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingPort == null || mRelatedElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPort.StepId + ",#" + mRelatedElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// An element (door, window) filling an opening: the opening lists it in HasFillings, the
+	/// element in FillsVoids.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelFillsElement : IfcRelConnects
+	{
+		private IfcOpeningElement mRelatingOpeningElement = null;
+		private IfcElement mRelatedBuildingElement = null;
+		public IfcOpeningElement RelatingOpeningElement
+		{
+			get { return mRelatingOpeningElement; }
+			set { if (mRelatingOpeningElement != null) mRelatingOpeningElement.mHasFillings.Remove(this); mRelatingOpeningElement = value; if (value != null && !value.mHasFillings.Contains(this)) value.mHasFillings.Add(this); }
+		}
+		public IfcElement RelatedBuildingElement
+		{
+			get { return mRelatedBuildingElement; }
+			set { if (mRelatedBuildingElement != null) mRelatedBuildingElement.mFillsVoids.Remove(this); mRelatedBuildingElement = value; if (value != null && !value.mFillsVoids.Contains(this)) value.mFillsVoids.Add(this); }
+		}
+
+		internal IfcRelFillsElement() : base() { }
+		internal IfcRelFillsElement(DatabaseIfc db, IfcRelFillsElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingOpeningElement = db.Factory.Duplicate(r.mRelatingOpeningElement, options);
+			RelatedBuildingElement = db.Factory.Duplicate(r.mRelatedBuildingElement, options);
+		}
+		public IfcRelFillsElement(IfcOpeningElement opening, IfcElement element) : base(opening.Database)
+		{
+			RelatingOpeningElement = opening;
+			RelatedBuildingElement = element;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingOpeningElement == null || mRelatedBuildingElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingOpeningElement.StepId + ",#" + mRelatedBuildingElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingOpeningElement = link<IfcOpeningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A boundary of a space given by an element: the space lists it in BoundedBy, the element in
+	/// ProvidesBoundaries.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelSpaceBoundary : IfcRelConnects
+	{
+		private IfcSpaceBoundarySelect mRelatingSpace = null;
+		private IfcElement mRelatedBuildingElement = null;
+		private IfcConnectionGeometry mConnectionGeometry = null;
+		private IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
+		private IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
+
+		public IfcSpaceBoundarySelect RelatingSpace
+		{
+			get { return mRelatingSpace; }
+			set
+			{
+				if (mRelatingSpace is IfcSpace oldSpace) oldSpace.mBoundedBy.Remove(this);
+				else if (mRelatingSpace is IfcExternalSpatialElement oldExternal) oldExternal.mBoundedBy.Remove(this);
+				mRelatingSpace = value;
+				if (value is IfcSpace space && !space.mBoundedBy.Contains(this)) space.mBoundedBy.Add(this);
+				else if (value is IfcExternalSpatialElement external && !external.mBoundedBy.Contains(this)) external.mBoundedBy.Add(this);
+			}
+		}
+		public IfcElement RelatedBuildingElement
+		{
+			get { return mRelatedBuildingElement; }
+			set { if (mRelatedBuildingElement != null) mRelatedBuildingElement.mProvidesBoundaries.Remove(this); mRelatedBuildingElement = value; if (value != null && !value.mProvidesBoundaries.Contains(this)) value.mProvidesBoundaries.Add(this); }
+		}
+		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
+		public IfcPhysicalOrVirtualEnum PhysicalOrVirtualBoundary { get { return mPhysicalOrVirtualBoundary; } set { mPhysicalOrVirtualBoundary = value; } }
+		public IfcInternalOrExternalEnum InternalOrExternalBoundary { get { return mInternalOrExternalBoundary; } set { mInternalOrExternalBoundary = value; } }
+
+		internal IfcRelSpaceBoundary() : base() { }
+		internal IfcRelSpaceBoundary(DatabaseIfc db, IfcRelSpaceBoundary r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
+			RelatedBuildingElement = db.Factory.Duplicate(r.mRelatedBuildingElement, options);
+			if (r.mConnectionGeometry != null)
+				mConnectionGeometry = db.Factory.Duplicate(r.mConnectionGeometry, options);
+			mPhysicalOrVirtualBoundary = r.mPhysicalOrVirtualBoundary;
+			mInternalOrExternalBoundary = r.mInternalOrExternalBoundary;
+		}
+		public IfcRelSpaceBoundary(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(element.Database)
+		{
+			RelatingSpace = space;
+			RelatedBuildingElement = element;
+			mPhysicalOrVirtualBoundary = physicalOrVirtual;
+			mInternalOrExternalBoundary = internalOrExternal;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSpace == null || mRelatedBuildingElement == null || (release < ReleaseVersion.IFC4 && !(mRelatingSpace is IfcSpace)))
+				return null;
+			IfcInternalOrExternalEnum internalOrExternal = release < ReleaseVersion.IFC4 && mInternalOrExternalBoundary > IfcInternalOrExternalEnum.EXTERNAL ? IfcInternalOrExternalEnum.EXTERNAL : mInternalOrExternalBoundary;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + ",#" + mRelatedBuildingElement.StepId + "," + writeLink(mConnectionGeometry) + "," +
+				IfcProduct.enumValue(mPhysicalOrVirtualBoundary) + "," + IfcProduct.enumValue(internalOrExternal);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSpace = link<IfcSpaceBoundarySelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mConnectionGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mPhysicalOrVirtualBoundary = IfcProduct.parseEnum(str, ref pos, len, IfcPhysicalOrVirtualEnum.NOTDEFINED);
+			mInternalOrExternalBoundary = IfcProduct.parseEnum(str, ref pos, len, IfcInternalOrExternalEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// IFC4 first level boundary, with its parent boundary; IFC2x3 writes the plain boundary.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelSpaceBoundary1stLevel : IfcRelSpaceBoundary
+	{
+		private IfcRelSpaceBoundary1stLevel mParentBoundary = null;
+		public IfcRelSpaceBoundary1stLevel ParentBoundary { get { return mParentBoundary; } set { mParentBoundary = value; } }
+
+		internal IfcRelSpaceBoundary1stLevel() : base() { }
+		internal IfcRelSpaceBoundary1stLevel(DatabaseIfc db, IfcRelSpaceBoundary1stLevel r, DuplicateOptions options) : base(db, r, options) { if (r.mParentBoundary != null) mParentBoundary = db.Factory.Duplicate(r.mParentBoundary, options); }
+		public IfcRelSpaceBoundary1stLevel(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(space, element, physicalOrVirtual, internalOrExternal) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcRelSpaceBoundary" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + writeLink(mParentBoundary);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mParentBoundary = link<IfcRelSpaceBoundary1stLevel>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelSpaceBoundary2ndLevel : IfcRelSpaceBoundary1stLevel
+	{
+		private IfcRelSpaceBoundary2ndLevel mCorrespondingBoundary = null;
+		public IfcRelSpaceBoundary2ndLevel CorrespondingBoundary { get { return mCorrespondingBoundary; } set { mCorrespondingBoundary = value; } }
+
+		internal IfcRelSpaceBoundary2ndLevel() : base() { }
+		internal IfcRelSpaceBoundary2ndLevel(DatabaseIfc db, IfcRelSpaceBoundary2ndLevel r, DuplicateOptions options) : base(db, r, options) { if (r.mCorrespondingBoundary != null) mCorrespondingBoundary = db.Factory.Duplicate(r.mCorrespondingBoundary, options); }
+		public IfcRelSpaceBoundary2ndLevel(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(space, element, physicalOrVirtual, internalOrExternal) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + writeLink(mCorrespondingBoundary);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCorrespondingBoundary = link<IfcRelSpaceBoundary2ndLevel>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC4 interference of two elements (IFC4X3: or spatial elements): the relating one lists it
+	/// in InterferesElements, the related one in IsInterferedByElements. IFC4X3 adds the space of
+	/// the interference.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelInterferesElements : IfcRelConnects
+	{
+		private IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
+		private IfcConnectionGeometry mInterferenceGeometry = null;
+		private IfcSpatialZone mInterferenceSpace = null;
+		private string mInterferenceType = "";
+		private IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
+
+		public IfcInterferenceSelect RelatingElement
+		{
+			get { return mRelatingElement; }
+			set
+			{
+				if (mRelatingElement is IfcElement oldElement) oldElement.mInterferesElements.Remove(this);
+				else if (mRelatingElement is IfcSpatialElement oldSpatial) oldSpatial.mInterferesElements.Remove(this);
+				mRelatingElement = value;
+				if (value is IfcElement element && !element.mInterferesElements.Contains(this)) element.mInterferesElements.Add(this);
+				else if (value is IfcSpatialElement spatial && !spatial.mInterferesElements.Contains(this)) spatial.mInterferesElements.Add(this);
+			}
+		}
+		public IfcInterferenceSelect RelatedElement
+		{
+			get { return mRelatedElement; }
+			set
+			{
+				if (mRelatedElement is IfcElement oldElement) oldElement.mIsInterferedByElements.Remove(this);
+				else if (mRelatedElement is IfcSpatialElement oldSpatial) oldSpatial.mIsInterferedByElements.Remove(this);
+				mRelatedElement = value;
+				if (value is IfcElement element && !element.mIsInterferedByElements.Contains(this)) element.mIsInterferedByElements.Add(this);
+				else if (value is IfcSpatialElement spatial && !spatial.mIsInterferedByElements.Contains(this)) spatial.mIsInterferedByElements.Add(this);
+			}
+		}
+		public IfcConnectionGeometry InterferenceGeometry { get { return mInterferenceGeometry; } set { mInterferenceGeometry = value; } }
+		public IfcSpatialZone InterferenceSpace { get { return mInterferenceSpace; } set { mInterferenceSpace = value; } }
+		public string InterferenceType { get { return mInterferenceType; } set { mInterferenceType = value ?? ""; } }
+		public IfcLogicalEnum ImpliedOrder { get { return mImpliedOrder; } set { mImpliedOrder = value; } }
+
+		internal IfcRelInterferesElements() : base() { }
+		internal IfcRelInterferesElements(DatabaseIfc db, IfcRelInterferesElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+			if (r.mInterferenceGeometry != null)
+				mInterferenceGeometry = db.Factory.Duplicate(r.mInterferenceGeometry, options);
+			if (r.mInterferenceSpace != null)
+				mInterferenceSpace = db.Factory.Duplicate(r.mInterferenceSpace, options);
+			mInterferenceType = r.mInterferenceType;
+			mImpliedOrder = r.mImpliedOrder;
+		}
+		public IfcRelInterferesElements(IfcInterferenceSelect relating, IfcInterferenceSelect related) : base(relating.Database)
+		{
+			RelatingElement = relating;
+			RelatedElement = related;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatingElement == null || mRelatedElement == null)
+				return null;
+			if (release < ReleaseVersion.IFC4X3 && (!(mRelatingElement is IfcElement) || !(mRelatedElement is IfcElement)))
+				return null;
+			string order = mImpliedOrder == IfcLogicalEnum.TRUE ? ".T." : (mImpliedOrder == IfcLogicalEnum.FALSE ? ".F." : ".U.");
+			return base.BuildStringSTEP(release) + ",#" + mRelatingElement.StepId + ",#" + mRelatedElement.StepId + "," + writeLink(mInterferenceGeometry) +
+				(release < ReleaseVersion.IFC4X3 ? "" : "," + writeLink(mInterferenceSpace)) + IfcTypeProcess.optionalString(mInterferenceType) + "," + order;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingElement = link<IfcInterferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcInterferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mInterferenceGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4X3)
+				mInterferenceSpace = link<IfcSpatialZone>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mInterferenceType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			string order = ParserSTEP.StripField(str, ref pos, len);
+			mImpliedOrder = order == ".T." ? IfcLogicalEnum.TRUE : (order == ".F." ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+		}
+	}
+
+	/// <summary>
+	/// Coverings of an element: the element lists it in HasCoverings, each covering in
+	/// CoversElements.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelCoversBldgElements : IfcRelConnects
+	{
+		private IfcElement mRelatingBuildingElement = null;
+		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
+		public IfcElement RelatingBuildingElement
+		{
+			get { return mRelatingBuildingElement; }
+			set { if (mRelatingBuildingElement != null) mRelatingBuildingElement.mHasCoverings.Remove(this); mRelatingBuildingElement = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
+		}
+		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
+
+		internal IfcRelCoversBldgElements() : base() { }
+		internal IfcRelCoversBldgElements(DatabaseIfc db, IfcRelCoversBldgElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingBuildingElement = db.Factory.Duplicate(r.mRelatingBuildingElement, options);
+			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelCoversBldgElements(IfcElement element, IfcCovering covering) : base(element.Database)
+		{
+			RelatingBuildingElement = element;
+			mRelatedCoverings.Add(covering);
+		}
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedCoverings.CollectionChanged += relatedCoverings_CollectionChanged;
+		}
+		private void relatedCoverings_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcCovering c in e.NewItems)
+					if (c != null)
+						c.mCoversElements = this;
+			if (e.OldItems != null)
+				foreach (IfcCovering c in e.OldItems)
+					if (c != null && c.mCoversElements == this)
+						c.mCoversElements = null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingBuildingElement == null || mRelatedCoverings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingBuildingElement.StepId + "," + writeSet(mRelatedCoverings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelCoversSpaces : IfcRelConnects
+	{
+		private IfcSpace mRelatingSpace = null;
+		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
+		public IfcSpace RelatingSpace
+		{
+			get { return mRelatingSpace; }
+			set { if (mRelatingSpace != null) mRelatingSpace.mHasCoverings.Remove(this); mRelatingSpace = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
+		}
+		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
+
+		internal IfcRelCoversSpaces() : base() { }
+		internal IfcRelCoversSpaces(DatabaseIfc db, IfcRelCoversSpaces r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
+			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelCoversSpaces(IfcSpace space, IfcCovering covering) : base(space.Database)
+		{
+			RelatingSpace = space;
+			mRelatedCoverings.Add(covering);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSpace == null || mRelatedCoverings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + "," + writeSet(mRelatedCoverings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSpace = link<IfcSpace>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// IFC4X3 products positioned relative to a positioning element: the element lists it in
+	/// Positions, each product in PositionedRelativeTo.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public partial class IfcRelPositions : IfcRelConnects
+	{
+		private IfcPositioningElement mRelatingPositioningElement = null;
+		internal SET<IfcProduct> mRelatedProducts = new SET<IfcProduct>();
+		public IfcPositioningElement RelatingPositioningElement
+		{
+			get { return mRelatingPositioningElement; }
+			set { if (mRelatingPositioningElement != null) mRelatingPositioningElement.mPositions.Remove(this); mRelatingPositioningElement = value; if (value != null && !value.mPositions.Contains(this)) value.mPositions.Add(this); }
+		}
+		public SET<IfcProduct> RelatedProducts { get { return mRelatedProducts; } }
+
+		internal IfcRelPositions() : base() { }
+		internal IfcRelPositions(DatabaseIfc db, IfcRelPositions r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPositioningElement = db.Factory.Duplicate(r.mRelatingPositioningElement, options);
+			mRelatedProducts.AddRange(r.mRelatedProducts.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelPositions(IfcPositioningElement relating, IEnumerable<IfcProduct> related) : base(relating.Database)
+		{
+			RelatingPositioningElement = relating;
+			mRelatedProducts.AddRange(related);
+		}
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedProducts.CollectionChanged += relatedProducts_CollectionChanged;
+		}
+		private void relatedProducts_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcProduct p in e.NewItems)
+					if (p != null && !p.mPositionedRelativeTo.Contains(this))
+						p.mPositionedRelativeTo.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcProduct p in e.OldItems)
+					if (p != null)
+						p.mPositionedRelativeTo.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3 || mRelatingPositioningElement == null || mRelatedProducts.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPositioningElement.StepId + "," + writeSet(mRelatedProducts);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPositioningElement = link<IfcPositioningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedProducts.AddRange(links<IfcProduct>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 		}
 	}
 	#endregion
