@@ -189,6 +189,18 @@ namespace ZenviNia.Ifc
 			return true;
 		}
 		protected virtual bool DisposeWorker(bool children) { return true; }
+		/// <summary>
+		/// The replacement takes this entity's instance number and place in the database, so the
+		/// entities that reference this one refer to the replacement in a file written after.
+		/// </summary>
+		internal void ReplaceDatabase(BaseClassIfc replacement)
+		{
+			if (mDatabase == null || replacement == null || replacement == this)
+				return;
+			if (replacement.mDatabase == mDatabase && mDatabase[replacement.StepId] == replacement)
+				mDatabase[replacement.StepId] = null;
+			mDatabase[StepId] = replacement;
+		}
 		#endregion
 	}
 }
