@@ -1,0 +1,39 @@
+// Stand-in of the Rhino host (RhinoCommon): Rhino can't be had here. Only what the plug-ins call.
+// Commands are created when their plug-in loads and run by English name through RhinoApp.RunScript.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Rhino.Commands
+{
+	public enum Result { Success = 0, Cancel = 1, Nothing = 2, Failure = 3, UnknownCommand = 4, CancelModelessDialog = 5, ExitRhino = 0x0FFFFFFF }
+	public enum RunMode { Interactive = 0, Scripted = 1 }
+	[Flags]
+	public enum Style { None = 0, Hidden = 1, ScriptRunner = 2, Transparent = 4, DoNotRepeat = 8, NotUndoable = 16 }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class CommandStyleAttribute : Attribute
+	{
+		public CommandStyleAttribute(Style styles) { Styles = styles; }
+		public Style Styles { get; }
+	}
+
+	public abstract class Command
+	{
+		static readonly List<Command> s_commands = new List<Command>();
+		PersistentSettings m_settings;
+		protected Command() { s_commands.Add(this); }
+		public virtual Guid Id => GetType().GUID;
+		public abstract string EnglishName { get; }
+		public virtual string LocalName => EnglishName;
+		public PlugIns.PlugIn PlugIn { get; internal set; }
+		public PersistentSettings Settings => m_settings ?? (m_settings = PlugIn != null ? PlugIn.Settings.AddChild(EnglishName) : new PersistentSettings());
+		protected abstract Result RunCommand(RhinoDoc doc, RunMode mode);
+		internal Result Run(RhinoDoc doc, RunMode mode) { return RunCommand(doc, mode); }
+		internal static Command Find(string englishName)
+		{
+			return s_commands.LastOrDefault(c => string.Equals(c.EnglishName, englishName, StringComparison.OrdinalIgnoreCase));
+		}
+		public static bool IsValidCommandName(string name) { return !string.IsNullOrEmpty(name) && !name.Any(char.IsWhiteSpace); }
+	}
+}

@@ -1,0 +1,67 @@
+// Stand-in of the Rhino host (RhinoCommon): Rhino can't be had here. Only what the plug-ins call.
+// The command line is standard output; RunScript runs a command by its English name and feeds the
+// words after it to the command's prompts, as Rhino's scripted command line does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Rhino.Commands;
+using Rhino.PlugIns;
+
+namespace Rhino
+{
+	public static class RhinoApp
+	{
+		public static void Write(string message) { Console.Out.Write(message); }
+		public static void Write(string format, object arg0) { Console.Out.Write(format, arg0); }
+		public static void WriteLine() { Console.Out.WriteLine(); }
+		public static void WriteLine(string message) { Console.Out.WriteLine(message); }
+		public static void WriteLine(string format, object arg0) { Console.Out.WriteLine(format, arg0); }
+		public static void WriteLine(string format, object arg0, object arg1) { Console.Out.WriteLine(format, arg0, arg1); }
+		public static void WriteLine(string format, params object[] args) { Console.Out.WriteLine(format, args); }
+		public static Version Version => new Version(7, 0);
+		public static int ExeVersion => 7;
+		public static int ExeServiceRelease => 0;
+		public static DateTime BuildDate => new DateTime(2021, 1, 1);
+		public static void Wait() { }
+		public static void SetFocusToMainWindow() { }
+		public static object GetPlugInObject(Guid pluginId) { return PlugIn.Find(pluginId)?.GetPlugInObject(); }
+		public static object GetPlugInObject(string plugin)
+		{
+			Guid id;
+			PlugIn p = Guid.TryParse(plugin, out id) ? PlugIn.Find(id) : PlugIn.Find(plugin);
+			return p?.GetPlugInObject();
+		}
+		// "-_Name word word ..." runs Name; the words answer its prompts in order.
+		public static bool RunScript(string script, bool echo)
+		{
+			List<string> words = Input.ScriptQueue.Split(script);
+			if (words.Count == 0) return false;
+			string name = words[0].TrimStart('-', '_', '!', ' ');
+			Command cmd = Command.Find(name);
+			if (cmd == null)
+			{
+				WriteLine("Unknown command: " + name);
+				return false;
+			}
+			Input.ScriptQueue.Push(words.Skip(1));
+			if (echo) WriteLine(name);
+			Result rc = cmd.Run(RhinoDoc.ActiveDoc, RunMode.Scripted);
+			return rc == Result.Success || rc == Result.Nothing;
+		}
+	}
+
+	public class DocumentEventArgs : EventArgs
+	{
+		internal DocumentEventArgs(RhinoDoc doc) { Document = doc; }
+		public RhinoDoc Document { get; }
+		public uint DocumentSerialNumber => Document?.RuntimeSerialNumber ?? 0;
+	}
+	public class DocumentOpenEventArgs : DocumentEventArgs
+	{
+		internal DocumentOpenEventArgs(RhinoDoc doc, string fileName, bool merge, bool reference) : base(doc) { FileName = fileName; Merge = merge; Reference = reference; }
+		public string FileName { get; }
+		public bool Merge { get; }
+		public bool Reference { get; }
+	}
+}
