@@ -25,16 +25,8 @@ namespace Rhino
 			if (!m_children.TryGetValue(key, out s)) m_children[key] = s = new PersistentSettings();
 			return s;
 		}
-		public PersistentSettings GetChild(string key)
-		{
-			PersistentSettings s;
-			if (!m_children.TryGetValue(key, out s)) throw new KeyNotFoundException(key);
-			return s;
-		}
-		public bool TryGetChild(string key, out PersistentSettings value) { return m_children.TryGetValue(key, out value); }
 		public ICollection<string> Keys => m_values.Keys;
 		public bool ContainsKey(string key) { return m_values.ContainsKey(key); }
-		public void DeleteItem(string key) { m_values.Remove(key); }
 
 		bool TryGet<T>(string key, out T value)
 		{
@@ -58,7 +50,6 @@ namespace Rhino
 		public void SetInteger(string key, int value) { m_values[key] = value; }
 		public int GetInteger(string key) { return Get<int>(key); }
 		public int GetInteger(string key, int defaultValue) { return Get(key, defaultValue); }
-		public bool TryGetInteger(string key, out int value) { return TryGet(key, out value); }
 		public void SetDouble(string key, double value) { m_values[key] = value; }
 		public double GetDouble(string key) { return Get<double>(key); }
 		public double GetDouble(string key, double defaultValue) { return Get(key, defaultValue); }

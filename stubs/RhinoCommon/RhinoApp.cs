@@ -55,7 +55,6 @@ namespace Rhino
 	{
 		internal DocumentEventArgs(RhinoDoc doc) { Document = doc; }
 		public RhinoDoc Document { get; }
-		public uint DocumentSerialNumber => Document?.RuntimeSerialNumber ?? 0;
 	}
 	public class DocumentOpenEventArgs : DocumentEventArgs
 	{

@@ -50,7 +50,6 @@ namespace Rhino
 		public StringTable Strings { get; }
 		public double ModelAbsoluteTolerance { get; set; } = 0.001;
 		public double ModelAngleToleranceRadians { get; set; } = Math.PI / 180.0;
-		public double ModelAngleToleranceDegrees { get { return ModelAngleToleranceRadians * 180.0 / Math.PI; } set { ModelAngleToleranceRadians = value * Math.PI / 180.0; } }
 		UnitSystem m_units = UnitSystem.Millimeters;
 		public UnitSystem ModelUnitSystem
 		{

@@ -14,10 +14,7 @@ namespace Rhino
 		public const double SqrtEpsilon = 1.490116119384765625e-8;
 		public const double DefaultAngleTolerance = Math.PI / 180.0;
 		public static double ToRadians(double degrees) { return degrees * Math.PI / 180.0; }
-		public static double ToDegrees(double radians) { return radians * 180.0 / Math.PI; }
 		public static bool IsValidDouble(double x) { return x != UnsetValue && !double.IsNaN(x) && !double.IsInfinity(x) && Math.Abs(x) < 1e308; }
-		public static bool EpsilonEquals(double x, double y, double epsilon) { return Math.Abs(x - y) <= epsilon; }
-		public static double Clamp(double value, double bound1, double bound2) { double min = Math.Min(bound1, bound2), max = Math.Max(bound1, bound2); return value < min ? min : (value > max ? max : value); }
 
 		// Metres per unit of each length unit system.
 		internal static double MetersPerUnit(UnitSystem u)

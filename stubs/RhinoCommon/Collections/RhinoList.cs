@@ -29,6 +29,7 @@ namespace Rhino.Collections
 		public int IndexOf(T item) { return m_items.IndexOf(item); }
 		public void Reverse() { m_items.Reverse(); }
 		public T[] ToArray() { return m_items.ToArray(); }
+		public RhinoList<T> GetRange(int index, int count) { return new RhinoList<T>(m_items.GetRange(index, count)); }
 		public void CopyTo(T[] array, int arrayIndex) { m_items.CopyTo(array, arrayIndex); }
 		public IEnumerator<T> GetEnumerator() { return m_items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return m_items.GetEnumerator(); }
@@ -52,6 +53,13 @@ namespace Rhino.Collections
 		public Point3dList(int initialCapacity) : base(initialCapacity) { }
 		public Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
 		public BoundingBox BoundingBox => new BoundingBox(m_items);
+		public int ClosestIndex(Point3d testPoint)
+		{
+			int best = -1;
+			double bd = double.MaxValue;
+			for (int i = 0; i < m_items.Count; i++) { double d = m_items[i].DistanceToSquared(testPoint); if (d < bd) { bd = d; best = i; } }
+			return best;
+		}
 		public bool Transform(Transform xform)
 		{
 			for (int i = 0; i < m_items.Count; i++)

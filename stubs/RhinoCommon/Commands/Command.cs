@@ -25,7 +25,6 @@ namespace Rhino.Commands
 		protected Command() { s_commands.Add(this); }
 		public virtual Guid Id => GetType().GUID;
 		public abstract string EnglishName { get; }
-		public virtual string LocalName => EnglishName;
 		public PlugIns.PlugIn PlugIn { get; internal set; }
 		public PersistentSettings Settings => m_settings ?? (m_settings = PlugIn != null ? PlugIn.Settings.AddChild(EnglishName) : new PersistentSettings());
 		protected abstract Result RunCommand(RhinoDoc doc, RunMode mode);
@@ -34,6 +33,5 @@ namespace Rhino.Commands
 		{
 			return s_commands.LastOrDefault(c => string.Equals(c.EnglishName, englishName, StringComparison.OrdinalIgnoreCase));
 		}
-		public static bool IsValidCommandName(string name) { return !string.IsNullOrEmpty(name) && !name.Any(char.IsWhiteSpace); }
 	}
 }

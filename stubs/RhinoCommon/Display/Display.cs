@@ -15,13 +15,10 @@ namespace Rhino.Display
 	public class DisplayModeDescription
 	{
 		static readonly List<DisplayModeDescription> s_modes = new[] { "Wireframe", "Shaded", "Rendered", "Ghosted", "X-Ray", "Technical", "Artistic", "Pen" }.Select(n => new DisplayModeDescription(n)).ToList();
-		DisplayModeDescription(string name) { EnglishName = name; LocalName = name; Id = Guid.NewGuid(); }
+		DisplayModeDescription(string name) { EnglishName = name; Id = Guid.NewGuid(); }
 		public Guid Id { get; }
 		public string EnglishName { get; }
-		public string LocalName { get; }
 		public static DisplayModeDescription FindByName(string englishName) { return s_modes.FirstOrDefault(m => string.Equals(m.EnglishName, englishName, StringComparison.OrdinalIgnoreCase)); }
-		public static DisplayModeDescription GetDisplayMode(Guid id) { return s_modes.FirstOrDefault(m => m.Id == id); }
-		public static DisplayModeDescription[] GetDisplayModes() { return s_modes.ToArray(); }
 	}
 
 	public class RhinoViewport
@@ -40,7 +37,6 @@ namespace Rhino.Display
 		public string Name { get; set; }
 		public Guid Id { get; }
 		public bool IsPerspectiveProjection { get; private set; }
-		public bool IsParallelProjection => !IsPerspectiveProjection;
 		public Point3d CameraLocation { get; private set; }
 		public Point3d CameraTarget { get; private set; }
 		public Vector3d CameraDirection => CameraTarget - CameraLocation;
@@ -54,9 +50,6 @@ namespace Rhino.Display
 		public void SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation) { CameraLocation = cameraLocation; }
 		public void SetCameraTarget(Point3d targetLocation, bool updateCameraLocation) { CameraTarget = targetLocation; }
 		public bool ChangeToParallelProjection(bool symmetricFrustum) { IsPerspectiveProjection = false; return true; }
-		public bool ChangeToPerspectiveProjection(bool symmetricFrustum, double lensLength) { IsPerspectiveProjection = true; return true; }
-		public bool ZoomExtents() { return true; }
-		public bool ZoomBoundingBox(BoundingBox box) { return box.IsValid; }
 	}
 
 	public class RhinoView
@@ -76,15 +69,13 @@ namespace Rhino.Display
 		// Nothing is drawn here, so there is no picture to capture.
 		public Bitmap CaptureToBitmap() { return null; }
 		public Bitmap CaptureToBitmap(Size size) { return null; }
+		public Bitmap CaptureToBitmap(bool grid, bool worldAxes, bool cplaneAxes) { return null; }
 	}
 
 	public class RhinoPageView : RhinoView
 	{
 		internal RhinoPageView(RhinoDoc doc, string title) : base(doc, title, DefinedViewportProjection.Top) { PageName = title; }
 		public string PageName { get; set; }
-		public double PageWidth { get; set; } = 297;
-		public double PageHeight { get; set; } = 210;
-		public int PageNumber { get; set; }
 		internal readonly List<DetailViewObject> m_details = new List<DetailViewObject>();
 		public DetailViewObject[] GetDetailViews() { return m_details.ToArray(); }
 	}

@@ -11,7 +11,6 @@ namespace Rhino.DocObjects
 {
 	public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1, ColorFromMaterial = 2, ColorFromParent = 3 }
 	public enum ObjectMaterialSource { MaterialFromLayer = 0, MaterialFromObject = 1, MaterialFromParent = 3 }
-	public enum ObjectMode { Normal = 0, Hidden = 1, Locked = 2, InstanceDefinitionObject = 3 }
 
 	public class ObjectAttributes
 	{
@@ -34,12 +33,9 @@ namespace Rhino.DocObjects
 		public int MaterialIndex { get; set; } = -1;
 		public ObjectMaterialSource MaterialSource { get; set; } = ObjectMaterialSource.MaterialFromLayer;
 		public bool Visible { get; set; } = true;
-		public ObjectMode Mode { get; set; } = ObjectMode.Normal;
-		public int GroupCount => m_groups.Count;
-		public int[] GetGroupList() { return m_groups.Count == 0 ? null : m_groups.ToArray(); }
+		public bool SetDisplayModeOverride(Display.DisplayModeDescription mode, Guid rhinoViewportId) { return mode != null; }
+		public bool AddHideInDetailOverride(Guid detailId) { return true; }
 		public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
-		public void RemoveFromGroup(int groupIndex) { m_groups.Remove(groupIndex); }
-		public void RemoveFromAllGroups() { m_groups.Clear(); }
 		public bool SetUserString(string key, string value)
 		{
 			if (value == null) m_userStrings.Remove(key);
@@ -47,10 +43,6 @@ namespace Rhino.DocObjects
 			return true;
 		}
 		public string GetUserString(string key) { return m_userStrings[key]; }
-		public NameValueCollection GetUserStrings() { return new NameValueCollection(m_userStrings); }
-		public int UserStringCount => m_userStrings.Count;
-		public bool DeleteUserString(string key) { m_userStrings.Remove(key); return true; }
-		public void DeleteAllUserStrings() { m_userStrings.Clear(); }
 	}
 
 	public class RhinoObject
@@ -82,20 +74,15 @@ namespace Rhino.DocObjects
 		public ObjectType ObjectType => m_geometry == null ? ObjectType.None : m_geometry.ObjectType;
 		public string Name { get { return m_attributes.Name; } set { m_attributes.Name = value; } }
 		public bool IsDeleted => m_deleted;
-		public bool IsHidden => !m_attributes.Visible;
-		public bool IsLocked => m_attributes.Mode == ObjectMode.Locked;
 		public bool IsVisible => m_attributes.Visible && (m_doc == null || m_doc.Layers[m_attributes.LayerIndex]?.IsVisible != false);
-		public bool IsNormal => m_attributes.Mode == ObjectMode.Normal && m_attributes.Visible;
 		public bool Visible => IsVisible;
-		public int IsSelected(bool checkSubObjects) { return m_selected ? 2 : 0; }
 		public int Select(bool on) { return Select(on, true); }
 		public int Select(bool on, bool syncHighlight)
 		{
-			if (on && (!IsVisible || IsLocked)) return 0;
+			if (on && !IsVisible) return 0;
 			m_selected = on;
 			return 1;
 		}
-		public bool CommitChanges() { return !m_deleted; }
 		public GeometryBase DuplicateGeometry() { return m_geometry?.Duplicate(); }
 		public Material GetMaterial(bool frontMaterial)
 		{
@@ -103,7 +90,6 @@ namespace Rhino.DocObjects
 			int index = m_attributes.MaterialSource == ObjectMaterialSource.MaterialFromLayer ? (m_doc.Layers[m_attributes.LayerIndex]?.RenderMaterialIndex ?? -1) : m_attributes.MaterialIndex;
 			return m_doc.Materials[index] ?? new Material();
 		}
-		public string ShortDescription(bool plural) { return ObjectType.ToString().ToLowerInvariant() + (plural ? "s" : ""); }
 	}
 	public class BrepObject : RhinoObject { internal BrepObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Brep BrepGeometry => (Brep)m_geometry; }
 	public class ExtrusionObject : RhinoObject { internal ExtrusionObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Extrusion ExtrusionGeometry => (Extrusion)m_geometry; }
@@ -118,13 +104,13 @@ namespace Rhino.DocObjects
 	{
 		internal DetailViewObject(GeometryBase g, ObjectAttributes a) : base(g, a) { }
 		public Display.RhinoViewport Viewport { get; internal set; }
+		public bool CommitViewportChanges() { return Viewport != null; }
 	}
 	public class InstanceObject : RhinoObject
 	{
 		internal InstanceObject(InstanceReferenceGeometry g, ObjectAttributes a) : base(g, a) { }
 		InstanceReferenceGeometry Reference => (InstanceReferenceGeometry)m_geometry;
 		public Transform InstanceXform => Reference.Xform;
-		public Point3d InsertionPoint { get { Point3d p = Point3d.Origin; p.Transform(InstanceXform); return p; } }
 		public InstanceDefinition InstanceDefinition => m_doc?.InstanceDefinitions.FindId(Reference.ParentIdefId);
 		// The definition's objects placed by this instance, nested instances exploded too.
 		public void Explode(bool explodeNestedInstances, out RhinoObject[] pieces, out ObjectAttributes[] pieceAttributes, out Transform[] pieceTransforms)
@@ -156,8 +142,6 @@ namespace Rhino.DocObjects
 		internal Tables.LayerTable m_table;
 		NameValueCollection m_userStrings = new NameValueCollection();
 		public Layer() { }
-		public static string PathSeparator => "::";
-		public static Layer GetDefaultLayerProperties() { return new Layer(); }
 		internal Layer Duplicate()
 		{
 			Layer l = (Layer)MemberwiseClone();
@@ -166,32 +150,30 @@ namespace Rhino.DocObjects
 		}
 		internal void CopyFrom(Layer other)
 		{
-			Name = other.Name; Color = other.Color; IsVisible = other.IsVisible; IsLocked = other.IsLocked; ParentLayerId = other.ParentLayerId;
-			RenderMaterialIndex = other.RenderMaterialIndex; PlotColor = other.PlotColor; IsExpanded = other.IsExpanded;
+			Name = other.Name; Color = other.Color; IsVisible = other.IsVisible; ParentLayerId = other.ParentLayerId;
+			RenderMaterialIndex = other.RenderMaterialIndex; IsExpanded = other.IsExpanded;
 			m_userStrings = new NameValueCollection(other.m_userStrings);
 		}
 		public string Name { get; set; } = "";
 		public int Index { get; internal set; } = -1;
+		public int LayerIndex => Index;
 		public Guid Id { get; set; }
 		public Guid ParentLayerId { get; set; }
 		public Color Color { get; set; } = Color.Black;
-		public Color PlotColor { get; set; } = Color.Black;
 		public bool IsVisible { get; set; } = true;
-		public bool IsLocked { get; set; }
 		public bool IsExpanded { get; set; }
 		public bool IsDeleted { get; internal set; }
 		public int RenderMaterialIndex { get; set; } = -1;
 		public Render.RenderMaterial RenderMaterial => Render.RenderMaterial.CreateBasicMaterial(m_table?.Document.Materials[RenderMaterialIndex]);
-		public string FullPath
+		internal string FullPath
 		{
 			get
 			{
 				Layer parent = ParentLayerId == Guid.Empty || m_table == null ? null : m_table.FindId(ParentLayerId);
-				return parent == null ? Name : parent.FullPath + PathSeparator + Name;
+				return parent == null ? Name : parent.FullPath + "::" + Name;
 			}
 		}
 		public Layer[] GetChildren() { return m_table == null ? null : m_table.Where(l => !l.IsDeleted && l.ParentLayerId == Id && Id != Guid.Empty).ToArray() is Layer[] c && c.Length > 0 ? c : null; }
-		public bool CommitChanges() { return m_table != null && Index >= 0; }
 		public void SetPerViewportVisible(Guid viewportId, bool visible) { }
 		public void SetPerViewportColor(Guid viewportId, Color color) { }
 		public bool SetUserString(string key, string value)
@@ -201,8 +183,6 @@ namespace Rhino.DocObjects
 			return true;
 		}
 		public string GetUserString(string key) { return m_userStrings[key]; }
-		public NameValueCollection GetUserStrings() { return new NameValueCollection(m_userStrings); }
-		public bool DeleteUserString(string key) { m_userStrings.Remove(key); return true; }
 	}
 
 	public class Group
@@ -228,29 +208,20 @@ namespace Rhino.DocObjects
 		public int ObjectCount => m_objects.Count;
 		public RhinoObject Object(int index) { return index >= 0 && index < m_objects.Count ? m_objects[index] : null; }
 		public RhinoObject[] GetObjects() { return m_objects.ToArray(); }
-		public InstanceObject[] GetReferences(int wheretoLook) { return m_doc.Objects.OfType<InstanceObject>().Where(o => o.InstanceDefinition == this).ToArray(); }
+		public Guid[] GetObjectIds() { return m_objects.Select(o => o.Id).ToArray(); }
 	}
 
 	public class Material
 	{
 		public Material() { }
 		internal Material Duplicate() { return (Material)MemberwiseClone(); }
-		public static Material DefaultMaterial => new Material { Name = "Default" };
 		public int Index { get; internal set; } = -1;
 		public Guid Id { get; set; }
 		public string Name { get; set; } = "";
 		public bool IsDeleted { get; internal set; }
 		public Color DiffuseColor { get; set; } = Color.FromArgb(255, 255, 255);
-		public Color AmbientColor { get; set; } = Color.Black;
-		public Color EmissionColor { get; set; } = Color.Black;
 		public Color SpecularColor { get; set; } = Color.White;
-		public Color ReflectionColor { get; set; } = Color.White;
-		public Color TransparentColor { get; set; } = Color.White;
 		public double Transparency { get; set; }
-		public double Reflectivity { get; set; }
-		public double Shine { get; set; }
-		public static double MaxShine => 255.0;
-		public bool CommitChanges() { return Index >= 0; }
 	}
 
 	public class DimensionStyle
@@ -342,7 +313,7 @@ namespace Rhino.Geometry
 		public TextEntity() { }
 		public static TextEntity Create(string text, Plane plane, DocObjects.DimensionStyle style, bool wrapped, double rectWidth, double rotationRadians)
 		{
-			return new TextEntity { PlainText = text ?? "", Plane = plane, TextHeight = style?.TextHeight ?? 1.0, TextIsWrapped = wrapped, FormatWidth = rectWidth, DimensionStyleId = style?.Id ?? Guid.Empty };
+			return new TextEntity { PlainText = text ?? "", Plane = plane, TextHeight = style?.TextHeight ?? 1.0, TextIsWrapped = wrapped, FormatWidth = rectWidth };
 		}
 		public string PlainText { get; set; } = "";
 		public string Text { get { return PlainText; } set { PlainText = value; } }
@@ -350,7 +321,6 @@ namespace Rhino.Geometry
 		public double TextHeight { get; set; } = 1.0;
 		public bool TextIsWrapped { get; set; }
 		public double FormatWidth { get; set; }
-		public Guid DimensionStyleId { get; set; }
 		public TextHorizontalAlignment TextHorizontalAlignment { get; set; }
 		public TextVerticalAlignment TextVerticalAlignment { get; set; }
 		public void WrapText() { }

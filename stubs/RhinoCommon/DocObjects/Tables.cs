@@ -57,11 +57,8 @@ namespace Rhino.DocObjects.Tables
 		public Guid AddPolyline(IEnumerable<Point3d> points, ObjectAttributes attributes) { return AddGeometry(new PolylineCurve(points), attributes); }
 		public Guid AddCurve(Curve curve) { return AddGeometry(curve, null); }
 		public Guid AddCurve(Curve curve, ObjectAttributes attributes) { return AddGeometry(curve, attributes); }
-		public Guid AddCircle(Circle circle) { return AddGeometry(new ArcCurve(circle), null); }
 		public Guid AddBrep(Brep brep) { return AddGeometry(brep, null); }
 		public Guid AddBrep(Brep brep, ObjectAttributes attributes) { return AddGeometry(brep, attributes); }
-		public Guid AddExtrusion(Extrusion extrusion) { return AddGeometry(extrusion, null); }
-		public Guid AddExtrusion(Extrusion extrusion, ObjectAttributes attributes) { return AddGeometry(extrusion, attributes); }
 		public Guid AddSurface(Surface surface) { return AddGeometry(surface, null); }
 		public Guid AddSurface(Surface surface, ObjectAttributes attributes) { return AddGeometry(surface, attributes); }
 		public Guid AddMesh(Mesh mesh) { return AddGeometry(mesh, null); }
@@ -88,8 +85,6 @@ namespace Rhino.DocObjects.Tables
 			Layer l = m_doc.Layers.FindName(layerName);
 			return l == null ? new RhinoObject[0] : FindByLayer(l);
 		}
-		public RhinoObject[] FindByGroup(int groupIndex) { return Live.Where(o => o.Attributes.GetGroupList()?.Contains(groupIndex) == true).ToArray(); }
-		public IEnumerable<RhinoObject> GetObjectList(ObjectType typeFilter) { return Live.Where(o => (o.ObjectType & typeFilter) != 0).ToList(); }
 		public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips) { return Live.Where(o => o.m_selected).ToList(); }
 		public int Select(IEnumerable<Guid> objectIds) { return objectIds.Count(id => Select(id)); }
 		public bool Select(Guid objectId) { return Select(objectId, true); }
@@ -165,12 +160,6 @@ namespace Rhino.DocObjects.Tables
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public int CurrentLayerIndex => m_current;
 		public Layer CurrentLayer => m_layers[m_current];
-		public bool SetCurrentLayerIndex(int layerIndex, bool quiet)
-		{
-			if (this[layerIndex] == null || m_layers[layerIndex].IsDeleted) return false;
-			m_current = layerIndex;
-			return true;
-		}
 		public int Add(Layer layer)
 		{
 			if (layer == null || string.IsNullOrEmpty(layer.Name)) return -1;
@@ -217,7 +206,6 @@ namespace Rhino.DocObjects.Tables
 		}
 		public Layer FindName(string layerName) { return m_layers.FirstOrDefault(x => !x.IsDeleted && string.Equals(x.Name, layerName, StringComparison.OrdinalIgnoreCase)); }
 		public Layer FindId(Guid layerId) { return m_layers.FirstOrDefault(x => !x.IsDeleted && x.Id == layerId); }
-		public Layer FindIndex(int index) { Layer l = this[index]; return l == null || l.IsDeleted ? null : l; }
 		public int FindByFullPath(string layerPath, int notFoundReturnValue)
 		{
 			Layer l = m_layers.FirstOrDefault(x => !x.IsDeleted && string.Equals(x.FullPath, layerPath, StringComparison.OrdinalIgnoreCase));
@@ -260,17 +248,6 @@ namespace Rhino.DocObjects.Tables
 			return g == null ? -1 : g.Index;
 		}
 		public Group FindName(string groupName) { int i = Find(groupName); return i < 0 ? null : m_groups[i]; }
-		public string GroupName(int groupIndex) { return this[groupIndex]?.Name; }
-		public RhinoObject[] GroupMembers(int groupIndex) { return m_doc.Objects.FindByGroup(groupIndex); }
-		public int GroupObjectCount(int groupIndex) { return GroupMembers(groupIndex).Length; }
-		public bool Delete(int groupIndex)
-		{
-			Group g = this[groupIndex];
-			if (g == null) return false;
-			g.IsDeleted = true;
-			foreach (RhinoObject o in GroupMembers(groupIndex)) o.Attributes.RemoveFromGroup(groupIndex);
-			return true;
-		}
 	}
 
 	public class InstanceDefinitionTable : IEnumerable<InstanceDefinition>
@@ -327,7 +304,6 @@ namespace Rhino.DocObjects.Tables
 		public Material this[int index] => index >= 0 && index < m_materials.Count ? m_materials[index] : null;
 		public IEnumerator<Material> GetEnumerator() { return m_materials.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public int CurrentMaterialIndex { get; set; } = -1;
 		public int Add() { return Add(new Material()); }
 		public int Add(Material material)
 		{
@@ -429,21 +405,6 @@ namespace Rhino.DocObjects.Tables
 			m_views.Add(v);
 			return v;
 		}
-		public RhinoPageView AddPageView(string title)
-		{
-			RhinoPageView v = new RhinoPageView(m_doc, title);
-			m_views.Add(v);
-			return v;
-		}
-		public RhinoPageView AddPageView(string title, double pageWidth, double pageHeight)
-		{
-			RhinoPageView v = AddPageView(title);
-			v.PageWidth = pageWidth;
-			v.PageHeight = pageHeight;
-			return v;
-		}
-		public RhinoView[] GetViewList(bool includeStandardViews, bool includePageViews) { return m_views.Where(v => v is RhinoPageView ? includePageViews : includeStandardViews).ToArray(); }
-		public RhinoPageView[] GetPageViews() { return m_views.OfType<RhinoPageView>().ToArray(); }
 	}
 
 	public class DimStyleTable : IEnumerable<DimensionStyle>
@@ -458,8 +419,6 @@ namespace Rhino.DocObjects.Tables
 		public RhinoDoc Document => m_doc;
 		public int Count => m_styles.Count;
 		public DimensionStyle this[int index] => index >= 0 && index < m_styles.Count ? m_styles[index] : null;
-		public DimensionStyle Current => m_styles[CurrentIndex];
-		public int CurrentIndex { get; private set; }
 		public IEnumerator<DimensionStyle> GetEnumerator() { return m_styles.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public DimensionStyle FindName(string name) { return m_styles.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)); }
@@ -486,9 +445,5 @@ namespace Rhino.DocObjects.Tables
 		public string SetString(string section, string entry, string value) { return SetString(Key(section, entry), value); }
 		public void Delete(string key) { m_values.Remove(key); }
 		public void Delete(string section, string entry) { m_values.Remove(Key(section, entry)); }
-		public string GetKey(int i) { return m_values.Keys.ElementAt(i); }
-		public string GetValue(int i) { return m_values.Values.ElementAt(i); }
-		public string[] GetSectionNames() { return m_values.Keys.Where(k => k.Contains("\\")).Select(k => k.Substring(0, k.IndexOf('\\'))).Distinct().ToArray(); }
-		public string[] GetEntryNames(string section) { return m_values.Keys.Where(k => k.StartsWith(section + "\\", StringComparison.Ordinal)).Select(k => k.Substring(section.Length + 1)).ToArray(); }
 	}
 }

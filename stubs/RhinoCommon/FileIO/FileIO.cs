@@ -4,15 +4,9 @@ namespace Rhino.FileIO
 	public class FileReadOptions
 	{
 		public FileReadOptions() { }
-		public bool ImportMode { get; set; }
-		public bool OpenMode { get; set; }
-		public bool BatchMode { get; set; }
-		public bool UseScaleGeometry { get; set; }
 	}
 	public class FileWriteOptions
 	{
 		public FileWriteOptions() { }
-		public bool WriteSelectedObjectsOnly { get; set; }
-		public bool SuppressDialogBoxes { get; set; }
 	}
 }

@@ -27,7 +27,6 @@ namespace Rhino.Geometry
 
 		public Brep() { }
 		public override ObjectType ObjectType => ObjectType.Brep;
-		public override bool HasBrepForm => true;
 		public BrepFaceList Faces => new BrepFaceList(this);
 		public BrepEdgeList Edges => new BrepEdgeList(this);
 		public BrepLoopList Loops => new BrepLoopList(this);
@@ -35,7 +34,6 @@ namespace Rhino.Geometry
 		public BrepVertexList Vertices => new BrepVertexList(this);
 		public BrepSurfaceList Surfaces => new BrepSurfaceList(this);
 		public BrepCurveList Curves3D => new BrepCurveList(m_curves3d);
-		public BrepCurveList Curves2D => new BrepCurveList(m_curves2d);
 		public override bool IsValid => m_faces.Count > 0 && m_faces.All(f => f.m_loops.Count > 0);
 		public bool IsSolid => m_faces.Count > 0 && m_edges.All(e => e.m_trims.Count == 2);
 		public bool IsManifold => m_edges.All(e => e.m_trims.Count <= 2);
@@ -225,8 +223,6 @@ namespace Rhino.Geometry
 		}
 		public double GetArea() { return m_faces.Sum(f => FaceArea(f)); }
 		public double GetArea(double relativeTolerance, double absoluteTolerance) { return GetArea(); }
-		public double GetVolume() { return IsSolid ? Math.Abs(SignedVolume()) : 0; }
-		public double GetVolume(double relativeTolerance, double absoluteTolerance) { return GetVolume(); }
 		public bool IsPointInside(Point3d point, double tolerance, bool strictlyIn)
 		{
 			if (!IsSolid) return false;
@@ -290,7 +286,7 @@ namespace Rhino.Geometry
 			foreach (Surface s in m_surfaces) s.Transform(xform);
 			foreach (Curve c in m_curves3d) c.Transform(xform);
 			foreach (BrepVertex v in m_vertices) { Point3d p = v.Location; p.Transform(xform); v.Location = p; }
-			if (xform.Determinant < 0)
+			if (xform.LinearDeterminant < 0)
 				foreach (BrepFace f in m_faces) f.m_reversed = !f.m_reversed;
 			return true;
 		}
@@ -303,6 +299,28 @@ namespace Rhino.Geometry
 			return true;
 		}
 		public int AddSurface(Surface surface) { m_surfaces.Add(surface); return m_surfaces.Count - 1; }
+		public int AddEdgeCurve(Curve curve) { m_curves3d.Add(curve); return m_curves3d.Count - 1; }
+		public int AddTrimCurve(Curve curve) { m_curves2d.Add(curve); return m_curves2d.Count - 1; }
+		public void SetTrimIsoFlags() { }
+		// The pieces of a brep put together by hand, as the Add methods of its lists do.
+		internal BrepVertex NewVertex(Point3d p) { BrepVertex v = new BrepVertex(this, m_vertices.Count, p); m_vertices.Add(v); return v; }
+		internal BrepEdge NewEdge(BrepVertex a, BrepVertex b, int curve3dIndex) { BrepEdge e = new BrepEdge(this, m_edges.Count, curve3dIndex, a, b); m_edges.Add(e); return e; }
+		internal BrepFace NewFace(int surfaceIndex) { BrepFace f = new BrepFace(this, m_faces.Count, surfaceIndex, false); m_faces.Add(f); return f; }
+		internal BrepLoop NewLoop(BrepLoopType type, BrepFace face)
+		{
+			BrepLoop l = new BrepLoop(this, m_loops.Count, face, type);
+			m_loops.Add(l);
+			face.m_loops.Add(l);
+			return l;
+		}
+		internal BrepTrim NewTrim(BrepEdge edge, bool rev3d, BrepLoop loop, int curve2dIndex)
+		{
+			BrepTrim t = new BrepTrim(this, m_trims.Count, curve2dIndex, edge, loop, rev3d);
+			m_trims.Add(t);
+			loop.m_trims.Add(t);
+			edge.m_trims.Add(t);
+			return t;
+		}
 		public bool MergeCoplanarFaces(double tolerance) { return false; }
 		public bool MergeCoplanarFaces(double tolerance, double angleTolerance) { return false; }
 		public Brep CapPlanarHoles(double tolerance)
@@ -498,9 +516,11 @@ namespace Rhino.Geometry
 		public static Brep[] CreateBooleanIntersection(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
 		public static Brep[] CreateBooleanIntersection(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
 		public static Brep[] CreateBooleanSplit(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
+		public static Brep[] CreateBooleanSplit(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
 		public static Brep[] CreateFromLoft(IEnumerable<Curve> curves, Point3d start, Point3d end, LoftType loftType, bool closed) { return null; }
 		public static Brep[] CreateFromSweep(Curve rail, Curve shape, bool closed, double tolerance) { return null; }
 		public static Brep[] CreateFromSweep(Curve rail, IEnumerable<Curve> shapes, bool closed, double tolerance) { return null; }
+		public static Brep[] CreateFromSweep(Curve rail1, Curve rail2, IEnumerable<Curve> shapes, bool closed, double tolerance) { return null; }
 		public static Brep[] CreatePipe(Curve rail, double radius, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return null; }
 		public static Brep[] CreateThickPipe(Curve rail, double radius0, double radius1, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return null; }
 	}
@@ -515,7 +535,6 @@ namespace Rhino.Geometry
 		internal BrepVertex(Brep brep, int index, Point3d location) : base(location) { m_brep = brep; VertexIndex = index; }
 		public Brep Brep => m_brep;
 		public int VertexIndex { get; }
-		public int[] EdgeIndices() { return m_brep.m_edges.Where(e => e.StartVertex == this || e.EndVertex == this).Select(e => e.EdgeIndex).ToArray(); }
 	}
 
 	[Serializable]
@@ -527,14 +546,12 @@ namespace Rhino.Geometry
 		internal BrepEdge(Brep brep, int index, int curveIndex, BrepVertex start, BrepVertex end) { m_brep = brep; EdgeIndex = index; m_curveIndex = curveIndex; StartVertex = start; EndVertex = end; }
 		public Brep Brep => m_brep;
 		public int EdgeIndex { get; }
-		public int EdgeCurveIndex => m_curveIndex;
 		public Curve EdgeCurve => m_brep.m_curves3d[m_curveIndex];
 		public BrepVertex StartVertex { get; }
 		public BrepVertex EndVertex { get; }
 		public double Tolerance => 0;
-		public int Valence => m_trims.Count;
+		public int TrimCount => m_trims.Count;
 		public int[] AdjacentFaces() { return m_trims.Select(t => t.Face.FaceIndex).ToArray(); }
-		public int[] TrimIndices() { return m_trims.Select(t => t.TrimIndex).ToArray(); }
 		public override Interval Domain { get { return EdgeCurve.Domain; } set { } }
 		public override int Degree => EdgeCurve.Degree;
 		public override int SpanCount => EdgeCurve.SpanCount;
@@ -564,13 +581,14 @@ namespace Rhino.Geometry
 		internal BrepTrim(Brep brep, int index, int curveIndex, BrepEdge edge, BrepLoop loop, bool reversed) { m_brep = brep; TrimIndex = index; m_curveIndex = curveIndex; Edge = edge; Loop = loop; m_reversed = reversed; }
 		public Brep Brep => m_brep;
 		public int TrimIndex { get; }
-		public int TrimCurveIndex => m_curveIndex;
 		public BrepEdge Edge { get; }
 		public BrepLoop Loop { get; }
 		public BrepFace Face => Loop.Face;
 		public BrepVertex StartVertex => m_reversed ? Edge.EndVertex : Edge.StartVertex;
 		public BrepVertex EndVertex => m_reversed ? Edge.StartVertex : Edge.EndVertex;
 		public bool IsReversed() { return m_reversed; }
+		public Curve TrimCurve => TrimCurve2d;
+		public void GetTolerances(ref double toleranceU, ref double toleranceV) { toleranceU = 0; toleranceV = 0; }
 		public BrepTrimType TrimType
 		{
 			get
@@ -611,16 +629,6 @@ namespace Rhino.Geometry
 			foreach (Curve c in l) pc.Append(c);
 			return pc;
 		}
-		public Curve To2dCurve()
-		{
-			PolyCurve pc = new PolyCurve();
-			foreach (BrepTrim t in m_trims)
-			{
-				Curve c = t.DuplicateCurve();
-				pc.Append(c);
-			}
-			return pc.SegmentCount == 0 ? null : pc;
-		}
 		internal override IEnumerable<Point3d> BoundingPoints() { return m_trims.SelectMany(t => t.Edge.Sample()); }
 		public override bool Transform(Transform xform) { return false; }
 		public override GeometryBase Duplicate() { return To3dCurve(); }
@@ -650,7 +658,6 @@ namespace Rhino.Geometry
 			b.AddFaceCopy(this, RhinoMath.SqrtEpsilon);
 			return b;
 		}
-		public Surface DuplicateSurface() { return (Surface)UnderlyingSurface().Duplicate(); }
 		public override Brep ToBrep() { return Brep.CreateFromSurface(UnderlyingSurface()); }
 		public override NurbsSurface ToNurbsSurface() { return UnderlyingSurface().ToNurbsSurface(); }
 		public override Interval Domain(int direction) { return UnderlyingSurface().Domain(direction); }
@@ -668,6 +675,20 @@ namespace Rhino.Geometry
 		public override bool TryGetTorus(out Torus torus, double tolerance) { return UnderlyingSurface().TryGetTorus(out torus, tolerance); }
 		internal override IEnumerable<Point3d> BoundingPoints() { return m_loops.SelectMany(l => l.m_trims).SelectMany(t => t.Edge.Sample()); }
 		public Mesh GetMesh(MeshType meshType) { return null; }
+		// A curve in the face's parameter space lifted to 3d (through sampled points).
+		public Curve Pushup(Curve curve2d, double tolerance)
+		{
+			if (curve2d == null) return null;
+			List<Point3d> p = curve2d.Sample().Select(q => PointAt(q.X, q.Y)).ToList();
+			return p.Count == 2 ? (Curve)new LineCurve(p[0], p[1]) : new PolylineCurve(p);
+		}
+		// A 3d curve on the face pulled back to the face's parameter space (through sampled points).
+		public Curve Pullback(Curve curve3d, double tolerance)
+		{
+			if (curve3d == null) return null;
+			List<Point3d> p = curve3d.Sample().Select(q => { double u, v; ClosestPoint(q, out u, out v); return new Point3d(u, v, 0); }).ToList();
+			return p.Count == 2 ? (Curve)new LineCurve(p[0], p[1]) : new PolylineCurve(p);
+		}
 		public Brep Split(IEnumerable<Curve> curves, double tolerance) { return null; }
 		public override bool Transform(Transform xform) { return false; }
 		public override GeometryBase Duplicate() { return DuplicateFace(false); }
@@ -689,6 +710,7 @@ namespace Rhino.Geometry.Collections
 		public bool SplitKinkyFaces() { return true; }
 		public bool SplitKinkyFaces(double kinkTolerance, bool compact) { return true; }
 		public bool ShrinkFaces() { return true; }
+		public BrepFace Add(int surfaceIndex) { return m_brep.NewFace(surfaceIndex); }
 		public void Flip(bool onlyReversedFaces) { foreach (BrepFace f in m_brep.m_faces) if (!onlyReversedFaces || f.m_reversed) f.m_reversed = !f.m_reversed; }
 	}
 	public class BrepEdgeList : IEnumerable<BrepEdge>
@@ -700,12 +722,15 @@ namespace Rhino.Geometry.Collections
 		public IEnumerator<BrepEdge> GetEnumerator() { return m_brep.m_edges.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public bool SplitEdgeAtParameters(int edgeIndex, IEnumerable<double> edgeParameters) { return false; }
+		public BrepEdge Add(int startVertexIndex, int endVertexIndex, int curve3dIndex, double edgeTolerance) { return m_brep.NewEdge(m_brep.m_vertices[startVertexIndex], m_brep.m_vertices[endVertexIndex], curve3dIndex); }
+		public BrepEdge Add(BrepVertex startVertex, BrepVertex endVertex, int curve3dIndex, double edgeTolerance) { return m_brep.NewEdge(startVertex, endVertex, curve3dIndex); }
 	}
 	public class BrepLoopList : IEnumerable<BrepLoop>
 	{
 		List<BrepLoop> m_loops;
 		internal BrepLoopList(Brep brep) { m_loops = brep.m_loops; }
 		internal BrepLoopList(List<BrepLoop> loops) { m_loops = loops; }
+		public BrepLoop Add(BrepLoopType loopType, BrepFace face) { return face.Brep.NewLoop(loopType, face); }
 		public int Count => m_loops.Count;
 		public BrepLoop this[int index] => m_loops[index];
 		public IEnumerator<BrepLoop> GetEnumerator() { return m_loops.GetEnumerator(); }
@@ -715,6 +740,7 @@ namespace Rhino.Geometry.Collections
 	{
 		List<BrepTrim> m_trims;
 		internal BrepTrimList(Brep brep) { m_trims = brep.m_trims; }
+		public BrepTrim Add(BrepEdge edge, bool rev3d, BrepLoop loop, int curve2dIndex) { return loop.Brep.NewTrim(edge, rev3d, loop, curve2dIndex); }
 		internal BrepTrimList(List<BrepTrim> trims) { m_trims = trims; }
 		public int Count => m_trims.Count;
 		public BrepTrim this[int index] => m_trims[index];
@@ -727,6 +753,7 @@ namespace Rhino.Geometry.Collections
 		internal BrepVertexList(Brep brep) { m_brep = brep; }
 		public int Count => m_brep.m_vertices.Count;
 		public BrepVertex this[int index] => m_brep.m_vertices[index];
+		public BrepVertex Add(Point3d point, double vertexTolerance) { return m_brep.NewVertex(point); }
 		public IEnumerator<BrepVertex> GetEnumerator() { return m_brep.m_vertices.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}

@@ -35,7 +35,6 @@ namespace Rhino.Geometry
 		public Vector3d Normal => m_plane.ZAxis;
 		public double Radius { get { return m_radius; } set { m_radius = value; } }
 		public double Diameter { get { return 2 * m_radius; } set { m_radius = 0.5 * value; } }
-		public double Circumference => 2 * Math.PI * m_radius;
 		public bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_radius) && m_radius > 0;
 		public BoundingBox BoundingBox
 		{
@@ -121,9 +120,7 @@ namespace Rhino.Geometry
 		public double Diameter { get { return 2 * m_radius; } set { m_radius = 0.5 * value; } }
 		public Interval AngleDomain { get { return m_angle; } set { m_angle = value; } }
 		public double StartAngle { get { return m_angle.T0; } set { m_angle.T0 = value; } }
-		public double EndAngle { get { return m_angle.T1; } set { m_angle.T1 = value; } }
 		public double Angle { get { return m_angle.Length; } set { m_angle.T1 = m_angle.T0 + value; } }
-		public double AngleDegrees { get { return RhinoMath.ToDegrees(Angle); } set { Angle = RhinoMath.ToRadians(value); } }
 		public double Length => Math.Abs(Angle * m_radius);
 		public bool IsCircle => Math.Abs(Math.Abs(Angle) - 2 * Math.PI) <= RhinoMath.ZeroTolerance;
 		public bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_radius) && m_radius > 0 && m_angle.IsValid && m_angle.IsIncreasing && m_angle.Length <= 2 * Math.PI + RhinoMath.ZeroTolerance;
@@ -197,23 +194,13 @@ namespace Rhino.Geometry
 		public Cylinder(Circle baseCircle) { m_base = baseCircle; m_height1 = 0; m_height2 = 0; }
 		public Cylinder(Circle baseCircle, double height) { m_base = baseCircle; m_height1 = 0; m_height2 = height; }
 		public static Cylinder Unset => new Cylinder(Circle.Unset);
-		public Circle BasePlane_Circle => m_base;
 		public Plane BasePlane { get { return m_base.Plane; } set { m_base.Plane = value; } }
 		public Point3d Center => m_base.Center;
 		public Vector3d Axis => m_base.Normal;
 		public double Radius { get { return m_base.Radius; } set { m_base.Radius = value; } }
 		public double Height1 { get { return m_height1; } set { m_height1 = value; } }
-		public double Height2 { get { return m_height2; } set { m_height2 = value; } }
 		public double TotalHeight => m_height2 - m_height1;
 		public bool IsValid => m_base.IsValid;
-		public bool IsFinite => m_height1 != m_height2;
-		public Circle CircleAt(double linearParameter) { Circle c = m_base; c.Center = m_base.Center + linearParameter * m_base.Normal; return c; }
-		public Brep ToBrep(bool capBottom, bool capTop)
-		{
-			Circle c = CircleAt(m_height1);
-			Extrusion e = Extrusion.Create(new ArcCurve(c), TotalHeight, capBottom || capTop);
-			return e == null ? null : e.ToBrep();
-		}
 	}
 
 	[Serializable]
@@ -264,6 +251,7 @@ namespace Rhino.Geometry
 		public double Width => Math.Abs(m_x.Length);
 		public double Height => Math.Abs(m_y.Length);
 		public Point3d Center => m_plane.PointAt(m_x.Mid, m_y.Mid);
+		public BoundingBox BoundingBox => new BoundingBox(new Point3d[] { Corner(0), Corner(1), Corner(2), Corner(3) });
 		public bool IsValid => m_plane.IsValid && m_x.IsValid && m_y.IsValid;
 		public Point3d Corner(int index)
 		{

@@ -12,8 +12,6 @@ namespace Rhino.Geometry
 	public enum CurveEnd { None = 0, Start = 1, End = 2, Both = 3 }
 	public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordPeriodic = 4, ChordSquareRootPeriodic = 5 }
 	public enum CurveOffsetCornerStyle { None = 0, Sharp = 1, Round = 2, Smooth = 3, Chamfer = 4 }
-	public enum BlendContinuity { Position = 0, Tangency = 1, Curvature = 2 }
-	public enum RegionContainment { Disjoint = 0, MutualIntersection = 1, AInsideB = 2, BInsideA = 3 }
 
 	[Serializable]
 	public abstract class Curve : GeometryBase
@@ -43,7 +41,6 @@ namespace Rhino.Geometry
 		public Vector3d TangentAtStart => TangentAt(Domain.T0);
 		public Vector3d TangentAtEnd => TangentAt(Domain.T1);
 		public virtual bool IsClosed => PointAtStart.DistanceTo(PointAtEnd) <= RhinoMath.ZeroTolerance;
-		public bool IsPeriodic => false;
 		public virtual bool IsClosable(double tolerance) { return !IsClosed && PointAtStart.DistanceTo(PointAtEnd) <= tolerance && GetLength() > 2 * tolerance; }
 		public bool MakeClosed(double tolerance)
 		{
@@ -51,7 +48,6 @@ namespace Rhino.Geometry
 			if (PointAtStart.DistanceTo(PointAtEnd) > tolerance) return false;
 			return SetEndPoint(PointAtStart);
 		}
-		public virtual bool SetStartPoint(Point3d point) { return false; }
 		public virtual bool SetEndPoint(Point3d point) { return false; }
 		public virtual Curve DuplicateCurve() { return (Curve)Duplicate(); }
 		public abstract NurbsCurve ToNurbsCurve();
@@ -83,7 +79,6 @@ namespace Rhino.Geometry
 			for (int i = 1; i < p.Length; i++) l += p[i - 1].DistanceTo(p[i]);
 			return l;
 		}
-		public double GetLength(Interval subdomain) { Curve c = Trim(subdomain); return c == null ? 0 : c.GetLength(); }
 		public bool NormalizedLengthParameter(double s, out double t)
 		{
 			t = RhinoMath.UnsetValue;
@@ -103,11 +98,6 @@ namespace Rhino.Geometry
 				}
 			return false;
 		}
-		public bool LengthParameter(double segmentLength, out double t)
-		{
-			double l = GetLength();
-			return NormalizedLengthParameter(l > 0 ? segmentLength / l : 0, out t);
-		}
 		public double[] DivideByCount(int segmentCount, bool includeEnds)
 		{
 			if (segmentCount < 1) return null;
@@ -117,20 +107,6 @@ namespace Rhino.Geometry
 				if (IsClosed && includeEnds && i == segmentCount) break;
 				double t;
 				NormalizedLengthParameter((double)i / segmentCount, out t);
-				r.Add(t);
-			}
-			return r.ToArray();
-		}
-		public double[] DivideByLength(double segmentLength, bool includeEnds)
-		{
-			double l = GetLength();
-			if (segmentLength <= 0 || l <= 0) return null;
-			int n = (int)Math.Floor(l / segmentLength + RhinoMath.SqrtEpsilon);
-			List<double> r = new List<double>();
-			for (int i = includeEnds ? 0 : 1; i <= n; i++)
-			{
-				double t;
-				NormalizedLengthParameter(i * segmentLength / l, out t);
 				r.Add(t);
 			}
 			return r.ToArray();
@@ -163,11 +139,6 @@ namespace Rhino.Geometry
 		}
 		public bool IsPlanar() { return IsPlanar(RhinoMath.ZeroTolerance); }
 		public bool IsPlanar(double tolerance) { Plane p; return TryGetPlane(out p, tolerance); }
-		public bool IsInPlane(Plane testPlane, double tolerance)
-		{
-			foreach (Point3d p in Sample()) if (Math.Abs(testPlane.DistanceTo(p)) > tolerance) return false;
-			return true;
-		}
 		public bool TryGetPlane(out Plane plane) { return TryGetPlane(out plane, RhinoMath.ZeroTolerance); }
 		public virtual bool TryGetPlane(out Plane plane, double tolerance)
 		{
@@ -199,7 +170,6 @@ namespace Rhino.Geometry
 			plane = p;
 			return true;
 		}
-		public bool IsPolyline() { Polyline p; return TryGetPolyline(out p); }
 		public virtual bool TryGetPolyline(out Polyline polyline) { polyline = null; return false; }
 		public bool IsArc() { return IsArc(RhinoMath.ZeroTolerance); }
 		public bool IsArc(double tolerance) { Arc a; return TryGetArc(out a, tolerance); }
@@ -229,8 +199,6 @@ namespace Rhino.Geometry
 			circle = c;
 			return true;
 		}
-		public bool IsEllipse() { return false; }
-		public bool TryGetEllipse(out Ellipse ellipse) { ellipse = new Ellipse(); return false; }
 		public Curve Trim(double t0, double t1) { return Trim(new Interval(t0, t1)); }
 		public virtual Curve Trim(Interval domain) { return null; }
 		public Curve[] Split(double t) { return Split(new double[] { t }); }
@@ -252,7 +220,6 @@ namespace Rhino.Geometry
 		public Curve[] Offset(Plane plane, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
 		public Curve[] Offset(Point3d directionPoint, Vector3d normal, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
 		public virtual Curve[] DuplicateSegments() { return new Curve[] { DuplicateCurve() }; }
-		public virtual bool ChangeClosedCurveSeam(double t) { return false; }
 		public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
 		public virtual Plane PlaneAt(double t) { return Plane.Unset; }
 		public bool PerpendicularFrameAt(double t, out Plane plane)
@@ -269,18 +236,6 @@ namespace Rhino.Geometry
 			foreach (double t in parameters) { Plane p; PerpendicularFrameAt(t, out p); r.Add(p); }
 			return r.ToArray();
 		}
-		public bool FrameAt(double t, out Plane plane)
-		{
-			Plane p;
-			if (TryGetPlane(out p))
-			{
-				Vector3d x = TangentAt(t);
-				plane = new Plane(PointAt(t), x, Vector3d.CrossProduct(p.Normal, x));
-				return true;
-			}
-			return PerpendicularFrameAt(t, out plane);
-		}
-		public Vector3d CurvatureAt(double t) { return Vector3d.Zero; }
 		public CurveOrientation ClosedCurveOrientation() { return ClosedCurveOrientation(Vector3d.ZAxis); }
 		public CurveOrientation ClosedCurveOrientation(Plane upPlane) { return ClosedCurveOrientation(upPlane.Normal); }
 		public CurveOrientation ClosedCurveOrientation(Vector3d upDirection)
@@ -318,20 +273,6 @@ namespace Rhino.Geometry
 				if ((ay > ty) != (by > ty) && tx < (bx - ax) * (ty - ay) / (by - ay) + ax) inside = !inside;
 			}
 			return inside ? PointContainment.Inside : PointContainment.Outside;
-		}
-		public static RegionContainment PlanarClosedCurveRelationship(Curve curveA, Curve curveB, Plane testPlane, double tolerance)
-		{
-			bool aInB = curveA.Sample().All(p => curveB.Contains(p, testPlane, tolerance) != PointContainment.Outside);
-			bool bInA = curveB.Sample().All(p => curveA.Contains(p, testPlane, tolerance) != PointContainment.Outside);
-			if (aInB) return RegionContainment.AInsideB;
-			if (bInA) return RegionContainment.BInsideA;
-			bool any = curveA.Sample().Any(p => curveB.Contains(p, testPlane, tolerance) == PointContainment.Inside);
-			return any ? RegionContainment.MutualIntersection : RegionContainment.Disjoint;
-		}
-		public static Curve ProjectToPlane(Curve curve, Plane plane)
-		{
-			Curve c = curve.DuplicateCurve();
-			return c.Transform(Geometry.Transform.PlanarProjection(plane)) ? c : null;
 		}
 
 		// Joins end to end curves whose ends meet within the tolerance, in the order found.
@@ -375,13 +316,6 @@ namespace Rhino.Geometry
 			// Without a kernel the interpolation is approximated by the polyline through the points.
 			Polyline pl = new Polyline(points);
 			return pl.Count < 2 ? null : new PolylineCurve(pl);
-		}
-		public static Curve CreateControlPointCurve(IEnumerable<Point3d> points, int degree)
-		{
-			List<Point3d> p = points.ToList();
-			if (p.Count < 2) return null;
-			if (degree <= 1 || p.Count == 2) return new PolylineCurve(p);
-			return NurbsCurve.Create(false, Math.Min(degree, p.Count - 1), p);
 		}
 		public static Curve[] CreateBooleanDifference(Curve curveA, Curve curveB, double tolerance) { return new Curve[0]; }
 		public static Curve[] CreateBooleanUnion(IEnumerable<Curve> curves, double tolerance) { return new Curve[0]; }

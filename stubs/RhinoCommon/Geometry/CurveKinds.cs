@@ -30,7 +30,6 @@ namespace Rhino.Geometry
 		public override bool TryGetArc(out Arc arc, double tolerance) { arc = Arc.Unset; return false; }
 		public override bool TryGetCircle(out Circle circle, double tolerance) { circle = Circle.Unset; return false; }
 		public override bool Reverse() { m_line.Flip(); m_domain = new Interval(-m_domain.T1, -m_domain.T0); return true; }
-		public override bool SetStartPoint(Point3d point) { m_line.From = point; return true; }
 		public override bool SetEndPoint(Point3d point) { m_line.To = point; return true; }
 		public override bool Transform(Transform xform) { return m_line.Transform(xform); }
 		public override GeometryBase Duplicate() { return new LineCurve(this); }
@@ -117,7 +116,6 @@ namespace Rhino.Geometry
 			m_t = t;
 			return true;
 		}
-		public override bool SetStartPoint(Point3d point) { if (m_pline.Count == 0) return false; m_pline[0] = point; return true; }
 		public override bool SetEndPoint(Point3d point) { if (m_pline.Count == 0) return false; m_pline[m_pline.Count - 1] = point; return true; }
 		public override bool Transform(Transform xform) { return m_pline.Transform(xform); }
 		public override GeometryBase Duplicate() { return new PolylineCurve(this); }
@@ -155,10 +153,7 @@ namespace Rhino.Geometry
 		public ArcCurve(Circle circle) : this(new Arc(circle, 2 * Math.PI)) { }
 		public ArcCurve(ArcCurve other) { m_arc = other.m_arc; m_domain = other.m_domain; CopyUserStrings(other); }
 		public Arc Arc => m_arc;
-		public bool IsCompleteCircle => m_arc.IsCircle;
 		public double Radius => m_arc.Radius;
-		public double AngleRadians => m_arc.Angle;
-		public double AngleDegrees => m_arc.AngleDegrees;
 		public override Interval Domain { get { return m_domain; } set { m_domain = value; } }
 		public override int Degree => 2;
 		public override bool IsValid => m_arc.IsValid;
@@ -309,7 +304,6 @@ namespace Rhino.Geometry
 			m_knots.Reverse();
 			return true;
 		}
-		public override bool SetStartPoint(Point3d point) { m_points.SetPoint(0, point); return true; }
 		public override bool SetEndPoint(Point3d point) { m_points.SetPoint(m_points.Count - 1, point); return true; }
 		public override bool Transform(Transform xform)
 		{
@@ -406,7 +400,6 @@ namespace Rhino.Geometry
 			foreach (Curve c in m_segments) c.Reverse();
 			return true;
 		}
-		public override bool SetStartPoint(Point3d point) { return m_segments.Count > 0 && m_segments[0].SetStartPoint(point); }
 		public override bool SetEndPoint(Point3d point) { return m_segments.Count > 0 && m_segments[m_segments.Count - 1].SetEndPoint(point); }
 		public override bool Transform(Transform xform) { return m_segments.All(c => c.Transform(xform)); }
 		public override GeometryBase Duplicate() { return new PolyCurve(this); }
@@ -445,8 +438,6 @@ namespace Rhino.Geometry.Collections
 		public ControlPoint this[int index] { get { return m_points[index]; } set { m_points[index] = value; } }
 		public bool SetPoint(int index, Point3d point) { m_points[index] = new ControlPoint(point, m_points[index].Weight); return true; }
 		public bool SetPoint(int index, Point3d point, double weight) { m_points[index] = new ControlPoint(point, weight); return true; }
-		public bool SetWeight(int index, double weight) { m_points[index] = new ControlPoint(m_points[index].Location, weight); return true; }
-		public double GetWeight(int index) { return m_points[index].Weight; }
 		internal void Reverse() { m_points.Reverse(); }
 	}
 

@@ -10,8 +10,8 @@ namespace Rhino.Runtime
 	public abstract class CommonObject : IDisposable
 	{
 		public virtual bool IsValid => true;
-		public bool Disposed { get; private set; }
-		public void Dispose() { Disposed = true; }
+		public bool IsValidWithLog(out string log) { bool ok = IsValid; log = ok ? "" : GetType().Name + " is not valid."; return ok; }
+		public void Dispose() { }
 	}
 }
 
@@ -23,8 +23,6 @@ namespace Rhino.Geometry
 		internal NameValueCollection m_userStrings = new NameValueCollection();
 
 		public virtual ObjectType ObjectType => ObjectType.None;
-		public virtual bool HasBrepForm => false;
-		public virtual bool IsDeformable => true;
 		public abstract bool Transform(Transform xform);
 		public bool Translate(Vector3d translationVector) { return Transform(Geometry.Transform.Translation(translationVector)); }
 		public bool Translate(double x, double y, double z) { return Transform(Geometry.Transform.Translation(x, y, z)); }
@@ -50,9 +48,5 @@ namespace Rhino.Geometry
 			return true;
 		}
 		public string GetUserString(string key) { return m_userStrings[key]; }
-		public NameValueCollection GetUserStrings() { return new NameValueCollection(m_userStrings); }
-		public int UserStringCount => m_userStrings.Count;
-		public bool DeleteUserString(string key) { m_userStrings.Remove(key); return true; }
-		public void DeleteAllUserStrings() { m_userStrings.Clear(); }
 	}
 }

@@ -26,7 +26,6 @@ namespace Rhino.Geometry
 		public bool IsValid => RhinoMath.IsValidDouble(m_t0) && RhinoMath.IsValidDouble(m_t1);
 		public bool IsIncreasing => IsValid && m_t0 < m_t1;
 		public bool IsDecreasing => IsValid && m_t0 > m_t1;
-		public bool IsSingleton => IsValid && m_t0 == m_t1;
 		public double ParameterAt(double normalizedParameter) { return RhinoMath.IsValidDouble(normalizedParameter) ? (1 - normalizedParameter) * m_t0 + normalizedParameter * m_t1 : RhinoMath.UnsetValue; }
 		public double NormalizedParameterAt(double intervalParameter)
 		{
@@ -36,21 +35,11 @@ namespace Rhino.Geometry
 		public bool IncludesParameter(double t) { return Min <= t && t <= Max; }
 		public bool IncludesParameter(double t, bool strict) { return strict ? (Min < t && t < Max) : IncludesParameter(t); }
 		public void Reverse() { double t = m_t0; m_t0 = -m_t1; m_t1 = -t; }
-		public void Swap() { double t = m_t0; m_t0 = m_t1; m_t1 = t; }
-		public void MakeIncreasing() { if (m_t0 > m_t1) Swap(); }
-		public void Grow(double value)
-		{
-			if (!IsValid) { m_t0 = m_t1 = value; return; }
-			if (IsDecreasing) { Swap(); if (value < m_t0) m_t0 = value; else if (value > m_t1) m_t1 = value; Swap(); return; }
-			if (value < m_t0) m_t0 = value; else if (value > m_t1) m_t1 = value;
-		}
-		public static Interval FromUnion(Interval a, Interval b) { return new Interval(Math.Min(a.Min, b.Min), Math.Max(a.Max, b.Max)); }
 		public static Interval FromIntersection(Interval a, Interval b)
 		{
 			double t0 = Math.Max(a.Min, b.Min), t1 = Math.Min(a.Max, b.Max);
 			return t0 <= t1 ? new Interval(t0, t1) : Unset;
 		}
-		public bool EpsilonEquals(Interval other, double epsilon) { return Math.Abs(m_t0 - other.m_t0) <= epsilon && Math.Abs(m_t1 - other.m_t1) <= epsilon; }
 		public bool Equals(Interval other) { return m_t0 == other.m_t0 && m_t1 == other.m_t1; }
 		public override bool Equals(object obj) { return obj is Interval i && Equals(i); }
 		public override int GetHashCode() { return m_t0.GetHashCode() ^ (m_t1.GetHashCode() * 397); }

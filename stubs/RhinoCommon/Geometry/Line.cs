@@ -48,7 +48,6 @@ namespace Rhino.Geometry
 			return PointAt(t);
 		}
 		public double DistanceTo(Point3d testPoint, bool limitToFiniteSegment) { return ClosestPoint(testPoint, limitToFiniteSegment).DistanceTo(testPoint); }
-		public double MinimumDistanceTo(Point3d testPoint) { return DistanceTo(testPoint, true); }
 		public void Flip() { Point3d t = m_from; m_from = m_to; m_to = t; }
 		public bool Transform(Transform xform) { m_from.Transform(xform); m_to.Transform(xform); return true; }
 		public bool Extend(double startLength, double endLength)
@@ -74,7 +73,6 @@ namespace Rhino.Geometry
 			return diag > 0;
 		}
 		public NurbsCurve ToNurbsCurve() { return new LineCurve(this).ToNurbsCurve(); }
-		public bool EpsilonEquals(Line other, double epsilon) { return m_from.EpsilonEquals(other.m_from, epsilon) && m_to.EpsilonEquals(other.m_to, epsilon); }
 		public bool Equals(Line other) { return m_from == other.m_from && m_to == other.m_to; }
 		public override bool Equals(object obj) { return obj is Line l && Equals(l); }
 		public override int GetHashCode() { return m_from.GetHashCode() ^ (m_to.GetHashCode() * 397); }
@@ -189,11 +187,5 @@ namespace Rhino.Geometry
 			return true;
 		}
 		public BoundingBox GetBoundingBox() { return BoundingBox; }
-		public static Polyline CreateInscribedPolygon(Circle circle, int sideCount)
-		{
-			Polyline r = new Polyline();
-			for (int i = 0; i <= sideCount; i++) r.Add(circle.PointAt(2 * Math.PI * (i % sideCount) / sideCount));
-			return r;
-		}
 	}
 }

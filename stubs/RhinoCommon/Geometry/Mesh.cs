@@ -32,17 +32,11 @@ namespace Rhino.Geometry
 		public MeshingParameters() { }
 		public MeshingParameters(double density) { }
 		public static MeshingParameters Default => new MeshingParameters();
-		public static MeshingParameters Minimal => new MeshingParameters { SimplePlanes = true };
+		public static MeshingParameters Minimal => new MeshingParameters();
 		public static MeshingParameters Coarse => new MeshingParameters();
 		public static MeshingParameters QualityRenderMesh => new MeshingParameters();
 		public double Tolerance { get; set; }
 		public double MinimumEdgeLength { get; set; } = 0.0001;
-		public double MaximumEdgeLength { get; set; }
-		public double GridAngle { get; set; }
-		public double RefineAngle { get; set; }
-		public bool SimplePlanes { get; set; }
-		public bool JaggedSeams { get; set; }
-		public bool RefineGrid { get; set; } = true;
 	}
 
 	[Serializable]
@@ -52,12 +46,10 @@ namespace Rhino.Geometry
 		internal List<MeshFace> m_faces = new List<MeshFace>();
 		public Mesh() { }
 		public override ObjectType ObjectType => ObjectType.Mesh;
-		public override bool HasBrepForm => true;
 		public MeshVertexList Vertices => new MeshVertexList(this);
 		public MeshFaceList Faces => new MeshFaceList(this);
 		public MeshNgonList Ngons => new MeshNgonList();
 		public override bool IsValid => m_vertices.Count > 0 && m_faces.Count > 0 && m_faces.All(f => f.IsValid(m_vertices.Count));
-		public bool IsValidWithLog(out string log) { log = IsValid ? "" : "Mesh is not valid."; return IsValid; }
 		Dictionary<(int, int), int> EdgeUse()
 		{
 			// Edges by the positions of their ends, so unwelded copies of a vertex count as one.
@@ -94,6 +86,14 @@ namespace Rhino.Geometry
 				if (f.IsQuad) yield return new Point3d[] { m_vertices[f.A], m_vertices[f.C], m_vertices[f.D] };
 			}
 		}
+		// 1 when the closed mesh's normals point outward, -1 inward, 0 when not closed.
+		public int SolidOrientation()
+		{
+			if (!IsClosed) return 0;
+			double v = Triangles().Sum(t => (Vector3d)t[0] * Vector3d.CrossProduct((Vector3d)t[1], (Vector3d)t[2]));
+			return v > 0 ? 1 : (v < 0 ? -1 : 0);
+		}
+		public Mesh[] Split(IEnumerable<Mesh> meshes) { return null; }
 		public double Volume()
 		{
 			if (!IsClosed) return 0;
@@ -103,7 +103,7 @@ namespace Rhino.Geometry
 		public override bool Transform(Transform xform)
 		{
 			for (int i = 0; i < m_vertices.Count; i++) { Point3f p = m_vertices[i]; p.Transform(xform); m_vertices[i] = p; }
-			if (xform.Determinant < 0) Flip(true, true, true);
+			if (xform.LinearDeterminant < 0) Flip(true, true, true);
 			return true;
 		}
 		public override GeometryBase Duplicate() { return DuplicateMesh(); }
@@ -128,7 +128,6 @@ namespace Rhino.Geometry
 		}
 		public int UnifyNormals() { return 0; }
 		public void Unweld(double angleToleranceRadians, bool modifyNormals) { }
-		public bool Compact() { Vertices.CullUnused(); return true; }
 		public Mesh[] SplitDisjointPieces()
 		{
 			int n = m_vertices.Count;
@@ -213,25 +212,7 @@ namespace Rhino.Geometry.Collections
 		public int Add(double x, double y, double z) { return Add((float)x, (float)y, (float)z); }
 		public int Add(Point3f vertex) { m_mesh.m_vertices.Add(vertex); return Count - 1; }
 		public int Add(Point3d vertex) { return Add(vertex.X, vertex.Y, vertex.Z); }
-		public void AddVertices(IEnumerable<Point3d> vertices) { foreach (Point3d p in vertices) Add(p); }
-		public bool SetVertex(int index, Point3d vertex) { m_mesh.m_vertices[index] = (Point3f)vertex; return true; }
 		public Point3d[] ToPoint3dArray() { return m_mesh.m_vertices.Select(p => (Point3d)p).ToArray(); }
-		public bool CombineIdentical(bool ignoreNormals, bool ignoreAdditional)
-		{
-			Dictionary<Point3f, int> map = new Dictionary<Point3f, int>();
-			List<Point3f> v = new List<Point3f>();
-			int[] remap = new int[Count];
-			for (int i = 0; i < Count; i++)
-			{
-				int k;
-				if (!map.TryGetValue(m_mesh.m_vertices[i], out k)) { k = v.Count; map[m_mesh.m_vertices[i]] = k; v.Add(m_mesh.m_vertices[i]); }
-				remap[i] = k;
-			}
-			bool changed = v.Count != Count;
-			m_mesh.m_vertices = v;
-			for (int i = 0; i < m_mesh.m_faces.Count; i++) { MeshFace f = m_mesh.m_faces[i]; m_mesh.m_faces[i] = new MeshFace(remap[f.A], remap[f.B], remap[f.C], remap[f.D]); }
-			return changed;
-		}
 		public int CullUnused()
 		{
 			bool[] used = new bool[Count];
@@ -259,6 +240,8 @@ namespace Rhino.Geometry.Collections
 		public int AddFace(MeshFace face) { m_mesh.m_faces.Add(face); return Count - 1; }
 		public int AddFace(int vertex1, int vertex2, int vertex3) { return AddFace(new MeshFace(vertex1, vertex2, vertex3)); }
 		public int AddFace(int vertex1, int vertex2, int vertex3, int vertex4) { return AddFace(new MeshFace(vertex1, vertex2, vertex3, vertex4)); }
+		public void Clear() { m_mesh.m_faces.Clear(); }
+		public bool ConvertTrianglesToQuads(double angleToleranceRadians, double minimumDiagonalLengthRatio) { return false; }
 		public MeshFace GetFace(int index) { return m_mesh.m_faces[index]; }
 		public bool SetFace(int index, MeshFace face) { m_mesh.m_faces[index] = face; return true; }
 		public bool SetFace(int index, int vertex1, int vertex2, int vertex3) { return SetFace(index, new MeshFace(vertex1, vertex2, vertex3)); }
@@ -276,12 +259,6 @@ namespace Rhino.Geometry.Collections
 			m_mesh.m_faces = r;
 			return changed;
 		}
-		public Point3d GetFaceCenter(int faceIndex)
-		{
-			MeshFace f = m_mesh.m_faces[faceIndex];
-			Point3d s = (Point3d)m_mesh.m_vertices[f.A] + (Point3d)m_mesh.m_vertices[f.B] + (Point3d)m_mesh.m_vertices[f.C];
-			return f.IsQuad ? (s + (Point3d)m_mesh.m_vertices[f.D]) / 4 : s / 3;
-		}
 		public IEnumerator<MeshFace> GetEnumerator() { return m_mesh.m_faces.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
@@ -292,5 +269,6 @@ namespace Rhino.Geometry.Collections
 		internal MeshNgonList() { }
 		public int Count => 0;
 		public void Clear() { }
+		public int AddPlanarNgons(double planarTolerance) { return 0; }
 	}
 }

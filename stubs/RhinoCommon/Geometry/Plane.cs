@@ -44,7 +44,6 @@ namespace Rhino.Geometry
 
 		public static Plane WorldXY => new Plane { m_origin = Point3d.Origin, m_xaxis = Vector3d.XAxis, m_yaxis = Vector3d.YAxis, m_zaxis = Vector3d.ZAxis };
 		public static Plane WorldYZ => new Plane { m_origin = Point3d.Origin, m_xaxis = Vector3d.YAxis, m_yaxis = Vector3d.ZAxis, m_zaxis = Vector3d.XAxis };
-		public static Plane WorldZX => new Plane { m_origin = Point3d.Origin, m_xaxis = Vector3d.ZAxis, m_yaxis = Vector3d.XAxis, m_zaxis = Vector3d.YAxis };
 		public static Plane Unset => new Plane { m_origin = Point3d.Unset, m_xaxis = Vector3d.Unset, m_yaxis = Vector3d.Unset, m_zaxis = Vector3d.Unset };
 
 		public Point3d Origin { get { return m_origin; } set { m_origin = value; } }
@@ -74,8 +73,6 @@ namespace Rhino.Geometry
 			return PointAt(s, t);
 		}
 		public double DistanceTo(Point3d testPoint) { return (testPoint - m_origin) * m_zaxis; }
-		public double[] GetPlaneEquation() { return new double[] { m_zaxis.X, m_zaxis.Y, m_zaxis.Z, -(m_zaxis.X * m_origin.X + m_zaxis.Y * m_origin.Y + m_zaxis.Z * m_origin.Z) }; }
-		public double ValueAt(Point3d p) { return (p - m_origin) * m_zaxis; }
 		public bool RemapToPlaneSpace(Point3d ptSample, out Point3d ptPlane)
 		{
 			Vector3d v = ptSample - m_origin;
@@ -160,7 +157,6 @@ namespace Rhino.Geometry
 			return PlaneFitResult.Success;
 		}
 		public Plane Clone() { return this; }
-		public bool EpsilonEquals(Plane other, double epsilon) { return m_origin.EpsilonEquals(other.m_origin, epsilon) && m_xaxis.EpsilonEquals(other.m_xaxis, epsilon) && m_yaxis.EpsilonEquals(other.m_yaxis, epsilon) && m_zaxis.EpsilonEquals(other.m_zaxis, epsilon); }
 		public bool Equals(Plane other) { return m_origin == other.m_origin && m_xaxis == other.m_xaxis && m_yaxis == other.m_yaxis && m_zaxis == other.m_zaxis; }
 		public override bool Equals(object obj) { return obj is Plane p && Equals(p); }
 		public override int GetHashCode() { return m_origin.GetHashCode() ^ m_xaxis.GetHashCode() ^ m_yaxis.GetHashCode(); }

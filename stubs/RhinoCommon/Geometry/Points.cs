@@ -31,7 +31,6 @@ namespace Rhino.Geometry
 			double z = (xform.M20 * X + xform.M21 * Y + xform.M22 * Z + xform.M23) / w;
 			X = x; Y = y; Z = z;
 		}
-		public bool EpsilonEquals(Point3d other, double epsilon) { return Math.Abs(X - other.X) <= epsilon && Math.Abs(Y - other.Y) <= epsilon && Math.Abs(Z - other.Z) <= epsilon; }
 		public static Point3d Add(Point3d point, Vector3d vector) { return point + vector; }
 		public static bool TryParse(string input, out Point3d result)
 		{
@@ -93,7 +92,6 @@ namespace Rhino.Geometry
 		}
 		public double DistanceTo(Point2d other) { return Math.Sqrt((X - other.X) * (X - other.X) + (Y - other.Y) * (Y - other.Y)); }
 		public void Transform(Transform xform) { Point3d p = new Point3d(X, Y, 0); p.Transform(xform); X = p.X; Y = p.Y; }
-		public bool EpsilonEquals(Point2d other, double epsilon) { return Math.Abs(X - other.X) <= epsilon && Math.Abs(Y - other.Y) <= epsilon; }
 		public bool Equals(Point2d other) { return X == other.X && Y == other.Y; }
 		public override bool Equals(object obj) { return obj is Point2d p && Equals(p); }
 		public override int GetHashCode() { return X.GetHashCode() ^ (Y.GetHashCode() * 397); }
@@ -131,16 +129,6 @@ namespace Rhino.Geometry
 	}
 
 	[Serializable]
-	public struct Point2f
-	{
-		public float X, Y;
-		public Point2f(float x, float y) { X = x; Y = y; }
-		public Point2f(double x, double y) { X = (float)x; Y = (float)y; }
-		public bool IsValid => X != RhinoMath.UnsetSingle && Y != RhinoMath.UnsetSingle;
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "{0},{1}", X, Y); }
-	}
-
-	[Serializable]
 	public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>
 	{
 		public double X, Y, Z;
@@ -163,8 +151,6 @@ namespace Rhino.Geometry
 		public double SquareLength => X * X + Y * Y + Z * Z;
 		public bool IsZero => X == 0 && Y == 0 && Z == 0;
 		public bool IsUnitVector => Math.Abs(Length - 1.0) <= RhinoMath.SqrtEpsilon;
-		public bool IsTiny(double tolerance) { return Math.Abs(X) <= tolerance && Math.Abs(Y) <= tolerance && Math.Abs(Z) <= tolerance; }
-		public bool IsTiny() { return IsTiny(RhinoMath.ZeroTolerance); }
 		public bool Unitize()
 		{
 			double l = Length;
@@ -217,9 +203,7 @@ namespace Rhino.Geometry
 			if (l <= 0) return false;
 			return Math.Abs((X * other.X + Y * other.Y + Z * other.Z) / l) <= Math.Sin(angleTolerance);
 		}
-		public bool EpsilonEquals(Vector3d other, double epsilon) { return Math.Abs(X - other.X) <= epsilon && Math.Abs(Y - other.Y) <= epsilon && Math.Abs(Z - other.Z) <= epsilon; }
 		public static Vector3d CrossProduct(Vector3d a, Vector3d b) { return new Vector3d(a.Y * b.Z - b.Y * a.Z, a.Z * b.X - b.Z * a.X, a.X * b.Y - b.X * a.Y); }
-		public static double Multiply(Vector3d a, Vector3d b) { return a * b; }
 		public static double VectorAngle(Vector3d a, Vector3d b)
 		{
 			if (!a.Unitize() || !b.Unitize()) return RhinoMath.UnsetValue;
@@ -258,6 +242,8 @@ namespace Rhino.Geometry
 		public static Vector3d operator *(double t, Vector3d v) { return new Vector3d(v.X * t, v.Y * t, v.Z * t); }
 		public static Vector3d operator *(Transform t, Vector3d v) { Vector3d r = v; r.Transform(t); return r; }
 		public static Vector3d operator /(Vector3d v, double t) { return new Vector3d(v.X / t, v.Y / t, v.Z / t); }
+		public static bool operator <(Vector3d a, Vector3d b) { return a.CompareTo(b) < 0; }
+		public static bool operator >(Vector3d a, Vector3d b) { return a.CompareTo(b) > 0; }
 		public static bool operator ==(Vector3d a, Vector3d b) { return a.Equals(b); }
 		public static bool operator !=(Vector3d a, Vector3d b) { return !a.Equals(b); }
 		public static explicit operator Vector3d(Point3d p) { return new Vector3d(p.X, p.Y, p.Z); }

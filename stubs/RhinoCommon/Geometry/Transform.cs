@@ -69,29 +69,10 @@ namespace Rhino.Geometry
 				return true;
 			}
 		}
+		// Determinant of the linear part: negative when the transform mirrors.
+		internal double LinearDeterminant => M00 * (M11 * M22 - M12 * M21) - M01 * (M10 * M22 - M12 * M20) + M02 * (M10 * M21 - M11 * M20);
+		public bool IsAffine => IsValid && M30 == 0 && M31 == 0 && M32 == 0 && M33 == 1;
 		public bool IsLinear => IsValid && M30 == 0 && M31 == 0 && M32 == 0 && M33 == 1 && M03 == 0 && M13 == 0 && M23 == 0;
-		public double Determinant
-		{
-			get
-			{
-				double[,] a = ToArray();
-				double det = 1;
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-					if (a[p, c] == 0) return 0;
-					if (p != c) { for (int k = 0; k < 4; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; } det = -det; }
-					det *= a[c, c];
-					for (int r = c + 1; r < 4; r++)
-					{
-						double f = a[r, c] / a[c, c];
-						for (int k = c; k < 4; k++) a[r, k] -= f * a[c, k];
-					}
-				}
-				return det;
-			}
-		}
 
 		double[,] ToArray()
 		{
@@ -155,19 +136,6 @@ namespace Rhino.Geometry
 			}
 			return Rotation(s, c, axis, rotationCenter);
 		}
-		public static Transform Mirror(Plane mirrorPlane)
-		{
-			Vector3d n = mirrorPlane.Normal;
-			n.Unitize();
-			Transform t = Identity;
-			t.M00 = 1 - 2 * n.X * n.X; t.M01 = -2 * n.X * n.Y; t.M02 = -2 * n.X * n.Z;
-			t.M10 = -2 * n.Y * n.X; t.M11 = 1 - 2 * n.Y * n.Y; t.M12 = -2 * n.Y * n.Z;
-			t.M20 = -2 * n.Z * n.X; t.M21 = -2 * n.Z * n.Y; t.M22 = 1 - 2 * n.Z * n.Z;
-			double d = 2 * ((Vector3d)mirrorPlane.Origin * n);
-			t.M03 = d * n.X; t.M13 = d * n.Y; t.M23 = d * n.Z;
-			return t;
-		}
-		public static Transform Mirror(Point3d pointOnMirrorPlane, Vector3d normalToMirrorPlane) { return Mirror(new Plane(pointOnMirrorPlane, normalToMirrorPlane)); }
 		// Local coordinates of the plane (x along XAxis...) to world coordinates.
 		static Transform FrameToWorld(Plane p)
 		{
@@ -219,7 +187,6 @@ namespace Rhino.Geometry
 			t.M03 = d * n.X; t.M13 = d * n.Y; t.M23 = d * n.Z;
 			return t;
 		}
-		public static Transform Multiply(Transform a, Transform b) { return a * b; }
 		public static Transform operator *(Transform a, Transform b)
 		{
 			Transform r = new Transform();
@@ -259,12 +226,6 @@ namespace Rhino.Geometry
 			}
 			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) inverseTransform[r, c] = b[r, c];
 			return true;
-		}
-		public Transform Transpose()
-		{
-			Transform t = new Transform();
-			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[c, r] = this[r, c];
-			return t;
 		}
 		public Transform Clone() { return this; }
 		public bool Equals(Transform other)

@@ -130,8 +130,7 @@ namespace Rhino.Input.Custom
 		public string EnglishName { get; }
 		public string LocalName => EnglishName;
 		internal string[] ListValues;
-		internal int CurrentListOptionIndex = -1;
-		public int CurrentListOptionIndexValue => CurrentListOptionIndex;
+		public int CurrentListOptionIndex { get; internal set; } = -1;
 		internal Func<string, bool> SetValue;
 		public string StringOptionValue { get; internal set; } = "";
 	}
@@ -147,7 +146,6 @@ namespace Rhino.Input.Custom
 		public void Dispose() { }
 		public string Prompt { get; private set; } = "";
 		public void SetCommandPrompt(string prompt) { Prompt = prompt; }
-		public void SetCommandPromptDefault(string defaultValue) { }
 		public void AcceptNothing(bool enable) { m_acceptNothing = enable; }
 		public void AcceptNumber(bool enable, bool acceptZero) { m_acceptNumber = enable; }
 		public void AcceptString(bool enable) { m_acceptString = enable; }
@@ -157,7 +155,15 @@ namespace Rhino.Input.Custom
 		public string StringResult() { return m_stringResult; }
 		public double Number() { return m_number; }
 		public GetResult Result() { return LastResult; }
-		public bool GotDefault() { return LastResult == GetResult.Nothing; }
+		public Commands.Result CommandResult()
+		{
+			switch (LastResult)
+			{
+				case GetResult.Cancel: case GetResult.NoResult: return Commands.Result.Cancel;
+				case GetResult.Nothing: return Commands.Result.Nothing;
+				default: return Commands.Result.Success;
+			}
+		}
 		protected GetResult LastResult { get; set; } = GetResult.NoResult;
 		CommandLineOption NewOption(string englishName)
 		{
@@ -216,6 +222,21 @@ namespace Rhino.Input.Custom
 			};
 			return o.Index;
 		}
+		public int AddOptionEnumList<T>(string englishOptionName, T defaultValue) where T : struct, IConvertible
+		{
+			T[] values = (T[])Enum.GetValues(typeof(T));
+			return AddOptionList(englishOptionName, values.Select(v => v.ToString()), Array.IndexOf(values, defaultValue));
+		}
+		public int AddOptionEnumSelectionList<T>(string englishOptionName, IEnumerable<T> enumSelection, int listCurrentIndex) where T : struct, IConvertible
+		{
+			return AddOptionList(englishOptionName, enumSelection.Select(v => v.ToString()), listCurrentIndex);
+		}
+		public T GetSelectedEnumValue<T>() where T : struct, IConvertible
+		{
+			CommandLineOption o = m_option;
+			if (o == null || o.ListValues == null || o.CurrentListOptionIndex < 0) throw new InvalidOperationException("No enum option was selected.");
+			return (T)Enum.Parse(typeof(T), o.ListValues[o.CurrentListOptionIndex]);
+		}
 		// The next word of the queue as an option ("Name" or "Name=Value"), a number, the end
 		// ("_Enter"), or the word itself for the getter to read. False when the queue is empty.
 		protected GetResult Next(out string word)
@@ -267,13 +288,6 @@ namespace Rhino.Input.Custom
 			if (r == GetResult.Nothing && m_default != null) m_stringResult = m_default;
 			return r;
 		}
-		public GetResult GetLiteralString()
-		{
-			string w;
-			if (!Input.ScriptQueue.TryNext(out w)) return LastResult = GetResult.Cancel;
-			m_stringResult = w;
-			return LastResult = GetResult.String;
-		}
 	}
 
 	public class GetOption : GetBaseClass
@@ -291,8 +305,6 @@ namespace Rhino.Input.Custom
 		public GetNumber() { AcceptNumber(true, true); }
 		double m_lower = double.MinValue, m_upper = double.MaxValue;
 		public void SetDefaultNumber(double defaultNumber) { m_number = defaultNumber; }
-		public void SetLowerLimit(double lowerLimit, bool strictlyGreaterThan) { m_lower = lowerLimit; }
-		public void SetUpperLimit(double upperLimit, bool strictlyLessThan) { m_upper = upperLimit; }
 		public GetResult Get()
 		{
 			string w;
@@ -305,7 +317,6 @@ namespace Rhino.Input.Custom
 	public class GetInteger : GetBaseClass
 	{
 		public GetInteger() { AcceptNumber(true, true); }
-		public void SetDefaultInteger(int defaultValue) { m_number = defaultValue; }
 		public int Number() { return (int)base.Number(); }
 		public GetResult Get()
 		{
@@ -338,12 +349,7 @@ namespace Rhino.Input.Custom
 		readonly List<ObjRef> m_objects = new List<ObjRef>();
 		bool m_preselect = true;
 		public ObjectType GeometryFilter { get; set; } = ObjectType.AnyObject;
-		public bool SubObjectSelect { get; set; } = true;
-		public bool GroupSelect { get; set; }
-		public bool DeselectAllBeforePostSelect { get; set; } = true;
 		public void EnablePreSelect(bool enable, bool ignoreUnacceptablePreselectedObjects) { m_preselect = enable; }
-		public void EnablePostSelect(bool enable) { }
-		public void DisablePreSelect() { m_preselect = false; }
 		public int ObjectCount => m_objects.Count;
 		public ObjRef Object(int index) { return m_objects[index]; }
 		public ObjRef[] Objects() { return m_objects.ToArray(); }

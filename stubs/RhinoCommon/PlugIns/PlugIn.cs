@@ -19,9 +19,6 @@ namespace Rhino.PlugIns
 
 	public class LicenseData
 	{
-		public string ProductTitle { get; set; }
-		public string SerialNumber { get; set; }
-		public DateTime? DateToExpire { get; set; }
 	}
 	public class LicenseLeaseChangedEventArgs : EventArgs { }
 	public delegate ValidateResult ValidateProductKeyDelegate(string productKey, out LicenseData licenseData);
@@ -54,7 +51,6 @@ namespace Rhino.PlugIns
 		public string Version => Assembly.GetName().Version.ToString();
 		public virtual PlugInLoadTime LoadTime => PlugInLoadTime.WhenNeeded;
 		public PersistentSettings Settings => m_settings ?? (m_settings = PersistentSettings.FromPlugInId(Id));
-		public Command[] GetCommands() { return m_commands.ToArray(); }
 		readonly List<Command> m_commands = new List<Command>();
 		protected virtual LoadReturnCode OnLoad(ref string errorMessage) { return LoadReturnCode.Success; }
 		protected virtual void OnShutdown() { }

@@ -6,8 +6,6 @@ namespace Rhino.Runtime
 	public static class HostUtils
 	{
 		public static bool RunningOnOSX => Environment.OSVersion.Platform == PlatformID.MacOSX;
-		public static bool RunningOnWindows => Environment.OSVersion.Platform == PlatformID.Win32NT;
-		public static bool RunningInMono => Type.GetType("Mono.Runtime") != null;
 	}
 }
 

@@ -36,18 +36,12 @@ namespace Rhino.UI
 		public string Filter { get; set; } = "";
 		public string Title { get; set; } = "";
 		public string FileName { get; set; } = "";
-		public string[] FileNames { get; private set; } = new string[0];
-		public string InitialDirectory { get; set; } = "";
-		public bool MultiSelect { get; set; }
-		// The file name (or names, with MultiSelect, up to "_Enter") comes from the queue.
+		// The file name comes from the queue.
 		public bool ShowOpenDialog()
 		{
 			string w;
 			if (!Input.ScriptQueue.TryNext(out w) || Input.ScriptQueue.IsEnter(w)) return false;
-			List<string> names = new List<string> { w };
-			while (MultiSelect && Input.ScriptQueue.TryNext(out w) && !Input.ScriptQueue.IsEnter(w)) names.Add(w);
-			FileName = names[0];
-			FileNames = names.ToArray();
+			FileName = w;
 			return true;
 		}
 	}
@@ -57,8 +51,6 @@ namespace Rhino.UI
 		public string Filter { get; set; } = "";
 		public string Title { get; set; } = "";
 		public string FileName { get; set; } = "";
-		public string DefaultExt { get; set; } = "";
-		public string InitialDirectory { get; set; } = "";
 		public bool ShowSaveDialog()
 		{
 			string w;
@@ -84,8 +76,6 @@ namespace Rhino.UI
 			if (s_panels.Any(p => p.Type == panelType)) return;
 			s_panels.Add(new Registered { PlugIn = plugin, Type = panelType, Caption = caption, Icon = icon });
 		}
-		public static Guid[] GetOpenPanelIds() { return s_panels.Where(p => p.Instance != null).Select(p => p.Type.GUID).ToArray(); }
-		public static bool IsPanelVisible(Guid panelId) { return s_panels.Any(p => p.Type.GUID == panelId && p.Instance != null); }
 		// Creates the panel (with the document serial number when its constructor takes one) and
 		// tells it that it is shown.
 		public static void OpenPanel(Guid panelId)
@@ -96,13 +86,6 @@ namespace Rhino.UI
 			if (r.Instance == null)
 				r.Instance = r.Type.GetConstructor(new[] { typeof(uint) }) != null ? Activator.CreateInstance(r.Type, sn) : Activator.CreateInstance(r.Type);
 			(r.Instance as IPanel)?.PanelShown(sn, ShowPanelReason.Show);
-		}
-		public static void ClosePanel(Guid panelId)
-		{
-			Registered r = s_panels.FirstOrDefault(p => p.Type.GUID == panelId);
-			if (r?.Instance == null) return;
-			(r.Instance as IPanel)?.PanelClosing(RhinoDoc.ActiveDoc.RuntimeSerialNumber, false);
-			r.Instance = null;
 		}
 		public static T GetPanel<T>(RhinoDoc rhinoDoc) where T : class { return s_panels.FirstOrDefault(p => p.Type == typeof(T))?.Instance as T; }
 		public static object GetPanel(Guid panelId, RhinoDoc rhinoDoc) { return s_panels.FirstOrDefault(p => p.Type.GUID == panelId)?.Instance; }
@@ -125,8 +108,6 @@ namespace Rhino.UI
 		public static int UpdateProgressMeter(uint docSerialNumber, int position, bool absolute) { return UpdateProgressMeter(position, absolute); }
 		public static void HideProgressMeter() { }
 		public static void HideProgressMeter(uint docSerialNumber) { }
-		public static void SetPromptPane(string text) { }
-		public static void ClearMessagePane() { }
 	}
 
 	public static class RhinoEtoApp
@@ -147,7 +128,6 @@ namespace Rhino.UI
 	public abstract class ObjectPropertiesPage
 	{
 		public abstract string EnglishPageTitle { get; }
-		public virtual string LocalPageTitle => EnglishPageTitle;
 		public virtual Icon Icon => null;
 		public abstract object PageControl { get; }
 		public virtual bool ShouldDisplay(ObjectPropertiesPageEventArgs e) { return true; }
