@@ -37,6 +37,9 @@ namespace Rhino.Geometry
 		public static MeshingParameters QualityRenderMesh => new MeshingParameters();
 		public double Tolerance { get; set; }
 		public double MinimumEdgeLength { get; set; } = 0.0001;
+		public double MaximumEdgeLength { get; set; }
+		public bool JaggedSeams { get; set; }
+		public bool RefineGrid { get; set; } = true;
 	}
 
 	[Serializable]
