@@ -232,15 +232,14 @@ namespace Rhino.Geometry
 			foreach (BrepFace f in m_faces)
 				foreach (Point3d[] t in FaceTriangles(f))
 				{
-					Plane p;
-					Plane.FitPlaneToPoints(t, out p);
-					double d = (t[0] - point) * p.Normal, den = dir * p.Normal;
-					if (Math.Abs(den) < 1e-12) continue;
-					double s = d / den;
+					Vector3d n = Vector3d.CrossProduct(t[1] - t[0], t[2] - t[0]);
+					double den = dir * n;
+					if (n.Length <= RhinoMath.ZeroTolerance || Math.Abs(den) < 1e-12) continue;
+					double s = ((t[0] - point) * n) / den;
 					if (s <= 0) continue;
 					Point3d x = point + s * dir;
 					Vector3d c0 = Vector3d.CrossProduct(t[1] - t[0], x - t[0]), c1 = Vector3d.CrossProduct(t[2] - t[1], x - t[1]), c2 = Vector3d.CrossProduct(t[0] - t[2], x - t[2]);
-					if (c0 * c1 >= 0 && c1 * c2 >= 0) hits++;
+					if (c0 * n >= 0 && c1 * n >= 0 && c2 * n >= 0) hits++;
 				}
 			// Fans over holes count their overlaps twice; the parity stays right.
 			return hits % 2 == 1;

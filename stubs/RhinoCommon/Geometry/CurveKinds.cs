@@ -198,7 +198,7 @@ namespace Rhino.Geometry
 				n.Points.SetPoint(2 * i + 2, p2, 1);
 			}
 			for (int i = 0; i < n.Knots.Count; i++)
-				n.Knots[i] = m_domain.ParameterAt((double)((i + 1) / 2) / spans);
+				n.Knots[i] = m_domain.ParameterAt((double)(i / 2) / spans);
 			return n;
 		}
 	}
