@@ -1,0 +1,1741 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcElementCompositionEnum { NOTDEFINED, COMPLEX, ELEMENT, PARTIAL };
+	public enum IfcInternalOrExternalEnum { NOTDEFINED, INTERNAL, EXTERNAL, EXTERNAL_EARTH, EXTERNAL_WATER, EXTERNAL_FIRE };
+	public enum IfcPhysicalOrVirtualEnum { NOTDEFINED, PHYSICAL, VIRTUAL };
+	public enum IfcConnectionTypeEnum { NOTDEFINED, ATPATH, ATSTART, ATEND };
+	public enum IfcSpaceTypeEnum { NOTDEFINED, USERDEFINED, SPACE, PARKING, GFA, INTERNAL, EXTERNAL, BERTH };
+	public enum IfcSpatialZoneTypeEnum { NOTDEFINED, USERDEFINED, CONSTRUCTION, FIRESAFETY, LIGHTING, OCCUPANCY, SECURITY, THERMAL, TRANSPORT, VENTILATION, INTERFERENCE, RESERVATION };
+	public enum IfcExternalSpatialElementTypeEnum { NOTDEFINED, USERDEFINED, EXTERNAL, EXTERNAL_EARTH, EXTERNAL_WATER, EXTERNAL_FIRE };
+	public enum IfcOpeningElementTypeEnum { NOTDEFINED, USERDEFINED, OPENING, RECESS };
+	public enum IfcProjectionElementTypeEnum { NOTDEFINED, USERDEFINED, BLISTER, DEVIATOR };
+	public enum IfcVoidingFeatureTypeEnum { NOTDEFINED, USERDEFINED, CUTOUT, NOTCH, HOLE, MITER, CHAMFER, EDGE };
+	public enum IfcBuiltSystemTypeEnum { NOTDEFINED, USERDEFINED, EROSIONPREVENTION, FENESTRATION, FOUNDATION, LOADBEARING, OUTERSHELL, PRESTRESSING, REINFORCING, SHADING, TRANSPORT };
+	public enum IfcDistributionSystemEnum { NOTDEFINED, USERDEFINED, AIRCONDITIONING, AUDIOVISUAL, CHEMICAL, CHILLEDWATER, COMMUNICATION, COMPRESSEDAIR, CONDENSERWATER, CONTROL, CONVEYING, DATA, DISPOSAL, DOMESTICCOLDWATER, DOMESTICHOTWATER, DRAINAGE, EARTHING, ELECTRICAL, ELECTROACOUSTIC, EXHAUST, FIREPROTECTION, FUEL, GAS, HAZARDOUS, HEATING, LIGHTING, LIGHTNINGPROTECTION, MUNICIPALSOLIDWASTE, OIL, OPERATIONAL, POWERGENERATION, RAINWATER, REFRIGERATION, SECURITY, SEWAGE, SIGNAL, STORMWATER, TELEPHONE, TV, VACUUM, VENT, VENTILATION, WASTEWATER, WATERSUPPLY, CATENARY_SYSTEM, FIXEDTRANSMISSIONNETWORK, MOBILENETWORK, OVERHEAD_CONTACTLINE_SYSTEM, RAILWAYDETECTION, RAILWAYSIGNALLING, RETURN_CIRCUIT, MONITORINGSYSTEM, OPERATIONALTELEPHONYSYSTEM, ELECTRICAL_TRAIN_CONTROL };
+	public enum IfcDistributionPortTypeEnum { NOTDEFINED, USERDEFINED, CABLE, CABLECARRIER, DUCT, PIPE, WIRELESS };
+	public enum IfcFlowDirectionEnum { NOTDEFINED, SOURCE, SINK, SOURCEANDSINK };
+	public enum IfcFacilityUsageEnum { NOTDEFINED, USERDEFINED, LATERAL, REGION, VERTICAL, LONGITUDINAL };
+	public enum IfcSequenceEnum { NOTDEFINED, USERDEFINED, START_START, START_FINISH, FINISH_START, FINISH_FINISH };
+	public enum IfcSpatialStructureElementTypeEnum { NOTDEFINED, USERDEFINED };
+
+	#region Product
+	/// <summary>
+	/// A product: an object with a placement and a shape. The placement lists the product in
+	/// PlacesObject and the shape in ShapeOfProduct.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcProduct : IfcObject, IfcProductSelect, IfcSpatialReferenceSelect
+	{
+		private IfcObjectPlacement mObjectPlacement = null;
+		private IfcProductDefinitionShape mRepresentation = null;
+		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
+		internal SET<IfcRelPositions> mPositionedRelativeTo = new SET<IfcRelPositions>();
+		internal SET<IfcRelReferencedInSpatialStructure> mReferencedInStructures = new SET<IfcRelReferencedInSpatialStructure>();
+		private IfcRelContainedInSpatialStructure mContainedInStructure = null;
+
+		public IfcObjectPlacement ObjectPlacement
+		{
+			get { return mObjectPlacement; }
+			set
+			{
+				if (mObjectPlacement == value)
+					return;
+				if (mObjectPlacement != null)
+					mObjectPlacement.mPlacesObject.Remove(this);
+				mObjectPlacement = value;
+				if (value != null && !value.mPlacesObject.Contains(this))
+					value.mPlacesObject.Add(this);
+			}
+		}
+		public IfcProductDefinitionShape Representation
+		{
+			get { return mRepresentation; }
+			set
+			{
+				if (mRepresentation == value)
+					return;
+				if (mRepresentation != null)
+					mRepresentation.mShapeOfProduct.Remove(this);
+				mRepresentation = value;
+				if (value != null && !value.mShapeOfProduct.Contains(this))
+					value.mShapeOfProduct.Add(this);
+			}
+		}
+		public SET<IfcRelAssignsToProduct> ReferencedBy { get { return mReferencedBy; } }
+		public SET<IfcRelPositions> PositionedRelativeTo { get { return mPositionedRelativeTo; } }
+		public SET<IfcRelReferencedInSpatialStructure> ReferencedInStructures { get { return mReferencedInStructures; } }
+		/// <summary>
+		/// The containing relationship; IfcRelContainedInSpatialStructure keeps it when products
+		/// join or leave its RelatedElements.
+		/// </summary>
+		public IfcRelContainedInSpatialStructure ContainedInStructure { get { return mContainedInStructure; } set { mContainedInStructure = value; } }
+
+		protected IfcProduct() : base() { }
+		protected IfcProduct(DatabaseIfc db) : base(db) { }
+		protected IfcProduct(DatabaseIfc db, IfcProduct p, DuplicateOptions options) : base(db, p, options)
+		{
+			if (p.mObjectPlacement != null)
+				ObjectPlacement = db.Factory.Duplicate(p.mObjectPlacement, options);
+			if (p.mRepresentation != null)
+				Representation = db.Factory.Duplicate(p.mRepresentation, options);
+			if (options.DuplicateHost && p.mContainedInStructure != null)
+			{
+				IfcSpatialElement host = db.Factory.Duplicate(p.mContainedInStructure.RelatingStructure, new DuplicateOptions(options) { DuplicateDownstream = false });
+				host.AddElement(this);
+			}
+		}
+		protected IfcProduct(IfcObjectPlacement placement) : base(placement.Database) { ObjectPlacement = placement; }
+		/// <summary>
+		/// A spatial host contains the product; any other host aggregates it. Without a placement
+		/// the product is placed at its host's origin.
+		/// </summary>
+		protected IfcProduct(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host.Database)
+		{
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else
+				host.AddAggregated(this);
+			if (placement == null && host is IfcProduct hostProduct && hostProduct.ObjectPlacement != null)
+				placement = new IfcLocalPlacement(hostProduct.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
+			ObjectPlacement = placement;
+			Representation = representation;
+		}
+
+		/// <summary>
+		/// The host holding this product: its spatial container, else its aggregating product.
+		/// </summary>
+		internal IfcProduct getHost()
+		{
+			if (mContainedInStructure != null)
+				return mContainedInStructure.RelatingStructure;
+			return mDecomposes == null ? null : mDecomposes.RelatingObject as IfcProduct;
+		}
+		/// <summary>
+		/// Adds a product below this one: contained by a spatial element, aggregated otherwise.
+		/// </summary>
+		public virtual bool AddElement(IfcProduct product)
+		{
+			return AddAggregated(product);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (mObjectPlacement == null ? ",$" : ",#" + mObjectPlacement.StepId) + (mRepresentation == null ? ",$" : ",#" + mRepresentation.StepId);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			ObjectPlacement = IfcRelationship.link<IfcObjectPlacement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			Representation = IfcRelationship.link<IfcProductDefinitionShape>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+		/// <summary>
+		/// Writes an enumeration value as STEP text, e.g. ".NOTDEFINED.".
+		/// </summary>
+		internal static string enumValue<T>(T value) where T : struct { return "." + value.ToString() + "."; }
+		/// <summary>
+		/// Reads an enumeration value; an unset or unknown value gives the default.
+		/// </summary>
+		internal static T parseEnum<T>(string str, ref int pos, int len, T defaultValue) where T : struct
+		{
+			string s = ParserSTEP.StripField(str, ref pos, len).Trim().Replace(".", "");
+			T result;
+			if (Enum.TryParse<T>(s, true, out result))
+				return result;
+			return defaultValue;
+		}
+	}
+
+	public abstract partial class IfcSpatialElement
+	{
+		/// <summary>
+		/// Elements are contained, spatial elements aggregated. All contained products share the
+		/// first containment relationship.
+		/// </summary>
+		public override bool AddElement(IfcProduct product)
+		{
+			if (product == null || product == this)
+				return false;
+			if (product is IfcSpatialElement && !(product is IfcSpatialZone) && !(product is IfcExternalSpatialElement))
+				return AddAggregated(product);
+			if (mContainsElements.Count == 0)
+			{
+				new IfcRelContainedInSpatialStructure(product, this);
+				return true;
+			}
+			IfcRelContainedInSpatialStructure rel = mContainsElements.First();
+			if (rel.mRelatedElements.Contains(product))
+				return false;
+			rel.RelatedElements.Add(product);
+			return true;
+		}
+	}
+	#endregion
+
+	#region Spatial structure
+	/// <summary>
+	/// A spatial structure element: IFC2x3 makes CompositionType mandatory; IFC4 has it optional.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcSpatialStructureElement : IfcSpatialElement
+	{
+		private IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
+		public IfcElementCompositionEnum CompositionType { get { return mCompositionType; } set { mCompositionType = value; } }
+
+		protected IfcSpatialStructureElement() : base() { }
+		protected IfcSpatialStructureElement(DatabaseIfc db) : base(db) { }
+		protected IfcSpatialStructureElement(DatabaseIfc db, IfcSpatialStructureElement e, DuplicateOptions options) : base(db, e, options) { mCompositionType = e.mCompositionType; }
+		protected IfcSpatialStructureElement(IfcSpatialElement host, string name) : base(host, name) { }
+		protected IfcSpatialStructureElement(IfcObjectPlacement placement) : base(placement) { }
+		protected IfcSpatialStructureElement(IfcProject host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		protected IfcSpatialStructureElement(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mCompositionType == IfcElementCompositionEnum.NOTDEFINED)
+				return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? ",.ELEMENT." : ",$");
+			return base.BuildStringSTEP(release) + "," + enumValue(mCompositionType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCompositionType = parseEnum(str, ref pos, len, IfcElementCompositionEnum.NOTDEFINED);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSite : IfcSpatialStructureElement
+	{
+		internal List<int> mRefLatitude = null, mRefLongitude = null;
+		internal double mRefElevation = double.NaN;
+		private string mLandTitleNumber = "";
+		private IfcPostalAddress mSiteAddress = null;
+
+		/// <summary>
+		/// Degrees, minutes, seconds, millionths of seconds (IfcCompoundPlaneAngleMeasure).
+		/// </summary>
+		public IfcCompoundPlaneAngleMeasure RefLatitude { get { return mRefLatitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLatitude); } set { mRefLatitude = value == null ? null : value.ToSTEPList(); } }
+		public IfcCompoundPlaneAngleMeasure RefLongitude { get { return mRefLongitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLongitude); } set { mRefLongitude = value == null ? null : value.ToSTEPList(); } }
+		public double RefElevation { get { return mRefElevation; } set { mRefElevation = value; } }
+		public string LandTitleNumber { get { return mLandTitleNumber; } set { mLandTitleNumber = value ?? ""; } }
+		public IfcPostalAddress SiteAddress { get { return mSiteAddress; } set { mSiteAddress = value; } }
+
+		public IfcSite() : base() { }
+		internal IfcSite(DatabaseIfc db, IfcSite s, DuplicateOptions options) : base(db, s, options)
+		{
+			mRefLatitude = s.mRefLatitude == null ? null : new List<int>(s.mRefLatitude);
+			mRefLongitude = s.mRefLongitude == null ? null : new List<int>(s.mRefLongitude);
+			mRefElevation = s.mRefElevation;
+			mLandTitleNumber = s.mLandTitleNumber;
+			if (s.mSiteAddress != null)
+				SiteAddress = db.Factory.Duplicate(s.mSiteAddress, options);
+		}
+		public IfcSite(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcSite(IfcProject host, string name) : base(host, name, null, null) { }
+		public IfcSite(IfcSite host, string name) : base(host, name) { }
+		public IfcSite(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return host is IfcSite site ? new IfcSite(site, Name) : new IfcSite(host.Database, Name); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (mRefLatitude == null ? ",$" : ",(" + string.Join(",", mRefLatitude) + ")") + (mRefLongitude == null ? ",$" : ",(" + string.Join(",", mRefLongitude) + ")") +
+				(double.IsNaN(mRefElevation) ? ",$" : "," + formatLength(mRefElevation)) + IfcTypeProcess.optionalString(mLandTitleNumber) + (mSiteAddress == null ? ",$" : ",#" + mSiteAddress.StepId);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			List<int> latitude = ParserSTEP.StripListInt(str, ref pos, len);
+			mRefLatitude = latitude.Count == 0 ? null : latitude;
+			List<int> longitude = ParserSTEP.StripListInt(str, ref pos, len);
+			mRefLongitude = longitude.Count == 0 ? null : longitude;
+			mRefElevation = ParserSTEP.StripDouble(str, ref pos, len);
+			mLandTitleNumber = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSiteAddress = IfcRelationship.link<IfcPostalAddress>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcBuilding : IfcFacility
+	{
+		internal double mElevationOfRefHeight = double.NaN, mElevationOfTerrain = double.NaN;
+		private IfcPostalAddress mBuildingAddress = null;
+
+		public double ElevationOfRefHeight { get { return mElevationOfRefHeight; } set { mElevationOfRefHeight = value; } }
+		public double ElevationOfTerrain { get { return mElevationOfTerrain; } set { mElevationOfTerrain = value; } }
+		public IfcPostalAddress BuildingAddress { get { return mBuildingAddress; } set { mBuildingAddress = value; } }
+
+		internal IfcBuilding() : base() { }
+		internal IfcBuilding(DatabaseIfc db, IfcBuilding b, DuplicateOptions options) : base(db, b, options)
+		{
+			mElevationOfRefHeight = b.mElevationOfRefHeight;
+			mElevationOfTerrain = b.mElevationOfTerrain;
+			if (b.mBuildingAddress != null)
+				BuildingAddress = db.Factory.Duplicate(b.mBuildingAddress, options);
+		}
+		public IfcBuilding(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcBuilding(IfcSpatialElement host, string name) : base(host, name) { }
+		public IfcBuilding(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuilding(host, Name); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (double.IsNaN(mElevationOfRefHeight) ? ",$" : "," + formatLength(mElevationOfRefHeight)) +
+				(double.IsNaN(mElevationOfTerrain) ? ",$" : "," + formatLength(mElevationOfTerrain)) + (mBuildingAddress == null ? ",$" : ",#" + mBuildingAddress.StepId);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mElevationOfRefHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mElevationOfTerrain = ParserSTEP.StripDouble(str, ref pos, len);
+			mBuildingAddress = IfcRelationship.link<IfcPostalAddress>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcBuildingStorey : IfcSpatialStructureElement
+	{
+		internal double mElevation = double.NaN;
+		public double Elevation { get { return mElevation; } set { mElevation = value; } }
+
+		internal IfcBuildingStorey() : base() { }
+		internal IfcBuildingStorey(DatabaseIfc db, IfcBuildingStorey s, DuplicateOptions options) : base(db, s, options) { mElevation = s.mElevation; }
+		/// <summary>
+		/// The storey is aggregated under the host and placed at its elevation above the host.
+		/// </summary>
+		public IfcBuildingStorey(IfcSpatialElement host, string name, double elevation) : base(host, name)
+		{
+			mElevation = elevation;
+			if (Math.Abs(elevation) > mDatabase.Tolerance)
+				ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, new IfcAxis2Placement3D(new IfcCartesianPoint(mDatabase, 0, 0, elevation)));
+		}
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuildingStorey(host, Name, mElevation); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (double.IsNaN(mElevation) ? ",$" : "," + formatLength(mElevation));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mElevation = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	/// <summary>
+	/// A space: IFC2x3 writes InteriorOrExteriorSpace where IFC4 writes PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSpace : IfcSpatialStructureElement, IfcSpaceBoundarySelect
+	{
+		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
+		internal double mElevationWithFlooring = double.NaN;
+		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
+		internal SET<IfcRelCoversSpaces> mHasCoverings = new SET<IfcRelCoversSpaces>();
+
+		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public IfcInternalOrExternalEnum InteriorOrExteriorSpace { get { return mInteriorOrExteriorSpace; } set { mInteriorOrExteriorSpace = value; } }
+		public double ElevationWithFlooring { get { return mElevationWithFlooring; } set { mElevationWithFlooring = value; } }
+		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
+		public SET<IfcRelCoversSpaces> HasCoverings { get { return mHasCoverings; } }
+
+		internal IfcSpace() : base() { }
+		internal IfcSpace(DatabaseIfc db, IfcSpace s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mInteriorOrExteriorSpace = s.mInteriorOrExteriorSpace; mElevationWithFlooring = s.mElevationWithFlooring; }
+		public IfcSpace(IfcSpatialElement host, string name) : base(host, name) { }
+		public IfcSpace(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcSpace(host, Name); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string elevation = double.IsNaN(mElevationWithFlooring) ? ",$" : "," + formatLength(mElevationWithFlooring);
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + "," + enumValue(mInteriorOrExteriorSpace == IfcInternalOrExternalEnum.NOTDEFINED ? IfcInternalOrExternalEnum.INTERNAL : mInteriorOrExteriorSpace) + elevation;
+			return base.BuildStringSTEP(release) + (mPredefinedType == IfcSpaceTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType)) + elevation;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				mInteriorOrExteriorSpace = parseEnum(str, ref pos, len, IfcInternalOrExternalEnum.NOTDEFINED);
+			else
+				mPredefinedType = parseEnum(str, ref pos, len, IfcSpaceTypeEnum.NOTDEFINED);
+			mElevationWithFlooring = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcSpatialZone : IfcSpatialElement
+	{
+		private IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
+		public IfcSpatialZoneTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSpatialZone() : base() { }
+		internal IfcSpatialZone(DatabaseIfc db, IfcSpatialZone z, DuplicateOptions options) : base(db, z, options) { mPredefinedType = z.mPredefinedType; }
+		public IfcSpatialZone(IfcSpatialElement host, string name) : base(host, name, null, null) { }
+		public IfcSpatialZone(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcSpatialZone(host, Name); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + (mPredefinedType == IfcSpatialZoneTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = parseEnum(str, ref pos, len, IfcSpatialZoneTypeEnum.NOTDEFINED);
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcExternalSpatialElement : IfcSpatialElement, IfcSpaceBoundarySelect
+	{
+		private IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
+		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
+		public IfcExternalSpatialElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
+
+		internal IfcExternalSpatialElement() : base() { }
+		internal IfcExternalSpatialElement(DatabaseIfc db, IfcExternalSpatialElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcExternalSpatialElement(IfcSpatialElement host, string name) : base(host, name) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcExternalSpatialElement(host, Name); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + (mPredefinedType == IfcExternalSpatialElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = parseEnum(str, ref pos, len, IfcExternalSpatialElementTypeEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// IFC4X3 facility: a building, bridge, road, railway or marine facility. Releases before
+	/// IFC4X3 know only the building, which then writes directly below the spatial structure.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public partial class IfcFacility : IfcSpatialStructureElement
+	{
+		internal IfcFacility() : base() { }
+		public IfcFacility(DatabaseIfc db) : base(db.Factory.RootPlacement) { }
+		internal IfcFacility(DatabaseIfc db, IfcFacility f, DuplicateOptions options) : base(db, f, options) { }
+		protected IfcFacility(IfcObjectPlacement placement) : base(placement) { }
+		public IfcFacility(IfcSpatialElement host, string name) : base(host, name) { }
+		public IfcFacility(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
+		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcFacility(host, Name); }
+	}
+
+	/// <summary>
+	/// IFC4X3 facility part, with the usage of the part; the kind of part is the subtype's
+	/// PredefinedType. Earlier releases write it as a building storey.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public abstract partial class IfcFacilityPart : IfcSpatialStructureElement
+	{
+		private IfcFacilityUsageEnum mUsageType = IfcFacilityUsageEnum.NOTDEFINED;
+		public IfcFacilityUsageEnum UsageType { get { return mUsageType; } set { mUsageType = value; } }
+
+		protected IfcFacilityPart() : base() { }
+		protected IfcFacilityPart(DatabaseIfc db) : base(db.Factory.RootPlacement) { }
+		protected IfcFacilityPart(DatabaseIfc db, IfcFacilityPart p, DuplicateOptions options) : base(db, p, options) { mUsageType = p.mUsageType; }
+		protected IfcFacilityPart(IfcSpatialElement host, string name) : base(host, name) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? "IfcBuildingStorey" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// Earlier releases write the part as a storey without elevation.
+			if (release < ReleaseVersion.IFC4X3)
+				return base.BuildStringSTEP(release) + ",$";
+			return base.BuildStringSTEP(release) + "," + enumValue(mUsageType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUsageType = parseEnum(str, ref pos, len, IfcFacilityUsageEnum.NOTDEFINED);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcSpatialElementType : IfcTypeProduct
+	{
+		private string mElementType = "";
+		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
+
+		protected IfcSpatialElementType() : base() { }
+		protected IfcSpatialElementType(DatabaseIfc db) : base(db) { }
+		protected IfcSpatialElementType(DatabaseIfc db, IfcSpatialElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mElementType); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mElementType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcSpatialStructureElementType : IfcSpatialElementType
+	{
+		protected IfcSpatialStructureElementType() : base() { }
+		protected IfcSpatialStructureElementType(DatabaseIfc db) : base(db) { }
+		protected IfcSpatialStructureElementType(DatabaseIfc db, IfcSpatialStructureElementType t, DuplicateOptions options) : base(db, t, options) { }
+	}
+
+	/// <summary>
+	/// Space type: IFC4 adds LongName after PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSpaceType : IfcSpatialStructureElementType
+	{
+		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		private string mLongName = "";
+		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+
+		internal IfcSpaceType() : base() { }
+		internal IfcSpaceType(DatabaseIfc db, IfcSpaceType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mLongName = t.mLongName; }
+		public IfcSpaceType(DatabaseIfc db, string name, IfcSpaceTypeEnum type) : base(db) { Name = name; mPredefinedType = type; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			IfcSpaceTypeEnum type = release < ReleaseVersion.IFC4 && mPredefinedType > IfcSpaceTypeEnum.SPACE ? IfcSpaceTypeEnum.USERDEFINED : mPredefinedType;
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(type) + (release < ReleaseVersion.IFC4 ? "" : IfcTypeProcess.optionalString(mLongName));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpaceTypeEnum.NOTDEFINED);
+			if (release >= ReleaseVersion.IFC4)
+				mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Elements
+	/// <summary>
+	/// A physical element: its tag, and the inverse lists of openings, fillings, projections,
+	/// connections and coverings.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcElement : IfcProduct, IfcInterferenceSelect
+	{
+		private string mTag = "";
+		internal SET<IfcRelFillsElement> mFillsVoids = new SET<IfcRelFillsElement>();
+		internal SET<IfcRelConnectsElements> mConnectedTo = new SET<IfcRelConnectsElements>();
+		internal SET<IfcRelInterferesElements> mIsInterferedByElements = new SET<IfcRelInterferesElements>();
+		internal SET<IfcRelInterferesElements> mInterferesElements = new SET<IfcRelInterferesElements>();
+		internal SET<IfcRelProjectsElement> mHasProjections = new SET<IfcRelProjectsElement>();
+		internal SET<IfcRelVoidsElement> mHasOpenings = new SET<IfcRelVoidsElement>();
+		internal SET<IfcRelConnectsWithRealizingElements> mIsConnectionRealization = new SET<IfcRelConnectsWithRealizingElements>();
+		internal SET<IfcRelSpaceBoundary> mProvidesBoundaries = new SET<IfcRelSpaceBoundary>();
+		internal SET<IfcRelConnectsElements> mConnectedFrom = new SET<IfcRelConnectsElements>();
+		internal SET<IfcRelCoversBldgElements> mHasCoverings = new SET<IfcRelCoversBldgElements>();
+		internal SET<IfcRelConnectsPortToElement> mHasPorts = new SET<IfcRelConnectsPortToElement>();
+
+		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
+		public SET<IfcRelFillsElement> FillsVoids { get { return mFillsVoids; } }
+		public SET<IfcRelConnectsElements> ConnectedTo { get { return mConnectedTo; } }
+		public SET<IfcRelInterferesElements> IsInterferedByElements { get { return mIsInterferedByElements; } }
+		public SET<IfcRelInterferesElements> InterferesElements { get { return mInterferesElements; } }
+		public SET<IfcRelProjectsElement> HasProjections { get { return mHasProjections; } }
+		public SET<IfcRelVoidsElement> HasOpenings { get { return mHasOpenings; } }
+		public SET<IfcRelConnectsWithRealizingElements> IsConnectionRealization { get { return mIsConnectionRealization; } }
+		public SET<IfcRelSpaceBoundary> ProvidesBoundaries { get { return mProvidesBoundaries; } }
+		public SET<IfcRelConnectsElements> ConnectedFrom { get { return mConnectedFrom; } }
+		public SET<IfcRelCoversBldgElements> HasCoverings { get { return mHasCoverings; } }
+		public SET<IfcRelConnectsPortToElement> HasPorts { get { return mHasPorts; } }
+
+		protected IfcElement() : base() { }
+		protected IfcElement(DatabaseIfc db) : base(db) { }
+		protected IfcElement(DatabaseIfc db, IfcElement e, DuplicateOptions options) : base(db, e, options)
+		{
+			mTag = e.mTag;
+			if (!options.DuplicateDownstream)
+				return;
+			foreach (IfcRelVoidsElement voids in e.mHasOpenings)
+			{
+				IfcFeatureElementSubtraction opening = db.Factory.Duplicate(voids.RelatedOpeningElement, new DuplicateOptions(options) { DuplicateHost = false });
+				new IfcRelVoidsElement(this, opening);
+			}
+		}
+		protected IfcElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		protected IfcElement(IfcObjectPlacement placement) : base(placement) { }
+
+		/// <summary>
+		/// Voids this element by the opening; the opening is placed relative to this element when it
+		/// has no placement.
+		/// </summary>
+		public IfcRelVoidsElement AddOpening(IfcFeatureElementSubtraction opening)
+		{
+			foreach (IfcRelVoidsElement voids in mHasOpenings)
+				if (voids.RelatedOpeningElement == opening)
+					return voids;
+			return new IfcRelVoidsElement(this, opening);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mTag); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcElementType : IfcTypeProduct
+	{
+		private string mElementType = "";
+		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
+
+		protected IfcElementType() : base() { }
+		protected IfcElementType(DatabaseIfc db) : base(db) { }
+		protected IfcElementType(DatabaseIfc db, IfcElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mElementType); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mElementType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcFeatureElement : IfcElement
+	{
+		protected IfcFeatureElement() : base() { }
+		protected IfcFeatureElement(DatabaseIfc db) : base(db) { }
+		protected IfcFeatureElement(DatabaseIfc db, IfcFeatureElement e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcFeatureElement(IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(placement) { Representation = representation; }
+	}
+
+	/// <summary>
+	/// A feature that subtracts from an element; the element lists the voiding relationship in
+	/// HasOpenings.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcFeatureElementSubtraction : IfcFeatureElement
+	{
+		internal IfcRelVoidsElement mVoidsElement = null;
+		public IfcRelVoidsElement VoidsElements { get { return mVoidsElement; } }
+
+		protected IfcFeatureElementSubtraction() : base() { }
+		protected IfcFeatureElementSubtraction(DatabaseIfc db) : base(db) { }
+		protected IfcFeatureElementSubtraction(DatabaseIfc db, IfcFeatureElementSubtraction e, DuplicateOptions options) : base(db, e, options) { }
+		/// <summary>
+		/// The feature voids the host and is placed relative to it.
+		/// </summary>
+		protected IfcFeatureElementSubtraction(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation)
+			: base(placement ?? (host.ObjectPlacement == null ? null : new IfcLocalPlacement(host.ObjectPlacement, host.Database.Factory.XYPlanePlacement)), representation)
+		{
+			new IfcRelVoidsElement(host, this);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcFeatureElementAddition : IfcFeatureElement
+	{
+		internal IfcRelProjectsElement mProjectsElements = null;
+		public IfcRelProjectsElement ProjectsElements { get { return mProjectsElements; } }
+
+		protected IfcFeatureElementAddition() : base() { }
+		protected IfcFeatureElementAddition(DatabaseIfc db) : base(db) { }
+		protected IfcFeatureElementAddition(DatabaseIfc db, IfcFeatureElementAddition e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcFeatureElementAddition(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(placement, representation) { new IfcRelProjectsElement(host, this); }
+	}
+
+	/// <summary>
+	/// An opening; the element filling it (door, window) lists the filling relationship in
+	/// FillsVoids, the opening in HasFillings. IFC4 adds PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcOpeningElement : IfcFeatureElementSubtraction
+	{
+		private IfcOpeningElementTypeEnum mPredefinedType = IfcOpeningElementTypeEnum.NOTDEFINED;
+		internal SET<IfcRelFillsElement> mHasFillings = new SET<IfcRelFillsElement>();
+		public IfcOpeningElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public SET<IfcRelFillsElement> HasFillings { get { return mHasFillings; } }
+
+		internal IfcOpeningElement() : base() { }
+		internal IfcOpeningElement(DatabaseIfc db, IfcOpeningElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcOpeningElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcOpeningElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = parseEnum(str, ref pos, len, IfcOpeningElementTypeEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// IFC4 standard case of an opening, written as a plain opening by IFC2x3 and IFC4X3.
+	/// </summary>
+	[Serializable]
+	public partial class IfcOpeningStandardCase : IfcOpeningElement
+	{
+		internal IfcOpeningStandardCase() : base() { }
+		internal IfcOpeningStandardCase(DatabaseIfc db, IfcOpeningStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcOpeningStandardCase(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release > ReleaseVersion.IFC2x3 && mDatabase.Release < ReleaseVersion.IFC4X1 ? base.StepClassName : "IfcOpeningElement"; } }
+	}
+
+	[Serializable]
+	public partial class IfcProjectionElement : IfcFeatureElementAddition
+	{
+		private IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
+		public IfcProjectionElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcProjectionElement() : base() { }
+		internal IfcProjectionElement(DatabaseIfc db, IfcProjectionElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcProjectionElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcProjectionElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = parseEnum(str, ref pos, len, IfcProjectionElementTypeEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// IFC4 voiding feature (cut-out, notch, hole...). IFC2x3 has none and writes an opening.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcVoidingFeature : IfcFeatureElementSubtraction
+	{
+		private IfcVoidingFeatureTypeEnum mPredefinedType = IfcVoidingFeatureTypeEnum.NOTDEFINED;
+		public IfcVoidingFeatureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcVoidingFeature() : base() { }
+		internal IfcVoidingFeature(DatabaseIfc db, IfcVoidingFeature e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcVoidingFeature(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcOpeningElement" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcVoidingFeatureTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = parseEnum(str, ref pos, len, IfcVoidingFeatureTypeEnum.NOTDEFINED);
+		}
+	}
+	#endregion
+
+	#region Groups and systems
+	/// <summary>
+	/// A group of objects, assigned through IfcRelAssignsToGroup (IsGroupedBy).
+	/// </summary>
+	[Serializable]
+	public partial class IfcGroup : IfcObject, IfcSpatialReferenceSelect
+	{
+		internal SET<IfcRelAssignsToGroup> mIsGroupedBy = new SET<IfcRelAssignsToGroup>();
+		internal SET<IfcRelReferencedInSpatialStructure> mReferencedInStructures = new SET<IfcRelReferencedInSpatialStructure>();
+		public SET<IfcRelAssignsToGroup> IsGroupedBy { get { return mIsGroupedBy; } }
+		public SET<IfcRelReferencedInSpatialStructure> ReferencedInStructures { get { return mReferencedInStructures; } }
+
+		internal IfcGroup() : base() { }
+		internal IfcGroup(DatabaseIfc db, IfcGroup g, DuplicateOptions options) : base(db, g, options)
+		{
+			if (!options.DuplicateDownstream)
+				return;
+			foreach (IfcRelAssignsToGroup rel in g.mIsGroupedBy)
+				db.Factory.Duplicate(rel, options).RelatingGroup = this;
+		}
+		public IfcGroup(DatabaseIfc db, string name) : base(db) { Name = name; }
+		public IfcGroup(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods.First().Database)
+		{
+			Name = name;
+			new IfcRelAssignsToGroup(ods, this);
+		}
+		/// <summary>
+		/// Objects join the first grouping relationship, created when there is none.
+		/// </summary>
+		public void AssignObject(IfcObjectDefinition o)
+		{
+			if (mIsGroupedBy.Count == 0)
+				new IfcRelAssignsToGroup(o, this);
+			else if (!mIsGroupedBy.First().mRelatedObjects.Contains(o))
+				mIsGroupedBy.First().RelatedObjects.Add(o);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSystem : IfcGroup
+	{
+		internal IfcRelServicesBuildings mServicesBuildings = null;
+		public IfcRelServicesBuildings ServicesBuildings { get { return mServicesBuildings; } }
+
+		internal IfcSystem() : base() { }
+		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options) { }
+		public IfcSystem(DatabaseIfc db, string name) : base(db, name) { }
+		public IfcSystem(IfcSpatialElement e, string name) : base(e.Database, name) { new IfcRelServicesBuildings(this, e); }
+		public IfcSystem(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods, name) { }
+	}
+
+	/// <summary>
+	/// IFC4X3 built system (IFC4: IfcBuildingSystem, same attributes).
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcBuiltSystem : IfcSystem
+	{
+		private IfcBuiltSystemTypeEnum mPredefinedType = IfcBuiltSystemTypeEnum.NOTDEFINED;
+		private string mLongName = "";
+		public IfcBuiltSystemTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+
+		internal IfcBuiltSystem() : base() { }
+		internal IfcBuiltSystem(DatabaseIfc db, IfcBuiltSystem s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mLongName = s.mLongName; }
+		public IfcBuiltSystem(DatabaseIfc db, string name) : base(db, name) { }
+		public IfcBuiltSystem(IfcSpatialElement e, string name) : base(e, name) { }
+		public IfcBuiltSystem(IfcSpatialElement e, string name, IfcBuiltSystemTypeEnum type) : base(e, name) { mPredefinedType = type; }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? (mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : "IfcBuildingSystem") : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			IfcBuiltSystemTypeEnum type = mPredefinedType;
+			// IFC4 building systems know only part of the kinds.
+			if (release < ReleaseVersion.IFC4X3 && (type == IfcBuiltSystemTypeEnum.EROSIONPREVENTION || type == IfcBuiltSystemTypeEnum.REINFORCING))
+				type = IfcBuiltSystemTypeEnum.USERDEFINED;
+			return base.BuildStringSTEP(release) + (type == IfcBuiltSystemTypeEnum.NOTDEFINED ? ",$" : "," + IfcProduct.enumValue(type)) + IfcTypeProcess.optionalString(mLongName);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBuiltSystemTypeEnum.NOTDEFINED);
+			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcDistributionSystem : IfcSystem
+	{
+		private string mLongName = "";
+		private IfcDistributionSystemEnum mPredefinedType = IfcDistributionSystemEnum.NOTDEFINED;
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+		public IfcDistributionSystemEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDistributionSystem() : base() { }
+		internal IfcDistributionSystem(DatabaseIfc db, IfcDistributionSystem s, DuplicateOptions options) : base(db, s, options) { mLongName = s.mLongName; mPredefinedType = s.mPredefinedType; }
+		public IfcDistributionSystem(DatabaseIfc db, string name, IfcDistributionSystemEnum type) : base(db, name) { mPredefinedType = type; }
+		public IfcDistributionSystem(IfcSpatialElement e, string name, IfcDistributionSystemEnum type) : base(e, name) { mPredefinedType = type; }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			IfcDistributionSystemEnum type = mPredefinedType;
+			if (release < ReleaseVersion.IFC4X3 && type > IfcDistributionSystemEnum.WATERSUPPLY)
+				type = IfcDistributionSystemEnum.USERDEFINED;
+			return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mLongName) + (type == IfcDistributionSystemEnum.NOTDEFINED ? ",$" : "," + IfcProduct.enumValue(type));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionSystemEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// A zone groups spaces (and, from IFC4, other zones and spatial zones); IFC4 adds LongName.
+	/// </summary>
+	[Serializable]
+	public partial class IfcZone : IfcSystem
+	{
+		private string mLongName = "";
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+
+		internal IfcZone() : base() { }
+		internal IfcZone(DatabaseIfc db, IfcZone z, DuplicateOptions options) : base(db, z, options) { mLongName = z.mLongName; }
+		public IfcZone(DatabaseIfc db, string name) : base(db, name) { }
+		public IfcZone(IEnumerable<IfcObjectDefinition> spaces, string name) : base(spaces, name) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : IfcTypeProcess.optionalString(mLongName));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Ports
+	/// <summary>
+	/// A port of an element (IfcRelConnectsPortToElement in IFC2x3, nested in IFC4) connected to
+	/// other ports by IfcRelConnectsPorts.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPort : IfcProduct
+	{
+		internal IfcRelConnectsPortToElement mContainedIn = null;
+		internal SET<IfcRelConnectsPorts> mConnectedFrom = new SET<IfcRelConnectsPorts>();
+		internal SET<IfcRelConnectsPorts> mConnectedTo = new SET<IfcRelConnectsPorts>();
+		public IfcRelConnectsPortToElement ContainedIn { get { return mContainedIn; } }
+		public SET<IfcRelConnectsPorts> ConnectedFrom { get { return mConnectedFrom; } }
+		public SET<IfcRelConnectsPorts> ConnectedTo { get { return mConnectedTo; } }
+
+		protected IfcPort() : base() { }
+		protected IfcPort(DatabaseIfc db) : base(db) { }
+		protected IfcPort(DatabaseIfc db, IfcPort p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// The port is nested under its element (IFC4) or connected to it (IFC2x3), placed relative
+		/// to the element.
+		/// </summary>
+		protected IfcPort(IfcElement host) : base(host.Database)
+		{
+			if (mDatabase.Release < ReleaseVersion.IFC4)
+				new IfcRelConnectsPortToElement(this, host);
+			else
+				host.AddNested(this);
+			if (host.ObjectPlacement != null)
+				ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcDistributionPort : IfcPort
+	{
+		private IfcFlowDirectionEnum mFlowDirection = IfcFlowDirectionEnum.NOTDEFINED;
+		private IfcDistributionPortTypeEnum mPredefinedType = IfcDistributionPortTypeEnum.NOTDEFINED;
+		private IfcDistributionSystemEnum mSystemType = IfcDistributionSystemEnum.NOTDEFINED;
+		public IfcFlowDirectionEnum FlowDirection { get { return mFlowDirection; } set { mFlowDirection = value; } }
+		public IfcDistributionPortTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public IfcDistributionSystemEnum SystemType { get { return mSystemType; } set { mSystemType = value; } }
+
+		internal IfcDistributionPort() : base() { }
+		internal IfcDistributionPort(DatabaseIfc db, IfcDistributionPort p, DuplicateOptions options) : base(db, p, options) { mFlowDirection = p.mFlowDirection; mPredefinedType = p.mPredefinedType; mSystemType = p.mSystemType; }
+		public IfcDistributionPort(IfcElement host) : base(host) { }
+		public IfcDistributionPort(IfcElement host, IfcFlowDirectionEnum flowDirection) : base(host) { mFlowDirection = flowDirection; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mFlowDirection);
+			if (release < ReleaseVersion.IFC4)
+				return str;
+			IfcDistributionSystemEnum system = release < ReleaseVersion.IFC4X3 && mSystemType > IfcDistributionSystemEnum.WATERSUPPLY ? IfcDistributionSystemEnum.USERDEFINED : mSystemType;
+			return str + (mPredefinedType == IfcDistributionPortTypeEnum.NOTDEFINED ? ",$" : "," + IfcProduct.enumValue(mPredefinedType)) + (system == IfcDistributionSystemEnum.NOTDEFINED ? ",$" : "," + IfcProduct.enumValue(system));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFlowDirection = IfcProduct.parseEnum(str, ref pos, len, IfcFlowDirectionEnum.NOTDEFINED);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionPortTypeEnum.NOTDEFINED);
+			mSystemType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionSystemEnum.NOTDEFINED);
+		}
+	}
+	#endregion
+
+	#region Relationships
+	public interface IfcSpatialReferenceSelect : IBaseClassIfc { } // IfcGroup, IfcProduct
+	public interface IfcInterferenceSelect : IBaseClassIfc { } // IfcElement, IfcSpatialElement
+	public interface IfcSpaceBoundarySelect : IBaseClassIfc { } // IfcSpace, IfcExternalSpatialElement
+
+	/// <summary>
+	/// Products and groups referenced (not contained) by a spatial element: the element lists it in
+	/// ReferencesElements, each product or group in ReferencedInStructures.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelReferencedInSpatialStructure : IfcRelConnects
+	{
+		internal SET<IfcSpatialReferenceSelect> mRelatedElements = new SET<IfcSpatialReferenceSelect>();
+		private IfcSpatialElement mRelatingStructure = null;
+
+		public SET<IfcSpatialReferenceSelect> RelatedElements { get { return mRelatedElements; } }
+		public IfcSpatialElement RelatingStructure
+		{
+			get { return mRelatingStructure; }
+			set { if (mRelatingStructure != null) mRelatingStructure.mReferencesElements.Remove(this); mRelatingStructure = value; if (value != null && !value.mReferencesElements.Contains(this)) value.mReferencesElements.Add(this); }
+		}
+
+		internal IfcRelReferencedInSpatialStructure() : base() { }
+		internal IfcRelReferencedInSpatialStructure(DatabaseIfc db, IfcRelReferencedInSpatialStructure r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingStructure = db.Factory.Duplicate(r.mRelatingStructure, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedElements.AddRange(r.mRelatedElements.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelReferencedInSpatialStructure(IfcSpatialElement host) : base(host.Database) { RelatingStructure = host; }
+		public IfcRelReferencedInSpatialStructure(IfcSpatialReferenceSelect related, IfcSpatialElement host) : this(host) { mRelatedElements.Add(related); }
+		public IfcRelReferencedInSpatialStructure(IEnumerable<IfcSpatialReferenceSelect> related, IfcSpatialElement host) : this(host) { mRelatedElements.AddRange(related); }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedElements.CollectionChanged += relatedElements_CollectionChanged;
+		}
+		private void relatedElements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcSpatialReferenceSelect r in e.NewItems)
+				{
+					if (r is IfcProduct p && !p.mReferencedInStructures.Contains(this))
+						p.mReferencedInStructures.Add(this);
+					else if (r is IfcGroup g && !g.mReferencedInStructures.Contains(this))
+						g.mReferencedInStructures.Add(this);
+				}
+			if (e.OldItems != null)
+				foreach (IfcSpatialReferenceSelect r in e.OldItems)
+				{
+					if (r is IfcProduct p)
+						p.mReferencedInStructures.Remove(this);
+					else if (r is IfcGroup g)
+						g.mReferencedInStructures.Remove(this);
+				}
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// Groups are referenced from IFC4X3 on.
+			IEnumerable<BaseClassIfc> related = mRelatedElements.OfType<BaseClassIfc>().Where(x => release >= ReleaseVersion.IFC4X3 || x is IfcProduct);
+			if (mRelatingStructure == null || !related.Any())
+				return null;
+			return base.BuildStringSTEP(release) + "," + writeSet(related) + ",#" + mRelatingStructure.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatedElements.AddRange(links<IfcSpatialReferenceSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			RelatingStructure = link<IfcSpatialElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A system serving spatial elements: the system holds it in ServicesBuildings, each element
+	/// in ServicedBySystems.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelServicesBuildings : IfcRelConnects
+	{
+		private IfcSystem mRelatingSystem = null;
+		internal SET<IfcSpatialElement> mRelatedBuildings = new SET<IfcSpatialElement>();
+
+		public IfcSystem RelatingSystem
+		{
+			get { return mRelatingSystem; }
+			set { if (mRelatingSystem != null && mRelatingSystem.mServicesBuildings == this) mRelatingSystem.mServicesBuildings = null; mRelatingSystem = value; if (value != null) value.mServicesBuildings = this; }
+		}
+		public SET<IfcSpatialElement> RelatedBuildings { get { return mRelatedBuildings; } }
+
+		internal IfcRelServicesBuildings() : base() { }
+		internal IfcRelServicesBuildings(DatabaseIfc db, IfcRelServicesBuildings r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSystem = db.Factory.Duplicate(r.mRelatingSystem, new DuplicateOptions(options) { DuplicateDownstream = false });
+			if (options.DuplicateDownstream)
+				mRelatedBuildings.AddRange(r.mRelatedBuildings.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateDownstream = false })));
+		}
+		public IfcRelServicesBuildings(IfcSystem system, IfcSpatialElement building) : base(system.Database)
+		{
+			RelatingSystem = system;
+			AddRelated(building);
+		}
+		public void AddRelated(IfcSpatialElement building)
+		{
+			if (building != null && !mRelatedBuildings.Contains(building))
+				mRelatedBuildings.Add(building);
+		}
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedBuildings.CollectionChanged += relatedBuildings_CollectionChanged;
+		}
+		private void relatedBuildings_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcSpatialElement s in e.NewItems)
+					if (s != null && !s.mServicedBySystems.Contains(this))
+						s.mServicedBySystems.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcSpatialElement s in e.OldItems)
+					if (s != null)
+						s.mServicedBySystems.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSystem == null || mRelatedBuildings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSystem.StepId + "," + writeSet(mRelatedBuildings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSystem = link<IfcSystem>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedBuildings.AddRange(links<IfcSpatialElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// Two elements connected, optionally with the geometry of the connection: the relating
+	/// element lists it in ConnectedTo, the related one in ConnectedFrom.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsElements : IfcRelConnects
+	{
+		private IfcConnectionGeometry mConnectionGeometry = null;
+		private IfcElement mRelatingElement = null, mRelatedElement = null;
+
+		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
+		public IfcElement RelatingElement
+		{
+			get { return mRelatingElement; }
+			set { if (mRelatingElement != null) mRelatingElement.mConnectedTo.Remove(this); mRelatingElement = value; if (value != null && !value.mConnectedTo.Contains(this)) value.mConnectedTo.Add(this); }
+		}
+		public IfcElement RelatedElement
+		{
+			get { return mRelatedElement; }
+			set { if (mRelatedElement != null) mRelatedElement.mConnectedFrom.Remove(this); mRelatedElement = value; if (value != null && !value.mConnectedFrom.Contains(this)) value.mConnectedFrom.Add(this); }
+		}
+
+		internal IfcRelConnectsElements() : base() { }
+		internal IfcRelConnectsElements(DatabaseIfc db, IfcRelConnectsElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			if (r.mConnectionGeometry != null)
+				mConnectionGeometry = db.Factory.Duplicate(r.mConnectionGeometry, options);
+			RelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+		}
+		public IfcRelConnectsElements(IfcElement relating, IfcElement related) : base(relating.Database)
+		{
+			RelatingElement = relating;
+			RelatedElement = related;
+		}
+		public IfcRelConnectsElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related) : this(relating, related) { mConnectionGeometry = geometry; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingElement == null || mRelatedElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + "," + writeLink(mConnectionGeometry) + ",#" + mRelatingElement.StepId + ",#" + mRelatedElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mConnectionGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelConnectsPathElements : IfcRelConnectsElements
+	{
+		internal List<int> mRelatingPriorities = new List<int>(), mRelatedPriorities = new List<int>();
+		private IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
+		public IfcConnectionTypeEnum RelatedConnectionType { get { return mRelatedConnectionType; } set { mRelatedConnectionType = value; } }
+		public IfcConnectionTypeEnum RelatingConnectionType { get { return mRelatingConnectionType; } set { mRelatingConnectionType = value; } }
+
+		internal IfcRelConnectsPathElements() : base() { }
+		internal IfcRelConnectsPathElements(DatabaseIfc db, IfcRelConnectsPathElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRelatingPriorities.AddRange(r.mRelatingPriorities);
+			mRelatedPriorities.AddRange(r.mRelatedPriorities);
+			mRelatedConnectionType = r.mRelatedConnectionType;
+			mRelatingConnectionType = r.mRelatingConnectionType;
+		}
+		public IfcRelConnectsPathElements(IfcElement relating, IfcConnectionTypeEnum relatingType, IfcElement related, IfcConnectionTypeEnum relatedType) : base(relating, related)
+		{
+			mRelatingConnectionType = relatingType;
+			mRelatedConnectionType = relatedType;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + ",(" + string.Join(",", mRelatingPriorities) + "),(" + string.Join(",", mRelatedPriorities) + ")," + IfcProduct.enumValue(mRelatedConnectionType) + "," + IfcProduct.enumValue(mRelatingConnectionType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatingPriorities = ParserSTEP.StripListInt(str, ref pos, len);
+			mRelatedPriorities = ParserSTEP.StripListInt(str, ref pos, len);
+			mRelatedConnectionType = IfcProduct.parseEnum(str, ref pos, len, IfcConnectionTypeEnum.NOTDEFINED);
+			mRelatingConnectionType = IfcProduct.parseEnum(str, ref pos, len, IfcConnectionTypeEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// A connection realized by other elements (fasteners, welds): each realizing element lists
+	/// it in IsConnectionRealization.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
+	{
+		internal SET<IfcElement> mRealizingElements = new SET<IfcElement>();
+		private string mConnectionType = "";
+		public SET<IfcElement> RealizingElements { get { return mRealizingElements; } }
+		public string ConnectionType { get { return mConnectionType; } set { mConnectionType = value ?? ""; } }
+
+		internal IfcRelConnectsWithRealizingElements() : base() { }
+		internal IfcRelConnectsWithRealizingElements(DatabaseIfc db, IfcRelConnectsWithRealizingElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRealizingElements.AddRange(r.mRealizingElements.Select(x => db.Factory.Duplicate(x, options)));
+			mConnectionType = r.mConnectionType;
+		}
+		public IfcRelConnectsWithRealizingElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related, IfcElement realizing) : base(geometry, relating, related)
+		{
+			if (realizing != null)
+				mRealizingElements.Add(realizing);
+		}
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mRealizingElements.CollectionChanged += realizingElements_CollectionChanged;
+		}
+		private void realizingElements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcElement element in e.NewItems)
+					if (element != null && !element.mIsConnectionRealization.Contains(this))
+						element.mIsConnectionRealization.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcElement element in e.OldItems)
+					if (element != null)
+						element.mIsConnectionRealization.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || mRealizingElements.Count == 0)
+				return null;
+			return str + "," + writeSet(mRealizingElements) + IfcTypeProcess.optionalString(mConnectionType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRealizingElements.AddRange(links<IfcElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mConnectionType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Two ports connected: the relating port lists it in ConnectedTo, the related port in
+	/// ConnectedFrom.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsPorts : IfcRelConnects
+	{
+		private IfcPort mRelatingPort = null, mRelatedPort = null;
+		private IfcElement mRealizingElement = null;
+		public IfcPort RelatingPort
+		{
+			get { return mRelatingPort; }
+			set { if (mRelatingPort != null) mRelatingPort.mConnectedTo.Remove(this); mRelatingPort = value; if (value != null && !value.mConnectedTo.Contains(this)) value.mConnectedTo.Add(this); }
+		}
+		public IfcPort RelatedPort
+		{
+			get { return mRelatedPort; }
+			set { if (mRelatedPort != null) mRelatedPort.mConnectedFrom.Remove(this); mRelatedPort = value; if (value != null && !value.mConnectedFrom.Contains(this)) value.mConnectedFrom.Add(this); }
+		}
+		public IfcElement RealizingElement { get { return mRealizingElement; } set { mRealizingElement = value; } }
+
+		internal IfcRelConnectsPorts() : base() { }
+		internal IfcRelConnectsPorts(DatabaseIfc db, IfcRelConnectsPorts r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPort = db.Factory.Duplicate(r.mRelatingPort, options);
+			RelatedPort = db.Factory.Duplicate(r.mRelatedPort, options);
+			if (r.mRealizingElement != null)
+				mRealizingElement = db.Factory.Duplicate(r.mRealizingElement, options);
+		}
+		public IfcRelConnectsPorts(IfcPort relating, IfcPort related) : base(relating.Database)
+		{
+			RelatingPort = relating;
+			RelatedPort = related;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingPort == null || mRelatedPort == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPort.StepId + ",#" + mRelatedPort.StepId + "," + writeLink(mRealizingElement);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRealizingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A port of an element (IFC2x3; IFC4 nests ports): the port holds it in ContainedIn, the
+	/// element in HasPorts.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsPortToElement : IfcRelConnects
+	{
+		private IfcPort mRelatingPort = null;
+		private IfcElement mRelatedElement = null;
+		public IfcPort RelatingPort
+		{
+			get { return mRelatingPort; }
+			set { if (mRelatingPort != null && mRelatingPort.mContainedIn == this) mRelatingPort.mContainedIn = null; mRelatingPort = value; if (value != null) value.mContainedIn = this; }
+		}
+		public IfcElement RelatedElement
+		{
+			get { return mRelatedElement; }
+			set { if (mRelatedElement != null) mRelatedElement.mHasPorts.Remove(this); mRelatedElement = value; if (value != null && !value.mHasPorts.Contains(this)) value.mHasPorts.Add(this); }
+		}
+
+		internal IfcRelConnectsPortToElement() : base() { }
+		internal IfcRelConnectsPortToElement(DatabaseIfc db, IfcRelConnectsPortToElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPort = db.Factory.Duplicate(r.mRelatingPort, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+		}
+		public IfcRelConnectsPortToElement(IfcPort port, IfcElement element) : base(port.Database)
+		{
+			RelatingPort = port;
+			RelatedElement = element;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingPort == null || mRelatedElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPort.StepId + ",#" + mRelatedElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPort = link<IfcPort>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// An element (door, window) filling an opening: the opening lists it in HasFillings, the
+	/// element in FillsVoids.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelFillsElement : IfcRelConnects
+	{
+		private IfcOpeningElement mRelatingOpeningElement = null;
+		private IfcElement mRelatedBuildingElement = null;
+		public IfcOpeningElement RelatingOpeningElement
+		{
+			get { return mRelatingOpeningElement; }
+			set { if (mRelatingOpeningElement != null) mRelatingOpeningElement.mHasFillings.Remove(this); mRelatingOpeningElement = value; if (value != null && !value.mHasFillings.Contains(this)) value.mHasFillings.Add(this); }
+		}
+		public IfcElement RelatedBuildingElement
+		{
+			get { return mRelatedBuildingElement; }
+			set { if (mRelatedBuildingElement != null) mRelatedBuildingElement.mFillsVoids.Remove(this); mRelatedBuildingElement = value; if (value != null && !value.mFillsVoids.Contains(this)) value.mFillsVoids.Add(this); }
+		}
+
+		internal IfcRelFillsElement() : base() { }
+		internal IfcRelFillsElement(DatabaseIfc db, IfcRelFillsElement r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingOpeningElement = db.Factory.Duplicate(r.mRelatingOpeningElement, options);
+			RelatedBuildingElement = db.Factory.Duplicate(r.mRelatedBuildingElement, options);
+		}
+		public IfcRelFillsElement(IfcOpeningElement opening, IfcElement element) : base(opening.Database)
+		{
+			RelatingOpeningElement = opening;
+			RelatedBuildingElement = element;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingOpeningElement == null || mRelatedBuildingElement == null)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingOpeningElement.StepId + ",#" + mRelatedBuildingElement.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingOpeningElement = link<IfcOpeningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A boundary of a space given by an element: the space lists it in BoundedBy, the element in
+	/// ProvidesBoundaries.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelSpaceBoundary : IfcRelConnects
+	{
+		private IfcSpaceBoundarySelect mRelatingSpace = null;
+		private IfcElement mRelatedBuildingElement = null;
+		private IfcConnectionGeometry mConnectionGeometry = null;
+		private IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
+		private IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
+
+		public IfcSpaceBoundarySelect RelatingSpace
+		{
+			get { return mRelatingSpace; }
+			set
+			{
+				if (mRelatingSpace is IfcSpace oldSpace) oldSpace.mBoundedBy.Remove(this);
+				else if (mRelatingSpace is IfcExternalSpatialElement oldExternal) oldExternal.mBoundedBy.Remove(this);
+				mRelatingSpace = value;
+				if (value is IfcSpace space && !space.mBoundedBy.Contains(this)) space.mBoundedBy.Add(this);
+				else if (value is IfcExternalSpatialElement external && !external.mBoundedBy.Contains(this)) external.mBoundedBy.Add(this);
+			}
+		}
+		public IfcElement RelatedBuildingElement
+		{
+			get { return mRelatedBuildingElement; }
+			set { if (mRelatedBuildingElement != null) mRelatedBuildingElement.mProvidesBoundaries.Remove(this); mRelatedBuildingElement = value; if (value != null && !value.mProvidesBoundaries.Contains(this)) value.mProvidesBoundaries.Add(this); }
+		}
+		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
+		public IfcPhysicalOrVirtualEnum PhysicalOrVirtualBoundary { get { return mPhysicalOrVirtualBoundary; } set { mPhysicalOrVirtualBoundary = value; } }
+		public IfcInternalOrExternalEnum InternalOrExternalBoundary { get { return mInternalOrExternalBoundary; } set { mInternalOrExternalBoundary = value; } }
+
+		internal IfcRelSpaceBoundary() : base() { }
+		internal IfcRelSpaceBoundary(DatabaseIfc db, IfcRelSpaceBoundary r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
+			RelatedBuildingElement = db.Factory.Duplicate(r.mRelatedBuildingElement, options);
+			if (r.mConnectionGeometry != null)
+				mConnectionGeometry = db.Factory.Duplicate(r.mConnectionGeometry, options);
+			mPhysicalOrVirtualBoundary = r.mPhysicalOrVirtualBoundary;
+			mInternalOrExternalBoundary = r.mInternalOrExternalBoundary;
+		}
+		public IfcRelSpaceBoundary(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(element.Database)
+		{
+			RelatingSpace = space;
+			RelatedBuildingElement = element;
+			mPhysicalOrVirtualBoundary = physicalOrVirtual;
+			mInternalOrExternalBoundary = internalOrExternal;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSpace == null || mRelatedBuildingElement == null || (release < ReleaseVersion.IFC4 && !(mRelatingSpace is IfcSpace)))
+				return null;
+			IfcInternalOrExternalEnum internalOrExternal = release < ReleaseVersion.IFC4 && mInternalOrExternalBoundary > IfcInternalOrExternalEnum.EXTERNAL ? IfcInternalOrExternalEnum.EXTERNAL : mInternalOrExternalBoundary;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + ",#" + mRelatedBuildingElement.StepId + "," + writeLink(mConnectionGeometry) + "," +
+				IfcProduct.enumValue(mPhysicalOrVirtualBoundary) + "," + IfcProduct.enumValue(internalOrExternal);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSpace = link<IfcSpaceBoundarySelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mConnectionGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mPhysicalOrVirtualBoundary = IfcProduct.parseEnum(str, ref pos, len, IfcPhysicalOrVirtualEnum.NOTDEFINED);
+			mInternalOrExternalBoundary = IfcProduct.parseEnum(str, ref pos, len, IfcInternalOrExternalEnum.NOTDEFINED);
+		}
+	}
+
+	/// <summary>
+	/// IFC4 first level boundary, with its parent boundary; IFC2x3 writes the plain boundary.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelSpaceBoundary1stLevel : IfcRelSpaceBoundary
+	{
+		private IfcRelSpaceBoundary1stLevel mParentBoundary = null;
+		public IfcRelSpaceBoundary1stLevel ParentBoundary { get { return mParentBoundary; } set { mParentBoundary = value; } }
+
+		internal IfcRelSpaceBoundary1stLevel() : base() { }
+		internal IfcRelSpaceBoundary1stLevel(DatabaseIfc db, IfcRelSpaceBoundary1stLevel r, DuplicateOptions options) : base(db, r, options) { if (r.mParentBoundary != null) mParentBoundary = db.Factory.Duplicate(r.mParentBoundary, options); }
+		public IfcRelSpaceBoundary1stLevel(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(space, element, physicalOrVirtual, internalOrExternal) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcRelSpaceBoundary" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + writeLink(mParentBoundary);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mParentBoundary = link<IfcRelSpaceBoundary1stLevel>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelSpaceBoundary2ndLevel : IfcRelSpaceBoundary1stLevel
+	{
+		private IfcRelSpaceBoundary2ndLevel mCorrespondingBoundary = null;
+		public IfcRelSpaceBoundary2ndLevel CorrespondingBoundary { get { return mCorrespondingBoundary; } set { mCorrespondingBoundary = value; } }
+
+		internal IfcRelSpaceBoundary2ndLevel() : base() { }
+		internal IfcRelSpaceBoundary2ndLevel(DatabaseIfc db, IfcRelSpaceBoundary2ndLevel r, DuplicateOptions options) : base(db, r, options) { if (r.mCorrespondingBoundary != null) mCorrespondingBoundary = db.Factory.Duplicate(r.mCorrespondingBoundary, options); }
+		public IfcRelSpaceBoundary2ndLevel(IfcSpaceBoundarySelect space, IfcElement element, IfcPhysicalOrVirtualEnum physicalOrVirtual, IfcInternalOrExternalEnum internalOrExternal) : base(space, element, physicalOrVirtual, internalOrExternal) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + writeLink(mCorrespondingBoundary);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCorrespondingBoundary = link<IfcRelSpaceBoundary2ndLevel>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC4 interference of two elements (IFC4X3: or spatial elements): the relating one lists it
+	/// in InterferesElements, the related one in IsInterferedByElements. IFC4X3 adds the space of
+	/// the interference.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelInterferesElements : IfcRelConnects
+	{
+		private IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
+		private IfcConnectionGeometry mInterferenceGeometry = null;
+		private IfcSpatialZone mInterferenceSpace = null;
+		private string mInterferenceType = "";
+		private IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
+
+		public IfcInterferenceSelect RelatingElement
+		{
+			get { return mRelatingElement; }
+			set
+			{
+				if (mRelatingElement is IfcElement oldElement) oldElement.mInterferesElements.Remove(this);
+				else if (mRelatingElement is IfcSpatialElement oldSpatial) oldSpatial.mInterferesElements.Remove(this);
+				mRelatingElement = value;
+				if (value is IfcElement element && !element.mInterferesElements.Contains(this)) element.mInterferesElements.Add(this);
+				else if (value is IfcSpatialElement spatial && !spatial.mInterferesElements.Contains(this)) spatial.mInterferesElements.Add(this);
+			}
+		}
+		public IfcInterferenceSelect RelatedElement
+		{
+			get { return mRelatedElement; }
+			set
+			{
+				if (mRelatedElement is IfcElement oldElement) oldElement.mIsInterferedByElements.Remove(this);
+				else if (mRelatedElement is IfcSpatialElement oldSpatial) oldSpatial.mIsInterferedByElements.Remove(this);
+				mRelatedElement = value;
+				if (value is IfcElement element && !element.mIsInterferedByElements.Contains(this)) element.mIsInterferedByElements.Add(this);
+				else if (value is IfcSpatialElement spatial && !spatial.mIsInterferedByElements.Contains(this)) spatial.mIsInterferedByElements.Add(this);
+			}
+		}
+		public IfcConnectionGeometry InterferenceGeometry { get { return mInterferenceGeometry; } set { mInterferenceGeometry = value; } }
+		public IfcSpatialZone InterferenceSpace { get { return mInterferenceSpace; } set { mInterferenceSpace = value; } }
+		public string InterferenceType { get { return mInterferenceType; } set { mInterferenceType = value ?? ""; } }
+		public IfcLogicalEnum ImpliedOrder { get { return mImpliedOrder; } set { mImpliedOrder = value; } }
+
+		internal IfcRelInterferesElements() : base() { }
+		internal IfcRelInterferesElements(DatabaseIfc db, IfcRelInterferesElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
+			RelatedElement = db.Factory.Duplicate(r.mRelatedElement, options);
+			if (r.mInterferenceGeometry != null)
+				mInterferenceGeometry = db.Factory.Duplicate(r.mInterferenceGeometry, options);
+			if (r.mInterferenceSpace != null)
+				mInterferenceSpace = db.Factory.Duplicate(r.mInterferenceSpace, options);
+			mInterferenceType = r.mInterferenceType;
+			mImpliedOrder = r.mImpliedOrder;
+		}
+		public IfcRelInterferesElements(IfcInterferenceSelect relating, IfcInterferenceSelect related) : base(relating.Database)
+		{
+			RelatingElement = relating;
+			RelatedElement = related;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatingElement == null || mRelatedElement == null)
+				return null;
+			if (release < ReleaseVersion.IFC4X3 && (!(mRelatingElement is IfcElement) || !(mRelatedElement is IfcElement)))
+				return null;
+			string order = mImpliedOrder == IfcLogicalEnum.TRUE ? ".T." : (mImpliedOrder == IfcLogicalEnum.FALSE ? ".F." : ".U.");
+			return base.BuildStringSTEP(release) + ",#" + mRelatingElement.StepId + ",#" + mRelatedElement.StepId + "," + writeLink(mInterferenceGeometry) +
+				(release < ReleaseVersion.IFC4X3 ? "" : "," + writeLink(mInterferenceSpace)) + IfcTypeProcess.optionalString(mInterferenceType) + "," + order;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingElement = link<IfcInterferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			RelatedElement = link<IfcInterferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mInterferenceGeometry = link<IfcConnectionGeometry>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4X3)
+				mInterferenceSpace = link<IfcSpatialZone>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mInterferenceType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			string order = ParserSTEP.StripField(str, ref pos, len);
+			mImpliedOrder = order == ".T." ? IfcLogicalEnum.TRUE : (order == ".F." ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+		}
+	}
+
+	/// <summary>
+	/// Coverings of an element: the element lists it in HasCoverings, each covering in
+	/// CoversElements.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelCoversBldgElements : IfcRelConnects
+	{
+		private IfcElement mRelatingBuildingElement = null;
+		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
+		public IfcElement RelatingBuildingElement
+		{
+			get { return mRelatingBuildingElement; }
+			set { if (mRelatingBuildingElement != null) mRelatingBuildingElement.mHasCoverings.Remove(this); mRelatingBuildingElement = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
+		}
+		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
+
+		internal IfcRelCoversBldgElements() : base() { }
+		internal IfcRelCoversBldgElements(DatabaseIfc db, IfcRelCoversBldgElements r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingBuildingElement = db.Factory.Duplicate(r.mRelatingBuildingElement, options);
+			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelCoversBldgElements(IfcElement element, IfcCovering covering) : base(element.Database)
+		{
+			RelatingBuildingElement = element;
+			mRelatedCoverings.Add(covering);
+		}
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedCoverings.CollectionChanged += relatedCoverings_CollectionChanged;
+		}
+		private void relatedCoverings_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcCovering c in e.NewItems)
+					if (c != null)
+						c.mCoversElements = this;
+			if (e.OldItems != null)
+				foreach (IfcCovering c in e.OldItems)
+					if (c != null && c.mCoversElements == this)
+						c.mCoversElements = null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingBuildingElement == null || mRelatedCoverings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingBuildingElement.StepId + "," + writeSet(mRelatedCoverings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcRelCoversSpaces : IfcRelConnects
+	{
+		private IfcSpace mRelatingSpace = null;
+		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
+		public IfcSpace RelatingSpace
+		{
+			get { return mRelatingSpace; }
+			set { if (mRelatingSpace != null) mRelatingSpace.mHasCoverings.Remove(this); mRelatingSpace = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
+		}
+		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
+
+		internal IfcRelCoversSpaces() : base() { }
+		internal IfcRelCoversSpaces(DatabaseIfc db, IfcRelCoversSpaces r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
+			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelCoversSpaces(IfcSpace space, IfcCovering covering) : base(space.Database)
+		{
+			RelatingSpace = space;
+			mRelatedCoverings.Add(covering);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mRelatingSpace == null || mRelatedCoverings.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + "," + writeSet(mRelatedCoverings);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingSpace = link<IfcSpace>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// IFC4X3 products positioned relative to a positioning element: the element lists it in
+	/// Positions, each product in PositionedRelativeTo.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public partial class IfcRelPositions : IfcRelConnects
+	{
+		private IfcPositioningElement mRelatingPositioningElement = null;
+		internal SET<IfcProduct> mRelatedProducts = new SET<IfcProduct>();
+		public IfcPositioningElement RelatingPositioningElement
+		{
+			get { return mRelatingPositioningElement; }
+			set { if (mRelatingPositioningElement != null) mRelatingPositioningElement.mPositions.Remove(this); mRelatingPositioningElement = value; if (value != null && !value.mPositions.Contains(this)) value.mPositions.Add(this); }
+		}
+		public SET<IfcProduct> RelatedProducts { get { return mRelatedProducts; } }
+
+		internal IfcRelPositions() : base() { }
+		internal IfcRelPositions(DatabaseIfc db, IfcRelPositions r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingPositioningElement = db.Factory.Duplicate(r.mRelatingPositioningElement, options);
+			mRelatedProducts.AddRange(r.mRelatedProducts.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRelPositions(IfcPositioningElement relating, IEnumerable<IfcProduct> related) : base(relating.Database)
+		{
+			RelatingPositioningElement = relating;
+			mRelatedProducts.AddRange(related);
+		}
+		protected override void initialize()
+		{
+			base.initialize();
+			mRelatedProducts.CollectionChanged += relatedProducts_CollectionChanged;
+		}
+		private void relatedProducts_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcProduct p in e.NewItems)
+					if (p != null && !p.mPositionedRelativeTo.Contains(this))
+						p.mPositionedRelativeTo.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcProduct p in e.OldItems)
+					if (p != null)
+						p.mPositionedRelativeTo.Remove(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3 || mRelatingPositioningElement == null || mRelatedProducts.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mRelatingPositioningElement.StepId + "," + writeSet(mRelatedProducts);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RelatingPositioningElement = link<IfcPositioningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedProducts.AddRange(links<IfcProduct>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+}
