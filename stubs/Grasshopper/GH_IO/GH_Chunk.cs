@@ -19,30 +19,18 @@ namespace GH_IO.Serialization
 	public interface GH_IReader : GH_IChunk
 	{
 		bool ItemExists(string item_name);
-		bool ItemExists(string item_name, int item_index);
 		bool ChunkExists(string name);
-		bool ChunkExists(string name, int index);
 		GH_IReader FindChunk(string name);
 		GH_IReader FindChunk(string name, int index);
 		bool RemoveChunk(GH_IChunk chunk);
-		List<GH_Item> Items { get; }
 		bool GetBoolean(string item_name);
-		bool GetBoolean(string item_name, int item_index);
 		int GetInt32(string item_name);
-		int GetInt32(string item_name, int item_index);
-		double GetDouble(string item_name);
-		double GetDouble(string item_name, int item_index);
 		string GetString(string item_name);
-		string GetString(string item_name, int item_index);
 		Guid GetGuid(string item_name);
-		Guid GetGuid(string item_name, int item_index);
-		GH_Point3D GetPoint3D(string item_name);
 		bool TryGetBoolean(string item_name, ref bool value);
-		bool TryGetBoolean(string item_name, int item_index, ref bool value);
 		bool TryGetInt32(string item_name, ref int value);
 		bool TryGetDouble(string item_name, ref double value);
 		bool TryGetString(string item_name, ref string value);
-		bool TryGetString(string item_name, int item_index, ref string value);
 		bool TryGetGuid(string item_name, ref Guid value);
 		bool TryGetPoint3D(string item_name, ref GH_Point3D value);
 	}
@@ -52,22 +40,17 @@ namespace GH_IO.Serialization
 		GH_IWriter CreateChunk(string name);
 		GH_IWriter CreateChunk(string name, int index);
 		void SetBoolean(string item_name, bool item_value);
-		void SetBoolean(string item_name, int item_index, bool item_value);
 		void SetInt32(string item_name, int item_value);
-		void SetInt32(string item_name, int item_index, int item_value);
 		void SetDouble(string item_name, double item_value);
-		void SetDouble(string item_name, int item_index, double item_value);
 		void SetString(string item_name, string item_value);
-		void SetString(string item_name, int item_index, string item_value);
 		void SetGuid(string item_name, Guid item_value);
-		void SetGuid(string item_name, int item_index, Guid item_value);
 		void SetPoint3D(string item_name, GH_Point3D item_value);
 	}
 
-	public enum GH_Types { unset = 0, gh_bool = 1, gh_int32 = 3, gh_double = 6, gh_string = 10, gh_guid = 13, gh_point3d = 51 }
+	internal enum GH_Types { unset = 0, gh_bool = 1, gh_int32 = 3, gh_double = 6, gh_string = 10, gh_guid = 13, gh_point3d = 51 }
 
 	/// <summary>One named (and indexed) value of a chunk.</summary>
-	public class GH_Item
+	internal class GH_Item
 	{
 		private readonly string m_name;
 		private readonly int m_index;
@@ -76,12 +59,10 @@ namespace GH_IO.Serialization
 		internal GH_Item(string name, int index, GH_Types type, object value) { m_name = name; m_index = index; m_type = type; m_value = value; }
 		public string Name { get { return m_name; } }
 		public int Index { get { return m_index; } }
-		public bool HasIndex { get { return m_index >= 0; } }
 		public GH_Types Type { get { return m_type; } }
 		public object InternalData { get { return m_value; } }
 		public bool _bool { get { return (bool)m_value; } }
 		public int _int32 { get { return (int)m_value; } }
-		public double _double { get { return (double)m_value; } }
 		public string _string { get { return (string)m_value; } }
 		public Guid _guid { get { return (Guid)m_value; } }
 		public GH_Point3D _point3d { get { return (GH_Point3D)m_value; } }
@@ -92,7 +73,7 @@ namespace GH_IO.Serialization
 			{
 				case GH_Types.gh_bool: return _bool ? "true" : "false";
 				case GH_Types.gh_int32: return _int32.ToString(CultureInfo.InvariantCulture);
-				case GH_Types.gh_double: return _double.ToString("R", CultureInfo.InvariantCulture);
+				case GH_Types.gh_double: return ((double)m_value).ToString("R", CultureInfo.InvariantCulture);
 				case GH_Types.gh_guid: return _guid.ToString();
 				case GH_Types.gh_point3d: GH_Point3D p = _point3d; return string.Join(" ", p.x.ToString("R", CultureInfo.InvariantCulture), p.y.ToString("R", CultureInfo.InvariantCulture), p.z.ToString("R", CultureInfo.InvariantCulture));
 				default: return m_value == null ? "" : (string)m_value;
@@ -129,12 +110,10 @@ namespace GH_IO.Serialization
 		public int Index { get { return m_index; } }
 		public int ItemCount { get { return m_items.Count; } }
 		public int ChunkCount { get { return m_chunks.Count; } }
-		public List<GH_Item> Items { get { return new List<GH_Item>(m_items); } }
-		public List<GH_Chunk> Chunks { get { return new List<GH_Chunk>(m_chunks); } }
 
 		private static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
 
-		public GH_Item FindItem(string name, int index)
+		private GH_Item FindItem(string name, int index)
 		{
 			foreach (GH_Item item in m_items)
 				if (item.Index == index && Same(item.Name, name))
@@ -167,9 +146,7 @@ namespace GH_IO.Serialization
 		}
 
 		public bool ItemExists(string item_name) { return FindItem(item_name, -1) != null; }
-		public bool ItemExists(string item_name, int item_index) { return FindItem(item_name, item_index) != null; }
 		public bool ChunkExists(string name) { return FindChunk(name) != null; }
-		public bool ChunkExists(string name, int index) { return FindChunk(name, index) != null; }
 		public GH_IReader FindChunk(string name) { return FindChunk(name, -1); }
 		public GH_IReader FindChunk(string name, int index)
 		{
@@ -189,35 +166,21 @@ namespace GH_IO.Serialization
 		}
 
 		public void SetBoolean(string item_name, bool item_value) { SetItem(item_name, -1, GH_Types.gh_bool, item_value); }
-		public void SetBoolean(string item_name, int item_index, bool item_value) { SetItem(item_name, item_index, GH_Types.gh_bool, item_value); }
 		public void SetInt32(string item_name, int item_value) { SetItem(item_name, -1, GH_Types.gh_int32, item_value); }
-		public void SetInt32(string item_name, int item_index, int item_value) { SetItem(item_name, item_index, GH_Types.gh_int32, item_value); }
 		public void SetDouble(string item_name, double item_value) { SetItem(item_name, -1, GH_Types.gh_double, item_value); }
-		public void SetDouble(string item_name, int item_index, double item_value) { SetItem(item_name, item_index, GH_Types.gh_double, item_value); }
 		public void SetString(string item_name, string item_value) { SetItem(item_name, -1, GH_Types.gh_string, item_value); }
-		public void SetString(string item_name, int item_index, string item_value) { SetItem(item_name, item_index, GH_Types.gh_string, item_value); }
 		public void SetGuid(string item_name, Guid item_value) { SetItem(item_name, -1, GH_Types.gh_guid, item_value); }
-		public void SetGuid(string item_name, int item_index, Guid item_value) { SetItem(item_name, item_index, GH_Types.gh_guid, item_value); }
 		public void SetPoint3D(string item_name, GH_Point3D item_value) { SetItem(item_name, -1, GH_Types.gh_point3d, item_value); }
 
 		public bool GetBoolean(string item_name) { return GetItem(item_name, -1)._bool; }
-		public bool GetBoolean(string item_name, int item_index) { return GetItem(item_name, item_index)._bool; }
 		public int GetInt32(string item_name) { return GetItem(item_name, -1)._int32; }
-		public int GetInt32(string item_name, int item_index) { return GetItem(item_name, item_index)._int32; }
-		public double GetDouble(string item_name) { return GetItem(item_name, -1)._double; }
-		public double GetDouble(string item_name, int item_index) { return GetItem(item_name, item_index)._double; }
 		public string GetString(string item_name) { return GetItem(item_name, -1)._string; }
-		public string GetString(string item_name, int item_index) { return GetItem(item_name, item_index)._string; }
 		public Guid GetGuid(string item_name) { return GetItem(item_name, -1)._guid; }
-		public Guid GetGuid(string item_name, int item_index) { return GetItem(item_name, item_index)._guid; }
-		public GH_Point3D GetPoint3D(string item_name) { return GetItem(item_name, -1)._point3d; }
 
 		public bool TryGetBoolean(string item_name, ref bool value) { return TryGet(item_name, -1, GH_Types.gh_bool, ref value); }
-		public bool TryGetBoolean(string item_name, int item_index, ref bool value) { return TryGet(item_name, item_index, GH_Types.gh_bool, ref value); }
 		public bool TryGetInt32(string item_name, ref int value) { return TryGet(item_name, -1, GH_Types.gh_int32, ref value); }
 		public bool TryGetDouble(string item_name, ref double value) { return TryGet(item_name, -1, GH_Types.gh_double, ref value); }
 		public bool TryGetString(string item_name, ref string value) { return TryGet(item_name, -1, GH_Types.gh_string, ref value); }
-		public bool TryGetString(string item_name, int item_index, ref string value) { return TryGet(item_name, item_index, GH_Types.gh_string, ref value); }
 		public bool TryGetGuid(string item_name, ref Guid value) { return TryGet(item_name, -1, GH_Types.gh_guid, ref value); }
 		public bool TryGetPoint3D(string item_name, ref GH_Point3D value) { return TryGet(item_name, -1, GH_Types.gh_point3d, ref value); }
 
@@ -288,17 +251,6 @@ namespace GH_IO.Serialization
 		{
 			m_root = new GH_Chunk(name);
 			return m_root;
-		}
-		public bool AppendObject(GH_ISerializable obj, string name)
-		{
-			if (m_root == null)
-				CreateTopLevelNode("Root");
-			return obj.Write(m_root.CreateChunk(name));
-		}
-		public bool ExtractObject(GH_ISerializable obj, string name)
-		{
-			GH_IReader chunk = m_root == null ? null : m_root.FindChunk(name);
-			return chunk != null && obj.Read(chunk);
 		}
 
 		public string Serialize_Xml()

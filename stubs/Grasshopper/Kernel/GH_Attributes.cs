@@ -32,6 +32,7 @@ namespace Grasshopper.Kernel
 		public virtual PointF Pivot { get { return m_pivot; } set { m_pivot = value; } }
 		public virtual RectangleF Bounds { get { return m_bounds; } set { m_bounds = value; } }
 		public virtual PointF InputGrip { get { return new PointF(m_bounds.Left, m_bounds.Y + m_bounds.Height / 2); } }
+		public virtual PointF OutputGrip { get { return new PointF(m_bounds.Right, m_bounds.Y + m_bounds.Height / 2); } }
 		public virtual bool AllowMessageBalloon { get { return true; } }
 		public virtual bool HasInputGrip { get { return true; } }
 		public virtual bool HasOutputGrip { get { return true; } }

@@ -38,7 +38,6 @@ namespace Grasshopper.Kernel
 		public void Modified() { }
 		public Undo.GH_UndoUtil UndoUtil { get { return m_undo; } }
 		public IList<IGH_DocumentObject> Objects { get { return m_objects.AsReadOnly(); } }
-		public int ObjectCount { get { return m_objects.Count; } }
 
 		public bool AddObject(IGH_DocumentObject obj, bool update) { return AddObject(obj, update, m_objects.Count); }
 		public bool AddObject(IGH_DocumentObject obj, bool update, int index)
@@ -145,7 +144,6 @@ namespace Grasshopper.Kernel
 
 		private readonly List<GH_Document> m_documents = new List<GH_Document>();
 
-		public int DocumentCount { get { return m_documents.Count; } }
 		public void AddDocument(GH_Document document)
 		{
 			if (document == null || m_documents.Contains(document))

@@ -21,7 +21,6 @@ namespace Grasshopper.Kernel
 	public class GH_InstanceDescription : IGH_InstanceDescription
 	{
 		private Guid m_instanceGuid = Guid.NewGuid();
-		public GH_InstanceDescription() { }
 		public GH_InstanceDescription(string name, string nickname, string description, string category, string subCategory)
 		{
 			Name = name; NickName = nickname; Description = description; Category = category; SubCategory = subCategory;
@@ -41,7 +40,6 @@ namespace Grasshopper.Kernel
 		Guid ComponentGuid { get; }
 		GH_Exposure Exposure { get; }
 		bool Obsolete { get; }
-		Bitmap Icon_24x24 { get; }
 		void CreateAttributes();
 		GH_Document OnPingDocument();
 		void ExpireSolution(bool recompute);
@@ -65,7 +63,6 @@ namespace Grasshopper.Kernel
 		public virtual GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 		public virtual bool Obsolete { get { return false; } }
 		protected virtual Bitmap Icon { get { return null; } }
-		public Bitmap Icon_24x24 { get { return Icon; } }
 		public virtual bool IconCapableUI { get { return true; } }
 		protected virtual string HelpDescription { get { return Description; } }
 

@@ -12,18 +12,13 @@ namespace Grasshopper.Kernel
 {
 	public interface IGH_Param : IGH_ActiveObject
 	{
-		Type Type { get; }
-		string TypeName { get; }
 		GH_ParamAccess Access { get; set; }
 		bool Optional { get; set; }
 		GH_DataMapping DataMapping { get; set; }
-		GH_ParamKind Kind { get; }
-		GH_ParamData DataType { get; }
 		IList<IGH_Param> Sources { get; }
 		IList<IGH_Param> Recipients { get; }
 		int SourceCount { get; }
 		void AddSource(IGH_Param source);
-		void RemoveAllSources();
 		IGH_Structure VolatileData { get; }
 		int VolatileDataCount { get; }
 		void AddVolatileData(GH_Path path, int index, object data);
@@ -50,7 +45,6 @@ namespace Grasshopper.Kernel
 		protected GH_Param(string name, string nickname, string description, string category, string subcategory, GH_ParamAccess access)
 			: base(name, nickname, description, category, subcategory) { Access = access; }
 
-		public Type Type { get { return typeof(T); } }
 		public virtual string TypeName { get { return typeof(T).Name; } }
 		public GH_ParamAccess Access { get; set; }
 		public bool Optional { get; set; }
@@ -84,12 +78,6 @@ namespace Grasshopper.Kernel
 			m_sources.Add(source);
 			if (!source.Recipients.Contains(this))
 				source.Recipients.Add(this);
-		}
-		public void RemoveAllSources()
-		{
-			foreach (IGH_Param source in m_sources)
-				source.Recipients.Remove(this);
-			m_sources.Clear();
 		}
 
 		public GH_Structure<T> VolatileData { get { return m_data; } }
@@ -217,9 +205,6 @@ namespace Grasshopper.Kernel
 			writer.SetInt32("Access", (int)Access);
 			writer.SetBoolean("Optional", Optional);
 			writer.SetInt32("Mapping", (int)DataMapping);
-			writer.SetInt32("SourceCount", m_sources.Count);
-			for (int i = 0; i < m_sources.Count; i++)
-				writer.SetGuid("Source", i, m_sources[i].InstanceGuid);
 			return true;
 		}
 		public override bool Read(GH_IReader reader)

@@ -11,24 +11,17 @@ namespace Grasshopper.Kernel.Data
 	{
 		int PathCount { get; }
 		int DataCount { get; }
-		bool IsEmpty { get; }
 		IList<GH_Path> Paths { get; }
 		IList get_Branch(GH_Path path);
 		IEnumerable AllData(bool skipNulls);
-		void Clear();
 	}
 
 	/// <summary>A tree of goo: sorted branches of lists, each under a path.</summary>
-	public class GH_Structure<T> : IGH_Structure, IEnumerable<T> where T : IGH_Goo
+	public class GH_Structure<T> : IGH_Structure where T : IGH_Goo
 	{
 		private readonly SortedList<GH_Path, List<T>> m_data = new SortedList<GH_Path, List<T>>();
 
 		public GH_Structure() { }
-		public GH_Structure(GH_Structure<T> other, bool shallowCopy)
-		{
-			foreach (KeyValuePair<GH_Path, List<T>> branch in other.m_data)
-				m_data.Add(new GH_Path(branch.Key), shallowCopy ? new List<T>(branch.Value) : branch.Value.Select(x => x == null ? x : (T)x.Duplicate()).ToList());
-		}
 
 		public int PathCount { get { return m_data.Count; } }
 		public int DataCount { get { return m_data.Values.Sum(b => b.Count); } }
@@ -36,13 +29,6 @@ namespace Grasshopper.Kernel.Data
 		public IList<GH_Path> Paths { get { return m_data.Keys.ToList(); } }
 		public IList<List<T>> Branches { get { return m_data.Values.ToList(); } }
 		public List<T> this[GH_Path path] { get { return get_Branch(path) as List<T>; } }
-		public T get_DataItem(GH_Path path, int index)
-		{
-			List<T> branch;
-			if (!m_data.TryGetValue(path, out branch) || index < 0 || index >= branch.Count)
-				return default(T);
-			return branch[index];
-		}
 		public IList get_Branch(GH_Path path)
 		{
 			List<T> branch;
@@ -58,15 +44,8 @@ namespace Grasshopper.Kernel.Data
 			}
 			return branch;
 		}
-		public void Append(T data) { Append(data, new GH_Path(0)); }
 		public void Append(T data, GH_Path path) { EnsurePath(path).Add(data); }
-		public void AppendRange(IEnumerable<T> data) { AppendRange(data, new GH_Path(0)); }
 		public void AppendRange(IEnumerable<T> data, GH_Path path) { EnsurePath(path).AddRange(data); }
-		public void MergeStructure(GH_Structure<T> other)
-		{
-			foreach (KeyValuePair<GH_Path, List<T>> branch in other.m_data)
-				AppendRange(branch.Value, branch.Key);
-		}
 		public void Clear() { m_data.Clear(); }
 
 		public IEnumerable<T> AllData(bool skipNulls)
@@ -77,9 +56,5 @@ namespace Grasshopper.Kernel.Data
 						yield return item;
 		}
 		IEnumerable IGH_Structure.AllData(bool skipNulls) { return AllData(skipNulls); }
-		public IEnumerable<T> NonNulls { get { return AllData(true); } }
-		public IEnumerator<T> GetEnumerator() { return AllData(false).GetEnumerator(); }
-		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public override string ToString() { return "Tree (PathCount=" + PathCount + ", DataCount=" + DataCount + ")"; }
 	}
 }
