@@ -38,6 +38,7 @@ namespace Grasshopper.Kernel
 		public void Modified() { }
 		public Undo.GH_UndoUtil UndoUtil { get { return m_undo; } }
 		public IList<IGH_DocumentObject> Objects { get { return m_objects.AsReadOnly(); } }
+		public int ObjectCount { get { return m_objects.Count; } }
 
 		public bool AddObject(IGH_DocumentObject obj, bool update) { return AddObject(obj, update, m_objects.Count); }
 		public bool AddObject(IGH_DocumentObject obj, bool update, int index)

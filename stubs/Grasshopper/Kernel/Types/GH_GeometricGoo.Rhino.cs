@@ -51,7 +51,7 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Point3d p = m_value; p.Transform(xform); return new BoundingBox(p, p); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Point(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Point3d p = m_value; p.Transform(xform); return new GH_Point(p); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return new GH_Point(xmorph.MorphPoint(m_value)); }
+		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			Point3d p = Point3d.Unset;
@@ -120,6 +120,8 @@ namespace Grasshopper.Kernel.Types
 		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return DuplicateGeometry(); }
 		/// <summary>Nothing is drawn by this host.</summary>
 		public static void DrawPlane(DisplayPipeline display, Plane plane, double size, int detail, Color colour, Color xColour, Color yColour) { }
+		public void DrawViewportWires(Kernel.GH_PreviewWireArgs args) { }
+		public void DrawViewportMeshes(Kernel.GH_PreviewMeshArgs args) { }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -151,7 +153,7 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Line l = m_value; l.Transform(xform); return l.BoundingBox; }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Line(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Line l = m_value; l.Transform(xform); return new GH_Line(l); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return new GH_Line(new Line(xmorph.MorphPoint(m_value.From), xmorph.MorphPoint(m_value.To))); }
+		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
