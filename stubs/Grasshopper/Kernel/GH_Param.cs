@@ -85,6 +85,7 @@ namespace Grasshopper.Kernel
 		public int VolatileDataCount { get { return m_data.DataCount; } }
 
 		public override void CreateAttributes() { m_attributes = new GH_FloatingParamAttributes(this); }
+		public override GH_Document OnPingDocument() { return m_owner == null ? base.OnPingDocument() : m_owner.OnPingDocument(); }
 
 		public override void ClearData()
 		{
