@@ -145,7 +145,6 @@ namespace Grasshopper.Kernel
 
 		private readonly List<GH_Document> m_documents = new List<GH_Document>();
 
-		public int DocumentCount { get { return m_documents.Count; } }
 		public void AddDocument(GH_Document document)
 		{
 			if (document == null || m_documents.Contains(document))
