@@ -14,7 +14,7 @@ namespace ZenviNia.SectionCatalogue
         {
         }
 
-        internal SortedDictionary<string, StructRegCollection> RegionMap
+        public SortedDictionary<string, StructRegCollection> mRegions
         {
             get
             {
@@ -37,7 +37,7 @@ namespace ZenviNia.SectionCatalogue
                 fillCatalogueCollection();
             }
             // Titles follow the sorted key order of the region map.
-            return regions.Values.Select(p => { return p.azw; }).ToList();
+            return regions.Values.Select(p => { return p.mStrTitle; }).ToList();
         }
     }
 }
