@@ -22,8 +22,8 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            StartPointId = line.StripLink(ref pos, len);
-            DirectionId = line.StripLink(ref pos, len);
+            StartPointId = ParserSTEP.StripLink(line, ref pos, len);
+            DirectionId = ParserSTEP.StripLink(line, ref pos, len);
         }
         internal override IfcCurve convert(DatabaseIfc m, double scale, Dictionary<int, int> mapping)
         {
@@ -71,7 +71,7 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            ClosedShellId = line.StripLink(ref pos, len);
+            ClosedShellId = ParserSTEP.StripLink(line, ref pos, len);
         }
     }
     public class measure_with_unit : BaseClassCIS2
@@ -83,7 +83,7 @@ namespace ZenviNia.CIS2
         internal measure_with_unit(measure_with_unit m) { Value = m.Value; UnitId = m.UnitId; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            string value = line.StripField(ref pos, len);
+            string value = ParserSTEP.StripField(line, ref pos, len);
             // Measures with these prefixes take their value from a fixed offset inside the field;
             // every other measure is split at the first character that is not a letter, '_' or
             // '('.
@@ -115,7 +115,7 @@ namespace ZenviNia.CIS2
                     len2--;
                 Value = ParserSTEP.ParseDouble(value.Substring(i, len2));
             }
-            UnitId = line.StripLink(ref pos, len);
+            UnitId = ParserSTEP.StripLink(line, ref pos, len);
         }
         virtual protected string valueString() { return Value.ToString(); }
     }
@@ -129,7 +129,7 @@ namespace ZenviNia.CIS2
         internal named_unit(named_unit d) { }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            DimensionsId = line.StripLink(ref pos, len);
+            DimensionsId = ParserSTEP.StripLink(line, ref pos, len);
         }
         /// <summary>
         /// This walks the sub-records of a complex entity one by one. The loop stops at the first
@@ -143,22 +143,22 @@ namespace ZenviNia.CIS2
             while (!string.IsNullOrEmpty(subline))
             {
                 subf = subline;
-                ParserSTEP.SplitLink(subf, out int start, out fld, out subline);
+                ParserSTEP.dag(subf, out int start, out fld, out subline);
                 len = subline.Length;
                 if (string.IsNullOrEmpty(fld))
                     break;
                 // Each sub-record is a fresh substring, so parsing restarts at position 0.
                 pos = 0;
                 if (string.Compare(fld, "CONVERSION_BASED_UNIT", true) == 0)
-                    DimensionsId = subline.StripLink(ref pos, len);
+                    DimensionsId = ParserSTEP.StripLink(subline, ref pos, len);
                 else if (string.Compare(fld, "NAMED_UNIT", true) == 0)
                 {
                     HasPrefix = true;
                     // Quotes are stripped before the enum names are matched. When Enum.TryParse
                     // fails, it sets the out field to the enum's zero value rather than keeping
                     // the previous value.
-                    Enum.TryParse(subline.StripField(ref pos, len).Replace("\'", ""), out Prefix);
-                    Enum.TryParse(subline.StripField(ref pos, len).Replace("\'", ""), out Name);
+                    Enum.TryParse(ParserSTEP.StripField(subline, ref pos, len).Replace("\'", ""), out Prefix);
+                    Enum.TryParse(ParserSTEP.StripField(subline, ref pos, len).Replace("\'", ""), out Name);
                 }
                 else
                     break;
@@ -203,8 +203,8 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            EdgeElementId = line.StripLink(ref pos, len);
-            Orientation = line.StripBool(ref pos, len);
+            EdgeElementId = ParserSTEP.StripLink(line, ref pos, len);
+            Orientation = ParserSTEP.StripBool(line, ref pos, len);
         }
         internal IfcOrientedEdge ConvertOrientedEdge(DatabaseIfc m, double scale, Dictionary<int, int> mapping)
         {
@@ -228,7 +228,7 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            OverridingStyleId = line.StripLink(ref pos, len);
+            OverridingStyleId = ParserSTEP.StripLink(line, ref pos, len);
         }
     }
     public class path : topological_representation_item, loop
@@ -244,7 +244,7 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            EdgeIds = line.StripListLink(ref pos, len);
+            EdgeIds = ParserSTEP.StripListLink(line, ref pos, len);
         }
         IfcLoop loop.convert(DatabaseIfc m, double scale, Dictionary<int, int> mapping)
         {
@@ -270,7 +270,7 @@ namespace ZenviNia.CIS2
         internal override void ParseArguments(string line, ref int pos, int len)
         {
             base.ParseArguments(line, ref pos, len);
-            LocationId = line.StripLink(ref pos, len);
+            LocationId = ParserSTEP.StripLink(line, ref pos, len);
         }
         internal Point3d GetLocationPoint() { return Location.ToPoint3d();  }
     }
@@ -301,7 +301,7 @@ namespace ZenviNia.CIS2
         internal presentation_style_assignment(presentation_style_assignment p) { StyleIds = new List<int>(p.StyleIds.ToArray());  }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            StyleIds = line.StripListLink(ref pos, len);
+            StyleIds = ParserSTEP.StripListLink(line, ref pos, len);
         }
     }
     public class product : BaseClassCIS2
@@ -322,9 +322,9 @@ namespace ZenviNia.CIS2
             Id = p.Id; Name = p.Name; Description = p.Description; FrameIds = new List<int>(p.FrameIds.ToArray()); }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Id = line.StripString(ref pos, len);
-            Name = line.StripString(ref pos, len); Description = line.StripString(ref pos, len);
-            FrameIds = line.StripListLink(ref pos, len);
+            Id = ParserSTEP.StripString(line, ref pos, len);
+            Name = ParserSTEP.StripString(line, ref pos, len); Description = ParserSTEP.StripString(line, ref pos, len);
+            FrameIds = ParserSTEP.StripListLink(line, ref pos, len);
         }
         internal List<IfcGeometricRepresentationItem> ConvertRepresentationItems(DatabaseIfc m, ref IfcAxis2Placement axis, List<IfcAdvancedBrep> ibs, Dictionary<int, int> mapping)
         {
@@ -484,9 +484,9 @@ namespace ZenviNia.CIS2
         internal product_context(product_context p) { Name = p.Name; FrameOfReferenceId = p.FrameOfReferenceId; DisciplineType = p.DisciplineType; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Name = line.StripString(ref pos, len);
-            FrameOfReferenceId = line.StripLink(ref pos, len);
-            DisciplineType = line.StripString(ref pos,len);
+            Name = ParserSTEP.StripString(line, ref pos, len);
+            FrameOfReferenceId = ParserSTEP.StripLink(line, ref pos, len);
+            DisciplineType = ParserSTEP.StripString(line, ref pos,len);
         }
     }
     public class product_definition : BaseClassCIS2, characterized_product_definition, characterized_definition
@@ -505,10 +505,10 @@ namespace ZenviNia.CIS2
             Id = p.Id; Description = p.Description; FormationId = p.FormationId; ContextId = p.ContextId; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Id = line.StripString(ref pos, len);
-            Description = line.StripString(ref pos, len);
-            FormationId = line.StripLink(ref pos, len);
-            ContextId = line.StripLink(ref pos, len);
+            Id = ParserSTEP.StripString(line, ref pos, len);
+            Description = ParserSTEP.StripString(line, ref pos, len);
+            FormationId = ParserSTEP.StripLink(line, ref pos, len);
+            ContextId = ParserSTEP.StripLink(line, ref pos, len);
         }
         /// <summary>
         /// This registers the definition on its formation, which is how product conversion later
@@ -537,9 +537,9 @@ namespace ZenviNia.CIS2
             Description = p.Description; ProductId = p.ProductId; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Id = line.StripString(ref pos, len);
-            Description = line.StripString(ref pos, len);
-            ProductId = line.StripLink(ref pos, len);
+            Id = ParserSTEP.StripString(line, ref pos, len);
+            Description = ParserSTEP.StripString(line, ref pos, len);
+            ProductId = ParserSTEP.StripLink(line, ref pos, len);
         }
         /// <summary>
         /// This back-links the formation into its product's Formations list, which
@@ -562,7 +562,7 @@ namespace ZenviNia.CIS2
             base.ParseArguments(line, ref pos, len);
             // Enumeration values are written between dots, so the dots are removed and the name is
             // matched case-insensitively. Anything unrecognised falls back to NOT_KNOWN.
-            if(!Enum.TryParse(line.StripField(ref pos, len).Replace(".", ""), true, out Source))
+            if(!Enum.TryParse(ParserSTEP.StripField(line, ref pos, len).Replace(".", ""), true, out Source))
                 Source = source.NOT_KNOWN;
         }
     }
@@ -578,9 +578,9 @@ namespace ZenviNia.CIS2
         internal product_definition_relationship(product_definition_relationship p) { Id = p.Id; Name = p.Name; Description = p.Description; RelatingDefinitionId = p.RelatingDefinitionId; RelatedDefinitionId = p.RelatedDefinitionId; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Id = line.StripString(ref pos, len);
-            Name = line.StripString(ref pos, len); Description = line.StripString(ref pos, len);
-            RelatingDefinitionId = line.StripLink(ref pos, len); RelatedDefinitionId = line.StripLink(ref pos, len);
+            Id = ParserSTEP.StripString(line, ref pos, len);
+            Name = ParserSTEP.StripString(line, ref pos, len); Description = ParserSTEP.StripString(line, ref pos, len);
+            RelatingDefinitionId = ParserSTEP.StripLink(line, ref pos, len); RelatedDefinitionId = ParserSTEP.StripLink(line, ref pos, len);
         }
     }
     public class product_definition_shape : property_definition
@@ -599,9 +599,9 @@ namespace ZenviNia.CIS2
         internal property_definition(property_definition p) { Name = p.Name; Description = p.Description; DefinitionId = p.DefinitionId; }
         internal override void ParseArguments(string line, ref int pos, int len)
         {
-            Name = line.StripString(ref pos, len);
-            Description = line.StripString(ref pos, len);
-            DefinitionId = line.StripLink(ref pos, len);
+            Name = ParserSTEP.StripString(line, ref pos, len);
+            Description = ParserSTEP.StripString(line, ref pos, len);
+            DefinitionId = ParserSTEP.StripLink(line, ref pos, len);
         }
         /// <summary>
         /// The definition may be absent or of another type, so the back-link is added only when it

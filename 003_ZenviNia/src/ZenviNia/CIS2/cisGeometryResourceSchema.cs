@@ -1,5 +1,4 @@
 using Rhino.Geometry;
-using GGR = ZenviNia.Render;
 using GGL = ZenviNia.Ifc;
 
 namespace ZenviNia.CIS2

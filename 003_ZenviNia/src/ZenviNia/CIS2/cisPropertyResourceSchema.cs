@@ -1,5 +1,4 @@
 using GGL = ZenviNia.Ifc;
-using GGR = ZenviNia.Render;
 
 namespace ZenviNia.CIS2
 {

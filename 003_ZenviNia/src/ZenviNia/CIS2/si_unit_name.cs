@@ -1,4 +1,3 @@
-using GGR = ZenviNia.Render;
 using GGL = ZenviNia.Ifc;
 
 namespace ZenviNia.CIS2
