@@ -19,7 +19,6 @@ using Eto.Forms;
 using Grasshopper.Plugin;
 using Grasshopper.Kernel.Attributes;
 using Rhino.Collections;
-using ZenviNia.NewtonsoftJson;
 using Microsoft.VisualBasic;
 using System.ServiceModel.Syndication;
 using System.Security.AccessControl;

@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Types;
 using GHG = Grasshopper.GUI.Canvas;
 using Rhino.Geometry;
 using ZenviNia.Ifc;
-using ZenviNia.Ifc.Extensions;
 #endregion Usings
 
 namespace ZenviNia.GH.IFC

@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Types;
 using GHG = Grasshopper.GUI.Canvas;
 using ZenviNia.Ifc;
 using Rhino.Geometry;
-using ZenviNia.Ifc.Extensions;
 using System.Linq;
 #endregion Usings
 

@@ -3,7 +3,6 @@ using Grasshopper.Kernel;
 using System.Collections.Generic;
 using ZenviNia.Ifc;
 using Grasshopper.Kernel.Types;
-using ZenviNia.Extensions;
 using System.Linq;
 
 namespace ZenviNia.GH.IFC

@@ -8,7 +8,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using Grasshopper;
-using ZenviNia.Ifc.renriBex;
 
 namespace ZenviNia.GH.IFC
 {

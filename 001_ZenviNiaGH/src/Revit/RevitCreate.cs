@@ -11,7 +11,6 @@ using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
 using ZenviNia.Structure.Props;
 using static ZenviNia.GH.ggHMGlobal;
-using ZenviNia.Serialisation;
 
 
 namespace ZenviNia.GH.Revit

@@ -9,7 +9,6 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using System.Linq;
 using ZenviNia.Structure;
-using ZenviNia.Ifc.Revit;
 
 namespace ZenviNia.GH.Revit
 {
