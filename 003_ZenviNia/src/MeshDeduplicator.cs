@@ -66,16 +66,16 @@ class MeshDeduplicator : DirectoryFileFinder {
                         // across meshes.
                         foreach (Rhino.Geometry.Point3d point in points)
                         {
-                            ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.div (point);
+                            ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.Find (point);
                             if (node != null)
                             {
-                                indices.Add (node.dkk);
+                                indices.Add (node.Index);
                             }
                             else
                             {
                                 // Node numbers start at 1 and grow by one for each new distinct
                                 // point, so they never collide.
-                                octree.dil (new ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> (++nodeCount, new ZenviNia.Geometry.PointLocation (point)));
+                                octree.Add (new ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> (++nodeCount, new ZenviNia.Geometry.PointLocation (point)));
                                 indices.Add (nodeCount);
                             }
                         }
