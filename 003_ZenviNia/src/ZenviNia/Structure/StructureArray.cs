@@ -250,7 +250,7 @@ namespace ZenviNia.Structure
 			return ret;
 		}
 	}
-	public class StructureArrayAdvanced<T> : StructureArray<T> where T : class, IStructObj, new()
+	public class StructureArrayAdvanced<T> : StructureArray<T> where T : class, IStructObj, IDisposable, new()
 	{
 		internal StructureArrayAdvanced(StructureModel structureModel, int initSize) : base(structureModel, initSize) { }
 		internal StructureArrayAdvanced(int initSize) : base(initSize) { }
