@@ -313,7 +313,13 @@ namespace ZenviNia.Ifc
 		{
 			mElevation = elevation;
 			if (Math.Abs(elevation) > mDatabase.Tolerance)
+			{
+				// The placement at the host's origin made by the base is replaced.
+				IfcObjectPlacement placement = ObjectPlacement;
 				ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, new IfcAxis2Placement3D(new IfcCartesianPoint(mDatabase, 0, 0, elevation)));
+				if (placement != null && placement.mPlacesObject.Count == 0)
+					placement.Dispose(true);
+			}
 		}
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuildingStorey(host, Name, mElevation); }
 
@@ -601,10 +607,20 @@ namespace ZenviNia.Ifc
 		protected IfcElementType() : base() { }
 		protected IfcElementType(DatabaseIfc db) : base(db) { }
 		protected IfcElementType(DatabaseIfc db, IfcElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mElementType); }
+		/// <summary>
+		/// IFC2x3 door and window styles have no ElementType.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 && (this is IfcDoorType || this is IfcWindowType))
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mElementType);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4 && (this is IfcDoorType || this is IfcWindowType))
+				return;
 			mElementType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}

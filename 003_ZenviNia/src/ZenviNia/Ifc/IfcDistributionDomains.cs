@@ -1,0 +1,1293 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcDuctSegmentTypeEnum { NOTDEFINED, USERDEFINED, FLEXIBLESEGMENT, RIGIDSEGMENT };
+	public enum IfcPipeSegmentTypeEnum { NOTDEFINED, USERDEFINED, CULVERT, FLEXIBLESEGMENT, GUTTER, RIGIDSEGMENT, SPOOL };
+	public enum IfcCableSegmentTypeEnum { NOTDEFINED, USERDEFINED, BUSBARSEGMENT, CABLESEGMENT, CONDUCTORSEGMENT, CONTACTWIRESEGMENT, CORESEGMENT, FIBERSEGMENT, FIBERTUBE, OPTICALCABLESEGMENT, STITCHWIRE, WIREPAIRSEGMENT };
+	public enum IfcCableCarrierSegmentTypeEnum { NOTDEFINED, USERDEFINED, CABLEBRACKET, CABLELADDERSEGMENT, CABLETRAYSEGMENT, CABLETRUNKINGSEGMENT, CATENARYWIRE, CONDUITSEGMENT, DROPPER };
+	public enum IfcDuctFittingTypeEnum { NOTDEFINED, USERDEFINED, BEND, CONNECTOR, ENTRY, EXIT, JUNCTION, OBSTRUCTION, TRANSITION };
+	public enum IfcPipeFittingTypeEnum { NOTDEFINED, USERDEFINED, BEND, CONNECTOR, ENTRY, EXIT, JUNCTION, OBSTRUCTION, TRANSITION };
+	public enum IfcAirTerminalTypeEnum { NOTDEFINED, USERDEFINED, DIFFUSER, GRILLE, LOUVRE, REGISTER };
+	public enum IfcElectricApplianceTypeEnum { NOTDEFINED, USERDEFINED, DISHWASHER, ELECTRICCOOKER, FREESTANDINGELECTRICHEATER, FREESTANDINGFAN, FREESTANDINGWATERCOOLER, FREESTANDINGWATERHEATER, FREEZER, FRIDGE_FREEZER, HANDDRYER, KITCHENMACHINE, MICROWAVE, PHOTOCOPIER, REFRIGERATOR, TUMBLEDRYER, VENDINGMACHINE, WASHINGMACHINE };
+	public enum IfcFireSuppressionTerminalTypeEnum { NOTDEFINED, USERDEFINED, BREECHINGINLET, FIREHYDRANT, FIREMONITOR, HOSEREEL, SPRINKLER, SPRINKLERDEFLECTOR };
+	public enum IfcLampTypeEnum { NOTDEFINED, USERDEFINED, COMPACTFLUORESCENT, FLUORESCENT, HALOGEN, HIGHPRESSUREMERCURY, HIGHPRESSURESODIUM, LED, METALHALIDE, OLED, TUNGSTENFILAMENT };
+	public enum IfcLightFixtureTypeEnum { NOTDEFINED, USERDEFINED, DIRECTIONSOURCE, POINTSOURCE, SECURITYLIGHTING };
+	public enum IfcOutletTypeEnum { NOTDEFINED, USERDEFINED, AUDIOVISUALOUTLET, COMMUNICATIONSOUTLET, DATAOUTLET, POWEROUTLET, TELEPHONEOUTLET };
+	public enum IfcSanitaryTerminalTypeEnum { NOTDEFINED, USERDEFINED, BATH, BIDET, CISTERN, SANITARYFOUNTAIN, SHOWER, SINK, TOILETPAN, URINAL, WASHHANDBASIN, WCSEAT };
+	public enum IfcStackTerminalTypeEnum { NOTDEFINED, USERDEFINED, BIRDCAGE, COWL, RAINWATERHOPPER };
+	public enum IfcWasteTerminalTypeEnum { NOTDEFINED, USERDEFINED, FLOORTRAP, FLOORWASTE, GULLYSUMP, GULLYTRAP, ROOFDRAIN, WASTEDISPOSALUNIT, WASTETRAP };
+	public enum IfcSpaceHeaterTypeEnum { NOTDEFINED, USERDEFINED, CONVECTOR, RADIATOR };
+	public enum IfcSwitchingDeviceTypeEnum { NOTDEFINED, USERDEFINED, CONTACTOR, DIMMERSWITCH, EMERGENCYSTOP, KEYPAD, MOMENTARYSWITCH, RELAY, SELECTORSWITCH, STARTER, START_AND_STOP_EQUIPMENT, SWITCHDISCONNECTOR, TOGGLESWITCH };
+	public enum IfcPumpTypeEnum { NOTDEFINED, USERDEFINED, CIRCULATOR, ENDSUCTION, SPLITCASE, SUBMERSIBLEPUMP, SUMPPUMP, VERTICALINLINE, VERTICALTURBINE };
+	public enum IfcBurnerTypeEnum { NOTDEFINED, USERDEFINED };
+	public enum IfcActuatorTypeEnum { NOTDEFINED, USERDEFINED, ELECTRICACTUATOR, HANDOPERATEDACTUATOR, HYDRAULICACTUATOR, PNEUMATICACTUATOR, THERMOSTATICACTUATOR };
+	public enum IfcAlarmTypeEnum { NOTDEFINED, USERDEFINED, BELL, BREAKGLASSBUTTON, LIGHT, MANUALPULLBOX, RAILWAYCROCODILE, RAILWAYDETONATOR, SIREN, WHISTLE };
+	public enum IfcControllerTypeEnum { NOTDEFINED, USERDEFINED, FLOATING, MULTIPOSITION, PROGRAMMABLE, PROPORTIONAL, TWOPOSITION };
+	public enum IfcSensorTypeEnum { NOTDEFINED, USERDEFINED, CO2SENSOR, CONDUCTANCESENSOR, CONTACTSENSOR, COSENSOR, EARTHQUAKESENSOR, FIRESENSOR, FLOWSENSOR, FOREIGNOBJECTDETECTIONSENSOR, FROSTSENSOR, GASSENSOR, HEATSENSOR, HUMIDITYSENSOR, IDENTIFIERSENSOR, IONCONCENTRATIONSENSOR, LEVELSENSOR, LIGHTSENSOR, MOISTURESENSOR, MOVEMENTSENSOR, OBSTACLESENSOR, PHSENSOR, PRESSURESENSOR, RADIATIONSENSOR, RADIOACTIVITYSENSOR, RAINSENSOR, SMOKESENSOR, SNOWDEPTHSENSOR, SOUNDSENSOR, TEMPERATURESENSOR, TRAINSENSOR, TURNOUTCLOSURESENSOR, WHEELSENSOR, WINDSENSOR };
+	public enum IfcFlowInstrumentTypeEnum { NOTDEFINED, USERDEFINED, AMMETER, COMBINED, FREQUENCYMETER, PHASEANGLEMETER, POWERFACTORMETER, PRESSUREGAUGE, THERMOMETER, VOLTMETER };
+	public enum IfcGasTerminalTypeEnum { NOTDEFINED, USERDEFINED, GASAPPLIANCE, GASBOOSTER, GASBURNER };
+
+	/// <summary>
+	/// Duct Segment; IFC2x3 writes it as IfcFlowSegment.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDuctSegment : IfcFlowSegment
+	{
+		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDuctSegment() : base() { }
+		internal IfcDuctSegment(DatabaseIfc db, IfcDuctSegment e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcDuctSegment(DatabaseIfc db) : base(db) { }
+		public IfcDuctSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcDuctSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDuctSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of ductsegment, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDuctSegmentType : IfcFlowSegmentType
+	{
+		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDuctSegmentType() : base() { }
+		internal IfcDuctSegmentType(DatabaseIfc db, IfcDuctSegmentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcDuctSegmentType(DatabaseIfc db, string name, IfcDuctSegmentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDuctSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Pipe Segment; IFC2x3 writes it as IfcFlowSegment.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPipeSegment : IfcFlowSegment
+	{
+		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPipeSegment() : base() { }
+		internal IfcPipeSegment(DatabaseIfc db, IfcPipeSegment e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcPipeSegment(DatabaseIfc db) : base(db) { }
+		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPipeSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of pipesegment, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPipeSegmentType : IfcFlowSegmentType
+	{
+		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPipeSegmentType() : base() { }
+		internal IfcPipeSegmentType(DatabaseIfc db, IfcPipeSegmentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcPipeSegmentType(DatabaseIfc db, string name, IfcPipeSegmentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPipeSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Cable Segment; IFC2x3 writes it as IfcFlowSegment.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCableSegment : IfcFlowSegment
+	{
+		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCableSegment() : base() { }
+		internal IfcCableSegment(DatabaseIfc db, IfcCableSegment e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcCableSegment(DatabaseIfc db) : base(db) { }
+		public IfcCableSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcCableSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCableSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of cablesegment, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCableSegmentType : IfcFlowSegmentType
+	{
+		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCableSegmentType() : base() { }
+		internal IfcCableSegmentType(DatabaseIfc db, IfcCableSegmentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcCableSegmentType(DatabaseIfc db, string name, IfcCableSegmentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCableSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Cable Carrier Segment; IFC2x3 writes it as IfcFlowSegment.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCableCarrierSegment : IfcFlowSegment
+	{
+		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCableCarrierSegment() : base() { }
+		internal IfcCableCarrierSegment(DatabaseIfc db, IfcCableCarrierSegment e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcCableCarrierSegment(DatabaseIfc db) : base(db) { }
+		public IfcCableCarrierSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcCableCarrierSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCableCarrierSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of cablecarriersegment, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCableCarrierSegmentType : IfcFlowSegmentType
+	{
+		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCableCarrierSegmentType() : base() { }
+		internal IfcCableCarrierSegmentType(DatabaseIfc db, IfcCableCarrierSegmentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcCableCarrierSegmentType(DatabaseIfc db, string name, IfcCableCarrierSegmentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCableCarrierSegmentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Duct Fitting; IFC2x3 writes it as IfcFlowFitting.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDuctFitting : IfcFlowFitting
+	{
+		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDuctFitting() : base() { }
+		internal IfcDuctFitting(DatabaseIfc db, IfcDuctFitting e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcDuctFitting(DatabaseIfc db) : base(db) { }
+		public IfcDuctFitting(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcDuctFitting(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDuctFittingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of ductfitting, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDuctFittingType : IfcFlowFittingType
+	{
+		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDuctFittingType() : base() { }
+		internal IfcDuctFittingType(DatabaseIfc db, IfcDuctFittingType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcDuctFittingType(DatabaseIfc db, string name, IfcDuctFittingTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDuctFittingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Pipe Fitting; IFC2x3 writes it as IfcFlowFitting.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPipeFitting : IfcFlowFitting
+	{
+		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPipeFitting() : base() { }
+		internal IfcPipeFitting(DatabaseIfc db, IfcPipeFitting e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcPipeFitting(DatabaseIfc db) : base(db) { }
+		public IfcPipeFitting(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcPipeFitting(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPipeFittingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of pipefitting, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPipeFittingType : IfcFlowFittingType
+	{
+		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPipeFittingType() : base() { }
+		internal IfcPipeFittingType(DatabaseIfc db, IfcPipeFittingType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcPipeFittingType(DatabaseIfc db, string name, IfcPipeFittingTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPipeFittingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Air Terminal; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcAirTerminal : IfcFlowTerminal
+	{
+		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcAirTerminal() : base() { }
+		internal IfcAirTerminal(DatabaseIfc db, IfcAirTerminal e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcAirTerminal(DatabaseIfc db) : base(db) { }
+		public IfcAirTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcAirTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcAirTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of airterminal, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcAirTerminalType : IfcFlowTerminalType
+	{
+		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcAirTerminalType() : base() { }
+		internal IfcAirTerminalType(DatabaseIfc db, IfcAirTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcAirTerminalType(DatabaseIfc db, string name, IfcAirTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcAirTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Electric Appliance; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcElectricAppliance : IfcFlowTerminal
+	{
+		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcElectricAppliance() : base() { }
+		internal IfcElectricAppliance(DatabaseIfc db, IfcElectricAppliance e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcElectricAppliance(DatabaseIfc db) : base(db) { }
+		public IfcElectricAppliance(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcElectricAppliance(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcElectricApplianceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of electricappliance, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcElectricApplianceType : IfcFlowTerminalType
+	{
+		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcElectricApplianceType() : base() { }
+		internal IfcElectricApplianceType(DatabaseIfc db, IfcElectricApplianceType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcElectricApplianceType(DatabaseIfc db, string name, IfcElectricApplianceTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcElectricApplianceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Fire Suppression Terminal; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFireSuppressionTerminal : IfcFlowTerminal
+	{
+		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFireSuppressionTerminal() : base() { }
+		internal IfcFireSuppressionTerminal(DatabaseIfc db, IfcFireSuppressionTerminal e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcFireSuppressionTerminal(DatabaseIfc db) : base(db) { }
+		public IfcFireSuppressionTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcFireSuppressionTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFireSuppressionTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of firesuppressionterminal, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFireSuppressionTerminalType : IfcFlowTerminalType
+	{
+		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFireSuppressionTerminalType() : base() { }
+		internal IfcFireSuppressionTerminalType(DatabaseIfc db, IfcFireSuppressionTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcFireSuppressionTerminalType(DatabaseIfc db, string name, IfcFireSuppressionTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFireSuppressionTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Lamp; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLamp : IfcFlowTerminal
+	{
+		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcLamp() : base() { }
+		internal IfcLamp(DatabaseIfc db, IfcLamp e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcLamp(DatabaseIfc db) : base(db) { }
+		public IfcLamp(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcLamp(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcLampTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of lamp, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLampType : IfcFlowTerminalType
+	{
+		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcLampType() : base() { }
+		internal IfcLampType(DatabaseIfc db, IfcLampType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcLampType(DatabaseIfc db, string name, IfcLampTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcLampTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Light Fixture; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLightFixture : IfcFlowTerminal
+	{
+		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcLightFixture() : base() { }
+		internal IfcLightFixture(DatabaseIfc db, IfcLightFixture e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcLightFixture(DatabaseIfc db) : base(db) { }
+		public IfcLightFixture(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcLightFixture(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcLightFixtureTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of lightfixture, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLightFixtureType : IfcFlowTerminalType
+	{
+		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcLightFixtureType() : base() { }
+		internal IfcLightFixtureType(DatabaseIfc db, IfcLightFixtureType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcLightFixtureType(DatabaseIfc db, string name, IfcLightFixtureTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcLightFixtureTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Outlet; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcOutlet : IfcFlowTerminal
+	{
+		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcOutlet() : base() { }
+		internal IfcOutlet(DatabaseIfc db, IfcOutlet e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcOutlet(DatabaseIfc db) : base(db) { }
+		public IfcOutlet(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcOutlet(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcOutletTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of outlet, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcOutletType : IfcFlowTerminalType
+	{
+		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcOutletType() : base() { }
+		internal IfcOutletType(DatabaseIfc db, IfcOutletType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcOutletType(DatabaseIfc db, string name, IfcOutletTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcOutletTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Sanitary Terminal; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSanitaryTerminal : IfcFlowTerminal
+	{
+		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSanitaryTerminal() : base() { }
+		internal IfcSanitaryTerminal(DatabaseIfc db, IfcSanitaryTerminal e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSanitaryTerminal(DatabaseIfc db) : base(db) { }
+		public IfcSanitaryTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcSanitaryTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSanitaryTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of sanitaryterminal, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSanitaryTerminalType : IfcFlowTerminalType
+	{
+		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSanitaryTerminalType() : base() { }
+		internal IfcSanitaryTerminalType(DatabaseIfc db, IfcSanitaryTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSanitaryTerminalType(DatabaseIfc db, string name, IfcSanitaryTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSanitaryTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Stack Terminal; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStackTerminal : IfcFlowTerminal
+	{
+		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStackTerminal() : base() { }
+		internal IfcStackTerminal(DatabaseIfc db, IfcStackTerminal e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcStackTerminal(DatabaseIfc db) : base(db) { }
+		public IfcStackTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcStackTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStackTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of stackterminal, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStackTerminalType : IfcFlowTerminalType
+	{
+		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStackTerminalType() : base() { }
+		internal IfcStackTerminalType(DatabaseIfc db, IfcStackTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcStackTerminalType(DatabaseIfc db, string name, IfcStackTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStackTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Waste Terminal; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWasteTerminal : IfcFlowTerminal
+	{
+		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWasteTerminal() : base() { }
+		internal IfcWasteTerminal(DatabaseIfc db, IfcWasteTerminal e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcWasteTerminal(DatabaseIfc db) : base(db) { }
+		public IfcWasteTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcWasteTerminal(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWasteTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of wasteterminal, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWasteTerminalType : IfcFlowTerminalType
+	{
+		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWasteTerminalType() : base() { }
+		internal IfcWasteTerminalType(DatabaseIfc db, IfcWasteTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcWasteTerminalType(DatabaseIfc db, string name, IfcWasteTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWasteTerminalTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Space Heater; IFC2x3 writes it as IfcFlowTerminal.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSpaceHeater : IfcFlowTerminal
+	{
+		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSpaceHeater() : base() { }
+		internal IfcSpaceHeater(DatabaseIfc db, IfcSpaceHeater e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSpaceHeater(DatabaseIfc db) : base(db) { }
+		public IfcSpaceHeater(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcSpaceHeater(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpaceHeaterTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of spaceheater, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSpaceHeaterType : IfcFlowTerminalType
+	{
+		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSpaceHeaterType() : base() { }
+		internal IfcSpaceHeaterType(DatabaseIfc db, IfcSpaceHeaterType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSpaceHeaterType(DatabaseIfc db, string name, IfcSpaceHeaterTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcDistributionElementType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpaceHeaterTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Switching Device; IFC2x3 writes it as IfcFlowController.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSwitchingDevice : IfcFlowController
+	{
+		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSwitchingDevice() : base() { }
+		internal IfcSwitchingDevice(DatabaseIfc db, IfcSwitchingDevice e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSwitchingDevice(DatabaseIfc db) : base(db) { }
+		public IfcSwitchingDevice(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcSwitchingDevice(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSwitchingDeviceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of switchingdevice, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSwitchingDeviceType : IfcFlowControllerType
+	{
+		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSwitchingDeviceType() : base() { }
+		internal IfcSwitchingDeviceType(DatabaseIfc db, IfcSwitchingDeviceType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSwitchingDeviceType(DatabaseIfc db, string name, IfcSwitchingDeviceTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSwitchingDeviceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Pump; IFC2x3 writes it as IfcFlowMovingDevice.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPump : IfcFlowMovingDevice
+	{
+		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPump() : base() { }
+		internal IfcPump(DatabaseIfc db, IfcPump e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcPump(DatabaseIfc db) : base(db) { }
+		public IfcPump(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcPump(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPumpTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of pump, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPumpType : IfcFlowMovingDeviceType
+	{
+		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPumpType() : base() { }
+		internal IfcPumpType(DatabaseIfc db, IfcPumpType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcPumpType(DatabaseIfc db, string name, IfcPumpTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPumpTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Burner; IFC2x3 writes it as IfcEnergyConversionDevice.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBurner : IfcEnergyConversionDevice
+	{
+		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBurner() : base() { }
+		internal IfcBurner(DatabaseIfc db, IfcBurner e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcBurner(DatabaseIfc db) : base(db) { }
+		public IfcBurner(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcBurner(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBurnerTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of burner, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBurnerType : IfcEnergyConversionDeviceType
+	{
+		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBurnerType() : base() { }
+		internal IfcBurnerType(DatabaseIfc db, IfcBurnerType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcBurnerType(DatabaseIfc db, string name, IfcBurnerTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcDistributionElementType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBurnerTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Actuator; IFC2x3 writes it as IfcDistributionControlElement.
+	/// </summary>
+	[Serializable]
+	public partial class IfcActuator : IfcDistributionControlElement
+	{
+		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcActuator() : base() { }
+		internal IfcActuator(DatabaseIfc db, IfcActuator e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcActuator(DatabaseIfc db) : base(db) { }
+		public IfcActuator(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcActuator(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcActuatorTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of actuator, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcActuatorType : IfcDistributionControlElementType
+	{
+		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcActuatorType() : base() { }
+		internal IfcActuatorType(DatabaseIfc db, IfcActuatorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcActuatorType(DatabaseIfc db, string name, IfcActuatorTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcActuatorTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Alarm; IFC2x3 writes it as IfcDistributionControlElement.
+	/// </summary>
+	[Serializable]
+	public partial class IfcAlarm : IfcDistributionControlElement
+	{
+		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcAlarm() : base() { }
+		internal IfcAlarm(DatabaseIfc db, IfcAlarm e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcAlarm(DatabaseIfc db) : base(db) { }
+		public IfcAlarm(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcAlarm(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcAlarmTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of alarm, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcAlarmType : IfcDistributionControlElementType
+	{
+		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcAlarmType() : base() { }
+		internal IfcAlarmType(DatabaseIfc db, IfcAlarmType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcAlarmType(DatabaseIfc db, string name, IfcAlarmTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcAlarmTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Controller; IFC2x3 writes it as IfcDistributionControlElement.
+	/// </summary>
+	[Serializable]
+	public partial class IfcController : IfcDistributionControlElement
+	{
+		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcController() : base() { }
+		internal IfcController(DatabaseIfc db, IfcController e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcController(DatabaseIfc db) : base(db) { }
+		public IfcController(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcController(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcControllerTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of controller, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcControllerType : IfcDistributionControlElementType
+	{
+		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcControllerType() : base() { }
+		internal IfcControllerType(DatabaseIfc db, IfcControllerType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcControllerType(DatabaseIfc db, string name, IfcControllerTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcControllerTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Sensor; IFC2x3 writes it as IfcDistributionControlElement.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSensor : IfcDistributionControlElement
+	{
+		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSensor() : base() { }
+		internal IfcSensor(DatabaseIfc db, IfcSensor e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSensor(DatabaseIfc db) : base(db) { }
+		public IfcSensor(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcSensor(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSensorTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of sensor, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSensorType : IfcDistributionControlElementType
+	{
+		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSensorType() : base() { }
+		internal IfcSensorType(DatabaseIfc db, IfcSensorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSensorType(DatabaseIfc db, string name, IfcSensorTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSensorTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Flow Instrument; IFC2x3 writes it as IfcDistributionControlElement.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFlowInstrument : IfcDistributionControlElement
+	{
+		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFlowInstrument() : base() { }
+		internal IfcFlowInstrument(DatabaseIfc db, IfcFlowInstrument e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcFlowInstrument(DatabaseIfc db) : base(db) { }
+		public IfcFlowInstrument(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcFlowInstrument(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFlowInstrumentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of flowinstrument, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFlowInstrumentType : IfcDistributionControlElementType
+	{
+		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFlowInstrumentType() : base() { }
+		internal IfcFlowInstrumentType(DatabaseIfc db, IfcFlowInstrumentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcFlowInstrumentType(DatabaseIfc db, string name, IfcFlowInstrumentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFlowInstrumentTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC2x3 gas terminal type (IFC4 has burners); later releases write a burner type.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGasTerminalType : IfcFlowTerminalType
+	{
+		private IfcGasTerminalTypeEnum mPredefinedType = IfcGasTerminalTypeEnum.NOTDEFINED;
+		public IfcGasTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcGasTerminalType() : base() { }
+		internal IfcGasTerminalType(DatabaseIfc db, IfcGasTerminalType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcGasTerminalType(DatabaseIfc db, string name, IfcGasTerminalTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// A burner type has none of the gas terminal kinds.
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "," + IfcProduct.enumValue(mPredefinedType) : ",.USERDEFINED.");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcGasTerminalTypeEnum.NOTDEFINED);
+		}
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBurnerType" : base.StepClassName; } }
+	}
+}

@@ -1,0 +1,1474 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcBeamTypeEnum { NOTDEFINED, USERDEFINED, BEAM, CORNICE, DIAPHRAGM, EDGEBEAM, GIRDER_SEGMENT, HATSTONE, HOLLOWCORE, JOIST, LINTEL, PIERCAP, SPANDREL, T_BEAM };
+	public enum IfcColumnTypeEnum { NOTDEFINED, USERDEFINED, COLUMN, PIERSTEM, PIERSTEM_SEGMENT, PILASTER, STANDCOLUMN };
+	public enum IfcSlabTypeEnum { NOTDEFINED, USERDEFINED, APPROACH_SLAB, BASESLAB, FLOOR, LANDING, PAVING, ROOF, SIDEWALK, TRACKSLAB, WEARING };
+	public enum IfcWallTypeEnum { NOTDEFINED, USERDEFINED, ELEMENTEDWALL, MOVABLE, PARAPET, PARTITIONING, PLUMBINGWALL, POLYGONAL, RETAININGWALL, SHEAR, SOLIDWALL, STANDARD, WAVEWALL };
+	public enum IfcDoorTypeEnum { NOTDEFINED, USERDEFINED, BOOM_BARRIER, DOOR, GATE, TRAPDOOR, TURNSTILE };
+	public enum IfcDoorTypeOperationEnum { NOTDEFINED, USERDEFINED, DOUBLE_DOOR_DOUBLE_SWING, DOUBLE_DOOR_FOLDING, DOUBLE_DOOR_LIFTING_VERTICAL, DOUBLE_DOOR_SINGLE_SWING, DOUBLE_DOOR_SINGLE_SWING_OPPOSITE_LEFT, DOUBLE_DOOR_SINGLE_SWING_OPPOSITE_RIGHT, DOUBLE_DOOR_SLIDING, DOUBLE_SWING_LEFT, DOUBLE_SWING_RIGHT, FOLDING_TO_LEFT, FOLDING_TO_RIGHT, LIFTING_HORIZONTAL, LIFTING_VERTICAL_LEFT, LIFTING_VERTICAL_RIGHT, REVOLVING, REVOLVING_VERTICAL, ROLLINGUP, SINGLE_SWING_LEFT, SINGLE_SWING_RIGHT, SLIDING_TO_LEFT, SLIDING_TO_RIGHT, SWING_FIXED_LEFT, SWING_FIXED_RIGHT };
+	public enum IfcWindowTypeEnum { NOTDEFINED, USERDEFINED, LIGHTDOME, SKYLIGHT, WINDOW };
+	public enum IfcWindowTypePartitioningEnum { NOTDEFINED, USERDEFINED, DOUBLE_PANEL_HORIZONTAL, DOUBLE_PANEL_VERTICAL, SINGLE_PANEL, TRIPLE_PANEL_BOTTOM, TRIPLE_PANEL_HORIZONTAL, TRIPLE_PANEL_LEFT, TRIPLE_PANEL_RIGHT, TRIPLE_PANEL_TOP, TRIPLE_PANEL_VERTICAL };
+	public enum IfcPlateTypeEnum { NOTDEFINED, USERDEFINED, BASE_PLATE, COVER_PLATE, CURTAIN_PANEL, FLANGE_PLATE, GUSSET_PLATE, SHEET, SPLICE_PLATE, STIFFENER_PLATE, WEB_PLATE };
+	public enum IfcMemberTypeEnum { NOTDEFINED, USERDEFINED, ARCH_SEGMENT, BRACE, CHORD, COLLAR, MEMBER, MULLION, PLATE, POST, PURLIN, RAFTER, STAY_CABLE, STIFFENING_RIB, STRINGER, STRUCTURALCABLE, STRUT, STUD, SUSPENDER, SUSPENSION_CABLE, TIEBAR };
+	public enum IfcRailingTypeEnum { NOTDEFINED, USERDEFINED, BALUSTRADE, FENCE, GUARDRAIL, HANDRAIL };
+	public enum IfcRampTypeEnum { NOTDEFINED, USERDEFINED, HALF_TURN_RAMP, QUARTER_TURN_RAMP, SPIRAL_RAMP, STRAIGHT_RUN_RAMP, TWO_QUARTER_TURN_RAMP, TWO_STRAIGHT_RUN_RAMP };
+	public enum IfcRampFlightTypeEnum { NOTDEFINED, USERDEFINED, SPIRAL, STRAIGHT };
+	public enum IfcRoofTypeEnum { NOTDEFINED, USERDEFINED, BARREL_ROOF, BUTTERFLY_ROOF, DOME_ROOF, FLAT_ROOF, FREEFORM, GABLE_ROOF, GAMBREL_ROOF, HIPPED_GABLE_ROOF, HIP_ROOF, MANSARD_ROOF, PAVILION_ROOF, RAINBOW_ROOF, SHED_ROOF };
+	public enum IfcStairTypeEnum { NOTDEFINED, USERDEFINED, CURVED_RUN_STAIR, DOUBLE_RETURN_STAIR, HALF_TURN_STAIR, HALF_WINDING_STAIR, LADDER, QUARTER_TURN_STAIR, QUARTER_WINDING_STAIR, SPIRAL_STAIR, STRAIGHT_RUN_STAIR, THREE_QUARTER_TURN_STAIR, THREE_QUARTER_WINDING_STAIR, TWO_CURVED_RUN_STAIR, TWO_QUARTER_TURN_STAIR, TWO_QUARTER_WINDING_STAIR, TWO_STRAIGHT_RUN_STAIR };
+	public enum IfcStairFlightTypeEnum { NOTDEFINED, USERDEFINED, CURVED, FREEFORM, SPIRAL, STRAIGHT, WINDER };
+	public enum IfcCoveringTypeEnum { NOTDEFINED, USERDEFINED, CEILING, CLADDING, COPING, FLOORING, INSULATION, MEMBRANE, MOLDING, ROOFING, SKIRTINGBOARD, SLEEVING, TOPPING, WRAPPING };
+	public enum IfcCurtainWallTypeEnum { NOTDEFINED, USERDEFINED };
+	public enum IfcShadingDeviceTypeEnum { NOTDEFINED, USERDEFINED, AWNING, JALOUSIE, LOUVER, SHUTTER, SUNSHADE };
+	public enum IfcBuildingElementProxyTypeEnum { NOTDEFINED, USERDEFINED, COMPLEX, ELEMENT, PARTIAL, PROVISIONFORSPACE, PROVISIONFORVOID };
+	public enum IfcElementAssemblyTypeEnum { NOTDEFINED, USERDEFINED, ABUTMENT, ACCESSORY_ASSEMBLY, ARCH, BEAM_GRID, BRACED_FRAME, CROSS_BRACING, DECK, DILATATIONPANEL, ENTRANCEWORKS, GIRDER, GRID, MAST, PIER, PYLON, RAIL_MECHANICAL_EQUIPMENT_ASSEMBLY, REINFORCEMENT_UNIT, RIGID_FRAME, SHELTER, SIGNALASSEMBLY, SLAB_FIELD, SUMPBUSTER, SUPPORTINGASSEMBLY, SUSPENSIONASSEMBLY, TRACKPANEL, TRACTION_SWITCHING_ASSEMBLY, TRAFFIC_CALMING_DEVICE, TRUSS, TURNOUTPANEL };
+	public enum IfcFurnitureTypeEnum { NOTDEFINED, USERDEFINED, BED, CHAIR, DESK, FILECABINET, SHELF, SOFA, TABLE, TECHNICALCABINET };
+	public enum IfcSystemFurnitureElementTypeEnum { NOTDEFINED, USERDEFINED, PANEL, SUBRACK, WORKSURFACE };
+	public enum IfcGeographicElementTypeEnum { NOTDEFINED, USERDEFINED, SOIL_BORING_POINT, TERRAIN, VEGETATION };
+	public enum IfcTransportElementTypeEnum { NOTDEFINED, USERDEFINED, CRANEWAY, ELEVATOR, ESCALATOR, HAULINGGEAR, LIFTINGGEAR, MOVINGWALKWAY };
+	public enum IfcAssemblyPlaceEnum { NOTDEFINED, SITE, FACTORY };
+
+	#region Built elements
+	/// <summary>
+	/// Type of a built element (IFC4: IfcBuildingElementType).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcBuiltElementType : IfcElementType
+	{
+		protected IfcBuiltElementType() : base() { }
+		protected IfcBuiltElementType(DatabaseIfc db) : base(db) { }
+		protected IfcBuiltElementType(DatabaseIfc db, IfcBuiltElementType t, DuplicateOptions options) : base(db, t, options) { }
+	}
+	/// <summary>
+	/// Beam; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBeam : IfcBuiltElement
+	{
+		private IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
+		public IfcBeamTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBeam() : base() { }
+		internal IfcBeam(DatabaseIfc db, IfcBeam e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcBeam(DatabaseIfc db) : base(db) { }
+		public IfcBeam(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBeamTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of beam (extruded along its material usage); IFC4X3 writes it as IfcBeam.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBeamStandardCase : IfcBeam
+	{
+		internal IfcBeamStandardCase() : base() { }
+		internal IfcBeamStandardCase(DatabaseIfc db, IfcBeamStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcBeamStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcBeamStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcBeam" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Column; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcColumn : IfcBuiltElement
+	{
+		private IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
+		public IfcColumnTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcColumn() : base() { }
+		internal IfcColumn(DatabaseIfc db, IfcColumn e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcColumn(DatabaseIfc db) : base(db) { }
+		public IfcColumn(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcColumnTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of column (extruded along its material usage); IFC4X3 writes it as IfcColumn.
+	/// </summary>
+	[Serializable]
+	public partial class IfcColumnStandardCase : IfcColumn
+	{
+		internal IfcColumnStandardCase() : base() { }
+		internal IfcColumnStandardCase(DatabaseIfc db, IfcColumnStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcColumnStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcColumnStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcColumn" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Member; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcMember : IfcBuiltElement
+	{
+		private IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
+		public IfcMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcMember() : base() { }
+		internal IfcMember(DatabaseIfc db, IfcMember e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcMember(DatabaseIfc db) : base(db) { }
+		public IfcMember(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcMemberTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of member (extruded along its material usage); IFC4X3 writes it as IfcMember.
+	/// </summary>
+	[Serializable]
+	public partial class IfcMemberStandardCase : IfcMember
+	{
+		internal IfcMemberStandardCase() : base() { }
+		internal IfcMemberStandardCase(DatabaseIfc db, IfcMemberStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcMemberStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcMemberStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcMember" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Plate; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPlate : IfcBuiltElement
+	{
+		private IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
+		public IfcPlateTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPlate() : base() { }
+		internal IfcPlate(DatabaseIfc db, IfcPlate e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcPlate(DatabaseIfc db) : base(db) { }
+		public IfcPlate(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPlateTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of plate (extruded along its material usage); IFC4X3 writes it as IfcPlate.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPlateStandardCase : IfcPlate
+	{
+		internal IfcPlateStandardCase() : base() { }
+		internal IfcPlateStandardCase(DatabaseIfc db, IfcPlateStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcPlateStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcPlate" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Wall; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWall : IfcBuiltElement
+	{
+		private IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
+		public IfcWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWall() : base() { }
+		internal IfcWall(DatabaseIfc db, IfcWall e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcWall(DatabaseIfc db) : base(db) { }
+		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWallTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of wall (extruded along its material usage); IFC4X3 writes it as IfcWall.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWallStandardCase : IfcWall
+	{
+		internal IfcWallStandardCase() : base() { }
+		internal IfcWallStandardCase(DatabaseIfc db, IfcWallStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcWallStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcWallStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release >= ReleaseVersion.IFC4X3_RC1 ? "IfcWall" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Slab; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSlab : IfcBuiltElement
+	{
+		private IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
+		public IfcSlabTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSlab() : base() { }
+		internal IfcSlab(DatabaseIfc db, IfcSlab e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSlab(DatabaseIfc db) : base(db) { }
+		public IfcSlab(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSlabTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of slab (extruded along its material usage); IFC4X3 writes it as IfcSlab.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSlabStandardCase : IfcSlab
+	{
+		internal IfcSlabStandardCase() : base() { }
+		internal IfcSlabStandardCase(DatabaseIfc db, IfcSlabStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcSlabStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcSlabStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcSlab" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Railing; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRailing : IfcBuiltElement
+	{
+		private IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
+		public IfcRailingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRailing() : base() { }
+		internal IfcRailing(DatabaseIfc db, IfcRailing e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcRailing(DatabaseIfc db) : base(db) { }
+		public IfcRailing(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRailingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Covering; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCovering : IfcBuiltElement
+	{
+		private IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
+		public IfcCoveringTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCovering() : base() { }
+		internal IfcCovering(DatabaseIfc db, IfcCovering e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcCovering(DatabaseIfc db) : base(db) { }
+		public IfcCovering(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCoveringTypeEnum.NOTDEFINED);
+		}
+		internal IfcRelCoversBldgElements mCoversElements = null;
+		internal SET<IfcRelCoversSpaces> mCoversSpaces = new SET<IfcRelCoversSpaces>();
+		public IfcRelCoversBldgElements CoversElements { get { return mCoversElements; } }
+		public SET<IfcRelCoversSpaces> CoversSpaces { get { return mCoversSpaces; } }
+	}
+	/// <summary>
+	/// Ramp; its kind is PredefinedType (IFC2x3: ShapeType).
+	/// </summary>
+	[Serializable]
+	public partial class IfcRamp : IfcBuiltElement
+	{
+		private IfcRampTypeEnum mPredefinedType = IfcRampTypeEnum.NOTDEFINED;
+		public IfcRampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRamp() : base() { }
+		internal IfcRamp(DatabaseIfc db, IfcRamp e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcRamp(DatabaseIfc db) : base(db) { }
+		public IfcRamp(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRampTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// RampFlight; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRampFlight : IfcBuiltElement
+	{
+		private IfcRampFlightTypeEnum mPredefinedType = IfcRampFlightTypeEnum.NOTDEFINED;
+		public IfcRampFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRampFlight() : base() { }
+		internal IfcRampFlight(DatabaseIfc db, IfcRampFlight e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcRampFlight(DatabaseIfc db) : base(db) { }
+		public IfcRampFlight(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRampFlightTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Roof; its kind is PredefinedType (IFC2x3: ShapeType).
+	/// </summary>
+	[Serializable]
+	public partial class IfcRoof : IfcBuiltElement
+	{
+		private IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
+		public IfcRoofTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRoof() : base() { }
+		internal IfcRoof(DatabaseIfc db, IfcRoof e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcRoof(DatabaseIfc db) : base(db) { }
+		public IfcRoof(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRoofTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Stair; its kind is PredefinedType (IFC2x3: ShapeType).
+	/// </summary>
+	[Serializable]
+	public partial class IfcStair : IfcBuiltElement
+	{
+		private IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
+		public IfcStairTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStair() : base() { }
+		internal IfcStair(DatabaseIfc db, IfcStair e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcStair(DatabaseIfc db) : base(db) { }
+		public IfcStair(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStairTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// CurtainWall; its kind is PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCurtainWall : IfcBuiltElement
+	{
+		private IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
+		public IfcCurtainWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCurtainWall() : base() { }
+		internal IfcCurtainWall(DatabaseIfc db, IfcCurtainWall e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcCurtainWall(DatabaseIfc db) : base(db) { }
+		public IfcCurtainWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCurtainWallTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Shading device; IFC2x3 has none and writes a proxy.
+	/// </summary>
+	[Serializable]
+	public partial class IfcShadingDevice : IfcBuiltElement
+	{
+		private IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
+		public IfcShadingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcShadingDevice() : base() { }
+		internal IfcShadingDevice(DatabaseIfc db, IfcShadingDevice e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcShadingDevice(DatabaseIfc db) : base(db) { }
+		public IfcShadingDevice(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",$";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcShadingDeviceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Stair flight: risers, treads and, from IFC4, its kind.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStairFlight : IfcBuiltElement
+	{
+		private IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
+		public IfcStairFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStairFlight() : base() { }
+		internal IfcStairFlight(DatabaseIfc db, IfcStairFlight e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcStairFlight(DatabaseIfc db) : base(db) { }
+		public IfcStairFlight(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		internal int mNumberOfRisers = 0, mNumberOfTreads = 0;
+		internal double mRiserHeight = double.NaN, mTreadLength = double.NaN;
+		public int NumberOfRisers { get { return mNumberOfRisers; } set { mNumberOfRisers = value; } }
+		public int NumberOfTreads { get { return mNumberOfTreads; } set { mNumberOfTreads = value; } }
+		public double RiserHeight { get { return mRiserHeight; } set { mRiserHeight = value; } }
+		public double TreadLength { get { return mTreadLength; } set { mTreadLength = value; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release) + (mNumberOfRisers > 0 ? "," + mNumberOfRisers : ",$") + (mNumberOfTreads > 0 ? "," + mNumberOfTreads : ",$") +
+				(double.IsNaN(mRiserHeight) ? ",$" : "," + formatLength(mRiserHeight)) + (double.IsNaN(mTreadLength) ? ",$" : "," + formatLength(mTreadLength));
+			return release < ReleaseVersion.IFC4 ? str : str + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mNumberOfRisers = ParserSTEP.StripInt(str, ref pos, len);
+			mNumberOfTreads = ParserSTEP.StripInt(str, ref pos, len);
+			mRiserHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mTreadLength = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStairFlightTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Door: its overall size and, from IFC4, its kind and operation.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDoor : IfcBuiltElement
+	{
+		private IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
+		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDoor() : base() { }
+		internal IfcDoor(DatabaseIfc db, IfcDoor e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcDoor(DatabaseIfc db) : base(db) { }
+		public IfcDoor(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		internal double mOverallHeight = double.NaN, mOverallWidth = double.NaN;
+		private IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
+		private string mUserDefinedOperationType = "";
+		public double OverallHeight { get { return mOverallHeight; } set { mOverallHeight = value; } }
+		public double OverallWidth { get { return mOverallWidth; } set { mOverallWidth = value; } }
+		public IfcDoorTypeOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
+		public string UserDefinedOperationType { get { return mUserDefinedOperationType; } set { mUserDefinedOperationType = value ?? ""; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release) + (double.IsNaN(mOverallHeight) ? ",$" : "," + formatLength(mOverallHeight)) + (double.IsNaN(mOverallWidth) ? ",$" : "," + formatLength(mOverallWidth));
+			if (release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + IfcProduct.enumValue(mPredefinedType) + "," + IfcProduct.enumValue(mOperationType) + IfcTypeProcess.optionalString(mUserDefinedOperationType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOverallHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mOverallWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDoorTypeEnum.NOTDEFINED);
+			mOperationType = IfcProduct.parseEnum(str, ref pos, len, IfcDoorTypeOperationEnum.NOTDEFINED);
+			mUserDefinedOperationType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of door (extruded along its material usage); IFC4X3 writes it as IfcDoor.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDoorStandardCase : IfcDoor
+	{
+		internal IfcDoorStandardCase() : base() { }
+		internal IfcDoorStandardCase(DatabaseIfc db, IfcDoorStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcDoorStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcDoorStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcDoor" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Window: its overall size and, from IFC4, its kind and partitioning.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWindow : IfcBuiltElement
+	{
+		private IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
+		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWindow() : base() { }
+		internal IfcWindow(DatabaseIfc db, IfcWindow e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcWindow(DatabaseIfc db) : base(db) { }
+		public IfcWindow(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		internal double mOverallHeight = double.NaN, mOverallWidth = double.NaN;
+		private IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
+		private string mUserDefinedPartitioningType = "";
+		public double OverallHeight { get { return mOverallHeight; } set { mOverallHeight = value; } }
+		public double OverallWidth { get { return mOverallWidth; } set { mOverallWidth = value; } }
+		public IfcWindowTypePartitioningEnum PartitioningType { get { return mPartitioningType; } set { mPartitioningType = value; } }
+		public string UserDefinedPartitioningType { get { return mUserDefinedPartitioningType; } set { mUserDefinedPartitioningType = value ?? ""; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release) + (double.IsNaN(mOverallHeight) ? ",$" : "," + formatLength(mOverallHeight)) + (double.IsNaN(mOverallWidth) ? ",$" : "," + formatLength(mOverallWidth));
+			if (release < ReleaseVersion.IFC4)
+				return str;
+			return str + "," + IfcProduct.enumValue(mPredefinedType) + "," + IfcProduct.enumValue(mPartitioningType) + IfcTypeProcess.optionalString(mUserDefinedPartitioningType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOverallHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mOverallWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowTypeEnum.NOTDEFINED);
+			mPartitioningType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowTypePartitioningEnum.NOTDEFINED);
+			mUserDefinedPartitioningType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// IFC4 standard case of window (extruded along its material usage); IFC4X3 writes it as IfcWindow.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWindowStandardCase : IfcWindow
+	{
+		internal IfcWindowStandardCase() : base() { }
+		internal IfcWindowStandardCase(DatabaseIfc db, IfcWindowStandardCase e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcWindowStandardCase(DatabaseIfc db) : base(db) { }
+		public IfcWindowStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcWindow" : base.StepClassName; } }
+	}
+	/// <summary>
+	/// Proxy of a built element; IFC2x3 writes CompositionType where IFC4 writes PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBuildingElementProxy : IfcBuiltElement
+	{
+		private IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
+		public IfcBuildingElementProxyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBuildingElementProxy() : base() { }
+		internal IfcBuildingElementProxy(DatabaseIfc db, IfcBuildingElementProxy e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcBuildingElementProxy(DatabaseIfc db) : base(db) { }
+		public IfcBuildingElementProxy(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// IFC2x3 writes the optional CompositionType in this place.
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? ",$" : "," + IfcProduct.enumValue(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				ParserSTEP.StripField(str, ref pos, len);
+			else
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of beam, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBeamType : IfcBuiltElementType
+	{
+		private IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
+		public IfcBeamTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBeamType() : base() { }
+		internal IfcBeamType(DatabaseIfc db, IfcBeamType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcBeamType(DatabaseIfc db, string name, IfcBeamTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcBeamType(string name, IfcMaterialSelect material, IfcBeamTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBeamTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of column, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcColumnType : IfcBuiltElementType
+	{
+		private IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
+		public IfcColumnTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcColumnType() : base() { }
+		internal IfcColumnType(DatabaseIfc db, IfcColumnType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcColumnType(DatabaseIfc db, string name, IfcColumnTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcColumnType(string name, IfcMaterialSelect material, IfcColumnTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcColumnTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of member, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcMemberType : IfcBuiltElementType
+	{
+		private IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
+		public IfcMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcMemberType() : base() { }
+		internal IfcMemberType(DatabaseIfc db, IfcMemberType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcMemberType(DatabaseIfc db, string name, IfcMemberTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcMemberType(string name, IfcMaterialSelect material, IfcMemberTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcMemberTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of plate, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPlateType : IfcBuiltElementType
+	{
+		private IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
+		public IfcPlateTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcPlateType() : base() { }
+		internal IfcPlateType(DatabaseIfc db, IfcPlateType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcPlateType(DatabaseIfc db, string name, IfcPlateTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcPlateType(string name, IfcMaterialSelect material, IfcPlateTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcPlateTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of wall, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWallType : IfcBuiltElementType
+	{
+		private IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
+		public IfcWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWallType() : base() { }
+		internal IfcWallType(DatabaseIfc db, IfcWallType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcWallType(DatabaseIfc db, string name, IfcWallTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcWallType(string name, IfcMaterialSelect material, IfcWallTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWallTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of slab, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSlabType : IfcBuiltElementType
+	{
+		private IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
+		public IfcSlabTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSlabType() : base() { }
+		internal IfcSlabType(DatabaseIfc db, IfcSlabType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSlabType(DatabaseIfc db, string name, IfcSlabTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type in the database of its material, which is associated with it.
+		/// </summary>
+		public IfcSlabType(string name, IfcMaterialSelect material, IfcSlabTypeEnum predefinedType) : base(material.Database) { Name = name; mPredefinedType = predefinedType; SetMaterial(material); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSlabTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of railing, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRailingType : IfcBuiltElementType
+	{
+		private IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
+		public IfcRailingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRailingType() : base() { }
+		internal IfcRailingType(DatabaseIfc db, IfcRailingType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcRailingType(DatabaseIfc db, string name, IfcRailingTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRailingTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of covering, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCoveringType : IfcBuiltElementType
+	{
+		private IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
+		public IfcCoveringTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCoveringType() : base() { }
+		internal IfcCoveringType(DatabaseIfc db, IfcCoveringType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcCoveringType(DatabaseIfc db, string name, IfcCoveringTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCoveringTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of curtainwall, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCurtainWallType : IfcBuiltElementType
+	{
+		private IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
+		public IfcCurtainWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcCurtainWallType() : base() { }
+		internal IfcCurtainWallType(DatabaseIfc db, IfcCurtainWallType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcCurtainWallType(DatabaseIfc db, string name, IfcCurtainWallTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCurtainWallTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of stairflight, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStairFlightType : IfcBuiltElementType
+	{
+		private IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
+		public IfcStairFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStairFlightType() : base() { }
+		internal IfcStairFlightType(DatabaseIfc db, IfcStairFlightType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcStairFlightType(DatabaseIfc db, string name, IfcStairFlightTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStairFlightTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of buildingelementproxy, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBuildingElementProxyType : IfcBuiltElementType
+	{
+		private IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
+		public IfcBuildingElementProxyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcBuildingElementProxyType() : base() { }
+		internal IfcBuildingElementProxyType(DatabaseIfc db, IfcBuildingElementProxyType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcBuildingElementProxyType(DatabaseIfc db, string name, IfcBuildingElementProxyTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of roof, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRoofType : IfcBuiltElementType
+	{
+		private IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
+		public IfcRoofTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcRoofType() : base() { }
+		internal IfcRoofType(DatabaseIfc db, IfcRoofType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcRoofType(DatabaseIfc db, string name, IfcRoofTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxyType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRoofTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of stair, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStairType : IfcBuiltElementType
+	{
+		private IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
+		public IfcStairTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcStairType() : base() { }
+		internal IfcStairType(DatabaseIfc db, IfcStairType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcStairType(DatabaseIfc db, string name, IfcStairTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxyType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcStairTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of shadingdevice, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcShadingDeviceType : IfcBuiltElementType
+	{
+		private IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
+		public IfcShadingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcShadingDeviceType() : base() { }
+		internal IfcShadingDeviceType(DatabaseIfc db, IfcShadingDeviceType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcShadingDeviceType(DatabaseIfc db, string name, IfcShadingDeviceTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxyType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcShadingDeviceTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Door type (IFC2x3: door style).
+	/// </summary>
+	[Serializable]
+	public partial class IfcDoorType : IfcBuiltElementType
+	{
+		private IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
+		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcDoorType() : base() { }
+		internal IfcDoorType(DatabaseIfc db, IfcDoorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		private IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
+		private bool mParameterTakesPrecedence = false;
+		private string mUserDefinedOperationType = "";
+		public IfcDoorTypeOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
+		public bool ParameterTakesPrecedence { get { return mParameterTakesPrecedence; } set { mParameterTakesPrecedence = value; } }
+		public string UserDefinedOperationType { get { return mUserDefinedOperationType; } set { mUserDefinedOperationType = value ?? ""; } }
+		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType, IfcDoorTypeOperationEnum operationType, bool parameterTakesPrecedence) : base(db)
+		{
+			Name = name;
+			mPredefinedType = predefinedType;
+			mOperationType = operationType;
+			mParameterTakesPrecedence = parameterTakesPrecedence;
+		}
+
+		/// <summary>
+		/// IFC2x3 has no door type: it writes a door style, which has no ElementType and no
+		/// PredefinedType.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcDoorStyle" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (release < ReleaseVersion.IFC4)
+			{
+				IfcDoorTypeOperationEnum operation = mOperationType == IfcDoorTypeOperationEnum.DOUBLE_DOOR_LIFTING_VERTICAL || mOperationType >= IfcDoorTypeOperationEnum.LIFTING_HORIZONTAL && mOperationType <= IfcDoorTypeOperationEnum.LIFTING_VERTICAL_RIGHT ||
+					mOperationType == IfcDoorTypeOperationEnum.REVOLVING_VERTICAL || mOperationType >= IfcDoorTypeOperationEnum.SWING_FIXED_LEFT ? IfcDoorTypeOperationEnum.USERDEFINED : mOperationType;
+				return str + "," + IfcProduct.enumValue(operation) + ",.NOTDEFINED.," + ParserSTEP.BoolToString(mParameterTakesPrecedence) + ",.F.";
+			}
+			return str + "," + IfcProduct.enumValue(mPredefinedType) + "," + IfcProduct.enumValue(mOperationType) + "," + ParserSTEP.BoolToString(mParameterTakesPrecedence) + IfcTypeProcess.optionalString(mUserDefinedOperationType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+			{
+				mOperationType = IfcProduct.parseEnum(str, ref pos, len, IfcDoorTypeOperationEnum.NOTDEFINED);
+				ParserSTEP.StripField(str, ref pos, len);
+				mParameterTakesPrecedence = ParserSTEP.StripBool(str, ref pos, len);
+				ParserSTEP.StripField(str, ref pos, len);
+				return;
+			}
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDoorTypeEnum.NOTDEFINED);
+			mOperationType = IfcProduct.parseEnum(str, ref pos, len, IfcDoorTypeOperationEnum.NOTDEFINED);
+			mParameterTakesPrecedence = ParserSTEP.StripBool(str, ref pos, len);
+			mUserDefinedOperationType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// Window type (IFC2x3: window style).
+	/// </summary>
+	[Serializable]
+	public partial class IfcWindowType : IfcBuiltElementType
+	{
+		private IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
+		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWindowType() : base() { }
+		internal IfcWindowType(DatabaseIfc db, IfcWindowType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcWindowType(DatabaseIfc db, string name, IfcWindowTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		private IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
+		private bool mParameterTakesPrecedence = false;
+		private string mUserDefinedPartitioningType = "";
+		public IfcWindowTypePartitioningEnum PartitioningType { get { return mPartitioningType; } set { mPartitioningType = value; } }
+		public bool ParameterTakesPrecedence { get { return mParameterTakesPrecedence; } set { mParameterTakesPrecedence = value; } }
+		public string UserDefinedPartitioningType { get { return mUserDefinedPartitioningType; } set { mUserDefinedPartitioningType = value ?? ""; } }
+		public IfcWindowType(DatabaseIfc db, string name, IfcWindowTypeEnum predefinedType, IfcWindowTypePartitioningEnum partitioningType, bool parameterTakesPrecedence) : base(db)
+		{
+			Name = name;
+			mPredefinedType = predefinedType;
+			mPartitioningType = partitioningType;
+			mParameterTakesPrecedence = parameterTakesPrecedence;
+		}
+
+		/// <summary>
+		/// IFC2x3 has no window type: it writes a window style (construction type unset, the
+		/// partitioning as its operation), which has no ElementType and no PredefinedType.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcWindowStyle" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (release < ReleaseVersion.IFC4)
+				return str + ",.NOTDEFINED.," + IfcProduct.enumValue(mPartitioningType) + "," + ParserSTEP.BoolToString(mParameterTakesPrecedence) + ",.F.";
+			return str + "," + IfcProduct.enumValue(mPredefinedType) + "," + IfcProduct.enumValue(mPartitioningType) + "," + ParserSTEP.BoolToString(mParameterTakesPrecedence) + IfcTypeProcess.optionalString(mUserDefinedPartitioningType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+			{
+				ParserSTEP.StripField(str, ref pos, len);
+				mPartitioningType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowTypePartitioningEnum.NOTDEFINED);
+				mParameterTakesPrecedence = ParserSTEP.StripBool(str, ref pos, len);
+				ParserSTEP.StripField(str, ref pos, len);
+				return;
+			}
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowTypeEnum.NOTDEFINED);
+			mPartitioningType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowTypePartitioningEnum.NOTDEFINED);
+			mParameterTakesPrecedence = ParserSTEP.StripBool(str, ref pos, len);
+			mUserDefinedPartitioningType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// The IFC2x3 door style read from file: a door type.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDoorStyle : IfcDoorType
+	{
+		internal IfcDoorStyle() : base() { }
+		internal IfcDoorStyle(DatabaseIfc db, IfcDoorStyle t, DuplicateOptions options) : base(db, t, options) { }
+	}
+	/// <summary>
+	/// The IFC2x3 window style read from file: a window type.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWindowStyle : IfcWindowType
+	{
+		internal IfcWindowStyle() : base() { }
+		internal IfcWindowStyle(DatabaseIfc db, IfcWindowStyle t, DuplicateOptions options) : base(db, t, options) { }
+	}
+	#endregion
+
+	#region Other elements
+	/// <summary>
+	/// Assembly of elements, aggregated under it; where it is assembled and its kind.
+	/// </summary>
+	[Serializable]
+	public partial class IfcElementAssembly : IfcElement
+	{
+		private IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
+		public IfcElementAssemblyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcElementAssembly() : base() { }
+		internal IfcElementAssembly(DatabaseIfc db, IfcElementAssembly e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcElementAssembly(DatabaseIfc db) : base(db) { }
+		public IfcElementAssembly(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		private IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
+		public IfcAssemblyPlaceEnum AssemblyPlace { get { return mAssemblyPlace; } set { mAssemblyPlace = value; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mAssemblyPlace) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAssemblyPlace = IfcProduct.parseEnum(str, ref pos, len, IfcAssemblyPlaceEnum.NOTDEFINED);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcElementAssemblyTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of elementassembly, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcElementAssemblyType : IfcElementType
+	{
+		private IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
+		public IfcElementAssemblyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcElementAssemblyType() : base() { }
+		internal IfcElementAssemblyType(DatabaseIfc db, IfcElementAssemblyType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcElementAssemblyType(DatabaseIfc db, string name, IfcElementAssemblyTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxyType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcElementAssemblyTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Furnishing element: furniture and system furniture.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcFurnishingElement : IfcElement
+	{
+		protected IfcFurnishingElement() : base() { }
+		protected IfcFurnishingElement(DatabaseIfc db) : base(db) { }
+		protected IfcFurnishingElement(DatabaseIfc db, IfcFurnishingElement e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+	}
+	/// <summary>
+	/// Type of a furnishing element.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcFurnishingElementType : IfcElementType
+	{
+		protected IfcFurnishingElementType() : base() { }
+		protected IfcFurnishingElementType(DatabaseIfc db) : base(db) { }
+		protected IfcFurnishingElementType(DatabaseIfc db, IfcFurnishingElementType t, DuplicateOptions options) : base(db, t, options) { }
+	}
+	/// <summary>
+	/// Furniture; IFC2x3 writes a furnishing element.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFurniture : IfcFurnishingElement
+	{
+		private IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
+		public IfcFurnitureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFurniture() : base() { }
+		internal IfcFurniture(DatabaseIfc db, IfcFurniture e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcFurniture(DatabaseIfc db) : base(db) { }
+		public IfcFurniture(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcFurnishingElement" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFurnitureTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// System furniture; IFC2x3 writes a furnishing element.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSystemFurnitureElement : IfcFurnishingElement
+	{
+		private IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
+		public IfcSystemFurnitureElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSystemFurnitureElement() : base() { }
+		internal IfcSystemFurnitureElement(DatabaseIfc db, IfcSystemFurnitureElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcSystemFurnitureElement(DatabaseIfc db) : base(db) { }
+		public IfcSystemFurnitureElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcFurnishingElement" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSystemFurnitureElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Furniture type: where it is assembled and, from IFC4, its kind.
+	/// </summary>
+	[Serializable]
+	public partial class IfcFurnitureType : IfcFurnishingElementType
+	{
+		private IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
+		public IfcFurnitureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcFurnitureType() : base() { }
+		internal IfcFurnitureType(DatabaseIfc db, IfcFurnitureType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcFurnitureType(DatabaseIfc db, string name, IfcFurnitureTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		private IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
+		public IfcAssemblyPlaceEnum AssemblyPlace { get { return mAssemblyPlace; } set { mAssemblyPlace = value; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mAssemblyPlace);
+			return release < ReleaseVersion.IFC4 ? str : str + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAssemblyPlace = IfcProduct.parseEnum(str, ref pos, len, IfcAssemblyPlaceEnum.NOTDEFINED);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFurnitureTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of systemfurnitureelement, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSystemFurnitureElementType : IfcFurnishingElementType
+	{
+		private IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
+		public IfcSystemFurnitureElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcSystemFurnitureElementType() : base() { }
+		internal IfcSystemFurnitureElementType(DatabaseIfc db, IfcSystemFurnitureElementType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcSystemFurnitureElementType(DatabaseIfc db, string name, IfcSystemFurnitureElementTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSystemFurnitureElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Geographic element (terrain, vegetation); IFC2x3 writes a proxy.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGeographicElement : IfcElement
+	{
+		private IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
+		public IfcGeographicElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcGeographicElement() : base() { }
+		internal IfcGeographicElement(DatabaseIfc db, IfcGeographicElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcGeographicElement(DatabaseIfc db) : base(db) { }
+		public IfcGeographicElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",$";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcGeographicElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of geographicelement, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGeographicElementType : IfcElementType
+	{
+		private IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
+		public IfcGeographicElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcGeographicElementType() : base() { }
+		internal IfcGeographicElementType(DatabaseIfc db, IfcGeographicElementType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcGeographicElementType(DatabaseIfc db, string name, IfcGeographicElementTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcBuildingElementProxyType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcGeographicElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Transport element (lift, escalator...).
+	/// </summary>
+	[Serializable]
+	public partial class IfcTransportElement : IfcElement
+	{
+		private IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
+		public IfcTransportElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcTransportElement() : base() { }
+		internal IfcTransportElement(DatabaseIfc db, IfcTransportElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		public IfcTransportElement(DatabaseIfc db) : base(db) { }
+		public IfcTransportElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// IFC2x3 writes the kind as OperationType, then the capacities (unset).
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType) + (release < ReleaseVersion.IFC4 ? ",$,$" : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcTransportElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// Type of transportelement, with its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcTransportElementType : IfcElementType
+	{
+		private IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
+		public IfcTransportElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcTransportElementType() : base() { }
+		internal IfcTransportElementType(DatabaseIfc db, IfcTransportElementType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		public IfcTransportElementType(DatabaseIfc db, string name, IfcTransportElementTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcTransportElementTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC2x3 electrical element, read from IFC2x3 files; later releases write a proxy.
+	/// </summary>
+	[Serializable]
+	public partial class IfcElectricalElement : IfcElement
+	{
+		internal IfcElectricalElement() : base() { }
+		internal IfcElectricalElement(DatabaseIfc db, IfcElectricalElement e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcElectricalElement(DatabaseIfc db) : base(db) { }
+		public IfcElectricalElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+	}
+	/// <summary>
+	/// IFC2x3 equipment element, read from IFC2x3 files; later releases write a proxy.
+	/// </summary>
+	[Serializable]
+	public partial class IfcEquipmentElement : IfcElement
+	{
+		internal IfcEquipmentElement() : base() { }
+		internal IfcEquipmentElement(DatabaseIfc db, IfcEquipmentElement e, DuplicateOptions options) : base(db, e, options) { }
+		public IfcEquipmentElement(DatabaseIfc db) : base(db) { }
+		public IfcEquipmentElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+	}
+	#endregion
+}
