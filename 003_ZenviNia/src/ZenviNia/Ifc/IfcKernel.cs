@@ -4,6 +4,9 @@ using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
 
+using Rhino;
+using Rhino.DocObjects;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -104,6 +107,150 @@ namespace ZenviNia.Ifc
 		{
 			new IfcRelAssociatesMaterial(material, this);
 		}
+
+		#region Rhino generation
+		/// <summary>
+		/// What is made in a Rhino document from IFC objects: the document and layer that receive
+		/// the objects, and the geometry already generated, shared between objects.
+		/// </summary>
+		public class RhinoFactory
+		{
+			internal RhinoDoc mDoc = null;
+			internal Layer mLayer = null;
+			internal IfcProduct.GeometryCache mGeometryCache = new IfcProduct.GeometryCache();
+			public IfcProduct.GeometryCache GeometryCache { get { return mGeometryCache; } }
+			public RhinoFactory(RhinoDoc doc, Layer layer) { mDoc = doc; mLayer = layer; }
+		}
+		/// <summary>
+		/// How IFC objects become Rhino objects: the geometry options, layers, blocks, assemblies,
+		/// user text and the filters of the classes taken or left out.
+		/// </summary>
+		public class RhinoGenerateOptions
+		{
+			public enum LayerGeneration { HierarchyIfc, PresentationLayers };
+			public enum RepMapsAsBlocks { Never, MultipleUses, Always };
+			public enum AssemblyMode { Default };
+
+			public IfcRepresentationItem.GeometryGenerateOptions GeometryOptions = null;
+			public IFormatProvider FormatProvider = null;
+			public LayerGeneration LayerMode = LayerGeneration.HierarchyIfc;
+			public RepMapsAsBlocks RepresentationMapsAsBlocks = RepMapsAsBlocks.MultipleUses;
+			public AssemblyMode AssemblyCreationMode = AssemblyMode.Default;
+			public bool MaterialsFromPresentationStyle = false, LocalCoordinatesProjectedOrSite = false, LayersForSpaces = false, SaveGlobalIdToLayer = true;
+			public bool UserTextFromProperties = false, PrefixUserTextPropertySetName = true, GroupAggregatedElements = false, MechanicalFastenersAsPoints = false;
+			public ApplicableFilter IncludedFilter = null, ExcludedFilter = null;
+
+			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions) { GeometryOptions = geometryOptions; }
+			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions, IFormatProvider formatProvider) : this(geometryOptions) { FormatProvider = formatProvider; }
+			public RhinoGenerateOptions(RhinoGenerateOptions options)
+			{
+				GeometryOptions = options.GeometryOptions;
+				FormatProvider = options.FormatProvider;
+				LayerMode = options.LayerMode;
+				RepresentationMapsAsBlocks = options.RepresentationMapsAsBlocks;
+				AssemblyCreationMode = options.AssemblyCreationMode;
+				MaterialsFromPresentationStyle = options.MaterialsFromPresentationStyle;
+				LocalCoordinatesProjectedOrSite = options.LocalCoordinatesProjectedOrSite;
+				LayersForSpaces = options.LayersForSpaces;
+				SaveGlobalIdToLayer = options.SaveGlobalIdToLayer;
+				UserTextFromProperties = options.UserTextFromProperties;
+				PrefixUserTextPropertySetName = options.PrefixUserTextPropertySetName;
+				GroupAggregatedElements = options.GroupAggregatedElements;
+				MechanicalFastenersAsPoints = options.MechanicalFastenersAsPoints;
+				IncludedFilter = options.IncludedFilter;
+				ExcludedFilter = options.ExcludedFilter;
+			}
+		}
+		#endregion
+
+		#region Comparison and editing
+		/// <summary>
+		/// How two objects are compared: the tolerance of their dimensions and whether what they
+		/// contain is compared too.
+		/// </summary>
+		internal class ComparisonOptions
+		{
+			internal double Tolerance = 0.0001;
+			internal bool CompareContents = false;
+			internal ComparisonOptions(double tolerance, bool compareContents) { Tolerance = tolerance; CompareContents = compareContents; }
+		}
+		/// <summary>
+		/// The same class, name, description and tolerance-equivalent attributes.
+		/// </summary>
+		internal virtual bool IsEquivalentTo(BaseClassIfc obj, ComparisonOptions op)
+		{
+			IfcObjectDefinition o = obj as IfcObjectDefinition;
+			if (o == null || !IsEquivalentTo(obj, op.Tolerance))
+				return false;
+			return string.Compare(Name, o.Name) == 0 && string.Compare(Description, o.Description) == 0;
+		}
+		/// <summary>
+		/// Takes the names of another object (a merge of objects that stand for the same thing).
+		/// </summary>
+		internal virtual void CopyProperties(IfcObjectDefinition obj)
+		{
+			Name = obj.Name;
+			Description = obj.Description;
+		}
+		/// <summary>
+		/// The objects aggregated and nested below this one, and theirs, counted.
+		/// </summary>
+		internal virtual int CountContainedItems()
+		{
+			int count = 0;
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)))
+				count += 1 + o.CountContainedItems();
+			return count;
+		}
+		/// <summary>
+		/// The product with this GlobalId: this object or one aggregated, nested or contained below.
+		/// </summary>
+		internal virtual IfcProduct FindProduct(string globalId)
+		{
+			if (this is IfcProduct product && string.Compare(GlobalId, globalId) == 0)
+				return product;
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)))
+			{
+				IfcProduct result = o.FindProduct(globalId);
+				if (result != null)
+					return result;
+			}
+			return null;
+		}
+		/// <summary>
+		/// Drops the shapes of the objects below this one.
+		/// </summary>
+		internal virtual void ClearRepresentations()
+		{
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.ToList().SelectMany(x => x.RelatedObjects))
+				o.ClearRepresentations();
+		}
+		/// <summary>
+		/// The analysis model serving this object or the object it is part of; null when there is
+		/// none.
+		/// </summary>
+		public virtual IfcStructuralAnalysisModel FindStructAnalysisModel(bool strict)
+		{
+			if (strict || mDecomposes == null || mDecomposes.RelatingObject == null)
+				return null;
+			return mDecomposes.RelatingObject.FindStructAnalysisModel(false);
+		}
+		/// <summary>
+		/// The analysis model found for this object, else one made on the object it is part of.
+		/// </summary>
+		public virtual IfcStructuralAnalysisModel CreateOrFindStructAnalysisModel()
+		{
+			IfcStructuralAnalysisModel model = FindStructAnalysisModel(false);
+			if (model != null || mDecomposes == null || mDecomposes.RelatingObject == null)
+				return model;
+			return mDecomposes.RelatingObject.CreateOrFindStructAnalysisModel();
+		}
+		/// <summary>
+		/// The objects aggregated below an object merged from two versions (a, b); the spatial
+		/// elements merge their contents.
+		/// </summary>
+		internal virtual void UpdateChildren(BaseClassIfc a, BaseClassIfc b) { }
+		#endregion
 	}
 
 	[Serializable]

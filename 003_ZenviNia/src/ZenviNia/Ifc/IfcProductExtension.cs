@@ -4,6 +4,9 @@ using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
 
+using Rhino.DocObjects;
+using Rhino.Geometry;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -136,6 +139,48 @@ namespace ZenviNia.Ifc
 			ObjectPlacement = IfcRelationship.link<IfcObjectPlacement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			Representation = IfcRelationship.link<IfcProductDefinitionShape>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 		}
+		#region Rhino generation
+		/// <summary>
+		/// Geometry generated for representation items, kept so that an item used by several
+		/// products is generated once.
+		/// </summary>
+		public class GeometryCache
+		{
+			private ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>> mGeometry = new ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>>();
+			public GeometryCache() { }
+			/// <summary>
+			/// Null when the item's geometry was not generated yet (or gave none).
+			/// </summary>
+			internal List<GeometryBase> tryToGetGeometry(IfcRepresentationItem item)
+			{
+				List<GeometryBase> result = null;
+				if (item != null && mGeometry.TryGetValue(item, out result) && result != null)
+					return result.ConvertAll(x => x.Duplicate());
+				return null;
+			}
+			internal void addGeometry(IfcRepresentationItem item, List<GeometryBase> geometry)
+			{
+				if (item != null)
+					mGeometry[item] = geometry == null ? null : geometry.ConvertAll(x => x.Duplicate());
+			}
+		}
+		/// <summary>
+		/// Where a product's geometry goes in the document: the transform from its local
+		/// coordinates to the world, the scale to document units and the attributes of its objects.
+		/// </summary>
+		public class TransformAndScale
+		{
+			internal Transform l2w = Transform.Identity;
+			internal double Scale = 1;
+			internal ObjectAttributes mAttributes = null;
+			internal TransformAndScale(Transform localToWorld, double scale, ObjectAttributes attributes) { l2w = localToWorld; Scale = scale; mAttributes = attributes; }
+			/// <summary>
+			/// A copy with its own attributes, so that changing them leaves the original.
+			/// </summary>
+			internal TransformAndScale(TransformAndScale t) : this(t.l2w, t.Scale, t.mAttributes == null ? null : t.mAttributes.Duplicate()) { }
+		}
+		#endregion
+
 		/// <summary>
 		/// Writes an enumeration value as STEP text, e.g. ".NOTDEFINED.".
 		/// </summary>

@@ -192,9 +192,9 @@ namespace ZenviNia.Ifc
             }
         }
 
-        internal override void parseJson(JObject obj)
+        internal override void parseJObject(JObject obj)
         {
-            base.parseJson(obj);
+            base.parseJObject(obj);
             RelatedElements.AddRange(Database.fromJson<IfcProduct>(obj[StringTable.DecodeString(88665)] as JArray));
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -300,8 +300,8 @@ namespace ZenviNia.Ifc
             if (bStatus)
             {
                 int result = -1;
-                if (factory.mInstance != null)
-                    result = Rhino.UI.StatusBar.ShowProgressMeter(factory.mInstance.RuntimeSerialNumber, 0, num, "Generating " + txt, true, false);
+                if (factory.mDoc != null)
+                    result = Rhino.UI.StatusBar.ShowProgressMeter(factory.mDoc.RuntimeSerialNumber, 0, num, "Generating " + txt, true, false);
                 else
                     result = Rhino.UI.StatusBar.ShowProgressMeter(0, num, "Generating " + txt, true, false);
                 bStatus = result == 1;
@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
                         IfcProduct.TransformAndScale om0 = color;
                         if (node.Products.Count > 0)
                         {
-                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mInstance, node.Name, parentLayer, parentLayer.Color);
+                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
                             // The transform is copied before its LayerIndex is changed, so the
                             // caller's attributes stay on the parent layer.
                             om0 = new IfcProduct.TransformAndScale(color);
@@ -454,7 +454,7 @@ namespace ZenviNia.Ifc
                     {
                         foreach (ContainerTreeNode node in Children.Values)
                         {
-                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mInstance, node.Name, parentLayer, parentLayer.Color);
+                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
                             ids.AddRange(node.AddRhinoObjects(factory, subLayer, color, options, ref modulus, ref progress, ref count));
                         }
                     }

@@ -544,9 +544,9 @@ namespace ZenviNia.Ifc
         /// Parsed containment relationships are pointed at this structure, and this element is
         /// added to each parsed services relationship.
         /// </summary>
-        internal override void ParseJson(JObject obj)
+        internal override void parseJObject(JObject obj)
         {
-            base.ParseJson(obj);
+            base.parseJObject(obj);
             LongName = extractString(obj["LongName"]);
             foreach (IfcRelContainedInSpatialStructure ele in mDatabase.process<IfcRelContainedInSpatialStructure>(obj["ContainsElements"] as JArray))                
                 ele.RelatingStructure = this;
@@ -586,16 +586,16 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
-            return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mLongName) ? "$" : "'" + ParserSTEP.Encode(mLongName) + "'");
+            return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mLongName) ? ",$" : ",'" + ParserSTEP.Encode(mLongName) + "'");
         }
         internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int num0, ConcurrentDictionary<int, BaseClassIfc> dict)
         {
             base.ParseStep(str, ref pos, schema, num0, dict);
             LongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, num0));
         }
-        internal override void ParseXml(XmlElement element)
+        internal override void ReadXml(XmlElement element)
         {
-            base.ParseXml(element);
+            base.ReadXml(element);
             if (element.HasAttribute("LongName"))
                 LongName = element.Attributes["LongName"].Value;
             foreach (XmlNode node in element.ChildNodes)
