@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	[Serializable]
+	public abstract class IfcObjectPlacement : BaseClassIfc
+	{
+		internal IfcObjectPlacement mPlacementRelTo = null; // IFC4: on IfcObjectPlacement, IFC2x3: on IfcLocalPlacement
+		internal SET<IfcProduct> mPlacesObject = new SET<IfcProduct>();
+		internal SET<IfcObjectPlacement> mReferencedByPlacements = new SET<IfcObjectPlacement>();
+		public IfcObjectPlacement PlacementRelTo
+		{
+			get { return mPlacementRelTo; }
+			set
+			{
+				if (mPlacementRelTo != null)
+					mPlacementRelTo.mReferencedByPlacements.Remove(this);
+				mPlacementRelTo = value;
+				if (value != null)
+					value.mReferencedByPlacements.Add(this);
+			}
+		}
+		public SET<IfcProduct> PlacesObject { get { return mPlacesObject; } }
+		public SET<IfcObjectPlacement> ReferencedByPlacements { get { return mReferencedByPlacements; } }
+
+		protected IfcObjectPlacement() : base() { }
+		protected IfcObjectPlacement(DatabaseIfc db) : base(db) { }
+		protected IfcObjectPlacement(DatabaseIfc db, IfcObjectPlacement p, DuplicateOptions options) : base(db, p) { if (p.mPlacementRelTo != null) PlacementRelTo = db.Factory.Duplicate(p.mPlacementRelTo, options); }
+		/// <summary>
+		/// The placement in world coordinates: this placement within the one it is relative to.
+		/// </summary>
+		public Transform Transform()
+		{
+			Transform t = RelativeTransform();
+			return mPlacementRelTo == null ? t : mPlacementRelTo.Transform() * t;
+		}
+		public Plane Plane()
+		{
+			Plane p = Rhino.Geometry.Plane.WorldXY;
+			p.Transform(Transform());
+			return p;
+		}
+		protected abstract Transform RelativeTransform();
+	}
+	[Serializable]
+	public class IfcLocalPlacement : IfcObjectPlacement
+	{
+		internal IfcAxis2Placement mRelativePlacement = null;
+		public IfcAxis2Placement RelativePlacement { get { return mRelativePlacement; } set { mRelativePlacement = value; } }
+
+		internal IfcLocalPlacement() : base() { }
+		internal IfcLocalPlacement(DatabaseIfc db, IfcLocalPlacement p, DuplicateOptions options) : base(db, p, options) { mRelativePlacement = db.Factory.Duplicate(p.mRelativePlacement, options); }
+		public IfcLocalPlacement(IfcAxis2Placement placement) : base(placement.Database) { mRelativePlacement = placement; }
+		public IfcLocalPlacement(IfcObjectPlacement relativeTo, IfcAxis2Placement placement) : this(placement) { PlacementRelTo = relativeTo; }
+		internal IfcLocalPlacement(IfcAxis2Placement placement, List<int> addedEntities) : this(placement) { addedEntities.Add(StepId); }
+		internal IfcLocalPlacement(IfcObjectPlacement relativeTo, IfcAxis2Placement placement, List<int> addedEntities) : this(relativeTo, placement) { addedEntities.Add(StepId); }
+		protected override Transform RelativeTransform() { return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, mRelativePlacement.Plane()); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
+			mRelativePlacement = GeometryStep.Link<IfcAxis2Placement>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a placement along a curve; CartesianPosition is its evaluated form.
+	/// </summary>
+	[Serializable]
+	public class IfcLinearPlacement : IfcObjectPlacement
+	{
+		internal IfcAxis2PlacementLinear mRelativePlacement = null;
+		internal IfcAxis2Placement3D mCartesianPosition = null;
+		public IfcAxis2PlacementLinear RelativePlacement { get { return mRelativePlacement; } set { mRelativePlacement = value; } }
+		public IfcAxis2Placement3D CartesianPosition { get { return mCartesianPosition; } set { mCartesianPosition = value; } }
+
+		internal IfcLinearPlacement() : base() { }
+		internal IfcLinearPlacement(DatabaseIfc db, IfcLinearPlacement p, DuplicateOptions options) : base(db, p, options)
+		{
+			mRelativePlacement = db.Factory.Duplicate(p.mRelativePlacement, options);
+			if (p.mCartesianPosition != null)
+				mCartesianPosition = db.Factory.Duplicate(p.mCartesianPosition, options);
+		}
+		public IfcLinearPlacement(IfcObjectPlacement relativeTo, IfcAxis2PlacementLinear placement) : base(placement.Database) { PlacementRelTo = relativeTo; mRelativePlacement = placement; }
+		protected override Transform RelativeTransform() { return mCartesianPosition == null ? Rhino.Geometry.Transform.Identity : mCartesianPosition.Transform(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId + "," + GeometryStep.Link(mCartesianPosition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
+			mRelativePlacement = GeometryStep.Link<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary);
+			mCartesianPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// A placement at a grid intersection (IfcVirtualGridIntersection or a direction).
+	/// </summary>
+	[Serializable]
+	public class IfcGridPlacement : IfcObjectPlacement
+	{
+		internal BaseClassIfc mPlacementLocation = null; // IfcVirtualGridIntersection
+		internal BaseClassIfc mPlacementRefDirection = null; // IfcGridPlacementDirectionSelect
+		internal IfcGridPlacement() : base() { }
+		internal IfcGridPlacement(DatabaseIfc db, IfcGridPlacement p, DuplicateOptions options) : base(db, p, options)
+		{
+			mPlacementLocation = db.Factory.Duplicate(p.mPlacementLocation, options);
+			if (p.mPlacementRefDirection != null)
+				mPlacementRefDirection = db.Factory.Duplicate(p.mPlacementRefDirection, options);
+		}
+		protected override Transform RelativeTransform() { return Rhino.Geometry.Transform.Identity; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return (release < ReleaseVersion.IFC4 ? "" : GeometryStep.Link(mPlacementRelTo) + ",") + "#" + mPlacementLocation.StepId + "," + GeometryStep.Link(mPlacementRefDirection);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			if (release >= ReleaseVersion.IFC4)
+				PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
+			mPlacementLocation = GeometryStep.Link<BaseClassIfc>(str, ref pos, len, dictionary);
+			mPlacementRefDirection = GeometryStep.Link<BaseClassIfc>(str, ref pos, len, dictionary);
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcConnectionGeometry : BaseClassIfc
+	{
+		protected IfcConnectionGeometry() : base() { }
+		protected IfcConnectionGeometry(DatabaseIfc db) : base(db) { }
+		protected IfcConnectionGeometry(DatabaseIfc db, IfcConnectionGeometry g) : base(db, g) { }
+	}
+	[Serializable]
+	public class IfcConnectionCurveGeometry : IfcConnectionGeometry
+	{
+		internal IfcCurve mCurveOnRelatingElement = null, mCurveOnRelatedElement = null; // IfcCurveOrEdgeCurve
+		public IfcCurve CurveOnRelatingElement { get { return mCurveOnRelatingElement; } set { mCurveOnRelatingElement = value; } }
+		public IfcCurve CurveOnRelatedElement { get { return mCurveOnRelatedElement; } set { mCurveOnRelatedElement = value; } }
+		internal IfcConnectionCurveGeometry() : base() { }
+		internal IfcConnectionCurveGeometry(DatabaseIfc db, IfcConnectionCurveGeometry g) : base(db, g)
+		{
+			mCurveOnRelatingElement = db.Factory.Duplicate(g.mCurveOnRelatingElement);
+			if (g.mCurveOnRelatedElement != null)
+				mCurveOnRelatedElement = db.Factory.Duplicate(g.mCurveOnRelatedElement);
+		}
+		public IfcConnectionCurveGeometry(IfcCurve curve) : base(curve.Database) { mCurveOnRelatingElement = curve; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCurveOnRelatingElement.StepId + "," + GeometryStep.Link(mCurveOnRelatedElement); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCurveOnRelatingElement = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mCurveOnRelatedElement = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcConnectionSurfaceGeometry : IfcConnectionGeometry
+	{
+		internal IfcSurfaceOrFaceSurface mSurfaceOnRelatingElement = null, mSurfaceOnRelatedElement = null;
+		public IfcSurfaceOrFaceSurface SurfaceOnRelatingElement { get { return mSurfaceOnRelatingElement; } set { mSurfaceOnRelatingElement = value; } }
+		public IfcSurfaceOrFaceSurface SurfaceOnRelatedElement { get { return mSurfaceOnRelatedElement; } set { mSurfaceOnRelatedElement = value; } }
+		internal IfcConnectionSurfaceGeometry() : base() { }
+		internal IfcConnectionSurfaceGeometry(DatabaseIfc db, IfcConnectionSurfaceGeometry g) : base(db, g)
+		{
+			mSurfaceOnRelatingElement = db.Factory.Duplicate(g.mSurfaceOnRelatingElement);
+			if (g.mSurfaceOnRelatedElement != null)
+				mSurfaceOnRelatedElement = db.Factory.Duplicate(g.mSurfaceOnRelatedElement);
+		}
+		public IfcConnectionSurfaceGeometry(IfcSurfaceOrFaceSurface surface) : base(surface.Database) { mSurfaceOnRelatingElement = surface; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSurfaceOnRelatingElement.StepId + "," + GeometryStep.Link(mSurfaceOnRelatedElement); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSurfaceOnRelatingElement = GeometryStep.Link<IfcSurfaceOrFaceSurface>(str, ref pos, len, dictionary);
+			mSurfaceOnRelatedElement = GeometryStep.Link<IfcSurfaceOrFaceSurface>(str, ref pos, len, dictionary);
+		}
+	}
+
+	public partial class FactoryIfc
+	{
+		internal Plane mPlacementPlaneXY = Plane.WorldXY;
+		private IfcCartesianPoint mOrigin = null;
+		private IfcDirection mZAxis = null;
+		private IfcAxis2Placement3D mXYPlanePlacement = null;
+		private IfcAxis2Placement2D mOrigin2dPlace = null;
+		private IfcLocalPlacement mRootPlacement = null;
+		private IfcCartesianTransformationOperator3D mXYPlaneTransformation = null;
+		/// <summary>
+		/// Shared entities, each made once per database.
+		/// </summary>
+		public IfcCartesianPoint Origin { get { if (mOrigin == null) mOrigin = new IfcCartesianPoint(mDatabase, 0, 0, 0); return mOrigin; } }
+		public IfcDirection ZAxis { get { if (mZAxis == null) mZAxis = new IfcDirection(mDatabase, 0, 0, 1); return mZAxis; } }
+		public IfcAxis2Placement3D XYPlanePlacement { get { if (mXYPlanePlacement == null) mXYPlanePlacement = new IfcAxis2Placement3D(Origin); return mXYPlanePlacement; } }
+		public IfcAxis2Placement2D Origin2dPlace { get { if (mOrigin2dPlace == null) mOrigin2dPlace = new IfcAxis2Placement2D(new IfcCartesianPoint(mDatabase, 0, 0)); return mOrigin2dPlace; } }
+		public IfcLocalPlacement RootPlacement { get { if (mRootPlacement == null) mRootPlacement = new IfcLocalPlacement(XYPlanePlacement); return mRootPlacement; } }
+		public IfcCartesianTransformationOperator3D XYPlaneTransformation { get { if (mXYPlaneTransformation == null) mXYPlaneTransformation = new IfcCartesianTransformationOperator3D(Origin); return mXYPlaneTransformation; } }
+		public IfcDirection Direction(double x, double y, double z) { return new IfcDirection(mDatabase, x, y, z); }
+	}
+}

@@ -1,0 +1,472 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public interface IfcBooleanOperand : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D, IfcHalfSpaceSolid, IfcSolidModel, IfcTessellatedFaceSet
+	public interface IfcCsgSelect : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D
+	public enum IfcBooleanOperator { UNION, INTERSECTION, DIFFERENCE };
+
+	[Serializable]
+	public abstract class IfcSweptAreaSolid : IfcSolidModel
+	{
+		internal IfcProfileDef mSweptArea = null;
+		internal IfcAxis2Placement3D mPosition = null; // optional from IFC4
+		public IfcProfileDef SweptArea
+		{
+			get { return mSweptArea; }
+			set
+			{
+				if (mSweptArea != null)
+					mSweptArea.mSweptSolids.Remove(this);
+				mSweptArea = value;
+				if (value != null)
+					value.mSweptSolids.Add(this);
+			}
+		}
+		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+
+		protected IfcSweptAreaSolid() : base() { }
+		protected IfcSweptAreaSolid(DatabaseIfc db) : base(db) { }
+		protected IfcSweptAreaSolid(IfcProfileDef sweptArea) : base(sweptArea.Database) { SweptArea = sweptArea; }
+		protected IfcSweptAreaSolid(IfcProfileDef sweptArea, IfcAxis2Placement3D position) : this(sweptArea) { mPosition = position; }
+		protected IfcSweptAreaSolid(IfcProfileDef sweptArea, Plane position, List<int> addedEntities) : this(sweptArea)
+		{
+			if (position.IsValid && !position.Equals(Plane.WorldXY))
+				mPosition = new IfcAxis2Placement3D(sweptArea.Database, position, addedEntities);
+		}
+		protected IfcSweptAreaSolid(DatabaseIfc db, IfcSweptAreaSolid s, DuplicateOptions options) : base(db, s, options)
+		{
+			SweptArea = db.Factory.Duplicate(s.mSweptArea, options);
+			if (s.mPosition != null)
+				mPosition = db.Factory.Duplicate(s.mPosition, options);
+		}
+		/// <summary>
+		/// The plane of the swept profile, in the frame of transform.
+		/// </summary>
+		internal virtual Plane GetSweptPlane(Transform transform, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Plane plane = mPosition == null ? Plane.WorldXY : mPosition.Plane();
+			plane.Transform(transform);
+			return plane;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptArea.StepId + "," + GeometryStep.Link(mPosition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			SweptArea = GeometryStep.Link<IfcProfileDef>(str, ref pos, len, dictionary);
+			mPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mSweptArea != null)
+				result.AddRange(mSweptArea.Extract<T>());
+			if (mPosition != null)
+				result.AddRange(mPosition.Extract<T>());
+			return result;
+		}
+	}
+	/// <summary>
+	/// A profile swept along the directrix between two of its parameters (IFC4X3: distances).
+	/// </summary>
+	[Serializable]
+	public abstract class IfcDirectrixCurveSweptAreaSolid : IfcSweptAreaSolid
+	{
+		internal IfcCurve mDirectrix = null;
+		internal double mStartParam = double.NaN, mEndParam = double.NaN;
+		public IfcCurve Directrix { get { return mDirectrix; } set { mDirectrix = value; } }
+		public double StartParam { get { return mStartParam; } set { mStartParam = value; } }
+		public double EndParam { get { return mEndParam; } set { mEndParam = value; } }
+
+		protected IfcDirectrixCurveSweptAreaSolid() : base() { }
+		protected IfcDirectrixCurveSweptAreaSolid(IfcProfileDef sweptArea, IfcCurve directrix) : base(sweptArea) { mDirectrix = directrix; }
+		protected IfcDirectrixCurveSweptAreaSolid(IfcProfileDef sweptArea, Plane position, IfcCurve directrix, List<int> addedEntities) : base(sweptArea, position, addedEntities) { mDirectrix = directrix; }
+		protected IfcDirectrixCurveSweptAreaSolid(DatabaseIfc db, IfcDirectrixCurveSweptAreaSolid s, DuplicateOptions options) : base(db, s, options)
+		{
+			mDirectrix = db.Factory.Duplicate(s.mDirectrix, options);
+			mStartParam = s.mStartParam;
+			mEndParam = s.mEndParam;
+		}
+		internal Curve DirectrixCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			if (double.IsNaN(mStartParam) || double.IsNaN(mEndParam))
+				return mDirectrix.GetCurve(options, cache);
+			return mDirectrix.GetCurve(mStartParam, mEndParam, options, cache);
+		}
+
+		/// <summary>
+		/// IFC4X3 writes the parameters as typed measures.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			Func<double, string> measure = d => double.IsNaN(d) ? "$" : (release < ReleaseVersion.IFC4X3 ? ParserSTEP.DoubleToString(d) : "IFCPARAMETERVALUE(" + ParserSTEP.DoubleToString(d) + ")");
+			return base.BuildStringSTEP(release) + ",#" + mDirectrix.StepId + "," + measure(mStartParam) + "," + measure(mEndParam);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mStartParam = ParserSTEP.StripDouble(str, ref pos, len);
+			mEndParam = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcSurfaceCurveSweptAreaSolid : IfcDirectrixCurveSweptAreaSolid
+	{
+		internal IfcSurface mReferenceSurface = null;
+		public IfcSurface ReferenceSurface { get { return mReferenceSurface; } set { mReferenceSurface = value; } }
+		internal IfcSurfaceCurveSweptAreaSolid() : base() { }
+		internal IfcSurfaceCurveSweptAreaSolid(DatabaseIfc db, IfcSurfaceCurveSweptAreaSolid s, DuplicateOptions options) : base(db, s, options) { mReferenceSurface = db.Factory.Duplicate(s.mReferenceSurface, options); }
+		public IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, IfcCurve directrix, IfcSurface referenceSurface) : base(sweptArea, directrix) { mReferenceSurface = referenceSurface; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mReferenceSurface.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mReferenceSurface = GeometryStep.Link<IfcSurface>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: profiles along a directrix.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcSectionedSolid : IfcSolidModel
+	{
+		internal IfcCurve mDirectrix = null;
+		internal LIST<IfcProfileDef> mCrossSections = new LIST<IfcProfileDef>();
+		public IfcCurve Directrix { get { return mDirectrix; } set { mDirectrix = value; } }
+		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
+
+		protected IfcSectionedSolid() : base() { }
+		protected IfcSectionedSolid(IfcCurve directrix, IEnumerable<IfcProfileDef> crossSections) : base(directrix.Database) { mDirectrix = directrix; mCrossSections.AddRange(crossSections); }
+		protected IfcSectionedSolid(DatabaseIfc db, IfcSectionedSolid s, DuplicateOptions options) : base(db, s, options)
+		{
+			mDirectrix = db.Factory.Duplicate(s.mDirectrix, options);
+			mCrossSections.AddRange(s.mCrossSections.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSections); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mCrossSections.AddRange(GeometryStep.Links<IfcProfileDef>(str, ref pos, len, dictionary));
+		}
+	}
+	[Serializable]
+	public class IfcFacetedBrep : IfcManifoldSolidBrep
+	{
+		internal IfcFacetedBrep() : base() { }
+		internal IfcFacetedBrep(DatabaseIfc db, IfcFacetedBrep b, DuplicateOptions options) : base(db, b, options) { }
+		public IfcFacetedBrep(IfcClosedShell shell) : base(shell) { }
+	}
+	[Serializable]
+	public class IfcFacetedBrepWithVoids : IfcFacetedBrep
+	{
+		internal SET<IfcClosedShell> mVoids = new SET<IfcClosedShell>();
+		public SET<IfcClosedShell> Voids { get { return mVoids; } }
+		internal IfcFacetedBrepWithVoids() : base() { }
+		internal IfcFacetedBrepWithVoids(DatabaseIfc db, IfcFacetedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcFacetedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mVoids); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mVoids.AddRange(GeometryStep.Links<IfcClosedShell>(str, ref pos, len, dictionary));
+		}
+	}
+	[Serializable]
+	public class IfcAdvancedBrepWithVoids : IfcAdvancedBrep
+	{
+		internal SET<IfcClosedShell> mVoids = new SET<IfcClosedShell>();
+		public SET<IfcClosedShell> Voids { get { return mVoids; } }
+		internal IfcAdvancedBrepWithVoids() : base() { }
+		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, IfcAdvancedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcAdvancedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { string s = base.BuildStringSTEP(release); return s == null ? null : s + "," + GeometryStep.Links(mVoids); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mVoids.AddRange(GeometryStep.Links<IfcClosedShell>(str, ref pos, len, dictionary));
+		}
+	}
+	[Serializable]
+	public class IfcCsgSolid : IfcSolidModel
+	{
+		internal IfcCsgSelect mTreeRootExpression = null;
+		public IfcCsgSelect TreeRootExpression { get { return mTreeRootExpression; } set { mTreeRootExpression = value; } }
+		internal IfcCsgSolid() : base() { }
+		internal IfcCsgSolid(DatabaseIfc db, IfcCsgSolid s, DuplicateOptions options) : base(db, s, options) { mTreeRootExpression = db.Factory.Duplicate(s.mTreeRootExpression, options); }
+		public IfcCsgSolid(IfcCsgSelect treeRootExpression) : base(treeRootExpression.Database) { mTreeRootExpression = treeRootExpression; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mTreeRootExpression.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mTreeRootExpression = GeometryStep.Link<IfcCsgSelect>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcBooleanClippingResult : IfcBooleanResult
+	{
+		internal IfcBooleanClippingResult() : base() { }
+		internal IfcBooleanClippingResult(DatabaseIfc db, IfcBooleanClippingResult r, DuplicateOptions options) : base(db, r, options) { }
+		/// <summary>
+		/// The difference of a solid (or a clipping) and a half space.
+		/// </summary>
+		public IfcBooleanClippingResult(IfcBooleanOperand first, IfcHalfSpaceSolid second) : base(IfcBooleanOperator.DIFFERENCE, first, second) { }
+	}
+	[Serializable]
+	public class IfcHalfSpaceSolid : IfcGeometricRepresentationItem, IfcBooleanOperand
+	{
+		internal IfcSurface mBaseSurface = null;
+		internal bool mAgreementFlag = false;
+		public IfcSurface BaseSurface { get { return mBaseSurface; } set { mBaseSurface = value; } }
+		public bool AgreementFlag { get { return mAgreementFlag; } set { mAgreementFlag = value; } }
+		internal IfcHalfSpaceSolid() : base() { }
+		internal IfcHalfSpaceSolid(DatabaseIfc db, IfcHalfSpaceSolid s, DuplicateOptions options) : base(db, s, options) { mBaseSurface = db.Factory.Duplicate(s.mBaseSurface, options); mAgreementFlag = s.mAgreementFlag; }
+		public IfcHalfSpaceSolid(IfcSurface baseSurface, bool agreementFlag) : base(baseSurface.Database) { mBaseSurface = baseSurface; mAgreementFlag = agreementFlag; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBaseSurface.StepId + "," + ParserSTEP.BoolToString(mAgreementFlag); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBaseSurface = GeometryStep.Link<IfcSurface>(str, ref pos, len, dictionary);
+			mAgreementFlag = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcPolygonalBoundedHalfSpace : IfcHalfSpaceSolid
+	{
+		internal IfcAxis2Placement3D mPosition = null;
+		internal IfcBoundedCurve mPolygonalBoundary = null;
+		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		public IfcBoundedCurve PolygonalBoundary { get { return mPolygonalBoundary; } set { mPolygonalBoundary = value; } }
+		internal IfcPolygonalBoundedHalfSpace() : base() { }
+		internal IfcPolygonalBoundedHalfSpace(DatabaseIfc db, IfcPolygonalBoundedHalfSpace s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); mPolygonalBoundary = db.Factory.Duplicate(s.mPolygonalBoundary, options); }
+		public IfcPolygonalBoundedHalfSpace(IfcSurface baseSurface, bool agreementFlag, IfcAxis2Placement3D position, IfcBoundedCurve boundary) : base(baseSurface, agreementFlag) { mPosition = position; mPolygonalBoundary = boundary; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mPosition.StepId + ",#" + mPolygonalBoundary.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+			mPolygonalBoundary = GeometryStep.Link<IfcBoundedCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public abstract class IfcCsgPrimitive3D : IfcGeometricRepresentationItem, IfcBooleanOperand, IfcCsgSelect
+	{
+		internal IfcAxis2Placement3D mPosition = null;
+		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		protected IfcCsgPrimitive3D() : base() { }
+		protected IfcCsgPrimitive3D(IfcAxis2Placement3D position) : base(position.Database) { mPosition = position; }
+		protected IfcCsgPrimitive3D(DatabaseIfc db, IfcCsgPrimitive3D p, DuplicateOptions options) : base(db, p, options) { mPosition = db.Factory.Duplicate(p.mPosition, options); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcRightCircularCylinder : IfcCsgPrimitive3D
+	{
+		internal double mHeight = 0, mRadius = 0;
+		public double Height { get { return mHeight; } set { mHeight = value; } }
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		internal IfcRightCircularCylinder() : base() { }
+		internal IfcRightCircularCylinder(DatabaseIfc db, IfcRightCircularCylinder c, DuplicateOptions options) : base(db, c, options) { mHeight = c.mHeight; mRadius = c.mRadius; }
+		public IfcRightCircularCylinder(IfcAxis2Placement3D position, double height, double radius) : base(position) { mHeight = height; mRadius = radius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mHeight) + "," + formatLength(mRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcSphere : IfcCsgPrimitive3D
+	{
+		internal double mRadius = 0;
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		internal IfcSphere() : base() { }
+		internal IfcSphere(DatabaseIfc db, IfcSphere s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
+		public IfcSphere(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcGeometricSet : IfcGeometricRepresentationItem
+	{
+		internal SET<IfcGeometricSetSelect> mElements = new SET<IfcGeometricSetSelect>();
+		public SET<IfcGeometricSetSelect> Elements { get { return mElements; } }
+		internal IfcGeometricSet() : base() { }
+		internal IfcGeometricSet(DatabaseIfc db, IfcGeometricSet s, DuplicateOptions options) : base(db, s, options) { mElements.AddRange(s.mElements.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcGeometricSet(IEnumerable<IfcGeometricSetSelect> elements) : base(elements.First().Database) { mElements.AddRange(elements); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mElements); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mElements.AddRange(GeometryStep.Links<IfcGeometricSetSelect>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcGeometricSetSelect e in mElements)
+				result.AddRange((e as BaseClassIfc).Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcGeometricCurveSet : IfcGeometricSet
+	{
+		internal IfcGeometricCurveSet() : base() { }
+		internal IfcGeometricCurveSet(DatabaseIfc db, IfcGeometricCurveSet s, DuplicateOptions options) : base(db, s, options) { }
+		public IfcGeometricCurveSet(IEnumerable<IfcGeometricSetSelect> elements) : base(elements) { }
+	}
+	[Serializable]
+	public class IfcBoundingBox : IfcGeometricRepresentationItem
+	{
+		internal IfcCartesianPoint mCorner = null;
+		internal double mXDim = 0, mYDim = 0, mZDim = 0;
+		public IfcCartesianPoint Corner { get { return mCorner; } set { mCorner = value; } }
+		public double XDim { get { return mXDim; } set { mXDim = value; } }
+		public double YDim { get { return mYDim; } set { mYDim = value; } }
+		public double ZDim { get { return mZDim; } set { mZDim = value; } }
+		internal IfcBoundingBox() : base() { }
+		internal IfcBoundingBox(DatabaseIfc db, IfcBoundingBox b, DuplicateOptions options) : base(db, b, options) { mCorner = db.Factory.Duplicate(b.mCorner, options); mXDim = b.mXDim; mYDim = b.mYDim; mZDim = b.mZDim; }
+		public IfcBoundingBox(IfcCartesianPoint corner, double xDim, double yDim, double zDim) : base(corner.Database) { mCorner = corner; mXDim = xDim; mYDim = yDim; mZDim = zDim; }
+		public IfcBoundingBox(DatabaseIfc db, BoundingBox bb) : this(new IfcCartesianPoint(db, bb.Min), bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y, bb.Max.Z - bb.Min.Z) { }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCorner.StepId + "," + formatLength(mXDim) + "," + formatLength(mYDim) + "," + formatLength(mZDim); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCorner = GeometryStep.Link<IfcCartesianPoint>(str, ref pos, len, dictionary);
+			mXDim = ParserSTEP.StripDouble(str, ref pos, len);
+			mYDim = ParserSTEP.StripDouble(str, ref pos, len);
+			mZDim = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcTessellatedItem : IfcGeometricRepresentationItem
+	{
+		protected IfcTessellatedItem() : base() { }
+		protected IfcTessellatedItem(DatabaseIfc db) : base(db) { }
+		protected IfcTessellatedItem(DatabaseIfc db, IfcTessellatedItem i, DuplicateOptions options) : base(db, i, options) { }
+	}
+	[Serializable]
+	public class IfcIndexedPolygonalFace : IfcTessellatedItem
+	{
+		internal List<int> mCoordIndex = new List<int>();
+		public List<int> CoordIndex { get { return mCoordIndex; } }
+		internal IfcIndexedPolygonalFace() : base() { }
+		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
+		public IfcIndexedPolygonalFace(DatabaseIfc db, IEnumerable<int> coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Ints(mCoordIndex); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCoordIndex = ParserSTEP.StripListInt(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcIndexedPolygonalFaceWithVoids : IfcIndexedPolygonalFace
+	{
+		internal List<List<int>> mInnerCoordIndices = new List<List<int>>();
+		public List<List<int>> InnerCoordIndices { get { return mInnerCoordIndices; } }
+		internal IfcIndexedPolygonalFaceWithVoids() : base() { }
+		internal IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IfcIndexedPolygonalFaceWithVoids f, DuplicateOptions options) : base(db, f, options) { mInnerCoordIndices.AddRange(f.mInnerCoordIndices.Select(x => x.ToList())); }
+		public IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IEnumerable<int> coordIndex, IEnumerable<IEnumerable<int>> innerCoordIndices) : base(db, coordIndex) { mInnerCoordIndices.AddRange(innerCoordIndices.Select(x => x.ToList())); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",(" + string.Join(",", mInnerCoordIndices.Select(x => GeometryStep.Ints(x))) + ")"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mInnerCoordIndices = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.SplitList(x).ConvertAll(y => int.Parse(y)));
+		}
+	}
+	[Serializable]
+	public abstract class IfcTessellatedFaceSet : IfcTessellatedItem, IfcBooleanOperand
+	{
+		internal IfcCartesianPointList3D mCoordinates = null;
+		internal IfcLogicalEnum mClosed = IfcLogicalEnum.UNKNOWN; // on the subtypes in schema order
+		public IfcCartesianPointList3D Coordinates { get { return mCoordinates; } set { mCoordinates = value; } }
+		public IfcLogicalEnum Closed { get { return mClosed; } set { mClosed = value; } }
+		protected IfcTessellatedFaceSet() : base() { }
+		protected IfcTessellatedFaceSet(IfcCartesianPointList3D coordinates) : base(coordinates.Database) { mCoordinates = coordinates; }
+		protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mCoordinates = db.Factory.Duplicate(s.mCoordinates, options); mClosed = s.mClosed; }
+		/// <summary>
+		/// The faces as lists of 1-based indices into the coordinates, outer loop only.
+		/// </summary>
+		internal abstract IEnumerable<List<int>> FaceIndices();
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCoordinates.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCoordinates = GeometryStep.Link<IfcCartesianPointList3D>(str, ref pos, len, dictionary);
+		}
+		protected override Mesh getMeshWorker(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Mesh mesh = new Mesh();
+			mesh.Vertices.AddVertices(mCoordinates.Points());
+			foreach (List<int> face in FaceIndices())
+			{
+				if (face.Count == 3)
+					mesh.Faces.AddFace(face[0] - 1, face[1] - 1, face[2] - 1);
+				else if (face.Count == 4)
+					mesh.Faces.AddFace(face[0] - 1, face[1] - 1, face[2] - 1, face[3] - 1);
+				else
+					for (int i = 1; i + 1 < face.Count; i++)
+						mesh.Faces.AddFace(face[0] - 1, face[i] - 1, face[i + 1] - 1);
+			}
+			return mesh;
+		}
+	}
+	[Serializable]
+	public class IfcTriangulatedFaceSet : IfcTessellatedFaceSet
+	{
+		internal List<Tuple<double, double, double>> mNormals = new List<Tuple<double, double, double>>();
+		internal List<Tuple<int, int, int>> mCoordIndex = new List<Tuple<int, int, int>>();
+		internal List<int> mPnIndex = new List<int>();
+		public List<Tuple<int, int, int>> CoordIndex { get { return mCoordIndex; } }
+		internal IfcTriangulatedFaceSet() : base() { }
+		internal IfcTriangulatedFaceSet(DatabaseIfc db, IfcTriangulatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mNormals.AddRange(s.mNormals); mCoordIndex.AddRange(s.mCoordIndex); mPnIndex.AddRange(s.mPnIndex); }
+		public IfcTriangulatedFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
+		internal override IEnumerable<List<int>> FaceIndices() { return mCoordIndex.Select(x => new List<int>() { x.Item1, x.Item2, x.Item3 }); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + (mNormals.Count == 0 ? "$" : "(" + string.Join(",", mNormals.Select(x => "(" + ParserSTEP.DoubleToString(x.Item1) + "," + ParserSTEP.DoubleToString(x.Item2) + "," + ParserSTEP.DoubleToString(x.Item3) + ")")) + ")") + "," +
+				GeometryStep.Logical(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mNormals = ParserSTEP.StripListListDouble(str, ref pos, len).ConvertAll(x => new Tuple<double, double, double>(x[0], x[1], x[2]));
+			mClosed = GeometryStep.ParseLogical(str, ref pos, len);
+			mCoordIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.SplitList(x).ConvertAll(y => int.Parse(y))).ConvertAll(x => new Tuple<int, int, int>(x[0], x[1], x[2]));
+			if (pos < len)
+				mPnIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => int.Parse(x));
+		}
+	}
+	[Serializable]
+	public class IfcPolygonalFaceSet : IfcTessellatedFaceSet
+	{
+		internal LIST<IfcIndexedPolygonalFace> mFaces = new LIST<IfcIndexedPolygonalFace>();
+		internal List<int> mPnIndex = new List<int>();
+		public LIST<IfcIndexedPolygonalFace> Faces { get { return mFaces; } }
+		internal IfcPolygonalFaceSet() : base() { }
+		internal IfcPolygonalFaceSet(DatabaseIfc db, IfcPolygonalFaceSet s, DuplicateOptions options) : base(db, s, options) { mFaces.AddRange(s.mFaces.Select(x => db.Factory.Duplicate(x, options))); mPnIndex.AddRange(s.mPnIndex); }
+		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
+		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Logical(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex)); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mClosed = GeometryStep.ParseLogical(str, ref pos, len);
+			mFaces.AddRange(GeometryStep.Links<IfcIndexedPolygonalFace>(str, ref pos, len, dictionary));
+			mPnIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => int.Parse(x));
+		}
+	}
+}

@@ -1,0 +1,1649 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public interface IfcGeometricSetSelect : IBaseClassIfc { } // IfcPoint, IfcCurve, IfcSurface
+	public interface IfcPointOrVertexPoint : IBaseClassIfc { } // IfcPoint, IfcVertexPoint
+	public interface IfcAxis2Placement : IBaseClassIfc // IfcAxis2Placement2D, IfcAxis2Placement3D
+	{
+		Plane Plane();
+	}
+	public enum IfcTransitionCode { DISCONTINUOUS, CONTINUOUS, CONTSAMEGRADIENT, CONTSAMEGRADIENTSAMECURVATURE };
+	public enum IfcTrimmingPreference { CARTESIAN, PARAMETER, UNSPECIFIED };
+	public enum IfcBSplineCurveForm { POLYLINE_FORM, CIRCULAR_ARC, ELLIPTIC_ARC, PARABOLIC_ARC, HYPERBOLIC_ARC, UNSPECIFIED };
+	public enum IfcBSplineSurfaceForm { PLANE_SURF, CYLINDRICAL_SURF, CONICAL_SURF, SPHERICAL_SURF, TOROIDAL_SURF, SURF_OF_REVOLUTION, RULED_SURF, GENERALISED_CONE, QUADRIC_SURF, SURF_OF_LINEAR_EXTRUSION, UNSPECIFIED };
+	public enum IfcKnotType { UNIFORM_KNOTS, QUASI_UNIFORM_KNOTS, PIECEWISE_BEZIER_KNOTS, UNSPECIFIED };
+	public enum IfcTransitionCurveType { BIQUADRATICPARABOLA, BLOSSCURVE, CLOTHOIDCURVE, COSINECURVE, CUBICPARABOLA, SINECURVE };
+
+	/// <summary>
+	/// Reads and writes the attribute kinds shared by the geometry, topology, profile and
+	/// representation classes.
+	/// </summary>
+	internal static class GeometryStep
+	{
+		internal static T Link<T>(string str, ref int pos, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) where T : class
+		{
+			BaseClassIfc result = null;
+			int id = ParserSTEP.StripLink(str, ref pos, len);
+			if (id > 0)
+				dictionary.TryGetValue(id, out result);
+			return result as T;
+		}
+		internal static List<T> Links<T>(string str, ref int pos, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) where T : class
+		{
+			List<T> result = new List<T>();
+			foreach (int id in ParserSTEP.StripListLink(str, ref pos, len))
+			{
+				BaseClassIfc b = null;
+				if (dictionary.TryGetValue(id, out b) && b is T t)
+					result.Add(t);
+			}
+			return result;
+		}
+		internal static string Link(IBaseClassIfc e) { return e == null ? "$" : "#" + e.StepId; }
+		internal static string Links(IEnumerable<IBaseClassIfc> list) { return "(" + string.Join(",", list.Select(x => "#" + x.StepId)) + ")"; }
+		internal static string OptionalLinks(IEnumerable<IBaseClassIfc> list) { return list.Any() ? Links(list) : "$"; }
+		internal static string Text(string s) { return string.IsNullOrEmpty(s) ? "$" : "'" + ParserSTEP.Encode(s) + "'"; }
+		internal static string Enum<T>(T value) { return "." + value.ToString() + "."; }
+		internal static T ParseEnum<T>(string str, ref int pos, int len, T unset) where T : struct
+		{
+			T result;
+			string field = ParserSTEP.StripField(str, ref pos, len).Replace(".", "");
+			return System.Enum.TryParse(field, true, out result) ? result : unset;
+		}
+		internal static string Logical(IfcLogicalEnum l) { return l == IfcLogicalEnum.TRUE ? ".T." : (l == IfcLogicalEnum.FALSE ? ".F." : ".U."); }
+		internal static IfcLogicalEnum ParseLogical(string str, ref int pos, int len)
+		{
+			string field = ParserSTEP.StripField(str, ref pos, len);
+			return string.Compare(field, ".T.", true) == 0 ? IfcLogicalEnum.TRUE : (string.Compare(field, ".F.", true) == 0 ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+		}
+		internal static string Doubles(IEnumerable<double> values) { return "(" + string.Join(",", values.Select(x => ParserSTEP.DoubleToString(x))) + ")"; }
+		internal static string Ints(IEnumerable<int> values) { return "(" + string.Join(",", values) + ")"; }
+	}
+
+	[Serializable]
+	public abstract class IfcPoint : IfcGeometricRepresentationItem, IfcGeometricSetSelect, IfcPointOrVertexPoint
+	{
+		protected IfcPoint() : base() { }
+		protected IfcPoint(DatabaseIfc db) : base(db) { }
+		protected IfcPoint(DatabaseIfc db, IfcPoint p, DuplicateOptions options) : base(db, p, options) { }
+	}
+	[Serializable]
+	public class IfcCartesianPoint : IfcPoint
+	{
+		internal double mX = 0, mY = 0, mZ = double.NaN;
+		/// <summary>
+		/// A two dimensional point lies at z 0.
+		/// </summary>
+		public Point3d Location { get { return new Point3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } set { mX = value.X; mY = value.Y; mZ = value.Z; } }
+		public Point2d Point2d { get { return new Point2d(mX, mY); } }
+		public bool is2D { get { return double.IsNaN(mZ); } }
+		public double[] Coordinates { get { return is2D ? new double[] { mX, mY } : new double[] { mX, mY, mZ }; } }
+
+		internal IfcCartesianPoint() : base() { }
+		internal IfcCartesianPoint(DatabaseIfc db, IfcCartesianPoint p, DuplicateOptions options) : base(db, p, options) { mX = p.mX; mY = p.mY; mZ = p.mZ; }
+		public IfcCartesianPoint(DatabaseIfc db, double x, double y, double z) : base(db) { mX = x; mY = y; mZ = z; }
+		public IfcCartesianPoint(DatabaseIfc db, double x, double y) : base(db) { mX = x; mY = y; }
+		public IfcCartesianPoint(DatabaseIfc db, Point3d location) : this(db, location.X, location.Y, location.Z) { }
+		public IfcCartesianPoint(DatabaseIfc db, Point2d location) : this(db, location.X, location.Y) { }
+		internal IfcCartesianPoint(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
+		internal IfcCartesianPoint(DatabaseIfc db, Point2d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "(" + formatLength(mX) + "," + formatLength(mY) + (is2D ? "" : "," + formatLength(mZ)) + ")";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			List<double> coordinates = ParserSTEP.StripListDouble(str, ref pos, len);
+			mX = coordinates.Count > 0 ? coordinates[0] : 0;
+			mY = coordinates.Count > 1 ? coordinates[1] : 0;
+			mZ = coordinates.Count > 2 ? coordinates[2] : double.NaN;
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcCartesianPoint p = other as IfcCartesianPoint;
+			return p != null && is2D == p.is2D && Location.DistanceTo(p.Location) < tol;
+		}
+	}
+	[Serializable]
+	public abstract class IfcCartesianPointList : IfcGeometricRepresentationItem
+	{
+		protected IfcCartesianPointList() : base() { }
+		protected IfcCartesianPointList(DatabaseIfc db) : base(db) { }
+		protected IfcCartesianPointList(DatabaseIfc db, IfcCartesianPointList l, DuplicateOptions options) : base(db, l, options) { }
+		public abstract List<Point3d> Points();
+	}
+	[Serializable]
+	public class IfcCartesianPointList2D : IfcCartesianPointList
+	{
+		internal List<Tuple<double, double>> mCoordList = new List<Tuple<double, double>>();
+		internal List<string> mTagList = new List<string>(); // IFC4X3
+		public List<Tuple<double, double>> CoordList { get { return mCoordList; } }
+		public List<string> TagList { get { return mTagList; } }
+
+		internal IfcCartesianPointList2D() : base() { }
+		internal IfcCartesianPointList2D(DatabaseIfc db, IfcCartesianPointList2D l, DuplicateOptions options) : base(db, l, options) { mCoordList.AddRange(l.mCoordList); mTagList.AddRange(l.mTagList); }
+		public IfcCartesianPointList2D(DatabaseIfc db, IEnumerable<Point2d> points) : base(db) { mCoordList.AddRange(points.Select(x => new Tuple<double, double>(x.X, x.Y))); }
+		public IfcCartesianPointList2D(DatabaseIfc db, IEnumerable<Tuple<double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
+		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, 0)); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + ")")) + ")" +
+				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCoordList = ParserSTEP.StripListListDouble(str, ref pos, len).ConvertAll(x => new Tuple<double, double>(x[0], x[1]));
+			if (release >= ReleaseVersion.IFC4X3 && pos < len)
+				mTagList = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.Decode(x.Trim('\'')));
+		}
+	}
+	[Serializable]
+	public class IfcCartesianPointList3D : IfcCartesianPointList
+	{
+		internal List<Tuple<double, double, double>> mCoordList = new List<Tuple<double, double, double>>();
+		internal List<string> mTagList = new List<string>(); // IFC4X3
+		public List<Tuple<double, double, double>> CoordList { get { return mCoordList; } }
+		public List<string> TagList { get { return mTagList; } }
+
+		internal IfcCartesianPointList3D() : base() { }
+		internal IfcCartesianPointList3D(DatabaseIfc db, IfcCartesianPointList3D l, DuplicateOptions options) : base(db, l, options) { mCoordList.AddRange(l.mCoordList); mTagList.AddRange(l.mTagList); }
+		public IfcCartesianPointList3D(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mCoordList.AddRange(points.Select(x => new Tuple<double, double, double>(x.X, x.Y, x.Z))); }
+		public IfcCartesianPointList3D(DatabaseIfc db, IEnumerable<Tuple<double, double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
+		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, x.Item3)); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + "," + formatLength(x.Item3) + ")")) + ")" +
+				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCoordList = ParserSTEP.StripListListDouble(str, ref pos, len).ConvertAll(x => new Tuple<double, double, double>(x[0], x[1], x[2]));
+			if (release >= ReleaseVersion.IFC4X3 && pos < len)
+				mTagList = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.Decode(x.Trim('\'')));
+		}
+	}
+	[Serializable]
+	public class IfcDirection : IfcGeometricRepresentationItem
+	{
+		internal double mX = 0, mY = 0, mZ = double.NaN;
+		public Vector3d Vector3d { get { return new Vector3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } }
+		public Vector2d Vector2d { get { return new Vector2d(mX, mY); } }
+		public bool is2D { get { return double.IsNaN(mZ); } }
+		public double[] DirectionRatios { get { return is2D ? new double[] { mX, mY } : new double[] { mX, mY, mZ }; } }
+
+		internal IfcDirection() : base() { }
+		internal IfcDirection(DatabaseIfc db, IfcDirection d, DuplicateOptions options) : base(db, d, options) { mX = d.mX; mY = d.mY; mZ = d.mZ; }
+		public IfcDirection(DatabaseIfc db, double x, double y, double z) : base(db) { mX = x; mY = y; mZ = z; }
+		public IfcDirection(DatabaseIfc db, double x, double y) : base(db) { mX = x; mY = y; }
+		public IfcDirection(DatabaseIfc db, Vector3d v) : this(db, v.X, v.Y, v.Z) { }
+		public IfcDirection(DatabaseIfc db, Vector2d v) : this(db, v.X, v.Y) { }
+		internal IfcDirection(DatabaseIfc db, Vector3d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
+		internal IfcDirection(DatabaseIfc db, Vector2d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "(" + STEPnumber(mX) + "," + STEPnumber(mY) + (is2D ? "" : "," + STEPnumber(mZ)) + ")";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			List<double> ratios = ParserSTEP.StripListDouble(str, ref pos, len);
+			mX = ratios.Count > 0 ? ratios[0] : 0;
+			mY = ratios.Count > 1 ? ratios[1] : 0;
+			mZ = ratios.Count > 2 ? ratios[2] : double.NaN;
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcDirection d = other as IfcDirection;
+			if (d == null || is2D != d.is2D)
+				return false;
+			Vector3d v = Vector3d, v2 = d.Vector3d;
+			v.Unitize();
+			v2.Unitize();
+			return (v - v2).Length < tol;
+		}
+	}
+	[Serializable]
+	public class IfcVector : IfcGeometricRepresentationItem
+	{
+		internal IfcDirection mOrientation = null;
+		internal double mMagnitude = 1;
+		public IfcDirection Orientation { get { return mOrientation; } set { mOrientation = value; } }
+		public double Magnitude { get { return mMagnitude; } set { mMagnitude = value; } }
+		public Vector3d Vector3d { get { Vector3d v = mOrientation.Vector3d; v.Unitize(); return v * mMagnitude; } }
+
+		internal IfcVector() : base() { }
+		internal IfcVector(DatabaseIfc db, IfcVector v, DuplicateOptions options) : base(db, v, options) { Orientation = db.Factory.Duplicate(v.Orientation, options); mMagnitude = v.mMagnitude; }
+		public IfcVector(IfcDirection orientation, double magnitude) : base(orientation.Database) { mOrientation = orientation; mMagnitude = magnitude; }
+		public IfcVector(DatabaseIfc db, Vector3d v) : base(db) { mMagnitude = v.Length; v.Unitize(); mOrientation = new IfcDirection(db, v); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mOrientation.StepId + "," + formatLength(mMagnitude); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mOrientation = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mMagnitude = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcPlacement : IfcGeometricRepresentationItem
+	{
+		internal IfcPoint mLocation = null; // IfcCartesianPoint before IFC4X3
+		public IfcCartesianPoint Location { get { return mLocation as IfcCartesianPoint; } set { mLocation = value; } }
+		protected IfcPlacement() : base() { }
+		protected IfcPlacement(DatabaseIfc db) : base(db) { }
+		protected IfcPlacement(IfcPoint location) : base(location.Database) { mLocation = location; }
+		protected IfcPlacement(DatabaseIfc db, IfcPlacement p, DuplicateOptions options) : base(db, p, options) { mLocation = db.Factory.Duplicate(p.mLocation, options); }
+		/// <summary>
+		/// The placement as the transform from the local system to the one it lies in.
+		/// </summary>
+		public Transform Transform() { Plane plane = PlacementPlane(); return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane); }
+		protected abstract Plane PlacementPlane();
+		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mLocation.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mLocation = GeometryStep.Link<IfcPoint>(str, ref pos, len, dictionary);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mLocation != null)
+				result.AddRange(mLocation.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcAxis1Placement : IfcPlacement
+	{
+		internal IfcDirection mAxis = null;
+		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
+		public Vector3d AxisVector { get { return mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d; } }
+
+		internal IfcAxis1Placement() : base() { }
+		internal IfcAxis1Placement(DatabaseIfc db, IfcAxis1Placement p, DuplicateOptions options) : base(db, p, options) { if (p.mAxis != null) mAxis = db.Factory.Duplicate(p.mAxis, options); }
+		public IfcAxis1Placement(IfcCartesianPoint location, IfcDirection axis) : base(location) { mAxis = axis; }
+		internal IfcAxis1Placement(DatabaseIfc db, Point3d location, Vector3d axis, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities))
+		{
+			mAxis = new IfcDirection(db, axis, addedEntities);
+			addedEntities.Add(StepId);
+		}
+		protected override Plane PlacementPlane() { return new Plane(LocationPoint(), AxisVector); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAxis = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcAxis2Placement2D : IfcPlacement, IfcAxis2Placement
+	{
+		internal IfcDirection mRefDirection = null;
+		public IfcDirection RefDirection { get { return mRefDirection; } set { mRefDirection = value; } }
+
+		internal IfcAxis2Placement2D() : base() { }
+		internal IfcAxis2Placement2D(DatabaseIfc db, IfcAxis2Placement2D p, DuplicateOptions options) : base(db, p, options) { if (p.mRefDirection != null) mRefDirection = db.Factory.Duplicate(p.mRefDirection, options); }
+		public IfcAxis2Placement2D(IfcCartesianPoint location) : base(location) { }
+		public IfcAxis2Placement2D(DatabaseIfc db, Point2d location, Vector2d refDirection) : base(new IfcCartesianPoint(db, location))
+		{
+			if (refDirection.Length > db.Tolerance && (Math.Abs(refDirection.X - 1) > 1e-9 || Math.Abs(refDirection.Y) > 1e-9))
+				mRefDirection = new IfcDirection(db, refDirection);
+		}
+		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
+		public Plane Plane()
+		{
+			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
+			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+		}
+		protected override Plane PlacementPlane() { return Plane(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mRefDirection); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRefDirection = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcAxis2Placement3D : IfcPlacement, IfcAxis2Placement
+	{
+		internal IfcDirection mAxis = null, mRefDirection = null;
+		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
+		public IfcDirection RefDirection { get { return mRefDirection; } set { mRefDirection = value; } }
+
+		internal IfcAxis2Placement3D() : base() { }
+		internal IfcAxis2Placement3D(DatabaseIfc db, IfcAxis2Placement3D p, DuplicateOptions options) : base(db, p, options)
+		{
+			if (p.mAxis != null)
+				mAxis = db.Factory.Duplicate(p.mAxis, options);
+			if (p.mRefDirection != null)
+				mRefDirection = db.Factory.Duplicate(p.mRefDirection, options);
+		}
+		public IfcAxis2Placement3D(IfcCartesianPoint location) : base(location) { }
+		public IfcAxis2Placement3D(IfcCartesianPoint location, IfcDirection axis, IfcDirection refDirection) : base(location) { mAxis = axis; mRefDirection = refDirection; }
+		/// <summary>
+		/// Axis and reference direction are left unset where they are the defaults (z and x).
+		/// </summary>
+		public IfcAxis2Placement3D(DatabaseIfc db, Plane plane) : base(new IfcCartesianPoint(db, plane.Origin))
+		{
+			double tol = 1e-9;
+			if ((plane.ZAxis - Vector3d.ZAxis).Length > tol || (plane.XAxis - Vector3d.XAxis).Length > tol)
+			{
+				mAxis = new IfcDirection(db, plane.ZAxis);
+				mRefDirection = new IfcDirection(db, plane.XAxis);
+			}
+		}
+		internal IfcAxis2Placement3D(DatabaseIfc db, Plane plane, List<int> addedEntities) : this(db, plane)
+		{
+			addedEntities.Add(mLocation.StepId);
+			if (mAxis != null)
+				addedEntities.Add(mAxis.StepId);
+			if (mRefDirection != null)
+				addedEntities.Add(mRefDirection.StepId);
+			addedEntities.Add(StepId);
+		}
+		/// <summary>
+		/// The x axis is the reference direction projected normal to the axis.
+		/// </summary>
+		public Plane Plane()
+		{
+			Vector3d z = mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d;
+			Vector3d x = mRefDirection == null ? (Math.Abs(Math.Abs(z.Z) - z.Length) < 1e-9 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, z)) : mRefDirection.Vector3d;
+			z.Unitize();
+			x = x - (x * z) * z;
+			x.Unitize();
+			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(z, x));
+		}
+		protected override Plane PlacementPlane() { return Plane(); }
+		internal bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.ZAxis - Vector3d.ZAxis).Length < tol; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAxis = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mRefDirection = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcAxis2Placement3D p = other as IfcAxis2Placement3D;
+			if (p == null)
+				return false;
+			Plane a = Plane(), b = p.Plane();
+			return a.Origin.DistanceTo(b.Origin) < tol && (a.XAxis - b.XAxis).Length < tol && (a.ZAxis - b.ZAxis).Length < tol;
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a placement at a distance along a curve.
+	/// </summary>
+	[Serializable]
+	public class IfcAxis2PlacementLinear : IfcPlacement
+	{
+		internal IfcDirection mAxis = null, mRefDirection = null;
+		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
+		public IfcDirection RefDirection { get { return mRefDirection; } set { mRefDirection = value; } }
+		public new IfcPointByDistanceExpression Location { get { return mLocation as IfcPointByDistanceExpression; } set { mLocation = value; } }
+
+		internal IfcAxis2PlacementLinear() : base() { }
+		internal IfcAxis2PlacementLinear(DatabaseIfc db, IfcAxis2PlacementLinear p, DuplicateOptions options) : base(db, p, options)
+		{
+			if (p.mAxis != null)
+				mAxis = db.Factory.Duplicate(p.mAxis, options);
+			if (p.mRefDirection != null)
+				mRefDirection = db.Factory.Duplicate(p.mRefDirection, options);
+		}
+		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
+		protected override Plane PlacementPlane() { return Plane.WorldXY; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAxis = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mRefDirection = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcCartesianTransformationOperator : IfcGeometricRepresentationItem
+	{
+		internal IfcDirection mAxis1 = null, mAxis2 = null;
+		internal IfcCartesianPoint mLocalOrigin = null;
+		internal double mScale = double.NaN;
+		public IfcDirection Axis1 { get { return mAxis1; } set { mAxis1 = value; } }
+		public IfcDirection Axis2 { get { return mAxis2; } set { mAxis2 = value; } }
+		public IfcCartesianPoint LocalOrigin { get { return mLocalOrigin; } set { mLocalOrigin = value; } }
+		public double Scale { get { return double.IsNaN(mScale) ? 1 : mScale; } set { mScale = value; } }
+
+		protected IfcCartesianTransformationOperator() : base() { }
+		protected IfcCartesianTransformationOperator(IfcCartesianPoint localOrigin) : base(localOrigin.Database) { mLocalOrigin = localOrigin; }
+		protected IfcCartesianTransformationOperator(DatabaseIfc db, IfcCartesianTransformationOperator o, DuplicateOptions options) : base(db, o, options)
+		{
+			if (o.mAxis1 != null)
+				mAxis1 = db.Factory.Duplicate(o.mAxis1, options);
+			if (o.mAxis2 != null)
+				mAxis2 = db.Factory.Duplicate(o.mAxis2, options);
+			mLocalOrigin = db.Factory.Duplicate(o.mLocalOrigin, options);
+			mScale = o.mScale;
+		}
+		/// <summary>
+		/// The operator as a transform: the normalised axes as columns, scaled, then the origin.
+		/// </summary>
+		public virtual Transform Transform()
+		{
+			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = Vector3d.CrossProduct(x, y);
+			Point3d o = mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location;
+			return compose(x, y, z, o, Scale, Scale, Scale);
+		}
+		protected static Transform compose(Vector3d x, Vector3d y, Vector3d z, Point3d o, double s1, double s2, double s3)
+		{
+			x.Unitize();
+			y.Unitize();
+			z.Unitize();
+			Transform t = Rhino.Geometry.Transform.Identity;
+			t.M00 = x.X * s1; t.M01 = y.X * s2; t.M02 = z.X * s3; t.M03 = o.X;
+			t.M10 = x.Y * s1; t.M11 = y.Y * s2; t.M12 = z.Y * s3; t.M13 = o.Y;
+			t.M20 = x.Z * s1; t.M21 = y.Z * s2; t.M22 = z.Z * s3; t.M23 = o.Z;
+			return t;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return GeometryStep.Link(mAxis1) + "," + GeometryStep.Link(mAxis2) + ",#" + mLocalOrigin.StepId + "," + ParserSTEP.DoubleOptionalToString(mScale);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mAxis1 = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mAxis2 = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mLocalOrigin = GeometryStep.Link<IfcCartesianPoint>(str, ref pos, len, dictionary);
+			mScale = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcCartesianTransformationOperator2D : IfcCartesianTransformationOperator
+	{
+		internal IfcCartesianTransformationOperator2D() : base() { }
+		internal IfcCartesianTransformationOperator2D(DatabaseIfc db, IfcCartesianTransformationOperator2D o, DuplicateOptions options) : base(db, o, options) { }
+		public IfcCartesianTransformationOperator2D(IfcCartesianPoint localOrigin) : base(localOrigin) { }
+	}
+	[Serializable]
+	public class IfcCartesianTransformationOperator2DnonUniform : IfcCartesianTransformationOperator2D
+	{
+		internal double mScale2 = double.NaN;
+		public double Scale2 { get { return double.IsNaN(mScale2) ? Scale : mScale2; } set { mScale2 = value; } }
+		internal IfcCartesianTransformationOperator2DnonUniform() : base() { }
+		internal IfcCartesianTransformationOperator2DnonUniform(DatabaseIfc db, IfcCartesianTransformationOperator2DnonUniform o, DuplicateOptions options) : base(db, o, options) { mScale2 = o.mScale2; }
+		public override Transform Transform()
+		{
+			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d;
+			return compose(x, y, Vector3d.ZAxis, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, Scale2, 1);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mScale2 = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcCartesianTransformationOperator3D : IfcCartesianTransformationOperator
+	{
+		internal IfcDirection mAxis3 = null;
+		public IfcDirection Axis3 { get { return mAxis3; } set { mAxis3 = value; } }
+
+		internal IfcCartesianTransformationOperator3D() : base() { }
+		internal IfcCartesianTransformationOperator3D(DatabaseIfc db, IfcCartesianTransformationOperator3D o, DuplicateOptions options) : base(db, o, options) { if (o.mAxis3 != null) mAxis3 = db.Factory.Duplicate(o.mAxis3, options); }
+		public IfcCartesianTransformationOperator3D(IfcCartesianPoint localOrigin) : base(localOrigin) { }
+		public IfcCartesianTransformationOperator3D(DatabaseIfc db) : base(new IfcCartesianPoint(db, 0, 0, 0)) { }
+		/// <summary>
+		/// The operator of a transform without shear: axes and a uniform scale are taken from its
+		/// columns, and left unset where they are the defaults.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D construct(DatabaseIfc db, Transform t, List<int> addedEntities)
+		{
+			Vector3d x = new Vector3d(t.M00, t.M10, t.M20), y = new Vector3d(t.M01, t.M11, t.M21), z = new Vector3d(t.M02, t.M12, t.M22);
+			double sx = x.Length, sy = y.Length, sz = z.Length, tol = 1e-9;
+			IfcCartesianPoint origin = new IfcCartesianPoint(db, new Point3d(t.M03, t.M13, t.M23), addedEntities);
+			IfcCartesianTransformationOperator3D result = (Math.Abs(sx - sy) > tol || Math.Abs(sx - sz) > tol) ? new IfcCartesianTransformationOperator3DnonUniform(origin) { mScale2 = sy, mScale3 = sz } : new IfcCartesianTransformationOperator3D(origin);
+			if (Math.Abs(sx - 1) > tol)
+				result.mScale = sx;
+			x.Unitize();
+			y.Unitize();
+			z.Unitize();
+			if ((x - Vector3d.XAxis).Length > tol)
+				result.mAxis1 = new IfcDirection(db, x, addedEntities);
+			if ((y - Vector3d.YAxis).Length > tol)
+				result.mAxis2 = new IfcDirection(db, y, addedEntities);
+			if ((z - Vector3d.ZAxis).Length > tol)
+				result.mAxis3 = new IfcDirection(db, z, addedEntities);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
+		public override Transform Transform()
+		{
+			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.CrossProduct(x, y) : mAxis3.Vector3d;
+			return compose(x, y, z, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, scale2(), scale3());
+		}
+		protected virtual double scale2() { return Scale; }
+		protected virtual double scale3() { return Scale; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis3); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAxis3 = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcCartesianTransformationOperator3DnonUniform : IfcCartesianTransformationOperator3D
+	{
+		internal double mScale2 = double.NaN, mScale3 = double.NaN;
+		public new double Scale2 { get { return double.IsNaN(mScale2) ? Scale : mScale2; } set { mScale2 = value; } }
+		public new double Scale3 { get { return double.IsNaN(mScale3) ? Scale : mScale3; } set { mScale3 = value; } }
+
+		internal IfcCartesianTransformationOperator3DnonUniform() : base() { }
+		internal IfcCartesianTransformationOperator3DnonUniform(DatabaseIfc db, IfcCartesianTransformationOperator3DnonUniform o, DuplicateOptions options) : base(db, o, options) { mScale2 = o.mScale2; mScale3 = o.mScale3; }
+		public IfcCartesianTransformationOperator3DnonUniform(IfcCartesianPoint localOrigin) : base(localOrigin) { }
+		protected override double scale2() { return double.IsNaN(mScale2) ? Scale : mScale2; }
+		protected override double scale3() { return double.IsNaN(mScale3) ? Scale : mScale3; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2) + "," + ParserSTEP.DoubleOptionalToString(mScale3); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mScale2 = ParserSTEP.StripDouble(str, ref pos, len);
+			mScale3 = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+}
+namespace ZenviNia.Ifc
+{
+	public interface IfcCurveMeasureSelect { double Measure { get; } } // IfcLengthMeasure, IfcParameterValue
+	public interface IfcSegmentIndexSelect { List<int> Indices { get; } } // IfcLineIndex, IfcArcIndex
+	[Serializable]
+	public class IfcLineIndex : IfcSegmentIndexSelect
+	{
+		private List<int> mIndices = new List<int>();
+		public List<int> Indices { get { return mIndices; } }
+		public IfcLineIndex(IEnumerable<int> indices) { mIndices.AddRange(indices); }
+		public override string ToString() { return "IFCLINEINDEX(" + string.Join(",", mIndices) + ")"; }
+	}
+	[Serializable]
+	public class IfcArcIndex : IfcSegmentIndexSelect
+	{
+		private List<int> mIndices = new List<int>();
+		public List<int> Indices { get { return mIndices; } }
+		public IfcArcIndex(int a, int b, int c) { mIndices.AddRange(new int[] { a, b, c }); }
+		public override string ToString() { return "IFCARCINDEX(" + string.Join(",", mIndices) + ")"; }
+	}
+	/// <summary>
+	/// A trimming point: a cartesian point, a parameter value, or both.
+	/// </summary>
+	[Serializable]
+	public class IfcTrimmingSelect
+	{
+		internal double mParameterValue = double.NaN;
+		internal IfcCartesianPoint mCartesianPoint = null;
+		public double ParameterValue { get { return mParameterValue; } set { mParameterValue = value; } }
+		public IfcCartesianPoint CartesianPoint { get { return mCartesianPoint; } set { mCartesianPoint = value; } }
+		public IfcTrimmingSelect() { }
+		public IfcTrimmingSelect(double parameterValue) { mParameterValue = parameterValue; }
+		public IfcTrimmingSelect(IfcCartesianPoint point) { mCartesianPoint = point; }
+		public IfcTrimmingSelect(double parameterValue, IfcCartesianPoint point) { mParameterValue = parameterValue; mCartesianPoint = point; }
+		internal string STEPString(ReleaseVersion release)
+		{
+			List<string> members = new List<string>();
+			if (mCartesianPoint != null)
+				members.Add("#" + mCartesianPoint.StepId);
+			if (!double.IsNaN(mParameterValue))
+				members.Add("IFCPARAMETERVALUE(" + ParserSTEP.DoubleToString(mParameterValue) + ")");
+			return "(" + string.Join(",", members) + ")";
+		}
+		internal static IfcTrimmingSelect Parse(string field, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			IfcTrimmingSelect result = new IfcTrimmingSelect();
+			foreach (string member in ParserSTEP.SplitList(field))
+			{
+				if (member.StartsWith("#"))
+				{
+					BaseClassIfc b = null;
+					dictionary.TryGetValue(ParserSTEP.ParseLink(member), out b);
+					result.mCartesianPoint = b as IfcCartesianPoint;
+				}
+				else
+				{
+					int i = member.IndexOf('(');
+					string value = i < 0 ? member : member.Substring(i + 1, member.Length - i - 2);
+					result.mParameterValue = ParserSTEP.ParseDouble(value);
+				}
+			}
+			return result;
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcCurve : IfcGeometricRepresentationItem, IfcGeometricSetSelect
+	{
+		protected IfcCurve() : base() { }
+		protected IfcCurve(DatabaseIfc db) : base(db) { }
+		protected IfcCurve(DatabaseIfc db, IfcCurve c, DuplicateOptions options) : base(db, c, options) { }
+		/// <summary>
+		/// The curve as Rhino geometry; null where it has none.
+		/// </summary>
+		internal virtual Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
+		/// <summary>
+		/// The part of the curve between two of its parameters.
+		/// </summary>
+		internal Curve GetCurve(double start, double end, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve c = GetCurve(options, cache);
+			if (c == null)
+				return null;
+			return c.Trim(start, end);
+		}
+	}
+	[Serializable]
+	public abstract class IfcBoundedCurve : IfcCurve
+	{
+		protected IfcBoundedCurve() : base() { }
+		protected IfcBoundedCurve(DatabaseIfc db) : base(db) { }
+		protected IfcBoundedCurve(DatabaseIfc db, IfcBoundedCurve c, DuplicateOptions options) : base(db, c, options) { }
+	}
+	[Serializable]
+	public class IfcLine : IfcCurve
+	{
+		internal IfcCartesianPoint mPnt = null;
+		internal IfcVector mDir = null;
+		public IfcCartesianPoint Pnt { get { return mPnt; } set { mPnt = value; } }
+		public IfcVector Dir { get { return mDir; } set { mDir = value; } }
+
+		internal IfcLine() : base() { }
+		internal IfcLine(DatabaseIfc db, IfcLine l, DuplicateOptions options) : base(db, l, options) { mPnt = db.Factory.Duplicate(l.mPnt, options); mDir = db.Factory.Duplicate(l.mDir, options); }
+		public IfcLine(IfcCartesianPoint point, IfcVector dir) : base(point.Database) { mPnt = point; mDir = dir; }
+		/// <summary>
+		/// From the point to the point moved by the vector.
+		/// </summary>
+		public Line Line() { Point3d p = mPnt.Location; return new Line(p, p + mDir.Vector3d); }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new LineCurve(Line()); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPnt.StepId + ",#" + mDir.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPnt = GeometryStep.Link<IfcCartesianPoint>(str, ref pos, len, dictionary);
+			mDir = GeometryStep.Link<IfcVector>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public abstract class IfcConic : IfcCurve
+	{
+		internal IfcAxis2Placement mPosition = null;
+		public IfcAxis2Placement Position { get { return mPosition; } set { mPosition = value; } }
+		protected IfcConic() : base() { }
+		protected IfcConic(IfcAxis2Placement position) : base(position.Database) { mPosition = position; }
+		protected IfcConic(DatabaseIfc db, IfcConic c, DuplicateOptions options) : base(db, c, options) { mPosition = db.Factory.Duplicate(c.mPosition, options); }
+		internal Plane Plane() { return mPosition == null ? Rhino.Geometry.Plane.WorldXY : mPosition.Plane(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPosition = GeometryStep.Link<IfcAxis2Placement>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcCircle : IfcConic
+	{
+		internal double mRadius = 0;
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		internal IfcCircle() : base() { }
+		internal IfcCircle(DatabaseIfc db, IfcCircle c, DuplicateOptions options) : base(db, c, options) { mRadius = c.mRadius; }
+		public IfcCircle(IfcAxis2Placement position, double radius) : base(position) { mRadius = radius; }
+		public IfcCircle(DatabaseIfc db, double radius) : base(new IfcAxis2Placement2D(new IfcCartesianPoint(db, 0, 0))) { mRadius = radius; }
+		public Circle Circle() { return new Circle(Plane(), mRadius); }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle()); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcEllipse : IfcConic
+	{
+		internal double mSemiAxis1 = 0, mSemiAxis2 = 0;
+		public double SemiAxis1 { get { return mSemiAxis1; } set { mSemiAxis1 = value; } }
+		public double SemiAxis2 { get { return mSemiAxis2; } set { mSemiAxis2 = value; } }
+		internal IfcEllipse() : base() { }
+		internal IfcEllipse(DatabaseIfc db, IfcEllipse e, DuplicateOptions options) : base(db, e, options) { mSemiAxis1 = e.mSemiAxis1; mSemiAxis2 = e.mSemiAxis2; }
+		public IfcEllipse(IfcAxis2Placement position, double semiAxis1, double semiAxis2) : base(position) { mSemiAxis1 = semiAxis1; mSemiAxis2 = semiAxis2; }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new Ellipse(Plane(), mSemiAxis1, mSemiAxis2).ToNurbsCurve(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mSemiAxis1) + "," + formatLength(mSemiAxis2); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mSemiAxis1 = ParserSTEP.StripDouble(str, ref pos, len);
+			mSemiAxis2 = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a curve in the frame of its position.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcSpiral : IfcCurve
+	{
+		internal IfcAxis2Placement mPosition = null;
+		public IfcAxis2Placement Position { get { return mPosition; } set { mPosition = value; } }
+		protected IfcSpiral() : base() { }
+		protected IfcSpiral(IfcAxis2Placement position) : base(position.Database) { mPosition = position; }
+		protected IfcSpiral(DatabaseIfc db, IfcSpiral s, DuplicateOptions options) : base(db, s, options) { if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPosition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPosition = GeometryStep.Link<IfcAxis2Placement>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcClothoid : IfcSpiral
+	{
+		internal double mClothoidConstant = 0;
+		public double ClothoidConstant { get { return mClothoidConstant; } set { mClothoidConstant = value; } }
+		internal IfcClothoid() : base() { }
+		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
+		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mClothoidConstant); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mClothoidConstant = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcPolyline : IfcBoundedCurve
+	{
+		internal LIST<IfcCartesianPoint> mPoints = new LIST<IfcCartesianPoint>();
+		public LIST<IfcCartesianPoint> Points { get { return mPoints; } }
+
+		internal IfcPolyline() : base() { }
+		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcPolyline(IEnumerable<IfcCartesianPoint> points) : base(points.First().Database) { mPoints.AddRange(points); }
+		public IfcPolyline(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x))); }
+		internal IfcPolyline(DatabaseIfc db, Polyline polyline, List<int> addedEntities) : base(db)
+		{
+			mPoints.AddRange(polyline.Select(x => new IfcCartesianPoint(db, x, addedEntities)));
+			addedEntities.Add(StepId);
+		}
+		public Polyline Polyline() { return new Polyline(mPoints.Select(x => x.Location)); }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new PolylineCurve(Polyline()); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPoints); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPoints.AddRange(GeometryStep.Links<IfcCartesianPoint>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcCartesianPoint p in mPoints)
+				result.AddRange(p.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcIndexedPolyCurve : IfcBoundedCurve
+	{
+		internal IfcCartesianPointList mPoints = null;
+		internal List<IfcSegmentIndexSelect> mSegments = new List<IfcSegmentIndexSelect>();
+		internal IfcLogicalEnum mSelfIntersect = IfcLogicalEnum.UNKNOWN;
+		public IfcCartesianPointList Points { get { return mPoints; } set { mPoints = value; } }
+		public List<IfcSegmentIndexSelect> Segments { get { return mSegments; } }
+		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+
+		internal IfcIndexedPolyCurve() : base() { }
+		internal IfcIndexedPolyCurve(DatabaseIfc db, IfcIndexedPolyCurve c, DuplicateOptions options) : base(db, c, options) { mPoints = db.Factory.Duplicate(c.mPoints, options); mSegments.AddRange(c.mSegments); mSelfIntersect = c.mSelfIntersect; }
+		public IfcIndexedPolyCurve(IfcCartesianPointList points) : base(points.Database) { mPoints = points; }
+		public IfcIndexedPolyCurve(IfcCartesianPointList points, IEnumerable<IfcSegmentIndexSelect> segments) : base(points.Database) { mPoints = points; mSegments.AddRange(segments); }
+		/// <summary>
+		/// Without segments the points are joined in order; an arc index gives the arc through
+		/// its three points.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Point3d> points = mPoints.Points();
+			if (mSegments.Count == 0)
+				return new PolylineCurve(points);
+			PolyCurve result = new PolyCurve();
+			foreach (IfcSegmentIndexSelect segment in mSegments)
+			{
+				List<int> indices = segment.Indices;
+				if (segment is IfcArcIndex)
+					result.Append(new ArcCurve(new Arc(points[indices[0] - 1], points[indices[1] - 1], points[indices[2] - 1])));
+				else
+					result.Append(new PolylineCurve(indices.Select(x => points[x - 1])));
+			}
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.Logical(mSelfIntersect);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPoints = GeometryStep.Link<IfcCartesianPointList>(str, ref pos, len, dictionary);
+			foreach (string segment in ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)))
+			{
+				int i = segment.IndexOf('(');
+				List<int> indices = ParserSTEP.SplitList(segment.Substring(i)).ConvertAll(x => int.Parse(x));
+				if (segment.StartsWith("IFCARCINDEX", StringComparison.OrdinalIgnoreCase))
+					mSegments.Add(new IfcArcIndex(indices[0], indices[1], indices[2]));
+				else
+					mSegments.Add(new IfcLineIndex(indices));
+			}
+			mSelfIntersect = GeometryStep.ParseLogical(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcTrimmedCurve : IfcBoundedCurve
+	{
+		internal IfcCurve mBasisCurve = null;
+		internal IfcTrimmingSelect mTrim1 = new IfcTrimmingSelect(), mTrim2 = new IfcTrimmingSelect();
+		internal bool mSenseAgreement = true;
+		internal IfcTrimmingPreference mMasterRepresentation = IfcTrimmingPreference.PARAMETER;
+		public IfcCurve BasisCurve { get { return mBasisCurve; } set { mBasisCurve = value; } }
+		public IfcTrimmingSelect Trim1 { get { return mTrim1; } set { mTrim1 = value; } }
+		public IfcTrimmingSelect Trim2 { get { return mTrim2; } set { mTrim2 = value; } }
+		public bool SenseAgreement { get { return mSenseAgreement; } set { mSenseAgreement = value; } }
+		public IfcTrimmingPreference MasterRepresentation { get { return mMasterRepresentation; } set { mMasterRepresentation = value; } }
+
+		internal IfcTrimmedCurve() : base() { }
+		internal IfcTrimmedCurve(DatabaseIfc db, IfcTrimmedCurve c, DuplicateOptions options) : base(db, c, options)
+		{
+			mBasisCurve = db.Factory.Duplicate(c.mBasisCurve, options);
+			mTrim1 = new IfcTrimmingSelect(c.mTrim1.mParameterValue, c.mTrim1.mCartesianPoint == null ? null : db.Factory.Duplicate(c.mTrim1.mCartesianPoint, options));
+			mTrim2 = new IfcTrimmingSelect(c.mTrim2.mParameterValue, c.mTrim2.mCartesianPoint == null ? null : db.Factory.Duplicate(c.mTrim2.mCartesianPoint, options));
+			mSenseAgreement = c.mSenseAgreement;
+			mMasterRepresentation = c.mMasterRepresentation;
+		}
+		public IfcTrimmedCurve(IfcCurve basis, IfcTrimmingSelect trim1, IfcTrimmingSelect trim2, bool senseAgreement, IfcTrimmingPreference master) : base(basis.Database)
+		{
+			mBasisCurve = basis;
+			mTrim1 = trim1;
+			mTrim2 = trim2;
+			mSenseAgreement = senseAgreement;
+			mMasterRepresentation = master;
+		}
+		/// <summary>
+		/// An arc as a trimmed circle: the parameters are the angles of its ends, in the plane
+		/// angle unit of the database, with the end points as well.
+		/// </summary>
+		public IfcTrimmedCurve(DatabaseIfc db, Arc arc, bool senseAgreement) : base(db)
+		{
+			Plane plane = arc.Plane;
+			if (!senseAgreement)
+				plane.Flip();
+			mBasisCurve = new IfcCircle(new IfcAxis2Placement3D(db, new Plane(arc.Center, plane.XAxis, plane.YAxis)), arc.Radius);
+			double scale = db.ScaleAngle <= 0 ? 1 : db.ScaleAngle;
+			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.EndAngle : 2 * Math.PI - arc.EndAngle;
+			mTrim1 = new IfcTrimmingSelect(a0 / scale, new IfcCartesianPoint(db, arc.StartPoint));
+			mTrim2 = new IfcTrimmingSelect(a1 / scale, new IfcCartesianPoint(db, arc.EndPoint));
+			mSenseAgreement = senseAgreement;
+			mMasterRepresentation = IfcTrimmingPreference.PARAMETER;
+		}
+		internal bool GetSenseAgreement() { return mSenseAgreement; }
+		/// <summary>
+		/// The arc of a trimmed circle, running in the direction of the curve.
+		/// </summary>
+		internal bool tryGetArc(out Arc arc, double tol)
+		{
+			arc = Arc.Unset;
+			IfcCircle circle = mBasisCurve as IfcCircle;
+			if (circle == null || double.IsNaN(mTrim1.mParameterValue) || double.IsNaN(mTrim2.mParameterValue))
+				return false;
+			double scale = mDatabase == null || mDatabase.ScaleAngle <= 0 ? 1 : mDatabase.ScaleAngle;
+			double a0 = mTrim1.mParameterValue * scale, a1 = mTrim2.mParameterValue * scale;
+			Plane plane = circle.Plane();
+			if (!mSenseAgreement)
+			{
+				plane.Flip();
+				a0 = 2 * Math.PI - a0;
+				a1 = 2 * Math.PI - a1;
+			}
+			while (a1 <= a0 + tol)
+				a1 += 2 * Math.PI;
+			arc = new Arc(new Circle(plane, circle.Radius), new Interval(a0, a1));
+			return arc.IsValid;
+		}
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Arc arc;
+			if (tryGetArc(out arc, options.Tolerance))
+				return new ArcCurve(arc);
+			Curve basis = mBasisCurve.GetCurve(options, cache);
+			if (basis == null)
+				return null;
+			double t0, t1;
+			if (mTrim1.mCartesianPoint != null && mTrim2.mCartesianPoint != null && (mMasterRepresentation == IfcTrimmingPreference.CARTESIAN || double.IsNaN(mTrim1.mParameterValue) || double.IsNaN(mTrim2.mParameterValue)))
+			{
+				if (mBasisCurve is IfcLine)
+					return new LineCurve(mTrim1.mCartesianPoint.Location, mTrim2.mCartesianPoint.Location);
+				basis.ClosestPoint(mTrim1.mCartesianPoint.Location, out t0);
+				basis.ClosestPoint(mTrim2.mCartesianPoint.Location, out t1);
+			}
+			else
+			{
+				t0 = mTrim1.mParameterValue;
+				t1 = mTrim2.mParameterValue;
+				IfcLine line = mBasisCurve as IfcLine;
+				if (line != null)
+				{
+					Line l = line.Line();
+					return new LineCurve(l.PointAt(t0), l.PointAt(t1));
+				}
+			}
+			Curve result = mSenseAgreement ? basis.Trim(t0, t1) : basis.Trim(t1, t0);
+			if (result != null && !mSenseAgreement)
+				result.Reverse();
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "#" + mBasisCurve.StepId + "," + mTrim1.STEPString(release) + "," + mTrim2.STEPString(release) + "," + ParserSTEP.BoolToString(mSenseAgreement) + "," + GeometryStep.Enum(mMasterRepresentation);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mTrim1 = IfcTrimmingSelect.Parse(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mTrim2 = IfcTrimmingSelect.Parse(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mSenseAgreement = ParserSTEP.StripBool(str, ref pos, len);
+			mMasterRepresentation = GeometryStep.ParseEnum(str, ref pos, len, IfcTrimmingPreference.UNSPECIFIED);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: the common supertype of composite curve segments and curve segments. Before
+	/// IFC4X3 a composite curve segment is a geometric representation item with the same
+	/// attributes.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcSegment : IfcGeometricRepresentationItem
+	{
+		internal IfcTransitionCode mTransition = IfcTransitionCode.CONTINUOUS;
+		public IfcTransitionCode Transition { get { return mTransition; } set { mTransition = value; } }
+		protected IfcSegment() : base() { }
+		protected IfcSegment(DatabaseIfc db, IfcTransitionCode transition) : base(db) { mTransition = transition; }
+		protected IfcSegment(DatabaseIfc db, IfcSegment s, DuplicateOptions options) : base(db, s, options) { mTransition = s.mTransition; }
+		internal abstract Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache);
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Enum(mTransition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mTransition = GeometryStep.ParseEnum(str, ref pos, len, IfcTransitionCode.CONTINUOUS);
+		}
+	}
+	[Serializable]
+	public class IfcCompositeCurveSegment : IfcSegment
+	{
+		internal bool mSameSense = true;
+		internal IfcCurve mParentCurve = null;
+		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
+		public IfcCurve ParentCurve { get { return mParentCurve; } set { mParentCurve = value; } }
+
+		internal IfcCompositeCurveSegment() : base() { }
+		internal IfcCompositeCurveSegment(DatabaseIfc db, IfcCompositeCurveSegment s, DuplicateOptions options) : base(db, s, options) { mSameSense = s.mSameSense; mParentCurve = db.Factory.Duplicate(s.mParentCurve, options); }
+		public IfcCompositeCurveSegment(IfcTransitionCode transition, bool sameSense, IfcCurve parentCurve) : base(parentCurve.Database, transition) { mSameSense = sameSense; mParentCurve = parentCurve; }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve c = mParentCurve.GetCurve(options, cache);
+			if (c != null && !mSameSense)
+				c.Reverse();
+			return c;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mSameSense) + ",#" + mParentCurve.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mSameSense = ParserSTEP.StripBool(str, ref pos, len);
+			mParentCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a part of a parent curve, from SegmentStart over SegmentLength, placed by Placement.
+	/// </summary>
+	[Serializable]
+	public class IfcCurveSegment : IfcSegment
+	{
+		internal IfcPlacement mPlacement = null;
+		internal double mSegmentStart = 0, mSegmentLength = 0;
+		internal IfcCurve mParentCurve = null;
+		public IfcPlacement Placement { get { return mPlacement; } set { mPlacement = value; } }
+		public double SegmentStart { get { return mSegmentStart; } set { mSegmentStart = value; } }
+		public double SegmentLength { get { return mSegmentLength; } set { mSegmentLength = value; } }
+		public IfcCurve ParentCurve { get { return mParentCurve; } set { mParentCurve = value; } }
+
+		internal IfcCurveSegment() : base() { }
+		internal IfcCurveSegment(DatabaseIfc db, IfcCurveSegment s, DuplicateOptions options) : base(db, s, options)
+		{
+			mPlacement = db.Factory.Duplicate(s.mPlacement, options);
+			mSegmentStart = s.mSegmentStart;
+			mSegmentLength = s.mSegmentLength;
+			mParentCurve = db.Factory.Duplicate(s.mParentCurve, options);
+		}
+		public IfcCurveSegment(IfcTransitionCode transition, IfcPlacement placement, double segmentStart, double segmentLength, IfcCurve parentCurve) : base(placement.Database, transition)
+		{
+			mPlacement = placement;
+			mSegmentStart = segmentStart;
+			mSegmentLength = segmentLength;
+			mParentCurve = parentCurve;
+		}
+		/// <summary>
+		/// The part of the parent curve moved from its start onto the placement.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve parent = mParentCurve.GetCurve(options, cache);
+			if (parent == null)
+				return null;
+			double t0, t1;
+			if (!parent.LengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength), out t0) || !parent.LengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength), out t1))
+				return null;
+			Curve c = parent.Trim(t0, t1);
+			if (c == null)
+				return null;
+			if (mSegmentLength < 0)
+				c.Reverse();
+			Plane from = new Plane(c.PointAtStart, c.TangentAtStart, Vector3d.CrossProduct(Vector3d.ZAxis, c.TangentAtStart));
+			c.Transform(mPlacement.Transform() * Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, from));
+			return c;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + ",#" + mPlacement.StepId + ",IFCLENGTHMEASURE(" + formatLength(mSegmentStart) + "),IFCLENGTHMEASURE(" + formatLength(mSegmentLength) + "),#" + mParentCurve.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPlacement = GeometryStep.Link<IfcPlacement>(str, ref pos, len, dictionary);
+			mSegmentStart = ParserSTEP.StripDouble(str, ref pos, len);
+			mSegmentLength = ParserSTEP.StripDouble(str, ref pos, len);
+			mParentCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcCompositeCurve : IfcBoundedCurve
+	{
+		internal LIST<IfcSegment> mSegments = new LIST<IfcSegment>();
+		internal IfcLogicalEnum mSelfIntersect = IfcLogicalEnum.UNKNOWN;
+		public LIST<IfcSegment> Segments { get { return mSegments; } }
+		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+
+		internal IfcCompositeCurve() : base() { }
+		internal IfcCompositeCurve(DatabaseIfc db, IfcCompositeCurve c, DuplicateOptions options) : base(db, c, options) { mSegments.AddRange(c.mSegments.Select(x => db.Factory.Duplicate(x, options))); mSelfIntersect = c.mSelfIntersect; }
+		public IfcCompositeCurve(IEnumerable<IfcSegment> segments) : base(segments.First().Database) { mSegments.AddRange(segments); }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			PolyCurve result = new PolyCurve();
+			foreach (IfcSegment segment in mSegments)
+			{
+				Curve c = segment.GetCurve(options, cache);
+				if (c != null)
+					result.Append(c);
+			}
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mSegments) + "," + GeometryStep.Logical(mSelfIntersect); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSegments.AddRange(GeometryStep.Links<IfcSegment>(str, ref pos, len, dictionary));
+			mSelfIntersect = GeometryStep.ParseLogical(str, ref pos, len);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcSegment s in mSegments)
+				result.AddRange(s.Extract<T>());
+			return result;
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a horizontal curve (BaseCurve) with the heights of its segments.
+	/// </summary>
+	[Serializable]
+	public class IfcGradientCurve : IfcCompositeCurve
+	{
+		internal IfcBoundedCurve mBaseCurve = null;
+		internal IfcPlacement mEndPoint = null;
+		public IfcBoundedCurve BaseCurve { get { return mBaseCurve; } set { mBaseCurve = value; } }
+		public IfcPlacement EndPoint { get { return mEndPoint; } set { mEndPoint = value; } }
+		internal IfcGradientCurve() : base() { }
+		internal IfcGradientCurve(DatabaseIfc db, IfcGradientCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
+		public IfcGradientCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mBaseCurve = GeometryStep.Link<IfcBoundedCurve>(str, ref pos, len, dictionary);
+			mEndPoint = GeometryStep.Link<IfcPlacement>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a curve (BaseCurve) with the cant of its segments.
+	/// </summary>
+	[Serializable]
+	public class IfcSegmentedReferenceCurve : IfcCompositeCurve
+	{
+		internal IfcBoundedCurve mBaseCurve = null;
+		internal IfcPlacement mEndPoint = null;
+		public IfcBoundedCurve BaseCurve { get { return mBaseCurve; } set { mBaseCurve = value; } }
+		public IfcPlacement EndPoint { get { return mEndPoint; } set { mEndPoint = value; } }
+		internal IfcSegmentedReferenceCurve() : base() { }
+		internal IfcSegmentedReferenceCurve(DatabaseIfc db, IfcSegmentedReferenceCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
+		public IfcSegmentedReferenceCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mBaseCurve = GeometryStep.Link<IfcBoundedCurve>(str, ref pos, len, dictionary);
+			mEndPoint = GeometryStep.Link<IfcPlacement>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public abstract class IfcBSplineCurve : IfcBoundedCurve
+	{
+		internal int mDegree = 0;
+		internal LIST<IfcCartesianPoint> mControlPointsList = new LIST<IfcCartesianPoint>();
+		internal IfcBSplineCurveForm mCurveForm = IfcBSplineCurveForm.UNSPECIFIED;
+		internal IfcLogicalEnum mClosedCurve = IfcLogicalEnum.UNKNOWN, mSelfIntersect = IfcLogicalEnum.UNKNOWN;
+		public int Degree { get { return mDegree; } set { mDegree = value; } }
+		public LIST<IfcCartesianPoint> ControlPointsList { get { return mControlPointsList; } }
+		public IfcBSplineCurveForm CurveForm { get { return mCurveForm; } set { mCurveForm = value; } }
+		public IfcLogicalEnum ClosedCurve { get { return mClosedCurve; } set { mClosedCurve = value; } }
+		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+
+		protected IfcBSplineCurve() : base() { }
+		protected IfcBSplineCurve(DatabaseIfc db, int degree, IEnumerable<IfcCartesianPoint> controlPoints) : base(db) { mDegree = degree; mControlPointsList.AddRange(controlPoints); }
+		protected IfcBSplineCurve(DatabaseIfc db, IfcBSplineCurve c, DuplicateOptions options) : base(db, c, options)
+		{
+			mDegree = c.mDegree;
+			mControlPointsList.AddRange(c.mControlPointsList.Select(x => db.Factory.Duplicate(x, options)));
+			mCurveForm = c.mCurveForm;
+			mClosedCurve = c.mClosedCurve;
+			mSelfIntersect = c.mSelfIntersect;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return mDegree + "," + GeometryStep.Links(mControlPointsList) + "," + GeometryStep.Enum(mCurveForm) + "," + GeometryStep.Logical(mClosedCurve) + "," + GeometryStep.Logical(mSelfIntersect);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDegree = ParserSTEP.StripInt(str, ref pos, len);
+			mControlPointsList.AddRange(GeometryStep.Links<IfcCartesianPoint>(str, ref pos, len, dictionary));
+			mCurveForm = GeometryStep.ParseEnum(str, ref pos, len, IfcBSplineCurveForm.UNSPECIFIED);
+			mClosedCurve = GeometryStep.ParseLogical(str, ref pos, len);
+			mSelfIntersect = GeometryStep.ParseLogical(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcBSplineCurveWithKnots : IfcBSplineCurve
+	{
+		internal List<int> mKnotMultiplicities = new List<int>();
+		internal List<double> mKnots = new List<double>();
+		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;
+		public List<int> KnotMultiplicities { get { return mKnotMultiplicities; } }
+		public List<double> Knots { get { return mKnots; } }
+		public IfcKnotType KnotSpec { get { return mKnotSpec; } set { mKnotSpec = value; } }
+
+		internal IfcBSplineCurveWithKnots() : base() { }
+		internal IfcBSplineCurveWithKnots(DatabaseIfc db, IfcBSplineCurveWithKnots c, DuplicateOptions options) : base(db, c, options) { mKnotMultiplicities.AddRange(c.mKnotMultiplicities); mKnots.AddRange(c.mKnots); mKnotSpec = c.mKnotSpec; }
+		public IfcBSplineCurveWithKnots(int degree, IEnumerable<IfcCartesianPoint> controlPoints, IEnumerable<int> multiplicities, IEnumerable<double> knots, IfcKnotType knotSpec) : base(controlPoints.First().Database, degree, controlPoints)
+		{
+			mKnotMultiplicities.AddRange(multiplicities);
+			mKnots.AddRange(knots);
+			mKnotSpec = knotSpec;
+		}
+		/// <summary>
+		/// Rhino's knot vector leaves out the first and last knot of the full vector.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcRationalBSplineCurveWithKnots rational = this as IfcRationalBSplineCurveWithKnots;
+			NurbsCurve nc = new NurbsCurve(3, rational != null, mDegree + 1, mControlPointsList.Count);
+			for (int i = 0; i < mControlPointsList.Count; i++)
+			{
+				if (rational != null)
+					nc.Points.SetPoint(i, mControlPointsList[i].Location, rational.mWeightsData[i]);
+				else
+					nc.Points.SetPoint(i, mControlPointsList[i].Location);
+			}
+			List<double> knots = new List<double>();
+			for (int i = 0; i < mKnots.Count; i++)
+				for (int j = 0; j < mKnotMultiplicities[i]; j++)
+					knots.Add(mKnots[i]);
+			for (int i = 1; i < knots.Count - 1 && i - 1 < nc.Knots.Count; i++)
+				nc.Knots[i - 1] = knots[i];
+			return nc;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mKnotMultiplicities) + "," + GeometryStep.Doubles(mKnots) + "," + GeometryStep.Enum(mKnotSpec);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mKnotMultiplicities = ParserSTEP.StripListInt(str, ref pos, len);
+			mKnots = ParserSTEP.StripListDouble(str, ref pos, len);
+			mKnotSpec = GeometryStep.ParseEnum(str, ref pos, len, IfcKnotType.UNSPECIFIED);
+		}
+	}
+	[Serializable]
+	public class IfcRationalBSplineCurveWithKnots : IfcBSplineCurveWithKnots
+	{
+		internal List<double> mWeightsData = new List<double>();
+		public List<double> WeightsData { get { return mWeightsData; } }
+		internal IfcRationalBSplineCurveWithKnots() : base() { }
+		internal IfcRationalBSplineCurveWithKnots(DatabaseIfc db, IfcRationalBSplineCurveWithKnots c, DuplicateOptions options) : base(db, c, options) { mWeightsData.AddRange(c.mWeightsData); }
+		public IfcRationalBSplineCurveWithKnots(int degree, IEnumerable<IfcCartesianPoint> controlPoints, IEnumerable<int> multiplicities, IEnumerable<double> knots, IfcKnotType knotSpec, IEnumerable<double> weights)
+			: base(degree, controlPoints, multiplicities, knots, knotSpec) { mWeightsData.AddRange(weights); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Doubles(mWeightsData); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mWeightsData = ParserSTEP.StripListDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a point given by its distance along a curve and its offsets from there.
+	/// </summary>
+	[Serializable]
+	public class IfcPointByDistanceExpression : IfcPoint
+	{
+		internal double mDistanceAlong = 0, mOffsetLateral = double.NaN, mOffsetVertical = double.NaN, mOffsetLongitudinal = double.NaN;
+		internal IfcCurve mBasisCurve = null;
+		public double DistanceAlong { get { return mDistanceAlong; } set { mDistanceAlong = value; } }
+		public double OffsetLateral { get { return mOffsetLateral; } set { mOffsetLateral = value; } }
+		public double OffsetVertical { get { return mOffsetVertical; } set { mOffsetVertical = value; } }
+		public double OffsetLongitudinal { get { return mOffsetLongitudinal; } set { mOffsetLongitudinal = value; } }
+		public IfcCurve BasisCurve { get { return mBasisCurve; } set { mBasisCurve = value; } }
+
+		internal IfcPointByDistanceExpression() : base() { }
+		internal IfcPointByDistanceExpression(DatabaseIfc db, IfcPointByDistanceExpression p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDistanceAlong = p.mDistanceAlong;
+			mOffsetLateral = p.mOffsetLateral;
+			mOffsetVertical = p.mOffsetVertical;
+			mOffsetLongitudinal = p.mOffsetLongitudinal;
+			mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options);
+		}
+		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," +
+				ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal) + ",#" + mBasisCurve.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDistanceAlong = ParserSTEP.StripDouble(str, ref pos, len);
+			mOffsetLateral = ParserSTEP.StripDouble(str, ref pos, len);
+			mOffsetVertical = ParserSTEP.StripDouble(str, ref pos, len);
+			mOffsetLongitudinal = ParserSTEP.StripDouble(str, ref pos, len);
+			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public abstract class IfcOffsetCurve : IfcCurve
+	{
+		internal IfcCurve mBasisCurve = null;
+		public IfcCurve BasisCurve { get { return mBasisCurve; } set { mBasisCurve = value; } }
+		protected IfcOffsetCurve() : base() { }
+		protected IfcOffsetCurve(IfcCurve basisCurve) : base(basisCurve.Database) { mBasisCurve = basisCurve; }
+		protected IfcOffsetCurve(DatabaseIfc db, IfcOffsetCurve c, DuplicateOptions options) : base(db, c, options) { mBasisCurve = db.Factory.Duplicate(c.mBasisCurve, options); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisCurve.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcOffsetCurveByDistances : IfcOffsetCurve
+	{
+		internal LIST<IfcPointByDistanceExpression> mOffsetValues = new LIST<IfcPointByDistanceExpression>();
+		internal string mTag = "";
+		public LIST<IfcPointByDistanceExpression> OffsetValues { get { return mOffsetValues; } }
+		public string Tag { get { return mTag; } set { mTag = value; } }
+		internal IfcOffsetCurveByDistances() : base() { }
+		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
+		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOffsetValues.AddRange(GeometryStep.Links<IfcPointByDistanceExpression>(str, ref pos, len, dictionary));
+			mTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+}
+namespace ZenviNia.Ifc
+{
+	[Serializable]
+	public abstract class IfcSurface : IfcGeometricRepresentationItem, IfcGeometricSetSelect, IfcSurfaceOrFaceSurface
+	{
+		protected IfcSurface() : base() { }
+		protected IfcSurface(DatabaseIfc db) : base(db) { }
+		protected IfcSurface(DatabaseIfc db, IfcSurface s, DuplicateOptions options) : base(db, s, options) { }
+	}
+	[Serializable]
+	public abstract class IfcElementarySurface : IfcSurface
+	{
+		internal IfcAxis2Placement3D mPosition = null;
+		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		protected IfcElementarySurface() : base() { }
+		protected IfcElementarySurface(IfcAxis2Placement3D position) : base(position.Database) { mPosition = position; }
+		protected IfcElementarySurface(DatabaseIfc db, IfcElementarySurface s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcPlane : IfcElementarySurface
+	{
+		internal IfcPlane() : base() { }
+		internal IfcPlane(DatabaseIfc db, IfcPlane p, DuplicateOptions options) : base(db, p, options) { }
+		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
+		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
+		public Plane Plane() { return mPosition.Plane(); }
+	}
+	[Serializable]
+	public class IfcCylindricalSurface : IfcElementarySurface
+	{
+		internal double mRadius = 0;
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		internal IfcCylindricalSurface() : base() { }
+		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
+		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcSphericalSurface : IfcElementarySurface
+	{
+		internal double mRadius = 0;
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		internal IfcSphericalSurface() : base() { }
+		internal IfcSphericalSurface(DatabaseIfc db, IfcSphericalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
+		public IfcSphericalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcToroidalSurface : IfcElementarySurface
+	{
+		internal double mMajorRadius = 0, mMinorRadius = 0;
+		public double MajorRadius { get { return mMajorRadius; } set { mMajorRadius = value; } }
+		public double MinorRadius { get { return mMinorRadius; } set { mMinorRadius = value; } }
+		internal IfcToroidalSurface() : base() { }
+		internal IfcToroidalSurface(DatabaseIfc db, IfcToroidalSurface s, DuplicateOptions options) : base(db, s, options) { mMajorRadius = s.mMajorRadius; mMinorRadius = s.mMinorRadius; }
+		public IfcToroidalSurface(IfcAxis2Placement3D position, double majorRadius, double minorRadius) : base(position) { mMajorRadius = majorRadius; mMinorRadius = minorRadius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mMajorRadius) + "," + formatLength(mMinorRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mMajorRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mMinorRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public abstract class IfcSweptSurface : IfcSurface
+	{
+		internal IfcProfileDef mSweptCurve = null;
+		internal IfcAxis2Placement3D mPosition = null;
+		public IfcProfileDef SweptCurve { get { return mSweptCurve; } set { mSweptCurve = value; } }
+		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		protected IfcSweptSurface() : base() { }
+		protected IfcSweptSurface(IfcProfileDef sweptCurve, IfcAxis2Placement3D position) : base(sweptCurve.Database) { mSweptCurve = sweptCurve; mPosition = position; }
+		protected IfcSweptSurface(DatabaseIfc db, IfcSweptSurface s, DuplicateOptions options) : base(db, s, options) { mSweptCurve = db.Factory.Duplicate(s.mSweptCurve, options); if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptCurve.StepId + "," + GeometryStep.Link(mPosition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSweptCurve = GeometryStep.Link<IfcProfileDef>(str, ref pos, len, dictionary);
+			mPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcSurfaceOfLinearExtrusion : IfcSweptSurface
+	{
+		internal IfcDirection mExtrudedDirection = null;
+		internal double mDepth = 0;
+		public IfcDirection ExtrudedDirection { get { return mExtrudedDirection; } set { mExtrudedDirection = value; } }
+		public double Depth { get { return mDepth; } set { mDepth = value; } }
+		internal IfcSurfaceOfLinearExtrusion() : base() { }
+		internal IfcSurfaceOfLinearExtrusion(DatabaseIfc db, IfcSurfaceOfLinearExtrusion s, DuplicateOptions options) : base(db, s, options) { mExtrudedDirection = db.Factory.Duplicate(s.mExtrudedDirection, options); mDepth = s.mDepth; }
+		public IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcDirection direction, double depth) : base(sweptCurve, position) { mExtrudedDirection = direction; mDepth = depth; }
+		/// <summary>
+		/// Extruded along the z axis of the position.
+		/// </summary>
+		public IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, double depth) : this(sweptCurve, position, new IfcDirection(sweptCurve.Database, 0, 0, 1), depth) { }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mExtrudedDirection.StepId + "," + formatLength(mDepth); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mExtrudedDirection = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+			mDepth = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcSurfaceOfRevolution : IfcSweptSurface
+	{
+		internal IfcAxis1Placement mAxisPosition = null;
+		public IfcAxis1Placement AxisPosition { get { return mAxisPosition; } set { mAxisPosition = value; } }
+		internal IfcSurfaceOfRevolution() : base() { }
+		internal IfcSurfaceOfRevolution(DatabaseIfc db, IfcSurfaceOfRevolution s, DuplicateOptions options) : base(db, s, options) { mAxisPosition = db.Factory.Duplicate(s.mAxisPosition, options); }
+		public IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcAxis1Placement axisPosition) : base(sweptCurve, position) { mAxisPosition = axisPosition; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mAxisPosition.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAxisPosition = GeometryStep.Link<IfcAxis1Placement>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public abstract class IfcBoundedSurface : IfcSurface
+	{
+		protected IfcBoundedSurface() : base() { }
+		protected IfcBoundedSurface(DatabaseIfc db) : base(db) { }
+		protected IfcBoundedSurface(DatabaseIfc db, IfcBoundedSurface s, DuplicateOptions options) : base(db, s, options) { }
+	}
+	[Serializable]
+	public class IfcCurveBoundedPlane : IfcBoundedSurface
+	{
+		internal IfcPlane mBasisSurface = null;
+		internal IfcCurve mOuterBoundary = null;
+		internal SET<IfcCurve> mInnerBoundaries = new SET<IfcCurve>();
+		public IfcPlane BasisSurface { get { return mBasisSurface; } set { mBasisSurface = value; } }
+		public IfcCurve OuterBoundary { get { return mOuterBoundary; } set { mOuterBoundary = value; } }
+		public SET<IfcCurve> InnerBoundaries { get { return mInnerBoundaries; } }
+		internal IfcCurveBoundedPlane() : base() { }
+		internal IfcCurveBoundedPlane(DatabaseIfc db, IfcCurveBoundedPlane p, DuplicateOptions options) : base(db, p, options)
+		{
+			mBasisSurface = db.Factory.Duplicate(p.mBasisSurface, options);
+			mOuterBoundary = db.Factory.Duplicate(p.mOuterBoundary, options);
+			mInnerBoundaries.AddRange(p.mInnerBoundaries.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcCurveBoundedPlane(IfcPlane basis, IfcCurve outer) : base(basis.Database) { mBasisSurface = basis; mOuterBoundary = outer; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisSurface.StepId + ",#" + mOuterBoundary.StepId + "," + GeometryStep.Links(mInnerBoundaries); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBasisSurface = GeometryStep.Link<IfcPlane>(str, ref pos, len, dictionary);
+			mOuterBoundary = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mInnerBoundaries.AddRange(GeometryStep.Links<IfcCurve>(str, ref pos, len, dictionary));
+		}
+	}
+	[Serializable]
+	public abstract class IfcBSplineSurface : IfcBoundedSurface
+	{
+		internal int mUDegree = 0, mVDegree = 0;
+		internal List<List<IfcCartesianPoint>> mControlPointsList = new List<List<IfcCartesianPoint>>();
+		internal IfcBSplineSurfaceForm mSurfaceForm = IfcBSplineSurfaceForm.UNSPECIFIED;
+		internal IfcLogicalEnum mUClosed = IfcLogicalEnum.UNKNOWN, mVClosed = IfcLogicalEnum.UNKNOWN, mSelfIntersect = IfcLogicalEnum.UNKNOWN;
+		public int UDegree { get { return mUDegree; } set { mUDegree = value; } }
+		public int VDegree { get { return mVDegree; } set { mVDegree = value; } }
+		public List<List<IfcCartesianPoint>> ControlPointsList { get { return mControlPointsList; } }
+		public IfcBSplineSurfaceForm SurfaceForm { get { return mSurfaceForm; } set { mSurfaceForm = value; } }
+		public IfcLogicalEnum UClosed { get { return mUClosed; } set { mUClosed = value; } }
+		public IfcLogicalEnum VClosed { get { return mVClosed; } set { mVClosed = value; } }
+		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+		protected IfcBSplineSurface() : base() { }
+		protected IfcBSplineSurface(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints) : base(db)
+		{
+			mUDegree = uDegree;
+			mVDegree = vDegree;
+			mControlPointsList.AddRange(controlPoints.Select(x => x.ToList()));
+		}
+		protected IfcBSplineSurface(DatabaseIfc db, IfcBSplineSurface s, DuplicateOptions options) : base(db, s, options)
+		{
+			mUDegree = s.mUDegree;
+			mVDegree = s.mVDegree;
+			mControlPointsList.AddRange(s.mControlPointsList.Select(x => x.Select(y => db.Factory.Duplicate(y, options)).ToList()));
+			mSurfaceForm = s.mSurfaceForm;
+			mUClosed = s.mUClosed;
+			mVClosed = s.mVClosed;
+			mSelfIntersect = s.mSelfIntersect;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return mUDegree + "," + mVDegree + ",(" + string.Join(",", mControlPointsList.Select(x => GeometryStep.Links(x))) + ")," + GeometryStep.Enum(mSurfaceForm) + "," +
+				GeometryStep.Logical(mUClosed) + "," + GeometryStep.Logical(mVClosed) + "," + GeometryStep.Logical(mSelfIntersect);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mUDegree = ParserSTEP.StripInt(str, ref pos, len);
+			mVDegree = ParserSTEP.StripInt(str, ref pos, len);
+			foreach (List<int> row in ParserSTEP.StripListListLink(str, ref pos, len))
+				mControlPointsList.Add(row.Select(x => dictionary[x] as IfcCartesianPoint).ToList());
+			mSurfaceForm = GeometryStep.ParseEnum(str, ref pos, len, IfcBSplineSurfaceForm.UNSPECIFIED);
+			mUClosed = GeometryStep.ParseLogical(str, ref pos, len);
+			mVClosed = GeometryStep.ParseLogical(str, ref pos, len);
+			mSelfIntersect = GeometryStep.ParseLogical(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcBSplineSurfaceWithKnots : IfcBSplineSurface
+	{
+		internal List<int> mUMultiplicities = new List<int>(), mVMultiplicities = new List<int>();
+		internal List<double> mUKnots = new List<double>(), mVKnots = new List<double>();
+		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;
+		public List<int> UMultiplicities { get { return mUMultiplicities; } }
+		public List<int> VMultiplicities { get { return mVMultiplicities; } }
+		public List<double> UKnots { get { return mUKnots; } }
+		public List<double> VKnots { get { return mVKnots; } }
+		public IfcKnotType KnotSpec { get { return mKnotSpec; } set { mKnotSpec = value; } }
+		internal IfcBSplineSurfaceWithKnots() : base() { }
+		internal IfcBSplineSurfaceWithKnots(DatabaseIfc db, IfcBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options)
+		{
+			mUMultiplicities.AddRange(s.mUMultiplicities);
+			mVMultiplicities.AddRange(s.mVMultiplicities);
+			mUKnots.AddRange(s.mUKnots);
+			mVKnots.AddRange(s.mVKnots);
+			mKnotSpec = s.mKnotSpec;
+		}
+		public IfcBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec)
+			: base(db, uDegree, vDegree, controlPoints)
+		{
+			mUMultiplicities.AddRange(uMultiplicities);
+			mVMultiplicities.AddRange(vMultiplicities);
+			mUKnots.AddRange(uKnots);
+			mVKnots.AddRange(vKnots);
+			mKnotSpec = knotSpec;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mUMultiplicities) + "," + GeometryStep.Ints(mVMultiplicities) + "," + GeometryStep.Doubles(mUKnots) + "," + GeometryStep.Doubles(mVKnots) + "," + GeometryStep.Enum(mKnotSpec);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUMultiplicities = ParserSTEP.StripListInt(str, ref pos, len);
+			mVMultiplicities = ParserSTEP.StripListInt(str, ref pos, len);
+			mUKnots = ParserSTEP.StripListDouble(str, ref pos, len);
+			mVKnots = ParserSTEP.StripListDouble(str, ref pos, len);
+			mKnotSpec = GeometryStep.ParseEnum(str, ref pos, len, IfcKnotType.UNSPECIFIED);
+		}
+	}
+	[Serializable]
+	public class IfcRationalBSplineSurfaceWithKnots : IfcBSplineSurfaceWithKnots
+	{
+		internal List<List<double>> mWeightsData = new List<List<double>>();
+		public List<List<double>> WeightsData { get { return mWeightsData; } }
+		internal IfcRationalBSplineSurfaceWithKnots() : base() { }
+		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
+		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
+			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",(" + string.Join(",", mWeightsData.Select(x => GeometryStep.Doubles(x))) + ")"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mWeightsData = ParserSTEP.StripListListDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// IFC4X3: a surface through profiles placed along a directrix.
+	/// </summary>
+	[Serializable]
+	public class IfcSectionedSurface : IfcSurface
+	{
+		internal IfcCurve mDirectrix = null;
+		internal LIST<IfcAxis2PlacementLinear> mCrossSectionPositions = new LIST<IfcAxis2PlacementLinear>();
+		internal LIST<IfcProfileDef> mCrossSections = new LIST<IfcProfileDef>();
+		public IfcCurve Directrix { get { return mDirectrix; } set { mDirectrix = value; } }
+		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions { get { return mCrossSectionPositions; } }
+		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
+		internal IfcSectionedSurface() : base() { }
+		internal IfcSectionedSurface(DatabaseIfc db, IfcSectionedSurface s, DuplicateOptions options) : base(db, s, options)
+		{
+			mDirectrix = db.Factory.Duplicate(s.mDirectrix, options);
+			mCrossSectionPositions.AddRange(s.mCrossSectionPositions.Select(x => db.Factory.Duplicate(x, options)));
+			mCrossSections.AddRange(s.mCrossSections.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcSectionedSurface(IfcCurve directrix, IEnumerable<IfcAxis2PlacementLinear> positions, IEnumerable<IfcProfileDef> crossSections) : base(directrix.Database)
+		{
+			mDirectrix = directrix;
+			mCrossSectionPositions.AddRange(positions);
+			mCrossSections.AddRange(crossSections);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mCrossSectionPositions.AddRange(GeometryStep.Links<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary));
+			mCrossSections.AddRange(GeometryStep.Links<IfcProfileDef>(str, ref pos, len, dictionary));
+		}
+	}
+}

@@ -1,0 +1,665 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcProfileTypeEnum { CURVE, AREA };
+	/// <summary>
+	/// The scale applied to profile dimensions, and the smallest length a scaled dimension keeps.
+	/// </summary>
+	public class ScaleOptions
+	{
+		public double ScaleFactor = 1, MinimumLength = 0;
+	}
+
+	[Serializable]
+	public abstract class IfcProfileDef : BaseClassIfc
+	{
+		internal IfcProfileTypeEnum mProfileType = IfcProfileTypeEnum.AREA;
+		internal string mProfileName = "";
+		internal List<IfcSweptAreaSolid> mSweptSolids = new List<IfcSweptAreaSolid>();
+		public IfcProfileTypeEnum ProfileType { get { return mProfileType; } set { mProfileType = value; } }
+		public string ProfileName { get { return mProfileName; } set { mProfileName = value == null ? "" : value; } }
+
+		protected IfcProfileDef() : base() { }
+		protected IfcProfileDef(DatabaseIfc db, string name) : base(db) { ProfileName = name; }
+		protected IfcProfileDef(DatabaseIfc db, string name, List<int> addedEntities) : this(db, name) { addedEntities.Add(StepId); }
+		protected IfcProfileDef(DatabaseIfc db, IfcProfileDef p, DuplicateOptions options) : base(db, p) { mProfileType = p.mProfileType; mProfileName = p.mProfileName; }
+
+		/// <summary>
+		/// The outline curves of the profile in its own plane, the outer first.
+		/// </summary>
+		protected virtual List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>(); }
+		internal List<Curve> GetCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return getProfileCurves(options, cache); }
+		internal virtual Curve GetCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return getProfileCurves(options, cache).FirstOrDefault(); }
+		/// <summary>
+		/// The outlines as polylines; null where the profile has no polyline form.
+		/// </summary>
+		internal virtual List<Polyline> GetPolylines(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Polyline> result = new List<Polyline>();
+			foreach (Curve c in getProfileCurves(options, cache))
+			{
+				Polyline pl;
+				if (c == null || !c.TryGetPolyline(out pl))
+					return null;
+				result.Add(pl);
+			}
+			return result;
+		}
+		internal virtual BoundingBox GetBoundingBox(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			BoundingBox bb = BoundingBox.Empty;
+			foreach (Curve c in getProfileCurves(options, cache))
+			{
+				if (c == null)
+					continue;
+				Curve d = c.DuplicateCurve();
+				d.Transform(t);
+				bb.Union(d.GetBoundingBox(true));
+			}
+			return bb;
+		}
+		internal virtual string BuildDescription() { return mProfileName; }
+		internal virtual void ApplyScale(ScaleOptions options) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Enum(mProfileType) + "," + GeometryStep.Text(mProfileName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mProfileType = GeometryStep.ParseEnum(str, ref pos, len, IfcProfileTypeEnum.AREA);
+			mProfileName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcProfileDef p = other as IfcProfileDef;
+			return p != null && p.mProfileType == mProfileType && base.IsEquivalentTo(other, tol);
+		}
+	}
+	[Serializable]
+	public abstract class IfcParameterizedProfileDef : IfcProfileDef
+	{
+		internal IfcAxis2Placement2D mPosition = null; // optional from IFC4
+		public IfcAxis2Placement2D Position { get { return mPosition; } set { mPosition = value; } }
+
+		protected IfcParameterizedProfileDef() : base() { }
+		protected IfcParameterizedProfileDef(DatabaseIfc db, string name) : base(db, name) { }
+		protected IfcParameterizedProfileDef(DatabaseIfc db, string name, List<int> addedEntities) : base(db, name, addedEntities) { }
+		protected IfcParameterizedProfileDef(DatabaseIfc db, IfcParameterizedProfileDef p, DuplicateOptions options) : base(db, p, options) { if (p.mPosition != null) mPosition = db.Factory.Duplicate(p.mPosition, options); }
+		/// <summary>
+		/// The placement of the profile in the xy plane.
+		/// </summary>
+		internal Transform Transform() { return mPosition == null ? Rhino.Geometry.Transform.Identity : mPosition.Transform(); }
+		protected Curve placed(IEnumerable<Point3d> outline)
+		{
+			List<Point3d> points = outline.ToList();
+			points.Add(points[0]);
+			Curve c = new PolylineCurve(points);
+			c.Transform(Transform());
+			return c;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mPosition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPosition = GeometryStep.Link<IfcAxis2Placement2D>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcArbitraryClosedProfileDef : IfcProfileDef
+	{
+		internal IfcCurve mOuterCurve = null;
+		public IfcCurve OuterCurve { get { return mOuterCurve; } set { mOuterCurve = value; } }
+
+		internal IfcArbitraryClosedProfileDef() : base() { }
+		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, IfcArbitraryClosedProfileDef p, DuplicateOptions options) : base(db, p, options) { mOuterCurve = db.Factory.Duplicate(p.mOuterCurve, options); }
+		public IfcArbitraryClosedProfileDef(string name, IfcCurve outerCurve) : base(outerCurve.Database, name) { mOuterCurve = outerCurve; }
+		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, IfcCurve outerCurve, List<int> addedEntities) : base(db, name, addedEntities) { mOuterCurve = outerCurve; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>() { mOuterCurve.GetCurve(options, cache) }; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mOuterCurve.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOuterCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mOuterCurve != null)
+				result.AddRange(mOuterCurve.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcArbitraryProfileDefWithVoids : IfcArbitraryClosedProfileDef
+	{
+		internal SET<IfcCurve> mInnerCurves = new SET<IfcCurve>();
+		public SET<IfcCurve> InnerCurves { get { return mInnerCurves; } }
+
+		internal IfcArbitraryProfileDefWithVoids() : base() { }
+		internal IfcArbitraryProfileDefWithVoids(DatabaseIfc db, IfcArbitraryProfileDefWithVoids p, DuplicateOptions options) : base(db, p, options) { mInnerCurves.AddRange(p.mInnerCurves.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcArbitraryProfileDefWithVoids(string name, IfcCurve outerCurve, IEnumerable<IfcCurve> innerCurves) : base(name, outerCurve) { mInnerCurves.AddRange(innerCurves); }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Curve> result = base.getProfileCurves(options, cache);
+			result.AddRange(mInnerCurves.Select(x => x.GetCurve(options, cache)));
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mInnerCurves); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mInnerCurves.AddRange(GeometryStep.Links<IfcCurve>(str, ref pos, len, dictionary));
+		}
+	}
+	[Serializable]
+	public class IfcArbitraryOpenProfileDef : IfcProfileDef
+	{
+		internal IfcBoundedCurve mCurve = null;
+		public IfcBoundedCurve Curve { get { return mCurve; } set { mCurve = value; } }
+
+		internal IfcArbitraryOpenProfileDef() : base() { }
+		internal IfcArbitraryOpenProfileDef(DatabaseIfc db, IfcArbitraryOpenProfileDef p, DuplicateOptions options) : base(db, p, options) { mCurve = db.Factory.Duplicate(p.mCurve, options); }
+		public IfcArbitraryOpenProfileDef(string name, IfcBoundedCurve curve) : base(curve.Database, name) { mCurve = curve; mProfileType = IfcProfileTypeEnum.CURVE; }
+		protected override List<Rhino.Geometry.Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Rhino.Geometry.Curve>() { mCurve.GetCurve(options, cache) }; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mCurve.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCurve = GeometryStep.Link<IfcBoundedCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcRectangleProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mXDim = 0, mYDim = 0;
+		public double XDim { get { return mXDim; } set { mXDim = value; } }
+		public double YDim { get { return mYDim; } set { mYDim = value; } }
+
+		internal IfcRectangleProfileDef() : base() { }
+		internal IfcRectangleProfileDef(DatabaseIfc db, IfcRectangleProfileDef p, DuplicateOptions options) : base(db, p, options) { mXDim = p.mXDim; mYDim = p.mYDim; }
+		public IfcRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim) : base(db, name) { mXDim = xDim; mYDim = yDim; }
+		internal IfcRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, List<int> addedEntities) : base(db, name, addedEntities) { mXDim = xDim; mYDim = yDim; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double x = mXDim / 2, y = mYDim / 2;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-x, -y, 0), new Point3d(x, -y, 0), new Point3d(x, y, 0), new Point3d(-x, y, 0) }) };
+		}
+		internal override string BuildDescription() { return "RECT:" + mXDim + "x" + mYDim; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mXDim) + "," + formatLength(mYDim); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mXDim = ParserSTEP.StripDouble(str, ref pos, len);
+			mYDim = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcRectangleHollowProfileDef : IfcRectangleProfileDef
+	{
+		internal double mWallThickness = 0, mInnerFilletRadius = double.NaN, mOuterFilletRadius = double.NaN;
+		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
+		public double InnerFilletRadius { get { return mInnerFilletRadius; } set { mInnerFilletRadius = value; } }
+		public double OuterFilletRadius { get { return mOuterFilletRadius; } set { mOuterFilletRadius = value; } }
+
+		internal IfcRectangleHollowProfileDef() : base() { }
+		internal IfcRectangleHollowProfileDef(DatabaseIfc db, IfcRectangleHollowProfileDef p, DuplicateOptions options) : base(db, p, options) { mWallThickness = p.mWallThickness; mInnerFilletRadius = p.mInnerFilletRadius; mOuterFilletRadius = p.mOuterFilletRadius; }
+		public IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness) : base(db, name, xDim, yDim) { mWallThickness = wallThickness; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Curve> result = base.getProfileCurves(options, cache);
+			double x = mXDim / 2 - mWallThickness, y = mYDim / 2 - mWallThickness;
+			result.Add(placed(new Point3d[] { new Point3d(-x, -y, 0), new Point3d(x, -y, 0), new Point3d(x, y, 0), new Point3d(-x, y, 0) }));
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mWallThickness) + "," + ParserSTEP.DoubleOptionalToString(mInnerFilletRadius) + "," + ParserSTEP.DoubleOptionalToString(mOuterFilletRadius);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mWallThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mInnerFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mOuterFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcRoundedRectangleProfileDef : IfcRectangleProfileDef
+	{
+		internal double mRoundingRadius = 0;
+		public double RoundingRadius { get { return mRoundingRadius; } set { mRoundingRadius = value; } }
+		internal IfcRoundedRectangleProfileDef() : base() { }
+		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, IfcRoundedRectangleProfileDef p, DuplicateOptions options) : base(db, p, options) { mRoundingRadius = p.mRoundingRadius; }
+		public IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius) : base(db, name, xDim, yDim) { mRoundingRadius = roundingRadius; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRoundingRadius); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRoundingRadius = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcIShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mOverallWidth = 0, mOverallDepth = 0, mWebThickness = 0, mFlangeThickness = 0, mFilletRadius = double.NaN;
+		internal double mFlangeEdgeRadius = double.NaN, mFlangeSlope = double.NaN; // IFC4
+		public double OverallWidth { get { return mOverallWidth; } set { mOverallWidth = value; } }
+		public double OverallDepth { get { return mOverallDepth; } set { mOverallDepth = value; } }
+		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
+		public double FlangeThickness { get { return mFlangeThickness; } set { mFlangeThickness = value; } }
+		public double FilletRadius { get { return mFilletRadius; } set { mFilletRadius = value; } }
+		public double FlangeEdgeRadius { get { return mFlangeEdgeRadius; } set { mFlangeEdgeRadius = value; } }
+		public double FlangeSlope { get { return mFlangeSlope; } set { mFlangeSlope = value; } }
+
+		internal IfcIShapeProfileDef() : base() { }
+		internal IfcIShapeProfileDef(DatabaseIfc db, IfcIShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mOverallWidth = p.mOverallWidth;
+			mOverallDepth = p.mOverallDepth;
+			mWebThickness = p.mWebThickness;
+			mFlangeThickness = p.mFlangeThickness;
+			mFilletRadius = p.mFilletRadius;
+			mFlangeEdgeRadius = p.mFlangeEdgeRadius;
+			mFlangeSlope = p.mFlangeSlope;
+		}
+		public IfcIShapeProfileDef(DatabaseIfc db, string name, double overallDepth, double overallWidth, double webThickness, double flangeThickness, double filletRadius) : base(db, name)
+		{
+			mOverallDepth = overallDepth;
+			mOverallWidth = overallWidth;
+			mWebThickness = webThickness;
+			mFlangeThickness = flangeThickness;
+			mFilletRadius = filletRadius;
+		}
+		/// <summary>
+		/// The outline without fillets.
+		/// </summary>
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double w = mOverallWidth / 2, d = mOverallDepth / 2, t = mWebThickness / 2, f = mFlangeThickness;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + f, 0), new Point3d(t, -d + f, 0), new Point3d(t, d - f, 0), new Point3d(w, d - f, 0),
+				new Point3d(w, d, 0), new Point3d(-w, d, 0), new Point3d(-w, d - f, 0), new Point3d(-t, d - f, 0), new Point3d(-t, -d + f, 0), new Point3d(-w, -d + f, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mOverallWidth) + "," + formatLength(mOverallDepth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
+				ParserSTEP.DoubleOptionalToString(mFilletRadius) + (release < ReleaseVersion.IFC4 ? "" : "," + ParserSTEP.DoubleOptionalToString(mFlangeEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mFlangeSlope));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOverallWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mOverallDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release >= ReleaseVersion.IFC4)
+			{
+				mFlangeEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+				mFlangeSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			}
+		}
+	}
+	[Serializable]
+	public class IfcAsymmetricIShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mBottomFlangeWidth = 0, mOverallDepth = 0, mWebThickness = 0, mBottomFlangeThickness = 0, mBottomFlangeFilletRadius = double.NaN;
+		internal double mTopFlangeWidth = 0, mTopFlangeThickness = double.NaN, mTopFlangeFilletRadius = double.NaN;
+		internal double mBottomFlangeEdgeRadius = double.NaN, mBottomFlangeSlope = double.NaN, mTopFlangeEdgeRadius = double.NaN, mTopFlangeSlope = double.NaN; // IFC4
+		internal double mCentreOfGravityInY = double.NaN; // IFC2x3
+		public double BottomFlangeWidth { get { return mBottomFlangeWidth; } set { mBottomFlangeWidth = value; } }
+		public double OverallDepth { get { return mOverallDepth; } set { mOverallDepth = value; } }
+		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
+		public double BottomFlangeThickness { get { return mBottomFlangeThickness; } set { mBottomFlangeThickness = value; } }
+		public double TopFlangeWidth { get { return mTopFlangeWidth; } set { mTopFlangeWidth = value; } }
+		public double TopFlangeThickness { get { return mTopFlangeThickness; } set { mTopFlangeThickness = value; } }
+
+		internal IfcAsymmetricIShapeProfileDef() : base() { }
+		internal IfcAsymmetricIShapeProfileDef(DatabaseIfc db, IfcAsymmetricIShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mBottomFlangeWidth = p.mBottomFlangeWidth; mOverallDepth = p.mOverallDepth; mWebThickness = p.mWebThickness; mBottomFlangeThickness = p.mBottomFlangeThickness; mBottomFlangeFilletRadius = p.mBottomFlangeFilletRadius;
+			mTopFlangeWidth = p.mTopFlangeWidth; mTopFlangeThickness = p.mTopFlangeThickness; mTopFlangeFilletRadius = p.mTopFlangeFilletRadius;
+			mBottomFlangeEdgeRadius = p.mBottomFlangeEdgeRadius; mBottomFlangeSlope = p.mBottomFlangeSlope; mTopFlangeEdgeRadius = p.mTopFlangeEdgeRadius; mTopFlangeSlope = p.mTopFlangeSlope;
+			mCentreOfGravityInY = p.mCentreOfGravityInY;
+		}
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double b = mBottomFlangeWidth / 2, u = mTopFlangeWidth / 2, d = mOverallDepth / 2, t = mWebThickness / 2, fb = mBottomFlangeThickness, ft = double.IsNaN(mTopFlangeThickness) ? fb : mTopFlangeThickness;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-b, -d, 0), new Point3d(b, -d, 0), new Point3d(b, -d + fb, 0), new Point3d(t, -d + fb, 0), new Point3d(t, d - ft, 0), new Point3d(u, d - ft, 0),
+				new Point3d(u, d, 0), new Point3d(-u, d, 0), new Point3d(-u, d - ft, 0), new Point3d(-t, d - ft, 0), new Point3d(-t, -d + fb, 0), new Point3d(-b, -d + fb, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string result = base.BuildStringSTEP(release) + "," + formatLength(mBottomFlangeWidth) + "," + formatLength(mOverallDepth) + "," + formatLength(mWebThickness) + "," + formatLength(mBottomFlangeThickness) + "," +
+				ParserSTEP.DoubleOptionalToString(mBottomFlangeFilletRadius) + "," + formatLength(mTopFlangeWidth) + "," + ParserSTEP.DoubleOptionalToString(mTopFlangeThickness) + "," + ParserSTEP.DoubleOptionalToString(mTopFlangeFilletRadius);
+			if (release < ReleaseVersion.IFC4)
+				return result + "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInY);
+			return result + "," + ParserSTEP.DoubleOptionalToString(mBottomFlangeEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mBottomFlangeSlope) + "," + ParserSTEP.DoubleOptionalToString(mTopFlangeEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mTopFlangeSlope);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mBottomFlangeWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mOverallDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mBottomFlangeThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mBottomFlangeFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mTopFlangeWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mTopFlangeThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mTopFlangeFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				mCentreOfGravityInY = ParserSTEP.StripDouble(str, ref pos, len);
+			else
+			{
+				mBottomFlangeEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+				mBottomFlangeSlope = ParserSTEP.StripDouble(str, ref pos, len);
+				mTopFlangeEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+				mTopFlangeSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			}
+		}
+	}
+	[Serializable]
+	public class IfcLShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mDepth = 0, mWidth = double.NaN, mThickness = 0, mFilletRadius = double.NaN, mEdgeRadius = double.NaN, mLegSlope = double.NaN;
+		internal double mCentreOfGravityInX = double.NaN, mCentreOfGravityInY = double.NaN; // IFC2x3
+		public double Depth { get { return mDepth; } set { mDepth = value; } }
+		public double Width { get { return double.IsNaN(mWidth) ? mDepth : mWidth; } set { mWidth = value; } }
+		public double Thickness { get { return mThickness; } set { mThickness = value; } }
+
+		internal IfcLShapeProfileDef() : base() { }
+		internal IfcLShapeProfileDef(DatabaseIfc db, IfcLShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDepth = p.mDepth; mWidth = p.mWidth; mThickness = p.mThickness; mFilletRadius = p.mFilletRadius; mEdgeRadius = p.mEdgeRadius; mLegSlope = p.mLegSlope;
+			mCentreOfGravityInX = p.mCentreOfGravityInX; mCentreOfGravityInY = p.mCentreOfGravityInY;
+		}
+		public IfcLShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double thickness) : base(db, name) { mDepth = depth; mWidth = width; mThickness = thickness; }
+		/// <summary>
+		/// The outline without fillets, centred on its bounding box.
+		/// </summary>
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double w = Width / 2, d = mDepth / 2, t = mThickness;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + t, 0), new Point3d(-w + t, -d + t, 0), new Point3d(-w + t, d, 0), new Point3d(-w, d, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + ParserSTEP.DoubleOptionalToString(mWidth) + "," + formatLength(mThickness) + "," + ParserSTEP.DoubleOptionalToString(mFilletRadius) + "," +
+				ParserSTEP.DoubleOptionalToString(mEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mLegSlope) +
+				(release < ReleaseVersion.IFC4 ? "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInX) + "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInY) : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mLegSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+			{
+				mCentreOfGravityInX = ParserSTEP.StripDouble(str, ref pos, len);
+				mCentreOfGravityInY = ParserSTEP.StripDouble(str, ref pos, len);
+			}
+		}
+	}
+	[Serializable]
+	public class IfcUShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mDepth = 0, mFlangeWidth = 0, mWebThickness = 0, mFlangeThickness = 0, mFilletRadius = double.NaN, mEdgeRadius = double.NaN, mFlangeSlope = double.NaN;
+		internal double mCentreOfGravityInX = double.NaN; // IFC2x3
+		public double Depth { get { return mDepth; } set { mDepth = value; } }
+		public double FlangeWidth { get { return mFlangeWidth; } set { mFlangeWidth = value; } }
+		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
+		public double FlangeThickness { get { return mFlangeThickness; } set { mFlangeThickness = value; } }
+
+		internal IfcUShapeProfileDef() : base() { }
+		internal IfcUShapeProfileDef(DatabaseIfc db, IfcUShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDepth = p.mDepth; mFlangeWidth = p.mFlangeWidth; mWebThickness = p.mWebThickness; mFlangeThickness = p.mFlangeThickness; mFilletRadius = p.mFilletRadius; mEdgeRadius = p.mEdgeRadius; mFlangeSlope = p.mFlangeSlope;
+			mCentreOfGravityInX = p.mCentreOfGravityInX;
+		}
+		public IfcUShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness, f = mFlangeThickness;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + f, 0), new Point3d(-w + t, -d + f, 0), new Point3d(-w + t, d - f, 0), new Point3d(w, d - f, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mFlangeWidth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
+				ParserSTEP.DoubleOptionalToString(mFilletRadius) + "," + ParserSTEP.DoubleOptionalToString(mEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mFlangeSlope) +
+				(release < ReleaseVersion.IFC4 ? "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInX) : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				mCentreOfGravityInX = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcTShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mDepth = 0, mFlangeWidth = 0, mWebThickness = 0, mFlangeThickness = 0, mFilletRadius = double.NaN, mFlangeEdgeRadius = double.NaN, mWebEdgeRadius = double.NaN, mWebSlope = double.NaN, mFlangeSlope = double.NaN;
+		internal double mCentreOfGravityInY = double.NaN; // IFC2x3
+		public double Depth { get { return mDepth; } set { mDepth = value; } }
+		public double FlangeWidth { get { return mFlangeWidth; } set { mFlangeWidth = value; } }
+		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
+		public double FlangeThickness { get { return mFlangeThickness; } set { mFlangeThickness = value; } }
+
+		internal IfcTShapeProfileDef() : base() { }
+		internal IfcTShapeProfileDef(DatabaseIfc db, IfcTShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDepth = p.mDepth; mFlangeWidth = p.mFlangeWidth; mWebThickness = p.mWebThickness; mFlangeThickness = p.mFlangeThickness; mFilletRadius = p.mFilletRadius;
+			mFlangeEdgeRadius = p.mFlangeEdgeRadius; mWebEdgeRadius = p.mWebEdgeRadius; mWebSlope = p.mWebSlope; mFlangeSlope = p.mFlangeSlope; mCentreOfGravityInY = p.mCentreOfGravityInY;
+		}
+		public IfcTShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness / 2, f = mFlangeThickness;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-t, -d, 0), new Point3d(t, -d, 0), new Point3d(t, d - f, 0), new Point3d(w, d - f, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0), new Point3d(-w, d - f, 0), new Point3d(-t, d - f, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mFlangeWidth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
+				ParserSTEP.DoubleOptionalToString(mFilletRadius) + "," + ParserSTEP.DoubleOptionalToString(mFlangeEdgeRadius) + "," + ParserSTEP.DoubleOptionalToString(mWebEdgeRadius) + "," +
+				ParserSTEP.DoubleOptionalToString(mWebSlope) + "," + ParserSTEP.DoubleOptionalToString(mFlangeSlope) + (release < ReleaseVersion.IFC4 ? "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInY) : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebEdgeRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mWebSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			mFlangeSlope = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				mCentreOfGravityInY = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcCShapeProfileDef : IfcParameterizedProfileDef
+	{
+		internal double mDepth = 0, mWidth = 0, mWallThickness = 0, mGirth = 0, mInternalFilletRadius = double.NaN;
+		internal double mCentreOfGravityInX = double.NaN; // IFC2x3
+		public double Depth { get { return mDepth; } set { mDepth = value; } }
+		public double Width { get { return mWidth; } set { mWidth = value; } }
+		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
+		public double Girth { get { return mGirth; } set { mGirth = value; } }
+
+		internal IfcCShapeProfileDef() : base() { }
+		internal IfcCShapeProfileDef(DatabaseIfc db, IfcCShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDepth = p.mDepth; mWidth = p.mWidth; mWallThickness = p.mWallThickness; mGirth = p.mGirth; mInternalFilletRadius = p.mInternalFilletRadius; mCentreOfGravityInX = p.mCentreOfGravityInX;
+		}
+		public IfcCShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double wallThickness, double girth) : base(db, name) { mDepth = depth; mWidth = width; mWallThickness = wallThickness; mGirth = girth; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double w = mWidth / 2, d = mDepth / 2, t = mWallThickness, g = mGirth;
+			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + g, 0), new Point3d(w - t, -d + g, 0), new Point3d(w - t, -d + t, 0), new Point3d(-w + t, -d + t, 0),
+				new Point3d(-w + t, d - t, 0), new Point3d(w - t, d - t, 0), new Point3d(w - t, d - g, 0), new Point3d(w, d - g, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0) }) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mWidth) + "," + formatLength(mWallThickness) + "," + formatLength(mGirth) + "," +
+				ParserSTEP.DoubleOptionalToString(mInternalFilletRadius) + (release < ReleaseVersion.IFC4 ? "," + ParserSTEP.DoubleOptionalToString(mCentreOfGravityInX) : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mWallThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mGirth = ParserSTEP.StripDouble(str, ref pos, len);
+			mInternalFilletRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				mCentreOfGravityInX = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcDerivedProfileDef : IfcProfileDef
+	{
+		internal IfcProfileDef mParentProfile = null;
+		internal IfcCartesianTransformationOperator2D mOperator = null;
+		internal string mLabel = "";
+		public IfcProfileDef ParentProfile { get { return mParentProfile; } set { mParentProfile = value; } }
+		public IfcCartesianTransformationOperator2D Operator { get { return mOperator; } set { mOperator = value; } }
+		public string Label { get { return mLabel; } set { mLabel = value; } }
+
+		internal IfcDerivedProfileDef() : base() { }
+		internal IfcDerivedProfileDef(DatabaseIfc db, IfcDerivedProfileDef p, DuplicateOptions options) : base(db, p, options) { mParentProfile = db.Factory.Duplicate(p.mParentProfile, options); mOperator = db.Factory.Duplicate(p.mOperator, options); mLabel = p.mLabel; }
+		public IfcDerivedProfileDef(IfcProfileDef parent, IfcCartesianTransformationOperator2D op, string label) : base(parent.Database, "") { mParentProfile = parent; mOperator = op; mLabel = label; mProfileType = parent.mProfileType; }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Curve> result = mParentProfile.GetCurves(options, cache).Where(x => x != null).Select(x => x.DuplicateCurve()).ToList();
+			Transform t = mOperator.Transform();
+			foreach (Curve c in result)
+				c.Transform(t);
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mParentProfile.StepId + ",#" + mOperator.StepId + "," + GeometryStep.Text(mLabel); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mParentProfile = GeometryStep.Link<IfcProfileDef>(str, ref pos, len, dictionary);
+			mOperator = GeometryStep.Link<IfcCartesianTransformationOperator2D>(str, ref pos, len, dictionary);
+			mLabel = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	[Serializable]
+	public class IfcCompositeProfileDef : IfcProfileDef
+	{
+		internal SET<IfcProfileDef> mProfiles = new SET<IfcProfileDef>();
+		internal string mLabel = "";
+		public SET<IfcProfileDef> Profiles { get { return mProfiles; } }
+		public string Label { get { return mLabel; } set { mLabel = value; } }
+
+		internal IfcCompositeProfileDef() : base() { }
+		internal IfcCompositeProfileDef(DatabaseIfc db, IfcCompositeProfileDef p, DuplicateOptions options) : base(db, p, options) { mProfiles.AddRange(p.mProfiles.Select(x => db.Factory.Duplicate(x, options))); mLabel = p.mLabel; }
+		public IfcCompositeProfileDef(string name, IEnumerable<IfcProfileDef> profiles) : base(profiles.First().Database, name) { mProfiles.AddRange(profiles); }
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mProfiles.SelectMany(x => x.GetCurves(options, cache)).ToList(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mProfiles) + "," + GeometryStep.Text(mLabel); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mProfiles.AddRange(GeometryStep.Links<IfcProfileDef>(str, ref pos, len, dictionary));
+			mLabel = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// IFC4X3: an open cross section of widths and slopes from an offset point.
+	/// </summary>
+	[Serializable]
+	public class IfcOpenCrossProfileDef : IfcProfileDef
+	{
+		internal bool mHorizontalWidths = true;
+		internal List<double> mWidths = new List<double>(), mSlopes = new List<double>();
+		internal List<string> mTags = new List<string>();
+		internal IfcCartesianPoint mOffsetPoint = null;
+		public bool HorizontalWidths { get { return mHorizontalWidths; } set { mHorizontalWidths = value; } }
+		public List<double> Widths { get { return mWidths; } }
+		public List<double> Slopes { get { return mSlopes; } }
+		public List<string> Tags { get { return mTags; } }
+		public IfcCartesianPoint OffsetPoint { get { return mOffsetPoint; } set { mOffsetPoint = value; } }
+
+		internal IfcOpenCrossProfileDef() : base() { }
+		internal IfcOpenCrossProfileDef(DatabaseIfc db, IfcOpenCrossProfileDef p, DuplicateOptions options) : base(db, p, options)
+		{
+			mHorizontalWidths = p.mHorizontalWidths;
+			mWidths.AddRange(p.mWidths);
+			mSlopes.AddRange(p.mSlopes);
+			mTags.AddRange(p.mTags);
+			if (p.mOffsetPoint != null)
+				mOffsetPoint = db.Factory.Duplicate(p.mOffsetPoint, options);
+		}
+		public IfcOpenCrossProfileDef(DatabaseIfc db, string name, bool horizontalWidths, IEnumerable<double> widths, IEnumerable<double> slopes) : base(db, name)
+		{
+			mProfileType = IfcProfileTypeEnum.CURVE;
+			mHorizontalWidths = horizontalWidths;
+			mWidths.AddRange(widths);
+			mSlopes.AddRange(slopes);
+		}
+		/// <summary>
+		/// From the offset point, each width is walked at its slope (radians from the horizontal).
+		/// </summary>
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Point3d p = mOffsetPoint == null ? Point3d.Origin : mOffsetPoint.Location;
+			List<Point3d> points = new List<Point3d>() { p };
+			for (int i = 0; i < mWidths.Count && i < mSlopes.Count; i++)
+			{
+				double dx = mHorizontalWidths ? mWidths[i] : mWidths[i] * Math.Cos(mSlopes[i]);
+				p = new Point3d(p.X + dx, p.Y + dx * Math.Tan(mSlopes[i]), 0);
+				points.Add(p);
+			}
+			return new List<Curve>() { new PolylineCurve(points) };
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mHorizontalWidths) + "," + GeometryStep.Doubles(mWidths) + "," + GeometryStep.Doubles(mSlopes) + "," +
+				(mTags.Count == 0 ? "$" : "(" + string.Join(",", mTags.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")") + "," + GeometryStep.Link(mOffsetPoint);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mHorizontalWidths = ParserSTEP.StripBool(str, ref pos, len);
+			mWidths = ParserSTEP.StripListDouble(str, ref pos, len);
+			mSlopes = ParserSTEP.StripListDouble(str, ref pos, len);
+			mTags = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.Decode(x.Trim('\'')));
+			mOffsetPoint = GeometryStep.Link<IfcCartesianPoint>(str, ref pos, len, dictionary);
+		}
+	}
+}

@@ -1,0 +1,499 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public interface IfcProductRepresentationSelect : IBaseClassIfc { } // IfcProductDefinitionShape, IfcRepresentationMap
+	public enum IfcGeometricProjectionEnum { GRAPH_VIEW, SKETCH_VIEW, MODEL_VIEW, PLAN_VIEW, REFLECTED_PLAN_VIEW, SECTION_VIEW, ELEVATION_VIEW, USERDEFINED, NOTDEFINED };
+	/// <summary>
+	/// The representation types of a shape representation (RepresentationType).
+	/// </summary>
+	public enum ShapeRepresentationType { Point, PointCloud, Curve, Curve2D, Curve3D, Segment, Surface, Surface2D, Surface3D, FillArea, Text, AdvancedSurface, GeometricSet, GeometricCurveSet, Annotation2D, SurfaceModel, Tessellation, Brep, AdvancedBrep, SweptSolid, AdvancedSweptSolid, CSG, Clipping, SolidModel, MappedRepresentation, BoundingBox, SectionedSpine, LightSource };
+
+	[Serializable]
+	public abstract class IfcRepresentationContext : BaseClassIfc
+	{
+		internal string mContextIdentifier = "", mContextType = "";
+		internal SET<IfcRepresentation<IfcRepresentationItem>> mRepresentationsInContext = new SET<IfcRepresentation<IfcRepresentationItem>>();
+		public string ContextIdentifier { get { return mContextIdentifier; } set { mContextIdentifier = value == null ? "" : value; } }
+		public string ContextType { get { return mContextType; } set { mContextType = value == null ? "" : value; } }
+
+		protected IfcRepresentationContext() : base() { }
+		protected IfcRepresentationContext(DatabaseIfc db) : base(db) { }
+		protected IfcRepresentationContext(DatabaseIfc db, IfcRepresentationContext c, DuplicateOptions options) : base(db, c) { mContextIdentifier = c.mContextIdentifier; mContextType = c.mContextType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mContextIdentifier) + "," + GeometryStep.Text(mContextType); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mContextIdentifier = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mContextType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	[Serializable]
+	public class IfcGeometricRepresentationContext : IfcRepresentationContext
+	{
+		public enum GeometricContextIdentifier { Model, Plan, NotDefined };
+		internal int mCoordinateSpaceDimension = 3;
+		internal double mPrecision = double.NaN;
+		internal IfcAxis2Placement mWorldCoordinateSystem = null;
+		internal IfcDirection mTrueNorth = null;
+		internal SET<IfcGeometricRepresentationSubContext> mHasSubContexts = new SET<IfcGeometricRepresentationSubContext>();
+		public int CoordinateSpaceDimension { get { return mCoordinateSpaceDimension; } set { mCoordinateSpaceDimension = value; } }
+		public double Precision { get { return mPrecision; } set { mPrecision = value; } }
+		public IfcAxis2Placement WorldCoordinateSystem { get { return mWorldCoordinateSystem; } set { mWorldCoordinateSystem = value; } }
+		public IfcDirection TrueNorth { get { return mTrueNorth; } set { mTrueNorth = value; } }
+		public SET<IfcGeometricRepresentationSubContext> HasSubContexts { get { return mHasSubContexts; } }
+
+		internal IfcGeometricRepresentationContext() : base() { }
+		protected IfcGeometricRepresentationContext(DatabaseIfc db) : base(db) { }
+		internal IfcGeometricRepresentationContext(DatabaseIfc db, IfcGeometricRepresentationContext c, DuplicateOptions options) : base(db, c, options)
+		{
+			mCoordinateSpaceDimension = c.mCoordinateSpaceDimension;
+			mPrecision = c.mPrecision;
+			if (c.mWorldCoordinateSystem != null)
+				mWorldCoordinateSystem = db.Factory.Duplicate(c.mWorldCoordinateSystem, options);
+			if (c.mTrueNorth != null)
+				mTrueNorth = db.Factory.Duplicate(c.mTrueNorth, options);
+		}
+		public IfcGeometricRepresentationContext(DatabaseIfc db, int dimension, double precision) : base(db)
+		{
+			mCoordinateSpaceDimension = dimension;
+			mPrecision = precision;
+			mWorldCoordinateSystem = db.Factory.XYPlanePlacement;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + mCoordinateSpaceDimension + "," + ParserSTEP.DoubleOptionalToString(mPrecision) + "," + GeometryStep.Link(mWorldCoordinateSystem) + "," + GeometryStep.Link(mTrueNorth);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCoordinateSpaceDimension = ParserSTEP.StripInt(str, ref pos, len);
+			mPrecision = ParserSTEP.StripDouble(str, ref pos, len);
+			mWorldCoordinateSystem = GeometryStep.Link<IfcAxis2Placement>(str, ref pos, len, dictionary);
+			mTrueNorth = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcGeometricRepresentationSubContext : IfcGeometricRepresentationContext
+	{
+		public enum SubContextIdentifier { Axis, Body, BoundingBox, Box, Clearance, CoG, FootPrint, Lighting, Profile, Reference, SurveyPoints, Annotation };
+		internal IfcGeometricRepresentationContext mParentContext = null;
+		internal double mTargetScale = double.NaN;
+		internal IfcGeometricProjectionEnum mTargetView = IfcGeometricProjectionEnum.MODEL_VIEW;
+		internal string mUserDefinedTargetView = "";
+		public IfcGeometricRepresentationContext ParentContext
+		{
+			get { return mParentContext; }
+			set
+			{
+				if (mParentContext != null)
+					mParentContext.mHasSubContexts.Remove(this);
+				mParentContext = value;
+				if (value != null)
+					value.mHasSubContexts.Add(this);
+			}
+		}
+		public double TargetScale { get { return mTargetScale; } set { mTargetScale = value; } }
+		public IfcGeometricProjectionEnum TargetView { get { return mTargetView; } set { mTargetView = value; } }
+		public string UserDefinedTargetView { get { return mUserDefinedTargetView; } set { mUserDefinedTargetView = value == null ? "" : value; } }
+
+		internal IfcGeometricRepresentationSubContext() : base() { }
+		internal IfcGeometricRepresentationSubContext(DatabaseIfc db, IfcGeometricRepresentationSubContext c, DuplicateOptions options) : base(db, c, options)
+		{
+			ParentContext = db.Factory.Duplicate(c.mParentContext, options);
+			mTargetScale = c.mTargetScale;
+			mTargetView = c.mTargetView;
+			mUserDefinedTargetView = c.mUserDefinedTargetView;
+		}
+		public IfcGeometricRepresentationSubContext(IfcGeometricRepresentationContext parent, string identifier, IfcGeometricProjectionEnum view) : base(parent.Database)
+		{
+			ParentContext = parent;
+			mContextIdentifier = identifier;
+			mContextType = parent.mContextType;
+			mTargetView = view;
+		}
+		public IfcGeometricRepresentationSubContext(IfcGeometricRepresentationContext parent, SubContextIdentifier identifier) : this(parent, identifier.ToString(), IfcGeometricProjectionEnum.MODEL_VIEW) { }
+
+		/// <summary>
+		/// The attributes of the context it refines are derived from the parent.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return GeometryStep.Text(mContextIdentifier) + "," + GeometryStep.Text(mContextType) + ",*,*,*,*,#" + mParentContext.StepId + "," + ParserSTEP.DoubleOptionalToString(mTargetScale) + "," +
+				GeometryStep.Enum(mTargetView) + "," + GeometryStep.Text(mUserDefinedTargetView);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mContextIdentifier = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mContextType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			for (int i = 0; i < 4; i++)
+				ParserSTEP.StripField(str, ref pos, len);
+			ParentContext = GeometryStep.Link<IfcGeometricRepresentationContext>(str, ref pos, len, dictionary);
+			mTargetScale = ParserSTEP.StripDouble(str, ref pos, len);
+			mTargetView = GeometryStep.ParseEnum(str, ref pos, len, IfcGeometricProjectionEnum.NOTDEFINED);
+			mUserDefinedTargetView = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public abstract class IfcRepresentation<RepresentationItem> : BaseClassIfc, IfcLayeredItem where RepresentationItem : IfcRepresentationItem
+	{
+		internal IfcRepresentationContext mContextOfItems = null;
+		internal string mRepresentationIdentifier = "", mRepresentationType = "";
+		internal SET<RepresentationItem> mItems = new SET<RepresentationItem>();
+		internal IfcRepresentationMap mRepresentationMap = null;
+		public IfcRepresentationContext ContextOfItems
+		{
+			get { return mContextOfItems; }
+			set
+			{
+				if (mContextOfItems != null)
+					mContextOfItems.mRepresentationsInContext.Remove(this as IfcRepresentation<IfcRepresentationItem>);
+				mContextOfItems = value;
+				if (value != null && this is IfcRepresentation<IfcRepresentationItem> r)
+					value.mRepresentationsInContext.Add(r);
+			}
+		}
+		public string RepresentationIdentifier { get { return mRepresentationIdentifier; } set { mRepresentationIdentifier = value == null ? "" : value; } }
+		public string RepresentationType { get { return mRepresentationType; } set { mRepresentationType = value == null ? "" : value; } }
+		public SET<RepresentationItem> Items { get { return mItems; } }
+		public IfcRepresentationMap RepresentationMap { get { return mRepresentationMap; } }
+
+		protected IfcRepresentation() : base() { mItems.CollectionChanged += itemsChanged; }
+		protected IfcRepresentation(IfcRepresentationContext context) : base(context.Database) { mItems.CollectionChanged += itemsChanged; ContextOfItems = context; }
+		protected IfcRepresentation(IfcRepresentationContext context, IEnumerable<RepresentationItem> items) : this(context) { mItems.AddRange(items); }
+		protected IfcRepresentation(DatabaseIfc db, IfcRepresentation<RepresentationItem> r, DuplicateOptions options) : base(db, r)
+		{
+			mItems.CollectionChanged += itemsChanged;
+			ContextOfItems = db.Factory.Duplicate(r.mContextOfItems, options);
+			mRepresentationIdentifier = r.mRepresentationIdentifier;
+			mRepresentationType = r.mRepresentationType;
+			mItems.AddRange(r.mItems.Select(x => x.DuplicateItem(db, options) as RepresentationItem));
+		}
+		/// <summary>
+		/// Keeps Represents of the items in step with the representations that hold them.
+		/// </summary>
+		private void itemsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			IfcShapeModel model = this as IfcShapeModel;
+			if (model == null)
+				return;
+			if (e.NewItems != null)
+				foreach (IfcRepresentationItem item in e.NewItems)
+					item.Represents.Add(model);
+			if (e.OldItems != null)
+				foreach (IfcRepresentationItem item in e.OldItems)
+					item.Represents.Remove(model);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "#" + mContextOfItems.StepId + "," + GeometryStep.Text(mRepresentationIdentifier) + "," + GeometryStep.Text(mRepresentationType) + "," + GeometryStep.Links(mItems.Cast<IBaseClassIfc>());
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			ContextOfItems = GeometryStep.Link<IfcRepresentationContext>(str, ref pos, len, dictionary);
+			mRepresentationIdentifier = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mRepresentationType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mItems.AddRange(GeometryStep.Links<RepresentationItem>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (RepresentationItem item in mItems)
+				result.AddRange(item.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public abstract class IfcShapeModel : IfcRepresentation<IfcRepresentationItem>
+	{
+		internal SET<IfcShapeAspect> mOfShapeAspect = new SET<IfcShapeAspect>();
+		internal SET<IfcProductDefinitionShape> mOfProductRepresentation = new SET<IfcProductDefinitionShape>();
+		public SET<IfcShapeAspect> OfShapeAspect { get { return mOfShapeAspect; } }
+		public SET<IfcProductDefinitionShape> OfProductRepresentation { get { return mOfProductRepresentation; } }
+
+		protected IfcShapeModel() : base() { }
+		protected IfcShapeModel(IfcRepresentationContext context) : base(context) { }
+		protected IfcShapeModel(IfcRepresentationContext context, IEnumerable<IfcRepresentationItem> items) : base(context, items) { }
+		protected IfcShapeModel(DatabaseIfc db, IfcShapeModel m, DuplicateOptions options) : base(db, m, options) { }
+	}
+	[Serializable]
+	public class IfcShapeRepresentation : IfcShapeModel
+	{
+		internal IfcShapeRepresentation() : base() { }
+		internal IfcShapeRepresentation(DatabaseIfc db, IfcShapeRepresentation r, DuplicateOptions options) : base(db, r, options) { }
+		public IfcShapeRepresentation(IfcGeometricRepresentationContext context, IEnumerable<IfcRepresentationItem> items, ShapeRepresentationType type) : base(context, items) { mRepresentationType = type.ToString(); mRepresentationIdentifier = context.mContextIdentifier; }
+		public IfcShapeRepresentation(IfcGeometricRepresentationContext context, IfcRepresentationItem item, ShapeRepresentationType type) : this(context, new IfcRepresentationItem[] { item }, type) { }
+		public IfcShapeRepresentation(IfcGeometricRepresentationContext context, IEnumerable<IfcRepresentationItem> items) : this(context, items, RepresentationTypeOf(items.First())) { }
+		public IfcShapeRepresentation(IfcGeometricRepresentationContext context, IfcRepresentationItem item) : this(context, item, RepresentationTypeOf(item)) { }
+		/// <summary>
+		/// In the subcontext that suits the item: Axis for curves, Box for a bounding box,
+		/// Annotation for text, else Body.
+		/// </summary>
+		public IfcShapeRepresentation(IfcRepresentationItem item) : this(item.Database.Factory.SubContext(SubContextOf(item)), item) { }
+		public IfcShapeRepresentation(IEnumerable<IfcRepresentationItem> items) : this(items.First().Database.Factory.SubContext(SubContextOf(items.First())), items) { }
+
+		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
+		{
+			if (item is IfcCurve || item is IfcGeometricCurveSet)
+				return IfcGeometricRepresentationSubContext.SubContextIdentifier.Axis;
+			if (item is IfcBoundingBox)
+				return IfcGeometricRepresentationSubContext.SubContextIdentifier.Box;
+			if (item is IfcTextLiteral)
+				return IfcGeometricRepresentationSubContext.SubContextIdentifier.Annotation;
+			return IfcGeometricRepresentationSubContext.SubContextIdentifier.Body;
+		}
+		internal static ShapeRepresentationType RepresentationTypeOf(IfcRepresentationItem item)
+		{
+			if (item is IfcMappedItem)
+				return ShapeRepresentationType.MappedRepresentation;
+			if (item is IfcBoundingBox)
+				return ShapeRepresentationType.BoundingBox;
+			if (item is IfcBooleanClippingResult)
+				return ShapeRepresentationType.Clipping;
+			if (item is IfcBooleanResult || item is IfcCsgSolid)
+				return ShapeRepresentationType.CSG;
+			if (item is IfcAdvancedBrep)
+				return ShapeRepresentationType.AdvancedBrep;
+			if (item is IfcFacetedBrep)
+				return ShapeRepresentationType.Brep;
+			if (item is IfcTessellatedItem)
+				return ShapeRepresentationType.Tessellation;
+			if (item is IfcShellBasedSurfaceModel || item is IfcFaceBasedSurfaceModel)
+				return ShapeRepresentationType.SurfaceModel;
+			if (item is IfcExtrudedAreaSolid || item is IfcRevolvedAreaSolid)
+				return ShapeRepresentationType.SweptSolid;
+			if (item is IfcSweptAreaSolid || item is IfcSweptDiskSolid)
+				return ShapeRepresentationType.AdvancedSweptSolid;
+			if (item is IfcSectionedSpine)
+				return ShapeRepresentationType.SectionedSpine;
+			if (item is IfcGeometricCurveSet)
+				return ShapeRepresentationType.GeometricCurveSet;
+			if (item is IfcGeometricSet)
+				return ShapeRepresentationType.GeometricSet;
+			if (item is IfcCurve)
+				return ShapeRepresentationType.Curve3D;
+			if (item is IfcPoint)
+				return ShapeRepresentationType.Point;
+			if (item is IfcSurface)
+				return ShapeRepresentationType.Surface3D;
+			if (item is IfcTextLiteral)
+				return ShapeRepresentationType.Text;
+			return ShapeRepresentationType.SolidModel;
+		}
+	}
+	[Serializable]
+	public class IfcTopologyRepresentation : IfcShapeModel
+	{
+		internal IfcTopologyRepresentation() : base() { }
+		internal IfcTopologyRepresentation(DatabaseIfc db, IfcTopologyRepresentation r, DuplicateOptions options) : base(db, r, options) { }
+		public IfcTopologyRepresentation(IfcGeometricRepresentationContext context, IfcConnectedFaceSet item) : base(context, new IfcRepresentationItem[] { item }) { mRepresentationType = "FaceSet"; }
+		public IfcTopologyRepresentation(IfcGeometricRepresentationContext context, IfcEdge item) : base(context, new IfcRepresentationItem[] { item }) { mRepresentationType = "Edge"; }
+		public IfcTopologyRepresentation(IfcGeometricRepresentationContext context, IfcFace item) : base(context, new IfcRepresentationItem[] { item }) { mRepresentationType = "Face"; }
+		public IfcTopologyRepresentation(IfcGeometricRepresentationContext context, IfcVertex item) : base(context, new IfcRepresentationItem[] { item }) { mRepresentationType = "Vertex"; }
+	}
+	[Serializable]
+	public abstract class IfcStyleModel : IfcRepresentation<IfcStyledItem>
+	{
+		protected IfcStyleModel() : base() { }
+		protected IfcStyleModel(IfcRepresentationContext context, IEnumerable<IfcStyledItem> items) : base(context, items) { }
+		protected IfcStyleModel(DatabaseIfc db, IfcStyleModel m, DuplicateOptions options) : base(db, m, options) { }
+	}
+	[Serializable]
+	public class IfcStyledRepresentation : IfcStyleModel
+	{
+		internal IfcStyledRepresentation() : base() { }
+		internal IfcStyledRepresentation(DatabaseIfc db, IfcStyledRepresentation r, DuplicateOptions options) : base(db, r, options) { }
+		/// <summary>
+		/// In the model context of the database.
+		/// </summary>
+		public IfcStyledRepresentation(IfcStyledItem item) : base(item.Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), new IfcStyledItem[] { item }) { }
+	}
+
+	[Serializable]
+	public abstract class IfcProductRepresentation<Representation, RepresentationItem> : BaseClassIfc where Representation : IfcRepresentation<RepresentationItem> where RepresentationItem : IfcRepresentationItem
+	{
+		internal string mName = "", mDescription = "";
+		internal LIST<Representation> mRepresentations = new LIST<Representation>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public LIST<Representation> Representations { get { return mRepresentations; } }
+
+		protected IfcProductRepresentation() : base() { mRepresentations.CollectionChanged += representationsChanged; }
+		protected IfcProductRepresentation(Representation representation) : this(new Representation[] { representation }) { }
+		protected IfcProductRepresentation(IEnumerable<Representation> representations) : base(representations.First().Database)
+		{
+			mRepresentations.CollectionChanged += representationsChanged;
+			mRepresentations.AddRange(representations);
+		}
+		protected IfcProductRepresentation(DatabaseIfc db, IfcProductRepresentation<Representation, RepresentationItem> r, DuplicateOptions options) : base(db, r)
+		{
+			mRepresentations.CollectionChanged += representationsChanged;
+			mName = r.mName;
+			mDescription = r.mDescription;
+			mRepresentations.AddRange(r.mRepresentations.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		/// <summary>
+		/// Keeps OfProductRepresentation of the shape models in step.
+		/// </summary>
+		private void representationsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			IfcProductDefinitionShape shape = this as IfcProductDefinitionShape;
+			if (shape == null)
+				return;
+			if (e.NewItems != null)
+				foreach (IfcShapeModel m in e.NewItems.OfType<IfcShapeModel>())
+					m.mOfProductRepresentation.Add(shape);
+			if (e.OldItems != null)
+				foreach (IfcShapeModel m in e.OldItems.OfType<IfcShapeModel>())
+					m.mOfProductRepresentation.Remove(shape);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mName) + "," + GeometryStep.Text(mDescription) + "," + GeometryStep.Links(mRepresentations.Cast<IBaseClassIfc>()); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mRepresentations.AddRange(GeometryStep.Links<Representation>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (Representation r in mRepresentations)
+				result.AddRange(r.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcMaterialDefinitionRepresentation : IfcProductRepresentation<IfcStyledRepresentation, IfcStyledItem>
+	{
+		internal IfcMaterial mRepresentedMaterial = null;
+		public IfcMaterial RepresentedMaterial { get { return mRepresentedMaterial; } set { mRepresentedMaterial = value; if (value != null) value.HasRepresentation = this; } }
+
+		internal IfcMaterialDefinitionRepresentation() : base() { }
+		internal IfcMaterialDefinitionRepresentation(DatabaseIfc db, IfcMaterialDefinitionRepresentation r, DuplicateOptions options) : base(db, r, options) { RepresentedMaterial = db.Factory.Duplicate(r.mRepresentedMaterial, options); }
+		public IfcMaterialDefinitionRepresentation(IfcStyledRepresentation representation, IfcMaterial material) : base(representation) { RepresentedMaterial = material; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mRepresentedMaterial.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			RepresentedMaterial = GeometryStep.Link<IfcMaterial>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcShapeAspect : BaseClassIfc
+	{
+		internal LIST<IfcShapeModel> mShapeRepresentations = new LIST<IfcShapeModel>();
+		internal string mName = "", mDescription = "";
+		internal IfcLogicalEnum mProductDefinitional = IfcLogicalEnum.FALSE;
+		internal IfcProductRepresentationSelect mPartOfProductDefinitionShape = null;
+		public LIST<IfcShapeModel> ShapeRepresentations { get { return mShapeRepresentations; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public IfcLogicalEnum ProductDefinitional { get { return mProductDefinitional; } set { mProductDefinitional = value; } }
+		/// <summary>
+		/// The shape or map the aspect is part of; setting it adds the aspect to its HasShapeAspects.
+		/// </summary>
+		public IfcProductRepresentationSelect PartOfProductDefinitionShape
+		{
+			get { return mPartOfProductDefinitionShape; }
+			set
+			{
+				removeFromShape();
+				mPartOfProductDefinitionShape = value;
+				if (value is IfcProductDefinitionShape shape)
+					shape.mHasShapeAspects.Add(this);
+				else if (value is IfcRepresentationMap map)
+					map.mHasShapeAspects.Add(this);
+			}
+		}
+		private void removeFromShape()
+		{
+			if (mPartOfProductDefinitionShape is IfcProductDefinitionShape shape)
+				shape.mHasShapeAspects.Remove(this);
+			else if (mPartOfProductDefinitionShape is IfcRepresentationMap map)
+				map.mHasShapeAspects.Remove(this);
+		}
+
+		internal IfcShapeAspect() : base() { }
+		internal IfcShapeAspect(DatabaseIfc db, IfcShapeAspect a, DuplicateOptions options) : base(db, a)
+		{
+			addRepresentations(a.mShapeRepresentations.Select(x => db.Factory.Duplicate(x, options)));
+			mName = a.mName;
+			mDescription = a.mDescription;
+			mProductDefinitional = a.mProductDefinitional;
+		}
+		public IfcShapeAspect(IfcShapeModel representation) : base(representation.Database) { addRepresentations(new IfcShapeModel[] { representation }); }
+		public IfcShapeAspect(IEnumerable<IfcShapeModel> representations) : base(representations.First().Database) { addRepresentations(representations); }
+		private void addRepresentations(IEnumerable<IfcShapeModel> representations)
+		{
+			foreach (IfcShapeModel m in representations)
+			{
+				mShapeRepresentations.Add(m);
+				m.mOfShapeAspect.Add(this);
+			}
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return GeometryStep.Links(mShapeRepresentations) + "," + GeometryStep.Text(mName) + "," + GeometryStep.Text(mDescription) + "," + GeometryStep.Logical(mProductDefinitional) + "," + GeometryStep.Link(mPartOfProductDefinitionShape);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			addRepresentations(GeometryStep.Links<IfcShapeModel>(str, ref pos, len, dictionary));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mProductDefinitional = GeometryStep.ParseLogical(str, ref pos, len);
+			PartOfProductDefinitionShape = GeometryStep.Link<IfcProductRepresentationSelect>(str, ref pos, len, dictionary);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcShapeModel m in mShapeRepresentations)
+				result.AddRange(m.Extract<T>());
+			return result;
+		}
+	}
+
+	public partial class FactoryIfc
+	{
+		private Dictionary<IfcGeometricRepresentationContext.GeometricContextIdentifier, IfcGeometricRepresentationContext> mContexts = new Dictionary<IfcGeometricRepresentationContext.GeometricContextIdentifier, IfcGeometricRepresentationContext>();
+		private Dictionary<IfcGeometricRepresentationSubContext.SubContextIdentifier, IfcGeometricRepresentationSubContext> mSubContexts = new Dictionary<IfcGeometricRepresentationSubContext.SubContextIdentifier, IfcGeometricRepresentationSubContext>();
+		/// <summary>
+		/// The 3D model context of the database (2D for the plan), made once.
+		/// </summary>
+		public IfcGeometricRepresentationContext GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier identifier)
+		{
+			IfcGeometricRepresentationContext result = null;
+			if (!mContexts.TryGetValue(identifier, out result))
+			{
+				result = new IfcGeometricRepresentationContext(mDatabase, identifier == IfcGeometricRepresentationContext.GeometricContextIdentifier.Plan ? 2 : 3, mDatabase.Tolerance) { ContextType = identifier.ToString() };
+				mContexts[identifier] = result;
+			}
+			return result;
+		}
+		/// <summary>
+		/// The subcontext of the model context with the given identifier, made once.
+		/// </summary>
+		public IfcGeometricRepresentationSubContext SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier identifier)
+		{
+			IfcGeometricRepresentationSubContext result = null;
+			if (!mSubContexts.TryGetValue(identifier, out result))
+			{
+				result = new IfcGeometricRepresentationSubContext(GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), identifier);
+				mSubContexts[identifier] = result;
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,344 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+
+using Rhino.Geometry;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public interface IfcSurfaceOrFaceSurface : IBaseClassIfc { } // IfcFaceBasedSurfaceModel, IfcFaceSurface, IfcSurface
+	public interface IfcSolidOrShell : IBaseClassIfc { } // IfcClosedShell, IfcSolidModel
+	public interface IfcShell : IBaseClassIfc // IfcClosedShell, IfcOpenShell
+	{
+		SET<IfcFace> CfsFaces { get; }
+	}
+
+	[Serializable]
+	public abstract class IfcTopologicalRepresentationItem : IfcRepresentationItem
+	{
+		protected IfcTopologicalRepresentationItem() : base() { }
+		protected IfcTopologicalRepresentationItem(DatabaseIfc db) : base(db) { }
+		protected IfcTopologicalRepresentationItem(DatabaseIfc db, IfcTopologicalRepresentationItem i, DuplicateOptions options) : base(db, i, options) { }
+	}
+	[Serializable]
+	public class IfcVertex : IfcTopologicalRepresentationItem
+	{
+		internal List<IfcEdge> mAttachedEdges = new List<IfcEdge>();
+		internal IfcVertex() : base() { }
+		protected IfcVertex(DatabaseIfc db) : base(db) { }
+		internal IfcVertex(DatabaseIfc db, IfcVertex v, DuplicateOptions options) : base(db, v, options) { }
+		/// <summary>
+		/// The origin for a vertex without geometry.
+		/// </summary>
+		public virtual Point3d Location { get { return Point3d.Origin; } }
+	}
+	[Serializable]
+	public class IfcVertexPoint : IfcVertex, IfcPointOrVertexPoint
+	{
+		internal IfcPoint mVertexGeometry = null;
+		public IfcPoint VertexGeometry { get { return mVertexGeometry; } set { mVertexGeometry = value; } }
+		public override Point3d Location { get { IfcCartesianPoint cp = mVertexGeometry as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; } }
+
+		internal IfcVertexPoint() : base() { }
+		internal IfcVertexPoint(DatabaseIfc db, IfcVertexPoint v, DuplicateOptions options) : base(db, v, options) { mVertexGeometry = db.Factory.Duplicate(v.mVertexGeometry, options); }
+		public IfcVertexPoint(IfcPoint point) : base(point.Database) { mVertexGeometry = point; }
+		public IfcVertexPoint(DatabaseIfc db, Point3d point) : this(new IfcCartesianPoint(db, point)) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mVertexGeometry.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mVertexGeometry = GeometryStep.Link<IfcPoint>(str, ref pos, len, dictionary);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mVertexGeometry != null)
+				result.AddRange(mVertexGeometry.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcOrientedEdge : IfcEdge
+	{
+		internal IfcEdge mEdgeElement = null;
+		internal bool mOrientation = true;
+		internal IfcEdgeLoop mOfLoop = null;
+		public IfcEdge EdgeElement
+		{
+			get { return mEdgeElement; }
+			set
+			{
+				if (mEdgeElement != null)
+					mEdgeElement.mOfEdges.Remove(this);
+				mEdgeElement = value;
+				if (value != null)
+					value.mOfEdges.Add(this);
+			}
+		}
+		public bool Orientation { get { return mOrientation; } set { mOrientation = value; } }
+		/// <summary>
+		/// The ends of the edge element, swapped when the orientation is reversed.
+		/// </summary>
+		public new IfcVertex EdgeStart { get { return mOrientation ? mEdgeElement.EdgeStart : mEdgeElement.EdgeEnd; } }
+		public new IfcVertex EdgeEnd { get { return mOrientation ? mEdgeElement.EdgeEnd : mEdgeElement.EdgeStart; } }
+
+		internal IfcOrientedEdge() : base() { }
+		internal IfcOrientedEdge(DatabaseIfc db, IfcOrientedEdge e, DuplicateOptions options) : base(db)
+		{
+			EdgeElement = db.Factory.Duplicate(e.mEdgeElement, options);
+			mOrientation = e.mOrientation;
+		}
+		public IfcOrientedEdge(IfcEdge edge, bool orientation) : base(edge.Database) { EdgeElement = edge; mOrientation = orientation; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeElement.StepId + "," + ParserSTEP.BoolToString(mOrientation); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			ParserSTEP.StripField(str, ref pos, len);
+			ParserSTEP.StripField(str, ref pos, len);
+			EdgeElement = GeometryStep.Link<IfcEdge>(str, ref pos, len, dictionary);
+			mOrientation = ParserSTEP.StripBool(str, ref pos, len);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = new List<T>();
+			if (type.IsAssignableFrom(GetType()))
+				result.Add((T)(object)this);
+			if (mEdgeElement != null)
+				result.AddRange(mEdgeElement.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcEdgeCurve : IfcEdge
+	{
+		internal IfcCurve mEdgeGeometry = null;
+		internal bool mSameSense = true;
+		public IfcCurve EdgeGeometry { get { return mEdgeGeometry; } set { mEdgeGeometry = value; } }
+		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
+
+		internal IfcEdgeCurve() : base() { }
+		internal IfcEdgeCurve(DatabaseIfc db, IfcEdgeCurve e, DuplicateOptions options) : base(db, e, options) { mEdgeGeometry = db.Factory.Duplicate(e.mEdgeGeometry, options); mSameSense = e.mSameSense; }
+		public IfcEdgeCurve(IfcVertex start, IfcVertex end, IfcCurve edgeGeometry, bool sameSense) : base(start, end) { mEdgeGeometry = edgeGeometry; mSameSense = sameSense; }
+		/// <summary>
+		/// The arc between the given ends when the edge geometry is a circle or a trimmed circle.
+		/// </summary>
+		internal bool tryArc(Point3d start, Point3d end, out Arc arc, double tol)
+		{
+			arc = Arc.Unset;
+			IfcTrimmedCurve tc = mEdgeGeometry as IfcTrimmedCurve;
+			IfcCircle circle = (tc == null ? mEdgeGeometry : tc.BasisCurve) as IfcCircle;
+			if (circle == null)
+				return false;
+			Circle c = circle.Circle();
+			if (!mSameSense)
+			{
+				Plane p = c.Plane;
+				p.Flip();
+				c = new Circle(p, c.Radius);
+			}
+			double t0, t1;
+			if (!c.ClosestParameter(start, out t0) || !c.ClosestParameter(end, out t1))
+				return false;
+			if (t1 <= t0 + tol / c.Radius)
+				t1 += 2 * Math.PI;
+			arc = new Arc(c, new Interval(t0, t1));
+			return arc.IsValid;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeGeometry.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mEdgeGeometry = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mSameSense = ParserSTEP.StripBool(str, ref pos, len);
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mEdgeGeometry != null)
+				result.AddRange(mEdgeGeometry.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public abstract class IfcLoop : IfcTopologicalRepresentationItem
+	{
+		internal IfcFaceBound mLoopOf = null;
+		protected IfcLoop() : base() { }
+		protected IfcLoop(DatabaseIfc db) : base(db) { }
+		protected IfcLoop(DatabaseIfc db, IfcLoop l, DuplicateOptions options) : base(db, l, options) { }
+		/// <summary>
+		/// The points of the loop in order.
+		/// </summary>
+		internal abstract List<Point3d> Points();
+		internal virtual Curve GetCurve(double tol)
+		{
+			List<Point3d> points = Points();
+			if (points.Count < 2)
+				return null;
+			if (points[0].DistanceTo(points[points.Count - 1]) > tol)
+				points.Add(points[0]);
+			return new PolylineCurve(points);
+		}
+	}
+	[Serializable]
+	public class IfcPolyLoop : IfcLoop
+	{
+		internal LIST<IfcCartesianPoint> mPolygon = new LIST<IfcCartesianPoint>();
+		public LIST<IfcCartesianPoint> Polygon { get { return mPolygon; } }
+
+		internal IfcPolyLoop() : base() { }
+		internal IfcPolyLoop(DatabaseIfc db, IfcPolyLoop l, DuplicateOptions options) : base(db, l, options) { mPolygon.AddRange(l.mPolygon.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcPolyLoop(IEnumerable<IfcCartesianPoint> polygon) : base(polygon.First().Database) { mPolygon.AddRange(polygon); }
+		internal override List<Point3d> Points() { return mPolygon.Select(x => x.Location).ToList(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPolygon); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPolygon.AddRange(GeometryStep.Links<IfcCartesianPoint>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcCartesianPoint p in mPolygon)
+				result.AddRange(p.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcEdgeLoop : IfcLoop
+	{
+		internal LIST<IfcOrientedEdge> mEdgeList = new LIST<IfcOrientedEdge>();
+		public LIST<IfcOrientedEdge> EdgeList { get { return mEdgeList; } }
+
+		internal IfcEdgeLoop() : base() { }
+		internal IfcEdgeLoop(DatabaseIfc db, IfcEdgeLoop l, DuplicateOptions options) : base(db, l, options) { addEdges(l.mEdgeList.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcEdgeLoop(IEnumerable<IfcOrientedEdge> edges) : base(edges.First().Database) { addEdges(edges); }
+		private void addEdges(IEnumerable<IfcOrientedEdge> edges)
+		{
+			foreach (IfcOrientedEdge e in edges)
+			{
+				mEdgeList.Add(e);
+				e.mOfLoop = this;
+			}
+		}
+		internal override List<Point3d> Points() { return mEdgeList.Select(x => x.EdgeStart.Location).ToList(); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mEdgeList); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			addEdges(GeometryStep.Links<IfcOrientedEdge>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcOrientedEdge e in mEdgeList)
+				result.AddRange(e.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcVertexLoop : IfcLoop
+	{
+		internal IfcVertex mLoopVertex = null;
+		public IfcVertex LoopVertex { get { return mLoopVertex; } set { mLoopVertex = value; } }
+		internal IfcVertexLoop() : base() { }
+		internal IfcVertexLoop(DatabaseIfc db, IfcVertexLoop l, DuplicateOptions options) : base(db, l, options) { mLoopVertex = db.Factory.Duplicate(l.mLoopVertex, options); }
+		public IfcVertexLoop(IfcVertex v) : base(v.Database) { mLoopVertex = v; }
+		internal override List<Point3d> Points() { return new List<Point3d>() { mLoopVertex.Location }; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mLoopVertex.StepId; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mLoopVertex = GeometryStep.Link<IfcVertex>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public class IfcFaceOuterBound : IfcFaceBound
+	{
+		internal IfcFaceOuterBound() : base() { }
+		internal IfcFaceOuterBound(DatabaseIfc db, IfcFaceOuterBound b, DuplicateOptions options) : base(db, b, options) { }
+		public IfcFaceOuterBound(IfcLoop loop, bool orientation) : base(loop, orientation) { }
+	}
+	[Serializable]
+	public class IfcFace : IfcTopologicalRepresentationItem
+	{
+		internal SET<IfcFaceBound> mBounds = new SET<IfcFaceBound>();
+		public SET<IfcFaceBound> Bounds { get { return mBounds; } }
+
+		internal IfcFace() : base() { }
+		internal IfcFace(DatabaseIfc db, IfcFace f, DuplicateOptions options) : base(db, f, options) { addBounds(f.mBounds.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcFace(IEnumerable<IfcFaceBound> bounds) : base(bounds.First().Database) { addBounds(bounds); }
+		public IfcFace(IfcFaceBound bound) : base(bound.Database) { addBounds(new IfcFaceBound[] { bound }); }
+		private void addBounds(IEnumerable<IfcFaceBound> bounds)
+		{
+			foreach (IfcFaceBound b in bounds)
+			{
+				mBounds.Add(b);
+				b.mBoundOf = this;
+			}
+		}
+		/// <summary>
+		/// The outer bound first (the first bound when none is marked outer), then the others.
+		/// </summary>
+		internal List<IfcFaceBound> orderedBounds()
+		{
+			IfcFaceBound outer = mBounds.FirstOrDefault(x => x is IfcFaceOuterBound);
+			if (outer == null)
+				return mBounds.ToList();
+			List<IfcFaceBound> result = new List<IfcFaceBound>() { outer };
+			result.AddRange(mBounds.Where(x => x != outer));
+			return result;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mBounds); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			addBounds(GeometryStep.Links<IfcFaceBound>(str, ref pos, len, dictionary));
+		}
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcFaceBound b in mBounds)
+				result.AddRange(b.Extract<T>());
+			return result;
+		}
+	}
+	[Serializable]
+	public class IfcFaceSurface : IfcFace, IfcSurfaceOrFaceSurface
+	{
+		internal IfcSurface mFaceSurface = null;
+		internal bool mSameSense = true;
+		public IfcSurface FaceSurface { get { return mFaceSurface; } set { mFaceSurface = value; } }
+		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
+
+		internal IfcFaceSurface() : base() { }
+		internal IfcFaceSurface(DatabaseIfc db, IfcFaceSurface f, DuplicateOptions options) : base(db, f, options) { mFaceSurface = db.Factory.Duplicate(f.mFaceSurface, options); mSameSense = f.mSameSense; }
+		public IfcFaceSurface(IEnumerable<IfcFaceBound> bounds, IfcSurface surface, bool sameSense) : base(bounds) { mFaceSurface = surface; mSameSense = sameSense; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mFaceSurface.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFaceSurface = GeometryStep.Link<IfcSurface>(str, ref pos, len, dictionary);
+			mSameSense = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcClosedShell : IfcConnectedFaceSet, IfcShell, IfcSolidOrShell
+	{
+		internal IfcClosedShell() : base() { }
+		internal IfcClosedShell(DatabaseIfc db, IfcClosedShell s, DuplicateOptions options) : base(db, s, options) { }
+		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
+	}
+	[Serializable]
+	public class IfcOpenShell : IfcConnectedFaceSet, IfcShell
+	{
+		internal IfcOpenShell() : base() { }
+		internal IfcOpenShell(DatabaseIfc db, IfcOpenShell s, DuplicateOptions options) : base(db, s, options) { }
+		public IfcOpenShell(IEnumerable<IfcFace> faces) : base(faces) { }
+	}
+}
