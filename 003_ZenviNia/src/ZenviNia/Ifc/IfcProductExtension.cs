@@ -122,6 +122,24 @@ namespace ZenviNia.Ifc
 			return mDecomposes == null ? null : mDecomposes.RelatingObject as IfcProduct;
 		}
 		/// <summary>
+		/// The transform of the product's placement into world coordinates; identity without one.
+		/// </summary>
+		public Transform PlacementTransform() { return mObjectPlacement == null ? Transform.Identity : mObjectPlacement.Transform(); }
+		/// <summary>
+		/// A placement of the world plane relative to this product's placement.
+		/// </summary>
+		internal IfcLocalPlacement RelativePlacement(Plane plane, List<int> genData)
+		{
+			if (mObjectPlacement == null)
+				return new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, plane, genData), genData);
+			Plane local = plane;
+			Transform toLocal;
+			if (!PlacementTransform().TryGetInverse(out toLocal))
+				toLocal = Transform.Identity;
+			local.Transform(toLocal);
+			return new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData), genData);
+		}
+		/// <summary>
 		/// Adds a product below this one: contained by a spatial element, aggregated otherwise.
 		/// </summary>
 		public virtual bool AddElement(IfcProduct product)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
 
+using Rhino.Geometry;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -218,6 +220,58 @@ namespace ZenviNia.Ifc
 		internal IfcWall(DatabaseIfc db, IfcWall e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcWall(DatabaseIfc db) : base(db) { }
 		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A straight wall along the axis, the height of the extrusion up from it: across the axis
+		/// the layers of the type (or the width when it has no layer set), centred on the axis and
+		/// running to its other side when reversed. Each plane clips the wall (the side its normal
+		/// points to is removed).
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Line axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			DatabaseIfc db = mDatabase;
+			IfcMaterialLayerSet layerSet = null;
+			if (type != null)
+			{
+				setRelatingType(type);
+				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+			}
+			double thickness = layerSet == null ? width : layerSet.getThickness();
+			Vector3d x = axis.Direction;
+			x.Unitize();
+			Plane pln = new Plane(axis.From, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+			double length = axis.Length;
+			IfcRectangleProfileDef profile = new IfcRectangleProfileDef(db, "", length, thickness);
+			genData.Add(profile.StepId);
+			// The rectangle is centred on its position: halfway along the axis, on the axis.
+			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, new Plane(new Point3d(length / 2, 0, 0), Vector3d.XAxis, Vector3d.YAxis), height, genData);
+			genData.Add(extrusion.StepId);
+			IfcBooleanClippingResult clipped = null;
+			if (clippings != null)
+			{
+				Transform toLocal = Transform.ChangeBasis(Plane.WorldXY, pln);
+				foreach (Plane clipping in clippings)
+				{
+					Plane local = clipping;
+					local.Transform(toLocal);
+					clipped = new IfcBooleanClippingResult(clipped == null ? (IfcBooleanOperand)extrusion : clipped, new IfcHalfSpaceSolid(db, local, false, genData));
+					genData.Add(clipped.StepId);
+				}
+			}
+			IfcShapeRepresentation sr = clipped == null ? new IfcShapeRepresentation(extrusion) : new IfcShapeRepresentation(clipped);
+			genData.Add(sr.StepId);
+			Representation = new IfcProductDefinitionShape(sr);
+			genData.Add(Representation.StepId);
+			IfcObjectPlacement placement = ObjectPlacement;
+			ObjectPlacement = host.RelativePlacement(pln, genData);
+			if (placement != null && placement.mPlacesObject.Count == 0)
+				placement.Dispose(true);
+			if (layerSet != null)
+			{
+				IfcMaterialLayerSetUsage usage = new IfcMaterialLayerSetUsage(layerSet, IfcLayerSetDirectionEnum.AXIS2, reverse ? IfcDirectionSenseEnum.NEGATIVE : IfcDirectionSenseEnum.POSITIVE, reverse ? thickness / 2 : -thickness / 2);
+				genData.Add(usage.StepId);
+				usage.Associate(this);
+			}
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
