@@ -82,9 +82,9 @@ namespace ZenviNia.Ifc
         /// A missing or unparsable Operator leaves the enum's zero value, because TryParse writes
         /// default on failure.
         /// </summary>
-        internal override void parseJSON(JObject jRep)
+        internal override void parseJObject(JObject jRep)
         {
-            base.parseJSON(jRep);
+            base.parseJObject(jRep);
             JToken token = jRep["Operator"];
             if (token != null)
                 Enum.TryParse(JsonIFCExtensions.GetValue<string>(token), true, out mOperator);
@@ -102,19 +102,19 @@ namespace ZenviNia.Ifc
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
-            return "'" + mOperator.ToString() + "'," + mFirstOperand.StepId.ToString() + ',' + mSecondOperand.StepId.ToString();
+            return "." + mOperator.ToString() + ".,#" + mFirstOperand.StepId.ToString() + ",#" + mSecondOperand.StepId.ToString();
         }
-        internal override void ParseStepAttributes(string strDef, ref int pos, ReleaseVersion schema, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string strDef, ref int pos, ReleaseVersion schema, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
-            // Quotes are stripped so the quoted operator written by BuildStringSTEP parses back.
-            Enum.TryParse(ParserSTEP.StripField(strDef, ref pos, len).Replace("'",""), true, out mOperator);
+            // The dots of the enumeration value written by BuildStringSTEP are stripped.
+            Enum.TryParse(ParserSTEP.StripField(strDef, ref pos, len).Replace(".",""), true, out mOperator);
             // The dictionary indexer throws when a referenced operand has not been parsed yet.
             mFirstOperand = dictionary[ParserSTEP.StripLink(strDef, ref pos, len)] as IfcBooleanOperand;
             mSecondOperand = dictionary[ParserSTEP.StripLink(strDef, ref pos, len)] as IfcBooleanOperand;
         }
-        internal override void ReadXmlChildren(XmlElement xml)
+        internal override void ReadXml(XmlElement xml)
         {
-            base.ReadXmlChildren(xml);
+            base.ReadXml(xml);
             if (xml.HasAttribute("booleanoperator"))
                 Enum.TryParse(xml.Attributes["booleanoperator"].Value, true, out mOperator);
             foreach (XmlNode node in xml.ChildNodes)
@@ -126,9 +126,9 @@ namespace ZenviNia.Ifc
                     SecondOperand = EntityParser.ParseXml<IfcBooleanOperand>(node as XmlElement);
             }
         }
-        internal override void AppendXmlChildren(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> mDictionary)
+        internal override void WriteXml(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> mDictionary)
         {
-            base.AppendXmlChildren(root, host, mDictionary);
+            base.WriteXml(root, host, mDictionary);
             root.SetAttribute("booleanoperator", mOperator.ToString().ToLower());
             root.AppendChild((mFirstOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "firstoperand", this, mDictionary));
             root.AppendChild((mSecondOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "secondoperand", this, mDictionary));

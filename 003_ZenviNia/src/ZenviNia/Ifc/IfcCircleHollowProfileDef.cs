@@ -35,8 +35,8 @@ namespace ZenviNia.Ifc
 		internal IfcCircleHollowProfileDef(DatabaseIfc m, IfcCircleHollowProfileDef p, DuplicateOptions duplicateOptions) : base(m, p, duplicateOptions) { mWallThickness = p.mWallThickness; }
 
 		public IfcCircleHollowProfileDef(DatabaseIfc db, string name, double radius, double wallThickness) : base(db, name, radius) { mWallThickness = wallThickness; }
-		internal override void initJSON(JObject obj) {
-			base.initJSON(obj);
+		internal override void parseJObject(JObject obj) {
+			base.parseJObject(obj);
 			mWallThickness = extractDouble(obj["WallThickness"]);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options) {
@@ -48,13 +48,13 @@ namespace ZenviNia.Ifc
 		/// The wall attribute is left off below tolerance, so the output matches the class name
 		/// chosen in StepClassName.
 		/// </summary>
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (mWallThickness < mDatabase.Tolerance ? "" : ",."+ formatLength(mWallThickness)); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (mWallThickness < mDatabase.Tolerance ? "" : ","+ formatLength(mWallThickness)); }
 		/// <summary>
 		/// The wall thickness follows the base attributes, so it is read last.
 		/// </summary>
 		internal override void ParseStep(string line, ref int ipos, ReleaseVersion schema, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionary) { base.ParseStep(line, ref ipos, schema, len, dictionary); mWallThickness = ParserSTEP.StripDouble(line, ref ipos, len); }
-		internal override void ReadXmlAttributes(XmlElement xmlEntry) { base.ReadXmlAttributes(xmlEntry); if (xmlEntry.HasAttribute("WallThickness")) mWallThickness = Double.Parse(xmlEntry.Attributes["WallThickness"].Value); }
-		internal override void WriteXmlAttributes(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary) { base.WriteXmlAttributes(element, host, dictionary); element.SetAttribute("WallThickness", mWallThickness.ToString()); }
+		internal override void ReadXml(XmlElement xmlEntry) { base.ReadXml(xmlEntry); if (xmlEntry.HasAttribute("WallThickness")) mWallThickness = Double.Parse(xmlEntry.Attributes["WallThickness"].Value); }
+		internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary) { base.WriteXml(element, host, dictionary); element.SetAttribute("WallThickness", mWallThickness.ToString()); }
 		internal override void ApplyScale(ScaleOptions options) {
             base.ApplyScale(options);
 			// The base radius is clamped first. The wall is then either zeroed or kept at no less
@@ -65,7 +65,7 @@ namespace ZenviNia.Ifc
 		/// The wall is checked against the database tolerance. The given tolerance applies only to
 		/// the radius and base checks.
 		/// </summary>
-		internal override bool IsSameAs(BaseClassIfc obj, double tolerance) { if (!(obj is IfcCircleHollowProfileDef v) || Math.Abs(mWallThickness - v.mWallThickness) > mDatabase.Tolerance) return false; return base.IsSameAs(obj, tolerance); }
+		internal override bool IsEquivalentTo(BaseClassIfc obj, double tolerance) { if (!(obj is IfcCircleHollowProfileDef v) || Math.Abs(mWallThickness - v.mWallThickness) > mDatabase.Tolerance) return false; return base.IsEquivalentTo(obj, tolerance); }
 		internal IfcCircleHollowProfileDef(DatabaseIfc m, string name, double radius, double wallThickness, List<int> forwards) : base(m, name, radius, forwards) { mWallThickness = wallThickness; }
 		internal override string BuildDescription() { return "x2:r" + (mRadius * 2).ToString() + ":wt" + mWallThickness.ToString(); }
 	}

@@ -70,8 +70,8 @@ namespace ZenviNia.Ifc
 		internal IfcCircleProfileDef(DatabaseIfc m, IfcCircleProfileDef p, DuplicateOptions duplicateOptions) : base(m, p, duplicateOptions) { mRadius = p.mRadius; }
 
 		public IfcCircleProfileDef(DatabaseIfc db, string name, double radius) : base(db, name) { mRadius = radius; }
-		internal override void initJSON(JObject obj) {
-			base.initJSON(obj);
+		internal override void parseJObject(JObject obj) {
+			base.parseJObject(obj);
 			Radius = extractDouble(obj["Radius"]);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options) {
@@ -84,15 +84,15 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string line, ref int ipos, ReleaseVersion schema, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionary) { base.ParseStep(line, ref ipos, schema, len, dictionary); mRadius = ParserSTEP.StripDouble(line, ref ipos, len); }
-		internal override void ReadXmlAttributes(XmlElement xmlEntry) { base.ReadXmlAttributes(xmlEntry); if (xmlEntry.HasAttribute("Radius")) mRadius = Double.Parse(xmlEntry.Attributes["Radius"].Value); }
-		internal override void WriteXmlAttributes(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary) { base.WriteXmlAttributes(element, host, dictionary); element.SetAttribute("Radius", mRadius.ToString()); }
+		internal override void ReadXml(XmlElement xmlEntry) { base.ReadXml(xmlEntry); if (xmlEntry.HasAttribute("Radius")) mRadius = Double.Parse(xmlEntry.Attributes["Radius"].Value); }
+		internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dictionary) { base.WriteXml(element, host, dictionary); element.SetAttribute("Radius", mRadius.ToString()); }
 		/// <summary>
 		/// mRadius stays in unscaled units but is raised so that the scaled radius is at least
 		/// MinimumLength. For example, MinimumLength 1 and ScaleFactor 1000 give a radius of at
 		/// least 0.001.
 		/// </summary>
 		internal override void ApplyScale(ScaleOptions options) { mRadius = Math.Max(mRadius, options.MinimumLength / options.ScaleFactor); }
-		internal override bool IsSameAs(BaseClassIfc obj, double tolerance) { if (!(obj is IfcCircleProfileDef v) || Math.Abs(mRadius - v.mRadius) > tolerance) return false; return base.IsSameAs(obj, tolerance); }
+		internal override bool IsEquivalentTo(BaseClassIfc obj, double tolerance) { if (!(obj is IfcCircleProfileDef v) || Math.Abs(mRadius - v.mRadius) > tolerance) return false; return base.IsEquivalentTo(obj, tolerance); }
 		internal IfcCircleProfileDef(DatabaseIfc m, string name, double radius, List<int> forwards) : base(m, name, forwards) { mRadius = radius; }
 		internal override string BuildDescription() { return "kic2:r" + (mRadius * 2).ToString(); }
         internal override Rhino.Geometry.BoundingBox GetBoundingBox(Rhino.Geometry.Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)

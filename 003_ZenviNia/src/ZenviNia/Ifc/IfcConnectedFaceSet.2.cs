@@ -10,7 +10,7 @@ namespace ZenviNia.Ifc
 	{
 	public partial class IfcConnectedFaceSet : IfcTopologicalRepresentationItem
 		{
-		internal override List<GeometryBase> GetGeometries(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> facesFailed)
+		internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> facesFailed)
 			{
 			if (options.ConnectedFaceSetsAsMesh)
 				{
@@ -63,7 +63,7 @@ namespace ZenviNia.Ifc
 				}
 			return result ;
 			}
-		internal override List<GeometryBase> GetGeometriesWithTransforms(GeometryGenerateOptions options, List<IfcRepresentationItem> voids, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> facesFailed)
+		internal override List<GeometryBase> GenerateGeometryFromItems(GeometryGenerateOptions options, List<IfcRepresentationItem> voids, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> facesFailed)
 			{
 			Mesh mesh = null ;
 			int maxFaces = options.MaxFacesFacetedAsBrep ;
@@ -210,7 +210,7 @@ namespace ZenviNia.Ifc
 				return IfcClosedShell.computeClosedShell(db, brep, options) ;
 			return IfcOpenShell.computeOpenShell(db, brep, options) ;
 			}
-		internal override bool TransformPoints(Transform xform)
+		internal bool TransformPoints(Transform xform)
 			{
 			List<IfcCartesianPoint> cps = Extract<IfcCartesianPoint>() ;
 			Dictionary<int, IfcCartesianPoint> lookup = new Dictionary<int, IfcCartesianPoint>() ;

@@ -81,9 +81,9 @@ namespace ZenviNia.Ifc
 			return extract;
 		}
 
-		internal override void ReadJSON(JObject obj)
+		internal override void parseJObject(JObject obj)
 		{
-			base.ReadJSON(obj);
+			base.parseJObject(obj);
 			CfsFaces.AddRange(mDatabase.ParseArray<IfcFace>(obj["CfsFaces"] as JArray));
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -96,17 +96,17 @@ namespace ZenviNia.Ifc
 			// An empty set writes no attribute text.
 			if (mCfsFaces.Count == 0)
 				return "";
-			return "CfsFaces=(" + String.Join(",", CfsFaces.ConvertAll(x => x.ToString())) + ");";
+			return "(" + String.Join(",", CfsFaces.Select(x => "#" + x.StepId)) + ")";
 		}
-		internal override void ParseStepFaces(string ifcStatement, ref int strRef, ReleaseVersion release, int lineNum, ConcurrentDictionary<int, BaseClassIfc> parsed)
+		internal override void ParseStep(string ifcStatement, ref int strRef, ReleaseVersion release, int lineNum, ConcurrentDictionary<int, BaseClassIfc> parsed)
 		{
 			List<int> strings = ParserSTEP.StripListLink(ifcStatement, ref strRef, lineNum);
 			// Every referenced id must already be in parsed, or the lookup throws.
 			CfsFaces.AddRange(strings.ConvertAll(x => (IfcFace)parsed[x]));
 		}
-		internal override void ReadXmlFaces(XmlElement entity)
+		internal override void ReadXml(XmlElement entity)
 		{
-			base.ReadXmlFaces(entity);
+			base.ReadXml(entity);
 			foreach (XmlNode node in entity.ChildNodes)
 			{
 				if (string.Compare(node.Name, "CfsFaces") == 0)
@@ -120,9 +120,9 @@ namespace ZenviNia.Ifc
 				}
 			}
 		}
-		internal override void AppendXmlFaces(XmlElement entity, BaseClassIfc host, Dictionary<string, XmlElement> Dict)
+		internal override void WriteXml(XmlElement entity, BaseClassIfc host, Dictionary<string, XmlElement> Dict)
 		{
-			base.AppendXmlFaces(entity, host, Dict); 
+			base.WriteXml(entity, host, Dict); 
 			XmlElement faceArr = entity.OwnerDocument.CreateElement("CfsFaces", mDatabase.mXmlNamespace);
 			entity.AppendChild(faceArr);
 			foreach (IfcFace vg in CfsFaces)
@@ -156,7 +156,7 @@ namespace ZenviNia.Ifc
 			}
 			return base.IsGeometricallyEqual(e, tol);
 		}
-		internal override BaseClassIfc DuplicateCheck(DatabaseIfc db, DuplicateOptions options)
+		protected override IfcRepresentationItem DuplicateWorker(DatabaseIfc db, DuplicateOptions options)
 		{
 			if (options.CommonGeometry && StyledByItem == null && LayerAssignment == null)
 			{
@@ -176,7 +176,7 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
-		internal override int ResolveStepId()
+		internal override int GetStepNumber()
 		{
 			// A set with faces resolves through its last face; an empty set keeps its own StepId.
 			IfcFace f = mCfsFaces.LastOrDefault();
@@ -218,7 +218,7 @@ namespace ZenviNia.Ifc
 			}
 			return points.Values;
 		}
-		internal override GeometryBase CreateGeometryBase(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override GeometryBase GetBrepGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			bool polyPreferred = options.ConnectedFaceSetsAsMesh;
 			if (!polyPreferred)

@@ -53,7 +53,7 @@ namespace ZenviNia.Ifc
             // is written as "$".
             return StringTable.DecodeString(64757) + mPointOnRelatingElement.StepId.ToString() + (mPointOnRelatedElement == null ? ",$" : ",#"+ mPointOnRelatedElement.StepId.ToString()) ;
         }
-        internal override void ParseReferences(string str, ref int pos, ReleaseVersion schema, int numAttributes, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int numAttributes, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // Both references must resolve in the dictionary; a missing id throws. Entities of
             // another type become null.

@@ -65,9 +65,9 @@ namespace ZenviNia.Ifc
 				ents.AddRange(EdgeEnd.Extract<T>());
 			return ents;
 		}
-		internal override void ParseJSON(JObject jsonObject)
+		internal override void parseJObject(JObject jsonObject)
 		{
-			base.ParseJSON(jsonObject);
+			base.parseJObject(jsonObject);
 			// A missing key, or one that is not an object, leaves the current vertex unchanged.
 			JObject jobj = jsonObject["EdgeStart"] as JObject;
 			if (jobj != null)
@@ -87,9 +87,9 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			// An IfcOrientedEdge writes only "*" here, with no vertex references.
+			// An IfcOrientedEdge writes its derived vertices as "*", with no vertex references.
 			if (this is IfcOrientedEdge)
-				return "*";
+				return "*,*";
 			// Both vertices must be set, or this throws a NullReferenceException.
 			return "#" + mEdgeStart.StepId.ToString() + ",#" + mEdgeEnd.StepId.ToString();
 		}
@@ -140,7 +140,7 @@ namespace ZenviNia.Ifc
 			}
 			return base.DisposeWorker(children);
 		}
-		internal override int GetEndStepId()
+		internal override int GetStepNumber()
 		{
 			// Follows the end vertex's own end id and uses this edge's id only when there is no
 			// end vertex.
@@ -149,11 +149,11 @@ namespace ZenviNia.Ifc
 				return v.GetEndStepId();
 			return StepId;
 		}
-		internal override List<GeometryBase> CreateGeometries(GeometryGenerateOptions options, IfcProduct.GeometryCache meshSettings, ref List<IfcRepresentationItem> cache)
+		internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache meshSettings, ref List<IfcRepresentationItem> cache)
 		{
 			return new List<GeometryBase>() { new LineCurve(CreateLine(options.Tolerance)) };
 		}
-		internal override GeometryBase CreateGeometry(GeometryGenerateOptions opt, IfcProduct.GeometryCache meshSettings)
+		internal override GeometryBase GetBrepGeometry(GeometryGenerateOptions opt, IfcProduct.GeometryCache meshSettings)
 		{
 			return CreateCurve(opt.Tolerance);
 		}

@@ -206,20 +206,20 @@ namespace ZenviNia.Ifc
 			map.Add(eas.StepId);
 			return eas;
 		}
-		internal override List<GeometryBase> GenerateGeometries(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
+		internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
 		{
 			Extrusion extrusion = CreateExtrusion(Transform.Identity, options, cache);
 			if (extrusion != null && extrusion.IsValid)
 				return new List<GeometryBase>() { extrusion };
 			// The base implementation is used when no valid Extrusion can be made.
-			return base.GenerateGeometries(options, cache, ref extraItems);
+			return base.GetBrepGeometry(options, cache, ref extraItems);
 		}
-		internal override List<GeometryBase> GenerateGeometriesWithTransforms(GeometryGenerateOptions options, List<IfcRepresentationItem> items, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
+		internal override List<GeometryBase> GenerateGeometryFromItems(GeometryGenerateOptions options, List<IfcRepresentationItem> items, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
 		{
 			Extrusion extrusion = CreateExtrusionFromItems(Transform.Identity, items, transforms, options, cache);
 			if (extrusion != null)
 				return new List<GeometryBase>() { extrusion };
-			return base.GenerateGeometriesWithTransforms(options, items, transforms, cache, ref extraItems);
+			return base.GenerateGeometryFromItems(options, items, transforms, cache, ref extraItems);
 		}
 		internal Extrusion CreateExtrusionFromItems(Transform trans, List<IfcRepresentationItem> items, List<Transform> transforms, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
@@ -487,12 +487,12 @@ namespace ZenviNia.Ifc
 				return null;
 			return curve;
 		}
-		internal override GeometryBase GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override GeometryBase GetBrepGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Extrusion extrusion = CreateExtrusion(Transform.Identity, options, cache);
 			if (extrusion != null && extrusion.IsValid)
 				return extrusion;
-			return base.GenerateGeometry(options, cache);
+			return base.GetBrepGeometry(options, cache);
 		}
 		public Extrusion Extrusion(double tol, double angleTolerance)
 		{
@@ -1122,7 +1122,7 @@ namespace ZenviNia.Ifc
 				return new Vector3d(0, 0, mDepth);
 			return ExtrudedDirection.Vector3d * mDepth;
 		}
-		internal override Plane GetPlaneWorker(Transform lcs, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override Plane GetSweptPlane(Transform lcs, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Plane pl = Plane.WorldXY;
 			pl.Transform(extrusionTransform());
@@ -1169,9 +1169,9 @@ namespace ZenviNia.Ifc
 				bb.Union(projected);
 			return bb;
 		}
-		internal override bool IsShorterThan(double a)
-		{ if (mDepth > a) return false; return base.IsShorterThan(a); }
-		internal override BoundingBox GetBoundingBoxTransformed(Transform loc, double precision)
+		internal override bool CheckBoundingBoxEdges(double a)
+		{ if (mDepth > a) return false; return base.CheckBoundingBoxEdges(a); }
+		internal override BoundingBox ComputeBoundingBox(Transform loc, double precision)
 		{
 			Transform trans = extrusionTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(trans, new GeometryGenerateOptions(precision, precision, Math.PI / 180), null);

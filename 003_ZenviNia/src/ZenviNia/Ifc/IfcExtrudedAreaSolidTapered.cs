@@ -52,7 +52,7 @@ namespace ZenviNia.Ifc
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
             string str = base.BuildStringSTEP(release);
-            str += "," + mEndSweptArea.StepId;
+            str += ",#" + mEndSweptArea.StepId;
             return str;
         }
         /// <summary>
@@ -189,9 +189,9 @@ namespace ZenviNia.Ifc
         {
             mEndSweptArea = end;
         }
-        internal override BoundingBox GetBoundingBoxTransformed(Transform transform, double tolerance)
+        internal override BoundingBox ComputeBoundingBox(Transform transform, double tolerance)
         {
-            BoundingBox bb = base.GetBoundingBoxTransformed(transform, tolerance);
+            BoundingBox bb = base.ComputeBoundingBox(transform, tolerance);
             {
                 // The end profile's box is built in its own coordinates with a one-degree angle
                 // tolerance, then mapped by the same transform before the union.

@@ -32,7 +32,7 @@ namespace ZenviNia.Ifc
             base.RequestNodes(treeView, node);
             addItems(FbsmFaces, "FbsmFaces", node);
         }
-        internal override IfcRepresentationItem BuildTessellatedRepresentation(IfcRoot.GeometryContext context)
+        internal override IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext context)
         {
             // Tessellated output is only attempted for releases after IFC2x3. Null tells the
             // caller that no replacement was made.
@@ -78,9 +78,9 @@ namespace ZenviNia.Ifc
         public IfcFaceBasedSurfaceModel(IEnumerable<IfcConnectedFaceSet> faceSets) : base(faceSets.First().mDatabase){ mFbsmFaces.AddRange(faceSets); }
 
         #region JSON
-        internal override void parseJSON(Newtonsoft.Json.Linq.JObject jObj)
+        internal override void parseJObject(Newtonsoft.Json.Linq.JObject jObj)
         {
-            base.parseJSON(jObj);
+            base.parseJObject(jObj);
             FbsmFaces.AddRange(mDatabase.ParseListIFC<IfcConnectedFaceSet>(jObj["FbsmFaces"] as Newtonsoft.Json.Linq.JArray));
         }
         protected override void setJSON(Newtonsoft.Json.Linq.JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -99,7 +99,7 @@ namespace ZenviNia.Ifc
             return "(" + string.Join(",", mFbsmFaces.Select(x => "#" + x.StepId.ToString())) + ")";
         }
 
-        internal override void ParseStepAttributes(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // str is taken to be the whole list including its outer parentheses, which Substring
             // drops. Every referenced id must already be in dictionary.
@@ -107,9 +107,9 @@ namespace ZenviNia.Ifc
         }
         #endregion
         #region XML
-        internal override void ParseXml(XmlElement xn)
+        internal override void ReadXml(XmlElement xn)
         {
-            base.ParseXml(xn);
+            base.ReadXml(xn);
             foreach (XmlNode xnSub in xn.ChildNodes)
             {
                 // Only children named FbsmFaces are read. Entries that do not parse to a connected
@@ -139,7 +139,7 @@ namespace ZenviNia.Ifc
         /// Face sets are compared pairwise in stored order, so the same sets in a different order
         /// are not equivalent. The base check runs only after all pairs match.
         /// </summary>
-        internal override bool IsEquivalent(BaseClassIfc other, double tol)
+        internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
         {
             IfcFaceBasedSurfaceModel l = other as IfcFaceBasedSurfaceModel;
             if (l == null || mFbsmFaces.Count != l.mFbsmFaces.Count)
@@ -148,7 +148,7 @@ namespace ZenviNia.Ifc
             for (int icount = 0; icount < thisFaceSets.Count; icount++)
                 if (!thisFaceSets[icount].IsGeometricallyEqual(otherFaceSets[icount], tol))
                     return false;
-            return base.IsEquivalent(other, tol);
+            return base.IsEquivalentTo(other, tol);
         }
         #endregion
         #region Dispose
@@ -202,16 +202,16 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// Uses the id of the last face set, or falls back to the base value when there are none.
         /// </summary>
-        internal override int GetTrailingStepId()
+        internal override int GetStepNumber()
         {
             IfcConnectedFaceSet last = FbsmFaces.LastOrDefault();
             if (last != null)
                 return last.StepId;
-            return base.GetTrailingStepId();
+            return base.GetStepNumber();
         }
         #endregion
         #region Geometry
-        internal override GeometryBase GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override GeometryBase GetBrepGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Brep b = mBrep;
             if (b != null)
@@ -265,7 +265,7 @@ namespace ZenviNia.Ifc
             }
             return null;
         }
-        internal override List<GeometryBase> GenerateGeometryWithTransforms(GeometryGenerateOptions options, List<IfcRepresentationItem> picked, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> unhandled)
+        internal override List<GeometryBase> GenerateGeometryFromItems(GeometryGenerateOptions options, List<IfcRepresentationItem> picked, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> unhandled)
         {
             if( mBrep != null)
                 return new List<GeometryBase>() { mBrep };
@@ -287,7 +287,7 @@ namespace ZenviNia.Ifc
             unhandled.Add(this);
             return null;
         }
-        internal override List<GeometryBase> GenerateGeometryList(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> unhandled) 
+        internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> unhandled) 
         {
             if (mBrep != null)
                 return new List<GeometryBase>() { mBrep };

@@ -68,9 +68,9 @@ namespace ZenviNia.Ifc
             return result;
         }
         #region JSON
-        internal override void parseJSON(Newtonsoft.Json.Linq.JObject jObj)
+        internal override void parseJObject(Newtonsoft.Json.Linq.JObject jObj)
         {
-            base.parseJSON(jObj);
+            base.parseJObject(jObj);
             // Each value is read only when present. A missing Orientation keeps the current value,
             // which is true by default.
             Newtonsoft.Json.Linq.JObject job = jObj["Bound"] as Newtonsoft.Json.Linq.JObject;
@@ -91,9 +91,9 @@ namespace ZenviNia.Ifc
         #region StepFile
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
-            return "(#" + mBound.StepId.ToString() + "," + ParserSTEP.BoolToString(mOrientation);
+            return "#" + mBound.StepId.ToString() + "," + ParserSTEP.BoolToString(mOrientation);
         }
-        internal override void ParseStepAttributes(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // The link is read before the boolean, and pos advances past each one.
             Bound = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcLoop;
@@ -101,9 +101,9 @@ namespace ZenviNia.Ifc
         }
         #endregion
         #region XML
-        internal override void ParseXml(XmlElement xn)
+        internal override void ReadXml(XmlElement xn)
         {
-            base.ParseXml(xn);
+            base.ReadXml(xn);
             foreach (XmlNode xnSub in xn.ChildNodes)
                 if (string.Compare(xnSub.Name, "Bound") == 0)
                     Bound = mDatabase.parseElement<IfcLoop>(xnSub as XmlElement); 
@@ -121,7 +121,7 @@ namespace ZenviNia.Ifc
         }
         #endregion
         #region Duplicate
-        internal override bool IsEquivalent(BaseClassIfc other, double tol)
+        internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
         {
             IfcFaceBound l = other as IfcFaceBound;
             // Orientation is checked before the more costly loop comparison.
@@ -129,7 +129,7 @@ namespace ZenviNia.Ifc
                 return false;
             if (!Bound.IsEquivalentTo(l.Bound, tol))
                 return false;
-            return base.IsEquivalent(other, tol);
+            return base.IsEquivalentTo(other, tol);
         }
         #endregion
         #region Dispose
@@ -141,7 +141,7 @@ namespace ZenviNia.Ifc
         }
         #endregion
         #region StepId
-        internal override int GetTrailingStepId()
+        internal override int GetStepNumber()
         {
             IfcLoop l2 = Bound;
             if (l2 != null)
@@ -156,7 +156,7 @@ namespace ZenviNia.Ifc
         /// name followed by "42True". On a hit, the fresh copy's database slot is cleared and the
         /// cached bound is returned.
         /// </summary>
-        internal override BaseClassIfc Duplicate(DatabaseIfc db, DuplicateOptions options)
+        protected override IfcRepresentationItem DuplicateWorker(DatabaseIfc db, DuplicateOptions options)
         {
             if (options.CommonGeometry)
             {

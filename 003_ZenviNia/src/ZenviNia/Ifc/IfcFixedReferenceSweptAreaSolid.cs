@@ -37,25 +37,25 @@ namespace ZenviNia.Ifc
 		/// Writing requires a fixed reference; a null one throws here.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mFixedReference.StepId; }
-		internal override void ReadStepArguments(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.ReadStepArguments(str, ref pos, release, len, dictionary);
+			base.ParseStep(str, ref pos, release, len, dictionary);
 			// The linked entity must already be in the dictionary, or the indexer throws. A
 			// non-direction link leaves the reference null.
 			mFixedReference = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcDirection;
 		}
-		internal override void ReadXmlChildren(XmlElement element)
+		internal override void ReadXml(XmlElement element)
 		{
-			base.ReadXmlChildren(element);
+			base.ReadXml(element);
 			foreach(XmlNode xN in element.ChildNodes)
 			{
 				// If several elements match, the last one wins.
 				if (string.Compare(xN.Name, "FixedReference") == 0) FixedReference = EntityParser.ParseXml<IfcDirection>(xN as XmlElement);
 			}
 		}
-		internal override void AppendXmlChildren(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> elements)
+		internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> elements)
 		{
-			base.AppendXmlChildren(element, host, elements);
+			base.WriteXml(element, host, elements);
 			// Requires a non-null fixed reference.
 			element.AppendChild(FixedReference.toXmlElement(element.OwnerDocument, IfcDirection.className, this, elements));
 		}
@@ -289,7 +289,7 @@ namespace ZenviNia.Ifc
 			FixedReference = d;
 		}
 
-		internal override Plane GetProfilePlane(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache settings)
+		internal override Plane GetSweptPlane(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache settings)
 		{
 			Curve c = Directrix.DirectrixCurve(options, settings);
 			Point3d pt = c.PointAtStart;
@@ -339,7 +339,7 @@ namespace ZenviNia.Ifc
 			return new Plane(pt, pNormal - pt);
 		}
 
-		internal override Curve GetTransformedDirectrixCurve(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache settings)
+		internal override Curve GetCurveWorker(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache settings)
 		{
 			IfcCurve ic = Directrix;
 			if (ic != null)

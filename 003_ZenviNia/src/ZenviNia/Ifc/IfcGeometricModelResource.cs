@@ -37,9 +37,9 @@ namespace ZenviNia.Ifc
             list.AddRange(Outer.Extract<T>());
             return list;
         }
-        internal override void parseJSON(JObject jsnObj)
+        internal override void parseJObject(JObject jsnObj)
         {
-            base.parseJSON(jsnObj);
+            base.parseJObject(jsnObj);
             if (jsnObj["Outer"] is JObject j1)
                 Outer = model.ParseJsonObject<IfcClosedShell>(j1);
         }
@@ -49,23 +49,23 @@ namespace ZenviNia.Ifc
             obj["Outer"] = Outer.getJson(this, options);
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
-        { return base.BuildStringSTEP(release) + mOuter.StepId.ToString(); }
+        { return base.BuildStringSTEP(release) + "#" + mOuter.StepId.ToString(); }
         internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int fileId, ConcurrentDictionary<int, BaseClassIfc> keyValuePairs)
         {
             // The shell is looked up by the step link in the table of already parsed entities; a
             // link to another type leaves the shell null.
             mOuter = keyValuePairs[ParserSTEP.StripLink(str, ref pos, fileId)] as IfcClosedShell;
         }
-        internal override void ReadXmlChildren(System.Xml.XmlElement xml)
+        internal override void ReadXml(System.Xml.XmlElement xml)
         {
-            base.ReadXmlChildren(xml);
+            base.ReadXml(xml);
             foreach (XmlNode n in xml.ChildNodes)
                 if (string.Compare(n.Name, "Outer") == 0)
                     Outer = model.getXml<IfcClosedShell>(n as XmlElement);
         }
-        internal override void AppendXmlChildren(XmlElement e, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
+        internal override void WriteXml(XmlElement e, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
         {
-            base.AppendXmlChildren(e, host, uniqueElements);
+            base.WriteXml(e, host, uniqueElements);
             e.AppendChild(Outer.getXML(e.OwnerDocument, "Outer", this, uniqueElements));
         }
         internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
@@ -101,7 +101,7 @@ namespace ZenviNia.Ifc
         internal override Brep getBrep(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         { return Outer?.getBrep(options, cache); }
 
-        internal override IEnumerable<GeometryBase> generateGeometryBase(IfcRepresentationItem.GeometryGenerateOptions options)
+        internal override IEnumerable<GeometryBase> EnumerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options)
         {
             // Any exception while walking the faces is swallowed so that the base class generation
             // still runs as a fallback.
@@ -124,7 +124,7 @@ namespace ZenviNia.Ifc
                 }
             }
             catch { }
-            return base.generateGeometryBase(options);
+            return base.EnumerateGeometry(options);
         }
         protected override Mesh getMeshWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         { return Outer.GetAdjustedMesh(options, cache); }
@@ -185,9 +185,9 @@ namespace ZenviNia.Ifc
             MappingTarget = target;
         }
         
-        internal override void parseJSON(JObject jsnObj)
+        internal override void parseJObject(JObject jsnObj)
         {
-            base.parseJSON(jsnObj);
+            base.parseJObject(jsnObj);
             if (jsnObj["MappingSource"] is JObject j1)
                 MappingSource = model.ParseJsonObject<IfcRepresentationMap>(j1);
             if (jsnObj["MappingTarget"] is JObject j2)
@@ -200,7 +200,7 @@ namespace ZenviNia.Ifc
             obj["MappingTarget"] = MappingTarget.getJson(this, options);
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
-        { return "IFCMAPPEDITEM(#" + mMappingSource.StepId.ToString() + ",#" + mMappingTarget.StepId.ToString(); }
+        { return "#" + mMappingSource.StepId.ToString() + ",#" + mMappingTarget.StepId.ToString(); }
         internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int fileId, ConcurrentDictionary<int, BaseClassIfc> keyValuePairs)
         {
             MappingSource = keyValuePairs[ParserSTEP.StripLink(str, ref pos, fileId)] as IfcRepresentationMap;

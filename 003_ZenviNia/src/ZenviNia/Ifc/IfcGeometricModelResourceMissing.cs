@@ -57,6 +57,12 @@ namespace ZenviNia.Ifc
 			return plane;
 		}
 
+		/// <summary>
+		/// The axis or directrix of the solid as a curve, in the frame of transform; null where
+		/// the solid has none.
+		/// </summary>
+		internal virtual Curve GetCurveWorker(Transform transform, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
+
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptArea.StepId + "," + GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

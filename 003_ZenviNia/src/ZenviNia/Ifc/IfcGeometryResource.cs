@@ -78,19 +78,22 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcCartesianPoint : IfcPoint
 	{
-		internal double mX = 0, mY = 0, mZ = double.NaN;
+		internal Point3d mLocation = new Point3d(0, 0, double.NaN); // z NaN for a two dimensional point
 		/// <summary>
 		/// A two dimensional point lies at z 0.
 		/// </summary>
-		public Point3d Location { get { return new Point3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } set { mX = value.X; mY = value.Y; mZ = value.Z; } }
-		public Point2d Point2d { get { return new Point2d(mX, mY); } }
-		public bool is2D { get { return double.IsNaN(mZ); } }
-		public double[] Coordinates { get { return is2D ? new double[] { mX, mY } : new double[] { mX, mY, mZ }; } }
+		public Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
+		public Point3d Location3D { get { return Location; } set { mLocation = value; } }
+		public Point2d Location2D { get { return new Point2d(mLocation.X, mLocation.Y); } set { mLocation = new Point3d(value.X, value.Y, double.NaN); } }
+		public bool Is2D { get { return double.IsNaN(mLocation.Z); } }
+		public double CoordinateX { get { return mLocation.X; } }
+		public double CoordinateY { get { return mLocation.Y; } }
+		public double CoordinateZ { get { return mLocation.Z; } }
 
 		internal IfcCartesianPoint() : base() { }
-		internal IfcCartesianPoint(DatabaseIfc db, IfcCartesianPoint p, DuplicateOptions options) : base(db, p, options) { mX = p.mX; mY = p.mY; mZ = p.mZ; }
-		public IfcCartesianPoint(DatabaseIfc db, double x, double y, double z) : base(db) { mX = x; mY = y; mZ = z; }
-		public IfcCartesianPoint(DatabaseIfc db, double x, double y) : base(db) { mX = x; mY = y; }
+		internal IfcCartesianPoint(DatabaseIfc db, IfcCartesianPoint p, DuplicateOptions options) : base(db, p, options) { mLocation = p.mLocation; }
+		public IfcCartesianPoint(DatabaseIfc db, double x, double y, double z) : base(db) { mLocation = new Point3d(x, y, z); }
+		public IfcCartesianPoint(DatabaseIfc db, double x, double y) : base(db) { mLocation = new Point3d(x, y, double.NaN); }
 		public IfcCartesianPoint(DatabaseIfc db, Point3d location) : this(db, location.X, location.Y, location.Z) { }
 		public IfcCartesianPoint(DatabaseIfc db, Point2d location) : this(db, location.X, location.Y) { }
 		internal IfcCartesianPoint(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
@@ -98,19 +101,17 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return "(" + formatLength(mX) + "," + formatLength(mY) + (is2D ? "" : "," + formatLength(mZ)) + ")";
+			return "(" + formatLength(mLocation.X) + "," + formatLength(mLocation.Y) + (Is2D ? "" : "," + formatLength(mLocation.Z)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			List<double> coordinates = ParserSTEP.StripListDouble(str, ref pos, len);
-			mX = coordinates.Count > 0 ? coordinates[0] : 0;
-			mY = coordinates.Count > 1 ? coordinates[1] : 0;
-			mZ = coordinates.Count > 2 ? coordinates[2] : double.NaN;
+			mLocation = new Point3d(coordinates.Count > 0 ? coordinates[0] : 0, coordinates.Count > 1 ? coordinates[1] : 0, coordinates.Count > 2 ? coordinates[2] : double.NaN);
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
 			IfcCartesianPoint p = other as IfcCartesianPoint;
-			return p != null && is2D == p.is2D && Location.DistanceTo(p.Location) < tol;
+			return p != null && Is2D == p.Is2D && Location.DistanceTo(p.Location) < tol;
 		}
 	}
 	[Serializable]
@@ -179,8 +180,10 @@ namespace ZenviNia.Ifc
 		internal double mX = 0, mY = 0, mZ = double.NaN;
 		public Vector3d Vector3d { get { return new Vector3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } }
 		public Vector2d Vector2d { get { return new Vector2d(mX, mY); } }
-		public bool is2D { get { return double.IsNaN(mZ); } }
-		public double[] DirectionRatios { get { return is2D ? new double[] { mX, mY } : new double[] { mX, mY, mZ }; } }
+		public bool Is2D { get { return double.IsNaN(mZ); } }
+		public double DirectionRatioX { get { return mX; } }
+		public double DirectionRatioY { get { return mY; } }
+		public double DirectionRatioZ { get { return mZ; } }
 
 		internal IfcDirection() : base() { }
 		internal IfcDirection(DatabaseIfc db, IfcDirection d, DuplicateOptions options) : base(db, d, options) { mX = d.mX; mY = d.mY; mZ = d.mZ; }
@@ -193,7 +196,7 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return "(" + STEPnumber(mX) + "," + STEPnumber(mY) + (is2D ? "" : "," + STEPnumber(mZ)) + ")";
+			return "(" + STEPnumber(mX) + "," + STEPnumber(mY) + (Is2D ? "" : "," + STEPnumber(mZ)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -205,7 +208,7 @@ namespace ZenviNia.Ifc
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
 			IfcDirection d = other as IfcDirection;
-			if (d == null || is2D != d.is2D)
+			if (d == null || Is2D != d.Is2D)
 				return false;
 			Vector3d v = Vector3d, v2 = d.Vector3d;
 			v.Unitize();
@@ -712,8 +715,8 @@ namespace ZenviNia.Ifc
 		internal IfcCircle(DatabaseIfc db, IfcCircle c, DuplicateOptions options) : base(db, c, options) { mRadius = c.mRadius; }
 		public IfcCircle(IfcAxis2Placement position, double radius) : base(position) { mRadius = radius; }
 		public IfcCircle(DatabaseIfc db, double radius) : base(new IfcAxis2Placement2D(new IfcCartesianPoint(db, 0, 0))) { mRadius = radius; }
-		public Circle Circle() { return new Circle(Plane(), mRadius); }
-		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle()); }
+		public Circle Circle { get { return new Circle(Plane(), mRadius); } }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1644,6 +1647,122 @@ namespace ZenviNia.Ifc
 			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
 			mCrossSectionPositions.AddRange(GeometryStep.Links<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary));
 			mCrossSections.AddRange(GeometryStep.Links<IfcProfileDef>(str, ref pos, len, dictionary));
+		}
+	}
+}
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// IFC4X1 and IFC4X2: a segment of a 2D alignment curve, from a start point in a start
+	/// direction (plane angle) over a length.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcCurveSegment2D : IfcBoundedCurve
+	{
+		internal IfcCartesianPoint mStartPoint = null;
+		internal double mStartDirection = 0, mSegmentLength = 0;
+		public IfcCartesianPoint StartPoint { get { return mStartPoint; } set { mStartPoint = value; } }
+		public double StartDirection { get { return mStartDirection; } set { mStartDirection = value; } }
+		public double SegmentLength { get { return mSegmentLength; } set { mSegmentLength = value; } }
+
+		protected IfcCurveSegment2D() : base() { }
+		protected IfcCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint.Database) { mStartPoint = startPoint; mStartDirection = startDirection; mSegmentLength = segmentLength; }
+		protected IfcCurveSegment2D(DatabaseIfc db, IfcCurveSegment2D s, DuplicateOptions options) : base(db, s, options) { mStartPoint = db.Factory.Duplicate(s.mStartPoint, options); mStartDirection = s.mStartDirection; mSegmentLength = s.mSegmentLength; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mStartPoint.StepId + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + formatLength(mSegmentLength); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mStartPoint = GeometryStep.Link<IfcCartesianPoint>(str, ref pos, len, dictionary);
+			mStartDirection = ParserSTEP.StripDouble(str, ref pos, len);
+			mSegmentLength = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcLineSegment2D : IfcCurveSegment2D
+	{
+		internal IfcLineSegment2D() : base() { }
+		internal IfcLineSegment2D(DatabaseIfc db, IfcLineSegment2D s, DuplicateOptions options) : base(db, s, options) { }
+		public IfcLineSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint, startDirection, segmentLength) { }
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Point3d start = mStartPoint.Location;
+			return new LineCurve(start, start + new Vector3d(Math.Cos(mStartDirection), Math.Sin(mStartDirection), 0) * mSegmentLength);
+		}
+	}
+	[Serializable]
+	public class IfcCircularArcSegment2D : IfcCurveSegment2D
+	{
+		internal double mRadius = 0;
+		internal bool mIsCCW = true;
+		public double Radius { get { return mRadius; } set { mRadius = value; } }
+		public bool IsCCW { get { return mIsCCW; } set { mIsCCW = value; } }
+		internal IfcCircularArcSegment2D() : base() { }
+		internal IfcCircularArcSegment2D(DatabaseIfc db, IfcCircularArcSegment2D s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; mIsCCW = s.mIsCCW; }
+		public IfcCircularArcSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength, double radius, bool isCCW) : base(startPoint, startDirection, segmentLength) { mRadius = radius; mIsCCW = isCCW; }
+		/// <summary>
+		/// The arc from the start point, tangent to the start direction, turning left when
+		/// counter-clockwise.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Point3d start = mStartPoint.Location;
+			Vector3d tangent = new Vector3d(Math.Cos(mStartDirection), Math.Sin(mStartDirection), 0);
+			Vector3d toCentre = mIsCCW ? new Vector3d(-tangent.Y, tangent.X, 0) : new Vector3d(tangent.Y, -tangent.X, 0);
+			Point3d centre = start + toCentre * mRadius;
+			Vector3d x = start - centre;
+			Plane plane = new Plane(centre, x, mIsCCW ? tangent : -tangent);
+			return new ArcCurve(new Arc(new Circle(plane, mRadius), new Interval(0, mSegmentLength / mRadius)));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius) + "," + ParserSTEP.BoolToString(mIsCCW); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mIsCCW = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public class IfcTransitionCurveSegment2D : IfcCurveSegment2D
+	{
+		internal double mStartRadius = double.NaN, mEndRadius = double.NaN;
+		internal bool mIsStartRadiusCCW = true, mIsEndRadiusCCW = true;
+		internal IfcTransitionCurveType mTransitionCurveType = IfcTransitionCurveType.CLOTHOIDCURVE;
+		public double StartRadius { get { return mStartRadius; } set { mStartRadius = value; } }
+		public double EndRadius { get { return mEndRadius; } set { mEndRadius = value; } }
+		public bool IsStartRadiusCCW { get { return mIsStartRadiusCCW; } set { mIsStartRadiusCCW = value; } }
+		public bool IsEndRadiusCCW { get { return mIsEndRadiusCCW; } set { mIsEndRadiusCCW = value; } }
+		public IfcTransitionCurveType TransitionCurveType { get { return mTransitionCurveType; } set { mTransitionCurveType = value; } }
+		internal IfcTransitionCurveSegment2D() : base() { }
+		internal IfcTransitionCurveSegment2D(DatabaseIfc db, IfcTransitionCurveSegment2D s, DuplicateOptions options) : base(db, s, options)
+		{
+			mStartRadius = s.mStartRadius;
+			mEndRadius = s.mEndRadius;
+			mIsStartRadiusCCW = s.mIsStartRadiusCCW;
+			mIsEndRadiusCCW = s.mIsEndRadiusCCW;
+			mTransitionCurveType = s.mTransitionCurveType;
+		}
+		public IfcTransitionCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength, double startRadius, double endRadius, bool isStartRadiusCCW, bool isEndRadiusCCW, IfcTransitionCurveType curveType)
+			: base(startPoint, startDirection, segmentLength)
+		{
+			mStartRadius = startRadius;
+			mEndRadius = endRadius;
+			mIsStartRadiusCCW = isStartRadiusCCW;
+			mIsEndRadiusCCW = isEndRadiusCCW;
+			mTransitionCurveType = curveType;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mStartRadius) + "," + ParserSTEP.DoubleOptionalToString(mEndRadius) + "," +
+				ParserSTEP.BoolToString(mIsStartRadiusCCW) + "," + ParserSTEP.BoolToString(mIsEndRadiusCCW) + "," + GeometryStep.Enum(mTransitionCurveType);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mStartRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mEndRadius = ParserSTEP.StripDouble(str, ref pos, len);
+			mIsStartRadiusCCW = ParserSTEP.StripBool(str, ref pos, len);
+			mIsEndRadiusCCW = ParserSTEP.StripBool(str, ref pos, len);
+			mTransitionCurveType = GeometryStep.ParseEnum(str, ref pos, len, IfcTransitionCurveType.CLOTHOIDCURVE);
 		}
 	}
 }

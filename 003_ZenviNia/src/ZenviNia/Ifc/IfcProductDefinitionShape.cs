@@ -53,9 +53,9 @@ namespace ZenviNia.Ifc
         /// Shape aspects are linked by setting their PartOfProductDefinitionShape rather than being
         /// added to the set here.
         /// </summary>
-        internal override void setJSON(JObject jObj)
+        internal override void parseJObject(JObject jObj)
         {
-            base.setJSON(jObj);
+            base.parseJObject(jObj);
             if (jObj[StringTable.DecodeString(42208)] is JArray jShapeOfProduct)
             {
                 foreach (JObject jProduct in jShapeOfProduct)
@@ -77,14 +77,14 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.setJSON(obj, host, options);
+            base.parseJObject(obj, host, options);
             createArray(obj, StringTable.DecodeString(42419), HasShapeAspects, this, options);
         }
         #endregion
         #region STEP
-        internal override void ReadFromXml(XmlElement node)
+        internal override void ReadXml(XmlElement node)
         {
-            base.ReadFromXml(node);
+            base.ReadXml(node);
             foreach (XmlNode child in node.ChildNodes)
             {
                 string childName = child.Name;
@@ -112,9 +112,9 @@ namespace ZenviNia.Ifc
         /// The HasShapeAspects element is written only when aspects exist, and each aspect is
         /// written with this shape as its host.
         /// </summary>
-        internal override void WriteToXml(XmlElement node, BaseClassIfc host, Dictionary<String, XmlElement> idLookup)
+        internal override void WriteXml(XmlElement node, BaseClassIfc host, Dictionary<String, XmlElement> idLookup)
         {
-            base.WriteToXml(node, host, idLookup);
+            base.WriteXml(node, host, idLookup);
             if (mHasShapeAspects.Count > 0)
             {
                 XmlElement shapeAspects = node.OwnerDocument.CreateElement("HasShapeAspects", mDatabase.mXmlNamespace);

@@ -61,6 +61,7 @@ namespace ZenviNia.Ifc
 		}
 		#endregion
 		internal virtual IfcRepresentationItem ResolveItem(IfcRoot.GeometryContext context) { return this; }
+		internal virtual IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext context) { return null; }
 		#region Constructor
 		protected IfcRepresentationItem() : base() { }
 		protected IfcRepresentationItem(DatabaseIfc db, IfcRepresentationItem i, DuplicateOptions options) : base(db, i)
@@ -105,9 +106,9 @@ namespace ZenviNia.Ifc
 		}
 		protected virtual IfcRepresentationItem DuplicateWorker(DatabaseIfc db, DuplicateOptions options) { return null; }
 		#region JSON
-		internal override void parseJSONObject(JObject obj)
+		internal override void parseJObject(JObject obj)
 		{
-			base.parseJSONObject(obj);
+			base.parseJObject(obj);
 			// Layer assignments are read from a JSON array, but only one assignment is held, so
 			// the last one added wins.
 			foreach (IfcPresentationLayerAssignment a in Database.ParseConcreteJsonArray<IfcPresentationLayerAssignment>(obj["LayerAssignment"] as JArray))
@@ -126,9 +127,9 @@ namespace ZenviNia.Ifc
 		}
 		#endregion
 		#region Xml
-		internal override void ReadXmlChildren(XmlElement elem)
+		internal override void ReadXml(XmlElement elem)
 		{
-			base.ReadXmlChildren(elem);
+			base.ReadXml(elem);
 			foreach(XmlNode node in elem.ChildNodes)
 			{
 				string name = node.Name;
@@ -153,9 +154,9 @@ namespace ZenviNia.Ifc
 				}
 			}
 		}
-		internal override void AppendXmlChildren(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> dict)
+		internal override void WriteXml(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> dict)
 		{
-			base.AppendXmlChildren(parent, host, dict);
+			base.WriteXml(parent, host, dict);
 			if (mLayerAssignment != null)
 			{
 				XmlElement element = parent.OwnerDocument.CreateElement("LayerAssignment", Database.mXmlNamespace);
@@ -252,6 +253,7 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		internal virtual List<IfcRepresentationItem> CreateOptimizedGeometry(GeometryOptimizeOptions options) { return null; }
+		internal virtual bool optimizeGeometry(GeometryOptimizeOptions options) { return false; }
 		protected override bool DisposeWorker(bool children)
 		{
 			// Disposing the item also disposes its styled item and removes the item from its layer

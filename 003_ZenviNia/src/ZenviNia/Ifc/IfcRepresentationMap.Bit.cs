@@ -101,9 +101,9 @@ namespace ZenviNia.Ifc
             obj["MappedRepresentation"] = this.MappedRepresentation.getJson(this, options);
             createArray(obj, "HasShapeAspects", HasShapeAspects, this, options);
         }
-        internal override void parse(JObject obj)
+        internal override void parseJObject(JObject obj)
         {
-            base.parse(obj);
+            base.parseJObject(obj);
             JObject sub = obj["MappingOrigin"] as JObject;
             if (sub != null)
                 MappingOrigin = DB.ParseJsonObject<IfcAxis2Placement>(sub);
@@ -125,9 +125,9 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected override string BuildStringSTEP(ReleaseVersion release) 
         {
-            return "IFCREPRESENTATIONMAP(#" + mMappingOrigin.StepId + ",#" + mMappedRepresentation.StepId;
+            return "#" + mMappingOrigin.StepId + ",#" + mMappedRepresentation.StepId;
         }
-        internal override void ReadStepReferences(string str, ref int pos, ReleaseVersion schema, int stepLine, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int stepLine, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             // Links are consumed from pos in order, origin then representation. Each referenced id
             // must already be in the dictionary, or the indexer throws KeyNotFoundException.
@@ -135,9 +135,9 @@ namespace ZenviNia.Ifc
             MappedRepresentation = dictionary[ParserSTEP.StripLink(str, ref pos, stepLine)] as IfcShapeModel;
         }
 
-        internal override void ReadXmlChildren(XmlElement xml)
+        internal override void ReadXml(XmlElement xml)
         {
-            base.ReadXmlChildren(xml);
+            base.ReadXml(xml);
             foreach (XmlNode n in xml.ChildNodes)
             {
                 string sLocalName = n.Name;
@@ -148,13 +148,13 @@ namespace ZenviNia.Ifc
                     MappedRepresentation = DB.extractObject<IfcShapeModel>(n as XmlElement);
             }
         }
-        internal override void AppendXmlChildren(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
+        internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
         {
-            base.AppendXmlChildren(xml, host, dictionary);
+            base.WriteXml(xml, host, dictionary);
             xml.AppendChild((MappingOrigin as BaseClassIfc).makeNode(xml.OwnerDocument, "MappingOrigin", this, dictionary));
             xml.AppendChild(MappedRepresentation.makeNode(xml.OwnerDocument, "MappedRepresentation", this, dictionary));
         }
-        internal override bool IsSameGeometry(BaseClassIfc bc, double tol)
+        internal override bool IsGeometricallyEqual(BaseClassIfc bc, double tol)
         {
             IfcRepresentationMap irm = bc as IfcRepresentationMap;
             if (irm == null)
@@ -165,7 +165,7 @@ namespace ZenviNia.Ifc
                 return false;
             if (!MappedRepresentation.IsSameGeometry(irm.MappedRepresentation, tol))
                 return false;
-            return base.IsSameGeometry(bc, tol);
+            return base.IsGeometricallyEqual(bc, tol);
         }
         public IfcRepresentationMap(IfcGeometricRepresentationItem item) : base(item.DB)
         {

@@ -41,9 +41,9 @@ namespace ZenviNia.Ifc
         }
 
         #region Functions
-        internal override void setJSON(JObject a)
+        internal override void parseJObject(JObject a)
         {
-            base.setJSON(a);
+            base.parseJObject(a);
             // A missing or non-object Axis leaves the current axis unchanged.
             if (a["Axis"] is JObject objA)
                 Axis = db.ParseJsonObject<IfcAxis1Placement>(objA);
@@ -51,7 +51,7 @@ namespace ZenviNia.Ifc
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.setJSON(obj, host, options);
+            base.parseJObject(obj, host, options);
             // Axis must be non-null here.
             obj["Axis"] = Axis.getJson(this, options);
             obj["Angle"] = mAngle;
@@ -68,14 +68,14 @@ namespace ZenviNia.Ifc
             mAxis = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcAxis1Placement;
             string word = ParserSTEP.StripField(str, ref pos, len);
             // The angle may come as a typed PLANEANGLEMEASURE(...) value or as a plain number.
-            if (word.StartsWith("PLANEANGLEMEASURE(", true, CultureInfo.CurrentCulture))
+            if (word.StartsWith("IFCPLANEANGLEMEASURE(", true, CultureInfo.CurrentCulture))
                 mAngle = ParserSTEP.ParseDouble(word.Substring(21, word.Length - 22));
             else
                 mAngle = ParserSTEP.ParseDouble(word);
         }
-        internal override void LoadXml(XmlElement xml)
+        internal override void ReadXml(XmlElement xml)
         {
-            base.LoadXml(xml);
+            base.ReadXml(xml);
             foreach (XmlNode xn in xml.ChildNodes)
             {
                 if (string.Compare(xn.Name, "Axis") == 0)
@@ -86,14 +86,14 @@ namespace ZenviNia.Ifc
             if(xml.HasAttribute("angle"))
                 mAngle = double.Parse(xml.Attributes["angle"].Value);
         }
-        internal override void SaveXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> xmlMap)
+        internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> xmlMap)
         {
-            base.SaveXml(xml, host, xmlMap);
+            base.WriteXml(xml, host, xmlMap);
             XmlElement axisEle = Axis.GetXml(xml.OwnerDocument, "Axis", this, xmlMap);
             xml.AppendChild(axisEle);
             xml.SetAttribute("angle", mAngle.ToString());
         }
-        internal override bool IsSimilar(BaseClassIfc other, double tolerance)
+        internal override bool IsEquivalentTo(BaseClassIfc other, double tolerance)
         {
             IfcRevolvedAreaSolid s = other as IfcRevolvedAreaSolid;
             if (s == null)
@@ -104,7 +104,7 @@ namespace ZenviNia.Ifc
                 return false;
             if (!Axis.IsEquivalentTo(s.Axis, tolerance))
                 return false;
-            return base.IsSimilar(other, tolerance);
+            return base.IsEquivalentTo(other, tolerance);
         }
         internal static IfcRevolvedAreaSolid AsNonTapered(IfcBooleanOperand o)
         {
@@ -116,11 +116,11 @@ namespace ZenviNia.Ifc
         {
             return (Math.Abs(mAngle - 2 * Math.PI) < db.Tolerance);
         }
-        internal override int GetItemCount()
+        internal override int GetStepNumber()
         {
             if (Axis != null)
                 return Axis.GetStepNumber();
-            return base.GetItemCount();
+            return base.GetStepNumber();
         }
         internal static IfcRevolvedAreaSolid ShrinkBrepFaces(DatabaseIfc db, Brep b, double angle, IfcProfileDef prof)
         {
@@ -259,7 +259,7 @@ namespace ZenviNia.Ifc
             mAxis = new IfcAxis1Placement(sweptArea.db, from, to - from, mapping);
             mAngle = angle;
         }
-        internal override Plane GetPlane(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Plane GetSweptPlane(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Point3d p = Point3d.Origin;
             Point3d pX = new Point3d(0, 1, 0);
@@ -273,7 +273,7 @@ namespace ZenviNia.Ifc
             return new Plane(p, pY, pX);
         }        
 
-        internal override Curve GetCurve(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+        internal override Curve GetCurveWorker(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             return new ArcCurve(GetTransformedArc(xyz));
         }

@@ -27,7 +27,7 @@ namespace ZenviNia.Ifc
 		internal IfcRevolvedAreaSolidTapered() : base() { }
 		internal IfcRevolvedAreaSolidTapered(DatabaseIfc db, IfcRevolvedAreaSolidTapered o, DuplicateOptions op) : base(db, o, op) { EndSweptArea = db.Factory.Duplicate(o.EndSweptArea, op); }
 		public IfcRevolvedAreaSolidTapered(IfcProfileDef start, IfcAxis2Placement3D placement, IfcAxis1Placement axis, double angle, IfcProfileDef end) : base(start, placement, axis, angle) { EndSweptArea = end; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + mEndSweptArea.StepId.ToString(); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEndSweptArea.StepId.ToString(); }
 
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -37,14 +37,14 @@ namespace ZenviNia.Ifc
 			mEndSweptArea = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcProfileDef; //IFCPROFILEDEF
 			
 		}
-		internal override bool IsSimilar(BaseClassIfc b, double tol)
+		internal override bool IsEquivalentTo(BaseClassIfc b, double tol)
 		{
 			IfcRevolvedAreaSolidTapered o = b as IfcRevolvedAreaSolidTapered;
 			if (o == null)
 				return false;
 			if (!EndSweptArea.IsSimilar(o.EndSweptArea, tol))
 				return false;
-			return base.IsSimilar(b, tol);
+			return base.IsEquivalentTo(b, tol);
 		}
 
 		internal override Brep getBrep(GeometryGenerateOptions op, IfcProduct.GeometryCache storage)

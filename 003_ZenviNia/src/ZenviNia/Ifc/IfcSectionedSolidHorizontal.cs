@@ -78,16 +78,16 @@ namespace ZenviNia.Ifc
 			// Each release writes the same position list that ParseStepArguments reads for it,
 			// keeping field counts aligned.
 			if (release < ReleaseVersion.IFC4X3_RC3)
-				str += "," + string.Join(",", mCrossSectionPositions_OBSOLETE.ConvertAll(x => "#" + x.StepId.ToString()));
+				str += ",(" + string.Join(",", mCrossSectionPositions_OBSOLETE.ConvertAll(x => "#" + x.StepId.ToString())) + ")";
 			else if (release == ReleaseVersion.IFC4X3_RC3)
-				str += "," + string.Join(",", mCrossSectionPositionMeasures_OBSOLETE.ConvertAll(x => x.ToString()));
+				str += ",(" + string.Join(",", mCrossSectionPositionMeasures_OBSOLETE.ConvertAll(x => x.ToString())) + ")";
 			else
-				str += "," + string.Join(",", CrossSectionPositions.Select(x => "#" + x.StepId.ToString()));
-			return str + (release < ReleaseVersion.IFC4X3 ? (FixedAxisVertical ? ".Y." : ".F.") : ".F.");
+				str += ",(" + string.Join(",", CrossSectionPositions.Select(x => "#" + x.StepId.ToString())) + ")";
+			return str + (release < ReleaseVersion.IFC4X3 ? (FixedAxisVertical ? ",.T." : ",.F.") : "");
 		}
-		internal override void ParseStepArguments(string str, ref int nFieldIndex, ReleaseVersion release, int maxFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		internal override void ParseStep(string str, ref int nFieldIndex, ReleaseVersion release, int maxFields, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			base.ParseStepArguments(str, ref nFieldIndex, release, maxFields, dictionary);
+			base.ParseStep(str, ref nFieldIndex, release, maxFields, dictionary);
 			if (release < ReleaseVersion.IFC4X3_RC3)
 				mCrossSectionPositions_OBSOLETE.AddRange(ParserSTEP.StripListLink(str, ref nFieldIndex, maxFields).ConvertAll(x => dictionary[x] as IfcPointByDistanceExpression));
 			else if (release == ReleaseVersion.IFC4X3_RC3)

@@ -61,11 +61,11 @@ namespace ZenviNia.Ifc
     {
       // The record order is spine, profile list, then placement list, and ParseStepArguments reads
       // the three arguments back in that same order.
-      string ret = "#" + SpineCurve.StepId + ",(" + string.Join(",", CrossSections.ConvertAll(x => "#" + x.StepId)) + "),(" + string.Join(",", mCrossSectionPositions.ConvertAll(x => "#" + x.StepId)) + "));";
+      string ret = "#" + SpineCurve.StepId + ",(" + string.Join(",", CrossSections.ConvertAll(x => "#" + x.StepId)) + "),(" + string.Join(",", mCrossSectionPositions.ConvertAll(x => "#" + x.StepId)) + ")";
       return ret;
     }
 
-    internal override void ParseStepArguments(string str, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionary)
+    internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionary)
     {
       // A missing id throws from the dictionary lookup, while a wrong entity type becomes null
       // through the "as" cast.

@@ -27,7 +27,7 @@ namespace ZenviNia.Ifc
       base.RequestNodes(treeView, node);
       addNode(this.SbsmBoundary, "SbsmBoundary", node);
     }
-    internal override IfcRepresentationItem CreateTessellatedItem(IfcRoot.GeometryContext opt)
+    internal override IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext opt)
     {
       double t = Database.Tolerance;
       // Only a single-shell model is tessellated; with zero or several shells this returns null.
@@ -73,13 +73,13 @@ namespace ZenviNia.Ifc
     {
       return "(" + String.Join(",", mSbsmBoundary.Select(x => "#" + x.StepId.ToString())) + ")";
     }
-    internal override void ParseStepArguments(string str, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionaryInstances)
+    internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, System.Collections.Concurrent.ConcurrentDictionary<int, BaseClassIfc> dictionaryInstances)
     {
       // The outer parentheses are stripped before the links are split. A link missing from the
       // dictionary makes the indexer throw.
       SbsmBoundary.AddRange(ParserSTEP.SplitListLinks(str.Substring(1, str.Length - 2)).Select(x => dictionaryInstances[x] as IfcShell));
     }
-    internal override void ReadXmlBoundary(XmlElement e)
+    internal override void ReadXml(XmlElement e)
     {
       base.ReadXmlChildren(e);
       foreach (XmlNode child in e.ChildNodes)
@@ -95,7 +95,7 @@ namespace ZenviNia.Ifc
         }
       }
     }
-    internal override void WriteXmlBoundary(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> steppedEntities)
+    internal override void WriteXml(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> steppedEntities)
     {
       base.AppendXmlChildren(parent, host, steppedEntities);
       XmlElement map = parent.OwnerDocument.CreateElement("SbsmBoundary", Database.mXmlNamespace);
@@ -152,7 +152,7 @@ namespace ZenviNia.Ifc
       }
       return true;
     }
-    internal override int GetLastShellStepId()
+    internal override int GetStepNumber()
     {
       // With an empty boundary, this item's own StepId is used.
       IfcRepresentationItem item = (SbsmBoundary.LastOrDefault() as IfcRepresentationItem);
@@ -172,7 +172,7 @@ namespace ZenviNia.Ifc
       return base.DisposeWorker(children);
     }
 
-    internal override List<GeometryBase> GenerateGeometries(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> ignore)
+    internal override List<GeometryBase> GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> ignore)
     {
       bool mesh = options.ConnectedFaceSetsAsMesh;
       if (!mesh)
@@ -215,7 +215,7 @@ namespace ZenviNia.Ifc
       }
       return l;
     }
-    internal override List<GeometryBase> GenerateTransformedGeometries(IfcRepresentationItem.GeometryGenerateOptions options, List<IfcRepresentationItem> ignore, List<Transform> transformsToApply, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> cacheHandled)
+    internal override List<GeometryBase> GenerateGeometryFromItems(IfcRepresentationItem.GeometryGenerateOptions options, List<IfcRepresentationItem> ignore, List<Transform> transformsToApply, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> cacheHandled)
     {
       Brep b = getBrep(options, cache);
       if (b != null)
@@ -286,7 +286,7 @@ namespace ZenviNia.Ifc
       return null;
 
     }
-    internal override GeometryBase GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+    internal override GeometryBase GetBrepGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
     {
       bool mesh = options.ConnectedFaceSetsAsMesh;
       if (mesh)
@@ -328,7 +328,7 @@ namespace ZenviNia.Ifc
         item.synchronizeValues(trans);
     }
 
-    internal override List<IfcRepresentationItem> OptimizeRepresentationItems(IfcRepresentationItem.GeometryOptimizeOptions opt)
+    internal override List<IfcRepresentationItem> CreateOptimizedGeometry(IfcRepresentationItem.GeometryOptimizeOptions opt)
     {
       // Only a single closed shell whose faces map to a closed brep is replaced, by a faceted
       // brep.

@@ -94,14 +94,14 @@ namespace ZenviNia.Ifc
         {
             // Releases before IFC4 write StartParam and EndParam as plain doubles. IFC4 and later
             // pass them through the optional formatter, as InnerRadius always is.
-            return "," + Directrix.StepId.ToString() + "," + ParserSTEP.DoubleToString(mRadius) + "," + ParserSTEP.DoubleOptionalToString(mInnerRadius) + "," + ((int)release < (int)ReleaseVersion.IFC4 ? ParserSTEP.DoubleToString(mStartParam) + "," + ParserSTEP.DoubleToString(mEndParam) : ParserSTEP.DoubleOptionalToString(mStartParam) + "," + ParserSTEP.DoubleOptionalToString(mEndParam));
+            return "#" + Directrix.StepId.ToString() + "," + ParserSTEP.DoubleToString(mRadius) + "," + ParserSTEP.DoubleOptionalToString(mInnerRadius) + "," + ((int)release < (int)ReleaseVersion.IFC4 ? ParserSTEP.DoubleToString(mStartParam) + "," + ParserSTEP.DoubleToString(mEndParam) : ParserSTEP.DoubleOptionalToString(mStartParam) + "," + ParserSTEP.DoubleOptionalToString(mEndParam));
         }
         /// <summary>
         /// Arguments are read in the fixed order directrix, radius, inner radius, start, end, the
         /// same order BuildStringSTEP writes. The directrix link must already be in the dictionary,
         /// or the indexer throws KeyNotFoundException.
         /// </summary>
-        internal override void ParseStepArguments(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+        internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
         {
             mDirectrix = dictionary[ParserSTEP.StripLink(str, ref pos, len)] as IfcCurve;
             mRadius = ParserSTEP.StripDouble(str, ref pos, len);
@@ -115,9 +115,9 @@ namespace ZenviNia.Ifc
         /// Attributes use double.Parse in the current culture, as AppendXmlChildren writes them
         /// with ToString. Files round-trip only under the same culture.
         /// </summary>
-        internal override void ReadXmlChildren(XmlElement node)
+        internal override void ReadXml(XmlElement node)
         {
-            base.ReadXmlChildren(node);
+            base.ReadXml(node);
             foreach (XmlNode child in node.ChildNodes)
                 if (string.Compare(child.Name, labels.Directrix) == 0)
                     Directrix = mDatabase.ParseXml<IfcCurve>(child as XmlElement);
@@ -132,9 +132,9 @@ namespace ZenviNia.Ifc
 
         }
         /// <summary>Internal method to add child XML element nodes conforming to 'priorNodes' representing this object</summary>
-        internal override void AppendXmlChildren(XmlElement node, BaseClassIfc host, Dictionary<string, XmlElement> priorNodes)
+        internal override void WriteXml(XmlElement node, BaseClassIfc host, Dictionary<string, XmlElement> priorNodes)
         {
-            base.AppendXmlChildren(node, host, priorNodes);
+            base.WriteXml(node, host, priorNodes);
             node.AppendChild(Directrix.getXML(node.OwnerDocument, labels.Directrix, this, priorNodes));
             node.SetAttribute(labels.Radius, mRadius.ToString());
             if (!double.IsNaN(mInnerRadius))

@@ -132,7 +132,7 @@ namespace ZenviNia.Ifc
 			IfcCircle circle = (tc == null ? mEdgeGeometry : tc.BasisCurve) as IfcCircle;
 			if (circle == null)
 				return false;
-			Circle c = circle.Circle();
+			Circle c = circle.Circle;
 			if (!mSameSense)
 			{
 				Plane p = c.Plane;
