@@ -641,6 +641,156 @@ namespace ZenviNia.Ifc
 		protected IfcElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		protected IfcElement(IfcObjectPlacement placement) : base(placement) { }
 
+		#region Linear elements
+		/// <summary>
+		/// A profile of the usage's profile set, extruded along the Z axis of the placement (relative
+		/// to the host) by the length.
+		/// </summary>
+		protected IfcElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, double length) : base(host, new IfcLocalPlacement(host.ObjectPlacement, placement), null)
+		{
+			profile.Associate(this);
+			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile.ForProfileSet.MaterialProfiles.First().Profile, Plane.WorldXY, length, new List<int>());
+			Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(extrusion));
+		}
+		/// <summary>
+		/// A profile of the usage's profile set, revolved by the angle about the axis in the
+		/// placement's XY plane through arcOrigin (x, y), turning from the Z axis of the placement.
+		/// </summary>
+		protected IfcElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, Tuple<double, double> arcOrigin, double arcAngle) : base(host, new IfcLocalPlacement(host.ObjectPlacement, placement), null)
+		{
+			profile.Associate(this);
+			Vector3d direction = new Vector3d(-arcOrigin.Item2, arcOrigin.Item1, 0);
+			direction.Unitize();
+			Point3d origin = new Point3d(arcOrigin.Item1, arcOrigin.Item2, 0);
+			IfcRevolvedAreaSolid revolved = new IfcRevolvedAreaSolid(profile.ForProfileSet.MaterialProfiles.First().Profile, Plane.WorldXY, new Line(origin, origin + direction), arcAngle, new List<int>());
+			Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(revolved));
+		}
+		/// <summary>
+		/// A linear element along a line: the profile of the type's material profile set swept from
+		/// the start to the end, its Y axis towards orient, located by the cardinal point (recorded
+		/// in the profile set usage). Each plane clips the element.
+		/// </summary>
+		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			IfcProfileDef profile = linearProfile(type, ip, genData);
+			Plane pln = linearPlane(l.From, l.Direction, orient);
+			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, l.Length, genData);
+			genData.Add(extrusion.StepId);
+			setLinearBody(extrusion, pln, clippings, genData);
+		}
+		/// <summary>
+		/// A linear element along an arc: the profile revolved about the arc's axis from its start.
+		/// </summary>
+		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Arc a, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			IfcProfileDef profile = linearProfile(type, ip, genData);
+			Vector3d radial = a.StartPoint - a.Center;
+			Vector3d tangent = Vector3d.CrossProduct(a.Plane.ZAxis, radial);
+			Plane pln = linearPlane(a.StartPoint, tangent, orient);
+			Line axis = new Line(a.Center, a.Center + a.Plane.ZAxis);
+			axis.Transform(Transform.ChangeBasis(Plane.WorldXY, pln));
+			IfcRevolvedAreaSolid revolved = new IfcRevolvedAreaSolid(profile, Plane.WorldXY, axis, a.Angle, genData);
+			genData.Add(revolved.StepId);
+			setLinearBody(revolved, pln, clippings, genData);
+		}
+		/// <summary>
+		/// A linear element along a curve: as a line or an arc when the curve is one, else the
+		/// profile swept along the curve with its X axis kept towards that at the start.
+		/// </summary>
+		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Curve c, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			IfcProfileDef profile = linearProfile(type, ip, genData);
+			Arc arc;
+			if (c.IsLinear(options.Tolerance))
+			{
+				Line l = new Line(c.PointAtStart, c.PointAtEnd);
+				IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, l.Length, genData);
+				genData.Add(extrusion.StepId);
+				setLinearBody(extrusion, linearPlane(l.From, l.Direction, orient), clippings, genData);
+				return;
+			}
+			if (c.TryGetArc(out arc, options.Tolerance))
+			{
+				Plane arcPlane = linearPlane(arc.StartPoint, Vector3d.CrossProduct(arc.Plane.ZAxis, arc.StartPoint - arc.Center), orient);
+				Line axis = new Line(arc.Center, arc.Center + arc.Plane.ZAxis);
+				axis.Transform(Transform.ChangeBasis(Plane.WorldXY, arcPlane));
+				IfcRevolvedAreaSolid revolved = new IfcRevolvedAreaSolid(profile, Plane.WorldXY, axis, arc.Angle, genData);
+				genData.Add(revolved.StepId);
+				setLinearBody(revolved, arcPlane, clippings, genData);
+				return;
+			}
+			Plane pln = linearPlane(c.PointAtStart, c.TangentAtStart, orient);
+			Curve local = c.DuplicateCurve();
+			local.Transform(Transform.ChangeBasis(Plane.WorldXY, pln));
+			IfcBoundedCurve directrix = IfcBoundedCurve.convertToIFCCurve(mDatabase, local, options, genData) as IfcBoundedCurve;
+			IfcFixedReferenceSweptAreaSolid swept = new IfcFixedReferenceSweptAreaSolid(profile, directrix, Vector3d.XAxis, genData);
+			genData.Add(swept.StepId);
+			setLinearBody(swept, pln, clippings, genData);
+		}
+		/// <summary>
+		/// The first profile of the type's material profile set; the element takes the type and a
+		/// usage of the set at the cardinal point.
+		/// </summary>
+		private IfcProfileDef linearProfile(IfcTypeProduct type, IfcCardinalPointReference ip, List<int> genData)
+		{
+			setRelatingType(type);
+			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
+			if (profileSet == null)
+				throw new Exception("No material profile set for type: " + type.Name);
+			IfcMaterialProfileSetUsage usage = new IfcMaterialProfileSetUsage(profileSet, ip);
+			genData.Add(usage.StepId);
+			usage.Associate(this);
+			return profileSet.MaterialProfiles.First().Profile;
+		}
+		/// <summary>
+		/// The plane at the start of an element: Z along the element, Y towards orient (world Z, or
+		/// world Y for a vertical element, when orient is unset or along the element).
+		/// </summary>
+		private static Plane linearPlane(Point3d start, Vector3d direction, Vector3d orient)
+		{
+			Vector3d z = direction;
+			z.Unitize();
+			Vector3d y = orient.IsValid ? orient - (orient * z) * z : Vector3d.Unset;
+			if (!y.IsValid || y.Length < 1e-6)
+			{
+				y = Vector3d.ZAxis - (Vector3d.ZAxis * z) * z;
+				if (y.Length < 1e-6)
+					y = Vector3d.YAxis;
+			}
+			y.Unitize();
+			return new Plane(start, Vector3d.CrossProduct(y, z), y);
+		}
+		/// <summary>
+		/// Places the element at the plane (relative to its host) with the body, clipped by the
+		/// planes, as its shape.
+		/// </summary>
+		private void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
+		{
+			IfcBooleanClippingResult clipped = null;
+			if (clippings != null)
+			{
+				Transform toLocal = Transform.ChangeBasis(Plane.WorldXY, pln);
+				foreach (Plane clipping in clippings)
+				{
+					Plane local = clipping;
+					local.Transform(toLocal);
+					clipped = new IfcBooleanClippingResult(clipped == null ? (IfcBooleanOperand)body : clipped, new IfcHalfSpaceSolid(mDatabase, local, false, genData));
+					genData.Add(clipped.StepId);
+				}
+			}
+			IfcShapeRepresentation sr = clipped == null ? new IfcShapeRepresentation(body) : new IfcShapeRepresentation(clipped);
+			genData.Add(sr.StepId);
+			Representation = new IfcProductDefinitionShape(sr);
+			genData.Add(Representation.StepId);
+			// The placement at the host's origin made by the base is replaced.
+			IfcObjectPlacement placement = ObjectPlacement;
+			IfcProduct host = getHost();
+			ObjectPlacement = host == null ? new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, pln, genData), genData) : host.RelativePlacement(pln, genData);
+			if (placement != null && placement.mPlacesObject.Count == 0)
+				placement.Dispose(true);
+		}
+		#endregion
+
 		/// <summary>
 		/// Voids this element by the opening; the opening is placed relative to this element when it
 		/// has no placement.

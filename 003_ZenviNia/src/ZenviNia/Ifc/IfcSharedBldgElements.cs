@@ -60,6 +60,12 @@ namespace ZenviNia.Ifc
 		internal IfcBeam(DatabaseIfc db, IfcBeam e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcBeam(DatabaseIfc db) : base(db) { }
 		public IfcBeam(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcBeam(IfcObjectDefinition host, IfcBeamType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcBeam(IfcObjectDefinition host, IfcBeamType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcBeam(IfcObjectDefinition host, IfcBeamType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -84,6 +90,12 @@ namespace ZenviNia.Ifc
 		internal IfcBeamStandardCase(DatabaseIfc db, IfcBeamStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcBeamStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcBeamStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcBeamStandardCase(IfcObjectDefinition host, IfcBeamType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcBeamStandardCase(IfcObjectDefinition host, IfcBeamType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcBeamStandardCase(IfcObjectDefinition host, IfcBeamType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcBeam" : base.StepClassName; } }
 	}
@@ -100,6 +112,12 @@ namespace ZenviNia.Ifc
 		internal IfcColumn(DatabaseIfc db, IfcColumn e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcColumn(DatabaseIfc db) : base(db) { }
 		public IfcColumn(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcColumn(IfcObjectDefinition host, IfcColumnType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcColumn(IfcObjectDefinition host, IfcColumnType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcColumn(IfcObjectDefinition host, IfcColumnType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -124,6 +142,12 @@ namespace ZenviNia.Ifc
 		internal IfcColumnStandardCase(DatabaseIfc db, IfcColumnStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcColumnStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcColumnStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcColumnStandardCase(IfcObjectDefinition host, IfcColumnType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcColumnStandardCase(IfcObjectDefinition host, IfcColumnType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcColumnStandardCase(IfcObjectDefinition host, IfcColumnType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcColumn" : base.StepClassName; } }
 	}
@@ -140,6 +164,12 @@ namespace ZenviNia.Ifc
 		internal IfcMember(DatabaseIfc db, IfcMember e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcMember(DatabaseIfc db) : base(db) { }
 		public IfcMember(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcMember(IfcObjectDefinition host, IfcMemberType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcMember(IfcObjectDefinition host, IfcMemberType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcMember(IfcObjectDefinition host, IfcMemberType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -164,6 +194,12 @@ namespace ZenviNia.Ifc
 		internal IfcMemberStandardCase(DatabaseIfc db, IfcMemberStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcMemberStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcMemberStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Along a line, an arc or a curve: the profile of the type swept along it (see IfcElement).
+		/// </summary>
+		public IfcMemberStandardCase(IfcObjectDefinition host, IfcMemberType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
+		public IfcMemberStandardCase(IfcObjectDefinition host, IfcMemberType type, Arc arc, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, orient, cardinalPoint, clippings, genData) { }
+		public IfcMemberStandardCase(IfcObjectDefinition host, IfcMemberType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcMember" : base.StepClassName; } }
 	}

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
 
+using Rhino.Geometry;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -84,6 +86,10 @@ namespace ZenviNia.Ifc
 		internal IfcPile(DatabaseIfc db, IfcPile e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcPile(DatabaseIfc db) : base(db) { }
 		public IfcPile(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A pile along the line, the profile of its type at the centre of the line.
+		/// </summary>
+		public IfcPile(IfcObjectDefinition host, IfcPileType type, Line axis, Vector3d orient, List<int> genData) : base(host, type, axis, orient, IfcCardinalPointReference.MID, null, genData) { }
 
 		private IfcPileConstructionEnum mConstructionType = IfcPileConstructionEnum.NOTDEFINED;
 		public IfcPileConstructionEnum ConstructionType { get { return mConstructionType; } set { mConstructionType = value; } }
