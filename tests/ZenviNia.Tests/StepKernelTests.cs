@@ -1,12 +1,60 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 using ZenviNia.Ifc;
 using ZenviNia.STEP;
 
 namespace ZenviNia.Tests
 {
+	/// <summary>
+	/// The smallest IfcRoot the reader can make: no model class of the schema is needed to test the
+	/// kernel, so the reader is given this one's constructor under its entity name.
+	/// </summary>
+	public class IfcTestRoot : IfcRoot
+	{
+		public IfcTestRoot() : base() { }
+		public IfcTestRoot(DatabaseIfc db, string name) : base(db) { Name = name; }
+	}
 	public class StepKernelTests
 	{
+		[Theory]
+		[InlineData(".ifc")]
+		[InlineData(".ifczip")]
+		public void WrittenModelReadsBackWithItsEntitiesAndGlobalIds(string extension)
+		{
+			STEPEntity.mConstructors["IFCTESTROOT"] = typeof(IfcTestRoot).GetConstructor(Type.EmptyTypes);
+			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc2x3Coordination);
+			IfcTestRoot project = new IfcTestRoot(db, "Bâtiment 'A'") { Description = "x,(y);z" };
+			IfcTestRoot owner = new IfcTestRoot(db, "owner");
+			project.mOwnerHistory = owner; // a reference to an instance written after it
+			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests" + extension);
+			Assert.True(db.WriteFile(path));
+
+			DatabaseIfc read = new DatabaseIfc(path);
+			Assert.Empty(read.mErrors);
+			Assert.Equal(ReleaseVersion.IFC2x3, read.Release);
+			Assert.Equal(ModelView.Ifc2x3Coordination, read.ModelView);
+			Assert.Equal(db.Select(x => x.StepId + ((IfcRoot)x).GlobalId + ((IfcRoot)x).Name + ((IfcRoot)x).Description), read.Select(x => x.StepId + ((IfcRoot)x).GlobalId + ((IfcRoot)x).Name + ((IfcRoot)x).Description));
+			Assert.Same(read[owner.StepId], ((IfcRoot)read[project.StepId]).mOwnerHistory);
+			Assert.Equal(project.Guid, ((IfcRoot)read[project.StepId]).Guid);
+		}
+		[Fact]
+		public void WrittenFileIsIso10303_21()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			new IfcTestRoot(db, "it's");
+			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests4.ifc");
+			db.WriteFile(path);
+			string[] lines = File.ReadAllLines(path);
+			Assert.Equal(new[] { "ISO-10303-21;", "HEADER;" }, lines.Take(2));
+			Assert.Matches(@"^FILE_DESCRIPTION\(\('ViewDefinition \[NotAssigned\]'\),'2;1'\);$", lines[2]);
+			Assert.Matches(@"^FILE_NAME\('StepKernelTests4.ifc','\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d',\(''\),\(''\),'[^']*','[^']*',''\);$", lines[3]);
+			Assert.Equal(new[] { "FILE_SCHEMA(('IFC4'));", "ENDSEC;", "", "DATA;" }, lines.Skip(4).Take(4));
+			Assert.Matches(@"^#1= IFCTESTROOT\('[0-9A-Za-z_$]{22}',\$,'it''s',\$\);$", lines[8]);
+			Assert.Equal(new[] { "ENDSEC;", "", "END-ISO-10303-21;" }, lines.Skip(9));
+		}
 		[Theory]
 		// Bytes 01 02 .. 10: the first byte gives "01", each following 3 bytes four 6-bit digits
 		// (02 03 04 = 000000 100000 001100 000100 = "0WC4").
