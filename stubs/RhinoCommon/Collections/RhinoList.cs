@@ -13,14 +13,12 @@ namespace Rhino.Collections
 		public RhinoList(int initialCapacity) { m_items = new List<T>(initialCapacity); }
 		public RhinoList(IEnumerable<T> collection) { m_items = new List<T>(collection); }
 		public int Count => m_items.Count;
-		public int Capacity { get { return m_items.Capacity; } set { m_items.Capacity = value; } }
 		public T this[int index] { get { return m_items[index]; } set { m_items[index] = value; } }
 		public T First => m_items.Count > 0 ? m_items[0] : default(T);
 		public T Last => m_items.Count > 0 ? m_items[m_items.Count - 1] : default(T);
 		public void Add(T item) { m_items.Add(item); }
 		public void AddRange(IEnumerable<T> collection) { m_items.AddRange(collection); }
 		public void Insert(int index, T item) { m_items.Insert(index, item); }
-		public void InsertRange(int index, IEnumerable<T> collection) { m_items.InsertRange(index, collection); }
 		public bool Remove(T item) { return m_items.Remove(item); }
 		public void RemoveAt(int index) { m_items.RemoveAt(index); }
 		public void RemoveRange(int index, int count) { m_items.RemoveRange(index, count); }

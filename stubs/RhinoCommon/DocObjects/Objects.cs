@@ -53,19 +53,7 @@ namespace Rhino.DocObjects
 		internal bool m_selected, m_deleted;
 		static uint s_serial;
 		internal RhinoObject(GeometryBase geometry, ObjectAttributes attributes) { m_geometry = geometry; m_attributes = attributes; RuntimeSerialNumber = ++s_serial; }
-		internal static RhinoObject Create(GeometryBase g, ObjectAttributes a)
-		{
-			if (g is Brep) return new BrepObject(g, a);
-			if (g is Extrusion) return new ExtrusionObject(g, a);
-			if (g is Surface) return new SurfaceObject(g, a);
-			if (g is Curve) return new CurveObject(g, a);
-			if (g is Mesh) return new MeshObject(g, a);
-			if (g is Geometry.Point) return new PointObject(g, a);
-			if (g is PointCloud) return new PointCloudObject(g, a);
-			if (g is TextDot) return new TextDotObject(g, a);
-			if (g is TextEntity) return new TextObject(g, a);
-			return new RhinoObject(g, a);
-		}
+		internal static RhinoObject Create(GeometryBase g, ObjectAttributes a) { return new RhinoObject(g, a); }
 		public Guid Id => m_attributes.ObjectId;
 		public RhinoDoc Document => m_doc;
 		public uint RuntimeSerialNumber { get; }
@@ -91,15 +79,6 @@ namespace Rhino.DocObjects
 			return m_doc.Materials[index] ?? new Material();
 		}
 	}
-	public class BrepObject : RhinoObject { internal BrepObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Brep BrepGeometry => (Brep)m_geometry; }
-	public class ExtrusionObject : RhinoObject { internal ExtrusionObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Extrusion ExtrusionGeometry => (Extrusion)m_geometry; }
-	public class SurfaceObject : RhinoObject { internal SurfaceObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Surface SurfaceGeometry => (Surface)m_geometry; }
-	public class CurveObject : RhinoObject { internal CurveObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Curve CurveGeometry => (Curve)m_geometry; }
-	public class MeshObject : RhinoObject { internal MeshObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Mesh MeshGeometry => (Mesh)m_geometry; }
-	public class PointObject : RhinoObject { internal PointObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public Geometry.Point PointGeometry => (Geometry.Point)m_geometry; }
-	public class PointCloudObject : RhinoObject { internal PointCloudObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public PointCloud PointCloudGeometry => (PointCloud)m_geometry; }
-	public class TextDotObject : RhinoObject { internal TextDotObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public TextDot TextDotGeometry => (TextDot)m_geometry; }
-	public class TextObject : RhinoObject { internal TextObject(GeometryBase g, ObjectAttributes a) : base(g, a) { } public TextEntity TextGeometry => (TextEntity)m_geometry; }
 	public class DetailViewObject : RhinoObject
 	{
 		internal DetailViewObject(GeometryBase g, ObjectAttributes a) : base(g, a) { }
@@ -220,7 +199,6 @@ namespace Rhino.DocObjects
 		public string Name { get; set; } = "";
 		public bool IsDeleted { get; internal set; }
 		public Color DiffuseColor { get; set; } = Color.FromArgb(255, 255, 255);
-		public Color SpecularColor { get; set; } = Color.White;
 		public double Transparency { get; set; }
 	}
 

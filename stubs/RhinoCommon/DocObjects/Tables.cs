@@ -260,8 +260,6 @@ namespace Rhino.DocObjects.Tables
 		public InstanceDefinition this[int index] => index >= 0 && index < m_defs.Count ? m_defs[index] : null;
 		public IEnumerator<InstanceDefinition> GetEnumerator() { return m_defs.Where(d => !d.IsDeleted).ToList().GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry) { return Add(name, description, basePoint, geometry, null); }
-		public int Add(string name, string description, Point3d basePoint, GeometryBase geometry, ObjectAttributes attributes) { return Add(name, description, basePoint, new GeometryBase[] { geometry }, new ObjectAttributes[] { attributes }); }
 		public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
 		{
 			if (string.IsNullOrEmpty(name) || Find(name) != null) return -1;

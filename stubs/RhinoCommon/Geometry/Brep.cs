@@ -673,7 +673,6 @@ namespace Rhino.Geometry
 		public override bool TryGetCylinder(out Cylinder cylinder, double tolerance) { return UnderlyingSurface().TryGetCylinder(out cylinder, tolerance); }
 		public override bool TryGetTorus(out Torus torus, double tolerance) { return UnderlyingSurface().TryGetTorus(out torus, tolerance); }
 		internal override IEnumerable<Point3d> BoundingPoints() { return m_loops.SelectMany(l => l.m_trims).SelectMany(t => t.Edge.Sample()); }
-		public Mesh GetMesh(MeshType meshType) { return null; }
 		// A curve in the face's parameter space lifted to 3d (through sampled points).
 		public Curve Pushup(Curve curve2d, double tolerance)
 		{
@@ -693,7 +692,6 @@ namespace Rhino.Geometry
 		public override GeometryBase Duplicate() { return DuplicateFace(false); }
 	}
 
-	public enum MeshType { Default = 0, Render = 1, Analysis = 2, Preview = 3, Any = 4 }
 }
 
 namespace Rhino.Geometry.Collections

@@ -217,20 +217,6 @@ namespace Rhino.Geometry
 	}
 
 	[Serializable]
-	public struct Sphere
-	{
-		Plane m_plane;
-		double m_radius;
-		public Sphere(Point3d center, double radius) { m_plane = Plane.WorldXY; m_plane.Origin = center; m_radius = radius; }
-		public Sphere(Plane equatorialPlane, double radius) { m_plane = equatorialPlane; m_radius = radius; }
-		public static Sphere Unset => new Sphere(Plane.Unset, RhinoMath.UnsetValue);
-		public Point3d Center => m_plane.Origin;
-		public Plane EquatorialPlane { get { return m_plane; } set { m_plane = value; } }
-		public double Radius { get { return m_radius; } set { m_radius = value; } }
-		public bool IsValid => m_plane.IsValid && m_radius > 0;
-	}
-
-	[Serializable]
 	public struct Rectangle3d
 	{
 		Plane m_plane;

@@ -10,15 +10,12 @@ namespace Rhino.Geometry
 	public enum CurveOrientation { Undefined = 0, Clockwise = -1, CounterClockwise = 1 }
 	public enum PointContainment { Unset, Inside, Outside, Coincident }
 	public enum CurveEnd { None = 0, Start = 1, End = 2, Both = 3 }
-	public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordPeriodic = 4, ChordSquareRootPeriodic = 5 }
-	public enum CurveOffsetCornerStyle { None = 0, Sharp = 1, Round = 2, Smooth = 3, Chamfer = 4 }
 
 	[Serializable]
 	public abstract class Curve : GeometryBase
 	{
 		public override ObjectType ObjectType => ObjectType.Curve;
 		public abstract Interval Domain { get; set; }
-		public virtual int Dimension => 3;
 		public virtual int Degree => 1;
 		public virtual int SpanCount => 1;
 		public abstract Point3d PointAt(double t);
@@ -217,8 +214,6 @@ namespace Rhino.Geometry
 			return r.ToArray();
 		}
 		public virtual Curve Extend(CurveEnd side, double length, CurveExtensionStyle style) { return null; }
-		public Curve[] Offset(Plane plane, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
-		public Curve[] Offset(Point3d directionPoint, Vector3d normal, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
 		public virtual Curve[] DuplicateSegments() { return new Curve[] { DuplicateCurve() }; }
 		public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
 		public virtual Plane PlaneAt(double t) { return Plane.Unset; }

@@ -172,20 +172,6 @@ namespace Rhino.Geometry
 			r.Add(PointAt(t1));
 			return r;
 		}
-		public bool Smooth(double amount)
-		{
-			if (Count < 3) return false;
-			Point3d[] p = ToArray();
-			bool closed = IsClosed;
-			for (int i = 0; i < Count; i++)
-			{
-				if (!closed && (i == 0 || i == Count - 1)) continue;
-				int a = i == 0 ? Count - 2 : i - 1, b = i == Count - 1 ? 1 : i + 1;
-				this[i] = p[i] + amount * ((0.5 * (p[a] + p[b])) - p[i]);
-			}
-			if (closed) this[Count - 1] = this[0];
-			return true;
-		}
 		public BoundingBox GetBoundingBox() { return BoundingBox; }
 	}
 }

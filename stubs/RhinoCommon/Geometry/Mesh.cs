@@ -151,7 +151,6 @@ namespace Rhino.Geometry
 		public bool HealNakedEdges(double distance) { return false; }
 		public bool FillHoles() { return false; }
 		public bool MergeCoplanarFaces(double tolerance) { return false; }
-		public Mesh Offset(double distance) { return null; }
 		public Point3d ClosestPoint(Point3d testPoint)
 		{
 			Point3d best = Point3d.Unset;
