@@ -64,6 +64,7 @@ namespace Rhino.Geometry
 				for (int i = 0; i < m_t.Length; i++) m_t[i] = i;
 		}
 		public PolylineCurve(PolylineCurve other) { m_pline = new Polyline(other.m_pline); m_t = (double[])other.m_t.Clone(); CopyUserStrings(other); }
+		public int PointCount => m_pline.Count;
 		public Point3d Point(int index) { return m_pline[index]; }
 		public void SetPoint(int index, Point3d point) { m_pline[index] = point; }
 		public double Parameter(int index) { return m_t[index]; }
