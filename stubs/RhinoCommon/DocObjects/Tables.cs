@@ -92,7 +92,9 @@ namespace Rhino.DocObjects.Tables
 		{
 			RhinoObject o = Find(objectId);
 			if (o == null) return false;
-			return o.Select(select) != 0 || !select;
+			bool done = o.Select(select) != 0 || !select;
+			UI.ObjectPropertiesPageCollection.ShowSelection(m_doc);
+			return done;
 		}
 		public int UnselectAll() { return UnselectAll(false); }
 		public int UnselectAll(bool ignorePersistentSelections)

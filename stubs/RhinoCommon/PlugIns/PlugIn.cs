@@ -63,7 +63,6 @@ namespace Rhino.PlugIns
 		internal static IEnumerable<PlugIn> Loaded => s_plugIns;
 		internal static PlugIn Find(Guid id) { return s_plugIns.FirstOrDefault(p => p.Id == id); }
 		internal static PlugIn Find(string name) { return s_plugIns.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
-		internal void CollectObjectPropertiesPages(UI.ObjectPropertiesPageCollection collection) { ObjectPropertiesPages(collection); }
 
 		public static PlugInInfo GetPlugInInfo(Guid pluginId) { PlugIn p = Find(pluginId); return p == null ? null : new PlugInInfo(p); }
 		// Loads a plug-in assembly as Rhino does: creates its PlugIn class and its commands, then
@@ -98,6 +97,7 @@ namespace Rhino.PlugIns
 				return rc;
 			}
 			s_plugIns.Add(this);
+			ObjectPropertiesPages(UI.ObjectPropertiesPageCollection.Loaded);
 			return rc;
 		}
 	}

@@ -132,7 +132,7 @@ namespace Rhino.UI
 		public abstract object PageControl { get; }
 		public virtual bool ShouldDisplay(ObjectPropertiesPageEventArgs e) { return true; }
 		public virtual void UpdatePage(ObjectPropertiesPageEventArgs e) { }
-		// Gives the page the selected objects of the document, as Rhino does when its properties panel shows.
+		// Gives the page the selected objects of the document, as Rhino's properties panel does when the selection changes.
 		internal static void Show(ObjectPropertiesPage page, RhinoDoc doc)
 		{
 			ObjectPropertiesPageEventArgs e = new ObjectPropertiesPageEventArgs(doc, doc.Objects.GetSelectedObjects(false, false).ToArray());
@@ -143,8 +143,10 @@ namespace Rhino.UI
 	public class ObjectPropertiesPageCollection
 	{
 		readonly List<ObjectPropertiesPage> m_pages = new List<ObjectPropertiesPage>();
+		// The pages of all loaded plug-ins; the properties panel shows them for the selection.
+		internal static readonly ObjectPropertiesPageCollection Loaded = new ObjectPropertiesPageCollection();
 		internal ObjectPropertiesPageCollection() { }
 		public void Add(ObjectPropertiesPage page) { if (page != null) m_pages.Add(page); }
-		internal IEnumerable<ObjectPropertiesPage> Pages => m_pages;
+		internal static void ShowSelection(RhinoDoc doc) { foreach (ObjectPropertiesPage p in Loaded.m_pages) ObjectPropertiesPage.Show(p, doc); }
 	}
 }
