@@ -299,6 +299,10 @@ namespace Rhino.Geometry
 						break;
 					}
 				}
+				// A chain that comes back to its start within the tolerance is closed exactly.
+				Point3d first = chain[0].PointAtStart;
+				if (first.DistanceTo(chain[chain.Count - 1].PointAtEnd) <= joinTolerance && (chain.Count > 1 || chain[0].GetLength() > 2 * joinTolerance))
+					chain[chain.Count - 1].SetEndPoint(first);
 				if (chain.Count == 1) { result.Add(chain[0]); continue; }
 				PolyCurve pc = new PolyCurve();
 				foreach (Curve c in chain) pc.Append(c);

@@ -56,12 +56,10 @@ namespace Rhino.Geometry
 		public PolylineCurve() : this(new Polyline()) { }
 		public PolylineCurve(IEnumerable<Point3d> points)
 		{
+			// As Rhino's, the parameter of each point is its index.
 			m_pline = new Polyline(points);
 			m_t = new double[m_pline.Count];
-			double s = 0;
-			for (int i = 0; i < m_t.Length; i++) { if (i > 0) s += m_pline[i - 1].DistanceTo(m_pline[i]); m_t[i] = s; }
-			if (m_t.Length > 1 && m_t[m_t.Length - 1] == 0)
-				for (int i = 0; i < m_t.Length; i++) m_t[i] = i;
+			for (int i = 0; i < m_t.Length; i++) m_t[i] = i;
 		}
 		public PolylineCurve(PolylineCurve other) { m_pline = new Polyline(other.m_pline); m_t = (double[])other.m_t.Clone(); CopyUserStrings(other); }
 		public int PointCount => m_pline.Count;
@@ -148,7 +146,8 @@ namespace Rhino.Geometry
 		Arc m_arc;
 		Interval m_domain;
 		public ArcCurve() : this(new Arc(Plane.WorldXY, 1, 2 * Math.PI)) { }
-		public ArcCurve(Arc arc) { m_arc = arc; m_domain = arc.AngleDomain; }
+		// As Rhino's, the domain runs over the arc length.
+		public ArcCurve(Arc arc) { m_arc = arc; m_domain = new Interval(0, arc.Length > 0 ? arc.Length : 1); }
 		public ArcCurve(Arc arc, double t0, double t1) { m_arc = arc; m_domain = new Interval(t0, t1); }
 		public ArcCurve(Circle circle) : this(new Arc(circle, 2 * Math.PI)) { }
 		public ArcCurve(ArcCurve other) { m_arc = other.m_arc; m_domain = other.m_domain; CopyUserStrings(other); }
