@@ -157,12 +157,8 @@ namespace Rhino.Input.Custom
 		public GetResult Result() { return LastResult; }
 		public Commands.Result CommandResult()
 		{
-			switch (LastResult)
-			{
-				case GetResult.Cancel: case GetResult.NoResult: return Commands.Result.Cancel;
-				case GetResult.Nothing: return Commands.Result.Nothing;
-				default: return Commands.Result.Success;
-			}
+			// An accepted Enter (Nothing) is a valid answer, as any other but a cancel.
+			return LastResult == GetResult.Cancel || LastResult == GetResult.NoResult ? Commands.Result.Cancel : Commands.Result.Success;
 		}
 		protected GetResult LastResult { get; set; } = GetResult.NoResult;
 		CommandLineOption NewOption(string englishName)
@@ -279,14 +275,13 @@ namespace Rhino.Input.Custom
 	public class GetString : GetBaseClass
 	{
 		public GetString() { AcceptString(true); }
-		public void SetDefaultString(string defaultValue) { m_default = defaultValue; }
-		string m_default;
+		// The default is shown in the prompt only; Enter answers Nothing with an empty string.
+		public void SetDefaultString(string defaultValue) { }
 		public GetResult Get()
 		{
 			string w;
-			GetResult r = Next(out w);
-			if (r == GetResult.Nothing && m_default != null) m_stringResult = m_default;
-			return r;
+			m_stringResult = "";
+			return Next(out w);
 		}
 	}
 
