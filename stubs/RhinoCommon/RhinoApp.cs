@@ -32,22 +32,33 @@ namespace Rhino
 			PlugIn p = Guid.TryParse(plugin, out id) ? PlugIn.Find(id) : PlugIn.Find(plugin);
 			return p?.GetPlugInObject();
 		}
-		// "-_Name word word ..." runs Name; the words answer its prompts in order.
+		// "-_Name word word ..." runs Name; the words answer its prompts in order. Words a command
+		// leaves unread start the next command, as on Rhino's command line. A script run from a
+		// running command runs at once with its own words; the command's unread words wait.
 		public static bool RunScript(string script, bool echo)
 		{
-			List<string> words = Input.ScriptQueue.Split(script);
-			if (words.Count == 0) return false;
-			string name = words[0].TrimStart('-', '_', '!', ' ');
-			Command cmd = Command.Find(name);
-			if (cmd == null)
+			Queue<string> outer = Input.ScriptQueue.Begin(Input.ScriptQueue.Split(script));
+			try { return RunQueued(echo); }
+			finally { Input.ScriptQueue.End(outer); }
+		}
+		static bool RunQueued(bool echo)
+		{
+			bool ran = false;
+			string word;
+			while (Input.ScriptQueue.TryNext(out word))
 			{
-				WriteLine("Unknown command: " + name);
-				return false;
+				string name = word.TrimStart('-', '_', '!', ' ');
+				Command cmd = Command.Find(name);
+				if (cmd == null)
+				{
+					WriteLine("Unknown command: " + name);
+					continue;
+				}
+				if (echo) WriteLine(name);
+				cmd.Run(RhinoDoc.ActiveDoc, RunMode.Scripted);
+				ran = true;
 			}
-			Input.ScriptQueue.Push(words.Skip(1));
-			if (echo) WriteLine(name);
-			Result rc = cmd.Run(RhinoDoc.ActiveDoc, RunMode.Scripted);
-			return rc == Result.Success || rc == Result.Nothing;
+			return ran;
 		}
 	}
 

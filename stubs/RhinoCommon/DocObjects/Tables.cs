@@ -32,7 +32,8 @@ namespace Rhino.DocObjects.Tables
 		Guid AddObject(RhinoObject o)
 		{
 			o.m_doc = m_doc;
-			if (o.m_attributes.ObjectId == Guid.Empty) o.m_attributes.ObjectId = Guid.NewGuid();
+			// An id given in the attributes is kept unless another object has it.
+			if (o.m_attributes.ObjectId == Guid.Empty || m_objects.Any(x => x.Id == o.m_attributes.ObjectId)) o.m_attributes.ObjectId = Guid.NewGuid();
 			m_objects.Add(o);
 			return o.Id;
 		}

@@ -17,8 +17,15 @@ namespace Rhino.Input
 
 	internal static class ScriptQueue
 	{
-		static readonly Queue<string> s_words = new Queue<string>();
-		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
+		static Queue<string> s_words = new Queue<string>();
+		// Starts a queue of its own for a script and hands back the one it replaces.
+		internal static Queue<string> Begin(IEnumerable<string> words)
+		{
+			Queue<string> outer = s_words;
+			s_words = new Queue<string>(words);
+			return outer;
+		}
+		internal static void End(Queue<string> outer) { s_words = outer; }
 		internal static bool TryNext(out string word)
 		{
 			if (s_words.Count == 0) { word = null; return false; }
