@@ -245,9 +245,10 @@ namespace Rhino.DocObjects.Tables
 			return true;
 		}
 		public bool AddToGroup(int groupIndex, IEnumerable<Guid> objectIds) { return objectIds.All(id => AddToGroup(groupIndex, id)); }
-		public int Find(string groupName)
+		public int Find(string groupName) { return Find(groupName, true); }
+		public int Find(string groupName, bool ignoreDeletedGroups)
 		{
-			Group g = m_groups.FirstOrDefault(x => !x.IsDeleted && string.Equals(x.Name, groupName, StringComparison.OrdinalIgnoreCase));
+			Group g = m_groups.FirstOrDefault(x => (!ignoreDeletedGroups || !x.IsDeleted) && string.Equals(x.Name, groupName, StringComparison.OrdinalIgnoreCase));
 			return g == null ? -1 : g.Index;
 		}
 		public Group FindName(string groupName) { int i = Find(groupName); return i < 0 ? null : m_groups[i]; }

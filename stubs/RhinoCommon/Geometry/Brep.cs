@@ -246,24 +246,48 @@ namespace Rhino.Geometry
 		}
 		public Point3d ClosestPoint(Point3d testPoint)
 		{
-			Point3d best = Point3d.Unset;
+			Point3d p; ComponentIndex ci; double s, t; Vector3d n;
+			return ClosestPoint(testPoint, out p, out ci, out s, out t, 0.0, out n) ? p : Point3d.Unset;
+		}
+		// The nearest point on the faces (planar faces within their loops, other faces over their
+		// whole surface) or edges, with the face parameters and normal there.
+		public bool ClosestPoint(Point3d testPoint, out Point3d closestPoint, out ComponentIndex ci, out double s, out double t, double maximumDistance, out Vector3d normal)
+		{
+			closestPoint = Point3d.Unset; ci = new ComponentIndex(ComponentIndexType.InvalidType, -1); s = t = RhinoMath.UnsetValue; normal = Vector3d.Unset;
 			double bd = double.MaxValue;
-			foreach (Curve c in m_curves3d)
+			foreach (BrepEdge e in m_edges)
 			{
-				double t;
-				c.ClosestPoint(testPoint, out t);
-				Point3d q = c.PointAt(t);
-				if (q.DistanceTo(testPoint) < bd) { bd = q.DistanceTo(testPoint); best = q; }
+				double et;
+				e.ClosestPoint(testPoint, out et);
+				Point3d q = e.PointAt(et);
+				if (q.DistanceTo(testPoint) >= bd || e.m_trims.Count == 0) continue;
+				BrepFace f = e.m_trims[0].Face;
+				bd = q.DistanceTo(testPoint); closestPoint = q; ci = new ComponentIndex(ComponentIndexType.BrepEdge, e.EdgeIndex);
+				f.ClosestPoint(q, out s, out t);
+				normal = f.NormalAt(s, t);
 			}
 			foreach (BrepFace f in m_faces)
 			{
 				Plane p;
-				if (!f.TryGetPlane(out p)) continue;
-				Point3d q = p.ClosestPoint(testPoint);
-				bool inside = LoopCurves(f).Select((l, i) => { PolyCurve pc = new PolyCurve(); foreach (Curve c in l) pc.Append(c); return pc.Contains(q, p, RhinoMath.SqrtEpsilon) != PointContainment.Outside ^ i > 0; }).All(x => x);
-				if (inside && q.DistanceTo(testPoint) < bd) { bd = q.DistanceTo(testPoint); best = q; }
+				double u, v;
+				Point3d q;
+				if (f.UnderlyingSurface().TryGetPlane(out p))
+				{
+					q = p.ClosestPoint(testPoint);
+					bool inside = LoopCurves(f).Select((l, i) => { PolyCurve pc = new PolyCurve(); foreach (Curve c in l) pc.Append(c); return pc.Contains(q, p, RhinoMath.SqrtEpsilon) != PointContainment.Outside ^ i > 0; }).All(x => x);
+					if (!inside) continue;
+					p.ClosestParameter(q, out u, out v);
+				}
+				else
+				{
+					f.ClosestPoint(testPoint, out u, out v);
+					q = f.PointAt(u, v);
+				}
+				if (q.DistanceTo(testPoint) >= bd) continue;
+				bd = q.DistanceTo(testPoint); closestPoint = q; ci = new ComponentIndex(ComponentIndexType.BrepFace, f.FaceIndex); s = u; t = v;
+				normal = f.NormalAt(u, v);
 			}
-			return best;
+			return closestPoint.IsValid && (maximumDistance <= 0 || bd <= maximumDistance);
 		}
 		public Curve[] DuplicateEdgeCurves() { return DuplicateEdgeCurves(false); }
 		public Curve[] DuplicateEdgeCurves(bool nakedOnly) { return m_edges.Where(e => !nakedOnly || e.m_trims.Count == 1).Select(e => e.EdgeCurve.DuplicateCurve()).ToArray(); }
@@ -705,6 +729,7 @@ namespace Rhino.Geometry.Collections
 		public IEnumerator<BrepFace> GetEnumerator() { return m_brep.m_faces.GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public bool SplitKinkyFaces() { return true; }
+		public bool SplitKinkyFaces(double kinkTolerance) { return true; }
 		public bool SplitKinkyFaces(double kinkTolerance, bool compact) { return true; }
 		public bool ShrinkFaces() { return true; }
 		public BrepFace Add(int surfaceIndex) { return m_brep.NewFace(surfaceIndex); }

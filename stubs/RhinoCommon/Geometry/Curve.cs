@@ -76,6 +76,7 @@ namespace Rhino.Geometry
 			for (int i = 1; i < p.Length; i++) l += p[i - 1].DistanceTo(p[i]);
 			return l;
 		}
+		public double GetLength(Interval subdomain) { Curve c = Trim(subdomain); return c == null ? 0 : c.GetLength(); }
 		public bool NormalizedLengthParameter(double s, out double t)
 		{
 			t = RhinoMath.UnsetValue;
