@@ -209,7 +209,6 @@ namespace Rhino.DocObjects
 		public Guid Id { get; internal set; }
 		public string Name { get; set; } = "";
 		public double TextHeight { get; set; } = 1.0;
-		public System.Drawing.Font Font { get; set; }
 	}
 
 	public class ConstructionPlane

@@ -49,31 +49,59 @@ namespace Rhino.Geometry
 		}
 
 		// --- building -------------------------------------------------------------------------
-		BrepVertex Vertex(Point3d p, double tol)
+		// Vertices by cells of twice the tolerance and edges by their end vertices, so that
+		// joining many faces stays fast.
+		Dictionary<(long, long, long), List<BrepVertex>> m_grid;
+		double m_cell;
+		readonly Dictionary<(int, int), List<BrepEdge>> m_edgesByEnds = new Dictionary<(int, int), List<BrepEdge>>();
+		(long, long, long) Cell(Point3d p) { return ((long)Math.Floor(p.X / m_cell), (long)Math.Floor(p.Y / m_cell), (long)Math.Floor(p.Z / m_cell)); }
+		void GridAdd(BrepVertex v)
 		{
-			foreach (BrepVertex v in m_vertices) if (v.Location.DistanceTo(p) <= tol) return v;
-			BrepVertex n = new BrepVertex(this, m_vertices.Count, p);
-			m_vertices.Add(n);
-			return n;
+			List<BrepVertex> l;
+			if (!m_grid.TryGetValue(Cell(v.Location), out l)) m_grid[Cell(v.Location)] = l = new List<BrepVertex>();
+			l.Add(v);
 		}
+		BrepVertex FindVertex(Point3d p, double tol)
+		{
+			double cell = Math.Max(2 * tol, 1e-9);
+			if (m_grid == null || m_cell != cell)
+			{
+				m_cell = cell;
+				m_grid = new Dictionary<(long, long, long), List<BrepVertex>>();
+				foreach (BrepVertex v in m_vertices) GridAdd(v);
+			}
+			(long x, long y, long z) = Cell(p);
+			for (long i = x - 1; i <= x + 1; i++)
+				for (long j = y - 1; j <= y + 1; j++)
+					for (long k = z - 1; k <= z + 1; k++)
+					{
+						List<BrepVertex> l;
+						if (m_grid.TryGetValue((i, j, k), out l))
+							foreach (BrepVertex v in l) if (v.Location.DistanceTo(p) <= tol) return v;
+					}
+			return null;
+		}
+		BrepVertex Vertex(Point3d p, double tol) { return FindVertex(p, tol) ?? NewVertex(p); }
 		// The edge that runs along the curve (either way), or a new one.
 		BrepEdge Edge(Curve c, double tol, out bool reversed)
 		{
 			Point3d a = c.PointAtStart, b = c.PointAtEnd, m = c.PointAt(c.Domain.Mid);
-			foreach (BrepEdge e in m_edges)
-			{
-				Curve ec = e.EdgeCurve;
-				Point3d em = ec.PointAt(ec.Domain.Mid);
-				if (em.DistanceTo(m) > tol) continue;
-				if (ec.PointAtStart.DistanceTo(a) <= tol && ec.PointAtEnd.DistanceTo(b) <= tol) { reversed = false; return e; }
-				if (ec.PointAtStart.DistanceTo(b) <= tol && ec.PointAtEnd.DistanceTo(a) <= tol) { reversed = true; return e; }
-			}
+			BrepVertex va = Vertex(a, tol), vb = Vertex(b, tol);
+			List<BrepEdge> between;
+			if (m_edgesByEnds.TryGetValue(EndsKey(va, vb), out between))
+				foreach (BrepEdge e in between)
+				{
+					Curve ec = e.EdgeCurve;
+					if (ec.PointAt(ec.Domain.Mid).DistanceTo(m) > tol) continue;
+					// A closed edge runs the other way when its tangent at the start does.
+					reversed = va == vb ? ec.TangentAtStart * c.TangentAtStart < 0 : e.StartVertex != va;
+					return e;
+				}
 			reversed = false;
 			m_curves3d.Add(c.DuplicateCurve());
-			BrepEdge n = new BrepEdge(this, m_edges.Count, m_curves3d.Count - 1, Vertex(a, tol), Vertex(b, tol));
-			m_edges.Add(n);
-			return n;
+			return NewEdge(va, vb, m_curves3d.Count - 1);
 		}
+		static (int, int) EndsKey(BrepVertex a, BrepVertex b) { return a.VertexIndex < b.VertexIndex ? (a.VertexIndex, b.VertexIndex) : (b.VertexIndex, a.VertexIndex); }
 		// A face on the surface bounded by loops of 3d curves (first outer), with the 2d curve
 		// of each trim given by the map from 3d to the surface's parameters.
 		internal BrepFace AddFace(Surface surface, IList<List<Curve>> loops, Func<Point3d, Point2d> toUV, bool reversed, double tol)
@@ -309,6 +337,7 @@ namespace Rhino.Geometry
 			foreach (Surface s in m_surfaces) s.Transform(xform);
 			foreach (Curve c in m_curves3d) c.Transform(xform);
 			foreach (BrepVertex v in m_vertices) { Point3d p = v.Location; p.Transform(xform); v.Location = p; }
+			m_grid = null;
 			if (xform.LinearDeterminant < 0)
 				foreach (BrepFace f in m_faces) f.m_reversed = !f.m_reversed;
 			return true;
@@ -326,8 +355,22 @@ namespace Rhino.Geometry
 		public int AddTrimCurve(Curve curve) { m_curves2d.Add(curve); return m_curves2d.Count - 1; }
 		public void SetTrimIsoFlags() { }
 		// The pieces of a brep put together by hand, as the Add methods of its lists do.
-		internal BrepVertex NewVertex(Point3d p) { BrepVertex v = new BrepVertex(this, m_vertices.Count, p); m_vertices.Add(v); return v; }
-		internal BrepEdge NewEdge(BrepVertex a, BrepVertex b, int curve3dIndex) { BrepEdge e = new BrepEdge(this, m_edges.Count, curve3dIndex, a, b); m_edges.Add(e); return e; }
+		internal BrepVertex NewVertex(Point3d p)
+		{
+			BrepVertex v = new BrepVertex(this, m_vertices.Count, p);
+			m_vertices.Add(v);
+			if (m_grid != null) GridAdd(v);
+			return v;
+		}
+		internal BrepEdge NewEdge(BrepVertex a, BrepVertex b, int curve3dIndex)
+		{
+			BrepEdge e = new BrepEdge(this, m_edges.Count, curve3dIndex, a, b);
+			m_edges.Add(e);
+			List<BrepEdge> l;
+			if (!m_edgesByEnds.TryGetValue(EndsKey(a, b), out l)) m_edgesByEnds[EndsKey(a, b)] = l = new List<BrepEdge>();
+			l.Add(e);
+			return e;
+		}
 		internal BrepFace NewFace(int surfaceIndex) { BrepFace f = new BrepFace(this, m_faces.Count, surfaceIndex, false); m_faces.Add(f); return f; }
 		internal BrepLoop NewLoop(BrepLoopType type, BrepFace face)
 		{
