@@ -120,6 +120,7 @@ namespace Rhino.Geometry
 		public double Diameter { get { return 2 * m_radius; } set { m_radius = 0.5 * value; } }
 		public Interval AngleDomain { get { return m_angle; } set { m_angle = value; } }
 		public double StartAngle { get { return m_angle.T0; } set { m_angle.T0 = value; } }
+		public double EndAngle { get { return m_angle.T1; } set { m_angle.T1 = value; } }
 		public double Angle { get { return m_angle.Length; } set { m_angle.T1 = m_angle.T0 + value; } }
 		public double Length => Math.Abs(Angle * m_radius);
 		public bool IsCircle => Math.Abs(Math.Abs(Angle) - 2 * Math.PI) <= RhinoMath.ZeroTolerance;

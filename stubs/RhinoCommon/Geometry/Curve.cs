@@ -96,6 +96,11 @@ namespace Rhino.Geometry
 				}
 			return false;
 		}
+		public bool LengthParameter(double segmentLength, out double t)
+		{
+			double l = GetLength();
+			return NormalizedLengthParameter(l > 0 ? segmentLength / l : 0, out t);
+		}
 		public double[] DivideByCount(int segmentCount, bool includeEnds)
 		{
 			if (segmentCount < 1) return null;

@@ -214,6 +214,7 @@ namespace Rhino.Geometry.Collections
 		public int Add(double x, double y, double z) { return Add((float)x, (float)y, (float)z); }
 		public int Add(Point3f vertex) { m_mesh.m_vertices.Add(vertex); return Count - 1; }
 		public int Add(Point3d vertex) { return Add(vertex.X, vertex.Y, vertex.Z); }
+		public void AddVertices(IEnumerable<Point3d> vertices) { foreach (Point3d p in vertices) Add(p); }
 		public Point3d[] ToPoint3dArray() { return m_mesh.m_vertices.Select(p => (Point3d)p).ToArray(); }
 		public int CullUnused()
 		{
