@@ -32,6 +32,9 @@ namespace Rhino
 			PlugIn p = Guid.TryParse(plugin, out id) ? PlugIn.Find(id) : PlugIn.Find(plugin);
 			return p?.GetPlugInObject();
 		}
+		// Typed answers for the prompts to come (how a host or a test answers prompts met
+		// outside a script); each word ends with a return.
+		public static void SendKeystrokes(string characters, bool appendReturn) { Input.ScriptQueue.Push(Input.ScriptQueue.Split(characters)); }
 		// "-_Name word word ..." runs Name; the words answer its prompts in order. Words a command
 		// leaves unread start the next command, as on Rhino's command line. A script run from a
 		// running command runs at once with its own words; the command's unread words wait.

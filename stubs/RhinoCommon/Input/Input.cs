@@ -26,6 +26,7 @@ namespace Rhino.Input
 			return outer;
 		}
 		internal static void End(Queue<string> outer) { s_words = outer; }
+		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
 		internal static bool TryNext(out string word)
 		{
 			if (s_words.Count == 0) { word = null; return false; }
