@@ -714,7 +714,7 @@ namespace Rhino.Geometry
 		public bool OrientationIsReversed { get { return m_reversed; } set { m_reversed = value; } }
 		public BrepLoop OuterLoop => m_loops.FirstOrDefault(l => l.LoopType == BrepLoopType.Outer);
 		public BrepLoopList Loops => new BrepLoopList(m_loops);
-		public new bool IsSurface => m_loops.Count == 1 && m_loops[0].m_trims.Count <= 4 && !(UnderlyingSurface() is PlaneSurface);
+		public bool IsSurface => m_loops.Count == 1 && m_loops[0].m_trims.Count <= 4 && !(UnderlyingSurface() is PlaneSurface);
 		public Surface UnderlyingSurface() { return m_brep.m_surfaces[m_surfaceIndex]; }
 		public int[] AdjacentEdges() { return m_loops.SelectMany(l => l.m_trims).Select(t => t.Edge.EdgeIndex).ToArray(); }
 		public int[] AdjacentFaces() { return m_loops.SelectMany(l => l.m_trims).SelectMany(t => t.Edge.m_trims).Select(t => t.Face.FaceIndex).Where(i => i != FaceIndex).Distinct().ToArray(); }
