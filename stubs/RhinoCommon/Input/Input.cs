@@ -26,6 +26,7 @@ namespace Rhino.Input
 			return outer;
 		}
 		internal static void End(Queue<string> outer) { s_words = outer; }
+		internal static bool IsEmpty => s_words.Count == 0;
 		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
 		internal static bool TryNext(out string word)
 		{
@@ -373,16 +374,21 @@ namespace Rhino.Input.Custom
 			m_objects.Clear();
 			while (maximumNumber <= 0 || m_objects.Count < maximumNumber)
 			{
+				// The end of the words ends a selection that has objects, as Enter does.
+				if (m_objects.Count > 0 && Input.ScriptQueue.IsEmpty) break;
 				string w;
 				GetResult r = Next(out w);
-				if (r == GetResult.Nothing) break;
+				if (r == GetResult.Nothing)
+				{
+					if (m_objects.Count == 0) return r;
+					break;
+				}
 				if (r != GetResult.NoResult && r != GetResult.String) return r;
 				Guid id;
 				RhinoObject o = Guid.TryParse(w, out id) ? doc.Objects.Find(id) : null;
 				if (!Accept(o)) return LastResult = GetResult.Cancel;
 				m_objects.Add(new ObjRef(o));
 			}
-			if (m_objects.Count == 0 && minimumNumber <= 0) return LastResult = GetResult.Nothing;
 			return LastResult = m_objects.Count >= Math.Max(minimumNumber, 1) ? GetResult.Object : GetResult.Cancel;
 		}
 	}
