@@ -32,7 +32,8 @@ namespace Rhino.DocObjects.Tables
 		Guid AddObject(RhinoObject o)
 		{
 			o.m_doc = m_doc;
-			if (o.m_attributes.ObjectId == Guid.Empty) o.m_attributes.ObjectId = Guid.NewGuid();
+			// An id given in the attributes is kept unless another object has it.
+			if (o.m_attributes.ObjectId == Guid.Empty || m_objects.Any(x => x.Id == o.m_attributes.ObjectId)) o.m_attributes.ObjectId = Guid.NewGuid();
 			m_objects.Add(o);
 			return o.Id;
 		}
@@ -92,7 +93,9 @@ namespace Rhino.DocObjects.Tables
 		{
 			RhinoObject o = Find(objectId);
 			if (o == null) return false;
-			return o.Select(select) != 0 || !select;
+			bool done = o.Select(select) != 0 || !select;
+			UI.ObjectPropertiesPageCollection.ShowSelection(m_doc);
+			return done;
 		}
 		public int UnselectAll() { return UnselectAll(false); }
 		public int UnselectAll(bool ignorePersistentSelections)
@@ -242,9 +245,10 @@ namespace Rhino.DocObjects.Tables
 			return true;
 		}
 		public bool AddToGroup(int groupIndex, IEnumerable<Guid> objectIds) { return objectIds.All(id => AddToGroup(groupIndex, id)); }
-		public int Find(string groupName)
+		public int Find(string groupName) { return Find(groupName, true); }
+		public int Find(string groupName, bool ignoreDeletedGroups)
 		{
-			Group g = m_groups.FirstOrDefault(x => !x.IsDeleted && string.Equals(x.Name, groupName, StringComparison.OrdinalIgnoreCase));
+			Group g = m_groups.FirstOrDefault(x => (!ignoreDeletedGroups || !x.IsDeleted) && string.Equals(x.Name, groupName, StringComparison.OrdinalIgnoreCase));
 			return g == null ? -1 : g.Index;
 		}
 		public Group FindName(string groupName) { int i = Find(groupName); return i < 0 ? null : m_groups[i]; }
@@ -260,8 +264,6 @@ namespace Rhino.DocObjects.Tables
 		public InstanceDefinition this[int index] => index >= 0 && index < m_defs.Count ? m_defs[index] : null;
 		public IEnumerator<InstanceDefinition> GetEnumerator() { return m_defs.Where(d => !d.IsDeleted).ToList().GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry) { return Add(name, description, basePoint, geometry, null); }
-		public int Add(string name, string description, Point3d basePoint, GeometryBase geometry, ObjectAttributes attributes) { return Add(name, description, basePoint, new GeometryBase[] { geometry }, new ObjectAttributes[] { attributes }); }
 		public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
 		{
 			if (string.IsNullOrEmpty(name) || Find(name) != null) return -1;

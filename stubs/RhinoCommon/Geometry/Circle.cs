@@ -120,6 +120,7 @@ namespace Rhino.Geometry
 		public double Diameter { get { return 2 * m_radius; } set { m_radius = 0.5 * value; } }
 		public Interval AngleDomain { get { return m_angle; } set { m_angle = value; } }
 		public double StartAngle { get { return m_angle.T0; } set { m_angle.T0 = value; } }
+		public double EndAngle { get { return m_angle.T1; } set { m_angle.T1 = value; } }
 		public double Angle { get { return m_angle.Length; } set { m_angle.T1 = m_angle.T0 + value; } }
 		public double Length => Math.Abs(Angle * m_radius);
 		public bool IsCircle => Math.Abs(Math.Abs(Angle) - 2 * Math.PI) <= RhinoMath.ZeroTolerance;
@@ -214,20 +215,6 @@ namespace Rhino.Geometry
 		public double MajorRadius { get { return m_major; } set { m_major = value; } }
 		public double MinorRadius { get { return m_minor; } set { m_minor = value; } }
 		public bool IsValid => m_plane.IsValid && m_major > 0 && m_minor > 0;
-	}
-
-	[Serializable]
-	public struct Sphere
-	{
-		Plane m_plane;
-		double m_radius;
-		public Sphere(Point3d center, double radius) { m_plane = Plane.WorldXY; m_plane.Origin = center; m_radius = radius; }
-		public Sphere(Plane equatorialPlane, double radius) { m_plane = equatorialPlane; m_radius = radius; }
-		public static Sphere Unset => new Sphere(Plane.Unset, RhinoMath.UnsetValue);
-		public Point3d Center => m_plane.Origin;
-		public Plane EquatorialPlane { get { return m_plane; } set { m_plane = value; } }
-		public double Radius { get { return m_radius; } set { m_radius = value; } }
-		public bool IsValid => m_plane.IsValid && m_radius > 0;
 	}
 
 	[Serializable]

@@ -17,7 +17,16 @@ namespace Rhino.Input
 
 	internal static class ScriptQueue
 	{
-		static readonly Queue<string> s_words = new Queue<string>();
+		static Queue<string> s_words = new Queue<string>();
+		// Starts a queue of its own for a script and hands back the one it replaces.
+		internal static Queue<string> Begin(IEnumerable<string> words)
+		{
+			Queue<string> outer = s_words;
+			s_words = new Queue<string>(words);
+			return outer;
+		}
+		internal static void End(Queue<string> outer) { s_words = outer; }
+		internal static bool IsEmpty => s_words.Count == 0;
 		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
 		internal static bool TryNext(out string word)
 		{
@@ -157,12 +166,8 @@ namespace Rhino.Input.Custom
 		public GetResult Result() { return LastResult; }
 		public Commands.Result CommandResult()
 		{
-			switch (LastResult)
-			{
-				case GetResult.Cancel: case GetResult.NoResult: return Commands.Result.Cancel;
-				case GetResult.Nothing: return Commands.Result.Nothing;
-				default: return Commands.Result.Success;
-			}
+			// An accepted Enter (Nothing) is a valid answer, as any other but a cancel.
+			return LastResult == GetResult.Cancel || LastResult == GetResult.NoResult ? Commands.Result.Cancel : Commands.Result.Success;
 		}
 		protected GetResult LastResult { get; set; } = GetResult.NoResult;
 		CommandLineOption NewOption(string englishName)
@@ -279,14 +284,13 @@ namespace Rhino.Input.Custom
 	public class GetString : GetBaseClass
 	{
 		public GetString() { AcceptString(true); }
-		public void SetDefaultString(string defaultValue) { m_default = defaultValue; }
-		string m_default;
+		// The default is shown in the prompt only; Enter answers Nothing with an empty string.
+		public void SetDefaultString(string defaultValue) { }
 		public GetResult Get()
 		{
 			string w;
-			GetResult r = Next(out w);
-			if (r == GetResult.Nothing && m_default != null) m_stringResult = m_default;
-			return r;
+			m_stringResult = "";
+			return Next(out w);
 		}
 	}
 
@@ -370,16 +374,21 @@ namespace Rhino.Input.Custom
 			m_objects.Clear();
 			while (maximumNumber <= 0 || m_objects.Count < maximumNumber)
 			{
+				// The end of the words ends a selection that has objects, as Enter does.
+				if (m_objects.Count > 0 && Input.ScriptQueue.IsEmpty) break;
 				string w;
 				GetResult r = Next(out w);
-				if (r == GetResult.Nothing) break;
+				if (r == GetResult.Nothing)
+				{
+					if (m_objects.Count == 0) return r;
+					break;
+				}
 				if (r != GetResult.NoResult && r != GetResult.String) return r;
 				Guid id;
 				RhinoObject o = Guid.TryParse(w, out id) ? doc.Objects.Find(id) : null;
 				if (!Accept(o)) return LastResult = GetResult.Cancel;
 				m_objects.Add(new ObjRef(o));
 			}
-			if (m_objects.Count == 0 && minimumNumber <= 0) return LastResult = GetResult.Nothing;
 			return LastResult = m_objects.Count >= Math.Max(minimumNumber, 1) ? GetResult.Object : GetResult.Cancel;
 		}
 	}
