@@ -7,13 +7,12 @@ using Rhino.Geometry;
 
 namespace Grasshopper.Kernel.Types
 {
-	public interface IGH_GeometricGoo : IGH_Goo
+	public partial interface IGH_GeometricGoo : IGH_Goo
 	{
 		BoundingBox Boundingbox { get; }
 		BoundingBox GetBoundingBox(Transform xform);
 		IGH_GeometricGoo DuplicateGeometry();
 		IGH_GeometricGoo Transform(Transform xform);
-		IGH_GeometricGoo Morph(SpaceMorph xmorph);
 		Guid ReferenceID { get; set; }
 		bool IsReferencedGeometry { get; }
 		bool IsGeometryLoaded { get; }
@@ -21,7 +20,7 @@ namespace Grasshopper.Kernel.Types
 		bool LoadGeometry(RhinoDoc doc);
 	}
 
-	public abstract class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
+	public abstract partial class GH_GeometricGoo<T> : GH_Goo<T>, IGH_GeometricGoo
 	{
 		protected GH_GeometricGoo() { }
 		protected GH_GeometricGoo(T internal_data) : base(internal_data) { }
@@ -30,7 +29,6 @@ namespace Grasshopper.Kernel.Types
 		public abstract BoundingBox GetBoundingBox(Transform xform);
 		public abstract IGH_GeometricGoo DuplicateGeometry();
 		public abstract IGH_GeometricGoo Transform(Transform xform);
-		public abstract IGH_GeometricGoo Morph(SpaceMorph xmorph);
 		public override IGH_Goo Duplicate() { return DuplicateGeometry(); }
 		public virtual Guid ReferenceID { get; set; }
 		public virtual bool IsReferencedGeometry { get { return ReferenceID != Guid.Empty; } }
@@ -51,7 +49,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Point3d p = m_value; p.Transform(xform); return new BoundingBox(p, p); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Point(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Point3d p = m_value; p.Transform(xform); return new GH_Point(p); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			Point3d p = Point3d.Unset;
@@ -86,7 +83,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { return BoundingBox.Empty; }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Vector(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Vector3d v = m_value; v.Transform(xform); return new GH_Vector(v); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return DuplicateGeometry(); }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -117,7 +113,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Point3d p = m_value.Origin; p.Transform(xform); return new BoundingBox(p, p); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Plane(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Plane p = m_value; p.Transform(xform); return new GH_Plane(p); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return DuplicateGeometry(); }
 		/// <summary>Nothing is drawn by this host.</summary>
 		public static void DrawPlane(DisplayPipeline display, Plane plane, double size, int detail, Color colour, Color xColour, Color yColour) { }
 		public void DrawViewportWires(Kernel.GH_PreviewWireArgs args) { }
@@ -153,7 +148,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Line l = m_value; l.Transform(xform); return l.BoundingBox; }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Line(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Line l = m_value; l.Transform(xform); return new GH_Line(l); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -183,7 +177,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { return m_value == null ? BoundingBox.Empty : m_value.GetBoundingBox(xform); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Curve(m_value == null ? null : m_value.DuplicateCurve()); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Curve c = m_value.DuplicateCurve(); c.Transform(xform); return new GH_Curve(c); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -214,7 +207,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { return m_value == null ? BoundingBox.Empty : m_value.GetBoundingBox(xform); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Brep(m_value == null ? null : m_value.DuplicateBrep()); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Brep b = m_value.DuplicateBrep(); b.Transform(xform); return new GH_Brep(b); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -240,7 +232,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { return m_value == null ? BoundingBox.Empty : m_value.GetBoundingBox(xform); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Surface(m_value == null ? null : m_value.DuplicateBrep()); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Brep b = m_value.DuplicateBrep(); b.Transform(xform); return new GH_Surface(b); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
@@ -261,7 +252,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { return m_value == null ? BoundingBox.Empty : m_value.GetBoundingBox(xform); }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Mesh(m_value == null ? null : m_value.DuplicateMesh()); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Mesh m = m_value.DuplicateMesh(); m.Transform(xform); return new GH_Mesh(m); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 	}
 
 	public class GH_Box : GH_GeometricGoo<Box>
@@ -276,7 +266,6 @@ namespace Grasshopper.Kernel.Types
 		public override BoundingBox GetBoundingBox(Transform xform) { Box b = m_value; b.Transform(xform); return b.BoundingBox; }
 		public override IGH_GeometricGoo DuplicateGeometry() { return new GH_Box(m_value); }
 		public override IGH_GeometricGoo Transform(Transform xform) { Box b = m_value; b.Transform(xform); return new GH_Box(b); }
-		public override IGH_GeometricGoo Morph(SpaceMorph xmorph) { return null; }
 		public override bool CastFrom(object source)
 		{
 			object value = GH_Convert.Unwrap(source);
