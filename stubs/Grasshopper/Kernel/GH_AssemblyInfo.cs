@@ -10,6 +10,7 @@ namespace Grasshopper.Kernel
 		public virtual Bitmap Icon { get { return null; } }
 		public virtual string Description { get { return string.Empty; } }
 		public virtual string Version { get { return string.Empty; } }
+		public virtual string AuthorName { get { return string.Empty; } }
 		public virtual string AuthorContact { get { return string.Empty; } }
 	}
 
