@@ -141,6 +141,8 @@ namespace Grasshopper.Kernel
 			IList branch = Branch(param, m_branch);
 			if (branch.Count == 0)
 				return false;
+			if (param.Access == GH_ParamAccess.item)
+				branch = new[] { branch[Math.Min(m_item, branch.Count - 1)] };
 			foreach (object item in branch)
 			{
 				T value;
