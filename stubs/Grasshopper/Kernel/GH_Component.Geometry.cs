@@ -32,10 +32,9 @@ namespace Grasshopper.Kernel
 
 	public class GH_PreviewWireArgs
 	{
-		public GH_PreviewWireArgs(DisplayPipeline pipeline, Color color, int thickness) { Pipeline = pipeline; Color = color; Thickness = thickness; }
+		public GH_PreviewWireArgs(DisplayPipeline pipeline, Color color) { Pipeline = pipeline; Color = color; }
 		public DisplayPipeline Pipeline { get; }
 		public Color Color { get; }
-		public int Thickness { get; }
 	}
 
 	public class GH_PreviewMeshArgs
@@ -51,7 +50,7 @@ namespace Grasshopper.Kernel
 		public static double DocumentTolerance()
 		{
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
-			return doc == null ? 0.01 : doc.ModelAbsoluteTolerance;
+			return doc == null ? 0.001 : doc.ModelAbsoluteTolerance;
 		}
 
 		public virtual bool IsBakeCapable { get { return true; } }
