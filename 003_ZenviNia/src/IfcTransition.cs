@@ -1,6 +1,5 @@
 using System.Xml;
 using Rhino.Geometry;
-using Rhino.Geometry.Intersect;
 using ZenviNia.Ifc;
 
 /// <summary>
