@@ -171,7 +171,7 @@ namespace ZenviNia.CIS2
                     if (bc != null)
                         this[bc.StepId] = bc;
                 }
-                catch (Exception e) { msg("Failed: " + s + "\n" + e.Message); }
+                catch (Exception e) { ggBasic.printMessage("Failed: " + s + "\n" + e.Message); }
             }
             System.Threading.Thread.CurrentThread.CurrentCulture = ci;
             postParse();
