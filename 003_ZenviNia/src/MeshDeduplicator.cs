@@ -10,8 +10,8 @@ class MeshDeduplicator : DirectoryFileFinder {
     /// </summary>
     internal bool DeduplicateFiles (string directory)
     {
-        ZenviNia.valleBex.printMessage(StringTable.DecodeString(99459));
-        string outputDirectory = ZenviNia.valleBex.art (StringTable.DecodeString(99367), directory);
+        ZenviNia.ggBasic.printMessage(StringTable.DecodeString(99459));
+        string outputDirectory = ZenviNia.ggBasic.art (StringTable.DecodeString(99367), directory);
         if (!System.IO.Directory.Exists (outputDirectory))
         {
             System.IO.Directory.CreateDirectory (outputDirectory);
@@ -24,12 +24,12 @@ class MeshDeduplicator : DirectoryFileFinder {
         foreach (string file in files)
         {
             string fileName = System.IO.Path.GetFileName (file);
-            ZenviNia.valleBex.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99381) + file);
+            ZenviNia.ggBasic.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99381) + file);
             ZenviNia.Ifc.DatabaseIfc database = new ZenviNia.Ifc.DatabaseIfc (file);
-            ZenviNia.valleBex.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99837) + file);
+            ZenviNia.ggBasic.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99837) + file);
             // Only the products returned here go through the placement reset; children reached by
             // the recursive bounds walk keep their own placements.
-            System.Collections.Generic.List<ZenviNia.Ifc.IfcProduct> products = database.Project.hht ();
+            System.Collections.Generic.List<ZenviNia.Ifc.IfcProduct> products = database.Project.DecomposedIfcProducts ();
             System.Collections.Generic.List<ProductBounds> productBounds = new System.Collections.Generic.List<ProductBounds> ();
             System.Collections.Generic.List<System.Tuple<ZenviNia.Ifc.IfcProduct, ZenviNia.Ifc.IfcObjectPlacement>> originalPlacements = new System.Collections.Generic.List<System.Tuple<ZenviNia.Ifc.IfcProduct, ZenviNia.Ifc.IfcObjectPlacement>> ();
             // One shared placement is given to every top-level product so that all geometry is
@@ -110,19 +110,19 @@ class MeshDeduplicator : DirectoryFileFinder {
                         product.Representation.Representations.Remove (representation);
                     }
                 }
-                // A product left with no geometry is handled by hxl; a product whose GlobalId was
-                // already seen is passed to the first product's hxq and then to hxl.
+                // A product left with no geometry is cleared of its references; a product whose GlobalId
+                // was already seen is added to the first product's aggregation and then cleared.
                 if (product.Representation.Representations.Count == 0)
                 {
-                    product.hxl ();
+                    product.cleanReferences ();
                 }
                 else
                 {
                     ZenviNia.Ifc.IfcProduct existing;
                     if (productsById.TryGetValue (product.GlobalId, out existing))
                     {
-                        existing.hxq (product);
-                        product.hxl ();
+                        existing.AddToElementAggregation (product);
+                        product.cleanReferences ();
                     }
                     else
                     {
@@ -141,7 +141,7 @@ class MeshDeduplicator : DirectoryFileFinder {
             ZenviNia.Ifc.DuplicateOptions options = new ZenviNia.Ifc.DuplicateOptions (database.Tolerance);
             ZenviNia.Ifc.IfcProject duplicate = database.Project.DuplicateProject (options);
             string outputPath = System.IO.Path.Combine (outputDirectory, fileName);
-            ZenviNia.valleBex.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99791) + outputPath);
+            ZenviNia.ggBasic.printMessage (ZenviNia.Ifc.IfcTime.FormatSTEP (System.DateTime.Now) + StringTable.DecodeString(99791) + outputPath);
             duplicate.Database.WriteFile (outputPath);
             duplicate.Database.Dispose ();
             database.Dispose ();
@@ -216,11 +216,11 @@ class MeshDeduplicator : DirectoryFileFinder {
                                     mappedItem.StyledByItem.Item = mapped;
                                 }
                                 representation.Items.Add (mapped);
-                                representation.jzj (mapped);
+                                representation.replaceIfc2D (mapped);
                             }
                         }
                     }
-                    else if (product.kia.Release > ZenviNia.Ifc.ReleaseVersion.IFC2x3)
+                    else if (product.Database.Release > ZenviNia.Ifc.ReleaseVersion.IFC2x3)
                     {
                         ZenviNia.Ifc.IfcShellBasedSurfaceModel surfaceModel = item as ZenviNia.Ifc.IfcShellBasedSurfaceModel;
                         if (surfaceModel != null)
@@ -241,10 +241,10 @@ class MeshDeduplicator : DirectoryFileFinder {
             }
             // Products without a representation get no bounds entry, so they are skipped by the
             // deduplication loop.
-            Rhino.Geometry.BoundingBox bounds = product.Representation.icz (true, product.Database.Tolerance);
+            Rhino.Geometry.BoundingBox bounds = product.Representation.getBoundingBox (true, product.Database.Tolerance);
             boundsList.Add (new ProductBounds (product, bounds));
         }
-        foreach (ZenviNia.Ifc.IfcProduct child in product.hht ())
+        foreach (ZenviNia.Ifc.IfcProduct child in product.DecomposedIfcProducts ())
         {
             CollectProductBounds (child, boundsList);
         }

@@ -215,7 +215,7 @@ internal class ModelDecimator : DirectoryFileFinder
                 {
                     // Representations are updated for IFC2x3 and older only when IFC2x3 shape
                     // output was not requested.
-                    if (db.Release <= IfcReleaseVersion.IFC2x3TC1)
+                    if (db.Release <= ReleaseVersion.IFC2x3)
                     {
                         IfcRepresentationItem.ToleranceSettings repSettings = new IfcRepresentationItem.ToleranceSettings(db.Tolerance) { IsSet = false };
                         db.Project.updateReps(new IfcRoot.GeometryContext(db, ModelView.Ifc4NotAssigned, repSettings));
@@ -651,7 +651,7 @@ internal class ModelDecimator : DirectoryFileFinder
                                 }
                             }
                         }
-                        else if (ifcProduct.mDatabase.Release > IfcReleaseVersion.IFC2x3TC1)
+                        else if (ifcProduct.mDatabase.Release > ReleaseVersion.IFC2x3)
                         {
                             IfcShellBasedSurfaceModel sbsm = presItem as IfcShellBasedSurfaceModel;
                             if (sbsm != null)
