@@ -68,6 +68,5 @@ namespace ZenviNia.Structure.Props
 			element.SetAttribute("FilletRadius", FilletRadius.ToString(CultureInfo.InvariantCulture));
 			return element;
 		}
-		public override string ToString() { return Title; }
 	}
 }
