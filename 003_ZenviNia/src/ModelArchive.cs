@@ -16,9 +16,9 @@ using Rhino.UI;
 internal class ModelArchive
 {   //bcf
     internal double FormatVersion = 2.1;
-    internal ReferencedText Header;
+    internal BcfProjectExtension Header;
     internal TopicDetails Metadata = new TopicDetails();
-    internal Dictionary<Guid, Markup> Topics = new Dictionary<Guid, Markup>();
+    internal Dictionary<Guid, BcfMarkUp> Topics = new Dictionary<Guid, BcfMarkUp>();
 
     internal static ModelArchive OpenArchive(RhinoDoc doc, string filename)
     {
@@ -67,7 +67,7 @@ internal class ModelArchive
                 XmlDocument xmlDoc = doc;
                 System.IO.Stream stream = entry.Open();
                 xmlDoc.Load(stream);
-                VisualizationInfo vp = VisualizationInfo.Parse(doc);
+                BcfVisualizationInfo vp = BcfVisualizationInfo.Parse(doc);
                 vp.FileName = System.IO.Path.GetFileNameWithoutExtension(name);
                 vp.ApplyTransform(ipl);
                 stream.Close();
@@ -111,7 +111,7 @@ internal class ModelArchive
         using (ZipArchive routo = ZipFile.Open(filename, ZipArchiveMode.Read))
         {
             ModelArchive p1 = new ModelArchive();
-            Dictionary<Guid, VisualizationInfo> dicVPs = new Dictionary<Guid, VisualizationInfo>();
+            Dictionary<Guid, BcfVisualizationInfo> dicVPs = new Dictionary<Guid, BcfVisualizationInfo>();
             foreach (ZipArchiveEntry entry in routo.Entries)
             {
                 string n = entry.Name.ToLower();
@@ -123,7 +123,7 @@ internal class ModelArchive
                             XmlDocument xmlDoc = doc;
                             System.IO.Stream stream = entry.Open();
                             xmlDoc.Load(stream);
-                            p1.Header = ReferencedText.Parse(doc.DocumentElement.FirstChild);
+                            p1.Header = BcfProjectExtension.Parse(doc.DocumentElement.FirstChild);
                         }
                         break;
                     case "extensions.xsd":
@@ -146,10 +146,10 @@ internal class ModelArchive
                             Guid name = Guid.Empty;
                             if (!string.IsNullOrEmpty(p) && Guid.TryParse(p, out name))
                             {
-                                Markup mf = null;
+                                BcfMarkUp mf = null;
                                 if (!p1.Topics.TryGetValue(name, out mf))
                                 {
-                                    mf = new Markup(new Topic(Guid.Parse(p), "", DateTime.Now, ""));
+                                    mf = new BcfMarkUp(new BcfTopic(Guid.Parse(p), "", DateTime.Now, ""));
                                     p1.Topics[name] = mf;
                                 }
 
@@ -163,7 +163,7 @@ internal class ModelArchive
                                 {
                                     XmlDocument doc = new XmlDocument();
                                     doc.Load(entry.Open());
-                                    VisualizationInfo vp = VisualizationInfo.Parse(doc);
+                                    BcfVisualizationInfo vp = BcfVisualizationInfo.Parse(doc);
                                     vp.FileName = n;
                                     dicVPs[vp.Guid] = vp;
 
@@ -175,11 +175,11 @@ internal class ModelArchive
             }
             // Comments are linked to viewpoints only after all entries are read, matching comment
             // Guid to viewpoint Guid; unmatched comments keep no link.
-            foreach (Topic tp in p1.Topics.Values.Select(x => x.Topic))
+            foreach (BcfTopic tp in p1.Topics.Values.Select(x => x.Topic))
             {
-                foreach (Annotation bi in tp.Comments)
+                foreach (BcfViewpoint bi in tp.Comments)
                 {
-                    VisualizationInfo vp = null;
+                    BcfVisualizationInfo vp = null;
                     if (dicVPs.TryGetValue(bi.Guid, out vp))
                         bi.Link = vp;
                 }
@@ -224,18 +224,18 @@ internal class ModelArchive
             }
         }
 
-        foreach (Markup mf in Topics.Values)
+        foreach (BcfMarkUp mf in Topics.Values)
         {
-            Topic tp = mf.Topic;
+            BcfTopic tp = mf.Topic;
             string dir = tp.Guid.ToString().ToLower();
             // An explicit folder entry is made for every topic, even one with no files.
             archive.CreateEntry(dir + "/");
-            foreach (Annotation bi in tp.Comments)
+            foreach (BcfViewpoint bi in tp.Comments)
             {
-                VisualizationInfo vp = bi.Link;
+                BcfVisualizationInfo vp = bi.Link;
                 if (vp != null)
                 {
-                    foreach (ViewpointBitmap cp in vp.Bitmaps)
+                    foreach (BcfBitmap cp in vp.Bitmaps)
                         cp.WriteToArchive(archive, dir);
 
                     using (Stream stream = archive.CreateEntry(dir + "/" + vp.FileName).Open())
@@ -246,7 +246,7 @@ internal class ModelArchive
                     }
                 }
             }
-            foreach (SnapshotArchiver doc in tp.SnapshotImages)
+            foreach (SnapShot doc in tp.SnapshotImages)
             {
                 string fileRef = dir + "/" + doc.Name;
                 doc.WritePng(archive, fileRef);
