@@ -60,6 +60,11 @@ namespace ZenviNia.Geometry
 		}
 		private double mTolerance;
 		private Cell mRoot;
+		/// <summary>
+		/// The index of the point added last, so a caller numbering points in order adds the next
+		/// one with kLastLevel + 1.
+		/// </summary>
+		internal int kLastLevel = 0;
 
 		public NodeOctree(double tolerance) { mTolerance = tolerance; }
 		public NodeOctree(double tolerance, BoundingBox bounds) : this(tolerance)
@@ -117,6 +122,7 @@ namespace ZenviNia.Geometry
 		public void Add(TreeNode<int, PointLocation> node)
 		{
 			Point3d p = node.Data.Location;
+			kLastLevel = node.Index;
 			if (mRoot == null)
 			{
 				double size = Math.Max(1024 * mTolerance, 1e-3);
