@@ -73,7 +73,7 @@ namespace ZenviNia.Ifc
                     }
                 }
             }
-            Curve crv = ifBound.Bound.Convert(tol);
+            Curve crv = ifBound.Bound.GetCurve(tol);
             // The boundaries are brought into the local coordinates of the plane, where profile
             // definitions are measured.
             Transform xForm = Transform.ChangeBasis(Plane.WorldXY, plane);
@@ -84,7 +84,7 @@ namespace ZenviNia.Ifc
             List<IfcCurve> voids = new List<IfcCurve>();
             foreach (IfcFaceBound fb in bounds.Skip(1))
             {
-                Curve crv2 = fb.Bound.Convert(tol);
+                Curve crv2 = fb.Bound.GetCurve(tol);
                 // If any inner boundary cannot be converted, no profile is returned instead of one
                 // with a void missing.
                 if (crv2 == null)
@@ -212,7 +212,7 @@ namespace ZenviNia.Ifc
                     }
                 }
                 Brep[] bps = null;
-                List<Curve> curves = bounds.ConvertAll<Curve>(x => x.Bound.Convert(tol));
+                List<Curve> curves = bounds.ConvertAll<Curve>(x => x.Bound.GetCurve(tol));
                 // Exceptions from planar brep creation are swallowed so that the other methods can
                 // be tried.
                 try { bps = Brep.CreatePlanarBreps(curves, opts.DeviationTolerance); }
@@ -240,7 +240,7 @@ namespace ZenviNia.Ifc
                     return Brep.MergeBreps(bps, tol);
             }
             IfcLoop loop0 = bounds[0].Bound;
-            Curve outerCurve = loop0.Convert(tol);
+            Curve outerCurve = loop0.GetCurve(tol);
             IfcEdgeLoop el = loop0 as IfcEdgeLoop;
             if (el == null)
                 return null;
@@ -259,7 +259,7 @@ namespace ZenviNia.Ifc
             if (sf is IfcBSplineSurfaceWithKnots)
             {
                 BrepLoop loop2 = brep.Faces[0].OuterLoop;
-                List<Curve> lc = new List<Curve>(el.EdgeList.Select(x => x.Convert(tol)));
+                List<Curve> lc = new List<Curve>(el.EdgeList.Select(x => x.CreateCurve(tol)));
                 // If every trim of the untrimmed B-spline face matches one boundary edge, the
                 // surface is already trimmed to its outline, and only inner loops, if any, still
                 // need cutting.
@@ -311,7 +311,7 @@ namespace ZenviNia.Ifc
                     if (el.EdgeList.Count == 4)
                     {
                         sw.SweepTolerance = tol;
-                        List<Curve> lc = (edges.Select(x => x.Convert(tol))).ToList();
+                        List<Curve> lc = (edges.Select(x => x.CreateCurve(tol))).ToList();
                         // The third and fourth edges of the loop run the opposite way to the first
                         // two, so they are reversed to give rails and shapes that run the same
                         // way.
@@ -334,11 +334,11 @@ namespace ZenviNia.Ifc
                 }
                 else if (rev != null)
                 {
-                    Line ln = rev.AxisPosition.Line; ln.Transform(rev.mTransform);
+                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.mTransform);
                     Vector3d normAxis = ln.To - ln.From;
                     if (edges.Count == 4)
                     {
-                        List<Curve> lc = (edges.Select(x => x.Convert(tol))).ToList();
+                        List<Curve> lc = (edges.Select(x => x.CreateCurve(tol))).ToList();
                         Arc arc1 = Arc.Unset;
                         Arc arc2 = Arc.Unset;
                         Curve curve1 = null;
@@ -521,7 +521,7 @@ namespace ZenviNia.Ifc
                 }
                 if (brep == null && rev != null)
                 {
-                    Line ln = rev.AxisPosition.Line;
+                    Line ln = rev.AxisPosition.AxisLine;
                     Vector3d normAxis = ln.To - ln.From;
                     Curve crv = rev.SweptCurve.Convert(opts, cache)[0];
                     if (crv.IsLinear(tol))
@@ -538,7 +538,7 @@ namespace ZenviNia.Ifc
                             {
                                 List<Arc> arcs = new List<Arc>();
                                 List<Curve> lines = new List<Curve>();
-                                foreach (Curve c2 in el.EdgeList.ToList().ConvertAll(new Converter<IfcOrientedEdge, Curve>(x => x.Convert(tol))))
+                                foreach (Curve c2 in el.EdgeList.ToList().ConvertAll(new Converter<IfcOrientedEdge, Curve>(x => x.CreateCurve(tol))))
                                 {
                                     Arc arc = Arc.Unset;
                                     if (c2.tryArc(tol, out arc) && ln.ClosestPoint(arc.Center, false).DistanceTo(arc.Center) < tol && arc.Plane.ZAxis.IsParallelTo(normAxis, tol_angle) != 0)
@@ -595,7 +595,7 @@ namespace ZenviNia.Ifc
                 ggBasic.printMessage("advanced face brep generation failed: " + sf.ToString() );
                 return null;
             }
-            List<Curve> innerCurves = bounds.ConvertAll<Curve>(x => x.Bound.Convert(tol));
+            List<Curve> innerCurves = bounds.ConvertAll<Curve>(x => x.Bound.GetCurve(tol));
             BoundingBox bb1 = brep.GetBoundingBox(true);
             BoundingBox bb2 = BoundingBox.Empty;
             if (outerCurve != null)
@@ -611,7 +611,7 @@ namespace ZenviNia.Ifc
                 IfcSurfaceOfRevolution rev = sf as IfcSurfaceOfRevolution;
                 if (rev != null)
                 {
-                    Line ln = rev.AxisPosition.Line; ln.Transform(rev.mTransform);
+                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.mTransform);
                     Vector3d v = bb1.Center - ln.ClosestPoint(bb1.Center, false);
                     v.Unitize();
                     foreach (Curve cv in innerCurves)

@@ -1424,7 +1424,7 @@ namespace ZenviNia.Ifc
                 // single closed polyline without voids.
                 if(dir_In.IsParallelTo(Vector3d.ZAxis, AngleTol) == 0)
                     return null;
-                List<Curve> targetProfiles = firstBr_in.SweptArea.makeCurves(opts, cache);
+                List<Curve> targetProfiles = firstBr_in.SweptArea.GetCurves(opts, cache);
                 if (targetProfiles.Count > 1)
                     return null;
                 Polyline targetBoundary = null;
@@ -1522,7 +1522,7 @@ namespace ZenviNia.Ifc
                         remainder.Add(secondBr);
                         continue;
                     }
-                    List<Curve> secondBrSada = secondBr.SweptArea.makeCurves(opts, cache);
+                    List<Curve> secondBrSada = secondBr.SweptArea.GetCurves(opts, cache);
                     if (secondBrSada.Count != 1)
                     {
                         remainder.Add(secondBr);
@@ -1643,7 +1643,7 @@ namespace ZenviNia.Ifc
                 if (firstBr_in == null)
                     return null;
                 Vector3d z_in = firstBr_in.ExtrudedDirection.Vector3d;
-                targetProfiles = firstBr_in.SweptArea.makeCurves(opts, cache);
+                targetProfiles = firstBr_in.SweptArea.GetCurves(opts, cache);
                 Polyline ohp = null;
                 if (targetProfiles[0].TryGetPolyline(out ohp))
                     targetBoundary = ohp;
@@ -1699,7 +1699,7 @@ namespace ZenviNia.Ifc
                             remaindered.Add(exAa);
                             continue;
                         }
-                        var accquired = firstBr_in.SweptArea.getPolylines(opts, cache);
+                        var accquired = firstBr_in.SweptArea.GetPolylines(opts, cache);
                         if (accquired == null || accquired.Count != 1)
                         {
                             remaindered.Add(exAa);
@@ -1765,7 +1765,7 @@ namespace ZenviNia.Ifc
                                 remaindered.Add(exAa);
                                 continue;
                             }
-                            var accquired = rectangle.getPolylines(opts, cache);
+                            var accquired = rectangle.GetPolylines(opts, cache);
                             Polyline secondBoundary = accquired.First();
                             Vector3d hold = secondBoundary[1] - secondBoundary[0];
                             if (hold.IsParallelTo(Vector3d.YAxis, AngleTol) == 0 && hold.IsParallelTo(Vector3d.XAxis, AngleTol) == 0)
@@ -2323,7 +2323,7 @@ namespace ZenviNia.Ifc
                                 return this;
                         }
                     }
-                    var profile = extrusion.SweptArea.makeCurves(opt, cache);
+                    var profile = extrusion.SweptArea.GetCurves(opt, cache);
                     if (profile == null || profile.Count != 1)
                         return null;
                     Polyline candidate;

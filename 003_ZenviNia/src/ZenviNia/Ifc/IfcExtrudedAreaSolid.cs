@@ -41,14 +41,14 @@ namespace ZenviNia.Ifc
 		public double Depth {get { return mDepth; } set { mDepth = value; } }
 		internal IfcExtrudedAreaSolid() : base() { }
 		internal IfcExtrudedAreaSolid(DatabaseIfc m, IfcExtrudedAreaSolid p, DuplicateOptions options) : base(m, p, options) { ExtrudedDirection = m.Factory.Duplicate<IfcDirection>(p.ExtrudedDirection, options); mDepth = p.mDepth; }
-		public IfcExtrudedAreaSolid (IfcProfileDef prof, double depth) : base(prof) { ExtrudedDirection = m.Factory.ZAxis; mDepth = depth;}
+		public IfcExtrudedAreaSolid (IfcProfileDef prof, double depth) : base(prof) { ExtrudedDirection = mDatabase.Factory.ZAxis; mDepth = depth;}
 		/// <summary>
 		/// This assigns the field directly, so this solid is not added to dir's referencers.
 		/// </summary>
 		public IfcExtrudedAreaSolid (IfcProfileDef prof, IfcDirection dir, double depth) : base(prof) 
 		{ mExtrudedDirection = dir; mDepth = depth;}
 		public IfcExtrudedAreaSolid (IfcProfileDef prof, IfcAxis2Placement3D position, double depth) : base(prof, position) 
-		{ ExtrudedDirection = m.Factory.ZAxis; mDepth = depth; }
+		{ ExtrudedDirection = mDatabase.Factory.ZAxis; mDepth = depth; }
 		/// <summary>
 		/// A null dir leaves the direction unset, and GetExtrusionVector then falls back to +Z.
 		/// </summary>
@@ -61,7 +61,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(jObject); 
 			if (jObject["ExtrudedDirection"] is JObject jdir)
-				ExtrudedDirection = m.ParseJsonObject<IfcDirection>(jdir);
+				ExtrudedDirection = mDatabase.ParseJsonObject<IfcDirection>(jdir);
 			mDepth = extractDouble(jObject["Depth"]);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -86,7 +86,7 @@ namespace ZenviNia.Ifc
 			{
 				string name = node.Name;
 				if (string.Compare(name, "ExtrudedDirection", true) == 0)
-					ExtrudedDirection = m.ReadXmlElement<IfcDirection>(node as XmlElement);
+					ExtrudedDirection = mDatabase.ReadXmlElement<IfcDirection>(node as XmlElement);
 				else if (string.Compare(name, "Depth", true) == 0)
 					mDepth = Double.Parse(node.InnerText);
 			}
@@ -102,7 +102,7 @@ namespace ZenviNia.Ifc
 		{ if (!(other is IfcExtrudedAreaSolid o && o != null))
 				return false;
 			// Depth is compared with the model tolerance, and the direction and base with tol.
-			if (Math.Abs(mDepth - o.mDepth) > m.Tolerance)
+			if (Math.Abs(mDepth - o.mDepth) > mDatabase.Tolerance)
 				return false;
 			if (ExtrudedDirection.IsEquivalentTo(o.ExtrudedDirection, tol))
 				return base.IsGeometricallyEqual(other, tol);
@@ -129,12 +129,12 @@ namespace ZenviNia.Ifc
 		{
 			if (map == null)
 			{
-				ExtrudedDirection = m.Factory.ZAxis;
+				ExtrudedDirection = mDatabase.Factory.ZAxis;
 				mDepth = depth;
 				return;
 			}
 			map.Add(StepId);
-			ExtrudedDirection = m.Factory.ZAxis;
+			ExtrudedDirection = mDatabase.Factory.ZAxis;
 			mDepth = depth;
 		}
 		protected override bool DisposeWorker(bool children)
@@ -223,7 +223,7 @@ namespace ZenviNia.Ifc
 		}
 		internal Extrusion CreateExtrusionFromItems(Transform trans, List<IfcRepresentationItem> items, List<Transform> transforms, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			double tol = m.Tolerance, aTol = options.AngleTolerance;
+			double tol = mDatabase.Tolerance, aTol = options.AngleTolerance;
 			Extrusion extrusion1 = CreateExtrusion(trans, options, cache);
 			if (extrusion1 == null)
 				return null;
@@ -283,8 +283,8 @@ namespace ZenviNia.Ifc
 						{
 							if (profileOnExtrusion1.RemapToPlaneSpace(otherTrajectory.To, out pathStart) && (pathStart.Z >= -tol))
 							{
-								Curve crv = ifcExtrudedAreaSolid.SweptArea.getCurve(options, cache);
-								Transform transform = mapTransform * ifcExtrudedAreaSolid.extrusionTransform();
+								Curve crv = ifcExtrudedAreaSolid.SweptArea.GetCurve(options, cache);
+								Transform transform = mapTransform * ifcExtrudedAreaSolid.getTransform();
 								crv.Transform(transform);
 								// The curve is slid along the path by the other solid's start
 								// offset so that it lies on this solid's start plane before being
@@ -305,8 +305,8 @@ namespace ZenviNia.Ifc
 							{
 								if (profileOnExtrusion1.RemapToPlaneSpace(otherTrajectory.From, out pathStart) && (pathStart.Z >= -tol))
 								{
-									Curve crv = ifcExtrudedAreaSolid.SweptArea.getCurve(options, cache);
-									crv.Transform(mapTransform * ifcExtrudedAreaSolid.extrusionTransform());
+									Curve crv = ifcExtrudedAreaSolid.SweptArea.GetCurve(options, cache);
+									crv.Transform(mapTransform * ifcExtrudedAreaSolid.getTransform());
 									crv.Translate(otherStartsAt * unitOtherTrajectory);
 									crv.Transform(toXY);
 									crv.Transform(Transform.PlanarProjection(profileOnExtrusion));
@@ -503,7 +503,7 @@ namespace ZenviNia.Ifc
 				valleBex.printMessage(remark);
 				throw new Exception(remark + "\r\n" + AppConstants.SupportInfo + "\r\n");
 			}
-			return CreateExtrusion(Transform.Identity, new GeometryGenerateOptions(m) { Tolerance = tol, AngleTolerance = angleTolerance }, null);
+			return CreateExtrusion(Transform.Identity, new GeometryGenerateOptions(mDatabase) { Tolerance = tol, AngleTolerance = angleTolerance }, null);
 		}
 		internal Extrusion CreateExtrusion(Transform trans, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
@@ -544,7 +544,7 @@ namespace ZenviNia.Ifc
 			// gets a positive height and the Extrusion stays valid.
 			if (Math.Abs(depth) < tol)
 				depth = tol;
-			List<Curve> complexCurve = profile.getCurves(options, cache);
+			List<Curve> complexCurve = profile.GetCurves(options, cache);
 			if (complexCurve == null || complexCurve.Count == 0)
 				return null;
 			Curve curve = complexCurve[0].DuplicateCurve();
@@ -802,7 +802,7 @@ namespace ZenviNia.Ifc
 				valleBex.printMessage("IfcExtrudedAreaSolid.Brep only valid where IfcProfileDef populated" + ToString());
 				return null;
 			}
-			List<Curve> complexCurve = profile.getCurves(options, cache);
+			List<Curve> complexCurve = profile.GetCurves(options, cache);
 			if (complexCurve == null || complexCurve.Count == 0)
 				return null;
 			for (int ic = 0; ic < complexCurve.Count; ic++)
@@ -817,7 +817,7 @@ namespace ZenviNia.Ifc
 			Brep br = CreateBrepFromCurves(complexCurve.ToArray(), Depth * normal, options.Precise ? true: false, tol, angTol);
 			if (br == null || !br.IsValid)
 				return null;
-			br.Transform(extrusionTransform());
+			br.Transform(getTransform());
 			if(options.Precise)
 				br.Faces.SplitKinkyFaces();
 			return br;
@@ -858,7 +858,7 @@ namespace ZenviNia.Ifc
 			// The profile is split by the plane. The first piece replaces this solid's own
 			// profile, which is disposed, and each further piece becomes a new solid with the same
 			// position and depth, unioned in turn. cut must return at least two pieces here.
-			List<IfcProfileDef> combined = isp.cut(plane, m.Tolerance, m.ToleranceAngleRadians);
+			List<IfcProfileDef> combined = isp.cut(plane, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
 			if (combined == null)
 				return null;
 			SweptArea.Dispose(true);
@@ -874,7 +874,7 @@ namespace ZenviNia.Ifc
 			if (!((SweptArea as IfcRectangleProfileDef) is IfcRectangleProfileDef irp))
 				return this;
 			Plane p = Plane.WorldXY;
-			p.Transform(extrusionTransform());
+			p.Transform(getTransform());
 			Point3d pt0 = Point3d.Origin;
 			Point3d pt1 = new Point3d(irp.XDim, 0, 0);
 			Point3d pt2 = new Point3d(0, irp.YDim, 0);
@@ -882,7 +882,7 @@ namespace ZenviNia.Ifc
 			IfcProfileDef profile = null; IfcAxis2Placement3D position = null; double length = 0;
 			if(axis2D != null)
 			{ Transform from2DTo3d = axis2D.Transform(); pt0.Transform(from2DTo3d); pt1.Transform(from2DTo3d); pt2.Transform(from2DTo3d); }
-			Transform toExtrusion = extrusionTransform();
+			Transform toExtrusion = getTransform();
 			pt0.Transform(toExtrusion);
 			pt1.Transform(toExtrusion);
 			pt2.Transform(toExtrusion);
@@ -894,26 +894,26 @@ namespace ZenviNia.Ifc
 			if(irp.XDim < Depth)
 			{
 				if (irp.YDim < irp.XDim)
-				{ length = irp.YDim; profile = new IfcRectangleProfileDef(m, "", irp.XDim, Depth);
-					position = new IfcAxis2Placement3D(m, new Plane(pt0 - length / 2 * yAxis + p.Normal * Depth / 2, -xAxis, p.Normal));
+				{ length = irp.YDim; profile = new IfcRectangleProfileDef(mDatabase, "", irp.XDim, Depth);
+					position = new IfcAxis2Placement3D(mDatabase, new Plane(pt0 - length / 2 * yAxis + p.Normal * Depth / 2, -xAxis, p.Normal));
 				}
 				else
-				{ length = irp.XDim; profile = new IfcRectangleProfileDef(m, "", irp.YDim, Depth);
-					position = new IfcAxis2Placement3D(m, new Plane(pt0 - length / 2 * xAxis + p.Normal * Depth / 2, yAxis, p.Normal));
+				{ length = irp.XDim; profile = new IfcRectangleProfileDef(mDatabase, "", irp.YDim, Depth);
+					position = new IfcAxis2Placement3D(mDatabase, new Plane(pt0 - length / 2 * xAxis + p.Normal * Depth / 2, yAxis, p.Normal));
 				}
 			}
 			else if(irp.YDim < Depth)
 			{
 				length = irp.YDim;
-				profile = new IfcRectangleProfileDef(m, "", irp.XDim, Depth);
-				position = new IfcAxis2Placement3D(m, new Plane(pt0 - length / 2 * yAxis + p.Normal * Depth / 2, -xAxis, p.Normal));				
+				profile = new IfcRectangleProfileDef(mDatabase, "", irp.XDim, Depth);
+				position = new IfcAxis2Placement3D(mDatabase, new Plane(pt0 - length / 2 * yAxis + p.Normal * Depth / 2, -xAxis, p.Normal));				
 			}
 			if(profile != null)
 				return new IfcExtrudedAreaSolid(profile, position, length);
 			return this;
 		}
 		internal IfcExtrudedAreaSolid(IfcProfileDef p, Plane position, double depth, List<int> map)
-		: this(p, position, IfcDirection.create(p.m, Vector3d.ZAxis, map), depth, map) { }
+		: this(p, position, IfcDirection.create(p.Database, Vector3d.ZAxis, map), depth, map) { }
 		internal IfcExtrudedAreaSolid(IfcProfileDef p, Plane position, IfcDirection dir, double depth, List<int> map)
 		: base (p, position, map)
 		{
@@ -1110,7 +1110,7 @@ namespace ZenviNia.Ifc
 			Point3d pt0 = Point3d.Origin;
 			Vector3d trajectory = GetExtrusionVector();
 			Point3d pt1 = new Point3d(trajectory.X, trajectory.Y, trajectory.Z);
-			Transform location = extrusionTransform();
+			Transform location = getTransform();
 			pt0.Transform(location);
 			pt1.Transform(location);
 			return new Line(pt0, pt1);
@@ -1125,13 +1125,13 @@ namespace ZenviNia.Ifc
 		internal override Plane GetSweptPlane(Transform lcs, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Plane pl = Plane.WorldXY;
-			pl.Transform(extrusionTransform());
+			pl.Transform(getTransform());
 			pl.Transform(lcs);
 			return pl;
 		}
 		public override BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
-			GeometryGenerateOptions options = new GeometryGenerateOptions(m) { Precise = accurate };
+			GeometryGenerateOptions options = new GeometryGenerateOptions(mDatabase) { Precise = accurate };
 			// The accurate box uses the built Extrusion. Otherwise the profile box is unioned with
 			// its corners moved by the placed extrusion vector.
 			if (accurate)
@@ -1140,7 +1140,7 @@ namespace ZenviNia.Ifc
 				if (extNative != null)
 					return extNative.GetBoundingBox(true);
 			}
-			Transform location = extrusionTransform();
+			Transform location = getTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(location, options, null);
 			if (!bb.IsValid)
 				return BoundingBox.Empty;
@@ -1160,7 +1160,7 @@ namespace ZenviNia.Ifc
 			Extrusion extNative = CreateExtrusion(Transform.Identity, new GeometryGenerateOptions(tol, tol, Math.PI / 180), null);
 			if (extNative != null)
 				return extNative.GetBoundingBox(plane);
-			Transform location = extrusionTransform();
+			Transform location = getTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(plane, location, tol);
 			Point3d corner = Point3d.Origin + ExtrudedDirection.Vector3d * mDepth;
 			Point3d projected = Point3d.Unset;
@@ -1173,7 +1173,7 @@ namespace ZenviNia.Ifc
 		{ if (mDepth > a) return false; return base.CheckBoundingBoxEdges(a); }
 		internal override BoundingBox ComputeBoundingBox(Transform loc, double precision)
 		{
-			Transform trans = extrusionTransform();
+			Transform trans = getTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(trans, new GeometryGenerateOptions(precision, precision, Math.PI / 180), null);
 			Point3d corner = Point3d.Origin + mDepth * ExtrudedDirection.Vector3d;
 			corner.Transform(trans);
@@ -1546,8 +1546,8 @@ namespace ZenviNia.Ifc
 			// direction. Otherwise it is not treated as the tube's own void.
 			if (xOpening + tol < xLimit && yOpening + tol < yLimit)
 				return null;
-			Curve curve = irhp.generateCurve(opts, new IfcProduct.GeometryCache());
-			Curve openingRect = opening.generateCurve(opts, cache);
+			Curve curve = irhp.GetCurve(opts, new IfcProduct.GeometryCache());
+			Curve openingRect = opening.GetCurve(opts, cache);
 			List<Curve> voids = new List<Curve>();
 			voids.Add(openingRect);
 			Vector3d ext = GetExtrusionVector();

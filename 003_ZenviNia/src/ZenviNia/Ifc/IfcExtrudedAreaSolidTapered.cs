@@ -40,12 +40,12 @@ namespace ZenviNia.Ifc
         /// difference between the two profiles.
         /// </summary>
         public IfcExtrudedAreaSolidTapered(IfcParameterizedProfileDef start, IfcAxis2Placement3D placement, double depth, IfcParameterizedProfileDef end)
-            : base(start, placement, new IfcDirection(start.Model, 0, 0, 1), depth)
+            : base(start, placement, new IfcDirection(start.Database, 0, 0, 1), depth)
         {
             EndSweptArea = end;
         }
         public IfcExtrudedAreaSolidTapered(IfcDerivedProfileDef start, IfcAxis2Placement3D placement, double depth, IfcDerivedProfileDef end)
-            : base(start, placement, new IfcDirection(start.Model, 0, 0, 1), depth)
+            : base(start, placement, new IfcDirection(start.Database, 0, 0, 1), depth)
         {
             EndSweptArea = end;
         }
@@ -70,7 +70,7 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in e.ChildNodes)
             {
                 if (string.Compare(xn.Name, "EndSweptArea") == 0)
-                    EndSweptArea = Model.ParseXml<IfcProfileDef>(xn as XmlElement);
+                    EndSweptArea = mDatabase.ParseXml<IfcProfileDef>(xn as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement root, BaseClassIfc parent, Dictionary<string, XmlElement> dictionary)
@@ -115,7 +115,7 @@ namespace ZenviNia.Ifc
                     var baseProfile = SweptArea;
                     if (baseProfile != null)
                     {
-                        List<Curve> baseCurves = baseProfile.getCurves(options, cache);
+                        List<Curve> baseCurves = baseProfile.GetCurves(options, cache);
                         if (baseCurves == null || baseCurves.Count == 0)
                             return null;
                         for (int i = 0; i < baseCurves.Count; i++)
@@ -128,7 +128,7 @@ namespace ZenviNia.Ifc
                         baseProfile = EndSweptArea;
                         if (baseProfile != null)
                         {
-                            List<Curve> profileCurves1 = baseProfile.getCurves(options, cache);
+                            List<Curve> profileCurves1 = baseProfile.GetCurves(options, cache);
                             if (profileCurves1 == null || profileCurves1.Count == 0)
                                 return null;
                             // The end profile is moved by Depth along the extrusion direction in
@@ -185,7 +185,7 @@ namespace ZenviNia.Ifc
             return null;
         }
         internal IfcExtrudedAreaSolidTapered(IfcProfileDef profile, Plane position, double depth, IfcProfileDef end, List<int> styleId) :
-            base(profile, new IfcAxis2Placement3D(profile.Model, position, styleId), depth, styleId)
+            base(profile, new IfcAxis2Placement3D(profile.Database, position, styleId), depth, styleId)
         {
             mEndSweptArea = end;
         }

@@ -79,9 +79,9 @@ namespace ZenviNia.Ifc
 				double deviation = options.DeviationTolerance / 2;
 				double fa = db.ToleranceAngleRadians;
 				IfcRepresentationItem.GeometryGenerateOptions genOptions = new IfcRepresentationItem.GeometryGenerateOptions(deviation, tol, fa);
-				Curve c = Directrix.DirectrixCurve(genOptions, null);
+				Curve c = Directrix.GetCurve(genOptions, null);
 				double t = 0;
-				List<Polyline> lstPolys = SweptArea.getPolygons(genOptions, null);
+				List<Polyline> lstPolys = SweptArea.GetPolylines(genOptions, null);
 
 				Polyline mainS = ArcCalculator.Tessellate(c, deviation, deviation, fa);
 				Vector3d v = FixedReference.Vector3d;
@@ -129,7 +129,7 @@ namespace ZenviNia.Ifc
 			Vector3d w1 = Vector3d.CrossProduct(t1, v);
 			v = Vector3d.CrossProduct(w, t);
 			v.Unitize(); w.Unitize();
-			List<Curve> closedCurves = SweptArea.getSweptAreaCurves(options, settings);
+			List<Curve> closedCurves = SweptArea.GetCurves(options, settings);
 			List<Curve> lst = new List<Curve>();
 			Transform trsfm = Transform.ChangeBasis(new Plane(path.PointAtStart, v, w), Plane.WorldXY);
 			// On an exception, the curves transformed so far are returned.
@@ -182,7 +182,7 @@ namespace ZenviNia.Ifc
 			Vector3d n1 = Vector3d.CrossProduct(w1, t1);
 
 			Brep breppy = null;
-			List<Curve> closedCurves = profDef.getSweptAreaCurves(options, settings);
+			List<Curve> closedCurves = profDef.GetCurves(options, settings);
 			List<Curve> lst = new List<Curve>();
 			List<Curve> lst2 = new List<Curve>();
 			List<Brep> brepList = new List<Brep>();
@@ -291,7 +291,7 @@ namespace ZenviNia.Ifc
 
 		internal override Plane GetSweptPlane(Transform t, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache settings)
 		{
-			Curve c = Directrix.DirectrixCurve(options, settings);
+			Curve c = Directrix.GetCurve(options, settings);
 			Point3d pt = c.PointAtStart;
 			Vector3d vTan = c.TangentAtStart;
 			if (FixedReference != null)
@@ -344,7 +344,7 @@ namespace ZenviNia.Ifc
 			IfcCurve ic = Directrix;
 			if (ic != null)
 			{
-				Curve segmentedCurve = ic.DirectrixCurve(options, settings);
+				Curve segmentedCurve = ic.GetCurve(options, settings);
 				segmentedCurve.Transform(t * jls());
 				return segmentedCurve;
 			}
@@ -355,7 +355,7 @@ namespace ZenviNia.Ifc
 		{
 			BoundingBox bb = GetBoundingBox(false, options.DeviationTolerance);
 			Vector3d v = FixedReference.Vector3d;
-			Curve segmentedCurve = GetTransformedDirectrixCurve(Transform.Identity, options, settings);
+			Curve segmentedCurve = GetCurveWorker(Transform.Identity, options, settings);
 			// The line is the bounding diagonal divided by 50, times the reference length. For
 			// example, a diagonal of 100 with a unit reference gives a line of length 2.
 			return new Line(segmentedCurve.PointAtStart, segmentedCurve.PointAtStart + v * bb.Diagonal.Length / 50);
@@ -378,7 +378,7 @@ namespace ZenviNia.Ifc
 				DatabaseIfc db = Database;
 				double tol = options.settings.Tolerance / 2;
 				Curve c = DirectrixCurve(options.gen, options.cache);
-				List<Curve> lstC = SweptArea.getSweptAreaCurves(options.gen, options.cache);
+				List<Curve> lstC = SweptArea.GetCurves(options.gen, options.cache);
 				// Only a single profile curve is handled here, so profiles with inner loops are
 				// not converted.
 				if (lstC.Count != 1)

@@ -28,7 +28,7 @@ namespace ZenviNia.Ifc
         }
         public IfcClosedShell Outer { get { return mOuter; } set { mOuter = value; } }
         protected IfcManifoldSolidBrep() : base() { }
-        protected IfcManifoldSolidBrep(IfcClosedShell s) : base(s.model) { Outer = s; }
+        protected IfcManifoldSolidBrep(IfcClosedShell s) : base(s.Database) { Outer = s; }
         protected IfcManifoldSolidBrep(DatabaseIfc db, IfcManifoldSolidBrep b, DuplicateOptions options) : base(db, b, options)
         { Outer = db.Factory.Duplicate(b.Outer, options); }
         protected override List<T> Extract<T>(Type type)
@@ -41,7 +41,7 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(jsnObj);
             if (jsnObj["Outer"] is JObject j1)
-                Outer = model.ParseJsonObject<IfcClosedShell>(j1);
+                Outer = mDatabase.ParseJsonObject<IfcClosedShell>(j1);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -61,7 +61,7 @@ namespace ZenviNia.Ifc
             base.ReadXml(xml);
             foreach (XmlNode n in xml.ChildNodes)
                 if (string.Compare(n.Name, "Outer") == 0)
-                    Outer = model.getXml<IfcClosedShell>(n as XmlElement);
+                    Outer = mDatabase.getXml<IfcClosedShell>(n as XmlElement);
         }
         internal override void WriteXml(XmlElement e, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
         {
@@ -179,7 +179,7 @@ namespace ZenviNia.Ifc
             MappingTarget = m.Factory.Duplicate(i.MappingTarget, options);
         }
        
-        public IfcMappedItem(IfcRepresentationMap source, IfcCartesianTransformationOperator target) : base(source.model)
+        public IfcMappedItem(IfcRepresentationMap source, IfcCartesianTransformationOperator target) : base(source.Database)
         {
             MappingSource = source;
             MappingTarget = target;
@@ -189,9 +189,9 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(jsnObj);
             if (jsnObj["MappingSource"] is JObject j1)
-                MappingSource = model.ParseJsonObject<IfcRepresentationMap>(j1);
+                MappingSource = mDatabase.ParseJsonObject<IfcRepresentationMap>(j1);
             if (jsnObj["MappingTarget"] is JObject j2)
-                MappingTarget = model.ParseJsonObject<IfcCartesianTransformationOperator3D>(j2);
+                MappingTarget = mDatabase.ParseJsonObject<IfcCartesianTransformationOperator3D>(j2);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -219,12 +219,12 @@ namespace ZenviNia.Ifc
             return base.IsEquivalentTo(other, tol);
         }
 
-        internal IfcMappedItem(IfcRepresentationMap rep, List<int> ids) : base(rep.model)
+        internal IfcMappedItem(IfcRepresentationMap rep, List<int> ids) : base(rep.Database)
         {
             MappingSource = rep;
             // The target is created as a fresh 3D operator, which leaves the map geometry
             // untransformed; its step id is added to ids before this item's own id.
-            mMappingTarget = new IfcCartesianTransformationOperator3D(rep.model);
+            mMappingTarget = new IfcCartesianTransformationOperator3D(rep.Database);
             ids.Add(mMappingTarget.StepId);
             // ids receives the operator id first and then this item's id, in creation order.
             ids.Add(StepId);

@@ -9,7 +9,12 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
-	public interface IfcBooleanOperand : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D, IfcHalfSpaceSolid, IfcSolidModel, IfcTessellatedFaceSet
+	public interface IfcBooleanOperand : IBaseClassIfc // IfcBooleanResult, IfcCsgPrimitive3D, IfcHalfSpaceSolid, IfcSolidModel, IfcTessellatedFaceSet
+	{
+		BoundingBox GetBoundingBox(bool accurate, double tol);
+		void roundDimensions(int digits);
+		Newtonsoft.Json.Linq.JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
+	}
 	public interface IfcCsgSelect : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D
 	public enum IfcBooleanOperator { UNION, INTERSECTION, DIFFERENCE };
 
@@ -57,6 +62,11 @@ namespace ZenviNia.Ifc
 			return plane;
 		}
 
+		/// <summary>
+		/// The position as a transform from the local system of the solid.
+		/// </summary>
+		internal Transform getTransform() { return mPosition == null ? Transform.Identity : mPosition.Transform(); }
+		internal Plane getPlane() { return mPosition == null ? Plane.WorldXY : mPosition.Plane(); }
 		/// <summary>
 		/// The axis or directrix of the solid as a curve, in the frame of transform; null where
 		/// the solid has none.
@@ -234,6 +244,22 @@ namespace ZenviNia.Ifc
 		internal IfcHalfSpaceSolid() : base() { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, IfcHalfSpaceSolid s, DuplicateOptions options) : base(db, s, options) { mBaseSurface = db.Factory.Duplicate(s.mBaseSurface, options); mAgreementFlag = s.mAgreementFlag; }
 		public IfcHalfSpaceSolid(IfcSurface baseSurface, bool agreementFlag) : base(baseSurface.Database) { mBaseSurface = baseSurface; mAgreementFlag = agreementFlag; }
+		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag, List<int> addedEntities) : this(new IfcPlane(new IfcAxis2Placement3D(db, plane, addedEntities)), agreementFlag)
+		{
+			addedEntities.Add(mBaseSurface.StepId);
+			addedEntities.Add(StepId);
+		}
+		/// <summary>
+		/// The plane of the base surface, its normal pointing into the half space.
+		/// </summary>
+		internal Plane makePlane()
+		{
+			IfcPlane plane = mBaseSurface as IfcPlane;
+			Plane result = plane == null ? Plane.Unset : plane.Plane();
+			if (plane != null && !mAgreementFlag)
+				result.Flip();
+			return result;
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBaseSurface.StepId + "," + ParserSTEP.BoolToString(mAgreementFlag); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -371,6 +397,7 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFace() : base() { }
 		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, IEnumerable<int> coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
+		public IfcIndexedPolygonalFace(DatabaseIfc db, params int[] coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Ints(mCoordIndex); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -178,7 +178,7 @@ namespace ZenviNia.Ifc
          {
             case IfcGeometricRepresentationItem bigri:
             {
-               IfcShapeRepresentation isr = IfcShapeRepresentation.create(bigri);
+               IfcShapeRepresentation isr = new IfcShapeRepresentation(bigri);
                step.Add(isr.StepId);
                return isr;
             }

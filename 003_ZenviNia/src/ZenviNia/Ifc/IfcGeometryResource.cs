@@ -14,6 +14,7 @@ namespace ZenviNia.Ifc
 	public interface IfcAxis2Placement : IBaseClassIfc // IfcAxis2Placement2D, IfcAxis2Placement3D
 	{
 		Plane Plane();
+		Transform Transform();
 	}
 	public enum IfcTransitionCode { DISCONTINUOUS, CONTINUOUS, CONTSAMEGRADIENT, CONTSAMEGRADIENTSAMECURVATURE };
 	public enum IfcTrimmingPreference { CARTESIAN, PARAMETER, UNSPECIFIED };
@@ -273,6 +274,10 @@ namespace ZenviNia.Ifc
 		internal IfcDirection mAxis = null;
 		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
 		public Vector3d AxisVector { get { return mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d; } }
+		/// <summary>
+		/// From the location a unit length along the axis.
+		/// </summary>
+		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint(); return new Line(p, p + v); } }
 
 		internal IfcAxis1Placement() : base() { }
 		internal IfcAxis1Placement(DatabaseIfc db, IfcAxis1Placement p, DuplicateOptions options) : base(db, p, options) { if (p.mAxis != null) mAxis = db.Factory.Duplicate(p.mAxis, options); }

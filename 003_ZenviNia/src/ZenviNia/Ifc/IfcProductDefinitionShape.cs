@@ -215,7 +215,7 @@ namespace ZenviNia.Ifc
             IfcShapeModel rep = IfcShapeModel.GetShapeModel(rv, activeIds);
             if (rep == null)
             {
-                rep = IfcShapeRepresentation.GetShapeRepresentation(rv);
+                rep = new IfcShapeRepresentation(rv);
                 activeIds.Add(rep.StepId);
             }
             if (rep != null)

@@ -83,12 +83,12 @@ namespace ZenviNia.Ifc
             }
         }
 
-        public IfcRepresentationMap(IfcAxis2Placement placement, IfcShapeRepresentation representation) : base(representation.DB)
+        public IfcRepresentationMap(IfcAxis2Placement placement, IfcShapeRepresentation representation) : base(representation.Database)
         {
             MappingOrigin = placement;
             MappedRepresentation = representation;
         }
-        public IfcRepresentationMap(IfcAxis2Placement placement, IfcTopologyRepresentation representation) : base(representation.DB)
+        public IfcRepresentationMap(IfcAxis2Placement placement, IfcTopologyRepresentation representation) : base(representation.Database)
         {
             MappingOrigin = placement;
             MappedRepresentation = representation;
@@ -106,15 +106,15 @@ namespace ZenviNia.Ifc
             base.parseJObject(obj);
             JObject sub = obj["MappingOrigin"] as JObject;
             if (sub != null)
-                MappingOrigin = DB.ParseJsonObject<IfcAxis2Placement>(sub);
+                MappingOrigin = mDatabase.ParseJsonObject<IfcAxis2Placement>(sub);
             JObject o = obj["MappedRepresentation"] as JObject;
             if (o != null)
-                MappedRepresentation= DB.ParseJsonObject<IfcShapeModel>(o);
+                MappedRepresentation= mDatabase.ParseJsonObject<IfcShapeModel>(o);
             JArray spA = obj["HasShapeAspects"] as JArray;
             if(spA != null)
             {
                 // Each parsed aspect is pointed back at this map.
-                List<IfcShapeAspect> list = DB.extractArray<IfcShapeAspect>(spA);
+                List<IfcShapeAspect> list = mDatabase.extractArray<IfcShapeAspect>(spA);
                 for (int icounter = 0; icounter < list.Count; icounter++)
                     list[icounter].PartOfProductDefinitionShape = this;
             }
@@ -143,9 +143,9 @@ namespace ZenviNia.Ifc
                 string sLocalName = n.Name;
                 // Exact, case-sensitive match on the element name. Other children are ignored.
                 if (string.Compare(sLocalName, "MappingOrigin") == 0)
-                    MappingOrigin = DB.extractObject<IfcAxis2Placement>(n as XmlElement);
+                    MappingOrigin = mDatabase.extractObject<IfcAxis2Placement>(n as XmlElement);
                 else if(string.Compare(sLocalName, "MappedRepresentation") == 0)
-                    MappedRepresentation = DB.extractObject<IfcShapeModel>(n as XmlElement);
+                    MappedRepresentation = mDatabase.extractObject<IfcShapeModel>(n as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
@@ -167,15 +167,15 @@ namespace ZenviNia.Ifc
                 return false;
             return base.IsGeometricallyEqual(bc, tol);
         }
-        public IfcRepresentationMap(IfcGeometricRepresentationItem item) : base(item.DB)
+        public IfcRepresentationMap(IfcGeometricRepresentationItem item) : base(item.Database)
         {
             // Uses the factory's XY plane placement rather than creating a new one.
-            MappingOrigin = item.DB.Factory.XYPlanePlacement;
-            MappedRepresentation = IfcShapeRepresentation.create(item);
+            MappingOrigin = item.Database.Factory.XYPlanePlacement;
+            MappedRepresentation = new IfcShapeRepresentation(item);
         }
-        public IfcRepresentationMap(IfcGeometricRepresentationContext context, IfcTopologicalRepresentationItem item) : base(item.DB)
+        public IfcRepresentationMap(IfcGeometricRepresentationContext context, IfcTopologicalRepresentationItem item) : base(item.Database)
         {
-            MappingOrigin = item.DB.Factory.XYPlanePlacement;
+            MappingOrigin = item.Database.Factory.XYPlanePlacement;
             // The order of tests matters. IfcVertexPoint, IfcEdgeCurve and IfcFaceSurface are
             // subtypes of IfcVertex, IfcEdge and IfcFace, so they must be matched first to get a
             // shape representation rather than a topology representation.
@@ -196,9 +196,9 @@ namespace ZenviNia.Ifc
             else
                 throw (new Exception("Unexpected call: " + item.StepClassName));
         }
-        internal IfcRepresentationMap(IfcShapeModel m) : base(m.DB)
+        internal IfcRepresentationMap(IfcShapeModel m) : base(m.Database)
         {
-            IfcAxis2Placement3D l = this.DB.Factory.XYPlanePlacement;
+            IfcAxis2Placement3D l = this.Database.Factory.XYPlanePlacement;
             MappingOrigin = l;
             MappedRepresentation = m;
         }
@@ -206,9 +206,9 @@ namespace ZenviNia.Ifc
         /// statements receives StepIds in creation order: origin, an optional shell-based model
         /// made from an open shell, the representation, then this map.
         /// </summary>
-        internal IfcRepresentationMap(IfcRepresentationItem ri, List<int> statements) : base(ri.DB)
+        internal IfcRepresentationMap(IfcRepresentationItem ri, List<int> statements) : base(ri.Database)
         {
-            MappingOrigin = DB.Factory.XYPlanePlacement;
+            MappingOrigin = mDatabase.Factory.XYPlanePlacement;
             statements.Add(mMappingOrigin.StepId);
             IfcOpenShell oshell = ri as IfcOpenShell;
             if (oshell != null)
@@ -216,7 +216,7 @@ namespace ZenviNia.Ifc
                 ri = new IfcShellBasedSurfaceModel(oshell);
                 statements.Add(ri.StepId);
             }
-            MappedRepresentation = IfcShapeRepresentation.createInRepresentationContext(ri);
+            MappedRepresentation = new IfcShapeRepresentation(ri);
             statements.Add(mMappedRepresentation.StepId);
             statements.Add(StepId);
         }
@@ -231,7 +231,7 @@ namespace ZenviNia.Ifc
             if (items == null || items.Count == 0)
                 return null;
 
-            DatabaseIfc m = items[0].DB;
+            DatabaseIfc m = items[0].Database;
             Dictionary<string, List<IfcRepresentationItem>> dict = new Dictionary<string, List<IfcRepresentationItem>>();
             for (int icounter = 0; icounter < items.Count; icounter++)
             {
@@ -258,7 +258,7 @@ namespace ZenviNia.Ifc
             // added.
             if (dict.Count == 1)
             {
-                IfcShapeRepresentation sr = IfcShapeRepresentation.create(isc, items);
+                IfcShapeRepresentation sr = new IfcShapeRepresentation(isc, items);
                 statements.Add(sr.StepId);
                 IfcRepresentationMap irm1 = new IfcRepresentationMap(sr);
                 statements.Add(irm1.StepId);
@@ -268,7 +268,7 @@ namespace ZenviNia.Ifc
 
             foreach (List<IfcRepresentationItem> list in dict.Values)
             {
-                IfcShapeRepresentation sr = IfcShapeRepresentation.create(isc, list);
+                IfcShapeRepresentation sr = new IfcShapeRepresentation(isc, list);
                 statements.Add(sr.StepId);
                 IfcRepresentationMap irm = new IfcRepresentationMap(sr);
                 statements.Add(irm.StepId);
@@ -514,7 +514,7 @@ namespace ZenviNia.Ifc
             if(p.IsIdentity)
                 return MappedRepresentation.Items.ToList();
             List<IfcRepresentationItem> items = new List<IfcRepresentationItem>();
-            DuplicateOptions options = new DuplicateOptions(DB.Tolerance);
+            DuplicateOptions options = new DuplicateOptions(mDatabase.Tolerance);
             IfcRepresentationItem.PointTransformer m = new IfcRepresentationItem.PointTransformer(p);
             foreach (IfcRepresentationItem i in MappedRepresentation.Items)
             {

@@ -150,6 +150,7 @@ namespace ZenviNia.Ifc
 		internal string mRepresentationIdentifier = "", mRepresentationType = "";
 		internal SET<RepresentationItem> mItems = new SET<RepresentationItem>();
 		internal IfcRepresentationMap mRepresentationMap = null;
+		internal IfcPresentationLayerAssignment mLayerAssignment = null;
 		public IfcRepresentationContext ContextOfItems
 		{
 			get { return mContextOfItems; }

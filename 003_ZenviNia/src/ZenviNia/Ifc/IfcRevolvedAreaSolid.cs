@@ -46,7 +46,7 @@ namespace ZenviNia.Ifc
             base.parseJObject(a);
             // A missing or non-object Axis leaves the current axis unchanged.
             if (a["Axis"] is JObject objA)
-                Axis = db.ParseJsonObject<IfcAxis1Placement>(objA);
+                Axis = mDatabase.ParseJsonObject<IfcAxis1Placement>(objA);
             mAngle = extractDouble(a["Angle"]);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -79,7 +79,7 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in xml.ChildNodes)
             {
                 if (string.Compare(xn.Name, "Axis") == 0)
-                    Axis = db.ParseXml<IfcAxis1Placement>(xn as XmlElement);
+                    Axis = mDatabase.ParseXml<IfcAxis1Placement>(xn as XmlElement);
             }
             // Both reading and writing of the angle use the current culture, so the text only
             // reads back correctly under the culture it was written in.
@@ -114,7 +114,7 @@ namespace ZenviNia.Ifc
         }
         internal bool IsFullRevolution()
         {
-            return (Math.Abs(mAngle - 2 * Math.PI) < db.Tolerance);
+            return (Math.Abs(mAngle - 2 * Math.PI) < mDatabase.Tolerance);
         }
         internal override int GetStepNumber()
         {
@@ -181,7 +181,7 @@ namespace ZenviNia.Ifc
                 // Closes any planar openings still left, such as the ends of a partial revolution
                 // without an axis edge. The result is flipped so the solid's normals point
                 // outward.
-                Brep bc = b.CapPlanarHoles(db.Tolerance);
+                Brep bc = b.CapPlanarHoles(mDatabase.Tolerance);
                 if (bc != null)
                 {
                     if (bc.SolidOrientation == BrepSolidOrientation.Inward)
@@ -210,7 +210,7 @@ namespace ZenviNia.Ifc
                 b = temp[0].DuplicateBrep();
                 b.Rotate(angle, axis.To - axis.From, axis.From);
                 lBrepFaces.Add(b);
-                temp = Brep.JoinBreps(lBrepFaces, db.Tolerance);
+                temp = Brep.JoinBreps(lBrepFaces, mDatabase.Tolerance);
                 if (temp != null && temp.Length == 1)
                 {
                     b = temp[0];
@@ -256,7 +256,7 @@ namespace ZenviNia.Ifc
             // The profile lies in the XY plane of the position, so the axis is dropped onto that
             // plane by zeroing Z.
             Point3d from = new Point3d(axisTransformed.From.X, axisTransformed.From.Y, 0), to = new Point3d(axisTransformed.To.X, axisTransformed.To.Y, 0);
-            mAxis = new IfcAxis1Placement(sweptArea.db, from, to - from, mapping);
+            mAxis = new IfcAxis1Placement(sweptArea.Database, from, to - from, mapping);
             mAngle = angle;
         }
         internal override Plane GetSweptPlane(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
@@ -296,7 +296,7 @@ namespace ZenviNia.Ifc
             Vector3d v1 = Point3d.Origin - p;
             v1.Unitize();
             Vector3d v2 = Vector3d.CrossProduct(v0, v1);
-            return new Arc(new Plane(p, v1, v2), line.From.DistanceTo(Point3d.Origin), mAngle * db.ScaleAngle());
+            return new Arc(new Plane(p, v1, v2), line.From.DistanceTo(Point3d.Origin), mAngle * mDatabase.ScaleAngle());
         }
 
         public override BoundingBox GetBoundingBox(bool accurate, double tol)
@@ -327,7 +327,7 @@ namespace ZenviNia.Ifc
             double angle = 0;
             Curve curveRev = null;
             Line axis = Line.Unset;
-            GeometryGenerateOptions options = new GeometryGenerateOptions(tol, tol, db.ToleranceAngleRadians);
+            GeometryGenerateOptions options = new GeometryGenerateOptions(tol, tol, mDatabase.ToleranceAngleRadians);
             RevSurface rev = createRevSurface(options, ref vertical, ref rc, ref axis, ref angle, ref curveRev);
             if (rev != null)
                 return rev.GetBoundingBox(plane);
@@ -346,13 +346,13 @@ namespace ZenviNia.Ifc
             Vector3d dir = iap.AxisVector;
             IfcProfileDef iprofile = SweptArea;
             double tolerance = options.Tolerance;
-            double scaleAngle = db.ScaleAngle();
+            double scaleAngle = mDatabase.ScaleAngle();
             if (iprofile != null)
             {
                 // The stored angle is multiplied by the model's angle scale and passed to
                 // RevSurface.Create, which takes radians.
                 angle = mAngle * scaleAngle;
-                rc = iprofile.getCurve(options, null);
+                rc = iprofile.GetCurve(options, null);
                 if (rc == null || rc.Count == 0)
                     return null;
                 curveRev = rc[0];

@@ -123,7 +123,7 @@ namespace ZenviNia.Ifc
 				List<PolylineCurve> crossSectionCenterlines = new List<PolylineCurve>();
 				foreach (IfcProfileDef ip in CrossSections)
 				{
-					Polyline poly = ArcCalculator.ToPolyline(ip.getCurve(context.Options, context.Cache), halfTolerance, modelTol, halfTolerance, modelAngleTol);
+					Polyline poly = ArcCalculator.ToPolyline(ip.GetCurve(context.Options, context.Cache), halfTolerance, modelTol, halfTolerance, modelAngleTol);
 					Plane plane = ArcCalculator.FitPlane(poly, modelTol);
 					// Every section is wound with its fitted normal pointing up before lofting.
 					if (plane.Normal.Z < 0)
@@ -135,7 +135,7 @@ namespace ZenviNia.Ifc
 				if (brep == null)
 					return this;
 				brep.Faces.SplitKinkyFaces(modelAngleTol);
-				Curve directrix = Directrix.getCurve(context.Options, context.Cache);
+				Curve directrix = Directrix.GetCurve(context.Options, context.Cache);
 
 				Polyline crossSectionCenterline = crossSectionCenterlines[0].ToPolyline();
 				// The last point repeats the first on a closed polyline and is dropped, so each
@@ -252,7 +252,7 @@ namespace ZenviNia.Ifc
 		}
 		internal List<Curve> ConvertClosedCurvesToPolylines(GeometryGenerateOptions option, IfcProduct.GeometryCache cache)
 		{
-			List <Curve> result = CrossSections.ConvertAll(x => x.getCurve(option, cache));
+			List <Curve> result = CrossSections.ConvertAll(x => x.GetCurve(option, cache));
 			for (int n = 0; n < result.Count; n++)
 			{
 				Curve c = result[n];

@@ -82,16 +82,16 @@ namespace ZenviNia.Ifc
         return lastItem.StepId;
       return base.GetStepNumber();
     }
-    internal IfcSectionedSpine(IfcCompositeCurve spine, List<IfcProfileDef> crossSections, List<IfcAxis2Placement3D> positions) : base(spine.m)
+    internal IfcSectionedSpine(IfcCompositeCurve spine, List<IfcProfileDef> crossSections, List<IfcAxis2Placement3D> positions) : base(spine.Database)
     {
       SpineCurve = spine;
       CrossSections.AddRange(crossSections);
       CrossSectionPositions.AddRange(positions);
     }
-    internal IfcSectionedSpine(List<IfcProfileDef> crossSections, List<Plane> positions, List<int> entityCounter) : base(crossSections[0].m)
+    internal IfcSectionedSpine(List<IfcProfileDef> crossSections, List<Plane> positions, List<int> entityCounter) : base(crossSections[0].Database)
     {
       List<Curve> curves = new List<Curve>(crossSections.Count);
-      IfcRepresentationItem.GeometryGenerateOptions ggo = new IfcRepresentationItem.GeometryGenerateOptions(m);
+      IfcRepresentationItem.GeometryGenerateOptions ggo = new IfcRepresentationItem.GeometryGenerateOptions(mDatabase);
       IfcProduct.GeometryCache cache = new IfcProduct.GeometryCache();
       for (int i = 0; i < crossSections.Count; i++)
       {
@@ -107,11 +107,11 @@ namespace ZenviNia.Ifc
     }
     private void construct(List<IfcProfileDef> crossSections, List<Curve> curves, List<Plane> positions, List<int> entityCounter)
     {
-      double tol = m.Tolerance;
-      double cos = m.ToleranceAngleRadians;
+      double tol = mDatabase.Tolerance;
+      double cos = mDatabase.ToleranceAngleRadians;
       CrossSections.AddRange(crossSections);
       List<Point3d> basisPoints = positions.ConvertAll(x => x.Origin);
-      CrossSectionPositions.AddRange(positions.ConvertAll(x => new IfcAxis2Placement3D(m, x, entityCounter)));
+      CrossSectionPositions.AddRange(positions.ConvertAll(x => new IfcAxis2Placement3D(mDatabase, x, entityCounter)));
       Curve interpCurve = null;
       // With exactly two placements, the spine is a single straight polyline segment and no
       // interpolation or arcs are built.
@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
         Polyline polyline = new Polyline();
         polyline.Add(basisPoints[0]);
         polyline.Add(basisPoints[1]);
-        IfcCompositeCurveSegment ccs = new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, new IfcPolyline(m, polyline, entityCounter));
+        IfcCompositeCurveSegment ccs = new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, new IfcPolyline(mDatabase, polyline, entityCounter));
         entityCounter.Add(ccs.StepId);
         SpineCurve = new IfcCompositeCurve(new List<IfcCompositeCurveSegment>() { ccs });
         entityCounter.Add(mSpineCurve.StepId);
@@ -168,7 +168,7 @@ namespace ZenviNia.Ifc
           t1 = t2;
           p1 = p2;
         }
-      SpineCurve = new IfcCompositeCurve(crossSections[0].m, constructionLine, new IfcRepresentationItem.ConvertCurveOptions(tol, m.Tolerance, cos), entityCounter);
+      SpineCurve = new IfcCompositeCurve(crossSections[0].Database, constructionLine, new IfcRepresentationItem.ConvertCurveOptions(tol, mDatabase.Tolerance, cos), entityCounter);
     }
     internal IfcSectionedSpine(DatabaseIfc m, List<Curve> crossSections, bool isArea, List<int> entityCounter) : base(m)
     {
@@ -257,11 +257,11 @@ namespace ZenviNia.Ifc
       // lofting.
       if (crossSections.Count == 2 && !spine.IsLinear(tol))
       {
-        Curve x = crossSections[0].GenerateCurve(ggo, gc);
-        Curve y = crossSections[1].GenerateCurve(ggo, gc);
+        Curve x = crossSections[0].GetCurve(ggo, gc);
+        Curve y = crossSections[1].GetCurve(ggo, gc);
         x.Transform(crossPositions[0].Transform());
         y.Transform(crossPositions[1].Transform());
-        brep = GGRhino.GGRhino.Sweep(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, m.Tolerance, m.ToleranceAngleRadians);
+        brep = GGRhino.GGRhino.Sweep(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
         if (brep != null && ((CommonObject)brep).IsValid)
           return brep;
       }
@@ -274,7 +274,7 @@ namespace ZenviNia.Ifc
         if (i == 0)
           isArea = prof.mProfileType == IfcProfileTypeEnum.AREA;
         var at = crossPositions[i];
-        var curve = prof.GenerateCurve(ggo, gc);
+        var curve = prof.GetCurve(ggo, gc);
         if (curve != null)
         {
           curve.Transform(at.Transform());

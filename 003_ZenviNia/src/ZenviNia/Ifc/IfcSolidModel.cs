@@ -292,7 +292,7 @@ namespace ZenviNia.Ifc
             double modelTolerance = m_DB.Tolerance;
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(m_DB);
             options.DeviationTolerance = tolerance;
-            List<Polyline> plines = profile.RhinoGeometry(options, null);
+            List<Polyline> plines = profile.GetPolylines(options, null);
             if (plines.Count > 1)
                 throw new Exception(StringTable.DecodeString(129001));
             Polyline profilePolyline = plines[0];
@@ -906,7 +906,7 @@ namespace ZenviNia.Ifc
                 IfcProfileDef profile = options.NominatedProfile;
                 if (profile != null)
                 {
-                    List<Polyline> profileLines = profile.RhinoGeometry(new IfcRepresentationItem.GeometryGenerateOptions(tolerance, tolerance, Math.PI / 180) { Precise = false }, null);
+                    List<Polyline> profileLines = profile.GetPolylines(new IfcRepresentationItem.GeometryGenerateOptions(tolerance, tolerance, Math.PI / 180) { Precise = false }, null);
                     if (profileLines == null || profileLines.Count != polylines.Count)
                         profile = null;
                     else

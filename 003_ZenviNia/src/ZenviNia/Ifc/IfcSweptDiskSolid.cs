@@ -200,9 +200,9 @@ namespace ZenviNia.Ifc
             double tol = options.Tolerance, devtol = options.DeviationTolerance / 2;
             // The directrix is trimmed only when EndParam is set. An invalid trimmed curve falls
             // back to the untrimmed one.
-            Curve c = double.IsNaN(mEndParam) ? directrix.getCurve(options, cache) : directrix.getCurve(mStartParam, mEndParam, options, cache);
+            Curve c = double.IsNaN(mEndParam) ? directrix.GetCurve(options, cache) : directrix.GetCurve(mStartParam, mEndParam, options, cache);
             if (c == null || !c.IsValid)
-                c = directrix.getCurve(options, cache);
+                c = directrix.GetCurve(options, cache);
             if (c == null)
                 return null;
             Curve circle = new ArcCurve(new Circle(mRadius));

@@ -93,6 +93,14 @@ namespace ZenviNia.Ifc
 		}
 		public IfcOrientedEdge(IfcEdge edge, bool orientation) : base(edge.Database) { EdgeElement = edge; mOrientation = orientation; }
 
+		internal override Curve CreateCurve(double tol)
+		{
+			Curve c = mEdgeElement.CreateCurve(tol);
+			if (c != null && !mOrientation)
+				c.Reverse();
+			return c;
+		}
+
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeElement.StepId + "," + ParserSTEP.BoolToString(mOrientation); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -146,6 +154,19 @@ namespace ZenviNia.Ifc
 				t1 += 2 * Math.PI;
 			arc = new Arc(c, new Interval(t0, t1));
 			return arc.IsValid;
+		}
+
+		/// <summary>
+		/// The edge geometry, reversed when its sense disagrees with the edge.
+		/// </summary>
+		internal override Curve CreateCurve(double tol)
+		{
+			Curve c = mEdgeGeometry.GetCurve(new GeometryGenerateOptions(tol, tol, Math.PI / 180), null);
+			if (c == null)
+				return base.CreateCurve(tol);
+			if (!mSameSense)
+				c.Reverse();
+			return c;
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeGeometry.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
