@@ -218,6 +218,17 @@ namespace ZenviNia.Ifc
 			return null;
 		}
 		/// <summary>
+		/// The products directly below this object: aggregated and nested, and those contained in
+		/// it when it is a spatial element.
+		/// </summary>
+		public List<IfcProduct> DecomposedIfcProducts()
+		{
+			List<IfcProduct> products = mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)).OfType<IfcProduct>().ToList();
+			if (this is IfcSpatialElement spatial)
+				products.AddRange(spatial.ContainsElements.SelectMany(x => x.RelatedElements));
+			return products;
+		}
+		/// <summary>
 		/// Drops the shapes of the objects below this one.
 		/// </summary>
 		internal virtual void ClearRepresentations()
@@ -457,6 +468,11 @@ namespace ZenviNia.Ifc
 		internal IfcProjectLibrary() : base() { }
 		internal IfcProjectLibrary(DatabaseIfc db, IfcProjectLibrary l, DuplicateOptions options) : base(db, l, options) { }
 		public IfcProjectLibrary(DatabaseIfc db, string name) : base(db) { Name = name; }
+		public IfcProjectLibrary(DatabaseIfc db, string name, IfcUnitAssignment.Length length) : base(db)
+		{
+			Name = name;
+			UnitsInContext = new IfcUnitAssignment(db).SetUnits(length);
+		}
 		public IfcProjectLibrary(IfcProject project, string name) : base(project.Database)
 		{
 			Name = name;

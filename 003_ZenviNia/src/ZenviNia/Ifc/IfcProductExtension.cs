@@ -140,6 +140,10 @@ namespace ZenviNia.Ifc
 			return new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData), genData);
 		}
 		/// <summary>
+		/// This product and the products aggregated below it, counted.
+		/// </summary>
+		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }
+		/// <summary>
 		/// Adds a product below this one: contained by a spatial element, aggregated otherwise.
 		/// </summary>
 		public virtual bool AddElement(IfcProduct product)
@@ -197,6 +201,37 @@ namespace ZenviNia.Ifc
 			/// </summary>
 			internal TransformAndScale(TransformAndScale t) : this(t.l2w, t.Scale, t.mAttributes == null ? null : t.mAttributes.Duplicate()) { }
 		}
+		/// <summary>
+		/// The placement of a database's products in a document: world coordinates, scaled from
+		/// the database's length unit to the document's, with new attributes.
+		/// </summary>
+		public class SyncObjectLayer : TransformAndScale
+		{
+			public SyncObjectLayer(DatabaseIfc db, Rhino.RhinoDoc doc) : base(Transform.Identity, db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem), new ObjectAttributes()) { }
+		}
+		/// <summary>
+		/// Bakes the product in the document, on the layer: its shape placed by its placement,
+		/// named after it, then the products aggregated below it. count is raised for each product
+		/// baked with a shape.
+		/// </summary>
+		internal virtual List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
+		{
+			List<Guid> ids = new List<Guid>();
+			ObjectAttributes attributes = wm.mAttributes == null ? new ObjectAttributes() : wm.mAttributes.Duplicate();
+			attributes.Name = Name;
+			if (layer != null)
+				attributes.LayerIndex = layer.Index;
+			if (mRepresentation != null)
+			{
+				TransformAndScale local = new TransformAndScale(wm.l2w * PlacementTransform(), wm.Scale, attributes);
+				List<IfcRepresentationItem> failed = new List<IfcRepresentationItem>();
+				ids.AddRange(mRepresentation.BakeToDocument(factory, this, local, attributes, options, new List<IfcRepresentationItem>(), new List<Transform>(), ref failed));
+				count++;
+			}
+			foreach (IfcProduct part in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				ids.AddRange(part.BakeGeometry(factory, layer, wm, options, ref count));
+			return ids;
+		}
 		#endregion
 
 		/// <summary>
@@ -218,6 +253,20 @@ namespace ZenviNia.Ifc
 
 	public abstract partial class IfcSpatialElement
 	{
+		/// <summary>
+		/// A spatial element bakes on a layer of its own below the given one when layers follow the
+		/// IFC hierarchy: its shape, its contained products and the elements aggregated below it.
+		/// </summary>
+		internal override List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
+		{
+			Layer sub = layer;
+			if (options.LayerMode == IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && layer != null)
+				sub = SolviFen.SolviFen.CreateLayer(factory.mDoc, string.IsNullOrEmpty(Name) ? StepClassName : Name, layer, layer.Color);
+			List<Guid> ids = base.BakeGeometry(factory, sub, wm, options, ref count);
+			foreach (IfcRelContainedInSpatialStructure rel in mContainsElements)
+				ids.AddRange(rel.CreateRhinoObjects(factory, sub, wm, this, options, ref count));
+			return ids;
+		}
 		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.

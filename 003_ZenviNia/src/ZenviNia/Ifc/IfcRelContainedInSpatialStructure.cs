@@ -314,7 +314,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (IfcProduct p in RelatedElements)
                     {
-                        ids.AddRange(p.BuildRhinoObjects(factory, parentLayer, color, options, ref count));
+                        ids.AddRange(p.BakeGeometry(factory, parentLayer, color, options, ref count));
                         progress++;
                         modulus++;
                         // The meter is refreshed and Rhino is allowed to process messages once
@@ -331,7 +331,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (IfcProduct p in RelatedElements)
                     {
-                        ids.AddRange(p.BuildRhinoObjects(factory, parentLayer, color, options, ref count));
+                        ids.AddRange(p.BakeGeometry(factory, parentLayer, color, options, ref count));
                     }
                 }
             }
@@ -419,7 +419,7 @@ namespace ZenviNia.Ifc
                     List<Guid> ids = new List<Guid>();
                     foreach (IfcProduct p in Products)
                     {
-                        ids.AddRange(p.BuildRhinoObjects(factory, parentLayer, color, options, ref count));
+                        ids.AddRange(p.BakeGeometry(factory, parentLayer, color, options, ref count));
                         if (progress > -1)
                         {
                             progress++;
