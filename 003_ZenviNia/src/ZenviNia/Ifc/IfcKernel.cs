@@ -11,6 +11,15 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
+	/// <summary>
+	/// The release in which an IFC class first appears.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public class VersionAddedAttribute : Attribute
+	{
+		public ReleaseVersion Release { get; }
+		public VersionAddedAttribute(ReleaseVersion release) { Release = release; }
+	}
 	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
 	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
 	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess
