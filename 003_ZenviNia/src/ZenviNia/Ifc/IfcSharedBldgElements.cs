@@ -348,6 +348,23 @@ namespace ZenviNia.Ifc
 		internal IfcSlab(DatabaseIfc db, IfcSlab e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcSlab(DatabaseIfc db) : base(db) { }
 		public IfcSlab(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face), moved by the offset along its normal: the
+		/// boundary extruded by the thickness of the type's layer set, on the side of the normal when
+		/// positive.
+		/// </summary>
+		public IfcSlab(IfcProduct host, IfcSlabType type, Curve boundary, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Slab", options, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
+		public IfcSlab(IfcProduct host, IfcSlabType type, Brep face, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, offset, "Slab", options, Vector3d.ZAxis, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -409,6 +426,23 @@ namespace ZenviNia.Ifc
 		internal IfcCovering(DatabaseIfc db, IfcCovering e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcCovering(DatabaseIfc db) : base(db) { }
 		public IfcCovering(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face), moved by the offset along its normal: the
+		/// boundary extruded by the thickness of the type's layer set, on the side of the normal when
+		/// positive.
+		/// </summary>
+		public IfcCovering(IfcProduct host, IfcCoveringType type, Curve boundary, double offset, bool positive, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Covering", options, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, null, genData);
+		}
+		public IfcCovering(IfcProduct host, IfcCoveringType type, Brep face, double offset, bool positive, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, offset, "Covering", options, Vector3d.ZAxis, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, null, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
