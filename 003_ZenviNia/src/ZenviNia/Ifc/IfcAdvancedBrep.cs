@@ -148,7 +148,7 @@ namespace ZenviNia.Ifc
                 return mBrep;
             if (Outer.mCfsFaces.Count == 4)
             {
-                double tolerance = database.Tolerance;
+                double tolerance = mDatabase.Tolerance;
                 List<IfcFaceSurface> dcFaces = Outer.CfsFaces.OfType<IfcFaceSurface>().ToList();
                 if (dcFaces.Count == 4)
                 {
@@ -564,7 +564,7 @@ namespace ZenviNia.Ifc
         internal IfcGeometricRepresentationItem BuildExtrusionFromPlanarFaces()
         {
             List<IfcAdvancedFace> lFaces = Outer.CfsFaces.OfType<IfcAdvancedFace>().ToList();
-            double tolerance = database.Tolerance;
+            double tolerance = mDatabase.Tolerance;
             double angTol = Math.PI / 1800;
             List<Tuple<IfcAdvancedFace, Plane>> faces = new List<Tuple<IfcAdvancedFace, Plane>>();
             int planeEdges = 0;
@@ -717,7 +717,7 @@ namespace ZenviNia.Ifc
                                 if (nurbsFace != null)
                                     p = nurbsFace.GetPlane(tolerance);
                             }
-                            IfcAxis2Placement3D pos = new IfcAxis2Placement3D(database, plane);
+                            IfcAxis2Placement3D pos = new IfcAxis2Placement3D(mDatabase, plane);
                             IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(profileDef, pos, line.Length);
                             if (p.IsValid)
                             {
@@ -731,7 +731,7 @@ namespace ZenviNia.Ifc
                                     return eas;
                                 }
                                 else
-                                    return new IfcCsgSolid(new IfcBooleanClippingResult(eas, new IfcHalfSpaceSolid(database, p, centralFace.SameSense)));
+                                    return new IfcCsgSolid(new IfcBooleanClippingResult(eas, new IfcHalfSpaceSolid(mDatabase, p, centralFace.SameSense)));
                                 
                             }
                             else if(blend!=null)
@@ -743,7 +743,7 @@ namespace ZenviNia.Ifc
                                 Line l = new Line(p2.Origin, p2.Origin + p2.ZAxis);
                                 l.ExtendThroughBox(bb);
                                 l.Extend(l.Length / 10, l.Length / 10);
-                                return new IfcCsgSolid(new IfcBooleanResult(IfcBooleanOperator. DIFFERENCE, eas, new IfcRightCircularCylinder(database, new Plane(l.From, p2.XAxis, p2.YAxis), blend.Radius, l.Length, new List<int>())));
+                                return new IfcCsgSolid(new IfcBooleanResult(IfcBooleanOperator. DIFFERENCE, eas, new IfcRightCircularCylinder(mDatabase, new Plane(l.From, p2.XAxis, p2.YAxis), blend.Radius, l.Length, new List<int>())));
                             }
                         }
                     }

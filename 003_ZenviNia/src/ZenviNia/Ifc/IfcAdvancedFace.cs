@@ -33,7 +33,7 @@ namespace ZenviNia.Ifc
             if (!plane.IsValid)
                 return null;
 
-            IList<IfcFaceBound> bounds = getBounds();
+            IList<IfcFaceBound> bounds = orderedBounds();
             IfcFaceBound ifBound = bounds[0];
             IList<IfcOrientedEdge> edges = (ifBound.Bound as IfcEdgeLoop).EdgeList;
             if (bounds.Count == 1 && edges.Count == 1)
@@ -116,7 +116,7 @@ namespace ZenviNia.Ifc
             double tol = opts.Tolerance;
             double tol_angle = opts.AngleTolerance;
 
-            List<IfcFaceBound> bounds = getBounds();
+            List<IfcFaceBound> bounds = orderedBounds();
 
             if (sf is IfcCylindricalSurface && bounds.Count == 2)
             {
@@ -658,7 +658,7 @@ namespace ZenviNia.Ifc
             if (ifs == null)
                 return false;
 
-            List<IfcFaceBound> bounds = getBounds();
+            List<IfcFaceBound> bounds = orderedBounds();
             BoundingBox bb = BoundingBox.Empty;
             bounds.ForEach(x => bb.Union(x.GetBoundingBox(opts.Precise, opts.Tolerance)));
             Surface s = ifs.GetSurface(bb, opts, cache);
@@ -695,7 +695,7 @@ namespace ZenviNia.Ifc
             // The face is reversed when the face sense does not agree with the surface.
             bf.OrientationIsReversed = !SameSense;
 
-            List<IfcFaceBound> fbs = getBounds();
+            List<IfcFaceBound> fbs = orderedBounds();
             BrepLoop loop = bNew.Loops.Add(BrepLoopType.Outer, bf);
             IfcEdgeLoop eLoop = fbs[0].Bound as IfcEdgeLoop;
             if (eLoop == null)

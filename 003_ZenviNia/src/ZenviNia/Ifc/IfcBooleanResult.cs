@@ -88,8 +88,8 @@ namespace ZenviNia.Ifc
             JToken token = jRep["Operator"];
             if (token != null)
                 Enum.TryParse(JsonIFCExtensions.GetValue<string>(token), true, out mOperator);
-            FirstOperand = EntityParser.ParseJsonObject<IfcBooleanOperand>(jRep["FirstOperand"] as JObject);
-            SecondOperand = EntityParser.ParseJsonObject<IfcBooleanOperand>(jRep["SecondOperand"] as JObject);
+            FirstOperand = mDatabase.ParseJsonObject<IfcBooleanOperand>(jRep["FirstOperand"] as JObject);
+            SecondOperand = mDatabase.ParseJsonObject<IfcBooleanOperand>(jRep["SecondOperand"] as JObject);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -121,9 +121,9 @@ namespace ZenviNia.Ifc
             {
                 string name = node.Name;
                 if (string.Compare(name, "FirstOperand") == 0)
-                    FirstOperand = EntityParser.ParseXml<IfcBooleanOperand>(node as XmlElement);
+                    FirstOperand = mDatabase.ReadXmlElement<IfcBooleanOperand>(node as XmlElement);
                 else if (string.Compare(name, "SecondOperand") == 0)
-                    SecondOperand = EntityParser.ParseXml<IfcBooleanOperand>(node as XmlElement);
+                    SecondOperand = mDatabase.ReadXmlElement<IfcBooleanOperand>(node as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement root, BaseClassIfc host, Dictionary<string, XmlElement> mDictionary)

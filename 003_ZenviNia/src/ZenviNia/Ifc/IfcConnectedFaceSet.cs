@@ -113,7 +113,7 @@ namespace ZenviNia.Ifc
 				{
 					foreach(XmlNode nn in node.ChildNodes)
 					{
-						IfcFace face = mDatabase.ParseXML<IfcFace>(nn as XmlElement);
+						IfcFace face = mDatabase.ReadXmlElement<IfcFace>(nn as XmlElement);
 						if (face != null)
 							CfsFaces.Add(face);
 					}
@@ -127,7 +127,7 @@ namespace ZenviNia.Ifc
 			entity.AppendChild(faceArr);
 			foreach (IfcFace vg in CfsFaces)
 			{
-				faceArr.AppendChild(vg.WriteXML(entity.OwnerDocument, "", host, Dict));
+				faceArr.AppendChild(vg.toXmlElement(entity.OwnerDocument, "", host, Dict));
 			}
 		}
 		internal override bool IsGeometricallyEqual(BaseClassIfc e, double tol)

@@ -110,16 +110,16 @@ namespace ZenviNia.Ifc
 				if (string.Compare(ns, "EdgeStart") == 0)
 					EdgeStart = Database.ParseXML< IfcVertex>(xn as XmlElement);
 				if (string.Compare(ns, "EdgeEnd") == 0)
-					EdgeEnd = Database.ParseXML<IfcVertex>(xn as XmlElement);
+					EdgeEnd = Database.ReadXmlElement<IfcVertex>(xn as XmlElement);
 			}
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> exist)
 		{
 			base.WriteXml(xml, host, exist);
 			if (mEdgeStart != null)
-				xml.AppendChild(EdgeStart.getXML(xml.OwnerDocument, "EdgeStart", this, exist));
+				xml.AppendChild(EdgeStart.toXmlElement(xml.OwnerDocument, "EdgeStart", this, exist));
 			if (mEdgeEnd != null)
-				xml.AppendChild(mEdgeEnd.getXML(xml.OwnerDocument, "EdgeEnd", this, exist));
+				xml.AppendChild(mEdgeEnd.toXmlElement(xml.OwnerDocument, "EdgeEnd", this, exist));
 		}
 
 		internal IfcEdge(IfcVertex start, IfcVertex end, List<int> addedEntities) : base(start.Database)

@@ -552,7 +552,7 @@ namespace ZenviNia.Ifc
 			Plane plane = Plane.Unset;
 			if (!curve.TryGetPlane(out plane, tol))
 				return null;
-			Plane sweptPlane = options.UseAlternateSweptPlane ? getAlternateSweptPlane() : getSweptPlane();
+			Plane sweptPlane = options.UseAlternateSweptPlane ? getAlternateSweptPlane() : getPlane();
 			Vector3d normal = plane.ZAxis;
 			if (normal.IsParallelTo(Vector3d.ZAxis , options.AngleTolerance) == 0)
 				return null;
@@ -1501,7 +1501,7 @@ namespace ZenviNia.Ifc
 				return null;
 			double t = irhp.WallThickness;
 			double xOpening = opening.XDim, yOpening = opening.YDim;
-			Plane plane = getSweptPlane();
+			Plane plane = getPlane();
 			if (Position == null)
 			{
 				if (other.Position != null && !other.Position.IsXYPlane(tol))
@@ -1528,7 +1528,7 @@ namespace ZenviNia.Ifc
 						return null;
 				}
 
-				Plane planeOpening = other.getSweptPlane();
+				Plane planeOpening = other.getPlane();
 				if (plane.XAxis.IsPerpendicularTo(planeOpening.XAxis))
 				{
 					if (Math.Abs(yOpening - yOpening) > tol)

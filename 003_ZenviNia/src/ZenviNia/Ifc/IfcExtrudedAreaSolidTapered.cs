@@ -70,13 +70,13 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in e.ChildNodes)
             {
                 if (string.Compare(xn.Name, "EndSweptArea") == 0)
-                    EndSweptArea = mDatabase.ParseXml<IfcProfileDef>(xn as XmlElement);
+                    EndSweptArea = mDatabase.ReadXmlElement<IfcProfileDef>(xn as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement root, BaseClassIfc parent, Dictionary<string, XmlElement> dictionary)
         {
             base.WriteXml(root, parent, dictionary);
-            root.AppendChild(EndSweptArea.buildXmlSimple(root.OwnerDocument, "EndSweptArea", this, dictionary));
+            root.AppendChild(EndSweptArea.toXmlElement(root.OwnerDocument, "EndSweptArea", this, dictionary));
         }
         internal override bool IsGeometricallyEqual(BaseClassIfc o, double fTol)
         {
@@ -168,7 +168,7 @@ namespace ZenviNia.Ifc
                             Brep b = profileBreps2[0];
                             if (b == null || !b.IsValid)
                                 return null;
-                            b.Transform(getPlacementTransform());
+                            b.Transform(getTransform());
                             // An inward-facing result is flipped so the solid always leaves with
                             // outward normals.
                             if (b.SolidOrientation == BrepSolidOrientation.Inward)

@@ -118,7 +118,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode xn2 in xnSub.ChildNodes)
                     {
-                        IfcConnectedFaceSet fs = mDatabase.parseElement<IfcConnectedFaceSet>(xn2 as XmlElement);
+                        IfcConnectedFaceSet fs = mDatabase.ReadXmlElement<IfcConnectedFaceSet>(xn2 as XmlElement);
                         if (fs != null)
                             mFbsmFaces.Add(fs);
                     }
@@ -131,7 +131,7 @@ namespace ZenviNia.Ifc
             XmlElement element = xml.OwnerDocument.CreateElement(StringTable.DecodeString(40565), mDatabase.mXmlNamespace);
             xml.AppendChild(element);
             foreach (IfcConnectedFaceSet fs in FbsmFaces)
-                element.AppendChild(fs.getXML(xml.OwnerDocument, "", this, processed));
+                element.AppendChild(fs.toXmlElement(xml.OwnerDocument, "", this, processed));
         }
         #endregion
         #region Duplicate

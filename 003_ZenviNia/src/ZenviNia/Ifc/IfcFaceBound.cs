@@ -75,7 +75,7 @@ namespace ZenviNia.Ifc
             // which is true by default.
             Newtonsoft.Json.Linq.JObject job = jObj["Bound"] as Newtonsoft.Json.Linq.JObject;
             if (job != null)
-                Bound = extractObject<IfcLoop>(job);
+                Bound = mDatabase.ParseJsonObject<IfcLoop>(job);
             Newtonsoft.Json.Linq.JToken o = jObj["Orientation"];
             if (o != null)
                 Orientation = JsonIFCExtensions.GetValue<bool>(o);
@@ -106,7 +106,7 @@ namespace ZenviNia.Ifc
             base.ReadXml(xn);
             foreach (XmlNode xnSub in xn.ChildNodes)
                 if (string.Compare(xnSub.Name, "Bound") == 0)
-                    Bound = mDatabase.parseElement<IfcLoop>(xnSub as XmlElement); 
+                    Bound = mDatabase.ReadXmlElement<IfcLoop>(xnSub as XmlElement); 
             // Boolean.Parse accepts only true or false in any letter case and throws on anything
             // else. If the attribute is absent, the current value is kept.
             if (xn.HasAttribute("Orientation"))
@@ -115,7 +115,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> existingSubElements)
         {
             base.WriteXml(parent, host, existingSubElements);
-            parent.AppendChild(Bound.getXML(parent.OwnerDocument, "Bound", this, existingSubElements));
+            parent.AppendChild(Bound.toXmlElement(parent.OwnerDocument, "Bound", this, existingSubElements));
             // Written in lower case, so it reads back through Boolean.Parse.
             parent.SetAttribute("Orientation", mOrientation.ToString().ToLower());
         }

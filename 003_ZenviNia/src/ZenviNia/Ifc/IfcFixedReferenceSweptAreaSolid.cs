@@ -50,7 +50,7 @@ namespace ZenviNia.Ifc
 			foreach(XmlNode xN in element.ChildNodes)
 			{
 				// If several elements match, the last one wins.
-				if (string.Compare(xN.Name, "FixedReference") == 0) FixedReference = EntityParser.ParseXml<IfcDirection>(xN as XmlElement);
+				if (string.Compare(xN.Name, "FixedReference") == 0) FixedReference = mDatabase.ReadXmlElement<IfcDirection>(xN as XmlElement);
 			}
 		}
 		internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> elements)

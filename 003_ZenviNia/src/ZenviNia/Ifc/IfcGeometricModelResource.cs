@@ -61,12 +61,12 @@ namespace ZenviNia.Ifc
             base.ReadXml(xml);
             foreach (XmlNode n in xml.ChildNodes)
                 if (string.Compare(n.Name, "Outer") == 0)
-                    Outer = mDatabase.getXml<IfcClosedShell>(n as XmlElement);
+                    Outer = mDatabase.ReadXmlElement<IfcClosedShell>(n as XmlElement);
         }
         internal override void WriteXml(XmlElement e, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
         {
             base.WriteXml(e, host, uniqueElements);
-            e.AppendChild(Outer.getXML(e.OwnerDocument, "Outer", this, uniqueElements));
+            e.AppendChild(Outer.toXmlElement(e.OwnerDocument, "Outer", this, uniqueElements));
         }
         internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
         {

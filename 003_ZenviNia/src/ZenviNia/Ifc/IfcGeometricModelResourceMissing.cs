@@ -244,6 +244,7 @@ namespace ZenviNia.Ifc
 		internal IfcHalfSpaceSolid() : base() { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, IfcHalfSpaceSolid s, DuplicateOptions options) : base(db, s, options) { mBaseSurface = db.Factory.Duplicate(s.mBaseSurface, options); mAgreementFlag = s.mAgreementFlag; }
 		public IfcHalfSpaceSolid(IfcSurface baseSurface, bool agreementFlag) : base(baseSurface.Database) { mBaseSurface = baseSurface; mAgreementFlag = agreementFlag; }
+		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag) : this(new IfcPlane(db, plane), agreementFlag) { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag, List<int> addedEntities) : this(new IfcPlane(new IfcAxis2Placement3D(db, plane, addedEntities)), agreementFlag)
 		{
 			addedEntities.Add(mBaseSurface.StepId);
@@ -308,6 +309,7 @@ namespace ZenviNia.Ifc
 		internal IfcRightCircularCylinder() : base() { }
 		internal IfcRightCircularCylinder(DatabaseIfc db, IfcRightCircularCylinder c, DuplicateOptions options) : base(db, c, options) { mHeight = c.mHeight; mRadius = c.mRadius; }
 		public IfcRightCircularCylinder(IfcAxis2Placement3D position, double height, double radius) : base(position) { mHeight = height; mRadius = radius; }
+		internal IfcRightCircularCylinder(DatabaseIfc db, Plane position, double radius, double height, List<int> addedEntities) : this(new IfcAxis2Placement3D(db, position, addedEntities), height, radius) { addedEntities.Add(StepId); }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mHeight) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -418,6 +418,26 @@ namespace ZenviNia.Ifc
 		}
 		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
 		protected override Plane PlacementPlane() { return Plane.WorldXY; }
+		/// <summary>
+		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
+		/// left in plan) and the vertical offset: x along the curve, z up.
+		/// </summary>
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcPointByDistanceExpression location = Location;
+			Curve curve = location == null ? null : location.BasisCurve.GetCurve(options, cache);
+			double t;
+			if (curve == null || !curve.LengthParameter(location.DistanceAlong, out t))
+				return Plane.Unset;
+			Point3d origin = curve.PointAt(t);
+			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
+			left.Unitize();
+			if (!double.IsNaN(location.OffsetLateral))
+				origin += left * location.OffsetLateral;
+			if (!double.IsNaN(location.OffsetVertical))
+				origin += Vector3d.ZAxis * location.OffsetVertical;
+			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1475,6 +1495,7 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceOfRevolution() : base() { }
 		internal IfcSurfaceOfRevolution(DatabaseIfc db, IfcSurfaceOfRevolution s, DuplicateOptions options) : base(db, s, options) { mAxisPosition = db.Factory.Duplicate(s.mAxisPosition, options); }
 		public IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcAxis1Placement axisPosition) : base(sweptCurve, position) { mAxisPosition = axisPosition; }
+		internal IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, Plane position, IfcAxis1Placement axisPosition, List<int> addedEntities) : this(sweptCurve, new IfcAxis2Placement3D(sweptCurve.Database, position, addedEntities), axisPosition) { addedEntities.Add(StepId); }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mAxisPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1769,5 +1790,51 @@ namespace ZenviNia.Ifc
 			mIsEndRadiusCCW = ParserSTEP.StripBool(str, ref pos, len);
 			mTransitionCurveType = GeometryStep.ParseEnum(str, ref pos, len, IfcTransitionCurveType.CLOTHOIDCURVE);
 		}
+	}
+}
+namespace ZenviNia.Ifc
+{
+	public enum IfcPreferredSurfaceCurveRepresentation { CURVE3D, PCURVE_S1, PCURVE_S2 };
+	/// <summary>
+	/// A curve on one or two surfaces; AssociatedGeometry holds the surfaces or pcurves.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcSurfaceCurve : IfcCurve
+	{
+		internal IfcCurve mCurve3D = null;
+		internal LIST<IfcGeometricRepresentationItem> mAssociatedGeometry = new LIST<IfcGeometricRepresentationItem>();
+		internal IfcPreferredSurfaceCurveRepresentation mMasterRepresentation = IfcPreferredSurfaceCurveRepresentation.CURVE3D;
+		public IfcCurve Curve3D { get { return mCurve3D; } set { mCurve3D = value; } }
+		public LIST<IfcGeometricRepresentationItem> AssociatedGeometry { get { return mAssociatedGeometry; } }
+		protected IfcSurfaceCurve() : base() { }
+		protected IfcSurfaceCurve(DatabaseIfc db, IfcSurfaceCurve c, DuplicateOptions options) : base(db, c, options)
+		{
+			mCurve3D = db.Factory.Duplicate(c.mCurve3D, options);
+			mAssociatedGeometry.AddRange(c.mAssociatedGeometry.Select(x => db.Factory.Duplicate(x, options)));
+			mMasterRepresentation = c.mMasterRepresentation;
+		}
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mCurve3D.GetCurve(options, cache); }
+		/// <summary>
+		/// The circle of a 3D curve that is a circle or a trimmed circle; Circle.Unset otherwise.
+		/// </summary>
+		internal Circle tryCircular(double tol)
+		{
+			IfcTrimmedCurve trimmed = mCurve3D as IfcTrimmedCurve;
+			IfcCircle circle = (trimmed == null ? mCurve3D : trimmed.BasisCurve) as IfcCircle;
+			return circle == null ? Circle.Unset : circle.Circle;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCurve3D.StepId + "," + GeometryStep.Links(mAssociatedGeometry) + "," + GeometryStep.Enum(mMasterRepresentation); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCurve3D = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mAssociatedGeometry.AddRange(GeometryStep.Links<IfcGeometricRepresentationItem>(str, ref pos, len, dictionary));
+			mMasterRepresentation = GeometryStep.ParseEnum(str, ref pos, len, IfcPreferredSurfaceCurveRepresentation.CURVE3D);
+		}
+	}
+	[Serializable]
+	public class IfcIntersectionCurve : IfcSurfaceCurve
+	{
+		internal IfcIntersectionCurve() : base() { }
+		internal IfcIntersectionCurve(DatabaseIfc db, IfcIntersectionCurve c, DuplicateOptions options) : base(db, c, options) { }
 	}
 }

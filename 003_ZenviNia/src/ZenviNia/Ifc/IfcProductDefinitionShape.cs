@@ -77,7 +77,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.parseJObject(obj, host, options);
+            base.setJSON(obj, host, options);
             createArray(obj, StringTable.DecodeString(42419), HasShapeAspects, this, options);
         }
         #endregion
@@ -92,7 +92,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode element in child.ChildNodes)
                     {
-                        IfcProduct product = mDatabase.getObject<IfcProduct>(element as XmlElement);
+                        IfcProduct product = mDatabase.ReadXmlElement<IfcProduct>(element as XmlElement);
                         if (product != null)
                             mShapeOfProduct.Add(product);
                     }
@@ -101,7 +101,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode element in child.ChildNodes)
                     {
-                        IfcShapeAspect product = mDatabase.getObject<IfcShapeAspect>(element as XmlElement);
+                        IfcShapeAspect product = mDatabase.ReadXmlElement<IfcShapeAspect>(element as XmlElement);
                         if (product != null)
                             mHasShapeAspects.Add(product);
                     }
@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
                 XmlElement shapeAspects = node.OwnerDocument.CreateElement("HasShapeAspects", mDatabase.mXmlNamespace);
                 node.AppendChild(shapeAspects);
                 foreach (IfcShapeAspect product in mHasShapeAspects)
-                    shapeAspects.AppendChild(product.getSTEP(node.OwnerDocument, "", this, idLookup));
+                    shapeAspects.AppendChild(product.toXmlElement(node.OwnerDocument, "", this, idLookup));
             }
         }
         #endregion

@@ -146,6 +146,8 @@ namespace ZenviNia.Ifc
 		internal IfcArbitraryProfileDefWithVoids() : base() { }
 		internal IfcArbitraryProfileDefWithVoids(DatabaseIfc db, IfcArbitraryProfileDefWithVoids p, DuplicateOptions options) : base(db, p, options) { mInnerCurves.AddRange(p.mInnerCurves.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcArbitraryProfileDefWithVoids(string name, IfcCurve outerCurve, IEnumerable<IfcCurve> innerCurves) : base(name, outerCurve) { mInnerCurves.AddRange(innerCurves); }
+		public IfcArbitraryProfileDefWithVoids(string name, IfcCurve outerCurve, IfcCurve innerCurve) : this(name, outerCurve, new IfcCurve[] { innerCurve }) { }
+		internal IfcArbitraryProfileDefWithVoids(string name, IfcCurve outerCurve, IEnumerable<IfcCurve> innerCurves, List<int> addedEntities) : this(name, outerCurve, innerCurves) { addedEntities.Add(StepId); }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			List<Curve> result = base.getProfileCurves(options, cache);

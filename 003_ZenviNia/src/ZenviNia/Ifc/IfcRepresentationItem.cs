@@ -138,7 +138,7 @@ namespace ZenviNia.Ifc
 					List<IfcPresentationLayerAssignment> layers = new List<IfcPresentationLayerAssignment>(node.ChildNodes.Count);
 					foreach (XmlNode e in node.ChildNodes)
 					{
-						IfcPresentationLayerAssignment l = Database.ParseConcreteXmlElement<IfcPresentationLayerAssignment>(e as XmlElement);
+						IfcPresentationLayerAssignment l = Database.ReadXmlElement<IfcPresentationLayerAssignment>(e as XmlElement);
 						if (l != null)
 							l.AssignedItems.Add(this);
 					}
@@ -147,7 +147,7 @@ namespace ZenviNia.Ifc
 				{
 					foreach (XmlNode n in node.ChildNodes)
 					{
-						IfcStyledItem e = Database.ParseConcreteXmlElement<IfcStyledItem>(n as XmlElement);
+						IfcStyledItem e = Database.ReadXmlElement<IfcStyledItem>(n as XmlElement);
 						if (e != null)
 							e.Item = this;
 					}
@@ -161,13 +161,13 @@ namespace ZenviNia.Ifc
 			{
 				XmlElement element = parent.OwnerDocument.CreateElement("LayerAssignment", Database.mXmlNamespace);
 				parent.AppendChild(element);
-				element.AppendChild(mLayerAssignment.makeXmlElement(parent.OwnerDocument, "", this, dict));
+				element.AppendChild(mLayerAssignment.toXmlElement(parent.OwnerDocument, "", this, dict));
 			}
 			if (mStyledByItem != null)
 			{
 				XmlElement element = parent.OwnerDocument.CreateElement("StyledByItem", Database.mXmlNamespace);
 				parent.AppendChild(element);
-				element.AppendChild(mStyledByItem.makeXmlElement(parent.OwnerDocument, "", this, dict));
+				element.AppendChild(mStyledByItem.toXmlElement(parent.OwnerDocument, "", this, dict));
 			}
 		}
 		#endregion

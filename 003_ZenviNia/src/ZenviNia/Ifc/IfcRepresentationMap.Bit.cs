@@ -143,9 +143,9 @@ namespace ZenviNia.Ifc
                 string sLocalName = n.Name;
                 // Exact, case-sensitive match on the element name. Other children are ignored.
                 if (string.Compare(sLocalName, "MappingOrigin") == 0)
-                    MappingOrigin = mDatabase.extractObject<IfcAxis2Placement>(n as XmlElement);
+                    MappingOrigin = mDatabase.ReadXmlElement<IfcAxis2Placement>(n as XmlElement);
                 else if(string.Compare(sLocalName, "MappedRepresentation") == 0)
-                    MappedRepresentation = mDatabase.extractObject<IfcShapeModel>(n as XmlElement);
+                    MappedRepresentation = mDatabase.ReadXmlElement<IfcShapeModel>(n as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)

@@ -51,7 +51,7 @@ namespace ZenviNia.Ifc
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.parseJObject(obj, host, options);
+            base.setJSON(obj, host, options);
             // Axis must be non-null here.
             obj["Axis"] = Axis.getJson(this, options);
             obj["Angle"] = mAngle;
@@ -89,7 +89,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> xmlMap)
         {
             base.WriteXml(xml, host, xmlMap);
-            XmlElement axisEle = Axis.GetXml(xml.OwnerDocument, "Axis", this, xmlMap);
+            XmlElement axisEle = Axis.toXmlElement(xml.OwnerDocument, "Axis", this, xmlMap);
             xml.AppendChild(axisEle);
             xml.SetAttribute("angle", mAngle.ToString());
         }
@@ -148,7 +148,7 @@ namespace ZenviNia.Ifc
                 {
                     if (bTemp.SolidOrientation == BrepSolidOrientation.Inward)
                         bTemp.Flip();
-                    bTemp.Transform(TransformWcs());
+                    bTemp.Transform(getTransform());
                     return bTemp;
                 }
             }
@@ -188,7 +188,7 @@ namespace ZenviNia.Ifc
                         bc.Flip();
                     b = bc;
                 }
-                b.Transform(TransformWcs());
+                b.Transform(getTransform());
                 return b;
             }
             // Several loops: rc[0] is treated as the outer boundary and each further loop is
@@ -218,7 +218,7 @@ namespace ZenviNia.Ifc
                     {
                         if(b.SolidOrientation == BrepSolidOrientation.Inward)
                             b.Flip();
-                        b.Transform(TransformWcs());
+                        b.Transform(getTransform());
                         return b;
                     }
                 }
@@ -264,7 +264,7 @@ namespace ZenviNia.Ifc
             Point3d p = Point3d.Origin;
             Point3d pX = new Point3d(0, 1, 0);
             Point3d pY = new Point3d(1, 0, 0);
-            Transform t = xyz * TransformWcs();
+            Transform t = xyz * getTransform();
             p.Transform(t);
             pY.Transform(t);
             pX.Transform(t);
@@ -282,7 +282,7 @@ namespace ZenviNia.Ifc
             // The arc is built in local coordinates first and then moved by the given transform
             // combined with the solid's placement.
             Arc arc = getUntransformedArc();
-            arc.Transform(xyz * TransformWcs());
+            arc.Transform(xyz * getTransform());
             return arc;
         }
         protected Arc getUntransformedArc()
@@ -317,7 +317,7 @@ namespace ZenviNia.Ifc
             // Used when no accurate surface is available or not requested: the box joins the arc
             // traced by the local origin with the placed profile's box.
             BoundingBox ret = GetTransformedArc(Transform.Identity).BoundingBox();
-            ret.Union(SweptArea.GetBoundingBox(TransformWcs(), option, null));
+            ret.Union(SweptArea.GetBoundingBox(getTransform(), option, null));
             return ret;
         }
         public override BoundingBox GetBoundingBox(Plane plane, bool accurate, double tol)

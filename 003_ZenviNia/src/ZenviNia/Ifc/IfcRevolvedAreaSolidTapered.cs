@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
 				// Flipped so that the solid's normals point outward.
 				if (b.SolidOrientation == BrepSolidOrientation.Inward)
 					b.Flip();
-				b.Transform(getMatrix());
+				b.Transform(getTransform());
 				return b;
 			}
 
@@ -102,7 +102,7 @@ namespace ZenviNia.Ifc
 			Brep result = bs[0];
 			if (result.SolidOrientation == BrepSolidOrientation.Inward)
 				result.Flip();
-			result.Transform(getMatrix());
+			result.Transform(getTransform());
 				return result;
 		}
 
@@ -113,7 +113,7 @@ namespace ZenviNia.Ifc
 			// An angle tolerance of one degree, in radians.
 			GeometryGenerateOptions op = new GeometryGenerateOptions(tol, tol, Math.PI / 180) { Precise = accurate };
 			List<Curve> endcrvs = EndSweptArea.GetCurves(op, null);
-			Transform m = getMatrix();
+			Transform m = getTransform();
 			foreach (Curve crv in endcrvs)
 			{
 				// The same rotation and placement as in getBrep, so the box covers the end profile

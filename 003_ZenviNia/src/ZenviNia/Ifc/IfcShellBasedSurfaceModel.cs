@@ -88,7 +88,7 @@ namespace ZenviNia.Ifc
         {
           foreach (XmlNode n in child.ChildNodes)
           {
-            IfcShell shell = Database.ParseXml<IfcShell>(n as XmlElement);
+            IfcShell shell = Database.ReadXmlElement<IfcShell>(n as XmlElement);
             if (shell != null)
               mSbsmBoundary.Add(shell);
           }
@@ -102,7 +102,7 @@ namespace ZenviNia.Ifc
       parent.AppendChild(map);
       foreach(IfcShell shell in mSbsmBoundary)
       {
-        map.AppendChild((shell as BaseClassIfc).writeXml(parent.OwnerDocument, "", this, steppedEntities));
+        map.AppendChild((shell as BaseClassIfc).toXmlElement(parent.OwnerDocument, "", this, steppedEntities));
       }
     }
     internal override bool IsGeometricallyEqual(BaseClassIfc p, double dTol)

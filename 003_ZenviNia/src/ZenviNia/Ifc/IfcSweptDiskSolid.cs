@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
             base.ReadXml(node);
             foreach (XmlNode child in node.ChildNodes)
                 if (string.Compare(child.Name, labels.Directrix) == 0)
-                    Directrix = mDatabase.ParseXml<IfcCurve>(child as XmlElement);
+                    Directrix = mDatabase.ReadXmlElement<IfcCurve>(child as XmlElement);
             if (node.HasAttribute(labels.Radius))
                 mRadius = double.Parse(node.Attributes[labels.Radius].Value);
             if (node.HasAttribute(labels.InnerRadius))
@@ -135,7 +135,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement node, BaseClassIfc host, Dictionary<string, XmlElement> priorNodes)
         {
             base.WriteXml(node, host, priorNodes);
-            node.AppendChild(Directrix.getXML(node.OwnerDocument, labels.Directrix, this, priorNodes));
+            node.AppendChild(Directrix.toXmlElement(node.OwnerDocument, labels.Directrix, this, priorNodes));
             node.SetAttribute(labels.Radius, mRadius.ToString());
             if (!double.IsNaN(mInnerRadius))
                 node.SetAttribute(labels.InnerRadius, mInnerRadius.ToString());

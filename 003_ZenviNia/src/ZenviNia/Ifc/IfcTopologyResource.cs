@@ -214,6 +214,7 @@ namespace ZenviNia.Ifc
 		internal IfcPolyLoop() : base() { }
 		internal IfcPolyLoop(DatabaseIfc db, IfcPolyLoop l, DuplicateOptions options) : base(db, l, options) { mPolygon.AddRange(l.mPolygon.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcPolyLoop(IEnumerable<IfcCartesianPoint> polygon) : base(polygon.First().Database) { mPolygon.AddRange(polygon); }
+		public IfcPolyLoop(params IfcCartesianPoint[] polygon) : this((IEnumerable<IfcCartesianPoint>)polygon) { }
 		internal override List<Point3d> Points() { return mPolygon.Select(x => x.Location).ToList(); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPolygon); }
@@ -339,6 +340,8 @@ namespace ZenviNia.Ifc
 		internal IfcFaceSurface() : base() { }
 		internal IfcFaceSurface(DatabaseIfc db, IfcFaceSurface f, DuplicateOptions options) : base(db, f, options) { mFaceSurface = db.Factory.Duplicate(f.mFaceSurface, options); mSameSense = f.mSameSense; }
 		public IfcFaceSurface(IEnumerable<IfcFaceBound> bounds, IfcSurface surface, bool sameSense) : base(bounds) { mFaceSurface = surface; mSameSense = sameSense; }
+		public IfcFaceSurface(IfcFaceOuterBound bound, IfcSurface surface, bool sameSense) : this(new IfcFaceBound[] { bound }, surface, sameSense) { }
+		public IfcFaceSurface(IfcFaceOuterBound outer, IfcFaceBound inner, IfcSurface surface, bool sameSense) : this(new IfcFaceBound[] { outer, inner }, surface, sameSense) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mFaceSurface.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
