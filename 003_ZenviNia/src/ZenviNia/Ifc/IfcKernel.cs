@@ -436,14 +436,6 @@ namespace ZenviNia.Ifc
 			AddAggregated(facility);
 		}
 		public IfcProject(IfcSpatialElement facility, string name) : this(facility, name, IfcUnitAssignment.Length.Millimetre) { }
-		public IfcProject(IfcSpatialElement facility, string name, IfcUnitAssignment units) : base(facility.Database)
-		{
-			Name = name;
-			initProject(IfcUnitAssignment.Length.Millimetre);
-			if (units != null)
-				UnitsInContext = units;
-			AddAggregated(facility);
-		}
 		private void initProject(IfcUnitAssignment.Length length)
 		{
 			mDatabase.Project = this;
@@ -504,9 +496,8 @@ namespace ZenviNia.Ifc
 		public IfcRelDefinesByType ObjectTypeOf { get { return mTypes; } }
 
 		internal IfcTypeObject() : base() { }
-		protected IfcTypeObject(DatabaseIfc db) : base(db) { }
-		public IfcTypeObject(DatabaseIfc db, string name) : base(db) { Name = name; }
-		protected IfcTypeObject(DatabaseIfc db, IfcTypeObject t, DuplicateOptions options) : base(db, t, options)
+		public IfcTypeObject(DatabaseIfc db) : base(db) { }
+		internal IfcTypeObject(DatabaseIfc db, IfcTypeObject t, DuplicateOptions options) : base(db, t, options)
 		{
 			mApplicableOccurrence = t.mApplicableOccurrence;
 			foreach (IfcPropertySetDefinition pset in t.mHasPropertySets)
@@ -530,7 +521,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public abstract partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
+	public partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
 	{
 		internal LIST<IfcRepresentationMap> mRepresentationMaps = new LIST<IfcRepresentationMap>();
 		private string mTag = "";
@@ -540,9 +531,9 @@ namespace ZenviNia.Ifc
 		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
 		public SET<IfcRelAssignsToProduct> ReferencedBy { get { return mReferencedBy; } }
 
-		protected IfcTypeProduct() : base() { }
-		protected IfcTypeProduct(DatabaseIfc db) : base(db) { }
-		protected IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
+		internal IfcTypeProduct() : base() { }
+		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		internal IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
 		{
 			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
 				mRepresentationMaps.Add(db.Factory.Duplicate(map, options));

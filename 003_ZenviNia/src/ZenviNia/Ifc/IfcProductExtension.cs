@@ -1041,9 +1041,8 @@ namespace ZenviNia.Ifc
 				db.Factory.Duplicate(rel, options).RelatingGroup = this;
 		}
 		public IfcGroup(DatabaseIfc db, string name) : base(db) { Name = name; }
-		public IfcGroup(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods.First().Database)
+		public IfcGroup(IEnumerable<IfcObjectDefinition> ods) : base(ods.First().Database)
 		{
-			Name = name;
 			new IfcRelAssignsToGroup(ods, this);
 		}
 		/// <summary>
@@ -1068,7 +1067,10 @@ namespace ZenviNia.Ifc
 		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcSystem(DatabaseIfc db, string name) : base(db, name) { }
 		public IfcSystem(IfcSpatialElement e, string name) : base(e.Database, name) { new IfcRelServicesBuildings(this, e); }
-		public IfcSystem(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods, name) { }
+		/// <summary>
+		/// A system aggregated as part of another.
+		/// </summary>
+		public IfcSystem(IfcSystem host, string name) : base(host.Database, name) { host.AddAggregated(this); }
 	}
 
 	/// <summary>
@@ -1153,8 +1155,6 @@ namespace ZenviNia.Ifc
 
 		internal IfcZone() : base() { }
 		internal IfcZone(DatabaseIfc db, IfcZone z, DuplicateOptions options) : base(db, z, options) { mLongName = z.mLongName; }
-		public IfcZone(DatabaseIfc db, string name) : base(db, name) { }
-		public IfcZone(IEnumerable<IfcObjectDefinition> spaces, string name) : base(spaces, name) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1188,8 +1188,7 @@ namespace ZenviNia.Ifc
 		protected IfcPort(DatabaseIfc db) : base(db) { }
 		protected IfcPort(DatabaseIfc db, IfcPort p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
-		/// The port is nested under its element (IFC4) or connected to it (IFC2x3), placed relative
-		/// to the element.
+		/// The port is nested under its element (IFC4) or connected to it (IFC2x3).
 		/// </summary>
 		protected IfcPort(IfcElement host) : base(host.Database)
 		{
@@ -1197,9 +1196,11 @@ namespace ZenviNia.Ifc
 				new IfcRelConnectsPortToElement(this, host);
 			else
 				host.AddNested(this);
-			if (host.ObjectPlacement != null)
-				ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
 		}
+		/// <summary>
+		/// A port of a type is nested under it (IFC4).
+		/// </summary>
+		protected IfcPort(IfcTypeProduct host) : base(host.Database) { host.AddNested(this); }
 	}
 
 	[Serializable]
@@ -1214,8 +1215,41 @@ namespace ZenviNia.Ifc
 
 		internal IfcDistributionPort() : base() { }
 		internal IfcDistributionPort(DatabaseIfc db, IfcDistributionPort p, DuplicateOptions options) : base(db, p, options) { mFlowDirection = p.mFlowDirection; mPredefinedType = p.mPredefinedType; mSystemType = p.mSystemType; }
-		public IfcDistributionPort(IfcElement host) : base(host) { }
-		public IfcDistributionPort(IfcElement host, IfcFlowDirectionEnum flowDirection) : base(host) { mFlowDirection = flowDirection; }
+		/// <summary>
+		/// A port of the element at the position, relative to the element's placement.
+		/// </summary>
+		public IfcDistributionPort(IfcFlowDirectionEnum flowDirection, IfcDistributionPortTypeEnum predefinedType, IfcDistributionSystemEnum systemType, IfcDistributionElement host, IfcAxis2Placement3D position, List<int> genData) : base(host)
+		{
+			mFlowDirection = flowDirection;
+			mPredefinedType = predefinedType;
+			mSystemType = systemType;
+			ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, position, genData);
+			genData.Add(StepId);
+		}
+		/// <summary>
+		/// A port of the type at the plane of the type's coordinates.
+		/// </summary>
+		public IfcDistributionPort(IfcFlowDirectionEnum flowDirection, IfcDistributionPortTypeEnum predefinedType, IfcDistributionSystemEnum systemType, IfcDistributionElementType host, Plane plane, List<int> genData) : base(host)
+		{
+			mFlowDirection = flowDirection;
+			mPredefinedType = predefinedType;
+			mSystemType = systemType;
+			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, plane, genData), genData);
+			genData.Add(StepId);
+		}
+		/// <summary>
+		/// A port of the element where the other port is, connected to it: a sink for a source, a
+		/// source for a sink.
+		/// </summary>
+		public IfcDistributionPort(IfcDistributionElement host, IfcDistributionPort connected, List<int> genData) : base(host)
+		{
+			mFlowDirection = connected.mFlowDirection == IfcFlowDirectionEnum.SOURCE ? IfcFlowDirectionEnum.SINK : (connected.mFlowDirection == IfcFlowDirectionEnum.SINK ? IfcFlowDirectionEnum.SOURCE : connected.mFlowDirection);
+			mPredefinedType = connected.mPredefinedType;
+			mSystemType = connected.mSystemType;
+			ObjectPlacement = connected.ObjectPlacement;
+			genData.Add(StepId);
+			genData.Add(new IfcRelConnectsPorts(connected, this).StepId);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
