@@ -257,6 +257,18 @@ namespace ZenviNia.Ifc
 		public IfcWall(DatabaseIfc db) : base(db) { }
 		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
+		/// A wall from its planar outline (a closed curve in a vertical plane): the outline extruded
+		/// by the thickness of the type's layers, moved by the offset along its normal, on the side
+		/// of the normal unless reversed.
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Curve boundary, double offset, bool reverse, double tolerance, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tolerance, tolerance, mDatabase.ToleranceAngleRadians);
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Wall", options, genData, ref pln);
+			setStandardCase(profile, type, 0, !reverse, pln, null, genData);
+		}
+		/// <summary>
 		/// A straight wall along the axis, the height of the extrusion up from it: across the axis
 		/// the layers of the type (or the width when it has no layer set), centred on the axis and
 		/// running to its other side when reversed. Each plane clips the wall (the side its normal
@@ -768,6 +780,11 @@ namespace ZenviNia.Ifc
 		internal IfcBuildingElementProxy(DatabaseIfc db, IfcBuildingElementProxy e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcBuildingElementProxy(DatabaseIfc db) : base(db) { }
 		public IfcBuildingElementProxy(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A proxy in the database standing for the built element: its names, placement, shape, type
+		/// and associations.
+		/// </summary>
+		public IfcBuildingElementProxy(DatabaseIfc db, IfcBuiltElement element) : base(db, element, new DuplicateOptions(db.Tolerance)) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1166,6 +1183,18 @@ namespace ZenviNia.Ifc
 			mPredefinedType = predefinedType;
 			mOperationType = operationType;
 			mParameterTakesPrecedence = parameterTakesPrecedence;
+		}
+
+		/// <summary>
+		/// The lining and panel properties become property sets of the type.
+		/// </summary>
+		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType, IfcDoorTypeOperationEnum operationType, IfcDoorLiningProperties lining, IEnumerable<IfcDoorPanelProperties> panels) : this(db, name, predefinedType, operationType, false)
+		{
+			if (lining != null)
+				AddPropertySet(lining);
+			if (panels != null)
+				foreach (IfcDoorPanelProperties panel in panels)
+					AddPropertySet(panel);
 		}
 
 		/// <summary>

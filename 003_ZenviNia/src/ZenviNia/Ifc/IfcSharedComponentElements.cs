@@ -159,7 +159,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The fastener takes the type's sizes and kind.
 		/// </summary>
-		public IfcMechanicalFastener(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcMechanicalFastenerType type) : base(host, placement, representation)
+		public IfcMechanicalFastener(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcMechanicalFastenerType type, List<int> genData) : base(host, placement, representation)
 		{
 			if (type == null)
 				return;
@@ -201,6 +201,7 @@ namespace ZenviNia.Ifc
 			mNominalDiameter = nominalDiameter;
 			mNominalLength = nominalLength;
 		}
+		public IfcMechanicalFastenerType(DatabaseIfc db, string name, double nominalDiameter, double nominalLength, IfcMechanicalFastenerTypeEnum predefinedType, List<int> genData) : this(db, name, nominalDiameter, nominalLength, predefinedType) { genData.Add(StepId); }
 		/// <summary>
 		/// IFC2x3 fastener types have neither kind nor sizes.
 		/// </summary>
