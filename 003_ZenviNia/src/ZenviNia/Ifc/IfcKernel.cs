@@ -1623,4 +1623,257 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region Coordinate reference systems and operations
+	public interface IfcCoordinateReferenceSystemSelect : IBaseClassIfc { } // IfcCoordinateReferenceSystem, IfcGeometricRepresentationContext
+
+	/// <summary>
+	/// IFC4 coordinate reference system: its name, description and datums. The operation taking
+	/// coordinates from it is HasCoordinateOperation.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcCoordinateReferenceSystem : BaseClassIfc, IfcCoordinateReferenceSystemSelect
+	{
+		private string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
+		internal IfcCoordinateOperation mHasCoordinateOperation = null;
+
+		public string Name { get { return mName; } set { mName = value ?? ""; } }
+		public string Description { get { return mDescription; } set { mDescription = value ?? ""; } }
+		public string GeodeticDatum { get { return mGeodeticDatum; } set { mGeodeticDatum = value ?? ""; } }
+		public string VerticalDatum { get { return mVerticalDatum; } set { mVerticalDatum = value ?? ""; } }
+		public IfcCoordinateOperation HasCoordinateOperation { get { return mHasCoordinateOperation; } }
+
+		protected IfcCoordinateReferenceSystem() : base() { }
+		protected IfcCoordinateReferenceSystem(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcCoordinateReferenceSystem(DatabaseIfc db, IfcCoordinateReferenceSystem c, DuplicateOptions options) : base(db, c)
+		{
+			mName = c.mName;
+			mDescription = c.mDescription;
+			mGeodeticDatum = c.mGeodeticDatum;
+			mVerticalDatum = c.mVerticalDatum;
+		}
+		/// <summary>
+		/// IFC4 requires the geodetic datum; IFC4X3 has it optional.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			string datum = string.IsNullOrEmpty(mGeodeticDatum) && release < ReleaseVersion.IFC4X3 ? ",''" : IfcTypeProcess.optionalString(mGeodeticDatum);
+			return "'" + ParserSTEP.Encode(mName) + "'" + IfcTypeProcess.optionalString(mDescription) + datum + IfcTypeProcess.optionalString(mVerticalDatum);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mGeodeticDatum = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mVerticalDatum = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcProjectedCRS : IfcCoordinateReferenceSystem
+	{
+		private string mMapProjection = "", mMapZone = "";
+		private IfcNamedUnit mMapUnit = null;
+
+		public string MapProjection { get { return mMapProjection; } set { mMapProjection = value ?? ""; } }
+		public string MapZone { get { return mMapZone; } set { mMapZone = value ?? ""; } }
+		public IfcNamedUnit MapUnit { get { return mMapUnit; } set { mMapUnit = value; } }
+
+		internal IfcProjectedCRS() : base() { }
+		internal IfcProjectedCRS(DatabaseIfc db, IfcProjectedCRS c, DuplicateOptions options) : base(db, c, options)
+		{
+			mMapProjection = c.mMapProjection;
+			mMapZone = c.mMapZone;
+			if (c.mMapUnit != null)
+				mMapUnit = db.Factory.Duplicate(c.mMapUnit, options);
+		}
+		public IfcProjectedCRS(DatabaseIfc db, string name) : base(db, name) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + IfcTypeProcess.optionalString(mMapProjection) + IfcTypeProcess.optionalString(mMapZone) + "," + IfcRelationship.writeLink(mMapUnit);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mMapProjection = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mMapZone = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mMapUnit = IfcRelationship.link<IfcNamedUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC4 operation taking coordinates from the source (a representation context or a
+	/// reference system) to the target system; the source holds it in HasCoordinateOperation.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcCoordinateOperation : BaseClassIfc
+	{
+		private IfcCoordinateReferenceSystemSelect mSourceCRS = null;
+		private IfcCoordinateReferenceSystem mTargetCRS = null;
+
+		public IfcCoordinateReferenceSystemSelect SourceCRS
+		{
+			get { return mSourceCRS; }
+			set
+			{
+				if (mSourceCRS is IfcGeometricRepresentationContext oldContext && oldContext.mHasCoordinateOperation == this) oldContext.mHasCoordinateOperation = null;
+				else if (mSourceCRS is IfcCoordinateReferenceSystem oldSystem && oldSystem.mHasCoordinateOperation == this) oldSystem.mHasCoordinateOperation = null;
+				mSourceCRS = value;
+				if (value is IfcGeometricRepresentationContext context) context.mHasCoordinateOperation = this;
+				else if (value is IfcCoordinateReferenceSystem system) system.mHasCoordinateOperation = this;
+			}
+		}
+		public IfcCoordinateReferenceSystem TargetCRS { get { return mTargetCRS; } set { mTargetCRS = value; } }
+
+		protected IfcCoordinateOperation() : base() { }
+		protected IfcCoordinateOperation(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target) : base(target.Database)
+		{
+			SourceCRS = source;
+			mTargetCRS = target;
+		}
+		protected IfcCoordinateOperation(DatabaseIfc db, IfcCoordinateOperation o, DuplicateOptions options) : base(db, o)
+		{
+			SourceCRS = db.Factory.Duplicate(o.mSourceCRS, options);
+			mTargetCRS = db.Factory.Duplicate(o.mTargetCRS, options);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mSourceCRS == null || mTargetCRS == null)
+				return null;
+			return "#" + mSourceCRS.StepId + ",#" + mTargetCRS.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			SourceCRS = IfcRelationship.link<IfcCoordinateReferenceSystemSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTargetCRS = IfcRelationship.link<IfcCoordinateReferenceSystem>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A conversion to map coordinates: the map position of the source origin, the direction of
+	/// its X axis on the map and the scale.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcMapConversion : IfcCoordinateOperation
+	{
+		internal double mEastings = 0, mNorthings = 0, mOrthogonalHeight = 0;
+		internal double mXAxisAbscissa = double.NaN, mXAxisOrdinate = double.NaN, mScale = double.NaN;
+
+		public double Eastings { get { return mEastings; } set { mEastings = value; } }
+		public double Northings { get { return mNorthings; } set { mNorthings = value; } }
+		public double OrthogonalHeight { get { return mOrthogonalHeight; } set { mOrthogonalHeight = value; } }
+		public double XAxisAbscissa { get { return mXAxisAbscissa; } set { mXAxisAbscissa = value; } }
+		public double XAxisOrdinate { get { return mXAxisOrdinate; } set { mXAxisOrdinate = value; } }
+		public double Scale { get { return mScale; } set { mScale = value; } }
+
+		internal IfcMapConversion() : base() { }
+		internal IfcMapConversion(DatabaseIfc db, IfcMapConversion m, DuplicateOptions options) : base(db, m, options)
+		{
+			mEastings = m.mEastings;
+			mNorthings = m.mNorthings;
+			mOrthogonalHeight = m.mOrthogonalHeight;
+			mXAxisAbscissa = m.mXAxisAbscissa;
+			mXAxisOrdinate = m.mXAxisOrdinate;
+			mScale = m.mScale;
+		}
+		public IfcMapConversion(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target, double eastings, double northings, double orthogonalHeight) : base(source, target)
+		{
+			mEastings = eastings;
+			mNorthings = northings;
+			mOrthogonalHeight = orthogonalHeight;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + formatLength(mEastings) + "," + formatLength(mNorthings) + "," + formatLength(mOrthogonalHeight) + "," + ParserSTEP.DoubleOptionalToString(mXAxisAbscissa) + "," +
+				ParserSTEP.DoubleOptionalToString(mXAxisOrdinate) + "," + ParserSTEP.DoubleOptionalToString(mScale);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mEastings = ParserSTEP.StripDouble(str, ref pos, len);
+			mNorthings = ParserSTEP.StripDouble(str, ref pos, len);
+			mOrthogonalHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mXAxisAbscissa = ParserSTEP.StripDouble(str, ref pos, len);
+			mXAxisOrdinate = ParserSTEP.StripDouble(str, ref pos, len);
+			mScale = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	/// <summary>
+	/// IFC4X3 rigid operation: the source origin at the two coordinates (lengths or angles) and
+	/// the height in the target system. Earlier releases write a map conversion of lengths.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public partial class IfcRigidOperation : IfcCoordinateOperation
+	{
+		private IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
+		internal double mHeight = double.NaN;
+
+		public IfcMeasureValue FirstCoordinate { get { return mFirstCoordinate; } set { mFirstCoordinate = value; } }
+		public IfcMeasureValue SecondCoordinate { get { return mSecondCoordinate; } set { mSecondCoordinate = value; } }
+		public double Height { get { return mHeight; } set { mHeight = value; } }
+
+		internal IfcRigidOperation() : base() { }
+		internal IfcRigidOperation(DatabaseIfc db, IfcRigidOperation r, DuplicateOptions options) : base(db, r, options)
+		{
+			mFirstCoordinate = r.mFirstCoordinate;
+			mSecondCoordinate = r.mSecondCoordinate;
+			mHeight = r.mHeight;
+		}
+		public IfcRigidOperation(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target, IfcMeasureValue firstCoordinate, IfcMeasureValue secondCoordinate, double height) : base(source, target)
+		{
+			mFirstCoordinate = firstCoordinate;
+			mSecondCoordinate = secondCoordinate;
+			mHeight = height;
+		}
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? "IfcMapConversion" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			if (release < ReleaseVersion.IFC4X3)
+				return str + "," + formatLength(measure(mFirstCoordinate)) + "," + formatLength(measure(mSecondCoordinate)) + "," + formatLength(double.IsNaN(mHeight) ? 0 : mHeight) + ",$,$,$";
+			return str + "," + writeMeasure(mFirstCoordinate) + "," + writeMeasure(mSecondCoordinate) + "," + ParserSTEP.DoubleOptionalToString(mHeight);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFirstCoordinate = parseMeasure(ParserSTEP.StripField(str, ref pos, len));
+			mSecondCoordinate = parseMeasure(ParserSTEP.StripField(str, ref pos, len));
+			mHeight = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+		private static double measure(IfcMeasureValue value)
+		{
+			if (value is IfcLengthMeasure length)
+				return length.Measure;
+			if (value is IfcPlaneAngleMeasure angle)
+				return angle.Measure;
+			return 0;
+		}
+		private string writeMeasure(IfcMeasureValue value)
+		{
+			if (value is IfcPlaneAngleMeasure angle)
+				return "IFCPLANEANGLEMEASURE(" + ParserSTEP.DoubleToString(angle.Measure) + ")";
+			return "IFCLENGTHMEASURE(" + formatLength(measure(value)) + ")";
+		}
+		private static IfcMeasureValue parseMeasure(string field)
+		{
+			double value = ParserSTEP.ParseDouble(field.Substring(field.IndexOf('(') + 1).TrimEnd(')'));
+			if (field.StartsWith("IFCPLANEANGLEMEASURE", StringComparison.OrdinalIgnoreCase))
+				return new IfcPlaneAngleMeasure(value);
+			return new IfcLengthMeasure(value);
+		}
+	}
+	#endregion
 }
