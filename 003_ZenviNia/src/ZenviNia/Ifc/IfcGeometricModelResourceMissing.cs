@@ -443,7 +443,8 @@ namespace ZenviNia.Ifc
 		protected override Mesh getMeshWorker(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Mesh mesh = new Mesh();
-			mesh.Vertices.AddVertices(mCoordinates.Points());
+			foreach (Point3d p in mCoordinates.Points())
+				mesh.Vertices.Add(p);
 			foreach (List<int> face in FaceIndices())
 			{
 				if (face.Count == 3)

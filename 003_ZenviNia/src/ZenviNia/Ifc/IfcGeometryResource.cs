@@ -427,7 +427,7 @@ namespace ZenviNia.Ifc
 			IfcPointByDistanceExpression location = Location;
 			Curve curve = location == null ? null : location.BasisCurve.GetCurve(options, cache);
 			double t;
-			if (curve == null || !curve.LengthParameter(location.DistanceAlong, out t))
+			if (curve == null || !curve.NormalizedLengthParameter(location.DistanceAlong / curve.GetLength(), out t))
 				return Plane.Unset;
 			Point3d origin = curve.PointAt(t);
 			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
@@ -927,7 +927,7 @@ namespace ZenviNia.Ifc
 				plane.Flip();
 			mBasisCurve = new IfcCircle(new IfcAxis2Placement3D(db, new Plane(arc.Center, plane.XAxis, plane.YAxis)), arc.Radius);
 			double scale = db.ScaleAngle <= 0 ? 1 : db.ScaleAngle;
-			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.EndAngle : 2 * Math.PI - arc.EndAngle;
+			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.AngleDomain.Max : 2 * Math.PI - arc.AngleDomain.Max;
 			mTrim1 = new IfcTrimmingSelect(a0 / scale, new IfcCartesianPoint(db, arc.StartPoint));
 			mTrim2 = new IfcTrimmingSelect(a1 / scale, new IfcCartesianPoint(db, arc.EndPoint));
 			mSenseAgreement = senseAgreement;
@@ -1089,7 +1089,8 @@ namespace ZenviNia.Ifc
 			if (parent == null)
 				return null;
 			double t0, t1;
-			if (!parent.LengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength), out t0) || !parent.LengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength), out t1))
+			double length = parent.GetLength();
+			if (!parent.NormalizedLengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t0) || !parent.NormalizedLengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t1))
 				return null;
 			Curve c = parent.Trim(t0, t1);
 			if (c == null)
@@ -1164,6 +1165,50 @@ namespace ZenviNia.Ifc
 		internal IfcGradientCurve() : base() { }
 		internal IfcGradientCurve(DatabaseIfc db, IfcGradientCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcGradientCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
+		/// <summary>
+		/// The point at the distance along the base curve, raised to the height of the segment
+		/// that spans it (segments lie in the distance-height plane); the tangent rises with the
+		/// gradient. The plane is normal to the base curve, its y axis up.
+		/// </summary>
+		internal Plane PlaneAt(double distAlong, out Point3d location, out Vector3d tangent, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			location = Point3d.Unset;
+			tangent = Vector3d.Unset;
+			Curve baseCurve = mBaseCurve.GetCurve(options, cache);
+			double t;
+			if (baseCurve == null || !baseCurve.NormalizedLengthParameter(distAlong / baseCurve.GetLength(), out t))
+				return Plane.Unset;
+			Point3d p = baseCurve.PointAt(t);
+			Vector3d horizontal = baseCurve.TangentAt(t);
+			horizontal.Unitize();
+			double height = 0, slope = 0;
+			foreach (IfcSegment segment in mSegments)
+			{
+				Curve c = segment.GetCurve(options, cache);
+				if (c == null)
+					continue;
+				double u0 = c.PointAtStart.X, u1 = c.PointAtEnd.X;
+				if (distAlong < Math.Min(u0, u1) - options.Tolerance || distAlong > Math.Max(u0, u1) + options.Tolerance)
+					continue;
+				double t0 = c.Domain.T0, t1 = c.Domain.T1;
+				for (int i = 0; i < 60; i++)
+				{
+					double tm = (t0 + t1) / 2;
+					if ((c.PointAt(tm).X < distAlong) == (u1 > u0))
+						t0 = tm;
+					else
+						t1 = tm;
+				}
+				Vector3d d = c.TangentAt((t0 + t1) / 2);
+				height = c.PointAt((t0 + t1) / 2).Y;
+				slope = Math.Abs(d.X) < 1e-12 ? 0 : d.Y / d.X;
+				break;
+			}
+			location = new Point3d(p.X, p.Y, height);
+			tangent = horizontal + Vector3d.ZAxis * slope;
+			tangent.Unitize();
+			return new Plane(location, Vector3d.CrossProduct(Vector3d.ZAxis, horizontal), Vector3d.ZAxis);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -626,8 +626,9 @@ namespace ZenviNia.Ifc
 			if (p.mOffsetPoint != null)
 				mOffsetPoint = db.Factory.Duplicate(p.mOffsetPoint, options);
 		}
-		public IfcOpenCrossProfileDef(DatabaseIfc db, string name, bool horizontalWidths, IEnumerable<double> widths, IEnumerable<double> slopes) : base(db, name)
+		public IfcOpenCrossProfileDef(DatabaseIfc db, string name, bool horizontalWidths, IEnumerable<double> widths, IEnumerable<double> slopes, IfcCartesianPoint offsetPoint) : base(db, name)
 		{
+			mOffsetPoint = offsetPoint;
 			mProfileType = IfcProfileTypeEnum.CURVE;
 			mHorizontalWidths = horizontalWidths;
 			mWidths.AddRange(widths);

@@ -92,6 +92,7 @@ namespace ZenviNia.Ifc
 			mOrientation = e.mOrientation;
 		}
 		public IfcOrientedEdge(IfcEdge edge, bool orientation) : base(edge.Database) { EdgeElement = edge; mOrientation = orientation; }
+		public IfcOrientedEdge(IfcEdge edge) : this(edge, true) { }
 
 		internal override Curve CreateCurve(double tol)
 		{
@@ -284,6 +285,7 @@ namespace ZenviNia.Ifc
 		internal IfcFaceOuterBound() : base() { }
 		internal IfcFaceOuterBound(DatabaseIfc db, IfcFaceOuterBound b, DuplicateOptions options) : base(db, b, options) { }
 		public IfcFaceOuterBound(IfcLoop loop, bool orientation) : base(loop, orientation) { }
+		public IfcFaceOuterBound(IfcLoop loop) : base(loop, true) { }
 	}
 	[Serializable]
 	public class IfcFace : IfcTopologicalRepresentationItem
@@ -302,6 +304,22 @@ namespace ZenviNia.Ifc
 				mBounds.Add(b);
 				b.mBoundOf = this;
 			}
+		}
+		/// <summary>
+		/// A face for each mesh face, on points shared by the faces.
+		/// </summary>
+		internal static List<IfcFace> FacesOfMesh(DatabaseIfc db, Mesh mesh)
+		{
+			List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
+			for (int i = 0; i < mesh.Vertices.Count; i++)
+				points.Add(new IfcCartesianPoint(db, (Point3d)mesh.Vertices[i]));
+			List<IfcFace> faces = new List<IfcFace>();
+			foreach (MeshFace f in mesh.Faces)
+			{
+				IfcPolyLoop loop = f.IsQuad ? new IfcPolyLoop(points[f.A], points[f.B], points[f.C], points[f.D]) : new IfcPolyLoop(points[f.A], points[f.B], points[f.C]);
+				faces.Add(new IfcFace(new IfcFaceOuterBound(loop, true)));
+			}
+			return faces;
 		}
 		/// <summary>
 		/// The outer bound first (the first bound when none is marked outer), then the others.
@@ -357,6 +375,7 @@ namespace ZenviNia.Ifc
 		internal IfcClosedShell() : base() { }
 		internal IfcClosedShell(DatabaseIfc db, IfcClosedShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
+		internal IfcClosedShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
 	}
 	[Serializable]
 	public class IfcOpenShell : IfcConnectedFaceSet, IfcShell
@@ -364,5 +383,6 @@ namespace ZenviNia.Ifc
 		internal IfcOpenShell() : base() { }
 		internal IfcOpenShell(DatabaseIfc db, IfcOpenShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcOpenShell(IEnumerable<IfcFace> faces) : base(faces) { }
+		internal IfcOpenShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
 	}
 }
