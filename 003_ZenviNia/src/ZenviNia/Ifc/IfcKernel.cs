@@ -612,6 +612,12 @@ namespace ZenviNia.Ifc
 		protected IfcRelationship() : base() { }
 		protected IfcRelationship(DatabaseIfc db) : base(db) { }
 		protected IfcRelationship(DatabaseIfc db, IfcRelationship r, DuplicateOptions options) : base(db, r, options) { }
+		/// <summary>
+		/// The elements the relationship holds, with their parts; none unless a relationship counts
+		/// its own.
+		/// </summary>
+		internal virtual int CountElements() { return 0; }
+		internal int CountTotal() { return CountElements(); }
 		internal static string writeSet(IEnumerable<BaseClassIfc> items) { return "(" + string.Join(",", items.Where(x => x != null).Select(x => "#" + x.StepId)) + ")"; }
 		internal static string writeLink(BaseClassIfc item) { return item == null ? "$" : "#" + item.StepId; }
 		internal static T link<T>(ConcurrentDictionary<int, BaseClassIfc> dictionary, int id) where T : class
