@@ -27,7 +27,7 @@ namespace ZenviNia.Ifc
         {
             base.RequestNodes(treeView, node);
             doBranch(FirstOperand, "First",  node);
-            doBranch(SecondOperand, "Second", node);
+            addNode(SecondOperand, "Second", node);
         }
         /// <summary>
         /// Operands are replaced by their resolved items. Each operand must be a representation

@@ -34,7 +34,7 @@ namespace ZenviNia.Ifc
 		public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
 		{
 			base.RequestNodes(treeView, node);
-			DisplayList(CfsFaces, "IFC CONNECTED FACE SET :CfsFaces", node, new variables() { mApp = true });
+			addNodes(CfsFaces, "IFC CONNECTED FACE SET :CfsFaces", node);
 		}
 		internal override IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext allRepresentationItems)
 		{

@@ -21,8 +21,8 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addIfcEntityNode(PointOnRelatingElement, "PointOnRelatingElement", node);
-            addIfcEntityNode(PointOnRelatedElement, "PointOnRelatedElement", node);
+            addNode(PointOnRelatingElement, "PointOnRelatingElement", node);
+            addNode(PointOnRelatedElement, "PointOnRelatedElement", node);
         }
 
         public IfcPointOrVertexPoint PointOnRelatingElement { get { return mPointOnRelatingElement; } set { mPointOnRelatingElement = value; } }

@@ -22,16 +22,16 @@ namespace ZenviNia.Ifc
 		{
 			base.RequestNodes(treeView, node);
 			if (mEdgeStart != null)
-				new TreeNodeIfc(treeView, node, EdgeStart, (int)TreeNodeLabelLocation.Edge, "EdgeStart");
+				addNode(EdgeStart, "EdgeStart", node);
 			if (mEdgeEnd != null)
-				new TreeNodeIfc(treeView, node, EdgeEnd, (int)TreeNodeLabelLocation.Edge, "EdgeEnd");
+				addNode(EdgeEnd, "EdgeEnd", node);
 			// The node's parent is left out so the loop being browsed from does not show up again
 			// under this edge.
 			List<IfcOrientedEdge> oes = mOfEdges.Where(x => x != node.Parent).ToList();
 			if (oes.Count == 1)
-				new TreeNodeIfc(treeView, node, oes[0], (int)TreeNodeLabelLocation.Edge, "Edge Loop");
+				addNode(oes[0], "Edge Loop", node);
 			else if (oes.Count > 1)
-				new TreeNodeList<IfcOrientedEdge>(treeView, node, oes, "Edge Loops");
+				addNodes(oes, "Edge Loops", node);
 		}
 		internal List<IfcOrientedEdge> mOfEdges = new List<IfcOrientedEdge>();
 

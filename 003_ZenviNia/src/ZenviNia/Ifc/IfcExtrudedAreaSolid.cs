@@ -26,7 +26,7 @@ namespace ZenviNia.Ifc
 		public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
 		{
 			base.RequestNodes(treeView, node);
-			append(ExtrudedDirection, "__", node);
+			addNode(ExtrudedDirection, "__", node);
 		}
 		public IfcDirection ExtrudedDirection
 		{

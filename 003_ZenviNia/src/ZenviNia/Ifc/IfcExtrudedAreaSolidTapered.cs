@@ -23,7 +23,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addChild(EndSweptArea, __.EndSweptArea, node);
+            addNode(EndSweptArea, __.EndSweptArea, node);
         }
         public IfcProfileDef EndSweptArea { get { return mEndSweptArea; } set { mEndSweptArea = value; } }
 

@@ -30,7 +30,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, ZenviNia.Forms.TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addItems(FbsmFaces, "FbsmFaces", node);
+            addNodes(FbsmFaces, "FbsmFaces", node);
         }
         internal override IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext context)
         {

@@ -30,8 +30,8 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, ZenviNia.Forms.TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addItem(Bound, StringTable.DecodeString(40773), node);
-            addItem(mBoundOf, StringTable.DecodeString(40783), node);
+            addNode(Bound, StringTable.DecodeString(40773), node);
+            addNode(mBoundOf, StringTable.DecodeString(40783), node);
         }
         #region Properties        
         public IfcLoop Bound 

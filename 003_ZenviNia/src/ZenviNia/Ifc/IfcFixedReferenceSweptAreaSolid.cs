@@ -24,7 +24,7 @@ namespace ZenviNia.Ifc
 		public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
 		{
 			base.RequestNodes(treeView, node);
-			addLoadChildNode(FixedReference, "FixedReference", node);
+			addNode(FixedReference, "FixedReference", node);
 		}
 		public IfcDirection FixedReference { get { return mFixedReference; } set { mFixedReference = value; } }
 		

@@ -24,7 +24,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            appendBaseClassIfc(Outer, "Outer", node);
+            addNode(Outer, "Outer", node);
         }
         public IfcClosedShell Outer { get { return mOuter; } set { mOuter = value; } }
         protected IfcManifoldSolidBrep() : base() { }
@@ -149,8 +149,8 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            appendBaseClassIfc(MappingSource, "MappingSource", node);
-            appendBaseClassIfc(MappingTarget, "MappingTarget", node);
+            addNode(MappingSource, "MappingSource", node);
+            addNode(MappingTarget, "MappingTarget", node);
         }
 
         internal override IfcRepresentationItem ResolveItem(IfcRoot.GeometryContext z)

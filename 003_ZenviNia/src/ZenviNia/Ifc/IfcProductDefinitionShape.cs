@@ -25,8 +25,8 @@ namespace ZenviNia.Ifc
         public override TreeNodeBaseIfc RequestRootNode(TreeNodeBaseIfc node, bool expand, string prefix) { return base.RequestRootNode(node, expand || mShapeOfProduct.Count > 0, prefix); }
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
-            addSeries(ShapeOfProduct, StringTable.DecodeString(42113), node);
-            addSeries(mHasShapeAspects, "HasShapeAspects", node);
+            addNodes(ShapeOfProduct, StringTable.DecodeString(42113), node);
+            addNodes(mHasShapeAspects, "HasShapeAspects", node);
             base.RequestNodes(treeView, node);
         }
         public SET<IfcProduct> ShapeOfProduct { get { return mShapeOfProduct; } }

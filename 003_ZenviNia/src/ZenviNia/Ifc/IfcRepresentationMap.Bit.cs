@@ -24,10 +24,10 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            createTreeNode(MappingOrigin, "Origin", node);
-            createTreeNode(MappedRepresentation, "Representation", node);
-            createNode(HasShapeAspects, "Shape Aspects", node);
-            createNode(MapUsage, "Mapped Items", node);
+            addNode(MappingOrigin, "Origin", node);
+            addNode(MappedRepresentation, "Representation", node);
+            addNodes(HasShapeAspects, "Shape Aspects", node);
+            addNodes(MapUsage, "Mapped Items", node);
         }
         #region Fields
         private IfcAxis2Placement mMappingOrigin;
@@ -151,8 +151,8 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> dictionary)
         {
             base.WriteXml(xml, host, dictionary);
-            xml.AppendChild((MappingOrigin as BaseClassIfc).makeNode(xml.OwnerDocument, "MappingOrigin", this, dictionary));
-            xml.AppendChild(MappedRepresentation.makeNode(xml.OwnerDocument, "MappedRepresentation", this, dictionary));
+            xml.AppendChild((MappingOrigin as BaseClassIfc).toXmlElement(xml.OwnerDocument, "MappingOrigin", this, dictionary));
+            xml.AppendChild(MappedRepresentation.toXmlElement(xml.OwnerDocument, "MappedRepresentation", this, dictionary));
         }
         internal override bool IsGeometricallyEqual(BaseClassIfc bc, double tol)
         {

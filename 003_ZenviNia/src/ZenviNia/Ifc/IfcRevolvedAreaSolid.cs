@@ -22,7 +22,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            CreateSubNode(Axis, "Axis", node);
+            addNode(Axis, "Axis", node);
         }
         internal IfcAxis1Placement mAxis = null;
         public IfcAxis1Placement Axis { get { return mAxis; } set { mAxis = value; } }

@@ -36,9 +36,9 @@ namespace ZenviNia.Ifc
 			// Older files keep their positions only in the obsolete list, so it is shown when the
 			// current one is empty.
 			if (CrossSectionPositions.Count > 0)
-				makeNodes(CrossSectionPositions, " Cross-Section Positions", node);
+				addNodes(CrossSectionPositions, " Cross-Section Positions", node);
 			else
-				makeNodes(mCrossSectionPositions_OBSOLETE, " Cross-Section Positions", node);
+				addNodes(mCrossSectionPositions_OBSOLETE, " Cross-Section Positions", node);
 		}
 		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions
 		{

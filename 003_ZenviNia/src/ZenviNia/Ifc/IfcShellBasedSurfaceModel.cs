@@ -25,7 +25,7 @@ namespace ZenviNia.Ifc
     public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
     {
       base.RequestNodes(treeView, node);
-      addNode(this.SbsmBoundary, "SbsmBoundary", node);
+      addNodes(this.SbsmBoundary, "SbsmBoundary", node);
     }
     internal override IfcRepresentationItem CreateTessellatedSet(IfcRoot.GeometryContext opt)
     {
