@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
 
+using Rhino.Geometry;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -47,6 +49,13 @@ namespace ZenviNia.Ifc
 		public IfcDuctSegment(DatabaseIfc db) : base(db) { }
 		public IfcDuctSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		public IfcDuctSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+		/// <summary>
+		/// Along a line, an arc, a curve or a polyline: the profile of the type swept along it.
+		/// </summary>
+		public IfcDuctSegment(IfcProduct host, IfcDuctSegmentType type, Line line, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, Vector3d.Unset, cardinalPoint, clippings, genData) { }
+		public IfcDuctSegment(IfcProduct host, IfcDuctSegmentType type, Arc arc, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, arc, Vector3d.Unset, cardinalPoint, clippings, genData) { }
+		public IfcDuctSegment(IfcProduct host, IfcDuctSegmentType type, Curve curve, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, curve, Vector3d.Unset, cardinalPoint, clippings, new IfcRepresentationItem.ConvertCurveOptions(host.Database), genData) { }
+		public IfcDuctSegment(IfcProduct host, IfcDuctSegmentType type, Polyline polyline, List<Plane> clippings, List<int> genData) : base(host, type, new PolylineCurve(polyline), Vector3d.Unset, IfcCardinalPointReference.MID, clippings, new IfcRepresentationItem.ConvertCurveOptions(host.Database), genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -98,6 +107,30 @@ namespace ZenviNia.Ifc
 		public IfcPipeSegment(DatabaseIfc db) : base(db) { }
 		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
+		internal IfcDistributionPort mSinkPort = null, mSourcePort = null;
+		/// <summary>
+		/// Along a line, an arc, a curve or a polyline in the system: the profile of the type swept
+		/// along it, with a sink port at its start and a source port at its end.
+		/// </summary>
+		public IfcPipeSegment(IfcProduct host, IfcPipeSegmentType type, IfcDistributionSystem system, Line line, IfcCardinalPointReference cardinalPoint, List<int> genData) : base(host, type, line, Vector3d.Unset, cardinalPoint, null, genData) { setPorts(system, line.To, genData); }
+		public IfcPipeSegment(IfcProduct host, IfcPipeSegmentType type, IfcDistributionSystem system, Arc arc, IfcCardinalPointReference cardinalPoint, List<int> genData) : base(host, type, arc, Vector3d.Unset, cardinalPoint, null, genData) { setPorts(system, arc.EndPoint, genData); }
+		public IfcPipeSegment(IfcProduct host, IfcPipeSegmentType type, IfcDistributionSystem system, Curve curve, IfcCardinalPointReference cardinalPoint, List<int> genData) : base(host, type, curve, Vector3d.Unset, cardinalPoint, null, new IfcRepresentationItem.ConvertCurveOptions(host.Database), genData) { setPorts(system, curve.PointAtEnd, genData); }
+		public IfcPipeSegment(IfcProduct host, IfcPipeSegmentType type, IfcDistributionSystem system, Polyline polyline, List<int> genData) : base(host, type, new PolylineCurve(polyline), Vector3d.Unset, IfcCardinalPointReference.MID, null, new IfcRepresentationItem.ConvertCurveOptions(host.Database), genData) { setPorts(system, polyline.Last, genData); }
+		private void setPorts(IfcDistributionSystem system, Point3d end, List<int> genData)
+		{
+			IfcDistributionSystemEnum systemType = IfcDistributionSystemEnum.NOTDEFINED;
+			if (system != null)
+			{
+				system.AssignObject(this);
+				systemType = system.PredefinedType;
+			}
+			Transform toLocal;
+			if (!PlacementTransform().TryGetInverse(out toLocal))
+				toLocal = Transform.Identity;
+			end.Transform(toLocal);
+			mSinkPort = new IfcDistributionPort(IfcFlowDirectionEnum.SINK, IfcDistributionPortTypeEnum.PIPE, systemType, this, new IfcAxis2Placement3D(mDatabase, Plane.WorldXY, genData), genData);
+			mSourcePort = new IfcDistributionPort(IfcFlowDirectionEnum.SOURCE, IfcDistributionPortTypeEnum.PIPE, systemType, this, new IfcAxis2Placement3D(mDatabase, new Plane(end, Vector3d.XAxis, Vector3d.YAxis), genData), genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -1123,6 +1123,10 @@ namespace ZenviNia.Ifc
 		internal IfcDistributionSystem(DatabaseIfc db, IfcDistributionSystem s, DuplicateOptions options) : base(db, s, options) { mLongName = s.mLongName; mPredefinedType = s.mPredefinedType; }
 		public IfcDistributionSystem(DatabaseIfc db, string name, IfcDistributionSystemEnum type) : base(db, name) { mPredefinedType = type; }
 		public IfcDistributionSystem(IfcSpatialElement e, string name, IfcDistributionSystemEnum type) : base(e, name) { mPredefinedType = type; }
+		/// <summary>
+		/// The first spatial element the system serves; null when it serves none.
+		/// </summary>
+		internal IfcProduct getIfcProduct() { return ServicesBuildings == null ? null : ServicesBuildings.RelatedBuildings.FirstOrDefault(); }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
