@@ -841,6 +841,40 @@ namespace ZenviNia.Ifc
 		#endregion
 
 		/// <summary>
+		/// An opening in the host at the location (bottom centre, X along the host, Z up), as wide
+		/// and high as given and through the host's thickness (its layers, or the width of its
+		/// extrusion); this element is placed at the location.
+		/// </summary>
+		protected IfcOpeningElement fillOpening(IfcElement host, Plane location, double width, double height, List<int> genData)
+		{
+			double thickness = 0;
+			IfcMaterialSelect material = host.MaterialSelect();
+			if (material is IfcMaterialLayerSetUsage usage)
+				thickness = usage.ForLayerSet.getThickness();
+			else if (material is IfcMaterialLayerSet layerSet)
+				thickness = layerSet.getThickness();
+			else if (host is IfcWall wall)
+			{
+				double wallHeight, offset;
+				bool success;
+				wall.widthOrthogonalExtrusion(out thickness, out wallHeight, out offset, out success, mDatabase.Tolerance);
+			}
+			IfcRectangleProfileDef profile = new IfcRectangleProfileDef(mDatabase, "", width, thickness);
+			genData.Add(profile.StepId);
+			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, height, genData);
+			genData.Add(extrusion.StepId);
+			IfcShapeRepresentation sr = new IfcShapeRepresentation(extrusion);
+			genData.Add(sr.StepId);
+			IfcOpeningElement opening = new IfcOpeningElement(host, host.RelativePlacement(location, genData), new IfcProductDefinitionShape(sr));
+			genData.Add(opening.StepId);
+			IfcObjectPlacement placement = ObjectPlacement;
+			IfcProduct container = getHost();
+			ObjectPlacement = container == null ? new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, location, genData), genData) : container.RelativePlacement(location, genData);
+			if (placement != null && placement.mPlacesObject.Count == 0)
+				placement.Dispose(true);
+			return opening;
+		}
+		/// <summary>
 		/// Voids this element by the opening; the opening is placed relative to this element when it
 		/// has no placement.
 		/// </summary>

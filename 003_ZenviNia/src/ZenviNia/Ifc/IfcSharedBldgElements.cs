@@ -257,6 +257,27 @@ namespace ZenviNia.Ifc
 		public IfcWall(DatabaseIfc db) : base(db) { }
 		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
+		/// For a wall extruded from a rectangle: its width (the rectangle across the axis), its
+		/// height (the depth of the extrusion) and the offset of the rectangle's centre from the
+		/// axis. Null for any other shape.
+		/// </summary>
+		public IfcExtrudedAreaSolid widthOrthogonalExtrusion(out double width, out double height, out double offsetFromReferenceLine, out bool success, double tol)
+		{
+			width = height = offsetFromReferenceLine = 0;
+			success = false;
+			IfcShapeModel body = Representation == null ? null : Representation.bodyShape();
+			IfcExtrudedAreaSolid extrusion = body == null ? null : body.Items.OfType<IfcExtrudedAreaSolid>().FirstOrDefault();
+			IfcRectangleProfileDef rectangle = extrusion == null ? null : extrusion.SweptArea as IfcRectangleProfileDef;
+			if (rectangle == null)
+				return null;
+			width = rectangle.YDim;
+			height = extrusion.Depth;
+			if (extrusion.Position != null)
+				offsetFromReferenceLine = extrusion.Position.LocationPoint.Y;
+			success = width > tol && height > tol;
+			return extrusion;
+		}
+		/// <summary>
 		/// A wall from its planar outline (a closed curve in a vertical plane): the outline extruded
 		/// by the thickness of the type's layers, moved by the offset along its normal, on the side
 		/// of the normal unless reversed.
@@ -711,6 +732,20 @@ namespace ZenviNia.Ifc
 		internal IfcDoorStandardCase(DatabaseIfc db, IfcDoorStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcDoorStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcDoorStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// In an opening of the host (a wall) at the location (its bottom centre on the host's middle,
+		/// X along the host, Z up): the opening, as wide and high as this and through the host's
+		/// thickness, is filled by this, placed at the location in the host's container.
+		/// </summary>
+		public IfcDoorStandardCase(IfcElement host, IfcDoorType type, double overallHeight, double overallWidth, Plane location, List<int> genData) : base(host.getHost() ?? (IfcObjectDefinition)host, null, null)
+		{
+			if (type != null)
+				setRelatingType(type);
+			OverallHeight = overallHeight;
+			OverallWidth = overallWidth;
+			IfcOpeningElement opening = fillOpening(host, location, overallWidth, overallHeight, genData);
+			genData.Add(new IfcRelFillsElement(opening, this).StepId);
+		}
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcDoor" : base.StepClassName; } }
 	}
@@ -764,6 +799,20 @@ namespace ZenviNia.Ifc
 		internal IfcWindowStandardCase(DatabaseIfc db, IfcWindowStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcWindowStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcWindowStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// In an opening of the host (a wall) at the location (its bottom centre on the host's middle,
+		/// X along the host, Z up): the opening, as wide and high as this and through the host's
+		/// thickness, is filled by this, placed at the location in the host's container.
+		/// </summary>
+		public IfcWindowStandardCase(IfcElement host, IfcWindowType type, double overallHeight, double overallWidth, Plane location, List<int> genData) : base(host.getHost() ?? (IfcObjectDefinition)host, null, null)
+		{
+			if (type != null)
+				setRelatingType(type);
+			OverallHeight = overallHeight;
+			OverallWidth = overallWidth;
+			IfcOpeningElement opening = fillOpening(host, location, overallWidth, overallHeight, genData);
+			genData.Add(new IfcRelFillsElement(opening, this).StepId);
+		}
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcWindow" : base.StepClassName; } }
 	}
