@@ -91,7 +91,12 @@ namespace ZenviNia.Ifc
 		public IfcLinearPlacement(IfcObjectPlacement relativeTo, IfcAxis2PlacementLinear placement) : base(placement.Database) { PlacementRelTo = relativeTo; mRelativePlacement = placement; }
 		protected override Transform RelativeTransform() { return mCartesianPosition == null ? Rhino.Geometry.Transform.Identity : mCartesianPosition.Transform(); }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId + "," + GeometryStep.Link(mCartesianPosition); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId + "," + GeometryStep.Link(mCartesianPosition);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);

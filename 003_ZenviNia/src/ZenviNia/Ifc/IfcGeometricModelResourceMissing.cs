@@ -203,7 +203,7 @@ namespace ZenviNia.Ifc
 		internal IfcAdvancedBrepWithVoids() : base() { }
 		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, IfcAdvancedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAdvancedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { string s = base.BuildStringSTEP(release); return s == null ? null : s + "," + GeometryStep.Links(mVoids); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release) + "," + GeometryStep.Links(mVoids); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -400,7 +400,12 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, IEnumerable<int> coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, params int[] coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Ints(mCoordIndex); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return GeometryStep.Ints(mCoordIndex);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mCoordIndex = ParserSTEP.StripListInt(str, ref pos, len);
@@ -414,7 +419,12 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFaceWithVoids() : base() { }
 		internal IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IfcIndexedPolygonalFaceWithVoids f, DuplicateOptions options) : base(db, f, options) { mInnerCoordIndices.AddRange(f.mInnerCoordIndices.Select(x => x.ToList())); }
 		public IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IEnumerable<int> coordIndex, IEnumerable<IEnumerable<int>> innerCoordIndices) : base(db, coordIndex) { mInnerCoordIndices.AddRange(innerCoordIndices.Select(x => x.ToList())); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",(" + string.Join(",", mInnerCoordIndices.Select(x => GeometryStep.Ints(x))) + ")"; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + ",(" + string.Join(",", mInnerCoordIndices.Select(x => GeometryStep.Ints(x))) + ")";
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -472,6 +482,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return base.BuildStringSTEP(release) + "," + (mNormals.Count == 0 ? "$" : "(" + string.Join(",", mNormals.Select(x => "(" + ParserSTEP.DoubleToString(x.Item1) + "," + ParserSTEP.DoubleToString(x.Item2) + "," + ParserSTEP.DoubleToString(x.Item3) + ")")) + ")") + "," +
 				GeometryStep.Logical(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
 		}
@@ -496,7 +508,12 @@ namespace ZenviNia.Ifc
 		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Logical(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex)); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Logical(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);

@@ -16,6 +16,10 @@ namespace ZenviNia.Ifc
 		Plane Plane();
 		Transform Transform();
 	}
+	/// <summary>
+	/// A LOGICAL value of EXPRESS (.T., .F. or .U.).
+	/// </summary>
+	public enum IfcLogicalEnum { FALSE, TRUE, UNKNOWN };
 	public enum IfcTransitionCode { DISCONTINUOUS, CONTINUOUS, CONTSAMEGRADIENT, CONTSAMEGRADIENTSAMECURVATURE };
 	public enum IfcTrimmingPreference { CARTESIAN, PARAMETER, UNSPECIFIED };
 	public enum IfcBSplineCurveForm { POLYLINE_FORM, CIRCULAR_ARC, ELLIPTIC_ARC, PARABOLIC_ARC, HYPERBOLIC_ARC, UNSPECIFIED };
@@ -139,6 +143,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + ")")) + ")" +
 				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
 		}
@@ -165,6 +171,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + "," + formatLength(x.Item3) + ")")) + ")" +
 				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
 		}
@@ -439,7 +447,12 @@ namespace ZenviNia.Ifc
 			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
 		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -794,7 +807,12 @@ namespace ZenviNia.Ifc
 		internal IfcClothoid() : base() { }
 		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
 		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mClothoidConstant); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mClothoidConstant);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -869,6 +887,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.Logical(mSelfIntersect);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1104,6 +1124,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mPlacement.StepId + ",IFCLENGTHMEASURE(" + formatLength(mSegmentStart) + "),IFCLENGTHMEASURE(" + formatLength(mSegmentLength) + "),#" + mParentCurve.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1209,7 +1231,12 @@ namespace ZenviNia.Ifc
 			tangent.Unitize();
 			return new Plane(location, Vector3d.CrossProduct(Vector3d.ZAxis, horizontal), Vector3d.ZAxis);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1230,7 +1257,12 @@ namespace ZenviNia.Ifc
 		internal IfcSegmentedReferenceCurve() : base() { }
 		internal IfcSegmentedReferenceCurve(DatabaseIfc db, IfcSegmentedReferenceCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcSegmentedReferenceCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1316,6 +1348,8 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mKnotMultiplicities) + "," + GeometryStep.Doubles(mKnots) + "," + GeometryStep.Enum(mKnotSpec);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1335,7 +1369,12 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineCurveWithKnots(DatabaseIfc db, IfcRationalBSplineCurveWithKnots c, DuplicateOptions options) : base(db, c, options) { mWeightsData.AddRange(c.mWeightsData); }
 		public IfcRationalBSplineCurveWithKnots(int degree, IEnumerable<IfcCartesianPoint> controlPoints, IEnumerable<int> multiplicities, IEnumerable<double> knots, IfcKnotType knotSpec, IEnumerable<double> weights)
 			: base(degree, controlPoints, multiplicities, knots, knotSpec) { mWeightsData.AddRange(weights); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Doubles(mWeightsData); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Doubles(mWeightsData);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1369,6 +1408,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
 			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," +
 				ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal) + ",#" + mBasisCurve.StepId;
 		}
@@ -1405,7 +1446,12 @@ namespace ZenviNia.Ifc
 		internal IfcOffsetCurveByDistances() : base() { }
 		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
 		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1454,7 +1500,12 @@ namespace ZenviNia.Ifc
 		internal IfcCylindricalSurface() : base() { }
 		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1469,7 +1520,12 @@ namespace ZenviNia.Ifc
 		internal IfcSphericalSurface() : base() { }
 		internal IfcSphericalSurface(DatabaseIfc db, IfcSphericalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphericalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1485,7 +1541,12 @@ namespace ZenviNia.Ifc
 		internal IfcToroidalSurface() : base() { }
 		internal IfcToroidalSurface(DatabaseIfc db, IfcToroidalSurface s, DuplicateOptions options) : base(db, s, options) { mMajorRadius = s.mMajorRadius; mMinorRadius = s.mMinorRadius; }
 		public IfcToroidalSurface(IfcAxis2Placement3D position, double majorRadius, double minorRadius) : base(position) { mMajorRadius = majorRadius; mMinorRadius = minorRadius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mMajorRadius) + "," + formatLength(mMinorRadius); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mMajorRadius) + "," + formatLength(mMinorRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1659,6 +1720,8 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mUMultiplicities) + "," + GeometryStep.Ints(mVMultiplicities) + "," + GeometryStep.Doubles(mUKnots) + "," + GeometryStep.Doubles(mVKnots) + "," + GeometryStep.Enum(mKnotSpec);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1680,7 +1743,12 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",(" + string.Join(",", mWeightsData.Select(x => GeometryStep.Doubles(x))) + ")"; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + ",(" + string.Join(",", mWeightsData.Select(x => GeometryStep.Doubles(x))) + ")";
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1712,7 +1780,12 @@ namespace ZenviNia.Ifc
 			mCrossSectionPositions.AddRange(positions);
 			mCrossSections.AddRange(crossSections);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
@@ -1759,6 +1832,7 @@ namespace ZenviNia.Ifc
 			Point3d start = mStartPoint.Location;
 			return new LineCurve(start, start + new Vector3d(Math.Cos(mStartDirection), Math.Sin(mStartDirection), 0) * mSegmentLength);
 		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3 ? null : base.BuildStringSTEP(release); }
 	}
 	[Serializable]
 	public class IfcCircularArcSegment2D : IfcCurveSegment2D
@@ -1784,7 +1858,12 @@ namespace ZenviNia.Ifc
 			Plane plane = new Plane(centre, x, mIsCCW ? tangent : -tangent);
 			return new ArcCurve(new Arc(new Circle(plane, mRadius), new Interval(0, mSegmentLength / mRadius)));
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius) + "," + ParserSTEP.BoolToString(mIsCCW); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius) + "," + ParserSTEP.BoolToString(mIsCCW);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1823,6 +1902,8 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3)
+				return null;
 			return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mStartRadius) + "," + ParserSTEP.DoubleOptionalToString(mEndRadius) + "," +
 				ParserSTEP.BoolToString(mIsStartRadiusCCW) + "," + ParserSTEP.BoolToString(mIsEndRadiusCCW) + "," + GeometryStep.Enum(mTransitionCurveType);
 		}

@@ -88,8 +88,11 @@ namespace ZenviNia.Ifc
 		public IfcAxis2Placement2D Position { get { return mPosition; } set { mPosition = value; } }
 
 		protected IfcParameterizedProfileDef() : base() { }
-		protected IfcParameterizedProfileDef(DatabaseIfc db, string name) : base(db, name) { }
-		protected IfcParameterizedProfileDef(DatabaseIfc db, string name, List<int> addedEntities) : base(db, name, addedEntities) { }
+		/// <summary>
+		/// IFC2x3 requires a position, so the profile is placed at the origin there.
+		/// </summary>
+		protected IfcParameterizedProfileDef(DatabaseIfc db, string name) : base(db, name) { if (db.Release < ReleaseVersion.IFC4) mPosition = db.Factory.Origin2dPlace; }
+		protected IfcParameterizedProfileDef(DatabaseIfc db, string name, List<int> addedEntities) : base(db, name, addedEntities) { if (db.Release < ReleaseVersion.IFC4) mPosition = db.Factory.Origin2dPlace; }
 		protected IfcParameterizedProfileDef(DatabaseIfc db, IfcParameterizedProfileDef p, DuplicateOptions options) : base(db, p, options) { if (p.mPosition != null) mPosition = db.Factory.Duplicate(p.mPosition, options); }
 		/// <summary>
 		/// The placement of the profile in the xy plane.
@@ -652,6 +655,8 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
 			return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mHorizontalWidths) + "," + GeometryStep.Doubles(mWidths) + "," + GeometryStep.Doubles(mSlopes) + "," +
 				(mTags.Count == 0 ? "$" : "(" + string.Join(",", mTags.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")") + "," + GeometryStep.Link(mOffsetPoint);
 		}
