@@ -208,6 +208,14 @@ namespace ZenviNia.Ifc
 		internal IfcCableSegmentType() : base() { }
 		internal IfcCableSegmentType(DatabaseIfc db, IfcCableSegmentType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcCableSegmentType(DatabaseIfc db, string name, IfcCableSegmentTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The type with its profile set as material.
+		/// </summary>
+		public IfcCableSegmentType(DatabaseIfc db, string name, IfcMaterialProfileSet profileSet, IfcCableSegmentTypeEnum predefinedType) : this(db, name, predefinedType)
+		{
+			if (profileSet != null)
+				SetMaterial(profileSet);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

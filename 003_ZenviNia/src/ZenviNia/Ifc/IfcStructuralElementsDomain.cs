@@ -31,6 +31,10 @@ namespace ZenviNia.Ifc
 		internal IfcFooting(DatabaseIfc db, IfcFooting e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcFooting(DatabaseIfc db) : base(db) { }
 		public IfcFooting(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A strip footing along the line: the profile of its type swept along it (see IfcElement).
+		/// </summary>
+		public IfcFooting(IfcObjectDefinition host, IfcFootingType type, Line line, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, List<int> genData) : base(host, type, line, orient, cardinalPoint, clippings, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
