@@ -181,6 +181,34 @@ namespace ZenviNia.Ifc
 		internal IfcReinforcingBar(DatabaseIfc db, IfcReinforcingBar e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcReinforcingBar(DatabaseIfc db) : base(db) { }
 		public IfcReinforcingBar(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// Bars along the curves (world coordinates), each a disk of the nominal diameter swept
+		/// along its curve, placed at the host's origin.
+		/// </summary>
+		public IfcReinforcingBar(IfcProduct host, double nominalDiameter, double crossSectionArea, double barLength, IEnumerable<Curve> curves, IfcReinforcingBarRoleEnum barRole, IfcReinforcingBarSurfaceEnum barSurface, List<int> genData) : base(host, null, null)
+		{
+			mNominalDiameter = nominalDiameter;
+			mCrossSectionArea = crossSectionArea;
+			mBarLength = barLength;
+			mBarRole = barRole;
+			BarSurface = barSurface;
+			Transform toLocal;
+			if (!PlacementTransform().TryGetInverse(out toLocal))
+				toLocal = Transform.Identity;
+			List<IfcRepresentationItem> items = new List<IfcRepresentationItem>();
+			foreach (Curve curve in curves)
+			{
+				Curve local = curve.DuplicateCurve();
+				local.Transform(toLocal);
+				IfcSweptDiskSolid solid = new IfcSweptDiskSolid(mDatabase, local, nominalDiameter / 2, 0, genData);
+				genData.Add(solid.StepId);
+				items.Add(solid);
+			}
+			IfcShapeRepresentation sr = new IfcShapeRepresentation(items);
+			genData.Add(sr.StepId);
+			Representation = new IfcProductDefinitionShape(sr);
+			genData.Add(Representation.StepId);
+		}
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
 		private IfcReinforcingBarRoleEnum mBarRole = IfcReinforcingBarRoleEnum.NOTDEFINED;
