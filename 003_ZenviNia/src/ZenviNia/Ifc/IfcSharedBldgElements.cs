@@ -240,6 +240,25 @@ namespace ZenviNia.Ifc
 		internal IfcPlateStandardCase(DatabaseIfc db, IfcPlateStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcPlateStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcPlateStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face, its normal towards guidance when set):
+		/// the boundary extruded by the thickness of the type's layers on the side of its normal,
+		/// moved back by half the thickness given when aligned on the centre. Each plane clips it.
+		/// </summary>
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Curve boundary, double thickness, bool alignCentre, Vector3d guidance, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, alignCentre ? -thickness / 2 : 0, "Plate", options, genData, ref pln);
+			setStandardCase(profile, type, 0, true, pln, clippings, genData);
+		}
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Brep face, double thickness, bool alignCentre, Vector3d guidance, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, alignCentre ? -thickness / 2 : 0, "Plate", options, guidance, genData, ref pln);
+			setStandardCase(profile, type, 0, true, pln, clippings, genData);
+		}
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Curve boundary, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : this(host, type, boundary, 0, false, Vector3d.Unset, clippings, options, genData) { }
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Brep face, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : this(host, type, face, 0, false, Vector3d.Unset, clippings, options, genData) { }
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcPlate" : base.StepClassName; } }
 	}
