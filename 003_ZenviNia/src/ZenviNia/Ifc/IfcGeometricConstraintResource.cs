@@ -12,7 +12,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract class IfcObjectPlacement : BaseClassIfc
 	{
-		internal IfcObjectPlacement mPlacementRelTo = null; // IFC4: on IfcObjectPlacement, IFC2x3: on IfcLocalPlacement
+		internal IfcObjectPlacement mPlacementRelTo = null; // on IfcObjectPlacement from IFC4X3, on its kinds before
 		internal SET<IfcProduct> mPlacesObject = new SET<IfcProduct>();
 		internal SET<IfcObjectPlacement> mReferencedByPlacements = new SET<IfcObjectPlacement>();
 		public IfcObjectPlacement PlacementRelTo
@@ -123,11 +123,11 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return (release < ReleaseVersion.IFC4 ? "" : GeometryStep.Link(mPlacementRelTo) + ",") + "#" + mPlacementLocation.StepId + "," + GeometryStep.Link(mPlacementRefDirection);
+			return (release < ReleaseVersion.IFC4X3 ? "" : GeometryStep.Link(mPlacementRelTo) + ",") + "#" + mPlacementLocation.StepId + "," + GeometryStep.Link(mPlacementRefDirection);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			if (release >= ReleaseVersion.IFC4)
+			if (release >= ReleaseVersion.IFC4X3)
 				PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
 			mPlacementLocation = GeometryStep.Link<BaseClassIfc>(str, ref pos, len, dictionary);
 			mPlacementRefDirection = GeometryStep.Link<BaseClassIfc>(str, ref pos, len, dictionary);

@@ -23,6 +23,7 @@ namespace ZenviNia.Ifc
 		internal SET<IfcRepresentation<IfcRepresentationItem>> mRepresentationsInContext = new SET<IfcRepresentation<IfcRepresentationItem>>();
 		public string ContextIdentifier { get { return mContextIdentifier; } set { mContextIdentifier = value == null ? "" : value; } }
 		public string ContextType { get { return mContextType; } set { mContextType = value == null ? "" : value; } }
+		public SET<IfcRepresentation<IfcRepresentationItem>> RepresentationsInContext { get { return mRepresentationsInContext; } }
 
 		protected IfcRepresentationContext() : base() { }
 		protected IfcRepresentationContext(DatabaseIfc db) : base(db) { }
