@@ -10,15 +10,12 @@ namespace Rhino.Geometry
 	public enum CurveOrientation { Undefined = 0, Clockwise = -1, CounterClockwise = 1 }
 	public enum PointContainment { Unset, Inside, Outside, Coincident }
 	public enum CurveEnd { None = 0, Start = 1, End = 2, Both = 3 }
-	public enum CurveKnotStyle { Uniform = 0, Chord = 1, ChordSquareRoot = 2, UniformPeriodic = 3, ChordPeriodic = 4, ChordSquareRootPeriodic = 5 }
-	public enum CurveOffsetCornerStyle { None = 0, Sharp = 1, Round = 2, Smooth = 3, Chamfer = 4 }
 
 	[Serializable]
 	public abstract class Curve : GeometryBase
 	{
 		public override ObjectType ObjectType => ObjectType.Curve;
 		public abstract Interval Domain { get; set; }
-		public virtual int Dimension => 3;
 		public virtual int Degree => 1;
 		public virtual int SpanCount => 1;
 		public abstract Point3d PointAt(double t);
@@ -79,6 +76,7 @@ namespace Rhino.Geometry
 			for (int i = 1; i < p.Length; i++) l += p[i - 1].DistanceTo(p[i]);
 			return l;
 		}
+		public double GetLength(Interval subdomain) { Curve c = Trim(subdomain); return c == null ? 0 : c.GetLength(); }
 		public bool NormalizedLengthParameter(double s, out double t)
 		{
 			t = RhinoMath.UnsetValue;
@@ -217,8 +215,6 @@ namespace Rhino.Geometry
 			return r.ToArray();
 		}
 		public virtual Curve Extend(CurveEnd side, double length, CurveExtensionStyle style) { return null; }
-		public Curve[] Offset(Plane plane, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
-		public Curve[] Offset(Point3d directionPoint, Vector3d normal, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
 		public virtual Curve[] DuplicateSegments() { return new Curve[] { DuplicateCurve() }; }
 		public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
 		public virtual Plane PlaneAt(double t) { return Plane.Unset; }
@@ -304,6 +300,10 @@ namespace Rhino.Geometry
 						break;
 					}
 				}
+				// A chain that comes back to its start within the tolerance is closed exactly.
+				Point3d first = chain[0].PointAtStart;
+				if (first.DistanceTo(chain[chain.Count - 1].PointAtEnd) <= joinTolerance && (chain.Count > 1 || chain[0].GetLength() > 2 * joinTolerance))
+					chain[chain.Count - 1].SetEndPoint(first);
 				if (chain.Count == 1) { result.Add(chain[0]); continue; }
 				PolyCurve pc = new PolyCurve();
 				foreach (Curve c in chain) pc.Append(c);

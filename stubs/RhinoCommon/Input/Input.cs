@@ -17,8 +17,15 @@ namespace Rhino.Input
 
 	internal static class ScriptQueue
 	{
-		static readonly Queue<string> s_words = new Queue<string>();
-		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
+		static Queue<string> s_words = new Queue<string>();
+		// Starts a queue of its own for a script and hands back the one it replaces.
+		internal static Queue<string> Begin(IEnumerable<string> words)
+		{
+			Queue<string> outer = s_words;
+			s_words = new Queue<string>(words);
+			return outer;
+		}
+		internal static void End(Queue<string> outer) { s_words = outer; }
 		internal static bool TryNext(out string word)
 		{
 			if (s_words.Count == 0) { word = null; return false; }
@@ -157,12 +164,8 @@ namespace Rhino.Input.Custom
 		public GetResult Result() { return LastResult; }
 		public Commands.Result CommandResult()
 		{
-			switch (LastResult)
-			{
-				case GetResult.Cancel: case GetResult.NoResult: return Commands.Result.Cancel;
-				case GetResult.Nothing: return Commands.Result.Nothing;
-				default: return Commands.Result.Success;
-			}
+			// An accepted Enter (Nothing) is a valid answer, as any other but a cancel.
+			return LastResult == GetResult.Cancel || LastResult == GetResult.NoResult ? Commands.Result.Cancel : Commands.Result.Success;
 		}
 		protected GetResult LastResult { get; set; } = GetResult.NoResult;
 		CommandLineOption NewOption(string englishName)
@@ -279,14 +282,13 @@ namespace Rhino.Input.Custom
 	public class GetString : GetBaseClass
 	{
 		public GetString() { AcceptString(true); }
-		public void SetDefaultString(string defaultValue) { m_default = defaultValue; }
-		string m_default;
+		// The default is shown in the prompt only; Enter answers Nothing with an empty string.
+		public void SetDefaultString(string defaultValue) { }
 		public GetResult Get()
 		{
 			string w;
-			GetResult r = Next(out w);
-			if (r == GetResult.Nothing && m_default != null) m_stringResult = m_default;
-			return r;
+			m_stringResult = "";
+			return Next(out w);
 		}
 	}
 
