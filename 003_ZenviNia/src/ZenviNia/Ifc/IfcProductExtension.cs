@@ -140,6 +140,63 @@ namespace ZenviNia.Ifc
 			return new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData), genData);
 		}
 		/// <summary>
+		/// The solid of the product's body in world coordinates: its items' solids joined; null
+		/// without a body or when they do not join into one.
+		/// </summary>
+		internal Brep GenerateBrep(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null)
+				return null;
+			List<Brep> breps = new List<Brep>();
+			foreach (IfcRepresentationItem item in body.Items)
+			{
+				Brep b = item.getBrep(options, cache);
+				if (b != null)
+					breps.Add(b);
+			}
+			Brep result = null;
+			if (breps.Count == 1)
+				result = breps[0];
+			else if (breps.Count > 1)
+			{
+				Brep[] joined = Brep.JoinBreps(breps, mDatabase.Tolerance);
+				if (joined != null && joined.Length == 1)
+					result = joined[0];
+			}
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
+		/// Moves the product into the innermost candidate that contains it (or that it intersects,
+		/// as its requirement says); a product that none takes is added to unhosted.
+		/// </summary>
+		internal void DetectSpatialHost(IEnumerable<IfcSpatialElement.SpatialHostCandidate> candidates, Func<IfcProduct, IfcSpatialElement.SpatialHostDetectRequirement> requirement, bool brepBool, double tol, ref List<IfcProduct> unhosted)
+		{
+			IfcSpatialElement.SpatialHostDetectRequirement required = requirement(this);
+			if (required == IfcSpatialElement.SpatialHostDetectRequirement.Ignore)
+				return;
+			Brep brep = GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			BoundingBox box = brep == null ? BoundingBox.Empty : brep.GetBoundingBox(brepBool);
+			Point3d origin = Point3d.Origin;
+			origin.Transform(PlacementTransform());
+			Point3d[] points = brep == null ? new Point3d[] { origin } : box.GetCorners();
+			IfcSpatialElement.SpatialHostCandidate host = null;
+			// Candidates run from the outer elements to the inner, so the last that takes the
+			// product is the innermost.
+			foreach (IfcSpatialElement.SpatialHostCandidate candidate in candidates)
+			{
+				bool taken = required == IfcSpatialElement.SpatialHostDetectRequirement.Contained ? candidate.ContainsAll(Box.Unset, points, tol) : candidate.IntersectsOrContains(Box.Unset, points, brep, box, tol);
+				if (taken)
+					host = candidate;
+			}
+			if (host == null)
+				unhosted.Add(this);
+			else if (mContainedInStructure == null || mContainedInStructure.RelatingStructure != host.co)
+				host.co.AddElement(this);
+		}
+		/// <summary>
 		/// This product and the products aggregated below it, counted.
 		/// </summary>
 		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }
