@@ -227,6 +227,25 @@ namespace ZenviNia.Ifc
 			return null;
 		}
 		/// <summary>
+		/// The property set of the name that defines this object; null when there is none.
+		/// </summary>
+		public virtual IfcPropertySetDefinition FindPropertySet(string name) { return null; }
+		/// <summary>
+		/// The property of the name in the property sets that define this object; null when there is
+		/// none.
+		/// </summary>
+		public IfcProperty FindProperty(string name)
+		{
+			foreach (IfcPropertySet pset in propertySets().OfType<IfcPropertySet>())
+			{
+				IfcProperty property = pset.FindProperty(name);
+				if (property != null)
+					return property;
+			}
+			return null;
+		}
+		internal virtual IEnumerable<IfcPropertySetDefinition> propertySets() { return new List<IfcPropertySetDefinition>(); }
+		/// <summary>
 		/// The products directly below this object: aggregated and nested, and those contained in
 		/// it when it is a spatial element.
 		/// </summary>
@@ -332,6 +351,25 @@ namespace ZenviNia.Ifc
 				if (rel.RelatingPropertyDefinition.Contains(pset))
 					return;
 			new IfcRelDefinesByProperties(this, pset);
+		}
+		/// <summary>
+		/// The property set of the name defining this object, else (when inherited) its type's.
+		/// </summary>
+		public IfcPropertySetDefinition FindPropertySet(string name, bool inherited)
+		{
+			IfcPropertySetDefinition pset = mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition).FirstOrDefault(x => string.Compare(x.Name, name) == 0);
+			if (pset != null || !inherited || mIsTypedBy == null || mIsTypedBy.RelatingType == null)
+				return pset;
+			return mIsTypedBy.RelatingType.FindPropertySet(name);
+		}
+		public override IfcPropertySetDefinition FindPropertySet(string name) { return FindPropertySet(name, true); }
+		/// <summary>
+		/// The property sets defining this object, then those of its type.
+		/// </summary>
+		internal override IEnumerable<IfcPropertySetDefinition> propertySets()
+		{
+			IEnumerable<IfcPropertySetDefinition> psets = mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition);
+			return mIsTypedBy == null || mIsTypedBy.RelatingType == null ? psets : psets.Concat(mIsTypedBy.RelatingType.propertySets());
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -504,6 +542,8 @@ namespace ZenviNia.Ifc
 				mHasPropertySets.Add(db.Factory.Duplicate(pset, options));
 		}
 		public void AddPropertySet(IfcPropertySetDefinition pset) { if (!mHasPropertySets.Contains(pset)) mHasPropertySets.Add(pset); }
+		public override IfcPropertySetDefinition FindPropertySet(string name) { return mHasPropertySets.FirstOrDefault(x => string.Compare(x.Name, name) == 0); }
+		internal override IEnumerable<IfcPropertySetDefinition> propertySets() { return mHasPropertySets; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

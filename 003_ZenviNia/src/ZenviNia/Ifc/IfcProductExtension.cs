@@ -1181,7 +1181,7 @@ namespace ZenviNia.Ifc
 		public IfcBuiltSystem(IfcSpatialElement e, string name) : base(e, name) { }
 		public IfcBuiltSystem(IfcSpatialElement e, string name, IfcBuiltSystemTypeEnum type) : base(e, name) { mPredefinedType = type; }
 
-		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? (mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : "IfcBuildingSystem") : base.StepClassName; } }
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcSystem" : (release < ReleaseVersion.IFC4X3 ? "IfcBuildingSystem" : "IfcBuiltSystem"); } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1200,6 +1200,16 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBuiltSystemTypeEnum.NOTDEFINED);
 			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
+	}
+
+	/// <summary>
+	/// The IFC4 building system read from file: a built system.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBuildingSystem : IfcBuiltSystem
+	{
+		internal IfcBuildingSystem() : base() { }
+		internal IfcBuildingSystem(DatabaseIfc db, IfcBuildingSystem s, DuplicateOptions options) : base(db, s, options) { }
 	}
 
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
