@@ -557,10 +557,14 @@ namespace ZenviNia.Ifc
 		public IfcSpatialZone(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcSpatialZone(host, Name); }
 
+		/// <summary>
+		/// IFC2x3 has no spatial zone and writes an internal space.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpace" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return null;
+				return base.BuildStringSTEP(release) + ",.ELEMENT.,.INTERNAL.,$";
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcSpatialZoneTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -583,10 +587,14 @@ namespace ZenviNia.Ifc
 		public IfcExternalSpatialElement(IfcSpatialElement host, string name) : base(host, name) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcExternalSpatialElement(host, Name); }
 
+		/// <summary>
+		/// IFC2x3 has no external spatial element and writes an external space.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpace" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return null;
+				return base.BuildStringSTEP(release) + ",.ELEMENT.,.EXTERNAL.,$";
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcExternalSpatialElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)

@@ -1430,12 +1430,12 @@ namespace ZenviNia.Ifc
 		}
 	}
 	/// <summary>
-	/// Furnishing element: furniture and system furniture.
+	/// Furnishing element: furniture and system furniture; IFC2x3 writes each kind as this class.
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcFurnishingElement : IfcElement
+	public partial class IfcFurnishingElement : IfcElement
 	{
-		protected IfcFurnishingElement() : base() { }
+		internal IfcFurnishingElement() : base() { }
 		protected IfcFurnishingElement(DatabaseIfc db) : base(db) { }
 		protected IfcFurnishingElement(DatabaseIfc db, IfcFurnishingElement e, DuplicateOptions options) : base(db, e, options) { }
 		protected IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
@@ -1675,7 +1675,7 @@ namespace ZenviNia.Ifc
 		public IfcElectricalElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",.NOTDEFINED."); }
 	}
 	/// <summary>
 	/// IFC2x3 equipment element, read from IFC2x3 files; later releases write a proxy.
@@ -1689,7 +1689,7 @@ namespace ZenviNia.Ifc
 		public IfcEquipmentElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",.NOTDEFINED."); }
 	}
 	#endregion
 }

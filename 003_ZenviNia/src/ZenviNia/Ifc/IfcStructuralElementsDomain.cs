@@ -350,7 +350,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
-				return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",.NOTDEFINED.");
+				return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$");
 			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
