@@ -353,6 +353,19 @@ namespace ZenviNia.Ifc
 			new IfcRelDefinesByProperties(this, pset);
 		}
 		/// <summary>
+		/// A copy of this object in a new database with the settings of this one (with what it
+		/// holds when downstream), e.g. to measure its size.
+		/// </summary>
+		internal IfcObject CloneToNewDatabase(bool downstream)
+		{
+			DatabaseIfc db = new DatabaseIfc(mDatabase);
+			return db.Factory.Duplicate(this, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream });
+		}
+		/// <summary>
+		/// The object's class and name with a size in kilobytes, for size summaries.
+		/// </summary>
+		internal string SizeSummary(int length) { return StepClassName + " " + Name + " " + (length / 1024.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " kB "; }
+		/// <summary>
 		/// The property set of the name defining this object, else (when inherited) its type's.
 		/// </summary>
 		public IfcPropertySetDefinition FindPropertySet(string name, bool inherited)
@@ -412,6 +425,17 @@ namespace ZenviNia.Ifc
 				mRepresentationContexts.Add(db.Factory.Duplicate(context, options));
 			if (c.mUnitsInContext != null)
 				mUnitsInContext = db.Factory.Duplicate(c.mUnitsInContext, options);
+		}
+		/// <summary>
+		/// The sizes of the spatial elements below the context that pass the filter, as text
+		/// indented by level.
+		/// </summary>
+		public string SpatialSizeSummary(Func<IfcSpatialElement, bool> filter)
+		{
+			string str = "";
+			foreach (IfcSpatialElement element in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>())
+				str += element.BuildTreeText(0, filter);
+			return str;
 		}
 		/// <summary>
 		/// Declares a definition within this context, sharing the first declaring relationship.
