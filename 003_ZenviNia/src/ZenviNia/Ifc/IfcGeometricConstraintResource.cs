@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -48,6 +51,26 @@ namespace ZenviNia.Ifc
 			return p;
 		}
 		protected abstract Transform RelativeTransform();
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "PlacementRelTo", PlacementRelTo, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			PlacementRelTo = mDatabase.ParseJsonObject<IfcObjectPlacement>(obj["PlacementRelTo"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "PlacementRelTo", PlacementRelTo, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			PlacementRelTo = GeometryStep.ReadXml<IfcObjectPlacement>(mDatabase, xml, "PlacementRelTo");
+		}
 	}
 	[Serializable]
 	public class IfcLocalPlacement : IfcObjectPlacement
@@ -63,6 +86,26 @@ namespace ZenviNia.Ifc
 		internal IfcLocalPlacement(IfcObjectPlacement relativeTo, IfcAxis2Placement placement, List<int> addedEntities) : this(relativeTo, placement) { addedEntities.Add(StepId); }
 		protected override Transform RelativeTransform() { return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, mRelativePlacement.Plane()); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelativePlacement", mRelativePlacement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelativePlacement = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["RelativePlacement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelativePlacement", mRelativePlacement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelativePlacement = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "RelativePlacement");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -91,6 +134,30 @@ namespace ZenviNia.Ifc
 		public IfcLinearPlacement(IfcObjectPlacement relativeTo, IfcAxis2PlacementLinear placement) : base(placement.Database) { PlacementRelTo = relativeTo; mRelativePlacement = placement; }
 		protected override Transform RelativeTransform() { return mCartesianPosition == null ? Rhino.Geometry.Transform.Identity : mCartesianPosition.Transform(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelativePlacement", mRelativePlacement, this, options);
+			GeometryStep.SetJson(obj, "CartesianPosition", mCartesianPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelativePlacement = mDatabase.ParseJsonObject<IfcAxis2PlacementLinear>(obj["RelativePlacement"] as JObject);
+			mCartesianPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["CartesianPosition"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelativePlacement", mRelativePlacement, this, processed);
+			GeometryStep.AppendXml(xml, "CartesianPosition", mCartesianPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelativePlacement = GeometryStep.ReadXml<IfcAxis2PlacementLinear>(mDatabase, xml, "RelativePlacement");
+			mCartesianPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "CartesianPosition");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -155,6 +222,30 @@ namespace ZenviNia.Ifc
 				mCurveOnRelatedElement = db.Factory.Duplicate(g.mCurveOnRelatedElement);
 		}
 		public IfcConnectionCurveGeometry(IfcCurve curve) : base(curve.Database) { mCurveOnRelatingElement = curve; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "CurveOnRelatingElement", mCurveOnRelatingElement, this, options);
+			GeometryStep.SetJson(obj, "CurveOnRelatedElement", mCurveOnRelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurveOnRelatingElement = mDatabase.ParseJsonObject<IfcCurve>(obj["CurveOnRelatingElement"] as JObject);
+			mCurveOnRelatedElement = mDatabase.ParseJsonObject<IfcCurve>(obj["CurveOnRelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "CurveOnRelatingElement", mCurveOnRelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "CurveOnRelatedElement", mCurveOnRelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCurveOnRelatingElement = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "CurveOnRelatingElement");
+			mCurveOnRelatedElement = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "CurveOnRelatedElement");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCurveOnRelatingElement.StepId + "," + GeometryStep.Link(mCurveOnRelatedElement); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -176,6 +267,30 @@ namespace ZenviNia.Ifc
 				mSurfaceOnRelatedElement = db.Factory.Duplicate(g.mSurfaceOnRelatedElement);
 		}
 		public IfcConnectionSurfaceGeometry(IfcSurfaceOrFaceSurface surface) : base(surface.Database) { mSurfaceOnRelatingElement = surface; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SurfaceOnRelatingElement", mSurfaceOnRelatingElement, this, options);
+			GeometryStep.SetJson(obj, "SurfaceOnRelatedElement", mSurfaceOnRelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSurfaceOnRelatingElement = mDatabase.ParseJsonObject<IfcSurfaceOrFaceSurface>(obj["SurfaceOnRelatingElement"] as JObject);
+			mSurfaceOnRelatedElement = mDatabase.ParseJsonObject<IfcSurfaceOrFaceSurface>(obj["SurfaceOnRelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SurfaceOnRelatingElement", mSurfaceOnRelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "SurfaceOnRelatedElement", mSurfaceOnRelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSurfaceOnRelatingElement = GeometryStep.ReadXml<IfcSurfaceOrFaceSurface>(mDatabase, xml, "SurfaceOnRelatingElement");
+			mSurfaceOnRelatedElement = GeometryStep.ReadXml<IfcSurfaceOrFaceSurface>(mDatabase, xml, "SurfaceOnRelatedElement");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSurfaceOnRelatingElement.StepId + "," + GeometryStep.Link(mSurfaceOnRelatedElement); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -73,6 +76,30 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal virtual Curve GetCurveWorker(Transform transform, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SweptArea", SweptArea, this, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			SweptArea = mDatabase.ParseJsonObject<IfcProfileDef>(obj["SweptArea"] as JObject);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SweptArea", SweptArea, this, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			SweptArea = GeometryStep.ReadXml<IfcProfileDef>(mDatabase, xml, "SweptArea");
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptArea.StepId + "," + GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -120,6 +147,40 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// IFC4X3 writes the parameters as typed measures.
 		/// </summary>
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Directrix", mDirectrix, this, options);
+			if (!double.IsNaN(mStartParam))
+				obj["StartParam"] = mStartParam;
+			if (!double.IsNaN(mEndParam))
+				obj["EndParam"] = mEndParam;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
+			mStartParam = extractDouble(obj["StartParam"]);
+			mEndParam = extractDouble(obj["EndParam"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Directrix", mDirectrix, this, processed);
+			if (!double.IsNaN(mStartParam))
+				xml.SetAttribute("StartParam", ParserSTEP.DoubleToString(mStartParam));
+			if (!double.IsNaN(mEndParam))
+				xml.SetAttribute("EndParam", ParserSTEP.DoubleToString(mEndParam));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDirectrix = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Directrix");
+			if (xml.HasAttribute("StartParam"))
+				mStartParam = ParserSTEP.ParseDouble(xml.GetAttribute("StartParam"));
+			if (xml.HasAttribute("EndParam"))
+				mEndParam = ParserSTEP.ParseDouble(xml.GetAttribute("EndParam"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			Func<double, string> measure = d => double.IsNaN(d) ? "$" : (release < ReleaseVersion.IFC4X3 ? ParserSTEP.DoubleToString(d) : "IFCPARAMETERVALUE(" + ParserSTEP.DoubleToString(d) + ")");
@@ -141,6 +202,26 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceCurveSweptAreaSolid() : base() { }
 		internal IfcSurfaceCurveSweptAreaSolid(DatabaseIfc db, IfcSurfaceCurveSweptAreaSolid s, DuplicateOptions options) : base(db, s, options) { mReferenceSurface = db.Factory.Duplicate(s.mReferenceSurface, options); }
 		public IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, IfcCurve directrix, IfcSurface referenceSurface) : base(sweptArea, directrix) { mReferenceSurface = referenceSurface; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ReferenceSurface", mReferenceSurface, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mReferenceSurface = mDatabase.ParseJsonObject<IfcSurface>(obj["ReferenceSurface"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ReferenceSurface", mReferenceSurface, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mReferenceSurface = GeometryStep.ReadXml<IfcSurface>(mDatabase, xml, "ReferenceSurface");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mReferenceSurface.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -166,6 +247,30 @@ namespace ZenviNia.Ifc
 			mDirectrix = db.Factory.Duplicate(s.mDirectrix, options);
 			mCrossSections.AddRange(s.mCrossSections.Select(x => db.Factory.Duplicate(x, options)));
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Directrix", mDirectrix, this, options);
+			GeometryStep.SetJson(obj, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Directrix", mDirectrix, this, processed);
+			GeometryStep.AppendXml(xml, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDirectrix = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Directrix");
+			mCrossSections.AddRange(GeometryStep.ReadXmlList<IfcProfileDef>(mDatabase, xml, "CrossSections"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSections); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -188,6 +293,26 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrepWithVoids() : base() { }
 		internal IfcFacetedBrepWithVoids(DatabaseIfc db, IfcFacetedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcFacetedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Voids", mVoids.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Voids", mVoids.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mVoids.AddRange(GeometryStep.ReadXmlList<IfcClosedShell>(mDatabase, xml, "Voids"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mVoids); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -203,6 +328,26 @@ namespace ZenviNia.Ifc
 		internal IfcAdvancedBrepWithVoids() : base() { }
 		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, IfcAdvancedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAdvancedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Voids", mVoids.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Voids", mVoids.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mVoids.AddRange(GeometryStep.ReadXmlList<IfcClosedShell>(mDatabase, xml, "Voids"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release) + "," + GeometryStep.Links(mVoids); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -218,6 +363,26 @@ namespace ZenviNia.Ifc
 		internal IfcCsgSolid() : base() { }
 		internal IfcCsgSolid(DatabaseIfc db, IfcCsgSolid s, DuplicateOptions options) : base(db, s, options) { mTreeRootExpression = db.Factory.Duplicate(s.mTreeRootExpression, options); }
 		public IfcCsgSolid(IfcCsgSelect treeRootExpression) : base(treeRootExpression.Database) { mTreeRootExpression = treeRootExpression; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "TreeRootExpression", mTreeRootExpression, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mTreeRootExpression = mDatabase.ParseJsonObject<IfcCsgSelect>(obj["TreeRootExpression"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "TreeRootExpression", mTreeRootExpression, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mTreeRootExpression = GeometryStep.ReadXml<IfcCsgSelect>(mDatabase, xml, "TreeRootExpression");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mTreeRootExpression.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -261,6 +426,32 @@ namespace ZenviNia.Ifc
 				result.Flip();
 			return result;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BaseSurface", mBaseSurface, this, options);
+			obj["AgreementFlag"] = mAgreementFlag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBaseSurface = mDatabase.ParseJsonObject<IfcSurface>(obj["BaseSurface"] as JObject);
+			if (obj["AgreementFlag"] != null)
+				mAgreementFlag = obj["AgreementFlag"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BaseSurface", mBaseSurface, this, processed);
+			xml.SetAttribute("AgreementFlag", mAgreementFlag.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBaseSurface = GeometryStep.ReadXml<IfcSurface>(mDatabase, xml, "BaseSurface");
+			if (xml.HasAttribute("AgreementFlag"))
+				mAgreementFlag = bool.Parse(xml.GetAttribute("AgreementFlag"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBaseSurface.StepId + "," + ParserSTEP.BoolToString(mAgreementFlag); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -278,6 +469,30 @@ namespace ZenviNia.Ifc
 		internal IfcPolygonalBoundedHalfSpace() : base() { }
 		internal IfcPolygonalBoundedHalfSpace(DatabaseIfc db, IfcPolygonalBoundedHalfSpace s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); mPolygonalBoundary = db.Factory.Duplicate(s.mPolygonalBoundary, options); }
 		public IfcPolygonalBoundedHalfSpace(IfcSurface baseSurface, bool agreementFlag, IfcAxis2Placement3D position, IfcBoundedCurve boundary) : base(baseSurface, agreementFlag) { mPosition = position; mPolygonalBoundary = boundary; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+			GeometryStep.SetJson(obj, "PolygonalBoundary", mPolygonalBoundary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+			mPolygonalBoundary = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["PolygonalBoundary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+			GeometryStep.AppendXml(xml, "PolygonalBoundary", mPolygonalBoundary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+			mPolygonalBoundary = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "PolygonalBoundary");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mPosition.StepId + ",#" + mPolygonalBoundary.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -294,6 +509,26 @@ namespace ZenviNia.Ifc
 		protected IfcCsgPrimitive3D() : base() { }
 		protected IfcCsgPrimitive3D(IfcAxis2Placement3D position) : base(position.Database) { mPosition = position; }
 		protected IfcCsgPrimitive3D(DatabaseIfc db, IfcCsgPrimitive3D p, DuplicateOptions options) : base(db, p, options) { mPosition = db.Factory.Duplicate(p.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -310,6 +545,36 @@ namespace ZenviNia.Ifc
 		internal IfcRightCircularCylinder(DatabaseIfc db, IfcRightCircularCylinder c, DuplicateOptions options) : base(db, c, options) { mHeight = c.mHeight; mRadius = c.mRadius; }
 		public IfcRightCircularCylinder(IfcAxis2Placement3D position, double height, double radius) : base(position) { mHeight = height; mRadius = radius; }
 		internal IfcRightCircularCylinder(DatabaseIfc db, Plane position, double radius, double height, List<int> addedEntities) : this(new IfcAxis2Placement3D(db, position, addedEntities), height, radius) { addedEntities.Add(StepId); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mHeight))
+				obj["Height"] = mHeight;
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mHeight = extractDouble(obj["Height"]);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mHeight))
+				xml.SetAttribute("Height", ParserSTEP.DoubleToString(mHeight));
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Height"))
+				mHeight = ParserSTEP.ParseDouble(xml.GetAttribute("Height"));
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mHeight) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -326,6 +591,29 @@ namespace ZenviNia.Ifc
 		internal IfcSphere() : base() { }
 		internal IfcSphere(DatabaseIfc db, IfcSphere s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphere(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -341,6 +629,26 @@ namespace ZenviNia.Ifc
 		internal IfcGeometricSet() : base() { }
 		internal IfcGeometricSet(DatabaseIfc db, IfcGeometricSet s, DuplicateOptions options) : base(db, s, options) { mElements.AddRange(s.mElements.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcGeometricSet(IEnumerable<IfcGeometricSetSelect> elements) : base(elements.First().Database) { mElements.AddRange(elements); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Elements", mElements.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElements.AddRange(GeometryStep.ParseJson<IfcGeometricSetSelect>(mDatabase, obj, "Elements"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Elements", mElements.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mElements.AddRange(GeometryStep.ReadXmlList<IfcGeometricSetSelect>(mDatabase, xml, "Elements"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mElements); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -374,6 +682,47 @@ namespace ZenviNia.Ifc
 		internal IfcBoundingBox(DatabaseIfc db, IfcBoundingBox b, DuplicateOptions options) : base(db, b, options) { mCorner = db.Factory.Duplicate(b.mCorner, options); mXDim = b.mXDim; mYDim = b.mYDim; mZDim = b.mZDim; }
 		public IfcBoundingBox(IfcCartesianPoint corner, double xDim, double yDim, double zDim) : base(corner.Database) { mCorner = corner; mXDim = xDim; mYDim = yDim; mZDim = zDim; }
 		public IfcBoundingBox(DatabaseIfc db, BoundingBox bb) : this(new IfcCartesianPoint(db, bb.Min), bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y, bb.Max.Z - bb.Min.Z) { }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Corner", mCorner, this, options);
+			if (!double.IsNaN(mXDim))
+				obj["XDim"] = mXDim;
+			if (!double.IsNaN(mYDim))
+				obj["YDim"] = mYDim;
+			if (!double.IsNaN(mZDim))
+				obj["ZDim"] = mZDim;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCorner = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["Corner"] as JObject);
+			mXDim = extractDouble(obj["XDim"]);
+			mYDim = extractDouble(obj["YDim"]);
+			mZDim = extractDouble(obj["ZDim"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Corner", mCorner, this, processed);
+			if (!double.IsNaN(mXDim))
+				xml.SetAttribute("XDim", ParserSTEP.DoubleToString(mXDim));
+			if (!double.IsNaN(mYDim))
+				xml.SetAttribute("YDim", ParserSTEP.DoubleToString(mYDim));
+			if (!double.IsNaN(mZDim))
+				xml.SetAttribute("ZDim", ParserSTEP.DoubleToString(mZDim));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCorner = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "Corner");
+			if (xml.HasAttribute("XDim"))
+				mXDim = ParserSTEP.ParseDouble(xml.GetAttribute("XDim"));
+			if (xml.HasAttribute("YDim"))
+				mYDim = ParserSTEP.ParseDouble(xml.GetAttribute("YDim"));
+			if (xml.HasAttribute("ZDim"))
+				mZDim = ParserSTEP.ParseDouble(xml.GetAttribute("ZDim"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCorner.StepId + "," + formatLength(mXDim) + "," + formatLength(mYDim) + "," + formatLength(mZDim); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -400,6 +749,28 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, IEnumerable<int> coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, params int[] coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordIndex"] = new JArray(mCoordIndex);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordIndex"] is JArray coordIndex)
+				mCoordIndex = coordIndex.Select(x => x.Value<int>()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordIndex", string.Join(" ", mCoordIndex.Select(x => x.ToString())));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("CoordIndex"))
+				mCoordIndex = xml.GetAttribute("CoordIndex").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -445,6 +816,32 @@ namespace ZenviNia.Ifc
 		/// The faces as lists of 1-based indices into the coordinates, outer loop only.
 		/// </summary>
 		internal abstract IEnumerable<List<int>> FaceIndices();
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Coordinates", mCoordinates, this, options);
+			obj["Closed"] = mClosed.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCoordinates = mDatabase.ParseJsonObject<IfcCartesianPointList3D>(obj["Coordinates"] as JObject);
+			if (obj["Closed"] != null)
+				Enum.TryParse(obj["Closed"].Value<string>(), true, out mClosed);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Coordinates", mCoordinates, this, processed);
+			xml.SetAttribute("Closed", mClosed.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCoordinates = GeometryStep.ReadXml<IfcCartesianPointList3D>(mDatabase, xml, "Coordinates");
+			if (xml.HasAttribute("Closed"))
+				Enum.TryParse(xml.GetAttribute("Closed"), true, out mClosed);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCoordinates.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -480,6 +877,30 @@ namespace ZenviNia.Ifc
 		public IfcTriangulatedFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mCoordIndex.Select(x => new List<int>() { x.Item1, x.Item2, x.Item3 }); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordIndex"] = new JArray(mCoordIndex.Select(x => new JArray(x.Item1, x.Item2, x.Item3)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordIndex"] is JArray coordIndex)
+				mCoordIndex = coordIndex.OfType<JArray>().Select(x => new Tuple<int, int, int>(x[0].Value<int>(), x[1].Value<int>(), x[2].Value<int>())).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordIndex", string.Join(" ", mCoordIndex.Select(x => x.Item1 + " " + x.Item2 + " " + x.Item3)));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (!xml.HasAttribute("CoordIndex"))
+				return;
+			List<int> values = xml.GetAttribute("CoordIndex").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			mCoordIndex = Enumerable.Range(0, values.Count / 3).Select(i => new Tuple<int, int, int>(values[3 * i], values[3 * i + 1], values[3 * i + 2])).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -508,6 +929,32 @@ namespace ZenviNia.Ifc
 		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Faces", mFaces.Cast<IBaseClassIfc>(), this, options);
+			obj["PnIndex"] = new JArray(mPnIndex);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mFaces.AddRange(GeometryStep.ParseJson<IfcIndexedPolygonalFace>(mDatabase, obj, "Faces"));
+			if (obj["PnIndex"] is JArray pnIndex)
+				mPnIndex = pnIndex.Select(x => x.Value<int>()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Faces", mFaces.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("PnIndex", string.Join(" ", mPnIndex.Select(x => x.ToString())));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mFaces.AddRange(GeometryStep.ReadXmlList<IfcIndexedPolygonalFace>(mDatabase, xml, "Faces"));
+			if (xml.HasAttribute("PnIndex"))
+				mPnIndex = xml.GetAttribute("PnIndex").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

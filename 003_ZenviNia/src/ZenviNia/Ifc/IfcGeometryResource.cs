@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -70,6 +73,54 @@ namespace ZenviNia.Ifc
 			return string.Compare(field, ".T.", true) == 0 ? IfcLogicalEnum.TRUE : (string.Compare(field, ".F.", true) == 0 ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
 		}
 		internal static string Doubles(IEnumerable<double> values) { return "(" + string.Join(",", values.Select(x => ParserSTEP.DoubleToString(x))) + ")"; }
+		internal static void SetJson(JObject obj, string name, IBaseClassIfc e, BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			if (e != null)
+				obj[name] = (e as BaseClassIfc).getJson(host, options);
+		}
+		internal static void SetJson(JObject obj, string name, IEnumerable<IBaseClassIfc> list, BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			if (list.Any())
+				obj[name] = new JArray(list.Select(x => (x as BaseClassIfc).getJson(host, options)));
+		}
+		internal static List<T> ParseJson<T>(DatabaseIfc db, JObject obj, string name) where T : IBaseClassIfc
+		{
+			JArray array = obj[name] as JArray;
+			return array == null ? new List<T>() : array.OfType<JObject>().Select(x => db.ParseJsonObject<T>(x)).Where(x => x != null).ToList();
+		}
+		/// <summary>
+		/// An entity is written as the element named after its attribute; a list as an element
+		/// named after its attribute holding the entities.
+		/// </summary>
+		internal static void AppendXml(XmlElement xml, string name, IBaseClassIfc e, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			if (e != null)
+				xml.AppendChild((e as BaseClassIfc).toXmlElement(xml.OwnerDocument, name, host, processed));
+		}
+		internal static void AppendXml(XmlElement xml, string name, IEnumerable<IBaseClassIfc> list, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			XmlElement element = xml.OwnerDocument.CreateElement(name, xml.NamespaceURI);
+			xml.AppendChild(element);
+			foreach (IBaseClassIfc e in list)
+				element.AppendChild((e as BaseClassIfc).toXmlElement(xml.OwnerDocument, "", host, processed));
+		}
+		internal static T ReadXml<T>(DatabaseIfc db, XmlElement xml, string name) where T : IBaseClassIfc
+		{
+			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return element == null ? default(T) : db.ReadXmlElement<T>(element);
+		}
+		internal static List<T> ReadXmlList<T>(DatabaseIfc db, XmlElement xml, string name) where T : IBaseClassIfc
+		{
+			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return element == null ? new List<T>() : element.ChildNodes.OfType<XmlElement>().Select(x => db.ReadXmlElement<T>(x)).Where(x => x != null).ToList();
+		}
+		/// <summary>
+		/// Coordinates as JSON numbers and as an XML attribute of numbers separated by spaces.
+		/// </summary>
+		internal static JArray Json(IEnumerable<double> values) { return new JArray(values.Where(x => !double.IsNaN(x))); }
+		internal static List<double> ParseJson(JToken token) { JArray array = token as JArray; return array == null ? new List<double>() : array.Select(x => x.Value<double>()).ToList(); }
+		internal static string Xml(IEnumerable<double> values) { return string.Join(" ", values.Where(x => !double.IsNaN(x)).Select(x => ParserSTEP.DoubleToString(x))); }
+		internal static List<double> ParseXml(string str) { return str.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList(); }
 		internal static string Ints(IEnumerable<int> values) { return "(" + string.Join(",", values) + ")"; }
 	}
 
@@ -104,14 +155,38 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianPoint(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
 		internal IfcCartesianPoint(DatabaseIfc db, Point2d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Coordinates"] = GeometryStep.Json(new double[] { mLocation.X, mLocation.Y, mLocation.Z });
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			setCoordinates(GeometryStep.ParseJson(obj["Coordinates"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Coordinates", GeometryStep.Xml(new double[] { mLocation.X, mLocation.Y, mLocation.Z }));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Coordinates"))
+				setCoordinates(GeometryStep.ParseXml(xml.GetAttribute("Coordinates")));
+		}
+		private void setCoordinates(List<double> coordinates)
+		{
+			mLocation = new Point3d(coordinates.Count > 0 ? coordinates[0] : 0, coordinates.Count > 1 ? coordinates[1] : 0, coordinates.Count > 2 ? coordinates[2] : double.NaN);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "(" + formatLength(mLocation.X) + "," + formatLength(mLocation.Y) + (Is2D ? "" : "," + formatLength(mLocation.Z)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			List<double> coordinates = ParserSTEP.StripListDouble(str, ref pos, len);
-			mLocation = new Point3d(coordinates.Count > 0 ? coordinates[0] : 0, coordinates.Count > 1 ? coordinates[1] : 0, coordinates.Count > 2 ? coordinates[2] : double.NaN);
+			setCoordinates(ParserSTEP.StripListDouble(str, ref pos, len));
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
@@ -141,6 +216,30 @@ namespace ZenviNia.Ifc
 		public IfcCartesianPointList2D(DatabaseIfc db, IEnumerable<Tuple<double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
 		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, 0)); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordList"] = new JArray(mCoordList.Select(x => new JArray(x.Item1, x.Item2)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordList"] is JArray coordList)
+				mCoordList = coordList.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).Select(x => new Tuple<double, double>(x[0], x[1])).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordList", GeometryStep.Xml(mCoordList.SelectMany(x => new double[] { x.Item1, x.Item2 })));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (!xml.HasAttribute("CoordList"))
+				return;
+			List<double> values = GeometryStep.ParseXml(xml.GetAttribute("CoordList"));
+			mCoordList = Enumerable.Range(0, values.Count / 2).Select(i => values.Skip(i * 2).Take(2).ToList()).Select(x => new Tuple<double, double>(x[0], x[1])).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -169,6 +268,30 @@ namespace ZenviNia.Ifc
 		public IfcCartesianPointList3D(DatabaseIfc db, IEnumerable<Tuple<double, double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
 		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, x.Item3)); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordList"] = new JArray(mCoordList.Select(x => new JArray(x.Item1, x.Item2, x.Item3)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordList"] is JArray coordList)
+				mCoordList = coordList.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).Select(x => new Tuple<double, double, double>(x[0], x[1], x[2])).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordList", GeometryStep.Xml(mCoordList.SelectMany(x => new double[] { x.Item1, x.Item2, x.Item3 })));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (!xml.HasAttribute("CoordList"))
+				return;
+			List<double> values = GeometryStep.ParseXml(xml.GetAttribute("CoordList"));
+			mCoordList = Enumerable.Range(0, values.Count / 3).Select(i => values.Skip(i * 3).Take(3).ToList()).Select(x => new Tuple<double, double, double>(x[0], x[1], x[2])).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -203,16 +326,40 @@ namespace ZenviNia.Ifc
 		internal IfcDirection(DatabaseIfc db, Vector3d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
 		internal IfcDirection(DatabaseIfc db, Vector2d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["DirectionRatios"] = GeometryStep.Json(new double[] { mX, mY, mZ });
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			setRatios(GeometryStep.ParseJson(obj["DirectionRatios"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("DirectionRatios", GeometryStep.Xml(new double[] { mX, mY, mZ }));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("DirectionRatios"))
+				setRatios(GeometryStep.ParseXml(xml.GetAttribute("DirectionRatios")));
+		}
+		private void setRatios(List<double> ratios)
+		{
+			mX = ratios.Count > 0 ? ratios[0] : 0;
+			mY = ratios.Count > 1 ? ratios[1] : 0;
+			mZ = ratios.Count > 2 ? ratios[2] : double.NaN;
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "(" + STEPnumber(mX) + "," + STEPnumber(mY) + (Is2D ? "" : "," + STEPnumber(mZ)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			List<double> ratios = ParserSTEP.StripListDouble(str, ref pos, len);
-			mX = ratios.Count > 0 ? ratios[0] : 0;
-			mY = ratios.Count > 1 ? ratios[1] : 0;
-			mZ = ratios.Count > 2 ? ratios[2] : double.NaN;
+			setRatios(ParserSTEP.StripListDouble(str, ref pos, len));
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
@@ -239,6 +386,33 @@ namespace ZenviNia.Ifc
 		public IfcVector(IfcDirection orientation, double magnitude) : base(orientation.Database) { mOrientation = orientation; mMagnitude = magnitude; }
 		public IfcVector(DatabaseIfc db, Vector3d v) : base(db) { mMagnitude = v.Length; v.Unitize(); mOrientation = new IfcDirection(db, v); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Orientation", mOrientation, this, options);
+			if (!double.IsNaN(mMagnitude))
+				obj["Magnitude"] = mMagnitude;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOrientation = mDatabase.ParseJsonObject<IfcDirection>(obj["Orientation"] as JObject);
+			mMagnitude = extractDouble(obj["Magnitude"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Orientation", mOrientation, this, processed);
+			if (!double.IsNaN(mMagnitude))
+				xml.SetAttribute("Magnitude", ParserSTEP.DoubleToString(mMagnitude));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOrientation = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Orientation");
+			if (xml.HasAttribute("Magnitude"))
+				mMagnitude = ParserSTEP.ParseDouble(xml.GetAttribute("Magnitude"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mOrientation.StepId + "," + formatLength(mMagnitude); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -263,6 +437,26 @@ namespace ZenviNia.Ifc
 		protected abstract Plane PlacementPlane();
 		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Location", mLocation, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mLocation = mDatabase.ParseJsonObject<IfcPoint>(obj["Location"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Location", mLocation, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mLocation = GeometryStep.ReadXml<IfcPoint>(mDatabase, xml, "Location");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mLocation.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -297,6 +491,26 @@ namespace ZenviNia.Ifc
 		}
 		protected override Plane PlacementPlane() { return new Plane(LocationPoint(), AxisVector); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -326,6 +540,26 @@ namespace ZenviNia.Ifc
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mRefDirection); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -386,6 +620,30 @@ namespace ZenviNia.Ifc
 		protected override Plane PlacementPlane() { return Plane(); }
 		internal bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.ZAxis - Vector3d.ZAxis).Length < tol; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection);
@@ -447,6 +705,30 @@ namespace ZenviNia.Ifc
 			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -503,6 +785,41 @@ namespace ZenviNia.Ifc
 			t.M20 = x.Z * s1; t.M21 = y.Z * s2; t.M22 = z.Z * s3; t.M23 = o.Z;
 			return t;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis1", mAxis1, this, options);
+			GeometryStep.SetJson(obj, "Axis2", mAxis2, this, options);
+			GeometryStep.SetJson(obj, "LocalOrigin", mLocalOrigin, this, options);
+			if (!double.IsNaN(mScale))
+				obj["Scale"] = mScale;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis1 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis1"] as JObject);
+			mAxis2 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis2"] as JObject);
+			mLocalOrigin = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["LocalOrigin"] as JObject);
+			mScale = extractDouble(obj["Scale"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis1", mAxis1, this, processed);
+			GeometryStep.AppendXml(xml, "Axis2", mAxis2, this, processed);
+			GeometryStep.AppendXml(xml, "LocalOrigin", mLocalOrigin, this, processed);
+			if (!double.IsNaN(mScale))
+				xml.SetAttribute("Scale", ParserSTEP.DoubleToString(mScale));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis1 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis1");
+			mAxis2 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis2");
+			mLocalOrigin = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "LocalOrigin");
+			if (xml.HasAttribute("Scale"))
+				mScale = ParserSTEP.ParseDouble(xml.GetAttribute("Scale"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return GeometryStep.Link(mAxis1) + "," + GeometryStep.Link(mAxis2) + ",#" + mLocalOrigin.StepId + "," + ParserSTEP.DoubleOptionalToString(mScale);
@@ -533,6 +850,29 @@ namespace ZenviNia.Ifc
 		{
 			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d;
 			return compose(x, y, Vector3d.ZAxis, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, Scale2, 1);
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mScale2))
+				obj["Scale2"] = mScale2;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mScale2 = extractDouble(obj["Scale2"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mScale2))
+				xml.SetAttribute("Scale2", ParserSTEP.DoubleToString(mScale2));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Scale2"))
+				mScale2 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale2"));
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -582,6 +922,26 @@ namespace ZenviNia.Ifc
 		}
 		protected virtual double scale2() { return Scale; }
 		protected virtual double scale3() { return Scale; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis3", mAxis3, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis3 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis3"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis3", mAxis3, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis3 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis3");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis3); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -602,6 +962,36 @@ namespace ZenviNia.Ifc
 		protected override double scale2() { return double.IsNaN(mScale2) ? Scale : mScale2; }
 		protected override double scale3() { return double.IsNaN(mScale3) ? Scale : mScale3; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mScale2))
+				obj["Scale2"] = mScale2;
+			if (!double.IsNaN(mScale3))
+				obj["Scale3"] = mScale3;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mScale2 = extractDouble(obj["Scale2"]);
+			mScale3 = extractDouble(obj["Scale3"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mScale2))
+				xml.SetAttribute("Scale2", ParserSTEP.DoubleToString(mScale2));
+			if (!double.IsNaN(mScale3))
+				xml.SetAttribute("Scale3", ParserSTEP.DoubleToString(mScale3));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Scale2"))
+				mScale2 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale2"));
+			if (xml.HasAttribute("Scale3"))
+				mScale3 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale3"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2) + "," + ParserSTEP.DoubleOptionalToString(mScale3); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -653,6 +1043,43 @@ namespace ZenviNia.Ifc
 			if (!double.IsNaN(mParameterValue))
 				members.Add("IFCPARAMETERVALUE(" + ParserSTEP.DoubleToString(mParameterValue) + ")");
 			return "(" + string.Join(",", members) + ")";
+		}
+		internal JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			JObject obj = new JObject();
+			GeometryStep.SetJson(obj, "CartesianPoint", mCartesianPoint, host, options);
+			if (!double.IsNaN(mParameterValue))
+				obj["ParameterValue"] = mParameterValue;
+			return obj;
+		}
+		internal static IfcTrimmingSelect ParseJson(DatabaseIfc db, JObject obj)
+		{
+			IfcTrimmingSelect result = new IfcTrimmingSelect();
+			if (obj != null)
+			{
+				result.mCartesianPoint = db.ParseJsonObject<IfcCartesianPoint>(obj["CartesianPoint"] as JObject);
+				result.mParameterValue = BaseClassIfc.extractDouble(obj["ParameterValue"]);
+			}
+			return result;
+		}
+		internal XmlElement WriteXml(XmlDocument doc, string name, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			XmlElement element = doc.CreateElement(name, host.Database == null ? DatabaseIfc.mDefaultXmlNamespace : host.Database.mXmlNamespace);
+			GeometryStep.AppendXml(element, "CartesianPoint", mCartesianPoint, host, processed);
+			if (!double.IsNaN(mParameterValue))
+				element.SetAttribute("ParameterValue", ParserSTEP.DoubleToString(mParameterValue));
+			return element;
+		}
+		internal static IfcTrimmingSelect ReadXml(DatabaseIfc db, XmlElement xml)
+		{
+			IfcTrimmingSelect result = new IfcTrimmingSelect();
+			if (xml != null)
+			{
+				result.mCartesianPoint = GeometryStep.ReadXml<IfcCartesianPoint>(db, xml, "CartesianPoint");
+				if (xml.HasAttribute("ParameterValue"))
+					result.mParameterValue = ParserSTEP.ParseDouble(xml.GetAttribute("ParameterValue"));
+			}
+			return result;
 		}
 		internal static IfcTrimmingSelect Parse(string field, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -721,6 +1148,30 @@ namespace ZenviNia.Ifc
 		public Line Line() { Point3d p = mPnt.Location; return new Line(p, p + mDir.Vector3d); }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new LineCurve(Line()); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Pnt", mPnt, this, options);
+			GeometryStep.SetJson(obj, "Dir", mDir, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPnt = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["Pnt"] as JObject);
+			mDir = mDatabase.ParseJsonObject<IfcVector>(obj["Dir"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Pnt", mPnt, this, processed);
+			GeometryStep.AppendXml(xml, "Dir", mDir, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPnt = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "Pnt");
+			mDir = GeometryStep.ReadXml<IfcVector>(mDatabase, xml, "Dir");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPnt.StepId + ",#" + mDir.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -738,6 +1189,26 @@ namespace ZenviNia.Ifc
 		protected IfcConic(DatabaseIfc db, IfcConic c, DuplicateOptions options) : base(db, c, options) { mPosition = db.Factory.Duplicate(c.mPosition, options); }
 		internal Plane Plane() { return mPosition == null ? Rhino.Geometry.Plane.WorldXY : mPosition.Plane(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -756,6 +1227,29 @@ namespace ZenviNia.Ifc
 		public Circle Circle { get { return new Circle(Plane(), mRadius); } }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -774,6 +1268,36 @@ namespace ZenviNia.Ifc
 		public IfcEllipse(IfcAxis2Placement position, double semiAxis1, double semiAxis2) : base(position) { mSemiAxis1 = semiAxis1; mSemiAxis2 = semiAxis2; }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new Ellipse(Plane(), mSemiAxis1, mSemiAxis2).ToNurbsCurve(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mSemiAxis1))
+				obj["SemiAxis1"] = mSemiAxis1;
+			if (!double.IsNaN(mSemiAxis2))
+				obj["SemiAxis2"] = mSemiAxis2;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSemiAxis1 = extractDouble(obj["SemiAxis1"]);
+			mSemiAxis2 = extractDouble(obj["SemiAxis2"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mSemiAxis1))
+				xml.SetAttribute("SemiAxis1", ParserSTEP.DoubleToString(mSemiAxis1));
+			if (!double.IsNaN(mSemiAxis2))
+				xml.SetAttribute("SemiAxis2", ParserSTEP.DoubleToString(mSemiAxis2));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SemiAxis1"))
+				mSemiAxis1 = ParserSTEP.ParseDouble(xml.GetAttribute("SemiAxis1"));
+			if (xml.HasAttribute("SemiAxis2"))
+				mSemiAxis2 = ParserSTEP.ParseDouble(xml.GetAttribute("SemiAxis2"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mSemiAxis1) + "," + formatLength(mSemiAxis2); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -793,6 +1317,26 @@ namespace ZenviNia.Ifc
 		protected IfcSpiral() : base() { }
 		protected IfcSpiral(IfcAxis2Placement position) : base(position.Database) { mPosition = position; }
 		protected IfcSpiral(DatabaseIfc db, IfcSpiral s, DuplicateOptions options) : base(db, s, options) { if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -807,6 +1351,29 @@ namespace ZenviNia.Ifc
 		internal IfcClothoid() : base() { }
 		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
 		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mClothoidConstant))
+				obj["ClothoidConstant"] = mClothoidConstant;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mClothoidConstant = extractDouble(obj["ClothoidConstant"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mClothoidConstant))
+				xml.SetAttribute("ClothoidConstant", ParserSTEP.DoubleToString(mClothoidConstant));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ClothoidConstant"))
+				mClothoidConstant = ParserSTEP.ParseDouble(xml.GetAttribute("ClothoidConstant"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -837,6 +1404,26 @@ namespace ZenviNia.Ifc
 		public Polyline Polyline() { return new Polyline(mPoints.Select(x => x.Location)); }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new PolylineCurve(Polyline()); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Points", mPoints.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Points"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Points", mPoints.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPoints.AddRange(GeometryStep.ReadXmlList<IfcCartesianPoint>(mDatabase, xml, "Points"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPoints); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -885,6 +1472,32 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Points", mPoints, this, options);
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPoints = mDatabase.ParseJsonObject<IfcCartesianPointList>(obj["Points"] as JObject);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Points", mPoints, this, processed);
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPoints = GeometryStep.ReadXml<IfcCartesianPointList>(mDatabase, xml, "Points");
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1010,6 +1623,46 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Trim1"] = mTrim1.getJson(this, options);
+			obj["Trim2"] = mTrim2.getJson(this, options);
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+			obj["SenseAgreement"] = mSenseAgreement;
+			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mTrim1 = IfcTrimmingSelect.ParseJson(mDatabase, obj["Trim1"] as JObject);
+			mTrim2 = IfcTrimmingSelect.ParseJson(mDatabase, obj["Trim2"] as JObject);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+			if (obj["SenseAgreement"] != null)
+				mSenseAgreement = obj["SenseAgreement"].Value<bool>();
+			if (obj["MasterRepresentation"] != null)
+				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.AppendChild(mTrim1.WriteXml(xml.OwnerDocument, "Trim1", this, processed));
+			xml.AppendChild(mTrim2.WriteXml(xml.OwnerDocument, "Trim2", this, processed));
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+			xml.SetAttribute("SenseAgreement", mSenseAgreement.ToString().ToLower());
+			xml.SetAttribute("MasterRepresentation", mMasterRepresentation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mTrim1 = IfcTrimmingSelect.ReadXml(mDatabase, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Trim1"));
+			mTrim2 = IfcTrimmingSelect.ReadXml(mDatabase, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Trim2"));
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+			if (xml.HasAttribute("SenseAgreement"))
+				mSenseAgreement = bool.Parse(xml.GetAttribute("SenseAgreement"));
+			if (xml.HasAttribute("MasterRepresentation"))
+				Enum.TryParse(xml.GetAttribute("MasterRepresentation"), true, out mMasterRepresentation);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "#" + mBasisCurve.StepId + "," + mTrim1.STEPString(release) + "," + mTrim2.STEPString(release) + "," + ParserSTEP.BoolToString(mSenseAgreement) + "," + GeometryStep.Enum(mMasterRepresentation);
@@ -1038,6 +1691,28 @@ namespace ZenviNia.Ifc
 		protected IfcSegment(DatabaseIfc db, IfcSegment s, DuplicateOptions options) : base(db, s, options) { mTransition = s.mTransition; }
 		internal abstract Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache);
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Transition"] = mTransition.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["Transition"] != null)
+				Enum.TryParse(obj["Transition"].Value<string>(), true, out mTransition);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Transition", mTransition.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Transition"))
+				Enum.TryParse(xml.GetAttribute("Transition"), true, out mTransition);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Enum(mTransition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1063,6 +1738,32 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["SameSense"] = mSameSense;
+			GeometryStep.SetJson(obj, "ParentCurve", mParentCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["SameSense"] != null)
+				mSameSense = obj["SameSense"].Value<bool>();
+			mParentCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["ParentCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("SameSense", mSameSense.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "ParentCurve", mParentCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SameSense"))
+				mSameSense = bool.Parse(xml.GetAttribute("SameSense"));
+			mParentCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "ParentCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mSameSense) + ",#" + mParentCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1122,6 +1823,44 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Placement", mPlacement, this, options);
+			if (!double.IsNaN(mSegmentStart))
+				obj["SegmentStart"] = mSegmentStart;
+			if (!double.IsNaN(mSegmentLength))
+				obj["SegmentLength"] = mSegmentLength;
+			GeometryStep.SetJson(obj, "ParentCurve", mParentCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPlacement = mDatabase.ParseJsonObject<IfcPlacement>(obj["Placement"] as JObject);
+			mSegmentStart = extractDouble(obj["SegmentStart"]);
+			mSegmentLength = extractDouble(obj["SegmentLength"]);
+			mParentCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["ParentCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Placement", mPlacement, this, processed);
+			if (!double.IsNaN(mSegmentStart))
+				xml.SetAttribute("SegmentStart", ParserSTEP.DoubleToString(mSegmentStart));
+			if (!double.IsNaN(mSegmentLength))
+				xml.SetAttribute("SegmentLength", ParserSTEP.DoubleToString(mSegmentLength));
+			GeometryStep.AppendXml(xml, "ParentCurve", mParentCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPlacement = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "Placement");
+			if (xml.HasAttribute("SegmentStart"))
+				mSegmentStart = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentStart"));
+			if (xml.HasAttribute("SegmentLength"))
+				mSegmentLength = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentLength"));
+			mParentCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "ParentCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1160,6 +1899,32 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Segments", mSegments.Cast<IBaseClassIfc>(), this, options);
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj, "Segments"));
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Segments", mSegments.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSegments.AddRange(GeometryStep.ReadXmlList<IfcSegment>(mDatabase, xml, "Segments"));
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mSegments) + "," + GeometryStep.Logical(mSelfIntersect); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1231,6 +1996,30 @@ namespace ZenviNia.Ifc
 			tangent.Unitize();
 			return new Plane(location, Vector3d.CrossProduct(Vector3d.ZAxis, horizontal), Vector3d.ZAxis);
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BaseCurve", mBaseCurve, this, options);
+			GeometryStep.SetJson(obj, "EndPoint", mEndPoint, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBaseCurve = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["BaseCurve"] as JObject);
+			mEndPoint = mDatabase.ParseJsonObject<IfcPlacement>(obj["EndPoint"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BaseCurve", mBaseCurve, this, processed);
+			GeometryStep.AppendXml(xml, "EndPoint", mEndPoint, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBaseCurve = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "BaseCurve");
+			mEndPoint = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "EndPoint");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1257,6 +2046,30 @@ namespace ZenviNia.Ifc
 		internal IfcSegmentedReferenceCurve() : base() { }
 		internal IfcSegmentedReferenceCurve(DatabaseIfc db, IfcSegmentedReferenceCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcSegmentedReferenceCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BaseCurve", mBaseCurve, this, options);
+			GeometryStep.SetJson(obj, "EndPoint", mEndPoint, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBaseCurve = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["BaseCurve"] as JObject);
+			mEndPoint = mDatabase.ParseJsonObject<IfcPlacement>(obj["EndPoint"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BaseCurve", mBaseCurve, this, processed);
+			GeometryStep.AppendXml(xml, "EndPoint", mEndPoint, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBaseCurve = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "BaseCurve");
+			mEndPoint = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "EndPoint");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1292,6 +2105,50 @@ namespace ZenviNia.Ifc
 			mCurveForm = c.mCurveForm;
 			mClosedCurve = c.mClosedCurve;
 			mSelfIntersect = c.mSelfIntersect;
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Degree"] = mDegree;
+			GeometryStep.SetJson(obj, "ControlPointsList", mControlPointsList.Cast<IBaseClassIfc>(), this, options);
+			obj["CurveForm"] = mCurveForm.ToString();
+			obj["ClosedCurve"] = mClosedCurve.ToString();
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["Degree"] != null)
+				mDegree = obj["Degree"].Value<int>();
+			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "ControlPointsList"));
+			if (obj["CurveForm"] != null)
+				Enum.TryParse(obj["CurveForm"].Value<string>(), true, out mCurveForm);
+			if (obj["ClosedCurve"] != null)
+				Enum.TryParse(obj["ClosedCurve"].Value<string>(), true, out mClosedCurve);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Degree", mDegree.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "ControlPointsList", mControlPointsList.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("CurveForm", mCurveForm.ToString().ToLower());
+			xml.SetAttribute("ClosedCurve", mClosedCurve.ToString().ToLower());
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Degree"))
+				mDegree = int.Parse(xml.GetAttribute("Degree"));
+			mControlPointsList.AddRange(GeometryStep.ReadXmlList<IfcCartesianPoint>(mDatabase, xml, "ControlPointsList"));
+			if (xml.HasAttribute("CurveForm"))
+				Enum.TryParse(xml.GetAttribute("CurveForm"), true, out mCurveForm);
+			if (xml.HasAttribute("ClosedCurve"))
+				Enum.TryParse(xml.GetAttribute("ClosedCurve"), true, out mClosedCurve);
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1346,6 +2203,40 @@ namespace ZenviNia.Ifc
 				nc.Knots[i - 1] = knots[i];
 			return nc;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["KnotMultiplicities"] = new JArray(mKnotMultiplicities);
+			obj["Knots"] = new JArray(mKnots);
+			obj["KnotSpec"] = mKnotSpec.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["KnotMultiplicities"] is JArray knotMultiplicities)
+				mKnotMultiplicities = knotMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["Knots"] is JArray knots)
+				mKnots = knots.Select(x => x.Value<double>()).ToList();
+			if (obj["KnotSpec"] != null)
+				Enum.TryParse(obj["KnotSpec"].Value<string>(), true, out mKnotSpec);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("KnotMultiplicities", string.Join(" ", mKnotMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("Knots", string.Join(" ", mKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("KnotSpec", mKnotSpec.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("KnotMultiplicities"))
+				mKnotMultiplicities = xml.GetAttribute("KnotMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("Knots"))
+				mKnots = xml.GetAttribute("Knots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("KnotSpec"))
+				Enum.TryParse(xml.GetAttribute("KnotSpec"), true, out mKnotSpec);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1369,6 +2260,28 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineCurveWithKnots(DatabaseIfc db, IfcRationalBSplineCurveWithKnots c, DuplicateOptions options) : base(db, c, options) { mWeightsData.AddRange(c.mWeightsData); }
 		public IfcRationalBSplineCurveWithKnots(int degree, IEnumerable<IfcCartesianPoint> controlPoints, IEnumerable<int> multiplicities, IEnumerable<double> knots, IfcKnotType knotSpec, IEnumerable<double> weights)
 			: base(degree, controlPoints, multiplicities, knots, knotSpec) { mWeightsData.AddRange(weights); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["WeightsData"] = new JArray(mWeightsData);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["WeightsData"] is JArray weightsData)
+				mWeightsData = weightsData.Select(x => x.Value<double>()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("WeightsData", string.Join(" ", mWeightsData.Select(x => ParserSTEP.DoubleToString(x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("WeightsData"))
+				mWeightsData = xml.GetAttribute("WeightsData").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1406,6 +2319,54 @@ namespace ZenviNia.Ifc
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDistanceAlong))
+				obj["DistanceAlong"] = mDistanceAlong;
+			if (!double.IsNaN(mOffsetLateral))
+				obj["OffsetLateral"] = mOffsetLateral;
+			if (!double.IsNaN(mOffsetVertical))
+				obj["OffsetVertical"] = mOffsetVertical;
+			if (!double.IsNaN(mOffsetLongitudinal))
+				obj["OffsetLongitudinal"] = mOffsetLongitudinal;
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDistanceAlong = extractDouble(obj["DistanceAlong"]);
+			mOffsetLateral = extractDouble(obj["OffsetLateral"]);
+			mOffsetVertical = extractDouble(obj["OffsetVertical"]);
+			mOffsetLongitudinal = extractDouble(obj["OffsetLongitudinal"]);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDistanceAlong))
+				xml.SetAttribute("DistanceAlong", ParserSTEP.DoubleToString(mDistanceAlong));
+			if (!double.IsNaN(mOffsetLateral))
+				xml.SetAttribute("OffsetLateral", ParserSTEP.DoubleToString(mOffsetLateral));
+			if (!double.IsNaN(mOffsetVertical))
+				xml.SetAttribute("OffsetVertical", ParserSTEP.DoubleToString(mOffsetVertical));
+			if (!double.IsNaN(mOffsetLongitudinal))
+				xml.SetAttribute("OffsetLongitudinal", ParserSTEP.DoubleToString(mOffsetLongitudinal));
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("DistanceAlong"))
+				mDistanceAlong = ParserSTEP.ParseDouble(xml.GetAttribute("DistanceAlong"));
+			if (xml.HasAttribute("OffsetLateral"))
+				mOffsetLateral = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetLateral"));
+			if (xml.HasAttribute("OffsetVertical"))
+				mOffsetVertical = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetVertical"));
+			if (xml.HasAttribute("OffsetLongitudinal"))
+				mOffsetLongitudinal = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetLongitudinal"));
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1430,6 +2391,26 @@ namespace ZenviNia.Ifc
 		protected IfcOffsetCurve() : base() { }
 		protected IfcOffsetCurve(IfcCurve basisCurve) : base(basisCurve.Database) { mBasisCurve = basisCurve; }
 		protected IfcOffsetCurve(DatabaseIfc db, IfcOffsetCurve c, DuplicateOptions options) : base(db, c, options) { mBasisCurve = db.Factory.Duplicate(c.mBasisCurve, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1446,6 +2427,33 @@ namespace ZenviNia.Ifc
 		internal IfcOffsetCurveByDistances() : base() { }
 		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
 		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "OffsetValues", mOffsetValues.Cast<IBaseClassIfc>(), this, options);
+			if (!string.IsNullOrEmpty(mTag))
+				obj["Tag"] = mTag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj, "OffsetValues"));
+			mTag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "OffsetValues", mOffsetValues.Cast<IBaseClassIfc>(), this, processed);
+			if (!string.IsNullOrEmpty(mTag))
+				xml.SetAttribute("Tag", mTag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOffsetValues.AddRange(GeometryStep.ReadXmlList<IfcPointByDistanceExpression>(mDatabase, xml, "OffsetValues"));
+			if (xml.HasAttribute("Tag"))
+				mTag = xml.GetAttribute("Tag");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1477,6 +2485,26 @@ namespace ZenviNia.Ifc
 		protected IfcElementarySurface() : base() { }
 		protected IfcElementarySurface(IfcAxis2Placement3D position) : base(position.Database) { mPosition = position; }
 		protected IfcElementarySurface(DatabaseIfc db, IfcElementarySurface s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1500,6 +2528,29 @@ namespace ZenviNia.Ifc
 		internal IfcCylindricalSurface() : base() { }
 		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1520,6 +2571,29 @@ namespace ZenviNia.Ifc
 		internal IfcSphericalSurface() : base() { }
 		internal IfcSphericalSurface(DatabaseIfc db, IfcSphericalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphericalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1541,6 +2615,36 @@ namespace ZenviNia.Ifc
 		internal IfcToroidalSurface() : base() { }
 		internal IfcToroidalSurface(DatabaseIfc db, IfcToroidalSurface s, DuplicateOptions options) : base(db, s, options) { mMajorRadius = s.mMajorRadius; mMinorRadius = s.mMinorRadius; }
 		public IfcToroidalSurface(IfcAxis2Placement3D position, double majorRadius, double minorRadius) : base(position) { mMajorRadius = majorRadius; mMinorRadius = minorRadius; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mMajorRadius))
+				obj["MajorRadius"] = mMajorRadius;
+			if (!double.IsNaN(mMinorRadius))
+				obj["MinorRadius"] = mMinorRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mMajorRadius = extractDouble(obj["MajorRadius"]);
+			mMinorRadius = extractDouble(obj["MinorRadius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mMajorRadius))
+				xml.SetAttribute("MajorRadius", ParserSTEP.DoubleToString(mMajorRadius));
+			if (!double.IsNaN(mMinorRadius))
+				xml.SetAttribute("MinorRadius", ParserSTEP.DoubleToString(mMinorRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("MajorRadius"))
+				mMajorRadius = ParserSTEP.ParseDouble(xml.GetAttribute("MajorRadius"));
+			if (xml.HasAttribute("MinorRadius"))
+				mMinorRadius = ParserSTEP.ParseDouble(xml.GetAttribute("MinorRadius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1564,6 +2668,30 @@ namespace ZenviNia.Ifc
 		protected IfcSweptSurface() : base() { }
 		protected IfcSweptSurface(IfcProfileDef sweptCurve, IfcAxis2Placement3D position) : base(sweptCurve.Database) { mSweptCurve = sweptCurve; mPosition = position; }
 		protected IfcSweptSurface(DatabaseIfc db, IfcSweptSurface s, DuplicateOptions options) : base(db, s, options) { mSweptCurve = db.Factory.Duplicate(s.mSweptCurve, options); if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SweptCurve", mSweptCurve, this, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSweptCurve = mDatabase.ParseJsonObject<IfcProfileDef>(obj["SweptCurve"] as JObject);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SweptCurve", mSweptCurve, this, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSweptCurve = GeometryStep.ReadXml<IfcProfileDef>(mDatabase, xml, "SweptCurve");
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptCurve.StepId + "," + GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1585,6 +2713,33 @@ namespace ZenviNia.Ifc
 		/// Extruded along the z axis of the position.
 		/// </summary>
 		public IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, double depth) : this(sweptCurve, position, new IfcDirection(sweptCurve.Database, 0, 0, 1), depth) { }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ExtrudedDirection", mExtrudedDirection, this, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mExtrudedDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["ExtrudedDirection"] as JObject);
+			mDepth = extractDouble(obj["Depth"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ExtrudedDirection", mExtrudedDirection, this, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mExtrudedDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "ExtrudedDirection");
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mExtrudedDirection.StepId + "," + formatLength(mDepth); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1602,6 +2757,26 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceOfRevolution(DatabaseIfc db, IfcSurfaceOfRevolution s, DuplicateOptions options) : base(db, s, options) { mAxisPosition = db.Factory.Duplicate(s.mAxisPosition, options); }
 		public IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcAxis1Placement axisPosition) : base(sweptCurve, position) { mAxisPosition = axisPosition; }
 		internal IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, Plane position, IfcAxis1Placement axisPosition, List<int> addedEntities) : this(sweptCurve, new IfcAxis2Placement3D(sweptCurve.Database, position, addedEntities), axisPosition) { addedEntities.Add(StepId); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "AxisPosition", mAxisPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxisPosition = mDatabase.ParseJsonObject<IfcAxis1Placement>(obj["AxisPosition"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "AxisPosition", mAxisPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxisPosition = GeometryStep.ReadXml<IfcAxis1Placement>(mDatabase, xml, "AxisPosition");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mAxisPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1633,6 +2808,34 @@ namespace ZenviNia.Ifc
 			mInnerBoundaries.AddRange(p.mInnerBoundaries.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcCurveBoundedPlane(IfcPlane basis, IfcCurve outer) : base(basis.Database) { mBasisSurface = basis; mOuterBoundary = outer; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BasisSurface", mBasisSurface, this, options);
+			GeometryStep.SetJson(obj, "OuterBoundary", mOuterBoundary, this, options);
+			GeometryStep.SetJson(obj, "InnerBoundaries", mInnerBoundaries.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBasisSurface = mDatabase.ParseJsonObject<IfcPlane>(obj["BasisSurface"] as JObject);
+			mOuterBoundary = mDatabase.ParseJsonObject<IfcCurve>(obj["OuterBoundary"] as JObject);
+			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerBoundaries"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BasisSurface", mBasisSurface, this, processed);
+			GeometryStep.AppendXml(xml, "OuterBoundary", mOuterBoundary, this, processed);
+			GeometryStep.AppendXml(xml, "InnerBoundaries", mInnerBoundaries.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBasisSurface = GeometryStep.ReadXml<IfcPlane>(mDatabase, xml, "BasisSurface");
+			mOuterBoundary = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "OuterBoundary");
+			mInnerBoundaries.AddRange(GeometryStep.ReadXmlList<IfcCurve>(mDatabase, xml, "InnerBoundaries"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisSurface.StepId + ",#" + mOuterBoundary.StepId + "," + GeometryStep.Links(mInnerBoundaries); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1780,6 +2983,34 @@ namespace ZenviNia.Ifc
 			mCrossSectionPositions.AddRange(positions);
 			mCrossSections.AddRange(crossSections);
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Directrix", mDirectrix, this, options);
+			GeometryStep.SetJson(obj, "CrossSectionPositions", mCrossSectionPositions.Cast<IBaseClassIfc>(), this, options);
+			GeometryStep.SetJson(obj, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
+			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj, "CrossSectionPositions"));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Directrix", mDirectrix, this, processed);
+			GeometryStep.AppendXml(xml, "CrossSectionPositions", mCrossSectionPositions.Cast<IBaseClassIfc>(), this, processed);
+			GeometryStep.AppendXml(xml, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDirectrix = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Directrix");
+			mCrossSectionPositions.AddRange(GeometryStep.ReadXmlList<IfcAxis2PlacementLinear>(mDatabase, xml, "CrossSectionPositions"));
+			mCrossSections.AddRange(GeometryStep.ReadXmlList<IfcProfileDef>(mDatabase, xml, "CrossSections"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)
@@ -1813,6 +3044,40 @@ namespace ZenviNia.Ifc
 		protected IfcCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint.Database) { mStartPoint = startPoint; mStartDirection = startDirection; mSegmentLength = segmentLength; }
 		protected IfcCurveSegment2D(DatabaseIfc db, IfcCurveSegment2D s, DuplicateOptions options) : base(db, s, options) { mStartPoint = db.Factory.Duplicate(s.mStartPoint, options); mStartDirection = s.mStartDirection; mSegmentLength = s.mSegmentLength; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "StartPoint", mStartPoint, this, options);
+			if (!double.IsNaN(mStartDirection))
+				obj["StartDirection"] = mStartDirection;
+			if (!double.IsNaN(mSegmentLength))
+				obj["SegmentLength"] = mSegmentLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartPoint = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["StartPoint"] as JObject);
+			mStartDirection = extractDouble(obj["StartDirection"]);
+			mSegmentLength = extractDouble(obj["SegmentLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "StartPoint", mStartPoint, this, processed);
+			if (!double.IsNaN(mStartDirection))
+				xml.SetAttribute("StartDirection", ParserSTEP.DoubleToString(mStartDirection));
+			if (!double.IsNaN(mSegmentLength))
+				xml.SetAttribute("SegmentLength", ParserSTEP.DoubleToString(mSegmentLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mStartPoint = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "StartPoint");
+			if (xml.HasAttribute("StartDirection"))
+				mStartDirection = ParserSTEP.ParseDouble(xml.GetAttribute("StartDirection"));
+			if (xml.HasAttribute("SegmentLength"))
+				mSegmentLength = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentLength"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mStartPoint.StepId + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + formatLength(mSegmentLength); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1858,6 +3123,35 @@ namespace ZenviNia.Ifc
 			Plane plane = new Plane(centre, x, mIsCCW ? tangent : -tangent);
 			return new ArcCurve(new Arc(new Circle(plane, mRadius), new Interval(0, mSegmentLength / mRadius)));
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+			obj["IsCCW"] = mIsCCW;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+			if (obj["IsCCW"] != null)
+				mIsCCW = obj["IsCCW"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+			xml.SetAttribute("IsCCW", mIsCCW.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+			if (xml.HasAttribute("IsCCW"))
+				mIsCCW = bool.Parse(xml.GetAttribute("IsCCW"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3)
@@ -1899,6 +3193,54 @@ namespace ZenviNia.Ifc
 			mIsStartRadiusCCW = isStartRadiusCCW;
 			mIsEndRadiusCCW = isEndRadiusCCW;
 			mTransitionCurveType = curveType;
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mStartRadius))
+				obj["StartRadius"] = mStartRadius;
+			if (!double.IsNaN(mEndRadius))
+				obj["EndRadius"] = mEndRadius;
+			obj["IsStartRadiusCCW"] = mIsStartRadiusCCW;
+			obj["IsEndRadiusCCW"] = mIsEndRadiusCCW;
+			obj["TransitionCurveType"] = mTransitionCurveType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartRadius = extractDouble(obj["StartRadius"]);
+			mEndRadius = extractDouble(obj["EndRadius"]);
+			if (obj["IsStartRadiusCCW"] != null)
+				mIsStartRadiusCCW = obj["IsStartRadiusCCW"].Value<bool>();
+			if (obj["IsEndRadiusCCW"] != null)
+				mIsEndRadiusCCW = obj["IsEndRadiusCCW"].Value<bool>();
+			if (obj["TransitionCurveType"] != null)
+				Enum.TryParse(obj["TransitionCurveType"].Value<string>(), true, out mTransitionCurveType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mStartRadius))
+				xml.SetAttribute("StartRadius", ParserSTEP.DoubleToString(mStartRadius));
+			if (!double.IsNaN(mEndRadius))
+				xml.SetAttribute("EndRadius", ParserSTEP.DoubleToString(mEndRadius));
+			xml.SetAttribute("IsStartRadiusCCW", mIsStartRadiusCCW.ToString().ToLower());
+			xml.SetAttribute("IsEndRadiusCCW", mIsEndRadiusCCW.ToString().ToLower());
+			xml.SetAttribute("TransitionCurveType", mTransitionCurveType.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("StartRadius"))
+				mStartRadius = ParserSTEP.ParseDouble(xml.GetAttribute("StartRadius"));
+			if (xml.HasAttribute("EndRadius"))
+				mEndRadius = ParserSTEP.ParseDouble(xml.GetAttribute("EndRadius"));
+			if (xml.HasAttribute("IsStartRadiusCCW"))
+				mIsStartRadiusCCW = bool.Parse(xml.GetAttribute("IsStartRadiusCCW"));
+			if (xml.HasAttribute("IsEndRadiusCCW"))
+				mIsEndRadiusCCW = bool.Parse(xml.GetAttribute("IsEndRadiusCCW"));
+			if (xml.HasAttribute("TransitionCurveType"))
+				Enum.TryParse(xml.GetAttribute("TransitionCurveType"), true, out mTransitionCurveType);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1948,6 +3290,36 @@ namespace ZenviNia.Ifc
 			IfcTrimmedCurve trimmed = mCurve3D as IfcTrimmedCurve;
 			IfcCircle circle = (trimmed == null ? mCurve3D : trimmed.BasisCurve) as IfcCircle;
 			return circle == null ? Circle.Unset : circle.Circle;
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Curve3D", mCurve3D, this, options);
+			GeometryStep.SetJson(obj, "AssociatedGeometry", mAssociatedGeometry.Cast<IBaseClassIfc>(), this, options);
+			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurve3D = mDatabase.ParseJsonObject<IfcCurve>(obj["Curve3D"] as JObject);
+			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj, "AssociatedGeometry"));
+			if (obj["MasterRepresentation"] != null)
+				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Curve3D", mCurve3D, this, processed);
+			GeometryStep.AppendXml(xml, "AssociatedGeometry", mAssociatedGeometry.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("MasterRepresentation", mMasterRepresentation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCurve3D = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Curve3D");
+			mAssociatedGeometry.AddRange(GeometryStep.ReadXmlList<IfcGeometricRepresentationItem>(mDatabase, xml, "AssociatedGeometry"));
+			if (xml.HasAttribute("MasterRepresentation"))
+				Enum.TryParse(xml.GetAttribute("MasterRepresentation"), true, out mMasterRepresentation);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCurve3D.StepId + "," + GeometryStep.Links(mAssociatedGeometry) + "," + GeometryStep.Enum(mMasterRepresentation); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -69,6 +72,35 @@ namespace ZenviNia.Ifc
 		internal virtual string BuildDescription() { return mProfileName; }
 		internal virtual void ApplyScale(ScaleOptions options) { }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["ProfileType"] = mProfileType.ToString();
+			if (!string.IsNullOrEmpty(mProfileName))
+				obj["ProfileName"] = mProfileName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["ProfileType"] != null)
+				Enum.TryParse(obj["ProfileType"].Value<string>(), true, out mProfileType);
+			mProfileName = extractString(obj["ProfileName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("ProfileType", mProfileType.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mProfileName))
+				xml.SetAttribute("ProfileName", mProfileName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ProfileType"))
+				Enum.TryParse(xml.GetAttribute("ProfileType"), true, out mProfileType);
+			if (xml.HasAttribute("ProfileName"))
+				mProfileName = xml.GetAttribute("ProfileName");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Enum(mProfileType) + "," + GeometryStep.Text(mProfileName); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -107,6 +139,26 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement2D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement2D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -126,6 +178,26 @@ namespace ZenviNia.Ifc
 		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, IfcCurve outerCurve, List<int> addedEntities) : base(db, name, addedEntities) { mOuterCurve = outerCurve; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>() { mOuterCurve.GetCurve(options, cache) }; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "OuterCurve", mOuterCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOuterCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["OuterCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "OuterCurve", mOuterCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOuterCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "OuterCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mOuterCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -158,6 +230,26 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "InnerCurves", mInnerCurves.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mInnerCurves.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerCurves"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "InnerCurves", mInnerCurves.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mInnerCurves.AddRange(GeometryStep.ReadXmlList<IfcCurve>(mDatabase, xml, "InnerCurves"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mInnerCurves); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -176,6 +268,26 @@ namespace ZenviNia.Ifc
 		public IfcArbitraryOpenProfileDef(string name, IfcBoundedCurve curve) : base(curve.Database, name) { mCurve = curve; mProfileType = IfcProfileTypeEnum.CURVE; }
 		protected override List<Rhino.Geometry.Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Rhino.Geometry.Curve>() { mCurve.GetCurve(options, cache) }; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Curve", mCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurve = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["Curve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Curve", mCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCurve = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "Curve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -201,6 +313,36 @@ namespace ZenviNia.Ifc
 		}
 		internal override string BuildDescription() { return "RECT:" + mXDim + "x" + mYDim; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mXDim))
+				obj["XDim"] = mXDim;
+			if (!double.IsNaN(mYDim))
+				obj["YDim"] = mYDim;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mXDim = extractDouble(obj["XDim"]);
+			mYDim = extractDouble(obj["YDim"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mXDim))
+				xml.SetAttribute("XDim", ParserSTEP.DoubleToString(mXDim));
+			if (!double.IsNaN(mYDim))
+				xml.SetAttribute("YDim", ParserSTEP.DoubleToString(mYDim));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("XDim"))
+				mXDim = ParserSTEP.ParseDouble(xml.GetAttribute("XDim"));
+			if (xml.HasAttribute("YDim"))
+				mYDim = ParserSTEP.ParseDouble(xml.GetAttribute("YDim"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mXDim) + "," + formatLength(mYDim); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -228,6 +370,43 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mWallThickness))
+				obj["WallThickness"] = mWallThickness;
+			if (!double.IsNaN(mInnerFilletRadius))
+				obj["InnerFilletRadius"] = mInnerFilletRadius;
+			if (!double.IsNaN(mOuterFilletRadius))
+				obj["OuterFilletRadius"] = mOuterFilletRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mWallThickness = extractDouble(obj["WallThickness"]);
+			mInnerFilletRadius = extractDouble(obj["InnerFilletRadius"]);
+			mOuterFilletRadius = extractDouble(obj["OuterFilletRadius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mWallThickness))
+				xml.SetAttribute("WallThickness", ParserSTEP.DoubleToString(mWallThickness));
+			if (!double.IsNaN(mInnerFilletRadius))
+				xml.SetAttribute("InnerFilletRadius", ParserSTEP.DoubleToString(mInnerFilletRadius));
+			if (!double.IsNaN(mOuterFilletRadius))
+				xml.SetAttribute("OuterFilletRadius", ParserSTEP.DoubleToString(mOuterFilletRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("WallThickness"))
+				mWallThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WallThickness"));
+			if (xml.HasAttribute("InnerFilletRadius"))
+				mInnerFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("InnerFilletRadius"));
+			if (xml.HasAttribute("OuterFilletRadius"))
+				mOuterFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("OuterFilletRadius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mWallThickness) + "," + ParserSTEP.DoubleOptionalToString(mInnerFilletRadius) + "," + ParserSTEP.DoubleOptionalToString(mOuterFilletRadius);
@@ -248,6 +427,29 @@ namespace ZenviNia.Ifc
 		internal IfcRoundedRectangleProfileDef() : base() { }
 		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, IfcRoundedRectangleProfileDef p, DuplicateOptions options) : base(db, p, options) { mRoundingRadius = p.mRoundingRadius; }
 		public IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius) : base(db, name, xDim, yDim) { mRoundingRadius = roundingRadius; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRoundingRadius))
+				obj["RoundingRadius"] = mRoundingRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRoundingRadius = extractDouble(obj["RoundingRadius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRoundingRadius))
+				xml.SetAttribute("RoundingRadius", ParserSTEP.DoubleToString(mRoundingRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("RoundingRadius"))
+				mRoundingRadius = ParserSTEP.ParseDouble(xml.GetAttribute("RoundingRadius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRoundingRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -297,6 +499,71 @@ namespace ZenviNia.Ifc
 				new Point3d(w, d, 0), new Point3d(-w, d, 0), new Point3d(-w, d - f, 0), new Point3d(-t, d - f, 0), new Point3d(-t, -d + f, 0), new Point3d(-w, -d + f, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mOverallWidth))
+				obj["OverallWidth"] = mOverallWidth;
+			if (!double.IsNaN(mOverallDepth))
+				obj["OverallDepth"] = mOverallDepth;
+			if (!double.IsNaN(mWebThickness))
+				obj["WebThickness"] = mWebThickness;
+			if (!double.IsNaN(mFlangeThickness))
+				obj["FlangeThickness"] = mFlangeThickness;
+			if (!double.IsNaN(mFilletRadius))
+				obj["FilletRadius"] = mFilletRadius;
+			if (!double.IsNaN(mFlangeEdgeRadius))
+				obj["FlangeEdgeRadius"] = mFlangeEdgeRadius;
+			if (!double.IsNaN(mFlangeSlope))
+				obj["FlangeSlope"] = mFlangeSlope;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOverallWidth = extractDouble(obj["OverallWidth"]);
+			mOverallDepth = extractDouble(obj["OverallDepth"]);
+			mWebThickness = extractDouble(obj["WebThickness"]);
+			mFlangeThickness = extractDouble(obj["FlangeThickness"]);
+			mFilletRadius = extractDouble(obj["FilletRadius"]);
+			mFlangeEdgeRadius = extractDouble(obj["FlangeEdgeRadius"]);
+			mFlangeSlope = extractDouble(obj["FlangeSlope"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mOverallWidth))
+				xml.SetAttribute("OverallWidth", ParserSTEP.DoubleToString(mOverallWidth));
+			if (!double.IsNaN(mOverallDepth))
+				xml.SetAttribute("OverallDepth", ParserSTEP.DoubleToString(mOverallDepth));
+			if (!double.IsNaN(mWebThickness))
+				xml.SetAttribute("WebThickness", ParserSTEP.DoubleToString(mWebThickness));
+			if (!double.IsNaN(mFlangeThickness))
+				xml.SetAttribute("FlangeThickness", ParserSTEP.DoubleToString(mFlangeThickness));
+			if (!double.IsNaN(mFilletRadius))
+				xml.SetAttribute("FilletRadius", ParserSTEP.DoubleToString(mFilletRadius));
+			if (!double.IsNaN(mFlangeEdgeRadius))
+				xml.SetAttribute("FlangeEdgeRadius", ParserSTEP.DoubleToString(mFlangeEdgeRadius));
+			if (!double.IsNaN(mFlangeSlope))
+				xml.SetAttribute("FlangeSlope", ParserSTEP.DoubleToString(mFlangeSlope));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("OverallWidth"))
+				mOverallWidth = ParserSTEP.ParseDouble(xml.GetAttribute("OverallWidth"));
+			if (xml.HasAttribute("OverallDepth"))
+				mOverallDepth = ParserSTEP.ParseDouble(xml.GetAttribute("OverallDepth"));
+			if (xml.HasAttribute("WebThickness"))
+				mWebThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WebThickness"));
+			if (xml.HasAttribute("FlangeThickness"))
+				mFlangeThickness = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeThickness"));
+			if (xml.HasAttribute("FilletRadius"))
+				mFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FilletRadius"));
+			if (xml.HasAttribute("FlangeEdgeRadius"))
+				mFlangeEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeEdgeRadius"));
+			if (xml.HasAttribute("FlangeSlope"))
+				mFlangeSlope = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeSlope"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mOverallWidth) + "," + formatLength(mOverallDepth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
@@ -352,6 +619,106 @@ namespace ZenviNia.Ifc
 				new Point3d(u, d, 0), new Point3d(-u, d, 0), new Point3d(-u, d - ft, 0), new Point3d(-t, d - ft, 0), new Point3d(-t, -d + fb, 0), new Point3d(-b, -d + fb, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mBottomFlangeWidth))
+				obj["BottomFlangeWidth"] = mBottomFlangeWidth;
+			if (!double.IsNaN(mOverallDepth))
+				obj["OverallDepth"] = mOverallDepth;
+			if (!double.IsNaN(mWebThickness))
+				obj["WebThickness"] = mWebThickness;
+			if (!double.IsNaN(mBottomFlangeThickness))
+				obj["BottomFlangeThickness"] = mBottomFlangeThickness;
+			if (!double.IsNaN(mBottomFlangeFilletRadius))
+				obj["BottomFlangeFilletRadius"] = mBottomFlangeFilletRadius;
+			if (!double.IsNaN(mTopFlangeWidth))
+				obj["TopFlangeWidth"] = mTopFlangeWidth;
+			if (!double.IsNaN(mTopFlangeThickness))
+				obj["TopFlangeThickness"] = mTopFlangeThickness;
+			if (!double.IsNaN(mTopFlangeFilletRadius))
+				obj["TopFlangeFilletRadius"] = mTopFlangeFilletRadius;
+			if (!double.IsNaN(mBottomFlangeEdgeRadius))
+				obj["BottomFlangeEdgeRadius"] = mBottomFlangeEdgeRadius;
+			if (!double.IsNaN(mBottomFlangeSlope))
+				obj["BottomFlangeSlope"] = mBottomFlangeSlope;
+			if (!double.IsNaN(mTopFlangeEdgeRadius))
+				obj["TopFlangeEdgeRadius"] = mTopFlangeEdgeRadius;
+			if (!double.IsNaN(mTopFlangeSlope))
+				obj["TopFlangeSlope"] = mTopFlangeSlope;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBottomFlangeWidth = extractDouble(obj["BottomFlangeWidth"]);
+			mOverallDepth = extractDouble(obj["OverallDepth"]);
+			mWebThickness = extractDouble(obj["WebThickness"]);
+			mBottomFlangeThickness = extractDouble(obj["BottomFlangeThickness"]);
+			mBottomFlangeFilletRadius = extractDouble(obj["BottomFlangeFilletRadius"]);
+			mTopFlangeWidth = extractDouble(obj["TopFlangeWidth"]);
+			mTopFlangeThickness = extractDouble(obj["TopFlangeThickness"]);
+			mTopFlangeFilletRadius = extractDouble(obj["TopFlangeFilletRadius"]);
+			mBottomFlangeEdgeRadius = extractDouble(obj["BottomFlangeEdgeRadius"]);
+			mBottomFlangeSlope = extractDouble(obj["BottomFlangeSlope"]);
+			mTopFlangeEdgeRadius = extractDouble(obj["TopFlangeEdgeRadius"]);
+			mTopFlangeSlope = extractDouble(obj["TopFlangeSlope"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mBottomFlangeWidth))
+				xml.SetAttribute("BottomFlangeWidth", ParserSTEP.DoubleToString(mBottomFlangeWidth));
+			if (!double.IsNaN(mOverallDepth))
+				xml.SetAttribute("OverallDepth", ParserSTEP.DoubleToString(mOverallDepth));
+			if (!double.IsNaN(mWebThickness))
+				xml.SetAttribute("WebThickness", ParserSTEP.DoubleToString(mWebThickness));
+			if (!double.IsNaN(mBottomFlangeThickness))
+				xml.SetAttribute("BottomFlangeThickness", ParserSTEP.DoubleToString(mBottomFlangeThickness));
+			if (!double.IsNaN(mBottomFlangeFilletRadius))
+				xml.SetAttribute("BottomFlangeFilletRadius", ParserSTEP.DoubleToString(mBottomFlangeFilletRadius));
+			if (!double.IsNaN(mTopFlangeWidth))
+				xml.SetAttribute("TopFlangeWidth", ParserSTEP.DoubleToString(mTopFlangeWidth));
+			if (!double.IsNaN(mTopFlangeThickness))
+				xml.SetAttribute("TopFlangeThickness", ParserSTEP.DoubleToString(mTopFlangeThickness));
+			if (!double.IsNaN(mTopFlangeFilletRadius))
+				xml.SetAttribute("TopFlangeFilletRadius", ParserSTEP.DoubleToString(mTopFlangeFilletRadius));
+			if (!double.IsNaN(mBottomFlangeEdgeRadius))
+				xml.SetAttribute("BottomFlangeEdgeRadius", ParserSTEP.DoubleToString(mBottomFlangeEdgeRadius));
+			if (!double.IsNaN(mBottomFlangeSlope))
+				xml.SetAttribute("BottomFlangeSlope", ParserSTEP.DoubleToString(mBottomFlangeSlope));
+			if (!double.IsNaN(mTopFlangeEdgeRadius))
+				xml.SetAttribute("TopFlangeEdgeRadius", ParserSTEP.DoubleToString(mTopFlangeEdgeRadius));
+			if (!double.IsNaN(mTopFlangeSlope))
+				xml.SetAttribute("TopFlangeSlope", ParserSTEP.DoubleToString(mTopFlangeSlope));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("BottomFlangeWidth"))
+				mBottomFlangeWidth = ParserSTEP.ParseDouble(xml.GetAttribute("BottomFlangeWidth"));
+			if (xml.HasAttribute("OverallDepth"))
+				mOverallDepth = ParserSTEP.ParseDouble(xml.GetAttribute("OverallDepth"));
+			if (xml.HasAttribute("WebThickness"))
+				mWebThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WebThickness"));
+			if (xml.HasAttribute("BottomFlangeThickness"))
+				mBottomFlangeThickness = ParserSTEP.ParseDouble(xml.GetAttribute("BottomFlangeThickness"));
+			if (xml.HasAttribute("BottomFlangeFilletRadius"))
+				mBottomFlangeFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("BottomFlangeFilletRadius"));
+			if (xml.HasAttribute("TopFlangeWidth"))
+				mTopFlangeWidth = ParserSTEP.ParseDouble(xml.GetAttribute("TopFlangeWidth"));
+			if (xml.HasAttribute("TopFlangeThickness"))
+				mTopFlangeThickness = ParserSTEP.ParseDouble(xml.GetAttribute("TopFlangeThickness"));
+			if (xml.HasAttribute("TopFlangeFilletRadius"))
+				mTopFlangeFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("TopFlangeFilletRadius"));
+			if (xml.HasAttribute("BottomFlangeEdgeRadius"))
+				mBottomFlangeEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("BottomFlangeEdgeRadius"));
+			if (xml.HasAttribute("BottomFlangeSlope"))
+				mBottomFlangeSlope = ParserSTEP.ParseDouble(xml.GetAttribute("BottomFlangeSlope"));
+			if (xml.HasAttribute("TopFlangeEdgeRadius"))
+				mTopFlangeEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("TopFlangeEdgeRadius"));
+			if (xml.HasAttribute("TopFlangeSlope"))
+				mTopFlangeSlope = ParserSTEP.ParseDouble(xml.GetAttribute("TopFlangeSlope"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string result = base.BuildStringSTEP(release) + "," + formatLength(mBottomFlangeWidth) + "," + formatLength(mOverallDepth) + "," + formatLength(mWebThickness) + "," + formatLength(mBottomFlangeThickness) + "," +
@@ -407,6 +774,64 @@ namespace ZenviNia.Ifc
 			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + t, 0), new Point3d(-w + t, -d + t, 0), new Point3d(-w + t, d, 0), new Point3d(-w, d, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+			if (!double.IsNaN(mWidth))
+				obj["Width"] = mWidth;
+			if (!double.IsNaN(mThickness))
+				obj["Thickness"] = mThickness;
+			if (!double.IsNaN(mFilletRadius))
+				obj["FilletRadius"] = mFilletRadius;
+			if (!double.IsNaN(mEdgeRadius))
+				obj["EdgeRadius"] = mEdgeRadius;
+			if (!double.IsNaN(mLegSlope))
+				obj["LegSlope"] = mLegSlope;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDepth = extractDouble(obj["Depth"]);
+			mWidth = extractDouble(obj["Width"]);
+			mThickness = extractDouble(obj["Thickness"]);
+			mFilletRadius = extractDouble(obj["FilletRadius"]);
+			mEdgeRadius = extractDouble(obj["EdgeRadius"]);
+			mLegSlope = extractDouble(obj["LegSlope"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+			if (!double.IsNaN(mWidth))
+				xml.SetAttribute("Width", ParserSTEP.DoubleToString(mWidth));
+			if (!double.IsNaN(mThickness))
+				xml.SetAttribute("Thickness", ParserSTEP.DoubleToString(mThickness));
+			if (!double.IsNaN(mFilletRadius))
+				xml.SetAttribute("FilletRadius", ParserSTEP.DoubleToString(mFilletRadius));
+			if (!double.IsNaN(mEdgeRadius))
+				xml.SetAttribute("EdgeRadius", ParserSTEP.DoubleToString(mEdgeRadius));
+			if (!double.IsNaN(mLegSlope))
+				xml.SetAttribute("LegSlope", ParserSTEP.DoubleToString(mLegSlope));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+			if (xml.HasAttribute("Width"))
+				mWidth = ParserSTEP.ParseDouble(xml.GetAttribute("Width"));
+			if (xml.HasAttribute("Thickness"))
+				mThickness = ParserSTEP.ParseDouble(xml.GetAttribute("Thickness"));
+			if (xml.HasAttribute("FilletRadius"))
+				mFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FilletRadius"));
+			if (xml.HasAttribute("EdgeRadius"))
+				mEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("EdgeRadius"));
+			if (xml.HasAttribute("LegSlope"))
+				mLegSlope = ParserSTEP.ParseDouble(xml.GetAttribute("LegSlope"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + ParserSTEP.DoubleOptionalToString(mWidth) + "," + formatLength(mThickness) + "," + ParserSTEP.DoubleOptionalToString(mFilletRadius) + "," +
@@ -452,6 +877,71 @@ namespace ZenviNia.Ifc
 			return new List<Curve>() { placed(new Point3d[] { new Point3d(-w, -d, 0), new Point3d(w, -d, 0), new Point3d(w, -d + f, 0), new Point3d(-w + t, -d + f, 0), new Point3d(-w + t, d - f, 0), new Point3d(w, d - f, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+			if (!double.IsNaN(mFlangeWidth))
+				obj["FlangeWidth"] = mFlangeWidth;
+			if (!double.IsNaN(mWebThickness))
+				obj["WebThickness"] = mWebThickness;
+			if (!double.IsNaN(mFlangeThickness))
+				obj["FlangeThickness"] = mFlangeThickness;
+			if (!double.IsNaN(mFilletRadius))
+				obj["FilletRadius"] = mFilletRadius;
+			if (!double.IsNaN(mEdgeRadius))
+				obj["EdgeRadius"] = mEdgeRadius;
+			if (!double.IsNaN(mFlangeSlope))
+				obj["FlangeSlope"] = mFlangeSlope;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDepth = extractDouble(obj["Depth"]);
+			mFlangeWidth = extractDouble(obj["FlangeWidth"]);
+			mWebThickness = extractDouble(obj["WebThickness"]);
+			mFlangeThickness = extractDouble(obj["FlangeThickness"]);
+			mFilletRadius = extractDouble(obj["FilletRadius"]);
+			mEdgeRadius = extractDouble(obj["EdgeRadius"]);
+			mFlangeSlope = extractDouble(obj["FlangeSlope"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+			if (!double.IsNaN(mFlangeWidth))
+				xml.SetAttribute("FlangeWidth", ParserSTEP.DoubleToString(mFlangeWidth));
+			if (!double.IsNaN(mWebThickness))
+				xml.SetAttribute("WebThickness", ParserSTEP.DoubleToString(mWebThickness));
+			if (!double.IsNaN(mFlangeThickness))
+				xml.SetAttribute("FlangeThickness", ParserSTEP.DoubleToString(mFlangeThickness));
+			if (!double.IsNaN(mFilletRadius))
+				xml.SetAttribute("FilletRadius", ParserSTEP.DoubleToString(mFilletRadius));
+			if (!double.IsNaN(mEdgeRadius))
+				xml.SetAttribute("EdgeRadius", ParserSTEP.DoubleToString(mEdgeRadius));
+			if (!double.IsNaN(mFlangeSlope))
+				xml.SetAttribute("FlangeSlope", ParserSTEP.DoubleToString(mFlangeSlope));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+			if (xml.HasAttribute("FlangeWidth"))
+				mFlangeWidth = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeWidth"));
+			if (xml.HasAttribute("WebThickness"))
+				mWebThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WebThickness"));
+			if (xml.HasAttribute("FlangeThickness"))
+				mFlangeThickness = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeThickness"));
+			if (xml.HasAttribute("FilletRadius"))
+				mFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FilletRadius"));
+			if (xml.HasAttribute("EdgeRadius"))
+				mEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("EdgeRadius"));
+			if (xml.HasAttribute("FlangeSlope"))
+				mFlangeSlope = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeSlope"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mFlangeWidth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
@@ -495,6 +985,85 @@ namespace ZenviNia.Ifc
 			return new List<Curve>() { placed(new Point3d[] { new Point3d(-t, -d, 0), new Point3d(t, -d, 0), new Point3d(t, d - f, 0), new Point3d(w, d - f, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0), new Point3d(-w, d - f, 0), new Point3d(-t, d - f, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+			if (!double.IsNaN(mFlangeWidth))
+				obj["FlangeWidth"] = mFlangeWidth;
+			if (!double.IsNaN(mWebThickness))
+				obj["WebThickness"] = mWebThickness;
+			if (!double.IsNaN(mFlangeThickness))
+				obj["FlangeThickness"] = mFlangeThickness;
+			if (!double.IsNaN(mFilletRadius))
+				obj["FilletRadius"] = mFilletRadius;
+			if (!double.IsNaN(mFlangeEdgeRadius))
+				obj["FlangeEdgeRadius"] = mFlangeEdgeRadius;
+			if (!double.IsNaN(mWebEdgeRadius))
+				obj["WebEdgeRadius"] = mWebEdgeRadius;
+			if (!double.IsNaN(mWebSlope))
+				obj["WebSlope"] = mWebSlope;
+			if (!double.IsNaN(mFlangeSlope))
+				obj["FlangeSlope"] = mFlangeSlope;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDepth = extractDouble(obj["Depth"]);
+			mFlangeWidth = extractDouble(obj["FlangeWidth"]);
+			mWebThickness = extractDouble(obj["WebThickness"]);
+			mFlangeThickness = extractDouble(obj["FlangeThickness"]);
+			mFilletRadius = extractDouble(obj["FilletRadius"]);
+			mFlangeEdgeRadius = extractDouble(obj["FlangeEdgeRadius"]);
+			mWebEdgeRadius = extractDouble(obj["WebEdgeRadius"]);
+			mWebSlope = extractDouble(obj["WebSlope"]);
+			mFlangeSlope = extractDouble(obj["FlangeSlope"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+			if (!double.IsNaN(mFlangeWidth))
+				xml.SetAttribute("FlangeWidth", ParserSTEP.DoubleToString(mFlangeWidth));
+			if (!double.IsNaN(mWebThickness))
+				xml.SetAttribute("WebThickness", ParserSTEP.DoubleToString(mWebThickness));
+			if (!double.IsNaN(mFlangeThickness))
+				xml.SetAttribute("FlangeThickness", ParserSTEP.DoubleToString(mFlangeThickness));
+			if (!double.IsNaN(mFilletRadius))
+				xml.SetAttribute("FilletRadius", ParserSTEP.DoubleToString(mFilletRadius));
+			if (!double.IsNaN(mFlangeEdgeRadius))
+				xml.SetAttribute("FlangeEdgeRadius", ParserSTEP.DoubleToString(mFlangeEdgeRadius));
+			if (!double.IsNaN(mWebEdgeRadius))
+				xml.SetAttribute("WebEdgeRadius", ParserSTEP.DoubleToString(mWebEdgeRadius));
+			if (!double.IsNaN(mWebSlope))
+				xml.SetAttribute("WebSlope", ParserSTEP.DoubleToString(mWebSlope));
+			if (!double.IsNaN(mFlangeSlope))
+				xml.SetAttribute("FlangeSlope", ParserSTEP.DoubleToString(mFlangeSlope));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+			if (xml.HasAttribute("FlangeWidth"))
+				mFlangeWidth = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeWidth"));
+			if (xml.HasAttribute("WebThickness"))
+				mWebThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WebThickness"));
+			if (xml.HasAttribute("FlangeThickness"))
+				mFlangeThickness = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeThickness"));
+			if (xml.HasAttribute("FilletRadius"))
+				mFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FilletRadius"));
+			if (xml.HasAttribute("FlangeEdgeRadius"))
+				mFlangeEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeEdgeRadius"));
+			if (xml.HasAttribute("WebEdgeRadius"))
+				mWebEdgeRadius = ParserSTEP.ParseDouble(xml.GetAttribute("WebEdgeRadius"));
+			if (xml.HasAttribute("WebSlope"))
+				mWebSlope = ParserSTEP.ParseDouble(xml.GetAttribute("WebSlope"));
+			if (xml.HasAttribute("FlangeSlope"))
+				mFlangeSlope = ParserSTEP.ParseDouble(xml.GetAttribute("FlangeSlope"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mFlangeWidth) + "," + formatLength(mWebThickness) + "," + formatLength(mFlangeThickness) + "," +
@@ -540,6 +1109,57 @@ namespace ZenviNia.Ifc
 				new Point3d(-w + t, d - t, 0), new Point3d(w - t, d - t, 0), new Point3d(w - t, d - g, 0), new Point3d(w, d - g, 0), new Point3d(w, d, 0), new Point3d(-w, d, 0) }) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+			if (!double.IsNaN(mWidth))
+				obj["Width"] = mWidth;
+			if (!double.IsNaN(mWallThickness))
+				obj["WallThickness"] = mWallThickness;
+			if (!double.IsNaN(mGirth))
+				obj["Girth"] = mGirth;
+			if (!double.IsNaN(mInternalFilletRadius))
+				obj["InternalFilletRadius"] = mInternalFilletRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDepth = extractDouble(obj["Depth"]);
+			mWidth = extractDouble(obj["Width"]);
+			mWallThickness = extractDouble(obj["WallThickness"]);
+			mGirth = extractDouble(obj["Girth"]);
+			mInternalFilletRadius = extractDouble(obj["InternalFilletRadius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+			if (!double.IsNaN(mWidth))
+				xml.SetAttribute("Width", ParserSTEP.DoubleToString(mWidth));
+			if (!double.IsNaN(mWallThickness))
+				xml.SetAttribute("WallThickness", ParserSTEP.DoubleToString(mWallThickness));
+			if (!double.IsNaN(mGirth))
+				xml.SetAttribute("Girth", ParserSTEP.DoubleToString(mGirth));
+			if (!double.IsNaN(mInternalFilletRadius))
+				xml.SetAttribute("InternalFilletRadius", ParserSTEP.DoubleToString(mInternalFilletRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+			if (xml.HasAttribute("Width"))
+				mWidth = ParserSTEP.ParseDouble(xml.GetAttribute("Width"));
+			if (xml.HasAttribute("WallThickness"))
+				mWallThickness = ParserSTEP.ParseDouble(xml.GetAttribute("WallThickness"));
+			if (xml.HasAttribute("Girth"))
+				mGirth = ParserSTEP.ParseDouble(xml.GetAttribute("Girth"));
+			if (xml.HasAttribute("InternalFilletRadius"))
+				mInternalFilletRadius = ParserSTEP.ParseDouble(xml.GetAttribute("InternalFilletRadius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + formatLength(mDepth) + "," + formatLength(mWidth) + "," + formatLength(mWallThickness) + "," + formatLength(mGirth) + "," +
@@ -579,6 +1199,37 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ParentProfile", mParentProfile, this, options);
+			GeometryStep.SetJson(obj, "Operator", mOperator, this, options);
+			if (!string.IsNullOrEmpty(mLabel))
+				obj["Label"] = mLabel;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mParentProfile = mDatabase.ParseJsonObject<IfcProfileDef>(obj["ParentProfile"] as JObject);
+			mOperator = mDatabase.ParseJsonObject<IfcCartesianTransformationOperator2D>(obj["Operator"] as JObject);
+			mLabel = extractString(obj["Label"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ParentProfile", mParentProfile, this, processed);
+			GeometryStep.AppendXml(xml, "Operator", mOperator, this, processed);
+			if (!string.IsNullOrEmpty(mLabel))
+				xml.SetAttribute("Label", mLabel);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mParentProfile = GeometryStep.ReadXml<IfcProfileDef>(mDatabase, xml, "ParentProfile");
+			mOperator = GeometryStep.ReadXml<IfcCartesianTransformationOperator2D>(mDatabase, xml, "Operator");
+			if (xml.HasAttribute("Label"))
+				mLabel = xml.GetAttribute("Label");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mParentProfile.StepId + ",#" + mOperator.StepId + "," + GeometryStep.Text(mLabel); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -601,6 +1252,33 @@ namespace ZenviNia.Ifc
 		public IfcCompositeProfileDef(string name, IEnumerable<IfcProfileDef> profiles) : base(profiles.First().Database, name) { mProfiles.AddRange(profiles); }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mProfiles.SelectMany(x => x.GetCurves(options, cache)).ToList(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Profiles", mProfiles.Cast<IBaseClassIfc>(), this, options);
+			if (!string.IsNullOrEmpty(mLabel))
+				obj["Label"] = mLabel;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mProfiles.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "Profiles"));
+			mLabel = extractString(obj["Label"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Profiles", mProfiles.Cast<IBaseClassIfc>(), this, processed);
+			if (!string.IsNullOrEmpty(mLabel))
+				xml.SetAttribute("Label", mLabel);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mProfiles.AddRange(GeometryStep.ReadXmlList<IfcProfileDef>(mDatabase, xml, "Profiles"));
+			if (xml.HasAttribute("Label"))
+				mLabel = xml.GetAttribute("Label");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mProfiles) + "," + GeometryStep.Text(mLabel); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -659,6 +1337,44 @@ namespace ZenviNia.Ifc
 			return new List<Curve>() { new PolylineCurve(points) };
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["HorizontalWidths"] = mHorizontalWidths;
+			obj["Widths"] = new JArray(mWidths);
+			obj["Slopes"] = new JArray(mSlopes);
+			GeometryStep.SetJson(obj, "OffsetPoint", mOffsetPoint, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["HorizontalWidths"] != null)
+				mHorizontalWidths = obj["HorizontalWidths"].Value<bool>();
+			if (obj["Widths"] is JArray widths)
+				mWidths = widths.Select(x => x.Value<double>()).ToList();
+			if (obj["Slopes"] is JArray slopes)
+				mSlopes = slopes.Select(x => x.Value<double>()).ToList();
+			mOffsetPoint = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["OffsetPoint"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("HorizontalWidths", mHorizontalWidths.ToString().ToLower());
+			xml.SetAttribute("Widths", string.Join(" ", mWidths.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("Slopes", string.Join(" ", mSlopes.Select(x => ParserSTEP.DoubleToString(x))));
+			GeometryStep.AppendXml(xml, "OffsetPoint", mOffsetPoint, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("HorizontalWidths"))
+				mHorizontalWidths = bool.Parse(xml.GetAttribute("HorizontalWidths"));
+			if (xml.HasAttribute("Widths"))
+				mWidths = xml.GetAttribute("Widths").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("Slopes"))
+				mSlopes = xml.GetAttribute("Slopes").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			mOffsetPoint = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "OffsetPoint");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X3)

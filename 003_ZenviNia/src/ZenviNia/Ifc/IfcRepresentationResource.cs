@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -29,6 +32,36 @@ namespace ZenviNia.Ifc
 		protected IfcRepresentationContext(DatabaseIfc db) : base(db) { }
 		protected IfcRepresentationContext(DatabaseIfc db, IfcRepresentationContext c, DuplicateOptions options) : base(db, c) { mContextIdentifier = c.mContextIdentifier; mContextType = c.mContextType; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mContextIdentifier))
+				obj["ContextIdentifier"] = mContextIdentifier;
+			if (!string.IsNullOrEmpty(mContextType))
+				obj["ContextType"] = mContextType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mContextIdentifier = extractString(obj["ContextIdentifier"]);
+			mContextType = extractString(obj["ContextType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mContextIdentifier))
+				xml.SetAttribute("ContextIdentifier", mContextIdentifier);
+			if (!string.IsNullOrEmpty(mContextType))
+				xml.SetAttribute("ContextType", mContextType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ContextIdentifier"))
+				mContextIdentifier = xml.GetAttribute("ContextIdentifier");
+			if (xml.HasAttribute("ContextType"))
+				mContextType = xml.GetAttribute("ContextType");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mContextIdentifier) + "," + GeometryStep.Text(mContextType); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -69,6 +102,43 @@ namespace ZenviNia.Ifc
 			mWorldCoordinateSystem = db.Factory.XYPlanePlacement;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordinateSpaceDimension"] = mCoordinateSpaceDimension;
+			if (!double.IsNaN(mPrecision))
+				obj["Precision"] = mPrecision;
+			GeometryStep.SetJson(obj, "WorldCoordinateSystem", mWorldCoordinateSystem, this, options);
+			GeometryStep.SetJson(obj, "TrueNorth", mTrueNorth, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordinateSpaceDimension"] != null)
+				mCoordinateSpaceDimension = obj["CoordinateSpaceDimension"].Value<int>();
+			mPrecision = extractDouble(obj["Precision"]);
+			mWorldCoordinateSystem = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["WorldCoordinateSystem"] as JObject);
+			mTrueNorth = mDatabase.ParseJsonObject<IfcDirection>(obj["TrueNorth"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordinateSpaceDimension", mCoordinateSpaceDimension.ToString().ToLower());
+			if (!double.IsNaN(mPrecision))
+				xml.SetAttribute("Precision", ParserSTEP.DoubleToString(mPrecision));
+			GeometryStep.AppendXml(xml, "WorldCoordinateSystem", mWorldCoordinateSystem, this, processed);
+			GeometryStep.AppendXml(xml, "TrueNorth", mTrueNorth, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("CoordinateSpaceDimension"))
+				mCoordinateSpaceDimension = int.Parse(xml.GetAttribute("CoordinateSpaceDimension"));
+			if (xml.HasAttribute("Precision"))
+				mPrecision = ParserSTEP.ParseDouble(xml.GetAttribute("Precision"));
+			mWorldCoordinateSystem = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "WorldCoordinateSystem");
+			mTrueNorth = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "TrueNorth");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + mCoordinateSpaceDimension + "," + ParserSTEP.DoubleOptionalToString(mPrecision) + "," + GeometryStep.Link(mWorldCoordinateSystem) + "," + GeometryStep.Link(mTrueNorth);
@@ -126,6 +196,46 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The attributes of the context it refines are derived from the parent.
 		/// </summary>
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ParentContext", ParentContext, this, options);
+			if (!double.IsNaN(mTargetScale))
+				obj["TargetScale"] = mTargetScale;
+			obj["TargetView"] = mTargetView.ToString();
+			if (!string.IsNullOrEmpty(mUserDefinedTargetView))
+				obj["UserDefinedTargetView"] = mUserDefinedTargetView;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ParentContext = mDatabase.ParseJsonObject<IfcGeometricRepresentationContext>(obj["ParentContext"] as JObject);
+			mTargetScale = extractDouble(obj["TargetScale"]);
+			if (obj["TargetView"] != null)
+				Enum.TryParse(obj["TargetView"].Value<string>(), true, out mTargetView);
+			mUserDefinedTargetView = extractString(obj["UserDefinedTargetView"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ParentContext", ParentContext, this, processed);
+			if (!double.IsNaN(mTargetScale))
+				xml.SetAttribute("TargetScale", ParserSTEP.DoubleToString(mTargetScale));
+			xml.SetAttribute("TargetView", mTargetView.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mUserDefinedTargetView))
+				xml.SetAttribute("UserDefinedTargetView", mUserDefinedTargetView);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ParentContext = GeometryStep.ReadXml<IfcGeometricRepresentationContext>(mDatabase, xml, "ParentContext");
+			if (xml.HasAttribute("TargetScale"))
+				mTargetScale = ParserSTEP.ParseDouble(xml.GetAttribute("TargetScale"));
+			if (xml.HasAttribute("TargetView"))
+				Enum.TryParse(xml.GetAttribute("TargetView"), true, out mTargetView);
+			if (xml.HasAttribute("UserDefinedTargetView"))
+				mUserDefinedTargetView = xml.GetAttribute("UserDefinedTargetView");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return GeometryStep.Text(mContextIdentifier) + "," + GeometryStep.Text(mContextType) + ",*,*,*,*,#" + mParentContext.StepId + "," + ParserSTEP.DoubleOptionalToString(mTargetScale) + "," +
@@ -196,6 +306,44 @@ namespace ZenviNia.Ifc
 					item.Represents.Remove(model);
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ContextOfItems", ContextOfItems, this, options);
+			if (!string.IsNullOrEmpty(mRepresentationIdentifier))
+				obj["RepresentationIdentifier"] = mRepresentationIdentifier;
+			if (!string.IsNullOrEmpty(mRepresentationType))
+				obj["RepresentationType"] = mRepresentationType;
+			GeometryStep.SetJson(obj, "Items", mItems.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ContextOfItems = mDatabase.ParseJsonObject<IfcRepresentationContext>(obj["ContextOfItems"] as JObject);
+			mRepresentationIdentifier = extractString(obj["RepresentationIdentifier"]);
+			mRepresentationType = extractString(obj["RepresentationType"]);
+			mItems.AddRange(GeometryStep.ParseJson<RepresentationItem>(mDatabase, obj, "Items"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ContextOfItems", ContextOfItems, this, processed);
+			if (!string.IsNullOrEmpty(mRepresentationIdentifier))
+				xml.SetAttribute("RepresentationIdentifier", mRepresentationIdentifier);
+			if (!string.IsNullOrEmpty(mRepresentationType))
+				xml.SetAttribute("RepresentationType", mRepresentationType);
+			GeometryStep.AppendXml(xml, "Items", mItems.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ContextOfItems = GeometryStep.ReadXml<IfcRepresentationContext>(mDatabase, xml, "ContextOfItems");
+			if (xml.HasAttribute("RepresentationIdentifier"))
+				mRepresentationIdentifier = xml.GetAttribute("RepresentationIdentifier");
+			if (xml.HasAttribute("RepresentationType"))
+				mRepresentationType = xml.GetAttribute("RepresentationType");
+			mItems.AddRange(GeometryStep.ReadXmlList<RepresentationItem>(mDatabase, xml, "Items"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "#" + mContextOfItems.StepId + "," + GeometryStep.Text(mRepresentationIdentifier) + "," + GeometryStep.Text(mRepresentationType) + "," + GeometryStep.Links(mItems.Cast<IBaseClassIfc>());
@@ -360,6 +508,40 @@ namespace ZenviNia.Ifc
 					m.mOfProductRepresentation.Remove(shape);
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Representations", mRepresentations.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mRepresentations.AddRange(GeometryStep.ParseJson<Representation>(mDatabase, obj, "Representations"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Representations", mRepresentations.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mRepresentations.AddRange(GeometryStep.ReadXmlList<Representation>(mDatabase, xml, "Representations"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mName) + "," + GeometryStep.Text(mDescription) + "," + GeometryStep.Links(mRepresentations.Cast<IBaseClassIfc>()); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -385,6 +567,26 @@ namespace ZenviNia.Ifc
 		internal IfcMaterialDefinitionRepresentation(DatabaseIfc db, IfcMaterialDefinitionRepresentation r, DuplicateOptions options) : base(db, r, options) { RepresentedMaterial = db.Factory.Duplicate(r.mRepresentedMaterial, options); }
 		public IfcMaterialDefinitionRepresentation(IfcStyledRepresentation representation, IfcMaterial material) : base(representation) { RepresentedMaterial = material; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RepresentedMaterial", RepresentedMaterial, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RepresentedMaterial = mDatabase.ParseJsonObject<IfcMaterial>(obj["RepresentedMaterial"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RepresentedMaterial", RepresentedMaterial, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RepresentedMaterial = GeometryStep.ReadXml<IfcMaterial>(mDatabase, xml, "RepresentedMaterial");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mRepresentedMaterial.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -446,6 +648,46 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ShapeRepresentations", mShapeRepresentations.Cast<IBaseClassIfc>(), this, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			obj["ProductDefinitional"] = mProductDefinitional.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			addRepresentations(GeometryStep.ParseJson<IfcShapeModel>(mDatabase, obj, "ShapeRepresentations"));
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			if (obj["ProductDefinitional"] != null)
+				Enum.TryParse(obj["ProductDefinitional"].Value<string>(), true, out mProductDefinitional);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ShapeRepresentations", mShapeRepresentations.Cast<IBaseClassIfc>(), this, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			xml.SetAttribute("ProductDefinitional", mProductDefinitional.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			addRepresentations(GeometryStep.ReadXmlList<IfcShapeModel>(mDatabase, xml, "ShapeRepresentations"));
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			if (xml.HasAttribute("ProductDefinitional"))
+				Enum.TryParse(xml.GetAttribute("ProductDefinitional"), true, out mProductDefinitional);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return GeometryStep.Links(mShapeRepresentations) + "," + GeometryStep.Text(mName) + "," + GeometryStep.Text(mDescription) + "," + GeometryStep.Logical(mProductDefinitional) + "," + GeometryStep.Link(mPartOfProductDefinitionShape);

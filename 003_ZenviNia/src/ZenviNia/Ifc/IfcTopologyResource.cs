@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -47,6 +50,26 @@ namespace ZenviNia.Ifc
 		public IfcVertexPoint(IfcPoint point) : base(point.Database) { mVertexGeometry = point; }
 		public IfcVertexPoint(DatabaseIfc db, Point3d point) : this(new IfcCartesianPoint(db, point)) { }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "VertexGeometry", mVertexGeometry, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mVertexGeometry = mDatabase.ParseJsonObject<IfcPoint>(obj["VertexGeometry"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "VertexGeometry", mVertexGeometry, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mVertexGeometry = GeometryStep.ReadXml<IfcPoint>(mDatabase, xml, "VertexGeometry");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mVertexGeometry.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -102,6 +125,32 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "EdgeElement", EdgeElement, this, options);
+			obj["Orientation"] = mOrientation;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			EdgeElement = mDatabase.ParseJsonObject<IfcEdge>(obj["EdgeElement"] as JObject);
+			if (obj["Orientation"] != null)
+				mOrientation = obj["Orientation"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "EdgeElement", EdgeElement, this, processed);
+			xml.SetAttribute("Orientation", mOrientation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			EdgeElement = GeometryStep.ReadXml<IfcEdge>(mDatabase, xml, "EdgeElement");
+			if (xml.HasAttribute("Orientation"))
+				mOrientation = bool.Parse(xml.GetAttribute("Orientation"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeElement.StepId + "," + ParserSTEP.BoolToString(mOrientation); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -170,6 +219,32 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "EdgeGeometry", mEdgeGeometry, this, options);
+			obj["SameSense"] = mSameSense;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mEdgeGeometry = mDatabase.ParseJsonObject<IfcCurve>(obj["EdgeGeometry"] as JObject);
+			if (obj["SameSense"] != null)
+				mSameSense = obj["SameSense"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "EdgeGeometry", mEdgeGeometry, this, processed);
+			xml.SetAttribute("SameSense", mSameSense.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mEdgeGeometry = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "EdgeGeometry");
+			if (xml.HasAttribute("SameSense"))
+				mSameSense = bool.Parse(xml.GetAttribute("SameSense"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mEdgeGeometry.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -218,6 +293,26 @@ namespace ZenviNia.Ifc
 		public IfcPolyLoop(params IfcCartesianPoint[] polygon) : this((IEnumerable<IfcCartesianPoint>)polygon) { }
 		internal override List<Point3d> Points() { return mPolygon.Select(x => x.Location).ToList(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Polygon", mPolygon.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPolygon.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Polygon"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Polygon", mPolygon.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPolygon.AddRange(GeometryStep.ReadXmlList<IfcCartesianPoint>(mDatabase, xml, "Polygon"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPolygon); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -250,6 +345,26 @@ namespace ZenviNia.Ifc
 		}
 		internal override List<Point3d> Points() { return mEdgeList.Select(x => x.EdgeStart.Location).ToList(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "EdgeList", mEdgeList.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			addEdges(GeometryStep.ParseJson<IfcOrientedEdge>(mDatabase, obj, "EdgeList"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "EdgeList", mEdgeList.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			addEdges(GeometryStep.ReadXmlList<IfcOrientedEdge>(mDatabase, xml, "EdgeList"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mEdgeList); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -273,6 +388,26 @@ namespace ZenviNia.Ifc
 		public IfcVertexLoop(IfcVertex v) : base(v.Database) { mLoopVertex = v; }
 		internal override List<Point3d> Points() { return new List<Point3d>() { mLoopVertex.Location }; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "LoopVertex", mLoopVertex, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mLoopVertex = mDatabase.ParseJsonObject<IfcVertex>(obj["LoopVertex"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "LoopVertex", mLoopVertex, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mLoopVertex = GeometryStep.ReadXml<IfcVertex>(mDatabase, xml, "LoopVertex");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mLoopVertex.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -334,6 +469,26 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Bounds", mBounds.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			addBounds(GeometryStep.ParseJson<IfcFaceBound>(mDatabase, obj, "Bounds"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Bounds", mBounds.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			addBounds(GeometryStep.ReadXmlList<IfcFaceBound>(mDatabase, xml, "Bounds"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mBounds); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -361,6 +516,32 @@ namespace ZenviNia.Ifc
 		public IfcFaceSurface(IfcFaceOuterBound bound, IfcSurface surface, bool sameSense) : this(new IfcFaceBound[] { bound }, surface, sameSense) { }
 		public IfcFaceSurface(IfcFaceOuterBound outer, IfcFaceBound inner, IfcSurface surface, bool sameSense) : this(new IfcFaceBound[] { outer, inner }, surface, sameSense) { }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "FaceSurface", mFaceSurface, this, options);
+			obj["SameSense"] = mSameSense;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mFaceSurface = mDatabase.ParseJsonObject<IfcSurface>(obj["FaceSurface"] as JObject);
+			if (obj["SameSense"] != null)
+				mSameSense = obj["SameSense"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "FaceSurface", mFaceSurface, this, processed);
+			xml.SetAttribute("SameSense", mSameSense.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mFaceSurface = GeometryStep.ReadXml<IfcSurface>(mDatabase, xml, "FaceSurface");
+			if (xml.HasAttribute("SameSense"))
+				mSameSense = bool.Parse(xml.GetAttribute("SameSense"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mFaceSurface.StepId + "," + ParserSTEP.BoolToString(mSameSense); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
