@@ -296,13 +296,10 @@ namespace ZenviNia.Ifc
 	public abstract partial class IfcObject : IfcObjectDefinition
 	{
 		private string mObjectType = "";
-		internal SET<IfcRelDeclares> mIsDeclaredBy = new SET<IfcRelDeclares>();
-		internal SET<IfcRelDefinesByObject> mDeclares = new SET<IfcRelDefinesByObject>();
 		internal IfcRelDefinesByType mIsTypedBy = null;
 		internal SET<IfcRelDefinesByProperties> mIsDefinedBy = new SET<IfcRelDefinesByProperties>();
 
 		public string ObjectType { get { return mObjectType; } set { mObjectType = value ?? ""; } }
-		public SET<IfcRelDeclares> IsDeclaredBy { get { return mIsDeclaredBy; } }
 		public IfcRelDefinesByType IsTypedBy { get { return mIsTypedBy; } set { if (mIsTypedBy != null) mIsTypedBy.mRelatedObjects.Remove(this); mIsTypedBy = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		public SET<IfcRelDefinesByProperties> IsDefinedBy { get { return mIsDefinedBy; } }
 		public IfcTypeObject RelatingType() { return mIsTypedBy == null ? null : mIsTypedBy.RelatingType; }
@@ -413,7 +410,7 @@ namespace ZenviNia.Ifc
 		public string Phase { get { return mPhase; } set { mPhase = value ?? ""; } }
 		public SET<IfcRepresentationContext> RepresentationContexts { get { return mRepresentationContexts; } }
 		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
-		public new SET<IfcRelDeclares> Declares { get { return mDeclares; } }
+		public SET<IfcRelDeclares> Declares { get { return mDeclares; } }
 
 		protected IfcContext() : base() { }
 		protected IfcContext(DatabaseIfc db) : base(db) { }
@@ -1153,40 +1150,6 @@ namespace ZenviNia.Ifc
 			List<IfcObject> related = links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len));
 			RelatingType = link<IfcTypeObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedObjects.AddRange(related);
-		}
-	}
-
-	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
-	public partial class IfcRelDefinesByObject : IfcRelDefines
-	{
-		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
-		private IfcObject mRelatingObject = null;
-
-		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
-		public IfcObject RelatingObject
-		{
-			get { return mRelatingObject; }
-			set { if (mRelatingObject != null) mRelatingObject.mDeclares.Remove(this); mRelatingObject = value; if (value != null && !value.mDeclares.Contains(this)) value.mDeclares.Add(this); }
-		}
-
-		internal IfcRelDefinesByObject() : base() { }
-		internal IfcRelDefinesByObject(DatabaseIfc db, IfcRelDefinesByObject r, DuplicateOptions options) : base(db, r, options)
-		{
-			RelatingObject = db.Factory.Duplicate(r.mRelatingObject, options);
-			if (options.DuplicateDownstream)
-				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, options)));
-		}
-		protected override string BuildStringSTEP(ReleaseVersion release)
-		{
-			if (release < ReleaseVersion.IFC4 || mRelatingObject == null || mRelatedObjects.Count == 0)
-				return null;
-			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingObject.StepId;
-		}
-		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
-		{
-			base.ParseStep(str, ref pos, release, len, dictionary);
-			mRelatedObjects.AddRange(links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
-			RelatingObject = link<IfcObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 		}
 	}
 

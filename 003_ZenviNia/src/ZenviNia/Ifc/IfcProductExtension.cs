@@ -513,13 +513,11 @@ namespace ZenviNia.Ifc
 		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
 		internal double mElevationWithFlooring = double.NaN;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
-		internal SET<IfcRelCoversSpaces> mHasCoverings = new SET<IfcRelCoversSpaces>();
 
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public IfcInternalOrExternalEnum InteriorOrExteriorSpace { get { return mInteriorOrExteriorSpace; } set { mInteriorOrExteriorSpace = value; } }
 		public double ElevationWithFlooring { get { return mElevationWithFlooring; } set { mElevationWithFlooring = value; } }
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
-		public SET<IfcRelCoversSpaces> HasCoverings { get { return mHasCoverings; } }
 
 		internal IfcSpace() : base() { }
 		internal IfcSpace(DatabaseIfc db, IfcSpace s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mInteriorOrExteriorSpace = s.mInteriorOrExteriorSpace; mElevationWithFlooring = s.mElevationWithFlooring; }
@@ -2065,43 +2063,6 @@ namespace ZenviNia.Ifc
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			RelatingBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
-			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
-		}
-	}
-
-	[Serializable]
-	public partial class IfcRelCoversSpaces : IfcRelConnects
-	{
-		private IfcSpace mRelatingSpace = null;
-		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
-		public IfcSpace RelatingSpace
-		{
-			get { return mRelatingSpace; }
-			set { if (mRelatingSpace != null) mRelatingSpace.mHasCoverings.Remove(this); mRelatingSpace = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
-		}
-		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
-
-		internal IfcRelCoversSpaces() : base() { }
-		internal IfcRelCoversSpaces(DatabaseIfc db, IfcRelCoversSpaces r, DuplicateOptions options) : base(db, r, options)
-		{
-			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
-			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
-		}
-		public IfcRelCoversSpaces(IfcSpace space, IfcCovering covering) : base(space.Database)
-		{
-			RelatingSpace = space;
-			mRelatedCoverings.Add(covering);
-		}
-		protected override string BuildStringSTEP(ReleaseVersion release)
-		{
-			if (mRelatingSpace == null || mRelatedCoverings.Count == 0)
-				return null;
-			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + "," + writeSet(mRelatedCoverings);
-		}
-		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
-		{
-			base.ParseStep(str, ref pos, release, len, dictionary);
-			RelatingSpace = link<IfcSpace>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 		}
 	}

@@ -506,9 +506,7 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCoveringTypeEnum.NOTDEFINED);
 		}
 		internal IfcRelCoversBldgElements mCoversElements = null;
-		internal SET<IfcRelCoversSpaces> mCoversSpaces = new SET<IfcRelCoversSpaces>();
 		public IfcRelCoversBldgElements CoversElements { get { return mCoversElements; } }
-		public SET<IfcRelCoversSpaces> CoversSpaces { get { return mCoversSpaces; } }
 	}
 	/// <summary>
 	/// Ramp; its kind is PredefinedType (IFC2x3: ShapeType).
