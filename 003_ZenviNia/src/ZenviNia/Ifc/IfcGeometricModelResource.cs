@@ -155,7 +155,7 @@ namespace ZenviNia.Ifc
 
         internal override IfcRepresentationItem ResolveItem(IfcRoot.GeometryContext z)
         {
-            MappingSource.MappedRepresentation.Adjust4(z);
+            MappingSource.MappedRepresentation.ResolveItems(z);
             return this;
         }
 
@@ -232,7 +232,7 @@ namespace ZenviNia.Ifc
 
         internal override List<IfcRepresentationItem> CreateOptimizedGeometry(IfcRepresentationItem.GeometryOptimizeOptions options)
         {
-            MappingSource.MappedRepresentation.Optimize(options);
+            MappingSource.MappedRepresentation.OptimizeGeometry(options);
             return null;
         }
         protected override bool DisposeWorker(bool children)
@@ -323,7 +323,7 @@ namespace ZenviNia.Ifc
             // results.
             if (repItems.Count == 0)
                 return null;
-            IfcRepresentationMap repmap = IfcRepresentationMap.generateMap(repItems, ids);
+            IfcRepresentationMap repmap = IfcRepresentationMap.CreateFromItems(repItems, ids);
             repmap.mInstanceDefinitionName = name;
             // The map is registered under the definition id before the mapped item is built, so
             // later instances of the same definition find it.
@@ -357,7 +357,7 @@ namespace ZenviNia.Ifc
                 // point first by the operator and then by loc.
                 Transform a = MappingTarget.Transform();
                 Transform b = loc * a;
-                return repm.MappedRepresentation.bakeGeometry(f, b, scale, attributes, options, ref altRep);
+                return repm.MappedRepresentation.BakeGeometry(f, b, scale, attributes, options, ref altRep);
             }
             catch(Exception)
             {
@@ -376,7 +376,7 @@ namespace ZenviNia.Ifc
             // on.
             if (cnt > i)
                 options = new IfcRepresentationItem.GeometryGenerateOptions(options) { ConnectedFaceSetsAsMesh = false };
-            List<GeometryBase> gb_ret = MappingSource.GenerateGeometry(options, null);
+            List<GeometryBase> gb_ret = MappingSource.GetGeometries(options, null);
             List<GeometryBase> result3 = new List<GeometryBase>();
             Rhino.Geometry.Transform tf = MappingTarget.Transform();
 
@@ -417,7 +417,7 @@ namespace ZenviNia.Ifc
 
         internal override List<Rhino.Geometry.GeometryBase> GenerateItemGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> altRep)
         {
-            List<GeometryBase> repGeom = MappingSource.GenerateGeometry(options, cache);
+            List<GeometryBase> repGeom = MappingSource.GetGeometries(options, cache);
             // A null result from the map means no geometry; this item is recorded in altRep and an
             // empty list is returned.
             if (repGeom == null)
@@ -441,7 +441,7 @@ namespace ZenviNia.Ifc
         protected override Mesh getMeshWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Rhino.Geometry.Transform tf = MappingTarget.Transform();
-            List<Mesh> meshes = MappingSource.generateMeshes(tf, options, cache);
+            List<Mesh> meshes = MappingSource.GetTransformedMeshes(tf, options, cache);
             if (meshes == null)
                 return null;
             // A single mesh is returned as is; several are appended into one new mesh.
@@ -456,13 +456,13 @@ namespace ZenviNia.Ifc
             IfcRepresentationMap rm = MappingSource;
             Rhino.Geometry.Transform t = MappingTarget.Transform();
             // The mapping operator is applied first, then the caller's transform tf.
-            return rm.generateMeshes(tf * t, mp);
+            return rm.GetMeshes(tf * t, mp);
         }
         internal List<IfcRepresentationItem> GetRepresentationItems(Transform tfTop)
         {
             IfcCartesianTransformationOperator ctf = MappingTarget;
             Transform tfo = tfTop * ctf.Transform();
-            return MappingSource.getItems(tfo);
+            return MappingSource.GetTransformedItems(tfo);
         }
         internal Guid AddInstance(IfcObjectDefinition.RhinoFactory f, Transform tf, double scale, ObjectAttributes attributes, IfcObjectDefinition.RhinoGenerateOptions options)
         {
@@ -484,7 +484,7 @@ namespace ZenviNia.Ifc
         {
             // The box of the map's contents is transformed by the operator; for a rotation the
             // result still encloses the moved box.
-            BoundingBox bbx = MappingSource.GetBoundingBox(accurate, tol);
+            BoundingBox bbx = MappingSource.ComputeBoundingBox(accurate, tol);
             Transform xform = MappingTarget.Transform();
             bbx.Transform(xform);
             return bbx;

@@ -682,6 +682,11 @@ namespace ZenviNia.Ifc
 		internal IfcBoundingBox(DatabaseIfc db, IfcBoundingBox b, DuplicateOptions options) : base(db, b, options) { mCorner = db.Factory.Duplicate(b.mCorner, options); mXDim = b.mXDim; mYDim = b.mYDim; mZDim = b.mZDim; }
 		public IfcBoundingBox(IfcCartesianPoint corner, double xDim, double yDim, double zDim) : base(corner.Database) { mCorner = corner; mXDim = xDim; mYDim = yDim; mZDim = zDim; }
 		public IfcBoundingBox(DatabaseIfc db, BoundingBox bb) : this(new IfcCartesianPoint(db, bb.Min), bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y, bb.Max.Z - bb.Min.Z) { }
+		public override BoundingBox GetBoundingBox(bool accurate, double tol)
+		{
+			Point3d corner = mCorner.Location;
+			return new BoundingBox(corner, corner + new Vector3d(mXDim, mYDim, mZDim));
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

@@ -163,7 +163,7 @@ namespace ZenviNia.Ifc
             // Origins are compared before representations. The base check runs only if both match.
             if (!(mMappingOrigin as BaseClassIfc).IsSameGeometry(irm.mMappingOrigin as BaseClassIfc, tol))
                 return false;
-            if (!MappedRepresentation.IsSameGeometry(irm.MappedRepresentation, tol))
+            if (!MappedRepresentation.IsGeometricallyEqual(irm.MappedRepresentation, tol))
                 return false;
             return base.IsGeometricallyEqual(bc, tol);
         }
@@ -305,7 +305,7 @@ namespace ZenviNia.Ifc
         }
         internal void CollectItems(List<IfcRepresentationItem> items)
         {
-            MappedRepresentation.fillStatements(items);
+            MappedRepresentation.CollectItems(items);
         }
         protected override List<T> Extract<T>(Type type)
         {
@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
             IfcShapeModel s = MappedRepresentation;
             if (s == null)
                 return null;
-            Rhino.Geometry.Brep g = s.geometry(null, options, cache);
+            Rhino.Geometry.Brep g = s.Brep(null, options, cache);
             if (g == null)
                 return null;
             // The geometry is built in map coordinates and then moved by the origin placement.
@@ -471,7 +471,8 @@ namespace ZenviNia.Ifc
             IfcShapeModel s = MappedRepresentation;
             if (s == null)
                 return null;
-            List<Rhino.Geometry.GeometryBase> retVal = s.geometryRhino(options, cache);
+            int failures = 0;
+            List<Rhino.Geometry.GeometryBase> retVal = s.GetRhinoGeometry(null, options, cache, ref failures);
             if (retVal == null || retVal.Count == 0)
                 return null;
             Rhino.Geometry.Transform t = MappingOrigin.Transform();
@@ -484,7 +485,7 @@ namespace ZenviNia.Ifc
         internal List<Rhino.Geometry.Mesh> GetMeshes(Rhino.Geometry.Transform parent, Rhino.Geometry.MeshingParameters mp)
         {
             // Returns null for a missing or empty tessellation, not an empty list.
-            List<Rhino.Geometry.Mesh> retVal = MappedRepresentation.tessellation(mp);
+            List<Rhino.Geometry.Mesh> retVal = MappedRepresentation.GetMesh(mp);
             if (retVal == null || retVal.Count == 0)
                 return null;
 
@@ -497,7 +498,7 @@ namespace ZenviNia.Ifc
         }
         internal List<Rhino.Geometry.Mesh> GetTransformedMeshes(Rhino.Geometry.Transform parent, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
-            List<Rhino.Geometry.Mesh> retVal = MappedRepresentation.tessellation(options, cache);
+            List<Rhino.Geometry.Mesh> retVal = MappedRepresentation.GetMesh(options, cache);
             if (retVal == null || retVal.Count == 0)
                 return null;
 

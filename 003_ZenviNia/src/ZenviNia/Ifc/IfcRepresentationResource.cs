@@ -375,6 +375,90 @@ namespace ZenviNia.Ifc
 		protected IfcShapeModel(IfcRepresentationContext context) : base(context) { }
 		protected IfcShapeModel(IfcRepresentationContext context, IEnumerable<IfcRepresentationItem> items) : base(context, items) { }
 		protected IfcShapeModel(DatabaseIfc db, IfcShapeModel m, DuplicateOptions options) : base(db, m, options) { }
+
+		internal List<Mesh> GetMesh(MeshingParameters mp) { return mItems.Select(x => x.CreateMesh(mp)).Where(x => x != null).ToList(); }
+		internal List<Mesh> GetMesh(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mItems.Select(x => x.GetAdjustedMesh(options, cache)).Where(x => x != null).ToList(); }
+		/// <summary>
+		/// The geometry of every item; failures counts the items that gave none.
+		/// </summary>
+		internal List<GeometryBase> GetRhinoGeometry(IfcProduct product, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref int failures)
+		{
+			List<GeometryBase> result = new List<GeometryBase>();
+			foreach (IfcRepresentationItem item in mItems)
+			{
+				List<IfcRepresentationItem> ignored = new List<IfcRepresentationItem>();
+				List<GeometryBase> geometry = item.GenerateGeometry(options, cache, ref ignored);
+				if (geometry == null || geometry.Count == 0)
+					failures++;
+				else
+					result.AddRange(geometry);
+			}
+			return result;
+		}
+		/// <summary>
+		/// The breps of the items in one brep; null when no item gives one.
+		/// </summary>
+		internal Rhino.Geometry.Brep Brep(IfcProduct product, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Rhino.Geometry.Brep result = null;
+			foreach (IfcRepresentationItem item in mItems)
+			{
+				Rhino.Geometry.Brep b = item.getBrep(options, cache);
+				if (b == null)
+					continue;
+				if (result == null)
+					result = b;
+				else
+					result.Append(b);
+			}
+			return result;
+		}
+		internal BoundingBox GetBoundingBox(bool accurate, double tol)
+		{
+			BoundingBox bb = BoundingBox.Empty;
+			foreach (IfcRepresentationItem item in mItems)
+				bb.Union(item.GetBoundingBox(accurate, tol));
+			return bb;
+		}
+		internal void CollectItems(List<IfcRepresentationItem> items) { items.AddRange(mItems); }
+		/// <summary>
+		/// Each item is replaced by the item it resolves to in the context.
+		/// </summary>
+		internal void ResolveItems(IfcRoot.GeometryContext context)
+		{
+			foreach (IfcRepresentationItem item in mItems.ToList())
+			{
+				IfcRepresentationItem resolved = item.ResolveItem(context);
+				if (resolved == null || resolved == item)
+					continue;
+				mItems.Remove(item);
+				mItems.Add(resolved);
+			}
+		}
+		/// <summary>
+		/// The objects baked for the items; items baked otherwise are added to ignored.
+		/// </summary>
+		internal List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Transform transform, double scale, Rhino.DocObjects.ObjectAttributes attributes, IfcObjectDefinition.RhinoGenerateOptions options, ref List<IfcRepresentationItem> ignored)
+		{
+			List<Guid> result = new List<Guid>();
+			foreach (IfcRepresentationItem item in mItems)
+				result.AddRange(item.BakeGeometryItems(factory, attributes, transform, scale, options, ref ignored));
+			return result;
+		}
+		/// <summary>
+		/// Each item with an optimized form is replaced by it.
+		/// </summary>
+		internal void OptimizeGeometry(IfcRepresentationItem.GeometryOptimizeOptions options)
+		{
+			foreach (IfcRepresentationItem item in mItems.ToList())
+			{
+				List<IfcRepresentationItem> optimized = item.GetOptimizedGeometry(options);
+				if (optimized == null)
+					continue;
+				mItems.Remove(item);
+				mItems.AddRange(optimized);
+			}
+		}
 	}
 	[Serializable]
 	public class IfcShapeRepresentation : IfcShapeModel
