@@ -22,16 +22,16 @@ namespace ZenviNia.Ifc
 		{
 			base.RequestNodes(treeView, node);
 			if (mEdgeStart != null)
-				new TreeNodeIfc(treeView, node, EdgeStart, (int)TreeNodeLabelLocation.Edge, "EdgeStart");
+				addNode(EdgeStart, "EdgeStart", node);
 			if (mEdgeEnd != null)
-				new TreeNodeIfc(treeView, node, EdgeEnd, (int)TreeNodeLabelLocation.Edge, "EdgeEnd");
+				addNode(EdgeEnd, "EdgeEnd", node);
 			// The node's parent is left out so the loop being browsed from does not show up again
 			// under this edge.
 			List<IfcOrientedEdge> oes = mOfEdges.Where(x => x != node.Parent).ToList();
 			if (oes.Count == 1)
-				new TreeNodeIfc(treeView, node, oes[0], (int)TreeNodeLabelLocation.Edge, "Edge Loop");
+				addNode(oes[0], "Edge Loop", node);
 			else if (oes.Count > 1)
-				new TreeNodeList<IfcOrientedEdge>(treeView, node, oes, "Edge Loops");
+				addNodes(oes, "Edge Loops", node);
 		}
 		internal List<IfcOrientedEdge> mOfEdges = new List<IfcOrientedEdge>();
 
@@ -110,16 +110,16 @@ namespace ZenviNia.Ifc
 				if (string.Compare(ns, "EdgeStart") == 0)
 					EdgeStart = Database.ParseXML< IfcVertex>(xn as XmlElement);
 				if (string.Compare(ns, "EdgeEnd") == 0)
-					EdgeEnd = Database.ParseXML<IfcVertex>(xn as XmlElement);
+					EdgeEnd = Database.ReadXmlElement<IfcVertex>(xn as XmlElement);
 			}
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> exist)
 		{
 			base.WriteXml(xml, host, exist);
 			if (mEdgeStart != null)
-				xml.AppendChild(EdgeStart.getXML(xml.OwnerDocument, "EdgeStart", this, exist));
+				xml.AppendChild(EdgeStart.toXmlElement(xml.OwnerDocument, "EdgeStart", this, exist));
 			if (mEdgeEnd != null)
-				xml.AppendChild(mEdgeEnd.getXML(xml.OwnerDocument, "EdgeEnd", this, exist));
+				xml.AppendChild(mEdgeEnd.toXmlElement(xml.OwnerDocument, "EdgeEnd", this, exist));
 		}
 
 		internal IfcEdge(IfcVertex start, IfcVertex end, List<int> addedEntities) : base(start.Database)

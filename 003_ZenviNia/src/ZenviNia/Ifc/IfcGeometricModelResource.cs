@@ -24,11 +24,11 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            appendBaseClassIfc(Outer, "Outer", node);
+            addNode(Outer, "Outer", node);
         }
         public IfcClosedShell Outer { get { return mOuter; } set { mOuter = value; } }
         protected IfcManifoldSolidBrep() : base() { }
-        protected IfcManifoldSolidBrep(IfcClosedShell s) : base(s.model) { Outer = s; }
+        protected IfcManifoldSolidBrep(IfcClosedShell s) : base(s.Database) { Outer = s; }
         protected IfcManifoldSolidBrep(DatabaseIfc db, IfcManifoldSolidBrep b, DuplicateOptions options) : base(db, b, options)
         { Outer = db.Factory.Duplicate(b.Outer, options); }
         protected override List<T> Extract<T>(Type type)
@@ -41,7 +41,7 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(jsnObj);
             if (jsnObj["Outer"] is JObject j1)
-                Outer = model.ParseJsonObject<IfcClosedShell>(j1);
+                Outer = mDatabase.ParseJsonObject<IfcClosedShell>(j1);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -61,12 +61,12 @@ namespace ZenviNia.Ifc
             base.ReadXml(xml);
             foreach (XmlNode n in xml.ChildNodes)
                 if (string.Compare(n.Name, "Outer") == 0)
-                    Outer = model.getXml<IfcClosedShell>(n as XmlElement);
+                    Outer = mDatabase.ReadXmlElement<IfcClosedShell>(n as XmlElement);
         }
         internal override void WriteXml(XmlElement e, BaseClassIfc host, Dictionary<string, XmlElement> uniqueElements)
         {
             base.WriteXml(e, host, uniqueElements);
-            e.AppendChild(Outer.getXML(e.OwnerDocument, "Outer", this, uniqueElements));
+            e.AppendChild(Outer.toXmlElement(e.OwnerDocument, "Outer", this, uniqueElements));
         }
         internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
         {
@@ -149,13 +149,13 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            appendBaseClassIfc(MappingSource, "MappingSource", node);
-            appendBaseClassIfc(MappingTarget, "MappingTarget", node);
+            addNode(MappingSource, "MappingSource", node);
+            addNode(MappingTarget, "MappingTarget", node);
         }
 
         internal override IfcRepresentationItem ResolveItem(IfcRoot.GeometryContext z)
         {
-            MappingSource.MappedRepresentation.Adjust4(z);
+            MappingSource.MappedRepresentation.ResolveItems(z);
             return this;
         }
 
@@ -179,7 +179,7 @@ namespace ZenviNia.Ifc
             MappingTarget = m.Factory.Duplicate(i.MappingTarget, options);
         }
        
-        public IfcMappedItem(IfcRepresentationMap source, IfcCartesianTransformationOperator target) : base(source.model)
+        public IfcMappedItem(IfcRepresentationMap source, IfcCartesianTransformationOperator target) : base(source.Database)
         {
             MappingSource = source;
             MappingTarget = target;
@@ -189,9 +189,9 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(jsnObj);
             if (jsnObj["MappingSource"] is JObject j1)
-                MappingSource = model.ParseJsonObject<IfcRepresentationMap>(j1);
+                MappingSource = mDatabase.ParseJsonObject<IfcRepresentationMap>(j1);
             if (jsnObj["MappingTarget"] is JObject j2)
-                MappingTarget = model.ParseJsonObject<IfcCartesianTransformationOperator3D>(j2);
+                MappingTarget = mDatabase.ParseJsonObject<IfcCartesianTransformationOperator3D>(j2);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
@@ -219,12 +219,12 @@ namespace ZenviNia.Ifc
             return base.IsEquivalentTo(other, tol);
         }
 
-        internal IfcMappedItem(IfcRepresentationMap rep, List<int> ids) : base(rep.model)
+        internal IfcMappedItem(IfcRepresentationMap rep, List<int> ids) : base(rep.Database)
         {
             MappingSource = rep;
             // The target is created as a fresh 3D operator, which leaves the map geometry
             // untransformed; its step id is added to ids before this item's own id.
-            mMappingTarget = new IfcCartesianTransformationOperator3D(rep.model);
+            mMappingTarget = new IfcCartesianTransformationOperator3D(rep.Database);
             ids.Add(mMappingTarget.StepId);
             // ids receives the operator id first and then this item's id, in creation order.
             ids.Add(StepId);
@@ -232,7 +232,7 @@ namespace ZenviNia.Ifc
 
         internal override List<IfcRepresentationItem> CreateOptimizedGeometry(IfcRepresentationItem.GeometryOptimizeOptions options)
         {
-            MappingSource.MappedRepresentation.Optimize(options);
+            MappingSource.MappedRepresentation.OptimizeGeometry(options);
             return null;
         }
         protected override bool DisposeWorker(bool children)
@@ -323,7 +323,7 @@ namespace ZenviNia.Ifc
             // results.
             if (repItems.Count == 0)
                 return null;
-            IfcRepresentationMap repmap = IfcRepresentationMap.generateMap(repItems, ids);
+            IfcRepresentationMap repmap = IfcRepresentationMap.CreateFromItems(repItems, ids);
             repmap.mInstanceDefinitionName = name;
             // The map is registered under the definition id before the mapped item is built, so
             // later instances of the same definition find it.
@@ -357,7 +357,7 @@ namespace ZenviNia.Ifc
                 // point first by the operator and then by loc.
                 Transform a = MappingTarget.Transform();
                 Transform b = loc * a;
-                return repm.MappedRepresentation.bakeGeometry(f, b, scale, attributes, options, ref altRep);
+                return repm.MappedRepresentation.BakeGeometry(f, b, scale, attributes, options, ref altRep);
             }
             catch(Exception)
             {
@@ -376,7 +376,7 @@ namespace ZenviNia.Ifc
             // on.
             if (cnt > i)
                 options = new IfcRepresentationItem.GeometryGenerateOptions(options) { ConnectedFaceSetsAsMesh = false };
-            List<GeometryBase> gb_ret = MappingSource.GenerateGeometry(options, null);
+            List<GeometryBase> gb_ret = MappingSource.GetGeometries(options, null);
             List<GeometryBase> result3 = new List<GeometryBase>();
             Rhino.Geometry.Transform tf = MappingTarget.Transform();
 
@@ -417,7 +417,7 @@ namespace ZenviNia.Ifc
 
         internal override List<Rhino.Geometry.GeometryBase> GenerateItemGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> altRep)
         {
-            List<GeometryBase> repGeom = MappingSource.GenerateGeometry(options, cache);
+            List<GeometryBase> repGeom = MappingSource.GetGeometries(options, cache);
             // A null result from the map means no geometry; this item is recorded in altRep and an
             // empty list is returned.
             if (repGeom == null)
@@ -441,7 +441,7 @@ namespace ZenviNia.Ifc
         protected override Mesh getMeshWorker(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
         {
             Rhino.Geometry.Transform tf = MappingTarget.Transform();
-            List<Mesh> meshes = MappingSource.generateMeshes(tf, options, cache);
+            List<Mesh> meshes = MappingSource.GetTransformedMeshes(tf, options, cache);
             if (meshes == null)
                 return null;
             // A single mesh is returned as is; several are appended into one new mesh.
@@ -456,13 +456,13 @@ namespace ZenviNia.Ifc
             IfcRepresentationMap rm = MappingSource;
             Rhino.Geometry.Transform t = MappingTarget.Transform();
             // The mapping operator is applied first, then the caller's transform tf.
-            return rm.generateMeshes(tf * t, mp);
+            return rm.GetMeshes(tf * t, mp);
         }
         internal List<IfcRepresentationItem> GetRepresentationItems(Transform tfTop)
         {
             IfcCartesianTransformationOperator ctf = MappingTarget;
             Transform tfo = tfTop * ctf.Transform();
-            return MappingSource.getItems(tfo);
+            return MappingSource.GetTransformedItems(tfo);
         }
         internal Guid AddInstance(IfcObjectDefinition.RhinoFactory f, Transform tf, double scale, ObjectAttributes attributes, IfcObjectDefinition.RhinoGenerateOptions options)
         {
@@ -484,7 +484,7 @@ namespace ZenviNia.Ifc
         {
             // The box of the map's contents is transformed by the operator; for a rotation the
             // result still encloses the moved box.
-            BoundingBox bbx = MappingSource.GetBoundingBox(accurate, tol);
+            BoundingBox bbx = MappingSource.ComputeBoundingBox(accurate, tol);
             Transform xform = MappingTarget.Transform();
             bbx.Transform(xform);
             return bbx;

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -14,7 +17,12 @@ namespace ZenviNia.Ifc
 	public interface IfcAxis2Placement : IBaseClassIfc // IfcAxis2Placement2D, IfcAxis2Placement3D
 	{
 		Plane Plane();
+		Transform Transform();
 	}
+	/// <summary>
+	/// A LOGICAL value of EXPRESS (.T., .F. or .U.).
+	/// </summary>
+	public enum IfcLogicalEnum { FALSE, TRUE, UNKNOWN };
 	public enum IfcTransitionCode { DISCONTINUOUS, CONTINUOUS, CONTSAMEGRADIENT, CONTSAMEGRADIENTSAMECURVATURE };
 	public enum IfcTrimmingPreference { CARTESIAN, PARAMETER, UNSPECIFIED };
 	public enum IfcBSplineCurveForm { POLYLINE_FORM, CIRCULAR_ARC, ELLIPTIC_ARC, PARABOLIC_ARC, HYPERBOLIC_ARC, UNSPECIFIED };
@@ -65,6 +73,54 @@ namespace ZenviNia.Ifc
 			return string.Compare(field, ".T.", true) == 0 ? IfcLogicalEnum.TRUE : (string.Compare(field, ".F.", true) == 0 ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
 		}
 		internal static string Doubles(IEnumerable<double> values) { return "(" + string.Join(",", values.Select(x => ParserSTEP.DoubleToString(x))) + ")"; }
+		internal static void SetJson(JObject obj, string name, IBaseClassIfc e, BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			if (e != null)
+				obj[name] = (e as BaseClassIfc).getJson(host, options);
+		}
+		internal static void SetJson(JObject obj, string name, IEnumerable<IBaseClassIfc> list, BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			if (list.Any())
+				obj[name] = new JArray(list.Select(x => (x as BaseClassIfc).getJson(host, options)));
+		}
+		internal static List<T> ParseJson<T>(DatabaseIfc db, JObject obj, string name) where T : IBaseClassIfc
+		{
+			JArray array = obj[name] as JArray;
+			return array == null ? new List<T>() : array.OfType<JObject>().Select(x => db.ParseJsonObject<T>(x)).Where(x => x != null).ToList();
+		}
+		/// <summary>
+		/// An entity is written as the element named after its attribute; a list as an element
+		/// named after its attribute holding the entities.
+		/// </summary>
+		internal static void AppendXml(XmlElement xml, string name, IBaseClassIfc e, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			if (e != null)
+				xml.AppendChild((e as BaseClassIfc).toXmlElement(xml.OwnerDocument, name, host, processed));
+		}
+		internal static void AppendXml(XmlElement xml, string name, IEnumerable<IBaseClassIfc> list, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			XmlElement element = xml.OwnerDocument.CreateElement(name, xml.NamespaceURI);
+			xml.AppendChild(element);
+			foreach (IBaseClassIfc e in list)
+				element.AppendChild((e as BaseClassIfc).toXmlElement(xml.OwnerDocument, "", host, processed));
+		}
+		internal static T ReadXml<T>(DatabaseIfc db, XmlElement xml, string name) where T : IBaseClassIfc
+		{
+			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return element == null ? default(T) : db.ReadXmlElement<T>(element);
+		}
+		internal static List<T> ReadXmlList<T>(DatabaseIfc db, XmlElement xml, string name) where T : IBaseClassIfc
+		{
+			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return element == null ? new List<T>() : element.ChildNodes.OfType<XmlElement>().Select(x => db.ReadXmlElement<T>(x)).Where(x => x != null).ToList();
+		}
+		/// <summary>
+		/// Coordinates as JSON numbers and as an XML attribute of numbers separated by spaces.
+		/// </summary>
+		internal static JArray Json(IEnumerable<double> values) { return new JArray(values.Where(x => !double.IsNaN(x))); }
+		internal static List<double> ParseJson(JToken token) { JArray array = token as JArray; return array == null ? new List<double>() : array.Select(x => x.Value<double>()).ToList(); }
+		internal static string Xml(IEnumerable<double> values) { return string.Join(" ", values.Where(x => !double.IsNaN(x)).Select(x => ParserSTEP.DoubleToString(x))); }
+		internal static List<double> ParseXml(string str) { return str.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList(); }
 		internal static string Ints(IEnumerable<int> values) { return "(" + string.Join(",", values) + ")"; }
 	}
 
@@ -99,14 +155,38 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianPoint(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
 		internal IfcCartesianPoint(DatabaseIfc db, Point2d location, List<int> addedEntities) : this(db, location) { addedEntities.Add(StepId); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Coordinates"] = GeometryStep.Json(new double[] { mLocation.X, mLocation.Y, mLocation.Z });
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			setCoordinates(GeometryStep.ParseJson(obj["Coordinates"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Coordinates", GeometryStep.Xml(new double[] { mLocation.X, mLocation.Y, mLocation.Z }));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Coordinates"))
+				setCoordinates(GeometryStep.ParseXml(xml.GetAttribute("Coordinates")));
+		}
+		private void setCoordinates(List<double> coordinates)
+		{
+			mLocation = new Point3d(coordinates.Count > 0 ? coordinates[0] : 0, coordinates.Count > 1 ? coordinates[1] : 0, coordinates.Count > 2 ? coordinates[2] : double.NaN);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "(" + formatLength(mLocation.X) + "," + formatLength(mLocation.Y) + (Is2D ? "" : "," + formatLength(mLocation.Z)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			List<double> coordinates = ParserSTEP.StripListDouble(str, ref pos, len);
-			mLocation = new Point3d(coordinates.Count > 0 ? coordinates[0] : 0, coordinates.Count > 1 ? coordinates[1] : 0, coordinates.Count > 2 ? coordinates[2] : double.NaN);
+			setCoordinates(ParserSTEP.StripListDouble(str, ref pos, len));
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
@@ -136,8 +216,34 @@ namespace ZenviNia.Ifc
 		public IfcCartesianPointList2D(DatabaseIfc db, IEnumerable<Tuple<double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
 		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, 0)); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordList"] = new JArray(mCoordList.Select(x => new JArray(x.Item1, x.Item2)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordList"] is JArray coordList)
+				mCoordList = coordList.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).Select(x => new Tuple<double, double>(x[0], x[1])).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordList", GeometryStep.Xml(mCoordList.SelectMany(x => new double[] { x.Item1, x.Item2 })));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (!xml.HasAttribute("CoordList"))
+				return;
+			List<double> values = GeometryStep.ParseXml(xml.GetAttribute("CoordList"));
+			mCoordList = Enumerable.Range(0, values.Count / 2).Select(i => values.Skip(i * 2).Take(2).ToList()).Select(x => new Tuple<double, double>(x[0], x[1])).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + ")")) + ")" +
 				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
 		}
@@ -162,8 +268,34 @@ namespace ZenviNia.Ifc
 		public IfcCartesianPointList3D(DatabaseIfc db, IEnumerable<Tuple<double, double, double>> coordinates) : base(db) { mCoordList.AddRange(coordinates); }
 		public override List<Point3d> Points() { return mCoordList.ConvertAll(x => new Point3d(x.Item1, x.Item2, x.Item3)); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CoordList"] = new JArray(mCoordList.Select(x => new JArray(x.Item1, x.Item2, x.Item3)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["CoordList"] is JArray coordList)
+				mCoordList = coordList.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).Select(x => new Tuple<double, double, double>(x[0], x[1], x[2])).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CoordList", GeometryStep.Xml(mCoordList.SelectMany(x => new double[] { x.Item1, x.Item2, x.Item3 })));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (!xml.HasAttribute("CoordList"))
+				return;
+			List<double> values = GeometryStep.ParseXml(xml.GetAttribute("CoordList"));
+			mCoordList = Enumerable.Range(0, values.Count / 3).Select(i => values.Skip(i * 3).Take(3).ToList()).Select(x => new Tuple<double, double, double>(x[0], x[1], x[2])).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "(" + string.Join(",", mCoordList.Select(x => "(" + formatLength(x.Item1) + "," + formatLength(x.Item2) + "," + formatLength(x.Item3) + ")")) + ")" +
 				(release < ReleaseVersion.IFC4X3 ? "" : (mTagList.Count == 0 ? ",$" : ",(" + string.Join(",", mTagList.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"));
 		}
@@ -194,16 +326,40 @@ namespace ZenviNia.Ifc
 		internal IfcDirection(DatabaseIfc db, Vector3d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
 		internal IfcDirection(DatabaseIfc db, Vector2d v, List<int> addedEntities) : this(db, v) { addedEntities.Add(StepId); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["DirectionRatios"] = GeometryStep.Json(new double[] { mX, mY, mZ });
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			setRatios(GeometryStep.ParseJson(obj["DirectionRatios"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("DirectionRatios", GeometryStep.Xml(new double[] { mX, mY, mZ }));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("DirectionRatios"))
+				setRatios(GeometryStep.ParseXml(xml.GetAttribute("DirectionRatios")));
+		}
+		private void setRatios(List<double> ratios)
+		{
+			mX = ratios.Count > 0 ? ratios[0] : 0;
+			mY = ratios.Count > 1 ? ratios[1] : 0;
+			mZ = ratios.Count > 2 ? ratios[2] : double.NaN;
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "(" + STEPnumber(mX) + "," + STEPnumber(mY) + (Is2D ? "" : "," + STEPnumber(mZ)) + ")";
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			List<double> ratios = ParserSTEP.StripListDouble(str, ref pos, len);
-			mX = ratios.Count > 0 ? ratios[0] : 0;
-			mY = ratios.Count > 1 ? ratios[1] : 0;
-			mZ = ratios.Count > 2 ? ratios[2] : double.NaN;
+			setRatios(ParserSTEP.StripListDouble(str, ref pos, len));
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
@@ -230,6 +386,33 @@ namespace ZenviNia.Ifc
 		public IfcVector(IfcDirection orientation, double magnitude) : base(orientation.Database) { mOrientation = orientation; mMagnitude = magnitude; }
 		public IfcVector(DatabaseIfc db, Vector3d v) : base(db) { mMagnitude = v.Length; v.Unitize(); mOrientation = new IfcDirection(db, v); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Orientation", mOrientation, this, options);
+			if (!double.IsNaN(mMagnitude))
+				obj["Magnitude"] = mMagnitude;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOrientation = mDatabase.ParseJsonObject<IfcDirection>(obj["Orientation"] as JObject);
+			mMagnitude = extractDouble(obj["Magnitude"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Orientation", mOrientation, this, processed);
+			if (!double.IsNaN(mMagnitude))
+				xml.SetAttribute("Magnitude", ParserSTEP.DoubleToString(mMagnitude));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOrientation = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Orientation");
+			if (xml.HasAttribute("Magnitude"))
+				mMagnitude = ParserSTEP.ParseDouble(xml.GetAttribute("Magnitude"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mOrientation.StepId + "," + formatLength(mMagnitude); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -254,6 +437,26 @@ namespace ZenviNia.Ifc
 		protected abstract Plane PlacementPlane();
 		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Location", mLocation, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mLocation = mDatabase.ParseJsonObject<IfcPoint>(obj["Location"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Location", mLocation, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mLocation = GeometryStep.ReadXml<IfcPoint>(mDatabase, xml, "Location");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mLocation.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -273,6 +476,10 @@ namespace ZenviNia.Ifc
 		internal IfcDirection mAxis = null;
 		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
 		public Vector3d AxisVector { get { return mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d; } }
+		/// <summary>
+		/// From the location a unit length along the axis.
+		/// </summary>
+		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint(); return new Line(p, p + v); } }
 
 		internal IfcAxis1Placement() : base() { }
 		internal IfcAxis1Placement(DatabaseIfc db, IfcAxis1Placement p, DuplicateOptions options) : base(db, p, options) { if (p.mAxis != null) mAxis = db.Factory.Duplicate(p.mAxis, options); }
@@ -284,6 +491,26 @@ namespace ZenviNia.Ifc
 		}
 		protected override Plane PlacementPlane() { return new Plane(LocationPoint(), AxisVector); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -313,6 +540,26 @@ namespace ZenviNia.Ifc
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mRefDirection); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -373,6 +620,30 @@ namespace ZenviNia.Ifc
 		protected override Plane PlacementPlane() { return Plane(); }
 		internal bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.ZAxis - Vector3d.ZAxis).Length < tol; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection);
@@ -413,8 +684,57 @@ namespace ZenviNia.Ifc
 		}
 		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
 		protected override Plane PlacementPlane() { return Plane.WorldXY; }
+		/// <summary>
+		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
+		/// left in plan) and the vertical offset: x along the curve, z up.
+		/// </summary>
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcPointByDistanceExpression location = Location;
+			Curve curve = location == null ? null : location.BasisCurve.GetCurve(options, cache);
+			double t;
+			if (curve == null || !curve.NormalizedLengthParameter(location.DistanceAlong / curve.GetLength(), out t))
+				return Plane.Unset;
+			Point3d origin = curve.PointAt(t);
+			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
+			left.Unitize();
+			if (!double.IsNaN(location.OffsetLateral))
+				origin += left * location.OffsetLateral;
+			if (!double.IsNaN(location.OffsetVertical))
+				origin += Vector3d.ZAxis * location.OffsetVertical;
+			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+		}
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis", mAxis, this, options);
+			GeometryStep.SetJson(obj, "RefDirection", mRefDirection, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis"] as JObject);
+			mRefDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["RefDirection"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis", mAxis, this, processed);
+			GeometryStep.AppendXml(xml, "RefDirection", mRefDirection, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis");
+			mRefDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "RefDirection");
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis) + "," + GeometryStep.Link(mRefDirection);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -465,6 +785,41 @@ namespace ZenviNia.Ifc
 			t.M20 = x.Z * s1; t.M21 = y.Z * s2; t.M22 = z.Z * s3; t.M23 = o.Z;
 			return t;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis1", mAxis1, this, options);
+			GeometryStep.SetJson(obj, "Axis2", mAxis2, this, options);
+			GeometryStep.SetJson(obj, "LocalOrigin", mLocalOrigin, this, options);
+			if (!double.IsNaN(mScale))
+				obj["Scale"] = mScale;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis1 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis1"] as JObject);
+			mAxis2 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis2"] as JObject);
+			mLocalOrigin = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["LocalOrigin"] as JObject);
+			mScale = extractDouble(obj["Scale"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis1", mAxis1, this, processed);
+			GeometryStep.AppendXml(xml, "Axis2", mAxis2, this, processed);
+			GeometryStep.AppendXml(xml, "LocalOrigin", mLocalOrigin, this, processed);
+			if (!double.IsNaN(mScale))
+				xml.SetAttribute("Scale", ParserSTEP.DoubleToString(mScale));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis1 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis1");
+			mAxis2 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis2");
+			mLocalOrigin = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "LocalOrigin");
+			if (xml.HasAttribute("Scale"))
+				mScale = ParserSTEP.ParseDouble(xml.GetAttribute("Scale"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return GeometryStep.Link(mAxis1) + "," + GeometryStep.Link(mAxis2) + ",#" + mLocalOrigin.StepId + "," + ParserSTEP.DoubleOptionalToString(mScale);
@@ -495,6 +850,29 @@ namespace ZenviNia.Ifc
 		{
 			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d;
 			return compose(x, y, Vector3d.ZAxis, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, Scale2, 1);
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mScale2))
+				obj["Scale2"] = mScale2;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mScale2 = extractDouble(obj["Scale2"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mScale2))
+				xml.SetAttribute("Scale2", ParserSTEP.DoubleToString(mScale2));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Scale2"))
+				mScale2 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale2"));
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -544,6 +922,26 @@ namespace ZenviNia.Ifc
 		}
 		protected virtual double scale2() { return Scale; }
 		protected virtual double scale3() { return Scale; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Axis3", mAxis3, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxis3 = mDatabase.ParseJsonObject<IfcDirection>(obj["Axis3"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Axis3", mAxis3, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxis3 = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "Axis3");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAxis3); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -564,6 +962,36 @@ namespace ZenviNia.Ifc
 		protected override double scale2() { return double.IsNaN(mScale2) ? Scale : mScale2; }
 		protected override double scale3() { return double.IsNaN(mScale3) ? Scale : mScale3; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mScale2))
+				obj["Scale2"] = mScale2;
+			if (!double.IsNaN(mScale3))
+				obj["Scale3"] = mScale3;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mScale2 = extractDouble(obj["Scale2"]);
+			mScale3 = extractDouble(obj["Scale3"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mScale2))
+				xml.SetAttribute("Scale2", ParserSTEP.DoubleToString(mScale2));
+			if (!double.IsNaN(mScale3))
+				xml.SetAttribute("Scale3", ParserSTEP.DoubleToString(mScale3));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Scale2"))
+				mScale2 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale2"));
+			if (xml.HasAttribute("Scale3"))
+				mScale3 = ParserSTEP.ParseDouble(xml.GetAttribute("Scale3"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mScale2) + "," + ParserSTEP.DoubleOptionalToString(mScale3); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -615,6 +1043,43 @@ namespace ZenviNia.Ifc
 			if (!double.IsNaN(mParameterValue))
 				members.Add("IFCPARAMETERVALUE(" + ParserSTEP.DoubleToString(mParameterValue) + ")");
 			return "(" + string.Join(",", members) + ")";
+		}
+		internal JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options)
+		{
+			JObject obj = new JObject();
+			GeometryStep.SetJson(obj, "CartesianPoint", mCartesianPoint, host, options);
+			if (!double.IsNaN(mParameterValue))
+				obj["ParameterValue"] = mParameterValue;
+			return obj;
+		}
+		internal static IfcTrimmingSelect ParseJson(DatabaseIfc db, JObject obj)
+		{
+			IfcTrimmingSelect result = new IfcTrimmingSelect();
+			if (obj != null)
+			{
+				result.mCartesianPoint = db.ParseJsonObject<IfcCartesianPoint>(obj["CartesianPoint"] as JObject);
+				result.mParameterValue = BaseClassIfc.extractDouble(obj["ParameterValue"]);
+			}
+			return result;
+		}
+		internal XmlElement WriteXml(XmlDocument doc, string name, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			XmlElement element = doc.CreateElement(name, host.Database == null ? DatabaseIfc.mDefaultXmlNamespace : host.Database.mXmlNamespace);
+			GeometryStep.AppendXml(element, "CartesianPoint", mCartesianPoint, host, processed);
+			if (!double.IsNaN(mParameterValue))
+				element.SetAttribute("ParameterValue", ParserSTEP.DoubleToString(mParameterValue));
+			return element;
+		}
+		internal static IfcTrimmingSelect ReadXml(DatabaseIfc db, XmlElement xml)
+		{
+			IfcTrimmingSelect result = new IfcTrimmingSelect();
+			if (xml != null)
+			{
+				result.mCartesianPoint = GeometryStep.ReadXml<IfcCartesianPoint>(db, xml, "CartesianPoint");
+				if (xml.HasAttribute("ParameterValue"))
+					result.mParameterValue = ParserSTEP.ParseDouble(xml.GetAttribute("ParameterValue"));
+			}
+			return result;
 		}
 		internal static IfcTrimmingSelect Parse(string field, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -683,6 +1148,30 @@ namespace ZenviNia.Ifc
 		public Line Line() { Point3d p = mPnt.Location; return new Line(p, p + mDir.Vector3d); }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new LineCurve(Line()); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Pnt", mPnt, this, options);
+			GeometryStep.SetJson(obj, "Dir", mDir, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPnt = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["Pnt"] as JObject);
+			mDir = mDatabase.ParseJsonObject<IfcVector>(obj["Dir"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Pnt", mPnt, this, processed);
+			GeometryStep.AppendXml(xml, "Dir", mDir, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPnt = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "Pnt");
+			mDir = GeometryStep.ReadXml<IfcVector>(mDatabase, xml, "Dir");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPnt.StepId + ",#" + mDir.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -700,6 +1189,26 @@ namespace ZenviNia.Ifc
 		protected IfcConic(DatabaseIfc db, IfcConic c, DuplicateOptions options) : base(db, c, options) { mPosition = db.Factory.Duplicate(c.mPosition, options); }
 		internal Plane Plane() { return mPosition == null ? Rhino.Geometry.Plane.WorldXY : mPosition.Plane(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -718,6 +1227,29 @@ namespace ZenviNia.Ifc
 		public Circle Circle { get { return new Circle(Plane(), mRadius); } }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -736,6 +1268,36 @@ namespace ZenviNia.Ifc
 		public IfcEllipse(IfcAxis2Placement position, double semiAxis1, double semiAxis2) : base(position) { mSemiAxis1 = semiAxis1; mSemiAxis2 = semiAxis2; }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new Ellipse(Plane(), mSemiAxis1, mSemiAxis2).ToNurbsCurve(); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mSemiAxis1))
+				obj["SemiAxis1"] = mSemiAxis1;
+			if (!double.IsNaN(mSemiAxis2))
+				obj["SemiAxis2"] = mSemiAxis2;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSemiAxis1 = extractDouble(obj["SemiAxis1"]);
+			mSemiAxis2 = extractDouble(obj["SemiAxis2"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mSemiAxis1))
+				xml.SetAttribute("SemiAxis1", ParserSTEP.DoubleToString(mSemiAxis1));
+			if (!double.IsNaN(mSemiAxis2))
+				xml.SetAttribute("SemiAxis2", ParserSTEP.DoubleToString(mSemiAxis2));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SemiAxis1"))
+				mSemiAxis1 = ParserSTEP.ParseDouble(xml.GetAttribute("SemiAxis1"));
+			if (xml.HasAttribute("SemiAxis2"))
+				mSemiAxis2 = ParserSTEP.ParseDouble(xml.GetAttribute("SemiAxis2"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mSemiAxis1) + "," + formatLength(mSemiAxis2); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -755,6 +1317,26 @@ namespace ZenviNia.Ifc
 		protected IfcSpiral() : base() { }
 		protected IfcSpiral(IfcAxis2Placement position) : base(position.Database) { mPosition = position; }
 		protected IfcSpiral(DatabaseIfc db, IfcSpiral s, DuplicateOptions options) : base(db, s, options) { if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -769,7 +1351,35 @@ namespace ZenviNia.Ifc
 		internal IfcClothoid() : base() { }
 		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
 		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mClothoidConstant); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mClothoidConstant))
+				obj["ClothoidConstant"] = mClothoidConstant;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mClothoidConstant = extractDouble(obj["ClothoidConstant"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mClothoidConstant))
+				xml.SetAttribute("ClothoidConstant", ParserSTEP.DoubleToString(mClothoidConstant));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ClothoidConstant"))
+				mClothoidConstant = ParserSTEP.ParseDouble(xml.GetAttribute("ClothoidConstant"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mClothoidConstant);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -794,6 +1404,26 @@ namespace ZenviNia.Ifc
 		public Polyline Polyline() { return new Polyline(mPoints.Select(x => x.Location)); }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new PolylineCurve(Polyline()); }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Points", mPoints.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Points"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Points", mPoints.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPoints.AddRange(GeometryStep.ReadXmlList<IfcCartesianPoint>(mDatabase, xml, "Points"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mPoints); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -842,8 +1472,36 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Points", mPoints, this, options);
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPoints = mDatabase.ParseJsonObject<IfcCartesianPointList>(obj["Points"] as JObject);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Points", mPoints, this, processed);
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPoints = GeometryStep.ReadXml<IfcCartesianPointList>(mDatabase, xml, "Points");
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.Logical(mSelfIntersect);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -902,7 +1560,7 @@ namespace ZenviNia.Ifc
 				plane.Flip();
 			mBasisCurve = new IfcCircle(new IfcAxis2Placement3D(db, new Plane(arc.Center, plane.XAxis, plane.YAxis)), arc.Radius);
 			double scale = db.ScaleAngle <= 0 ? 1 : db.ScaleAngle;
-			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.EndAngle : 2 * Math.PI - arc.EndAngle;
+			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.AngleDomain.Max : 2 * Math.PI - arc.AngleDomain.Max;
 			mTrim1 = new IfcTrimmingSelect(a0 / scale, new IfcCartesianPoint(db, arc.StartPoint));
 			mTrim2 = new IfcTrimmingSelect(a1 / scale, new IfcCartesianPoint(db, arc.EndPoint));
 			mSenseAgreement = senseAgreement;
@@ -965,6 +1623,46 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Trim1"] = mTrim1.getJson(this, options);
+			obj["Trim2"] = mTrim2.getJson(this, options);
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+			obj["SenseAgreement"] = mSenseAgreement;
+			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mTrim1 = IfcTrimmingSelect.ParseJson(mDatabase, obj["Trim1"] as JObject);
+			mTrim2 = IfcTrimmingSelect.ParseJson(mDatabase, obj["Trim2"] as JObject);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+			if (obj["SenseAgreement"] != null)
+				mSenseAgreement = obj["SenseAgreement"].Value<bool>();
+			if (obj["MasterRepresentation"] != null)
+				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.AppendChild(mTrim1.WriteXml(xml.OwnerDocument, "Trim1", this, processed));
+			xml.AppendChild(mTrim2.WriteXml(xml.OwnerDocument, "Trim2", this, processed));
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+			xml.SetAttribute("SenseAgreement", mSenseAgreement.ToString().ToLower());
+			xml.SetAttribute("MasterRepresentation", mMasterRepresentation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mTrim1 = IfcTrimmingSelect.ReadXml(mDatabase, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Trim1"));
+			mTrim2 = IfcTrimmingSelect.ReadXml(mDatabase, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Trim2"));
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+			if (xml.HasAttribute("SenseAgreement"))
+				mSenseAgreement = bool.Parse(xml.GetAttribute("SenseAgreement"));
+			if (xml.HasAttribute("MasterRepresentation"))
+				Enum.TryParse(xml.GetAttribute("MasterRepresentation"), true, out mMasterRepresentation);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return "#" + mBasisCurve.StepId + "," + mTrim1.STEPString(release) + "," + mTrim2.STEPString(release) + "," + ParserSTEP.BoolToString(mSenseAgreement) + "," + GeometryStep.Enum(mMasterRepresentation);
@@ -993,6 +1691,28 @@ namespace ZenviNia.Ifc
 		protected IfcSegment(DatabaseIfc db, IfcSegment s, DuplicateOptions options) : base(db, s, options) { mTransition = s.mTransition; }
 		internal abstract Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache);
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Transition"] = mTransition.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["Transition"] != null)
+				Enum.TryParse(obj["Transition"].Value<string>(), true, out mTransition);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Transition", mTransition.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Transition"))
+				Enum.TryParse(xml.GetAttribute("Transition"), true, out mTransition);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Enum(mTransition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1018,6 +1738,32 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["SameSense"] = mSameSense;
+			GeometryStep.SetJson(obj, "ParentCurve", mParentCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["SameSense"] != null)
+				mSameSense = obj["SameSense"].Value<bool>();
+			mParentCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["ParentCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("SameSense", mSameSense.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "ParentCurve", mParentCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SameSense"))
+				mSameSense = bool.Parse(xml.GetAttribute("SameSense"));
+			mParentCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "ParentCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mSameSense) + ",#" + mParentCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1064,7 +1810,8 @@ namespace ZenviNia.Ifc
 			if (parent == null)
 				return null;
 			double t0, t1;
-			if (!parent.LengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength), out t0) || !parent.LengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength), out t1))
+			double length = parent.GetLength();
+			if (!parent.NormalizedLengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t0) || !parent.NormalizedLengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t1))
 				return null;
 			Curve c = parent.Trim(t0, t1);
 			if (c == null)
@@ -1076,8 +1823,48 @@ namespace ZenviNia.Ifc
 			return c;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Placement", mPlacement, this, options);
+			if (!double.IsNaN(mSegmentStart))
+				obj["SegmentStart"] = mSegmentStart;
+			if (!double.IsNaN(mSegmentLength))
+				obj["SegmentLength"] = mSegmentLength;
+			GeometryStep.SetJson(obj, "ParentCurve", mParentCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPlacement = mDatabase.ParseJsonObject<IfcPlacement>(obj["Placement"] as JObject);
+			mSegmentStart = extractDouble(obj["SegmentStart"]);
+			mSegmentLength = extractDouble(obj["SegmentLength"]);
+			mParentCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["ParentCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Placement", mPlacement, this, processed);
+			if (!double.IsNaN(mSegmentStart))
+				xml.SetAttribute("SegmentStart", ParserSTEP.DoubleToString(mSegmentStart));
+			if (!double.IsNaN(mSegmentLength))
+				xml.SetAttribute("SegmentLength", ParserSTEP.DoubleToString(mSegmentLength));
+			GeometryStep.AppendXml(xml, "ParentCurve", mParentCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPlacement = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "Placement");
+			if (xml.HasAttribute("SegmentStart"))
+				mSegmentStart = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentStart"));
+			if (xml.HasAttribute("SegmentLength"))
+				mSegmentLength = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentLength"));
+			mParentCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "ParentCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
 			return base.BuildStringSTEP(release) + ",#" + mPlacement.StepId + ",IFCLENGTHMEASURE(" + formatLength(mSegmentStart) + "),IFCLENGTHMEASURE(" + formatLength(mSegmentLength) + "),#" + mParentCurve.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1112,6 +1899,32 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Segments", mSegments.Cast<IBaseClassIfc>(), this, options);
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj, "Segments"));
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Segments", mSegments.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSegments.AddRange(GeometryStep.ReadXmlList<IfcSegment>(mDatabase, xml, "Segments"));
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Links(mSegments) + "," + GeometryStep.Logical(mSelfIntersect); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1139,7 +1952,80 @@ namespace ZenviNia.Ifc
 		internal IfcGradientCurve() : base() { }
 		internal IfcGradientCurve(DatabaseIfc db, IfcGradientCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcGradientCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		/// <summary>
+		/// The point at the distance along the base curve, raised to the height of the segment
+		/// that spans it (segments lie in the distance-height plane); the tangent rises with the
+		/// gradient. The plane is normal to the base curve, its y axis up.
+		/// </summary>
+		internal Plane PlaneAt(double distAlong, out Point3d location, out Vector3d tangent, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			location = Point3d.Unset;
+			tangent = Vector3d.Unset;
+			Curve baseCurve = mBaseCurve.GetCurve(options, cache);
+			double t;
+			if (baseCurve == null || !baseCurve.NormalizedLengthParameter(distAlong / baseCurve.GetLength(), out t))
+				return Plane.Unset;
+			Point3d p = baseCurve.PointAt(t);
+			Vector3d horizontal = baseCurve.TangentAt(t);
+			horizontal.Unitize();
+			double height = 0, slope = 0;
+			foreach (IfcSegment segment in mSegments)
+			{
+				Curve c = segment.GetCurve(options, cache);
+				if (c == null)
+					continue;
+				double u0 = c.PointAtStart.X, u1 = c.PointAtEnd.X;
+				if (distAlong < Math.Min(u0, u1) - options.Tolerance || distAlong > Math.Max(u0, u1) + options.Tolerance)
+					continue;
+				double t0 = c.Domain.T0, t1 = c.Domain.T1;
+				for (int i = 0; i < 60; i++)
+				{
+					double tm = (t0 + t1) / 2;
+					if ((c.PointAt(tm).X < distAlong) == (u1 > u0))
+						t0 = tm;
+					else
+						t1 = tm;
+				}
+				Vector3d d = c.TangentAt((t0 + t1) / 2);
+				height = c.PointAt((t0 + t1) / 2).Y;
+				slope = Math.Abs(d.X) < 1e-12 ? 0 : d.Y / d.X;
+				break;
+			}
+			location = new Point3d(p.X, p.Y, height);
+			tangent = horizontal + Vector3d.ZAxis * slope;
+			tangent.Unitize();
+			return new Plane(location, Vector3d.CrossProduct(Vector3d.ZAxis, horizontal), Vector3d.ZAxis);
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BaseCurve", mBaseCurve, this, options);
+			GeometryStep.SetJson(obj, "EndPoint", mEndPoint, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBaseCurve = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["BaseCurve"] as JObject);
+			mEndPoint = mDatabase.ParseJsonObject<IfcPlacement>(obj["EndPoint"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BaseCurve", mBaseCurve, this, processed);
+			GeometryStep.AppendXml(xml, "EndPoint", mEndPoint, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBaseCurve = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "BaseCurve");
+			mEndPoint = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "EndPoint");
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1160,7 +2046,36 @@ namespace ZenviNia.Ifc
 		internal IfcSegmentedReferenceCurve() : base() { }
 		internal IfcSegmentedReferenceCurve(DatabaseIfc db, IfcSegmentedReferenceCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcSegmentedReferenceCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BaseCurve", mBaseCurve, this, options);
+			GeometryStep.SetJson(obj, "EndPoint", mEndPoint, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBaseCurve = mDatabase.ParseJsonObject<IfcBoundedCurve>(obj["BaseCurve"] as JObject);
+			mEndPoint = mDatabase.ParseJsonObject<IfcPlacement>(obj["EndPoint"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BaseCurve", mBaseCurve, this, processed);
+			GeometryStep.AppendXml(xml, "EndPoint", mEndPoint, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBaseCurve = GeometryStep.ReadXml<IfcBoundedCurve>(mDatabase, xml, "BaseCurve");
+			mEndPoint = GeometryStep.ReadXml<IfcPlacement>(mDatabase, xml, "EndPoint");
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + ",#" + mBaseCurve.StepId + "," + GeometryStep.Link(mEndPoint);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1190,6 +2105,50 @@ namespace ZenviNia.Ifc
 			mCurveForm = c.mCurveForm;
 			mClosedCurve = c.mClosedCurve;
 			mSelfIntersect = c.mSelfIntersect;
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Degree"] = mDegree;
+			GeometryStep.SetJson(obj, "ControlPointsList", mControlPointsList.Cast<IBaseClassIfc>(), this, options);
+			obj["CurveForm"] = mCurveForm.ToString();
+			obj["ClosedCurve"] = mClosedCurve.ToString();
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["Degree"] != null)
+				mDegree = obj["Degree"].Value<int>();
+			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "ControlPointsList"));
+			if (obj["CurveForm"] != null)
+				Enum.TryParse(obj["CurveForm"].Value<string>(), true, out mCurveForm);
+			if (obj["ClosedCurve"] != null)
+				Enum.TryParse(obj["ClosedCurve"].Value<string>(), true, out mClosedCurve);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Degree", mDegree.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "ControlPointsList", mControlPointsList.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("CurveForm", mCurveForm.ToString().ToLower());
+			xml.SetAttribute("ClosedCurve", mClosedCurve.ToString().ToLower());
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Degree"))
+				mDegree = int.Parse(xml.GetAttribute("Degree"));
+			mControlPointsList.AddRange(GeometryStep.ReadXmlList<IfcCartesianPoint>(mDatabase, xml, "ControlPointsList"));
+			if (xml.HasAttribute("CurveForm"))
+				Enum.TryParse(xml.GetAttribute("CurveForm"), true, out mCurveForm);
+			if (xml.HasAttribute("ClosedCurve"))
+				Enum.TryParse(xml.GetAttribute("ClosedCurve"), true, out mClosedCurve);
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1244,8 +2203,44 @@ namespace ZenviNia.Ifc
 				nc.Knots[i - 1] = knots[i];
 			return nc;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["KnotMultiplicities"] = new JArray(mKnotMultiplicities);
+			obj["Knots"] = new JArray(mKnots);
+			obj["KnotSpec"] = mKnotSpec.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["KnotMultiplicities"] is JArray knotMultiplicities)
+				mKnotMultiplicities = knotMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["Knots"] is JArray knots)
+				mKnots = knots.Select(x => x.Value<double>()).ToList();
+			if (obj["KnotSpec"] != null)
+				Enum.TryParse(obj["KnotSpec"].Value<string>(), true, out mKnotSpec);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("KnotMultiplicities", string.Join(" ", mKnotMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("Knots", string.Join(" ", mKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("KnotSpec", mKnotSpec.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("KnotMultiplicities"))
+				mKnotMultiplicities = xml.GetAttribute("KnotMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("Knots"))
+				mKnots = xml.GetAttribute("Knots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("KnotSpec"))
+				Enum.TryParse(xml.GetAttribute("KnotSpec"), true, out mKnotSpec);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mKnotMultiplicities) + "," + GeometryStep.Doubles(mKnots) + "," + GeometryStep.Enum(mKnotSpec);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1265,7 +2260,34 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineCurveWithKnots(DatabaseIfc db, IfcRationalBSplineCurveWithKnots c, DuplicateOptions options) : base(db, c, options) { mWeightsData.AddRange(c.mWeightsData); }
 		public IfcRationalBSplineCurveWithKnots(int degree, IEnumerable<IfcCartesianPoint> controlPoints, IEnumerable<int> multiplicities, IEnumerable<double> knots, IfcKnotType knotSpec, IEnumerable<double> weights)
 			: base(degree, controlPoints, multiplicities, knots, knotSpec) { mWeightsData.AddRange(weights); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Doubles(mWeightsData); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["WeightsData"] = new JArray(mWeightsData);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["WeightsData"] is JArray weightsData)
+				mWeightsData = weightsData.Select(x => x.Value<double>()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("WeightsData", string.Join(" ", mWeightsData.Select(x => ParserSTEP.DoubleToString(x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("WeightsData"))
+				mWeightsData = xml.GetAttribute("WeightsData").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Doubles(mWeightsData);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1297,8 +2319,58 @@ namespace ZenviNia.Ifc
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mDistanceAlong))
+				obj["DistanceAlong"] = mDistanceAlong;
+			if (!double.IsNaN(mOffsetLateral))
+				obj["OffsetLateral"] = mOffsetLateral;
+			if (!double.IsNaN(mOffsetVertical))
+				obj["OffsetVertical"] = mOffsetVertical;
+			if (!double.IsNaN(mOffsetLongitudinal))
+				obj["OffsetLongitudinal"] = mOffsetLongitudinal;
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDistanceAlong = extractDouble(obj["DistanceAlong"]);
+			mOffsetLateral = extractDouble(obj["OffsetLateral"]);
+			mOffsetVertical = extractDouble(obj["OffsetVertical"]);
+			mOffsetLongitudinal = extractDouble(obj["OffsetLongitudinal"]);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mDistanceAlong))
+				xml.SetAttribute("DistanceAlong", ParserSTEP.DoubleToString(mDistanceAlong));
+			if (!double.IsNaN(mOffsetLateral))
+				xml.SetAttribute("OffsetLateral", ParserSTEP.DoubleToString(mOffsetLateral));
+			if (!double.IsNaN(mOffsetVertical))
+				xml.SetAttribute("OffsetVertical", ParserSTEP.DoubleToString(mOffsetVertical));
+			if (!double.IsNaN(mOffsetLongitudinal))
+				xml.SetAttribute("OffsetLongitudinal", ParserSTEP.DoubleToString(mOffsetLongitudinal));
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("DistanceAlong"))
+				mDistanceAlong = ParserSTEP.ParseDouble(xml.GetAttribute("DistanceAlong"));
+			if (xml.HasAttribute("OffsetLateral"))
+				mOffsetLateral = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetLateral"));
+			if (xml.HasAttribute("OffsetVertical"))
+				mOffsetVertical = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetVertical"));
+			if (xml.HasAttribute("OffsetLongitudinal"))
+				mOffsetLongitudinal = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetLongitudinal"));
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
 			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," +
 				ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal) + ",#" + mBasisCurve.StepId;
 		}
@@ -1319,6 +2391,26 @@ namespace ZenviNia.Ifc
 		protected IfcOffsetCurve() : base() { }
 		protected IfcOffsetCurve(IfcCurve basisCurve) : base(basisCurve.Database) { mBasisCurve = basisCurve; }
 		protected IfcOffsetCurve(DatabaseIfc db, IfcOffsetCurve c, DuplicateOptions options) : base(db, c, options) { mBasisCurve = db.Factory.Duplicate(c.mBasisCurve, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BasisCurve", mBasisCurve, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBasisCurve = mDatabase.ParseJsonObject<IfcCurve>(obj["BasisCurve"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BasisCurve", mBasisCurve, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisCurve.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1335,7 +2427,39 @@ namespace ZenviNia.Ifc
 		internal IfcOffsetCurveByDistances() : base() { }
 		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
 		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "OffsetValues", mOffsetValues.Cast<IBaseClassIfc>(), this, options);
+			if (!string.IsNullOrEmpty(mTag))
+				obj["Tag"] = mTag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj, "OffsetValues"));
+			mTag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "OffsetValues", mOffsetValues.Cast<IBaseClassIfc>(), this, processed);
+			if (!string.IsNullOrEmpty(mTag))
+				xml.SetAttribute("Tag", mTag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOffsetValues.AddRange(GeometryStep.ReadXmlList<IfcPointByDistanceExpression>(mDatabase, xml, "OffsetValues"));
+			if (xml.HasAttribute("Tag"))
+				mTag = xml.GetAttribute("Tag");
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1361,6 +2485,26 @@ namespace ZenviNia.Ifc
 		protected IfcElementarySurface() : base() { }
 		protected IfcElementarySurface(IfcAxis2Placement3D position) : base(position.Database) { mPosition = position; }
 		protected IfcElementarySurface(DatabaseIfc db, IfcElementarySurface s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1384,7 +2528,35 @@ namespace ZenviNia.Ifc
 		internal IfcCylindricalSurface() : base() { }
 		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1399,7 +2571,35 @@ namespace ZenviNia.Ifc
 		internal IfcSphericalSurface() : base() { }
 		internal IfcSphericalSurface(DatabaseIfc db, IfcSphericalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphericalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1415,7 +2615,42 @@ namespace ZenviNia.Ifc
 		internal IfcToroidalSurface() : base() { }
 		internal IfcToroidalSurface(DatabaseIfc db, IfcToroidalSurface s, DuplicateOptions options) : base(db, s, options) { mMajorRadius = s.mMajorRadius; mMinorRadius = s.mMinorRadius; }
 		public IfcToroidalSurface(IfcAxis2Placement3D position, double majorRadius, double minorRadius) : base(position) { mMajorRadius = majorRadius; mMinorRadius = minorRadius; }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mMajorRadius) + "," + formatLength(mMinorRadius); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mMajorRadius))
+				obj["MajorRadius"] = mMajorRadius;
+			if (!double.IsNaN(mMinorRadius))
+				obj["MinorRadius"] = mMinorRadius;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mMajorRadius = extractDouble(obj["MajorRadius"]);
+			mMinorRadius = extractDouble(obj["MinorRadius"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mMajorRadius))
+				xml.SetAttribute("MajorRadius", ParserSTEP.DoubleToString(mMajorRadius));
+			if (!double.IsNaN(mMinorRadius))
+				xml.SetAttribute("MinorRadius", ParserSTEP.DoubleToString(mMinorRadius));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("MajorRadius"))
+				mMajorRadius = ParserSTEP.ParseDouble(xml.GetAttribute("MajorRadius"));
+			if (xml.HasAttribute("MinorRadius"))
+				mMinorRadius = ParserSTEP.ParseDouble(xml.GetAttribute("MinorRadius"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mMajorRadius) + "," + formatLength(mMinorRadius);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1433,6 +2668,30 @@ namespace ZenviNia.Ifc
 		protected IfcSweptSurface() : base() { }
 		protected IfcSweptSurface(IfcProfileDef sweptCurve, IfcAxis2Placement3D position) : base(sweptCurve.Database) { mSweptCurve = sweptCurve; mPosition = position; }
 		protected IfcSweptSurface(DatabaseIfc db, IfcSweptSurface s, DuplicateOptions options) : base(db, s, options) { mSweptCurve = db.Factory.Duplicate(s.mSweptCurve, options); if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SweptCurve", mSweptCurve, this, options);
+			GeometryStep.SetJson(obj, "Position", mPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSweptCurve = mDatabase.ParseJsonObject<IfcProfileDef>(obj["SweptCurve"] as JObject);
+			mPosition = mDatabase.ParseJsonObject<IfcAxis2Placement3D>(obj["Position"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SweptCurve", mSweptCurve, this, processed);
+			GeometryStep.AppendXml(xml, "Position", mPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSweptCurve = GeometryStep.ReadXml<IfcProfileDef>(mDatabase, xml, "SweptCurve");
+			mPosition = GeometryStep.ReadXml<IfcAxis2Placement3D>(mDatabase, xml, "Position");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mSweptCurve.StepId + "," + GeometryStep.Link(mPosition); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1454,6 +2713,33 @@ namespace ZenviNia.Ifc
 		/// Extruded along the z axis of the position.
 		/// </summary>
 		public IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, double depth) : this(sweptCurve, position, new IfcDirection(sweptCurve.Database, 0, 0, 1), depth) { }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ExtrudedDirection", mExtrudedDirection, this, options);
+			if (!double.IsNaN(mDepth))
+				obj["Depth"] = mDepth;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mExtrudedDirection = mDatabase.ParseJsonObject<IfcDirection>(obj["ExtrudedDirection"] as JObject);
+			mDepth = extractDouble(obj["Depth"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ExtrudedDirection", mExtrudedDirection, this, processed);
+			if (!double.IsNaN(mDepth))
+				xml.SetAttribute("Depth", ParserSTEP.DoubleToString(mDepth));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mExtrudedDirection = GeometryStep.ReadXml<IfcDirection>(mDatabase, xml, "ExtrudedDirection");
+			if (xml.HasAttribute("Depth"))
+				mDepth = ParserSTEP.ParseDouble(xml.GetAttribute("Depth"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mExtrudedDirection.StepId + "," + formatLength(mDepth); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1470,6 +2756,27 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceOfRevolution() : base() { }
 		internal IfcSurfaceOfRevolution(DatabaseIfc db, IfcSurfaceOfRevolution s, DuplicateOptions options) : base(db, s, options) { mAxisPosition = db.Factory.Duplicate(s.mAxisPosition, options); }
 		public IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcAxis1Placement axisPosition) : base(sweptCurve, position) { mAxisPosition = axisPosition; }
+		internal IfcSurfaceOfRevolution(IfcProfileDef sweptCurve, Plane position, IfcAxis1Placement axisPosition, List<int> addedEntities) : this(sweptCurve, new IfcAxis2Placement3D(sweptCurve.Database, position, addedEntities), axisPosition) { addedEntities.Add(StepId); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "AxisPosition", mAxisPosition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mAxisPosition = mDatabase.ParseJsonObject<IfcAxis1Placement>(obj["AxisPosition"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "AxisPosition", mAxisPosition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mAxisPosition = GeometryStep.ReadXml<IfcAxis1Placement>(mDatabase, xml, "AxisPosition");
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mAxisPosition.StepId; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1501,6 +2808,34 @@ namespace ZenviNia.Ifc
 			mInnerBoundaries.AddRange(p.mInnerBoundaries.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcCurveBoundedPlane(IfcPlane basis, IfcCurve outer) : base(basis.Database) { mBasisSurface = basis; mOuterBoundary = outer; }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "BasisSurface", mBasisSurface, this, options);
+			GeometryStep.SetJson(obj, "OuterBoundary", mOuterBoundary, this, options);
+			GeometryStep.SetJson(obj, "InnerBoundaries", mInnerBoundaries.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mBasisSurface = mDatabase.ParseJsonObject<IfcPlane>(obj["BasisSurface"] as JObject);
+			mOuterBoundary = mDatabase.ParseJsonObject<IfcCurve>(obj["OuterBoundary"] as JObject);
+			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerBoundaries"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "BasisSurface", mBasisSurface, this, processed);
+			GeometryStep.AppendXml(xml, "OuterBoundary", mOuterBoundary, this, processed);
+			GeometryStep.AppendXml(xml, "InnerBoundaries", mInnerBoundaries.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mBasisSurface = GeometryStep.ReadXml<IfcPlane>(mDatabase, xml, "BasisSurface");
+			mOuterBoundary = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "OuterBoundary");
+			mInnerBoundaries.AddRange(GeometryStep.ReadXmlList<IfcCurve>(mDatabase, xml, "InnerBoundaries"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisSurface.StepId + ",#" + mOuterBoundary.StepId + "," + GeometryStep.Links(mInnerBoundaries); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1588,6 +2923,8 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Ints(mUMultiplicities) + "," + GeometryStep.Ints(mVMultiplicities) + "," + GeometryStep.Doubles(mUKnots) + "," + GeometryStep.Doubles(mVKnots) + "," + GeometryStep.Enum(mKnotSpec);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -1609,7 +2946,12 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",(" + string.Join(",", mWeightsData.Select(x => GeometryStep.Doubles(x))) + ")"; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + ",(" + string.Join(",", mWeightsData.Select(x => GeometryStep.Doubles(x))) + ")";
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1641,7 +2983,40 @@ namespace ZenviNia.Ifc
 			mCrossSectionPositions.AddRange(positions);
 			mCrossSections.AddRange(crossSections);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Directrix", mDirectrix, this, options);
+			GeometryStep.SetJson(obj, "CrossSectionPositions", mCrossSectionPositions.Cast<IBaseClassIfc>(), this, options);
+			GeometryStep.SetJson(obj, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
+			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj, "CrossSectionPositions"));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Directrix", mDirectrix, this, processed);
+			GeometryStep.AppendXml(xml, "CrossSectionPositions", mCrossSectionPositions.Cast<IBaseClassIfc>(), this, processed);
+			GeometryStep.AppendXml(xml, "CrossSections", mCrossSections.Cast<IBaseClassIfc>(), this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDirectrix = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Directrix");
+			mCrossSectionPositions.AddRange(GeometryStep.ReadXmlList<IfcAxis2PlacementLinear>(mDatabase, xml, "CrossSectionPositions"));
+			mCrossSections.AddRange(GeometryStep.ReadXmlList<IfcProfileDef>(mDatabase, xml, "CrossSections"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X3)
+				return null;
+			return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
@@ -1669,6 +3044,40 @@ namespace ZenviNia.Ifc
 		protected IfcCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint.Database) { mStartPoint = startPoint; mStartDirection = startDirection; mSegmentLength = segmentLength; }
 		protected IfcCurveSegment2D(DatabaseIfc db, IfcCurveSegment2D s, DuplicateOptions options) : base(db, s, options) { mStartPoint = db.Factory.Duplicate(s.mStartPoint, options); mStartDirection = s.mStartDirection; mSegmentLength = s.mSegmentLength; }
 
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "StartPoint", mStartPoint, this, options);
+			if (!double.IsNaN(mStartDirection))
+				obj["StartDirection"] = mStartDirection;
+			if (!double.IsNaN(mSegmentLength))
+				obj["SegmentLength"] = mSegmentLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartPoint = mDatabase.ParseJsonObject<IfcCartesianPoint>(obj["StartPoint"] as JObject);
+			mStartDirection = extractDouble(obj["StartDirection"]);
+			mSegmentLength = extractDouble(obj["SegmentLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "StartPoint", mStartPoint, this, processed);
+			if (!double.IsNaN(mStartDirection))
+				xml.SetAttribute("StartDirection", ParserSTEP.DoubleToString(mStartDirection));
+			if (!double.IsNaN(mSegmentLength))
+				xml.SetAttribute("SegmentLength", ParserSTEP.DoubleToString(mSegmentLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mStartPoint = GeometryStep.ReadXml<IfcCartesianPoint>(mDatabase, xml, "StartPoint");
+			if (xml.HasAttribute("StartDirection"))
+				mStartDirection = ParserSTEP.ParseDouble(xml.GetAttribute("StartDirection"));
+			if (xml.HasAttribute("SegmentLength"))
+				mSegmentLength = ParserSTEP.ParseDouble(xml.GetAttribute("SegmentLength"));
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mStartPoint.StepId + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + formatLength(mSegmentLength); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1688,6 +3097,7 @@ namespace ZenviNia.Ifc
 			Point3d start = mStartPoint.Location;
 			return new LineCurve(start, start + new Vector3d(Math.Cos(mStartDirection), Math.Sin(mStartDirection), 0) * mSegmentLength);
 		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3 ? null : base.BuildStringSTEP(release); }
 	}
 	[Serializable]
 	public class IfcCircularArcSegment2D : IfcCurveSegment2D
@@ -1713,7 +3123,41 @@ namespace ZenviNia.Ifc
 			Plane plane = new Plane(centre, x, mIsCCW ? tangent : -tangent);
 			return new ArcCurve(new Arc(new Circle(plane, mRadius), new Interval(0, mSegmentLength / mRadius)));
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRadius) + "," + ParserSTEP.BoolToString(mIsCCW); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRadius))
+				obj["Radius"] = mRadius;
+			obj["IsCCW"] = mIsCCW;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRadius = extractDouble(obj["Radius"]);
+			if (obj["IsCCW"] != null)
+				mIsCCW = obj["IsCCW"].Value<bool>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRadius))
+				xml.SetAttribute("Radius", ParserSTEP.DoubleToString(mRadius));
+			xml.SetAttribute("IsCCW", mIsCCW.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Radius"))
+				mRadius = ParserSTEP.ParseDouble(xml.GetAttribute("Radius"));
+			if (xml.HasAttribute("IsCCW"))
+				mIsCCW = bool.Parse(xml.GetAttribute("IsCCW"));
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3)
+				return null;
+			return base.BuildStringSTEP(release) + "," + formatLength(mRadius) + "," + ParserSTEP.BoolToString(mIsCCW);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -1750,8 +3194,58 @@ namespace ZenviNia.Ifc
 			mIsEndRadiusCCW = isEndRadiusCCW;
 			mTransitionCurveType = curveType;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mStartRadius))
+				obj["StartRadius"] = mStartRadius;
+			if (!double.IsNaN(mEndRadius))
+				obj["EndRadius"] = mEndRadius;
+			obj["IsStartRadiusCCW"] = mIsStartRadiusCCW;
+			obj["IsEndRadiusCCW"] = mIsEndRadiusCCW;
+			obj["TransitionCurveType"] = mTransitionCurveType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartRadius = extractDouble(obj["StartRadius"]);
+			mEndRadius = extractDouble(obj["EndRadius"]);
+			if (obj["IsStartRadiusCCW"] != null)
+				mIsStartRadiusCCW = obj["IsStartRadiusCCW"].Value<bool>();
+			if (obj["IsEndRadiusCCW"] != null)
+				mIsEndRadiusCCW = obj["IsEndRadiusCCW"].Value<bool>();
+			if (obj["TransitionCurveType"] != null)
+				Enum.TryParse(obj["TransitionCurveType"].Value<string>(), true, out mTransitionCurveType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mStartRadius))
+				xml.SetAttribute("StartRadius", ParserSTEP.DoubleToString(mStartRadius));
+			if (!double.IsNaN(mEndRadius))
+				xml.SetAttribute("EndRadius", ParserSTEP.DoubleToString(mEndRadius));
+			xml.SetAttribute("IsStartRadiusCCW", mIsStartRadiusCCW.ToString().ToLower());
+			xml.SetAttribute("IsEndRadiusCCW", mIsEndRadiusCCW.ToString().ToLower());
+			xml.SetAttribute("TransitionCurveType", mTransitionCurveType.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("StartRadius"))
+				mStartRadius = ParserSTEP.ParseDouble(xml.GetAttribute("StartRadius"));
+			if (xml.HasAttribute("EndRadius"))
+				mEndRadius = ParserSTEP.ParseDouble(xml.GetAttribute("EndRadius"));
+			if (xml.HasAttribute("IsStartRadiusCCW"))
+				mIsStartRadiusCCW = bool.Parse(xml.GetAttribute("IsStartRadiusCCW"));
+			if (xml.HasAttribute("IsEndRadiusCCW"))
+				mIsEndRadiusCCW = bool.Parse(xml.GetAttribute("IsEndRadiusCCW"));
+			if (xml.HasAttribute("TransitionCurveType"))
+				Enum.TryParse(xml.GetAttribute("TransitionCurveType"), true, out mTransitionCurveType);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
+			if (release < ReleaseVersion.IFC4X1 || release >= ReleaseVersion.IFC4X3)
+				return null;
 			return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleOptionalToString(mStartRadius) + "," + ParserSTEP.DoubleOptionalToString(mEndRadius) + "," +
 				ParserSTEP.BoolToString(mIsStartRadiusCCW) + "," + ParserSTEP.BoolToString(mIsEndRadiusCCW) + "," + GeometryStep.Enum(mTransitionCurveType);
 		}
@@ -1764,5 +3258,81 @@ namespace ZenviNia.Ifc
 			mIsEndRadiusCCW = ParserSTEP.StripBool(str, ref pos, len);
 			mTransitionCurveType = GeometryStep.ParseEnum(str, ref pos, len, IfcTransitionCurveType.CLOTHOIDCURVE);
 		}
+	}
+}
+namespace ZenviNia.Ifc
+{
+	public enum IfcPreferredSurfaceCurveRepresentation { CURVE3D, PCURVE_S1, PCURVE_S2 };
+	/// <summary>
+	/// A curve on one or two surfaces; AssociatedGeometry holds the surfaces or pcurves.
+	/// </summary>
+	[Serializable]
+	public abstract class IfcSurfaceCurve : IfcCurve
+	{
+		internal IfcCurve mCurve3D = null;
+		internal LIST<IfcGeometricRepresentationItem> mAssociatedGeometry = new LIST<IfcGeometricRepresentationItem>();
+		internal IfcPreferredSurfaceCurveRepresentation mMasterRepresentation = IfcPreferredSurfaceCurveRepresentation.CURVE3D;
+		public IfcCurve Curve3D { get { return mCurve3D; } set { mCurve3D = value; } }
+		public LIST<IfcGeometricRepresentationItem> AssociatedGeometry { get { return mAssociatedGeometry; } }
+		protected IfcSurfaceCurve() : base() { }
+		protected IfcSurfaceCurve(DatabaseIfc db, IfcSurfaceCurve c, DuplicateOptions options) : base(db, c, options)
+		{
+			mCurve3D = db.Factory.Duplicate(c.mCurve3D, options);
+			mAssociatedGeometry.AddRange(c.mAssociatedGeometry.Select(x => db.Factory.Duplicate(x, options)));
+			mMasterRepresentation = c.mMasterRepresentation;
+		}
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mCurve3D.GetCurve(options, cache); }
+		/// <summary>
+		/// The circle of a 3D curve that is a circle or a trimmed circle; Circle.Unset otherwise.
+		/// </summary>
+		internal Circle tryCircular(double tol)
+		{
+			IfcTrimmedCurve trimmed = mCurve3D as IfcTrimmedCurve;
+			IfcCircle circle = (trimmed == null ? mCurve3D : trimmed.BasisCurve) as IfcCircle;
+			return circle == null ? Circle.Unset : circle.Circle;
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Curve3D", mCurve3D, this, options);
+			GeometryStep.SetJson(obj, "AssociatedGeometry", mAssociatedGeometry.Cast<IBaseClassIfc>(), this, options);
+			obj["MasterRepresentation"] = mMasterRepresentation.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurve3D = mDatabase.ParseJsonObject<IfcCurve>(obj["Curve3D"] as JObject);
+			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj, "AssociatedGeometry"));
+			if (obj["MasterRepresentation"] != null)
+				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Curve3D", mCurve3D, this, processed);
+			GeometryStep.AppendXml(xml, "AssociatedGeometry", mAssociatedGeometry.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("MasterRepresentation", mMasterRepresentation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCurve3D = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "Curve3D");
+			mAssociatedGeometry.AddRange(GeometryStep.ReadXmlList<IfcGeometricRepresentationItem>(mDatabase, xml, "AssociatedGeometry"));
+			if (xml.HasAttribute("MasterRepresentation"))
+				Enum.TryParse(xml.GetAttribute("MasterRepresentation"), true, out mMasterRepresentation);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mCurve3D.StepId + "," + GeometryStep.Links(mAssociatedGeometry) + "," + GeometryStep.Enum(mMasterRepresentation); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCurve3D = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mAssociatedGeometry.AddRange(GeometryStep.Links<IfcGeometricRepresentationItem>(str, ref pos, len, dictionary));
+			mMasterRepresentation = GeometryStep.ParseEnum(str, ref pos, len, IfcPreferredSurfaceCurveRepresentation.CURVE3D);
+		}
+	}
+	[Serializable]
+	public class IfcIntersectionCurve : IfcSurfaceCurve
+	{
+		internal IfcIntersectionCurve() : base() { }
+		internal IfcIntersectionCurve(DatabaseIfc db, IfcIntersectionCurve c, DuplicateOptions options) : base(db, c, options) { }
 	}
 }

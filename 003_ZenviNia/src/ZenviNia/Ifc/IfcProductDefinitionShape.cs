@@ -25,8 +25,8 @@ namespace ZenviNia.Ifc
         public override TreeNodeBaseIfc RequestRootNode(TreeNodeBaseIfc node, bool expand, string prefix) { return base.RequestRootNode(node, expand || mShapeOfProduct.Count > 0, prefix); }
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
-            addSeries(ShapeOfProduct, StringTable.DecodeString(42113), node);
-            addSeries(mHasShapeAspects, "HasShapeAspects", node);
+            addNodes(ShapeOfProduct, StringTable.DecodeString(42113), node);
+            addNodes(mHasShapeAspects, "HasShapeAspects", node);
             base.RequestNodes(treeView, node);
         }
         public SET<IfcProduct> ShapeOfProduct { get { return mShapeOfProduct; } }
@@ -77,7 +77,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.parseJObject(obj, host, options);
+            base.setJSON(obj, host, options);
             createArray(obj, StringTable.DecodeString(42419), HasShapeAspects, this, options);
         }
         #endregion
@@ -92,7 +92,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode element in child.ChildNodes)
                     {
-                        IfcProduct product = mDatabase.getObject<IfcProduct>(element as XmlElement);
+                        IfcProduct product = mDatabase.ReadXmlElement<IfcProduct>(element as XmlElement);
                         if (product != null)
                             mShapeOfProduct.Add(product);
                     }
@@ -101,7 +101,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode element in child.ChildNodes)
                     {
-                        IfcShapeAspect product = mDatabase.getObject<IfcShapeAspect>(element as XmlElement);
+                        IfcShapeAspect product = mDatabase.ReadXmlElement<IfcShapeAspect>(element as XmlElement);
                         if (product != null)
                             mHasShapeAspects.Add(product);
                     }
@@ -120,7 +120,7 @@ namespace ZenviNia.Ifc
                 XmlElement shapeAspects = node.OwnerDocument.CreateElement("HasShapeAspects", mDatabase.mXmlNamespace);
                 node.AppendChild(shapeAspects);
                 foreach (IfcShapeAspect product in mHasShapeAspects)
-                    shapeAspects.AppendChild(product.getSTEP(node.OwnerDocument, "", this, idLookup));
+                    shapeAspects.AppendChild(product.toXmlElement(node.OwnerDocument, "", this, idLookup));
             }
         }
         #endregion
@@ -215,7 +215,7 @@ namespace ZenviNia.Ifc
             IfcShapeModel rep = IfcShapeModel.GetShapeModel(rv, activeIds);
             if (rep == null)
             {
-                rep = IfcShapeRepresentation.GetShapeRepresentation(rv);
+                rep = new IfcShapeRepresentation(rv);
                 activeIds.Add(rep.StepId);
             }
             if (rep != null)

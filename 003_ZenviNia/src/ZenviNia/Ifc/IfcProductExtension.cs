@@ -140,6 +140,67 @@ namespace ZenviNia.Ifc
 			return new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData), genData);
 		}
 		/// <summary>
+		/// The solid of the product's body in world coordinates: its items' solids joined; null
+		/// without a body or when they do not join into one.
+		/// </summary>
+		internal Brep GenerateBrep(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null)
+				return null;
+			List<Brep> breps = new List<Brep>();
+			foreach (IfcRepresentationItem item in body.Items)
+			{
+				Brep b = item.getBrep(options, cache);
+				if (b != null)
+					breps.Add(b);
+			}
+			Brep result = null;
+			if (breps.Count == 1)
+				result = breps[0];
+			else if (breps.Count > 1)
+			{
+				Brep[] joined = Brep.JoinBreps(breps, mDatabase.Tolerance);
+				if (joined != null && joined.Length == 1)
+					result = joined[0];
+			}
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
+		/// Moves the product into the innermost candidate that contains it (or that it intersects,
+		/// as its requirement says); a product that none takes is added to unhosted.
+		/// </summary>
+		internal void DetectSpatialHost(IEnumerable<IfcSpatialElement.SpatialHostCandidate> candidates, Func<IfcProduct, IfcSpatialElement.SpatialHostDetectRequirement> requirement, bool brepBool, double tol, ref List<IfcProduct> unhosted)
+		{
+			IfcSpatialElement.SpatialHostDetectRequirement required = requirement(this);
+			if (required == IfcSpatialElement.SpatialHostDetectRequirement.Ignore)
+				return;
+			Brep brep = GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			BoundingBox box = brep == null ? BoundingBox.Empty : brep.GetBoundingBox(brepBool);
+			Point3d origin = Point3d.Origin;
+			origin.Transform(PlacementTransform());
+			Point3d[] points = brep == null ? new Point3d[] { origin } : box.GetCorners();
+			IfcSpatialElement.SpatialHostCandidate host = null;
+			// Candidates run from the outer elements to the inner, so the last that takes the
+			// product is the innermost.
+			foreach (IfcSpatialElement.SpatialHostCandidate candidate in candidates)
+			{
+				bool taken = required == IfcSpatialElement.SpatialHostDetectRequirement.Contained ? candidate.ContainsAll(Box.Unset, points, tol) : candidate.IntersectsOrContains(Box.Unset, points, brep, box, tol);
+				if (taken)
+					host = candidate;
+			}
+			if (host == null)
+				unhosted.Add(this);
+			else if (mContainedInStructure == null || mContainedInStructure.RelatingStructure != host.co)
+				host.co.AddElement(this);
+		}
+		/// <summary>
+		/// This product and the products aggregated below it, counted.
+		/// </summary>
+		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }
+		/// <summary>
 		/// Adds a product below this one: contained by a spatial element, aggregated otherwise.
 		/// </summary>
 		public virtual bool AddElement(IfcProduct product)
@@ -197,6 +258,37 @@ namespace ZenviNia.Ifc
 			/// </summary>
 			internal TransformAndScale(TransformAndScale t) : this(t.l2w, t.Scale, t.mAttributes == null ? null : t.mAttributes.Duplicate()) { }
 		}
+		/// <summary>
+		/// The placement of a database's products in a document: world coordinates, scaled from
+		/// the database's length unit to the document's, with new attributes.
+		/// </summary>
+		public class SyncObjectLayer : TransformAndScale
+		{
+			public SyncObjectLayer(DatabaseIfc db, Rhino.RhinoDoc doc) : base(Transform.Identity, db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem), new ObjectAttributes()) { }
+		}
+		/// <summary>
+		/// Bakes the product in the document, on the layer: its shape placed by its placement,
+		/// named after it, then the products aggregated below it. count is raised for each product
+		/// baked with a shape.
+		/// </summary>
+		internal virtual List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
+		{
+			List<Guid> ids = new List<Guid>();
+			ObjectAttributes attributes = wm.mAttributes == null ? new ObjectAttributes() : wm.mAttributes.Duplicate();
+			attributes.Name = Name;
+			if (layer != null)
+				attributes.LayerIndex = layer.Index;
+			if (mRepresentation != null)
+			{
+				TransformAndScale local = new TransformAndScale(wm.l2w * PlacementTransform(), wm.Scale, attributes);
+				List<IfcRepresentationItem> failed = new List<IfcRepresentationItem>();
+				ids.AddRange(mRepresentation.BakeToDocument(factory, this, local, attributes, options, new List<IfcRepresentationItem>(), new List<Transform>(), ref failed));
+				count++;
+			}
+			foreach (IfcProduct part in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				ids.AddRange(part.BakeGeometry(factory, layer, wm, options, ref count));
+			return ids;
+		}
 		#endregion
 
 		/// <summary>
@@ -218,6 +310,20 @@ namespace ZenviNia.Ifc
 
 	public abstract partial class IfcSpatialElement
 	{
+		/// <summary>
+		/// A spatial element bakes on a layer of its own below the given one when layers follow the
+		/// IFC hierarchy: its shape, its contained products and the elements aggregated below it.
+		/// </summary>
+		internal override List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
+		{
+			Layer sub = layer;
+			if (options.LayerMode == IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && layer != null)
+				sub = SolviFen.SolviFen.CreateLayer(factory.mDoc, string.IsNullOrEmpty(Name) ? StepClassName : Name, layer, layer.Color);
+			List<Guid> ids = base.BakeGeometry(factory, sub, wm, options, ref count);
+			foreach (IfcRelContainedInSpatialStructure rel in mContainsElements)
+				ids.AddRange(rel.CreateRhinoObjects(factory, sub, wm, this, options, ref count));
+			return ids;
+		}
 		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.
@@ -407,13 +513,11 @@ namespace ZenviNia.Ifc
 		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
 		internal double mElevationWithFlooring = double.NaN;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
-		internal SET<IfcRelCoversSpaces> mHasCoverings = new SET<IfcRelCoversSpaces>();
 
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public IfcInternalOrExternalEnum InteriorOrExteriorSpace { get { return mInteriorOrExteriorSpace; } set { mInteriorOrExteriorSpace = value; } }
 		public double ElevationWithFlooring { get { return mElevationWithFlooring; } set { mElevationWithFlooring = value; } }
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
-		public SET<IfcRelCoversSpaces> HasCoverings { get { return mHasCoverings; } }
 
 		internal IfcSpace() : base() { }
 		internal IfcSpace(DatabaseIfc db, IfcSpace s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mInteriorOrExteriorSpace = s.mInteriorOrExteriorSpace; mElevationWithFlooring = s.mElevationWithFlooring; }
@@ -451,10 +555,14 @@ namespace ZenviNia.Ifc
 		public IfcSpatialZone(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcSpatialZone(host, Name); }
 
+		/// <summary>
+		/// IFC2x3 has no spatial zone and writes an internal space.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpace" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return null;
+				return base.BuildStringSTEP(release) + ",.ELEMENT.,.INTERNAL.,$";
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcSpatialZoneTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -477,10 +585,14 @@ namespace ZenviNia.Ifc
 		public IfcExternalSpatialElement(IfcSpatialElement host, string name) : base(host, name) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcExternalSpatialElement(host, Name); }
 
+		/// <summary>
+		/// IFC2x3 has no external spatial element and writes an external space.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpace" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
-				return null;
+				return base.BuildStringSTEP(release) + ",.ELEMENT.,.EXTERNAL.,$";
 			return base.BuildStringSTEP(release) + (mPredefinedType == IfcExternalSpatialElementTypeEnum.NOTDEFINED ? ",$" : "," + enumValue(mPredefinedType));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -792,6 +904,40 @@ namespace ZenviNia.Ifc
 		#endregion
 
 		/// <summary>
+		/// An opening in the host at the location (bottom centre, X along the host, Z up), as wide
+		/// and high as given and through the host's thickness (its layers, or the width of its
+		/// extrusion); this element is placed at the location.
+		/// </summary>
+		protected IfcOpeningElement fillOpening(IfcElement host, Plane location, double width, double height, List<int> genData)
+		{
+			double thickness = 0;
+			IfcMaterialSelect material = host.MaterialSelect();
+			if (material is IfcMaterialLayerSetUsage usage)
+				thickness = usage.ForLayerSet.getThickness();
+			else if (material is IfcMaterialLayerSet layerSet)
+				thickness = layerSet.getThickness();
+			else if (host is IfcWall wall)
+			{
+				double wallHeight, offset;
+				bool success;
+				wall.widthOrthogonalExtrusion(out thickness, out wallHeight, out offset, out success, mDatabase.Tolerance);
+			}
+			IfcRectangleProfileDef profile = new IfcRectangleProfileDef(mDatabase, "", width, thickness);
+			genData.Add(profile.StepId);
+			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, height, genData);
+			genData.Add(extrusion.StepId);
+			IfcShapeRepresentation sr = new IfcShapeRepresentation(extrusion);
+			genData.Add(sr.StepId);
+			IfcOpeningElement opening = new IfcOpeningElement(host, host.RelativePlacement(location, genData), new IfcProductDefinitionShape(sr));
+			genData.Add(opening.StepId);
+			IfcObjectPlacement placement = ObjectPlacement;
+			IfcProduct container = getHost();
+			ObjectPlacement = container == null ? new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, location, genData), genData) : container.RelativePlacement(location, genData);
+			if (placement != null && placement.mPlacesObject.Count == 0)
+				placement.Dispose(true);
+			return opening;
+		}
+		/// <summary>
 		/// Voids this element by the opening; the opening is placed relative to this element when it
 		/// has no placement.
 		/// </summary>
@@ -992,9 +1138,8 @@ namespace ZenviNia.Ifc
 				db.Factory.Duplicate(rel, options).RelatingGroup = this;
 		}
 		public IfcGroup(DatabaseIfc db, string name) : base(db) { Name = name; }
-		public IfcGroup(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods.First().Database)
+		public IfcGroup(IEnumerable<IfcObjectDefinition> ods) : base(ods.First().Database)
 		{
-			Name = name;
 			new IfcRelAssignsToGroup(ods, this);
 		}
 		/// <summary>
@@ -1019,7 +1164,10 @@ namespace ZenviNia.Ifc
 		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcSystem(DatabaseIfc db, string name) : base(db, name) { }
 		public IfcSystem(IfcSpatialElement e, string name) : base(e.Database, name) { new IfcRelServicesBuildings(this, e); }
-		public IfcSystem(IEnumerable<IfcObjectDefinition> ods, string name) : base(ods, name) { }
+		/// <summary>
+		/// A system aggregated as part of another.
+		/// </summary>
+		public IfcSystem(IfcSystem host, string name) : base(host.Database, name) { host.AddAggregated(this); }
 	}
 
 	/// <summary>
@@ -1039,7 +1187,7 @@ namespace ZenviNia.Ifc
 		public IfcBuiltSystem(IfcSpatialElement e, string name) : base(e, name) { }
 		public IfcBuiltSystem(IfcSpatialElement e, string name, IfcBuiltSystemTypeEnum type) : base(e, name) { mPredefinedType = type; }
 
-		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? (mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : "IfcBuildingSystem") : base.StepClassName; } }
+		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 ? "IfcSystem" : (release < ReleaseVersion.IFC4X3 ? "IfcBuildingSystem" : "IfcBuiltSystem"); } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -1060,6 +1208,16 @@ namespace ZenviNia.Ifc
 		}
 	}
 
+	/// <summary>
+	/// The IFC4 building system read from file: a built system.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBuildingSystem : IfcBuiltSystem
+	{
+		internal IfcBuildingSystem() : base() { }
+		internal IfcBuildingSystem(DatabaseIfc db, IfcBuildingSystem s, DuplicateOptions options) : base(db, s, options) { }
+	}
+
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcDistributionSystem : IfcSystem
 	{
@@ -1072,6 +1230,10 @@ namespace ZenviNia.Ifc
 		internal IfcDistributionSystem(DatabaseIfc db, IfcDistributionSystem s, DuplicateOptions options) : base(db, s, options) { mLongName = s.mLongName; mPredefinedType = s.mPredefinedType; }
 		public IfcDistributionSystem(DatabaseIfc db, string name, IfcDistributionSystemEnum type) : base(db, name) { mPredefinedType = type; }
 		public IfcDistributionSystem(IfcSpatialElement e, string name, IfcDistributionSystemEnum type) : base(e, name) { mPredefinedType = type; }
+		/// <summary>
+		/// The first spatial element the system serves; null when it serves none.
+		/// </summary>
+		internal IfcProduct getIfcProduct() { return ServicesBuildings == null ? null : ServicesBuildings.RelatedBuildings.FirstOrDefault(); }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSystem" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -1104,8 +1266,6 @@ namespace ZenviNia.Ifc
 
 		internal IfcZone() : base() { }
 		internal IfcZone(DatabaseIfc db, IfcZone z, DuplicateOptions options) : base(db, z, options) { mLongName = z.mLongName; }
-		public IfcZone(DatabaseIfc db, string name) : base(db, name) { }
-		public IfcZone(IEnumerable<IfcObjectDefinition> spaces, string name) : base(spaces, name) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1139,8 +1299,7 @@ namespace ZenviNia.Ifc
 		protected IfcPort(DatabaseIfc db) : base(db) { }
 		protected IfcPort(DatabaseIfc db, IfcPort p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
-		/// The port is nested under its element (IFC4) or connected to it (IFC2x3), placed relative
-		/// to the element.
+		/// The port is nested under its element (IFC4) or connected to it (IFC2x3).
 		/// </summary>
 		protected IfcPort(IfcElement host) : base(host.Database)
 		{
@@ -1148,9 +1307,11 @@ namespace ZenviNia.Ifc
 				new IfcRelConnectsPortToElement(this, host);
 			else
 				host.AddNested(this);
-			if (host.ObjectPlacement != null)
-				ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
 		}
+		/// <summary>
+		/// A port of a type is nested under it (IFC4).
+		/// </summary>
+		protected IfcPort(IfcTypeProduct host) : base(host.Database) { host.AddNested(this); }
 	}
 
 	[Serializable]
@@ -1165,8 +1326,41 @@ namespace ZenviNia.Ifc
 
 		internal IfcDistributionPort() : base() { }
 		internal IfcDistributionPort(DatabaseIfc db, IfcDistributionPort p, DuplicateOptions options) : base(db, p, options) { mFlowDirection = p.mFlowDirection; mPredefinedType = p.mPredefinedType; mSystemType = p.mSystemType; }
-		public IfcDistributionPort(IfcElement host) : base(host) { }
-		public IfcDistributionPort(IfcElement host, IfcFlowDirectionEnum flowDirection) : base(host) { mFlowDirection = flowDirection; }
+		/// <summary>
+		/// A port of the element at the position, relative to the element's placement.
+		/// </summary>
+		public IfcDistributionPort(IfcFlowDirectionEnum flowDirection, IfcDistributionPortTypeEnum predefinedType, IfcDistributionSystemEnum systemType, IfcDistributionElement host, IfcAxis2Placement3D position, List<int> genData) : base(host)
+		{
+			mFlowDirection = flowDirection;
+			mPredefinedType = predefinedType;
+			mSystemType = systemType;
+			ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, position, genData);
+			genData.Add(StepId);
+		}
+		/// <summary>
+		/// A port of the type at the plane of the type's coordinates.
+		/// </summary>
+		public IfcDistributionPort(IfcFlowDirectionEnum flowDirection, IfcDistributionPortTypeEnum predefinedType, IfcDistributionSystemEnum systemType, IfcDistributionElementType host, Plane plane, List<int> genData) : base(host)
+		{
+			mFlowDirection = flowDirection;
+			mPredefinedType = predefinedType;
+			mSystemType = systemType;
+			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, plane, genData), genData);
+			genData.Add(StepId);
+		}
+		/// <summary>
+		/// A port of the element where the other port is, connected to it: a sink for a source, a
+		/// source for a sink.
+		/// </summary>
+		public IfcDistributionPort(IfcDistributionElement host, IfcDistributionPort connected, List<int> genData) : base(host)
+		{
+			mFlowDirection = connected.mFlowDirection == IfcFlowDirectionEnum.SOURCE ? IfcFlowDirectionEnum.SINK : (connected.mFlowDirection == IfcFlowDirectionEnum.SINK ? IfcFlowDirectionEnum.SOURCE : connected.mFlowDirection);
+			mPredefinedType = connected.mPredefinedType;
+			mSystemType = connected.mSystemType;
+			ObjectPlacement = connected.ObjectPlacement;
+			genData.Add(StepId);
+			genData.Add(new IfcRelConnectsPorts(connected, this).StepId);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1869,43 +2063,6 @@ namespace ZenviNia.Ifc
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			RelatingBuildingElement = link<IfcElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
-			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
-		}
-	}
-
-	[Serializable]
-	public partial class IfcRelCoversSpaces : IfcRelConnects
-	{
-		private IfcSpace mRelatingSpace = null;
-		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
-		public IfcSpace RelatingSpace
-		{
-			get { return mRelatingSpace; }
-			set { if (mRelatingSpace != null) mRelatingSpace.mHasCoverings.Remove(this); mRelatingSpace = value; if (value != null && !value.mHasCoverings.Contains(this)) value.mHasCoverings.Add(this); }
-		}
-		public SET<IfcCovering> RelatedCoverings { get { return mRelatedCoverings; } }
-
-		internal IfcRelCoversSpaces() : base() { }
-		internal IfcRelCoversSpaces(DatabaseIfc db, IfcRelCoversSpaces r, DuplicateOptions options) : base(db, r, options)
-		{
-			RelatingSpace = db.Factory.Duplicate(r.mRelatingSpace, options);
-			mRelatedCoverings.AddRange(r.mRelatedCoverings.Select(x => db.Factory.Duplicate(x, options)));
-		}
-		public IfcRelCoversSpaces(IfcSpace space, IfcCovering covering) : base(space.Database)
-		{
-			RelatingSpace = space;
-			mRelatedCoverings.Add(covering);
-		}
-		protected override string BuildStringSTEP(ReleaseVersion release)
-		{
-			if (mRelatingSpace == null || mRelatedCoverings.Count == 0)
-				return null;
-			return base.BuildStringSTEP(release) + ",#" + mRelatingSpace.StepId + "," + writeSet(mRelatedCoverings);
-		}
-		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
-		{
-			base.ParseStep(str, ref pos, release, len, dictionary);
-			RelatingSpace = link<IfcSpace>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedCoverings.AddRange(links<IfcCovering>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 		}
 	}
