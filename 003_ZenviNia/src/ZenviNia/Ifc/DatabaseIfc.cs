@@ -45,7 +45,6 @@ namespace ZenviNia.Ifc
 		private string mFileName = "";
 		private FactoryIfc mFactory = null;
 		internal int mDuplicateDepth = 0;
-		internal List<string> mErrors = new List<string>();
 		internal const string mDefaultXmlNamespace = "http://www.buildingsmart-tech.org/ifcXML/IFC4/final";
 		internal string mXmlNamespace = mDefaultXmlNamespace;
 
@@ -153,7 +152,6 @@ namespace ZenviNia.Ifc
 		/// True while an entity is being duplicated into this database.
 		/// </summary>
 		internal bool DuplicateInProgress() { return mDuplicateDepth > 0; }
-		internal void ErrorLog(string message) { mErrors.Add(message); }
 		public void Dispose() { ClearEntities(); }
 
 		#region STEP schema and header

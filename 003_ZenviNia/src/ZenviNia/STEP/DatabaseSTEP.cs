@@ -13,6 +13,7 @@ namespace ZenviNia.STEP
 		private SortedDictionary<int, T> mObjects = new SortedDictionary<int, T>();
 		private int mLastKey = 0;
 		private string mFolderPath = "";
+		internal List<string> mErrors = new List<string>();
 		#region Header
 		internal List<string> mFileDescription = new List<string>();
 		internal string mImplementationLevel = "2;1";
@@ -45,6 +46,10 @@ namespace ZenviNia.STEP
 				}
 			}
 		}
+		/// <summary>
+		/// Records a problem met while reading or editing the model.
+		/// </summary>
+		internal void ErrorLog(string message) { lock (mErrors) mErrors.Add(message); }
 		/// <summary>
 		/// The highest instance number used so far.
 		/// </summary>
