@@ -44,14 +44,11 @@ namespace Rhino
 		T Get<T>(string key, T defaultValue) { T v; return TryGet(key, out v) ? v : defaultValue; }
 
 		public void SetBool(string key, bool value) { m_values[key] = value; }
-		public bool GetBool(string key) { return Get<bool>(key); }
 		public bool GetBool(string key, bool defaultValue) { return Get(key, defaultValue); }
 		public bool TryGetBool(string key, out bool value) { return TryGet(key, out value); }
 		public void SetInteger(string key, int value) { m_values[key] = value; }
-		public int GetInteger(string key) { return Get<int>(key); }
 		public int GetInteger(string key, int defaultValue) { return Get(key, defaultValue); }
 		public void SetDouble(string key, double value) { m_values[key] = value; }
-		public double GetDouble(string key) { return Get<double>(key); }
 		public double GetDouble(string key, double defaultValue) { return Get(key, defaultValue); }
 		public bool TryGetDouble(string key, out double value) { return TryGet(key, out value); }
 		public void SetString(string key, string value) { m_values[key] = value; }
@@ -60,7 +57,6 @@ namespace Rhino
 		public bool TryGetString(string key, out string value) { return TryGet(key, out value); }
 		public void SetGeometry(string key, GeometryBase value) { m_values[key] = value?.Duplicate(); }
 		public GeometryBase GetGeometry(string key) { return Get<GeometryBase>(key)?.Duplicate(); }
-		public GeometryBase GetGeometry(string key, GeometryBase defaultValue) { GeometryBase g; return TryGet(key, out g) ? g.Duplicate() : defaultValue; }
 		public void SetEnumValue<T>(string key, T enumValue) where T : struct, IConvertible { m_values[key] = enumValue.ToString(); }
 		public T GetEnumValue<T>(string key) where T : struct, IConvertible { return (T)Enum.Parse(typeof(T), Get<string>(key)); }
 		public T GetEnumValue<T>(string key, T defaultValue) where T : struct, IConvertible { T v; return TryGetEnumValue(key, out v) ? v : defaultValue; }

@@ -13,12 +13,7 @@ namespace Rhino
 	public static class RhinoApp
 	{
 		public static void Write(string message) { Console.Out.Write(message); }
-		public static void Write(string format, object arg0) { Console.Out.Write(format, arg0); }
-		public static void WriteLine() { Console.Out.WriteLine(); }
 		public static void WriteLine(string message) { Console.Out.WriteLine(message); }
-		public static void WriteLine(string format, object arg0) { Console.Out.WriteLine(format, arg0); }
-		public static void WriteLine(string format, object arg0, object arg1) { Console.Out.WriteLine(format, arg0, arg1); }
-		public static void WriteLine(string format, params object[] args) { Console.Out.WriteLine(format, args); }
 		public static Version Version => new Version(7, 0);
 		public static int ExeVersion => 7;
 		public static int ExeServiceRelease => 0;

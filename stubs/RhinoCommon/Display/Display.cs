@@ -42,7 +42,6 @@ namespace Rhino.Display
 		public Vector3d CameraDirection => CameraTarget - CameraLocation;
 		public Vector3d CameraUp { get; set; }
 		public DisplayModeDescription DisplayMode { get; set; }
-		public Plane ConstructionPlane() { return m_cplane; }
 		Plane m_cplane = Plane.WorldXY;
 		public void SetConstructionPlane(Plane plane) { m_cplane = plane; }
 		public void SetConstructionPlane(ConstructionPlane cplane) { m_cplane = cplane.Plane; }
@@ -67,8 +66,6 @@ namespace Rhino.Display
 		public Size Size => ScreenRectangle.Size;
 		public void Redraw() { }
 		// Nothing is drawn here, so there is no picture to capture.
-		public Bitmap CaptureToBitmap() { return null; }
-		public Bitmap CaptureToBitmap(Size size) { return null; }
 		public Bitmap CaptureToBitmap(bool grid, bool worldAxes, bool cplaneAxes) { return null; }
 	}
 
@@ -82,11 +79,6 @@ namespace Rhino.Display
 
 	public class DisplayMaterial
 	{
-		public DisplayMaterial() { }
-		public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
-		public DisplayMaterial(Color diffuse, double transparency) { Diffuse = diffuse; Transparency = transparency; }
-		public Color Diffuse { get; set; } = Color.White;
-		public double Transparency { get; set; }
 	}
 
 	// The drawing pipeline of a view; drawing does nothing here.
@@ -96,7 +88,6 @@ namespace Rhino.Display
 		public bool SupportsShading => false;
 		public void DrawPoint(Point3d point, PointStyle style, int radius, Color color) { }
 		public void DrawCurve(Curve curve, Color color) { }
-		public void DrawCurve(Curve curve, Color color, int thickness) { }
 		public void DrawBrepWires(Brep brep, Color color) { }
 		public void DrawBrepShaded(Brep brep, DisplayMaterial material) { }
 		public void DrawExtrusionWires(Extrusion extrusion, Color color) { }

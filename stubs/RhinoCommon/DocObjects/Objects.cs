@@ -236,12 +236,6 @@ namespace Rhino.DocObjects
 		public GeometryBase Geometry() { return m_object?.Geometry; }
 		public Curve Curve() { return m_object?.Geometry as Curve; }
 		public Brep Brep() { GeometryBase g = m_object?.Geometry; return g is Brep b ? b : (g as Extrusion)?.ToBrep() ?? (g as Surface)?.ToBrep(); }
-		public Mesh Mesh() { return m_object?.Geometry as Mesh; }
-		public Surface Surface() { return m_object?.Geometry as Surface; }
-		public Extrusion Extrusion() { return m_object?.Geometry as Extrusion; }
-		public Geometry.Point Point() { return m_object?.Geometry as Geometry.Point; }
-		public TextDot TextDot() { return m_object?.Geometry as TextDot; }
-		public InstanceObject InstanceObject() { return m_object as InstanceObject; }
 	}
 }
 

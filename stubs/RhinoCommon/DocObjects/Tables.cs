@@ -47,12 +47,9 @@ namespace Rhino.DocObjects.Tables
 		public Guid AddPoint(Point3d point) { return AddGeometry(new Geometry.Point(point), null); }
 		public Guid AddPoint(Point3d point, ObjectAttributes attributes) { return AddGeometry(new Geometry.Point(point), attributes); }
 		public Guid[] AddPoints(IEnumerable<Point3d> points) { return points.Select(p => AddPoint(p)).ToArray(); }
-		public Guid[] AddPoints(IEnumerable<Point3d> points, ObjectAttributes attributes) { return points.Select(p => AddPoint(p, attributes)).ToArray(); }
-		public Guid AddPointCloud(IEnumerable<Point3d> points) { return AddGeometry(new PointCloud(points), null); }
 		public Guid AddPointCloud(IEnumerable<Point3d> points, ObjectAttributes attributes) { return AddGeometry(new PointCloud(points), attributes); }
 		public Guid AddLine(Point3d from, Point3d to) { return AddGeometry(new LineCurve(from, to), null); }
 		public Guid AddLine(Point3d from, Point3d to, ObjectAttributes attributes) { return AddGeometry(new LineCurve(from, to), attributes); }
-		public Guid AddLine(Line line) { return AddGeometry(new LineCurve(line), null); }
 		public Guid AddLine(Line line, ObjectAttributes attributes) { return AddGeometry(new LineCurve(line), attributes); }
 		public Guid AddPolyline(IEnumerable<Point3d> points) { return AddGeometry(new PolylineCurve(points), null); }
 		public Guid AddPolyline(IEnumerable<Point3d> points, ObjectAttributes attributes) { return AddGeometry(new PolylineCurve(points), attributes); }
@@ -61,15 +58,12 @@ namespace Rhino.DocObjects.Tables
 		public Guid AddBrep(Brep brep) { return AddGeometry(brep, null); }
 		public Guid AddBrep(Brep brep, ObjectAttributes attributes) { return AddGeometry(brep, attributes); }
 		public Guid AddSurface(Surface surface) { return AddGeometry(surface, null); }
-		public Guid AddSurface(Surface surface, ObjectAttributes attributes) { return AddGeometry(surface, attributes); }
 		public Guid AddMesh(Mesh mesh) { return AddGeometry(mesh, null); }
 		public Guid AddMesh(Mesh mesh, ObjectAttributes attributes) { return AddGeometry(mesh, attributes); }
 		public Guid AddTextDot(string text, Point3d location) { return AddGeometry(new TextDot(text, location), null); }
 		public Guid AddTextDot(string text, Point3d location, ObjectAttributes attributes) { return AddGeometry(new TextDot(text, location), attributes); }
-		public Guid AddTextDot(TextDot dot) { return AddGeometry(dot, null); }
 		public Guid AddTextDot(TextDot dot, ObjectAttributes attributes) { return AddGeometry(dot, attributes); }
 		public Guid AddText(TextEntity text) { return AddGeometry(text, null); }
-		public Guid AddText(TextEntity text, ObjectAttributes attributes) { return AddGeometry(text, attributes); }
 		public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform) { return AddInstanceObject(instanceDefinitionIndex, instanceXform, null); }
 		public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform, ObjectAttributes attributes)
 		{
@@ -97,8 +91,7 @@ namespace Rhino.DocObjects.Tables
 			UI.ObjectPropertiesPageCollection.ShowSelection(m_doc);
 			return done;
 		}
-		public int UnselectAll() { return UnselectAll(false); }
-		public int UnselectAll(bool ignorePersistentSelections)
+		public int UnselectAll()
 		{
 			int n = 0;
 			foreach (RhinoObject o in Live) if (o.m_selected) { o.m_selected = false; n++; }
@@ -175,7 +168,6 @@ namespace Rhino.DocObjects.Tables
 			return copy.Index;
 		}
 		public int Add(string layerName, Color layerColor) { return Add(new Layer { Name = layerName, Color = layerColor }); }
-		public int Add() { int i = 1; while (FindName("Layer " + i.ToString("00")) != null) i++; return Add(new Layer { Name = "Layer " + i.ToString("00") }); }
 		public bool Modify(Layer newSettings, int layerIndex, bool quiet)
 		{
 			Layer l = this[layerIndex];
@@ -202,11 +194,6 @@ namespace Rhino.DocObjects.Tables
 			Layer l = m_layers.FirstOrDefault(x => (!ignoreDeletedLayers || !x.IsDeleted) && x.Id == layerId);
 			return l == null ? -1 : l.Index;
 		}
-		public int Find(Guid parentId, string layerName, int notFoundReturnValue)
-		{
-			Layer l = m_layers.FirstOrDefault(x => !x.IsDeleted && x.ParentLayerId == parentId && string.Equals(x.Name, layerName, StringComparison.OrdinalIgnoreCase));
-			return l == null ? notFoundReturnValue : l.Index;
-		}
 		public Layer FindName(string layerName) { return m_layers.FirstOrDefault(x => !x.IsDeleted && string.Equals(x.Name, layerName, StringComparison.OrdinalIgnoreCase)); }
 		public Layer FindId(Guid layerId) { return m_layers.FirstOrDefault(x => !x.IsDeleted && x.Id == layerId); }
 		public int FindByFullPath(string layerPath, int notFoundReturnValue)
@@ -226,7 +213,6 @@ namespace Rhino.DocObjects.Tables
 		public Group this[int index] => index >= 0 && index < m_groups.Count ? m_groups[index] : null;
 		public IEnumerator<Group> GetEnumerator() { return m_groups.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public int Add() { return Add(null, new Guid[0]); }
 		public int Add(string groupName) { return Add(groupName, new Guid[0]); }
 		public int Add(IEnumerable<Guid> objectIds) { return Add(null, objectIds); }
 		public int Add(string groupName, IEnumerable<Guid> objectIds)
@@ -287,13 +273,6 @@ namespace Rhino.DocObjects.Tables
 		public InstanceDefinition Find(string instanceDefinitionName, bool ignoreDeletedInstanceDefinitions) { return m_defs.FirstOrDefault(d => (!ignoreDeletedInstanceDefinitions || !d.IsDeleted) && string.Equals(d.Name, instanceDefinitionName, StringComparison.OrdinalIgnoreCase)); }
 		public InstanceDefinition FindId(Guid id) { return m_defs.FirstOrDefault(d => !d.IsDeleted && d.Id == id); }
 		public InstanceDefinition Find(Guid instanceId, bool ignoreDeletedInstanceDefinitions) { return m_defs.FirstOrDefault(d => (!ignoreDeletedInstanceDefinitions || !d.IsDeleted) && d.Id == instanceId); }
-		public bool Delete(int idefIndex, bool deleteReferences, bool quiet)
-		{
-			InstanceDefinition d = this[idefIndex];
-			if (d == null) return false;
-			d.IsDeleted = true;
-			return true;
-		}
 	}
 
 	public class MaterialTable : IEnumerable<Material>
@@ -306,7 +285,6 @@ namespace Rhino.DocObjects.Tables
 		public Material this[int index] => index >= 0 && index < m_materials.Count ? m_materials[index] : null;
 		public IEnumerator<Material> GetEnumerator() { return m_materials.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-		public int Add() { return Add(new Material()); }
 		public int Add(Material material)
 		{
 			Material m = material.Duplicate();
@@ -372,8 +350,6 @@ namespace Rhino.DocObjects.Tables
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public int FindByName(string name) { return m_views.FindIndex(v => string.Equals(v.Name, name, StringComparison.OrdinalIgnoreCase)); }
 		public bool Restore(int index, RhinoViewport viewport) { return this[index] != null && viewport != null; }
-		public bool Restore(int index, RhinoViewport viewport, bool backgroundBitmap) { return Restore(index, viewport); }
-		public bool Restore(int index, RhinoView view, bool backgroundBitmap) { return view != null && Restore(index, view.ActiveViewport); }
 	}
 
 	public class ViewTable : IEnumerable<RhinoView>

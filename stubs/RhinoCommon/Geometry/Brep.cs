@@ -250,7 +250,6 @@ namespace Rhino.Geometry
 			return Math.Abs(a);
 		}
 		public double GetArea() { return m_faces.Sum(f => FaceArea(f)); }
-		public double GetArea(double relativeTolerance, double absoluteTolerance) { return GetArea(); }
 		public bool IsPointInside(Point3d point, double tolerance, bool strictlyIn)
 		{
 			if (!IsSolid) return false;
@@ -344,15 +343,7 @@ namespace Rhino.Geometry
 		}
 		public void Flip() { foreach (BrepFace f in m_faces) f.m_reversed = !f.m_reversed; }
 		public void Append(Brep other) { foreach (BrepFace f in other.m_faces) AddFaceCopy(f, RhinoMath.SqrtEpsilon); }
-		public bool Join(Brep otherBrep, double tolerance, bool compact)
-		{
-			int before = m_edges.Count(e => e.m_trims.Count == 1);
-			foreach (BrepFace f in otherBrep.m_faces) AddFaceCopy(f, tolerance);
-			return true;
-		}
 		public int AddSurface(Surface surface) { m_surfaces.Add(surface); return m_surfaces.Count - 1; }
-		public int AddEdgeCurve(Curve curve) { m_curves3d.Add(curve); return m_curves3d.Count - 1; }
-		public int AddTrimCurve(Curve curve) { m_curves2d.Add(curve); return m_curves2d.Count - 1; }
 		public void SetTrimIsoFlags() { }
 		// The pieces of a brep put together by hand, as the Add methods of its lists do.
 		internal BrepVertex NewVertex(Point3d p)
@@ -388,7 +379,6 @@ namespace Rhino.Geometry
 			return t;
 		}
 		public bool MergeCoplanarFaces(double tolerance) { return false; }
-		public bool MergeCoplanarFaces(double tolerance, double angleTolerance) { return false; }
 		public Brep CapPlanarHoles(double tolerance)
 		{
 			Curve[] naked = Curve.JoinCurves(DuplicateNakedEdgeCurves(true, true), tolerance);
@@ -404,7 +394,6 @@ namespace Rhino.Geometry
 			return b;
 		}
 		public void SetTolerancesBoxesAndFlags() { }
-		public void SetTolerancesBoxesAndFlags(bool bLazy, bool bSetVertexTolerances, bool bSetEdgeTolerances, bool bSetTrimTolerances, bool bSetTrimIsoFlags, bool bSetTrimTypeFlags, bool bSetLoopTypeFlags, bool bSetTrimBoxes) { }
 		public bool IsDuplicate(Brep other, double tolerance)
 		{
 			if (other == null || other.m_faces.Count != m_faces.Count || other.m_vertices.Count != m_vertices.Count) return false;
@@ -513,38 +502,6 @@ namespace Rhino.Geometry
 			}
 			return result.ToArray();
 		}
-		public static Brep CreateFromMesh(Mesh mesh, bool trimmedTriangles)
-		{
-			if (mesh == null || mesh.Faces.Count == 0) return null;
-			Brep b = new Brep();
-			double tol = RhinoMath.SqrtEpsilon;
-			for (int i = 0; i < mesh.Faces.Count; i++)
-			{
-				MeshFace f = mesh.Faces[i];
-				List<Point3d> p = new List<Point3d> { mesh.Vertices[f.A], mesh.Vertices[f.B], mesh.Vertices[f.C] };
-				if (f.IsQuad) p.Add(mesh.Vertices[f.D]);
-				if (p.Count == 4 && !trimmedTriangles)
-				{
-					Plane pl;
-					double dev;
-					if (Plane.FitPlaneToPoints(p, out pl, out dev) != PlaneFitResult.Success || dev > tol)
-					{
-						AddTriangle(b, p[0], p[1], p[2], tol);
-						AddTriangle(b, p[0], p[2], p[3], tol);
-						continue;
-					}
-				}
-				p.Add(p[0]);
-				Plane fp = new Plane(p[0], Vector3d.CrossProduct(p[1] - p[0], p[p.Count - 2] - p[0]));
-				if (fp.IsValid) b.AddPlanarFace(fp, new List<Curve> { new PolylineCurve(p) }, tol);
-			}
-			return b.m_faces.Count == 0 ? null : b;
-		}
-		static void AddTriangle(Brep b, Point3d a, Point3d c, Point3d d, double tol)
-		{
-			Plane fp = new Plane(a, Vector3d.CrossProduct(c - a, d - a));
-			if (fp.IsValid) b.AddPlanarFace(fp, new List<Curve> { new PolylineCurve(new Point3d[] { a, c, d, a }) }, tol);
-		}
 		public static Brep MergeBreps(IEnumerable<Brep> brepsToMerge, double tolerance)
 		{
 			Brep b = new Brep();
@@ -572,20 +529,14 @@ namespace Rhino.Geometry
 			}
 			return result.ToArray();
 		}
-		public static Brep CreateFromBrep(IEnumerable<BrepFace> faces) { return null; }
 		public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) { return null; }
-		public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance, bool manifoldOnly) { return null; }
 		public static Brep[] CreateBooleanDifference(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
-		public static Brep[] CreateBooleanDifference(Brep firstBrep, Brep secondBrep, double tolerance, bool manifoldOnly) { return null; }
 		public static Brep[] CreateBooleanDifference(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
-		public static Brep[] CreateBooleanDifference(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance, bool manifoldOnly) { return null; }
 		public static Brep[] CreateBooleanIntersection(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
 		public static Brep[] CreateBooleanIntersection(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
 		public static Brep[] CreateBooleanSplit(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
 		public static Brep[] CreateBooleanSplit(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
 		public static Brep[] CreateFromLoft(IEnumerable<Curve> curves, Point3d start, Point3d end, LoftType loftType, bool closed) { return null; }
-		public static Brep[] CreateFromSweep(Curve rail, Curve shape, bool closed, double tolerance) { return null; }
-		public static Brep[] CreateFromSweep(Curve rail, IEnumerable<Curve> shapes, bool closed, double tolerance) { return null; }
 		public static Brep[] CreateFromSweep(Curve rail1, Curve rail2, IEnumerable<Curve> shapes, bool closed, double tolerance) { return null; }
 		public static Brep[] CreatePipe(Curve rail, double radius, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return null; }
 		public static Brep[] CreateThickPipe(Curve rail, double radius0, double radius1, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return null; }
@@ -773,7 +724,6 @@ namespace Rhino.Geometry.Collections
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 		public bool SplitKinkyFaces() { return true; }
 		public bool SplitKinkyFaces(double kinkTolerance) { return true; }
-		public bool SplitKinkyFaces(double kinkTolerance, bool compact) { return true; }
 		public bool ShrinkFaces() { return true; }
 		public BrepFace Add(int surfaceIndex) { return m_brep.NewFace(surfaceIndex); }
 		public void Flip(bool onlyReversedFaces) { foreach (BrepFace f in m_brep.m_faces) if (!onlyReversedFaces || f.m_reversed) f.m_reversed = !f.m_reversed; }

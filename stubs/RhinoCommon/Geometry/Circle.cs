@@ -79,7 +79,6 @@ namespace Rhino.Geometry
 		Interval m_angle;
 		public Arc(Plane plane, double radius, double angleRadians) : this(plane, radius, new Interval(0, angleRadians)) { }
 		public Arc(Plane plane, double radius, Interval angleIntervalRadians) { m_plane = plane; m_radius = radius; m_angle = angleIntervalRadians; }
-		public Arc(Plane plane, Point3d center, double radius, double angleRadians) { m_plane = plane; m_plane.Origin = center; m_radius = radius; m_angle = new Interval(0, angleRadians); }
 		public Arc(Circle circle, double angleRadians) : this(circle.Plane, circle.Radius, angleRadians) { }
 		public Arc(Circle circle, Interval angleIntervalRadians) : this(circle.Plane, circle.Radius, angleIntervalRadians) { }
 		public Arc(Point3d startPoint, Point3d pointOnInterior, Point3d endPoint)
@@ -222,16 +221,7 @@ namespace Rhino.Geometry
 	{
 		Plane m_plane;
 		Interval m_x, m_y;
-		public Rectangle3d(Plane plane, double width, double height) : this(plane, new Interval(0, width), new Interval(0, height)) { }
 		public Rectangle3d(Plane plane, Interval width, Interval height) { m_plane = plane; m_x = width; m_y = height; }
-		public Rectangle3d(Plane plane, Point3d cornerA, Point3d cornerB)
-		{
-			m_plane = plane;
-			double ax, ay, bx, by;
-			plane.ClosestParameter(cornerA, out ax, out ay);
-			plane.ClosestParameter(cornerB, out bx, out by);
-			m_x = new Interval(ax, bx); m_y = new Interval(ay, by);
-		}
 		public Plane Plane { get { return m_plane; } set { m_plane = value; } }
 		public Interval X => m_x;
 		public Interval Y => m_y;

@@ -48,7 +48,6 @@ namespace Rhino.Geometry
 		public virtual bool SetEndPoint(Point3d point) { return false; }
 		public virtual Curve DuplicateCurve() { return (Curve)Duplicate(); }
 		public abstract NurbsCurve ToNurbsCurve();
-		public NurbsCurve ToNurbsCurve(Interval subdomain) { Curve c = Trim(subdomain); return c == null ? null : c.ToNurbsCurve(); }
 		public virtual bool Reverse() { return false; }
 
 		// Points along the curve dense enough for lengths, containment and closest points.
@@ -128,10 +127,6 @@ namespace Rhino.Geometry
 			}
 			return true;
 		}
-		public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance)
-		{
-			return ClosestPoint(testPoint, out t) && (maximumDistance <= 0 || PointAt(t).DistanceTo(testPoint) <= maximumDistance);
-		}
 		public virtual bool IsLinear() { return IsLinear(RhinoMath.ZeroTolerance); }
 		public virtual bool IsLinear(double tolerance)
 		{
@@ -140,7 +135,6 @@ namespace Rhino.Geometry
 			foreach (Point3d p in Sample()) if (l.DistanceTo(p, true) > tolerance) return false;
 			return true;
 		}
-		public bool IsPlanar() { return IsPlanar(RhinoMath.ZeroTolerance); }
 		public bool IsPlanar(double tolerance) { Plane p; return TryGetPlane(out p, tolerance); }
 		public bool TryGetPlane(out Plane plane) { return TryGetPlane(out plane, RhinoMath.ZeroTolerance); }
 		public virtual bool TryGetPlane(out Plane plane, double tolerance)
@@ -174,9 +168,7 @@ namespace Rhino.Geometry
 			return true;
 		}
 		public virtual bool TryGetPolyline(out Polyline polyline) { polyline = null; return false; }
-		public bool IsArc() { return IsArc(RhinoMath.ZeroTolerance); }
 		public bool IsArc(double tolerance) { Arc a; return TryGetArc(out a, tolerance); }
-		public bool TryGetArc(out Arc arc) { return TryGetArc(out arc, RhinoMath.ZeroTolerance); }
 		public virtual bool TryGetArc(out Arc arc, double tolerance)
 		{
 			arc = Arc.Unset;
@@ -187,10 +179,7 @@ namespace Rhino.Geometry
 			arc = a;
 			return true;
 		}
-		public bool TryGetArc(Plane plane, out Arc arc, double tolerance) { return TryGetArc(out arc, tolerance); }
-		public bool IsCircle() { return IsCircle(RhinoMath.ZeroTolerance); }
 		public bool IsCircle(double tolerance) { Circle c; return TryGetCircle(out c, tolerance); }
-		public bool TryGetCircle(out Circle circle) { return TryGetCircle(out circle, RhinoMath.ZeroTolerance); }
 		public virtual bool TryGetCircle(out Circle circle, double tolerance)
 		{
 			circle = Circle.Unset;
@@ -222,7 +211,6 @@ namespace Rhino.Geometry
 		public virtual Curve Extend(CurveEnd side, double length, CurveExtensionStyle style) { return null; }
 		public virtual Curve[] DuplicateSegments() { return new Curve[] { DuplicateCurve() }; }
 		public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
-		public virtual Plane PlaneAt(double t) { return Plane.Unset; }
 		public bool PerpendicularFrameAt(double t, out Plane plane)
 		{
 			Vector3d tan = TangentAt(t);
@@ -237,8 +225,6 @@ namespace Rhino.Geometry
 			foreach (double t in parameters) { Plane p; PerpendicularFrameAt(t, out p); r.Add(p); }
 			return r.ToArray();
 		}
-		public CurveOrientation ClosedCurveOrientation() { return ClosedCurveOrientation(Vector3d.ZAxis); }
-		public CurveOrientation ClosedCurveOrientation(Plane upPlane) { return ClosedCurveOrientation(upPlane.Normal); }
 		public CurveOrientation ClosedCurveOrientation(Vector3d upDirection)
 		{
 			if (!IsClosed) return CurveOrientation.Undefined;
@@ -249,14 +235,6 @@ namespace Rhino.Geometry
 			double s = n * upDirection;
 			return s > 0 ? CurveOrientation.CounterClockwise : (s < 0 ? CurveOrientation.Clockwise : CurveOrientation.Undefined);
 		}
-		public CurveOrientation ClosedCurveOrientation(Transform xform)
-		{
-			Curve c = DuplicateCurve();
-			c.Transform(xform);
-			return c.ClosedCurveOrientation(Vector3d.ZAxis);
-		}
-		public PointContainment Contains(Point3d testPoint) { return Contains(testPoint, Plane.WorldXY, RhinoMath.ZeroTolerance); }
-		public PointContainment Contains(Point3d testPoint, Plane plane) { return Contains(testPoint, plane, RhinoMath.ZeroTolerance); }
 		public PointContainment Contains(Point3d testPoint, Plane plane, double tolerance)
 		{
 			if (!IsClosed) return PointContainment.Unset;

@@ -11,7 +11,6 @@ namespace Rhino.Geometry
 	{
 		Line m_line;
 		Interval m_domain;
-		public LineCurve() : this(new Line(Point3d.Origin, Point3d.Origin)) { }
 		public LineCurve(Line line) { m_line = line; m_domain = new Interval(0, line.Length); }
 		public LineCurve(Point3d from, Point3d to) : this(new Line(from, to)) { }
 		public LineCurve(Line line, double t0, double t1) { m_line = line; m_domain = new Interval(t0, t1); }
@@ -53,7 +52,6 @@ namespace Rhino.Geometry
 	{
 		Polyline m_pline;
 		double[] m_t;
-		public PolylineCurve() : this(new Polyline()) { }
 		public PolylineCurve(IEnumerable<Point3d> points)
 		{
 			// As Rhino's, the parameter of each point is its index.
@@ -65,7 +63,6 @@ namespace Rhino.Geometry
 		public int PointCount => m_pline.Count;
 		public Point3d Point(int index) { return m_pline[index]; }
 		public void SetPoint(int index, Point3d point) { m_pline[index] = point; }
-		public double Parameter(int index) { return m_t[index]; }
 		public Polyline ToPolyline() { return new Polyline(m_pline); }
 		public override Interval Domain
 		{
@@ -145,7 +142,6 @@ namespace Rhino.Geometry
 	{
 		Arc m_arc;
 		Interval m_domain;
-		public ArcCurve() : this(new Arc(Plane.WorldXY, 1, 2 * Math.PI)) { }
 		// As Rhino's, the domain runs over the arc length.
 		public ArcCurve(Arc arc) { m_arc = arc; m_domain = new Interval(0, arc.Length > 0 ? arc.Length : 1); }
 		public ArcCurve(Arc arc, double t0, double t1) { m_arc = arc; m_domain = new Interval(t0, t1); }
@@ -209,7 +205,6 @@ namespace Rhino.Geometry
 		internal NurbsCurveKnotList m_knots;
 		int m_order;
 		bool m_rational;
-		public NurbsCurve(int degree, int pointCount) : this(3, false, degree + 1, pointCount) { }
 		public NurbsCurve(int dimension, bool rational, int order, int pointCount)
 		{
 			m_order = order;

@@ -10,7 +10,6 @@ namespace Rhino.Geometry
 	{
 		double m_t0, m_t1;
 		public Interval(double t0, double t1) { m_t0 = t0; m_t1 = t1; }
-		public Interval(Interval other) { m_t0 = other.m_t0; m_t1 = other.m_t1; }
 		public static Interval Unset => new Interval(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
 		public double T0 { get { return m_t0; } set { m_t0 = value; } }
 		public double T1 { get { return m_t1; } set { m_t1 = value; } }

@@ -172,6 +172,5 @@ namespace Rhino.Geometry
 			r.Add(PointAt(t1));
 			return r;
 		}
-		public BoundingBox GetBoundingBox() { return BoundingBox; }
 	}
 }

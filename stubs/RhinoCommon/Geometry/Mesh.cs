@@ -30,7 +30,6 @@ namespace Rhino.Geometry
 	public class MeshingParameters
 	{
 		public MeshingParameters() { }
-		public MeshingParameters(double density) { }
 		public static MeshingParameters Default => new MeshingParameters();
 		public static MeshingParameters Minimal => new MeshingParameters();
 		public static MeshingParameters Coarse => new MeshingParameters();
@@ -72,14 +71,6 @@ namespace Rhino.Geometry
 			return use;
 		}
 		public bool IsClosed => m_faces.Count > 0 && EdgeUse().Values.All(c => c == 2);
-		public bool IsManifold(bool topologicalTest, out bool isOriented, out bool hasBoundary)
-		{
-			var use = EdgeUse();
-			hasBoundary = use.Values.Any(c => c == 1);
-			isOriented = true;
-			return use.Values.All(c => c <= 2);
-		}
-		public bool IsManifold() { bool o, b; return IsManifold(true, out o, out b); }
 		public int DisjointMeshCount => SplitDisjointPieces().Length;
 		IEnumerable<Point3d[]> Triangles()
 		{
@@ -97,11 +88,6 @@ namespace Rhino.Geometry
 			return v > 0 ? 1 : (v < 0 ? -1 : 0);
 		}
 		public Mesh[] Split(IEnumerable<Mesh> meshes) { return null; }
-		public double Volume()
-		{
-			if (!IsClosed) return 0;
-			return Math.Abs(Triangles().Sum(t => (Vector3d)t[0] * Vector3d.CrossProduct((Vector3d)t[1], (Vector3d)t[2]) / 6.0));
-		}
 		internal override IEnumerable<Point3d> BoundingPoints() { return m_vertices.Select(p => (Point3d)p); }
 		public override bool Transform(Transform xform)
 		{
@@ -193,12 +179,10 @@ namespace Rhino.Geometry
 			}
 			return hits % 2 == 1;
 		}
-		public static Mesh[] CreateFromBrep(Brep brep) { return null; }
 		public static Mesh[] CreateFromBrep(Brep brep, MeshingParameters meshingParameters) { return null; }
 		public static Mesh CreateFromSurface(Surface surface) { return null; }
 		public static Mesh CreateFromSurface(Surface surface, MeshingParameters meshingParameters) { return null; }
 		public static Mesh[] CreateBooleanDifference(IEnumerable<Mesh> firstSet, IEnumerable<Mesh> secondSet) { return null; }
-		public static Mesh[] CreateBooleanUnion(IEnumerable<Mesh> meshes) { return null; }
 	}
 }
 
@@ -247,8 +231,6 @@ namespace Rhino.Geometry.Collections
 		public bool ConvertTrianglesToQuads(double angleToleranceRadians, double minimumDiagonalLengthRatio) { return false; }
 		public MeshFace GetFace(int index) { return m_mesh.m_faces[index]; }
 		public bool SetFace(int index, MeshFace face) { m_mesh.m_faces[index] = face; return true; }
-		public bool SetFace(int index, int vertex1, int vertex2, int vertex3) { return SetFace(index, new MeshFace(vertex1, vertex2, vertex3)); }
-		public bool SetFace(int index, int vertex1, int vertex2, int vertex3, int vertex4) { return SetFace(index, new MeshFace(vertex1, vertex2, vertex3, vertex4)); }
 		public bool ConvertQuadsToTriangles()
 		{
 			List<MeshFace> r = new List<MeshFace>();

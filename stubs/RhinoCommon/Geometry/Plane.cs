@@ -34,13 +34,6 @@ namespace Rhino.Geometry
 			m_zaxis.Unitize();
 		}
 		public Plane(Point3d origin, Point3d xPoint, Point3d yPoint) : this(origin, xPoint - origin, yPoint - origin) { }
-		public Plane(double a, double b, double c, double d)
-		{
-			Vector3d n = new Vector3d(a, b, c);
-			double l2 = n.SquareLength;
-			Point3d o = l2 > 0 ? new Point3d(-d * a / l2, -d * b / l2, -d * c / l2) : Point3d.Origin;
-			this = new Plane(o, n);
-		}
 
 		public static Plane WorldXY => new Plane { m_origin = Point3d.Origin, m_xaxis = Vector3d.XAxis, m_yaxis = Vector3d.YAxis, m_zaxis = Vector3d.ZAxis };
 		public static Plane WorldYZ => new Plane { m_origin = Point3d.Origin, m_xaxis = Vector3d.YAxis, m_yaxis = Vector3d.ZAxis, m_zaxis = Vector3d.XAxis };
@@ -92,7 +85,6 @@ namespace Rhino.Geometry
 			m_origin += delta;
 			return true;
 		}
-		public bool Rotate(double angle, Vector3d axis) { return Rotate(angle, axis, m_origin); }
 		public bool Rotate(double angle, Vector3d axis, Point3d centerOfRotation)
 		{
 			return Transform(Geometry.Transform.Rotation(angle, axis, centerOfRotation));

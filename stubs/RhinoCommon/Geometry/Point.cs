@@ -21,13 +21,8 @@ namespace Rhino.Geometry
 	public class PointCloud : GeometryBase
 	{
 		List<Point3d> m_points = new List<Point3d>();
-		public PointCloud() { }
 		public PointCloud(IEnumerable<Point3d> points) { m_points.AddRange(points); }
 		public override ObjectType ObjectType => ObjectType.PointSet;
-		public int Count => m_points.Count;
-		public void Add(Point3d point) { m_points.Add(point); }
-		public void AddRange(IEnumerable<Point3d> points) { m_points.AddRange(points); }
-		public Point3d[] GetPoints() { return m_points.ToArray(); }
 		internal override IEnumerable<Point3d> BoundingPoints() { return m_points; }
 		public override bool Transform(Transform xform)
 		{

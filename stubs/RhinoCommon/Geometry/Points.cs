@@ -81,7 +81,6 @@ namespace Rhino.Geometry
 	{
 		public double X, Y;
 		public Point2d(double x, double y) { X = x; Y = y; }
-		public Point2d(Point3d p) { X = p.X; Y = p.Y; }
 		public static Point2d Origin => new Point2d(0, 0);
 		public static Point2d Unset => new Point2d(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
 		public bool IsValid => RhinoMath.IsValidDouble(X) && RhinoMath.IsValidDouble(Y);
@@ -165,12 +164,6 @@ namespace Rhino.Geometry
 			double y = t.M10 * X + t.M11 * Y + t.M12 * Z;
 			double z = t.M20 * X + t.M21 * Y + t.M22 * Z;
 			X = x; Y = y; Z = z;
-		}
-		public bool Rotate(double angleRadians, Vector3d rotationAxis)
-		{
-			if (!rotationAxis.IsValid || rotationAxis.IsZero) return false;
-			Transform(Geometry.Transform.Rotation(angleRadians, rotationAxis, Point3d.Origin));
-			return true;
 		}
 		public bool PerpendicularTo(Vector3d other)
 		{
@@ -268,13 +261,6 @@ namespace Rhino.Geometry
 			double l = Length;
 			if (l <= 0) return false;
 			X /= l; Y /= l;
-			return true;
-		}
-		public bool Rotate(double angleRadians)
-		{
-			double c = Math.Cos(angleRadians), s = Math.Sin(angleRadians);
-			double x = c * X - s * Y, y = s * X + c * Y;
-			X = x; Y = y;
 			return true;
 		}
 		public bool Equals(Vector2d other) { return X == other.X && Y == other.Y; }

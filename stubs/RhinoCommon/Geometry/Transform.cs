@@ -95,14 +95,6 @@ namespace Rhino.Geometry
 			d.M00 = xScaleFactor; d.M11 = yScaleFactor; d.M22 = zScaleFactor;
 			return PlaneToPlane(Plane.WorldXY, plane) * d * PlaneToPlane(plane, Plane.WorldXY);
 		}
-		public static Transform Diagonal(Vector3d diagonal)
-		{
-			Transform t = Identity;
-			t.M00 = diagonal.X; t.M11 = diagonal.Y; t.M22 = diagonal.Z;
-			return t;
-		}
-		public static Transform Diagonal(double d0, double d1, double d2) { return Diagonal(new Vector3d(d0, d1, d2)); }
-		public static Transform Rotation(double angleRadians, Point3d rotationCenter) { return Rotation(angleRadians, Vector3d.ZAxis, rotationCenter); }
 		public static Transform Rotation(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter) { return Rotation(Math.Sin(angleRadians), Math.Cos(angleRadians), rotationAxis, rotationCenter); }
 		public static Transform Rotation(double sinAngle, double cosAngle, Vector3d rotationAxis, Point3d rotationCenter)
 		{
@@ -159,20 +151,6 @@ namespace Rhino.Geometry
 		// Coordinates relative to plane0 to coordinates relative to plane1.
 		public static Transform ChangeBasis(Plane plane0, Plane plane1) { return WorldToFrame(plane1) * FrameToWorld(plane0); }
 		// Coordinates in the basis (X0,Y0,Z0) to coordinates in the basis (X1,Y1,Z1).
-		public static Transform ChangeBasis(Vector3d initialBasisX, Vector3d initialBasisY, Vector3d initialBasisZ, Vector3d finalBasisX, Vector3d finalBasisY, Vector3d finalBasisZ)
-		{
-			Transform f0 = Identity, f1 = Identity;
-			f0.M00 = initialBasisX.X; f0.M01 = initialBasisY.X; f0.M02 = initialBasisZ.X;
-			f0.M10 = initialBasisX.Y; f0.M11 = initialBasisY.Y; f0.M12 = initialBasisZ.Y;
-			f0.M20 = initialBasisX.Z; f0.M21 = initialBasisY.Z; f0.M22 = initialBasisZ.Z;
-			f1.M00 = finalBasisX.X; f1.M01 = finalBasisY.X; f1.M02 = finalBasisZ.X;
-			f1.M10 = finalBasisX.Y; f1.M11 = finalBasisY.Y; f1.M12 = finalBasisZ.Y;
-			f1.M20 = finalBasisX.Z; f1.M21 = finalBasisY.Z; f1.M22 = finalBasisZ.Z;
-			Transform inv;
-			if (!f1.TryGetInverse(out inv))
-				return ZeroTransformation;
-			return inv * f0;
-		}
 		// Moves geometry on plane0 to the same place on plane1.
 		public static Transform PlaneToPlane(Plane plane0, Plane plane1) { return FrameToWorld(plane1) * WorldToFrame(plane0); }
 		public static Transform PlanarProjection(Plane plane)

@@ -318,17 +318,6 @@ namespace Rhino.Input.Custom
 		}
 	}
 
-	public class GetInteger : GetBaseClass
-	{
-		public GetInteger() { AcceptNumber(true, true); }
-		public int Number() { return (int)base.Number(); }
-		public GetResult Get()
-		{
-			string w;
-			GetResult r = Next(out w);
-			return r == GetResult.NoResult ? (LastResult = GetResult.Cancel) : r;
-		}
-	}
 
 	public class GetPoint : GetBaseClass
 	{

@@ -28,7 +28,6 @@ namespace Rhino.UI
 			if (Input.ScriptQueue.TryNext(out w) && Enum.TryParse(w.TrimStart('_', '-'), true, out r)) return r;
 			return ShowMessageResult.Cancel;
 		}
-		public static ShowMessageResult ShowMessage(string message, string title) { return ShowMessage(message, title, ShowMessageButton.OK, ShowMessageIcon.None); }
 	}
 
 	public class OpenFileDialog
@@ -88,7 +87,6 @@ namespace Rhino.UI
 			(r.Instance as IPanel)?.PanelShown(sn, ShowPanelReason.Show);
 		}
 		public static T GetPanel<T>(RhinoDoc rhinoDoc) where T : class { return s_panels.FirstOrDefault(p => p.Type == typeof(T))?.Instance as T; }
-		public static object GetPanel(Guid panelId, RhinoDoc rhinoDoc) { return s_panels.FirstOrDefault(p => p.Type.GUID == panelId)?.Instance; }
 	}
 
 	public static class StatusBar
@@ -105,9 +103,7 @@ namespace Rhino.UI
 			s_position = absolute ? position : s_position + position;
 			return s_position;
 		}
-		public static int UpdateProgressMeter(uint docSerialNumber, int position, bool absolute) { return UpdateProgressMeter(position, absolute); }
 		public static void HideProgressMeter() { }
-		public static void HideProgressMeter(uint docSerialNumber) { }
 	}
 
 	public static class RhinoEtoApp

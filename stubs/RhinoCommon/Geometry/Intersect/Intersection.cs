@@ -82,7 +82,6 @@ namespace Rhino.Geometry.Intersect
 			}
 			return tolerance <= 0 || lineA.PointAt(a).DistanceTo(lineB.PointAt(b)) <= tolerance;
 		}
-		public static bool LineLine(Line lineA, Line lineB, out double a, out double b) { return LineLine(lineA, lineB, out a, out b, 0.0, false); }
 		// The parameter interval of the line inside the box (grown by the tolerance).
 		public static bool LineBox(Line line, BoundingBox box, double tolerance, out Interval lineParameters)
 		{
