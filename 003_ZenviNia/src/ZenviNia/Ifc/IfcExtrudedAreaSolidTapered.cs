@@ -23,7 +23,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addChild(EndSweptArea, __.EndSweptArea, node);
+            addNode(EndSweptArea, __.EndSweptArea, node);
         }
         public IfcProfileDef EndSweptArea { get { return mEndSweptArea; } set { mEndSweptArea = value; } }
 
@@ -40,12 +40,12 @@ namespace ZenviNia.Ifc
         /// difference between the two profiles.
         /// </summary>
         public IfcExtrudedAreaSolidTapered(IfcParameterizedProfileDef start, IfcAxis2Placement3D placement, double depth, IfcParameterizedProfileDef end)
-            : base(start, placement, new IfcDirection(start.Model, 0, 0, 1), depth)
+            : base(start, placement, new IfcDirection(start.Database, 0, 0, 1), depth)
         {
             EndSweptArea = end;
         }
         public IfcExtrudedAreaSolidTapered(IfcDerivedProfileDef start, IfcAxis2Placement3D placement, double depth, IfcDerivedProfileDef end)
-            : base(start, placement, new IfcDirection(start.Model, 0, 0, 1), depth)
+            : base(start, placement, new IfcDirection(start.Database, 0, 0, 1), depth)
         {
             EndSweptArea = end;
         }
@@ -70,13 +70,13 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in e.ChildNodes)
             {
                 if (string.Compare(xn.Name, "EndSweptArea") == 0)
-                    EndSweptArea = Model.ParseXml<IfcProfileDef>(xn as XmlElement);
+                    EndSweptArea = mDatabase.ReadXmlElement<IfcProfileDef>(xn as XmlElement);
             }
         }
         internal override void WriteXml(XmlElement root, BaseClassIfc parent, Dictionary<string, XmlElement> dictionary)
         {
             base.WriteXml(root, parent, dictionary);
-            root.AppendChild(EndSweptArea.buildXmlSimple(root.OwnerDocument, "EndSweptArea", this, dictionary));
+            root.AppendChild(EndSweptArea.toXmlElement(root.OwnerDocument, "EndSweptArea", this, dictionary));
         }
         internal override bool IsGeometricallyEqual(BaseClassIfc o, double fTol)
         {
@@ -115,7 +115,7 @@ namespace ZenviNia.Ifc
                     var baseProfile = SweptArea;
                     if (baseProfile != null)
                     {
-                        List<Curve> baseCurves = baseProfile.getCurves(options, cache);
+                        List<Curve> baseCurves = baseProfile.GetCurves(options, cache);
                         if (baseCurves == null || baseCurves.Count == 0)
                             return null;
                         for (int i = 0; i < baseCurves.Count; i++)
@@ -128,7 +128,7 @@ namespace ZenviNia.Ifc
                         baseProfile = EndSweptArea;
                         if (baseProfile != null)
                         {
-                            List<Curve> profileCurves1 = baseProfile.getCurves(options, cache);
+                            List<Curve> profileCurves1 = baseProfile.GetCurves(options, cache);
                             if (profileCurves1 == null || profileCurves1.Count == 0)
                                 return null;
                             // The end profile is moved by Depth along the extrusion direction in
@@ -168,7 +168,7 @@ namespace ZenviNia.Ifc
                             Brep b = profileBreps2[0];
                             if (b == null || !b.IsValid)
                                 return null;
-                            b.Transform(getPlacementTransform());
+                            b.Transform(getTransform());
                             // An inward-facing result is flipped so the solid always leaves with
                             // outward normals.
                             if (b.SolidOrientation == BrepSolidOrientation.Inward)
@@ -185,7 +185,7 @@ namespace ZenviNia.Ifc
             return null;
         }
         internal IfcExtrudedAreaSolidTapered(IfcProfileDef profile, Plane position, double depth, IfcProfileDef end, List<int> styleId) :
-            base(profile, new IfcAxis2Placement3D(profile.Model, position, styleId), depth, styleId)
+            base(profile, new IfcAxis2Placement3D(profile.Database, position, styleId), depth, styleId)
         {
             mEndSweptArea = end;
         }

@@ -11,6 +11,15 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
+	/// <summary>
+	/// The release in which an IFC class first appears.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public class VersionAddedAttribute : Attribute
+	{
+		public ReleaseVersion Release { get; }
+		public VersionAddedAttribute(ReleaseVersion release) { Release = release; }
+	}
 	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
 	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
 	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess
@@ -218,6 +227,36 @@ namespace ZenviNia.Ifc
 			return null;
 		}
 		/// <summary>
+		/// The property set of the name that defines this object; null when there is none.
+		/// </summary>
+		public virtual IfcPropertySetDefinition FindPropertySet(string name) { return null; }
+		/// <summary>
+		/// The property of the name in the property sets that define this object; null when there is
+		/// none.
+		/// </summary>
+		public IfcProperty FindProperty(string name)
+		{
+			foreach (IfcPropertySet pset in propertySets().OfType<IfcPropertySet>())
+			{
+				IfcProperty property = pset.FindProperty(name);
+				if (property != null)
+					return property;
+			}
+			return null;
+		}
+		internal virtual IEnumerable<IfcPropertySetDefinition> propertySets() { return new List<IfcPropertySetDefinition>(); }
+		/// <summary>
+		/// The products directly below this object: aggregated and nested, and those contained in
+		/// it when it is a spatial element.
+		/// </summary>
+		public List<IfcProduct> DecomposedIfcProducts()
+		{
+			List<IfcProduct> products = mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)).OfType<IfcProduct>().ToList();
+			if (this is IfcSpatialElement spatial)
+				products.AddRange(spatial.ContainsElements.SelectMany(x => x.RelatedElements));
+			return products;
+		}
+		/// <summary>
 		/// Drops the shapes of the objects below this one.
 		/// </summary>
 		internal virtual void ClearRepresentations()
@@ -257,13 +296,10 @@ namespace ZenviNia.Ifc
 	public abstract partial class IfcObject : IfcObjectDefinition
 	{
 		private string mObjectType = "";
-		internal SET<IfcRelDeclares> mIsDeclaredBy = new SET<IfcRelDeclares>();
-		internal SET<IfcRelDefinesByObject> mDeclares = new SET<IfcRelDefinesByObject>();
 		internal IfcRelDefinesByType mIsTypedBy = null;
 		internal SET<IfcRelDefinesByProperties> mIsDefinedBy = new SET<IfcRelDefinesByProperties>();
 
 		public string ObjectType { get { return mObjectType; } set { mObjectType = value ?? ""; } }
-		public SET<IfcRelDeclares> IsDeclaredBy { get { return mIsDeclaredBy; } }
 		public IfcRelDefinesByType IsTypedBy { get { return mIsTypedBy; } set { if (mIsTypedBy != null) mIsTypedBy.mRelatedObjects.Remove(this); mIsTypedBy = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		public SET<IfcRelDefinesByProperties> IsDefinedBy { get { return mIsDefinedBy; } }
 		public IfcTypeObject RelatingType() { return mIsTypedBy == null ? null : mIsTypedBy.RelatingType; }
@@ -313,6 +349,38 @@ namespace ZenviNia.Ifc
 					return;
 			new IfcRelDefinesByProperties(this, pset);
 		}
+		/// <summary>
+		/// A copy of this object in a new database with the settings of this one (with what it
+		/// holds when downstream), e.g. to measure its size.
+		/// </summary>
+		internal IfcObject CloneToNewDatabase(bool downstream)
+		{
+			DatabaseIfc db = new DatabaseIfc(mDatabase);
+			return db.Factory.Duplicate(this, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream });
+		}
+		/// <summary>
+		/// The object's class and name with a size in kilobytes, for size summaries.
+		/// </summary>
+		internal string SizeSummary(int length) { return StepClassName + " " + Name + " " + (length / 1024.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " kB "; }
+		/// <summary>
+		/// The property set of the name defining this object, else (when inherited) its type's.
+		/// </summary>
+		public IfcPropertySetDefinition FindPropertySet(string name, bool inherited)
+		{
+			IfcPropertySetDefinition pset = mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition).FirstOrDefault(x => string.Compare(x.Name, name) == 0);
+			if (pset != null || !inherited || mIsTypedBy == null || mIsTypedBy.RelatingType == null)
+				return pset;
+			return mIsTypedBy.RelatingType.FindPropertySet(name);
+		}
+		public override IfcPropertySetDefinition FindPropertySet(string name) { return FindPropertySet(name, true); }
+		/// <summary>
+		/// The property sets defining this object, then those of its type.
+		/// </summary>
+		internal override IEnumerable<IfcPropertySetDefinition> propertySets()
+		{
+			IEnumerable<IfcPropertySetDefinition> psets = mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition);
+			return mIsTypedBy == null || mIsTypedBy.RelatingType == null ? psets : psets.Concat(mIsTypedBy.RelatingType.propertySets());
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -342,7 +410,7 @@ namespace ZenviNia.Ifc
 		public string Phase { get { return mPhase; } set { mPhase = value ?? ""; } }
 		public SET<IfcRepresentationContext> RepresentationContexts { get { return mRepresentationContexts; } }
 		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
-		public new SET<IfcRelDeclares> Declares { get { return mDeclares; } }
+		public SET<IfcRelDeclares> Declares { get { return mDeclares; } }
 
 		protected IfcContext() : base() { }
 		protected IfcContext(DatabaseIfc db) : base(db) { }
@@ -354,6 +422,17 @@ namespace ZenviNia.Ifc
 				mRepresentationContexts.Add(db.Factory.Duplicate(context, options));
 			if (c.mUnitsInContext != null)
 				mUnitsInContext = db.Factory.Duplicate(c.mUnitsInContext, options);
+		}
+		/// <summary>
+		/// The sizes of the spatial elements below the context that pass the filter, as text
+		/// indented by level.
+		/// </summary>
+		public string SpatialSizeSummary(Func<IfcSpatialElement, bool> filter)
+		{
+			string str = "";
+			foreach (IfcSpatialElement element in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>())
+				str += element.BuildTreeText(0, filter);
+			return str;
 		}
 		/// <summary>
 		/// Declares a definition within this context, sharing the first declaring relationship.
@@ -416,14 +495,6 @@ namespace ZenviNia.Ifc
 			AddAggregated(facility);
 		}
 		public IfcProject(IfcSpatialElement facility, string name) : this(facility, name, IfcUnitAssignment.Length.Millimetre) { }
-		public IfcProject(IfcSpatialElement facility, string name, IfcUnitAssignment units) : base(facility.Database)
-		{
-			Name = name;
-			initProject(IfcUnitAssignment.Length.Millimetre);
-			if (units != null)
-				UnitsInContext = units;
-			AddAggregated(facility);
-		}
 		private void initProject(IfcUnitAssignment.Length length)
 		{
 			mDatabase.Project = this;
@@ -457,6 +528,11 @@ namespace ZenviNia.Ifc
 		internal IfcProjectLibrary() : base() { }
 		internal IfcProjectLibrary(DatabaseIfc db, IfcProjectLibrary l, DuplicateOptions options) : base(db, l, options) { }
 		public IfcProjectLibrary(DatabaseIfc db, string name) : base(db) { Name = name; }
+		public IfcProjectLibrary(DatabaseIfc db, string name, IfcUnitAssignment.Length length) : base(db)
+		{
+			Name = name;
+			UnitsInContext = new IfcUnitAssignment(db).SetUnits(length);
+		}
 		public IfcProjectLibrary(IfcProject project, string name) : base(project.Database)
 		{
 			Name = name;
@@ -479,15 +555,16 @@ namespace ZenviNia.Ifc
 		public IfcRelDefinesByType ObjectTypeOf { get { return mTypes; } }
 
 		internal IfcTypeObject() : base() { }
-		protected IfcTypeObject(DatabaseIfc db) : base(db) { }
-		public IfcTypeObject(DatabaseIfc db, string name) : base(db) { Name = name; }
-		protected IfcTypeObject(DatabaseIfc db, IfcTypeObject t, DuplicateOptions options) : base(db, t, options)
+		public IfcTypeObject(DatabaseIfc db) : base(db) { }
+		internal IfcTypeObject(DatabaseIfc db, IfcTypeObject t, DuplicateOptions options) : base(db, t, options)
 		{
 			mApplicableOccurrence = t.mApplicableOccurrence;
 			foreach (IfcPropertySetDefinition pset in t.mHasPropertySets)
 				mHasPropertySets.Add(db.Factory.Duplicate(pset, options));
 		}
 		public void AddPropertySet(IfcPropertySetDefinition pset) { if (!mHasPropertySets.Contains(pset)) mHasPropertySets.Add(pset); }
+		public override IfcPropertySetDefinition FindPropertySet(string name) { return mHasPropertySets.FirstOrDefault(x => string.Compare(x.Name, name) == 0); }
+		internal override IEnumerable<IfcPropertySetDefinition> propertySets() { return mHasPropertySets; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -505,7 +582,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public abstract partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
+	public partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
 	{
 		internal LIST<IfcRepresentationMap> mRepresentationMaps = new LIST<IfcRepresentationMap>();
 		private string mTag = "";
@@ -515,9 +592,9 @@ namespace ZenviNia.Ifc
 		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
 		public SET<IfcRelAssignsToProduct> ReferencedBy { get { return mReferencedBy; } }
 
-		protected IfcTypeProduct() : base() { }
-		protected IfcTypeProduct(DatabaseIfc db) : base(db) { }
-		protected IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
+		internal IfcTypeProduct() : base() { }
+		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		internal IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
 		{
 			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
 				mRepresentationMaps.Add(db.Factory.Duplicate(map, options));
@@ -596,6 +673,12 @@ namespace ZenviNia.Ifc
 		protected IfcRelationship() : base() { }
 		protected IfcRelationship(DatabaseIfc db) : base(db) { }
 		protected IfcRelationship(DatabaseIfc db, IfcRelationship r, DuplicateOptions options) : base(db, r, options) { }
+		/// <summary>
+		/// The elements the relationship holds, with their parts; none unless a relationship counts
+		/// its own.
+		/// </summary>
+		internal virtual int CountElements() { return 0; }
+		internal int CountTotal() { return CountElements(); }
 		internal static string writeSet(IEnumerable<BaseClassIfc> items) { return "(" + string.Join(",", items.Where(x => x != null).Select(x => "#" + x.StepId)) + ")"; }
 		internal static string writeLink(BaseClassIfc item) { return item == null ? "$" : "#" + item.StepId; }
 		internal static T link<T>(ConcurrentDictionary<int, BaseClassIfc> dictionary, int id) where T : class
@@ -1067,40 +1150,6 @@ namespace ZenviNia.Ifc
 			List<IfcObject> related = links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len));
 			RelatingType = link<IfcTypeObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedObjects.AddRange(related);
-		}
-	}
-
-	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
-	public partial class IfcRelDefinesByObject : IfcRelDefines
-	{
-		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
-		private IfcObject mRelatingObject = null;
-
-		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
-		public IfcObject RelatingObject
-		{
-			get { return mRelatingObject; }
-			set { if (mRelatingObject != null) mRelatingObject.mDeclares.Remove(this); mRelatingObject = value; if (value != null && !value.mDeclares.Contains(this)) value.mDeclares.Add(this); }
-		}
-
-		internal IfcRelDefinesByObject() : base() { }
-		internal IfcRelDefinesByObject(DatabaseIfc db, IfcRelDefinesByObject r, DuplicateOptions options) : base(db, r, options)
-		{
-			RelatingObject = db.Factory.Duplicate(r.mRelatingObject, options);
-			if (options.DuplicateDownstream)
-				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, options)));
-		}
-		protected override string BuildStringSTEP(ReleaseVersion release)
-		{
-			if (release < ReleaseVersion.IFC4 || mRelatingObject == null || mRelatedObjects.Count == 0)
-				return null;
-			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + ",#" + mRelatingObject.StepId;
-		}
-		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
-		{
-			base.ParseStep(str, ref pos, release, len, dictionary);
-			mRelatedObjects.AddRange(links<IfcObject>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
-			RelatingObject = link<IfcObject>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 		}
 	}
 
@@ -1604,6 +1653,259 @@ namespace ZenviNia.Ifc
 			mTimeLag = link<IfcLagTime>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mSequenceType = IfcProduct.parseEnum(str, ref pos, len, IfcSequenceEnum.NOTDEFINED);
 			mUserDefinedSequenceType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Coordinate reference systems and operations
+	public interface IfcCoordinateReferenceSystemSelect : IBaseClassIfc { } // IfcCoordinateReferenceSystem, IfcGeometricRepresentationContext
+
+	/// <summary>
+	/// IFC4 coordinate reference system: its name, description and datums. The operation taking
+	/// coordinates from it is HasCoordinateOperation.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcCoordinateReferenceSystem : BaseClassIfc, IfcCoordinateReferenceSystemSelect
+	{
+		private string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
+		internal IfcCoordinateOperation mHasCoordinateOperation = null;
+
+		public string Name { get { return mName; } set { mName = value ?? ""; } }
+		public string Description { get { return mDescription; } set { mDescription = value ?? ""; } }
+		public string GeodeticDatum { get { return mGeodeticDatum; } set { mGeodeticDatum = value ?? ""; } }
+		public string VerticalDatum { get { return mVerticalDatum; } set { mVerticalDatum = value ?? ""; } }
+		public IfcCoordinateOperation HasCoordinateOperation { get { return mHasCoordinateOperation; } }
+
+		protected IfcCoordinateReferenceSystem() : base() { }
+		protected IfcCoordinateReferenceSystem(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcCoordinateReferenceSystem(DatabaseIfc db, IfcCoordinateReferenceSystem c, DuplicateOptions options) : base(db, c)
+		{
+			mName = c.mName;
+			mDescription = c.mDescription;
+			mGeodeticDatum = c.mGeodeticDatum;
+			mVerticalDatum = c.mVerticalDatum;
+		}
+		/// <summary>
+		/// IFC4 requires the geodetic datum; IFC4X3 has it optional.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			string datum = string.IsNullOrEmpty(mGeodeticDatum) && release < ReleaseVersion.IFC4X3 ? ",''" : IfcTypeProcess.optionalString(mGeodeticDatum);
+			return "'" + ParserSTEP.Encode(mName) + "'" + IfcTypeProcess.optionalString(mDescription) + datum + IfcTypeProcess.optionalString(mVerticalDatum);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mGeodeticDatum = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mVerticalDatum = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcProjectedCRS : IfcCoordinateReferenceSystem
+	{
+		private string mMapProjection = "", mMapZone = "";
+		private IfcNamedUnit mMapUnit = null;
+
+		public string MapProjection { get { return mMapProjection; } set { mMapProjection = value ?? ""; } }
+		public string MapZone { get { return mMapZone; } set { mMapZone = value ?? ""; } }
+		public IfcNamedUnit MapUnit { get { return mMapUnit; } set { mMapUnit = value; } }
+
+		internal IfcProjectedCRS() : base() { }
+		internal IfcProjectedCRS(DatabaseIfc db, IfcProjectedCRS c, DuplicateOptions options) : base(db, c, options)
+		{
+			mMapProjection = c.mMapProjection;
+			mMapZone = c.mMapZone;
+			if (c.mMapUnit != null)
+				mMapUnit = db.Factory.Duplicate(c.mMapUnit, options);
+		}
+		public IfcProjectedCRS(DatabaseIfc db, string name) : base(db, name) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + IfcTypeProcess.optionalString(mMapProjection) + IfcTypeProcess.optionalString(mMapZone) + "," + IfcRelationship.writeLink(mMapUnit);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mMapProjection = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mMapZone = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mMapUnit = IfcRelationship.link<IfcNamedUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// IFC4 operation taking coordinates from the source (a representation context or a
+	/// reference system) to the target system; the source holds it in HasCoordinateOperation.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public abstract partial class IfcCoordinateOperation : BaseClassIfc
+	{
+		private IfcCoordinateReferenceSystemSelect mSourceCRS = null;
+		private IfcCoordinateReferenceSystem mTargetCRS = null;
+
+		public IfcCoordinateReferenceSystemSelect SourceCRS
+		{
+			get { return mSourceCRS; }
+			set
+			{
+				if (mSourceCRS is IfcGeometricRepresentationContext oldContext && oldContext.mHasCoordinateOperation == this) oldContext.mHasCoordinateOperation = null;
+				else if (mSourceCRS is IfcCoordinateReferenceSystem oldSystem && oldSystem.mHasCoordinateOperation == this) oldSystem.mHasCoordinateOperation = null;
+				mSourceCRS = value;
+				if (value is IfcGeometricRepresentationContext context) context.mHasCoordinateOperation = this;
+				else if (value is IfcCoordinateReferenceSystem system) system.mHasCoordinateOperation = this;
+			}
+		}
+		public IfcCoordinateReferenceSystem TargetCRS { get { return mTargetCRS; } set { mTargetCRS = value; } }
+
+		protected IfcCoordinateOperation() : base() { }
+		protected IfcCoordinateOperation(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target) : base(target.Database)
+		{
+			SourceCRS = source;
+			mTargetCRS = target;
+		}
+		protected IfcCoordinateOperation(DatabaseIfc db, IfcCoordinateOperation o, DuplicateOptions options) : base(db, o)
+		{
+			SourceCRS = db.Factory.Duplicate(o.mSourceCRS, options);
+			mTargetCRS = db.Factory.Duplicate(o.mTargetCRS, options);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mSourceCRS == null || mTargetCRS == null)
+				return null;
+			return "#" + mSourceCRS.StepId + ",#" + mTargetCRS.StepId;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			SourceCRS = IfcRelationship.link<IfcCoordinateReferenceSystemSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTargetCRS = IfcRelationship.link<IfcCoordinateReferenceSystem>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A conversion to map coordinates: the map position of the source origin, the direction of
+	/// its X axis on the map and the scale.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcMapConversion : IfcCoordinateOperation
+	{
+		internal double mEastings = 0, mNorthings = 0, mOrthogonalHeight = 0;
+		internal double mXAxisAbscissa = double.NaN, mXAxisOrdinate = double.NaN, mScale = double.NaN;
+
+		public double Eastings { get { return mEastings; } set { mEastings = value; } }
+		public double Northings { get { return mNorthings; } set { mNorthings = value; } }
+		public double OrthogonalHeight { get { return mOrthogonalHeight; } set { mOrthogonalHeight = value; } }
+		public double XAxisAbscissa { get { return mXAxisAbscissa; } set { mXAxisAbscissa = value; } }
+		public double XAxisOrdinate { get { return mXAxisOrdinate; } set { mXAxisOrdinate = value; } }
+		public double Scale { get { return mScale; } set { mScale = value; } }
+
+		internal IfcMapConversion() : base() { }
+		internal IfcMapConversion(DatabaseIfc db, IfcMapConversion m, DuplicateOptions options) : base(db, m, options)
+		{
+			mEastings = m.mEastings;
+			mNorthings = m.mNorthings;
+			mOrthogonalHeight = m.mOrthogonalHeight;
+			mXAxisAbscissa = m.mXAxisAbscissa;
+			mXAxisOrdinate = m.mXAxisOrdinate;
+			mScale = m.mScale;
+		}
+		public IfcMapConversion(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target, double eastings, double northings, double orthogonalHeight) : base(source, target)
+		{
+			mEastings = eastings;
+			mNorthings = northings;
+			mOrthogonalHeight = orthogonalHeight;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + formatLength(mEastings) + "," + formatLength(mNorthings) + "," + formatLength(mOrthogonalHeight) + "," + ParserSTEP.DoubleOptionalToString(mXAxisAbscissa) + "," +
+				ParserSTEP.DoubleOptionalToString(mXAxisOrdinate) + "," + ParserSTEP.DoubleOptionalToString(mScale);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mEastings = ParserSTEP.StripDouble(str, ref pos, len);
+			mNorthings = ParserSTEP.StripDouble(str, ref pos, len);
+			mOrthogonalHeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mXAxisAbscissa = ParserSTEP.StripDouble(str, ref pos, len);
+			mXAxisOrdinate = ParserSTEP.StripDouble(str, ref pos, len);
+			mScale = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	/// <summary>
+	/// IFC4X3 rigid operation: the source origin at the two coordinates (lengths or angles) and
+	/// the height in the target system. Earlier releases write a map conversion of lengths.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
+	public partial class IfcRigidOperation : IfcCoordinateOperation
+	{
+		private IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
+		internal double mHeight = double.NaN;
+
+		public IfcMeasureValue FirstCoordinate { get { return mFirstCoordinate; } set { mFirstCoordinate = value; } }
+		public IfcMeasureValue SecondCoordinate { get { return mSecondCoordinate; } set { mSecondCoordinate = value; } }
+		public double Height { get { return mHeight; } set { mHeight = value; } }
+
+		internal IfcRigidOperation() : base() { }
+		internal IfcRigidOperation(DatabaseIfc db, IfcRigidOperation r, DuplicateOptions options) : base(db, r, options)
+		{
+			mFirstCoordinate = r.mFirstCoordinate;
+			mSecondCoordinate = r.mSecondCoordinate;
+			mHeight = r.mHeight;
+		}
+		public IfcRigidOperation(IfcCoordinateReferenceSystemSelect source, IfcCoordinateReferenceSystem target, IfcMeasureValue firstCoordinate, IfcMeasureValue secondCoordinate, double height) : base(source, target)
+		{
+			mFirstCoordinate = firstCoordinate;
+			mSecondCoordinate = secondCoordinate;
+			mHeight = height;
+		}
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? "IfcMapConversion" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			if (release < ReleaseVersion.IFC4X3)
+				return str + "," + formatLength(measure(mFirstCoordinate)) + "," + formatLength(measure(mSecondCoordinate)) + "," + formatLength(double.IsNaN(mHeight) ? 0 : mHeight) + ",$,$,$";
+			return str + "," + writeMeasure(mFirstCoordinate) + "," + writeMeasure(mSecondCoordinate) + "," + ParserSTEP.DoubleOptionalToString(mHeight);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFirstCoordinate = parseMeasure(ParserSTEP.StripField(str, ref pos, len));
+			mSecondCoordinate = parseMeasure(ParserSTEP.StripField(str, ref pos, len));
+			mHeight = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+		private static double measure(IfcMeasureValue value)
+		{
+			if (value is IfcLengthMeasure length)
+				return length.Measure;
+			if (value is IfcPlaneAngleMeasure angle)
+				return angle.Measure;
+			return 0;
+		}
+		private string writeMeasure(IfcMeasureValue value)
+		{
+			if (value is IfcPlaneAngleMeasure angle)
+				return "IFCPLANEANGLEMEASURE(" + ParserSTEP.DoubleToString(angle.Measure) + ")";
+			return "IFCLENGTHMEASURE(" + formatLength(measure(value)) + ")";
+		}
+		private static IfcMeasureValue parseMeasure(string field)
+		{
+			double value = ParserSTEP.ParseDouble(field.Substring(field.IndexOf('(') + 1).TrimEnd(')'));
+			if (field.StartsWith("IFCPLANEANGLEMEASURE", StringComparison.OrdinalIgnoreCase))
+				return new IfcPlaneAngleMeasure(value);
+			return new IfcLengthMeasure(value);
 		}
 	}
 	#endregion

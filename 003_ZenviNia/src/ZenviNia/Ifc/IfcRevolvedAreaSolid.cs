@@ -22,7 +22,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            CreateSubNode(Axis, "Axis", node);
+            addNode(Axis, "Axis", node);
         }
         internal IfcAxis1Placement mAxis = null;
         public IfcAxis1Placement Axis { get { return mAxis; } set { mAxis = value; } }
@@ -46,12 +46,12 @@ namespace ZenviNia.Ifc
             base.parseJObject(a);
             // A missing or non-object Axis leaves the current axis unchanged.
             if (a["Axis"] is JObject objA)
-                Axis = db.ParseJsonObject<IfcAxis1Placement>(objA);
+                Axis = mDatabase.ParseJsonObject<IfcAxis1Placement>(objA);
             mAngle = extractDouble(a["Angle"]);
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
-            base.parseJObject(obj, host, options);
+            base.setJSON(obj, host, options);
             // Axis must be non-null here.
             obj["Axis"] = Axis.getJson(this, options);
             obj["Angle"] = mAngle;
@@ -79,7 +79,7 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in xml.ChildNodes)
             {
                 if (string.Compare(xn.Name, "Axis") == 0)
-                    Axis = db.ParseXml<IfcAxis1Placement>(xn as XmlElement);
+                    Axis = mDatabase.ParseXml<IfcAxis1Placement>(xn as XmlElement);
             }
             // Both reading and writing of the angle use the current culture, so the text only
             // reads back correctly under the culture it was written in.
@@ -89,7 +89,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> xmlMap)
         {
             base.WriteXml(xml, host, xmlMap);
-            XmlElement axisEle = Axis.GetXml(xml.OwnerDocument, "Axis", this, xmlMap);
+            XmlElement axisEle = Axis.toXmlElement(xml.OwnerDocument, "Axis", this, xmlMap);
             xml.AppendChild(axisEle);
             xml.SetAttribute("angle", mAngle.ToString());
         }
@@ -114,7 +114,7 @@ namespace ZenviNia.Ifc
         }
         internal bool IsFullRevolution()
         {
-            return (Math.Abs(mAngle - 2 * Math.PI) < db.Tolerance);
+            return (Math.Abs(mAngle - 2 * Math.PI) < mDatabase.Tolerance);
         }
         internal override int GetStepNumber()
         {
@@ -148,7 +148,7 @@ namespace ZenviNia.Ifc
                 {
                     if (bTemp.SolidOrientation == BrepSolidOrientation.Inward)
                         bTemp.Flip();
-                    bTemp.Transform(TransformWcs());
+                    bTemp.Transform(getTransform());
                     return bTemp;
                 }
             }
@@ -181,14 +181,14 @@ namespace ZenviNia.Ifc
                 // Closes any planar openings still left, such as the ends of a partial revolution
                 // without an axis edge. The result is flipped so the solid's normals point
                 // outward.
-                Brep bc = b.CapPlanarHoles(db.Tolerance);
+                Brep bc = b.CapPlanarHoles(mDatabase.Tolerance);
                 if (bc != null)
                 {
                     if (bc.SolidOrientation == BrepSolidOrientation.Inward)
                         bc.Flip();
                     b = bc;
                 }
-                b.Transform(TransformWcs());
+                b.Transform(getTransform());
                 return b;
             }
             // Several loops: rc[0] is treated as the outer boundary and each further loop is
@@ -210,7 +210,7 @@ namespace ZenviNia.Ifc
                 b = temp[0].DuplicateBrep();
                 b.Rotate(angle, axis.To - axis.From, axis.From);
                 lBrepFaces.Add(b);
-                temp = Brep.JoinBreps(lBrepFaces, db.Tolerance);
+                temp = Brep.JoinBreps(lBrepFaces, mDatabase.Tolerance);
                 if (temp != null && temp.Length == 1)
                 {
                     b = temp[0];
@@ -218,7 +218,7 @@ namespace ZenviNia.Ifc
                     {
                         if(b.SolidOrientation == BrepSolidOrientation.Inward)
                             b.Flip();
-                        b.Transform(TransformWcs());
+                        b.Transform(getTransform());
                         return b;
                     }
                 }
@@ -256,7 +256,7 @@ namespace ZenviNia.Ifc
             // The profile lies in the XY plane of the position, so the axis is dropped onto that
             // plane by zeroing Z.
             Point3d from = new Point3d(axisTransformed.From.X, axisTransformed.From.Y, 0), to = new Point3d(axisTransformed.To.X, axisTransformed.To.Y, 0);
-            mAxis = new IfcAxis1Placement(sweptArea.db, from, to - from, mapping);
+            mAxis = new IfcAxis1Placement(sweptArea.Database, from, to - from, mapping);
             mAngle = angle;
         }
         internal override Plane GetSweptPlane(Transform xyz, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
@@ -264,7 +264,7 @@ namespace ZenviNia.Ifc
             Point3d p = Point3d.Origin;
             Point3d pX = new Point3d(0, 1, 0);
             Point3d pY = new Point3d(1, 0, 0);
-            Transform t = xyz * TransformWcs();
+            Transform t = xyz * getTransform();
             p.Transform(t);
             pY.Transform(t);
             pX.Transform(t);
@@ -282,7 +282,7 @@ namespace ZenviNia.Ifc
             // The arc is built in local coordinates first and then moved by the given transform
             // combined with the solid's placement.
             Arc arc = getUntransformedArc();
-            arc.Transform(xyz * TransformWcs());
+            arc.Transform(xyz * getTransform());
             return arc;
         }
         protected Arc getUntransformedArc()
@@ -296,7 +296,7 @@ namespace ZenviNia.Ifc
             Vector3d v1 = Point3d.Origin - p;
             v1.Unitize();
             Vector3d v2 = Vector3d.CrossProduct(v0, v1);
-            return new Arc(new Plane(p, v1, v2), line.From.DistanceTo(Point3d.Origin), mAngle * db.ScaleAngle());
+            return new Arc(new Plane(p, v1, v2), line.From.DistanceTo(Point3d.Origin), mAngle * mDatabase.ScaleAngle());
         }
 
         public override BoundingBox GetBoundingBox(bool accurate, double tol)
@@ -317,7 +317,7 @@ namespace ZenviNia.Ifc
             // Used when no accurate surface is available or not requested: the box joins the arc
             // traced by the local origin with the placed profile's box.
             BoundingBox ret = GetTransformedArc(Transform.Identity).BoundingBox();
-            ret.Union(SweptArea.GetBoundingBox(TransformWcs(), option, null));
+            ret.Union(SweptArea.GetBoundingBox(getTransform(), option, null));
             return ret;
         }
         public override BoundingBox GetBoundingBox(Plane plane, bool accurate, double tol)
@@ -327,7 +327,7 @@ namespace ZenviNia.Ifc
             double angle = 0;
             Curve curveRev = null;
             Line axis = Line.Unset;
-            GeometryGenerateOptions options = new GeometryGenerateOptions(tol, tol, db.ToleranceAngleRadians);
+            GeometryGenerateOptions options = new GeometryGenerateOptions(tol, tol, mDatabase.ToleranceAngleRadians);
             RevSurface rev = createRevSurface(options, ref vertical, ref rc, ref axis, ref angle, ref curveRev);
             if (rev != null)
                 return rev.GetBoundingBox(plane);
@@ -346,13 +346,13 @@ namespace ZenviNia.Ifc
             Vector3d dir = iap.AxisVector;
             IfcProfileDef iprofile = SweptArea;
             double tolerance = options.Tolerance;
-            double scaleAngle = db.ScaleAngle();
+            double scaleAngle = mDatabase.ScaleAngle();
             if (iprofile != null)
             {
                 // The stored angle is multiplied by the model's angle scale and passed to
                 // RevSurface.Create, which takes radians.
                 angle = mAngle * scaleAngle;
-                rc = iprofile.getCurve(options, null);
+                rc = iprofile.GetCurve(options, null);
                 if (rc == null || rc.Count == 0)
                     return null;
                 curveRev = rc[0];

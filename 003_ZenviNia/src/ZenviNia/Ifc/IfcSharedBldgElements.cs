@@ -240,6 +240,25 @@ namespace ZenviNia.Ifc
 		internal IfcPlateStandardCase(DatabaseIfc db, IfcPlateStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcPlateStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcPlateStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face, its normal towards guidance when set):
+		/// the boundary extruded by the thickness of the type's layers on the side of its normal,
+		/// moved back by half the thickness given when aligned on the centre. Each plane clips it.
+		/// </summary>
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Curve boundary, double thickness, bool alignCentre, Vector3d guidance, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, alignCentre ? -thickness / 2 : 0, "Plate", options, genData, ref pln);
+			setStandardCase(profile, type, 0, true, pln, clippings, genData);
+		}
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Brep face, double thickness, bool alignCentre, Vector3d guidance, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, alignCentre ? -thickness / 2 : 0, "Plate", options, guidance, genData, ref pln);
+			setStandardCase(profile, type, 0, true, pln, clippings, genData);
+		}
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Curve boundary, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : this(host, type, boundary, 0, false, Vector3d.Unset, clippings, options, genData) { }
+		public IfcPlateStandardCase(IfcObjectDefinition host, IfcPlateType type, Brep face, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : this(host, type, face, 0, false, Vector3d.Unset, clippings, options, genData) { }
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcPlate" : base.StepClassName; } }
 	}
@@ -256,6 +275,39 @@ namespace ZenviNia.Ifc
 		internal IfcWall(DatabaseIfc db, IfcWall e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcWall(DatabaseIfc db) : base(db) { }
 		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// For a wall extruded from a rectangle: its width (the rectangle across the axis), its
+		/// height (the depth of the extrusion) and the offset of the rectangle's centre from the
+		/// axis. Null for any other shape.
+		/// </summary>
+		public IfcExtrudedAreaSolid widthOrthogonalExtrusion(out double width, out double height, out double offsetFromReferenceLine, out bool success, double tol)
+		{
+			width = height = offsetFromReferenceLine = 0;
+			success = false;
+			IfcShapeModel body = Representation == null ? null : Representation.bodyShape();
+			IfcExtrudedAreaSolid extrusion = body == null ? null : body.Items.OfType<IfcExtrudedAreaSolid>().FirstOrDefault();
+			IfcRectangleProfileDef rectangle = extrusion == null ? null : extrusion.SweptArea as IfcRectangleProfileDef;
+			if (rectangle == null)
+				return null;
+			width = rectangle.YDim;
+			height = extrusion.Depth;
+			if (extrusion.Position != null)
+				offsetFromReferenceLine = extrusion.Position.LocationPoint.Y;
+			success = width > tol && height > tol;
+			return extrusion;
+		}
+		/// <summary>
+		/// A wall from its planar outline (a closed curve in a vertical plane): the outline extruded
+		/// by the thickness of the type's layers, moved by the offset along its normal, on the side
+		/// of the normal unless reversed.
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Curve boundary, double offset, bool reverse, double tolerance, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tolerance, tolerance, mDatabase.ToleranceAngleRadians);
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Wall", options, genData, ref pln);
+			setStandardCase(profile, type, 0, !reverse, pln, null, genData);
+		}
 		/// <summary>
 		/// A straight wall along the axis, the height of the extrusion up from it: across the axis
 		/// the layers of the type (or the width when it has no layer set), centred on the axis and
@@ -348,6 +400,23 @@ namespace ZenviNia.Ifc
 		internal IfcSlab(DatabaseIfc db, IfcSlab e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcSlab(DatabaseIfc db) : base(db) { }
 		public IfcSlab(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face), moved by the offset along its normal: the
+		/// boundary extruded by the thickness of the type's layer set, on the side of the normal when
+		/// positive.
+		/// </summary>
+		public IfcSlab(IfcProduct host, IfcSlabType type, Curve boundary, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Slab", options, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
+		public IfcSlab(IfcProduct host, IfcSlabType type, Brep face, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, offset, "Slab", options, Vector3d.ZAxis, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -409,6 +478,23 @@ namespace ZenviNia.Ifc
 		internal IfcCovering(DatabaseIfc db, IfcCovering e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcCovering(DatabaseIfc db) : base(db) { }
 		public IfcCovering(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face), moved by the offset along its normal: the
+		/// boundary extruded by the thickness of the type's layer set, on the side of the normal when
+		/// positive.
+		/// </summary>
+		public IfcCovering(IfcProduct host, IfcCoveringType type, Curve boundary, double offset, bool positive, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Covering", options, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, null, genData);
+		}
+		public IfcCovering(IfcProduct host, IfcCoveringType type, Brep face, double offset, bool positive, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, offset, "Covering", options, Vector3d.ZAxis, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, null, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -420,9 +506,7 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcCoveringTypeEnum.NOTDEFINED);
 		}
 		internal IfcRelCoversBldgElements mCoversElements = null;
-		internal SET<IfcRelCoversSpaces> mCoversSpaces = new SET<IfcRelCoversSpaces>();
 		public IfcRelCoversBldgElements CoversElements { get { return mCoversElements; } }
-		public SET<IfcRelCoversSpaces> CoversSpaces { get { return mCoversSpaces; } }
 	}
 	/// <summary>
 	/// Ramp; its kind is PredefinedType (IFC2x3: ShapeType).
@@ -665,6 +749,20 @@ namespace ZenviNia.Ifc
 		internal IfcDoorStandardCase(DatabaseIfc db, IfcDoorStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcDoorStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcDoorStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// In an opening of the host (a wall) at the location (its bottom centre on the host's middle,
+		/// X along the host, Z up): the opening, as wide and high as this and through the host's
+		/// thickness, is filled by this, placed at the location in the host's container.
+		/// </summary>
+		public IfcDoorStandardCase(IfcElement host, IfcDoorType type, double overallHeight, double overallWidth, Plane location, List<int> genData) : base(host.getHost() ?? (IfcObjectDefinition)host, null, null)
+		{
+			if (type != null)
+				setRelatingType(type);
+			OverallHeight = overallHeight;
+			OverallWidth = overallWidth;
+			IfcOpeningElement opening = fillOpening(host, location, overallWidth, overallHeight, genData);
+			genData.Add(new IfcRelFillsElement(opening, this).StepId);
+		}
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcDoor" : base.StepClassName; } }
 	}
@@ -718,6 +816,20 @@ namespace ZenviNia.Ifc
 		internal IfcWindowStandardCase(DatabaseIfc db, IfcWindowStandardCase e, DuplicateOptions options) : base(db, e, options) { }
 		public IfcWindowStandardCase(DatabaseIfc db) : base(db) { }
 		public IfcWindowStandardCase(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// In an opening of the host (a wall) at the location (its bottom centre on the host's middle,
+		/// X along the host, Z up): the opening, as wide and high as this and through the host's
+		/// thickness, is filled by this, placed at the location in the host's container.
+		/// </summary>
+		public IfcWindowStandardCase(IfcElement host, IfcWindowType type, double overallHeight, double overallWidth, Plane location, List<int> genData) : base(host.getHost() ?? (IfcObjectDefinition)host, null, null)
+		{
+			if (type != null)
+				setRelatingType(type);
+			OverallHeight = overallHeight;
+			OverallWidth = overallWidth;
+			IfcOpeningElement opening = fillOpening(host, location, overallWidth, overallHeight, genData);
+			genData.Add(new IfcRelFillsElement(opening, this).StepId);
+		}
 
 		public override string StepClassName { get { ReleaseVersion release = mDatabase == null ? ReleaseVersion.IFC4X3 : mDatabase.Release; return release < ReleaseVersion.IFC4 || release >= ReleaseVersion.IFC4X3_RC1 ? "IfcWindow" : base.StepClassName; } }
 	}
@@ -734,6 +846,11 @@ namespace ZenviNia.Ifc
 		internal IfcBuildingElementProxy(DatabaseIfc db, IfcBuildingElementProxy e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcBuildingElementProxy(DatabaseIfc db) : base(db) { }
 		public IfcBuildingElementProxy(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A proxy in the database standing for the built element: its names, placement, shape, type
+		/// and associations.
+		/// </summary>
+		public IfcBuildingElementProxy(DatabaseIfc db, IfcBuiltElement element) : base(db, element, new DuplicateOptions(db.Tolerance)) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1135,6 +1252,18 @@ namespace ZenviNia.Ifc
 		}
 
 		/// <summary>
+		/// The lining and panel properties become property sets of the type.
+		/// </summary>
+		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType, IfcDoorTypeOperationEnum operationType, IfcDoorLiningProperties lining, IEnumerable<IfcDoorPanelProperties> panels) : this(db, name, predefinedType, operationType, false)
+		{
+			if (lining != null)
+				AddPropertySet(lining);
+			if (panels != null)
+				foreach (IfcDoorPanelProperties panel in panels)
+					AddPropertySet(panel);
+		}
+
+		/// <summary>
 		/// IFC2x3 has no door type: it writes a door style, which has no ElementType and no
 		/// PredefinedType.
 		/// </summary>
@@ -1299,12 +1428,12 @@ namespace ZenviNia.Ifc
 		}
 	}
 	/// <summary>
-	/// Furnishing element: furniture and system furniture.
+	/// Furnishing element: furniture and system furniture; IFC2x3 writes each kind as this class.
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcFurnishingElement : IfcElement
+	public partial class IfcFurnishingElement : IfcElement
 	{
-		protected IfcFurnishingElement() : base() { }
+		internal IfcFurnishingElement() : base() { }
 		protected IfcFurnishingElement(DatabaseIfc db) : base(db) { }
 		protected IfcFurnishingElement(DatabaseIfc db, IfcFurnishingElement e, DuplicateOptions options) : base(db, e, options) { }
 		protected IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
@@ -1544,7 +1673,7 @@ namespace ZenviNia.Ifc
 		public IfcElectricalElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",.NOTDEFINED."); }
 	}
 	/// <summary>
 	/// IFC2x3 equipment element, read from IFC2x3 files; later releases write a proxy.
@@ -1558,7 +1687,7 @@ namespace ZenviNia.Ifc
 		public IfcEquipmentElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBuildingElementProxy" : base.StepClassName; } }
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",$"); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : ",.NOTDEFINED."); }
 	}
 	#endregion
 }
