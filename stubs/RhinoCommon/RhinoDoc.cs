@@ -31,9 +31,9 @@ namespace Rhino
 		public static RhinoDoc ActiveDoc => s_active ?? (s_active = new RhinoDoc());
 		public static RhinoDoc FromRuntimeSerialNumber(uint serialNumber) { return s_docs.Find(d => d.RuntimeSerialNumber == serialNumber); }
 		public static event EventHandler<DocumentEventArgs> DocumentPropertiesChanged;
-		public static event EventHandler<DocumentOpenEventArgs> EndOpenDocument;
+		// No document is ever opened here, so this is never raised.
+		public static event EventHandler<DocumentOpenEventArgs> EndOpenDocument { add { } remove { } }
 		internal static void RaiseDocumentPropertiesChanged(RhinoDoc doc) { DocumentPropertiesChanged?.Invoke(null, new DocumentEventArgs(doc)); }
-		internal static void RaiseEndOpenDocument(RhinoDoc doc, string fileName) { EndOpenDocument?.Invoke(null, new DocumentOpenEventArgs(doc, fileName, false, false)); }
 
 		public uint RuntimeSerialNumber { get; }
 		public string Name { get; set; } = "";
