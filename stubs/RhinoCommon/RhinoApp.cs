@@ -13,12 +13,7 @@ namespace Rhino
 	public static class RhinoApp
 	{
 		public static void Write(string message) { Console.Out.Write(message); }
-		public static void Write(string format, object arg0) { Console.Out.Write(format, arg0); }
-		public static void WriteLine() { Console.Out.WriteLine(); }
 		public static void WriteLine(string message) { Console.Out.WriteLine(message); }
-		public static void WriteLine(string format, object arg0) { Console.Out.WriteLine(format, arg0); }
-		public static void WriteLine(string format, object arg0, object arg1) { Console.Out.WriteLine(format, arg0, arg1); }
-		public static void WriteLine(string format, params object[] args) { Console.Out.WriteLine(format, args); }
 		public static Version Version => new Version(7, 0);
 		public static int ExeVersion => 7;
 		public static int ExeServiceRelease => 0;
@@ -72,9 +67,6 @@ namespace Rhino
 	}
 	public class DocumentOpenEventArgs : DocumentEventArgs
 	{
-		internal DocumentOpenEventArgs(RhinoDoc doc, string fileName, bool merge, bool reference) : base(doc) { FileName = fileName; Merge = merge; Reference = reference; }
-		public string FileName { get; }
-		public bool Merge { get; }
-		public bool Reference { get; }
+		DocumentOpenEventArgs() : base(null) { }
 	}
 }
