@@ -334,7 +334,7 @@ namespace ZenviNia.Ifc
                 }
                 else if (rev != null)
                 {
-                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.mTransform);
+                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.getTransform());
                     Vector3d normAxis = ln.To - ln.From;
                     if (edges.Count == 4)
                     {
@@ -377,11 +377,11 @@ namespace ZenviNia.Ifc
                         if (arc1.IsValid)
                         {
                             Plane revPlane1 = arc1.Plane; Plane revPlane2 = arc2.Plane;
-                            List<Curve> sweptCrv = rev.SweptCurve.Convert(opts, cache);
+                            List<Curve> sweptCrv = rev.SweptCurve.GetCurves(opts, cache);
                             if (sweptCrv != null && sweptCrv.Count == 1)
                             {
                                 Curve swept = sweptCrv[0];
-                                swept.Transform(rev.mTransform);
+                                swept.Transform(rev.getTransform());
                                 Point3d pt0 = Point3d.Unset, pt1 = Point3d.Unset, pt2 = Point3d.Unset, pt2b = Point3d.Unset;
                                 revPlane1.RemapToPlaneSpace(swept.PointAtStart, out pt0);
                                 revPlane1.RemapToPlaneSpace(swept.PointAtEnd, out pt1);
@@ -523,7 +523,7 @@ namespace ZenviNia.Ifc
                 {
                     Line ln = rev.AxisPosition.AxisLine;
                     Vector3d normAxis = ln.To - ln.From;
-                    Curve crv = rev.SweptCurve.Convert(opts, cache)[0];
+                    Curve crv = rev.SweptCurve.GetCurves(opts, cache)[0];
                     if (crv.IsLinear(tol))
                     {
                         Point3d on1 = ln.ClosestPoint(crv.PointAtStart, false);
@@ -611,7 +611,7 @@ namespace ZenviNia.Ifc
                 IfcSurfaceOfRevolution rev = sf as IfcSurfaceOfRevolution;
                 if (rev != null)
                 {
-                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.mTransform);
+                    Line ln = rev.AxisPosition.AxisLine; ln.Transform(rev.getTransform());
                     Vector3d v = bb1.Center - ln.ClosestPoint(bb1.Center, false);
                     v.Unitize();
                     foreach (Curve cv in innerCurves)
@@ -671,7 +671,7 @@ namespace ZenviNia.Ifc
                     Polyline poly = ifLoop.Polyline(opts.DeviationTolerance);
                     if (poly == null)
                     {
-                        Curve cv = ifLoop.Convert(opts.DeviationTolerance);
+                        Curve cv = ifLoop.GetCurve(opts.DeviationTolerance);
                         if (cv != null)
                             poly = cv.TryPolyline(opts.DeviationTolerance, opts.DeviationTolerance, opts.AngleTolerance);
                     }

@@ -181,7 +181,7 @@ namespace ZenviNia.Ifc
 			// A set with faces resolves through its last face; an empty set keeps its own StepId.
 			IfcFace f = mCfsFaces.LastOrDefault();
 			if (f != null)
-				return f.ResolveStepId();
+				return f.GetStepNumber();
 			return StepId;
 		}
 		protected override bool DisposeWorker(bool children)

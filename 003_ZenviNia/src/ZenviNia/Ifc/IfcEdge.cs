@@ -146,7 +146,7 @@ namespace ZenviNia.Ifc
 			// end vertex.
 			IfcVertex v = EdgeEnd;
 			if(v != null)
-				return v.GetEndStepId();
+				return v.GetStepNumber();
 			return StepId;
 		}
 		internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache meshSettings, ref List<IfcRepresentationItem> cache)

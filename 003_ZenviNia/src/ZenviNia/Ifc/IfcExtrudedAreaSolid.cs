@@ -199,7 +199,7 @@ namespace ZenviNia.Ifc
 			}
 
 			map.Add(prof.StepId);
-			IfcDirection d = IfcDirection.create(m, temp, map); 
+			IfcDirection d = new IfcDirection(m, temp, map); 
 			if (position == null)
 				return new IfcExtrudedAreaSolid(prof, n, d, temp.Length, map);
 			IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(prof, position, d, temp.Length);
@@ -913,7 +913,7 @@ namespace ZenviNia.Ifc
 			return this;
 		}
 		internal IfcExtrudedAreaSolid(IfcProfileDef p, Plane position, double depth, List<int> map)
-		: this(p, position, IfcDirection.create(p.Database, Vector3d.ZAxis, map), depth, map) { }
+		: this(p, position, new IfcDirection(p.Database, Vector3d.ZAxis, map), depth, map) { }
 		internal IfcExtrudedAreaSolid(IfcProfileDef p, Plane position, IfcDirection dir, double depth, List<int> map)
 		: base (p, position, map)
 		{
@@ -1050,7 +1050,7 @@ namespace ZenviNia.Ifc
 			// depth.
 			map.Add(profile.StepId);
 			zAxis.Unitize();
-			IfcDirection direct = IfcDirection.createDirection(m, zAxis, map);
+			IfcDirection direct = new IfcDirection(m, zAxis, map);
 			if (position == null)
 				return new IfcExtrudedAreaSolid(profile, plane, direct, normal.Length, map);
 			IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(profile, position, direct, normal.Length);

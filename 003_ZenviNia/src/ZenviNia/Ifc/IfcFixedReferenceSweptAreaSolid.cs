@@ -57,7 +57,7 @@ namespace ZenviNia.Ifc
 		{
 			base.WriteXml(element, host, elements);
 			// Requires a non-null fixed reference.
-			element.AppendChild(FixedReference.toXmlElement(element.OwnerDocument, IfcDirection.className, this, elements));
+			element.AppendChild(FixedReference.toXmlElement(element.OwnerDocument, "FixedReference", this, elements));
 		}
 		internal override int GetStepNumber() 
 		{ 
@@ -283,7 +283,7 @@ namespace ZenviNia.Ifc
 			catch (System.Exception) { }
 			return null;
 		}
-		internal IfcFixedReferenceSweptAreaSolid(IfcProfileDef profileDef, IfcBoundedCurve dC, Vector3d v, List<int> l) : this(profileDef, dC, IfcDirection.construct(profileDef.Database, v, l), l) { }
+		internal IfcFixedReferenceSweptAreaSolid(IfcProfileDef profileDef, IfcBoundedCurve dC, Vector3d v, List<int> l) : this(profileDef, dC, new IfcDirection(profileDef.Database, v, l), l) { }
 		internal IfcFixedReferenceSweptAreaSolid(IfcProfileDef profileDef, IfcCurve dC, IfcDirection d, List<int> l) : base(profileDef, Plane.WorldXY, dC, l)
 		{
 			FixedReference = d;

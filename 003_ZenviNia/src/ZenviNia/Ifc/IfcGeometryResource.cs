@@ -18,6 +18,8 @@ namespace ZenviNia.Ifc
 	{
 		Plane Plane();
 		Transform Transform();
+		JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
+		bool Dispose(bool children);
 	}
 	/// <summary>
 	/// A LOGICAL value of EXPRESS (.T., .F. or .U.).
@@ -310,6 +312,7 @@ namespace ZenviNia.Ifc
 	public class IfcDirection : IfcGeometricRepresentationItem
 	{
 		internal double mX = 0, mY = 0, mZ = double.NaN;
+		internal HashSet<IfcRepresentationItem> mReferencers = new HashSet<IfcRepresentationItem>();
 		public Vector3d Vector3d { get { return new Vector3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } }
 		public Vector2d Vector2d { get { return new Vector2d(mX, mY); } }
 		public bool Is2D { get { return double.IsNaN(mZ); } }
@@ -2665,6 +2668,7 @@ namespace ZenviNia.Ifc
 		internal IfcAxis2Placement3D mPosition = null;
 		public IfcProfileDef SweptCurve { get { return mSweptCurve; } set { mSweptCurve = value; } }
 		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		internal Transform getTransform() { return mPosition == null ? Transform.Identity : mPosition.Transform(); }
 		protected IfcSweptSurface() : base() { }
 		protected IfcSweptSurface(IfcProfileDef sweptCurve, IfcAxis2Placement3D position) : base(sweptCurve.Database) { mSweptCurve = sweptCurve; mPosition = position; }
 		protected IfcSweptSurface(DatabaseIfc db, IfcSweptSurface s, DuplicateOptions options) : base(db, s, options) { mSweptCurve = db.Factory.Duplicate(s.mSweptCurve, options); if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }

@@ -802,7 +802,7 @@ namespace ZenviNia.Ifc
             if (curve != null)
                 result = curve.GetCurve(opts, globals);
             else if (psas != null)
-                result = psas.GetCurve(Transform.Identity, opts, globals);
+                result = psas.GetCurveWorker(Transform.Identity, opts, globals);
             if (result == null)
                 return null;
             // Each half-space trims only at a single crossing lying at least DeviationTolerance
@@ -811,7 +811,7 @@ namespace ZenviNia.Ifc
             // end.
             foreach (IfcHalfSpaceSolid hss in pBOs.OfType<IfcHalfSpaceSolid>())
             {
-                Plane p2 = hss.GetPlane();
+                Plane p2 = hss.makePlane();
                 CurveIntersections x = Intersection.CurvePlane(result, p2, opts.Tolerance);
                 if (x != null && x.Count == 1)
                 {

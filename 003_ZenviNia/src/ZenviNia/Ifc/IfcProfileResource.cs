@@ -1189,6 +1189,7 @@ namespace ZenviNia.Ifc
 
 		internal IfcDerivedProfileDef() : base() { }
 		internal IfcDerivedProfileDef(DatabaseIfc db, IfcDerivedProfileDef p, DuplicateOptions options) : base(db, p, options) { mParentProfile = db.Factory.Duplicate(p.mParentProfile, options); mOperator = db.Factory.Duplicate(p.mOperator, options); mLabel = p.mLabel; }
+		internal Transform Transform() { return mOperator.Transform(); }
 		public IfcDerivedProfileDef(IfcProfileDef parent, IfcCartesianTransformationOperator2D op, string label) : base(parent.Database, "") { mParentProfile = parent; mOperator = op; mLabel = label; mProfileType = parent.mProfileType; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{

@@ -42,7 +42,7 @@ namespace ZenviNia.Ifc
 			IfcRevolvedAreaSolidTapered o = b as IfcRevolvedAreaSolidTapered;
 			if (o == null)
 				return false;
-			if (!EndSweptArea.IsSimilar(o.EndSweptArea, tol))
+			if (!EndSweptArea.IsEquivalentTo(o.EndSweptArea, tol))
 				return false;
 			return base.IsEquivalentTo(b, tol);
 		}

@@ -81,7 +81,7 @@ namespace ZenviNia.Ifc
     }
     internal override void ReadXml(XmlElement e)
     {
-      base.ReadXmlChildren(e);
+      base.ReadXml(e);
       foreach (XmlNode child in e.ChildNodes)
       {
         if (string.Compare(child.Name, "SbsmBoundary") == 0)
@@ -97,7 +97,7 @@ namespace ZenviNia.Ifc
     }
     internal override void WriteXml(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> steppedEntities)
     {
-      base.AppendXmlChildren(parent, host, steppedEntities);
+      base.WriteXml(parent, host, steppedEntities);
       XmlElement map = parent.OwnerDocument.CreateElement("SbsmBoundary", Database.mXmlNamespace);
       parent.AppendChild(map);
       foreach(IfcShell shell in mSbsmBoundary)

@@ -37,6 +37,19 @@ namespace ZenviNia.Ifc
 		/// The origin for a vertex without geometry.
 		/// </summary>
 		public virtual Point3d Location { get { return Point3d.Origin; } }
+		/// <summary>
+		/// The edges of this vertex are moved onto the other vertex.
+		/// </summary>
+		internal void mergeOntoVertex(IfcVertex other)
+		{
+			foreach (IfcEdge edge in mAttachedEdges.ToList())
+			{
+				if (edge.mEdgeStart == this)
+					edge.EdgeStart = other;
+				if (edge.mEdgeEnd == this)
+					edge.EdgeEnd = other;
+			}
+		}
 	}
 	[Serializable]
 	public class IfcVertexPoint : IfcVertex, IfcPointOrVertexPoint
@@ -181,6 +194,15 @@ namespace ZenviNia.Ifc
 		internal IfcEdgeCurve(DatabaseIfc db, IfcEdgeCurve e, DuplicateOptions options) : base(db, e, options) { mEdgeGeometry = db.Factory.Duplicate(e.mEdgeGeometry, options); mSameSense = e.mSameSense; }
 		public IfcEdgeCurve(IfcVertex start, IfcVertex end, IfcCurve edgeGeometry, bool sameSense) : base(start, end) { mEdgeGeometry = edgeGeometry; mSameSense = sameSense; }
 		/// <summary>
+		/// The circle of an edge geometry that is a circle or a trimmed circle; Circle.Unset otherwise.
+		/// </summary>
+		internal Circle tryCircle(double tol)
+		{
+			IfcTrimmedCurve tc = mEdgeGeometry as IfcTrimmedCurve;
+			IfcCircle circle = (tc == null ? mEdgeGeometry : tc.BasisCurve) as IfcCircle;
+			return circle == null ? Circle.Unset : circle.Circle;
+		}
+		/// <summary>
 		/// The arc between the given ends when the edge geometry is a circle or a trimmed circle.
 		/// </summary>
 		internal bool tryArc(Point3d start, Point3d end, out Arc arc, double tol)
@@ -271,6 +293,13 @@ namespace ZenviNia.Ifc
 		/// The points of the loop in order.
 		/// </summary>
 		internal abstract List<Point3d> Points();
+		internal Polyline Polyline(double tol)
+		{
+			List<Point3d> points = Points();
+			if (points.Count > 0 && points[0].DistanceTo(points[points.Count - 1]) > tol)
+				points.Add(points[0]);
+			return new Polyline(points);
+		}
 		internal virtual Curve GetCurve(double tol)
 		{
 			List<Point3d> points = Points();
