@@ -26,7 +26,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            doBranch(FirstOperand, "First",  node);
+            addNode(FirstOperand, "First", node);
             addNode(SecondOperand, "Second", node);
         }
         /// <summary>

@@ -89,7 +89,7 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			createArray(obj, "CfsFaces", CfsFaces, this, options);
+			GeometryStep.SetJson(obj, "CfsFaces", CfsFaces.Cast<IBaseClassIfc>(), this, options);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

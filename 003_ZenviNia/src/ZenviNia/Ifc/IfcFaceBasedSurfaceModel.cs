@@ -86,7 +86,7 @@ namespace ZenviNia.Ifc
         protected override void setJSON(Newtonsoft.Json.Linq.JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            createArray(obj, "FbsmFaces", FbsmFaces, this, options);
+            GeometryStep.SetJson(obj, "FbsmFaces", FbsmFaces.Cast<IBaseClassIfc>(), this, options);
         }
         #endregion
         #region StepFile

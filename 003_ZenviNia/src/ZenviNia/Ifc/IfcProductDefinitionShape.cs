@@ -78,7 +78,7 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            createArray(obj, StringTable.DecodeString(42419), HasShapeAspects, this, options);
+            GeometryStep.SetJson(obj, StringTable.DecodeString(42419), HasShapeAspects.Cast<IBaseClassIfc>(), this, options);
         }
         #endregion
         #region STEP

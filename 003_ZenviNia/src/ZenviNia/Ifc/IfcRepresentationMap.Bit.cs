@@ -99,7 +99,7 @@ namespace ZenviNia.Ifc
             base.setJSON(obj, host, options);
             obj["MapOrigin"] = this.MappingOrigin.getJson(this, options);
             obj["MappedRepresentation"] = this.MappedRepresentation.getJson(this, options);
-            createArray(obj, "HasShapeAspects", HasShapeAspects, this, options);
+            GeometryStep.SetJson(obj, "HasShapeAspects", HasShapeAspects.Cast<IBaseClassIfc>(), this, options);
         }
         internal override void parseJObject(JObject obj)
         {
