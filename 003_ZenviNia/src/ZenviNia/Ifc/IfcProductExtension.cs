@@ -267,6 +267,15 @@ namespace ZenviNia.Ifc
 			public SyncObjectLayer(DatabaseIfc db, Rhino.RhinoDoc doc) : base(Transform.Identity, db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem), new ObjectAttributes()) { }
 		}
 		/// <summary>
+		/// The scale (nonCat) from a database's length unit to a document's, for baking
+		/// representation items on their own.
+		/// </summary>
+		public class ColourAssignmentState
+		{
+			public double nonCat = 1;
+			public ColourAssignmentState(DatabaseIfc db, Rhino.RhinoDoc doc) { nonCat = db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem); }
+		}
+		/// <summary>
 		/// Bakes the product in the document, on the layer: its shape placed by its placement,
 		/// named after it, then the products aggregated below it. count is raised for each product
 		/// baked with a shape.
@@ -511,7 +520,7 @@ namespace ZenviNia.Ifc
 	{
 		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
 		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
-		internal double mElevationWithFlooring = double.NaN;
+		public double mElevationWithFlooring = double.NaN;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
 
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
