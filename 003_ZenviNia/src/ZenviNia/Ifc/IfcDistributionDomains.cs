@@ -41,7 +41,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctSegment : IfcFlowSegment
 	{
-		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		internal IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
 		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctSegment() : base() { }
@@ -76,7 +76,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctSegmentType : IfcFlowSegmentType
 	{
-		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		internal IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
 		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctSegmentType() : base() { }
@@ -99,7 +99,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeSegment : IfcFlowSegment
 	{
-		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		internal IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
 		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeSegment() : base() { }
@@ -151,7 +151,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeSegmentType : IfcFlowSegmentType
 	{
-		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		internal IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
 		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeSegmentType() : base() { }
@@ -174,7 +174,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableSegment : IfcFlowSegment
 	{
-		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
 		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableSegment() : base() { }
@@ -202,7 +202,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableSegmentType : IfcFlowSegmentType
 	{
-		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
 		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableSegmentType() : base() { }
@@ -233,7 +233,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableCarrierSegment : IfcFlowSegment
 	{
-		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
 		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableCarrierSegment() : base() { }
@@ -261,7 +261,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableCarrierSegmentType : IfcFlowSegmentType
 	{
-		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
 		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableCarrierSegmentType() : base() { }
@@ -284,7 +284,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctFitting : IfcFlowFitting
 	{
-		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		internal IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
 		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctFitting() : base() { }
@@ -312,7 +312,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctFittingType : IfcFlowFittingType
 	{
-		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		internal IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
 		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctFittingType() : base() { }
@@ -335,7 +335,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeFitting : IfcFlowFitting
 	{
-		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		internal IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
 		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeFitting() : base() { }
@@ -363,7 +363,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeFittingType : IfcFlowFittingType
 	{
-		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		internal IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
 		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeFittingType() : base() { }
@@ -386,7 +386,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAirTerminal : IfcFlowTerminal
 	{
-		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		internal IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
 		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAirTerminal() : base() { }
@@ -414,7 +414,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAirTerminalType : IfcFlowTerminalType
 	{
-		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		internal IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
 		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAirTerminalType() : base() { }
@@ -437,7 +437,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElectricAppliance : IfcFlowTerminal
 	{
-		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		internal IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
 		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElectricAppliance() : base() { }
@@ -465,7 +465,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElectricApplianceType : IfcFlowTerminalType
 	{
-		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		internal IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
 		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElectricApplianceType() : base() { }
@@ -488,7 +488,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFireSuppressionTerminal : IfcFlowTerminal
 	{
-		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		internal IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
 		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFireSuppressionTerminal() : base() { }
@@ -516,7 +516,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFireSuppressionTerminalType : IfcFlowTerminalType
 	{
-		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		internal IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
 		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFireSuppressionTerminalType() : base() { }
@@ -539,7 +539,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLamp : IfcFlowTerminal
 	{
-		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		internal IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
 		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLamp() : base() { }
@@ -567,7 +567,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLampType : IfcFlowTerminalType
 	{
-		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		internal IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
 		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLampType() : base() { }
@@ -590,7 +590,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLightFixture : IfcFlowTerminal
 	{
-		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		internal IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
 		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLightFixture() : base() { }
@@ -618,7 +618,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLightFixtureType : IfcFlowTerminalType
 	{
-		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		internal IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
 		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLightFixtureType() : base() { }
@@ -641,7 +641,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOutlet : IfcFlowTerminal
 	{
-		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		internal IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
 		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcOutlet() : base() { }
@@ -669,7 +669,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOutletType : IfcFlowTerminalType
 	{
-		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		internal IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
 		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcOutletType() : base() { }
@@ -692,7 +692,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSanitaryTerminal : IfcFlowTerminal
 	{
-		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		internal IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
 		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSanitaryTerminal() : base() { }
@@ -720,7 +720,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSanitaryTerminalType : IfcFlowTerminalType
 	{
-		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		internal IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
 		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSanitaryTerminalType() : base() { }
@@ -743,7 +743,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStackTerminal : IfcFlowTerminal
 	{
-		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		internal IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
 		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStackTerminal() : base() { }
@@ -771,7 +771,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStackTerminalType : IfcFlowTerminalType
 	{
-		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		internal IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
 		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStackTerminalType() : base() { }
@@ -794,7 +794,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWasteTerminal : IfcFlowTerminal
 	{
-		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		internal IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
 		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWasteTerminal() : base() { }
@@ -822,7 +822,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWasteTerminalType : IfcFlowTerminalType
 	{
-		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		internal IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
 		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWasteTerminalType() : base() { }
@@ -845,7 +845,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceHeater : IfcFlowTerminal
 	{
-		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		internal IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
 		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpaceHeater() : base() { }
@@ -873,7 +873,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceHeaterType : IfcFlowTerminalType
 	{
-		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		internal IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
 		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpaceHeaterType() : base() { }
@@ -900,7 +900,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSwitchingDevice : IfcFlowController
 	{
-		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		internal IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
 		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSwitchingDevice() : base() { }
@@ -928,7 +928,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSwitchingDeviceType : IfcFlowControllerType
 	{
-		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		internal IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
 		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSwitchingDeviceType() : base() { }
@@ -951,7 +951,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPump : IfcFlowMovingDevice
 	{
-		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		internal IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
 		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPump() : base() { }
@@ -979,7 +979,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPumpType : IfcFlowMovingDeviceType
 	{
-		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		internal IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
 		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPumpType() : base() { }
@@ -1002,7 +1002,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBurner : IfcEnergyConversionDevice
 	{
-		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		internal IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
 		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBurner() : base() { }
@@ -1030,7 +1030,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBurnerType : IfcEnergyConversionDeviceType
 	{
-		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		internal IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
 		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBurnerType() : base() { }
@@ -1057,7 +1057,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcActuator : IfcDistributionControlElement
 	{
-		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		internal IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
 		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcActuator() : base() { }
@@ -1085,7 +1085,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcActuatorType : IfcDistributionControlElementType
 	{
-		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		internal IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
 		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcActuatorType() : base() { }
@@ -1108,7 +1108,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAlarm : IfcDistributionControlElement
 	{
-		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		internal IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
 		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAlarm() : base() { }
@@ -1136,7 +1136,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAlarmType : IfcDistributionControlElementType
 	{
-		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		internal IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
 		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAlarmType() : base() { }
@@ -1159,7 +1159,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcController : IfcDistributionControlElement
 	{
-		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		internal IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
 		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcController() : base() { }
@@ -1187,7 +1187,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcControllerType : IfcDistributionControlElementType
 	{
-		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		internal IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
 		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcControllerType() : base() { }
@@ -1210,7 +1210,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSensor : IfcDistributionControlElement
 	{
-		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		internal IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
 		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSensor() : base() { }
@@ -1238,7 +1238,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSensorType : IfcDistributionControlElementType
 	{
-		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		internal IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
 		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSensorType() : base() { }
@@ -1261,7 +1261,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFlowInstrument : IfcDistributionControlElement
 	{
-		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		internal IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
 		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFlowInstrument() : base() { }
@@ -1289,7 +1289,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFlowInstrumentType : IfcDistributionControlElementType
 	{
-		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		internal IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
 		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFlowInstrumentType() : base() { }
@@ -1312,7 +1312,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcGasTerminalType : IfcFlowTerminalType
 	{
-		private IfcGasTerminalTypeEnum mPredefinedType = IfcGasTerminalTypeEnum.NOTDEFINED;
+		internal IfcGasTerminalTypeEnum mPredefinedType = IfcGasTerminalTypeEnum.NOTDEFINED;
 		public IfcGasTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcGasTerminalType() : base() { }

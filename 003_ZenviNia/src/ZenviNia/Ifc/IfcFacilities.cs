@@ -22,7 +22,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcBridge : IfcFacility
 	{
-		private IfcBridgeTypeEnum mPredefinedType = IfcBridgeTypeEnum.NOTDEFINED;
+		internal IfcBridgeTypeEnum mPredefinedType = IfcBridgeTypeEnum.NOTDEFINED;
 		public IfcBridgeTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBridge() : base() { }
@@ -50,7 +50,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRoad : IfcFacility
 	{
-		private IfcRoadTypeEnum mPredefinedType = IfcRoadTypeEnum.NOTDEFINED;
+		internal IfcRoadTypeEnum mPredefinedType = IfcRoadTypeEnum.NOTDEFINED;
 		public IfcRoadTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoad() : base() { }
@@ -78,7 +78,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRailway : IfcFacility
 	{
-		private IfcRailwayTypeEnum mPredefinedType = IfcRailwayTypeEnum.NOTDEFINED;
+		internal IfcRailwayTypeEnum mPredefinedType = IfcRailwayTypeEnum.NOTDEFINED;
 		public IfcRailwayTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailway() : base() { }
@@ -106,7 +106,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcMarineFacility : IfcFacility
 	{
-		private IfcMarineFacilityTypeEnum mPredefinedType = IfcMarineFacilityTypeEnum.NOTDEFINED;
+		internal IfcMarineFacilityTypeEnum mPredefinedType = IfcMarineFacilityTypeEnum.NOTDEFINED;
 		public IfcMarineFacilityTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMarineFacility() : base() { }
@@ -134,7 +134,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X4_DRAFT)]
 	public partial class IfcTunnel : IfcFacility
 	{
-		private IfcTunnelTypeEnum mPredefinedType = IfcTunnelTypeEnum.NOTDEFINED;
+		internal IfcTunnelTypeEnum mPredefinedType = IfcTunnelTypeEnum.NOTDEFINED;
 		public IfcTunnelTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcTunnel() : base() { }
@@ -156,10 +156,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcTunnelTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcBridgePart : IfcFacilityPart
 	{
-		private IfcBridgePartTypeEnum mPredefinedType = IfcBridgePartTypeEnum.NOTDEFINED;
+		internal IfcBridgePartTypeEnum mPredefinedType = IfcBridgePartTypeEnum.NOTDEFINED;
 		public IfcBridgePartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBridgePart() : base() { }
@@ -180,10 +183,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBridgePartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRoadPart : IfcFacilityPart
 	{
-		private IfcRoadPartTypeEnum mPredefinedType = IfcRoadPartTypeEnum.NOTDEFINED;
+		internal IfcRoadPartTypeEnum mPredefinedType = IfcRoadPartTypeEnum.NOTDEFINED;
 		public IfcRoadPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoadPart() : base() { }
@@ -204,10 +210,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRoadPartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRailwayPart : IfcFacilityPart
 	{
-		private IfcRailwayPartTypeEnum mPredefinedType = IfcRailwayPartTypeEnum.NOTDEFINED;
+		internal IfcRailwayPartTypeEnum mPredefinedType = IfcRailwayPartTypeEnum.NOTDEFINED;
 		public IfcRailwayPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailwayPart() : base() { }
@@ -228,10 +237,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRailwayPartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcMarinePart : IfcFacilityPart
 	{
-		private IfcMarinePartTypeEnum mPredefinedType = IfcMarinePartTypeEnum.NOTDEFINED;
+		internal IfcMarinePartTypeEnum mPredefinedType = IfcMarinePartTypeEnum.NOTDEFINED;
 		public IfcMarinePartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMarinePart() : base() { }
@@ -252,10 +264,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcMarinePartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcFacilityPartCommon : IfcFacilityPart
 	{
-		private IfcFacilityPartCommonTypeEnum mPredefinedType = IfcFacilityPartCommonTypeEnum.NOTDEFINED;
+		internal IfcFacilityPartCommonTypeEnum mPredefinedType = IfcFacilityPartCommonTypeEnum.NOTDEFINED;
 		public IfcFacilityPartCommonTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFacilityPartCommon() : base() { }

@@ -295,7 +295,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcObject : IfcObjectDefinition
 	{
-		private string mObjectType = "";
+		internal string mObjectType = "";
 		internal IfcRelDefinesByType mIsTypedBy = null;
 		internal SET<IfcRelDefinesByProperties> mIsDefinedBy = new SET<IfcRelDefinesByProperties>();
 
@@ -400,10 +400,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcContext : IfcObject
 	{
-		private string mLongName = "";
-		private string mPhase = "";
+		internal string mLongName = "";
+		internal string mPhase = "";
 		internal SET<IfcRepresentationContext> mRepresentationContexts = new SET<IfcRepresentationContext>();
-		private IfcUnitAssignment mUnitsInContext = null;
+		internal IfcUnitAssignment mUnitsInContext = null;
 		internal SET<IfcRelDeclares> mDeclares = new SET<IfcRelDeclares>();
 
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
@@ -545,7 +545,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcTypeObject : IfcObjectDefinition
 	{
-		private string mApplicableOccurrence = "";
+		internal string mApplicableOccurrence = "";
 		internal SET<IfcPropertySetDefinition> mHasPropertySets = new SET<IfcPropertySetDefinition>();
 		internal IfcRelDefinesByType mTypes = null;
 
@@ -585,7 +585,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
 	{
 		internal LIST<IfcRepresentationMap> mRepresentationMaps = new LIST<IfcRepresentationMap>();
-		private string mTag = "";
+		internal string mTag = "";
 		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
 
 		public LIST<IfcRepresentationMap> RepresentationMaps { get { return mRepresentationMaps; } }
@@ -619,7 +619,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcTypeProcess : IfcTypeObject, IfcProcessSelect
 	{
-		private string mIdentification = "", mLongDescription = "", mProcessType = "";
+		internal string mIdentification = "", mLongDescription = "", mProcessType = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
 		public string ProcessType { get { return mProcessType; } set { mProcessType = value ?? ""; } }
@@ -644,7 +644,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcTypeResource : IfcTypeObject, IfcResourceSelect
 	{
-		private string mIdentification = "", mLongDescription = "", mResourceType = "";
+		internal string mIdentification = "", mLongDescription = "", mResourceType = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
 		public string ResourceType { get { return mResourceType; } set { mResourceType = value ?? ""; } }
@@ -716,7 +716,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAggregates : IfcRelDecomposes
 	{
-		private IfcObjectDefinition mRelatingObject = null;
+		internal IfcObjectDefinition mRelatingObject = null;
 		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
 
 		public IfcObjectDefinition RelatingObject
@@ -787,7 +787,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelNests : IfcRelDecomposes
 	{
-		private IfcObjectDefinition mRelatingObject = null;
+		internal IfcObjectDefinition mRelatingObject = null;
 		internal LIST<IfcObjectDefinition> mRelatedObjects = new LIST<IfcObjectDefinition>();
 
 		public IfcObjectDefinition RelatingObject
@@ -857,8 +857,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelVoidsElement : IfcRelDecomposes
 	{
-		private IfcElement mRelatingBuildingElement = null;
-		private IfcFeatureElementSubtraction mRelatedOpeningElement = null;
+		internal IfcElement mRelatingBuildingElement = null;
+		internal IfcFeatureElementSubtraction mRelatedOpeningElement = null;
 
 		public IfcElement RelatingBuildingElement
 		{
@@ -899,8 +899,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelProjectsElement : IfcRelDecomposes
 	{
-		private IfcElement mRelatingElement = null;
-		private IfcFeatureElementAddition mRelatedFeatureElement = null;
+		internal IfcElement mRelatingElement = null;
+		internal IfcFeatureElementAddition mRelatedFeatureElement = null;
 
 		public IfcElement RelatingElement
 		{
@@ -941,7 +941,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcRelDeclares : IfcRelationship
 	{
-		private IfcContext mRelatingContext = null;
+		internal IfcContext mRelatingContext = null;
 		internal SET<IfcDefinitionSelect> mRelatedDefinitions = new SET<IfcDefinitionSelect>();
 
 		public IfcContext RelatingContext
@@ -1098,7 +1098,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelDefinesByType : IfcRelDefines
 	{
 		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
-		private IfcTypeObject mRelatingType = null;
+		internal IfcTypeObject mRelatingType = null;
 
 		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
 		public IfcTypeObject RelatingType
@@ -1157,7 +1157,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelDefinesByTemplate : IfcRelDefines
 	{
 		internal SET<IfcPropertySetDefinition> mRelatedPropertySets = new SET<IfcPropertySetDefinition>();
-		private IfcPropertySetTemplate mRelatingTemplate = null;
+		internal IfcPropertySetTemplate mRelatingTemplate = null;
 
 		public SET<IfcPropertySetDefinition> RelatedPropertySets { get { return mRelatedPropertySets; } }
 		public IfcPropertySetTemplate RelatingTemplate { get { return mRelatingTemplate; } set { mRelatingTemplate = value; } }
@@ -1240,7 +1240,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToGroup : IfcRelAssigns
 	{
-		private IfcGroup mRelatingGroup = null;
+		internal IfcGroup mRelatingGroup = null;
 		public IfcGroup RelatingGroup
 		{
 			get { return mRelatingGroup; }
@@ -1269,7 +1269,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToProduct : IfcRelAssigns
 	{
-		private IfcProductSelect mRelatingProduct = null;
+		internal IfcProductSelect mRelatingProduct = null;
 		public IfcProductSelect RelatingProduct
 		{
 			get { return mRelatingProduct; }
@@ -1304,8 +1304,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToProcess : IfcRelAssigns
 	{
-		private IfcProcessSelect mRelatingProcess = null;
-		private IfcMeasureWithUnit mQuantityInProcess = null;
+		internal IfcProcessSelect mRelatingProcess = null;
+		internal IfcMeasureWithUnit mQuantityInProcess = null;
 		public IfcProcessSelect RelatingProcess
 		{
 			get { return mRelatingProcess; }
@@ -1340,7 +1340,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToControl : IfcRelAssigns
 	{
-		private IfcControl mRelatingControl = null;
+		internal IfcControl mRelatingControl = null;
 		public IfcControl RelatingControl
 		{
 			get { return mRelatingControl; }
@@ -1372,7 +1372,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsTasks : IfcRelAssignsToControl
 	{
-		private IfcScheduleTimeControl mTimeForTask = null;
+		internal IfcScheduleTimeControl mTimeForTask = null;
 		public IfcScheduleTimeControl TimeForTask { get { return mTimeForTask; } set { mTimeForTask = value; } }
 
 		internal IfcRelAssignsTasks() : base() { }
@@ -1453,7 +1453,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesMaterial : IfcRelAssociates
 	{
-		private IfcMaterialSelect mRelatingMaterial = null;
+		internal IfcMaterialSelect mRelatingMaterial = null;
 		public IfcMaterialSelect RelatingMaterial
 		{
 			get { return mRelatingMaterial; }
@@ -1487,7 +1487,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesClassification : IfcRelAssociates
 	{
-		private IfcClassificationSelect mRelatingClassification = null;
+		internal IfcClassificationSelect mRelatingClassification = null;
 		public IfcClassificationSelect RelatingClassification
 		{
 			get { return mRelatingClassification; }
@@ -1523,7 +1523,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesDocument : IfcRelAssociates
 	{
-		private IfcDocumentSelect mRelatingDocument = null;
+		internal IfcDocumentSelect mRelatingDocument = null;
 		public IfcDocumentSelect RelatingDocument
 		{
 			get { return mRelatingDocument; }
@@ -1556,7 +1556,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesLibrary : IfcRelAssociates
 	{
-		private IfcLibrarySelect mRelatingLibrary = null;
+		internal IfcLibrarySelect mRelatingLibrary = null;
 		public IfcLibrarySelect RelatingLibrary { get { return mRelatingLibrary; } set { mRelatingLibrary = value; } }
 
 		internal IfcRelAssociatesLibrary() : base() { }
@@ -1592,10 +1592,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelSequence : IfcRelConnects
 	{
-		private IfcProcess mRelatingProcess = null, mRelatedProcess = null;
-		private IfcLagTime mTimeLag = null;
+		internal IfcProcess mRelatingProcess = null, mRelatedProcess = null;
+		internal IfcLagTime mTimeLag = null;
 		public IfcSequenceEnum mSequenceType = IfcSequenceEnum.NOTDEFINED;
-		private string mUserDefinedSequenceType = "";
+		internal string mUserDefinedSequenceType = "";
 
 		public IfcProcess RelatingProcess
 		{
@@ -1667,7 +1667,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcCoordinateReferenceSystem : BaseClassIfc, IfcCoordinateReferenceSystemSelect
 	{
-		private string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
+		internal string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
 		internal IfcCoordinateOperation mHasCoordinateOperation = null;
 
 		public string Name { get { return mName; } set { mName = value ?? ""; } }
@@ -1707,8 +1707,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcProjectedCRS : IfcCoordinateReferenceSystem
 	{
-		private string mMapProjection = "", mMapZone = "";
-		private IfcNamedUnit mMapUnit = null;
+		internal string mMapProjection = "", mMapZone = "";
+		internal IfcNamedUnit mMapUnit = null;
 
 		public string MapProjection { get { return mMapProjection; } set { mMapProjection = value ?? ""; } }
 		public string MapZone { get { return mMapZone; } set { mMapZone = value ?? ""; } }
@@ -1747,8 +1747,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcCoordinateOperation : BaseClassIfc
 	{
-		private IfcCoordinateReferenceSystemSelect mSourceCRS = null;
-		private IfcCoordinateReferenceSystem mTargetCRS = null;
+		internal IfcCoordinateReferenceSystemSelect mSourceCRS = null;
+		internal IfcCoordinateReferenceSystem mTargetCRS = null;
 
 		public IfcCoordinateReferenceSystemSelect SourceCRS
 		{
@@ -1848,7 +1848,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRigidOperation : IfcCoordinateOperation
 	{
-		private IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
+		internal IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
 		internal double mHeight = double.NaN;
 
 		public IfcMeasureValue FirstCoordinate { get { return mFirstCoordinate; } set { mFirstCoordinate = value; } }

@@ -37,12 +37,12 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcProduct : IfcObject, IfcProductSelect, IfcSpatialReferenceSelect
 	{
-		private IfcObjectPlacement mObjectPlacement = null;
-		private IfcProductDefinitionShape mRepresentation = null;
+		internal IfcObjectPlacement mObjectPlacement = null;
+		internal IfcProductDefinitionShape mRepresentation = null;
 		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
 		internal SET<IfcRelPositions> mPositionedRelativeTo = new SET<IfcRelPositions>();
 		internal SET<IfcRelReferencedInSpatialStructure> mReferencedInStructures = new SET<IfcRelReferencedInSpatialStructure>();
-		private IfcRelContainedInSpatialStructure mContainedInStructure = null;
+		internal IfcRelContainedInSpatialStructure mContainedInStructure = null;
 
 		public IfcObjectPlacement ObjectPlacement
 		{
@@ -364,7 +364,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcSpatialStructureElement : IfcSpatialElement
 	{
-		private IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
+		internal IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
 		public IfcElementCompositionEnum CompositionType { get { return mCompositionType; } set { mCompositionType = value; } }
 
 		protected IfcSpatialStructureElement() : base() { }
@@ -393,8 +393,8 @@ namespace ZenviNia.Ifc
 	{
 		internal List<int> mRefLatitude = null, mRefLongitude = null;
 		internal double mRefElevation = double.NaN;
-		private string mLandTitleNumber = "";
-		private IfcPostalAddress mSiteAddress = null;
+		internal string mLandTitleNumber = "";
+		internal IfcPostalAddress mSiteAddress = null;
 
 		/// <summary>
 		/// Degrees, minutes, seconds, millionths of seconds (IfcCompoundPlaneAngleMeasure).
@@ -443,7 +443,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcBuilding : IfcFacility
 	{
 		internal double mElevationOfRefHeight = double.NaN, mElevationOfTerrain = double.NaN;
-		private IfcPostalAddress mBuildingAddress = null;
+		internal IfcPostalAddress mBuildingAddress = null;
 
 		public double ElevationOfRefHeight { get { return mElevationOfRefHeight; } set { mElevationOfRefHeight = value; } }
 		public double ElevationOfTerrain { get { return mElevationOfTerrain; } set { mElevationOfTerrain = value; } }
@@ -518,8 +518,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpace : IfcSpatialStructureElement, IfcSpaceBoundarySelect
 	{
-		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
-		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
+		internal IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		internal IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
 		public double mElevationWithFlooring = double.NaN;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
 
@@ -555,7 +555,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcSpatialZone : IfcSpatialElement
 	{
-		private IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
+		internal IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
 		public IfcSpatialZoneTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpatialZone() : base() { }
@@ -584,7 +584,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcExternalSpatialElement : IfcSpatialElement, IfcSpaceBoundarySelect
 	{
-		private IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
+		internal IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
 		public IfcExternalSpatialElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
@@ -634,7 +634,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public abstract partial class IfcFacilityPart : IfcSpatialStructureElement
 	{
-		private IfcFacilityUsageEnum mUsageType = IfcFacilityUsageEnum.NOTDEFINED;
+		internal IfcFacilityUsageEnum mUsageType = IfcFacilityUsageEnum.NOTDEFINED;
 		public IfcFacilityUsageEnum UsageType { get { return mUsageType; } set { mUsageType = value; } }
 
 		protected IfcFacilityPart() : base() { }
@@ -660,7 +660,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcSpatialElementType : IfcTypeProduct
 	{
-		private string mElementType = "";
+		internal string mElementType = "";
 		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
 
 		protected IfcSpatialElementType() : base() { }
@@ -688,8 +688,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceType : IfcSpatialStructureElementType
 	{
-		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
-		private string mLongName = "";
+		internal IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
@@ -720,7 +720,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcElement : IfcProduct, IfcInterferenceSelect
 	{
-		private string mTag = "";
+		internal string mTag = "";
 		internal SET<IfcRelFillsElement> mFillsVoids = new SET<IfcRelFillsElement>();
 		internal SET<IfcRelConnectsElements> mConnectedTo = new SET<IfcRelConnectsElements>();
 		internal SET<IfcRelInterferesElements> mIsInterferedByElements = new SET<IfcRelInterferesElements>();
@@ -969,7 +969,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcElementType : IfcTypeProduct
 	{
-		private string mElementType = "";
+		internal string mElementType = "";
 		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
 
 		protected IfcElementType() : base() { }
@@ -1044,7 +1044,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOpeningElement : IfcFeatureElementSubtraction
 	{
-		private IfcOpeningElementTypeEnum mPredefinedType = IfcOpeningElementTypeEnum.NOTDEFINED;
+		internal IfcOpeningElementTypeEnum mPredefinedType = IfcOpeningElementTypeEnum.NOTDEFINED;
 		internal SET<IfcRelFillsElement> mHasFillings = new SET<IfcRelFillsElement>();
 		public IfcOpeningElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public SET<IfcRelFillsElement> HasFillings { get { return mHasFillings; } }
@@ -1080,7 +1080,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcProjectionElement : IfcFeatureElementAddition
 	{
-		private IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
+		internal IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
 		public IfcProjectionElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcProjectionElement() : base() { }
@@ -1105,7 +1105,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcVoidingFeature : IfcFeatureElementSubtraction
 	{
-		private IfcVoidingFeatureTypeEnum mPredefinedType = IfcVoidingFeatureTypeEnum.NOTDEFINED;
+		internal IfcVoidingFeatureTypeEnum mPredefinedType = IfcVoidingFeatureTypeEnum.NOTDEFINED;
 		public IfcVoidingFeatureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcVoidingFeature() : base() { }
@@ -1185,8 +1185,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcBuiltSystem : IfcSystem
 	{
-		private IfcBuiltSystemTypeEnum mPredefinedType = IfcBuiltSystemTypeEnum.NOTDEFINED;
-		private string mLongName = "";
+		internal IfcBuiltSystemTypeEnum mPredefinedType = IfcBuiltSystemTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
 		public IfcBuiltSystemTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
@@ -1230,8 +1230,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcDistributionSystem : IfcSystem
 	{
-		private string mLongName = "";
-		private IfcDistributionSystemEnum mPredefinedType = IfcDistributionSystemEnum.NOTDEFINED;
+		internal string mLongName = "";
+		internal IfcDistributionSystemEnum mPredefinedType = IfcDistributionSystemEnum.NOTDEFINED;
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 		public IfcDistributionSystemEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
@@ -1270,7 +1270,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcZone : IfcSystem
 	{
-		private string mLongName = "";
+		internal string mLongName = "";
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
 		internal IfcZone() : base() { }
@@ -1326,9 +1326,9 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDistributionPort : IfcPort
 	{
-		private IfcFlowDirectionEnum mFlowDirection = IfcFlowDirectionEnum.NOTDEFINED;
-		private IfcDistributionPortTypeEnum mPredefinedType = IfcDistributionPortTypeEnum.NOTDEFINED;
-		private IfcDistributionSystemEnum mSystemType = IfcDistributionSystemEnum.NOTDEFINED;
+		internal IfcFlowDirectionEnum mFlowDirection = IfcFlowDirectionEnum.NOTDEFINED;
+		internal IfcDistributionPortTypeEnum mPredefinedType = IfcDistributionPortTypeEnum.NOTDEFINED;
+		internal IfcDistributionSystemEnum mSystemType = IfcDistributionSystemEnum.NOTDEFINED;
 		public IfcFlowDirectionEnum FlowDirection { get { return mFlowDirection; } set { mFlowDirection = value; } }
 		public IfcDistributionPortTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public IfcDistributionSystemEnum SystemType { get { return mSystemType; } set { mSystemType = value; } }
@@ -1404,7 +1404,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelReferencedInSpatialStructure : IfcRelConnects
 	{
 		internal SET<IfcSpatialReferenceSelect> mRelatedElements = new SET<IfcSpatialReferenceSelect>();
-		private IfcSpatialElement mRelatingStructure = null;
+		internal IfcSpatialElement mRelatingStructure = null;
 
 		public SET<IfcSpatialReferenceSelect> RelatedElements { get { return mRelatedElements; } }
 		public IfcSpatialElement RelatingStructure
@@ -1471,7 +1471,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelServicesBuildings : IfcRelConnects
 	{
-		private IfcSystem mRelatingSystem = null;
+		internal IfcSystem mRelatingSystem = null;
 		internal SET<IfcSpatialElement> mRelatedBuildings = new SET<IfcSpatialElement>();
 
 		public IfcSystem RelatingSystem
@@ -1536,8 +1536,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsElements : IfcRelConnects
 	{
-		private IfcConnectionGeometry mConnectionGeometry = null;
-		private IfcElement mRelatingElement = null, mRelatedElement = null;
+		internal IfcConnectionGeometry mConnectionGeometry = null;
+		internal IfcElement mRelatingElement = null, mRelatedElement = null;
 
 		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
 		public IfcElement RelatingElement
@@ -1585,7 +1585,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelConnectsPathElements : IfcRelConnectsElements
 	{
 		internal List<int> mRelatingPriorities = new List<int>(), mRelatedPriorities = new List<int>();
-		private IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
+		internal IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
 		public IfcConnectionTypeEnum RelatedConnectionType { get { return mRelatedConnectionType; } set { mRelatedConnectionType = value; } }
 		public IfcConnectionTypeEnum RelatingConnectionType { get { return mRelatingConnectionType; } set { mRelatingConnectionType = value; } }
 
@@ -1627,7 +1627,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 	{
 		internal SET<IfcElement> mRealizingElements = new SET<IfcElement>();
-		private string mConnectionType = "";
+		internal string mConnectionType = "";
 		public SET<IfcElement> RealizingElements { get { return mRealizingElements; } }
 		public string ConnectionType { get { return mConnectionType; } set { mConnectionType = value ?? ""; } }
 
@@ -1681,8 +1681,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsPorts : IfcRelConnects
 	{
-		private IfcPort mRelatingPort = null, mRelatedPort = null;
-		private IfcElement mRealizingElement = null;
+		internal IfcPort mRelatingPort = null, mRelatedPort = null;
+		internal IfcElement mRealizingElement = null;
 		public IfcPort RelatingPort
 		{
 			get { return mRelatingPort; }
@@ -1730,8 +1730,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsPortToElement : IfcRelConnects
 	{
-		private IfcPort mRelatingPort = null;
-		private IfcElement mRelatedElement = null;
+		internal IfcPort mRelatingPort = null;
+		internal IfcElement mRelatedElement = null;
 		public IfcPort RelatingPort
 		{
 			get { return mRelatingPort; }
@@ -1775,8 +1775,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelFillsElement : IfcRelConnects
 	{
-		private IfcOpeningElement mRelatingOpeningElement = null;
-		private IfcElement mRelatedBuildingElement = null;
+		internal IfcOpeningElement mRelatingOpeningElement = null;
+		internal IfcElement mRelatedBuildingElement = null;
 		public IfcOpeningElement RelatingOpeningElement
 		{
 			get { return mRelatingOpeningElement; }
@@ -1820,11 +1820,11 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelSpaceBoundary : IfcRelConnects
 	{
-		private IfcSpaceBoundarySelect mRelatingSpace = null;
-		private IfcElement mRelatedBuildingElement = null;
-		private IfcConnectionGeometry mConnectionGeometry = null;
-		private IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
-		private IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
+		internal IfcSpaceBoundarySelect mRelatingSpace = null;
+		internal IfcElement mRelatedBuildingElement = null;
+		internal IfcConnectionGeometry mConnectionGeometry = null;
+		internal IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
+		internal IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
 
 		public IfcSpaceBoundarySelect RelatingSpace
 		{
@@ -1943,11 +1943,11 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelInterferesElements : IfcRelConnects
 	{
-		private IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
-		private IfcConnectionGeometry mInterferenceGeometry = null;
-		private IfcSpatialZone mInterferenceSpace = null;
-		private string mInterferenceType = "";
-		private IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
+		internal IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
+		internal IfcConnectionGeometry mInterferenceGeometry = null;
+		internal IfcSpatialZone mInterferenceSpace = null;
+		internal string mInterferenceType = "";
+		internal IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
 
 		public IfcInterferenceSelect RelatingElement
 		{
@@ -2026,7 +2026,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelCoversBldgElements : IfcRelConnects
 	{
-		private IfcElement mRelatingBuildingElement = null;
+		internal IfcElement mRelatingBuildingElement = null;
 		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
 		public IfcElement RelatingBuildingElement
 		{
@@ -2083,7 +2083,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRelPositions : IfcRelConnects
 	{
-		private IfcPositioningElement mRelatingPositioningElement = null;
+		internal IfcPositioningElement mRelatingPositioningElement = null;
 		internal SET<IfcProduct> mRelatedProducts = new SET<IfcProduct>();
 		public IfcPositioningElement RelatingPositioningElement
 		{

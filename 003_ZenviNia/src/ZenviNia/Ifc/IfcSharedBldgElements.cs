@@ -53,7 +53,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBeam : IfcBuiltElement
 	{
-		private IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
+		internal IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
 		public IfcBeamTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBeam() : base() { }
@@ -105,7 +105,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcColumn : IfcBuiltElement
 	{
-		private IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
+		internal IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
 		public IfcColumnTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcColumn() : base() { }
@@ -157,7 +157,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMember : IfcBuiltElement
 	{
-		private IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
+		internal IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
 		public IfcMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMember() : base() { }
@@ -209,7 +209,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPlate : IfcBuiltElement
 	{
-		private IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
+		internal IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
 		public IfcPlateTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPlate() : base() { }
@@ -268,7 +268,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWall : IfcBuiltElement
 	{
-		private IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
+		internal IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
 		public IfcWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWall() : base() { }
@@ -393,7 +393,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSlab : IfcBuiltElement
 	{
-		private IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
+		internal IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
 		public IfcSlabTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSlab() : base() { }
@@ -447,7 +447,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRailing : IfcBuiltElement
 	{
-		private IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
+		internal IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
 		public IfcRailingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailing() : base() { }
@@ -471,7 +471,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCovering : IfcBuiltElement
 	{
-		private IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
+		internal IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
 		public IfcCoveringTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCovering() : base() { }
@@ -514,7 +514,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRamp : IfcBuiltElement
 	{
-		private IfcRampTypeEnum mPredefinedType = IfcRampTypeEnum.NOTDEFINED;
+		internal IfcRampTypeEnum mPredefinedType = IfcRampTypeEnum.NOTDEFINED;
 		public IfcRampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRamp() : base() { }
@@ -538,7 +538,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRampFlight : IfcBuiltElement
 	{
-		private IfcRampFlightTypeEnum mPredefinedType = IfcRampFlightTypeEnum.NOTDEFINED;
+		internal IfcRampFlightTypeEnum mPredefinedType = IfcRampFlightTypeEnum.NOTDEFINED;
 		public IfcRampFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRampFlight() : base() { }
@@ -565,7 +565,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRoof : IfcBuiltElement
 	{
-		private IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
+		internal IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
 		public IfcRoofTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoof() : base() { }
@@ -589,7 +589,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStair : IfcBuiltElement
 	{
-		private IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
+		internal IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
 		public IfcStairTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStair() : base() { }
@@ -613,7 +613,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCurtainWall : IfcBuiltElement
 	{
-		private IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
+		internal IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
 		public IfcCurtainWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCurtainWall() : base() { }
@@ -640,7 +640,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcShadingDevice : IfcBuiltElement
 	{
-		private IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
+		internal IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
 		public IfcShadingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcShadingDevice() : base() { }
@@ -668,7 +668,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStairFlight : IfcBuiltElement
 	{
-		private IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
+		internal IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
 		public IfcStairFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStairFlight() : base() { }
@@ -705,7 +705,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDoor : IfcBuiltElement
 	{
-		private IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
+		internal IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
 		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDoor() : base() { }
@@ -714,8 +714,8 @@ namespace ZenviNia.Ifc
 		public IfcDoor(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		internal double mOverallHeight = double.NaN, mOverallWidth = double.NaN;
-		private IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
-		private string mUserDefinedOperationType = "";
+		internal IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
+		internal string mUserDefinedOperationType = "";
 		public double OverallHeight { get { return mOverallHeight; } set { mOverallHeight = value; } }
 		public double OverallWidth { get { return mOverallWidth; } set { mOverallWidth = value; } }
 		public IfcDoorTypeOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
@@ -772,7 +772,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWindow : IfcBuiltElement
 	{
-		private IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
+		internal IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
 		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWindow() : base() { }
@@ -781,8 +781,8 @@ namespace ZenviNia.Ifc
 		public IfcWindow(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		internal double mOverallHeight = double.NaN, mOverallWidth = double.NaN;
-		private IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
-		private string mUserDefinedPartitioningType = "";
+		internal IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
+		internal string mUserDefinedPartitioningType = "";
 		public double OverallHeight { get { return mOverallHeight; } set { mOverallHeight = value; } }
 		public double OverallWidth { get { return mOverallWidth; } set { mOverallWidth = value; } }
 		public IfcWindowTypePartitioningEnum PartitioningType { get { return mPartitioningType; } set { mPartitioningType = value; } }
@@ -839,7 +839,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementProxy : IfcBuiltElement
 	{
-		private IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
 		public IfcBuildingElementProxyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementProxy() : base() { }
@@ -872,7 +872,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBeamType : IfcBuiltElementType
 	{
-		private IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
+		internal IfcBeamTypeEnum mPredefinedType = IfcBeamTypeEnum.NOTDEFINED;
 		public IfcBeamTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBeamType() : base() { }
@@ -899,7 +899,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcColumnType : IfcBuiltElementType
 	{
-		private IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
+		internal IfcColumnTypeEnum mPredefinedType = IfcColumnTypeEnum.NOTDEFINED;
 		public IfcColumnTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcColumnType() : base() { }
@@ -926,7 +926,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMemberType : IfcBuiltElementType
 	{
-		private IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
+		internal IfcMemberTypeEnum mPredefinedType = IfcMemberTypeEnum.NOTDEFINED;
 		public IfcMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMemberType() : base() { }
@@ -953,7 +953,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPlateType : IfcBuiltElementType
 	{
-		private IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
+		internal IfcPlateTypeEnum mPredefinedType = IfcPlateTypeEnum.NOTDEFINED;
 		public IfcPlateTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPlateType() : base() { }
@@ -980,7 +980,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWallType : IfcBuiltElementType
 	{
-		private IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
+		internal IfcWallTypeEnum mPredefinedType = IfcWallTypeEnum.NOTDEFINED;
 		public IfcWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWallType() : base() { }
@@ -1007,7 +1007,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSlabType : IfcBuiltElementType
 	{
-		private IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
+		internal IfcSlabTypeEnum mPredefinedType = IfcSlabTypeEnum.NOTDEFINED;
 		public IfcSlabTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSlabType() : base() { }
@@ -1034,7 +1034,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRailingType : IfcBuiltElementType
 	{
-		private IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
+		internal IfcRailingTypeEnum mPredefinedType = IfcRailingTypeEnum.NOTDEFINED;
 		public IfcRailingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailingType() : base() { }
@@ -1057,7 +1057,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCoveringType : IfcBuiltElementType
 	{
-		private IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
+		internal IfcCoveringTypeEnum mPredefinedType = IfcCoveringTypeEnum.NOTDEFINED;
 		public IfcCoveringTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCoveringType() : base() { }
@@ -1080,7 +1080,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCurtainWallType : IfcBuiltElementType
 	{
-		private IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
+		internal IfcCurtainWallTypeEnum mPredefinedType = IfcCurtainWallTypeEnum.NOTDEFINED;
 		public IfcCurtainWallTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCurtainWallType() : base() { }
@@ -1103,7 +1103,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStairFlightType : IfcBuiltElementType
 	{
-		private IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
+		internal IfcStairFlightTypeEnum mPredefinedType = IfcStairFlightTypeEnum.NOTDEFINED;
 		public IfcStairFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStairFlightType() : base() { }
@@ -1126,7 +1126,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementProxyType : IfcBuiltElementType
 	{
-		private IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementProxyTypeEnum mPredefinedType = IfcBuildingElementProxyTypeEnum.NOTDEFINED;
 		public IfcBuildingElementProxyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementProxyType() : base() { }
@@ -1149,7 +1149,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRoofType : IfcBuiltElementType
 	{
-		private IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
+		internal IfcRoofTypeEnum mPredefinedType = IfcRoofTypeEnum.NOTDEFINED;
 		public IfcRoofTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoofType() : base() { }
@@ -1176,7 +1176,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStairType : IfcBuiltElementType
 	{
-		private IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
+		internal IfcStairTypeEnum mPredefinedType = IfcStairTypeEnum.NOTDEFINED;
 		public IfcStairTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStairType() : base() { }
@@ -1203,7 +1203,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcShadingDeviceType : IfcBuiltElementType
 	{
-		private IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
+		internal IfcShadingDeviceTypeEnum mPredefinedType = IfcShadingDeviceTypeEnum.NOTDEFINED;
 		public IfcShadingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcShadingDeviceType() : base() { }
@@ -1230,16 +1230,16 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDoorType : IfcBuiltElementType
 	{
-		private IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
+		internal IfcDoorTypeEnum mPredefinedType = IfcDoorTypeEnum.NOTDEFINED;
 		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDoorType() : base() { }
 		internal IfcDoorType(DatabaseIfc db, IfcDoorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
-		private IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
-		private bool mParameterTakesPrecedence = false;
-		private string mUserDefinedOperationType = "";
+		internal IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
+		internal bool mParameterTakesPrecedence = false;
+		internal string mUserDefinedOperationType = "";
 		public IfcDoorTypeOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
 		public bool ParameterTakesPrecedence { get { return mParameterTakesPrecedence; } set { mParameterTakesPrecedence = value; } }
 		public string UserDefinedOperationType { get { return mUserDefinedOperationType; } set { mUserDefinedOperationType = value ?? ""; } }
@@ -1302,16 +1302,16 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWindowType : IfcBuiltElementType
 	{
-		private IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
+		internal IfcWindowTypeEnum mPredefinedType = IfcWindowTypeEnum.NOTDEFINED;
 		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWindowType() : base() { }
 		internal IfcWindowType(DatabaseIfc db, IfcWindowType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcWindowType(DatabaseIfc db, string name, IfcWindowTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
-		private IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
-		private bool mParameterTakesPrecedence = false;
-		private string mUserDefinedPartitioningType = "";
+		internal IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
+		internal bool mParameterTakesPrecedence = false;
+		internal string mUserDefinedPartitioningType = "";
 		public IfcWindowTypePartitioningEnum PartitioningType { get { return mPartitioningType; } set { mPartitioningType = value; } }
 		public bool ParameterTakesPrecedence { get { return mParameterTakesPrecedence; } set { mParameterTakesPrecedence = value; } }
 		public string UserDefinedPartitioningType { get { return mUserDefinedPartitioningType; } set { mUserDefinedPartitioningType = value ?? ""; } }
@@ -1379,7 +1379,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElementAssembly : IfcElement
 	{
-		private IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
+		internal IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
 		public IfcElementAssemblyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElementAssembly() : base() { }
@@ -1387,7 +1387,7 @@ namespace ZenviNia.Ifc
 		public IfcElementAssembly(DatabaseIfc db) : base(db) { }
 		public IfcElementAssembly(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
-		private IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
+		internal IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
 		public IfcAssemblyPlaceEnum AssemblyPlace { get { return mAssemblyPlace; } set { mAssemblyPlace = value; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1406,7 +1406,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElementAssemblyType : IfcElementType
 	{
-		private IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
+		internal IfcElementAssemblyTypeEnum mPredefinedType = IfcElementAssemblyTypeEnum.NOTDEFINED;
 		public IfcElementAssemblyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElementAssemblyType() : base() { }
@@ -1454,7 +1454,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFurniture : IfcFurnishingElement
 	{
-		private IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
+		internal IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
 		public IfcFurnitureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFurniture() : base() { }
@@ -1482,7 +1482,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSystemFurnitureElement : IfcFurnishingElement
 	{
-		private IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
+		internal IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
 		public IfcSystemFurnitureElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSystemFurnitureElement() : base() { }
@@ -1510,14 +1510,14 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFurnitureType : IfcFurnishingElementType
 	{
-		private IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
+		internal IfcFurnitureTypeEnum mPredefinedType = IfcFurnitureTypeEnum.NOTDEFINED;
 		public IfcFurnitureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFurnitureType() : base() { }
 		internal IfcFurnitureType(DatabaseIfc db, IfcFurnitureType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcFurnitureType(DatabaseIfc db, string name, IfcFurnitureTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
-		private IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
+		internal IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;
 		public IfcAssemblyPlaceEnum AssemblyPlace { get { return mAssemblyPlace; } set { mAssemblyPlace = value; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1538,7 +1538,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSystemFurnitureElementType : IfcFurnishingElementType
 	{
-		private IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
+		internal IfcSystemFurnitureElementTypeEnum mPredefinedType = IfcSystemFurnitureElementTypeEnum.NOTDEFINED;
 		public IfcSystemFurnitureElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSystemFurnitureElementType() : base() { }
@@ -1564,7 +1564,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcGeographicElement : IfcElement
 	{
-		private IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
+		internal IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
 		public IfcGeographicElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcGeographicElement() : base() { }
@@ -1592,7 +1592,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcGeographicElementType : IfcElementType
 	{
-		private IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
+		internal IfcGeographicElementTypeEnum mPredefinedType = IfcGeographicElementTypeEnum.NOTDEFINED;
 		public IfcGeographicElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcGeographicElementType() : base() { }
@@ -1619,7 +1619,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcTransportElement : IfcElement
 	{
-		private IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
+		internal IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
 		public IfcTransportElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcTransportElement() : base() { }
@@ -1644,7 +1644,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcTransportElementType : IfcElementType
 	{
-		private IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
+		internal IfcTransportElementTypeEnum mPredefinedType = IfcTransportElementTypeEnum.NOTDEFINED;
 		public IfcTransportElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcTransportElementType() : base() { }

@@ -250,7 +250,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDistributionChamberElement : IfcDistributionFlowElement
 	{
-		private IfcDistributionChamberElementTypeEnum mPredefinedType = IfcDistributionChamberElementTypeEnum.NOTDEFINED;
+		internal IfcDistributionChamberElementTypeEnum mPredefinedType = IfcDistributionChamberElementTypeEnum.NOTDEFINED;
 		public IfcDistributionChamberElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDistributionChamberElement() : base() { }
@@ -278,7 +278,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDistributionChamberElementType : IfcDistributionFlowElementType
 	{
-		private IfcDistributionChamberElementTypeEnum mPredefinedType = IfcDistributionChamberElementTypeEnum.NOTDEFINED;
+		internal IfcDistributionChamberElementTypeEnum mPredefinedType = IfcDistributionChamberElementTypeEnum.NOTDEFINED;
 		public IfcDistributionChamberElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDistributionChamberElementType() : base() { }

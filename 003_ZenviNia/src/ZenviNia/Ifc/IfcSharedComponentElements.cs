@@ -38,7 +38,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementPart : IfcElementComponent
 	{
-		private IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
 		public IfcBuildingElementPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementPart() : base() { }
@@ -65,7 +65,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementPartType : IfcElementComponentType
 	{
-		private IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
 		public IfcBuildingElementPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementPartType() : base() { }
@@ -92,7 +92,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDiscreteAccessory : IfcElementComponent
 	{
-		private IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
+		internal IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
 		public IfcDiscreteAccessoryTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDiscreteAccessory() : base() { }
@@ -119,7 +119,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDiscreteAccessoryType : IfcElementComponentType
 	{
-		private IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
+		internal IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
 		public IfcDiscreteAccessoryTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDiscreteAccessoryType() : base() { }
@@ -145,7 +145,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMechanicalFastener : IfcElementComponent
 	{
-		private IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
+		internal IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastener() : base() { }
@@ -186,7 +186,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMechanicalFastenerType : IfcElementComponentType
 	{
-		private IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
+		internal IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastenerType() : base() { }

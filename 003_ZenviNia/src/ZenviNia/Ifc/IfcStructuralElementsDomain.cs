@@ -24,7 +24,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFooting : IfcBuiltElement
 	{
-		private IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
+		internal IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
 		public IfcFootingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFooting() : base() { }
@@ -52,7 +52,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFootingType : IfcBuiltElementType
 	{
-		private IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
+		internal IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
 		public IfcFootingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFootingType() : base() { }
@@ -83,7 +83,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPile : IfcBuiltElement
 	{
-		private IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
+		internal IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
 		public IfcPileTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPile() : base() { }
@@ -95,7 +95,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcPile(IfcObjectDefinition host, IfcPileType type, Line axis, Vector3d orient, List<int> genData) : base(host, type, axis, orient, IfcCardinalPointReference.MID, null, genData) { }
 
-		private IfcPileConstructionEnum mConstructionType = IfcPileConstructionEnum.NOTDEFINED;
+		internal IfcPileConstructionEnum mConstructionType = IfcPileConstructionEnum.NOTDEFINED;
 		public IfcPileConstructionEnum ConstructionType { get { return mConstructionType; } set { mConstructionType = value; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -114,7 +114,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPileType : IfcBuiltElementType
 	{
-		private IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
+		internal IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
 		public IfcPileTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPileType() : base() { }
@@ -149,7 +149,7 @@ namespace ZenviNia.Ifc
 		protected IfcReinforcingElement(DatabaseIfc db) : base(db) { }
 		protected IfcReinforcingElement(DatabaseIfc db, IfcReinforcingElement e, DuplicateOptions options) : base(db, e, options) { }
 		protected IfcReinforcingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
-		private string mSteelGrade = "";
+		internal string mSteelGrade = "";
 		public string SteelGrade { get { return mSteelGrade; } set { mSteelGrade = value ?? ""; } }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mSteelGrade); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -174,7 +174,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcReinforcingBar : IfcReinforcingElement
 	{
-		private IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
+		internal IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBar() : base() { }
@@ -211,9 +211,9 @@ namespace ZenviNia.Ifc
 		}
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
-		private IfcReinforcingBarRoleEnum mBarRole = IfcReinforcingBarRoleEnum.NOTDEFINED;
-		private IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
-		private bool mBarSurfaceSet = false;
+		internal IfcReinforcingBarRoleEnum mBarRole = IfcReinforcingBarRoleEnum.NOTDEFINED;
+		internal IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
+		internal bool mBarSurfaceSet = false;
 		public double NominalDiameter { get { return mNominalDiameter; } set { mNominalDiameter = value; } }
 		public double CrossSectionArea { get { return mCrossSectionArea; } set { mCrossSectionArea = value; } }
 		public double BarLength { get { return mBarLength; } set { mBarLength = value; } }
@@ -262,7 +262,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcReinforcingBarType : IfcReinforcingElementType
 	{
-		private IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
+		internal IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBarType() : base() { }
@@ -270,9 +270,9 @@ namespace ZenviNia.Ifc
 		public IfcReinforcingBarType(DatabaseIfc db, string name, IfcReinforcingBarTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
-		private IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
-		private bool mBarSurfaceSet = false;
-		private string mBendingShapeCode = "";
+		internal IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
+		internal bool mBarSurfaceSet = false;
+		internal string mBendingShapeCode = "";
 		public double NominalDiameter { get { return mNominalDiameter; } set { mNominalDiameter = value; } }
 		public double CrossSectionArea { get { return mCrossSectionArea; } set { mCrossSectionArea = value; } }
 		public double BarLength { get { return mBarLength; } set { mBarLength = value; } }
@@ -339,7 +339,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcEarthworksCut : IfcFeatureElementSubtraction
 	{
-		private IfcEarthworksCutTypeEnum mPredefinedType = IfcEarthworksCutTypeEnum.NOTDEFINED;
+		internal IfcEarthworksCutTypeEnum mPredefinedType = IfcEarthworksCutTypeEnum.NOTDEFINED;
 		public IfcEarthworksCutTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcEarthworksCut() : base() { }
