@@ -1354,6 +1354,22 @@ namespace ZenviNia.Ifc
 		internal IfcClothoid() : base() { }
 		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
 		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
+		/// <summary>
+		/// The point at a length along the clothoid in its own frame: the direction turns by
+		/// s * s / (2 A * A), to the left for a positive constant A (Simpson's rule).
+		/// </summary>
+		internal Point2d PointAt(double s)
+		{
+			int n = 64;
+			double h = s / n, x = 0, y = 0, a2 = 2 * mClothoidConstant * Math.Abs(mClothoidConstant);
+			for (int i = 0; i <= n; i++)
+			{
+				double t = i * h, angle = t * t / a2, w = (i == 0 || i == n) ? 1 : (i % 2 == 1 ? 4 : 2);
+				x += w * Math.Cos(angle);
+				y += w * Math.Sin(angle);
+			}
+			return new Point2d(x * h / 3, y * h / 3);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -1809,14 +1825,8 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			Curve parent = mParentCurve.GetCurve(options, cache);
-			if (parent == null)
-				return null;
-			double t0, t1;
-			double length = parent.GetLength();
-			if (!parent.NormalizedLengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t0) || !parent.NormalizedLengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t1))
-				return null;
-			Curve c = parent.Trim(t0, t1);
+			double s0 = Math.Min(mSegmentStart, mSegmentStart + mSegmentLength), s1 = Math.Max(mSegmentStart, mSegmentStart + mSegmentLength);
+			Curve c = parentPart(s0, s1, options, cache);
 			if (c == null)
 				return null;
 			if (mSegmentLength < 0)
@@ -1824,6 +1834,44 @@ namespace ZenviNia.Ifc
 			Plane from = new Plane(c.PointAtStart, c.TangentAtStart, Vector3d.CrossProduct(Vector3d.ZAxis, c.TangentAtStart));
 			c.Transform(mPlacement.Transform() * Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, from));
 			return c;
+		}
+		/// <summary>
+		/// The parent curve between two lengths along it. Lines, circles and clothoids are taken as
+		/// unbounded, measured from their location; other curves are trimmed.
+		/// </summary>
+		private Curve parentPart(double s0, double s1, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcLine line = mParentCurve as IfcLine;
+			if (line != null)
+			{
+				Line l = line.Line();
+				Vector3d d = l.Direction;
+				d.Unitize();
+				return new LineCurve(l.From + d * s0, l.From + d * s1);
+			}
+			IfcCircle circle = mParentCurve as IfcCircle;
+			if (circle != null)
+				return new ArcCurve(new Arc(circle.Circle, new Interval(s0 / circle.Radius, s1 / circle.Radius)));
+			IfcClothoid clothoid = mParentCurve as IfcClothoid;
+			if (clothoid != null)
+			{
+				int count = 64;
+				Plane plane = clothoid.Position == null ? Plane.WorldXY : clothoid.Position.Plane();
+				List<Point3d> points = new List<Point3d>();
+				for (int i = 0; i <= count; i++)
+				{
+					Point2d p = clothoid.PointAt(s0 + (s1 - s0) * i / count);
+					points.Add(plane.PointAt(p.X, p.Y));
+				}
+				return new PolylineCurve(points);
+			}
+			Curve parent = mParentCurve.GetCurve(options, cache);
+			if (parent == null)
+				return null;
+			double t0, t1, length = parent.GetLength();
+			if (!parent.NormalizedLengthParameter(s0 / length, out t0) || !parent.NormalizedLengthParameter(s1 / length, out t1))
+				return null;
+			return parent.Trim(t0, t1);
 		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
