@@ -197,6 +197,62 @@ namespace ZenviNia.Ifc
 				host.co.AddElement(this);
 		}
 		/// <summary>
+		/// The product's placement plane, the swept solid of its body (the first operand of a
+		/// boolean result, the other operands added to pieces) and, as result, the curve of its
+		/// axis representation; null without one.
+		/// </summary>
+		internal IfcBoundedCurve extractProfile(ref Plane plane, ref IfcSweptAreaSolid sweptArea, List<IfcBooleanOperand> pieces)
+		{
+			plane = mObjectPlacement == null ? Plane.WorldXY : mObjectPlacement.Plane();
+			if (mRepresentation == null)
+				return null;
+			IfcBoundedCurve axis = null;
+			foreach (IfcShapeModel model in mRepresentation.Representations)
+			{
+				if (string.Compare(model.RepresentationIdentifier, "Axis", true) == 0)
+				{
+					if (axis == null)
+						axis = model.Items.OfType<IfcBoundedCurve>().FirstOrDefault();
+					continue;
+				}
+				if (sweptArea != null)
+					continue;
+				foreach (IfcRepresentationItem item in model.Items)
+				{
+					if (item is IfcSweptAreaSolid solid)
+						sweptArea = solid;
+					else if (item is IfcBooleanResult boolean)
+						sweptArea = boolean.FindSweptAreaSolid(pieces);
+					if (sweptArea != null)
+						break;
+				}
+			}
+			return axis;
+		}
+		/// <summary>
+		/// Replaces a placement relative to others by one in world coordinates, at the same plane.
+		/// </summary>
+		internal void flattenPlacement()
+		{
+			if (mObjectPlacement == null || mObjectPlacement.PlacementRelTo == null)
+				return;
+			IfcObjectPlacement placement = mObjectPlacement;
+			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, placement.Plane()));
+			if (placement.mPlacesObject.Count == 0)
+				placement.Dispose(false);
+		}
+		/// <summary>
+		/// Sets the item as the product's body (replacing its shape) or adds it to the body.
+		/// </summary>
+		internal void setAddStandardCaseExtrusion(IfcGeometricRepresentationItem item, bool replace)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (replace || body == null)
+				Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(item));
+			else
+				body.Items.Add(item);
+		}
+		/// <summary>
 		/// This product and the products aggregated below it, counted.
 		/// </summary>
 		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }
