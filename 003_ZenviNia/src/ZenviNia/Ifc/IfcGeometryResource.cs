@@ -2004,6 +2004,26 @@ namespace ZenviNia.Ifc
 		internal IfcGradientCurve(DatabaseIfc db, IfcGradientCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcGradientCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
 		/// <summary>
+		/// The base curve raised to the heights of the segments, sampled along its length.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve baseCurve = mBaseCurve.GetCurve(options, cache);
+			if (baseCurve == null)
+				return null;
+			double length = baseCurve.GetLength();
+			int count = 256;
+			List<Point3d> points = new List<Point3d>();
+			for (int i = 0; i <= count; i++)
+			{
+				Point3d location;
+				Vector3d tangent;
+				if (PlaneAt(length * i / count, out location, out tangent, options, cache).IsValid)
+					points.Add(location);
+			}
+			return points.Count < 2 ? null : new PolylineCurve(points);
+		}
+		/// <summary>
 		/// The point at the distance along the base curve, raised to the height of the segment
 		/// that spans it (segments lie in the distance-height plane); the tangent rises with the
 		/// gradient. The plane is normal to the base curve, its y axis up.
