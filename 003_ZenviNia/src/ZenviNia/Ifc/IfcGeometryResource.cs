@@ -687,26 +687,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
 		protected override Plane PlacementPlane() { return Plane.WorldXY; }
-		/// <summary>
-		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
-		/// left in plan) and the vertical offset: x along the curve, z up.
-		/// </summary>
-		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
-		{
-			IfcPointByDistanceExpression location = Location;
-			Curve curve = location == null ? null : location.BasisCurve.GetCurve(options, cache);
-			double t;
-			if (curve == null || !curve.NormalizedLengthParameter(location.DistanceAlong / curve.GetLength(), out t))
-				return Plane.Unset;
-			Point3d origin = curve.PointAt(t);
-			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
-			left.Unitize();
-			if (!double.IsNaN(location.OffsetLateral))
-				origin += left * location.OffsetLateral;
-			if (!double.IsNaN(location.OffsetVertical))
-				origin += Vector3d.ZAxis * location.OffsetVertical;
-			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
-		}
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return Location == null ? Plane.Unset : Location.GetPlane(options, cache); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -2389,6 +2370,25 @@ namespace ZenviNia.Ifc
 			mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options);
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
+		/// <summary>
+		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
+		/// left in plan) and the vertical offset: x along the curve, z up.
+		/// </summary>
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve curve = mBasisCurve.GetCurve(options, cache);
+			double t;
+			if (curve == null || !curve.NormalizedLengthParameter(mDistanceAlong / curve.GetLength(), out t))
+				return Plane.Unset;
+			Point3d origin = curve.PointAt(t);
+			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
+			left.Unitize();
+			if (!double.IsNaN(mOffsetLateral))
+				origin += left * mOffsetLateral;
+			if (!double.IsNaN(mOffsetVertical))
+				origin += Vector3d.ZAxis * mOffsetVertical;
+			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -2498,6 +2498,20 @@ namespace ZenviNia.Ifc
 		internal IfcOffsetCurveByDistances() : base() { }
 		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
 		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
+		/// <summary>
+		/// The points at the offsets, joined in order.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Point3d> points = new List<Point3d>();
+			foreach (IfcPointByDistanceExpression offset in mOffsetValues)
+			{
+				Plane plane = offset.GetPlane(options, cache);
+				if (plane.IsValid)
+					points.Add(plane.Origin);
+			}
+			return points.Count < 2 ? null : new PolylineCurve(points);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
