@@ -1067,10 +1067,12 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (mRelatedObjects.Count == 0 || mRelatingPropertyDefinition.Count == 0)
+			// IFC2x3 defines objects only (types hold their property sets).
+			List<IfcObjectDefinition> related = mRelatedObjects.Where(x => release >= ReleaseVersion.IFC4 || x is IfcObject).ToList();
+			if (related.Count == 0 || mRelatingPropertyDefinition.Count == 0)
 				return null;
 			string psets = mRelatingPropertyDefinition.Count == 1 || release < ReleaseVersion.IFC4 ? "#" + mRelatingPropertyDefinition.First().StepId : writeSet(mRelatingPropertyDefinition);
-			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + "," + psets;
+			return base.BuildStringSTEP(release) + "," + writeSet(related) + "," + psets;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
