@@ -2561,6 +2561,28 @@ namespace ZenviNia.Ifc
 		protected IfcSurface() : base() { }
 		protected IfcSurface(DatabaseIfc db) : base(db) { }
 		protected IfcSurface(DatabaseIfc db, IfcSurface s, DuplicateOptions options) : base(db, s, options) { }
+		/// <summary>
+		/// The surface as Rhino geometry, unbounded surfaces cut to the extents of bb; null where
+		/// it has none.
+		/// </summary>
+		internal virtual Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
+		/// <summary>
+		/// The extents of the corners of bb in the frame of plane.
+		/// </summary>
+		protected static void extents(Plane plane, BoundingBox bb, out Interval x, out Interval y, out Interval z)
+		{
+			x = Interval.Unset;
+			y = Interval.Unset;
+			z = Interval.Unset;
+			foreach (Point3d corner in bb.GetCorners())
+			{
+				Point3d p;
+				plane.RemapToPlaneSpace(corner, out p);
+				x = x.IsValid ? new Interval(Math.Min(x.Min, p.X), Math.Max(x.Max, p.X)) : new Interval(p.X, p.X);
+				y = y.IsValid ? new Interval(Math.Min(y.Min, p.Y), Math.Max(y.Max, p.Y)) : new Interval(p.Y, p.Y);
+				z = z.IsValid ? new Interval(Math.Min(z.Min, p.Z), Math.Max(z.Max, p.Z)) : new Interval(p.Z, p.Z);
+			}
+		}
 	}
 	[Serializable]
 	public abstract class IfcElementarySurface : IfcSurface
@@ -2604,6 +2626,13 @@ namespace ZenviNia.Ifc
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
 		public Plane Plane() { return mPosition.Plane(); }
+		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Interval x, y, z;
+			Plane plane = Plane();
+			extents(plane, bb, out x, out y, out z);
+			return x.IsValid ? new PlaneSurface(plane, x, y) : null;
+		}
 	}
 	[Serializable]
 	public class IfcCylindricalSurface : IfcElementarySurface
@@ -2613,6 +2642,19 @@ namespace ZenviNia.Ifc
 		internal IfcCylindricalSurface() : base() { }
 		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		/// <summary>
+		/// The cylinder over the height of bb along its axis.
+		/// </summary>
+		internal Cylinder cylinder(BoundingBox bb)
+		{
+			Interval x, y, z;
+			Plane plane = mPosition.Plane();
+			extents(plane, bb, out x, out y, out z);
+			if (!z.IsValid)
+				return Cylinder.Unset;
+			plane.Origin = plane.PointAt(0, 0, z.Min);
+			return new Cylinder(new Circle(plane, mRadius), z.Length);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
