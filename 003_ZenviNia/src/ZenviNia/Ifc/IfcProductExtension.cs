@@ -766,6 +766,36 @@ namespace ZenviNia.Ifc
 				mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
+
+	/// <summary>
+	/// IFC4 type of spatial zones; IFC2x3 writes a space type.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcSpatialZoneType : IfcSpatialElementType
+	{
+		internal IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
+		public IfcSpatialZoneTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+
+		internal IfcSpatialZoneType() : base() { }
+		internal IfcSpatialZoneType(DatabaseIfc db, IfcSpatialZoneType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mLongName = t.mLongName; }
+		public IfcSpatialZoneType(DatabaseIfc db, string name, IfcSpatialZoneTypeEnum type) : base(db) { Name = name; mPredefinedType = type; }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpaceType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType) + IfcTypeProcess.optionalString(mLongName);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpatialZoneTypeEnum.NOTDEFINED);
+			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
 	#endregion
 
 	#region Elements
