@@ -312,7 +312,7 @@ namespace ZenviNia.Ifc
       List<IfcCartesianPoint> l = new List<IfcCartesianPoint>();
       foreach (IfcShell shell in SbsmBoundary)
         foreach (IfcFace face in shell.CfsFaces)
-          foreach (var bound in face.GetFaceBounds().Select(x => x.Bound).OfType<IfcLoop>())
+          foreach (var bound in face.orderedBounds().Select(x => x.Bound).OfType<IfcLoop>())
             foreach (IfcCartesianPoint cp in (bound as IfcPolyLoop).Polygon)
             {
               // Points shared by several loops are moved once, keyed by StepId. Otherwise a shared

@@ -17,6 +17,7 @@ namespace ZenviNia.Ifc
 	public interface IfcShell : IBaseClassIfc // IfcClosedShell, IfcOpenShell
 	{
 		SET<IfcFace> CfsFaces { get; }
+		BoundingBox GetBoundingBox(bool accurate, double tol);
 	}
 
 	[Serializable]
