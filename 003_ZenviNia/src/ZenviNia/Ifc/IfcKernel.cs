@@ -594,6 +594,33 @@ namespace ZenviNia.Ifc
 
 		internal IfcTypeProduct() : base() { }
 		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		/// <summary>
+		/// A type made from text naming its class and kind, e.g. "IfcWallType.NOTDEFINED.SOLIDWALL":
+		/// the class named (in any case) with the last part as its predefined type, or USERDEFINED
+		/// with that part as element type when it is none of its kinds. Null when there is no such
+		/// type class.
+		/// </summary>
+		public static IfcTypeProduct NamedI(DatabaseIfc db, string text, string name, List<int> genData)
+		{
+			string[] parts = text.Split('.');
+			Type type = STEPEntity.FindType(parts[0], typeof(IfcTypeProduct).Namespace);
+			if (type == null || type.IsAbstract || !typeof(IfcTypeProduct).IsAssignableFrom(type))
+				return null;
+			System.Reflection.ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(x => x.GetParameters().Length == 3 && x.GetParameters()[0].ParameterType == typeof(DatabaseIfc) &&
+				x.GetParameters()[1].ParameterType == typeof(string) && x.GetParameters()[2].ParameterType.IsEnum);
+			if (constructor == null)
+				return null;
+			Type enumType = constructor.GetParameters()[2].ParameterType;
+			string kind = parts.Length > 1 ? parts[parts.Length - 1] : "";
+			string value = Enum.GetNames(enumType).FirstOrDefault(x => string.Compare(x, kind, true) == 0);
+			string elementType = value == null ? kind : "";
+			object predefined = Enum.Parse(enumType, value ?? (string.IsNullOrEmpty(kind) ? "NOTDEFINED" : "USERDEFINED"));
+			IfcTypeProduct result = constructor.Invoke(new object[] { db, name, predefined }) as IfcTypeProduct;
+			if (!string.IsNullOrEmpty(elementType) && result is IfcElementType et)
+				et.ElementType = elementType;
+			genData.Add(result.StepId);
+			return result;
+		}
 		internal IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
 		{
 			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
