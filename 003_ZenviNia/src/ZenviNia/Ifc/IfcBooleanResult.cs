@@ -130,8 +130,8 @@ namespace ZenviNia.Ifc
         {
             base.WriteXml(root, host, mDictionary);
             root.SetAttribute("booleanoperator", mOperator.ToString().ToLower());
-            root.AppendChild((mFirstOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "firstoperand", this, mDictionary));
-            root.AppendChild((mSecondOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "secondoperand", this, mDictionary));
+            root.AppendChild((mFirstOperand as BaseClassIfc).toXmlElement(root.OwnerDocument, "FirstOperand", this, mDictionary));
+            root.AppendChild((mSecondOperand as BaseClassIfc).toXmlElement(root.OwnerDocument, "SecondOperand", this, mDictionary));
         }
         /// <summary>
         /// The operator and both operands must match in order, so a union with swapped operands is

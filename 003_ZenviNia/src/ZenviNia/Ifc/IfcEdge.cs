@@ -108,7 +108,7 @@ namespace ZenviNia.Ifc
 				string ns = xn.Name;
 				// Other child elements are ignored, and the order of the children does not matter.
 				if (string.Compare(ns, "EdgeStart") == 0)
-					EdgeStart = Database.ParseXML< IfcVertex>(xn as XmlElement);
+					EdgeStart = Database.ReadXmlElement<IfcVertex>(xn as XmlElement);
 				if (string.Compare(ns, "EdgeEnd") == 0)
 					EdgeEnd = Database.ReadXmlElement<IfcVertex>(xn as XmlElement);
 			}

@@ -291,7 +291,7 @@ namespace ZenviNia.Ifc
          // in the loop at the end.
          if (m .IsClosed == true)
             items.AddRange(IfcSolidModel.ConvertMeshWithOptions(db, m, options, false, step, entities));
-         else if (db.Release <= ReleaseVersion.IFC2X3)
+         else if (db.Release <= ReleaseVersion.IFC2x3)
          {
             IfcOpenShell openShell = new IfcOpenShell(db, m, options);
             if (st != null)

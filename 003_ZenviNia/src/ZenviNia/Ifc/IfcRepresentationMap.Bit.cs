@@ -161,7 +161,7 @@ namespace ZenviNia.Ifc
                 return false;
 
             // Origins are compared before representations. The base check runs only if both match.
-            if (!(mMappingOrigin as BaseClassIfc).IsSameGeometry(irm.mMappingOrigin as BaseClassIfc, tol))
+            if (!(mMappingOrigin as BaseClassIfc).IsGeometricallyEqual(irm.mMappingOrigin as BaseClassIfc, tol))
                 return false;
             if (!MappedRepresentation.IsGeometricallyEqual(irm.MappedRepresentation, tol))
                 return false;

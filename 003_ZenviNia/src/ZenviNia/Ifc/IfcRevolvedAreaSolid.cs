@@ -79,7 +79,7 @@ namespace ZenviNia.Ifc
             foreach (XmlNode xn in xml.ChildNodes)
             {
                 if (string.Compare(xn.Name, "Axis") == 0)
-                    Axis = mDatabase.ParseXml<IfcAxis1Placement>(xn as XmlElement);
+                    Axis = mDatabase.ReadXmlElement<IfcAxis1Placement>(xn as XmlElement);
             }
             // Both reading and writing of the angle use the current culture, so the text only
             // reads back correctly under the culture it was written in.

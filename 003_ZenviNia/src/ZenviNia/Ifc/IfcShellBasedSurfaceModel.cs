@@ -117,7 +117,7 @@ namespace ZenviNia.Ifc
         for (int i = 0; i < sb.Count; i++)
         {
           BaseClassIfc x1 = sb[i] as BaseClassIfc, x2 = sbx[i] as BaseClassIfc;
-          if (!x1.isDuplicate(x2, dTol))
+          if (!x1.IsGeometricallyEqual(x2, dTol))
             return false;
         }
       }

@@ -701,7 +701,7 @@ namespace ZenviNia.Ifc
                 return elements;
             // Tessellated face sets need a release after IFC2X3. Otherwise, or when the conversion
             // fails, closed meshes become faceted breps.
-            if (m_DB.Release > ReleaseVersion.IFC2X3)
+            if (m_DB.Release > ReleaseVersion.IFC2x3)
             {
                 IfcTessellatedFaceSet ts = IfcTessellatedFaceSet.Convert(m_DB, m, options, genData);
                 if (ts != null)
