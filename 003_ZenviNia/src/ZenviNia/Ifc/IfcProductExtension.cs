@@ -323,6 +323,13 @@ namespace ZenviNia.Ifc
 			public SyncObjectLayer(DatabaseIfc db, Rhino.RhinoDoc doc) : base(Transform.Identity, db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem), new ObjectAttributes()) { }
 		}
 		/// <summary>
+		/// The same placement for baking a product's parts (openings) one by one.
+		/// </summary>
+		public class BrepByProduct : SyncObjectLayer
+		{
+			public BrepByProduct(DatabaseIfc db, Rhino.RhinoDoc doc) : base(db, doc) { }
+		}
+		/// <summary>
 		/// The scale (nonCat) from a database's length unit to a document's, for baking
 		/// representation items on their own.
 		/// </summary>
