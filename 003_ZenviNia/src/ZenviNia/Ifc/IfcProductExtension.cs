@@ -27,7 +27,6 @@ namespace ZenviNia.Ifc
 	public enum IfcFlowDirectionEnum { NOTDEFINED, SOURCE, SINK, SOURCEANDSINK };
 	public enum IfcFacilityUsageEnum { NOTDEFINED, USERDEFINED, LATERAL, REGION, VERTICAL, LONGITUDINAL };
 	public enum IfcSequenceEnum { NOTDEFINED, USERDEFINED, START_START, START_FINISH, FINISH_START, FINISH_FINISH };
-	public enum IfcSpatialStructureElementTypeEnum { NOTDEFINED, USERDEFINED };
 
 	#region Product
 	/// <summary>
