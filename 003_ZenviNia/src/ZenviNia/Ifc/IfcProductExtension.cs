@@ -453,16 +453,13 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSite : IfcSpatialStructureElement
 	{
-		internal List<int> mRefLatitude = null, mRefLongitude = null;
+		internal IfcCompoundPlaneAngleMeasure mRefLatitude = null, mRefLongitude = null;
 		internal double mRefElevation = double.NaN;
 		internal string mLandTitleNumber = "";
 		internal IfcPostalAddress mSiteAddress = null;
 
-		/// <summary>
-		/// Degrees, minutes, seconds, millionths of seconds (IfcCompoundPlaneAngleMeasure).
-		/// </summary>
-		public IfcCompoundPlaneAngleMeasure RefLatitude { get { return mRefLatitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLatitude); } set { mRefLatitude = value == null ? null : value.ToSTEPList(); } }
-		public IfcCompoundPlaneAngleMeasure RefLongitude { get { return mRefLongitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLongitude); } set { mRefLongitude = value == null ? null : value.ToSTEPList(); } }
+		public IfcCompoundPlaneAngleMeasure RefLatitude { get { return mRefLatitude; } set { mRefLatitude = value; } }
+		public IfcCompoundPlaneAngleMeasure RefLongitude { get { return mRefLongitude; } set { mRefLongitude = value; } }
 		public double RefElevation { get { return mRefElevation; } set { mRefElevation = value; } }
 		public string LandTitleNumber { get { return mLandTitleNumber; } set { mLandTitleNumber = value ?? ""; } }
 		public IfcPostalAddress SiteAddress { get { return mSiteAddress; } set { mSiteAddress = value; } }
@@ -470,8 +467,8 @@ namespace ZenviNia.Ifc
 		public IfcSite() : base() { }
 		internal IfcSite(DatabaseIfc db, IfcSite s, DuplicateOptions options) : base(db, s, options)
 		{
-			mRefLatitude = s.mRefLatitude == null ? null : new List<int>(s.mRefLatitude);
-			mRefLongitude = s.mRefLongitude == null ? null : new List<int>(s.mRefLongitude);
+			mRefLatitude = s.mRefLatitude;
+			mRefLongitude = s.mRefLongitude;
 			mRefElevation = s.mRefElevation;
 			mLandTitleNumber = s.mLandTitleNumber;
 			if (s.mSiteAddress != null)
@@ -485,19 +482,37 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + (mRefLatitude == null ? ",$" : ",(" + string.Join(",", mRefLatitude) + ")") + (mRefLongitude == null ? ",$" : ",(" + string.Join(",", mRefLongitude) + ")") +
+			return base.BuildStringSTEP(release) + "," + compoundAngle(mRefLatitude) + "," + compoundAngle(mRefLongitude) +
 				(double.IsNaN(mRefElevation) ? ",$" : "," + formatLength(mRefElevation)) + IfcTypeProcess.optionalString(mLandTitleNumber) + (mSiteAddress == null ? ",$" : ",#" + mSiteAddress.StepId);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
-			List<int> latitude = ParserSTEP.StripListInt(str, ref pos, len);
-			mRefLatitude = latitude.Count == 0 ? null : latitude;
-			List<int> longitude = ParserSTEP.StripListInt(str, ref pos, len);
-			mRefLongitude = longitude.Count == 0 ? null : longitude;
+			mRefLatitude = compoundAngle(ParserSTEP.StripListInt(str, ref pos, len));
+			mRefLongitude = compoundAngle(ParserSTEP.StripListInt(str, ref pos, len));
 			mRefElevation = ParserSTEP.StripDouble(str, ref pos, len);
 			mLandTitleNumber = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mSiteAddress = IfcRelationship.link<IfcPostalAddress>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+		/// <summary>
+		/// An angle in degrees as degrees, minutes, seconds and millionths of seconds, each with
+		/// the sign of the angle, e.g. -33.5 gives (-33,-30,0,0).
+		/// </summary>
+		private static string compoundAngle(IfcCompoundPlaneAngleMeasure measure)
+		{
+			if (measure == null)
+				return "$";
+			double angle = measure.Angle();
+			int sign = angle < 0 ? -1 : 1;
+			long millionths = (long)Math.Round(Math.Abs(angle) * 3600e6);
+			long degrees = millionths / 3600000000, minutes = millionths / 60000000 % 60, seconds = millionths / 1000000 % 60;
+			return "(" + sign * degrees + "," + sign * minutes + "," + sign * seconds + "," + sign * (millionths % 1000000) + ")";
+		}
+		private static IfcCompoundPlaneAngleMeasure compoundAngle(List<int> values)
+		{
+			if (values.Count < 3)
+				return null;
+			return new IfcCompoundPlaneAngleMeasure(values[0], values[1], values[2], values.Count > 3 ? values[3] : 0);
 		}
 	}
 
