@@ -84,7 +84,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			CfsFaces.AddRange(mDatabase.ParseArray<IfcFace>(obj["CfsFaces"] as JArray));
+			CfsFaces.AddRange(GeometryStep.ParseJson<IfcFace>(mDatabase, obj["CfsFaces"]));
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{

@@ -81,7 +81,7 @@ namespace ZenviNia.Ifc
         internal override void parseJObject(Newtonsoft.Json.Linq.JObject jObj)
         {
             base.parseJObject(jObj);
-            FbsmFaces.AddRange(mDatabase.ParseListIFC<IfcConnectedFaceSet>(jObj["FbsmFaces"] as Newtonsoft.Json.Linq.JArray));
+            FbsmFaces.AddRange(GeometryStep.ParseJson<IfcConnectedFaceSet>(mDatabase, jObj["FbsmFaces"]));
         }
         protected override void setJSON(Newtonsoft.Json.Linq.JObject obj, BaseClassIfc host, SetJsonOptions options)
         {

@@ -257,7 +257,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
-			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["CrossSections"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -301,7 +301,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj["Voids"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -336,7 +336,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj["Voids"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -637,7 +637,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mElements.AddRange(GeometryStep.ParseJson<IfcGeometricSetSelect>(mDatabase, obj, "Elements"));
+			mElements.AddRange(GeometryStep.ParseJson<IfcGeometricSetSelect>(mDatabase, obj["Elements"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -943,7 +943,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mFaces.AddRange(GeometryStep.ParseJson<IfcIndexedPolygonalFace>(mDatabase, obj, "Faces"));
+			mFaces.AddRange(GeometryStep.ParseJson<IfcIndexedPolygonalFace>(mDatabase, obj["Faces"]));
 			if (obj["PnIndex"] is JArray pnIndex)
 				mPnIndex = pnIndex.Select(x => x.Value<int>()).ToList();
 		}

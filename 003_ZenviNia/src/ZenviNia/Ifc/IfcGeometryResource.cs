@@ -85,9 +85,9 @@ namespace ZenviNia.Ifc
 			if (list.Any())
 				obj[name] = new JArray(list.Select(x => (x as BaseClassIfc).getJson(host, options)));
 		}
-		internal static List<T> ParseJson<T>(DatabaseIfc db, JObject obj, string name) where T : IBaseClassIfc
+		internal static List<T> ParseJson<T>(DatabaseIfc db, JToken token) where T : IBaseClassIfc
 		{
-			JArray array = obj[name] as JArray;
+			JArray array = token as JArray;
 			return array == null ? new List<T>() : array.OfType<JObject>().Select(x => db.ParseJsonObject<T>(x)).Where(x => x != null).ToList();
 		}
 		/// <summary>
@@ -1412,7 +1412,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Points"));
+			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["Points"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1940,7 +1940,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj, "Segments"));
+			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj["Segments"]));
 			if (obj["SelfIntersect"] != null)
 				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
 		}
@@ -2172,7 +2172,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			if (obj["Degree"] != null)
 				mDegree = obj["Degree"].Value<int>();
-			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "ControlPointsList"));
+			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["ControlPointsList"]));
 			if (obj["CurveForm"] != null)
 				Enum.TryParse(obj["CurveForm"].Value<string>(), true, out mCurveForm);
 			if (obj["ClosedCurve"] != null)
@@ -2522,7 +2522,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj, "OffsetValues"));
+			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj["OffsetValues"]));
 			mTag = extractString(obj["Tag"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
@@ -2948,7 +2948,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			mBasisSurface = mDatabase.ParseJsonObject<IfcPlane>(obj["BasisSurface"] as JObject);
 			mOuterBoundary = mDatabase.ParseJsonObject<IfcCurve>(obj["OuterBoundary"] as JObject);
-			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerBoundaries"));
+			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj["InnerBoundaries"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -3122,8 +3122,8 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
-			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj, "CrossSectionPositions"));
-			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj["CrossSectionPositions"]));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["CrossSections"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -3430,7 +3430,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mCurve3D = mDatabase.ParseJsonObject<IfcCurve>(obj["Curve3D"] as JObject);
-			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj, "AssociatedGeometry"));
+			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj["AssociatedGeometry"]));
 			if (obj["MasterRepresentation"] != null)
 				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
 		}

@@ -67,7 +67,7 @@ namespace ZenviNia.Ifc
             }
             if (jObj[StringTable.DecodeString(41989)] is JArray jHasShapeAspects)
             {
-                List<IfcShapeAspect> items = mDatabase.parseJSONarray<IfcShapeAspect>(jHasShapeAspects);
+                List<IfcShapeAspect> items = GeometryStep.ParseJson<IfcShapeAspect>(mDatabase, jHasShapeAspects);
                 for (int icc = 0; icc < items.Count; icc++)
                     items[icc].PartOfProductDefinitionShape = this;
             }

@@ -238,7 +238,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mInnerCurves.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerCurves"));
+			mInnerCurves.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj["InnerCurves"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1263,7 +1263,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mProfiles.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "Profiles"));
+			mProfiles.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["Profiles"]));
 			mLabel = extractString(obj["Label"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)

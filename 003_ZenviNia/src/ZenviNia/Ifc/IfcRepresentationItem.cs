@@ -111,7 +111,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			// Layer assignments are read from a JSON array, but only one assignment is held, so
 			// the last one added wins.
-			foreach (IfcPresentationLayerAssignment a in Database.ParseConcreteJsonArray<IfcPresentationLayerAssignment>(obj["LayerAssignment"] as JArray))
+			foreach (IfcPresentationLayerAssignment a in GeometryStep.ParseJson<IfcPresentationLayerAssignment>(Database, obj["LayerAssignment"]))
 				a.AssignedItems.Add(this);
 			JObject o = obj["StyledByItem"] as JObject;
 			if (o != null)

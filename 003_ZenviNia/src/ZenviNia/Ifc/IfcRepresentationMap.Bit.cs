@@ -97,7 +97,7 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            obj["MapOrigin"] = this.MappingOrigin.getJson(this, options);
+            obj["MappingOrigin"] = this.MappingOrigin.getJson(this, options);
             obj["MappedRepresentation"] = this.MappedRepresentation.getJson(this, options);
             GeometryStep.SetJson(obj, "HasShapeAspects", HasShapeAspects.Cast<IBaseClassIfc>(), this, options);
         }
@@ -114,7 +114,7 @@ namespace ZenviNia.Ifc
             if(spA != null)
             {
                 // Each parsed aspect is pointed back at this map.
-                List<IfcShapeAspect> list = mDatabase.extractArray<IfcShapeAspect>(spA);
+                List<IfcShapeAspect> list = GeometryStep.ParseJson<IfcShapeAspect>(mDatabase, spA);
                 for (int icounter = 0; icounter < list.Count; icounter++)
                     list[icounter].PartOfProductDefinitionShape = this;
             }

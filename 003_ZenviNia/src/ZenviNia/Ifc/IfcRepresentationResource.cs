@@ -322,7 +322,7 @@ namespace ZenviNia.Ifc
 			ContextOfItems = mDatabase.ParseJsonObject<IfcRepresentationContext>(obj["ContextOfItems"] as JObject);
 			mRepresentationIdentifier = extractString(obj["RepresentationIdentifier"]);
 			mRepresentationType = extractString(obj["RepresentationType"]);
-			mItems.AddRange(GeometryStep.ParseJson<RepresentationItem>(mDatabase, obj, "Items"));
+			mItems.AddRange(GeometryStep.ParseJson<RepresentationItem>(mDatabase, obj["Items"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -606,7 +606,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			mName = extractString(obj["Name"]);
 			mDescription = extractString(obj["Description"]);
-			mRepresentations.AddRange(GeometryStep.ParseJson<Representation>(mDatabase, obj, "Representations"));
+			mRepresentations.AddRange(GeometryStep.ParseJson<Representation>(mDatabase, obj["Representations"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -745,7 +745,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			addRepresentations(GeometryStep.ParseJson<IfcShapeModel>(mDatabase, obj, "ShapeRepresentations"));
+			addRepresentations(GeometryStep.ParseJson<IfcShapeModel>(mDatabase, obj["ShapeRepresentations"]));
 			mName = extractString(obj["Name"]);
 			mDescription = extractString(obj["Description"]);
 			if (obj["ProductDefinitional"] != null)

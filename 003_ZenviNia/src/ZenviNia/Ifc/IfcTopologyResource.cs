@@ -331,7 +331,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mPolygon.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Polygon"));
+			mPolygon.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["Polygon"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -383,7 +383,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			addEdges(GeometryStep.ParseJson<IfcOrientedEdge>(mDatabase, obj, "EdgeList"));
+			addEdges(GeometryStep.ParseJson<IfcOrientedEdge>(mDatabase, obj["EdgeList"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -507,7 +507,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			addBounds(GeometryStep.ParseJson<IfcFaceBound>(mDatabase, obj, "Bounds"));
+			addBounds(GeometryStep.ParseJson<IfcFaceBound>(mDatabase, obj["Bounds"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
