@@ -498,7 +498,9 @@ namespace ZenviNia.Ifc
 		private void initProject(IfcUnitAssignment.Length length)
 		{
 			mDatabase.Project = this;
-			UnitsInContext = new IfcUnitAssignment(mDatabase).SetUnits(length);
+			IfcUnitAssignment units = new IfcUnitAssignment(mDatabase);
+			units.SetUnits(length);
+			UnitsInContext = units;
 			IfcGeometricRepresentationContext context = mDatabase.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model);
 			if (context != null)
 				mRepresentationContexts.Add(context);
@@ -531,7 +533,9 @@ namespace ZenviNia.Ifc
 		public IfcProjectLibrary(DatabaseIfc db, string name, IfcUnitAssignment.Length length) : base(db)
 		{
 			Name = name;
-			UnitsInContext = new IfcUnitAssignment(db).SetUnits(length);
+			IfcUnitAssignment units = new IfcUnitAssignment(db);
+			units.SetUnits(length);
+			UnitsInContext = units;
 		}
 		public IfcProjectLibrary(IfcProject project, string name) : base(project.Database)
 		{
