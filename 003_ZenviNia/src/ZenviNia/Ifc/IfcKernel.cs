@@ -520,6 +520,14 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
+		/// <summary>
+		/// A project read from file becomes its database's project.
+		/// </summary>
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDatabase.Project = this;
+		}
 		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
 		public IfcSpatialElement RootElement() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(); }
 	}
