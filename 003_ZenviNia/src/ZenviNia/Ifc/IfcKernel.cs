@@ -63,6 +63,16 @@ namespace ZenviNia.Ifc
 		}
 
 		/// <summary>
+		/// With what the objects aggregated below this one hold.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects))
+				result.AddRange(o.Extract<T>());
+			return result;
+		}
+		/// <summary>
 		/// The first aggregation of this object takes every aggregated child; one is created when
 		/// there is none. A child already aggregated elsewhere is moved here.
 		/// </summary>
@@ -319,6 +329,16 @@ namespace ZenviNia.Ifc
 				IfcRelDefinesByProperties dup = db.Factory.Duplicate(rdp, new DuplicateOptions(options) { DuplicateDownstream = false });
 				dup.RelatedObjects.Add(this);
 			}
+		}
+		/// <summary>
+		/// With what the property sets defining this object hold.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcPropertySetDefinition pset in mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition))
+				result.AddRange(pset.Extract<T>());
+			return result;
 		}
 		/// <summary>
 		/// A type shares one typing relationship with all its occurrences; this object leaves its

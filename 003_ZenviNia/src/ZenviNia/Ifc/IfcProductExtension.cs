@@ -121,6 +121,16 @@ namespace ZenviNia.Ifc
 			return mDecomposes == null ? null : mDecomposes.RelatingObject as IfcProduct;
 		}
 		/// <summary>
+		/// With what the product's shape holds.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mRepresentation != null)
+				result.AddRange(mRepresentation.Extract<T>());
+			return result;
+		}
+		/// <summary>
 		/// The transform of the product's placement into world coordinates; identity without one.
 		/// </summary>
 		public Transform PlacementTransform() { return mObjectPlacement == null ? Transform.Identity : mObjectPlacement.Transform(); }
