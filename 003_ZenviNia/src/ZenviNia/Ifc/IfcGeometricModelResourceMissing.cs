@@ -795,6 +795,28 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFaceWithVoids() : base() { }
 		internal IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IfcIndexedPolygonalFaceWithVoids f, DuplicateOptions options) : base(db, f, options) { mInnerCoordIndices.AddRange(f.mInnerCoordIndices.Select(x => x.ToList())); }
 		public IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IEnumerable<int> coordIndex, IEnumerable<IEnumerable<int>> innerCoordIndices) : base(db, coordIndex) { mInnerCoordIndices.AddRange(innerCoordIndices.Select(x => x.ToList())); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["InnerCoordIndices"] = new JArray(mInnerCoordIndices.Select(x => new JArray(x)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["InnerCoordIndices"] is JArray inner)
+				mInnerCoordIndices = inner.OfType<JArray>().Select(x => x.Select(y => y.Value<int>()).ToList()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("InnerCoordIndices", string.Join(";", mInnerCoordIndices.Select(x => string.Join(" ", x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("InnerCoordIndices"))
+				mInnerCoordIndices = xml.GetAttribute("InnerCoordIndices").Split(';').Select(x => x.Split(' ').Select(y => int.Parse(y)).ToList()).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

@@ -1476,12 +1476,16 @@ namespace ZenviNia.Ifc
 		{
 			base.setJSON(obj, host, options);
 			GeometryStep.SetJson(obj, "Points", mPoints, this, options);
+			if (mSegments.Count > 0)
+				obj["Segments"] = new JArray(mSegments.Select(x => new JObject() { [x is IfcArcIndex ? "IfcArcIndex" : "IfcLineIndex"] = new JArray(x.Indices) }));
 			obj["SelfIntersect"] = mSelfIntersect.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			mPoints = mDatabase.ParseJsonObject<IfcCartesianPointList>(obj["Points"] as JObject);
+			if (obj["Segments"] is JArray segments)
+				mSegments = segments.OfType<JObject>().Select(x => x["IfcArcIndex"] is JArray arc ? (IfcSegmentIndexSelect)new IfcArcIndex(arc[0].Value<int>(), arc[1].Value<int>(), arc[2].Value<int>()) : new IfcLineIndex((x["IfcLineIndex"] as JArray).Select(y => y.Value<int>()))).ToList();
 			if (obj["SelfIntersect"] != null)
 				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
 		}
@@ -1489,12 +1493,16 @@ namespace ZenviNia.Ifc
 		{
 			base.WriteXml(xml, host, processed);
 			GeometryStep.AppendXml(xml, "Points", mPoints, this, processed);
+			if (mSegments.Count > 0)
+				xml.SetAttribute("Segments", string.Join(";", mSegments.Select(x => (x is IfcArcIndex ? "A" : "L") + string.Join(" ", x.Indices))));
 			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			mPoints = GeometryStep.ReadXml<IfcCartesianPointList>(mDatabase, xml, "Points");
+			if (xml.HasAttribute("Segments"))
+				mSegments = xml.GetAttribute("Segments").Split(';').Select(x => new { Arc = x.StartsWith("A"), Indices = x.Substring(1).Split(' ').Select(y => int.Parse(y)).ToList() }).Select(x => x.Arc ? (IfcSegmentIndexSelect)new IfcArcIndex(x.Indices[0], x.Indices[1], x.Indices[2]) : new IfcLineIndex(x.Indices)).ToList();
 			if (xml.HasAttribute("SelfIntersect"))
 				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
 		}
@@ -3003,6 +3011,65 @@ namespace ZenviNia.Ifc
 			mVClosed = s.mVClosed;
 			mSelfIntersect = s.mSelfIntersect;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UDegree"] = mUDegree;
+			obj["ControlPointsList"] = new JArray(mControlPointsList.Select(x => new JArray(x.Select(y => y.getJson(this, options)))));
+			obj["VDegree"] = mVDegree;
+			obj["SurfaceForm"] = mSurfaceForm.ToString();
+			obj["UClosed"] = mUClosed.ToString();
+			obj["VClosed"] = mVClosed.ToString();
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["ControlPointsList"] is JArray rows)
+				mControlPointsList = rows.OfType<JArray>().Select(x => x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)).ToList()).ToList();
+			if (obj["UDegree"] != null)
+				mUDegree = obj["UDegree"].Value<int>();
+			if (obj["VDegree"] != null)
+				mVDegree = obj["VDegree"].Value<int>();
+			if (obj["SurfaceForm"] != null)
+				Enum.TryParse(obj["SurfaceForm"].Value<string>(), true, out mSurfaceForm);
+			if (obj["UClosed"] != null)
+				Enum.TryParse(obj["UClosed"].Value<string>(), true, out mUClosed);
+			if (obj["VClosed"] != null)
+				Enum.TryParse(obj["VClosed"].Value<string>(), true, out mVClosed);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			foreach (List<IfcCartesianPoint> row in mControlPointsList)
+				GeometryStep.AppendXml(xml, "ControlPoints", row.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("UDegree", mUDegree.ToString().ToLower());
+			xml.SetAttribute("VDegree", mVDegree.ToString().ToLower());
+			xml.SetAttribute("SurfaceForm", mSurfaceForm.ToString().ToLower());
+			xml.SetAttribute("UClosed", mUClosed.ToString().ToLower());
+			xml.SetAttribute("VClosed", mVClosed.ToString().ToLower());
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			foreach (XmlElement row in xml.ChildNodes.OfType<XmlElement>().Where(x => x.LocalName == "ControlPoints"))
+				mControlPointsList.Add(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x)).ToList());
+			if (xml.HasAttribute("UDegree"))
+				mUDegree = int.Parse(xml.GetAttribute("UDegree"));
+			if (xml.HasAttribute("VDegree"))
+				mVDegree = int.Parse(xml.GetAttribute("VDegree"));
+			if (xml.HasAttribute("SurfaceForm"))
+				Enum.TryParse(xml.GetAttribute("SurfaceForm"), true, out mSurfaceForm);
+			if (xml.HasAttribute("UClosed"))
+				Enum.TryParse(xml.GetAttribute("UClosed"), true, out mUClosed);
+			if (xml.HasAttribute("VClosed"))
+				Enum.TryParse(xml.GetAttribute("VClosed"), true, out mVClosed);
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return mUDegree + "," + mVDegree + ",(" + string.Join(",", mControlPointsList.Select(x => GeometryStep.Links(x))) + ")," + GeometryStep.Enum(mSurfaceForm) + "," +
@@ -3049,6 +3116,52 @@ namespace ZenviNia.Ifc
 			mVKnots.AddRange(vKnots);
 			mKnotSpec = knotSpec;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UMultiplicities"] = new JArray(mUMultiplicities);
+			obj["VMultiplicities"] = new JArray(mVMultiplicities);
+			obj["UKnots"] = new JArray(mUKnots);
+			obj["VKnots"] = new JArray(mVKnots);
+			obj["KnotSpec"] = mKnotSpec.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["UMultiplicities"] is JArray uMultiplicities)
+				mUMultiplicities = uMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["VMultiplicities"] is JArray vMultiplicities)
+				mVMultiplicities = vMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["UKnots"] is JArray uKnots)
+				mUKnots = uKnots.Select(x => x.Value<double>()).ToList();
+			if (obj["VKnots"] is JArray vKnots)
+				mVKnots = vKnots.Select(x => x.Value<double>()).ToList();
+			if (obj["KnotSpec"] != null)
+				Enum.TryParse(obj["KnotSpec"].Value<string>(), true, out mKnotSpec);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("UMultiplicities", string.Join(" ", mUMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("VMultiplicities", string.Join(" ", mVMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("UKnots", string.Join(" ", mUKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("VKnots", string.Join(" ", mVKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("KnotSpec", mKnotSpec.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("UMultiplicities"))
+				mUMultiplicities = xml.GetAttribute("UMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("VMultiplicities"))
+				mVMultiplicities = xml.GetAttribute("VMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("UKnots"))
+				mUKnots = xml.GetAttribute("UKnots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("VKnots"))
+				mVKnots = xml.GetAttribute("VKnots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("KnotSpec"))
+				Enum.TryParse(xml.GetAttribute("KnotSpec"), true, out mKnotSpec);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -3074,6 +3187,28 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["WeightsData"] = new JArray(mWeightsData.Select(x => new JArray(x)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["WeightsData"] is JArray weights)
+				mWeightsData = weights.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("WeightsData", string.Join(";", mWeightsData.Select(x => GeometryStep.Xml(x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("WeightsData"))
+				mWeightsData = xml.GetAttribute("WeightsData").Split(';').Select(x => GeometryStep.ParseXml(x)).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
