@@ -63,6 +63,26 @@ namespace ZenviNia.Ifc
 		}
 
 		/// <summary>
+		/// The object leaves the relationships that hold it; those of the objects aggregated and
+		/// nested below it are disposed (with those objects when children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			if (mDecomposes != null)
+				mDecomposes.mRelatedObjects.Remove(this);
+			if (mNests != null)
+				mNests.mRelatedObjects.Remove(this);
+			foreach (IfcRelAssociates associates in mHasAssociations.ToList())
+				associates.mRelatedObjects.Remove(this);
+			foreach (IfcRelAssigns assigns in mHasAssignments.ToList())
+				assigns.mRelatedObjects.Remove(this);
+			foreach (IfcRelAggregates aggregates in mIsDecomposedBy.ToList())
+				aggregates.Dispose(children);
+			foreach (IfcRelNests nests in mIsNestedBy.ToList())
+				nests.Dispose(children);
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
 		/// With what the objects aggregated below this one hold.
 		/// </summary>
 		protected override List<T> Extract<T>(Type type)
@@ -329,6 +349,16 @@ namespace ZenviNia.Ifc
 				IfcRelDefinesByProperties dup = db.Factory.Duplicate(rdp, new DuplicateOptions(options) { DuplicateDownstream = false });
 				dup.RelatedObjects.Add(this);
 			}
+		}
+		/// <summary>
+		/// The object leaves its type and the property definitions of it.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			IsTypedBy = null;
+			foreach (IfcRelDefinesByProperties definesByProperties in mIsDefinedBy.ToList())
+				definesByProperties.mRelatedObjects.Remove(this);
+			return base.DisposeWorker(children);
 		}
 		/// <summary>
 		/// With what the property sets defining this object hold.
@@ -802,6 +832,20 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelAggregates(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		/// <summary>
+		/// The parts leave the whole (and are disposed with children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+			{
+				mRelatedObjects.Remove(o);
+				if (children)
+					o.Dispose(true);
+			}
+			RelatingObject = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelAggregates(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
 		public IfcRelAggregates(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
 
@@ -873,6 +917,20 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelNests(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		/// <summary>
+		/// The nested objects leave the relating one (and are disposed with children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+			{
+				mRelatedObjects.Remove(o);
+				if (children)
+					o.Dispose(true);
+			}
+			RelatingObject = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelNests(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
 		public IfcRelNests(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
 
@@ -940,6 +998,12 @@ namespace ZenviNia.Ifc
 		{
 			RelatingBuildingElement = host;
 			RelatedOpeningElement = opening;
+		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingBuildingElement = null;
+			RelatedOpeningElement = null;
+			return base.DisposeWorker(children);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1089,6 +1153,22 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelDefinesByProperties(IfcPropertySetDefinition pset) : base(pset.Database) { mRelatingPropertyDefinition.Add(pset); }
+		/// <summary>
+		/// The objects and property sets leave the relationship; with children, property sets that
+		/// define nothing else are disposed.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			foreach (IfcPropertySetDefinition pset in mRelatingPropertyDefinition.ToList())
+			{
+				mRelatingPropertyDefinition.Remove(pset);
+				if (children && pset.mDefinesOccurrence.Count == 0)
+					pset.Dispose(true);
+			}
+			return base.DisposeWorker(children);
+		}
 		public IfcRelDefinesByProperties(IfcObjectDefinition related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.Add(related); }
 		public IfcRelDefinesByProperties(IEnumerable<IfcObjectDefinition> related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.AddRange(related); }
 
@@ -1176,6 +1256,13 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelDefinesByType(IfcTypeObject type) : base(type.Database) { RelatingType = type; }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObject o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			RelatingType = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelDefinesByType(IfcObject related, IfcTypeObject type) : this(type) { mRelatedObjects.Add(related); }
 		public IfcRelDefinesByType(IEnumerable<IfcObject> related, IfcTypeObject type) : this(type) { mRelatedObjects.AddRange(related); }
 
@@ -1267,6 +1354,12 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		protected IfcRelAssigns(IfcObjectDefinition related) : base(related.Database) { mRelatedObjects.Add(related); }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			return base.DisposeWorker(children);
+		}
 		protected IfcRelAssigns(IEnumerable<IfcObjectDefinition> related, DatabaseIfc db) : base(db) { mRelatedObjects.AddRange(related.Where(x => x != null)); }
 
 		protected override void initialize()
@@ -1470,6 +1563,12 @@ namespace ZenviNia.Ifc
 
 		protected IfcRelAssociates() : base() { }
 		protected IfcRelAssociates(DatabaseIfc db) : base(db) { }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcDefinitionSelect d in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(d);
+			return base.DisposeWorker(children);
+		}
 		protected IfcRelAssociates(DatabaseIfc db, IfcRelAssociates r, DuplicateOptions options) : base(db, r, options)
 		{
 			if (options.DuplicateDownstream)

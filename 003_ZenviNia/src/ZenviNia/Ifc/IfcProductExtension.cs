@@ -121,6 +121,29 @@ namespace ZenviNia.Ifc
 			return mDecomposes == null ? null : mDecomposes.RelatingObject as IfcProduct;
 		}
 		/// <summary>
+		/// The product leaves its container, placement and shape; with children the placement and
+		/// shape are disposed unless other products use them.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			if (mContainedInStructure != null)
+				mContainedInStructure.mRelatedElements.Remove(this);
+			foreach (IfcRelReferencedInSpatialStructure referenced in mReferencedInStructures.ToList())
+				referenced.mRelatedElements.Remove(this);
+			IfcObjectPlacement placement = mObjectPlacement;
+			IfcProductDefinitionShape shape = mRepresentation;
+			ObjectPlacement = null;
+			Representation = null;
+			if (children)
+			{
+				if (placement != null && placement.mPlacesObject.Count == 0)
+					placement.Dispose(true);
+				if (shape != null)
+					shape.Dispose(true);
+			}
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
 		/// With what the product's shape holds.
 		/// </summary>
 		protected override List<T> Extract<T>(Type type)
@@ -1064,6 +1087,24 @@ namespace ZenviNia.Ifc
 			return opening;
 		}
 		/// <summary>
+		/// The element's openings go with it; it leaves the openings it fills and its connections.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcRelVoidsElement voids in mHasOpenings.ToList())
+			{
+				IfcFeatureElementSubtraction opening = voids.RelatedOpeningElement;
+				voids.Dispose(false);
+				if (opening != null)
+					opening.Dispose(children);
+			}
+			foreach (IfcRelFillsElement fills in mFillsVoids.ToList())
+				fills.Dispose(false);
+			foreach (IfcRelConnectsElements connects in mConnectedTo.Concat(mConnectedFrom).ToList())
+				connects.Dispose(false);
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
 		/// Voids this element by the opening; the opening is placed relative to this element when it
 		/// has no placement.
 		/// </summary>
@@ -1538,6 +1579,13 @@ namespace ZenviNia.Ifc
 				mRelatedElements.AddRange(r.mRelatedElements.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcRelReferencedInSpatialStructure(IfcSpatialElement host) : base(host.Database) { RelatingStructure = host; }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcSpatialReferenceSelect r in mRelatedElements.ToList())
+				mRelatedElements.Remove(r);
+			RelatingStructure = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelReferencedInSpatialStructure(IfcSpatialReferenceSelect related, IfcSpatialElement host) : this(host) { mRelatedElements.Add(related); }
 		public IfcRelReferencedInSpatialStructure(IEnumerable<IfcSpatialReferenceSelect> related, IfcSpatialElement host) : this(host) { mRelatedElements.AddRange(related); }
 
@@ -1610,6 +1658,13 @@ namespace ZenviNia.Ifc
 			RelatingSystem = system;
 			AddRelated(building);
 		}
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcSpatialElement s in mRelatedBuildings.ToList())
+				mRelatedBuildings.Remove(s);
+			RelatingSystem = null;
+			return base.DisposeWorker(children);
+		}
 		public void AddRelated(IfcSpatialElement building)
 		{
 			if (building != null && !mRelatedBuildings.Contains(building))
@@ -1680,6 +1735,12 @@ namespace ZenviNia.Ifc
 		{
 			RelatingElement = relating;
 			RelatedElement = related;
+		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingElement = null;
+			RelatedElement = null;
+			return base.DisposeWorker(children);
 		}
 		public IfcRelConnectsElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related) : this(relating, related) { mConnectionGeometry = geometry; }
 
@@ -1915,6 +1976,12 @@ namespace ZenviNia.Ifc
 		{
 			RelatingOpeningElement = opening;
 			RelatedBuildingElement = element;
+		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingOpeningElement = null;
+			RelatedBuildingElement = null;
+			return base.DisposeWorker(children);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
