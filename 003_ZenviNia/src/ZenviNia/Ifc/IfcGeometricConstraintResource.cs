@@ -51,6 +51,10 @@ namespace ZenviNia.Ifc
 			return p;
 		}
 		protected abstract Transform RelativeTransform();
+		/// <summary>
+		/// Whether the placement in world coordinates is the world XY plane at the origin, within tol.
+		/// </summary>
+		public bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

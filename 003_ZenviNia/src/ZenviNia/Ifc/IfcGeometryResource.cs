@@ -18,6 +18,7 @@ namespace ZenviNia.Ifc
 	{
 		Plane Plane();
 		Transform Transform();
+		bool IsXYPlane(double tol);
 		JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
 		bool Dispose(bool children);
 	}
@@ -438,6 +439,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Transform Transform() { Plane plane = PlacementPlane(); return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane); }
 		protected abstract Plane PlacementPlane();
+		/// <summary>
+		/// Whether the placement is the world XY plane at the origin, within tol.
+		/// </summary>
+		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
 		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -609,19 +614,19 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(StepId);
 		}
 		/// <summary>
-		/// The x axis is the reference direction projected normal to the axis.
+		/// The x axis is the reference direction projected normal to the axis; without one it is
+		/// the x axis of the system, or its y axis where the axis is along x.
 		/// </summary>
 		public Plane Plane()
 		{
 			Vector3d z = mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d;
-			Vector3d x = mRefDirection == null ? (Math.Abs(Math.Abs(z.Z) - z.Length) < 1e-9 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, z)) : mRefDirection.Vector3d;
 			z.Unitize();
+			Vector3d x = mRefDirection == null ? (z.IsParallelTo(Vector3d.XAxis) != 0 ? Vector3d.YAxis : Vector3d.XAxis) : mRefDirection.Vector3d;
 			x = x - (x * z) * z;
 			x.Unitize();
 			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(z, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
-		internal bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.ZAxis - Vector3d.ZAxis).Length < tol; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -901,7 +906,7 @@ namespace ZenviNia.Ifc
 		}
 		public override Transform Transform()
 		{
-			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.CrossProduct(x, y) : mAxis3.Vector3d;
+			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.ZAxis : mAxis3.Vector3d;
 			return compose(x, y, z, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, scale2(), scale3());
 		}
 		protected virtual double scale2() { return Scale; }
