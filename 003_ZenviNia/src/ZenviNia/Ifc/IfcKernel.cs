@@ -1345,6 +1345,10 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
 		public SET<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+		/// <summary>
+		/// What the objects are assigned to: the group, product, process or control.
+		/// </summary>
+		public abstract IBaseClassIfc Relating();
 
 		protected IfcRelAssigns() : base() { }
 		protected IfcRelAssigns(DatabaseIfc db) : base(db) { }
@@ -1401,6 +1405,8 @@ namespace ZenviNia.Ifc
 			set { if (mRelatingGroup != null) mRelatingGroup.mIsGroupedBy.Remove(this); mRelatingGroup = value; if (value != null && !value.mIsGroupedBy.Contains(this)) value.mIsGroupedBy.Add(this); }
 		}
 
+		public override IBaseClassIfc Relating() { return mRelatingGroup; }
+
 		internal IfcRelAssignsToGroup() : base() { }
 		internal IfcRelAssignsToGroup(DatabaseIfc db, IfcRelAssignsToGroup r, DuplicateOptions options) : base(db, r, options) { RelatingGroup = db.Factory.Duplicate(r.mRelatingGroup, new DuplicateOptions(options) { DuplicateDownstream = false }); }
 		public IfcRelAssignsToGroup(IfcGroup group) : base(group.Database) { RelatingGroup = group; }
@@ -1437,6 +1443,8 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		public override IBaseClassIfc Relating() { return mRelatingProduct; }
+
 		internal IfcRelAssignsToProduct() : base() { }
 		internal IfcRelAssignsToProduct(DatabaseIfc db, IfcRelAssignsToProduct r, DuplicateOptions options) : base(db, r, options) { RelatingProduct = db.Factory.Duplicate(r.mRelatingProduct as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProductSelect; }
 		public IfcRelAssignsToProduct(IfcObjectDefinition related, IfcProductSelect relating) : base(related) { RelatingProduct = relating; }
@@ -1472,6 +1480,8 @@ namespace ZenviNia.Ifc
 		}
 		public IfcMeasureWithUnit QuantityInProcess { get { return mQuantityInProcess; } set { mQuantityInProcess = value; } }
 
+		public override IBaseClassIfc Relating() { return mRelatingProcess; }
+
 		internal IfcRelAssignsToProcess() : base() { }
 		internal IfcRelAssignsToProcess(DatabaseIfc db, IfcRelAssignsToProcess r, DuplicateOptions options) : base(db, r, options) { RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProcessSelect; }
 		public IfcRelAssignsToProcess(IfcProcessSelect relating, IfcObjectDefinition related) : base(related) { RelatingProcess = relating; }
@@ -1500,6 +1510,8 @@ namespace ZenviNia.Ifc
 			get { return mRelatingControl; }
 			set { if (mRelatingControl != null) mRelatingControl.mControls.Remove(this); mRelatingControl = value; if (value != null && !value.mControls.Contains(this)) value.mControls.Add(this); }
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingControl; }
 
 		internal IfcRelAssignsToControl() : base() { }
 		internal IfcRelAssignsToControl(DatabaseIfc db, IfcRelAssignsToControl r, DuplicateOptions options) : base(db, r, options) { RelatingControl = db.Factory.Duplicate(r.mRelatingControl, new DuplicateOptions(options) { DuplicateDownstream = false }); }
@@ -1560,6 +1572,10 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcDefinitionSelect> mRelatedObjects = new SET<IfcDefinitionSelect>();
 		public SET<IfcDefinitionSelect> RelatedObjects { get { return mRelatedObjects; } }
+		/// <summary>
+		/// What is associated: the material, classification, document or library.
+		/// </summary>
+		public abstract IBaseClassIfc Relating();
 
 		protected IfcRelAssociates() : base() { }
 		protected IfcRelAssociates(DatabaseIfc db) : base(db) { }
@@ -1625,6 +1641,8 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		public override IBaseClassIfc Relating() { return mRelatingMaterial; }
+
 		internal IfcRelAssociatesMaterial() : base() { }
 		internal IfcRelAssociatesMaterial(DatabaseIfc db, IfcRelAssociatesMaterial r, DuplicateOptions options) : base(db, r, options) { RelatingMaterial = db.Factory.Duplicate(r.mRelatingMaterial as BaseClassIfc, options) as IfcMaterialSelect; }
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material) : base((material as BaseClassIfc).Database) { RelatingMaterial = material; }
@@ -1661,6 +1679,8 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		public override IBaseClassIfc Relating() { return mRelatingClassification; }
+
 		internal IfcRelAssociatesClassification() : base() { }
 		internal IfcRelAssociatesClassification(DatabaseIfc db, IfcRelAssociatesClassification r, DuplicateOptions options) : base(db, r, options) { RelatingClassification = db.Factory.Duplicate(r.mRelatingClassification as BaseClassIfc, options) as IfcClassificationSelect; }
 		public IfcRelAssociatesClassification(IfcClassificationSelect classification) : base((classification as BaseClassIfc).Database) { RelatingClassification = classification; }
@@ -1695,6 +1715,8 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		public override IBaseClassIfc Relating() { return mRelatingDocument; }
+
 		internal IfcRelAssociatesDocument() : base() { }
 		internal IfcRelAssociatesDocument(DatabaseIfc db, IfcRelAssociatesDocument r, DuplicateOptions options) : base(db, r, options) { RelatingDocument = db.Factory.Duplicate(r.mRelatingDocument as BaseClassIfc, options) as IfcDocumentSelect; }
 		public IfcRelAssociatesDocument(IfcDocumentSelect document) : base((document as BaseClassIfc).Database) { RelatingDocument = document; }
@@ -1718,6 +1740,8 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcLibrarySelect mRelatingLibrary = null;
 		public IfcLibrarySelect RelatingLibrary { get { return mRelatingLibrary; } set { mRelatingLibrary = value; } }
+
+		public override IBaseClassIfc Relating() { return mRelatingLibrary; }
 
 		internal IfcRelAssociatesLibrary() : base() { }
 		internal IfcRelAssociatesLibrary(DatabaseIfc db, IfcRelAssociatesLibrary r, DuplicateOptions options) : base(db, r, options) { RelatingLibrary = db.Factory.Duplicate(r.mRelatingLibrary as BaseClassIfc, options) as IfcLibrarySelect; }
