@@ -1000,7 +1000,7 @@ namespace ZenviNia.Ifc
 		private List<int> mIndices = new List<int>();
 		public List<int> Indices { get { return mIndices; } }
 		public IfcLineIndex(IEnumerable<int> indices) { mIndices.AddRange(indices); }
-		public override string ToString() { return "IFCLINEINDEX(" + string.Join(",", mIndices) + ")"; }
+		public override string ToString() { return "IFCLINEINDEX((" + string.Join(",", mIndices) + "))"; }
 	}
 	[Serializable]
 	public class IfcArcIndex : IfcSegmentIndexSelect
@@ -1008,7 +1008,7 @@ namespace ZenviNia.Ifc
 		private List<int> mIndices = new List<int>();
 		public List<int> Indices { get { return mIndices; } }
 		public IfcArcIndex(int a, int b, int c) { mIndices.AddRange(new int[] { a, b, c }); }
-		public override string ToString() { return "IFCARCINDEX(" + string.Join(",", mIndices) + ")"; }
+		public override string ToString() { return "IFCARCINDEX((" + string.Join(",", mIndices) + "))"; }
 	}
 	/// <summary>
 	/// A trimming point: a cartesian point, a parameter value, or both.
@@ -1523,7 +1523,7 @@ namespace ZenviNia.Ifc
 			foreach (string segment in ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)))
 			{
 				int i = segment.IndexOf('(');
-				List<int> indices = ParserSTEP.SplitList(segment.Substring(i)).ConvertAll(x => int.Parse(x));
+				List<int> indices = ParserSTEP.SplitList(segment.Substring(i + 1, segment.Length - i - 2)).ConvertAll(x => int.Parse(x));
 				if (segment.StartsWith("IFCARCINDEX", StringComparison.OrdinalIgnoreCase))
 					mSegments.Add(new IfcArcIndex(indices[0], indices[1], indices[2]));
 				else
