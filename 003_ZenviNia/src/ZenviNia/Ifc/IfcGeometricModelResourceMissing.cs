@@ -933,7 +933,7 @@ namespace ZenviNia.Ifc
 			if (release < ReleaseVersion.IFC4)
 				return null;
 			return base.BuildStringSTEP(release) + "," + (mNormals.Count == 0 ? "$" : "(" + string.Join(",", mNormals.Select(x => "(" + ParserSTEP.DoubleToString(x.Item1) + "," + ParserSTEP.DoubleToString(x.Item2) + "," + ParserSTEP.DoubleToString(x.Item3) + ")")) + ")") + "," +
-				GeometryStep.Logical(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+				GeometryStep.OptionalBoolean(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -986,7 +986,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return null;
-			return base.BuildStringSTEP(release) + "," + GeometryStep.Logical(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+			return base.BuildStringSTEP(release) + "," + GeometryStep.OptionalBoolean(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -70,6 +70,10 @@ namespace ZenviNia.Ifc
 			return System.Enum.TryParse(field, true, out result) ? result : unset;
 		}
 		internal static string Logical(IfcLogicalEnum l) { return l == IfcLogicalEnum.TRUE ? ".T." : (l == IfcLogicalEnum.FALSE ? ".F." : ".U."); }
+		/// <summary>
+		/// An optional BOOLEAN held as a logical: unset when unknown.
+		/// </summary>
+		internal static string OptionalBoolean(IfcLogicalEnum l) { return l == IfcLogicalEnum.UNKNOWN ? "$" : Logical(l); }
 		internal static IfcLogicalEnum ParseLogical(string str, ref int pos, int len)
 		{
 			string field = ParserSTEP.StripField(str, ref pos, len);
@@ -1515,7 +1519,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return null;
-			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.Logical(mSelfIntersect);
+			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.OptionalBoolean(mSelfIntersect);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
