@@ -123,7 +123,7 @@ namespace ZenviNia.Ifc
 		public new IfcVertex EdgeEnd { get { return mOrientation ? mEdgeElement.EdgeEnd : mEdgeElement.EdgeStart; } }
 
 		internal IfcOrientedEdge() : base() { }
-		internal IfcOrientedEdge(DatabaseIfc db, IfcOrientedEdge e, DuplicateOptions options) : base(db)
+		internal IfcOrientedEdge(DatabaseIfc db, IfcOrientedEdge e, DuplicateOptions options) : base(db, e, options)
 		{
 			EdgeElement = db.Factory.Duplicate(e.mEdgeElement, options);
 			mOrientation = e.mOrientation;
