@@ -284,6 +284,7 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrep() : base() { }
 		internal IfcFacetedBrep(DatabaseIfc db, IfcFacetedBrep b, DuplicateOptions options) : base(db, b, options) { }
 		public IfcFacetedBrep(IfcClosedShell shell) : base(shell) { }
+		internal IfcFacetedBrep(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : base(new IfcClosedShell(db, mesh, options)) { }
 	}
 	[Serializable]
 	public class IfcFacetedBrepWithVoids : IfcFacetedBrep
@@ -839,6 +840,37 @@ namespace ZenviNia.Ifc
 		protected IfcTessellatedFaceSet() : base() { }
 		protected IfcTessellatedFaceSet(IfcCartesianPointList3D coordinates) : base(coordinates.Database) { mCoordinates = coordinates; }
 		protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mCoordinates = db.Factory.Duplicate(s.mCoordinates, options); mClosed = s.mClosed; }
+		/// <summary>
+		/// A triangulated face set of a mesh of triangles, else a polygonal face set; null before
+		/// IFC4. The ids of the new entities are added to step.
+		/// </summary>
+		internal static IfcTessellatedFaceSet convertToIfc(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options, List<int> step)
+		{
+			if (db.Release < ReleaseVersion.IFC4 || mesh == null || mesh.Faces.Count == 0)
+				return null;
+			List<Point3d> points = new List<Point3d>();
+			for (int i = 0; i < mesh.Vertices.Count; i++)
+				points.Add((Point3d)mesh.Vertices[i]);
+			IfcCartesianPointList3D coordinates = new IfcCartesianPointList3D(db, points);
+			step.Add(coordinates.StepId);
+			IfcTessellatedFaceSet result = null;
+			if (mesh.Faces.All(x => !x.IsQuad))
+				result = new IfcTriangulatedFaceSet(coordinates, mesh.Faces.Select(x => new Tuple<int, int, int>(x.A + 1, x.B + 1, x.C + 1)));
+			else
+			{
+				List<IfcIndexedPolygonalFace> faces = new List<IfcIndexedPolygonalFace>();
+				foreach (MeshFace f in mesh.Faces)
+				{
+					IfcIndexedPolygonalFace face = f.IsQuad ? new IfcIndexedPolygonalFace(db, f.A + 1, f.B + 1, f.C + 1, f.D + 1) : new IfcIndexedPolygonalFace(db, f.A + 1, f.B + 1, f.C + 1);
+					step.Add(face.StepId);
+					faces.Add(face);
+				}
+				result = new IfcPolygonalFaceSet(coordinates, faces);
+			}
+			result.mClosed = mesh.IsClosed ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE;
+			step.Add(result.StepId);
+			return result;
+		}
 		/// <summary>
 		/// The faces as lists of 1-based indices into the coordinates, outer loop only.
 		/// </summary>

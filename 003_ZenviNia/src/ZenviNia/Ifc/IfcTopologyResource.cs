@@ -294,6 +294,17 @@ namespace ZenviNia.Ifc
 		/// The points of the loop in order.
 		/// </summary>
 		internal abstract List<Point3d> Points();
+		/// <summary>
+		/// The sides of the loop, each a curve.
+		/// </summary>
+		internal virtual List<Curve> ConvertSimple(double tol)
+		{
+			Polyline polyline = Polyline(tol);
+			List<Curve> result = new List<Curve>();
+			for (int i = 0; i + 1 < polyline.Count; i++)
+				result.Add(new LineCurve(polyline[i], polyline[i + 1]));
+			return result;
+		}
 		internal Polyline Polyline(double tol)
 		{
 			List<Point3d> points = Points();
@@ -374,6 +385,7 @@ namespace ZenviNia.Ifc
 			}
 		}
 		internal override List<Point3d> Points() { return mEdgeList.Select(x => x.EdgeStart.Location).ToList(); }
+		internal override List<Curve> ConvertSimple(double tol) { return mEdgeList.Select(x => x.CreateCurve(tol)).Where(x => x != null).ToList(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -587,6 +599,7 @@ namespace ZenviNia.Ifc
 		internal IfcClosedShell(DatabaseIfc db, IfcClosedShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
+		internal IfcClosedShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
 	}
 	[Serializable]
 	public class IfcOpenShell : IfcConnectedFaceSet, IfcShell
@@ -595,5 +608,10 @@ namespace ZenviNia.Ifc
 		internal IfcOpenShell(DatabaseIfc db, IfcOpenShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcOpenShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcOpenShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
+		internal IfcOpenShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
+	}
+	public partial class IfcConnectedFaceSet
+	{
+		internal IfcConnectedFaceSet(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(IfcFace.FacesOfMesh(db, mesh)) { }
 	}
 }
