@@ -90,9 +90,9 @@ namespace ZenviNia.Ifc
                 if (crv2 == null)
                     return null;
                 crv2.Transform(xForm);
-                voids.Add(IfcCurve.Convert(mDatabase, crv2, opts, new List<int>()));
+                voids.Add(IfcBoundedCurve.convertToIFCCurve(mDatabase, crv2, opts, new List<int>()));
             }
-            IfcCurve outer = IfcBoundedCurve.ConvertRhinoCommonCurve(mDatabase, crv);
+            IfcCurve outer = IfcBoundedCurve.convertToIFCCurve(mDatabase, crv, opts, new List<int>());
             return new IfcArbitraryProfileDefWithVoids("", outer, voids);
         }
 

@@ -1031,7 +1031,7 @@ namespace ZenviNia.Ifc
 				}
 				else
 				{
-					IfcBoundedCurve original = IfcBoundedCurve.createFrom(m, c, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, Math.PI / 180) { KeepBounded = true, KeepOriginal = true }, map);
+					IfcBoundedCurve original = IfcBoundedCurve.convertToIFCCurve(m, c, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, Math.PI / 180) { KeepBounded = true, KeepOriginal = true }, map);
 					if (original == null)
 						return null;
 					profile = new IfcArbitraryClosedProfileDef(name, original);
@@ -1086,7 +1086,7 @@ namespace ZenviNia.Ifc
 			// The curves are converted in the plane's XY frame with a 1 degree angle tolerance,
 			// keeping bounded original forms where possible.
 			IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, Math.PI / 180) { KeepBounded = true, KeepOriginal = true };
-			IfcBoundedCurve outer = IfcBoundedCurve.createFrom(m, c, options, map);
+			IfcBoundedCurve outer = IfcBoundedCurve.convertToIFCCurve(m, c, options, map);
 			List<IfcCurve> voids = new List<IfcCurve>(curves.Length - 1);
 			for (int ic = 0; ic < curves.Length; ic++)
 			{
@@ -1094,7 +1094,7 @@ namespace ZenviNia.Ifc
 				{
 					c = curves[ic].DuplicateCurve();
 					c.Transform(toXY);
-					voids.Add(IfcBoundedCurve.createFrom(m, c, options, map));
+					voids.Add(IfcBoundedCurve.convertToIFCCurve(m, c, options, map));
 				}
 			}
 			IfcArbitraryProfileDefWithVoids profile = new IfcArbitraryProfileDefWithVoids(!string.IsNullOrEmpty(name) ? name : StringTable.DecodeString(40206), outer, voids);
@@ -1321,7 +1321,7 @@ namespace ZenviNia.Ifc
 						tp.Add(tp[0]);
 						temp = new PolylineCurve(tp);
 					}
-					profile = IfcProfileDef.create(m, "", temp, options, map);
+					profile = IfcProfileDef.Convert(m, "", temp, options, map);
 				}
 				else
 				{
@@ -1349,12 +1349,12 @@ namespace ZenviNia.Ifc
 					}
 					if (profile == null)
 					{
-						IfcBoundedCurve original = IfcBoundedCurve.createFrom(m, complexCurve[0], options, map);
+						IfcBoundedCurve original = IfcBoundedCurve.convertToIFCCurve(m, complexCurve[0], options, map);
 						if (original == null)
 							return null;
 						List<IfcCurve> voids = new List<IfcCurve>();
 						for (int c = 1; c < extrusion.ProfileCount; c++)
-							voids.Add(IfcCurve.convert(m, complexCurve[c], options, map));
+							voids.Add(IfcBoundedCurve.convertToIFCCurve(m, complexCurve[c], options, map));
 						profile = new IfcArbitraryProfileDefWithVoids("", original, voids, map);
 					}
 				}

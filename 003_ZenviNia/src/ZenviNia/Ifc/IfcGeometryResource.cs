@@ -1123,6 +1123,80 @@ namespace ZenviNia.Ifc
 		protected IfcBoundedCurve() : base() { }
 		protected IfcBoundedCurve(DatabaseIfc db) : base(db) { }
 		protected IfcBoundedCurve(DatabaseIfc db, IfcBoundedCurve c, DuplicateOptions options) : base(db, c, options) { }
+		/// <summary>
+		/// A Rhino curve as a bounded curve: a polyline, a trimmed circle for an arc, a composite
+		/// curve of the segments of a polycurve, a B-spline curve from IFC4 (before, a polyline
+		/// through points on it). The ids of the new entities are added to addedEntities.
+		/// </summary>
+		internal static IfcBoundedCurve convertToIFCCurve(DatabaseIfc db, Curve curve, ConvertCurveOptions options, List<int> addedEntities)
+		{
+			if (curve == null)
+				return null;
+			Polyline polyline;
+			Arc arc;
+			PolyCurve polyCurve = curve as PolyCurve;
+			NurbsCurve nurbs = curve as NurbsCurve;
+			if (polyCurve != null)
+			{
+				List<IfcSegment> segments = new List<IfcSegment>();
+				for (int i = 0; i < polyCurve.SegmentCount; i++)
+				{
+					IfcBoundedCurve c = convertToIFCCurve(db, polyCurve.SegmentCurve(i), options, addedEntities);
+					if (c == null)
+						return null;
+					IfcCompositeCurveSegment segment = new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, c);
+					addedEntities.Add(segment.StepId);
+					segments.Add(segment);
+				}
+				if (segments.Count == 0)
+					return null;
+				IfcCompositeCurve composite = new IfcCompositeCurve(segments);
+				addedEntities.Add(composite.StepId);
+				return composite;
+			}
+			if (curve.TryGetPolyline(out polyline))
+				return new IfcPolyline(db, polyline, addedEntities);
+			if (curve.TryGetArc(out arc, options.Tolerance))
+			{
+				IfcTrimmedCurve trimmed = new IfcTrimmedCurve(db, arc, true);
+				IfcCircle circle = trimmed.BasisCurve as IfcCircle;
+				IfcAxis2Placement3D position = circle.Position as IfcAxis2Placement3D;
+				addedEntities.AddRange(new BaseClassIfc[] { position.Location, position.Axis, position.RefDirection, position, circle, trimmed.Trim1.CartesianPoint, trimmed.Trim2.CartesianPoint, trimmed }.Where(x => x != null).Select(x => x.StepId));
+				return trimmed;
+			}
+			if (nurbs != null && db.Release >= ReleaseVersion.IFC4)
+			{
+				List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
+				for (int i = 0; i < nurbs.Points.Count; i++)
+					points.Add(new IfcCartesianPoint(db, nurbs.Points[i].Location, addedEntities));
+				List<double> knots = new List<double>();
+				List<int> multiplicities = new List<int>();
+				for (int i = 0; i < nurbs.Knots.Count; i++)
+				{
+					if (knots.Count > 0 && Math.Abs(knots[knots.Count - 1] - nurbs.Knots[i]) < 1e-12)
+						multiplicities[multiplicities.Count - 1]++;
+					else
+					{
+						knots.Add(nurbs.Knots[i]);
+						multiplicities.Add(1);
+					}
+				}
+				// The full knot vector has one more knot at each end than Rhino's.
+				multiplicities[0]++;
+				multiplicities[multiplicities.Count - 1]++;
+				IfcBSplineCurveWithKnots bspline = nurbs.IsRational ?
+					new IfcRationalBSplineCurveWithKnots(nurbs.Degree, points, multiplicities, knots, IfcKnotType.UNSPECIFIED, Enumerable.Range(0, nurbs.Points.Count).Select(x => nurbs.Points[x].Weight)) :
+					new IfcBSplineCurveWithKnots(nurbs.Degree, points, multiplicities, knots, IfcKnotType.UNSPECIFIED);
+				bspline.ClosedCurve = curve.IsClosed ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE;
+				addedEntities.Add(bspline.StepId);
+				return bspline;
+			}
+			int count = 64;
+			List<Point3d> samples = new List<Point3d>();
+			for (int i = 0; i <= count; i++)
+				samples.Add(curve.PointAt(curve.Domain.ParameterAt((double)i / count)));
+			return new IfcPolyline(db, new Polyline(samples), addedEntities);
+		}
 	}
 	[Serializable]
 	public class IfcLine : IfcCurve

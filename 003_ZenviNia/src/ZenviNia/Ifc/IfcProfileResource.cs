@@ -70,6 +70,23 @@ namespace ZenviNia.Ifc
 			return bb;
 		}
 		internal virtual string BuildDescription() { return mProfileName; }
+		/// <summary>
+		/// A closed Rhino curve as a profile: a circle profile for a circle in the xy plane, else an
+		/// arbitrary closed profile of the curve converted.
+		/// </summary>
+		internal static IfcProfileDef Convert(DatabaseIfc db, string name, Curve curve, IfcRepresentationItem.ConvertCurveOptions options, List<int> addedEntities)
+		{
+			Circle circle;
+			if (curve.TryGetCircle(out circle, options.Tolerance) && circle.Plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
+			{
+				IfcCircleProfileDef profile = new IfcCircleProfileDef(db, name, circle.Radius, addedEntities);
+				if (circle.Center.DistanceTo(Point3d.Origin) > options.Tolerance)
+					profile.Position = new IfcAxis2Placement2D(db, new Point2d(circle.Center.X, circle.Center.Y), Vector2d.XAxis);
+				return profile;
+			}
+			IfcBoundedCurve outer = IfcBoundedCurve.convertToIFCCurve(db, curve, options, addedEntities);
+			return outer == null ? null : new IfcArbitraryClosedProfileDef(db, name, outer, addedEntities);
+		}
 		internal virtual void ApplyScale(ScaleOptions options) { }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)

@@ -245,7 +245,7 @@ namespace ZenviNia.Ifc
             // so the profile lies in its XY plane.
             baseCurve.Transform(Transform.ChangeBasis(Plane.WorldXY, wcs));
             ConvertCurveOptions options = new ConvertCurveOptions(db.Tolerance, db.Tolerance, db.ToleranceAngleRadians);
-            SweptArea = IfcProfileDef.FromCurve(db, "profile", baseCurve, options, mapping);
+            SweptArea = IfcProfileDef.Convert(db, "profile", baseCurve, options, mapping);
             mAxis = new IfcAxis1Placement(db, Point3d.Origin, Vector3d.YAxis, mapping);
             mAngle = angle;
             Position = new IfcAxis2Placement3D(db, wcs, mapping);

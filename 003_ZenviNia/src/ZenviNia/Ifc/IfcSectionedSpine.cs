@@ -196,7 +196,7 @@ namespace ZenviNia.Ifc
         // The arguments are in the reverse order from the other constructor's ChangeBasis, which
         // takes the curve into the plane's local XY before profiling.
         curve.Transform(Transform.ChangeBasis(Plane.WorldXY, pl));
-        IfcProfileDef prof = IfcProfileDef.CreateFromCurve(m, "Profile" + i.ToString(), curve, convertOptions, entityCounter);
+        IfcProfileDef prof = IfcProfileDef.Convert(m, "Profile" + i.ToString(), curve, convertOptions, entityCounter);
         // A profile that fails to build is dropped together with its plane, which keeps profiles
         // and positions index-aligned.
         if (prof != null)

@@ -73,7 +73,7 @@ namespace ZenviNia.Ifc
             // The conversions are tried in a fixed order, and the first one that succeeds is
             // returned: swept disk, torus revolution, extrusion, boolean difference, advanced
             // brep, polygonal or faceted triangles, and finally a plain face list.
-            IfcGeometricRepresentationItem result = IfcSweptDiskSolid.Convert(m_DB, brep, op, true, genData);
+            IfcGeometricRepresentationItem result = IfcSweptDiskSolid.FromBrep(m_DB, brep, op, true, genData);
             if (result != null)
                 return result;
             double tolerance = op.Tolerance, deviationTolerance = op.DeviationTolerance, angleTolerance = op.AngleTolerance;
@@ -703,7 +703,7 @@ namespace ZenviNia.Ifc
             // fails, closed meshes become faceted breps.
             if (m_DB.Release > ReleaseVersion.IFC2x3)
             {
-                IfcTessellatedFaceSet ts = IfcTessellatedFaceSet.Convert(m_DB, m, options, genData);
+                IfcTessellatedFaceSet ts = IfcTessellatedFaceSet.convertToIfc(m_DB, m, options, genData);
                 if (ts != null)
                     return new List<IfcGeometricRepresentationItem>() { ts };
             }

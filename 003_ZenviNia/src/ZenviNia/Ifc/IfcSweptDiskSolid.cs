@@ -430,7 +430,7 @@ namespace ZenviNia.Ifc
             if (!options.GenerateSweptSolids)
                 return ConvertCurveSweep(m, directrix, startCircle.Radius, options.DeviationTolerance, options.Tolerance, options.AngleTolerance, ids);
             // KeepBounded is turned off for the directrix conversion.
-            IfcBoundedCurve ibc = IfcBoundedCurve.convert(m, directrix, new ConvertCurveOptions(options) { KeepBounded = false }, ids);
+            IfcBoundedCurve ibc = IfcBoundedCurve.convertToIFCCurve(m, directrix, new ConvertCurveOptions(options) { KeepBounded = false }, ids);
             IfcSweptDiskSolid sweptDiskSolid = new IfcSweptDiskSolid(ibc, startCircle.Radius);
 			// Before IFC4 the trim parameters are filled from the converted curve's full parameter
 			// interval.
@@ -450,7 +450,7 @@ namespace ZenviNia.Ifc
 		internal IfcSweptDiskSolid(DatabaseIfc m, Curve c, double r, double ir, List<int> ids) : base(m)
 		{
 			ConvertCurveOptions options = new ConvertCurveOptions(m.Tolerance, m.Tolerance, Math.PI / 180) { MaintainSense = true};
-			IfcCurve ici = IfcBoundedCurve.convert(m, c, options, ids);
+			IfcCurve ici = IfcBoundedCurve.convertToIFCCurve(m, c, options, ids);
 			mDirectrix = ici;
 			mRadius = r;
 			mInnerRadius = ir;
