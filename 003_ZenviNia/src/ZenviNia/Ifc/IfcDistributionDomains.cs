@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -1332,4 +1335,1135 @@ namespace ZenviNia.Ifc
 		}
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBurnerType" : base.StepClassName; } }
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcDuctSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableCarrierSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableCarrierSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctFitting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctFittingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeFitting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeFittingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAirTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAirTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcElectricAppliance
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcElectricApplianceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFireSuppressionTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFireSuppressionTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLamp
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLampType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLightFixture
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLightFixtureType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcOutlet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcOutletType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSanitaryTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSanitaryTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcStackTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcStackTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcWasteTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcWasteTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSpaceHeater
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSpaceHeaterType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSwitchingDevice
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSwitchingDeviceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPump
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPumpType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBurner
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBurnerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcActuator
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcActuatorType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAlarm
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAlarmType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcController
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcControllerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSensor
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSensorType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFlowInstrument
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFlowInstrumentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcGasTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	#endregion
 }

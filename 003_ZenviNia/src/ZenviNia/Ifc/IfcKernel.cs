@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino;
 using Rhino.DocObjects;
@@ -2090,6 +2093,942 @@ namespace ZenviNia.Ifc
 			if (field.StartsWith("IFCPLANEANGLEMEASURE", StringComparison.OrdinalIgnoreCase))
 				return new IfcPlaneAngleMeasure(value);
 			return new IfcLengthMeasure(value);
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcObject
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ObjectType))
+				obj["ObjectType"] = ObjectType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ObjectType = extractString(obj["ObjectType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ObjectType))
+				xml.SetAttribute("ObjectType", ObjectType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ObjectType"))
+				ObjectType = xml.GetAttribute("ObjectType");
+		}
+	}
+	public partial class IfcContext
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+			if (!string.IsNullOrEmpty(Phase))
+				obj["Phase"] = Phase;
+			GeometryStep.SetJson(obj, "RepresentationContexts", mRepresentationContexts, this, options);
+			GeometryStep.SetJson(obj, "UnitsInContext", UnitsInContext, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+			Phase = extractString(obj["Phase"]);
+			mRepresentationContexts.AddRange(GeometryStep.ParseJson<IfcRepresentationContext>(mDatabase, obj["RepresentationContexts"]));
+			UnitsInContext = mDatabase.ParseJsonObject<IfcUnitAssignment>(obj["UnitsInContext"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+			if (!string.IsNullOrEmpty(Phase))
+				xml.SetAttribute("Phase", Phase);
+			if (mRepresentationContexts.Count > 0)
+				GeometryStep.AppendXml(xml, "RepresentationContexts", mRepresentationContexts, this, processed);
+			GeometryStep.AppendXml(xml, "UnitsInContext", UnitsInContext, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+			if (xml.HasAttribute("Phase"))
+				Phase = xml.GetAttribute("Phase");
+			mRepresentationContexts.AddRange(GeometryStep.ReadXmlList<IfcRepresentationContext>(mDatabase, xml, "RepresentationContexts"));
+			UnitsInContext = GeometryStep.ReadXml<IfcUnitAssignment>(mDatabase, xml, "UnitsInContext");
+		}
+	}
+	public partial class IfcTypeObject
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ApplicableOccurrence))
+				obj["ApplicableOccurrence"] = ApplicableOccurrence;
+			GeometryStep.SetJson(obj, "HasPropertySets", mHasPropertySets, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ApplicableOccurrence = extractString(obj["ApplicableOccurrence"]);
+			mHasPropertySets.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["HasPropertySets"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ApplicableOccurrence))
+				xml.SetAttribute("ApplicableOccurrence", ApplicableOccurrence);
+			if (mHasPropertySets.Count > 0)
+				GeometryStep.AppendXml(xml, "HasPropertySets", mHasPropertySets, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ApplicableOccurrence"))
+				ApplicableOccurrence = xml.GetAttribute("ApplicableOccurrence");
+			mHasPropertySets.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "HasPropertySets"));
+		}
+	}
+	public partial class IfcTypeProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RepresentationMaps", mRepresentationMaps, this, options);
+			if (!string.IsNullOrEmpty(Tag))
+				obj["Tag"] = Tag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRepresentationMaps.AddRange(GeometryStep.ParseJson<IfcRepresentationMap>(mDatabase, obj["RepresentationMaps"]));
+			Tag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRepresentationMaps.Count > 0)
+				GeometryStep.AppendXml(xml, "RepresentationMaps", mRepresentationMaps, this, processed);
+			if (!string.IsNullOrEmpty(Tag))
+				xml.SetAttribute("Tag", Tag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRepresentationMaps.AddRange(GeometryStep.ReadXmlList<IfcRepresentationMap>(mDatabase, xml, "RepresentationMaps"));
+			if (xml.HasAttribute("Tag"))
+				Tag = xml.GetAttribute("Tag");
+		}
+	}
+	public partial class IfcTypeProcess
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Identification))
+				obj["Identification"] = Identification;
+			if (!string.IsNullOrEmpty(LongDescription))
+				obj["LongDescription"] = LongDescription;
+			if (!string.IsNullOrEmpty(ProcessType))
+				obj["ProcessType"] = ProcessType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Identification = extractString(obj["Identification"]);
+			LongDescription = extractString(obj["LongDescription"]);
+			ProcessType = extractString(obj["ProcessType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Identification))
+				xml.SetAttribute("Identification", Identification);
+			if (!string.IsNullOrEmpty(LongDescription))
+				xml.SetAttribute("LongDescription", LongDescription);
+			if (!string.IsNullOrEmpty(ProcessType))
+				xml.SetAttribute("ProcessType", ProcessType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				Identification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("LongDescription"))
+				LongDescription = xml.GetAttribute("LongDescription");
+			if (xml.HasAttribute("ProcessType"))
+				ProcessType = xml.GetAttribute("ProcessType");
+		}
+	}
+	public partial class IfcTypeResource
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Identification))
+				obj["Identification"] = Identification;
+			if (!string.IsNullOrEmpty(LongDescription))
+				obj["LongDescription"] = LongDescription;
+			if (!string.IsNullOrEmpty(ResourceType))
+				obj["ResourceType"] = ResourceType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Identification = extractString(obj["Identification"]);
+			LongDescription = extractString(obj["LongDescription"]);
+			ResourceType = extractString(obj["ResourceType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Identification))
+				xml.SetAttribute("Identification", Identification);
+			if (!string.IsNullOrEmpty(LongDescription))
+				xml.SetAttribute("LongDescription", LongDescription);
+			if (!string.IsNullOrEmpty(ResourceType))
+				xml.SetAttribute("ResourceType", ResourceType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				Identification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("LongDescription"))
+				LongDescription = xml.GetAttribute("LongDescription");
+			if (xml.HasAttribute("ResourceType"))
+				ResourceType = xml.GetAttribute("ResourceType");
+		}
+	}
+	public partial class IfcRelAggregates
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingObject", RelatingObject, this, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingObject = mDatabase.ParseJsonObject<IfcObjectDefinition>(obj["RelatingObject"] as JObject);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingObject", RelatingObject, this, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingObject = GeometryStep.ReadXml<IfcObjectDefinition>(mDatabase, xml, "RelatingObject");
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelNests
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingObject", RelatingObject, this, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingObject = mDatabase.ParseJsonObject<IfcObjectDefinition>(obj["RelatingObject"] as JObject);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingObject", RelatingObject, this, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingObject = GeometryStep.ReadXml<IfcObjectDefinition>(mDatabase, xml, "RelatingObject");
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelVoidsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingBuildingElement", RelatingBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedOpeningElement", RelatedOpeningElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingBuildingElement"] as JObject);
+			RelatedOpeningElement = mDatabase.ParseJsonObject<IfcFeatureElementSubtraction>(obj["RelatedOpeningElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingBuildingElement", RelatingBuildingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedOpeningElement", RelatedOpeningElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingBuildingElement");
+			RelatedOpeningElement = GeometryStep.ReadXml<IfcFeatureElementSubtraction>(mDatabase, xml, "RelatedOpeningElement");
+		}
+	}
+	public partial class IfcRelProjectsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedFeatureElement", RelatedFeatureElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingElement"] as JObject);
+			RelatedFeatureElement = mDatabase.ParseJsonObject<IfcFeatureElementAddition>(obj["RelatedFeatureElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedFeatureElement", RelatedFeatureElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingElement");
+			RelatedFeatureElement = GeometryStep.ReadXml<IfcFeatureElementAddition>(mDatabase, xml, "RelatedFeatureElement");
+		}
+	}
+	public partial class IfcRelDeclares
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingContext", RelatingContext, this, options);
+			GeometryStep.SetJson(obj, "RelatedDefinitions", mRelatedDefinitions, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingContext = mDatabase.ParseJsonObject<IfcContext>(obj["RelatingContext"] as JObject);
+			mRelatedDefinitions.AddRange(GeometryStep.ParseJson<IfcDefinitionSelect>(mDatabase, obj["RelatedDefinitions"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingContext", RelatingContext, this, processed);
+			if (mRelatedDefinitions.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedDefinitions", mRelatedDefinitions, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingContext = GeometryStep.ReadXml<IfcContext>(mDatabase, xml, "RelatingContext");
+			mRelatedDefinitions.AddRange(GeometryStep.ReadXmlList<IfcDefinitionSelect>(mDatabase, xml, "RelatedDefinitions"));
+		}
+	}
+	public partial class IfcRelDefinesByProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+			GeometryStep.SetJson(obj, "RelatingPropertyDefinition", mRelatingPropertyDefinition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+			mRelatingPropertyDefinition.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["RelatingPropertyDefinition"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+			if (mRelatingPropertyDefinition.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatingPropertyDefinition", mRelatingPropertyDefinition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+			mRelatingPropertyDefinition.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "RelatingPropertyDefinition"));
+		}
+	}
+	public partial class IfcRelDefinesByType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+			GeometryStep.SetJson(obj, "RelatingType", RelatingType, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObject>(mDatabase, obj["RelatedObjects"]));
+			RelatingType = mDatabase.ParseJsonObject<IfcTypeObject>(obj["RelatingType"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingType", RelatingType, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObject>(mDatabase, xml, "RelatedObjects"));
+			RelatingType = GeometryStep.ReadXml<IfcTypeObject>(mDatabase, xml, "RelatingType");
+		}
+	}
+	public partial class IfcRelDefinesByTemplate
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedPropertySets", mRelatedPropertySets, this, options);
+			GeometryStep.SetJson(obj, "RelatingTemplate", RelatingTemplate, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedPropertySets.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["RelatedPropertySets"]));
+			RelatingTemplate = mDatabase.ParseJsonObject<IfcPropertySetTemplate>(obj["RelatingTemplate"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedPropertySets.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedPropertySets", mRelatedPropertySets, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingTemplate", RelatingTemplate, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedPropertySets.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "RelatedPropertySets"));
+			RelatingTemplate = GeometryStep.ReadXml<IfcPropertySetTemplate>(mDatabase, xml, "RelatingTemplate");
+		}
+	}
+	public partial class IfcRelAssigns
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelAssignsToGroup
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingGroup", RelatingGroup, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingGroup = mDatabase.ParseJsonObject<IfcGroup>(obj["RelatingGroup"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingGroup", RelatingGroup, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingGroup = GeometryStep.ReadXml<IfcGroup>(mDatabase, xml, "RelatingGroup");
+		}
+	}
+	public partial class IfcRelAssignsToProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProduct", RelatingProduct, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProduct = mDatabase.ParseJsonObject<IfcProductSelect>(obj["RelatingProduct"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProduct", RelatingProduct, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProduct = GeometryStep.ReadXml<IfcProductSelect>(mDatabase, xml, "RelatingProduct");
+		}
+	}
+	public partial class IfcRelAssignsToProcess
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProcess", RelatingProcess, this, options);
+			GeometryStep.SetJson(obj, "QuantityInProcess", QuantityInProcess, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProcess = mDatabase.ParseJsonObject<IfcProcessSelect>(obj["RelatingProcess"] as JObject);
+			QuantityInProcess = mDatabase.ParseJsonObject<IfcMeasureWithUnit>(obj["QuantityInProcess"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProcess", RelatingProcess, this, processed);
+			GeometryStep.AppendXml(xml, "QuantityInProcess", QuantityInProcess, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProcess = GeometryStep.ReadXml<IfcProcessSelect>(mDatabase, xml, "RelatingProcess");
+			QuantityInProcess = GeometryStep.ReadXml<IfcMeasureWithUnit>(mDatabase, xml, "QuantityInProcess");
+		}
+	}
+	public partial class IfcRelAssignsToControl
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingControl", RelatingControl, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingControl = mDatabase.ParseJsonObject<IfcControl>(obj["RelatingControl"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingControl", RelatingControl, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingControl = GeometryStep.ReadXml<IfcControl>(mDatabase, xml, "RelatingControl");
+		}
+	}
+	public partial class IfcRelAssignsTasks
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "TimeForTask", TimeForTask, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			TimeForTask = mDatabase.ParseJsonObject<IfcScheduleTimeControl>(obj["TimeForTask"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "TimeForTask", TimeForTask, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			TimeForTask = GeometryStep.ReadXml<IfcScheduleTimeControl>(mDatabase, xml, "TimeForTask");
+		}
+	}
+	public partial class IfcRelAssociates
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcDefinitionSelect>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcDefinitionSelect>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelAssociatesMaterial
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingMaterial", RelatingMaterial, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingMaterial = mDatabase.ParseJsonObject<IfcMaterialSelect>(obj["RelatingMaterial"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingMaterial", RelatingMaterial, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingMaterial = GeometryStep.ReadXml<IfcMaterialSelect>(mDatabase, xml, "RelatingMaterial");
+		}
+	}
+	public partial class IfcRelAssociatesClassification
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingClassification", RelatingClassification, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingClassification = mDatabase.ParseJsonObject<IfcClassificationSelect>(obj["RelatingClassification"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingClassification", RelatingClassification, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingClassification = GeometryStep.ReadXml<IfcClassificationSelect>(mDatabase, xml, "RelatingClassification");
+		}
+	}
+	public partial class IfcRelAssociatesDocument
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingDocument", RelatingDocument, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingDocument = mDatabase.ParseJsonObject<IfcDocumentSelect>(obj["RelatingDocument"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingDocument", RelatingDocument, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingDocument = GeometryStep.ReadXml<IfcDocumentSelect>(mDatabase, xml, "RelatingDocument");
+		}
+	}
+	public partial class IfcRelAssociatesLibrary
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingLibrary", RelatingLibrary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingLibrary = mDatabase.ParseJsonObject<IfcLibrarySelect>(obj["RelatingLibrary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingLibrary", RelatingLibrary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingLibrary = GeometryStep.ReadXml<IfcLibrarySelect>(mDatabase, xml, "RelatingLibrary");
+		}
+	}
+	public partial class IfcRelSequence
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProcess", RelatingProcess, this, options);
+			GeometryStep.SetJson(obj, "RelatedProcess", RelatedProcess, this, options);
+			GeometryStep.SetJson(obj, "TimeLag", TimeLag, this, options);
+			obj["SequenceType"] = mSequenceType.ToString();
+			if (!string.IsNullOrEmpty(UserDefinedSequenceType))
+				obj["UserDefinedSequenceType"] = UserDefinedSequenceType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProcess = mDatabase.ParseJsonObject<IfcProcess>(obj["RelatingProcess"] as JObject);
+			RelatedProcess = mDatabase.ParseJsonObject<IfcProcess>(obj["RelatedProcess"] as JObject);
+			TimeLag = mDatabase.ParseJsonObject<IfcLagTime>(obj["TimeLag"] as JObject);
+			Enum.TryParse(extractString(obj["SequenceType"]), out mSequenceType);
+			UserDefinedSequenceType = extractString(obj["UserDefinedSequenceType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProcess", RelatingProcess, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedProcess", RelatedProcess, this, processed);
+			GeometryStep.AppendXml(xml, "TimeLag", TimeLag, this, processed);
+			xml.SetAttribute("SequenceType", mSequenceType.ToString());
+			if (!string.IsNullOrEmpty(UserDefinedSequenceType))
+				xml.SetAttribute("UserDefinedSequenceType", UserDefinedSequenceType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProcess = GeometryStep.ReadXml<IfcProcess>(mDatabase, xml, "RelatingProcess");
+			RelatedProcess = GeometryStep.ReadXml<IfcProcess>(mDatabase, xml, "RelatedProcess");
+			TimeLag = GeometryStep.ReadXml<IfcLagTime>(mDatabase, xml, "TimeLag");
+			Enum.TryParse(xml.GetAttribute("SequenceType"), out mSequenceType);
+			if (xml.HasAttribute("UserDefinedSequenceType"))
+				UserDefinedSequenceType = xml.GetAttribute("UserDefinedSequenceType");
+		}
+	}
+	public partial class IfcCoordinateReferenceSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Name))
+				obj["Name"] = Name;
+			if (!string.IsNullOrEmpty(Description))
+				obj["Description"] = Description;
+			if (!string.IsNullOrEmpty(GeodeticDatum))
+				obj["GeodeticDatum"] = GeodeticDatum;
+			if (!string.IsNullOrEmpty(VerticalDatum))
+				obj["VerticalDatum"] = VerticalDatum;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			GeodeticDatum = extractString(obj["GeodeticDatum"]);
+			VerticalDatum = extractString(obj["VerticalDatum"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Name))
+				xml.SetAttribute("Name", Name);
+			if (!string.IsNullOrEmpty(Description))
+				xml.SetAttribute("Description", Description);
+			if (!string.IsNullOrEmpty(GeodeticDatum))
+				xml.SetAttribute("GeodeticDatum", GeodeticDatum);
+			if (!string.IsNullOrEmpty(VerticalDatum))
+				xml.SetAttribute("VerticalDatum", VerticalDatum);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("GeodeticDatum"))
+				GeodeticDatum = xml.GetAttribute("GeodeticDatum");
+			if (xml.HasAttribute("VerticalDatum"))
+				VerticalDatum = xml.GetAttribute("VerticalDatum");
+		}
+	}
+	public partial class IfcProjectedCRS
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(MapProjection))
+				obj["MapProjection"] = MapProjection;
+			if (!string.IsNullOrEmpty(MapZone))
+				obj["MapZone"] = MapZone;
+			GeometryStep.SetJson(obj, "MapUnit", MapUnit, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			MapProjection = extractString(obj["MapProjection"]);
+			MapZone = extractString(obj["MapZone"]);
+			MapUnit = mDatabase.ParseJsonObject<IfcNamedUnit>(obj["MapUnit"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(MapProjection))
+				xml.SetAttribute("MapProjection", MapProjection);
+			if (!string.IsNullOrEmpty(MapZone))
+				xml.SetAttribute("MapZone", MapZone);
+			GeometryStep.AppendXml(xml, "MapUnit", MapUnit, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("MapProjection"))
+				MapProjection = xml.GetAttribute("MapProjection");
+			if (xml.HasAttribute("MapZone"))
+				MapZone = xml.GetAttribute("MapZone");
+			MapUnit = GeometryStep.ReadXml<IfcNamedUnit>(mDatabase, xml, "MapUnit");
+		}
+	}
+	public partial class IfcCoordinateOperation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SourceCRS", SourceCRS, this, options);
+			GeometryStep.SetJson(obj, "TargetCRS", TargetCRS, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			SourceCRS = mDatabase.ParseJsonObject<IfcCoordinateReferenceSystemSelect>(obj["SourceCRS"] as JObject);
+			TargetCRS = mDatabase.ParseJsonObject<IfcCoordinateReferenceSystem>(obj["TargetCRS"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SourceCRS", SourceCRS, this, processed);
+			GeometryStep.AppendXml(xml, "TargetCRS", TargetCRS, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			SourceCRS = GeometryStep.ReadXml<IfcCoordinateReferenceSystemSelect>(mDatabase, xml, "SourceCRS");
+			TargetCRS = GeometryStep.ReadXml<IfcCoordinateReferenceSystem>(mDatabase, xml, "TargetCRS");
+		}
+	}
+	public partial class IfcMapConversion
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mEastings))
+				obj["Eastings"] = mEastings;
+			if (!double.IsNaN(mNorthings))
+				obj["Northings"] = mNorthings;
+			if (!double.IsNaN(mOrthogonalHeight))
+				obj["OrthogonalHeight"] = mOrthogonalHeight;
+			if (!double.IsNaN(mXAxisAbscissa))
+				obj["XAxisAbscissa"] = mXAxisAbscissa;
+			if (!double.IsNaN(mXAxisOrdinate))
+				obj["XAxisOrdinate"] = mXAxisOrdinate;
+			if (!double.IsNaN(mScale))
+				obj["Scale"] = mScale;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mEastings = extractDouble(obj["Eastings"]);
+			mNorthings = extractDouble(obj["Northings"]);
+			mOrthogonalHeight = extractDouble(obj["OrthogonalHeight"]);
+			mXAxisAbscissa = extractDouble(obj["XAxisAbscissa"]);
+			mXAxisOrdinate = extractDouble(obj["XAxisOrdinate"]);
+			mScale = extractDouble(obj["Scale"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mEastings))
+				xml.SetAttribute("Eastings", ParserSTEP.DoubleToString(mEastings));
+			if (!double.IsNaN(mNorthings))
+				xml.SetAttribute("Northings", ParserSTEP.DoubleToString(mNorthings));
+			if (!double.IsNaN(mOrthogonalHeight))
+				xml.SetAttribute("OrthogonalHeight", ParserSTEP.DoubleToString(mOrthogonalHeight));
+			if (!double.IsNaN(mXAxisAbscissa))
+				xml.SetAttribute("XAxisAbscissa", ParserSTEP.DoubleToString(mXAxisAbscissa));
+			if (!double.IsNaN(mXAxisOrdinate))
+				xml.SetAttribute("XAxisOrdinate", ParserSTEP.DoubleToString(mXAxisOrdinate));
+			if (!double.IsNaN(mScale))
+				xml.SetAttribute("Scale", ParserSTEP.DoubleToString(mScale));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Eastings"))
+				mEastings = ParserSTEP.ParseDouble(xml.GetAttribute("Eastings"));
+			if (xml.HasAttribute("Northings"))
+				mNorthings = ParserSTEP.ParseDouble(xml.GetAttribute("Northings"));
+			if (xml.HasAttribute("OrthogonalHeight"))
+				mOrthogonalHeight = ParserSTEP.ParseDouble(xml.GetAttribute("OrthogonalHeight"));
+			if (xml.HasAttribute("XAxisAbscissa"))
+				mXAxisAbscissa = ParserSTEP.ParseDouble(xml.GetAttribute("XAxisAbscissa"));
+			if (xml.HasAttribute("XAxisOrdinate"))
+				mXAxisOrdinate = ParserSTEP.ParseDouble(xml.GetAttribute("XAxisOrdinate"));
+			if (xml.HasAttribute("Scale"))
+				mScale = ParserSTEP.ParseDouble(xml.GetAttribute("Scale"));
+		}
+	}
+	public partial class IfcRigidOperation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mHeight))
+				obj["Height"] = mHeight;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mHeight = extractDouble(obj["Height"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mHeight))
+				xml.SetAttribute("Height", ParserSTEP.DoubleToString(mHeight));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Height"))
+				mHeight = ParserSTEP.ParseDouble(xml.GetAttribute("Height"));
 		}
 	}
 	#endregion

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -2314,6 +2317,1004 @@ namespace ZenviNia.Ifc
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			RelatingPositioningElement = link<IfcPositioningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedProducts.AddRange(links<IfcProduct>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ObjectPlacement", ObjectPlacement, this, options);
+			GeometryStep.SetJson(obj, "Representation", Representation, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ObjectPlacement = mDatabase.ParseJsonObject<IfcObjectPlacement>(obj["ObjectPlacement"] as JObject);
+			Representation = mDatabase.ParseJsonObject<IfcProductDefinitionShape>(obj["Representation"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ObjectPlacement", ObjectPlacement, this, processed);
+			GeometryStep.AppendXml(xml, "Representation", Representation, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ObjectPlacement = GeometryStep.ReadXml<IfcObjectPlacement>(mDatabase, xml, "ObjectPlacement");
+			Representation = GeometryStep.ReadXml<IfcProductDefinitionShape>(mDatabase, xml, "Representation");
+		}
+	}
+	public partial class IfcSpatialStructureElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CompositionType"] = mCompositionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["CompositionType"]), out mCompositionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CompositionType", mCompositionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("CompositionType"), out mCompositionType);
+		}
+	}
+	public partial class IfcSite
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRefElevation))
+				obj["RefElevation"] = mRefElevation;
+			if (!string.IsNullOrEmpty(LandTitleNumber))
+				obj["LandTitleNumber"] = LandTitleNumber;
+			GeometryStep.SetJson(obj, "SiteAddress", SiteAddress, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRefElevation = extractDouble(obj["RefElevation"]);
+			LandTitleNumber = extractString(obj["LandTitleNumber"]);
+			SiteAddress = mDatabase.ParseJsonObject<IfcPostalAddress>(obj["SiteAddress"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRefElevation))
+				xml.SetAttribute("RefElevation", ParserSTEP.DoubleToString(mRefElevation));
+			if (!string.IsNullOrEmpty(LandTitleNumber))
+				xml.SetAttribute("LandTitleNumber", LandTitleNumber);
+			GeometryStep.AppendXml(xml, "SiteAddress", SiteAddress, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("RefElevation"))
+				mRefElevation = ParserSTEP.ParseDouble(xml.GetAttribute("RefElevation"));
+			if (xml.HasAttribute("LandTitleNumber"))
+				LandTitleNumber = xml.GetAttribute("LandTitleNumber");
+			SiteAddress = GeometryStep.ReadXml<IfcPostalAddress>(mDatabase, xml, "SiteAddress");
+		}
+	}
+	public partial class IfcBuilding
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mElevationOfRefHeight))
+				obj["ElevationOfRefHeight"] = mElevationOfRefHeight;
+			if (!double.IsNaN(mElevationOfTerrain))
+				obj["ElevationOfTerrain"] = mElevationOfTerrain;
+			GeometryStep.SetJson(obj, "BuildingAddress", BuildingAddress, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElevationOfRefHeight = extractDouble(obj["ElevationOfRefHeight"]);
+			mElevationOfTerrain = extractDouble(obj["ElevationOfTerrain"]);
+			BuildingAddress = mDatabase.ParseJsonObject<IfcPostalAddress>(obj["BuildingAddress"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mElevationOfRefHeight))
+				xml.SetAttribute("ElevationOfRefHeight", ParserSTEP.DoubleToString(mElevationOfRefHeight));
+			if (!double.IsNaN(mElevationOfTerrain))
+				xml.SetAttribute("ElevationOfTerrain", ParserSTEP.DoubleToString(mElevationOfTerrain));
+			GeometryStep.AppendXml(xml, "BuildingAddress", BuildingAddress, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElevationOfRefHeight"))
+				mElevationOfRefHeight = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationOfRefHeight"));
+			if (xml.HasAttribute("ElevationOfTerrain"))
+				mElevationOfTerrain = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationOfTerrain"));
+			BuildingAddress = GeometryStep.ReadXml<IfcPostalAddress>(mDatabase, xml, "BuildingAddress");
+		}
+	}
+	public partial class IfcBuildingStorey
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mElevation))
+				obj["Elevation"] = mElevation;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElevation = extractDouble(obj["Elevation"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mElevation))
+				xml.SetAttribute("Elevation", ParserSTEP.DoubleToString(mElevation));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Elevation"))
+				mElevation = ParserSTEP.ParseDouble(xml.GetAttribute("Elevation"));
+		}
+	}
+	public partial class IfcSpace
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["InteriorOrExteriorSpace"] = mInteriorOrExteriorSpace.ToString();
+			if (!double.IsNaN(mElevationWithFlooring))
+				obj["ElevationWithFlooring"] = mElevationWithFlooring;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["InteriorOrExteriorSpace"]), out mInteriorOrExteriorSpace);
+			mElevationWithFlooring = extractDouble(obj["ElevationWithFlooring"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("InteriorOrExteriorSpace", mInteriorOrExteriorSpace.ToString());
+			if (!double.IsNaN(mElevationWithFlooring))
+				xml.SetAttribute("ElevationWithFlooring", ParserSTEP.DoubleToString(mElevationWithFlooring));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("InteriorOrExteriorSpace"), out mInteriorOrExteriorSpace);
+			if (xml.HasAttribute("ElevationWithFlooring"))
+				mElevationWithFlooring = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationWithFlooring"));
+		}
+	}
+	public partial class IfcSpatialZone
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcExternalSpatialElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFacilityPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UsageType"] = mUsageType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["UsageType"]), out mUsageType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("UsageType", mUsageType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("UsageType"), out mUsageType);
+		}
+	}
+	public partial class IfcSpatialElementType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ElementType))
+				obj["ElementType"] = ElementType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ElementType = extractString(obj["ElementType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ElementType))
+				xml.SetAttribute("ElementType", ElementType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElementType"))
+				ElementType = xml.GetAttribute("ElementType");
+		}
+	}
+	public partial class IfcSpaceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcSpatialZoneType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Tag))
+				obj["Tag"] = Tag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Tag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Tag))
+				xml.SetAttribute("Tag", Tag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Tag"))
+				Tag = xml.GetAttribute("Tag");
+		}
+	}
+	public partial class IfcElementType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ElementType))
+				obj["ElementType"] = ElementType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ElementType = extractString(obj["ElementType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ElementType))
+				xml.SetAttribute("ElementType", ElementType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElementType"))
+				ElementType = xml.GetAttribute("ElementType");
+		}
+	}
+	public partial class IfcOpeningElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcProjectionElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcVoidingFeature
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBuiltSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcDistributionSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcZone
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcDistributionPort
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["FlowDirection"] = mFlowDirection.ToString();
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["SystemType"] = mSystemType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["FlowDirection"]), out mFlowDirection);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["SystemType"]), out mSystemType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("FlowDirection", mFlowDirection.ToString());
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("SystemType", mSystemType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("FlowDirection"), out mFlowDirection);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("SystemType"), out mSystemType);
+		}
+	}
+	public partial class IfcRelReferencedInSpatialStructure
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedElements", mRelatedElements, this, options);
+			GeometryStep.SetJson(obj, "RelatingStructure", RelatingStructure, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedElements.AddRange(GeometryStep.ParseJson<IfcSpatialReferenceSelect>(mDatabase, obj["RelatedElements"]));
+			RelatingStructure = mDatabase.ParseJsonObject<IfcSpatialElement>(obj["RelatingStructure"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedElements.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedElements", mRelatedElements, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingStructure", RelatingStructure, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedElements.AddRange(GeometryStep.ReadXmlList<IfcSpatialReferenceSelect>(mDatabase, xml, "RelatedElements"));
+			RelatingStructure = GeometryStep.ReadXml<IfcSpatialElement>(mDatabase, xml, "RelatingStructure");
+		}
+	}
+	public partial class IfcRelServicesBuildings
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingSystem", RelatingSystem, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildings", mRelatedBuildings, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingSystem = mDatabase.ParseJsonObject<IfcSystem>(obj["RelatingSystem"] as JObject);
+			mRelatedBuildings.AddRange(GeometryStep.ParseJson<IfcSpatialElement>(mDatabase, obj["RelatedBuildings"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingSystem", RelatingSystem, this, processed);
+			if (mRelatedBuildings.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedBuildings", mRelatedBuildings, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingSystem = GeometryStep.ReadXml<IfcSystem>(mDatabase, xml, "RelatingSystem");
+			mRelatedBuildings.AddRange(GeometryStep.ReadXmlList<IfcSpatialElement>(mDatabase, xml, "RelatedBuildings"));
+		}
+	}
+	public partial class IfcRelConnectsElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ConnectionGeometry", ConnectionGeometry, this, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ConnectionGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["ConnectionGeometry"] as JObject);
+			RelatingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingElement"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ConnectionGeometry", ConnectionGeometry, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ConnectionGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "ConnectionGeometry");
+			RelatingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingElement");
+			RelatedElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedElement");
+		}
+	}
+	public partial class IfcRelConnectsPathElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["RelatedConnectionType"] = mRelatedConnectionType.ToString();
+			obj["RelatingConnectionType"] = mRelatingConnectionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["RelatedConnectionType"]), out mRelatedConnectionType);
+			Enum.TryParse(extractString(obj["RelatingConnectionType"]), out mRelatingConnectionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("RelatedConnectionType", mRelatedConnectionType.ToString());
+			xml.SetAttribute("RelatingConnectionType", mRelatingConnectionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("RelatedConnectionType"), out mRelatedConnectionType);
+			Enum.TryParse(xml.GetAttribute("RelatingConnectionType"), out mRelatingConnectionType);
+		}
+	}
+	public partial class IfcRelConnectsWithRealizingElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RealizingElements", mRealizingElements, this, options);
+			if (!string.IsNullOrEmpty(ConnectionType))
+				obj["ConnectionType"] = ConnectionType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRealizingElements.AddRange(GeometryStep.ParseJson<IfcElement>(mDatabase, obj["RealizingElements"]));
+			ConnectionType = extractString(obj["ConnectionType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRealizingElements.Count > 0)
+				GeometryStep.AppendXml(xml, "RealizingElements", mRealizingElements, this, processed);
+			if (!string.IsNullOrEmpty(ConnectionType))
+				xml.SetAttribute("ConnectionType", ConnectionType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRealizingElements.AddRange(GeometryStep.ReadXmlList<IfcElement>(mDatabase, xml, "RealizingElements"));
+			if (xml.HasAttribute("ConnectionType"))
+				ConnectionType = xml.GetAttribute("ConnectionType");
+		}
+	}
+	public partial class IfcRelConnectsPorts
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPort", RelatingPort, this, options);
+			GeometryStep.SetJson(obj, "RelatedPort", RelatedPort, this, options);
+			GeometryStep.SetJson(obj, "RealizingElement", RealizingElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatingPort"] as JObject);
+			RelatedPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatedPort"] as JObject);
+			RealizingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RealizingElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPort", RelatingPort, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedPort", RelatedPort, this, processed);
+			GeometryStep.AppendXml(xml, "RealizingElement", RealizingElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatingPort");
+			RelatedPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatedPort");
+			RealizingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RealizingElement");
+		}
+	}
+	public partial class IfcRelConnectsPortToElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPort", RelatingPort, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatingPort"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPort", RelatingPort, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatingPort");
+			RelatedElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedElement");
+		}
+	}
+	public partial class IfcRelFillsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingOpeningElement", RelatingOpeningElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildingElement", RelatedBuildingElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingOpeningElement = mDatabase.ParseJsonObject<IfcOpeningElement>(obj["RelatingOpeningElement"] as JObject);
+			RelatedBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedBuildingElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingOpeningElement", RelatingOpeningElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedBuildingElement", RelatedBuildingElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingOpeningElement = GeometryStep.ReadXml<IfcOpeningElement>(mDatabase, xml, "RelatingOpeningElement");
+			RelatedBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedBuildingElement");
+		}
+	}
+	public partial class IfcRelSpaceBoundary
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingSpace", RelatingSpace, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildingElement", RelatedBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "ConnectionGeometry", ConnectionGeometry, this, options);
+			obj["PhysicalOrVirtualBoundary"] = mPhysicalOrVirtualBoundary.ToString();
+			obj["InternalOrExternalBoundary"] = mInternalOrExternalBoundary.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingSpace = mDatabase.ParseJsonObject<IfcSpaceBoundarySelect>(obj["RelatingSpace"] as JObject);
+			RelatedBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedBuildingElement"] as JObject);
+			ConnectionGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["ConnectionGeometry"] as JObject);
+			Enum.TryParse(extractString(obj["PhysicalOrVirtualBoundary"]), out mPhysicalOrVirtualBoundary);
+			Enum.TryParse(extractString(obj["InternalOrExternalBoundary"]), out mInternalOrExternalBoundary);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingSpace", RelatingSpace, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedBuildingElement", RelatedBuildingElement, this, processed);
+			GeometryStep.AppendXml(xml, "ConnectionGeometry", ConnectionGeometry, this, processed);
+			xml.SetAttribute("PhysicalOrVirtualBoundary", mPhysicalOrVirtualBoundary.ToString());
+			xml.SetAttribute("InternalOrExternalBoundary", mInternalOrExternalBoundary.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingSpace = GeometryStep.ReadXml<IfcSpaceBoundarySelect>(mDatabase, xml, "RelatingSpace");
+			RelatedBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedBuildingElement");
+			ConnectionGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "ConnectionGeometry");
+			Enum.TryParse(xml.GetAttribute("PhysicalOrVirtualBoundary"), out mPhysicalOrVirtualBoundary);
+			Enum.TryParse(xml.GetAttribute("InternalOrExternalBoundary"), out mInternalOrExternalBoundary);
+		}
+	}
+	public partial class IfcRelSpaceBoundary1stLevel
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ParentBoundary", ParentBoundary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ParentBoundary = mDatabase.ParseJsonObject<IfcRelSpaceBoundary1stLevel>(obj["ParentBoundary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ParentBoundary", ParentBoundary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ParentBoundary = GeometryStep.ReadXml<IfcRelSpaceBoundary1stLevel>(mDatabase, xml, "ParentBoundary");
+		}
+	}
+	public partial class IfcRelSpaceBoundary2ndLevel
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "CorrespondingBoundary", CorrespondingBoundary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			CorrespondingBoundary = mDatabase.ParseJsonObject<IfcRelSpaceBoundary2ndLevel>(obj["CorrespondingBoundary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "CorrespondingBoundary", CorrespondingBoundary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			CorrespondingBoundary = GeometryStep.ReadXml<IfcRelSpaceBoundary2ndLevel>(mDatabase, xml, "CorrespondingBoundary");
+		}
+	}
+	public partial class IfcRelInterferesElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+			GeometryStep.SetJson(obj, "InterferenceGeometry", InterferenceGeometry, this, options);
+			GeometryStep.SetJson(obj, "InterferenceSpace", InterferenceSpace, this, options);
+			if (!string.IsNullOrEmpty(InterferenceType))
+				obj["InterferenceType"] = InterferenceType;
+			obj["ImpliedOrder"] = mImpliedOrder.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingElement = mDatabase.ParseJsonObject<IfcInterferenceSelect>(obj["RelatingElement"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcInterferenceSelect>(obj["RelatedElement"] as JObject);
+			InterferenceGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["InterferenceGeometry"] as JObject);
+			InterferenceSpace = mDatabase.ParseJsonObject<IfcSpatialZone>(obj["InterferenceSpace"] as JObject);
+			InterferenceType = extractString(obj["InterferenceType"]);
+			Enum.TryParse(extractString(obj["ImpliedOrder"]), out mImpliedOrder);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+			GeometryStep.AppendXml(xml, "InterferenceGeometry", InterferenceGeometry, this, processed);
+			GeometryStep.AppendXml(xml, "InterferenceSpace", InterferenceSpace, this, processed);
+			if (!string.IsNullOrEmpty(InterferenceType))
+				xml.SetAttribute("InterferenceType", InterferenceType);
+			xml.SetAttribute("ImpliedOrder", mImpliedOrder.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingElement = GeometryStep.ReadXml<IfcInterferenceSelect>(mDatabase, xml, "RelatingElement");
+			RelatedElement = GeometryStep.ReadXml<IfcInterferenceSelect>(mDatabase, xml, "RelatedElement");
+			InterferenceGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "InterferenceGeometry");
+			InterferenceSpace = GeometryStep.ReadXml<IfcSpatialZone>(mDatabase, xml, "InterferenceSpace");
+			if (xml.HasAttribute("InterferenceType"))
+				InterferenceType = xml.GetAttribute("InterferenceType");
+			Enum.TryParse(xml.GetAttribute("ImpliedOrder"), out mImpliedOrder);
+		}
+	}
+	public partial class IfcRelCoversBldgElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingBuildingElement", RelatingBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedCoverings", mRelatedCoverings, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingBuildingElement"] as JObject);
+			mRelatedCoverings.AddRange(GeometryStep.ParseJson<IfcCovering>(mDatabase, obj["RelatedCoverings"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingBuildingElement", RelatingBuildingElement, this, processed);
+			if (mRelatedCoverings.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedCoverings", mRelatedCoverings, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingBuildingElement");
+			mRelatedCoverings.AddRange(GeometryStep.ReadXmlList<IfcCovering>(mDatabase, xml, "RelatedCoverings"));
+		}
+	}
+	public partial class IfcRelPositions
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPositioningElement", RelatingPositioningElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedProducts", mRelatedProducts, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPositioningElement = mDatabase.ParseJsonObject<IfcPositioningElement>(obj["RelatingPositioningElement"] as JObject);
+			mRelatedProducts.AddRange(GeometryStep.ParseJson<IfcProduct>(mDatabase, obj["RelatedProducts"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPositioningElement", RelatingPositioningElement, this, processed);
+			if (mRelatedProducts.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedProducts", mRelatedProducts, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPositioningElement = GeometryStep.ReadXml<IfcPositioningElement>(mDatabase, xml, "RelatingPositioningElement");
+			mRelatedProducts.AddRange(GeometryStep.ReadXmlList<IfcProduct>(mDatabase, xml, "RelatedProducts"));
 		}
 	}
 	#endregion

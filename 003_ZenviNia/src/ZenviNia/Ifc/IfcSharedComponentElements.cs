@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -221,4 +224,174 @@ namespace ZenviNia.Ifc
 			mNominalLength = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcBuildingElementPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBuildingElementPartType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDiscreteAccessory
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDiscreteAccessoryType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcMechanicalFastener
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mNominalLength))
+				obj["NominalLength"] = mNominalLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mNominalLength = extractDouble(obj["NominalLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mNominalLength))
+				xml.SetAttribute("NominalLength", ParserSTEP.DoubleToString(mNominalLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("NominalLength"))
+				mNominalLength = ParserSTEP.ParseDouble(xml.GetAttribute("NominalLength"));
+		}
+	}
+	public partial class IfcMechanicalFastenerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mNominalLength))
+				obj["NominalLength"] = mNominalLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mNominalLength = extractDouble(obj["NominalLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mNominalLength))
+				xml.SetAttribute("NominalLength", ParserSTEP.DoubleToString(mNominalLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("NominalLength"))
+				mNominalLength = ParserSTEP.ParseDouble(xml.GetAttribute("NominalLength"));
+		}
+	}
+	#endregion
 }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -359,4 +362,229 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcEarthworksCutTypeEnum.NOTDEFINED);
 		}
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcFooting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFootingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPile
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["ConstructionType"] = mConstructionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["ConstructionType"]), out mConstructionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("ConstructionType", mConstructionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("ConstructionType"), out mConstructionType);
+		}
+	}
+	public partial class IfcPileType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcReinforcingBar
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mCrossSectionArea))
+				obj["CrossSectionArea"] = mCrossSectionArea;
+			if (!double.IsNaN(mBarLength))
+				obj["BarLength"] = mBarLength;
+			obj["BarRole"] = mBarRole.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
+			mBarLength = extractDouble(obj["BarLength"]);
+			Enum.TryParse(extractString(obj["BarRole"]), out mBarRole);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mCrossSectionArea))
+				xml.SetAttribute("CrossSectionArea", ParserSTEP.DoubleToString(mCrossSectionArea));
+			if (!double.IsNaN(mBarLength))
+				xml.SetAttribute("BarLength", ParserSTEP.DoubleToString(mBarLength));
+			xml.SetAttribute("BarRole", mBarRole.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("CrossSectionArea"))
+				mCrossSectionArea = ParserSTEP.ParseDouble(xml.GetAttribute("CrossSectionArea"));
+			if (xml.HasAttribute("BarLength"))
+				mBarLength = ParserSTEP.ParseDouble(xml.GetAttribute("BarLength"));
+			Enum.TryParse(xml.GetAttribute("BarRole"), out mBarRole);
+		}
+	}
+	public partial class IfcReinforcingBarType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mCrossSectionArea))
+				obj["CrossSectionArea"] = mCrossSectionArea;
+			if (!double.IsNaN(mBarLength))
+				obj["BarLength"] = mBarLength;
+			if (!string.IsNullOrEmpty(BendingShapeCode))
+				obj["BendingShapeCode"] = BendingShapeCode;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
+			mBarLength = extractDouble(obj["BarLength"]);
+			BendingShapeCode = extractString(obj["BendingShapeCode"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mCrossSectionArea))
+				xml.SetAttribute("CrossSectionArea", ParserSTEP.DoubleToString(mCrossSectionArea));
+			if (!double.IsNaN(mBarLength))
+				xml.SetAttribute("BarLength", ParserSTEP.DoubleToString(mBarLength));
+			if (!string.IsNullOrEmpty(BendingShapeCode))
+				xml.SetAttribute("BendingShapeCode", BendingShapeCode);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("CrossSectionArea"))
+				mCrossSectionArea = ParserSTEP.ParseDouble(xml.GetAttribute("CrossSectionArea"));
+			if (xml.HasAttribute("BarLength"))
+				mBarLength = ParserSTEP.ParseDouble(xml.GetAttribute("BarLength"));
+			if (xml.HasAttribute("BendingShapeCode"))
+				BendingShapeCode = xml.GetAttribute("BendingShapeCode");
+		}
+	}
+	public partial class IfcReinforcingElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(SteelGrade))
+				obj["SteelGrade"] = SteelGrade;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			SteelGrade = extractString(obj["SteelGrade"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(SteelGrade))
+				xml.SetAttribute("SteelGrade", SteelGrade);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SteelGrade"))
+				SteelGrade = xml.GetAttribute("SteelGrade");
+		}
+	}
+	#endregion
 }
