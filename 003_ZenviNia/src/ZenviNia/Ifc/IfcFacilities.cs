@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -22,7 +27,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcBridge : IfcFacility
 	{
-		private IfcBridgeTypeEnum mPredefinedType = IfcBridgeTypeEnum.NOTDEFINED;
+		internal IfcBridgeTypeEnum mPredefinedType = IfcBridgeTypeEnum.NOTDEFINED;
 		public IfcBridgeTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBridge() : base() { }
@@ -50,7 +55,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRoad : IfcFacility
 	{
-		private IfcRoadTypeEnum mPredefinedType = IfcRoadTypeEnum.NOTDEFINED;
+		internal IfcRoadTypeEnum mPredefinedType = IfcRoadTypeEnum.NOTDEFINED;
 		public IfcRoadTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoad() : base() { }
@@ -78,7 +83,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRailway : IfcFacility
 	{
-		private IfcRailwayTypeEnum mPredefinedType = IfcRailwayTypeEnum.NOTDEFINED;
+		internal IfcRailwayTypeEnum mPredefinedType = IfcRailwayTypeEnum.NOTDEFINED;
 		public IfcRailwayTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailway() : base() { }
@@ -106,7 +111,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcMarineFacility : IfcFacility
 	{
-		private IfcMarineFacilityTypeEnum mPredefinedType = IfcMarineFacilityTypeEnum.NOTDEFINED;
+		internal IfcMarineFacilityTypeEnum mPredefinedType = IfcMarineFacilityTypeEnum.NOTDEFINED;
 		public IfcMarineFacilityTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMarineFacility() : base() { }
@@ -134,7 +139,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X4_DRAFT)]
 	public partial class IfcTunnel : IfcFacility
 	{
-		private IfcTunnelTypeEnum mPredefinedType = IfcTunnelTypeEnum.NOTDEFINED;
+		internal IfcTunnelTypeEnum mPredefinedType = IfcTunnelTypeEnum.NOTDEFINED;
 		public IfcTunnelTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcTunnel() : base() { }
@@ -156,10 +161,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcTunnelTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcBridgePart : IfcFacilityPart
 	{
-		private IfcBridgePartTypeEnum mPredefinedType = IfcBridgePartTypeEnum.NOTDEFINED;
+		internal IfcBridgePartTypeEnum mPredefinedType = IfcBridgePartTypeEnum.NOTDEFINED;
 		public IfcBridgePartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBridgePart() : base() { }
@@ -180,10 +188,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcBridgePartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRoadPart : IfcFacilityPart
 	{
-		private IfcRoadPartTypeEnum mPredefinedType = IfcRoadPartTypeEnum.NOTDEFINED;
+		internal IfcRoadPartTypeEnum mPredefinedType = IfcRoadPartTypeEnum.NOTDEFINED;
 		public IfcRoadPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRoadPart() : base() { }
@@ -204,10 +215,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRoadPartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRailwayPart : IfcFacilityPart
 	{
-		private IfcRailwayPartTypeEnum mPredefinedType = IfcRailwayPartTypeEnum.NOTDEFINED;
+		internal IfcRailwayPartTypeEnum mPredefinedType = IfcRailwayPartTypeEnum.NOTDEFINED;
 		public IfcRailwayPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcRailwayPart() : base() { }
@@ -228,10 +242,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcRailwayPartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcMarinePart : IfcFacilityPart
 	{
-		private IfcMarinePartTypeEnum mPredefinedType = IfcMarinePartTypeEnum.NOTDEFINED;
+		internal IfcMarinePartTypeEnum mPredefinedType = IfcMarinePartTypeEnum.NOTDEFINED;
 		public IfcMarinePartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMarinePart() : base() { }
@@ -252,10 +269,13 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcMarinePartTypeEnum.NOTDEFINED);
 		}
 	}
+	/// <summary>
+	/// IFC4X3 facility part; earlier releases write it as a building storey.
+	/// </summary>
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcFacilityPartCommon : IfcFacilityPart
 	{
-		private IfcFacilityPartCommonTypeEnum mPredefinedType = IfcFacilityPartCommonTypeEnum.NOTDEFINED;
+		internal IfcFacilityPartCommonTypeEnum mPredefinedType = IfcFacilityPartCommonTypeEnum.NOTDEFINED;
 		public IfcFacilityPartCommonTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFacilityPartCommon() : base() { }
@@ -276,4 +296,238 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcFacilityPartCommonTypeEnum.NOTDEFINED);
 		}
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcBridge
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcRoad
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcRailway
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcMarineFacility
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcTunnel
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBridgePart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcRoadPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcRailwayPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcMarinePart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFacilityPartCommon
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	#endregion
 }

@@ -257,7 +257,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
-			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["CrossSections"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -284,6 +284,7 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrep() : base() { }
 		internal IfcFacetedBrep(DatabaseIfc db, IfcFacetedBrep b, DuplicateOptions options) : base(db, b, options) { }
 		public IfcFacetedBrep(IfcClosedShell shell) : base(shell) { }
+		internal IfcFacetedBrep(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : base(new IfcClosedShell(db, mesh, options)) { }
 	}
 	[Serializable]
 	public class IfcFacetedBrepWithVoids : IfcFacetedBrep
@@ -301,7 +302,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj["Voids"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -336,7 +337,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj, "Voids"));
+			mVoids.AddRange(GeometryStep.ParseJson<IfcClosedShell>(mDatabase, obj["Voids"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -637,7 +638,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mElements.AddRange(GeometryStep.ParseJson<IfcGeometricSetSelect>(mDatabase, obj, "Elements"));
+			mElements.AddRange(GeometryStep.ParseJson<IfcGeometricSetSelect>(mDatabase, obj["Elements"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -795,6 +796,28 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolygonalFaceWithVoids() : base() { }
 		internal IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IfcIndexedPolygonalFaceWithVoids f, DuplicateOptions options) : base(db, f, options) { mInnerCoordIndices.AddRange(f.mInnerCoordIndices.Select(x => x.ToList())); }
 		public IfcIndexedPolygonalFaceWithVoids(DatabaseIfc db, IEnumerable<int> coordIndex, IEnumerable<IEnumerable<int>> innerCoordIndices) : base(db, coordIndex) { mInnerCoordIndices.AddRange(innerCoordIndices.Select(x => x.ToList())); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["InnerCoordIndices"] = new JArray(mInnerCoordIndices.Select(x => new JArray(x)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["InnerCoordIndices"] is JArray inner)
+				mInnerCoordIndices = inner.OfType<JArray>().Select(x => x.Select(y => y.Value<int>()).ToList()).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("InnerCoordIndices", string.Join(";", mInnerCoordIndices.Select(x => string.Join(" ", x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("InnerCoordIndices"))
+				mInnerCoordIndices = xml.GetAttribute("InnerCoordIndices").Split(';').Select(x => x.Split(' ').Select(y => int.Parse(y)).ToList()).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -817,6 +840,37 @@ namespace ZenviNia.Ifc
 		protected IfcTessellatedFaceSet() : base() { }
 		protected IfcTessellatedFaceSet(IfcCartesianPointList3D coordinates) : base(coordinates.Database) { mCoordinates = coordinates; }
 		protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mCoordinates = db.Factory.Duplicate(s.mCoordinates, options); mClosed = s.mClosed; }
+		/// <summary>
+		/// A triangulated face set of a mesh of triangles, else a polygonal face set; null before
+		/// IFC4. The ids of the new entities are added to step.
+		/// </summary>
+		internal static IfcTessellatedFaceSet convertToIfc(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options, List<int> step)
+		{
+			if (db.Release < ReleaseVersion.IFC4 || mesh == null || mesh.Faces.Count == 0)
+				return null;
+			List<Point3d> points = new List<Point3d>();
+			for (int i = 0; i < mesh.Vertices.Count; i++)
+				points.Add((Point3d)mesh.Vertices[i]);
+			IfcCartesianPointList3D coordinates = new IfcCartesianPointList3D(db, points);
+			step.Add(coordinates.StepId);
+			IfcTessellatedFaceSet result = null;
+			if (mesh.Faces.All(x => !x.IsQuad))
+				result = new IfcTriangulatedFaceSet(coordinates, mesh.Faces.Select(x => new Tuple<int, int, int>(x.A + 1, x.B + 1, x.C + 1)));
+			else
+			{
+				List<IfcIndexedPolygonalFace> faces = new List<IfcIndexedPolygonalFace>();
+				foreach (MeshFace f in mesh.Faces)
+				{
+					IfcIndexedPolygonalFace face = f.IsQuad ? new IfcIndexedPolygonalFace(db, f.A + 1, f.B + 1, f.C + 1, f.D + 1) : new IfcIndexedPolygonalFace(db, f.A + 1, f.B + 1, f.C + 1);
+					step.Add(face.StepId);
+					faces.Add(face);
+				}
+				result = new IfcPolygonalFaceSet(coordinates, faces);
+			}
+			result.mClosed = mesh.IsClosed ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE;
+			step.Add(result.StepId);
+			return result;
+		}
 		/// <summary>
 		/// The faces as lists of 1-based indices into the coordinates, outer loop only.
 		/// </summary>
@@ -911,7 +965,7 @@ namespace ZenviNia.Ifc
 			if (release < ReleaseVersion.IFC4)
 				return null;
 			return base.BuildStringSTEP(release) + "," + (mNormals.Count == 0 ? "$" : "(" + string.Join(",", mNormals.Select(x => "(" + ParserSTEP.DoubleToString(x.Item1) + "," + ParserSTEP.DoubleToString(x.Item2) + "," + ParserSTEP.DoubleToString(x.Item3) + ")")) + ")") + "," +
-				GeometryStep.Logical(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+				GeometryStep.OptionalBoolean(mClosed) + ",(" + string.Join(",", mCoordIndex.Select(x => "(" + x.Item1 + "," + x.Item2 + "," + x.Item3 + ")")) + ")," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -943,7 +997,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mFaces.AddRange(GeometryStep.ParseJson<IfcIndexedPolygonalFace>(mDatabase, obj, "Faces"));
+			mFaces.AddRange(GeometryStep.ParseJson<IfcIndexedPolygonalFace>(mDatabase, obj["Faces"]));
 			if (obj["PnIndex"] is JArray pnIndex)
 				mPnIndex = pnIndex.Select(x => x.Value<int>()).ToList();
 		}
@@ -964,7 +1018,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return null;
-			return base.BuildStringSTEP(release) + "," + GeometryStep.Logical(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
+			return base.BuildStringSTEP(release) + "," + GeometryStep.OptionalBoolean(mClosed) + "," + GeometryStep.Links(mFaces) + "," + (mPnIndex.Count == 0 ? "$" : GeometryStep.Ints(mPnIndex));
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

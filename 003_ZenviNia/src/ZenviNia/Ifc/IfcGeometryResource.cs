@@ -18,6 +18,9 @@ namespace ZenviNia.Ifc
 	{
 		Plane Plane();
 		Transform Transform();
+		bool IsXYPlane(double tol);
+		JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
+		bool Dispose(bool children);
 	}
 	/// <summary>
 	/// A LOGICAL value of EXPRESS (.T., .F. or .U.).
@@ -67,6 +70,10 @@ namespace ZenviNia.Ifc
 			return System.Enum.TryParse(field, true, out result) ? result : unset;
 		}
 		internal static string Logical(IfcLogicalEnum l) { return l == IfcLogicalEnum.TRUE ? ".T." : (l == IfcLogicalEnum.FALSE ? ".F." : ".U."); }
+		/// <summary>
+		/// An optional BOOLEAN held as a logical: unset when unknown.
+		/// </summary>
+		internal static string OptionalBoolean(IfcLogicalEnum l) { return l == IfcLogicalEnum.UNKNOWN ? "$" : Logical(l); }
 		internal static IfcLogicalEnum ParseLogical(string str, ref int pos, int len)
 		{
 			string field = ParserSTEP.StripField(str, ref pos, len);
@@ -83,9 +90,9 @@ namespace ZenviNia.Ifc
 			if (list.Any())
 				obj[name] = new JArray(list.Select(x => (x as BaseClassIfc).getJson(host, options)));
 		}
-		internal static List<T> ParseJson<T>(DatabaseIfc db, JObject obj, string name) where T : IBaseClassIfc
+		internal static List<T> ParseJson<T>(DatabaseIfc db, JToken token) where T : IBaseClassIfc
 		{
-			JArray array = obj[name] as JArray;
+			JArray array = token as JArray;
 			return array == null ? new List<T>() : array.OfType<JObject>().Select(x => db.ParseJsonObject<T>(x)).Where(x => x != null).ToList();
 		}
 		/// <summary>
@@ -310,6 +317,7 @@ namespace ZenviNia.Ifc
 	public class IfcDirection : IfcGeometricRepresentationItem
 	{
 		internal double mX = 0, mY = 0, mZ = double.NaN;
+		internal HashSet<IfcRepresentationItem> mReferencers = new HashSet<IfcRepresentationItem>();
 		public Vector3d Vector3d { get { return new Vector3d(mX, mY, double.IsNaN(mZ) ? 0 : mZ); } }
 		public Vector2d Vector2d { get { return new Vector2d(mX, mY); } }
 		public bool Is2D { get { return double.IsNaN(mZ); } }
@@ -435,6 +443,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Transform Transform() { Plane plane = PlacementPlane(); return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane); }
 		protected abstract Plane PlacementPlane();
+		/// <summary>
+		/// Whether the placement is the world XY plane at the origin, within tol.
+		/// </summary>
+		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
 		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -606,19 +618,19 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(StepId);
 		}
 		/// <summary>
-		/// The x axis is the reference direction projected normal to the axis.
+		/// The x axis is the reference direction projected normal to the axis; without one it is
+		/// the x axis of the system, or its y axis where the axis is along x.
 		/// </summary>
 		public Plane Plane()
 		{
 			Vector3d z = mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d;
-			Vector3d x = mRefDirection == null ? (Math.Abs(Math.Abs(z.Z) - z.Length) < 1e-9 ? Vector3d.XAxis : Vector3d.CrossProduct(Vector3d.ZAxis, z)) : mRefDirection.Vector3d;
 			z.Unitize();
+			Vector3d x = mRefDirection == null ? (z.IsParallelTo(Vector3d.XAxis) != 0 ? Vector3d.YAxis : Vector3d.XAxis) : mRefDirection.Vector3d;
 			x = x - (x * z) * z;
 			x.Unitize();
 			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(z, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
-		internal bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.ZAxis - Vector3d.ZAxis).Length < tol; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -684,26 +696,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
 		protected override Plane PlacementPlane() { return Plane.WorldXY; }
-		/// <summary>
-		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
-		/// left in plan) and the vertical offset: x along the curve, z up.
-		/// </summary>
-		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
-		{
-			IfcPointByDistanceExpression location = Location;
-			Curve curve = location == null ? null : location.BasisCurve.GetCurve(options, cache);
-			double t;
-			if (curve == null || !curve.NormalizedLengthParameter(location.DistanceAlong / curve.GetLength(), out t))
-				return Plane.Unset;
-			Point3d origin = curve.PointAt(t);
-			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
-			left.Unitize();
-			if (!double.IsNaN(location.OffsetLateral))
-				origin += left * location.OffsetLateral;
-			if (!double.IsNaN(location.OffsetVertical))
-				origin += Vector3d.ZAxis * location.OffsetVertical;
-			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
-		}
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return Location == null ? Plane.Unset : Location.GetPlane(options, cache); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -917,7 +910,7 @@ namespace ZenviNia.Ifc
 		}
 		public override Transform Transform()
 		{
-			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.CrossProduct(x, y) : mAxis3.Vector3d;
+			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.ZAxis : mAxis3.Vector3d;
 			return compose(x, y, z, mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, Scale, scale2(), scale3());
 		}
 		protected virtual double scale2() { return Scale; }
@@ -1011,7 +1004,7 @@ namespace ZenviNia.Ifc
 		private List<int> mIndices = new List<int>();
 		public List<int> Indices { get { return mIndices; } }
 		public IfcLineIndex(IEnumerable<int> indices) { mIndices.AddRange(indices); }
-		public override string ToString() { return "IFCLINEINDEX(" + string.Join(",", mIndices) + ")"; }
+		public override string ToString() { return "IFCLINEINDEX((" + string.Join(",", mIndices) + "))"; }
 	}
 	[Serializable]
 	public class IfcArcIndex : IfcSegmentIndexSelect
@@ -1019,7 +1012,7 @@ namespace ZenviNia.Ifc
 		private List<int> mIndices = new List<int>();
 		public List<int> Indices { get { return mIndices; } }
 		public IfcArcIndex(int a, int b, int c) { mIndices.AddRange(new int[] { a, b, c }); }
-		public override string ToString() { return "IFCARCINDEX(" + string.Join(",", mIndices) + ")"; }
+		public override string ToString() { return "IFCARCINDEX((" + string.Join(",", mIndices) + "))"; }
 	}
 	/// <summary>
 	/// A trimming point: a cartesian point, a parameter value, or both.
@@ -1130,6 +1123,80 @@ namespace ZenviNia.Ifc
 		protected IfcBoundedCurve() : base() { }
 		protected IfcBoundedCurve(DatabaseIfc db) : base(db) { }
 		protected IfcBoundedCurve(DatabaseIfc db, IfcBoundedCurve c, DuplicateOptions options) : base(db, c, options) { }
+		/// <summary>
+		/// A Rhino curve as a bounded curve: a polyline, a trimmed circle for an arc, a composite
+		/// curve of the segments of a polycurve, a B-spline curve from IFC4 (before, a polyline
+		/// through points on it). The ids of the new entities are added to addedEntities.
+		/// </summary>
+		internal static IfcBoundedCurve convertToIFCCurve(DatabaseIfc db, Curve curve, ConvertCurveOptions options, List<int> addedEntities)
+		{
+			if (curve == null)
+				return null;
+			Polyline polyline;
+			Arc arc;
+			PolyCurve polyCurve = curve as PolyCurve;
+			NurbsCurve nurbs = curve as NurbsCurve;
+			if (polyCurve != null)
+			{
+				List<IfcSegment> segments = new List<IfcSegment>();
+				for (int i = 0; i < polyCurve.SegmentCount; i++)
+				{
+					IfcBoundedCurve c = convertToIFCCurve(db, polyCurve.SegmentCurve(i), options, addedEntities);
+					if (c == null)
+						return null;
+					IfcCompositeCurveSegment segment = new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, c);
+					addedEntities.Add(segment.StepId);
+					segments.Add(segment);
+				}
+				if (segments.Count == 0)
+					return null;
+				IfcCompositeCurve composite = new IfcCompositeCurve(segments);
+				addedEntities.Add(composite.StepId);
+				return composite;
+			}
+			if (curve.TryGetPolyline(out polyline))
+				return new IfcPolyline(db, polyline, addedEntities);
+			if (curve.TryGetArc(out arc, options.Tolerance))
+			{
+				IfcTrimmedCurve trimmed = new IfcTrimmedCurve(db, arc, true);
+				IfcCircle circle = trimmed.BasisCurve as IfcCircle;
+				IfcAxis2Placement3D position = circle.Position as IfcAxis2Placement3D;
+				addedEntities.AddRange(new BaseClassIfc[] { position.Location, position.Axis, position.RefDirection, position, circle, trimmed.Trim1.CartesianPoint, trimmed.Trim2.CartesianPoint, trimmed }.Where(x => x != null).Select(x => x.StepId));
+				return trimmed;
+			}
+			if (nurbs != null && db.Release >= ReleaseVersion.IFC4)
+			{
+				List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
+				for (int i = 0; i < nurbs.Points.Count; i++)
+					points.Add(new IfcCartesianPoint(db, nurbs.Points[i].Location, addedEntities));
+				List<double> knots = new List<double>();
+				List<int> multiplicities = new List<int>();
+				for (int i = 0; i < nurbs.Knots.Count; i++)
+				{
+					if (knots.Count > 0 && Math.Abs(knots[knots.Count - 1] - nurbs.Knots[i]) < 1e-12)
+						multiplicities[multiplicities.Count - 1]++;
+					else
+					{
+						knots.Add(nurbs.Knots[i]);
+						multiplicities.Add(1);
+					}
+				}
+				// The full knot vector has one more knot at each end than Rhino's.
+				multiplicities[0]++;
+				multiplicities[multiplicities.Count - 1]++;
+				IfcBSplineCurveWithKnots bspline = nurbs.IsRational ?
+					new IfcRationalBSplineCurveWithKnots(nurbs.Degree, points, multiplicities, knots, IfcKnotType.UNSPECIFIED, Enumerable.Range(0, nurbs.Points.Count).Select(x => nurbs.Points[x].Weight)) :
+					new IfcBSplineCurveWithKnots(nurbs.Degree, points, multiplicities, knots, IfcKnotType.UNSPECIFIED);
+				bspline.ClosedCurve = curve.IsClosed ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE;
+				addedEntities.Add(bspline.StepId);
+				return bspline;
+			}
+			int count = 64;
+			List<Point3d> samples = new List<Point3d>();
+			for (int i = 0; i <= count; i++)
+				samples.Add(curve.PointAt(curve.Domain.ParameterAt((double)i / count)));
+			return new IfcPolyline(db, new Polyline(samples), addedEntities);
+		}
 	}
 	[Serializable]
 	public class IfcLine : IfcCurve
@@ -1351,6 +1418,22 @@ namespace ZenviNia.Ifc
 		internal IfcClothoid() : base() { }
 		internal IfcClothoid(DatabaseIfc db, IfcClothoid c, DuplicateOptions options) : base(db, c, options) { mClothoidConstant = c.mClothoidConstant; }
 		public IfcClothoid(IfcAxis2Placement position, double clothoidConstant) : base(position) { mClothoidConstant = clothoidConstant; }
+		/// <summary>
+		/// The point at a length along the clothoid in its own frame: the direction turns by
+		/// s * s / (2 A * A), to the left for a positive constant A (Simpson's rule).
+		/// </summary>
+		internal Point2d PointAt(double s)
+		{
+			int n = 64;
+			double h = s / n, x = 0, y = 0, a2 = 2 * mClothoidConstant * Math.Abs(mClothoidConstant);
+			for (int i = 0; i <= n; i++)
+			{
+				double t = i * h, angle = t * t / a2, w = (i == 0 || i == n) ? 1 : (i % 2 == 1 ? 4 : 2);
+				x += w * Math.Cos(angle);
+				y += w * Math.Sin(angle);
+			}
+			return new Point2d(x * h / 3, y * h / 3);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -1412,7 +1495,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Points"));
+			mPoints.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["Points"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1476,12 +1559,16 @@ namespace ZenviNia.Ifc
 		{
 			base.setJSON(obj, host, options);
 			GeometryStep.SetJson(obj, "Points", mPoints, this, options);
+			if (mSegments.Count > 0)
+				obj["Segments"] = new JArray(mSegments.Select(x => new JObject() { [x is IfcArcIndex ? "IfcArcIndex" : "IfcLineIndex"] = new JArray(x.Indices) }));
 			obj["SelfIntersect"] = mSelfIntersect.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			mPoints = mDatabase.ParseJsonObject<IfcCartesianPointList>(obj["Points"] as JObject);
+			if (obj["Segments"] is JArray segments)
+				mSegments = segments.OfType<JObject>().Select(x => x["IfcArcIndex"] is JArray arc ? (IfcSegmentIndexSelect)new IfcArcIndex(arc[0].Value<int>(), arc[1].Value<int>(), arc[2].Value<int>()) : new IfcLineIndex((x["IfcLineIndex"] as JArray).Select(y => y.Value<int>()))).ToList();
 			if (obj["SelfIntersect"] != null)
 				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
 		}
@@ -1489,12 +1576,16 @@ namespace ZenviNia.Ifc
 		{
 			base.WriteXml(xml, host, processed);
 			GeometryStep.AppendXml(xml, "Points", mPoints, this, processed);
+			if (mSegments.Count > 0)
+				xml.SetAttribute("Segments", string.Join(";", mSegments.Select(x => (x is IfcArcIndex ? "A" : "L") + string.Join(" ", x.Indices))));
 			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			mPoints = GeometryStep.ReadXml<IfcCartesianPointList>(mDatabase, xml, "Points");
+			if (xml.HasAttribute("Segments"))
+				mSegments = xml.GetAttribute("Segments").Split(';').Select(x => new { Arc = x.StartsWith("A"), Indices = x.Substring(1).Split(' ').Select(y => int.Parse(y)).ToList() }).Select(x => x.Arc ? (IfcSegmentIndexSelect)new IfcArcIndex(x.Indices[0], x.Indices[1], x.Indices[2]) : new IfcLineIndex(x.Indices)).ToList();
 			if (xml.HasAttribute("SelfIntersect"))
 				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
 		}
@@ -1502,7 +1593,7 @@ namespace ZenviNia.Ifc
 		{
 			if (release < ReleaseVersion.IFC4)
 				return null;
-			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.Logical(mSelfIntersect);
+			return "#" + mPoints.StepId + "," + (mSegments.Count == 0 ? "$" : "(" + string.Join(",", mSegments) + ")") + "," + GeometryStep.OptionalBoolean(mSelfIntersect);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1510,7 +1601,7 @@ namespace ZenviNia.Ifc
 			foreach (string segment in ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)))
 			{
 				int i = segment.IndexOf('(');
-				List<int> indices = ParserSTEP.SplitList(segment.Substring(i)).ConvertAll(x => int.Parse(x));
+				List<int> indices = ParserSTEP.SplitList(segment.Substring(i + 1, segment.Length - i - 2)).ConvertAll(x => int.Parse(x));
 				if (segment.StartsWith("IFCARCINDEX", StringComparison.OrdinalIgnoreCase))
 					mSegments.Add(new IfcArcIndex(indices[0], indices[1], indices[2]));
 				else
@@ -1806,14 +1897,8 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			Curve parent = mParentCurve.GetCurve(options, cache);
-			if (parent == null)
-				return null;
-			double t0, t1;
-			double length = parent.GetLength();
-			if (!parent.NormalizedLengthParameter(Math.Min(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t0) || !parent.NormalizedLengthParameter(Math.Max(mSegmentStart, mSegmentStart + mSegmentLength) / length, out t1))
-				return null;
-			Curve c = parent.Trim(t0, t1);
+			double s0 = Math.Min(mSegmentStart, mSegmentStart + mSegmentLength), s1 = Math.Max(mSegmentStart, mSegmentStart + mSegmentLength);
+			Curve c = parentPart(s0, s1, options, cache);
 			if (c == null)
 				return null;
 			if (mSegmentLength < 0)
@@ -1821,6 +1906,44 @@ namespace ZenviNia.Ifc
 			Plane from = new Plane(c.PointAtStart, c.TangentAtStart, Vector3d.CrossProduct(Vector3d.ZAxis, c.TangentAtStart));
 			c.Transform(mPlacement.Transform() * Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, from));
 			return c;
+		}
+		/// <summary>
+		/// The parent curve between two lengths along it. Lines, circles and clothoids are taken as
+		/// unbounded, measured from their location; other curves are trimmed.
+		/// </summary>
+		private Curve parentPart(double s0, double s1, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			IfcLine line = mParentCurve as IfcLine;
+			if (line != null)
+			{
+				Line l = line.Line();
+				Vector3d d = l.Direction;
+				d.Unitize();
+				return new LineCurve(l.From + d * s0, l.From + d * s1);
+			}
+			IfcCircle circle = mParentCurve as IfcCircle;
+			if (circle != null)
+				return new ArcCurve(new Arc(circle.Circle, new Interval(s0 / circle.Radius, s1 / circle.Radius)));
+			IfcClothoid clothoid = mParentCurve as IfcClothoid;
+			if (clothoid != null)
+			{
+				int count = 64;
+				Plane plane = clothoid.Position == null ? Plane.WorldXY : clothoid.Position.Plane();
+				List<Point3d> points = new List<Point3d>();
+				for (int i = 0; i <= count; i++)
+				{
+					Point2d p = clothoid.PointAt(s0 + (s1 - s0) * i / count);
+					points.Add(plane.PointAt(p.X, p.Y));
+				}
+				return new PolylineCurve(points);
+			}
+			Curve parent = mParentCurve.GetCurve(options, cache);
+			if (parent == null)
+				return null;
+			double t0, t1, length = parent.GetLength();
+			if (!parent.NormalizedLengthParameter(s0 / length, out t0) || !parent.NormalizedLengthParameter(s1 / length, out t1))
+				return null;
+			return parent.Trim(t0, t1);
 		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -1908,7 +2031,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj, "Segments"));
+			mSegments.AddRange(GeometryStep.ParseJson<IfcSegment>(mDatabase, obj["Segments"]));
 			if (obj["SelfIntersect"] != null)
 				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
 		}
@@ -1952,6 +2075,26 @@ namespace ZenviNia.Ifc
 		internal IfcGradientCurve() : base() { }
 		internal IfcGradientCurve(DatabaseIfc db, IfcGradientCurve c, DuplicateOptions options) : base(db, c, options) { mBaseCurve = db.Factory.Duplicate(c.mBaseCurve, options); if (c.mEndPoint != null) mEndPoint = db.Factory.Duplicate(c.mEndPoint, options); }
 		public IfcGradientCurve(IfcBoundedCurve baseCurve, IEnumerable<IfcSegment> segments) : base(segments) { mBaseCurve = baseCurve; }
+		/// <summary>
+		/// The base curve raised to the heights of the segments, sampled along its length.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve baseCurve = mBaseCurve.GetCurve(options, cache);
+			if (baseCurve == null)
+				return null;
+			double length = baseCurve.GetLength();
+			int count = 256;
+			List<Point3d> points = new List<Point3d>();
+			for (int i = 0; i <= count; i++)
+			{
+				Point3d location;
+				Vector3d tangent;
+				if (PlaneAt(length * i / count, out location, out tangent, options, cache).IsValid)
+					points.Add(location);
+			}
+			return points.Count < 2 ? null : new PolylineCurve(points);
+		}
 		/// <summary>
 		/// The point at the distance along the base curve, raised to the height of the segment
 		/// that spans it (segments lie in the distance-height plane); the tangent rises with the
@@ -2120,7 +2263,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			if (obj["Degree"] != null)
 				mDegree = obj["Degree"].Value<int>();
-			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "ControlPointsList"));
+			mControlPointsList.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["ControlPointsList"]));
 			if (obj["CurveForm"] != null)
 				Enum.TryParse(obj["CurveForm"].Value<string>(), true, out mCurveForm);
 			if (obj["ClosedCurve"] != null)
@@ -2318,6 +2461,25 @@ namespace ZenviNia.Ifc
 			mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options);
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
+		/// <summary>
+		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
+		/// left in plan) and the vertical offset: x along the curve, z up.
+		/// </summary>
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve curve = mBasisCurve.GetCurve(options, cache);
+			double t;
+			if (curve == null || !curve.NormalizedLengthParameter(mDistanceAlong / curve.GetLength(), out t))
+				return Plane.Unset;
+			Point3d origin = curve.PointAt(t);
+			Vector3d x = curve.TangentAt(t), left = Vector3d.CrossProduct(Vector3d.ZAxis, x);
+			left.Unitize();
+			if (!double.IsNaN(mOffsetLateral))
+				origin += left * mOffsetLateral;
+			if (!double.IsNaN(mOffsetVertical))
+				origin += Vector3d.ZAxis * mOffsetVertical;
+			return new Plane(origin, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -2427,6 +2589,20 @@ namespace ZenviNia.Ifc
 		internal IfcOffsetCurveByDistances() : base() { }
 		internal IfcOffsetCurveByDistances(DatabaseIfc db, IfcOffsetCurveByDistances c, DuplicateOptions options) : base(db, c, options) { mOffsetValues.AddRange(c.mOffsetValues.Select(x => db.Factory.Duplicate(x, options))); mTag = c.mTag; }
 		public IfcOffsetCurveByDistances(IfcCurve basisCurve, IEnumerable<IfcPointByDistanceExpression> offsetValues) : base(basisCurve) { mOffsetValues.AddRange(offsetValues); }
+		/// <summary>
+		/// The points at the offsets, joined in order.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Point3d> points = new List<Point3d>();
+			foreach (IfcPointByDistanceExpression offset in mOffsetValues)
+			{
+				Plane plane = offset.GetPlane(options, cache);
+				if (plane.IsValid)
+					points.Add(plane.Origin);
+			}
+			return points.Count < 2 ? null : new PolylineCurve(points);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -2437,7 +2613,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj, "OffsetValues"));
+			mOffsetValues.AddRange(GeometryStep.ParseJson<IfcPointByDistanceExpression>(mDatabase, obj["OffsetValues"]));
 			mTag = extractString(obj["Tag"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
@@ -2476,6 +2652,28 @@ namespace ZenviNia.Ifc
 		protected IfcSurface() : base() { }
 		protected IfcSurface(DatabaseIfc db) : base(db) { }
 		protected IfcSurface(DatabaseIfc db, IfcSurface s, DuplicateOptions options) : base(db, s, options) { }
+		/// <summary>
+		/// The surface as Rhino geometry, unbounded surfaces cut to the extents of bb; null where
+		/// it has none.
+		/// </summary>
+		internal virtual Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
+		/// <summary>
+		/// The extents of the corners of bb in the frame of plane.
+		/// </summary>
+		protected static void extents(Plane plane, BoundingBox bb, out Interval x, out Interval y, out Interval z)
+		{
+			x = Interval.Unset;
+			y = Interval.Unset;
+			z = Interval.Unset;
+			foreach (Point3d corner in bb.GetCorners())
+			{
+				Point3d p;
+				plane.RemapToPlaneSpace(corner, out p);
+				x = x.IsValid ? new Interval(Math.Min(x.Min, p.X), Math.Max(x.Max, p.X)) : new Interval(p.X, p.X);
+				y = y.IsValid ? new Interval(Math.Min(y.Min, p.Y), Math.Max(y.Max, p.Y)) : new Interval(p.Y, p.Y);
+				z = z.IsValid ? new Interval(Math.Min(z.Min, p.Z), Math.Max(z.Max, p.Z)) : new Interval(p.Z, p.Z);
+			}
+		}
 	}
 	[Serializable]
 	public abstract class IfcElementarySurface : IfcSurface
@@ -2519,6 +2717,13 @@ namespace ZenviNia.Ifc
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
 		public Plane Plane() { return mPosition.Plane(); }
+		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Interval x, y, z;
+			Plane plane = Plane();
+			extents(plane, bb, out x, out y, out z);
+			return x.IsValid ? new PlaneSurface(plane, x, y) : null;
+		}
 	}
 	[Serializable]
 	public class IfcCylindricalSurface : IfcElementarySurface
@@ -2528,6 +2733,19 @@ namespace ZenviNia.Ifc
 		internal IfcCylindricalSurface() : base() { }
 		internal IfcCylindricalSurface(DatabaseIfc db, IfcCylindricalSurface s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcCylindricalSurface(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		/// <summary>
+		/// The cylinder over the height of bb along its axis.
+		/// </summary>
+		internal Cylinder cylinder(BoundingBox bb)
+		{
+			Interval x, y, z;
+			Plane plane = mPosition.Plane();
+			extents(plane, bb, out x, out y, out z);
+			if (!z.IsValid)
+				return Cylinder.Unset;
+			plane.Origin = plane.PointAt(0, 0, z.Min);
+			return new Cylinder(new Circle(plane, mRadius), z.Length);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -2665,6 +2883,7 @@ namespace ZenviNia.Ifc
 		internal IfcAxis2Placement3D mPosition = null;
 		public IfcProfileDef SweptCurve { get { return mSweptCurve; } set { mSweptCurve = value; } }
 		public IfcAxis2Placement3D Position { get { return mPosition; } set { mPosition = value; } }
+		internal Transform getTransform() { return mPosition == null ? Transform.Identity : mPosition.Transform(); }
 		protected IfcSweptSurface() : base() { }
 		protected IfcSweptSurface(IfcProfileDef sweptCurve, IfcAxis2Placement3D position) : base(sweptCurve.Database) { mSweptCurve = sweptCurve; mPosition = position; }
 		protected IfcSweptSurface(DatabaseIfc db, IfcSweptSurface s, DuplicateOptions options) : base(db, s, options) { mSweptCurve = db.Factory.Duplicate(s.mSweptCurve, options); if (s.mPosition != null) mPosition = db.Factory.Duplicate(s.mPosition, options); }
@@ -2820,7 +3039,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			mBasisSurface = mDatabase.ParseJsonObject<IfcPlane>(obj["BasisSurface"] as JObject);
 			mOuterBoundary = mDatabase.ParseJsonObject<IfcCurve>(obj["OuterBoundary"] as JObject);
-			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerBoundaries"));
+			mInnerBoundaries.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj["InnerBoundaries"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -2875,6 +3094,65 @@ namespace ZenviNia.Ifc
 			mVClosed = s.mVClosed;
 			mSelfIntersect = s.mSelfIntersect;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UDegree"] = mUDegree;
+			obj["ControlPointsList"] = new JArray(mControlPointsList.Select(x => new JArray(x.Select(y => y.getJson(this, options)))));
+			obj["VDegree"] = mVDegree;
+			obj["SurfaceForm"] = mSurfaceForm.ToString();
+			obj["UClosed"] = mUClosed.ToString();
+			obj["VClosed"] = mVClosed.ToString();
+			obj["SelfIntersect"] = mSelfIntersect.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["ControlPointsList"] is JArray rows)
+				mControlPointsList = rows.OfType<JArray>().Select(x => x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)).ToList()).ToList();
+			if (obj["UDegree"] != null)
+				mUDegree = obj["UDegree"].Value<int>();
+			if (obj["VDegree"] != null)
+				mVDegree = obj["VDegree"].Value<int>();
+			if (obj["SurfaceForm"] != null)
+				Enum.TryParse(obj["SurfaceForm"].Value<string>(), true, out mSurfaceForm);
+			if (obj["UClosed"] != null)
+				Enum.TryParse(obj["UClosed"].Value<string>(), true, out mUClosed);
+			if (obj["VClosed"] != null)
+				Enum.TryParse(obj["VClosed"].Value<string>(), true, out mVClosed);
+			if (obj["SelfIntersect"] != null)
+				Enum.TryParse(obj["SelfIntersect"].Value<string>(), true, out mSelfIntersect);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			foreach (List<IfcCartesianPoint> row in mControlPointsList)
+				GeometryStep.AppendXml(xml, "ControlPoints", row.Cast<IBaseClassIfc>(), this, processed);
+			xml.SetAttribute("UDegree", mUDegree.ToString().ToLower());
+			xml.SetAttribute("VDegree", mVDegree.ToString().ToLower());
+			xml.SetAttribute("SurfaceForm", mSurfaceForm.ToString().ToLower());
+			xml.SetAttribute("UClosed", mUClosed.ToString().ToLower());
+			xml.SetAttribute("VClosed", mVClosed.ToString().ToLower());
+			xml.SetAttribute("SelfIntersect", mSelfIntersect.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			foreach (XmlElement row in xml.ChildNodes.OfType<XmlElement>().Where(x => x.LocalName == "ControlPoints"))
+				mControlPointsList.Add(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x)).ToList());
+			if (xml.HasAttribute("UDegree"))
+				mUDegree = int.Parse(xml.GetAttribute("UDegree"));
+			if (xml.HasAttribute("VDegree"))
+				mVDegree = int.Parse(xml.GetAttribute("VDegree"));
+			if (xml.HasAttribute("SurfaceForm"))
+				Enum.TryParse(xml.GetAttribute("SurfaceForm"), true, out mSurfaceForm);
+			if (xml.HasAttribute("UClosed"))
+				Enum.TryParse(xml.GetAttribute("UClosed"), true, out mUClosed);
+			if (xml.HasAttribute("VClosed"))
+				Enum.TryParse(xml.GetAttribute("VClosed"), true, out mVClosed);
+			if (xml.HasAttribute("SelfIntersect"))
+				Enum.TryParse(xml.GetAttribute("SelfIntersect"), true, out mSelfIntersect);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return mUDegree + "," + mVDegree + ",(" + string.Join(",", mControlPointsList.Select(x => GeometryStep.Links(x))) + ")," + GeometryStep.Enum(mSurfaceForm) + "," +
@@ -2921,6 +3199,52 @@ namespace ZenviNia.Ifc
 			mVKnots.AddRange(vKnots);
 			mKnotSpec = knotSpec;
 		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UMultiplicities"] = new JArray(mUMultiplicities);
+			obj["VMultiplicities"] = new JArray(mVMultiplicities);
+			obj["UKnots"] = new JArray(mUKnots);
+			obj["VKnots"] = new JArray(mVKnots);
+			obj["KnotSpec"] = mKnotSpec.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["UMultiplicities"] is JArray uMultiplicities)
+				mUMultiplicities = uMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["VMultiplicities"] is JArray vMultiplicities)
+				mVMultiplicities = vMultiplicities.Select(x => x.Value<int>()).ToList();
+			if (obj["UKnots"] is JArray uKnots)
+				mUKnots = uKnots.Select(x => x.Value<double>()).ToList();
+			if (obj["VKnots"] is JArray vKnots)
+				mVKnots = vKnots.Select(x => x.Value<double>()).ToList();
+			if (obj["KnotSpec"] != null)
+				Enum.TryParse(obj["KnotSpec"].Value<string>(), true, out mKnotSpec);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("UMultiplicities", string.Join(" ", mUMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("VMultiplicities", string.Join(" ", mVMultiplicities.Select(x => x.ToString())));
+			xml.SetAttribute("UKnots", string.Join(" ", mUKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("VKnots", string.Join(" ", mVKnots.Select(x => ParserSTEP.DoubleToString(x))));
+			xml.SetAttribute("KnotSpec", mKnotSpec.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("UMultiplicities"))
+				mUMultiplicities = xml.GetAttribute("UMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("VMultiplicities"))
+				mVMultiplicities = xml.GetAttribute("VMultiplicities").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)).ToList();
+			if (xml.HasAttribute("UKnots"))
+				mUKnots = xml.GetAttribute("UKnots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("VKnots"))
+				mVKnots = xml.GetAttribute("VKnots").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => ParserSTEP.ParseDouble(x)).ToList();
+			if (xml.HasAttribute("KnotSpec"))
+				Enum.TryParse(xml.GetAttribute("KnotSpec"), true, out mKnotSpec);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -2946,6 +3270,28 @@ namespace ZenviNia.Ifc
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["WeightsData"] = new JArray(mWeightsData.Select(x => new JArray(x)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["WeightsData"] is JArray weights)
+				mWeightsData = weights.OfType<JArray>().Select(x => GeometryStep.ParseJson(x)).ToList();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("WeightsData", string.Join(";", mWeightsData.Select(x => GeometryStep.Xml(x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("WeightsData"))
+				mWeightsData = xml.GetAttribute("WeightsData").Split(';').Select(x => GeometryStep.ParseXml(x)).ToList();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)
@@ -2994,8 +3340,8 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mDirectrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
-			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj, "CrossSectionPositions"));
-			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "CrossSections"));
+			mCrossSectionPositions.AddRange(GeometryStep.ParseJson<IfcAxis2PlacementLinear>(mDatabase, obj["CrossSectionPositions"]));
+			mCrossSections.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["CrossSections"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -3302,7 +3648,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			mCurve3D = mDatabase.ParseJsonObject<IfcCurve>(obj["Curve3D"] as JObject);
-			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj, "AssociatedGeometry"));
+			mAssociatedGeometry.AddRange(GeometryStep.ParseJson<IfcGeometricRepresentationItem>(mDatabase, obj["AssociatedGeometry"]));
 			if (obj["MasterRepresentation"] != null)
 				Enum.TryParse(obj["MasterRepresentation"].Value<string>(), true, out mMasterRepresentation);
 		}

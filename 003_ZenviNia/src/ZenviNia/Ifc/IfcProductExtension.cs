@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -27,7 +30,6 @@ namespace ZenviNia.Ifc
 	public enum IfcFlowDirectionEnum { NOTDEFINED, SOURCE, SINK, SOURCEANDSINK };
 	public enum IfcFacilityUsageEnum { NOTDEFINED, USERDEFINED, LATERAL, REGION, VERTICAL, LONGITUDINAL };
 	public enum IfcSequenceEnum { NOTDEFINED, USERDEFINED, START_START, START_FINISH, FINISH_START, FINISH_FINISH };
-	public enum IfcSpatialStructureElementTypeEnum { NOTDEFINED, USERDEFINED };
 
 	#region Product
 	/// <summary>
@@ -37,12 +39,12 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcProduct : IfcObject, IfcProductSelect, IfcSpatialReferenceSelect
 	{
-		private IfcObjectPlacement mObjectPlacement = null;
-		private IfcProductDefinitionShape mRepresentation = null;
+		internal IfcObjectPlacement mObjectPlacement = null;
+		internal IfcProductDefinitionShape mRepresentation = null;
 		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
 		internal SET<IfcRelPositions> mPositionedRelativeTo = new SET<IfcRelPositions>();
 		internal SET<IfcRelReferencedInSpatialStructure> mReferencedInStructures = new SET<IfcRelReferencedInSpatialStructure>();
-		private IfcRelContainedInSpatialStructure mContainedInStructure = null;
+		internal IfcRelContainedInSpatialStructure mContainedInStructure = null;
 
 		public IfcObjectPlacement ObjectPlacement
 		{
@@ -122,6 +124,39 @@ namespace ZenviNia.Ifc
 			return mDecomposes == null ? null : mDecomposes.RelatingObject as IfcProduct;
 		}
 		/// <summary>
+		/// The product leaves its container, placement and shape; with children the placement and
+		/// shape are disposed unless other products use them.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			if (mContainedInStructure != null)
+				mContainedInStructure.mRelatedElements.Remove(this);
+			foreach (IfcRelReferencedInSpatialStructure referenced in mReferencedInStructures.ToList())
+				referenced.mRelatedElements.Remove(this);
+			IfcObjectPlacement placement = mObjectPlacement;
+			IfcProductDefinitionShape shape = mRepresentation;
+			ObjectPlacement = null;
+			Representation = null;
+			if (children)
+			{
+				if (placement != null && placement.mPlacesObject.Count == 0)
+					placement.Dispose(true);
+				if (shape != null)
+					shape.Dispose(true);
+			}
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
+		/// With what the product's shape holds.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			if (mRepresentation != null)
+				result.AddRange(mRepresentation.Extract<T>());
+			return result;
+		}
+		/// <summary>
 		/// The transform of the product's placement into world coordinates; identity without one.
 		/// </summary>
 		public Transform PlacementTransform() { return mObjectPlacement == null ? Transform.Identity : mObjectPlacement.Transform(); }
@@ -197,6 +232,62 @@ namespace ZenviNia.Ifc
 				host.co.AddElement(this);
 		}
 		/// <summary>
+		/// The product's placement plane, the swept solid of its body (the first operand of a
+		/// boolean result, the other operands added to pieces) and, as result, the curve of its
+		/// axis representation; null without one.
+		/// </summary>
+		internal IfcBoundedCurve extractProfile(ref Plane plane, ref IfcSweptAreaSolid sweptArea, List<IfcBooleanOperand> pieces)
+		{
+			plane = mObjectPlacement == null ? Plane.WorldXY : mObjectPlacement.Plane();
+			if (mRepresentation == null)
+				return null;
+			IfcBoundedCurve axis = null;
+			foreach (IfcShapeModel model in mRepresentation.Representations)
+			{
+				if (string.Compare(model.RepresentationIdentifier, "Axis", true) == 0)
+				{
+					if (axis == null)
+						axis = model.Items.OfType<IfcBoundedCurve>().FirstOrDefault();
+					continue;
+				}
+				if (sweptArea != null)
+					continue;
+				foreach (IfcRepresentationItem item in model.Items)
+				{
+					if (item is IfcSweptAreaSolid solid)
+						sweptArea = solid;
+					else if (item is IfcBooleanResult boolean)
+						sweptArea = boolean.FindSweptAreaSolid(pieces);
+					if (sweptArea != null)
+						break;
+				}
+			}
+			return axis;
+		}
+		/// <summary>
+		/// Replaces a placement relative to others by one in world coordinates, at the same plane.
+		/// </summary>
+		internal void flattenPlacement()
+		{
+			if (mObjectPlacement == null || mObjectPlacement.PlacementRelTo == null)
+				return;
+			IfcObjectPlacement placement = mObjectPlacement;
+			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, placement.Plane()));
+			if (placement.mPlacesObject.Count == 0)
+				placement.Dispose(false);
+		}
+		/// <summary>
+		/// Sets the item as the product's body (replacing its shape) or adds it to the body.
+		/// </summary>
+		internal void setAddStandardCaseExtrusion(IfcGeometricRepresentationItem item, bool replace)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (replace || body == null)
+				Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(item));
+			else
+				body.Items.Add(item);
+		}
+		/// <summary>
 		/// This product and the products aggregated below it, counted.
 		/// </summary>
 		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }
@@ -265,6 +356,22 @@ namespace ZenviNia.Ifc
 		public class SyncObjectLayer : TransformAndScale
 		{
 			public SyncObjectLayer(DatabaseIfc db, Rhino.RhinoDoc doc) : base(Transform.Identity, db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem), new ObjectAttributes()) { }
+		}
+		/// <summary>
+		/// The same placement for baking a product's parts (openings) one by one.
+		/// </summary>
+		public class BrepByProduct : SyncObjectLayer
+		{
+			public BrepByProduct(DatabaseIfc db, Rhino.RhinoDoc doc) : base(db, doc) { }
+		}
+		/// <summary>
+		/// The scale (nonCat) from a database's length unit to a document's, for baking
+		/// representation items on their own.
+		/// </summary>
+		public class ColourAssignmentState
+		{
+			public double nonCat = 1;
+			public ColourAssignmentState(DatabaseIfc db, Rhino.RhinoDoc doc) { nonCat = db.ScaleSI * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, doc.ModelUnitSystem); }
 		}
 		/// <summary>
 		/// Bakes the product in the document, on the layer: its shape placed by its placement,
@@ -355,7 +462,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcSpatialStructureElement : IfcSpatialElement
 	{
-		private IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
+		internal IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
 		public IfcElementCompositionEnum CompositionType { get { return mCompositionType; } set { mCompositionType = value; } }
 
 		protected IfcSpatialStructureElement() : base() { }
@@ -382,16 +489,13 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSite : IfcSpatialStructureElement
 	{
-		internal List<int> mRefLatitude = null, mRefLongitude = null;
+		internal IfcCompoundPlaneAngleMeasure mRefLatitude = null, mRefLongitude = null;
 		internal double mRefElevation = double.NaN;
-		private string mLandTitleNumber = "";
-		private IfcPostalAddress mSiteAddress = null;
+		internal string mLandTitleNumber = "";
+		internal IfcPostalAddress mSiteAddress = null;
 
-		/// <summary>
-		/// Degrees, minutes, seconds, millionths of seconds (IfcCompoundPlaneAngleMeasure).
-		/// </summary>
-		public IfcCompoundPlaneAngleMeasure RefLatitude { get { return mRefLatitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLatitude); } set { mRefLatitude = value == null ? null : value.ToSTEPList(); } }
-		public IfcCompoundPlaneAngleMeasure RefLongitude { get { return mRefLongitude == null ? null : new IfcCompoundPlaneAngleMeasure(mRefLongitude); } set { mRefLongitude = value == null ? null : value.ToSTEPList(); } }
+		public IfcCompoundPlaneAngleMeasure RefLatitude { get { return mRefLatitude; } set { mRefLatitude = value; } }
+		public IfcCompoundPlaneAngleMeasure RefLongitude { get { return mRefLongitude; } set { mRefLongitude = value; } }
 		public double RefElevation { get { return mRefElevation; } set { mRefElevation = value; } }
 		public string LandTitleNumber { get { return mLandTitleNumber; } set { mLandTitleNumber = value ?? ""; } }
 		public IfcPostalAddress SiteAddress { get { return mSiteAddress; } set { mSiteAddress = value; } }
@@ -399,8 +503,8 @@ namespace ZenviNia.Ifc
 		public IfcSite() : base() { }
 		internal IfcSite(DatabaseIfc db, IfcSite s, DuplicateOptions options) : base(db, s, options)
 		{
-			mRefLatitude = s.mRefLatitude == null ? null : new List<int>(s.mRefLatitude);
-			mRefLongitude = s.mRefLongitude == null ? null : new List<int>(s.mRefLongitude);
+			mRefLatitude = s.mRefLatitude;
+			mRefLongitude = s.mRefLongitude;
 			mRefElevation = s.mRefElevation;
 			mLandTitleNumber = s.mLandTitleNumber;
 			if (s.mSiteAddress != null)
@@ -414,19 +518,37 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + (mRefLatitude == null ? ",$" : ",(" + string.Join(",", mRefLatitude) + ")") + (mRefLongitude == null ? ",$" : ",(" + string.Join(",", mRefLongitude) + ")") +
+			return base.BuildStringSTEP(release) + "," + compoundAngle(mRefLatitude) + "," + compoundAngle(mRefLongitude) +
 				(double.IsNaN(mRefElevation) ? ",$" : "," + formatLength(mRefElevation)) + IfcTypeProcess.optionalString(mLandTitleNumber) + (mSiteAddress == null ? ",$" : ",#" + mSiteAddress.StepId);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
-			List<int> latitude = ParserSTEP.StripListInt(str, ref pos, len);
-			mRefLatitude = latitude.Count == 0 ? null : latitude;
-			List<int> longitude = ParserSTEP.StripListInt(str, ref pos, len);
-			mRefLongitude = longitude.Count == 0 ? null : longitude;
+			mRefLatitude = compoundAngle(ParserSTEP.StripListInt(str, ref pos, len));
+			mRefLongitude = compoundAngle(ParserSTEP.StripListInt(str, ref pos, len));
 			mRefElevation = ParserSTEP.StripDouble(str, ref pos, len);
 			mLandTitleNumber = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mSiteAddress = IfcRelationship.link<IfcPostalAddress>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+		/// <summary>
+		/// An angle in degrees as degrees, minutes, seconds and millionths of seconds, each with
+		/// the sign of the angle, e.g. -33.5 gives (-33,-30,0,0).
+		/// </summary>
+		private static string compoundAngle(IfcCompoundPlaneAngleMeasure measure)
+		{
+			if (measure == null)
+				return "$";
+			double angle = measure.Angle();
+			int sign = angle < 0 ? -1 : 1;
+			long millionths = (long)Math.Round(Math.Abs(angle) * 3600e6);
+			long degrees = millionths / 3600000000, minutes = millionths / 60000000 % 60, seconds = millionths / 1000000 % 60;
+			return "(" + sign * degrees + "," + sign * minutes + "," + sign * seconds + "," + sign * (millionths % 1000000) + ")";
+		}
+		private static IfcCompoundPlaneAngleMeasure compoundAngle(List<int> values)
+		{
+			if (values.Count < 3)
+				return null;
+			return new IfcCompoundPlaneAngleMeasure(values[0], values[1], values[2], values.Count > 3 ? values[3] : 0);
 		}
 	}
 
@@ -434,7 +556,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcBuilding : IfcFacility
 	{
 		internal double mElevationOfRefHeight = double.NaN, mElevationOfTerrain = double.NaN;
-		private IfcPostalAddress mBuildingAddress = null;
+		internal IfcPostalAddress mBuildingAddress = null;
 
 		public double ElevationOfRefHeight { get { return mElevationOfRefHeight; } set { mElevationOfRefHeight = value; } }
 		public double ElevationOfTerrain { get { return mElevationOfTerrain; } set { mElevationOfTerrain = value; } }
@@ -509,9 +631,9 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpace : IfcSpatialStructureElement, IfcSpaceBoundarySelect
 	{
-		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
-		private IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
-		internal double mElevationWithFlooring = double.NaN;
+		internal IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		internal IfcInternalOrExternalEnum mInteriorOrExteriorSpace = IfcInternalOrExternalEnum.NOTDEFINED;
+		public double mElevationWithFlooring = double.NaN;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
 
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
@@ -546,7 +668,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcSpatialZone : IfcSpatialElement
 	{
-		private IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
+		internal IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
 		public IfcSpatialZoneTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpatialZone() : base() { }
@@ -575,7 +697,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcExternalSpatialElement : IfcSpatialElement, IfcSpaceBoundarySelect
 	{
-		private IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
+		internal IfcExternalSpatialElementTypeEnum mPredefinedType = IfcExternalSpatialElementTypeEnum.NOTDEFINED;
 		internal SET<IfcRelSpaceBoundary> mBoundedBy = new SET<IfcRelSpaceBoundary>();
 		public IfcExternalSpatialElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
@@ -625,7 +747,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public abstract partial class IfcFacilityPart : IfcSpatialStructureElement
 	{
-		private IfcFacilityUsageEnum mUsageType = IfcFacilityUsageEnum.NOTDEFINED;
+		internal IfcFacilityUsageEnum mUsageType = IfcFacilityUsageEnum.NOTDEFINED;
 		public IfcFacilityUsageEnum UsageType { get { return mUsageType; } set { mUsageType = value; } }
 
 		protected IfcFacilityPart() : base() { }
@@ -651,7 +773,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcSpatialElementType : IfcTypeProduct
 	{
-		private string mElementType = "";
+		internal string mElementType = "";
 		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
 
 		protected IfcSpatialElementType() : base() { }
@@ -679,8 +801,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceType : IfcSpatialStructureElementType
 	{
-		private IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
-		private string mLongName = "";
+		internal IfcSpaceTypeEnum mPredefinedType = IfcSpaceTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
 		public IfcSpaceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
@@ -701,6 +823,36 @@ namespace ZenviNia.Ifc
 				mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
+
+	/// <summary>
+	/// IFC4 type of spatial zones; IFC2x3 writes a space type.
+	/// </summary>
+	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
+	public partial class IfcSpatialZoneType : IfcSpatialElementType
+	{
+		internal IfcSpatialZoneTypeEnum mPredefinedType = IfcSpatialZoneTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
+		public IfcSpatialZoneTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
+
+		internal IfcSpatialZoneType() : base() { }
+		internal IfcSpatialZoneType(DatabaseIfc db, IfcSpatialZoneType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mLongName = t.mLongName; }
+		public IfcSpatialZoneType(DatabaseIfc db, string name, IfcSpatialZoneTypeEnum type) : base(db) { Name = name; mPredefinedType = type; }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcSpaceType" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",.USERDEFINED.";
+			return base.BuildStringSTEP(release) + "," + IfcProduct.enumValue(mPredefinedType) + IfcTypeProcess.optionalString(mLongName);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcSpatialZoneTypeEnum.NOTDEFINED);
+			mLongName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
 	#endregion
 
 	#region Elements
@@ -711,7 +863,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcElement : IfcProduct, IfcInterferenceSelect
 	{
-		private string mTag = "";
+		internal string mTag = "";
 		internal SET<IfcRelFillsElement> mFillsVoids = new SET<IfcRelFillsElement>();
 		internal SET<IfcRelConnectsElements> mConnectedTo = new SET<IfcRelConnectsElements>();
 		internal SET<IfcRelInterferesElements> mIsInterferedByElements = new SET<IfcRelInterferesElements>();
@@ -938,6 +1090,24 @@ namespace ZenviNia.Ifc
 			return opening;
 		}
 		/// <summary>
+		/// The element's openings go with it; it leaves the openings it fills and its connections.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcRelVoidsElement voids in mHasOpenings.ToList())
+			{
+				IfcFeatureElementSubtraction opening = voids.RelatedOpeningElement;
+				voids.Dispose(false);
+				if (opening != null)
+					opening.Dispose(children);
+			}
+			foreach (IfcRelFillsElement fills in mFillsVoids.ToList())
+				fills.Dispose(false);
+			foreach (IfcRelConnectsElements connects in mConnectedTo.Concat(mConnectedFrom).ToList())
+				connects.Dispose(false);
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
 		/// Voids this element by the opening; the opening is placed relative to this element when it
 		/// has no placement.
 		/// </summary>
@@ -960,7 +1130,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcElementType : IfcTypeProduct
 	{
-		private string mElementType = "";
+		internal string mElementType = "";
 		public string ElementType { get { return mElementType; } set { mElementType = value ?? ""; } }
 
 		protected IfcElementType() : base() { }
@@ -1035,7 +1205,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOpeningElement : IfcFeatureElementSubtraction
 	{
-		private IfcOpeningElementTypeEnum mPredefinedType = IfcOpeningElementTypeEnum.NOTDEFINED;
+		internal IfcOpeningElementTypeEnum mPredefinedType = IfcOpeningElementTypeEnum.NOTDEFINED;
 		internal SET<IfcRelFillsElement> mHasFillings = new SET<IfcRelFillsElement>();
 		public IfcOpeningElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public SET<IfcRelFillsElement> HasFillings { get { return mHasFillings; } }
@@ -1071,7 +1241,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcProjectionElement : IfcFeatureElementAddition
 	{
-		private IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
+		internal IfcProjectionElementTypeEnum mPredefinedType = IfcProjectionElementTypeEnum.NOTDEFINED;
 		public IfcProjectionElementTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcProjectionElement() : base() { }
@@ -1096,7 +1266,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcVoidingFeature : IfcFeatureElementSubtraction
 	{
-		private IfcVoidingFeatureTypeEnum mPredefinedType = IfcVoidingFeatureTypeEnum.NOTDEFINED;
+		internal IfcVoidingFeatureTypeEnum mPredefinedType = IfcVoidingFeatureTypeEnum.NOTDEFINED;
 		public IfcVoidingFeatureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcVoidingFeature() : base() { }
@@ -1176,8 +1346,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcBuiltSystem : IfcSystem
 	{
-		private IfcBuiltSystemTypeEnum mPredefinedType = IfcBuiltSystemTypeEnum.NOTDEFINED;
-		private string mLongName = "";
+		internal IfcBuiltSystemTypeEnum mPredefinedType = IfcBuiltSystemTypeEnum.NOTDEFINED;
+		internal string mLongName = "";
 		public IfcBuiltSystemTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
@@ -1221,8 +1391,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcDistributionSystem : IfcSystem
 	{
-		private string mLongName = "";
-		private IfcDistributionSystemEnum mPredefinedType = IfcDistributionSystemEnum.NOTDEFINED;
+		internal string mLongName = "";
+		internal IfcDistributionSystemEnum mPredefinedType = IfcDistributionSystemEnum.NOTDEFINED;
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 		public IfcDistributionSystemEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
@@ -1261,7 +1431,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcZone : IfcSystem
 	{
-		private string mLongName = "";
+		internal string mLongName = "";
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
 
 		internal IfcZone() : base() { }
@@ -1317,9 +1487,9 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDistributionPort : IfcPort
 	{
-		private IfcFlowDirectionEnum mFlowDirection = IfcFlowDirectionEnum.NOTDEFINED;
-		private IfcDistributionPortTypeEnum mPredefinedType = IfcDistributionPortTypeEnum.NOTDEFINED;
-		private IfcDistributionSystemEnum mSystemType = IfcDistributionSystemEnum.NOTDEFINED;
+		internal IfcFlowDirectionEnum mFlowDirection = IfcFlowDirectionEnum.NOTDEFINED;
+		internal IfcDistributionPortTypeEnum mPredefinedType = IfcDistributionPortTypeEnum.NOTDEFINED;
+		internal IfcDistributionSystemEnum mSystemType = IfcDistributionSystemEnum.NOTDEFINED;
 		public IfcFlowDirectionEnum FlowDirection { get { return mFlowDirection; } set { mFlowDirection = value; } }
 		public IfcDistributionPortTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 		public IfcDistributionSystemEnum SystemType { get { return mSystemType; } set { mSystemType = value; } }
@@ -1395,7 +1565,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelReferencedInSpatialStructure : IfcRelConnects
 	{
 		internal SET<IfcSpatialReferenceSelect> mRelatedElements = new SET<IfcSpatialReferenceSelect>();
-		private IfcSpatialElement mRelatingStructure = null;
+		internal IfcSpatialElement mRelatingStructure = null;
 
 		public SET<IfcSpatialReferenceSelect> RelatedElements { get { return mRelatedElements; } }
 		public IfcSpatialElement RelatingStructure
@@ -1412,6 +1582,13 @@ namespace ZenviNia.Ifc
 				mRelatedElements.AddRange(r.mRelatedElements.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcRelReferencedInSpatialStructure(IfcSpatialElement host) : base(host.Database) { RelatingStructure = host; }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcSpatialReferenceSelect r in mRelatedElements.ToList())
+				mRelatedElements.Remove(r);
+			RelatingStructure = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelReferencedInSpatialStructure(IfcSpatialReferenceSelect related, IfcSpatialElement host) : this(host) { mRelatedElements.Add(related); }
 		public IfcRelReferencedInSpatialStructure(IEnumerable<IfcSpatialReferenceSelect> related, IfcSpatialElement host) : this(host) { mRelatedElements.AddRange(related); }
 
@@ -1462,7 +1639,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelServicesBuildings : IfcRelConnects
 	{
-		private IfcSystem mRelatingSystem = null;
+		internal IfcSystem mRelatingSystem = null;
 		internal SET<IfcSpatialElement> mRelatedBuildings = new SET<IfcSpatialElement>();
 
 		public IfcSystem RelatingSystem
@@ -1483,6 +1660,13 @@ namespace ZenviNia.Ifc
 		{
 			RelatingSystem = system;
 			AddRelated(building);
+		}
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcSpatialElement s in mRelatedBuildings.ToList())
+				mRelatedBuildings.Remove(s);
+			RelatingSystem = null;
+			return base.DisposeWorker(children);
 		}
 		public void AddRelated(IfcSpatialElement building)
 		{
@@ -1527,8 +1711,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsElements : IfcRelConnects
 	{
-		private IfcConnectionGeometry mConnectionGeometry = null;
-		private IfcElement mRelatingElement = null, mRelatedElement = null;
+		internal IfcConnectionGeometry mConnectionGeometry = null;
+		internal IfcElement mRelatingElement = null, mRelatedElement = null;
 
 		public IfcConnectionGeometry ConnectionGeometry { get { return mConnectionGeometry; } set { mConnectionGeometry = value; } }
 		public IfcElement RelatingElement
@@ -1555,6 +1739,12 @@ namespace ZenviNia.Ifc
 			RelatingElement = relating;
 			RelatedElement = related;
 		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingElement = null;
+			RelatedElement = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelConnectsElements(IfcConnectionGeometry geometry, IfcElement relating, IfcElement related) : this(relating, related) { mConnectionGeometry = geometry; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -1576,7 +1766,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelConnectsPathElements : IfcRelConnectsElements
 	{
 		internal List<int> mRelatingPriorities = new List<int>(), mRelatedPriorities = new List<int>();
-		private IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
+		internal IfcConnectionTypeEnum mRelatedConnectionType = IfcConnectionTypeEnum.NOTDEFINED, mRelatingConnectionType = IfcConnectionTypeEnum.NOTDEFINED;
 		public IfcConnectionTypeEnum RelatedConnectionType { get { return mRelatedConnectionType; } set { mRelatedConnectionType = value; } }
 		public IfcConnectionTypeEnum RelatingConnectionType { get { return mRelatingConnectionType; } set { mRelatingConnectionType = value; } }
 
@@ -1618,7 +1808,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelConnectsWithRealizingElements : IfcRelConnectsElements
 	{
 		internal SET<IfcElement> mRealizingElements = new SET<IfcElement>();
-		private string mConnectionType = "";
+		internal string mConnectionType = "";
 		public SET<IfcElement> RealizingElements { get { return mRealizingElements; } }
 		public string ConnectionType { get { return mConnectionType; } set { mConnectionType = value ?? ""; } }
 
@@ -1672,8 +1862,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsPorts : IfcRelConnects
 	{
-		private IfcPort mRelatingPort = null, mRelatedPort = null;
-		private IfcElement mRealizingElement = null;
+		internal IfcPort mRelatingPort = null, mRelatedPort = null;
+		internal IfcElement mRealizingElement = null;
 		public IfcPort RelatingPort
 		{
 			get { return mRelatingPort; }
@@ -1721,8 +1911,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelConnectsPortToElement : IfcRelConnects
 	{
-		private IfcPort mRelatingPort = null;
-		private IfcElement mRelatedElement = null;
+		internal IfcPort mRelatingPort = null;
+		internal IfcElement mRelatedElement = null;
 		public IfcPort RelatingPort
 		{
 			get { return mRelatingPort; }
@@ -1766,8 +1956,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelFillsElement : IfcRelConnects
 	{
-		private IfcOpeningElement mRelatingOpeningElement = null;
-		private IfcElement mRelatedBuildingElement = null;
+		internal IfcOpeningElement mRelatingOpeningElement = null;
+		internal IfcElement mRelatedBuildingElement = null;
 		public IfcOpeningElement RelatingOpeningElement
 		{
 			get { return mRelatingOpeningElement; }
@@ -1790,6 +1980,12 @@ namespace ZenviNia.Ifc
 			RelatingOpeningElement = opening;
 			RelatedBuildingElement = element;
 		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingOpeningElement = null;
+			RelatedBuildingElement = null;
+			return base.DisposeWorker(children);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingOpeningElement == null || mRelatedBuildingElement == null)
@@ -1811,11 +2007,11 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelSpaceBoundary : IfcRelConnects
 	{
-		private IfcSpaceBoundarySelect mRelatingSpace = null;
-		private IfcElement mRelatedBuildingElement = null;
-		private IfcConnectionGeometry mConnectionGeometry = null;
-		private IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
-		private IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
+		internal IfcSpaceBoundarySelect mRelatingSpace = null;
+		internal IfcElement mRelatedBuildingElement = null;
+		internal IfcConnectionGeometry mConnectionGeometry = null;
+		internal IfcPhysicalOrVirtualEnum mPhysicalOrVirtualBoundary = IfcPhysicalOrVirtualEnum.NOTDEFINED;
+		internal IfcInternalOrExternalEnum mInternalOrExternalBoundary = IfcInternalOrExternalEnum.NOTDEFINED;
 
 		public IfcSpaceBoundarySelect RelatingSpace
 		{
@@ -1934,11 +2130,11 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelInterferesElements : IfcRelConnects
 	{
-		private IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
-		private IfcConnectionGeometry mInterferenceGeometry = null;
-		private IfcSpatialZone mInterferenceSpace = null;
-		private string mInterferenceType = "";
-		private IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
+		internal IfcInterferenceSelect mRelatingElement = null, mRelatedElement = null;
+		internal IfcConnectionGeometry mInterferenceGeometry = null;
+		internal IfcSpatialZone mInterferenceSpace = null;
+		internal string mInterferenceType = "";
+		internal IfcLogicalEnum mImpliedOrder = IfcLogicalEnum.UNKNOWN;
 
 		public IfcInterferenceSelect RelatingElement
 		{
@@ -2017,7 +2213,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelCoversBldgElements : IfcRelConnects
 	{
-		private IfcElement mRelatingBuildingElement = null;
+		internal IfcElement mRelatingBuildingElement = null;
 		internal SET<IfcCovering> mRelatedCoverings = new SET<IfcCovering>();
 		public IfcElement RelatingBuildingElement
 		{
@@ -2074,7 +2270,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRelPositions : IfcRelConnects
 	{
-		private IfcPositioningElement mRelatingPositioningElement = null;
+		internal IfcPositioningElement mRelatingPositioningElement = null;
 		internal SET<IfcProduct> mRelatedProducts = new SET<IfcProduct>();
 		public IfcPositioningElement RelatingPositioningElement
 		{
@@ -2121,6 +2317,1004 @@ namespace ZenviNia.Ifc
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			RelatingPositioningElement = link<IfcPositioningElement>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mRelatedProducts.AddRange(links<IfcProduct>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ObjectPlacement", ObjectPlacement, this, options);
+			GeometryStep.SetJson(obj, "Representation", Representation, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ObjectPlacement = mDatabase.ParseJsonObject<IfcObjectPlacement>(obj["ObjectPlacement"] as JObject);
+			Representation = mDatabase.ParseJsonObject<IfcProductDefinitionShape>(obj["Representation"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ObjectPlacement", ObjectPlacement, this, processed);
+			GeometryStep.AppendXml(xml, "Representation", Representation, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ObjectPlacement = GeometryStep.ReadXml<IfcObjectPlacement>(mDatabase, xml, "ObjectPlacement");
+			Representation = GeometryStep.ReadXml<IfcProductDefinitionShape>(mDatabase, xml, "Representation");
+		}
+	}
+	public partial class IfcSpatialStructureElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["CompositionType"] = mCompositionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["CompositionType"]), out mCompositionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("CompositionType", mCompositionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("CompositionType"), out mCompositionType);
+		}
+	}
+	public partial class IfcSite
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRefElevation))
+				obj["RefElevation"] = mRefElevation;
+			if (!string.IsNullOrEmpty(LandTitleNumber))
+				obj["LandTitleNumber"] = LandTitleNumber;
+			GeometryStep.SetJson(obj, "SiteAddress", SiteAddress, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRefElevation = extractDouble(obj["RefElevation"]);
+			LandTitleNumber = extractString(obj["LandTitleNumber"]);
+			SiteAddress = mDatabase.ParseJsonObject<IfcPostalAddress>(obj["SiteAddress"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRefElevation))
+				xml.SetAttribute("RefElevation", ParserSTEP.DoubleToString(mRefElevation));
+			if (!string.IsNullOrEmpty(LandTitleNumber))
+				xml.SetAttribute("LandTitleNumber", LandTitleNumber);
+			GeometryStep.AppendXml(xml, "SiteAddress", SiteAddress, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("RefElevation"))
+				mRefElevation = ParserSTEP.ParseDouble(xml.GetAttribute("RefElevation"));
+			if (xml.HasAttribute("LandTitleNumber"))
+				LandTitleNumber = xml.GetAttribute("LandTitleNumber");
+			SiteAddress = GeometryStep.ReadXml<IfcPostalAddress>(mDatabase, xml, "SiteAddress");
+		}
+	}
+	public partial class IfcBuilding
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mElevationOfRefHeight))
+				obj["ElevationOfRefHeight"] = mElevationOfRefHeight;
+			if (!double.IsNaN(mElevationOfTerrain))
+				obj["ElevationOfTerrain"] = mElevationOfTerrain;
+			GeometryStep.SetJson(obj, "BuildingAddress", BuildingAddress, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElevationOfRefHeight = extractDouble(obj["ElevationOfRefHeight"]);
+			mElevationOfTerrain = extractDouble(obj["ElevationOfTerrain"]);
+			BuildingAddress = mDatabase.ParseJsonObject<IfcPostalAddress>(obj["BuildingAddress"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mElevationOfRefHeight))
+				xml.SetAttribute("ElevationOfRefHeight", ParserSTEP.DoubleToString(mElevationOfRefHeight));
+			if (!double.IsNaN(mElevationOfTerrain))
+				xml.SetAttribute("ElevationOfTerrain", ParserSTEP.DoubleToString(mElevationOfTerrain));
+			GeometryStep.AppendXml(xml, "BuildingAddress", BuildingAddress, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElevationOfRefHeight"))
+				mElevationOfRefHeight = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationOfRefHeight"));
+			if (xml.HasAttribute("ElevationOfTerrain"))
+				mElevationOfTerrain = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationOfTerrain"));
+			BuildingAddress = GeometryStep.ReadXml<IfcPostalAddress>(mDatabase, xml, "BuildingAddress");
+		}
+	}
+	public partial class IfcBuildingStorey
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mElevation))
+				obj["Elevation"] = mElevation;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElevation = extractDouble(obj["Elevation"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mElevation))
+				xml.SetAttribute("Elevation", ParserSTEP.DoubleToString(mElevation));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Elevation"))
+				mElevation = ParserSTEP.ParseDouble(xml.GetAttribute("Elevation"));
+		}
+	}
+	public partial class IfcSpace
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["InteriorOrExteriorSpace"] = mInteriorOrExteriorSpace.ToString();
+			if (!double.IsNaN(mElevationWithFlooring))
+				obj["ElevationWithFlooring"] = mElevationWithFlooring;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["InteriorOrExteriorSpace"]), out mInteriorOrExteriorSpace);
+			mElevationWithFlooring = extractDouble(obj["ElevationWithFlooring"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("InteriorOrExteriorSpace", mInteriorOrExteriorSpace.ToString());
+			if (!double.IsNaN(mElevationWithFlooring))
+				xml.SetAttribute("ElevationWithFlooring", ParserSTEP.DoubleToString(mElevationWithFlooring));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("InteriorOrExteriorSpace"), out mInteriorOrExteriorSpace);
+			if (xml.HasAttribute("ElevationWithFlooring"))
+				mElevationWithFlooring = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationWithFlooring"));
+		}
+	}
+	public partial class IfcSpatialZone
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcExternalSpatialElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFacilityPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["UsageType"] = mUsageType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["UsageType"]), out mUsageType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("UsageType", mUsageType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("UsageType"), out mUsageType);
+		}
+	}
+	public partial class IfcSpatialElementType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ElementType))
+				obj["ElementType"] = ElementType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ElementType = extractString(obj["ElementType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ElementType))
+				xml.SetAttribute("ElementType", ElementType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElementType"))
+				ElementType = xml.GetAttribute("ElementType");
+		}
+	}
+	public partial class IfcSpaceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcSpatialZoneType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Tag))
+				obj["Tag"] = Tag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Tag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Tag))
+				xml.SetAttribute("Tag", Tag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Tag"))
+				Tag = xml.GetAttribute("Tag");
+		}
+	}
+	public partial class IfcElementType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ElementType))
+				obj["ElementType"] = ElementType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ElementType = extractString(obj["ElementType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ElementType))
+				xml.SetAttribute("ElementType", ElementType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ElementType"))
+				ElementType = xml.GetAttribute("ElementType");
+		}
+	}
+	public partial class IfcOpeningElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcProjectionElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcVoidingFeature
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBuiltSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcDistributionSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcZone
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+		}
+	}
+	public partial class IfcDistributionPort
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["FlowDirection"] = mFlowDirection.ToString();
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["SystemType"] = mSystemType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["FlowDirection"]), out mFlowDirection);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["SystemType"]), out mSystemType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("FlowDirection", mFlowDirection.ToString());
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("SystemType", mSystemType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("FlowDirection"), out mFlowDirection);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("SystemType"), out mSystemType);
+		}
+	}
+	public partial class IfcRelReferencedInSpatialStructure
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedElements", mRelatedElements, this, options);
+			GeometryStep.SetJson(obj, "RelatingStructure", RelatingStructure, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedElements.AddRange(GeometryStep.ParseJson<IfcSpatialReferenceSelect>(mDatabase, obj["RelatedElements"]));
+			RelatingStructure = mDatabase.ParseJsonObject<IfcSpatialElement>(obj["RelatingStructure"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedElements.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedElements", mRelatedElements, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingStructure", RelatingStructure, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedElements.AddRange(GeometryStep.ReadXmlList<IfcSpatialReferenceSelect>(mDatabase, xml, "RelatedElements"));
+			RelatingStructure = GeometryStep.ReadXml<IfcSpatialElement>(mDatabase, xml, "RelatingStructure");
+		}
+	}
+	public partial class IfcRelServicesBuildings
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingSystem", RelatingSystem, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildings", mRelatedBuildings, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingSystem = mDatabase.ParseJsonObject<IfcSystem>(obj["RelatingSystem"] as JObject);
+			mRelatedBuildings.AddRange(GeometryStep.ParseJson<IfcSpatialElement>(mDatabase, obj["RelatedBuildings"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingSystem", RelatingSystem, this, processed);
+			if (mRelatedBuildings.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedBuildings", mRelatedBuildings, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingSystem = GeometryStep.ReadXml<IfcSystem>(mDatabase, xml, "RelatingSystem");
+			mRelatedBuildings.AddRange(GeometryStep.ReadXmlList<IfcSpatialElement>(mDatabase, xml, "RelatedBuildings"));
+		}
+	}
+	public partial class IfcRelConnectsElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ConnectionGeometry", ConnectionGeometry, this, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ConnectionGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["ConnectionGeometry"] as JObject);
+			RelatingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingElement"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ConnectionGeometry", ConnectionGeometry, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ConnectionGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "ConnectionGeometry");
+			RelatingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingElement");
+			RelatedElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedElement");
+		}
+	}
+	public partial class IfcRelConnectsPathElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["RelatedConnectionType"] = mRelatedConnectionType.ToString();
+			obj["RelatingConnectionType"] = mRelatingConnectionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["RelatedConnectionType"]), out mRelatedConnectionType);
+			Enum.TryParse(extractString(obj["RelatingConnectionType"]), out mRelatingConnectionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("RelatedConnectionType", mRelatedConnectionType.ToString());
+			xml.SetAttribute("RelatingConnectionType", mRelatingConnectionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("RelatedConnectionType"), out mRelatedConnectionType);
+			Enum.TryParse(xml.GetAttribute("RelatingConnectionType"), out mRelatingConnectionType);
+		}
+	}
+	public partial class IfcRelConnectsWithRealizingElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RealizingElements", mRealizingElements, this, options);
+			if (!string.IsNullOrEmpty(ConnectionType))
+				obj["ConnectionType"] = ConnectionType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRealizingElements.AddRange(GeometryStep.ParseJson<IfcElement>(mDatabase, obj["RealizingElements"]));
+			ConnectionType = extractString(obj["ConnectionType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRealizingElements.Count > 0)
+				GeometryStep.AppendXml(xml, "RealizingElements", mRealizingElements, this, processed);
+			if (!string.IsNullOrEmpty(ConnectionType))
+				xml.SetAttribute("ConnectionType", ConnectionType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRealizingElements.AddRange(GeometryStep.ReadXmlList<IfcElement>(mDatabase, xml, "RealizingElements"));
+			if (xml.HasAttribute("ConnectionType"))
+				ConnectionType = xml.GetAttribute("ConnectionType");
+		}
+	}
+	public partial class IfcRelConnectsPorts
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPort", RelatingPort, this, options);
+			GeometryStep.SetJson(obj, "RelatedPort", RelatedPort, this, options);
+			GeometryStep.SetJson(obj, "RealizingElement", RealizingElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatingPort"] as JObject);
+			RelatedPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatedPort"] as JObject);
+			RealizingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RealizingElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPort", RelatingPort, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedPort", RelatedPort, this, processed);
+			GeometryStep.AppendXml(xml, "RealizingElement", RealizingElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatingPort");
+			RelatedPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatedPort");
+			RealizingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RealizingElement");
+		}
+	}
+	public partial class IfcRelConnectsPortToElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPort", RelatingPort, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPort = mDatabase.ParseJsonObject<IfcPort>(obj["RelatingPort"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPort", RelatingPort, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPort = GeometryStep.ReadXml<IfcPort>(mDatabase, xml, "RelatingPort");
+			RelatedElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedElement");
+		}
+	}
+	public partial class IfcRelFillsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingOpeningElement", RelatingOpeningElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildingElement", RelatedBuildingElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingOpeningElement = mDatabase.ParseJsonObject<IfcOpeningElement>(obj["RelatingOpeningElement"] as JObject);
+			RelatedBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedBuildingElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingOpeningElement", RelatingOpeningElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedBuildingElement", RelatedBuildingElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingOpeningElement = GeometryStep.ReadXml<IfcOpeningElement>(mDatabase, xml, "RelatingOpeningElement");
+			RelatedBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedBuildingElement");
+		}
+	}
+	public partial class IfcRelSpaceBoundary
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingSpace", RelatingSpace, this, options);
+			GeometryStep.SetJson(obj, "RelatedBuildingElement", RelatedBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "ConnectionGeometry", ConnectionGeometry, this, options);
+			obj["PhysicalOrVirtualBoundary"] = mPhysicalOrVirtualBoundary.ToString();
+			obj["InternalOrExternalBoundary"] = mInternalOrExternalBoundary.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingSpace = mDatabase.ParseJsonObject<IfcSpaceBoundarySelect>(obj["RelatingSpace"] as JObject);
+			RelatedBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatedBuildingElement"] as JObject);
+			ConnectionGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["ConnectionGeometry"] as JObject);
+			Enum.TryParse(extractString(obj["PhysicalOrVirtualBoundary"]), out mPhysicalOrVirtualBoundary);
+			Enum.TryParse(extractString(obj["InternalOrExternalBoundary"]), out mInternalOrExternalBoundary);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingSpace", RelatingSpace, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedBuildingElement", RelatedBuildingElement, this, processed);
+			GeometryStep.AppendXml(xml, "ConnectionGeometry", ConnectionGeometry, this, processed);
+			xml.SetAttribute("PhysicalOrVirtualBoundary", mPhysicalOrVirtualBoundary.ToString());
+			xml.SetAttribute("InternalOrExternalBoundary", mInternalOrExternalBoundary.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingSpace = GeometryStep.ReadXml<IfcSpaceBoundarySelect>(mDatabase, xml, "RelatingSpace");
+			RelatedBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatedBuildingElement");
+			ConnectionGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "ConnectionGeometry");
+			Enum.TryParse(xml.GetAttribute("PhysicalOrVirtualBoundary"), out mPhysicalOrVirtualBoundary);
+			Enum.TryParse(xml.GetAttribute("InternalOrExternalBoundary"), out mInternalOrExternalBoundary);
+		}
+	}
+	public partial class IfcRelSpaceBoundary1stLevel
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ParentBoundary", ParentBoundary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ParentBoundary = mDatabase.ParseJsonObject<IfcRelSpaceBoundary1stLevel>(obj["ParentBoundary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ParentBoundary", ParentBoundary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ParentBoundary = GeometryStep.ReadXml<IfcRelSpaceBoundary1stLevel>(mDatabase, xml, "ParentBoundary");
+		}
+	}
+	public partial class IfcRelSpaceBoundary2ndLevel
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "CorrespondingBoundary", CorrespondingBoundary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			CorrespondingBoundary = mDatabase.ParseJsonObject<IfcRelSpaceBoundary2ndLevel>(obj["CorrespondingBoundary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "CorrespondingBoundary", CorrespondingBoundary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			CorrespondingBoundary = GeometryStep.ReadXml<IfcRelSpaceBoundary2ndLevel>(mDatabase, xml, "CorrespondingBoundary");
+		}
+	}
+	public partial class IfcRelInterferesElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedElement", RelatedElement, this, options);
+			GeometryStep.SetJson(obj, "InterferenceGeometry", InterferenceGeometry, this, options);
+			GeometryStep.SetJson(obj, "InterferenceSpace", InterferenceSpace, this, options);
+			if (!string.IsNullOrEmpty(InterferenceType))
+				obj["InterferenceType"] = InterferenceType;
+			obj["ImpliedOrder"] = mImpliedOrder.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingElement = mDatabase.ParseJsonObject<IfcInterferenceSelect>(obj["RelatingElement"] as JObject);
+			RelatedElement = mDatabase.ParseJsonObject<IfcInterferenceSelect>(obj["RelatedElement"] as JObject);
+			InterferenceGeometry = mDatabase.ParseJsonObject<IfcConnectionGeometry>(obj["InterferenceGeometry"] as JObject);
+			InterferenceSpace = mDatabase.ParseJsonObject<IfcSpatialZone>(obj["InterferenceSpace"] as JObject);
+			InterferenceType = extractString(obj["InterferenceType"]);
+			Enum.TryParse(extractString(obj["ImpliedOrder"]), out mImpliedOrder);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedElement", RelatedElement, this, processed);
+			GeometryStep.AppendXml(xml, "InterferenceGeometry", InterferenceGeometry, this, processed);
+			GeometryStep.AppendXml(xml, "InterferenceSpace", InterferenceSpace, this, processed);
+			if (!string.IsNullOrEmpty(InterferenceType))
+				xml.SetAttribute("InterferenceType", InterferenceType);
+			xml.SetAttribute("ImpliedOrder", mImpliedOrder.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingElement = GeometryStep.ReadXml<IfcInterferenceSelect>(mDatabase, xml, "RelatingElement");
+			RelatedElement = GeometryStep.ReadXml<IfcInterferenceSelect>(mDatabase, xml, "RelatedElement");
+			InterferenceGeometry = GeometryStep.ReadXml<IfcConnectionGeometry>(mDatabase, xml, "InterferenceGeometry");
+			InterferenceSpace = GeometryStep.ReadXml<IfcSpatialZone>(mDatabase, xml, "InterferenceSpace");
+			if (xml.HasAttribute("InterferenceType"))
+				InterferenceType = xml.GetAttribute("InterferenceType");
+			Enum.TryParse(xml.GetAttribute("ImpliedOrder"), out mImpliedOrder);
+		}
+	}
+	public partial class IfcRelCoversBldgElements
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingBuildingElement", RelatingBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedCoverings", mRelatedCoverings, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingBuildingElement"] as JObject);
+			mRelatedCoverings.AddRange(GeometryStep.ParseJson<IfcCovering>(mDatabase, obj["RelatedCoverings"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingBuildingElement", RelatingBuildingElement, this, processed);
+			if (mRelatedCoverings.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedCoverings", mRelatedCoverings, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingBuildingElement");
+			mRelatedCoverings.AddRange(GeometryStep.ReadXmlList<IfcCovering>(mDatabase, xml, "RelatedCoverings"));
+		}
+	}
+	public partial class IfcRelPositions
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingPositioningElement", RelatingPositioningElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedProducts", mRelatedProducts, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingPositioningElement = mDatabase.ParseJsonObject<IfcPositioningElement>(obj["RelatingPositioningElement"] as JObject);
+			mRelatedProducts.AddRange(GeometryStep.ParseJson<IfcProduct>(mDatabase, obj["RelatedProducts"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingPositioningElement", RelatingPositioningElement, this, processed);
+			if (mRelatedProducts.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedProducts", mRelatedProducts, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingPositioningElement = GeometryStep.ReadXml<IfcPositioningElement>(mDatabase, xml, "RelatingPositioningElement");
+			mRelatedProducts.AddRange(GeometryStep.ReadXmlList<IfcProduct>(mDatabase, xml, "RelatedProducts"));
 		}
 	}
 	#endregion

@@ -97,9 +97,9 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            obj["MapOrigin"] = this.MappingOrigin.getJson(this, options);
+            obj["MappingOrigin"] = this.MappingOrigin.getJson(this, options);
             obj["MappedRepresentation"] = this.MappedRepresentation.getJson(this, options);
-            createArray(obj, "HasShapeAspects", HasShapeAspects, this, options);
+            GeometryStep.SetJson(obj, "HasShapeAspects", HasShapeAspects.Cast<IBaseClassIfc>(), this, options);
         }
         internal override void parseJObject(JObject obj)
         {
@@ -114,7 +114,7 @@ namespace ZenviNia.Ifc
             if(spA != null)
             {
                 // Each parsed aspect is pointed back at this map.
-                List<IfcShapeAspect> list = mDatabase.extractArray<IfcShapeAspect>(spA);
+                List<IfcShapeAspect> list = GeometryStep.ParseJson<IfcShapeAspect>(mDatabase, spA);
                 for (int icounter = 0; icounter < list.Count; icounter++)
                     list[icounter].PartOfProductDefinitionShape = this;
             }
@@ -161,7 +161,7 @@ namespace ZenviNia.Ifc
                 return false;
 
             // Origins are compared before representations. The base check runs only if both match.
-            if (!(mMappingOrigin as BaseClassIfc).IsSameGeometry(irm.mMappingOrigin as BaseClassIfc, tol))
+            if (!(mMappingOrigin as BaseClassIfc).IsGeometricallyEqual(irm.mMappingOrigin as BaseClassIfc, tol))
                 return false;
             if (!MappedRepresentation.IsGeometricallyEqual(irm.MappedRepresentation, tol))
                 return false;

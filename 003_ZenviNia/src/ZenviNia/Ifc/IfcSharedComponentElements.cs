@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -38,7 +41,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementPart : IfcElementComponent
 	{
-		private IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
 		public IfcBuildingElementPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementPart() : base() { }
@@ -65,7 +68,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBuildingElementPartType : IfcElementComponentType
 	{
-		private IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
+		internal IfcBuildingElementPartTypeEnum mPredefinedType = IfcBuildingElementPartTypeEnum.NOTDEFINED;
 		public IfcBuildingElementPartTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBuildingElementPartType() : base() { }
@@ -92,7 +95,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDiscreteAccessory : IfcElementComponent
 	{
-		private IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
+		internal IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
 		public IfcDiscreteAccessoryTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDiscreteAccessory() : base() { }
@@ -119,7 +122,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDiscreteAccessoryType : IfcElementComponentType
 	{
-		private IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
+		internal IfcDiscreteAccessoryTypeEnum mPredefinedType = IfcDiscreteAccessoryTypeEnum.NOTDEFINED;
 		public IfcDiscreteAccessoryTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDiscreteAccessoryType() : base() { }
@@ -145,7 +148,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMechanicalFastener : IfcElementComponent
 	{
-		private IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
+		internal IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastener() : base() { }
@@ -186,7 +189,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcMechanicalFastenerType : IfcElementComponentType
 	{
-		private IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
+		internal IfcMechanicalFastenerTypeEnum mPredefinedType = IfcMechanicalFastenerTypeEnum.NOTDEFINED;
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastenerType() : base() { }
@@ -221,4 +224,174 @@ namespace ZenviNia.Ifc
 			mNominalLength = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcBuildingElementPart
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBuildingElementPartType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDiscreteAccessory
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDiscreteAccessoryType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcMechanicalFastener
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mNominalLength))
+				obj["NominalLength"] = mNominalLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mNominalLength = extractDouble(obj["NominalLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mNominalLength))
+				xml.SetAttribute("NominalLength", ParserSTEP.DoubleToString(mNominalLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("NominalLength"))
+				mNominalLength = ParserSTEP.ParseDouble(xml.GetAttribute("NominalLength"));
+		}
+	}
+	public partial class IfcMechanicalFastenerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mNominalLength))
+				obj["NominalLength"] = mNominalLength;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mNominalLength = extractDouble(obj["NominalLength"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mNominalLength))
+				xml.SetAttribute("NominalLength", ParserSTEP.DoubleToString(mNominalLength));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("NominalLength"))
+				mNominalLength = ParserSTEP.ParseDouble(xml.GetAttribute("NominalLength"));
+		}
+	}
+	#endregion
 }
