@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 using ZenviNia.Ifc;
 using ZenviNia.STEP;
