@@ -102,9 +102,9 @@ namespace Rhino.Geometry
 			return NewEdge(va, vb, m_curves3d.Count - 1);
 		}
 		static (int, int) EndsKey(BrepVertex a, BrepVertex b) { return a.VertexIndex < b.VertexIndex ? (a.VertexIndex, b.VertexIndex) : (b.VertexIndex, a.VertexIndex); }
-		// A face on the surface bounded by loops of 3d curves (first outer), with the 2d curve
-		// of each trim given by the map from 3d to the surface's parameters.
-		internal BrepFace AddFace(Surface surface, IList<List<Curve>> loops, Func<Point3d, Point2d> toUV, bool reversed, double tol)
+		// A face on the surface bounded by loops of 3d curves (first outer); trimCurve gives the
+		// 2d curve of each (loop, segment).
+		internal BrepFace AddFace(Surface surface, IList<List<Curve>> loops, Func<int, int, Curve, Curve> trimCurve, bool reversed, double tol)
 		{
 			m_surfaces.Add(surface);
 			BrepFace f = new BrepFace(this, m_faces.Count, m_surfaces.Count - 1, reversed);
@@ -114,13 +114,13 @@ namespace Rhino.Geometry
 				BrepLoop l = new BrepLoop(this, m_loops.Count, f, li == 0 ? BrepLoopType.Outer : BrepLoopType.Inner);
 				m_loops.Add(l);
 				f.m_loops.Add(l);
-				foreach (Curve seg in loops[li])
+				for (int si = 0; si < loops[li].Count; si++)
 				{
+					Curve seg = loops[li][si];
 					if (seg.GetLength() <= tol) continue;
 					bool rev;
 					BrepEdge e = Edge(seg, tol, out rev);
-					List<Point3d> uv = seg.Sample().Select(p => { Point2d q = toUV(p); return new Point3d(q.X, q.Y, 0); }).ToList();
-					m_curves2d.Add(uv.Count == 2 ? (Curve)new LineCurve(uv[0], uv[1]) : new PolylineCurve(uv));
+					m_curves2d.Add(trimCurve(li, si, seg));
 					BrepTrim t = new BrepTrim(this, m_trims.Count, m_curves2d.Count - 1, e, l, rev);
 					m_trims.Add(t);
 					l.m_trims.Add(t);
@@ -142,7 +142,16 @@ namespace Rhino.Geometry
 			BoundingBox bb = BoundingBox.Empty;
 			foreach (Curve c in loops) bb.Union(c.GetBoundingBox(plane));
 			PlaneSurface s = new PlaneSurface(plane, new Interval(bb.Min.X, bb.Max.X), new Interval(bb.Min.Y, bb.Max.Y));
-			return AddFace(s, segs, p => { double u, v; plane.ClosestParameter(p, out u, out v); return new Point2d(u, v); }, false, tol);
+			return AddFace(s, segs, ByPoints(p => { double u, v; plane.ClosestParameter(p, out u, out v); return new Point2d(u, v); }), false, tol);
+		}
+		// The 2d curve through the surface parameters of the 3d curve's points.
+		static Func<int, int, Curve, Curve> ByPoints(Func<Point3d, Point2d> toUV)
+		{
+			return (li, si, seg) =>
+			{
+				List<Point3d> uv = seg.Sample().Select(p => { Point2d q = toUV(p); return new Point3d(q.X, q.Y, 0); }).ToList();
+				return uv.Count == 2 ? (Curve)new LineCurve(uv[0], uv[1]) : new PolylineCurve(uv);
+			};
 		}
 		internal BrepFace AddSweptFace(Curve curve, Vector3d path, double tol)
 		{
@@ -151,16 +160,14 @@ namespace Rhino.Geometry
 			top.Translate(path);
 			top.Reverse();
 			List<Curve> loop = new List<Curve> { bottom, new LineCurve(curve.PointAtEnd, curve.PointAtEnd + path), top, new LineCurve(curve.PointAtStart + path, curve.PointAtStart) };
-			Interval d = curve.Domain;
-			double len = path.Length;
-			Vector3d dir = path / len;
-			return AddFace(s, new List<List<Curve>> { loop }, p =>
+			Vector3d dir = path / path.Length;
+			return AddFace(s, new List<List<Curve>> { loop }, ByPoints(p =>
 			{
 				double h = (p - curve.PointAtStart) * dir;
 				double t;
 				curve.ClosestPoint(p - h * dir, out t);
 				return new Point2d(t, h);
-			}, false, tol);
+			}), false, tol);
 		}
 		internal static IEnumerable<Curve> SplitAtKinks(Curve c)
 		{
@@ -174,17 +181,13 @@ namespace Rhino.Geometry
 			foreach (BrepLoop l in f.m_loops)
 				yield return l.m_trims.Select(t => { Curve c = t.Edge.EdgeCurve.DuplicateCurve(); if (t.m_reversed) c.Reverse(); return c; }).ToList();
 		}
-		// Adds a copy of a face of another brep, sharing edges that coincide.
+		// Adds a copy of a face of another brep, with its trims' 2d curves, sharing edges that
+		// coincide.
 		internal void AddFaceCopy(BrepFace f, double tol)
 		{
 			Surface s = (Surface)f.UnderlyingSurface().Duplicate();
-			Brep src = f.Brep;
-			List<List<Curve>> loops = src.LoopCurves(f).ToList();
-			Plane p;
-			Func<Point3d, Point2d> uv;
-			if (s.TryGetPlane(out p)) uv = q => { double u, v; p.ClosestParameter(q, out u, out v); return new Point2d(u, v); };
-			else uv = q => { double u, v; s.ClosestPoint(q, out u, out v); return new Point2d(u, v); };
-			BrepFace n = AddFace(s, loops, uv, f.OrientationIsReversed, tol);
+			List<List<Curve>> loops = f.Brep.LoopCurves(f).ToList();
+			BrepFace n = AddFace(s, loops, (li, si, seg) => f.m_loops[li].m_trims[si].TrimCurve.DuplicateCurve(), f.OrientationIsReversed, tol);
 			n.m_userStrings = new System.Collections.Specialized.NameValueCollection(f.m_userStrings);
 		}
 
@@ -437,7 +440,7 @@ namespace Rhino.Geometry
 			List<Curve> loop = new List<Curve> { s.IsoCurve(0, dv.T0), s.IsoCurve(1, du.T1), s.IsoCurve(0, dv.T1), s.IsoCurve(1, du.T0) };
 			if (loop[2] != null) loop[2].Reverse();
 			if (loop[3] != null) loop[3].Reverse();
-			b.AddFace(s, new List<List<Curve>> { loop.Where(c => c != null).ToList() }, q => { double u, v; s.ClosestPoint(q, out u, out v); return new Point2d(u, v); }, false, RhinoMath.SqrtEpsilon);
+			b.AddFace(s, new List<List<Curve>> { loop.Where(c => c != null).ToList() }, ByPoints(q => { double u, v; s.ClosestPoint(q, out u, out v); return new Point2d(u, v); }), false, RhinoMath.SqrtEpsilon);
 			return b;
 		}
 		public static Brep CreateFromCornerPoints(Point3d corner1, Point3d corner2, Point3d corner3, double tolerance)
