@@ -26,7 +26,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            doBranch(FirstOperand, "First",  node);
+            addNode(FirstOperand, "First", node);
             addNode(SecondOperand, "Second", node);
         }
         /// <summary>
@@ -130,8 +130,8 @@ namespace ZenviNia.Ifc
         {
             base.WriteXml(root, host, mDictionary);
             root.SetAttribute("booleanoperator", mOperator.ToString().ToLower());
-            root.AppendChild((mFirstOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "firstoperand", this, mDictionary));
-            root.AppendChild((mSecondOperand as BaseClassIfc).referenceXML(root.OwnerDocument, "secondoperand", this, mDictionary));
+            root.AppendChild((mFirstOperand as BaseClassIfc).toXmlElement(root.OwnerDocument, "FirstOperand", this, mDictionary));
+            root.AppendChild((mSecondOperand as BaseClassIfc).toXmlElement(root.OwnerDocument, "SecondOperand", this, mDictionary));
         }
         /// <summary>
         /// The operator and both operands must match in order, so a union with swapped operands is

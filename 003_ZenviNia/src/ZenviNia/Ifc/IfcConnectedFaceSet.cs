@@ -84,12 +84,12 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			CfsFaces.AddRange(mDatabase.ParseArray<IfcFace>(obj["CfsFaces"] as JArray));
+			CfsFaces.AddRange(GeometryStep.ParseJson<IfcFace>(mDatabase, obj["CfsFaces"]));
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			createArray(obj, "CfsFaces", CfsFaces, this, options);
+			GeometryStep.SetJson(obj, "CfsFaces", CfsFaces.Cast<IBaseClassIfc>(), this, options);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -181,7 +181,7 @@ namespace ZenviNia.Ifc
 			// A set with faces resolves through its last face; an empty set keeps its own StepId.
 			IfcFace f = mCfsFaces.LastOrDefault();
 			if (f != null)
-				return f.ResolveStepId();
+				return f.GetStepNumber();
 			return StepId;
 		}
 		protected override bool DisposeWorker(bool children)

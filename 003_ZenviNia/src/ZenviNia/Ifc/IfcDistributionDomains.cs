@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -34,6 +37,7 @@ namespace ZenviNia.Ifc
 	public enum IfcSensorTypeEnum { NOTDEFINED, USERDEFINED, CO2SENSOR, CONDUCTANCESENSOR, CONTACTSENSOR, COSENSOR, EARTHQUAKESENSOR, FIRESENSOR, FLOWSENSOR, FOREIGNOBJECTDETECTIONSENSOR, FROSTSENSOR, GASSENSOR, HEATSENSOR, HUMIDITYSENSOR, IDENTIFIERSENSOR, IONCONCENTRATIONSENSOR, LEVELSENSOR, LIGHTSENSOR, MOISTURESENSOR, MOVEMENTSENSOR, OBSTACLESENSOR, PHSENSOR, PRESSURESENSOR, RADIATIONSENSOR, RADIOACTIVITYSENSOR, RAINSENSOR, SMOKESENSOR, SNOWDEPTHSENSOR, SOUNDSENSOR, TEMPERATURESENSOR, TRAINSENSOR, TURNOUTCLOSURESENSOR, WHEELSENSOR, WINDSENSOR };
 	public enum IfcFlowInstrumentTypeEnum { NOTDEFINED, USERDEFINED, AMMETER, COMBINED, FREQUENCYMETER, PHASEANGLEMETER, POWERFACTORMETER, PRESSUREGAUGE, THERMOMETER, VOLTMETER };
 	public enum IfcGasTerminalTypeEnum { NOTDEFINED, USERDEFINED, GASAPPLIANCE, GASBOOSTER, GASBURNER };
+	public enum IfcElectricHeaterTypeEnum { NOTDEFINED, USERDEFINED, ELECTRICPOINTHEATER, ELECTRICCABLEHEATER, ELECTRICMATHEATER };
 
 	/// <summary>
 	/// Duct Segment; IFC2x3 writes it as IfcFlowSegment.
@@ -41,7 +45,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctSegment : IfcFlowSegment
 	{
-		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		internal IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
 		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctSegment() : base() { }
@@ -76,7 +80,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctSegmentType : IfcFlowSegmentType
 	{
-		private IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
+		internal IfcDuctSegmentTypeEnum mPredefinedType = IfcDuctSegmentTypeEnum.NOTDEFINED;
 		public IfcDuctSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctSegmentType() : base() { }
@@ -99,7 +103,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeSegment : IfcFlowSegment
 	{
-		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		internal IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
 		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeSegment() : base() { }
@@ -151,7 +155,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeSegmentType : IfcFlowSegmentType
 	{
-		private IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
+		internal IfcPipeSegmentTypeEnum mPredefinedType = IfcPipeSegmentTypeEnum.NOTDEFINED;
 		public IfcPipeSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeSegmentType() : base() { }
@@ -174,7 +178,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableSegment : IfcFlowSegment
 	{
-		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
 		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableSegment() : base() { }
@@ -202,7 +206,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableSegmentType : IfcFlowSegmentType
 	{
-		private IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableSegmentTypeEnum mPredefinedType = IfcCableSegmentTypeEnum.NOTDEFINED;
 		public IfcCableSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableSegmentType() : base() { }
@@ -233,7 +237,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableCarrierSegment : IfcFlowSegment
 	{
-		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
 		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableCarrierSegment() : base() { }
@@ -261,7 +265,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcCableCarrierSegmentType : IfcFlowSegmentType
 	{
-		private IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
+		internal IfcCableCarrierSegmentTypeEnum mPredefinedType = IfcCableCarrierSegmentTypeEnum.NOTDEFINED;
 		public IfcCableCarrierSegmentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcCableCarrierSegmentType() : base() { }
@@ -284,7 +288,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctFitting : IfcFlowFitting
 	{
-		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		internal IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
 		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctFitting() : base() { }
@@ -312,7 +316,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDuctFittingType : IfcFlowFittingType
 	{
-		private IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
+		internal IfcDuctFittingTypeEnum mPredefinedType = IfcDuctFittingTypeEnum.NOTDEFINED;
 		public IfcDuctFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDuctFittingType() : base() { }
@@ -335,7 +339,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeFitting : IfcFlowFitting
 	{
-		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		internal IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
 		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeFitting() : base() { }
@@ -363,7 +367,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPipeFittingType : IfcFlowFittingType
 	{
-		private IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
+		internal IfcPipeFittingTypeEnum mPredefinedType = IfcPipeFittingTypeEnum.NOTDEFINED;
 		public IfcPipeFittingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPipeFittingType() : base() { }
@@ -386,7 +390,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAirTerminal : IfcFlowTerminal
 	{
-		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		internal IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
 		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAirTerminal() : base() { }
@@ -414,7 +418,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAirTerminalType : IfcFlowTerminalType
 	{
-		private IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
+		internal IfcAirTerminalTypeEnum mPredefinedType = IfcAirTerminalTypeEnum.NOTDEFINED;
 		public IfcAirTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAirTerminalType() : base() { }
@@ -437,7 +441,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElectricAppliance : IfcFlowTerminal
 	{
-		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		internal IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
 		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElectricAppliance() : base() { }
@@ -465,7 +469,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcElectricApplianceType : IfcFlowTerminalType
 	{
-		private IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
+		internal IfcElectricApplianceTypeEnum mPredefinedType = IfcElectricApplianceTypeEnum.NOTDEFINED;
 		public IfcElectricApplianceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElectricApplianceType() : base() { }
@@ -488,7 +492,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFireSuppressionTerminal : IfcFlowTerminal
 	{
-		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		internal IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
 		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFireSuppressionTerminal() : base() { }
@@ -516,7 +520,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFireSuppressionTerminalType : IfcFlowTerminalType
 	{
-		private IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
+		internal IfcFireSuppressionTerminalTypeEnum mPredefinedType = IfcFireSuppressionTerminalTypeEnum.NOTDEFINED;
 		public IfcFireSuppressionTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFireSuppressionTerminalType() : base() { }
@@ -539,7 +543,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLamp : IfcFlowTerminal
 	{
-		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		internal IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
 		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLamp() : base() { }
@@ -567,7 +571,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLampType : IfcFlowTerminalType
 	{
-		private IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
+		internal IfcLampTypeEnum mPredefinedType = IfcLampTypeEnum.NOTDEFINED;
 		public IfcLampTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLampType() : base() { }
@@ -590,7 +594,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLightFixture : IfcFlowTerminal
 	{
-		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		internal IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
 		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLightFixture() : base() { }
@@ -618,7 +622,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcLightFixtureType : IfcFlowTerminalType
 	{
-		private IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
+		internal IfcLightFixtureTypeEnum mPredefinedType = IfcLightFixtureTypeEnum.NOTDEFINED;
 		public IfcLightFixtureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcLightFixtureType() : base() { }
@@ -641,7 +645,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOutlet : IfcFlowTerminal
 	{
-		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		internal IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
 		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcOutlet() : base() { }
@@ -669,7 +673,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcOutletType : IfcFlowTerminalType
 	{
-		private IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
+		internal IfcOutletTypeEnum mPredefinedType = IfcOutletTypeEnum.NOTDEFINED;
 		public IfcOutletTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcOutletType() : base() { }
@@ -692,7 +696,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSanitaryTerminal : IfcFlowTerminal
 	{
-		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		internal IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
 		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSanitaryTerminal() : base() { }
@@ -720,7 +724,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSanitaryTerminalType : IfcFlowTerminalType
 	{
-		private IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
+		internal IfcSanitaryTerminalTypeEnum mPredefinedType = IfcSanitaryTerminalTypeEnum.NOTDEFINED;
 		public IfcSanitaryTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSanitaryTerminalType() : base() { }
@@ -743,7 +747,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStackTerminal : IfcFlowTerminal
 	{
-		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		internal IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
 		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStackTerminal() : base() { }
@@ -771,7 +775,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStackTerminalType : IfcFlowTerminalType
 	{
-		private IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
+		internal IfcStackTerminalTypeEnum mPredefinedType = IfcStackTerminalTypeEnum.NOTDEFINED;
 		public IfcStackTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStackTerminalType() : base() { }
@@ -794,7 +798,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWasteTerminal : IfcFlowTerminal
 	{
-		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		internal IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
 		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWasteTerminal() : base() { }
@@ -822,7 +826,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcWasteTerminalType : IfcFlowTerminalType
 	{
-		private IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
+		internal IfcWasteTerminalTypeEnum mPredefinedType = IfcWasteTerminalTypeEnum.NOTDEFINED;
 		public IfcWasteTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWasteTerminalType() : base() { }
@@ -845,7 +849,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceHeater : IfcFlowTerminal
 	{
-		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		internal IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
 		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpaceHeater() : base() { }
@@ -873,7 +877,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSpaceHeaterType : IfcFlowTerminalType
 	{
-		private IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
+		internal IfcSpaceHeaterTypeEnum mPredefinedType = IfcSpaceHeaterTypeEnum.NOTDEFINED;
 		public IfcSpaceHeaterTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSpaceHeaterType() : base() { }
@@ -900,7 +904,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSwitchingDevice : IfcFlowController
 	{
-		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		internal IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
 		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSwitchingDevice() : base() { }
@@ -928,7 +932,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSwitchingDeviceType : IfcFlowControllerType
 	{
-		private IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
+		internal IfcSwitchingDeviceTypeEnum mPredefinedType = IfcSwitchingDeviceTypeEnum.NOTDEFINED;
 		public IfcSwitchingDeviceTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSwitchingDeviceType() : base() { }
@@ -951,7 +955,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPump : IfcFlowMovingDevice
 	{
-		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		internal IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
 		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPump() : base() { }
@@ -979,7 +983,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPumpType : IfcFlowMovingDeviceType
 	{
-		private IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
+		internal IfcPumpTypeEnum mPredefinedType = IfcPumpTypeEnum.NOTDEFINED;
 		public IfcPumpTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPumpType() : base() { }
@@ -1002,7 +1006,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBurner : IfcEnergyConversionDevice
 	{
-		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		internal IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
 		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBurner() : base() { }
@@ -1030,7 +1034,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcBurnerType : IfcEnergyConversionDeviceType
 	{
-		private IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
+		internal IfcBurnerTypeEnum mPredefinedType = IfcBurnerTypeEnum.NOTDEFINED;
 		public IfcBurnerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcBurnerType() : base() { }
@@ -1057,7 +1061,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcActuator : IfcDistributionControlElement
 	{
-		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		internal IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
 		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcActuator() : base() { }
@@ -1085,7 +1089,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcActuatorType : IfcDistributionControlElementType
 	{
-		private IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
+		internal IfcActuatorTypeEnum mPredefinedType = IfcActuatorTypeEnum.NOTDEFINED;
 		public IfcActuatorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcActuatorType() : base() { }
@@ -1108,7 +1112,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAlarm : IfcDistributionControlElement
 	{
-		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		internal IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
 		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAlarm() : base() { }
@@ -1136,7 +1140,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcAlarmType : IfcDistributionControlElementType
 	{
-		private IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
+		internal IfcAlarmTypeEnum mPredefinedType = IfcAlarmTypeEnum.NOTDEFINED;
 		public IfcAlarmTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcAlarmType() : base() { }
@@ -1159,7 +1163,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcController : IfcDistributionControlElement
 	{
-		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		internal IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
 		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcController() : base() { }
@@ -1187,7 +1191,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcControllerType : IfcDistributionControlElementType
 	{
-		private IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
+		internal IfcControllerTypeEnum mPredefinedType = IfcControllerTypeEnum.NOTDEFINED;
 		public IfcControllerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcControllerType() : base() { }
@@ -1210,7 +1214,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSensor : IfcDistributionControlElement
 	{
-		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		internal IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
 		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSensor() : base() { }
@@ -1238,7 +1242,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcSensorType : IfcDistributionControlElementType
 	{
-		private IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
+		internal IfcSensorTypeEnum mPredefinedType = IfcSensorTypeEnum.NOTDEFINED;
 		public IfcSensorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcSensorType() : base() { }
@@ -1261,7 +1265,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFlowInstrument : IfcDistributionControlElement
 	{
-		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		internal IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
 		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFlowInstrument() : base() { }
@@ -1289,7 +1293,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFlowInstrumentType : IfcDistributionControlElementType
 	{
-		private IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
+		internal IfcFlowInstrumentTypeEnum mPredefinedType = IfcFlowInstrumentTypeEnum.NOTDEFINED;
 		public IfcFlowInstrumentTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFlowInstrumentType() : base() { }
@@ -1312,7 +1316,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcGasTerminalType : IfcFlowTerminalType
 	{
-		private IfcGasTerminalTypeEnum mPredefinedType = IfcGasTerminalTypeEnum.NOTDEFINED;
+		internal IfcGasTerminalTypeEnum mPredefinedType = IfcGasTerminalTypeEnum.NOTDEFINED;
 		public IfcGasTerminalTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcGasTerminalType() : base() { }
@@ -1331,4 +1335,1135 @@ namespace ZenviNia.Ifc
 		}
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBurnerType" : base.StepClassName; } }
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcDuctSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableCarrierSegment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcCableCarrierSegmentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctFitting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcDuctFittingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeFitting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPipeFittingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAirTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAirTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcElectricAppliance
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcElectricApplianceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFireSuppressionTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFireSuppressionTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLamp
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLampType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLightFixture
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcLightFixtureType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcOutlet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcOutletType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSanitaryTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSanitaryTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcStackTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcStackTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcWasteTerminal
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcWasteTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSpaceHeater
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSpaceHeaterType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSwitchingDevice
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSwitchingDeviceType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPump
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPumpType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBurner
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcBurnerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcActuator
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcActuatorType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAlarm
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcAlarmType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcController
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcControllerType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSensor
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcSensorType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFlowInstrument
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFlowInstrumentType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcGasTerminalType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	#endregion
 }

@@ -81,12 +81,12 @@ namespace ZenviNia.Ifc
         internal override void parseJObject(Newtonsoft.Json.Linq.JObject jObj)
         {
             base.parseJObject(jObj);
-            FbsmFaces.AddRange(mDatabase.ParseListIFC<IfcConnectedFaceSet>(jObj["FbsmFaces"] as Newtonsoft.Json.Linq.JArray));
+            FbsmFaces.AddRange(GeometryStep.ParseJson<IfcConnectedFaceSet>(mDatabase, jObj["FbsmFaces"]));
         }
         protected override void setJSON(Newtonsoft.Json.Linq.JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            createArray(obj, "FbsmFaces", FbsmFaces, this, options);
+            GeometryStep.SetJson(obj, "FbsmFaces", FbsmFaces.Cast<IBaseClassIfc>(), this, options);
         }
         #endregion
         #region StepFile

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino;
 using Rhino.DocObjects;
@@ -62,6 +65,36 @@ namespace ZenviNia.Ifc
 			}
 		}
 
+		/// <summary>
+		/// The object leaves the relationships that hold it; those of the objects aggregated and
+		/// nested below it are disposed (with those objects when children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			if (mDecomposes != null)
+				mDecomposes.mRelatedObjects.Remove(this);
+			if (mNests != null)
+				mNests.mRelatedObjects.Remove(this);
+			foreach (IfcRelAssociates associates in mHasAssociations.ToList())
+				associates.mRelatedObjects.Remove(this);
+			foreach (IfcRelAssigns assigns in mHasAssignments.ToList())
+				assigns.mRelatedObjects.Remove(this);
+			foreach (IfcRelAggregates aggregates in mIsDecomposedBy.ToList())
+				aggregates.Dispose(children);
+			foreach (IfcRelNests nests in mIsNestedBy.ToList())
+				nests.Dispose(children);
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
+		/// With what the objects aggregated below this one hold.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects))
+				result.AddRange(o.Extract<T>());
+			return result;
+		}
 		/// <summary>
 		/// The first aggregation of this object takes every aggregated child; one is created when
 		/// there is none. A child already aggregated elsewhere is moved here.
@@ -295,7 +328,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcObject : IfcObjectDefinition
 	{
-		private string mObjectType = "";
+		internal string mObjectType = "";
 		internal IfcRelDefinesByType mIsTypedBy = null;
 		internal SET<IfcRelDefinesByProperties> mIsDefinedBy = new SET<IfcRelDefinesByProperties>();
 
@@ -319,6 +352,26 @@ namespace ZenviNia.Ifc
 				IfcRelDefinesByProperties dup = db.Factory.Duplicate(rdp, new DuplicateOptions(options) { DuplicateDownstream = false });
 				dup.RelatedObjects.Add(this);
 			}
+		}
+		/// <summary>
+		/// The object leaves its type and the property definitions of it.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			IsTypedBy = null;
+			foreach (IfcRelDefinesByProperties definesByProperties in mIsDefinedBy.ToList())
+				definesByProperties.mRelatedObjects.Remove(this);
+			return base.DisposeWorker(children);
+		}
+		/// <summary>
+		/// With what the property sets defining this object hold.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcPropertySetDefinition pset in mIsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition))
+				result.AddRange(pset.Extract<T>());
+			return result;
 		}
 		/// <summary>
 		/// A type shares one typing relationship with all its occurrences; this object leaves its
@@ -400,10 +453,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcContext : IfcObject
 	{
-		private string mLongName = "";
-		private string mPhase = "";
+		internal string mLongName = "";
+		internal string mPhase = "";
 		internal SET<IfcRepresentationContext> mRepresentationContexts = new SET<IfcRepresentationContext>();
-		private IfcUnitAssignment mUnitsInContext = null;
+		internal IfcUnitAssignment mUnitsInContext = null;
 		internal SET<IfcRelDeclares> mDeclares = new SET<IfcRelDeclares>();
 
 		public string LongName { get { return mLongName; } set { mLongName = value ?? ""; } }
@@ -498,7 +551,9 @@ namespace ZenviNia.Ifc
 		private void initProject(IfcUnitAssignment.Length length)
 		{
 			mDatabase.Project = this;
-			UnitsInContext = new IfcUnitAssignment(mDatabase).SetUnits(length);
+			IfcUnitAssignment units = new IfcUnitAssignment(mDatabase);
+			units.SetUnits(length);
+			UnitsInContext = units;
 			IfcGeometricRepresentationContext context = mDatabase.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model);
 			if (context != null)
 				mRepresentationContexts.Add(context);
@@ -518,6 +573,14 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
+		/// <summary>
+		/// A project read from file becomes its database's project.
+		/// </summary>
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDatabase.Project = this;
+		}
 		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
 		public IfcSpatialElement RootElement() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(); }
 	}
@@ -531,7 +594,9 @@ namespace ZenviNia.Ifc
 		public IfcProjectLibrary(DatabaseIfc db, string name, IfcUnitAssignment.Length length) : base(db)
 		{
 			Name = name;
-			UnitsInContext = new IfcUnitAssignment(db).SetUnits(length);
+			IfcUnitAssignment units = new IfcUnitAssignment(db);
+			units.SetUnits(length);
+			UnitsInContext = units;
 		}
 		public IfcProjectLibrary(IfcProject project, string name) : base(project.Database)
 		{
@@ -545,7 +610,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcTypeObject : IfcObjectDefinition
 	{
-		private string mApplicableOccurrence = "";
+		internal string mApplicableOccurrence = "";
 		internal SET<IfcPropertySetDefinition> mHasPropertySets = new SET<IfcPropertySetDefinition>();
 		internal IfcRelDefinesByType mTypes = null;
 
@@ -585,7 +650,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcTypeProduct : IfcTypeObject, IfcProductSelect
 	{
 		internal LIST<IfcRepresentationMap> mRepresentationMaps = new LIST<IfcRepresentationMap>();
-		private string mTag = "";
+		internal string mTag = "";
 		internal SET<IfcRelAssignsToProduct> mReferencedBy = new SET<IfcRelAssignsToProduct>();
 
 		public LIST<IfcRepresentationMap> RepresentationMaps { get { return mRepresentationMaps; } }
@@ -594,6 +659,33 @@ namespace ZenviNia.Ifc
 
 		internal IfcTypeProduct() : base() { }
 		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		/// <summary>
+		/// A type made from text naming its class and kind, e.g. "IfcWallType.NOTDEFINED.SOLIDWALL":
+		/// the class named (in any case) with the last part as its predefined type, or USERDEFINED
+		/// with that part as element type when it is none of its kinds. Null when there is no such
+		/// type class.
+		/// </summary>
+		public static IfcTypeProduct NamedI(DatabaseIfc db, string text, string name, List<int> genData)
+		{
+			string[] parts = text.Split('.');
+			Type type = STEPEntity.FindType(parts[0], typeof(IfcTypeProduct).Namespace);
+			if (type == null || type.IsAbstract || !typeof(IfcTypeProduct).IsAssignableFrom(type))
+				return null;
+			System.Reflection.ConstructorInfo constructor = type.GetConstructors().FirstOrDefault(x => x.GetParameters().Length == 3 && x.GetParameters()[0].ParameterType == typeof(DatabaseIfc) &&
+				x.GetParameters()[1].ParameterType == typeof(string) && x.GetParameters()[2].ParameterType.IsEnum);
+			if (constructor == null)
+				return null;
+			Type enumType = constructor.GetParameters()[2].ParameterType;
+			string kind = parts.Length > 1 ? parts[parts.Length - 1] : "";
+			string value = Enum.GetNames(enumType).FirstOrDefault(x => string.Compare(x, kind, true) == 0);
+			string elementType = value == null ? kind : "";
+			object predefined = Enum.Parse(enumType, value ?? (string.IsNullOrEmpty(kind) ? "NOTDEFINED" : "USERDEFINED"));
+			IfcTypeProduct result = constructor.Invoke(new object[] { db, name, predefined }) as IfcTypeProduct;
+			if (!string.IsNullOrEmpty(elementType) && result is IfcElementType et)
+				et.ElementType = elementType;
+			genData.Add(result.StepId);
+			return result;
+		}
 		internal IfcTypeProduct(DatabaseIfc db, IfcTypeProduct t, DuplicateOptions options) : base(db, t, options)
 		{
 			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
@@ -619,7 +711,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcTypeProcess : IfcTypeObject, IfcProcessSelect
 	{
-		private string mIdentification = "", mLongDescription = "", mProcessType = "";
+		internal string mIdentification = "", mLongDescription = "", mProcessType = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
 		public string ProcessType { get { return mProcessType; } set { mProcessType = value ?? ""; } }
@@ -644,7 +736,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcTypeResource : IfcTypeObject, IfcResourceSelect
 	{
-		private string mIdentification = "", mLongDescription = "", mResourceType = "";
+		internal string mIdentification = "", mLongDescription = "", mResourceType = "";
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
 		public string ResourceType { get { return mResourceType; } set { mResourceType = value ?? ""; } }
@@ -716,7 +808,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAggregates : IfcRelDecomposes
 	{
-		private IfcObjectDefinition mRelatingObject = null;
+		internal IfcObjectDefinition mRelatingObject = null;
 		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
 
 		public IfcObjectDefinition RelatingObject
@@ -743,6 +835,20 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelAggregates(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		/// <summary>
+		/// The parts leave the whole (and are disposed with children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+			{
+				mRelatedObjects.Remove(o);
+				if (children)
+					o.Dispose(true);
+			}
+			RelatingObject = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelAggregates(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
 		public IfcRelAggregates(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
 
@@ -787,7 +893,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelNests : IfcRelDecomposes
 	{
-		private IfcObjectDefinition mRelatingObject = null;
+		internal IfcObjectDefinition mRelatingObject = null;
 		internal LIST<IfcObjectDefinition> mRelatedObjects = new LIST<IfcObjectDefinition>();
 
 		public IfcObjectDefinition RelatingObject
@@ -814,6 +920,20 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelNests(IfcObjectDefinition relatingObject) : base(relatingObject.Database) { RelatingObject = relatingObject; }
+		/// <summary>
+		/// The nested objects leave the relating one (and are disposed with children).
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+			{
+				mRelatedObjects.Remove(o);
+				if (children)
+					o.Dispose(true);
+			}
+			RelatingObject = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelNests(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
 		public IfcRelNests(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
 
@@ -857,8 +977,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelVoidsElement : IfcRelDecomposes
 	{
-		private IfcElement mRelatingBuildingElement = null;
-		private IfcFeatureElementSubtraction mRelatedOpeningElement = null;
+		internal IfcElement mRelatingBuildingElement = null;
+		internal IfcFeatureElementSubtraction mRelatedOpeningElement = null;
 
 		public IfcElement RelatingBuildingElement
 		{
@@ -882,6 +1002,12 @@ namespace ZenviNia.Ifc
 			RelatingBuildingElement = host;
 			RelatedOpeningElement = opening;
 		}
+		protected override bool DisposeWorker(bool children)
+		{
+			RelatingBuildingElement = null;
+			RelatedOpeningElement = null;
+			return base.DisposeWorker(children);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (mRelatingBuildingElement == null || mRelatedOpeningElement == null)
@@ -899,8 +1025,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelProjectsElement : IfcRelDecomposes
 	{
-		private IfcElement mRelatingElement = null;
-		private IfcFeatureElementAddition mRelatedFeatureElement = null;
+		internal IfcElement mRelatingElement = null;
+		internal IfcFeatureElementAddition mRelatedFeatureElement = null;
 
 		public IfcElement RelatingElement
 		{
@@ -941,7 +1067,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcRelDeclares : IfcRelationship
 	{
-		private IfcContext mRelatingContext = null;
+		internal IfcContext mRelatingContext = null;
 		internal SET<IfcDefinitionSelect> mRelatedDefinitions = new SET<IfcDefinitionSelect>();
 
 		public IfcContext RelatingContext
@@ -1030,6 +1156,22 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelDefinesByProperties(IfcPropertySetDefinition pset) : base(pset.Database) { mRelatingPropertyDefinition.Add(pset); }
+		/// <summary>
+		/// The objects and property sets leave the relationship; with children, property sets that
+		/// define nothing else are disposed.
+		/// </summary>
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			foreach (IfcPropertySetDefinition pset in mRelatingPropertyDefinition.ToList())
+			{
+				mRelatingPropertyDefinition.Remove(pset);
+				if (children && pset.mDefinesOccurrence.Count == 0)
+					pset.Dispose(true);
+			}
+			return base.DisposeWorker(children);
+		}
 		public IfcRelDefinesByProperties(IfcObjectDefinition related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.Add(related); }
 		public IfcRelDefinesByProperties(IEnumerable<IfcObjectDefinition> related, IfcPropertySetDefinition pset) : this(pset) { mRelatedObjects.AddRange(related); }
 
@@ -1067,10 +1209,12 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (mRelatedObjects.Count == 0 || mRelatingPropertyDefinition.Count == 0)
+			// IFC2x3 defines objects only (types hold their property sets).
+			List<IfcObjectDefinition> related = mRelatedObjects.Where(x => release >= ReleaseVersion.IFC4 || x is IfcObject).ToList();
+			if (related.Count == 0 || mRelatingPropertyDefinition.Count == 0)
 				return null;
 			string psets = mRelatingPropertyDefinition.Count == 1 || release < ReleaseVersion.IFC4 ? "#" + mRelatingPropertyDefinition.First().StepId : writeSet(mRelatingPropertyDefinition);
-			return base.BuildStringSTEP(release) + "," + writeSet(mRelatedObjects) + "," + psets;
+			return base.BuildStringSTEP(release) + "," + writeSet(related) + "," + psets;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -1098,7 +1242,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelDefinesByType : IfcRelDefines
 	{
 		internal SET<IfcObject> mRelatedObjects = new SET<IfcObject>();
-		private IfcTypeObject mRelatingType = null;
+		internal IfcTypeObject mRelatingType = null;
 
 		public SET<IfcObject> RelatedObjects { get { return mRelatedObjects; } }
 		public IfcTypeObject RelatingType
@@ -1115,6 +1259,13 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		public IfcRelDefinesByType(IfcTypeObject type) : base(type.Database) { RelatingType = type; }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObject o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			RelatingType = null;
+			return base.DisposeWorker(children);
+		}
 		public IfcRelDefinesByType(IfcObject related, IfcTypeObject type) : this(type) { mRelatedObjects.Add(related); }
 		public IfcRelDefinesByType(IEnumerable<IfcObject> related, IfcTypeObject type) : this(type) { mRelatedObjects.AddRange(related); }
 
@@ -1157,7 +1308,7 @@ namespace ZenviNia.Ifc
 	public partial class IfcRelDefinesByTemplate : IfcRelDefines
 	{
 		internal SET<IfcPropertySetDefinition> mRelatedPropertySets = new SET<IfcPropertySetDefinition>();
-		private IfcPropertySetTemplate mRelatingTemplate = null;
+		internal IfcPropertySetTemplate mRelatingTemplate = null;
 
 		public SET<IfcPropertySetDefinition> RelatedPropertySets { get { return mRelatedPropertySets; } }
 		public IfcPropertySetTemplate RelatingTemplate { get { return mRelatingTemplate; } set { mRelatingTemplate = value; } }
@@ -1197,6 +1348,10 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcObjectDefinition> mRelatedObjects = new SET<IfcObjectDefinition>();
 		public SET<IfcObjectDefinition> RelatedObjects { get { return mRelatedObjects; } }
+		/// <summary>
+		/// What the objects are assigned to: the group, product, process or control.
+		/// </summary>
+		public abstract IBaseClassIfc Relating();
 
 		protected IfcRelAssigns() : base() { }
 		protected IfcRelAssigns(DatabaseIfc db) : base(db) { }
@@ -1206,6 +1361,12 @@ namespace ZenviNia.Ifc
 				mRelatedObjects.AddRange(r.mRelatedObjects.Select(x => db.Factory.Duplicate(x, new DuplicateOptions(options) { DuplicateHost = false })));
 		}
 		protected IfcRelAssigns(IfcObjectDefinition related) : base(related.Database) { mRelatedObjects.Add(related); }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcObjectDefinition o in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(o);
+			return base.DisposeWorker(children);
+		}
 		protected IfcRelAssigns(IEnumerable<IfcObjectDefinition> related, DatabaseIfc db) : base(db) { mRelatedObjects.AddRange(related.Where(x => x != null)); }
 
 		protected override void initialize()
@@ -1240,12 +1401,14 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToGroup : IfcRelAssigns
 	{
-		private IfcGroup mRelatingGroup = null;
+		internal IfcGroup mRelatingGroup = null;
 		public IfcGroup RelatingGroup
 		{
 			get { return mRelatingGroup; }
 			set { if (mRelatingGroup != null) mRelatingGroup.mIsGroupedBy.Remove(this); mRelatingGroup = value; if (value != null && !value.mIsGroupedBy.Contains(this)) value.mIsGroupedBy.Add(this); }
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingGroup; }
 
 		internal IfcRelAssignsToGroup() : base() { }
 		internal IfcRelAssignsToGroup(DatabaseIfc db, IfcRelAssignsToGroup r, DuplicateOptions options) : base(db, r, options) { RelatingGroup = db.Factory.Duplicate(r.mRelatingGroup, new DuplicateOptions(options) { DuplicateDownstream = false }); }
@@ -1269,7 +1432,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToProduct : IfcRelAssigns
 	{
-		private IfcProductSelect mRelatingProduct = null;
+		internal IfcProductSelect mRelatingProduct = null;
 		public IfcProductSelect RelatingProduct
 		{
 			get { return mRelatingProduct; }
@@ -1282,6 +1445,8 @@ namespace ZenviNia.Ifc
 				else if (value is IfcTypeProduct type && !type.mReferencedBy.Contains(this)) type.mReferencedBy.Add(this);
 			}
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingProduct; }
 
 		internal IfcRelAssignsToProduct() : base() { }
 		internal IfcRelAssignsToProduct(DatabaseIfc db, IfcRelAssignsToProduct r, DuplicateOptions options) : base(db, r, options) { RelatingProduct = db.Factory.Duplicate(r.mRelatingProduct as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProductSelect; }
@@ -1304,8 +1469,8 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToProcess : IfcRelAssigns
 	{
-		private IfcProcessSelect mRelatingProcess = null;
-		private IfcMeasureWithUnit mQuantityInProcess = null;
+		internal IfcProcessSelect mRelatingProcess = null;
+		internal IfcMeasureWithUnit mQuantityInProcess = null;
 		public IfcProcessSelect RelatingProcess
 		{
 			get { return mRelatingProcess; }
@@ -1317,6 +1482,8 @@ namespace ZenviNia.Ifc
 			}
 		}
 		public IfcMeasureWithUnit QuantityInProcess { get { return mQuantityInProcess; } set { mQuantityInProcess = value; } }
+
+		public override IBaseClassIfc Relating() { return mRelatingProcess; }
 
 		internal IfcRelAssignsToProcess() : base() { }
 		internal IfcRelAssignsToProcess(DatabaseIfc db, IfcRelAssignsToProcess r, DuplicateOptions options) : base(db, r, options) { RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProcessSelect; }
@@ -1340,12 +1507,14 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsToControl : IfcRelAssigns
 	{
-		private IfcControl mRelatingControl = null;
+		internal IfcControl mRelatingControl = null;
 		public IfcControl RelatingControl
 		{
 			get { return mRelatingControl; }
 			set { if (mRelatingControl != null) mRelatingControl.mControls.Remove(this); mRelatingControl = value; if (value != null && !value.mControls.Contains(this)) value.mControls.Add(this); }
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingControl; }
 
 		internal IfcRelAssignsToControl() : base() { }
 		internal IfcRelAssignsToControl(DatabaseIfc db, IfcRelAssignsToControl r, DuplicateOptions options) : base(db, r, options) { RelatingControl = db.Factory.Duplicate(r.mRelatingControl, new DuplicateOptions(options) { DuplicateDownstream = false }); }
@@ -1372,7 +1541,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssignsTasks : IfcRelAssignsToControl
 	{
-		private IfcScheduleTimeControl mTimeForTask = null;
+		internal IfcScheduleTimeControl mTimeForTask = null;
 		public IfcScheduleTimeControl TimeForTask { get { return mTimeForTask; } set { mTimeForTask = value; } }
 
 		internal IfcRelAssignsTasks() : base() { }
@@ -1406,9 +1575,19 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcDefinitionSelect> mRelatedObjects = new SET<IfcDefinitionSelect>();
 		public SET<IfcDefinitionSelect> RelatedObjects { get { return mRelatedObjects; } }
+		/// <summary>
+		/// What is associated: the material, classification, document or library.
+		/// </summary>
+		public abstract IBaseClassIfc Relating();
 
 		protected IfcRelAssociates() : base() { }
 		protected IfcRelAssociates(DatabaseIfc db) : base(db) { }
+		protected override bool DisposeWorker(bool children)
+		{
+			foreach (IfcDefinitionSelect d in mRelatedObjects.ToList())
+				mRelatedObjects.Remove(d);
+			return base.DisposeWorker(children);
+		}
 		protected IfcRelAssociates(DatabaseIfc db, IfcRelAssociates r, DuplicateOptions options) : base(db, r, options)
 		{
 			if (options.DuplicateDownstream)
@@ -1453,7 +1632,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesMaterial : IfcRelAssociates
 	{
-		private IfcMaterialSelect mRelatingMaterial = null;
+		internal IfcMaterialSelect mRelatingMaterial = null;
 		public IfcMaterialSelect RelatingMaterial
 		{
 			get { return mRelatingMaterial; }
@@ -1464,6 +1643,8 @@ namespace ZenviNia.Ifc
 				if (value is IfcMaterialDefinition definition && !definition.mAssociatedTo.Contains(this)) definition.mAssociatedTo.Add(this);
 			}
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingMaterial; }
 
 		internal IfcRelAssociatesMaterial() : base() { }
 		internal IfcRelAssociatesMaterial(DatabaseIfc db, IfcRelAssociatesMaterial r, DuplicateOptions options) : base(db, r, options) { RelatingMaterial = db.Factory.Duplicate(r.mRelatingMaterial as BaseClassIfc, options) as IfcMaterialSelect; }
@@ -1487,7 +1668,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesClassification : IfcRelAssociates
 	{
-		private IfcClassificationSelect mRelatingClassification = null;
+		internal IfcClassificationSelect mRelatingClassification = null;
 		public IfcClassificationSelect RelatingClassification
 		{
 			get { return mRelatingClassification; }
@@ -1500,6 +1681,8 @@ namespace ZenviNia.Ifc
 				else if (value is IfcClassification classification && !classification.mClassificationForObjects.Contains(this)) classification.mClassificationForObjects.Add(this);
 			}
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingClassification; }
 
 		internal IfcRelAssociatesClassification() : base() { }
 		internal IfcRelAssociatesClassification(DatabaseIfc db, IfcRelAssociatesClassification r, DuplicateOptions options) : base(db, r, options) { RelatingClassification = db.Factory.Duplicate(r.mRelatingClassification as BaseClassIfc, options) as IfcClassificationSelect; }
@@ -1523,7 +1706,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesDocument : IfcRelAssociates
 	{
-		private IfcDocumentSelect mRelatingDocument = null;
+		internal IfcDocumentSelect mRelatingDocument = null;
 		public IfcDocumentSelect RelatingDocument
 		{
 			get { return mRelatingDocument; }
@@ -1534,6 +1717,8 @@ namespace ZenviNia.Ifc
 				if (value is IfcDocumentReference reference && !reference.mDocumentRefForObjects.Contains(this)) reference.mDocumentRefForObjects.Add(this);
 			}
 		}
+
+		public override IBaseClassIfc Relating() { return mRelatingDocument; }
 
 		internal IfcRelAssociatesDocument() : base() { }
 		internal IfcRelAssociatesDocument(DatabaseIfc db, IfcRelAssociatesDocument r, DuplicateOptions options) : base(db, r, options) { RelatingDocument = db.Factory.Duplicate(r.mRelatingDocument as BaseClassIfc, options) as IfcDocumentSelect; }
@@ -1556,8 +1741,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelAssociatesLibrary : IfcRelAssociates
 	{
-		private IfcLibrarySelect mRelatingLibrary = null;
+		internal IfcLibrarySelect mRelatingLibrary = null;
 		public IfcLibrarySelect RelatingLibrary { get { return mRelatingLibrary; } set { mRelatingLibrary = value; } }
+
+		public override IBaseClassIfc Relating() { return mRelatingLibrary; }
 
 		internal IfcRelAssociatesLibrary() : base() { }
 		internal IfcRelAssociatesLibrary(DatabaseIfc db, IfcRelAssociatesLibrary r, DuplicateOptions options) : base(db, r, options) { RelatingLibrary = db.Factory.Duplicate(r.mRelatingLibrary as BaseClassIfc, options) as IfcLibrarySelect; }
@@ -1592,10 +1779,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcRelSequence : IfcRelConnects
 	{
-		private IfcProcess mRelatingProcess = null, mRelatedProcess = null;
-		private IfcLagTime mTimeLag = null;
+		internal IfcProcess mRelatingProcess = null, mRelatedProcess = null;
+		internal IfcLagTime mTimeLag = null;
 		public IfcSequenceEnum mSequenceType = IfcSequenceEnum.NOTDEFINED;
-		private string mUserDefinedSequenceType = "";
+		internal string mUserDefinedSequenceType = "";
 
 		public IfcProcess RelatingProcess
 		{
@@ -1667,7 +1854,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcCoordinateReferenceSystem : BaseClassIfc, IfcCoordinateReferenceSystemSelect
 	{
-		private string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
+		internal string mName = "", mDescription = "", mGeodeticDatum = "", mVerticalDatum = "";
 		internal IfcCoordinateOperation mHasCoordinateOperation = null;
 
 		public string Name { get { return mName; } set { mName = value ?? ""; } }
@@ -1707,8 +1894,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public partial class IfcProjectedCRS : IfcCoordinateReferenceSystem
 	{
-		private string mMapProjection = "", mMapZone = "";
-		private IfcNamedUnit mMapUnit = null;
+		internal string mMapProjection = "", mMapZone = "";
+		internal IfcNamedUnit mMapUnit = null;
 
 		public string MapProjection { get { return mMapProjection; } set { mMapProjection = value ?? ""; } }
 		public string MapZone { get { return mMapZone; } set { mMapZone = value ?? ""; } }
@@ -1747,8 +1934,8 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4)]
 	public abstract partial class IfcCoordinateOperation : BaseClassIfc
 	{
-		private IfcCoordinateReferenceSystemSelect mSourceCRS = null;
-		private IfcCoordinateReferenceSystem mTargetCRS = null;
+		internal IfcCoordinateReferenceSystemSelect mSourceCRS = null;
+		internal IfcCoordinateReferenceSystem mTargetCRS = null;
 
 		public IfcCoordinateReferenceSystemSelect SourceCRS
 		{
@@ -1848,7 +2035,7 @@ namespace ZenviNia.Ifc
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRigidOperation : IfcCoordinateOperation
 	{
-		private IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
+		internal IfcMeasureValue mFirstCoordinate = null, mSecondCoordinate = null;
 		internal double mHeight = double.NaN;
 
 		public IfcMeasureValue FirstCoordinate { get { return mFirstCoordinate; } set { mFirstCoordinate = value; } }
@@ -1906,6 +2093,942 @@ namespace ZenviNia.Ifc
 			if (field.StartsWith("IFCPLANEANGLEMEASURE", StringComparison.OrdinalIgnoreCase))
 				return new IfcPlaneAngleMeasure(value);
 			return new IfcLengthMeasure(value);
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcObject
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ObjectType))
+				obj["ObjectType"] = ObjectType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ObjectType = extractString(obj["ObjectType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ObjectType))
+				xml.SetAttribute("ObjectType", ObjectType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ObjectType"))
+				ObjectType = xml.GetAttribute("ObjectType");
+		}
+	}
+	public partial class IfcContext
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(LongName))
+				obj["LongName"] = LongName;
+			if (!string.IsNullOrEmpty(Phase))
+				obj["Phase"] = Phase;
+			GeometryStep.SetJson(obj, "RepresentationContexts", mRepresentationContexts, this, options);
+			GeometryStep.SetJson(obj, "UnitsInContext", UnitsInContext, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			LongName = extractString(obj["LongName"]);
+			Phase = extractString(obj["Phase"]);
+			mRepresentationContexts.AddRange(GeometryStep.ParseJson<IfcRepresentationContext>(mDatabase, obj["RepresentationContexts"]));
+			UnitsInContext = mDatabase.ParseJsonObject<IfcUnitAssignment>(obj["UnitsInContext"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(LongName))
+				xml.SetAttribute("LongName", LongName);
+			if (!string.IsNullOrEmpty(Phase))
+				xml.SetAttribute("Phase", Phase);
+			if (mRepresentationContexts.Count > 0)
+				GeometryStep.AppendXml(xml, "RepresentationContexts", mRepresentationContexts, this, processed);
+			GeometryStep.AppendXml(xml, "UnitsInContext", UnitsInContext, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LongName"))
+				LongName = xml.GetAttribute("LongName");
+			if (xml.HasAttribute("Phase"))
+				Phase = xml.GetAttribute("Phase");
+			mRepresentationContexts.AddRange(GeometryStep.ReadXmlList<IfcRepresentationContext>(mDatabase, xml, "RepresentationContexts"));
+			UnitsInContext = GeometryStep.ReadXml<IfcUnitAssignment>(mDatabase, xml, "UnitsInContext");
+		}
+	}
+	public partial class IfcTypeObject
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(ApplicableOccurrence))
+				obj["ApplicableOccurrence"] = ApplicableOccurrence;
+			GeometryStep.SetJson(obj, "HasPropertySets", mHasPropertySets, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ApplicableOccurrence = extractString(obj["ApplicableOccurrence"]);
+			mHasPropertySets.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["HasPropertySets"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(ApplicableOccurrence))
+				xml.SetAttribute("ApplicableOccurrence", ApplicableOccurrence);
+			if (mHasPropertySets.Count > 0)
+				GeometryStep.AppendXml(xml, "HasPropertySets", mHasPropertySets, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ApplicableOccurrence"))
+				ApplicableOccurrence = xml.GetAttribute("ApplicableOccurrence");
+			mHasPropertySets.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "HasPropertySets"));
+		}
+	}
+	public partial class IfcTypeProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RepresentationMaps", mRepresentationMaps, this, options);
+			if (!string.IsNullOrEmpty(Tag))
+				obj["Tag"] = Tag;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRepresentationMaps.AddRange(GeometryStep.ParseJson<IfcRepresentationMap>(mDatabase, obj["RepresentationMaps"]));
+			Tag = extractString(obj["Tag"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRepresentationMaps.Count > 0)
+				GeometryStep.AppendXml(xml, "RepresentationMaps", mRepresentationMaps, this, processed);
+			if (!string.IsNullOrEmpty(Tag))
+				xml.SetAttribute("Tag", Tag);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRepresentationMaps.AddRange(GeometryStep.ReadXmlList<IfcRepresentationMap>(mDatabase, xml, "RepresentationMaps"));
+			if (xml.HasAttribute("Tag"))
+				Tag = xml.GetAttribute("Tag");
+		}
+	}
+	public partial class IfcTypeProcess
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Identification))
+				obj["Identification"] = Identification;
+			if (!string.IsNullOrEmpty(LongDescription))
+				obj["LongDescription"] = LongDescription;
+			if (!string.IsNullOrEmpty(ProcessType))
+				obj["ProcessType"] = ProcessType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Identification = extractString(obj["Identification"]);
+			LongDescription = extractString(obj["LongDescription"]);
+			ProcessType = extractString(obj["ProcessType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Identification))
+				xml.SetAttribute("Identification", Identification);
+			if (!string.IsNullOrEmpty(LongDescription))
+				xml.SetAttribute("LongDescription", LongDescription);
+			if (!string.IsNullOrEmpty(ProcessType))
+				xml.SetAttribute("ProcessType", ProcessType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				Identification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("LongDescription"))
+				LongDescription = xml.GetAttribute("LongDescription");
+			if (xml.HasAttribute("ProcessType"))
+				ProcessType = xml.GetAttribute("ProcessType");
+		}
+	}
+	public partial class IfcTypeResource
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Identification))
+				obj["Identification"] = Identification;
+			if (!string.IsNullOrEmpty(LongDescription))
+				obj["LongDescription"] = LongDescription;
+			if (!string.IsNullOrEmpty(ResourceType))
+				obj["ResourceType"] = ResourceType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Identification = extractString(obj["Identification"]);
+			LongDescription = extractString(obj["LongDescription"]);
+			ResourceType = extractString(obj["ResourceType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Identification))
+				xml.SetAttribute("Identification", Identification);
+			if (!string.IsNullOrEmpty(LongDescription))
+				xml.SetAttribute("LongDescription", LongDescription);
+			if (!string.IsNullOrEmpty(ResourceType))
+				xml.SetAttribute("ResourceType", ResourceType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				Identification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("LongDescription"))
+				LongDescription = xml.GetAttribute("LongDescription");
+			if (xml.HasAttribute("ResourceType"))
+				ResourceType = xml.GetAttribute("ResourceType");
+		}
+	}
+	public partial class IfcRelAggregates
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingObject", RelatingObject, this, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingObject = mDatabase.ParseJsonObject<IfcObjectDefinition>(obj["RelatingObject"] as JObject);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingObject", RelatingObject, this, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingObject = GeometryStep.ReadXml<IfcObjectDefinition>(mDatabase, xml, "RelatingObject");
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelNests
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingObject", RelatingObject, this, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingObject = mDatabase.ParseJsonObject<IfcObjectDefinition>(obj["RelatingObject"] as JObject);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingObject", RelatingObject, this, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingObject = GeometryStep.ReadXml<IfcObjectDefinition>(mDatabase, xml, "RelatingObject");
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelVoidsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingBuildingElement", RelatingBuildingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedOpeningElement", RelatedOpeningElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingBuildingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingBuildingElement"] as JObject);
+			RelatedOpeningElement = mDatabase.ParseJsonObject<IfcFeatureElementSubtraction>(obj["RelatedOpeningElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingBuildingElement", RelatingBuildingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedOpeningElement", RelatedOpeningElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingBuildingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingBuildingElement");
+			RelatedOpeningElement = GeometryStep.ReadXml<IfcFeatureElementSubtraction>(mDatabase, xml, "RelatedOpeningElement");
+		}
+	}
+	public partial class IfcRelProjectsElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingElement", RelatingElement, this, options);
+			GeometryStep.SetJson(obj, "RelatedFeatureElement", RelatedFeatureElement, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingElement = mDatabase.ParseJsonObject<IfcElement>(obj["RelatingElement"] as JObject);
+			RelatedFeatureElement = mDatabase.ParseJsonObject<IfcFeatureElementAddition>(obj["RelatedFeatureElement"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingElement", RelatingElement, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedFeatureElement", RelatedFeatureElement, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingElement = GeometryStep.ReadXml<IfcElement>(mDatabase, xml, "RelatingElement");
+			RelatedFeatureElement = GeometryStep.ReadXml<IfcFeatureElementAddition>(mDatabase, xml, "RelatedFeatureElement");
+		}
+	}
+	public partial class IfcRelDeclares
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingContext", RelatingContext, this, options);
+			GeometryStep.SetJson(obj, "RelatedDefinitions", mRelatedDefinitions, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingContext = mDatabase.ParseJsonObject<IfcContext>(obj["RelatingContext"] as JObject);
+			mRelatedDefinitions.AddRange(GeometryStep.ParseJson<IfcDefinitionSelect>(mDatabase, obj["RelatedDefinitions"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingContext", RelatingContext, this, processed);
+			if (mRelatedDefinitions.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedDefinitions", mRelatedDefinitions, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingContext = GeometryStep.ReadXml<IfcContext>(mDatabase, xml, "RelatingContext");
+			mRelatedDefinitions.AddRange(GeometryStep.ReadXmlList<IfcDefinitionSelect>(mDatabase, xml, "RelatedDefinitions"));
+		}
+	}
+	public partial class IfcRelDefinesByProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+			GeometryStep.SetJson(obj, "RelatingPropertyDefinition", mRelatingPropertyDefinition, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+			mRelatingPropertyDefinition.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["RelatingPropertyDefinition"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+			if (mRelatingPropertyDefinition.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatingPropertyDefinition", mRelatingPropertyDefinition, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+			mRelatingPropertyDefinition.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "RelatingPropertyDefinition"));
+		}
+	}
+	public partial class IfcRelDefinesByType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+			GeometryStep.SetJson(obj, "RelatingType", RelatingType, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObject>(mDatabase, obj["RelatedObjects"]));
+			RelatingType = mDatabase.ParseJsonObject<IfcTypeObject>(obj["RelatingType"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingType", RelatingType, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObject>(mDatabase, xml, "RelatedObjects"));
+			RelatingType = GeometryStep.ReadXml<IfcTypeObject>(mDatabase, xml, "RelatingType");
+		}
+	}
+	public partial class IfcRelDefinesByTemplate
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedPropertySets", mRelatedPropertySets, this, options);
+			GeometryStep.SetJson(obj, "RelatingTemplate", RelatingTemplate, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedPropertySets.AddRange(GeometryStep.ParseJson<IfcPropertySetDefinition>(mDatabase, obj["RelatedPropertySets"]));
+			RelatingTemplate = mDatabase.ParseJsonObject<IfcPropertySetTemplate>(obj["RelatingTemplate"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedPropertySets.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedPropertySets", mRelatedPropertySets, this, processed);
+			GeometryStep.AppendXml(xml, "RelatingTemplate", RelatingTemplate, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedPropertySets.AddRange(GeometryStep.ReadXmlList<IfcPropertySetDefinition>(mDatabase, xml, "RelatedPropertySets"));
+			RelatingTemplate = GeometryStep.ReadXml<IfcPropertySetTemplate>(mDatabase, xml, "RelatingTemplate");
+		}
+	}
+	public partial class IfcRelAssigns
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcObjectDefinition>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcObjectDefinition>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelAssignsToGroup
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingGroup", RelatingGroup, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingGroup = mDatabase.ParseJsonObject<IfcGroup>(obj["RelatingGroup"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingGroup", RelatingGroup, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingGroup = GeometryStep.ReadXml<IfcGroup>(mDatabase, xml, "RelatingGroup");
+		}
+	}
+	public partial class IfcRelAssignsToProduct
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProduct", RelatingProduct, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProduct = mDatabase.ParseJsonObject<IfcProductSelect>(obj["RelatingProduct"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProduct", RelatingProduct, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProduct = GeometryStep.ReadXml<IfcProductSelect>(mDatabase, xml, "RelatingProduct");
+		}
+	}
+	public partial class IfcRelAssignsToProcess
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProcess", RelatingProcess, this, options);
+			GeometryStep.SetJson(obj, "QuantityInProcess", QuantityInProcess, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProcess = mDatabase.ParseJsonObject<IfcProcessSelect>(obj["RelatingProcess"] as JObject);
+			QuantityInProcess = mDatabase.ParseJsonObject<IfcMeasureWithUnit>(obj["QuantityInProcess"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProcess", RelatingProcess, this, processed);
+			GeometryStep.AppendXml(xml, "QuantityInProcess", QuantityInProcess, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProcess = GeometryStep.ReadXml<IfcProcessSelect>(mDatabase, xml, "RelatingProcess");
+			QuantityInProcess = GeometryStep.ReadXml<IfcMeasureWithUnit>(mDatabase, xml, "QuantityInProcess");
+		}
+	}
+	public partial class IfcRelAssignsToControl
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingControl", RelatingControl, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingControl = mDatabase.ParseJsonObject<IfcControl>(obj["RelatingControl"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingControl", RelatingControl, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingControl = GeometryStep.ReadXml<IfcControl>(mDatabase, xml, "RelatingControl");
+		}
+	}
+	public partial class IfcRelAssignsTasks
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "TimeForTask", TimeForTask, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			TimeForTask = mDatabase.ParseJsonObject<IfcScheduleTimeControl>(obj["TimeForTask"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "TimeForTask", TimeForTask, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			TimeForTask = GeometryStep.ReadXml<IfcScheduleTimeControl>(mDatabase, xml, "TimeForTask");
+		}
+	}
+	public partial class IfcRelAssociates
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatedObjects", mRelatedObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mRelatedObjects.AddRange(GeometryStep.ParseJson<IfcDefinitionSelect>(mDatabase, obj["RelatedObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mRelatedObjects.Count > 0)
+				GeometryStep.AppendXml(xml, "RelatedObjects", mRelatedObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mRelatedObjects.AddRange(GeometryStep.ReadXmlList<IfcDefinitionSelect>(mDatabase, xml, "RelatedObjects"));
+		}
+	}
+	public partial class IfcRelAssociatesMaterial
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingMaterial", RelatingMaterial, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingMaterial = mDatabase.ParseJsonObject<IfcMaterialSelect>(obj["RelatingMaterial"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingMaterial", RelatingMaterial, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingMaterial = GeometryStep.ReadXml<IfcMaterialSelect>(mDatabase, xml, "RelatingMaterial");
+		}
+	}
+	public partial class IfcRelAssociatesClassification
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingClassification", RelatingClassification, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingClassification = mDatabase.ParseJsonObject<IfcClassificationSelect>(obj["RelatingClassification"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingClassification", RelatingClassification, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingClassification = GeometryStep.ReadXml<IfcClassificationSelect>(mDatabase, xml, "RelatingClassification");
+		}
+	}
+	public partial class IfcRelAssociatesDocument
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingDocument", RelatingDocument, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingDocument = mDatabase.ParseJsonObject<IfcDocumentSelect>(obj["RelatingDocument"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingDocument", RelatingDocument, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingDocument = GeometryStep.ReadXml<IfcDocumentSelect>(mDatabase, xml, "RelatingDocument");
+		}
+	}
+	public partial class IfcRelAssociatesLibrary
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingLibrary", RelatingLibrary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingLibrary = mDatabase.ParseJsonObject<IfcLibrarySelect>(obj["RelatingLibrary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingLibrary", RelatingLibrary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingLibrary = GeometryStep.ReadXml<IfcLibrarySelect>(mDatabase, xml, "RelatingLibrary");
+		}
+	}
+	public partial class IfcRelSequence
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "RelatingProcess", RelatingProcess, this, options);
+			GeometryStep.SetJson(obj, "RelatedProcess", RelatedProcess, this, options);
+			GeometryStep.SetJson(obj, "TimeLag", TimeLag, this, options);
+			obj["SequenceType"] = mSequenceType.ToString();
+			if (!string.IsNullOrEmpty(UserDefinedSequenceType))
+				obj["UserDefinedSequenceType"] = UserDefinedSequenceType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			RelatingProcess = mDatabase.ParseJsonObject<IfcProcess>(obj["RelatingProcess"] as JObject);
+			RelatedProcess = mDatabase.ParseJsonObject<IfcProcess>(obj["RelatedProcess"] as JObject);
+			TimeLag = mDatabase.ParseJsonObject<IfcLagTime>(obj["TimeLag"] as JObject);
+			Enum.TryParse(extractString(obj["SequenceType"]), out mSequenceType);
+			UserDefinedSequenceType = extractString(obj["UserDefinedSequenceType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "RelatingProcess", RelatingProcess, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedProcess", RelatedProcess, this, processed);
+			GeometryStep.AppendXml(xml, "TimeLag", TimeLag, this, processed);
+			xml.SetAttribute("SequenceType", mSequenceType.ToString());
+			if (!string.IsNullOrEmpty(UserDefinedSequenceType))
+				xml.SetAttribute("UserDefinedSequenceType", UserDefinedSequenceType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			RelatingProcess = GeometryStep.ReadXml<IfcProcess>(mDatabase, xml, "RelatingProcess");
+			RelatedProcess = GeometryStep.ReadXml<IfcProcess>(mDatabase, xml, "RelatedProcess");
+			TimeLag = GeometryStep.ReadXml<IfcLagTime>(mDatabase, xml, "TimeLag");
+			Enum.TryParse(xml.GetAttribute("SequenceType"), out mSequenceType);
+			if (xml.HasAttribute("UserDefinedSequenceType"))
+				UserDefinedSequenceType = xml.GetAttribute("UserDefinedSequenceType");
+		}
+	}
+	public partial class IfcCoordinateReferenceSystem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(Name))
+				obj["Name"] = Name;
+			if (!string.IsNullOrEmpty(Description))
+				obj["Description"] = Description;
+			if (!string.IsNullOrEmpty(GeodeticDatum))
+				obj["GeodeticDatum"] = GeodeticDatum;
+			if (!string.IsNullOrEmpty(VerticalDatum))
+				obj["VerticalDatum"] = VerticalDatum;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			GeodeticDatum = extractString(obj["GeodeticDatum"]);
+			VerticalDatum = extractString(obj["VerticalDatum"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(Name))
+				xml.SetAttribute("Name", Name);
+			if (!string.IsNullOrEmpty(Description))
+				xml.SetAttribute("Description", Description);
+			if (!string.IsNullOrEmpty(GeodeticDatum))
+				xml.SetAttribute("GeodeticDatum", GeodeticDatum);
+			if (!string.IsNullOrEmpty(VerticalDatum))
+				xml.SetAttribute("VerticalDatum", VerticalDatum);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("GeodeticDatum"))
+				GeodeticDatum = xml.GetAttribute("GeodeticDatum");
+			if (xml.HasAttribute("VerticalDatum"))
+				VerticalDatum = xml.GetAttribute("VerticalDatum");
+		}
+	}
+	public partial class IfcProjectedCRS
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(MapProjection))
+				obj["MapProjection"] = MapProjection;
+			if (!string.IsNullOrEmpty(MapZone))
+				obj["MapZone"] = MapZone;
+			GeometryStep.SetJson(obj, "MapUnit", MapUnit, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			MapProjection = extractString(obj["MapProjection"]);
+			MapZone = extractString(obj["MapZone"]);
+			MapUnit = mDatabase.ParseJsonObject<IfcNamedUnit>(obj["MapUnit"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(MapProjection))
+				xml.SetAttribute("MapProjection", MapProjection);
+			if (!string.IsNullOrEmpty(MapZone))
+				xml.SetAttribute("MapZone", MapZone);
+			GeometryStep.AppendXml(xml, "MapUnit", MapUnit, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("MapProjection"))
+				MapProjection = xml.GetAttribute("MapProjection");
+			if (xml.HasAttribute("MapZone"))
+				MapZone = xml.GetAttribute("MapZone");
+			MapUnit = GeometryStep.ReadXml<IfcNamedUnit>(mDatabase, xml, "MapUnit");
+		}
+	}
+	public partial class IfcCoordinateOperation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SourceCRS", SourceCRS, this, options);
+			GeometryStep.SetJson(obj, "TargetCRS", TargetCRS, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			SourceCRS = mDatabase.ParseJsonObject<IfcCoordinateReferenceSystemSelect>(obj["SourceCRS"] as JObject);
+			TargetCRS = mDatabase.ParseJsonObject<IfcCoordinateReferenceSystem>(obj["TargetCRS"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SourceCRS", SourceCRS, this, processed);
+			GeometryStep.AppendXml(xml, "TargetCRS", TargetCRS, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			SourceCRS = GeometryStep.ReadXml<IfcCoordinateReferenceSystemSelect>(mDatabase, xml, "SourceCRS");
+			TargetCRS = GeometryStep.ReadXml<IfcCoordinateReferenceSystem>(mDatabase, xml, "TargetCRS");
+		}
+	}
+	public partial class IfcMapConversion
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mEastings))
+				obj["Eastings"] = mEastings;
+			if (!double.IsNaN(mNorthings))
+				obj["Northings"] = mNorthings;
+			if (!double.IsNaN(mOrthogonalHeight))
+				obj["OrthogonalHeight"] = mOrthogonalHeight;
+			if (!double.IsNaN(mXAxisAbscissa))
+				obj["XAxisAbscissa"] = mXAxisAbscissa;
+			if (!double.IsNaN(mXAxisOrdinate))
+				obj["XAxisOrdinate"] = mXAxisOrdinate;
+			if (!double.IsNaN(mScale))
+				obj["Scale"] = mScale;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mEastings = extractDouble(obj["Eastings"]);
+			mNorthings = extractDouble(obj["Northings"]);
+			mOrthogonalHeight = extractDouble(obj["OrthogonalHeight"]);
+			mXAxisAbscissa = extractDouble(obj["XAxisAbscissa"]);
+			mXAxisOrdinate = extractDouble(obj["XAxisOrdinate"]);
+			mScale = extractDouble(obj["Scale"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mEastings))
+				xml.SetAttribute("Eastings", ParserSTEP.DoubleToString(mEastings));
+			if (!double.IsNaN(mNorthings))
+				xml.SetAttribute("Northings", ParserSTEP.DoubleToString(mNorthings));
+			if (!double.IsNaN(mOrthogonalHeight))
+				xml.SetAttribute("OrthogonalHeight", ParserSTEP.DoubleToString(mOrthogonalHeight));
+			if (!double.IsNaN(mXAxisAbscissa))
+				xml.SetAttribute("XAxisAbscissa", ParserSTEP.DoubleToString(mXAxisAbscissa));
+			if (!double.IsNaN(mXAxisOrdinate))
+				xml.SetAttribute("XAxisOrdinate", ParserSTEP.DoubleToString(mXAxisOrdinate));
+			if (!double.IsNaN(mScale))
+				xml.SetAttribute("Scale", ParserSTEP.DoubleToString(mScale));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Eastings"))
+				mEastings = ParserSTEP.ParseDouble(xml.GetAttribute("Eastings"));
+			if (xml.HasAttribute("Northings"))
+				mNorthings = ParserSTEP.ParseDouble(xml.GetAttribute("Northings"));
+			if (xml.HasAttribute("OrthogonalHeight"))
+				mOrthogonalHeight = ParserSTEP.ParseDouble(xml.GetAttribute("OrthogonalHeight"));
+			if (xml.HasAttribute("XAxisAbscissa"))
+				mXAxisAbscissa = ParserSTEP.ParseDouble(xml.GetAttribute("XAxisAbscissa"));
+			if (xml.HasAttribute("XAxisOrdinate"))
+				mXAxisOrdinate = ParserSTEP.ParseDouble(xml.GetAttribute("XAxisOrdinate"));
+			if (xml.HasAttribute("Scale"))
+				mScale = ParserSTEP.ParseDouble(xml.GetAttribute("Scale"));
+		}
+	}
+	public partial class IfcRigidOperation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mHeight))
+				obj["Height"] = mHeight;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mHeight = extractDouble(obj["Height"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mHeight))
+				xml.SetAttribute("Height", ParserSTEP.DoubleToString(mHeight));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Height"))
+				mHeight = ParserSTEP.ParseDouble(xml.GetAttribute("Height"));
 		}
 	}
 	#endregion

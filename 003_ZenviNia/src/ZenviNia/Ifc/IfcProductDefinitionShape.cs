@@ -67,7 +67,7 @@ namespace ZenviNia.Ifc
             }
             if (jObj[StringTable.DecodeString(41989)] is JArray jHasShapeAspects)
             {
-                List<IfcShapeAspect> items = mDatabase.parseJSONarray<IfcShapeAspect>(jHasShapeAspects);
+                List<IfcShapeAspect> items = GeometryStep.ParseJson<IfcShapeAspect>(mDatabase, jHasShapeAspects);
                 for (int icc = 0; icc < items.Count; icc++)
                     items[icc].PartOfProductDefinitionShape = this;
             }
@@ -78,7 +78,7 @@ namespace ZenviNia.Ifc
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
-            createArray(obj, StringTable.DecodeString(42419), HasShapeAspects, this, options);
+            GeometryStep.SetJson(obj, StringTable.DecodeString(42419), HasShapeAspects.Cast<IBaseClassIfc>(), this, options);
         }
         #endregion
         #region STEP
@@ -802,7 +802,7 @@ namespace ZenviNia.Ifc
             if (curve != null)
                 result = curve.GetCurve(opts, globals);
             else if (psas != null)
-                result = psas.GetCurve(Transform.Identity, opts, globals);
+                result = psas.GetCurveWorker(Transform.Identity, opts, globals);
             if (result == null)
                 return null;
             // Each half-space trims only at a single crossing lying at least DeviationTolerance
@@ -811,7 +811,7 @@ namespace ZenviNia.Ifc
             // end.
             foreach (IfcHalfSpaceSolid hss in pBOs.OfType<IfcHalfSpaceSolid>())
             {
-                Plane p2 = hss.GetPlane();
+                Plane p2 = hss.makePlane();
                 CurveIntersections x = Intersection.CurvePlane(result, p2, opts.Tolerance);
                 if (x != null && x.Count == 1)
                 {

@@ -70,6 +70,23 @@ namespace ZenviNia.Ifc
 			return bb;
 		}
 		internal virtual string BuildDescription() { return mProfileName; }
+		/// <summary>
+		/// A closed Rhino curve as a profile: a circle profile for a circle in the xy plane, else an
+		/// arbitrary closed profile of the curve converted.
+		/// </summary>
+		internal static IfcProfileDef Convert(DatabaseIfc db, string name, Curve curve, IfcRepresentationItem.ConvertCurveOptions options, List<int> addedEntities)
+		{
+			Circle circle;
+			if (curve.TryGetCircle(out circle, options.Tolerance) && circle.Plane.ZAxis.IsParallelTo(Vector3d.ZAxis) != 0)
+			{
+				IfcCircleProfileDef profile = new IfcCircleProfileDef(db, name, circle.Radius, addedEntities);
+				if (circle.Center.DistanceTo(Point3d.Origin) > options.Tolerance)
+					profile.Position = new IfcAxis2Placement2D(db, new Point2d(circle.Center.X, circle.Center.Y), Vector2d.XAxis);
+				return profile;
+			}
+			IfcBoundedCurve outer = IfcBoundedCurve.convertToIFCCurve(db, curve, options, addedEntities);
+			return outer == null ? null : new IfcArbitraryClosedProfileDef(db, name, outer, addedEntities);
+		}
 		internal virtual void ApplyScale(ScaleOptions options) { }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -238,7 +255,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mInnerCurves.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj, "InnerCurves"));
+			mInnerCurves.AddRange(GeometryStep.ParseJson<IfcCurve>(mDatabase, obj["InnerCurves"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1189,6 +1206,7 @@ namespace ZenviNia.Ifc
 
 		internal IfcDerivedProfileDef() : base() { }
 		internal IfcDerivedProfileDef(DatabaseIfc db, IfcDerivedProfileDef p, DuplicateOptions options) : base(db, p, options) { mParentProfile = db.Factory.Duplicate(p.mParentProfile, options); mOperator = db.Factory.Duplicate(p.mOperator, options); mLabel = p.mLabel; }
+		internal Transform Transform() { return mOperator.Transform(); }
 		public IfcDerivedProfileDef(IfcProfileDef parent, IfcCartesianTransformationOperator2D op, string label) : base(parent.Database, "") { mParentProfile = parent; mOperator = op; mLabel = label; mProfileType = parent.mProfileType; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
@@ -1262,7 +1280,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mProfiles.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj, "Profiles"));
+			mProfiles.AddRange(GeometryStep.ParseJson<IfcProfileDef>(mDatabase, obj["Profiles"]));
 			mLabel = extractString(obj["Label"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)

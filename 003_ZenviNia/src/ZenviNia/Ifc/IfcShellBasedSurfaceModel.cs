@@ -81,7 +81,7 @@ namespace ZenviNia.Ifc
     }
     internal override void ReadXml(XmlElement e)
     {
-      base.ReadXmlChildren(e);
+      base.ReadXml(e);
       foreach (XmlNode child in e.ChildNodes)
       {
         if (string.Compare(child.Name, "SbsmBoundary") == 0)
@@ -97,7 +97,7 @@ namespace ZenviNia.Ifc
     }
     internal override void WriteXml(XmlElement parent, BaseClassIfc host, Dictionary<string, XmlElement> steppedEntities)
     {
-      base.AppendXmlChildren(parent, host, steppedEntities);
+      base.WriteXml(parent, host, steppedEntities);
       XmlElement map = parent.OwnerDocument.CreateElement("SbsmBoundary", Database.mXmlNamespace);
       parent.AppendChild(map);
       foreach(IfcShell shell in mSbsmBoundary)
@@ -117,7 +117,7 @@ namespace ZenviNia.Ifc
         for (int i = 0; i < sb.Count; i++)
         {
           BaseClassIfc x1 = sb[i] as BaseClassIfc, x2 = sbx[i] as BaseClassIfc;
-          if (!x1.isDuplicate(x2, dTol))
+          if (!x1.IsGeometricallyEqual(x2, dTol))
             return false;
         }
       }
@@ -312,7 +312,7 @@ namespace ZenviNia.Ifc
       List<IfcCartesianPoint> l = new List<IfcCartesianPoint>();
       foreach (IfcShell shell in SbsmBoundary)
         foreach (IfcFace face in shell.CfsFaces)
-          foreach (var bound in face.GetFaceBounds().Select(x => x.Bound).OfType<IfcLoop>())
+          foreach (var bound in face.orderedBounds().Select(x => x.Bound).OfType<IfcLoop>())
             foreach (IfcCartesianPoint cp in (bound as IfcPolyLoop).Polygon)
             {
               // Points shared by several loops are moved once, keyed by StepId. Otherwise a shared

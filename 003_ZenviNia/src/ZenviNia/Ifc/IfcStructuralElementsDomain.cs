@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -24,7 +27,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFooting : IfcBuiltElement
 	{
-		private IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
+		internal IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
 		public IfcFootingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFooting() : base() { }
@@ -52,7 +55,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcFootingType : IfcBuiltElementType
 	{
-		private IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
+		internal IfcFootingTypeEnum mPredefinedType = IfcFootingTypeEnum.NOTDEFINED;
 		public IfcFootingTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFootingType() : base() { }
@@ -83,7 +86,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPile : IfcBuiltElement
 	{
-		private IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
+		internal IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
 		public IfcPileTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPile() : base() { }
@@ -95,7 +98,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcPile(IfcObjectDefinition host, IfcPileType type, Line axis, Vector3d orient, List<int> genData) : base(host, type, axis, orient, IfcCardinalPointReference.MID, null, genData) { }
 
-		private IfcPileConstructionEnum mConstructionType = IfcPileConstructionEnum.NOTDEFINED;
+		internal IfcPileConstructionEnum mConstructionType = IfcPileConstructionEnum.NOTDEFINED;
 		public IfcPileConstructionEnum ConstructionType { get { return mConstructionType; } set { mConstructionType = value; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -114,7 +117,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcPileType : IfcBuiltElementType
 	{
-		private IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
+		internal IfcPileTypeEnum mPredefinedType = IfcPileTypeEnum.NOTDEFINED;
 		public IfcPileTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPileType() : base() { }
@@ -149,7 +152,7 @@ namespace ZenviNia.Ifc
 		protected IfcReinforcingElement(DatabaseIfc db) : base(db) { }
 		protected IfcReinforcingElement(DatabaseIfc db, IfcReinforcingElement e, DuplicateOptions options) : base(db, e, options) { }
 		protected IfcReinforcingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
-		private string mSteelGrade = "";
+		internal string mSteelGrade = "";
 		public string SteelGrade { get { return mSteelGrade; } set { mSteelGrade = value ?? ""; } }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mSteelGrade); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -174,7 +177,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcReinforcingBar : IfcReinforcingElement
 	{
-		private IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
+		internal IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBar() : base() { }
@@ -211,9 +214,9 @@ namespace ZenviNia.Ifc
 		}
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
-		private IfcReinforcingBarRoleEnum mBarRole = IfcReinforcingBarRoleEnum.NOTDEFINED;
-		private IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
-		private bool mBarSurfaceSet = false;
+		internal IfcReinforcingBarRoleEnum mBarRole = IfcReinforcingBarRoleEnum.NOTDEFINED;
+		internal IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
+		internal bool mBarSurfaceSet = false;
 		public double NominalDiameter { get { return mNominalDiameter; } set { mNominalDiameter = value; } }
 		public double CrossSectionArea { get { return mCrossSectionArea; } set { mCrossSectionArea = value; } }
 		public double BarLength { get { return mBarLength; } set { mBarLength = value; } }
@@ -262,7 +265,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcReinforcingBarType : IfcReinforcingElementType
 	{
-		private IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
+		internal IfcReinforcingBarTypeEnum mPredefinedType = IfcReinforcingBarTypeEnum.NOTDEFINED;
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBarType() : base() { }
@@ -270,9 +273,9 @@ namespace ZenviNia.Ifc
 		public IfcReinforcingBarType(DatabaseIfc db, string name, IfcReinforcingBarTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
-		private IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
-		private bool mBarSurfaceSet = false;
-		private string mBendingShapeCode = "";
+		internal IfcReinforcingBarSurfaceEnum mBarSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
+		internal bool mBarSurfaceSet = false;
+		internal string mBendingShapeCode = "";
 		public double NominalDiameter { get { return mNominalDiameter; } set { mNominalDiameter = value; } }
 		public double CrossSectionArea { get { return mCrossSectionArea; } set { mCrossSectionArea = value; } }
 		public double BarLength { get { return mBarLength; } set { mBarLength = value; } }
@@ -339,7 +342,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcEarthworksCut : IfcFeatureElementSubtraction
 	{
-		private IfcEarthworksCutTypeEnum mPredefinedType = IfcEarthworksCutTypeEnum.NOTDEFINED;
+		internal IfcEarthworksCutTypeEnum mPredefinedType = IfcEarthworksCutTypeEnum.NOTDEFINED;
 		public IfcEarthworksCutTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcEarthworksCut() : base() { }
@@ -359,4 +362,229 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcEarthworksCutTypeEnum.NOTDEFINED);
 		}
 	}
+
+	#region JSON and XML
+	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
+	public partial class IfcFooting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcFootingType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcPile
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			obj["ConstructionType"] = mConstructionType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			Enum.TryParse(extractString(obj["ConstructionType"]), out mConstructionType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			xml.SetAttribute("ConstructionType", mConstructionType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			Enum.TryParse(xml.GetAttribute("ConstructionType"), out mConstructionType);
+		}
+	}
+	public partial class IfcPileType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+		}
+	}
+	public partial class IfcReinforcingBar
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mCrossSectionArea))
+				obj["CrossSectionArea"] = mCrossSectionArea;
+			if (!double.IsNaN(mBarLength))
+				obj["BarLength"] = mBarLength;
+			obj["BarRole"] = mBarRole.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
+			mBarLength = extractDouble(obj["BarLength"]);
+			Enum.TryParse(extractString(obj["BarRole"]), out mBarRole);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mCrossSectionArea))
+				xml.SetAttribute("CrossSectionArea", ParserSTEP.DoubleToString(mCrossSectionArea));
+			if (!double.IsNaN(mBarLength))
+				xml.SetAttribute("BarLength", ParserSTEP.DoubleToString(mBarLength));
+			xml.SetAttribute("BarRole", mBarRole.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("CrossSectionArea"))
+				mCrossSectionArea = ParserSTEP.ParseDouble(xml.GetAttribute("CrossSectionArea"));
+			if (xml.HasAttribute("BarLength"))
+				mBarLength = ParserSTEP.ParseDouble(xml.GetAttribute("BarLength"));
+			Enum.TryParse(xml.GetAttribute("BarRole"), out mBarRole);
+		}
+	}
+	public partial class IfcReinforcingBarType
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["PredefinedType"] = mPredefinedType.ToString();
+			if (!double.IsNaN(mNominalDiameter))
+				obj["NominalDiameter"] = mNominalDiameter;
+			if (!double.IsNaN(mCrossSectionArea))
+				obj["CrossSectionArea"] = mCrossSectionArea;
+			if (!double.IsNaN(mBarLength))
+				obj["BarLength"] = mBarLength;
+			if (!string.IsNullOrEmpty(BendingShapeCode))
+				obj["BendingShapeCode"] = BendingShapeCode;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
+			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
+			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
+			mBarLength = extractDouble(obj["BarLength"]);
+			BendingShapeCode = extractString(obj["BendingShapeCode"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
+			if (!double.IsNaN(mNominalDiameter))
+				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
+			if (!double.IsNaN(mCrossSectionArea))
+				xml.SetAttribute("CrossSectionArea", ParserSTEP.DoubleToString(mCrossSectionArea));
+			if (!double.IsNaN(mBarLength))
+				xml.SetAttribute("BarLength", ParserSTEP.DoubleToString(mBarLength));
+			if (!string.IsNullOrEmpty(BendingShapeCode))
+				xml.SetAttribute("BendingShapeCode", BendingShapeCode);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
+			if (xml.HasAttribute("NominalDiameter"))
+				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
+			if (xml.HasAttribute("CrossSectionArea"))
+				mCrossSectionArea = ParserSTEP.ParseDouble(xml.GetAttribute("CrossSectionArea"));
+			if (xml.HasAttribute("BarLength"))
+				mBarLength = ParserSTEP.ParseDouble(xml.GetAttribute("BarLength"));
+			if (xml.HasAttribute("BendingShapeCode"))
+				BendingShapeCode = xml.GetAttribute("BendingShapeCode");
+		}
+	}
+	public partial class IfcReinforcingElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(SteelGrade))
+				obj["SteelGrade"] = SteelGrade;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			SteelGrade = extractString(obj["SteelGrade"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(SteelGrade))
+				xml.SetAttribute("SteelGrade", SteelGrade);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("SteelGrade"))
+				SteelGrade = xml.GetAttribute("SteelGrade");
+		}
+	}
+	#endregion
 }

@@ -17,6 +17,7 @@ namespace ZenviNia.Ifc
 	public interface IfcShell : IBaseClassIfc // IfcClosedShell, IfcOpenShell
 	{
 		SET<IfcFace> CfsFaces { get; }
+		BoundingBox GetBoundingBox(bool accurate, double tol);
 	}
 
 	[Serializable]
@@ -37,6 +38,19 @@ namespace ZenviNia.Ifc
 		/// The origin for a vertex without geometry.
 		/// </summary>
 		public virtual Point3d Location { get { return Point3d.Origin; } }
+		/// <summary>
+		/// The edges of this vertex are moved onto the other vertex.
+		/// </summary>
+		internal void mergeOntoVertex(IfcVertex other)
+		{
+			foreach (IfcEdge edge in mAttachedEdges.ToList())
+			{
+				if (edge.mEdgeStart == this)
+					edge.EdgeStart = other;
+				if (edge.mEdgeEnd == this)
+					edge.EdgeEnd = other;
+			}
+		}
 	}
 	[Serializable]
 	public class IfcVertexPoint : IfcVertex, IfcPointOrVertexPoint
@@ -109,7 +123,7 @@ namespace ZenviNia.Ifc
 		public new IfcVertex EdgeEnd { get { return mOrientation ? mEdgeElement.EdgeEnd : mEdgeElement.EdgeStart; } }
 
 		internal IfcOrientedEdge() : base() { }
-		internal IfcOrientedEdge(DatabaseIfc db, IfcOrientedEdge e, DuplicateOptions options) : base(db)
+		internal IfcOrientedEdge(DatabaseIfc db, IfcOrientedEdge e, DuplicateOptions options) : base(db, e, options)
 		{
 			EdgeElement = db.Factory.Duplicate(e.mEdgeElement, options);
 			mOrientation = e.mOrientation;
@@ -180,6 +194,15 @@ namespace ZenviNia.Ifc
 		internal IfcEdgeCurve() : base() { }
 		internal IfcEdgeCurve(DatabaseIfc db, IfcEdgeCurve e, DuplicateOptions options) : base(db, e, options) { mEdgeGeometry = db.Factory.Duplicate(e.mEdgeGeometry, options); mSameSense = e.mSameSense; }
 		public IfcEdgeCurve(IfcVertex start, IfcVertex end, IfcCurve edgeGeometry, bool sameSense) : base(start, end) { mEdgeGeometry = edgeGeometry; mSameSense = sameSense; }
+		/// <summary>
+		/// The circle of an edge geometry that is a circle or a trimmed circle; Circle.Unset otherwise.
+		/// </summary>
+		internal Circle tryCircle(double tol)
+		{
+			IfcTrimmedCurve tc = mEdgeGeometry as IfcTrimmedCurve;
+			IfcCircle circle = (tc == null ? mEdgeGeometry : tc.BasisCurve) as IfcCircle;
+			return circle == null ? Circle.Unset : circle.Circle;
+		}
 		/// <summary>
 		/// The arc between the given ends when the edge geometry is a circle or a trimmed circle.
 		/// </summary>
@@ -271,6 +294,24 @@ namespace ZenviNia.Ifc
 		/// The points of the loop in order.
 		/// </summary>
 		internal abstract List<Point3d> Points();
+		/// <summary>
+		/// The sides of the loop, each a curve.
+		/// </summary>
+		internal virtual List<Curve> ConvertSimple(double tol)
+		{
+			Polyline polyline = Polyline(tol);
+			List<Curve> result = new List<Curve>();
+			for (int i = 0; i + 1 < polyline.Count; i++)
+				result.Add(new LineCurve(polyline[i], polyline[i + 1]));
+			return result;
+		}
+		internal Polyline Polyline(double tol)
+		{
+			List<Point3d> points = Points();
+			if (points.Count > 0 && points[0].DistanceTo(points[points.Count - 1]) > tol)
+				points.Add(points[0]);
+			return new Polyline(points);
+		}
 		internal virtual Curve GetCurve(double tol)
 		{
 			List<Point3d> points = Points();
@@ -301,7 +342,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			mPolygon.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj, "Polygon"));
+			mPolygon.AddRange(GeometryStep.ParseJson<IfcCartesianPoint>(mDatabase, obj["Polygon"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -344,6 +385,7 @@ namespace ZenviNia.Ifc
 			}
 		}
 		internal override List<Point3d> Points() { return mEdgeList.Select(x => x.EdgeStart.Location).ToList(); }
+		internal override List<Curve> ConvertSimple(double tol) { return mEdgeList.Select(x => x.CreateCurve(tol)).Where(x => x != null).ToList(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -353,7 +395,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			addEdges(GeometryStep.ParseJson<IfcOrientedEdge>(mDatabase, obj, "EdgeList"));
+			addEdges(GeometryStep.ParseJson<IfcOrientedEdge>(mDatabase, obj["EdgeList"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -477,7 +519,7 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			addBounds(GeometryStep.ParseJson<IfcFaceBound>(mDatabase, obj, "Bounds"));
+			addBounds(GeometryStep.ParseJson<IfcFaceBound>(mDatabase, obj["Bounds"]));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -557,6 +599,7 @@ namespace ZenviNia.Ifc
 		internal IfcClosedShell(DatabaseIfc db, IfcClosedShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
+		internal IfcClosedShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
 	}
 	[Serializable]
 	public class IfcOpenShell : IfcConnectedFaceSet, IfcShell
@@ -565,5 +608,10 @@ namespace ZenviNia.Ifc
 		internal IfcOpenShell(DatabaseIfc db, IfcOpenShell s, DuplicateOptions options) : base(db, s, options) { }
 		public IfcOpenShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcOpenShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
+		internal IfcOpenShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
+	}
+	public partial class IfcConnectedFaceSet
+	{
+		internal IfcConnectedFaceSet(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(IfcFace.FacesOfMesh(db, mesh)) { }
 	}
 }
