@@ -14,7 +14,7 @@ namespace ZenviNia.SectionCatalogue
         {
         }
 
-        public SortedDictionary<string, StructRegCollection> mRegions
+        internal SortedDictionary<string, StructRegCollection> mRegions
         {
             get
             {
