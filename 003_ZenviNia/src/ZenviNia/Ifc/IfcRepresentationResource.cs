@@ -422,6 +422,39 @@ namespace ZenviNia.Ifc
 		}
 		internal void CollectItems(List<IfcRepresentationItem> items) { items.AddRange(mItems); }
 		/// <summary>
+		/// A topology representation in the body context for a topological item that a shape
+		/// representation can't hold (a vertex, edge, face or face set that is not the point,
+		/// curve or surface kind); null for other items. Its id is added to activeIds.
+		/// </summary>
+		internal static IfcShapeModel GetShapeModel(IfcRepresentationItem item, List<int> activeIds)
+		{
+			if (!(item is IfcTopologicalRepresentationItem) || item is IfcVertexPoint || item is IfcEdgeCurve || item is IfcFaceSurface)
+				return null;
+			IfcGeometricRepresentationSubContext context = item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body);
+			IfcTopologyRepresentation result = null;
+			if (item is IfcConnectedFaceSet cfs)
+				result = new IfcTopologyRepresentation(context, cfs);
+			else if (item is IfcEdge edge)
+				result = new IfcTopologyRepresentation(context, edge);
+			else if (item is IfcFace face)
+				result = new IfcTopologyRepresentation(context, face);
+			else if (item is IfcVertex vertex)
+				result = new IfcTopologyRepresentation(context, vertex);
+			if (result != null)
+				activeIds.Add(result.StepId);
+			return result;
+		}
+		/// <summary>
+		/// Each item is styled with the styles; the last styled item is returned.
+		/// </summary>
+		internal IfcStyledItem PushStyleToRepresentationItems(List<IfcStyleAssignmentSelect> styles, List<int> activeIds)
+		{
+			IfcStyledItem result = null;
+			foreach (IfcRepresentationItem item in mItems)
+				result = new IfcStyledItem(item, styles, activeIds);
+			return result;
+		}
+		/// <summary>
 		/// Each item is replaced by the item it resolves to in the context.
 		/// </summary>
 		internal void ResolveItems(IfcRoot.GeometryContext context)
@@ -514,8 +547,12 @@ namespace ZenviNia.Ifc
 				return ShapeRepresentationType.GeometricCurveSet;
 			if (item is IfcGeometricSet)
 				return ShapeRepresentationType.GeometricSet;
-			if (item is IfcCurve)
+			if (item is IfcCurve || item is IfcEdgeCurve)
 				return ShapeRepresentationType.Curve3D;
+			if (item is IfcVertexPoint)
+				return ShapeRepresentationType.Point;
+			if (item is IfcFaceSurface)
+				return ShapeRepresentationType.Surface3D;
 			if (item is IfcPoint)
 				return ShapeRepresentationType.Point;
 			if (item is IfcSurface)
