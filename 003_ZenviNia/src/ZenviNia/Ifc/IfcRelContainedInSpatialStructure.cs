@@ -195,14 +195,14 @@ namespace ZenviNia.Ifc
         internal override void parseJObject(JObject obj)
         {
             base.parseJObject(obj);
-            RelatedElements.AddRange(Database.fromJson<IfcProduct>(obj[StringTable.DecodeString(88665)] as JArray));
+            RelatedElements.AddRange(GeometryStep.ParseJson<IfcProduct>(Database, obj[StringTable.DecodeString(89007)]));
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);
             // Repository style leaves out the related element array.
             if (options.Style != SetJsonOptions.JsonStyle.Repository)
-                createArray(obj, StringTable.DecodeString(89007), RelatedElements, this, options);
+                GeometryStep.SetJson(obj, StringTable.DecodeString(89007), RelatedElements, this, options);
         }
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
@@ -247,12 +247,12 @@ namespace ZenviNia.Ifc
                         foreach (XmlNode node2 in childNode.ChildNodes)
                         {
                             // The pattern match drops entries that do not resolve to a product.
-                            if (Database.fromXML<IfcProduct>(node2 as XmlElement) is IfcProduct p)
+                            if (Database.ReadXmlElement<IfcProduct>(node2 as XmlElement) is IfcProduct p)
                                 RelatedElements.Add(p);
                         }
                         break;
                     case "RelatingStructure":
-                        RelatingStructure = Database.fromXML<IfcSpatialElement>(childNode as XmlElement);
+                        RelatingStructure = Database.ReadXmlElement<IfcSpatialElement>(childNode as XmlElement);
                         break;
                 }
             }
@@ -263,7 +263,7 @@ namespace ZenviNia.Ifc
             XmlElement n = node.OwnerDocument.CreateElement("RelatedElements", Database.mXmlNamespace);
             node.AppendChild(n);
             foreach (IfcProduct p in RelatedElements)
-                n.AppendChild(p.buildXmlElement(node.OwnerDocument, "", this, guids));
+                n.AppendChild(p.toXmlElement(node.OwnerDocument, "", this, guids));
         }
 
         internal IfcStructuralAnalysisModel GetStructAnalysisModel()

@@ -548,9 +548,9 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(obj);
             LongName = extractString(obj["LongName"]);
-            foreach (IfcRelContainedInSpatialStructure ele in mDatabase.process<IfcRelContainedInSpatialStructure>(obj["ContainsElements"] as JArray))                
+            foreach (IfcRelContainedInSpatialStructure ele in GeometryStep.ParseJson<IfcRelContainedInSpatialStructure>(mDatabase, obj["ContainsElements"]))                
                 ele.RelatingStructure = this;
-            foreach (IfcRelServicesBuildings ele in mDatabase.process<IfcRelServicesBuildings>(obj["ServicedBySystems"] as JArray))
+            foreach (IfcRelServicesBuildings ele in GeometryStep.ParseJson<IfcRelServicesBuildings>(mDatabase, obj["ServicedBySystems"]))
                 ele.AddRelated(this);
         }
         /// <summary>
@@ -604,7 +604,7 @@ namespace ZenviNia.Ifc
                 {
                     foreach (XmlNode n in node.ChildNodes)
                     {
-                        IfcRelContainedInSpatialStructure rel = mDatabase.process<IfcRelContainedInSpatialStructure>(n as XmlElement);
+                        IfcRelContainedInSpatialStructure rel = mDatabase.ReadXmlElement<IfcRelContainedInSpatialStructure>(n as XmlElement);
                         if (rel != null)
                             rel.RelatingStructure = this;
                     }
@@ -618,7 +618,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dict)
         {
             base.WriteXml(element, host, dict);            
-            setAttribute(element, "LongName", LongName);            
+            element.SetAttribute("LongName", LongName);            
             if(mContainsElements.Count > 0)
             {
                 XmlElement elementContains = null;
@@ -628,7 +628,7 @@ namespace ZenviNia.Ifc
                     {
                         if (elementContains == null)
                             elementContains = element.OwnerDocument.CreateElement("ContainsElements", mDatabase.mXmlNamespace);
-                        elementContains.AppendChild(rel.GetXML(element.OwnerDocument, "", this, dict));
+                        elementContains.AppendChild(rel.toXmlElement(element.OwnerDocument, "", this, dict));
                     }
                 }
                 if(elementContains != null)
@@ -639,7 +639,7 @@ namespace ZenviNia.Ifc
                 XmlElement systems = element.OwnerDocument.CreateElement("ServicedBySystems", mDatabase.mXmlNamespace);
                 element.AppendChild(systems);
                 foreach(IfcRelServicesBuildings ele in ServicedBySystems)
-                    systems.AppendChild(ele.GetXML(element.OwnerDocument, "", this, dict));
+                    systems.AppendChild(ele.toXmlElement(element.OwnerDocument, "", this, dict));
             }
         }
         /// <summary>
