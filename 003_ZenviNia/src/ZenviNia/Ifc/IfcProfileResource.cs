@@ -36,9 +36,14 @@ namespace ZenviNia.Ifc
 		protected IfcProfileDef(DatabaseIfc db, IfcProfileDef p, DuplicateOptions options) : base(db, p) { mProfileType = p.mProfileType; mProfileName = p.mProfileName; }
 
 		/// <summary>
-		/// The outline curves of the profile in its own plane, the outer first.
+		/// The outline curves of the profile in its own plane, the outer first. A profile gives
+		/// either these or its outer curve (GetCurve); each is made from the other.
 		/// </summary>
-		protected virtual List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>(); }
+		protected virtual List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Curve outer = GetCurve(options, cache);
+			return outer == null ? new List<Curve>() : new List<Curve>() { outer };
+		}
 		internal List<Curve> GetCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return getProfileCurves(options, cache); }
 		internal virtual Curve GetCurve(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return getProfileCurves(options, cache).FirstOrDefault(); }
 		/// <summary>
