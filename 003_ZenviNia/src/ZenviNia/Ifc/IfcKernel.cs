@@ -574,11 +574,21 @@ namespace ZenviNia.Ifc
 			return null;
 		}
 		/// <summary>
-		/// A project read from file becomes its database's project.
+		/// A project read from file (STEP, ifcJSON or ifcXML) becomes its database's project.
 		/// </summary>
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDatabase.Project = this;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDatabase.Project = this;
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
 			mDatabase.Project = this;
 		}
 		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
