@@ -17,6 +17,7 @@ namespace ZenviNia.Ifc
 		BoundingBox GetBoundingBox(bool accurate, double tol);
 		void roundDimensions(int digits);
 		Newtonsoft.Json.Linq.JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
+		void SetAtts(Rhino.DocObjects.ObjectAttributes atts, IfcObjectDefinition.RhinoGenerateOptions options, IfcObjectDefinition.RhinoFactory factory, bool ignoreLayer);
 	}
 	public interface IfcCsgSelect : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D
 	public enum IfcBooleanOperator { UNION, INTERSECTION, DIFFERENCE };

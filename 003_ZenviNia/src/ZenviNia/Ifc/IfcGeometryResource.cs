@@ -2010,6 +2010,24 @@ namespace ZenviNia.Ifc
 		internal IfcCompositeCurve() : base() { }
 		internal IfcCompositeCurve(DatabaseIfc db, IfcCompositeCurve c, DuplicateOptions options) : base(db, c, options) { mSegments.AddRange(c.mSegments.Select(x => db.Factory.Duplicate(x, options))); mSelfIntersect = c.mSelfIntersect; }
 		public IfcCompositeCurve(IEnumerable<IfcSegment> segments) : base(segments.First().Database) { mSegments.AddRange(segments); }
+		/// <summary>
+		/// A segment for each segment of a polycurve (or for the curve), converted.
+		/// </summary>
+		internal IfcCompositeCurve(DatabaseIfc db, Curve curve, ConvertCurveOptions options, List<int> addedEntities) : base(db)
+		{
+			PolyCurve polyCurve = curve as PolyCurve;
+			IEnumerable<Curve> parts = polyCurve == null ? new Curve[] { curve } : Enumerable.Range(0, polyCurve.SegmentCount).Select(x => polyCurve.SegmentCurve(x));
+			foreach (Curve part in parts)
+			{
+				IfcBoundedCurve c = IfcBoundedCurve.convertToIFCCurve(db, part, options, addedEntities);
+				if (c == null)
+					continue;
+				IfcCompositeCurveSegment segment = new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, c);
+				addedEntities.Add(segment.StepId);
+				mSegments.Add(segment);
+			}
+			addedEntities.Add(StepId);
+		}
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			PolyCurve result = new PolyCurve();
@@ -2717,10 +2735,13 @@ namespace ZenviNia.Ifc
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
 		public Plane Plane() { return mPosition.Plane(); }
-		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane(), bb); }
+		/// <summary>
+		/// The part of the plane over the corners of bb.
+		/// </summary>
+		internal static Surface ConvertPlane(Plane plane, BoundingBox bb)
 		{
 			Interval x, y, z;
-			Plane plane = Plane();
 			extents(plane, bb, out x, out y, out z);
 			return x.IsValid ? new PlaneSurface(plane, x, y) : null;
 		}
