@@ -361,10 +361,10 @@ namespace ZenviNia.Ifc
 				if (edge.GetLength() < tolerance)
 				{
 					Point3d middle = (edge.PointAtStart + edge.PointAtEnd) / 2;
-					if (no.FindPoint(middle) == null)
+					if (no.Find(middle) == null)
 					{
 						overall.Vertices.Add(middle);
-						no.AddVertex(no.kLastLevel + 1, middle);
+						no.Add(no.kLastLevel + 1, middle);
 					}
 				}
 			}
@@ -404,13 +404,13 @@ namespace ZenviNia.Ifc
 									List<int> ids = new List<int>();
 									foreach (Point3d p3 in polyline.Take(polyline.Count - 1))
 									{
-										TreeNode<int, PointLocation> loc = no.FindPoint(p3);
+										TreeNode<int, PointLocation> loc = no.Find(p3);
 										if (loc == null)
 										{
 											overall.Vertices.Add(p3);
-											loc = no.AddVertex(no.kLastLevel + 1, p3);
+											loc = no.Add(no.kLastLevel + 1, p3);
 										}
-										ids.Add(loc.Value);
+										ids.Add(loc.Index);
 									}
 									overall.Faces.AddFace(ids[0], ids[1], ids[2]);
 									overall.Faces.AddFace(ids[0], ids[2], ids[3]);
@@ -424,13 +424,13 @@ namespace ZenviNia.Ifc
 								List<int> ids = new List<int>();
 								foreach (Point3d p3 in polyline.Take(polyline.Count - 1))
 								{
-									TreeNode<int, PointLocation> loc = no.FindPoint(p3);
+									TreeNode<int, PointLocation> loc = no.Find(p3);
 									if (loc == null)
 									{
 										overall.Vertices.Add(p3);
-										loc = no.AddVertex(no.kLastLevel + 1, p3);
+										loc = no.Add(no.kLastLevel + 1, p3);
 									}
-									ids.Add(loc.Value);
+									ids.Add(loc.Index);
 								}
 								if (options.TriangulateAllFaces)
 								{
@@ -462,16 +462,16 @@ namespace ZenviNia.Ifc
 										// transformed.
 										foreach (Point3d p3 in outerBoundary.GetRange(0, outerBoundary.Count - 1))
 										{
-											TreeNode<int, PointLocation> loc = no.FindPoint(p3);
+											TreeNode<int, PointLocation> loc = no.Find(p3);
 											if (loc == null)
 											{
 												overall.Vertices.Add(p3);
-												loc = no.AddVertex(no.kLastLevel + 1, p3);
+												loc = no.Add(no.kLastLevel + 1, p3);
 											}
 											Point3d pt = loc.Data.Location;
 											pt.Transform(toxy);
 											pline.Add(pt);
-											nodeSmall.AddVertex(loc.Value, pt);
+											nodeSmall.Add(loc.Index, pt);
 										}
 										pline.Add(pline[0]);
 										plinesOnZPlane.Add(pline);
@@ -504,9 +504,9 @@ namespace ZenviNia.Ifc
 									var mps = new List<int>();
 									foreach (var point in meshWorker.Vertices.ToPoint3dArray())
 									{
-										var loc = nodeSmall.FindPoint(point);
+										var loc = nodeSmall.Find(point);
 										if (loc == null)
-											loc = nodeSmall.AddVertex(nodeSmall.kLastLevel + 1, point);
+											loc = nodeSmall.Add(nodeSmall.kLastLevel + 1, point);
 										mps.Add(loc.Value);
 									}
 									foreach (var tri in meshWorker.Faces)

@@ -522,14 +522,14 @@ namespace ZenviNia.Ifc
 				// point's index.
 				if (dict.TryGetValue(cp.StepId, out rv))
 					return rv;
-				TreeNode<int, PointLocation> t = mNodes.getNode(cp.Location);
+				TreeNode<int, PointLocation> t = mNodes.Find(cp.Location);
 				if (t != null)
-					return dict[cp.StepId] = t.mData;
+					return dict[cp.StepId] = t.Index;
 				Points.Add(cp.Location);
 				// Indices start at 1, because Points.Count is read after the add: the first point
 				// gets 1 and the second gets 2.
 				rv = Points.Count;
-				mNodes.insert(rv, cp.Location);
+				mNodes.Add(rv, cp.Location);
 				dict[cp.StepId] = rv;
 				return rv;
 			}
