@@ -1056,6 +1056,16 @@ namespace ZenviNia.Ifc
 		#endregion
 
 		/// <summary>
+		/// The document object whose id is the GlobalId (the id of an object exported as a product
+		/// becomes its GlobalId); null when there is none.
+		/// </summary>
+		public static RhinoObject FindRhinoObject(Rhino.RhinoDoc doc, string globalId)
+		{
+			if (doc == null || string.IsNullOrEmpty(globalId))
+				return null;
+			return doc.Objects.FindId(ParserIfc.DecodeGlobalID(globalId));
+		}
+		/// <summary>
 		/// An opening in the host at the location (bottom centre, X along the host, Z up), as wide
 		/// and high as given and through the host's thickness (its layers, or the width of its
 		/// extrusion); this element is placed at the location.
