@@ -507,7 +507,7 @@ namespace ZenviNia.Ifc
 										var loc = nodeSmall.Find(point);
 										if (loc == null)
 											loc = nodeSmall.Add(nodeSmall.kLastLevel + 1, point);
-										mps.Add(loc.Value);
+										mps.Add(loc.Index);
 									}
 									foreach (var tri in meshWorker.Faces)
 									{
