@@ -86,6 +86,44 @@ namespace ZenviNia.Ifc
 			return base.DisposeWorker(children);
 		}
 		/// <summary>
+		/// The kind (PredefinedType) of the objects and types that have one, in ifcJSON and ifcXML.
+		/// </summary>
+		private System.Reflection.FieldInfo predefinedType() { return GetType().GetField("mPredefinedType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic); }
+		private void setPredefinedType(System.Reflection.FieldInfo field, string value)
+		{
+			string name = Enum.GetNames(field.FieldType).FirstOrDefault(x => string.Compare(x, value, true) == 0);
+			if (name != null)
+				field.SetValue(this, Enum.Parse(field.FieldType, name));
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			System.Reflection.FieldInfo field = predefinedType();
+			if (field != null)
+				obj["PredefinedType"] = field.GetValue(this).ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			System.Reflection.FieldInfo field = predefinedType();
+			if (field != null)
+				setPredefinedType(field, extractString(obj["PredefinedType"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			System.Reflection.FieldInfo field = predefinedType();
+			if (field != null)
+				xml.SetAttribute("PredefinedType", field.GetValue(this).ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			System.Reflection.FieldInfo field = predefinedType();
+			if (field != null && xml.HasAttribute("PredefinedType"))
+				setPredefinedType(field, xml.GetAttribute("PredefinedType"));
+		}
+		/// <summary>
 		/// With what the objects aggregated below this one hold.
 		/// </summary>
 		protected override List<T> Extract<T>(Type type)

@@ -2488,7 +2488,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["InteriorOrExteriorSpace"] = mInteriorOrExteriorSpace.ToString();
 			if (!double.IsNaN(mElevationWithFlooring))
 				obj["ElevationWithFlooring"] = mElevationWithFlooring;
@@ -2496,14 +2495,12 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["InteriorOrExteriorSpace"]), out mInteriorOrExteriorSpace);
 			mElevationWithFlooring = extractDouble(obj["ElevationWithFlooring"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("InteriorOrExteriorSpace", mInteriorOrExteriorSpace.ToString());
 			if (!double.IsNaN(mElevationWithFlooring))
 				xml.SetAttribute("ElevationWithFlooring", ParserSTEP.DoubleToString(mElevationWithFlooring));
@@ -2511,56 +2508,9 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("InteriorOrExteriorSpace"), out mInteriorOrExteriorSpace);
 			if (xml.HasAttribute("ElevationWithFlooring"))
 				mElevationWithFlooring = ParserSTEP.ParseDouble(xml.GetAttribute("ElevationWithFlooring"));
-		}
-	}
-	public partial class IfcSpatialZone
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcExternalSpatialElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 		}
 	}
 	public partial class IfcFacilityPart
@@ -2617,27 +2567,23 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!string.IsNullOrEmpty(LongName))
 				obj["LongName"] = LongName;
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			LongName = extractString(obj["LongName"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!string.IsNullOrEmpty(LongName))
 				xml.SetAttribute("LongName", LongName);
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("LongName"))
 				LongName = xml.GetAttribute("LongName");
 		}
@@ -2647,27 +2593,23 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!string.IsNullOrEmpty(LongName))
 				obj["LongName"] = LongName;
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			LongName = extractString(obj["LongName"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!string.IsNullOrEmpty(LongName))
 				xml.SetAttribute("LongName", LongName);
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("LongName"))
 				LongName = xml.GetAttribute("LongName");
 		}
@@ -2724,101 +2666,28 @@ namespace ZenviNia.Ifc
 				ElementType = xml.GetAttribute("ElementType");
 		}
 	}
-	public partial class IfcOpeningElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcProjectionElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcVoidingFeature
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	public partial class IfcBuiltSystem
 	{
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!string.IsNullOrEmpty(LongName))
 				obj["LongName"] = LongName;
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			LongName = extractString(obj["LongName"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!string.IsNullOrEmpty(LongName))
 				xml.SetAttribute("LongName", LongName);
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("LongName"))
 				LongName = xml.GetAttribute("LongName");
 		}
@@ -2830,27 +2699,23 @@ namespace ZenviNia.Ifc
 			base.setJSON(obj, host, options);
 			if (!string.IsNullOrEmpty(LongName))
 				obj["LongName"] = LongName;
-			obj["PredefinedType"] = mPredefinedType.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			LongName = extractString(obj["LongName"]);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
 			if (!string.IsNullOrEmpty(LongName))
 				xml.SetAttribute("LongName", LongName);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			if (xml.HasAttribute("LongName"))
 				LongName = xml.GetAttribute("LongName");
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 		}
 	}
 	public partial class IfcZone
@@ -2885,28 +2750,24 @@ namespace ZenviNia.Ifc
 		{
 			base.setJSON(obj, host, options);
 			obj["FlowDirection"] = mFlowDirection.ToString();
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["SystemType"] = mSystemType.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			Enum.TryParse(extractString(obj["FlowDirection"]), out mFlowDirection);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["SystemType"]), out mSystemType);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
 			xml.SetAttribute("FlowDirection", mFlowDirection.ToString());
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("SystemType", mSystemType.ToString());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			Enum.TryParse(xml.GetAttribute("FlowDirection"), out mFlowDirection);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("SystemType"), out mSystemType);
 		}
 	}

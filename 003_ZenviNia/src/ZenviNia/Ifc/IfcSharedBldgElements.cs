@@ -1696,334 +1696,11 @@ namespace ZenviNia.Ifc
 
 	#region JSON and XML
 	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
-	public partial class IfcBeam
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcColumn
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcMember
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcPlate
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcWall
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcSlab
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRailing
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcCovering
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRamp
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRampFlight
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRoof
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcStair
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcCurtainWall
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcShadingDevice
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	public partial class IfcStairFlight
 	{
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["NumberOfRisers"] = mNumberOfRisers;
 			obj["NumberOfTreads"] = mNumberOfTreads;
 			if (!double.IsNaN(mRiserHeight))
@@ -2034,7 +1711,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			if (obj["NumberOfRisers"] != null)
 				mNumberOfRisers = obj["NumberOfRisers"].Value<int>();
 			if (obj["NumberOfTreads"] != null)
@@ -2045,7 +1721,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("NumberOfRisers", mNumberOfRisers.ToString());
 			xml.SetAttribute("NumberOfTreads", mNumberOfTreads.ToString());
 			if (!double.IsNaN(mRiserHeight))
@@ -2056,7 +1731,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("NumberOfRisers"))
 				mNumberOfRisers = int.Parse(xml.GetAttribute("NumberOfRisers"));
 			if (xml.HasAttribute("NumberOfTreads"))
@@ -2072,7 +1746,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mOverallHeight))
 				obj["OverallHeight"] = mOverallHeight;
 			if (!double.IsNaN(mOverallWidth))
@@ -2084,7 +1757,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mOverallHeight = extractDouble(obj["OverallHeight"]);
 			mOverallWidth = extractDouble(obj["OverallWidth"]);
 			Enum.TryParse(extractString(obj["OperationType"]), out mOperationType);
@@ -2093,7 +1765,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mOverallHeight))
 				xml.SetAttribute("OverallHeight", ParserSTEP.DoubleToString(mOverallHeight));
 			if (!double.IsNaN(mOverallWidth))
@@ -2105,7 +1776,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("OverallHeight"))
 				mOverallHeight = ParserSTEP.ParseDouble(xml.GetAttribute("OverallHeight"));
 			if (xml.HasAttribute("OverallWidth"))
@@ -2120,7 +1790,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mOverallHeight))
 				obj["OverallHeight"] = mOverallHeight;
 			if (!double.IsNaN(mOverallWidth))
@@ -2132,7 +1801,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mOverallHeight = extractDouble(obj["OverallHeight"]);
 			mOverallWidth = extractDouble(obj["OverallWidth"]);
 			Enum.TryParse(extractString(obj["PartitioningType"]), out mPartitioningType);
@@ -2141,7 +1809,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mOverallHeight))
 				xml.SetAttribute("OverallHeight", ParserSTEP.DoubleToString(mOverallHeight));
 			if (!double.IsNaN(mOverallWidth))
@@ -2153,7 +1820,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("OverallHeight"))
 				mOverallHeight = ParserSTEP.ParseDouble(xml.GetAttribute("OverallHeight"));
 			if (xml.HasAttribute("OverallWidth"))
@@ -2163,357 +1829,11 @@ namespace ZenviNia.Ifc
 				UserDefinedPartitioningType = xml.GetAttribute("UserDefinedPartitioningType");
 		}
 	}
-	public partial class IfcBuildingElementProxy
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcBeamType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcColumnType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcMemberType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcPlateType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcWallType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcSlabType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRailingType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcCoveringType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcCurtainWallType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcStairFlightType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcBuildingElementProxyType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcRoofType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcStairType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcShadingDeviceType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	public partial class IfcDoorType
 	{
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["OperationType"] = mOperationType.ToString();
 			obj["ParameterTakesPrecedence"] = mParameterTakesPrecedence;
 			if (!string.IsNullOrEmpty(UserDefinedOperationType))
@@ -2522,7 +1842,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["OperationType"]), out mOperationType);
 			if (obj["ParameterTakesPrecedence"] != null)
 				mParameterTakesPrecedence = obj["ParameterTakesPrecedence"].Value<bool>();
@@ -2531,7 +1850,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("OperationType", mOperationType.ToString());
 			xml.SetAttribute("ParameterTakesPrecedence", mParameterTakesPrecedence ? "true" : "false");
 			if (!string.IsNullOrEmpty(UserDefinedOperationType))
@@ -2540,7 +1858,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("OperationType"), out mOperationType);
 			if (xml.HasAttribute("ParameterTakesPrecedence"))
 				mParameterTakesPrecedence = xml.GetAttribute("ParameterTakesPrecedence") == "true";
@@ -2553,7 +1870,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["PartitioningType"] = mPartitioningType.ToString();
 			obj["ParameterTakesPrecedence"] = mParameterTakesPrecedence;
 			if (!string.IsNullOrEmpty(UserDefinedPartitioningType))
@@ -2562,7 +1878,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["PartitioningType"]), out mPartitioningType);
 			if (obj["ParameterTakesPrecedence"] != null)
 				mParameterTakesPrecedence = obj["ParameterTakesPrecedence"].Value<bool>();
@@ -2571,7 +1886,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("PartitioningType", mPartitioningType.ToString());
 			xml.SetAttribute("ParameterTakesPrecedence", mParameterTakesPrecedence ? "true" : "false");
 			if (!string.IsNullOrEmpty(UserDefinedPartitioningType))
@@ -2580,7 +1894,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("PartitioningType"), out mPartitioningType);
 			if (xml.HasAttribute("ParameterTakesPrecedence"))
 				mParameterTakesPrecedence = xml.GetAttribute("ParameterTakesPrecedence") == "true";
@@ -2593,95 +1906,22 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["AssemblyPlace"] = mAssemblyPlace.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["AssemblyPlace"]), out mAssemblyPlace);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("AssemblyPlace", mAssemblyPlace.ToString());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("AssemblyPlace"), out mAssemblyPlace);
-		}
-	}
-	public partial class IfcElementAssemblyType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcFurniture
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcSystemFurnitureElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 		}
 	}
 	public partial class IfcFurnitureType
@@ -2689,141 +1929,22 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["AssemblyPlace"] = mAssemblyPlace.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["AssemblyPlace"]), out mAssemblyPlace);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("AssemblyPlace", mAssemblyPlace.ToString());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("AssemblyPlace"), out mAssemblyPlace);
-		}
-	}
-	public partial class IfcSystemFurnitureElementType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcGeographicElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcGeographicElementType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcTransportElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcTransportElementType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 		}
 	}
 	#endregion

@@ -302,51 +302,5 @@ namespace ZenviNia.Ifc
 
 	#region JSON and XML
 	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
-	public partial class IfcDistributionChamberElement
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcDistributionChamberElementType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	#endregion
 }

@@ -227,104 +227,11 @@ namespace ZenviNia.Ifc
 
 	#region JSON and XML
 	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
-	public partial class IfcBuildingElementPart
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcBuildingElementPartType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcDiscreteAccessory
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcDiscreteAccessoryType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	public partial class IfcMechanicalFastener
 	{
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mNominalDiameter))
 				obj["NominalDiameter"] = mNominalDiameter;
 			if (!double.IsNaN(mNominalLength))
@@ -333,14 +240,12 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
 			mNominalLength = extractDouble(obj["NominalLength"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mNominalDiameter))
 				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
 			if (!double.IsNaN(mNominalLength))
@@ -349,7 +254,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("NominalDiameter"))
 				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
 			if (xml.HasAttribute("NominalLength"))
@@ -361,7 +265,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mNominalDiameter))
 				obj["NominalDiameter"] = mNominalDiameter;
 			if (!double.IsNaN(mNominalLength))
@@ -370,14 +273,12 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
 			mNominalLength = extractDouble(obj["NominalLength"]);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mNominalDiameter))
 				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
 			if (!double.IsNaN(mNominalLength))
@@ -386,7 +287,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("NominalDiameter"))
 				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
 			if (xml.HasAttribute("NominalLength"))

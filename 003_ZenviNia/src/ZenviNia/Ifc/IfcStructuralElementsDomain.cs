@@ -365,100 +365,27 @@ namespace ZenviNia.Ifc
 
 	#region JSON and XML
 	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
-	public partial class IfcFooting
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
-	public partial class IfcFootingType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
-		}
-	}
 	public partial class IfcPile
 	{
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			obj["ConstructionType"] = mConstructionType.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			Enum.TryParse(extractString(obj["ConstructionType"]), out mConstructionType);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			xml.SetAttribute("ConstructionType", mConstructionType.ToString());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			Enum.TryParse(xml.GetAttribute("ConstructionType"), out mConstructionType);
-		}
-	}
-	public partial class IfcPileType
-	{
-		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
-		{
-			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
-		}
-		internal override void parseJObject(JObject obj)
-		{
-			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
-		}
-		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
-		{
-			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
-		}
-		internal override void ReadXml(XmlElement xml)
-		{
-			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 		}
 	}
 	public partial class IfcReinforcingBar
@@ -466,7 +393,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mNominalDiameter))
 				obj["NominalDiameter"] = mNominalDiameter;
 			if (!double.IsNaN(mCrossSectionArea))
@@ -478,7 +404,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
 			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
 			mBarLength = extractDouble(obj["BarLength"]);
@@ -487,7 +412,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mNominalDiameter))
 				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
 			if (!double.IsNaN(mCrossSectionArea))
@@ -499,7 +423,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("NominalDiameter"))
 				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
 			if (xml.HasAttribute("CrossSectionArea"))
@@ -514,7 +437,6 @@ namespace ZenviNia.Ifc
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
-			obj["PredefinedType"] = mPredefinedType.ToString();
 			if (!double.IsNaN(mNominalDiameter))
 				obj["NominalDiameter"] = mNominalDiameter;
 			if (!double.IsNaN(mCrossSectionArea))
@@ -527,7 +449,6 @@ namespace ZenviNia.Ifc
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
-			Enum.TryParse(extractString(obj["PredefinedType"]), out mPredefinedType);
 			mNominalDiameter = extractDouble(obj["NominalDiameter"]);
 			mCrossSectionArea = extractDouble(obj["CrossSectionArea"]);
 			mBarLength = extractDouble(obj["BarLength"]);
@@ -536,7 +457,6 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			xml.SetAttribute("PredefinedType", mPredefinedType.ToString());
 			if (!double.IsNaN(mNominalDiameter))
 				xml.SetAttribute("NominalDiameter", ParserSTEP.DoubleToString(mNominalDiameter));
 			if (!double.IsNaN(mCrossSectionArea))
@@ -549,7 +469,6 @@ namespace ZenviNia.Ifc
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
-			Enum.TryParse(xml.GetAttribute("PredefinedType"), out mPredefinedType);
 			if (xml.HasAttribute("NominalDiameter"))
 				mNominalDiameter = ParserSTEP.ParseDouble(xml.GetAttribute("NominalDiameter"));
 			if (xml.HasAttribute("CrossSectionArea"))
