@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Xml;
-
-using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -1335,8 +1332,4 @@ namespace ZenviNia.Ifc
 		}
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release >= ReleaseVersion.IFC4 ? "IfcBurnerType" : base.StepClassName; } }
 	}
-
-	#region JSON and XML
-	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
-	#endregion
 }

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
-using System.Xml;
-
-using Newtonsoft.Json.Linq;
 
 using Rhino.Geometry;
 
@@ -298,9 +295,5 @@ namespace ZenviNia.Ifc
 			mPredefinedType = IfcProduct.parseEnum(str, ref pos, len, IfcDistributionChamberElementTypeEnum.NOTDEFINED);
 		}
 	}
-	#endregion
-
-	#region JSON and XML
-	// Attributes by their schema names: ifcJSON values and objects, ifcXML attributes and elements.
 	#endregion
 }
