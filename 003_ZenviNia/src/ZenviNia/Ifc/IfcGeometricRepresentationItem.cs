@@ -84,7 +84,7 @@ namespace ZenviNia.Ifc
             bool isIFC2X3 = (int)db.Release < (int)ReleaseVersion.IFC4;
             if (isIFC2X3 == false)
                temp = new DatabaseIfc(ModelView.Ifc2x3Coordination);
-            var f = IfcConnectedFaceSet.getIfcFaces(temp, brep, options);
+            var f = IfcConnectedFaceSet.GetFaceList(temp, brep, options);
             if (f != null && f.Count > 0)
             {
                if (isIFC2X3 == true)
@@ -242,7 +242,7 @@ namespace ZenviNia.Ifc
                   geom = destructured.getTessellatedShell(db, step);
                if (geom == null)
                {
-                  List<IfcFace> fs = IfcConnectedFaceSet.getIfcFaces(new DatabaseIfc(ModelView.Ifc2x3Coordination), mergedBrep, opts);
+                  List<IfcFace> fs = IfcConnectedFaceSet.GetFaceList(new DatabaseIfc(ModelView.Ifc2x3Coordination), mergedBrep, opts);
                   if (fs != null && fs.Count > 0)
                      geom = IfcRepresentationItem.CreateTessellatedFaceSet(db, fs, mergedBrep.IsSolid == true ? IfcLogicalEnum.FALSE : IfcLogicalEnum.TRUE, opts.Tolerance);
                }

@@ -613,5 +613,56 @@ namespace ZenviNia.Ifc
 	public partial class IfcConnectedFaceSet
 	{
 		internal IfcConnectedFaceSet(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(IfcFace.FacesOfMesh(db, mesh)) { }
+		/// <summary>
+		/// A face of poly loops for each planar face of the brep, on points shared within the
+		/// tolerance; null when a face is not planar.
+		/// </summary>
+		internal static List<IfcFace> GetFaceList(DatabaseIfc db, Brep brep, GeometryOptions options)
+		{
+			Dictionary<string, IfcCartesianPoint> points = new Dictionary<string, IfcCartesianPoint>();
+			int digits = Math.Max(0, (int)Math.Round(-Math.Log10(options.Tolerance)));
+			Func<Point3d, IfcCartesianPoint> point = p =>
+			{
+				string key = Math.Round(p.X, digits) + "," + Math.Round(p.Y, digits) + "," + Math.Round(p.Z, digits);
+				IfcCartesianPoint cp;
+				if (!points.TryGetValue(key, out cp))
+					points[key] = cp = new IfcCartesianPoint(db, p);
+				return cp;
+			};
+			List<IfcFace> faces = new List<IfcFace>();
+			foreach (BrepFace face in brep.Faces)
+			{
+				Plane plane;
+				if (!face.TryGetPlane(out plane, options.Tolerance))
+					return null;
+				List<IfcFaceBound> bounds = new List<IfcFaceBound>();
+				foreach (BrepLoop loop in face.Loops)
+				{
+					Curve curve = loop.To3dCurve();
+					Polyline polyline;
+					if (curve == null)
+						return null;
+					if (!curve.TryGetPolyline(out polyline))
+						polyline = new Polyline(Enumerable.Range(0, 33).Select(x => curve.PointAt(curve.Domain.ParameterAt(x / 32.0))));
+					List<Point3d> loopPoints = polyline.ToList();
+					if (loopPoints.Count > 1 && loopPoints[0].DistanceTo(loopPoints[loopPoints.Count - 1]) < options.Tolerance)
+						loopPoints.RemoveAt(loopPoints.Count - 1);
+					if (face.OrientationIsReversed)
+						loopPoints.Reverse();
+					if (loopPoints.Count < 3)
+						continue;
+					IfcPolyLoop polyLoop = new IfcPolyLoop(loopPoints.Select(x => point(x)));
+					bounds.Add(loop.LoopType == BrepLoopType.Outer ? new IfcFaceOuterBound(polyLoop, true) : new IfcFaceBound(polyLoop, true));
+				}
+				if (bounds.Count > 0)
+					faces.Add(new IfcFace(bounds));
+			}
+			return faces;
+		}
+		internal static IfcConnectedFaceSet getIfcConnectedFaceSet(DatabaseIfc db, Brep brep, GeometryOptions options)
+		{
+			List<IfcFace> faces = GetFaceList(db, brep, options);
+			return faces == null || faces.Count == 0 ? null : new IfcConnectedFaceSet(faces);
+		}
 	}
 }
