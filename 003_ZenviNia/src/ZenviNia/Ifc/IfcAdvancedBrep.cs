@@ -31,7 +31,7 @@ namespace ZenviNia.Ifc
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
             if (release < ReleaseVersion.IFC4)
-                return "";
+                return null;
             return base.BuildStringSTEP(release);
         }
 

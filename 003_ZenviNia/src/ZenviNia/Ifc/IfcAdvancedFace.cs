@@ -19,11 +19,11 @@ namespace ZenviNia.Ifc
 
         protected override string BuildStringSTEP(ReleaseVersion release)
         {
-            // Advanced faces are written only for IFC4 and later; older releases get an empty
-            // string.
+            // Advanced faces are written only for IFC4 and later; older releases get null, so
+            // nothing is written.
             if (release >= ReleaseVersion.IFC4)
                 return base.BuildStringSTEP(release);
-            return "";
+            return null;
         }
 
         internal IfcProfileDef GetProfileDef(ref Plane plane)
