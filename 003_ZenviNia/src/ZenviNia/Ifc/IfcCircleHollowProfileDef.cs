@@ -27,9 +27,9 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// If the wall is thinner than the database tolerance (1e-6 without a database), the entity
-		/// is written as IFCARBITRARYCLOSEDPROFILEDEF.
+		/// is written as IFCCIRCLEPROFILEDEF, whose attributes it then writes.
 		/// </summary>
-		public override string StepClassName { get { return (mWallThickness < (mDatabase == null ? 1e-6 : mDatabase.Tolerance) ? "IFCARBITRARYCLOSEDPROFILEDEF" : base.StepClassName); } }
+		public override string StepClassName { get { return (mWallThickness < (mDatabase == null ? 1e-6 : mDatabase.Tolerance) ? "IFCCIRCLEPROFILEDEF" : base.StepClassName); } }
 		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
 		internal IfcCircleHollowProfileDef() : base() { }
 		internal IfcCircleHollowProfileDef(DatabaseIfc m, IfcCircleHollowProfileDef p, DuplicateOptions duplicateOptions) : base(m, p, duplicateOptions) { mWallThickness = p.mWallThickness; }
