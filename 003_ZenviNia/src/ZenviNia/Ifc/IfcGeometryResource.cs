@@ -1903,7 +1903,18 @@ namespace ZenviNia.Ifc
 				return null;
 			if (mSegmentLength < 0)
 				c.Reverse();
-			Plane from = new Plane(c.PointAtStart, c.TangentAtStart, Vector3d.CrossProduct(Vector3d.ZAxis, c.TangentAtStart));
+			Vector3d tangent = c.TangentAtStart;
+			IfcClothoid clothoid = mParentCurve as IfcClothoid;
+			if (clothoid != null)
+			{
+				// A clothoid is drawn as a polyline, whose first side only approximates the tangent.
+				Plane frame = clothoid.Position == null ? Plane.WorldXY : clothoid.Position.Plane();
+				double s = mSegmentLength < 0 ? s1 : s0, direction = s * Math.Abs(s) / (2 * clothoid.ClothoidConstant * Math.Abs(clothoid.ClothoidConstant));
+				tangent = frame.XAxis * Math.Cos(direction) + frame.YAxis * Math.Sin(direction);
+				if (mSegmentLength < 0)
+					tangent.Reverse();
+			}
+			Plane from = new Plane(c.PointAtStart, tangent, Vector3d.CrossProduct(Vector3d.ZAxis, tangent));
 			c.Transform(mPlacement.Transform() * Rhino.Geometry.Transform.ChangeBasis(Plane.WorldXY, from));
 			return c;
 		}
@@ -3560,6 +3571,30 @@ namespace ZenviNia.Ifc
 			mIsStartRadiusCCW = isStartRadiusCCW;
 			mIsEndRadiusCCW = isEndRadiusCCW;
 			mTransitionCurveType = curveType;
+		}
+		/// <summary>
+		/// The curvature runs linearly from the start radius to the end radius (an unset radius
+		/// is straight), as along a clothoid; the points are integrated along the length.
+		/// </summary>
+		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			double k0 = double.IsNaN(mStartRadius) || mStartRadius == 0 ? 0 : (mIsStartRadiusCCW ? 1 : -1) / mStartRadius;
+			double k1 = double.IsNaN(mEndRadius) || mEndRadius == 0 ? 0 : (mIsEndRadiusCCW ? 1 : -1) / mEndRadius;
+			int count = 64, steps = 8;
+			double h = mSegmentLength / (count * steps), x = mStartPoint.Location.X, y = mStartPoint.Location.Y;
+			Func<double, double> angle = t => mStartDirection + k0 * t + (k1 - k0) * t * t / (2 * mSegmentLength);
+			List<Point3d> points = new List<Point3d>() { new Point3d(x, y, 0) };
+			for (int i = 0; i < count; i++)
+			{
+				for (int j = 0; j < steps; j++)
+				{
+					double t0 = (i * steps + j) * h, tm = t0 + h / 2, t1 = t0 + h;
+					x += h / 6 * (Math.Cos(angle(t0)) + 4 * Math.Cos(angle(tm)) + Math.Cos(angle(t1)));
+					y += h / 6 * (Math.Sin(angle(t0)) + 4 * Math.Sin(angle(tm)) + Math.Sin(angle(t1)));
+				}
+				points.Add(new Point3d(x, y, 0));
+			}
+			return new PolylineCurve(points);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
