@@ -15,6 +15,7 @@ namespace ZenviNia.Forms
         internal bool CanExpand = false;
         internal int LoadedChildCount = 0;
         internal string Label = "";
+        internal BaseClassIfc RelatedObject = null;
         internal bool ShowValues = true;
         internal List<Tuple<string, List<BaseClassIfc>>> AttributeGroups = new List<Tuple<string, List<BaseClassIfc>>>();
 

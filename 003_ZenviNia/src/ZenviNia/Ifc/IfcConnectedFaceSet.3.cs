@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Rhino.Geometry;
 using ZenviNia.STEP;
 using System.Linq;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {

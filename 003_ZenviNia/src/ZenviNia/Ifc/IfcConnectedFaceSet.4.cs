@@ -2,6 +2,7 @@ using ZenviNia.Ifc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZenviNia.Geometry;
 using static ZenviNia.Geometry.BasicOpenNurbs;
 
 namespace ZenviNia.Ifc {

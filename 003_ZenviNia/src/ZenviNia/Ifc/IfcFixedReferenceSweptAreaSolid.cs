@@ -373,12 +373,12 @@ namespace ZenviNia.Ifc
 
 		internal override IfcRepresentationItem ResolveItem(IfcRoot.GeometryContext options)
 		{
-			if (options.version < ReleaseVersion.IFC4)
+			if (options.Release < ReleaseVersion.IFC4)
 			{
 				DatabaseIfc db = Database;
-				double tol = options.settings.Tolerance / 2;
-				Curve c = DirectrixCurve(options.gen, options.cache);
-				List<Curve> lstC = SweptArea.GetCurves(options.gen, options.cache);
+				double tol = options.Settings.Tolerance / 2;
+				Curve c = DirectrixCurve(options.Options, options.Cache);
+				List<Curve> lstC = SweptArea.GetCurves(options.Options, options.Cache);
 				// Only a single profile curve is handled here, so profiles with inner loops are
 				// not converted.
 				if (lstC.Count != 1)

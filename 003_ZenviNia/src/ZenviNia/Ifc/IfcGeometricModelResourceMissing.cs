@@ -832,7 +832,7 @@ namespace ZenviNia.Ifc
 		}
 	}
 	[Serializable]
-	public abstract class IfcTessellatedFaceSet : IfcTessellatedItem, IfcBooleanOperand
+	public abstract partial class IfcTessellatedFaceSet : IfcTessellatedItem, IfcBooleanOperand
 	{
 		internal IfcCartesianPointList3D mCoordinates = null;
 		internal IfcLogicalEnum mClosed = IfcLogicalEnum.UNKNOWN; // on the subtypes in schema order

@@ -355,8 +355,8 @@ namespace ZenviNia.Ifc
 		internal class ToleranceSettings
 		{
 			internal bool IsSet;
-			internal double Tolerance2 = 0.000001;
-			internal ToleranceSettings(double d) { Tolerance2 = d; }
+			internal double Tolerance = 0.000001;
+			internal ToleranceSettings(double d) { Tolerance = d; }
 		}
 		public abstract class GeometryOptions
 		{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {

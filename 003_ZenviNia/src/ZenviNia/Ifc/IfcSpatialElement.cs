@@ -103,7 +103,7 @@ namespace ZenviNia.Ifc
                             rel.mTreeNode.ExpandNode();
                             if (product.mTreeNode == null)
                             {
-                                foreach (TreeNodeBaseIfc typeNode in rel.mTreeNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                                foreach (TreeNodeBaseIfc typeNode in rel.mTreeNode.Children.OfType<TreeNodeBaseIfc>())
                                 {
                                     // Type group nodes are labelled by class name without its
                                     // first three characters, so "IfcWall" is matched as "Wall".
@@ -143,13 +143,13 @@ namespace ZenviNia.Ifc
                     }
                     if (product.mTreeNode == null && parentNode != null)
                     {
-                        foreach (TreeNodeBaseIfc childNode in parentNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                        foreach (TreeNodeBaseIfc childNode in parentNode.Children.OfType<TreeNodeBaseIfc>())
                         {
                             bool found = false;
                             // Group nodes list their members directly. Other child nodes are
                             // scanned one level down for the node of this product, matched by
-                            // EntityIndex.
-                            TreeGroup group = childNode.Entity as TreeGroup;
+                            // StepId.
+                            TreeGroup group = childNode.DataItem as TreeGroup;
                             if (group != null)
                             {
                                 foreach (IfcObjectDefinition member in group.Members.OfType<IfcObjectDefinition>())
@@ -169,9 +169,9 @@ namespace ZenviNia.Ifc
                             }
                             else
                             {
-                                foreach (TreeNodeBaseIfc grandChild in childNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                                foreach (TreeNodeBaseIfc grandChild in childNode.Children.OfType<TreeNodeBaseIfc>())
                                 {
-                                    if (grandChild.Entity.EntityIndex == product.EntityIndex)
+                                    if (grandChild.DataItem.StepId == product.StepId)
                                     {
                                         childNode.ExpandNode();
                                         grandChild.ExpandNode();
@@ -199,23 +199,23 @@ namespace ZenviNia.Ifc
                     }
                     // Looks for the guid's owner among the children and grandchildren of the node
                     // reached above, expanding each level on the way down.
-                    foreach (object item in parentNode.ChildNodes)
+                    foreach (object item in parentNode.Children)
                     {
                         TreeNodeBaseIfc childNode = item as TreeNodeBaseIfc;
                         if (childNode == null)
                             continue;
-                        IfcProduct childProduct = childNode.Entity as IfcProduct;
+                        IfcProduct childProduct = childNode.DataItem as IfcProduct;
                         if (childProduct != null && childProduct.FindProduct(guid) != null)
                         {
                             childNode.ExpandNode();
                             return childProduct.SelectTreeNodeByGuid(strategy, guid);
                         }
-                        foreach (object subItem in childNode.ChildNodes)
+                        foreach (object subItem in childNode.Children)
                         {
                             TreeNodeBaseIfc subNode = subItem as TreeNodeBaseIfc;
                             if (subNode == null)
                                 continue;
-                            IfcProduct subProduct = subNode.Entity as IfcProduct;
+                            IfcProduct subProduct = subNode.DataItem as IfcProduct;
                             if (subProduct != null && subProduct.FindProduct(guid) != null)
                             {
                                 childNode.ExpandNode();
@@ -598,11 +598,11 @@ namespace ZenviNia.Ifc
             base.ReadXml(element);
             if (element.HasAttribute("LongName"))
                 LongName = element.Attributes["LongName"].Value;
-            foreach (XmlNode node in element.ChildNodes)
+            foreach (XmlNode node in element.Children)
             {
                 if(string.Compare(node.Name, "ContainsElements") == 0)
                 {
-                    foreach (XmlNode n in node.ChildNodes)
+                    foreach (XmlNode n in node.Children)
                     {
                         IfcRelContainedInSpatialStructure rel = mDatabase.ReadXmlElement<IfcRelContainedInSpatialStructure>(n as XmlElement);
                         if (rel != null)

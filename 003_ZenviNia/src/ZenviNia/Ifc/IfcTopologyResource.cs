@@ -612,7 +612,6 @@ namespace ZenviNia.Ifc
 	}
 	public partial class IfcConnectedFaceSet
 	{
-		internal IfcConnectedFaceSet(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(IfcFace.FacesOfMesh(db, mesh)) { }
 		/// <summary>
 		/// A face of poly loops for each planar face of the brep, on points shared within the
 		/// tolerance; null when a face is not planar.
