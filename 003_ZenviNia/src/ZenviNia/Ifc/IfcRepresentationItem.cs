@@ -355,8 +355,8 @@ namespace ZenviNia.Ifc
 		internal class ToleranceSettings
 		{
 			internal bool IsSet;
-			internal double Tolerance2 = 0.000001;
-			internal ToleranceSettings(double d) { Tolerance2 = d; }
+			internal double Tolerance = 0.000001;
+			internal ToleranceSettings(double d) { Tolerance = d; }
 		}
 		public abstract class GeometryOptions
 		{
@@ -522,14 +522,14 @@ namespace ZenviNia.Ifc
 				// point's index.
 				if (dict.TryGetValue(cp.StepId, out rv))
 					return rv;
-				TreeNode<int, PointLocation> t = mNodes.getNode(cp.Location);
+				TreeNode<int, PointLocation> t = mNodes.Find(cp.Location);
 				if (t != null)
-					return dict[cp.StepId] = t.mData;
+					return dict[cp.StepId] = t.Index;
 				Points.Add(cp.Location);
 				// Indices start at 1, because Points.Count is read after the add: the first point
 				// gets 1 and the second gets 2.
 				rv = Points.Count;
-				mNodes.insert(rv, cp.Location);
+				mNodes.Add(rv, cp.Location);
 				dict[cp.StepId] = rv;
 				return rv;
 			}

@@ -103,7 +103,7 @@ namespace ZenviNia.Ifc
                             rel.mTreeNode.ExpandNode();
                             if (product.mTreeNode == null)
                             {
-                                foreach (TreeNodeBaseIfc typeNode in rel.mTreeNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                                foreach (TreeNodeBaseIfc typeNode in rel.mTreeNode.Children.OfType<TreeNodeBaseIfc>())
                                 {
                                     // Type group nodes are labelled by class name without its
                                     // first three characters, so "IfcWall" is matched as "Wall".
@@ -143,13 +143,13 @@ namespace ZenviNia.Ifc
                     }
                     if (product.mTreeNode == null && parentNode != null)
                     {
-                        foreach (TreeNodeBaseIfc childNode in parentNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                        foreach (TreeNodeBaseIfc childNode in parentNode.Children.OfType<TreeNodeBaseIfc>())
                         {
                             bool found = false;
                             // Group nodes list their members directly. Other child nodes are
                             // scanned one level down for the node of this product, matched by
-                            // EntityIndex.
-                            TreeGroup group = childNode.Entity as TreeGroup;
+                            // StepId.
+                            TreeGroup group = childNode.DataItem as TreeGroup;
                             if (group != null)
                             {
                                 foreach (IfcObjectDefinition member in group.Members.OfType<IfcObjectDefinition>())
@@ -169,9 +169,9 @@ namespace ZenviNia.Ifc
                             }
                             else
                             {
-                                foreach (TreeNodeBaseIfc grandChild in childNode.ChildNodes.OfType<TreeNodeBaseIfc>())
+                                foreach (TreeNodeBaseIfc grandChild in childNode.Children.OfType<TreeNodeBaseIfc>())
                                 {
-                                    if (grandChild.Entity.EntityIndex == product.EntityIndex)
+                                    if (grandChild.DataItem.StepId == product.StepId)
                                     {
                                         childNode.ExpandNode();
                                         grandChild.ExpandNode();
@@ -199,23 +199,23 @@ namespace ZenviNia.Ifc
                     }
                     // Looks for the guid's owner among the children and grandchildren of the node
                     // reached above, expanding each level on the way down.
-                    foreach (object item in parentNode.ChildNodes)
+                    foreach (object item in parentNode.Children)
                     {
                         TreeNodeBaseIfc childNode = item as TreeNodeBaseIfc;
                         if (childNode == null)
                             continue;
-                        IfcProduct childProduct = childNode.Entity as IfcProduct;
+                        IfcProduct childProduct = childNode.DataItem as IfcProduct;
                         if (childProduct != null && childProduct.FindProduct(guid) != null)
                         {
                             childNode.ExpandNode();
                             return childProduct.SelectTreeNodeByGuid(strategy, guid);
                         }
-                        foreach (object subItem in childNode.ChildNodes)
+                        foreach (object subItem in childNode.Children)
                         {
                             TreeNodeBaseIfc subNode = subItem as TreeNodeBaseIfc;
                             if (subNode == null)
                                 continue;
-                            IfcProduct subProduct = subNode.Entity as IfcProduct;
+                            IfcProduct subProduct = subNode.DataItem as IfcProduct;
                             if (subProduct != null && subProduct.FindProduct(guid) != null)
                             {
                                 childNode.ExpandNode();
@@ -548,9 +548,9 @@ namespace ZenviNia.Ifc
         {
             base.parseJObject(obj);
             LongName = extractString(obj["LongName"]);
-            foreach (IfcRelContainedInSpatialStructure ele in mDatabase.process<IfcRelContainedInSpatialStructure>(obj["ContainsElements"] as JArray))                
+            foreach (IfcRelContainedInSpatialStructure ele in GeometryStep.ParseJson<IfcRelContainedInSpatialStructure>(mDatabase, obj["ContainsElements"]))                
                 ele.RelatingStructure = this;
-            foreach (IfcRelServicesBuildings ele in mDatabase.process<IfcRelServicesBuildings>(obj["ServicedBySystems"] as JArray))
+            foreach (IfcRelServicesBuildings ele in GeometryStep.ParseJson<IfcRelServicesBuildings>(mDatabase, obj["ServicedBySystems"]))
                 ele.AddRelated(this);
         }
         /// <summary>
@@ -598,13 +598,13 @@ namespace ZenviNia.Ifc
             base.ReadXml(element);
             if (element.HasAttribute("LongName"))
                 LongName = element.Attributes["LongName"].Value;
-            foreach (XmlNode node in element.ChildNodes)
+            foreach (XmlNode node in element.Children)
             {
                 if(string.Compare(node.Name, "ContainsElements") == 0)
                 {
-                    foreach (XmlNode n in node.ChildNodes)
+                    foreach (XmlNode n in node.Children)
                     {
-                        IfcRelContainedInSpatialStructure rel = mDatabase.process<IfcRelContainedInSpatialStructure>(n as XmlElement);
+                        IfcRelContainedInSpatialStructure rel = mDatabase.ReadXmlElement<IfcRelContainedInSpatialStructure>(n as XmlElement);
                         if (rel != null)
                             rel.RelatingStructure = this;
                     }
@@ -618,7 +618,7 @@ namespace ZenviNia.Ifc
         internal override void WriteXml(XmlElement element, BaseClassIfc host, Dictionary<string, XmlElement> dict)
         {
             base.WriteXml(element, host, dict);            
-            setAttribute(element, "LongName", LongName);            
+            element.SetAttribute("LongName", LongName);            
             if(mContainsElements.Count > 0)
             {
                 XmlElement elementContains = null;
@@ -628,7 +628,7 @@ namespace ZenviNia.Ifc
                     {
                         if (elementContains == null)
                             elementContains = element.OwnerDocument.CreateElement("ContainsElements", mDatabase.mXmlNamespace);
-                        elementContains.AppendChild(rel.GetXML(element.OwnerDocument, "", this, dict));
+                        elementContains.AppendChild(rel.toXmlElement(element.OwnerDocument, "", this, dict));
                     }
                 }
                 if(elementContains != null)
@@ -639,7 +639,7 @@ namespace ZenviNia.Ifc
                 XmlElement systems = element.OwnerDocument.CreateElement("ServicedBySystems", mDatabase.mXmlNamespace);
                 element.AppendChild(systems);
                 foreach(IfcRelServicesBuildings ele in ServicedBySystems)
-                    systems.AppendChild(ele.GetXML(element.OwnerDocument, "", this, dict));
+                    systems.AppendChild(ele.toXmlElement(element.OwnerDocument, "", this, dict));
             }
         }
         /// <summary>
