@@ -7,7 +7,7 @@ namespace ZenviNia.Ifc
 	/// What a duplicate into another database brings with the entity.
 	/// </summary>
 	[Serializable]
-	public class DuplicateOptions
+	public partial class DuplicateOptions
 	{
 		private double mTolerance = 0.0001;
 		private bool mDuplicateDownstream = false, mDuplicateHost = false;
