@@ -9,12 +9,9 @@ namespace Grasshopper.Kernel
 
 	public interface IGH_Attributes
 	{
-		IGH_DocumentObject DocObject { get; }
 		bool Selected { get; set; }
 		PointF Pivot { get; set; }
 		RectangleF Bounds { get; set; }
-		void ExpireLayout();
-		void PerformLayout();
 	}
 
 	public abstract class GH_Attributes<T> : IGH_Attributes where T : IGH_DocumentObject
@@ -27,7 +24,6 @@ namespace Grasshopper.Kernel
 		protected GH_Attributes(T owner) { m_owner = owner; }
 
 		public T Owner { get { return m_owner; } }
-		public IGH_DocumentObject DocObject { get { return m_owner; } }
 		public virtual bool Selected { get { return m_selected; } set { m_selected = value; } }
 		public virtual PointF Pivot { get { return m_pivot; } set { m_pivot = value; } }
 		public virtual RectangleF Bounds { get { return m_bounds; } set { m_bounds = value; } }

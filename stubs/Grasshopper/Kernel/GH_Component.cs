@@ -47,10 +47,6 @@ namespace Grasshopper.Kernel
 		{
 			PostConstructor();
 		}
-		protected GH_Component(IGH_InstanceDescription tag) : base(tag)
-		{
-			PostConstructor();
-		}
 		private void PostConstructor()
 		{
 			RegisterInputParams(new GH_InputParamManager(this));
@@ -60,7 +56,6 @@ namespace Grasshopper.Kernel
 		public GH_ComponentParamServer Params { get { return m_params; } }
 		public string Message { get; set; }
 		public bool Hidden { get; set; }
-		public int RunCount { get; private set; }
 		/// <summary>This host runs no pre-solve pass.</summary>
 		protected bool InPreSolve { get { return false; } }
 
@@ -101,7 +96,6 @@ namespace Grasshopper.Kernel
 			Phase = GH_SolutionPhase.Computing;
 			foreach (IGH_Param param in m_params.Output)
 				param.ClearData();
-			RunCount = 0;
 			bool missing = false;
 			foreach (IGH_Param param in m_params.Input)
 			{
@@ -117,7 +111,6 @@ namespace Grasshopper.Kernel
 				GH_DataAccess access = new GH_DataAccess(this);
 				while (access.Next())
 				{
-					RunCount++;
 					try
 					{
 						SolveInstance(access);

@@ -57,7 +57,6 @@ namespace Grasshopper.Kernel
 				return false;
 			if (obj is GH_DocumentObject docObject)
 				docObject.m_document = null;
-			obj.RemovedFromDocument(this);
 			return true;
 		}
 

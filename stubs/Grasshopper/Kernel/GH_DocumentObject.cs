@@ -45,7 +45,6 @@ namespace Grasshopper.Kernel
 		void ExpireSolution(bool recompute);
 		void ExpirePreview(bool redraw);
 		void AddedToDocument(GH_Document document);
-		void RemovedFromDocument(GH_Document document);
 		void DocumentContextChanged(GH_Document document, GH_DocumentContext context);
 	}
 
@@ -86,7 +85,6 @@ namespace Grasshopper.Kernel
 		}
 		public virtual void ExpirePreview(bool redraw) { }
 		public virtual void AddedToDocument(GH_Document document) { }
-		public virtual void RemovedFromDocument(GH_Document document) { }
 		public virtual void DocumentContextChanged(GH_Document document, GH_DocumentContext context) { }
 
 		public virtual bool Write(GH_IWriter writer)
@@ -145,7 +143,6 @@ namespace Grasshopper.Kernel
 		GH_RuntimeMessageLevel RuntimeMessageLevel { get; }
 		IList<string> RuntimeMessages(GH_RuntimeMessageLevel level);
 		void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text);
-		void ClearRuntimeMessages();
 		void ClearData();
 		void CollectData();
 		void ComputeData();
@@ -189,11 +186,9 @@ namespace Grasshopper.Kernel
 				return level;
 			}
 		}
-		public virtual void ClearRuntimeMessages() { m_messages.Clear(); }
-
 		public virtual void ClearData()
 		{
-			ClearRuntimeMessages();
+			m_messages.Clear();
 			Phase = GH_SolutionPhase.Blank;
 		}
 		public override void ExpireSolution(bool recompute)
