@@ -6,6 +6,7 @@ using ZenviNia.Structure;
 using ZenviNia.Structure.Props;
 
 using Rhino.Geometry;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {
@@ -449,7 +450,7 @@ namespace ZenviNia.Ifc
                     IfcBooleanResult bm = ri as IfcBooleanResult;
                     if (bm != null)
                     {
-                        IfcSweptAreaSolid swa = bm.getFirstAbsoluteOperand(new List<IfcBooleanOperand> { });
+                        IfcSweptAreaSolid swa = bm.FindSweptAreaSolid(new List<IfcBooleanOperand> { });
                         if(swa != null )
                             isd = swa.StyledByItem;
                     }

@@ -20,7 +20,7 @@ namespace ZenviNia.Ifc
         {
             if (ps != null)
             {
-                List<GeometryBase> matches = ps.GetGeometry(this);
+                List<GeometryBase> matches = ps.tryToGetGeometry(this);
                 if (matches != null)
                 {
                     // Only the first cached geometry is checked. If it is not a Brep, the cache is
@@ -35,7 +35,7 @@ namespace ZenviNia.Ifc
             if (brep != null && brep.IsValid)
             {
                 if(ps != null)
-                    ps.SetGeometry(this, new List<GeometryBase>() { brep });
+                    ps.addGeometry(this, new List<GeometryBase>() { brep });
                 return brep;
             }
             // Topological build failed. Sets larger than the configured limit are refused
@@ -52,7 +52,7 @@ namespace ZenviNia.Ifc
             if (brep != null && brep.IsValid  )
             {
                 if(ps != null)
-                    ps.SetGeometry(this, new List<GeometryBase>() { brep });
+                    ps.addGeometry(this, new List<GeometryBase>() { brep });
                 // The cache keeps the joined Brep itself and the caller gets a copy, so editing
                 // the returned Brep cannot alter the cached one.
                 return brep.DuplicateBrep();
@@ -68,7 +68,7 @@ namespace ZenviNia.Ifc
             if (brep == null)
                 return null;
             if (ps != null)
-                ps.SetGeometry(this, new List<GeometryBase>() { brep });
+                ps.addGeometry(this, new List<GeometryBase>() { brep });
             return brep.DuplicateBrep();
         }
 

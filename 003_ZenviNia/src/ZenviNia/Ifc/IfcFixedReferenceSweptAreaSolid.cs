@@ -7,6 +7,7 @@ using Rhino.Geometry;
 using Eto.Forms;
 using ZenviNia.STEP;
 using ZenviNia.Forms;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {

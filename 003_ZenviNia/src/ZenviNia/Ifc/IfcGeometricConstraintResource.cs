@@ -44,7 +44,7 @@ namespace ZenviNia.Ifc
 			Transform t = RelativeTransform();
 			return mPlacementRelTo == null ? t : mPlacementRelTo.Transform() * t;
 		}
-		public Plane Plane()
+		public Plane PlacementPlane()
 		{
 			Plane p = Rhino.Geometry.Plane.WorldXY;
 			p.Transform(Transform());
@@ -54,7 +54,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Whether the placement in world coordinates is the world XY plane at the origin, within tol.
 		/// </summary>
-		public bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
+		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

@@ -9,6 +9,7 @@ using Rhino.Geometry;
 using Newtonsoft.Json.Linq;
 using System.Xml;
 using System.Collections.Concurrent;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Rhino.Geometry.Intersect;
 using Mesh = Rhino.Geometry.Mesh;
 using Brep = Rhino.Geometry.Brep;
+using ZenviNia.Geometry;
 namespace ZenviNia.Ifc
 {
    [Serializable]
@@ -69,7 +70,7 @@ namespace ZenviNia.Ifc
             // back to a general solid conversion if that fails.
             if (brep.IsSolid)
             {
-               if (options.DetectExtrusions && BrepExtruder.TryConvertBrepToExtrusion(brep, new BrepExtruder.ExtrusionOptions(db.Tolerance) { directionFaceBased = options.ExtrusionFaceBased, targetDepth = options.TargetExtrusionDepth, nominatedProfile = options.NominatedProfile }, options.DeviationTolerance) is Extrusion extrusion)
+               if (options.DetectExtrusions && BrepExtruder.TryConvertBrepToExtrusion(brep, new BrepExtruder.ExtrusionOptions(db.Tolerance) { ExtrusionFaceBased = options.ExtrusionFaceBased, TargetExtrusionDepth = options.TargetExtrusionDepth, NominatedProfile = options.NominatedProfile }, options.DeviationTolerance) is Extrusion extrusion)
                {
                   IfcExtrudedAreaSolid iex = IfcExtrudedAreaSolid.CreateFromExtrusion(db, extrusion, options, guid, step, entities);
                   if (iex != null)

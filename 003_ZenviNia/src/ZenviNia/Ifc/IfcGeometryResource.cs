@@ -447,7 +447,7 @@ namespace ZenviNia.Ifc
 		/// Whether the placement is the world XY plane at the origin, within tol.
 		/// </summary>
 		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
-		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
+		internal Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -2745,8 +2745,8 @@ namespace ZenviNia.Ifc
 		internal IfcPlane(DatabaseIfc db, IfcPlane p, DuplicateOptions options) : base(db, p, options) { }
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
-		public Plane Plane() { return mPosition.Plane(); }
-		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane(), bb); }
+		public Plane Plane { get { return mPosition.Plane(); } }
+		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane, bb); }
 		/// <summary>
 		/// The part of the plane over the corners of bb.
 		/// </summary>

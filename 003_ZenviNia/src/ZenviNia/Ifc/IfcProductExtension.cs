@@ -238,7 +238,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal IfcBoundedCurve extractProfile(ref Plane plane, ref IfcSweptAreaSolid sweptArea, List<IfcBooleanOperand> pieces)
 		{
-			plane = mObjectPlacement == null ? Plane.WorldXY : mObjectPlacement.Plane();
+			plane = mObjectPlacement == null ? Plane.WorldXY : mObjectPlacement.PlacementPlane();
 			if (mRepresentation == null)
 				return null;
 			IfcBoundedCurve axis = null;
@@ -272,7 +272,7 @@ namespace ZenviNia.Ifc
 			if (mObjectPlacement == null || mObjectPlacement.PlacementRelTo == null)
 				return;
 			IfcObjectPlacement placement = mObjectPlacement;
-			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, placement.Plane()));
+			ObjectPlacement = new IfcLocalPlacement(new IfcAxis2Placement3D(mDatabase, placement.PlacementPlane()));
 			if (placement.mPlacesObject.Count == 0)
 				placement.Dispose(false);
 		}
@@ -332,6 +332,12 @@ namespace ZenviNia.Ifc
 			{
 				if (item != null)
 					mGeometry[item] = geometry == null ? null : geometry.ConvertAll(x => x.Duplicate());
+			}
+			internal void removeItem(IfcRepresentationItem item)
+			{
+				List<GeometryBase> removed = null;
+				if (item != null)
+					mGeometry.TryRemove(item, out removed);
 			}
 		}
 		/// <summary>

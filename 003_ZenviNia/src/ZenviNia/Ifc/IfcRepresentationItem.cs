@@ -1252,7 +1252,7 @@ namespace ZenviNia.Ifc
 				IfcSectionedSolidHorizontal ssh = this as IfcSectionedSolidHorizontal;
 				if (ssh != null)
 				{
-					Brep b = ssh.getBrep(options.GenerateOptions, lib);
+					Brep b = ssh.getBrep(options.GeometryOptions, lib);
 					if (b != null)
 						gb.Add(b);
 				}
@@ -1261,12 +1261,12 @@ namespace ZenviNia.Ifc
 					IfcSectionedSurface ss = this as IfcSectionedSurface;
 					if (ss != null)
 					{
-						Brep b = ss.getBrep(options.GenerateOptions, lib);
+						Brep b = ss.getBrep(options.GeometryOptions, lib);
 						if (b != null)
 							gb.Add(b);
 					}
 					else
-						gb = GenerateGeometry(options.GenerateOptions, lib, ref ignored);
+						gb = GenerateGeometry(options.GeometryOptions, lib, ref ignored);
 				}
 			}
 			Rhino.RhinoDoc rd = factory.mDoc;
@@ -1294,7 +1294,7 @@ namespace ZenviNia.Ifc
 			// breps again.
 			if (lib != null)
 				lib.removeItem(this);
-			GeometryGenerateOptions o = new GeometryGenerateOptions(options.GenerateOptions);
+			GeometryGenerateOptions o = new GeometryGenerateOptions(options.GeometryOptions);
 			o.ConnectedFaceSetsAsMesh = true;
 			gb = GenerateGeometry(o, lib, ref ignored);
 			if(gb != null && gb.Count > 0)

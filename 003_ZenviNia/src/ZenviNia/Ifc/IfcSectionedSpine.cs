@@ -5,6 +5,7 @@ using System.Linq;
 using ZenviNia.STEP;
 using Rhino.Geometry;
 using Rhino.Runtime;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {

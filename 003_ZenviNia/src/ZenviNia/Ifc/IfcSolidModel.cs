@@ -137,9 +137,9 @@ namespace ZenviNia.Ifc
                 {
                     Extrusion ext1 = BrepExtruder.ExtrusionFromBrep(brep, new BrepExtruder.ExtrusionOptions(op.Tolerance)
                     {
-                        FaceBased = op.ExtrusionFaceBased,
-                        TargetDepth = op.TargetExtrusionDepth,
-                        Profile = op.NominatedProfile,
+                        ExtrusionFaceBased = op.ExtrusionFaceBased,
+                        TargetExtrusionDepth = op.TargetExtrusionDepth,
+                        NominatedProfile = op.NominatedProfile,
                         MergeMeshCoPlanarFaces = op.MergeMeshCoPlanarFaces,
                         TargetDotTolerance = angleTolerance,
                         ForceVertical = op.ForceVertical

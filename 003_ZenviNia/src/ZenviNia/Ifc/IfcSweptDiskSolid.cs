@@ -9,6 +9,7 @@ using Rhino.Geometry.Intersect;
 using Newtonsoft.Json.Linq;
 using ZenviNia.Forms;
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 using Eto.Forms;
 using SolviFen = ZenviNia.SolviFen.SolviFen;
 using Rhino.Collections;
