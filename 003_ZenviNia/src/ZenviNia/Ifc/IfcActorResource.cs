@@ -1,0 +1,482 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcRoleEnum { SUPPLIER, MANUFACTURER, CONTRACTOR, SUBCONTRACTOR, ARCHITECT, STRUCTURALENGINEER, COSTENGINEER, CLIENT, BUILDINGOWNER, BUILDINGOPERATOR, MECHANICALENGINEER, ELECTRICALENGINEER, PROJECTMANAGER, FACILITIESMANAGER, CIVILENGINEER, COMMISSIONINGENGINEER, ENGINEER, OWNER, CONSULTANT, CONSTRUCTIONMANAGER, FIELDCONSTRUCTIONMANAGER, RESELLER, USERDEFINED };
+	public enum IfcAddressTypeEnum { OFFICE, SITE, HOME, DISTRIBUTIONPOINT, USERDEFINED, NOTDEFINED };
+	public enum IfcChangeActionEnum { NOCHANGE, MODIFIED, ADDED, DELETED, NOTDEFINED };
+
+	public interface IfcActorSelect : IBaseClassIfc { } // IfcOrganization, IfcPerson, IfcPersonAndOrganization
+
+	#region Actors
+	/// <summary>
+	/// Reads and writes the lists of text of the actor resource.
+	/// </summary>
+	internal static class ActorStep
+	{
+		internal static string Text(string s) { return string.IsNullOrEmpty(s) ? "$" : "'" + ParserSTEP.Encode(s) + "'"; }
+		internal static string Texts(List<string> list) { return list.Count == 0 ? "$" : "(" + string.Join(",", list.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")"; }
+		internal static List<string> ParseTexts(string str, ref int pos, int len) { return ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).Select(x => ParserSTEP.Decode(x.Trim().Trim('\''))).ToList(); }
+		internal static string Optional(IEnumerable<BaseClassIfc> list) { return list.Any() ? IfcRelationship.writeSet(list) : "$"; }
+	}
+
+	[Serializable]
+	public partial class IfcActorRole : BaseClassIfc, IfcResourceObjectSelect
+	{
+		internal IfcRoleEnum mRole = IfcRoleEnum.USERDEFINED;
+		internal string mUserDefinedRole = "", mDescription = "";
+		public IfcRoleEnum Role { get { return mRole; } set { mRole = value; } }
+		public string UserDefinedRole { get { return mUserDefinedRole; } set { mUserDefinedRole = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+
+		internal IfcActorRole() : base() { }
+		internal IfcActorRole(DatabaseIfc db, IfcActorRole r) : base(db, r) { mRole = r.mRole; mUserDefinedRole = r.mUserDefinedRole; mDescription = r.mDescription; }
+		public IfcActorRole(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "." + mRole.ToString() + ".," + ActorStep.Text(mUserDefinedRole) + "," + ActorStep.Text(mDescription); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mRole = IfcProduct.parseEnum(str, ref pos, len, IfcRoleEnum.USERDEFINED);
+			mUserDefinedRole = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A person: Identification (the Id of IFC2x3), names, titles, roles and addresses.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPerson : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	{
+		internal string mIdentification = "", mFamilyName = "", mGivenName = "";
+		internal List<string> mMiddleNames = new List<string>(), mPrefixTitles = new List<string>(), mSuffixTitles = new List<string>();
+		internal List<IfcActorRole> mRoles = new List<IfcActorRole>();
+		internal List<IfcAddress> mAddresses = new List<IfcAddress>();
+		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
+		public string FamilyName { get { return mFamilyName; } set { mFamilyName = value == null ? "" : value; } }
+		public string GivenName { get { return mGivenName; } set { mGivenName = value == null ? "" : value; } }
+		public List<string> MiddleNames { get { return mMiddleNames; } }
+		public List<string> PrefixTitles { get { return mPrefixTitles; } }
+		public List<string> SuffixTitles { get { return mSuffixTitles; } }
+		public List<IfcActorRole> Roles { get { return mRoles; } }
+		public List<IfcAddress> Addresses { get { return mAddresses; } }
+
+		internal IfcPerson() : base() { }
+		internal IfcPerson(DatabaseIfc db, IfcPerson p, DuplicateOptions options) : base(db, p)
+		{
+			mIdentification = p.mIdentification; mFamilyName = p.mFamilyName; mGivenName = p.mGivenName;
+			mMiddleNames.AddRange(p.mMiddleNames); mPrefixTitles.AddRange(p.mPrefixTitles); mSuffixTitles.AddRange(p.mSuffixTitles);
+			mRoles.AddRange(p.mRoles.Select(x => db.Factory.Duplicate(x, options)));
+			mAddresses.AddRange(p.mAddresses.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcPerson(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return ActorStep.Text(mIdentification) + "," + ActorStep.Text(mFamilyName) + "," + ActorStep.Text(mGivenName) + "," + ActorStep.Texts(mMiddleNames) + "," +
+				ActorStep.Texts(mPrefixTitles) + "," + ActorStep.Texts(mSuffixTitles) + "," + ActorStep.Optional(mRoles) + "," + ActorStep.Optional(mAddresses);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mFamilyName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mGivenName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mMiddleNames.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mPrefixTitles.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mSuffixTitles.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mRoles.AddRange(IfcRelationship.links<IfcActorRole>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mAddresses.AddRange(IfcRelationship.links<IfcAddress>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	{
+		internal string mIdentification = "", mName = "", mDescription = "";
+		internal List<IfcActorRole> mRoles = new List<IfcActorRole>();
+		internal List<IfcAddress> mAddresses = new List<IfcAddress>();
+		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public List<IfcActorRole> Roles { get { return mRoles; } }
+		public List<IfcAddress> Addresses { get { return mAddresses; } }
+
+		internal IfcOrganization() : base() { }
+		internal IfcOrganization(DatabaseIfc db, IfcOrganization o, DuplicateOptions options) : base(db, o)
+		{
+			mIdentification = o.mIdentification; mName = o.mName; mDescription = o.mDescription;
+			mRoles.AddRange(o.mRoles.Select(x => db.Factory.Duplicate(x, options)));
+			mAddresses.AddRange(o.mAddresses.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcOrganization(DatabaseIfc db, string name) : base(db) { Name = name; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return ActorStep.Text(mIdentification) + ",'" + ParserSTEP.Encode(mName) + "'," + ActorStep.Text(mDescription) + "," + ActorStep.Optional(mRoles) + "," + ActorStep.Optional(mAddresses);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mRoles.AddRange(IfcRelationship.links<IfcActorRole>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mAddresses.AddRange(IfcRelationship.links<IfcAddress>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPersonAndOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	{
+		internal IfcPerson mThePerson = null;
+		internal IfcOrganization mTheOrganization = null;
+		internal List<IfcActorRole> mRoles = new List<IfcActorRole>();
+		public IfcPerson ThePerson { get { return mThePerson; } set { mThePerson = value; } }
+		public IfcOrganization TheOrganization { get { return mTheOrganization; } set { mTheOrganization = value; } }
+		public List<IfcActorRole> Roles { get { return mRoles; } }
+
+		internal IfcPersonAndOrganization() : base() { }
+		internal IfcPersonAndOrganization(DatabaseIfc db, IfcPersonAndOrganization p, DuplicateOptions options) : base(db, p)
+		{
+			mThePerson = db.Factory.Duplicate(p.mThePerson, options);
+			mTheOrganization = db.Factory.Duplicate(p.mTheOrganization, options);
+			mRoles.AddRange(p.mRoles.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcPersonAndOrganization(IfcPerson person, IfcOrganization organization) : base(person.Database) { mThePerson = person; mTheOrganization = organization; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcRelationship.writeLink(mThePerson) + "," + IfcRelationship.writeLink(mTheOrganization) + "," + ActorStep.Optional(mRoles); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mThePerson = IfcRelationship.link<IfcPerson>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTheOrganization = IfcRelationship.link<IfcOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRoles.AddRange(IfcRelationship.links<IfcActorRole>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+
+	#region Addresses
+	[Serializable]
+	public abstract partial class IfcAddress : BaseClassIfc, IfcObjectReferenceSelect
+	{
+		internal IfcAddressTypeEnum mPurpose = IfcAddressTypeEnum.NOTDEFINED;
+		internal string mDescription = "", mUserDefinedPurpose = "";
+		public IfcAddressTypeEnum Purpose { get { return mPurpose; } set { mPurpose = value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string UserDefinedPurpose { get { return mUserDefinedPurpose; } set { mUserDefinedPurpose = value == null ? "" : value; } }
+
+		protected IfcAddress() : base() { }
+		protected IfcAddress(DatabaseIfc db) : base(db) { }
+		protected IfcAddress(DatabaseIfc db, IfcAddress a) : base(db, a) { mPurpose = a.mPurpose; mDescription = a.mDescription; mUserDefinedPurpose = a.mUserDefinedPurpose; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return (mPurpose == IfcAddressTypeEnum.NOTDEFINED ? "$" : "." + mPurpose.ToString() + ".") + "," + ActorStep.Text(mDescription) + "," + ActorStep.Text(mUserDefinedPurpose);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mPurpose = IfcProduct.parseEnum(str, ref pos, len, IfcAddressTypeEnum.NOTDEFINED);
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mUserDefinedPurpose = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPostalAddress : IfcAddress
+	{
+		internal string mInternalLocation = "", mPostalBox = "", mTown = "", mRegion = "", mPostalCode = "", mCountry = "";
+		internal List<string> mAddressLines = new List<string>();
+		public string InternalLocation { get { return mInternalLocation; } set { mInternalLocation = value == null ? "" : value; } }
+		public List<string> AddressLines { get { return mAddressLines; } }
+		public string PostalBox { get { return mPostalBox; } set { mPostalBox = value == null ? "" : value; } }
+		public string Town { get { return mTown; } set { mTown = value == null ? "" : value; } }
+		public string Region { get { return mRegion; } set { mRegion = value == null ? "" : value; } }
+		public string PostalCode { get { return mPostalCode; } set { mPostalCode = value == null ? "" : value; } }
+		public string Country { get { return mCountry; } set { mCountry = value == null ? "" : value; } }
+
+		internal IfcPostalAddress() : base() { }
+		internal IfcPostalAddress(DatabaseIfc db, IfcPostalAddress a) : base(db, a)
+		{
+			mInternalLocation = a.mInternalLocation; mAddressLines.AddRange(a.mAddressLines); mPostalBox = a.mPostalBox;
+			mTown = a.mTown; mRegion = a.mRegion; mPostalCode = a.mPostalCode; mCountry = a.mCountry;
+		}
+		public IfcPostalAddress(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ActorStep.Text(mInternalLocation) + "," + ActorStep.Texts(mAddressLines) + "," + ActorStep.Text(mPostalBox) + "," +
+				ActorStep.Text(mTown) + "," + ActorStep.Text(mRegion) + "," + ActorStep.Text(mPostalCode) + "," + ActorStep.Text(mCountry);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mInternalLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mAddressLines.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mPostalBox = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mTown = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mRegion = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPostalCode = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mCountry = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Telephone, fax, pager, e-mail, home page and (IFC4) messaging ids.
+	/// </summary>
+	[Serializable]
+	public partial class IfcTelecomAddress : IfcAddress
+	{
+		internal List<string> mTelephoneNumbers = new List<string>(), mFacsimileNumbers = new List<string>(), mElectronicMailAddresses = new List<string>(), mMessagingIDs = new List<string>();
+		internal string mPagerNumber = "", mWWWHomePageURL = "";
+		public List<string> TelephoneNumbers { get { return mTelephoneNumbers; } }
+		public List<string> FacsimileNumbers { get { return mFacsimileNumbers; } }
+		public string PagerNumber { get { return mPagerNumber; } set { mPagerNumber = value == null ? "" : value; } }
+		public List<string> ElectronicMailAddresses { get { return mElectronicMailAddresses; } }
+		public string WWWHomePageURL { get { return mWWWHomePageURL; } set { mWWWHomePageURL = value == null ? "" : value; } }
+		public List<string> MessagingIDs { get { return mMessagingIDs; } }
+
+		internal IfcTelecomAddress() : base() { }
+		internal IfcTelecomAddress(DatabaseIfc db, IfcTelecomAddress a) : base(db, a)
+		{
+			mTelephoneNumbers.AddRange(a.mTelephoneNumbers); mFacsimileNumbers.AddRange(a.mFacsimileNumbers); mPagerNumber = a.mPagerNumber;
+			mElectronicMailAddresses.AddRange(a.mElectronicMailAddresses); mWWWHomePageURL = a.mWWWHomePageURL; mMessagingIDs.AddRange(a.mMessagingIDs);
+		}
+		public IfcTelecomAddress(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string result = base.BuildStringSTEP(release) + "," + ActorStep.Texts(mTelephoneNumbers) + "," + ActorStep.Texts(mFacsimileNumbers) + "," + ActorStep.Text(mPagerNumber) + "," +
+				ActorStep.Texts(mElectronicMailAddresses) + "," + ActorStep.Text(mWWWHomePageURL);
+			return release < ReleaseVersion.IFC4 ? result : result + "," + ActorStep.Texts(mMessagingIDs);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTelephoneNumbers.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mFacsimileNumbers.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mPagerNumber = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mElectronicMailAddresses.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+			mWWWHomePageURL = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+				mMessagingIDs.AddRange(ActorStep.ParseTexts(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Applications and owner history
+	[Serializable]
+	public partial class IfcApplication : BaseClassIfc
+	{
+		internal IfcOrganization mApplicationDeveloper = null;
+		internal string mVersion = "", mApplicationFullName = "", mApplicationIdentifier = "";
+		public IfcOrganization ApplicationDeveloper { get { return mApplicationDeveloper; } set { mApplicationDeveloper = value; } }
+		public string Version { get { return mVersion; } set { mVersion = value == null ? "" : value; } }
+		public string ApplicationFullName { get { return mApplicationFullName; } set { mApplicationFullName = value == null ? "" : value; } }
+		public string ApplicationIdentifier { get { return mApplicationIdentifier; } set { mApplicationIdentifier = value == null ? "" : value; } }
+
+		internal IfcApplication() : base() { }
+		internal IfcApplication(DatabaseIfc db, IfcApplication a, DuplicateOptions options) : base(db, a)
+		{
+			mApplicationDeveloper = db.Factory.Duplicate(a.mApplicationDeveloper, options);
+			mVersion = a.mVersion; mApplicationFullName = a.mApplicationFullName; mApplicationIdentifier = a.mApplicationIdentifier;
+		}
+		/// <summary>
+		/// An application of the developer, in the developer's database.
+		/// </summary>
+		public static IfcApplication Construct(IfcOrganization developer, string name, string identifier, string version)
+		{
+			return new IfcApplication() { mApplicationDeveloper = developer, ApplicationFullName = name, ApplicationIdentifier = identifier, Version = version }.added(developer.Database);
+		}
+		private IfcApplication added(DatabaseIfc db)
+		{
+			db.AddEntity(this);
+			return this;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcRelationship.writeLink(mApplicationDeveloper) + ",'" + ParserSTEP.Encode(mVersion) + "','" + ParserSTEP.Encode(mApplicationFullName) + "','" + ParserSTEP.Encode(mApplicationIdentifier) + "'";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mApplicationDeveloper = IfcRelationship.link<IfcOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mVersion = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mApplicationFullName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mApplicationIdentifier = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Who made and last changed an object, with which application, and when (seconds since
+	/// 1970). IFC2x3 needs a change action: unset is written NOCHANGE there.
+	/// </summary>
+	[Serializable]
+	public partial class IfcOwnerHistory : BaseClassIfc
+	{
+		internal IfcPersonAndOrganization mOwningUser = null, mLastModifyingUser = null;
+		internal IfcApplication mOwningApplication = null, mLastModifyingApplication = null;
+		internal IfcStateEnum? mState = null;
+		internal IfcChangeActionEnum mChangeAction = IfcChangeActionEnum.NOTDEFINED;
+		internal int mLastModifiedDate = 0, mCreationDate = 0;
+		public IfcPersonAndOrganization OwningUser { get { return mOwningUser; } set { mOwningUser = value; } }
+		public IfcApplication OwningApplication { get { return mOwningApplication; } set { mOwningApplication = value; } }
+		public IfcChangeActionEnum ChangeAction { get { return mChangeAction; } set { mChangeAction = value; } }
+		public IfcPersonAndOrganization LastModifyingUser { get { return mLastModifyingUser; } set { mLastModifyingUser = value; } }
+		public IfcApplication LastModifyingApplication { get { return mLastModifyingApplication; } set { mLastModifyingApplication = value; } }
+		public DateTime CreationDate { get { return DateTimeOffset.FromUnixTimeSeconds(mCreationDate).UtcDateTime; } set { mCreationDate = (int)new DateTimeOffset(value.ToUniversalTime()).ToUnixTimeSeconds(); } }
+
+		internal IfcOwnerHistory() : base() { }
+		internal IfcOwnerHistory(DatabaseIfc db, IfcOwnerHistory o, DuplicateOptions options) : base(db, o)
+		{
+			mOwningUser = db.Factory.Duplicate(o.mOwningUser, options);
+			mOwningApplication = db.Factory.Duplicate(o.mOwningApplication, options);
+			mState = o.mState;
+			mChangeAction = o.mChangeAction;
+			mLastModifiedDate = o.mLastModifiedDate;
+			if (o.mLastModifyingUser != null)
+				mLastModifyingUser = db.Factory.Duplicate(o.mLastModifyingUser, options);
+			if (o.mLastModifyingApplication != null)
+				mLastModifyingApplication = db.Factory.Duplicate(o.mLastModifyingApplication, options);
+			mCreationDate = o.mCreationDate;
+		}
+		public IfcOwnerHistory(IfcPersonAndOrganization owningUser, IfcApplication owningApplication, IfcChangeActionEnum changeAction) : base(owningUser.Database)
+		{
+			mOwningUser = owningUser;
+			mOwningApplication = owningApplication;
+			mChangeAction = changeAction;
+			CreationDate = DateTime.Now;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			IfcChangeActionEnum action = release < ReleaseVersion.IFC4 && mChangeAction == IfcChangeActionEnum.NOTDEFINED ? IfcChangeActionEnum.NOCHANGE : mChangeAction;
+			return IfcRelationship.writeLink(mOwningUser) + "," + IfcRelationship.writeLink(mOwningApplication) + "," + (mState == null ? "$" : "." + mState.Value.ToString() + ".") + "," +
+				(action == IfcChangeActionEnum.NOTDEFINED ? "$" : "." + action.ToString() + ".") + "," + (mLastModifiedDate == 0 ? "$" : mLastModifiedDate.ToString()) + "," +
+				IfcRelationship.writeLink(mLastModifyingUser) + "," + IfcRelationship.writeLink(mLastModifyingApplication) + "," + mCreationDate;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mOwningUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mOwningApplication = IfcRelationship.link<IfcApplication>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			IfcStateEnum state;
+			if (Enum.TryParse(ParserSTEP.StripField(str, ref pos, len).Replace(".", ""), true, out state))
+				mState = state;
+			mChangeAction = IfcProduct.parseEnum(str, ref pos, len, IfcChangeActionEnum.NOTDEFINED);
+			mLastModifiedDate = ParserSTEP.StripInt(str, ref pos, len);
+			mLastModifyingUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mLastModifyingApplication = IfcRelationship.link<IfcApplication>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mCreationDate = ParserSTEP.StripInt(str, ref pos, len);
+		}
+	}
+	#endregion
+
+	#region Dates and times
+	/// <summary>
+	/// A date as text YYYY-MM-DD (IFC4).
+	/// </summary>
+	[Serializable]
+	public class IfcDate : IfcTextValueBase
+	{
+		public IfcDate(DateTime date) : base(date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)) { }
+		public IfcDate(string date) : base(date) { }
+	}
+	/// <summary>
+	/// A date and time as text YYYY-MM-DDThh:mm:ss (IFC4).
+	/// </summary>
+	[Serializable]
+	public class IfcDateTime : IfcTextValueBase
+	{
+		public IfcDateTime(DateTime dateTime) : base(FormatSTEP(dateTime)) { }
+		public IfcDateTime(string dateTime) : base(dateTime) { }
+		public static string FormatSTEP(DateTime dateTime) { return dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture); }
+		public static DateTime ParseSTEP(string str) { return DateTime.Parse(str.Trim('\''), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal); }
+	}
+	/// <summary>
+	/// A time of day as text hh:mm:ss (IFC4).
+	/// </summary>
+	[Serializable]
+	public class IfcTime : IfcTextValueBase
+	{
+		public IfcTime(DateTime time) : base(FormatSTEP(time)) { }
+		public IfcTime(string time) : base(time) { }
+		public static string FormatSTEP(DateTime time) { return time.ToString("HH:mm:ss", CultureInfo.InvariantCulture); }
+	}
+	/// <summary>
+	/// A duration, written as ISO 8601 text such as P1Y2M3DT4H5M6S; Value is its length in seconds
+	/// (a year of 365 days, a month of 30).
+	/// </summary>
+	[Serializable]
+	public class IfcDuration : IfcSimpleValue
+	{
+		public int Years = 0, Months = 0, Days = 0, Hours = 0, Minutes = 0;
+		public double Seconds = 0;
+		public IfcDuration() { }
+		public IfcDuration(string str)
+		{
+			bool time = false;
+			string number = "";
+			foreach (char c in str.Trim('\'').ToUpper())
+			{
+				if (char.IsDigit(c) || c == '.')
+				{
+					number += c;
+					continue;
+				}
+				if (c == 'T')
+					time = true;
+				else if (number.Length > 0)
+				{
+					double value = ParserSTEP.ParseDouble(number);
+					if (c == 'Y') Years = (int)value;
+					else if (c == 'M' && !time) Months = (int)value;
+					else if (c == 'W') Days += (int)value * 7;
+					else if (c == 'D') Days += (int)value;
+					else if (c == 'H') Hours = (int)value;
+					else if (c == 'M') Minutes = (int)value;
+					else if (c == 'S') Seconds = value;
+				}
+				number = "";
+			}
+		}
+		public double Value { get { return (((Years * 365.0 + Months * 30.0 + Days) * 24 + Hours) * 60 + Minutes) * 60 + Seconds; } }
+		object IfcValue.Value { get { return Value; } }
+		public string ValueString
+		{
+			get
+			{
+				string result = "P" + (Years != 0 ? Years + "Y" : "") + (Months != 0 ? Months + "M" : "") + (Days != 0 ? Days + "D" : "");
+				if (Hours != 0 || Minutes != 0 || Seconds != 0)
+					result += "T" + (Hours != 0 ? Hours + "H" : "") + (Minutes != 0 ? Minutes + "M" : "") + (Seconds != 0 ? ParserSTEP.DoubleToString(Seconds) + "S" : "");
+				return result == "P" ? "P0D" : result;
+			}
+		}
+		public override string ToString() { return "IFCDURATION('" + ValueString + "')"; }
+	}
+
+	/// <summary>
+	/// A period of the day from StartTime to EndTime (IFC4).
+	/// </summary>
+	[Serializable]
+	public partial class IfcTimePeriod : BaseClassIfc
+	{
+		internal string mStartTime = "", mEndTime = "";
+		public string StartTime { get { return mStartTime; } set { mStartTime = value == null ? "" : value; } }
+		public string EndTime { get { return mEndTime; } set { mEndTime = value == null ? "" : value; } }
+
+		internal IfcTimePeriod() : base() { }
+		internal IfcTimePeriod(DatabaseIfc db, IfcTimePeriod p) : base(db, p) { mStartTime = p.mStartTime; mEndTime = p.mEndTime; }
+		public IfcTimePeriod(DatabaseIfc db, DateTime start, DateTime end) : base(db) { mStartTime = IfcTime.FormatSTEP(start); mEndTime = IfcTime.FormatSTEP(end); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? null : "'" + mStartTime + "','" + mEndTime + "'"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mStartTime = ParserSTEP.StripString(str, ref pos, len);
+			mEndTime = ParserSTEP.StripString(str, ref pos, len);
+		}
+	}
+	#endregion
+}

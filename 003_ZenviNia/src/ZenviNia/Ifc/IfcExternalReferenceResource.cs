@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public interface IfcClassificationSelect : IBaseClassIfc { } // IfcClassification, IfcClassificationReference
+	public interface IfcClassificationReferenceSelect : IBaseClassIfc { } // IfcClassification, IfcClassificationReference
+	public interface IfcDocumentSelect : IBaseClassIfc { } // IfcDocumentInformation, IfcDocumentReference
+	public interface IfcLibrarySelect : IBaseClassIfc { } // IfcLibraryInformation, IfcLibraryReference
+	/// <summary>
+	/// What an external reference relationship relates to the reference: resources such as
+	/// materials, properties, quantities, units, roles.
+	/// </summary>
+	public interface IfcResourceObjectSelect : IBaseClassIfc { }
+
+	/// <summary>
+	/// A reference to information outside the model: its Location (URI), Identification (the
+	/// ItemReference of IFC2x3) and Name.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcExternalReference : BaseClassIfc
+	{
+		internal string mLocation = "", mIdentification = "", mName = "";
+		internal SET<IfcExternalReferenceRelationship> mHasExternalReferences = new SET<IfcExternalReferenceRelationship>();
+		public string Location { get { return mLocation; } set { mLocation = value == null ? "" : value; } }
+		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+
+		protected IfcExternalReference() : base() { }
+		protected IfcExternalReference(DatabaseIfc db) : base(db) { }
+		protected IfcExternalReference(DatabaseIfc db, IfcExternalReference r) : base(db, r) { mLocation = r.mLocation; mIdentification = r.mIdentification; mName = r.mName; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcMaterialDefinition.text(mLocation) + "," + IfcMaterialDefinition.text(mIdentification) + "," + IfcMaterialDefinition.text(mName);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcExternalReference o = other as IfcExternalReference;
+			return base.IsEquivalentTo(other, tol) && o.mLocation == mLocation && o.mIdentification == mIdentification && o.mName == mName;
+		}
+	}
+
+	[Serializable]
+	public partial class IfcExternallyDefinedHatchStyle : IfcExternalReference, IfcFillStyleSelect
+	{
+		internal IfcExternallyDefinedHatchStyle() : base() { }
+		internal IfcExternallyDefinedHatchStyle(DatabaseIfc db, IfcExternallyDefinedHatchStyle s) : base(db, s) { }
+		public IfcExternallyDefinedHatchStyle(DatabaseIfc db) : base(db) { }
+	}
+	[Serializable]
+	public partial class IfcExternallyDefinedSurfaceStyle : IfcExternalReference, IfcSurfaceStyleElementSelect
+	{
+		internal IfcExternallyDefinedSurfaceStyle() : base() { }
+		internal IfcExternallyDefinedSurfaceStyle(DatabaseIfc db, IfcExternallyDefinedSurfaceStyle s) : base(db, s) { }
+		public IfcExternallyDefinedSurfaceStyle(DatabaseIfc db) : base(db) { }
+	}
+
+	#region Classification
+	/// <summary>
+	/// A classification system: IFC4 writes Source, Edition, EditionDate, Name, Description,
+	/// Specification (Location before IFC4X3) and ReferenceTokens; IFC2x3 Source, Edition,
+	/// EditionDate (an entity, left unset) and Name.
+	/// </summary>
+	[Serializable]
+	public partial class IfcClassification : IfcExternalInformation, IfcClassificationSelect, IfcClassificationReferenceSelect
+	{
+		internal string mSource = "", mEdition = "", mEditionDate = "", mDescription = "", mSpecification = "";
+		internal List<string> mReferenceTokens = new List<string>();
+		internal SET<IfcRelAssociatesClassification> mClassificationForObjects = new SET<IfcRelAssociatesClassification>();
+		internal SET<IfcClassificationReference> mHasReferences = new SET<IfcClassificationReference>();
+		public string Source { get { return mSource; } set { mSource = value == null ? "" : value; } }
+		public string Edition { get { return mEdition; } set { mEdition = value == null ? "" : value; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string Specification { get { return mSpecification; } set { mSpecification = value == null ? "" : value; } }
+		public SET<IfcClassificationReference> HasReferences { get { return mHasReferences; } }
+		public SET<IfcRelAssociatesClassification> ClassificationForObjects { get { return mClassificationForObjects; } }
+		internal string mName = "";
+
+		internal IfcClassification() : base() { }
+		internal IfcClassification(DatabaseIfc db, IfcClassification c) : base(db, c)
+		{
+			mSource = c.mSource; mEdition = c.mEdition; mEditionDate = c.mEditionDate; mName = c.mName; mDescription = c.mDescription; mSpecification = c.mSpecification;
+			mReferenceTokens.AddRange(c.mReferenceTokens);
+		}
+		public IfcClassification(DatabaseIfc db, string name) : base(db) { Name = name; }
+		public void Associate(IfcDefinitionSelect related)
+		{
+			IfcRelAssociatesClassification rel = mClassificationForObjects.FirstOrDefault();
+			if (rel == null)
+				new IfcRelAssociatesClassification(this, related);
+			else if (!rel.mRelatedObjects.Contains(related))
+				rel.RelatedObjects.Add(related);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string text(string s) { return IfcMaterialDefinition.text(s); }
+			if (release < ReleaseVersion.IFC4)
+				return "'" + ParserSTEP.Encode(mSource) + "','" + ParserSTEP.Encode(mEdition) + "',$,'" + ParserSTEP.Encode(mName) + "'";
+			return text(mSource) + "," + text(mEdition) + "," + text(mEditionDate) + ",'" + ParserSTEP.Encode(mName) + "'," + text(mDescription) + "," + text(mSpecification) + "," +
+				(mReferenceTokens.Count == 0 ? "$" : "(" + string.Join(",", mReferenceTokens.Select(x => "'" + ParserSTEP.Encode(x) + "'")) + ")");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSource = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mEdition = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+				ParserSTEP.StripField(str, ref pos, len);
+			else
+				mEditionDate = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSpecification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mReferenceTokens.AddRange(ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).Select(x => ParserSTEP.Decode(x.Trim('\''))));
+		}
+	}
+
+	/// <summary>
+	/// A notation of a classification (ReferencedSource, the classification or a reference
+	/// above this one); Description and Sort came with IFC4.
+	/// </summary>
+	[Serializable]
+	public partial class IfcClassificationReference : IfcExternalReference, IfcClassificationSelect, IfcClassificationReferenceSelect
+	{
+		internal IfcClassificationReferenceSelect mReferencedSource = null;
+		internal string mDescription = "", mSort = "";
+		internal SET<IfcRelAssociatesClassification> mClassificationRefForObjects = new SET<IfcRelAssociatesClassification>();
+		internal SET<IfcClassificationReference> mHasReferences = new SET<IfcClassificationReference>();
+		public IfcClassificationReferenceSelect ReferencedSource
+		{
+			get { return mReferencedSource; }
+			set
+			{
+				if (mReferencedSource is IfcClassification oldClassification) oldClassification.mHasReferences.Remove(this);
+				else if (mReferencedSource is IfcClassificationReference oldReference) oldReference.mHasReferences.Remove(this);
+				mReferencedSource = value;
+				if (value is IfcClassification classification) classification.mHasReferences.Add(this);
+				else if (value is IfcClassificationReference reference) reference.mHasReferences.Add(this);
+			}
+		}
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string Sort { get { return mSort; } set { mSort = value == null ? "" : value; } }
+		public SET<IfcRelAssociatesClassification> ClassificationRefForObjects { get { return mClassificationRefForObjects; } }
+		public SET<IfcClassificationReference> HasReferences { get { return mHasReferences; } }
+
+		internal IfcClassificationReference() : base() { }
+		internal IfcClassificationReference(DatabaseIfc db, IfcClassificationReference r, DuplicateOptions options) : base(db, r)
+		{
+			if (r.mReferencedSource != null)
+				ReferencedSource = db.Factory.Duplicate(r.mReferencedSource, options);
+			mDescription = r.mDescription;
+			mSort = r.mSort;
+		}
+		public IfcClassificationReference(DatabaseIfc db) : base(db) { }
+		public IfcClassificationReference(IfcClassificationReferenceSelect referencedSource) : base(referencedSource.Database) { ReferencedSource = referencedSource; }
+		public void Associate(IfcDefinitionSelect related)
+		{
+			IfcRelAssociatesClassification rel = mClassificationRefForObjects.FirstOrDefault();
+			if (rel == null)
+				new IfcRelAssociatesClassification(this, related);
+			else if (!rel.mRelatedObjects.Contains(related))
+				rel.RelatedObjects.Add(related);
+		}
+
+		/// <summary>
+		/// IFC2x3 refers to a classification only.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + "," + IfcRelationship.writeLink(mReferencedSource as IfcClassification);
+			return base.BuildStringSTEP(release) + "," + IfcRelationship.writeLink(mReferencedSource as BaseClassIfc) + "," + IfcMaterialDefinition.text(mDescription) + "," + IfcMaterialDefinition.text(mSort);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			ReferencedSource = IfcRelationship.link<IfcClassificationReferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSort = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcClassificationReference o = other as IfcClassificationReference;
+			return base.IsEquivalentTo(other, tol) && o.mDescription == mDescription && o.mSort == mSort;
+		}
+	}
+	#endregion
+
+	#region Documents and libraries
+	/// <summary>
+	/// Information held outside references: classifications, documents and libraries.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcExternalInformation : BaseClassIfc
+	{
+		protected IfcExternalInformation() : base() { }
+		protected IfcExternalInformation(DatabaseIfc db) : base(db) { }
+		protected IfcExternalInformation(DatabaseIfc db, IfcExternalInformation i) : base(db, i) { }
+	}
+
+	/// <summary>
+	/// A document: written with its Identification, Name, Description, Location (IFC4), Purpose,
+	/// IntendedUse, Scope and Revision; its owner, editors, dates, format and status are left unset.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDocumentInformation : IfcExternalInformation, IfcDocumentSelect
+	{
+		internal string mIdentification = "", mName = "", mDescription = "", mLocation = "", mPurpose = "", mIntendedUse = "", mScope = "", mRevision = "";
+		internal SET<IfcDocumentReference> mHasDocumentReferences = new SET<IfcDocumentReference>();
+		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string Location { get { return mLocation; } set { mLocation = value == null ? "" : value; } }
+		public string Purpose { get { return mPurpose; } set { mPurpose = value == null ? "" : value; } }
+		public string IntendedUse { get { return mIntendedUse; } set { mIntendedUse = value == null ? "" : value; } }
+		public string Scope { get { return mScope; } set { mScope = value == null ? "" : value; } }
+		public string Revision { get { return mRevision; } set { mRevision = value == null ? "" : value; } }
+
+		internal IfcDocumentInformation() : base() { }
+		internal IfcDocumentInformation(DatabaseIfc db, IfcDocumentInformation i) : base(db, i)
+		{
+			mIdentification = i.mIdentification; mName = i.mName; mDescription = i.mDescription; mLocation = i.mLocation;
+			mPurpose = i.mPurpose; mIntendedUse = i.mIntendedUse; mScope = i.mScope; mRevision = i.mRevision;
+		}
+		public IfcDocumentInformation(DatabaseIfc db, string identification, string name) : base(db) { Identification = identification; Name = name; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string text(string s) { return IfcMaterialDefinition.text(s); }
+			string result = "'" + ParserSTEP.Encode(mIdentification) + "','" + ParserSTEP.Encode(mName) + "'," + text(mDescription) + ",";
+			// IFC2x3 has DocumentReferences where IFC4 has Location.
+			result += release < ReleaseVersion.IFC4 ? (mHasDocumentReferences.Count == 0 ? "$" : IfcRelationship.writeSet(mHasDocumentReferences)) : text(mLocation);
+			return result + "," + text(mPurpose) + "," + text(mIntendedUse) + "," + text(mScope) + "," + text(mRevision) + ",$,$,$,$,$,$,$,$,$";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+				ParserSTEP.StripField(str, ref pos, len);
+			else
+				mLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPurpose = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mIntendedUse = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mScope = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mRevision = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A reference to a document; Description and ReferencedDocument came with IFC4.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDocumentReference : IfcExternalReference, IfcDocumentSelect
+	{
+		internal string mDescription = "";
+		internal IfcDocumentInformation mReferencedDocument = null;
+		internal SET<IfcRelAssociatesDocument> mDocumentRefForObjects = new SET<IfcRelAssociatesDocument>();
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public IfcDocumentInformation ReferencedDocument
+		{
+			get { return mReferencedDocument; }
+			set { if (mReferencedDocument != null) mReferencedDocument.mHasDocumentReferences.Remove(this); mReferencedDocument = value; if (value != null) value.mHasDocumentReferences.Add(this); }
+		}
+		public SET<IfcRelAssociatesDocument> DocumentRefForObjects { get { return mDocumentRefForObjects; } }
+
+		internal IfcDocumentReference() : base() { }
+		internal IfcDocumentReference(DatabaseIfc db, IfcDocumentReference r, DuplicateOptions options) : base(db, r)
+		{
+			mDescription = r.mDescription;
+			if (r.mReferencedDocument != null)
+				ReferencedDocument = db.Factory.Duplicate(r.mReferencedDocument, options);
+		}
+		public IfcDocumentReference(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcMaterialDefinition.text(mDescription) + "," + IfcRelationship.writeLink(mReferencedDocument);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			ReferencedDocument = IfcRelationship.link<IfcDocumentInformation>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A library: Name, Version, Publisher, VersionDate (IFC4, text), Location and Description
+	/// (IFC4); IFC2x3 writes Name, Version, Publisher (an organization), VersionDate (an entity,
+	/// unset) and its references.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLibraryInformation : IfcExternalInformation, IfcLibrarySelect
+	{
+		internal string mName = "", mVersion = "", mVersionDate = "", mLocation = "", mDescription = "";
+		internal IfcActorSelect mPublisher = null;
+		internal SET<IfcLibraryReference> mHasLibraryReferences = new SET<IfcLibraryReference>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Version { get { return mVersion; } set { mVersion = value == null ? "" : value; } }
+		public IfcActorSelect Publisher { get { return mPublisher; } set { mPublisher = value; } }
+		public string VersionDate { get { return mVersionDate; } set { mVersionDate = value == null ? "" : value; } }
+		public string Location { get { return mLocation; } set { mLocation = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+
+		internal IfcLibraryInformation() : base() { }
+		internal IfcLibraryInformation(DatabaseIfc db, IfcLibraryInformation i, DuplicateOptions options) : base(db, i)
+		{
+			mName = i.mName; mVersion = i.mVersion; mVersionDate = i.mVersionDate; mLocation = i.mLocation; mDescription = i.mDescription;
+			if (i.mPublisher != null)
+				mPublisher = db.Factory.Duplicate(i.mPublisher, options);
+		}
+		public IfcLibraryInformation(DatabaseIfc db, string name) : base(db) { Name = name; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string text(string s) { return IfcMaterialDefinition.text(s); }
+			if (release < ReleaseVersion.IFC4)
+				return "'" + ParserSTEP.Encode(mName) + "'," + text(mVersion) + "," + IfcRelationship.writeLink(mPublisher as IfcOrganization) + ",$," + (mHasLibraryReferences.Count == 0 ? "$" : IfcRelationship.writeSet(mHasLibraryReferences));
+			return "'" + ParserSTEP.Encode(mName) + "'," + text(mVersion) + "," + IfcRelationship.writeLink(mPublisher as BaseClassIfc) + "," + text(mVersionDate) + "," + text(mLocation) + "," + text(mDescription);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mVersion = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPublisher = IfcRelationship.link<IfcActorSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mVersionDate = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// A reference into a library; Description, Language and ReferencedLibrary came with IFC4.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLibraryReference : IfcExternalReference, IfcLibrarySelect
+	{
+		internal string mDescription = "", mLanguage = "";
+		internal IfcLibraryInformation mReferencedLibrary = null;
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string Language { get { return mLanguage; } set { mLanguage = value == null ? "" : value; } }
+		public IfcLibraryInformation ReferencedLibrary
+		{
+			get { return mReferencedLibrary; }
+			set { if (mReferencedLibrary != null) mReferencedLibrary.mHasLibraryReferences.Remove(this); mReferencedLibrary = value; if (value != null) value.mHasLibraryReferences.Add(this); }
+		}
+
+		internal IfcLibraryReference() : base() { }
+		internal IfcLibraryReference(DatabaseIfc db, IfcLibraryReference r, DuplicateOptions options) : base(db, r)
+		{
+			mDescription = r.mDescription;
+			mLanguage = r.mLanguage;
+			if (r.mReferencedLibrary != null)
+				ReferencedLibrary = db.Factory.Duplicate(r.mReferencedLibrary, options);
+		}
+		public IfcLibraryReference(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + "," + IfcMaterialDefinition.text(mDescription) + "," + IfcMaterialDefinition.text(mLanguage) + "," + IfcRelationship.writeLink(mReferencedLibrary);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mLanguage = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			ReferencedLibrary = IfcRelationship.link<IfcLibraryInformation>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	/// <summary>
+	/// An external reference of resources (IFC4): Name, Description, RelatingReference and
+	/// RelatedResourceObjects.
+	/// </summary>
+	[Serializable]
+	public partial class IfcExternalReferenceRelationship : BaseClassIfc
+	{
+		internal string mName = "", mDescription = "";
+		internal IfcExternalReference mRelatingReference = null;
+		internal SET<IfcResourceObjectSelect> mRelatedResourceObjects = new SET<IfcResourceObjectSelect>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public IfcExternalReference RelatingReference
+		{
+			get { return mRelatingReference; }
+			set { if (mRelatingReference != null) mRelatingReference.mHasExternalReferences.Remove(this); mRelatingReference = value; if (value != null) value.mHasExternalReferences.Add(this); }
+		}
+		public SET<IfcResourceObjectSelect> RelatedResourceObjects { get { return mRelatedResourceObjects; } }
+
+		internal IfcExternalReferenceRelationship() : base() { }
+		internal IfcExternalReferenceRelationship(DatabaseIfc db, IfcExternalReferenceRelationship r, DuplicateOptions options) : base(db, r)
+		{
+			mName = r.mName;
+			mDescription = r.mDescription;
+			RelatingReference = db.Factory.Duplicate(r.mRelatingReference, options);
+			mRelatedResourceObjects.AddRange(r.mRelatedResourceObjects.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcExternalReferenceRelationship(IfcExternalReference reference, IEnumerable<IfcResourceObjectSelect> related) : base(reference.Database)
+		{
+			RelatingReference = reference;
+			mRelatedResourceObjects.AddRange(related);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 || mRelatedResourceObjects.Count == 0)
+				return null;
+			return IfcMaterialDefinition.text(mName) + "," + IfcMaterialDefinition.text(mDescription) + "," + IfcRelationship.writeLink(mRelatingReference) + "," + IfcRelationship.writeSet(mRelatedResourceObjects.OfType<BaseClassIfc>());
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			RelatingReference = IfcRelationship.link<IfcExternalReference>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mRelatedResourceObjects.AddRange(IfcRelationship.links<IfcResourceObjectSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+}

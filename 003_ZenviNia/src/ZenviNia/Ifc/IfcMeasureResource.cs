@@ -1,0 +1,587 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	/// <summary>
+	/// A value of a property, quantity or measure with unit: written in STEP as its type with the
+	/// value, e.g. IFCLABEL('x') or IFCLENGTHMEASURE(2.5) (ToString), and read back by
+	/// ParserIfc.Parse.
+	/// </summary>
+	public interface IfcValue { object Value { get; } string ValueString { get; } } // IfcMeasureValue, IfcSimpleValue, IfcDerivedMeasureValue
+	public interface IfcSimpleValue : IfcValue { }
+	public interface IfcMeasureValue : IfcValue { double Measure { get; } }
+	public interface IfcDerivedMeasureValue : IfcValue { double Measure { get; } }
+
+	/// <summary>
+	/// A value type of a number: IFCNAME(number).
+	/// </summary>
+	[Serializable]
+	public abstract class IfcMeasureValueBase : IfcValue
+	{
+		internal double mValue = 0;
+		public double Measure { get { return mValue; } }
+		public object Value { get { return mValue; } }
+		public string ValueString { get { return ParserSTEP.DoubleToString(mValue); } }
+		protected IfcMeasureValueBase(double value) { mValue = value; }
+		public override string ToString() { return GetType().Name.ToUpper() + "(" + ParserSTEP.DoubleToString(mValue) + ")"; }
+	}
+	/// <summary>
+	/// A value type of text: IFCNAME('text').
+	/// </summary>
+	[Serializable]
+	public abstract class IfcTextValueBase : IfcSimpleValue
+	{
+		internal string mValue = "";
+		public object Value { get { return mValue; } }
+		public string ValueString { get { return mValue; } }
+		protected IfcTextValueBase(string value) { mValue = value == null ? "" : value; }
+		public override string ToString() { return GetType().Name.ToUpper() + "('" + ParserSTEP.Encode(mValue) + "')"; }
+	}
+
+	#region Simple values
+	[Serializable] public class IfcLabel : IfcTextValueBase { public IfcLabel(string value) : base(value) { } }
+	[Serializable] public class IfcText : IfcTextValueBase { public IfcText(string value) : base(value) { } }
+	[Serializable] public class IfcIdentifier : IfcTextValueBase { public IfcIdentifier(string value) : base(value) { } }
+	[Serializable]
+	public class IfcBoolean : IfcSimpleValue
+	{
+		internal bool mValue = false;
+		public object Value { get { return mValue; } }
+		public string ValueString { get { return mValue.ToString(); } }
+		public IfcBoolean(bool value) { mValue = value; }
+		public override string ToString() { return "IFCBOOLEAN(" + ParserSTEP.BoolToString(mValue) + ")"; }
+	}
+	[Serializable]
+	public class IfcLogical : IfcSimpleValue
+	{
+		internal IfcLogicalEnum mValue = IfcLogicalEnum.UNKNOWN;
+		public object Value { get { return mValue; } }
+		public string ValueString { get { return mValue.ToString(); } }
+		public IfcLogical(bool value) { mValue = value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE; }
+		public IfcLogical(IfcLogicalEnum value) { mValue = value; }
+		public override string ToString() { return "IFCLOGICAL(" + (mValue == IfcLogicalEnum.TRUE ? ".T." : (mValue == IfcLogicalEnum.FALSE ? ".F." : ".U.")) + ")"; }
+	}
+	[Serializable]
+	public class IfcInteger : IfcSimpleValue
+	{
+		internal int mValue = 0;
+		public object Value { get { return mValue; } }
+		public string ValueString { get { return mValue.ToString(CultureInfo.InvariantCulture); } }
+		public IfcInteger(int value) { mValue = value; }
+		public override string ToString() { return "IFCINTEGER(" + ValueString + ")"; }
+	}
+	[Serializable] public class IfcReal : IfcMeasureValueBase, IfcSimpleValue { public IfcReal(double value) : base(value) { } }
+	#endregion
+
+	#region Measures
+	[Serializable] public class IfcLengthMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcCurveMeasureSelect, IfcSizeSelect { public IfcLengthMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositiveLengthMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcPositiveLengthMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcNonNegativeLengthMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcNonNegativeLengthMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcAreaMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcAreaMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcNormalisedRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcColourOrFactor, IfcSizeSelect { public IfcNormalisedRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcCountMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcCountMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMassMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcMassMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcTimeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcTimeMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcNumericMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcNumericMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcParameterValue : IfcMeasureValueBase, IfcMeasureValue, IfcCurveMeasureSelect { public IfcParameterValue(double value) : base(value) { } }
+	[Serializable] public class IfcThermodynamicTemperatureMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcThermodynamicTemperatureMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
+
+	/// <summary>
+	/// An angle as degrees, minutes, seconds and millionths of a second, each with the sign of the
+	/// angle: IFCCOMPOUNDPLANEANGLEMEASURE((d,m,s,f)).
+	/// </summary>
+	[Serializable]
+	public class IfcCompoundPlaneAngleMeasure : IfcMeasureValue
+	{
+		internal int mDegrees = 0, mMinutes = 0, mSeconds = 0, mMillionthsOfSecond = 0;
+		public double Measure { get { return Angle(); } }
+		public object Value { get { return Angle(); } }
+		public string ValueString { get { return mDegrees + "," + mMinutes + "," + mSeconds + "," + mMillionthsOfSecond; } }
+		public IfcCompoundPlaneAngleMeasure(int degrees, int minutes, int seconds, int millionthsOfSecond)
+		{
+			mDegrees = degrees;
+			mMinutes = minutes;
+			mSeconds = seconds;
+			mMillionthsOfSecond = millionthsOfSecond;
+		}
+		/// <summary>
+		/// The angle in decimal degrees.
+		/// </summary>
+		public IfcCompoundPlaneAngleMeasure(double angle)
+		{
+			int sign = angle < 0 ? -1 : 1;
+			long millionths = (long)Math.Round(Math.Abs(angle) * 3600e6);
+			mDegrees = sign * (int)(millionths / 3600000000);
+			mMinutes = sign * (int)(millionths / 60000000 % 60);
+			mSeconds = sign * (int)(millionths / 1000000 % 60);
+			mMillionthsOfSecond = sign * (int)(millionths % 1000000);
+		}
+		/// <summary>
+		/// The angle in decimal degrees.
+		/// </summary>
+		public double Angle() { return mDegrees + mMinutes / 60.0 + mSeconds / 3600.0 + mMillionthsOfSecond / 3600e6; }
+		public override string ToString() { return "IFCCOMPOUNDPLANEANGLEMEASURE((" + ValueString + "))"; }
+	}
+	#endregion
+
+	public static partial class ParserIfc
+	{
+		/// <summary>
+		/// A value from its STEP form, such as IFCLABEL('x') or IFCREAL(1.5); text in no such form
+		/// is an IfcLabel (null for unset).
+		/// </summary>
+		public static IfcValue Parse(string str)
+		{
+			if (str == null)
+				return null;
+			str = str.Trim();
+			if (str == "$" || str == "*" || str.Length == 0)
+				return null;
+			int open = str.IndexOf('(');
+			if (open > 0 && str[str.Length - 1] == ')' && str.StartsWith("IFC", StringComparison.OrdinalIgnoreCase) && !str.Substring(0, open).Contains("'"))
+			{
+				IfcValue value = parseValue(str.Substring(0, open).Trim(), str.Substring(open + 1, str.Length - open - 2).Trim());
+				if (value != null)
+					return value;
+			}
+			if (str.Length > 1 && str[0] == '\'' && str[str.Length - 1] == '\'')
+				return new IfcLabel(ParserSTEP.Decode(str.Substring(1, str.Length - 2)));
+			return new IfcLabel(str);
+		}
+		private static ConcurrentDictionary<string, Type> mValueTypes = new ConcurrentDictionary<string, Type>();
+		private static IfcValue parseValue(string typeName, string argument)
+		{
+			Type type = mValueTypes.GetOrAdd(typeName.ToUpper(), x => typeof(IfcValue).Assembly.GetTypes().FirstOrDefault(t => t.Namespace == typeof(IfcValue).Namespace && !t.IsAbstract && typeof(IfcValue).IsAssignableFrom(t) && string.Compare(t.Name, x, true) == 0));
+			if (type == null)
+				return null;
+			if (type == typeof(IfcCompoundPlaneAngleMeasure))
+			{
+				List<int> values = ParserSTEP.SplitList(argument).ConvertAll(x => int.Parse(x, CultureInfo.InvariantCulture));
+				return values.Count < 3 ? null : new IfcCompoundPlaneAngleMeasure(values[0], values[1], values[2], values.Count > 3 ? values[3] : 0);
+			}
+			if (typeof(IfcTextValueBase).IsAssignableFrom(type))
+				return Activator.CreateInstance(type, ParserSTEP.Decode(argument.Trim('\''))) as IfcValue;
+			if (type == typeof(IfcBoolean))
+				return new IfcBoolean(string.Compare(argument, ".T.", true) == 0);
+			if (type == typeof(IfcLogical))
+				return new IfcLogical(string.Compare(argument, ".T.", true) == 0 ? IfcLogicalEnum.TRUE : (string.Compare(argument, ".F.", true) == 0 ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN));
+			if (type == typeof(IfcInteger))
+				return new IfcInteger(int.Parse(argument, CultureInfo.InvariantCulture));
+			ConstructorInfo constructor = type.GetConstructor(new Type[] { typeof(double) });
+			if (constructor != null)
+				return constructor.Invoke(new object[] { ParserSTEP.ParseDouble(argument) }) as IfcValue;
+			constructor = type.GetConstructor(new Type[] { typeof(string) });
+			return constructor == null ? null : constructor.Invoke(new object[] { ParserSTEP.Decode(argument.Trim('\'')) }) as IfcValue;
+		}
+		/// <summary>
+		/// The value of the next attribute (unset gives null).
+		/// </summary>
+		internal static IfcValue StripValue(string str, ref int pos, int len) { return Parse(ParserSTEP.StripField(str, ref pos, len)); }
+		internal static List<IfcValue> StripListValue(string str, ref int pos, int len) { return ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => Parse(x)).Where(x => x != null).ToList(); }
+		internal static string ValueToString(IfcValue value) { return value == null ? "$" : value.ToString(); }
+		internal static string ValuesToString(IEnumerable<IfcValue> values) { return "(" + string.Join(",", values.Where(x => x != null).Select(x => x.ToString())) + ")"; }
+	}
+
+	#region Units
+	public enum IfcSIPrefix { NONE, EXA, PETA, TERA, GIGA, MEGA, KILO, HECTO, DECA, DECI, CENTI, MILLI, MICRO, NANO, PICO, FEMTO, ATTO };
+	public enum IfcSIUnitName { AMPERE, BECQUEREL, CANDELA, COULOMB, CUBIC_METRE, DEGREE_CELSIUS, FARAD, GRAM, GRAY, HENRY, HERTZ, JOULE, KELVIN, LUMEN, LUX, METRE, MOLE, NEWTON, OHM, PASCAL, RADIAN, SECOND, SIEMENS, SIEVERT, SQUARE_METRE, STERADIAN, TESLA, VOLT, WATT, WEBER };
+	public enum IfcUnitEnum { ABSORBEDDOSEUNIT, AMOUNTOFSUBSTANCEUNIT, AREAUNIT, DOSEEQUIVALENTUNIT, ELECTRICCAPACITANCEUNIT, ELECTRICCHARGEUNIT, ELECTRICCONDUCTANCEUNIT, ELECTRICCURRENTUNIT, ELECTRICRESISTANCEUNIT, ELECTRICVOLTAGEUNIT, ENERGYUNIT, FORCEUNIT, FREQUENCYUNIT, ILLUMINANCEUNIT, INDUCTANCEUNIT, LENGTHUNIT, LUMINOUSFLUXUNIT, LUMINOUSINTENSITYUNIT, MAGNETICFLUXDENSITYUNIT, MAGNETICFLUXUNIT, MASSUNIT, PLANEANGLEUNIT, POWERUNIT, PRESSUREUNIT, RADIOACTIVITYUNIT, SOLIDANGLEUNIT, THERMODYNAMICTEMPERATUREUNIT, TIMEUNIT, VOLUMEUNIT, USERDEFINED };
+	public enum IfcDerivedUnitEnum { ACCELERATIONUNIT, ANGULARVELOCITYUNIT, AREADENSITYUNIT, COMPOUNDPLANEANGLEUNIT, CURVATUREUNIT, DYNAMICVISCOSITYUNIT, HEATFLUXDENSITYUNIT, HEATINGVALUEUNIT, INTEGERCOUNTRATEUNIT, IONCONCENTRATIONUNIT, ISOTHERMALMOISTURECAPACITYUNIT, KINEMATICVISCOSITYUNIT, LINEARFORCEUNIT, LINEARMOMENTUNIT, LINEARSTIFFNESSUNIT, LINEARVELOCITYUNIT, LUMINOUSINTENSITYDISTRIBUTIONUNIT, MASSDENSITYUNIT, MASSFLOWRATEUNIT, MASSPERLENGTHUNIT, MODULUSOFELASTICITYUNIT, MODULUSOFLINEARSUBGRADEREACTIONUNIT, MODULUSOFROTATIONALSUBGRADEREACTIONUNIT, MODULUSOFSUBGRADEREACTIONUNIT, MOISTUREDIFFUSIVITYUNIT, MOLECULARWEIGHTUNIT, MOMENTOFINERTIAUNIT, PHUNIT, PLANARFORCEUNIT, ROTATIONALFREQUENCYUNIT, ROTATIONALMASSUNIT, ROTATIONALSTIFFNESSUNIT, SECTIONAREAINTEGRALUNIT, SECTIONMODULUSUNIT, SHEARMODULUSUNIT, SOUNDPOWERLEVELUNIT, SOUNDPOWERUNIT, SOUNDPRESSURELEVELUNIT, SOUNDPRESSUREUNIT, SPECIFICHEATCAPACITYUNIT, TEMPERATUREGRADIENTUNIT, TEMPERATURERATEOFCHANGEUNIT, THERMALADMITTANCEUNIT, THERMALCONDUCTANCEUNIT, THERMALEXPANSIONCOEFFICIENTUNIT, THERMALRESISTANCEUNIT, THERMALTRANSMITTANCEUNIT, TORQUEUNIT, VAPORPERMEABILITYUNIT, VOLUMETRICFLOWRATEUNIT, WARPINGCONSTANTUNIT, WARPINGMOMENTUNIT, USERDEFINED };
+
+	public interface IfcUnit : IBaseClassIfc { } // IfcDerivedUnit, IfcMonetaryUnit, IfcNamedUnit
+
+	/// <summary>
+	/// The units of a project (or library): one per kind.
+	/// </summary>
+	[Serializable]
+	public partial class IfcUnitAssignment : BaseClassIfc
+	{
+		public enum Length { Millimetre, Centimetre, Metre, Inch, Foot, USSurveyFoot };
+		internal SET<IfcUnit> mUnits = new SET<IfcUnit>();
+		public SET<IfcUnit> Units { get { return mUnits; } }
+
+		internal IfcUnitAssignment() : base() { }
+		internal IfcUnitAssignment(DatabaseIfc db, IfcUnitAssignment u, DuplicateOptions options) : base(db, u) { mUnits.AddRange(u.mUnits.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcUnitAssignment(DatabaseIfc db) : base(db) { }
+		public IfcUnitAssignment(DatabaseIfc db, Length length) : base(db) { SetUnits(length); }
+		public IfcUnitAssignment(IEnumerable<IfcUnit> units) : base(units.First().Database) { mUnits.AddRange(units); }
+
+		/// <summary>
+		/// SI units of length (as given), area, volume, plane angle (radians unless the factory's
+		/// options say degrees), mass, time and temperature.
+		/// </summary>
+		public void SetUnits(Length length)
+		{
+			DatabaseIfc db = mDatabase;
+			IfcNamedUnit lengthUnit = null;
+			switch (length)
+			{
+				case Length.Millimetre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE); break;
+				case Length.Centimetre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE); break;
+				case Length.Metre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); break;
+				default:
+					IfcSIUnit metre = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE);
+					double factor = length == Length.Inch ? 0.0254 : (length == Length.Foot ? 0.3048 : 1200.0 / 3937.0);
+					string name = length == Length.Inch ? "inch" : (length == Length.Foot ? "foot" : "US survey foot");
+					lengthUnit = new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, name, new IfcMeasureWithUnit(new IfcLengthMeasure(factor), metre));
+					break;
+			}
+			db.ScaleSI = SiFactorLength(length);
+			IfcNamedUnit angle = new IfcSIUnit(db, IfcUnitEnum.PLANEANGLEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN);
+			if (!db.Factory.Options.AngleUnitsInRadians)
+				angle = new IfcConversionBasedUnit(IfcUnitEnum.PLANEANGLEUNIT, "DEGREE", new IfcMeasureWithUnit(new IfcPlaneAngleMeasure(Math.PI / 180), angle));
+			setUnit(lengthUnit);
+			setUnit(new IfcSIUnit(db, IfcUnitEnum.AREAUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE));
+			setUnit(new IfcSIUnit(db, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE));
+			setUnit(angle);
+			setUnit(new IfcSIUnit(db, IfcUnitEnum.MASSUNIT, IfcSIPrefix.KILO, IfcSIUnitName.GRAM));
+			setUnit(new IfcSIUnit(db, IfcUnitEnum.TIMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SECOND));
+			setUnit(new IfcSIUnit(db, IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcSIPrefix.NONE, IfcSIUnitName.DEGREE_CELSIUS));
+		}
+		private void setUnit(IfcNamedUnit unit)
+		{
+			foreach (IfcNamedUnit u in mUnits.OfType<IfcNamedUnit>().Where(x => x.mUnitType == unit.mUnitType).ToList())
+				mUnits.Remove(u);
+			mUnits.Add(unit);
+		}
+		/// <summary>
+		/// The unit of the kind, replacing the one there was.
+		/// </summary>
+		public void replace(IfcNamedUnit unit) { setUnit(unit); }
+		public IfcNamedUnit this[IfcUnitEnum unitType] { get { return mUnits.OfType<IfcNamedUnit>().FirstOrDefault(x => x.mUnitType == unitType); } }
+		/// <summary>
+		/// The SI value of one unit of the kind (1 when the kind has no unit here).
+		/// </summary>
+		public double ScaleSI(IfcUnitEnum unitType)
+		{
+			IfcNamedUnit unit = this[unitType];
+			return unit == null ? 1 : unit.SIFactor();
+		}
+		/// <summary>
+		/// The length unit of a Rhino unit system; millimetres where there is none.
+		/// </summary>
+		public static Length TranslateLength(Rhino.UnitSystem units)
+		{
+			switch (units)
+			{
+				case Rhino.UnitSystem.Centimeters: return Length.Centimetre;
+				case Rhino.UnitSystem.Meters: return Length.Metre;
+				case Rhino.UnitSystem.Inches: return Length.Inch;
+				case Rhino.UnitSystem.Feet: return Length.Foot;
+			}
+			return Length.Millimetre;
+		}
+		/// <summary>
+		/// Metres in one unit of the length.
+		/// </summary>
+		public static double SiFactorLength(Length length)
+		{
+			switch (length)
+			{
+				case Length.Millimetre: return 0.001;
+				case Length.Centimetre: return 0.01;
+				case Length.Inch: return 0.0254;
+				case Length.Foot: return 0.3048;
+				case Length.USSurveyFoot: return 1200.0 / 3937.0;
+			}
+			return 1;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcRelationship.writeSet(mUnits.OfType<BaseClassIfc>()); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mUnits.AddRange(IfcRelationship.links<IfcUnit>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	/// <summary>
+	/// The exponents of length, mass, time, electric current, temperature, amount of substance and
+	/// luminous intensity.
+	/// </summary>
+	[Serializable]
+	public partial class IfcDimensionalExponents : BaseClassIfc
+	{
+		internal int mLengthExponent = 0, mMassExponent = 0, mTimeExponent = 0, mElectricCurrentExponent = 0, mThermodynamicTemperatureExponent = 0, mAmountOfSubstanceExponent = 0, mLuminousIntensityExponent = 0;
+		internal IfcDimensionalExponents() : base() { }
+		internal IfcDimensionalExponents(DatabaseIfc db, IfcDimensionalExponents e) : base(db, e)
+		{
+			mLengthExponent = e.mLengthExponent; mMassExponent = e.mMassExponent; mTimeExponent = e.mTimeExponent; mElectricCurrentExponent = e.mElectricCurrentExponent;
+			mThermodynamicTemperatureExponent = e.mThermodynamicTemperatureExponent; mAmountOfSubstanceExponent = e.mAmountOfSubstanceExponent; mLuminousIntensityExponent = e.mLuminousIntensityExponent;
+		}
+		public IfcDimensionalExponents(DatabaseIfc db, int length, int mass, int time, int electricCurrent, int temperature, int substance, int luminousIntensity) : base(db)
+		{
+			mLengthExponent = length; mMassExponent = mass; mTimeExponent = time; mElectricCurrentExponent = electricCurrent;
+			mThermodynamicTemperatureExponent = temperature; mAmountOfSubstanceExponent = substance; mLuminousIntensityExponent = luminousIntensity;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return mLengthExponent + "," + mMassExponent + "," + mTimeExponent + "," + mElectricCurrentExponent + "," + mThermodynamicTemperatureExponent + "," + mAmountOfSubstanceExponent + "," + mLuminousIntensityExponent;
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mLengthExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mMassExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mTimeExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mElectricCurrentExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mThermodynamicTemperatureExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mAmountOfSubstanceExponent = ParserSTEP.StripInt(str, ref pos, len);
+			mLuminousIntensityExponent = ParserSTEP.StripInt(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcNamedUnit : BaseClassIfc, IfcUnit
+	{
+		internal IfcDimensionalExponents mDimensions = null; // derived (*) for an SI unit
+		internal IfcUnitEnum mUnitType = IfcUnitEnum.USERDEFINED;
+		public IfcDimensionalExponents Dimensions { get { return mDimensions; } set { mDimensions = value; } }
+		public IfcUnitEnum UnitType { get { return mUnitType; } set { mUnitType = value; } }
+
+		protected IfcNamedUnit() : base() { }
+		protected IfcNamedUnit(DatabaseIfc db, IfcNamedUnit u, DuplicateOptions options) : base(db, u)
+		{
+			if (u.mDimensions != null)
+				mDimensions = db.Factory.Duplicate(u.mDimensions, options);
+			mUnitType = u.mUnitType;
+		}
+		protected IfcNamedUnit(DatabaseIfc db, IfcUnitEnum unitType) : base(db) { mUnitType = unitType; }
+		/// <summary>
+		/// The SI value of one of this unit.
+		/// </summary>
+		public abstract double SIFactor();
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return (this is IfcSIUnit ? "*" : IfcRelationship.writeLink(mDimensions)) + ",." + mUnitType.ToString() + ".";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDimensions = IfcRelationship.link<IfcDimensionalExponents>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mUnitType = IfcProduct.parseEnum(str, ref pos, len, IfcUnitEnum.USERDEFINED);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSIUnit : IfcNamedUnit
+	{
+		internal IfcSIPrefix mPrefix = IfcSIPrefix.NONE;
+		internal IfcSIUnitName mName = IfcSIUnitName.METRE;
+		public IfcSIPrefix Prefix { get { return mPrefix; } set { mPrefix = value; } }
+		public IfcSIUnitName Name { get { return mName; } set { mName = value; } }
+		/// <summary>
+		/// The SI value of one of this unit (the prefix applied per dimension for area and volume;
+		/// the gram is a thousandth of the SI kilogram).
+		/// </summary>
+		public override double SIFactor()
+		{
+			double factor = prefixFactor(mPrefix);
+			if (mName == IfcSIUnitName.SQUARE_METRE || (mName == IfcSIUnitName.METRE && mUnitType == IfcUnitEnum.AREAUNIT))
+				factor *= factor;
+			else if (mName == IfcSIUnitName.CUBIC_METRE || (mName == IfcSIUnitName.METRE && mUnitType == IfcUnitEnum.VOLUMEUNIT))
+				factor *= factor * factor;
+			if (mName == IfcSIUnitName.GRAM)
+				factor /= 1000;
+			return factor;
+		}
+		private static double prefixFactor(IfcSIPrefix prefix)
+		{
+			switch (prefix)
+			{
+				case IfcSIPrefix.EXA: return 1e18;
+				case IfcSIPrefix.PETA: return 1e15;
+				case IfcSIPrefix.TERA: return 1e12;
+				case IfcSIPrefix.GIGA: return 1e9;
+				case IfcSIPrefix.MEGA: return 1e6;
+				case IfcSIPrefix.KILO: return 1e3;
+				case IfcSIPrefix.HECTO: return 1e2;
+				case IfcSIPrefix.DECA: return 10;
+				case IfcSIPrefix.DECI: return 0.1;
+				case IfcSIPrefix.CENTI: return 0.01;
+				case IfcSIPrefix.MILLI: return 0.001;
+				case IfcSIPrefix.MICRO: return 1e-6;
+				case IfcSIPrefix.NANO: return 1e-9;
+				case IfcSIPrefix.PICO: return 1e-12;
+				case IfcSIPrefix.FEMTO: return 1e-15;
+				case IfcSIPrefix.ATTO: return 1e-18;
+			}
+			return 1;
+		}
+
+		internal IfcSIUnit() : base() { }
+		internal IfcSIUnit(DatabaseIfc db, IfcSIUnit u, DuplicateOptions options) : base(db, u, options) { mPrefix = u.mPrefix; mName = u.mName; }
+		public IfcSIUnit(DatabaseIfc db, IfcUnitEnum unitType, IfcSIPrefix prefix, IfcSIUnitName name) : base(db, unitType) { mPrefix = prefix; mName = name; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + (mPrefix == IfcSIPrefix.NONE ? "$" : "." + mPrefix.ToString() + ".") + ",." + mName.ToString() + ".";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPrefix = IfcProduct.parseEnum(str, ref pos, len, IfcSIPrefix.NONE);
+			mName = IfcProduct.parseEnum(str, ref pos, len, IfcSIUnitName.METRE);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcConversionBasedUnit : IfcNamedUnit, IfcResourceObjectSelect
+	{
+		public enum CommonUnitName { inch, foot, yard, mile, square_inch, square_foot, square_yard, acre, square_mile, cubic_inch, cubic_foot, cubic_yard, litre, fluid_ounce_UK, fluid_ounce_US, pint_UK, pint_US, gallon_UK, gallon_US, degree, ounce, pound, ton_UK, ton_US, lbf, kip, psi, ksi, minute, hour, day, btu };
+		internal string mName = "";
+		internal IfcMeasureWithUnit mConversionFactor = null;
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public IfcMeasureWithUnit ConversionFactor { get { return mConversionFactor; } set { mConversionFactor = value; } }
+
+		internal IfcConversionBasedUnit() : base() { }
+		internal IfcConversionBasedUnit(DatabaseIfc db, IfcConversionBasedUnit u, DuplicateOptions options) : base(db, u, options) { mName = u.mName; mConversionFactor = db.Factory.Duplicate(u.mConversionFactor, options); }
+		public IfcConversionBasedUnit(IfcUnitEnum unitType, string name, IfcMeasureWithUnit conversionFactor) : base(conversionFactor.Database, unitType)
+		{
+			Name = name;
+			mConversionFactor = conversionFactor;
+			mDimensions = dimensions(conversionFactor.Database, unitType);
+		}
+		/// <summary>
+		/// The conversion factor's value times the SI value of its unit.
+		/// </summary>
+		public override double SIFactor()
+		{
+			if (mConversionFactor == null)
+				return 1;
+			IfcMeasureValue measure = mConversionFactor.mValueComponent as IfcMeasureValue;
+			double factor = measure == null ? 1 : measure.Measure;
+			IfcNamedUnit component = mConversionFactor.mUnitComponent as IfcNamedUnit;
+			return component == null ? factor : factor * component.SIFactor();
+		}
+		private static IfcDimensionalExponents dimensions(DatabaseIfc db, IfcUnitEnum unitType)
+		{
+			switch (unitType)
+			{
+				case IfcUnitEnum.LENGTHUNIT: return new IfcDimensionalExponents(db, 1, 0, 0, 0, 0, 0, 0);
+				case IfcUnitEnum.AREAUNIT: return new IfcDimensionalExponents(db, 2, 0, 0, 0, 0, 0, 0);
+				case IfcUnitEnum.VOLUMEUNIT: return new IfcDimensionalExponents(db, 3, 0, 0, 0, 0, 0, 0);
+				case IfcUnitEnum.MASSUNIT: return new IfcDimensionalExponents(db, 0, 1, 0, 0, 0, 0, 0);
+				case IfcUnitEnum.TIMEUNIT: return new IfcDimensionalExponents(db, 0, 0, 1, 0, 0, 0, 0);
+				case IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT: return new IfcDimensionalExponents(db, 0, 0, 0, 0, 1, 0, 0);
+			}
+			return new IfcDimensionalExponents(db, 0, 0, 0, 0, 0, 0, 0);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + ",'" + ParserSTEP.Encode(mName) + "'," + IfcRelationship.writeLink(mConversionFactor);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mConversionFactor = IfcRelationship.link<IfcMeasureWithUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcDerivedUnitElement : BaseClassIfc
+	{
+		internal IfcNamedUnit mUnit = null;
+		internal int mExponent = 1;
+		public IfcNamedUnit Unit { get { return mUnit; } set { mUnit = value; } }
+		public int Exponent { get { return mExponent; } set { mExponent = value; } }
+
+		internal IfcDerivedUnitElement() : base() { }
+		internal IfcDerivedUnitElement(DatabaseIfc db, IfcDerivedUnitElement e, DuplicateOptions options) : base(db, e) { mUnit = db.Factory.Duplicate(e.mUnit, options); mExponent = e.mExponent; }
+		public IfcDerivedUnitElement(IfcNamedUnit unit, int exponent) : base(unit.Database) { mUnit = unit; mExponent = exponent; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcRelationship.writeLink(mUnit) + "," + mExponent; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mUnit = IfcRelationship.link<IfcNamedUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mExponent = ParserSTEP.StripInt(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcDerivedUnit : BaseClassIfc, IfcUnit
+	{
+		internal SET<IfcDerivedUnitElement> mElements = new SET<IfcDerivedUnitElement>();
+		internal IfcDerivedUnitEnum mUnitType = IfcDerivedUnitEnum.USERDEFINED;
+		internal string mUserDefinedType = "";
+		public SET<IfcDerivedUnitElement> Elements { get { return mElements; } }
+		public IfcDerivedUnitEnum UnitType { get { return mUnitType; } set { mUnitType = value; } }
+		public string UserDefinedType { get { return mUserDefinedType; } set { mUserDefinedType = value == null ? "" : value; } }
+
+		internal IfcDerivedUnit() : base() { }
+		internal IfcDerivedUnit(DatabaseIfc db, IfcDerivedUnit u, DuplicateOptions options) : base(db, u)
+		{
+			mElements.AddRange(u.mElements.Select(x => db.Factory.Duplicate(x, options)));
+			mUnitType = u.mUnitType;
+			mUserDefinedType = u.mUserDefinedType;
+		}
+		public IfcDerivedUnit(IEnumerable<IfcDerivedUnitElement> elements, IfcDerivedUnitEnum unitType) : base(elements.First().Database) { mElements.AddRange(elements); mUnitType = unitType; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// UserDefinedType came with IFC4.
+			return IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + "." + (release < ReleaseVersion.IFC4 ? "" : "," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'"));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mElements.AddRange(IfcRelationship.links<IfcDerivedUnitElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mUnitType = IfcProduct.parseEnum(str, ref pos, len, IfcDerivedUnitEnum.USERDEFINED);
+			if (release >= ReleaseVersion.IFC4)
+				mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcMonetaryUnit : BaseClassIfc, IfcUnit
+	{
+		internal string mCurrency = "";
+		public string Currency { get { return mCurrency; } set { mCurrency = value == null ? "" : value; } }
+
+		internal IfcMonetaryUnit() : base() { }
+		internal IfcMonetaryUnit(DatabaseIfc db, IfcMonetaryUnit u) : base(db, u) { mCurrency = u.mCurrency; }
+		public IfcMonetaryUnit(DatabaseIfc db, string currency) : base(db) { Currency = currency; }
+
+		/// <summary>
+		/// IFC2x3 names the currency by an enumeration (IfcCurrencyEnum), IFC4 by a label.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? "." + mCurrency.ToUpper() + "." : "'" + ParserSTEP.Encode(mCurrency) + "'"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mCurrency = ParserSTEP.Decode(ParserSTEP.StripField(str, ref pos, len).Trim('\'', '.'));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcMeasureWithUnit : BaseClassIfc
+	{
+		internal IfcValue mValueComponent = null;
+		internal IfcUnit mUnitComponent = null;
+		public IfcValue ValueComponent { get { return mValueComponent; } set { mValueComponent = value; } }
+		public IfcUnit UnitComponent { get { return mUnitComponent; } set { mUnitComponent = value; } }
+
+		internal IfcMeasureWithUnit() : base() { }
+		internal IfcMeasureWithUnit(DatabaseIfc db, IfcMeasureWithUnit m, DuplicateOptions options) : base(db, m) { mValueComponent = m.mValueComponent; mUnitComponent = db.Factory.Duplicate(m.mUnitComponent, options); }
+		public IfcMeasureWithUnit(IfcValue value, IfcUnit unit) : base(unit.Database) { mValueComponent = value; mUnitComponent = unit; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserIfc.ValueToString(mValueComponent) + "," + IfcRelationship.writeLink(mUnitComponent as BaseClassIfc); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mValueComponent = ParserIfc.StripValue(str, ref pos, len);
+			mUnitComponent = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,706 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcSurfaceSide { POSITIVE, NEGATIVE, BOTH };
+	public enum IfcReflectanceMethodEnum { BLINN, FLAT, GLASS, MATT, METAL, MIRROR, PHONG, PLASTIC, STRAUSS, NOTDEFINED };
+
+	public interface IfcLayeredItem : IBaseClassIfc { } // IfcRepresentation, IfcRepresentationItem
+	public interface IfcStyleAssignmentSelect : IBaseClassIfc { } // IfcPresentationStyle, IfcPresentationStyleAssignment
+	public interface IfcPresentationStyleSelect : IBaseClassIfc { } // IfcCurveStyle, IfcFillAreaStyle, IfcSurfaceStyle, IfcTextStyle (IfcNullStyle)
+	public interface IfcSurfaceStyleElementSelect : IBaseClassIfc { } // IfcSurfaceStyleShading, Lighting, Refraction, WithTextures, IfcExternallyDefinedSurfaceStyle
+	public interface IfcFillStyleSelect : IBaseClassIfc { } // IfcColour, IfcExternallyDefinedHatchStyle, IfcFillAreaStyleHatching, IfcFillAreaStyleTiles
+	public interface IfcColour : IfcFillStyleSelect { } // IfcColourSpecification, IfcPreDefinedColour
+	/// <summary>
+	/// A colour (the entity) or a factor (a value), as the colours of a rendering take.
+	/// </summary>
+	public interface IfcColourOrFactor { }
+	/// <summary>
+	/// A size: a length or ratio value, as the width of a curve style takes.
+	/// </summary>
+	public interface IfcSizeSelect { }
+	public interface IfcSpecularHighlightSelect { }
+	[Serializable] public class IfcSpecularExponent : IfcMeasureValueBase, IfcSpecularHighlightSelect, IfcValue { public IfcSpecularExponent(double value) : base(value) { } }
+	[Serializable] public class IfcSpecularRoughness : IfcMeasureValueBase, IfcSpecularHighlightSelect, IfcValue { public IfcSpecularRoughness(double value) : base(value) { } }
+
+	#region Styled items and styles
+	/// <summary>
+	/// Styles applied to a representation item (Item, whose StyledByItem is this) or, without
+	/// item, held by a styled representation. IFC2x3 takes presentation style assignments only:
+	/// styles given in a database of that release are wrapped in one.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStyledItem : IfcRepresentationItem
+	{
+		internal IfcRepresentationItem mItem = null;
+		internal List<IfcStyleAssignmentSelect> mStyles = new List<IfcStyleAssignmentSelect>();
+		internal string mName = "";
+		public IfcRepresentationItem Item
+		{
+			get { return mItem; }
+			set
+			{
+				if (mItem != null && mItem.mStyledByItem == this)
+					mItem.mStyledByItem = null;
+				mItem = value;
+				if (value != null)
+					value.mStyledByItem = this;
+			}
+		}
+		public List<IfcStyleAssignmentSelect> Styles { get { return mStyles; } }
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+
+		internal IfcStyledItem() : base() { }
+		internal IfcStyledItem(DatabaseIfc db, IfcStyledItem i, DuplicateOptions options) : base(db, i, options)
+		{
+			mStyles.AddRange(i.mStyles.Select(x => db.Factory.Duplicate(x, options)));
+			mName = i.mName;
+		}
+		public IfcStyledItem(IfcStyleAssignmentSelect style) : this(new IfcStyleAssignmentSelect[] { style }, null) { }
+		public IfcStyledItem(IEnumerable<IfcStyleAssignmentSelect> styles, List<int> ids) : base(styles.First().Database)
+		{
+			addStyles(styles, ids);
+			if (ids != null)
+				ids.Add(StepId);
+		}
+		public IfcStyledItem(IfcRepresentationItem item, IfcStyleAssignmentSelect style) : this(item, new IfcStyleAssignmentSelect[] { style }, null) { }
+		public IfcStyledItem(IfcRepresentationItem item, IfcStyleAssignmentSelect style, List<int> ids) : this(item, new IfcStyleAssignmentSelect[] { style }, ids) { }
+		public IfcStyledItem(IfcRepresentationItem item, IEnumerable<IfcStyleAssignmentSelect> styles) : this(item, styles, null) { }
+		/// <summary>
+		/// The style of item, which drops any style it had; the instance numbers made are added
+		/// to ids.
+		/// </summary>
+		public IfcStyledItem(IfcRepresentationItem item, IEnumerable<IfcStyleAssignmentSelect> styles, List<int> ids) : base(item.Database)
+		{
+			addStyles(styles, ids);
+			Item = item;
+			if (ids != null)
+				ids.Add(StepId);
+		}
+		private void addStyles(IEnumerable<IfcStyleAssignmentSelect> styles, List<int> ids)
+		{
+			foreach (IfcStyleAssignmentSelect style in styles)
+			{
+				if (style is IfcPresentationStyleSelect presentationStyle && mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4)
+				{
+					IfcPresentationStyleAssignment assignment = new IfcPresentationStyleAssignment(presentationStyle);
+					if (ids != null)
+						ids.Add(assignment.StepId);
+					mStyles.Add(assignment);
+				}
+				else
+					mStyles.Add(style);
+			}
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcRelationship.writeLink(mItem) + "," + IfcRelationship.writeSet(mStyles.OfType<BaseClassIfc>()) + "," + IfcMaterialDefinition.text(mName);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			Item = IfcRelationship.link<IfcRepresentationItem>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mStyles.AddRange(IfcRelationship.links<IfcStyleAssignmentSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		/// <summary>
+		/// The same styles in the same order (the items are compared by the caller).
+		/// </summary>
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcStyledItem o = other as IfcStyledItem;
+			if (o == null || o.mStyles.Count != mStyles.Count || string.Compare(o.mName, mName) != 0)
+				return false;
+			for (int i = 0; i < mStyles.Count; i++)
+			{
+				if (mStyles[i] != o.mStyles[i] && !(mStyles[i] as BaseClassIfc).IsEquivalentTo(o.mStyles[i] as BaseClassIfc, tol))
+					return false;
+			}
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Presentation styles grouped for a styled item (IFC2x3; deprecated in IFC4).
+	/// </summary>
+	[Serializable]
+	public partial class IfcPresentationStyleAssignment : BaseClassIfc, IfcStyleAssignmentSelect
+	{
+		internal SET<IfcPresentationStyleSelect> mStyles = new SET<IfcPresentationStyleSelect>();
+		public SET<IfcPresentationStyleSelect> Styles { get { return mStyles; } }
+
+		internal IfcPresentationStyleAssignment() : base() { }
+		internal IfcPresentationStyleAssignment(DatabaseIfc db, IfcPresentationStyleAssignment s, DuplicateOptions options) : base(db, s) { mStyles.AddRange(s.mStyles.Select(x => db.Factory.Duplicate(x, options))); }
+		public IfcPresentationStyleAssignment(IfcPresentationStyleSelect style) : base(style.Database) { mStyles.Add(style); }
+		public IfcPresentationStyleAssignment(IEnumerable<IfcPresentationStyleSelect> styles) : base(styles.First().Database) { mStyles.AddRange(styles); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcRelationship.writeSet(mStyles.OfType<BaseClassIfc>()); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mStyles.AddRange(IfcRelationship.links<IfcPresentationStyleSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcPresentationStyleAssignment o = other as IfcPresentationStyleAssignment;
+			return o != null && o.mStyles.Count == mStyles.Count && mStyles.Zip(o.mStyles, (a, b) => a == b || (a as BaseClassIfc).IsEquivalentTo(b as BaseClassIfc, tol)).All(x => x);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcPresentationStyle : BaseClassIfc, IfcStyleAssignmentSelect, IfcPresentationStyleSelect
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+
+		protected IfcPresentationStyle() : base() { }
+		protected IfcPresentationStyle(DatabaseIfc db) : base(db) { }
+		protected IfcPresentationStyle(DatabaseIfc db, IfcPresentationStyle s) : base(db, s) { mName = s.mName; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcMaterialDefinition.text(mName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol) { return base.IsEquivalentTo(other, tol) && string.Compare(((IfcPresentationStyle)other).mName, mName) == 0; }
+		internal static string writeSelect(object select)
+		{
+			if (select == null)
+				return "$";
+			if (select is BaseClassIfc entity)
+				return "#" + entity.StepId;
+			return select.ToString();
+		}
+		internal static T parseSelect<T>(string field, ConcurrentDictionary<int, BaseClassIfc> dictionary) where T : class
+		{
+			int id = ParserSTEP.ParseLink(field);
+			if (id > 0)
+				return IfcRelationship.link<T>(dictionary, id);
+			return ParserIfc.Parse(field) as T;
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSurfaceStyle : IfcPresentationStyle
+	{
+		internal IfcSurfaceSide mSide = IfcSurfaceSide.BOTH;
+		internal SET<IfcSurfaceStyleElementSelect> mStyles = new SET<IfcSurfaceStyleElementSelect>();
+		public IfcSurfaceSide Side { get { return mSide; } set { mSide = value; } }
+		public SET<IfcSurfaceStyleElementSelect> Styles { get { return mStyles; } }
+
+		internal IfcSurfaceStyle() : base() { }
+		internal IfcSurfaceStyle(DatabaseIfc db, IfcSurfaceStyle s, DuplicateOptions options) : base(db, s)
+		{
+			mSide = s.mSide;
+			mStyles.AddRange(s.mStyles.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcSurfaceStyle(IfcSurfaceStyleShading shading) : base(shading.Database) { mStyles.Add(shading); }
+		public IfcSurfaceStyle(string name, IfcSurfaceSide side, IfcSurfaceStyleShading shading) : this(shading) { Name = name; mSide = side; }
+		/// <summary>
+		/// The style of the elements given (those not null).
+		/// </summary>
+		public IfcSurfaceStyle(string name, IfcSurfaceSide side, IfcSurfaceStyleShading shading, IfcSurfaceStyleLighting lighting, IfcSurfaceStyleRefraction refraction, IfcSurfaceStyleWithTextures textures, IfcExternallyDefinedSurfaceStyle external)
+			: base(new IfcSurfaceStyleElementSelect[] { shading, lighting, refraction, textures, external }.First(x => x != null).Database)
+		{
+			Name = name;
+			mSide = side;
+			mStyles.AddRange(new IfcSurfaceStyleElementSelect[] { shading, lighting, refraction, textures, external }.Where(x => x != null));
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + ",." + mSide.ToString() + ".," + IfcRelationship.writeSet(mStyles.OfType<BaseClassIfc>());
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mSide = IfcProduct.parseEnum(str, ref pos, len, IfcSurfaceSide.BOTH);
+			mStyles.AddRange(IfcRelationship.links<IfcSurfaceStyleElementSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcSurfaceStyle o = other as IfcSurfaceStyle;
+			return base.IsEquivalentTo(other, tol) && o.mSide == mSide && o.mStyles.Count == mStyles.Count && mStyles.Zip(o.mStyles, (a, b) => a == b || (a as BaseClassIfc).IsEquivalentTo(b as BaseClassIfc, tol)).All(x => x);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcCurveStyle : IfcPresentationStyle
+	{
+		internal BaseClassIfc mCurveFont = null; // IfcCurveFontOrScaledCurveFontSelect
+		internal IfcSizeSelect mCurveWidth = null;
+		internal IfcColour mCurveColour = null;
+		internal IfcLogicalEnum mModelOrDraughting = IfcLogicalEnum.UNKNOWN;
+		public IfcSizeSelect CurveWidth { get { return mCurveWidth; } set { mCurveWidth = value; } }
+		public IfcColour CurveColour { get { return mCurveColour; } set { mCurveColour = value; } }
+		public IfcLogicalEnum ModelOrDraughting { get { return mModelOrDraughting; } set { mModelOrDraughting = value; } }
+
+		internal IfcCurveStyle() : base() { }
+		internal IfcCurveStyle(DatabaseIfc db, IfcCurveStyle s, DuplicateOptions options) : base(db, s)
+		{
+			if (s.mCurveFont != null)
+				mCurveFont = db.Factory.Duplicate(s.mCurveFont, options);
+			mCurveWidth = s.mCurveWidth;
+			if (s.mCurveColour != null)
+				mCurveColour = db.Factory.Duplicate(s.mCurveColour, options);
+			mModelOrDraughting = s.mModelOrDraughting;
+		}
+		public IfcCurveStyle(DatabaseIfc db) : base(db) { }
+
+		/// <summary>
+		/// ModelOrDraughting came with IFC4.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcRelationship.writeLink(mCurveFont) + "," + writeSelect(mCurveWidth) + "," + writeSelect(mCurveColour) +
+				(release < ReleaseVersion.IFC4 ? "" : "," + (mModelOrDraughting == IfcLogicalEnum.UNKNOWN ? "$" : (mModelOrDraughting == IfcLogicalEnum.TRUE ? ".T." : ".F.")));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mCurveFont = IfcRelationship.link<BaseClassIfc>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mCurveWidth = parseSelect<IfcSizeSelect>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mCurveColour = IfcRelationship.link<IfcColour>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+			{
+				string field = ParserSTEP.StripField(str, ref pos, len);
+				mModelOrDraughting = field == ".T." ? IfcLogicalEnum.TRUE : (field == ".F." ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+			}
+		}
+	}
+
+	[Serializable]
+	public partial class IfcFillAreaStyle : IfcPresentationStyle
+	{
+		internal SET<IfcFillStyleSelect> mFillStyles = new SET<IfcFillStyleSelect>();
+		internal IfcLogicalEnum mModelOrDraughting = IfcLogicalEnum.UNKNOWN;
+		public SET<IfcFillStyleSelect> FillStyles { get { return mFillStyles; } }
+		public IfcLogicalEnum ModelOrDraughting { get { return mModelOrDraughting; } set { mModelOrDraughting = value; } }
+
+		internal IfcFillAreaStyle() : base() { }
+		internal IfcFillAreaStyle(DatabaseIfc db, IfcFillAreaStyle s, DuplicateOptions options) : base(db, s)
+		{
+			mFillStyles.AddRange(s.mFillStyles.Select(x => db.Factory.Duplicate(x, options)));
+			mModelOrDraughting = s.mModelOrDraughting;
+		}
+		public IfcFillAreaStyle(IfcFillStyleSelect style) : base(style.Database) { mFillStyles.Add(style); }
+		public IfcFillAreaStyle(IEnumerable<IfcFillStyleSelect> styles) : base(styles.First().Database) { mFillStyles.AddRange(styles); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + IfcRelationship.writeSet(mFillStyles.OfType<BaseClassIfc>()) +
+				(release < ReleaseVersion.IFC4 ? "" : "," + (mModelOrDraughting == IfcLogicalEnum.UNKNOWN ? "$" : (mModelOrDraughting == IfcLogicalEnum.TRUE ? ".T." : ".F.")));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFillStyles.AddRange(IfcRelationship.links<IfcFillStyleSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			if (release >= ReleaseVersion.IFC4)
+			{
+				string field = ParserSTEP.StripField(str, ref pos, len);
+				mModelOrDraughting = field == ".T." ? IfcLogicalEnum.TRUE : (field == ".F." ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+			}
+		}
+	}
+	#endregion
+
+	#region Presentation items
+	/// <summary>
+	/// Colours, surface style elements and indexed colour maps (IfcPresentationItem in IFC4).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPresentationItem : BaseClassIfc
+	{
+		protected IfcPresentationItem() : base() { }
+		protected IfcPresentationItem(DatabaseIfc db) : base(db) { }
+		protected IfcPresentationItem(DatabaseIfc db, IfcPresentationItem i) : base(db, i) { }
+	}
+
+	[Serializable]
+	public abstract partial class IfcColourSpecification : IfcPresentationItem, IfcColour
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		protected IfcColourSpecification() : base() { }
+		protected IfcColourSpecification(DatabaseIfc db) : base(db) { }
+		protected IfcColourSpecification(DatabaseIfc db, IfcColourSpecification c) : base(db, c) { mName = c.mName; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcMaterialDefinition.text(mName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Red, green and blue, each from 0 to 1.
+	/// </summary>
+	[Serializable]
+	public partial class IfcColourRgb : IfcColourSpecification, IfcColourOrFactor
+	{
+		internal double mRed = 0, mGreen = 0, mBlue = 0;
+		public double Red { get { return mRed; } set { mRed = value; } }
+		public double Green { get { return mGreen; } set { mGreen = value; } }
+		public double Blue { get { return mBlue; } set { mBlue = value; } }
+		public Color Colour { get { return Color.FromArgb((int)Math.Round(mRed * 255), (int)Math.Round(mGreen * 255), (int)Math.Round(mBlue * 255)); } }
+
+		internal IfcColourRgb() : base() { }
+		internal IfcColourRgb(DatabaseIfc db, IfcColourRgb c) : base(db, c) { mRed = c.mRed; mGreen = c.mGreen; mBlue = c.mBlue; }
+		public IfcColourRgb(DatabaseIfc db, Color colour) : base(db) { mRed = colour.R / 255.0; mGreen = colour.G / 255.0; mBlue = colour.B / 255.0; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.DoubleToString(Math.Round(mRed, 4)) + "," + ParserSTEP.DoubleToString(Math.Round(mGreen, 4)) + "," + ParserSTEP.DoubleToString(Math.Round(mBlue, 4));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRed = ParserSTEP.StripDouble(str, ref pos, len);
+			mGreen = ParserSTEP.StripDouble(str, ref pos, len);
+			mBlue = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcColourRgb o = other as IfcColourRgb;
+			return base.IsEquivalentTo(other, tol) && Math.Abs(o.mRed - mRed) < 1e-3 && Math.Abs(o.mGreen - mGreen) < 1e-3 && Math.Abs(o.mBlue - mBlue) < 1e-3;
+		}
+	}
+
+	/// <summary>
+	/// Colours of an indexed colour map (IFC4).
+	/// </summary>
+	[Serializable]
+	public partial class IfcColourRgbList : IfcPresentationItem
+	{
+		internal List<double[]> mColourList = new List<double[]>();
+		public List<double[]> ColourList { get { return mColourList; } }
+
+		internal IfcColourRgbList() : base() { }
+		internal IfcColourRgbList(DatabaseIfc db, IfcColourRgbList l) : base(db, l) { mColourList.AddRange(l.mColourList); }
+		public IfcColourRgbList(DatabaseIfc db, IEnumerable<Color> colours) : base(db) { mColourList.AddRange(colours.Select(x => new double[] { x.R / 255.0, x.G / 255.0, x.B / 255.0 })); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return "(" + string.Join(",", mColourList.Select(x => "(" + string.Join(",", x.Select(y => ParserSTEP.DoubleToString(Math.Round(y, 4)))) + ")")) + ")";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mColourList.AddRange(ParserSTEP.StripListListDouble(str, ref pos, len).Select(x => x.ToArray()));
+		}
+	}
+
+	/// <summary>
+	/// A colour for each face of a tessellated face set (IFC4): ColourIndex gives, face by face,
+	/// the 1-based index of the colour in Colours.
+	/// </summary>
+	[Serializable]
+	public partial class IfcIndexedColourMap : IfcPresentationItem
+	{
+		internal IfcTessellatedFaceSet mMappedTo = null;
+		internal double mOpacity = double.NaN;
+		internal IfcColourRgbList mColours = null;
+		internal List<int> mColourIndex = new List<int>();
+		public IfcTessellatedFaceSet MappedTo { get { return mMappedTo; } set { mMappedTo = value; } }
+		public double Opacity { get { return mOpacity; } set { mOpacity = value; } }
+		public IfcColourRgbList Colours { get { return mColours; } set { mColours = value; } }
+		public List<int> ColourIndex { get { return mColourIndex; } }
+
+		internal IfcIndexedColourMap() : base() { }
+		internal IfcIndexedColourMap(DatabaseIfc db, IfcIndexedColourMap m, DuplicateOptions options) : base(db, m)
+		{
+			mMappedTo = db.Factory.Duplicate(m.mMappedTo, options);
+			mOpacity = m.mOpacity;
+			mColours = db.Factory.Duplicate(m.mColours, options);
+			mColourIndex.AddRange(m.mColourIndex);
+		}
+		public IfcIndexedColourMap(IfcTessellatedFaceSet faceSet, IfcColourRgbList colours, IEnumerable<int> colourIndex) : base(faceSet.Database)
+		{
+			mMappedTo = faceSet;
+			mColours = colours;
+			mColourIndex.AddRange(colourIndex);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return IfcRelationship.writeLink(mMappedTo) + "," + ParserSTEP.DoubleOptionalToString(mOpacity) + "," + IfcRelationship.writeLink(mColours) + ",(" + string.Join(",", mColourIndex) + ")";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mMappedTo = IfcRelationship.link<IfcTessellatedFaceSet>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mOpacity = ParserSTEP.StripDouble(str, ref pos, len);
+			mColours = IfcRelationship.link<IfcColourRgbList>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mColourIndex.AddRange(ParserSTEP.StripListInt(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// The colour of a surface; Transparency (0 opaque, 1 clear) is written from IFC4 on.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSurfaceStyleShading : IfcPresentationItem, IfcSurfaceStyleElementSelect
+	{
+		internal IfcColourRgb mSurfaceColour = null;
+		internal double mTransparency = double.NaN;
+		public IfcColourRgb SurfaceColour { get { return mSurfaceColour; } set { mSurfaceColour = value; } }
+		public double Transparency { get { return mTransparency; } set { mTransparency = value; } }
+
+		internal IfcSurfaceStyleShading() : base() { }
+		internal IfcSurfaceStyleShading(DatabaseIfc db, IfcSurfaceStyleShading s, DuplicateOptions options) : base(db, s)
+		{
+			mSurfaceColour = db.Factory.Duplicate(s.mSurfaceColour, options);
+			mTransparency = s.mTransparency;
+		}
+		public IfcSurfaceStyleShading(IfcColourRgb colour) : base(colour.Database) { mSurfaceColour = colour; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcRelationship.writeLink(mSurfaceColour) + (release < ReleaseVersion.IFC4 ? "" : "," + ParserSTEP.DoubleOptionalToString(mTransparency));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSurfaceColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTransparency = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcSurfaceStyleShading o = other as IfcSurfaceStyleShading;
+			return base.IsEquivalentTo(other, tol) && (o.mSurfaceColour == mSurfaceColour || (mSurfaceColour != null && mSurfaceColour.IsEquivalentTo(o.mSurfaceColour, tol))) &&
+				(double.IsNaN(mTransparency) ? double.IsNaN(o.mTransparency) : Math.Abs(mTransparency - o.mTransparency) < 1e-3);
+		}
+	}
+
+	/// <summary>
+	/// Shading with the colours and reflectance a renderer takes (the same attributes in IFC2x3
+	/// and IFC4).
+	/// </summary>
+	[Serializable]
+	public partial class IfcSurfaceStyleRendering : IfcSurfaceStyleShading
+	{
+		internal IfcColourOrFactor mDiffuseColour = null, mTransmissionColour = null, mDiffuseTransmissionColour = null, mReflectionColour = null, mSpecularColour = null;
+		internal IfcSpecularHighlightSelect mSpecularHighlight = null;
+		internal IfcReflectanceMethodEnum mReflectanceMethod = IfcReflectanceMethodEnum.NOTDEFINED;
+		public IfcColourOrFactor DiffuseColour { get { return mDiffuseColour; } set { mDiffuseColour = value; } }
+		public IfcColourOrFactor TransmissionColour { get { return mTransmissionColour; } set { mTransmissionColour = value; } }
+		public IfcColourOrFactor DiffuseTransmissionColour { get { return mDiffuseTransmissionColour; } set { mDiffuseTransmissionColour = value; } }
+		public IfcColourOrFactor ReflectionColour { get { return mReflectionColour; } set { mReflectionColour = value; } }
+		public IfcColourOrFactor SpecularColour { get { return mSpecularColour; } set { mSpecularColour = value; } }
+		public IfcSpecularHighlightSelect SpecularHighlight { get { return mSpecularHighlight; } set { mSpecularHighlight = value; } }
+		public IfcReflectanceMethodEnum ReflectanceMethod { get { return mReflectanceMethod; } set { mReflectanceMethod = value; } }
+
+		internal IfcSurfaceStyleRendering() : base() { }
+		internal IfcSurfaceStyleRendering(DatabaseIfc db, IfcSurfaceStyleRendering s, DuplicateOptions options) : base(db, s, options)
+		{
+			mDiffuseColour = duplicate(db, s.mDiffuseColour, options);
+			mTransmissionColour = duplicate(db, s.mTransmissionColour, options);
+			mDiffuseTransmissionColour = duplicate(db, s.mDiffuseTransmissionColour, options);
+			mReflectionColour = duplicate(db, s.mReflectionColour, options);
+			mSpecularColour = duplicate(db, s.mSpecularColour, options);
+			mSpecularHighlight = s.mSpecularHighlight;
+			mReflectanceMethod = s.mReflectanceMethod;
+		}
+		private static IfcColourOrFactor duplicate(DatabaseIfc db, IfcColourOrFactor c, DuplicateOptions options) { return c is IfcColourRgb rgb ? db.Factory.Duplicate(rgb, options) : c; }
+		public IfcSurfaceStyleRendering(IfcColourRgb colour) : base(colour) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcRelationship.writeLink(mSurfaceColour) + "," + ParserSTEP.DoubleOptionalToString(mTransparency) + "," + IfcPresentationStyle.writeSelect(mDiffuseColour) + "," +
+				IfcPresentationStyle.writeSelect(mTransmissionColour) + "," + IfcPresentationStyle.writeSelect(mDiffuseTransmissionColour) + "," + IfcPresentationStyle.writeSelect(mReflectionColour) + "," +
+				IfcPresentationStyle.writeSelect(mSpecularColour) + "," + IfcPresentationStyle.writeSelect(mSpecularHighlight) + ",." + mReflectanceMethod.ToString() + ".";
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mSurfaceColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTransparency = ParserSTEP.StripDouble(str, ref pos, len);
+			mDiffuseColour = IfcPresentationStyle.parseSelect<IfcColourOrFactor>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mTransmissionColour = IfcPresentationStyle.parseSelect<IfcColourOrFactor>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mDiffuseTransmissionColour = IfcPresentationStyle.parseSelect<IfcColourOrFactor>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mReflectionColour = IfcPresentationStyle.parseSelect<IfcColourOrFactor>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mSpecularColour = IfcPresentationStyle.parseSelect<IfcColourOrFactor>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mSpecularHighlight = IfcPresentationStyle.parseSelect<IfcSpecularHighlightSelect>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mReflectanceMethod = IfcProduct.parseEnum(str, ref pos, len, IfcReflectanceMethodEnum.NOTDEFINED);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSurfaceStyleLighting : IfcPresentationItem, IfcSurfaceStyleElementSelect
+	{
+		internal IfcColourRgb mDiffuseTransmissionColour = null, mDiffuseReflectionColour = null, mTransmissionColour = null, mReflectanceColour = null;
+
+		internal IfcSurfaceStyleLighting() : base() { }
+		internal IfcSurfaceStyleLighting(DatabaseIfc db, IfcSurfaceStyleLighting s, DuplicateOptions options) : base(db, s)
+		{
+			mDiffuseTransmissionColour = db.Factory.Duplicate(s.mDiffuseTransmissionColour, options);
+			mDiffuseReflectionColour = db.Factory.Duplicate(s.mDiffuseReflectionColour, options);
+			mTransmissionColour = db.Factory.Duplicate(s.mTransmissionColour, options);
+			mReflectanceColour = db.Factory.Duplicate(s.mReflectanceColour, options);
+		}
+		public IfcSurfaceStyleLighting(IfcColourRgb diffuseTransmission, IfcColourRgb diffuseReflection, IfcColourRgb transmission, IfcColourRgb reflectance) : base(diffuseTransmission.Database)
+		{
+			mDiffuseTransmissionColour = diffuseTransmission;
+			mDiffuseReflectionColour = diffuseReflection;
+			mTransmissionColour = transmission;
+			mReflectanceColour = reflectance;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return IfcRelationship.writeLink(mDiffuseTransmissionColour) + "," + IfcRelationship.writeLink(mDiffuseReflectionColour) + "," + IfcRelationship.writeLink(mTransmissionColour) + "," + IfcRelationship.writeLink(mReflectanceColour);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDiffuseTransmissionColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mDiffuseReflectionColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTransmissionColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mReflectanceColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcSurfaceStyleRefraction : IfcPresentationItem, IfcSurfaceStyleElementSelect
+	{
+		internal double mRefractionIndex = double.NaN, mDispersionFactor = double.NaN;
+
+		internal IfcSurfaceStyleRefraction() : base() { }
+		internal IfcSurfaceStyleRefraction(DatabaseIfc db, IfcSurfaceStyleRefraction s) : base(db, s) { mRefractionIndex = s.mRefractionIndex; mDispersionFactor = s.mDispersionFactor; }
+		public IfcSurfaceStyleRefraction(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return ParserSTEP.DoubleOptionalToString(mRefractionIndex) + "," + ParserSTEP.DoubleOptionalToString(mDispersionFactor); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mRefractionIndex = ParserSTEP.StripDouble(str, ref pos, len);
+			mDispersionFactor = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+
+	/// <summary>
+	/// Textures of a surface style; the textures (IfcSurfaceTexture) are held as their entities.
+	/// </summary>
+	[Serializable]
+	public partial class IfcSurfaceStyleWithTextures : IfcPresentationItem, IfcSurfaceStyleElementSelect
+	{
+		internal List<BaseClassIfc> mTextures = new List<BaseClassIfc>();
+
+		internal IfcSurfaceStyleWithTextures() : base() { }
+		internal IfcSurfaceStyleWithTextures(DatabaseIfc db, IfcSurfaceStyleWithTextures s, DuplicateOptions options) : base(db, s) { mTextures.AddRange(s.mTextures.Select(x => db.Factory.Duplicate(x, options))); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return IfcRelationship.writeSet(mTextures); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mTextures.AddRange(IfcRelationship.links<BaseClassIfc>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+
+	#region Layers
+	/// <summary>
+	/// A layer of representations and items; an item added to AssignedItems has this as its
+	/// LayerAssignment.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPresentationLayerAssignment : BaseClassIfc
+	{
+		internal string mName = "", mDescription = "", mIdentifier = "";
+		internal SET<IfcLayeredItem> mAssignedItems = new SET<IfcLayeredItem>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public string Identifier { get { return mIdentifier; } set { mIdentifier = value == null ? "" : value; } }
+		public SET<IfcLayeredItem> AssignedItems { get { return mAssignedItems; } }
+
+		internal IfcPresentationLayerAssignment() : base() { }
+		internal IfcPresentationLayerAssignment(DatabaseIfc db, IfcPresentationLayerAssignment l, DuplicateOptions options) : base(db, l)
+		{
+			mName = l.mName;
+			mDescription = l.mDescription;
+			mIdentifier = l.mIdentifier;
+			if (options.DuplicateDownstream)
+				mAssignedItems.AddRange(l.mAssignedItems.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcPresentationLayerAssignment(DatabaseIfc db, string name) : base(db) { Name = name; }
+
+		protected override void initialize()
+		{
+			base.initialize();
+			mAssignedItems.CollectionChanged += assignedItems_CollectionChanged;
+		}
+		private void assignedItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcLayeredItem item in e.NewItems)
+					if (item is IfcRepresentationItem ri)
+						ri.LayerAssignment = this;
+			if (e.OldItems != null)
+				foreach (IfcLayeredItem item in e.OldItems)
+					if (item is IfcRepresentationItem ri && ri.LayerAssignment == this)
+						ri.LayerAssignment = null;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mAssignedItems.Count == 0)
+				return null;
+			return "'" + ParserSTEP.Encode(mName) + "'," + IfcMaterialDefinition.text(mDescription) + "," + IfcRelationship.writeSet(mAssignedItems.OfType<BaseClassIfc>()) + "," + IfcMaterialDefinition.text(mIdentifier);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mAssignedItems.AddRange(IfcRelationship.links<IfcLayeredItem>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			mIdentifier = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPresentationLayerWithStyle : IfcPresentationLayerAssignment
+	{
+		internal IfcLogicalEnum mLayerOn = IfcLogicalEnum.UNKNOWN, mLayerFrozen = IfcLogicalEnum.UNKNOWN, mLayerBlocked = IfcLogicalEnum.UNKNOWN;
+		internal SET<IfcPresentationStyle> mLayerStyles = new SET<IfcPresentationStyle>();
+		public IfcLogicalEnum LayerOn { get { return mLayerOn; } set { mLayerOn = value; } }
+		public IfcLogicalEnum LayerFrozen { get { return mLayerFrozen; } set { mLayerFrozen = value; } }
+		public IfcLogicalEnum LayerBlocked { get { return mLayerBlocked; } set { mLayerBlocked = value; } }
+		public SET<IfcPresentationStyle> LayerStyles { get { return mLayerStyles; } }
+
+		internal IfcPresentationLayerWithStyle() : base() { }
+		internal IfcPresentationLayerWithStyle(DatabaseIfc db, IfcPresentationLayerWithStyle l, DuplicateOptions options) : base(db, l, options)
+		{
+			mLayerOn = l.mLayerOn;
+			mLayerFrozen = l.mLayerFrozen;
+			mLayerBlocked = l.mLayerBlocked;
+			mLayerStyles.AddRange(l.mLayerStyles.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcPresentationLayerWithStyle(DatabaseIfc db, string name) : base(db, name) { }
+		private static string logical(IfcLogicalEnum l) { return l == IfcLogicalEnum.TRUE ? ".T." : (l == IfcLogicalEnum.FALSE ? ".F." : ".U."); }
+		private static IfcLogicalEnum parseLogical(string str, ref int pos, int len)
+		{
+			string field = ParserSTEP.StripField(str, ref pos, len);
+			return field == ".T." ? IfcLogicalEnum.TRUE : (field == ".F." ? IfcLogicalEnum.FALSE : IfcLogicalEnum.UNKNOWN);
+		}
+
+		/// <summary>
+		/// IFC2x3 takes presentation style selects in LayerStyles, IFC4 presentation styles: the
+		/// same entities here.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null ? null : str + "," + logical(mLayerOn) + "," + logical(mLayerFrozen) + "," + logical(mLayerBlocked) + "," + IfcRelationship.writeSet(mLayerStyles);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mLayerOn = parseLogical(str, ref pos, len);
+			mLayerFrozen = parseLogical(str, ref pos, len);
+			mLayerBlocked = parseLogical(str, ref pos, len);
+			mLayerStyles.AddRange(IfcRelationship.links<IfcPresentationStyle>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,840 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.Linq;
+
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcStateEnum { READWRITE, READONLY, LOCKED, READWRITELOCKED, READONLYLOCKED };
+	public enum IfcSimplePropertyTemplateTypeEnum { P_SINGLEVALUE, P_ENUMERATEDVALUE, P_BOUNDEDVALUE, P_LISTVALUE, P_TABLEVALUE, P_REFERENCEVALUE, Q_LENGTH, Q_AREA, Q_VOLUME, Q_COUNT, Q_WEIGHT, Q_TIME, Q_NUMBER, NOTDEFINED };
+	public enum IfcPropertySetTemplateTypeEnum { PSET_TYPEDRIVENONLY, PSET_TYPEDRIVENOVERRIDE, PSET_OCCURRENCEDRIVEN, PSET_PERFORMANCEDRIVEN, QTO_TYPEDRIVENONLY, QTO_TYPEDRIVENOVERRIDE, QTO_OCCURRENCEDRIVEN, NOTDEFINED };
+	public enum IfcComplexPropertyTemplateTypeEnum { P_COMPLEX, Q_COMPLEX, NOTDEFINED };
+	public enum IfcCurveInterpolationEnum { LINEAR, LOG_LINEAR, LOG_LOG, NOTDEFINED };
+	public enum IfcDoorPanelOperationEnum { SWINGING, DOUBLE_ACTING, SLIDING, FOLDING, REVOLVING, ROLLINGUP, FIXEDPANEL, USERDEFINED, NOTDEFINED };
+	public enum IfcDoorPanelPositionEnum { LEFT, MIDDLE, RIGHT, NOTDEFINED };
+	public enum IfcWindowPanelOperationEnum { SIDEHUNGRIGHTHAND, SIDEHUNGLEFTHAND, TILTANDTURNRIGHTHAND, TILTANDTURNLEFTHAND, TOPHUNG, BOTTOMHUNG, PIVOTHORIZONTAL, PIVOTVERTICAL, SLIDINGHORIZONTAL, SLIDINGVERTICAL, REMOVABLECASEMENT, FIXEDCASEMENT, OTHEROPERATION, NOTDEFINED };
+	public enum IfcWindowPanelPositionEnum { LEFT, MIDDLE, RIGHT, BOTTOM, TOP, NOTDEFINED };
+
+	/// <summary>
+	/// What a property reference value refers to (IfcObjectReferenceSelect): a material, person,
+	/// address, table, classification reference... held as the entity.
+	/// </summary>
+	public interface IfcObjectReferenceSelect : IBaseClassIfc { }
+
+	#region Properties
+	/// <summary>
+	/// The common base of properties, enumerations and predefined and extended properties (IFC4).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPropertyAbstraction : BaseClassIfc, IfcResourceObjectSelect
+	{
+		protected IfcPropertyAbstraction() : base() { }
+		protected IfcPropertyAbstraction(DatabaseIfc db) : base(db) { }
+		protected IfcPropertyAbstraction(DatabaseIfc db, IfcPropertyAbstraction p) : base(db, p) { }
+	}
+
+	/// <summary>
+	/// A property: its Name and Specification (the Description of IFC2x3 and IFC4). The sets and
+	/// complex properties holding it are in PartOfPset and PartOfComplex.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcProperty : IfcPropertyAbstraction
+	{
+		internal string mName = "", mSpecification = "";
+		internal SET<IfcPropertySet> mPartOfPset = new SET<IfcPropertySet>();
+		internal SET<IfcComplexProperty> mPartOfComplex = new SET<IfcComplexProperty>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Specification { get { return mSpecification; } set { mSpecification = value == null ? "" : value; } }
+		public SET<IfcPropertySet> PartOfPset { get { return mPartOfPset; } }
+
+		protected IfcProperty() : base() { }
+		protected IfcProperty(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcProperty(DatabaseIfc db, IfcProperty p, DuplicateOptions options) : base(db, p) { mName = p.mName; mSpecification = p.mSpecification; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "'" + ParserSTEP.Encode(mName) + "'," + (string.IsNullOrEmpty(mSpecification) ? "$" : "'" + ParserSTEP.Encode(mSpecification) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSpecification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			return base.IsEquivalentTo(other, tol) && string.Compare(((IfcProperty)other).mName, mName) == 0 && string.Compare(((IfcProperty)other).mSpecification, mSpecification) == 0;
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcSimpleProperty : IfcProperty
+	{
+		protected IfcSimpleProperty() : base() { }
+		protected IfcSimpleProperty(DatabaseIfc db, string name) : base(db, name) { }
+		protected IfcSimpleProperty(DatabaseIfc db, IfcSimpleProperty p, DuplicateOptions options) : base(db, p, options) { }
+		internal static string writeUnit(IfcUnit unit) { return unit == null ? "$" : "#" + unit.StepId; }
+	}
+
+	[Serializable]
+	public partial class IfcPropertySingleValue : IfcSimpleProperty
+	{
+		internal IfcValue mNominalValue = null;
+		internal IfcUnit mUnit = null;
+		public IfcValue NominalValue { get { return mNominalValue; } set { mNominalValue = value; } }
+		public IfcUnit Unit { get { return mUnit; } set { mUnit = value; } }
+
+		internal IfcPropertySingleValue() : base() { }
+		internal IfcPropertySingleValue(DatabaseIfc db, IfcPropertySingleValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mNominalValue = p.mNominalValue;
+			if (p.mUnit != null)
+				mUnit = db.Factory.Duplicate(p.mUnit, options);
+		}
+		public IfcPropertySingleValue(DatabaseIfc db, string name, IfcValue value) : base(db, name) { mNominalValue = value; }
+		public IfcPropertySingleValue(DatabaseIfc db, string name, IfcValue value, IfcUnit unit) : this(db, name, value) { mUnit = unit; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserIfc.ValueToString(mNominalValue) + "," + writeUnit(mUnit);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mNominalValue = ParserIfc.StripValue(str, ref pos, len);
+			mUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			if (!base.IsEquivalentTo(other, tol))
+				return false;
+			IfcPropertySingleValue o = other as IfcPropertySingleValue;
+			return string.Compare(ParserIfc.ValueToString(o.mNominalValue), ParserIfc.ValueToString(mNominalValue)) == 0 && o.mUnit == mUnit;
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyEnumeratedValue : IfcSimpleProperty
+	{
+		internal List<IfcValue> mEnumerationValues = new List<IfcValue>();
+		internal IfcPropertyEnumeration mEnumerationReference = null;
+		public List<IfcValue> EnumerationValues { get { return mEnumerationValues; } }
+		public IfcPropertyEnumeration EnumerationReference { get { return mEnumerationReference; } set { mEnumerationReference = value; } }
+
+		internal IfcPropertyEnumeratedValue() : base() { }
+		internal IfcPropertyEnumeratedValue(DatabaseIfc db, IfcPropertyEnumeratedValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mEnumerationValues.AddRange(p.mEnumerationValues);
+			if (p.mEnumerationReference != null)
+				mEnumerationReference = db.Factory.Duplicate(p.mEnumerationReference, options);
+		}
+		public IfcPropertyEnumeratedValue(DatabaseIfc db, string name, IEnumerable<IfcValue> values) : base(db, name) { mEnumerationValues.AddRange(values); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			// The values are optional in IFC4, one at least in IFC2x3.
+			return base.BuildStringSTEP(release) + "," + (mEnumerationValues.Count == 0 ? "$" : ParserIfc.ValuesToString(mEnumerationValues)) + "," + IfcRelationship.writeLink(mEnumerationReference);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mEnumerationValues.AddRange(ParserIfc.StripListValue(str, ref pos, len));
+			mEnumerationReference = IfcRelationship.link<IfcPropertyEnumeration>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyEnumeration : IfcPropertyAbstraction
+	{
+		internal string mName = "";
+		internal List<IfcValue> mEnumerationValues = new List<IfcValue>();
+		internal IfcUnit mUnit = null;
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public List<IfcValue> EnumerationValues { get { return mEnumerationValues; } }
+		public IfcUnit Unit { get { return mUnit; } set { mUnit = value; } }
+
+		internal IfcPropertyEnumeration() : base() { }
+		internal IfcPropertyEnumeration(DatabaseIfc db, IfcPropertyEnumeration p, DuplicateOptions options) : base(db, p)
+		{
+			mName = p.mName;
+			mEnumerationValues.AddRange(p.mEnumerationValues);
+			if (p.mUnit != null)
+				mUnit = db.Factory.Duplicate(p.mUnit, options);
+		}
+		public IfcPropertyEnumeration(DatabaseIfc db, string name, IEnumerable<IfcValue> values) : base(db) { Name = name; mEnumerationValues.AddRange(values); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return "'" + ParserSTEP.Encode(mName) + "'," + ParserIfc.ValuesToString(mEnumerationValues) + "," + IfcSimpleProperty.writeUnit(mUnit);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mEnumerationValues.AddRange(ParserIfc.StripListValue(str, ref pos, len));
+			mUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyBoundedValue : IfcSimpleProperty
+	{
+		internal IfcValue mUpperBoundValue = null, mLowerBoundValue = null, mSetPointValue = null;
+		internal IfcUnit mUnit = null;
+		public IfcValue UpperBoundValue { get { return mUpperBoundValue; } set { mUpperBoundValue = value; } }
+		public IfcValue LowerBoundValue { get { return mLowerBoundValue; } set { mLowerBoundValue = value; } }
+		public IfcValue SetPointValue { get { return mSetPointValue; } set { mSetPointValue = value; } }
+		public IfcUnit Unit { get { return mUnit; } set { mUnit = value; } }
+
+		internal IfcPropertyBoundedValue() : base() { }
+		internal IfcPropertyBoundedValue(DatabaseIfc db, IfcPropertyBoundedValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mUpperBoundValue = p.mUpperBoundValue;
+			mLowerBoundValue = p.mLowerBoundValue;
+			mSetPointValue = p.mSetPointValue;
+			if (p.mUnit != null)
+				mUnit = db.Factory.Duplicate(p.mUnit, options);
+		}
+		public IfcPropertyBoundedValue(DatabaseIfc db, string name) : base(db, name) { }
+
+		/// <summary>
+		/// SetPointValue came with IFC4.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserIfc.ValueToString(mUpperBoundValue) + "," + ParserIfc.ValueToString(mLowerBoundValue) + "," + writeUnit(mUnit) +
+				(release < ReleaseVersion.IFC4 ? "" : "," + ParserIfc.ValueToString(mSetPointValue));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUpperBoundValue = ParserIfc.StripValue(str, ref pos, len);
+			mLowerBoundValue = ParserIfc.StripValue(str, ref pos, len);
+			mUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+				mSetPointValue = ParserIfc.StripValue(str, ref pos, len);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyListValue : IfcSimpleProperty
+	{
+		internal List<IfcValue> mListValues = new List<IfcValue>();
+		internal IfcUnit mUnit = null;
+		public List<IfcValue> ListValues { get { return mListValues; } }
+		public IfcUnit Unit { get { return mUnit; } set { mUnit = value; } }
+
+		internal IfcPropertyListValue() : base() { }
+		internal IfcPropertyListValue(DatabaseIfc db, IfcPropertyListValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mListValues.AddRange(p.mListValues);
+			if (p.mUnit != null)
+				mUnit = db.Factory.Duplicate(p.mUnit, options);
+		}
+		public IfcPropertyListValue(DatabaseIfc db, string name, IEnumerable<IfcValue> values) : base(db, name) { mListValues.AddRange(values); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + (mListValues.Count == 0 ? "$" : ParserIfc.ValuesToString(mListValues)) + "," + writeUnit(mUnit);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mListValues.AddRange(ParserIfc.StripListValue(str, ref pos, len));
+			mUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyTableValue : IfcSimpleProperty
+	{
+		internal List<IfcValue> mDefiningValues = new List<IfcValue>(), mDefinedValues = new List<IfcValue>();
+		internal string mExpression = "";
+		internal IfcUnit mDefiningUnit = null, mDefinedUnit = null;
+		internal IfcCurveInterpolationEnum mCurveInterpolation = IfcCurveInterpolationEnum.NOTDEFINED;
+		public List<IfcValue> DefiningValues { get { return mDefiningValues; } }
+		public List<IfcValue> DefinedValues { get { return mDefinedValues; } }
+		public string Expression { get { return mExpression; } set { mExpression = value == null ? "" : value; } }
+		public IfcUnit DefiningUnit { get { return mDefiningUnit; } set { mDefiningUnit = value; } }
+		public IfcUnit DefinedUnit { get { return mDefinedUnit; } set { mDefinedUnit = value; } }
+		public IfcCurveInterpolationEnum CurveInterpolation { get { return mCurveInterpolation; } set { mCurveInterpolation = value; } }
+
+		internal IfcPropertyTableValue() : base() { }
+		internal IfcPropertyTableValue(DatabaseIfc db, IfcPropertyTableValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mDefiningValues.AddRange(p.mDefiningValues);
+			mDefinedValues.AddRange(p.mDefinedValues);
+			mExpression = p.mExpression;
+			if (p.mDefiningUnit != null)
+				mDefiningUnit = db.Factory.Duplicate(p.mDefiningUnit, options);
+			if (p.mDefinedUnit != null)
+				mDefinedUnit = db.Factory.Duplicate(p.mDefinedUnit, options);
+			mCurveInterpolation = p.mCurveInterpolation;
+		}
+		public IfcPropertyTableValue(DatabaseIfc db, string name) : base(db, name) { }
+
+		/// <summary>
+		/// The values are optional and CurveInterpolation exists from IFC4 on.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string result = base.BuildStringSTEP(release) + "," + (mDefiningValues.Count == 0 && release >= ReleaseVersion.IFC4 ? "$" : ParserIfc.ValuesToString(mDefiningValues)) + "," +
+				(mDefinedValues.Count == 0 && release >= ReleaseVersion.IFC4 ? "$" : ParserIfc.ValuesToString(mDefinedValues)) + "," +
+				(string.IsNullOrEmpty(mExpression) ? "$" : "'" + ParserSTEP.Encode(mExpression) + "'") + "," + writeUnit(mDefiningUnit) + "," + writeUnit(mDefinedUnit);
+			return release < ReleaseVersion.IFC4 ? result : result + "," + (mCurveInterpolation == IfcCurveInterpolationEnum.NOTDEFINED ? "$" : "." + mCurveInterpolation.ToString() + ".");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDefiningValues.AddRange(ParserIfc.StripListValue(str, ref pos, len));
+			mDefinedValues.AddRange(ParserIfc.StripListValue(str, ref pos, len));
+			mExpression = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDefiningUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mDefinedUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+				mCurveInterpolation = IfcProduct.parseEnum(str, ref pos, len, IfcCurveInterpolationEnum.NOTDEFINED);
+		}
+	}
+
+	[Serializable]
+	public partial class IfcPropertyReferenceValue : IfcSimpleProperty
+	{
+		internal string mUsageName = "";
+		internal IfcObjectReferenceSelect mPropertyReference = null;
+		public string UsageName { get { return mUsageName; } set { mUsageName = value == null ? "" : value; } }
+		public IfcObjectReferenceSelect PropertyReference { get { return mPropertyReference; } set { mPropertyReference = value; } }
+
+		internal IfcPropertyReferenceValue() : base() { }
+		internal IfcPropertyReferenceValue(DatabaseIfc db, IfcPropertyReferenceValue p, DuplicateOptions options) : base(db, p, options)
+		{
+			mUsageName = p.mUsageName;
+			if (p.mPropertyReference != null)
+				mPropertyReference = db.Factory.Duplicate(p.mPropertyReference, options);
+		}
+		public IfcPropertyReferenceValue(DatabaseIfc db, string name, IfcObjectReferenceSelect reference) : base(db, name) { mPropertyReference = reference; }
+
+		/// <summary>
+		/// The reference is mandatory before IFC4.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4 && mPropertyReference == null)
+				return null;
+			return base.BuildStringSTEP(release) + "," + (string.IsNullOrEmpty(mUsageName) ? "$" : "'" + ParserSTEP.Encode(mUsageName) + "'") + "," + IfcRelationship.writeLink(mPropertyReference as BaseClassIfc);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUsageName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mPropertyReference = IfcRelationship.link<IfcObjectReferenceSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	/// <summary>
+	/// Properties held together under a usage name; each property knows it in PartOfComplex.
+	/// </summary>
+	[Serializable]
+	public partial class IfcComplexProperty : IfcProperty
+	{
+		internal string mUsageName = "";
+		internal Dictionary<string, IfcProperty> mHasProperties = new Dictionary<string, IfcProperty>();
+		public string UsageName { get { return mUsageName; } set { mUsageName = value == null ? "" : value; } }
+		public Dictionary<string, IfcProperty> HasProperties { get { return mHasProperties; } }
+
+		internal IfcComplexProperty() : base() { }
+		internal IfcComplexProperty(DatabaseIfc db, IfcComplexProperty p, DuplicateOptions options) : base(db, p, options)
+		{
+			mUsageName = p.mUsageName;
+			foreach (IfcProperty property in p.mHasProperties.Values)
+				AddProperty(db.Factory.Duplicate(property, options));
+		}
+		public IfcComplexProperty(DatabaseIfc db, string name, string usageName, IEnumerable<IfcProperty> properties) : base(db, name)
+		{
+			UsageName = usageName;
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
+		}
+		public void AddProperty(IfcProperty property)
+		{
+			mHasProperties[property.Name] = property;
+			if (!property.mPartOfComplex.Contains(this))
+				property.mPartOfComplex.Add(this);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + ",'" + ParserSTEP.Encode(mUsageName) + "'," + IfcRelationship.writeSet(mHasProperties.Values);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUsageName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (IfcProperty property in IfcRelationship.links<IfcProperty>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+				AddProperty(property);
+		}
+	}
+	#endregion
+
+	#region Property definitions
+	/// <summary>
+	/// Property sets and templates: the library or project declaring them (HasContext) and what is
+	/// associated with them (HasAssociations).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPropertyDefinition : IfcRoot, IfcDefinitionSelect
+	{
+		internal IfcRelDeclares mHasContext = null;
+		internal SET<IfcRelAssociates> mHasAssociations = new SET<IfcRelAssociates>();
+		public IfcRelDeclares HasContext { get { return mHasContext; } }
+		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
+
+		protected IfcPropertyDefinition() : base() { }
+		protected IfcPropertyDefinition(DatabaseIfc db) : base(db) { }
+		protected IfcPropertyDefinition(DatabaseIfc db, IfcPropertyDefinition p, DuplicateOptions options) : base(db, p, options) { }
+	}
+
+	/// <summary>
+	/// A set of properties or quantities; the relationships relating it to objects are in
+	/// DefinesOccurrence.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPropertySetDefinition : IfcPropertyDefinition
+	{
+		internal SET<IfcRelDefinesByProperties> mDefinesOccurrence = new SET<IfcRelDefinesByProperties>();
+		public SET<IfcRelDefinesByProperties> DefinesOccurrence { get { return mDefinesOccurrence; } }
+
+		protected IfcPropertySetDefinition() : base() { }
+		protected IfcPropertySetDefinition(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcPropertySetDefinition(DatabaseIfc db, IfcPropertySetDefinition p, DuplicateOptions options) : base(db, p, options) { }
+
+		/// <summary>
+		/// The object is defined by this set: added to the set's relationship, made when there is
+		/// none.
+		/// </summary>
+		public void RelateObjectDefinition(IfcObjectDefinition obj)
+		{
+			if (obj == null)
+				return;
+			if (obj is IfcTypeObject type)
+			{
+				type.AddPropertySet(this);
+				return;
+			}
+			IfcRelDefinesByProperties rel = mDefinesOccurrence.FirstOrDefault(x => x.mRelatingPropertyDefinition.Count == 1);
+			if (rel == null)
+				new IfcRelDefinesByProperties(obj, this);
+			else if (!rel.mRelatedObjects.Contains(obj))
+				rel.RelatedObjects.Add(obj);
+		}
+	}
+
+	/// <summary>
+	/// Properties by name; each property knows the set in PartOfPset.
+	/// </summary>
+	[Serializable]
+	public partial class IfcPropertySet : IfcPropertySetDefinition
+	{
+		internal Dictionary<string, IfcProperty> mHasProperties = new Dictionary<string, IfcProperty>();
+		public Dictionary<string, IfcProperty> HasProperties { get { return mHasProperties; } }
+
+		internal IfcPropertySet() : base() { }
+		internal IfcPropertySet(DatabaseIfc db, IfcPropertySet s, DuplicateOptions options) : base(db, s, options)
+		{
+			foreach (IfcProperty property in s.mHasProperties.Values)
+				AddProperty(db.Factory.Duplicate(property, options));
+		}
+		public IfcPropertySet(DatabaseIfc db, string name) : base(db, name) { }
+		public IfcPropertySet(string name, IfcProperty property) : base(property.Database, name) { AddProperty(property); }
+		public IfcPropertySet(string name, IEnumerable<IfcProperty> properties) : base(properties.First().Database, name)
+		{
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
+		}
+		/// <summary>
+		/// The set with its properties; the instance number of the set is added to ids.
+		/// </summary>
+		public IfcPropertySet(string name, IEnumerable<IfcProperty> properties, List<int> ids) : this(name, properties)
+		{
+			if (ids != null)
+				ids.Add(StepId);
+		}
+
+		public void AddProperty(IfcProperty property)
+		{
+			if (property == null)
+				return;
+			mHasProperties[property.Name] = property;
+			if (!property.mPartOfPset.Contains(this))
+				property.mPartOfPset.Add(this);
+		}
+		public IfcProperty FindProperty(string name)
+		{
+			IfcProperty result = null;
+			return mHasProperties.TryGetValue(name, out result) ? result : null;
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (mHasProperties.Count == 0)
+				return null;
+			return base.BuildStringSTEP(release) + "," + IfcRelationship.writeSet(mHasProperties.Values);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			foreach (IfcProperty property in IfcRelationship.links<IfcProperty>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+				AddProperty(property);
+		}
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcPropertySet o = other as IfcPropertySet;
+			if (!base.IsEquivalentTo(other, tol) || string.Compare(o.Name, Name) != 0 || o.mHasProperties.Count != mHasProperties.Count)
+				return false;
+			foreach (IfcProperty property in mHasProperties.Values)
+			{
+				IfcProperty match = o.FindProperty(property.Name);
+				if (match == null || !property.IsEquivalentTo(match, tol))
+					return false;
+			}
+			return true;
+		}
+	}
+
+	/// <summary>
+	/// Property sets whose properties are attributes (IFC4; IFC2x3 has them as property set
+	/// definitions).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPreDefinedPropertySet : IfcPropertySetDefinition
+	{
+		protected IfcPreDefinedPropertySet() : base() { }
+		protected IfcPreDefinedPropertySet(DatabaseIfc db, string name) : base(db, name) { }
+		protected IfcPreDefinedPropertySet(DatabaseIfc db, IfcPreDefinedPropertySet p, DuplicateOptions options) : base(db, p, options) { }
+		internal static string optional(double d) { return ParserSTEP.DoubleOptionalToString(d); }
+	}
+
+	[Serializable]
+	public partial class IfcDoorLiningProperties : IfcPreDefinedPropertySet
+	{
+		internal double mLiningDepth = double.NaN, mLiningThickness = double.NaN, mThresholdDepth = double.NaN, mThresholdThickness = double.NaN, mTransomThickness = double.NaN, mTransomOffset = double.NaN;
+		internal double mLiningOffset = double.NaN, mThresholdOffset = double.NaN, mCasingThickness = double.NaN, mCasingDepth = double.NaN, mLiningToPanelOffsetX = double.NaN, mLiningToPanelOffsetY = double.NaN;
+		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+
+		internal IfcDoorLiningProperties() : base() { }
+		internal IfcDoorLiningProperties(DatabaseIfc db, IfcDoorLiningProperties p, DuplicateOptions options) : base(db, p, options)
+		{
+			mLiningDepth = p.mLiningDepth; mLiningThickness = p.mLiningThickness; mThresholdDepth = p.mThresholdDepth; mThresholdThickness = p.mThresholdThickness;
+			mTransomThickness = p.mTransomThickness; mTransomOffset = p.mTransomOffset; mLiningOffset = p.mLiningOffset; mThresholdOffset = p.mThresholdOffset;
+			mCasingThickness = p.mCasingThickness; mCasingDepth = p.mCasingDepth; mLiningToPanelOffsetX = p.mLiningToPanelOffsetX; mLiningToPanelOffsetY = p.mLiningToPanelOffsetY;
+		}
+		public IfcDoorLiningProperties(DatabaseIfc db) : base(db, "") { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string result = base.BuildStringSTEP(release) + "," + optional(mLiningDepth) + "," + optional(mLiningThickness) + "," + optional(mThresholdDepth) + "," + optional(mThresholdThickness) + "," +
+				optional(mTransomThickness) + "," + optional(mTransomOffset) + "," + optional(mLiningOffset) + "," + optional(mThresholdOffset) + "," + optional(mCasingThickness) + "," + optional(mCasingDepth) + "," +
+				IfcRelationship.writeLink(mShapeAspectStyle);
+			return release < ReleaseVersion.IFC4 ? result : result + "," + optional(mLiningToPanelOffsetX) + "," + optional(mLiningToPanelOffsetY);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mLiningDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mLiningThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mThresholdDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mThresholdThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mTransomThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mTransomOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mLiningOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mThresholdOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mCasingThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mCasingDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mShapeAspectStyle = IfcRelationship.link<BaseClassIfc>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+			{
+				mLiningToPanelOffsetX = ParserSTEP.StripDouble(str, ref pos, len);
+				mLiningToPanelOffsetY = ParserSTEP.StripDouble(str, ref pos, len);
+			}
+		}
+	}
+
+	[Serializable]
+	public partial class IfcDoorPanelProperties : IfcPreDefinedPropertySet
+	{
+		internal double mPanelDepth = double.NaN, mPanelWidth = double.NaN;
+		internal IfcDoorPanelOperationEnum mPanelOperation = IfcDoorPanelOperationEnum.NOTDEFINED;
+		internal IfcDoorPanelPositionEnum mPanelPosition = IfcDoorPanelPositionEnum.NOTDEFINED;
+		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+		public IfcDoorPanelOperationEnum PanelOperation { get { return mPanelOperation; } set { mPanelOperation = value; } }
+		public IfcDoorPanelPositionEnum PanelPosition { get { return mPanelPosition; } set { mPanelPosition = value; } }
+
+		internal IfcDoorPanelProperties() : base() { }
+		internal IfcDoorPanelProperties(DatabaseIfc db, IfcDoorPanelProperties p, DuplicateOptions options) : base(db, p, options)
+		{
+			mPanelDepth = p.mPanelDepth; mPanelWidth = p.mPanelWidth; mPanelOperation = p.mPanelOperation; mPanelPosition = p.mPanelPosition;
+		}
+		public IfcDoorPanelProperties(DatabaseIfc db) : base(db, "") { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + optional(mPanelDepth) + ",." + mPanelOperation.ToString() + ".," + optional(mPanelWidth) + ",." + mPanelPosition.ToString() + ".," + IfcRelationship.writeLink(mShapeAspectStyle);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPanelDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mPanelOperation = IfcProduct.parseEnum(str, ref pos, len, IfcDoorPanelOperationEnum.NOTDEFINED);
+			mPanelWidth = ParserSTEP.StripDouble(str, ref pos, len);
+			mPanelPosition = IfcProduct.parseEnum(str, ref pos, len, IfcDoorPanelPositionEnum.NOTDEFINED);
+			mShapeAspectStyle = IfcRelationship.link<BaseClassIfc>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcWindowLiningProperties : IfcPreDefinedPropertySet
+	{
+		internal double mLiningDepth = double.NaN, mLiningThickness = double.NaN, mTransomThickness = double.NaN, mMullionThickness = double.NaN, mFirstTransomOffset = double.NaN, mSecondTransomOffset = double.NaN;
+		internal double mFirstMullionOffset = double.NaN, mSecondMullionOffset = double.NaN, mLiningOffset = double.NaN, mLiningToPanelOffsetX = double.NaN, mLiningToPanelOffsetY = double.NaN;
+		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+
+		internal IfcWindowLiningProperties() : base() { }
+		internal IfcWindowLiningProperties(DatabaseIfc db, IfcWindowLiningProperties p, DuplicateOptions options) : base(db, p, options)
+		{
+			mLiningDepth = p.mLiningDepth; mLiningThickness = p.mLiningThickness; mTransomThickness = p.mTransomThickness; mMullionThickness = p.mMullionThickness;
+			mFirstTransomOffset = p.mFirstTransomOffset; mSecondTransomOffset = p.mSecondTransomOffset; mFirstMullionOffset = p.mFirstMullionOffset; mSecondMullionOffset = p.mSecondMullionOffset;
+			mLiningOffset = p.mLiningOffset; mLiningToPanelOffsetX = p.mLiningToPanelOffsetX; mLiningToPanelOffsetY = p.mLiningToPanelOffsetY;
+		}
+		public IfcWindowLiningProperties(DatabaseIfc db) : base(db, "") { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string result = base.BuildStringSTEP(release) + "," + optional(mLiningDepth) + "," + optional(mLiningThickness) + "," + optional(mTransomThickness) + "," + optional(mMullionThickness) + "," +
+				optional(mFirstTransomOffset) + "," + optional(mSecondTransomOffset) + "," + optional(mFirstMullionOffset) + "," + optional(mSecondMullionOffset) + "," + IfcRelationship.writeLink(mShapeAspectStyle);
+			return release < ReleaseVersion.IFC4 ? result : result + "," + optional(mLiningOffset) + "," + optional(mLiningToPanelOffsetX) + "," + optional(mLiningToPanelOffsetY);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mLiningDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mLiningThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mTransomThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mMullionThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mFirstTransomOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mSecondTransomOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mFirstMullionOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mSecondMullionOffset = ParserSTEP.StripDouble(str, ref pos, len);
+			mShapeAspectStyle = IfcRelationship.link<BaseClassIfc>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+			{
+				mLiningOffset = ParserSTEP.StripDouble(str, ref pos, len);
+				mLiningToPanelOffsetX = ParserSTEP.StripDouble(str, ref pos, len);
+				mLiningToPanelOffsetY = ParserSTEP.StripDouble(str, ref pos, len);
+			}
+		}
+	}
+
+	[Serializable]
+	public partial class IfcWindowPanelProperties : IfcPreDefinedPropertySet
+	{
+		internal IfcWindowPanelOperationEnum mOperationType = IfcWindowPanelOperationEnum.NOTDEFINED;
+		internal IfcWindowPanelPositionEnum mPanelPosition = IfcWindowPanelPositionEnum.NOTDEFINED;
+		internal double mFrameDepth = double.NaN, mFrameThickness = double.NaN;
+		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+		public IfcWindowPanelOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
+		public IfcWindowPanelPositionEnum PanelPosition { get { return mPanelPosition; } set { mPanelPosition = value; } }
+
+		internal IfcWindowPanelProperties() : base() { }
+		internal IfcWindowPanelProperties(DatabaseIfc db, IfcWindowPanelProperties p, DuplicateOptions options) : base(db, p, options)
+		{
+			mOperationType = p.mOperationType; mPanelPosition = p.mPanelPosition; mFrameDepth = p.mFrameDepth; mFrameThickness = p.mFrameThickness;
+		}
+		public IfcWindowPanelProperties(DatabaseIfc db) : base(db, "") { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + ",." + mOperationType.ToString() + ".,." + mPanelPosition.ToString() + ".," + optional(mFrameDepth) + "," + optional(mFrameThickness) + "," + IfcRelationship.writeLink(mShapeAspectStyle);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mOperationType = IfcProduct.parseEnum(str, ref pos, len, IfcWindowPanelOperationEnum.NOTDEFINED);
+			mPanelPosition = IfcProduct.parseEnum(str, ref pos, len, IfcWindowPanelPositionEnum.NOTDEFINED);
+			mFrameDepth = ParserSTEP.StripDouble(str, ref pos, len);
+			mFrameThickness = ParserSTEP.StripDouble(str, ref pos, len);
+			mShapeAspectStyle = IfcRelationship.link<BaseClassIfc>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region Templates
+	[Serializable]
+	public abstract partial class IfcPropertyTemplateDefinition : IfcPropertyDefinition
+	{
+		protected IfcPropertyTemplateDefinition() : base() { }
+		protected IfcPropertyTemplateDefinition(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcPropertyTemplateDefinition(DatabaseIfc db, IfcPropertyTemplateDefinition p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// Templates exist from IFC4 on.
+		/// </summary>
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release); }
+	}
+
+	[Serializable]
+	public partial class IfcPropertySetTemplate : IfcPropertyTemplateDefinition
+	{
+		internal IfcPropertySetTemplateTypeEnum mTemplateType = IfcPropertySetTemplateTypeEnum.NOTDEFINED;
+		internal string mApplicableEntity = "";
+		internal Dictionary<string, IfcPropertyTemplate> mHasPropertyTemplates = new Dictionary<string, IfcPropertyTemplate>();
+		public IfcPropertySetTemplateTypeEnum TemplateType { get { return mTemplateType; } set { mTemplateType = value; } }
+		public string ApplicableEntity { get { return mApplicableEntity; } set { mApplicableEntity = value == null ? "" : value; } }
+		public Dictionary<string, IfcPropertyTemplate> HasPropertyTemplates { get { return mHasPropertyTemplates; } }
+
+		internal IfcPropertySetTemplate() : base() { }
+		internal IfcPropertySetTemplate(DatabaseIfc db, IfcPropertySetTemplate p, DuplicateOptions options) : base(db, p, options)
+		{
+			mTemplateType = p.mTemplateType;
+			mApplicableEntity = p.mApplicableEntity;
+			foreach (IfcPropertyTemplate template in p.mHasPropertyTemplates.Values)
+				AddPropertyTemplate(db.Factory.Duplicate(template, options));
+		}
+		public IfcPropertySetTemplate(DatabaseIfc db, string name) : base(db, name) { }
+		public IfcPropertySetTemplate(string name, IEnumerable<IfcPropertyTemplate> templates) : base(templates.First().Database, name)
+		{
+			foreach (IfcPropertyTemplate template in templates)
+				AddPropertyTemplate(template);
+		}
+		public void AddPropertyTemplate(IfcPropertyTemplate template)
+		{
+			mHasPropertyTemplates[template.Name] = template;
+			if (!template.mPartOfPsetTemplate.Contains(this))
+				template.mPartOfPsetTemplate.Add(this);
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null || mHasPropertyTemplates.Count == 0)
+				return null;
+			return str + "," + (mTemplateType == IfcPropertySetTemplateTypeEnum.NOTDEFINED ? "$" : "." + mTemplateType.ToString() + ".") + "," +
+				(string.IsNullOrEmpty(mApplicableEntity) ? "$" : "'" + ParserSTEP.Encode(mApplicableEntity) + "'") + "," + IfcRelationship.writeSet(mHasPropertyTemplates.Values);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTemplateType = IfcProduct.parseEnum(str, ref pos, len, IfcPropertySetTemplateTypeEnum.NOTDEFINED);
+			mApplicableEntity = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (IfcPropertyTemplate template in IfcRelationship.links<IfcPropertyTemplate>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+				AddPropertyTemplate(template);
+		}
+	}
+
+	[Serializable]
+	public abstract partial class IfcPropertyTemplate : IfcPropertyTemplateDefinition
+	{
+		internal SET<IfcPropertySetTemplate> mPartOfPsetTemplate = new SET<IfcPropertySetTemplate>();
+		public SET<IfcPropertySetTemplate> PartOfPsetTemplate { get { return mPartOfPsetTemplate; } }
+
+		protected IfcPropertyTemplate() : base() { }
+		protected IfcPropertyTemplate(DatabaseIfc db, string name) : base(db, name) { }
+		protected IfcPropertyTemplate(DatabaseIfc db, IfcPropertyTemplate p, DuplicateOptions options) : base(db, p, options) { }
+	}
+
+	[Serializable]
+	public partial class IfcSimplePropertyTemplate : IfcPropertyTemplate
+	{
+		internal IfcSimplePropertyTemplateTypeEnum mTemplateType = IfcSimplePropertyTemplateTypeEnum.NOTDEFINED;
+		internal string mPrimaryMeasureType = "", mSecondaryMeasureType = "", mExpression = "";
+		internal IfcPropertyEnumeration mEnumerators = null;
+		internal IfcUnit mPrimaryUnit = null, mSecondaryUnit = null;
+		internal IfcStateEnum? mAccessState = null;
+		public IfcSimplePropertyTemplateTypeEnum TemplateType { get { return mTemplateType; } set { mTemplateType = value; } }
+		public string PrimaryMeasureType { get { return mPrimaryMeasureType; } set { mPrimaryMeasureType = value == null ? "" : value; } }
+		public string SecondaryMeasureType { get { return mSecondaryMeasureType; } set { mSecondaryMeasureType = value == null ? "" : value; } }
+		public IfcPropertyEnumeration Enumerators { get { return mEnumerators; } set { mEnumerators = value; } }
+		public IfcUnit PrimaryUnit { get { return mPrimaryUnit; } set { mPrimaryUnit = value; } }
+		public IfcUnit SecondaryUnit { get { return mSecondaryUnit; } set { mSecondaryUnit = value; } }
+		public string Expression { get { return mExpression; } set { mExpression = value == null ? "" : value; } }
+		public IfcStateEnum? AccessState { get { return mAccessState; } set { mAccessState = value; } }
+
+		internal IfcSimplePropertyTemplate() : base() { }
+		internal IfcSimplePropertyTemplate(DatabaseIfc db, IfcSimplePropertyTemplate p, DuplicateOptions options) : base(db, p, options)
+		{
+			mTemplateType = p.mTemplateType; mPrimaryMeasureType = p.mPrimaryMeasureType; mSecondaryMeasureType = p.mSecondaryMeasureType; mExpression = p.mExpression; mAccessState = p.mAccessState;
+			if (p.mEnumerators != null)
+				mEnumerators = db.Factory.Duplicate(p.mEnumerators, options);
+			if (p.mPrimaryUnit != null)
+				mPrimaryUnit = db.Factory.Duplicate(p.mPrimaryUnit, options);
+			if (p.mSecondaryUnit != null)
+				mSecondaryUnit = db.Factory.Duplicate(p.mSecondaryUnit, options);
+		}
+		public IfcSimplePropertyTemplate(DatabaseIfc db, string name) : base(db, name) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + (mTemplateType == IfcSimplePropertyTemplateTypeEnum.NOTDEFINED ? "$" : "." + mTemplateType.ToString() + ".") + "," +
+				(string.IsNullOrEmpty(mPrimaryMeasureType) ? "$" : "'" + ParserSTEP.Encode(mPrimaryMeasureType) + "'") + "," +
+				(string.IsNullOrEmpty(mSecondaryMeasureType) ? "$" : "'" + ParserSTEP.Encode(mSecondaryMeasureType) + "'") + "," +
+				IfcRelationship.writeLink(mEnumerators) + "," + IfcSimpleProperty.writeUnit(mPrimaryUnit) + "," + IfcSimpleProperty.writeUnit(mSecondaryUnit) + "," +
+				(string.IsNullOrEmpty(mExpression) ? "$" : "'" + ParserSTEP.Encode(mExpression) + "'") + "," + (mAccessState == null ? "$" : "." + mAccessState.Value.ToString() + ".");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTemplateType = IfcProduct.parseEnum(str, ref pos, len, IfcSimplePropertyTemplateTypeEnum.NOTDEFINED);
+			mPrimaryMeasureType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSecondaryMeasureType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mEnumerators = IfcRelationship.link<IfcPropertyEnumeration>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mPrimaryUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mSecondaryUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mExpression = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			string state = ParserSTEP.StripField(str, ref pos, len).Replace(".", "");
+			IfcStateEnum accessState;
+			if (Enum.TryParse(state, true, out accessState))
+				mAccessState = accessState;
+		}
+	}
+
+	[Serializable]
+	public partial class IfcComplexPropertyTemplate : IfcPropertyTemplate
+	{
+		internal string mUsageName = "";
+		internal IfcComplexPropertyTemplateTypeEnum mTemplateType = IfcComplexPropertyTemplateTypeEnum.NOTDEFINED;
+		internal Dictionary<string, IfcPropertyTemplate> mHasPropertyTemplates = new Dictionary<string, IfcPropertyTemplate>();
+		public string UsageName { get { return mUsageName; } set { mUsageName = value == null ? "" : value; } }
+		public IfcComplexPropertyTemplateTypeEnum TemplateType { get { return mTemplateType; } set { mTemplateType = value; } }
+		public Dictionary<string, IfcPropertyTemplate> HasPropertyTemplates { get { return mHasPropertyTemplates; } }
+
+		internal IfcComplexPropertyTemplate() : base() { }
+		internal IfcComplexPropertyTemplate(DatabaseIfc db, IfcComplexPropertyTemplate p, DuplicateOptions options) : base(db, p, options)
+		{
+			mUsageName = p.mUsageName;
+			mTemplateType = p.mTemplateType;
+			foreach (IfcPropertyTemplate template in p.mHasPropertyTemplates.Values)
+				mHasPropertyTemplates[template.Name] = db.Factory.Duplicate(template, options);
+		}
+		public IfcComplexPropertyTemplate(DatabaseIfc db, string name) : base(db, name) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + (string.IsNullOrEmpty(mUsageName) ? "$" : "'" + ParserSTEP.Encode(mUsageName) + "'") + "," +
+				(mTemplateType == IfcComplexPropertyTemplateTypeEnum.NOTDEFINED ? "$" : "." + mTemplateType.ToString() + ".") + "," +
+				(mHasPropertyTemplates.Count == 0 ? "$" : IfcRelationship.writeSet(mHasPropertyTemplates.Values));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUsageName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mTemplateType = IfcProduct.parseEnum(str, ref pos, len, IfcComplexPropertyTemplateTypeEnum.NOTDEFINED);
+			foreach (IfcPropertyTemplate template in IfcRelationship.links<IfcPropertyTemplate>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+				mHasPropertyTemplates[template.Name] = template;
+		}
+	}
+	#endregion
+}
