@@ -48,6 +48,20 @@ namespace ZenviNia.Ifc
 			EdgeEnd = end;
 		}
 
+		/// <summary>
+		/// The vector from the start vertex to the end vertex.
+		/// </summary>
+		internal Vector3d getVector(double tol) { return mEdgeEnd.Location - mEdgeStart.Location; }
+		/// <summary>
+		/// The unit tangent of the edge's curve at its start.
+		/// </summary>
+		internal Vector3d getUnitTangent(double tol)
+		{
+			Curve curve = CreateCurve(tol);
+			Vector3d tangent = curve == null ? getVector(tol) : curve.TangentAtStart;
+			tangent.Unitize();
+			return tangent;
+		}
 		internal IfcVertex mEdgeStart = null;
 		/// <summary>
 		/// The setter keeps the vertex's mAttachedEdges in step: it leaves the old vertex's list

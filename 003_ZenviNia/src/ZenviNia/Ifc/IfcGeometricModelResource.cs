@@ -133,7 +133,7 @@ namespace ZenviNia.Ifc
         public override BoundingBox GetBoundingBox(bool accurate, double tol)
         { return Outer.GetBoundingBox(accurate, tol); }
         internal List<List<Curve>> GetCurveLoops(double tol)
-        { return mOuter.loopEdges(tol); }
+        { return mOuter.GetCurveLoops(tol); }
     }
     
 
@@ -479,7 +479,7 @@ namespace ZenviNia.Ifc
             // scale 0.001 and an operator moving by 1000 units, a point at the origin ends up at 1
             // unit.
             Rhino.Geometry.Transform totTF = t * tf * t2;
-            return f.doc.Objects.AddInstanceObject(index, totTF, attributes);
+            return f.mDoc.Objects.AddInstanceObject(index, totTF, attributes);
         }
         public override BoundingBox GetBoundingBox(bool accurate, double tol)
         {

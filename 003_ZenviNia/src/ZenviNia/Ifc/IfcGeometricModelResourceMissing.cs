@@ -59,6 +59,10 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The plane of the swept profile, in the frame of transform.
 		/// </summary>
+		/// <summary>
+		/// The transform from the solid's Position to the placement it stands in.
+		/// </summary>
+		internal Transform jls() { return mPosition == null ? Transform.Identity : mPosition.Transform(); }
 		internal virtual Plane GetSweptPlane(Transform transform, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Plane plane = mPosition == null ? Plane.WorldXY : mPosition.Plane();
@@ -423,7 +427,7 @@ namespace ZenviNia.Ifc
 		internal Plane makePlane()
 		{
 			IfcPlane plane = mBaseSurface as IfcPlane;
-			Plane result = plane == null ? Plane.Unset : plane.Plane();
+			Plane result = plane == null ? Plane.Unset : plane.Plane;
 			if (plane != null && !mAgreementFlag)
 				result.Flip();
 			return result;

@@ -447,7 +447,7 @@ namespace ZenviNia.Ifc
 		/// Whether the placement is the world XY plane at the origin, within tol.
 		/// </summary>
 		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
-		internal Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
+		internal Point3d LocationPoint { get { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; } }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -491,7 +491,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// From the location a unit length along the axis.
 		/// </summary>
-		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint(); return new Line(p, p + v); } }
+		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint; return new Line(p, p + v); } }
 
 		internal IfcAxis1Placement() : base() { }
 		internal IfcAxis1Placement(DatabaseIfc db, IfcAxis1Placement p, DuplicateOptions options) : base(db, p, options) { if (p.mAxis != null) mAxis = db.Factory.Duplicate(p.mAxis, options); }
@@ -501,7 +501,7 @@ namespace ZenviNia.Ifc
 			mAxis = new IfcDirection(db, axis, addedEntities);
 			addedEntities.Add(StepId);
 		}
-		protected override Plane PlacementPlane() { return new Plane(LocationPoint(), AxisVector); }
+		protected override Plane PlacementPlane() { return new Plane(LocationPoint, AxisVector); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -548,7 +548,7 @@ namespace ZenviNia.Ifc
 		public Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
-			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+			return new Plane(LocationPoint, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
@@ -628,7 +628,7 @@ namespace ZenviNia.Ifc
 			Vector3d x = mRefDirection == null ? (z.IsParallelTo(Vector3d.XAxis) != 0 ? Vector3d.YAxis : Vector3d.XAxis) : mRefDirection.Vector3d;
 			x = x - (x * z) * z;
 			x.Unitize();
-			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(z, x));
+			return new Plane(LocationPoint, x, Vector3d.CrossProduct(z, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
@@ -3099,12 +3099,12 @@ namespace ZenviNia.Ifc
 	public abstract class IfcBSplineSurface : IfcBoundedSurface
 	{
 		internal int mUDegree = 0, mVDegree = 0;
-		internal List<List<IfcCartesianPoint>> mControlPointsList = new List<List<IfcCartesianPoint>>();
+		internal LIST<LIST<IfcCartesianPoint>> mControlPointsList = new LIST<LIST<IfcCartesianPoint>>();
 		internal IfcBSplineSurfaceForm mSurfaceForm = IfcBSplineSurfaceForm.UNSPECIFIED;
 		internal IfcLogicalEnum mUClosed = IfcLogicalEnum.UNKNOWN, mVClosed = IfcLogicalEnum.UNKNOWN, mSelfIntersect = IfcLogicalEnum.UNKNOWN;
 		public int UDegree { get { return mUDegree; } set { mUDegree = value; } }
 		public int VDegree { get { return mVDegree; } set { mVDegree = value; } }
-		public List<List<IfcCartesianPoint>> ControlPointsList { get { return mControlPointsList; } }
+		public LIST<LIST<IfcCartesianPoint>> ControlPointsList { get { return mControlPointsList; } }
 		public IfcBSplineSurfaceForm SurfaceForm { get { return mSurfaceForm; } set { mSurfaceForm = value; } }
 		public IfcLogicalEnum UClosed { get { return mUClosed; } set { mUClosed = value; } }
 		public IfcLogicalEnum VClosed { get { return mVClosed; } set { mVClosed = value; } }
@@ -3114,13 +3114,13 @@ namespace ZenviNia.Ifc
 		{
 			mUDegree = uDegree;
 			mVDegree = vDegree;
-			mControlPointsList.AddRange(controlPoints.Select(x => x.ToList()));
+			mControlPointsList.AddRange(controlPoints.Select(x => new LIST<IfcCartesianPoint>(x)));
 		}
 		protected IfcBSplineSurface(DatabaseIfc db, IfcBSplineSurface s, DuplicateOptions options) : base(db, s, options)
 		{
 			mUDegree = s.mUDegree;
 			mVDegree = s.mVDegree;
-			mControlPointsList.AddRange(s.mControlPointsList.Select(x => x.Select(y => db.Factory.Duplicate(y, options)).ToList()));
+			mControlPointsList.AddRange(s.mControlPointsList.Select(x => new LIST<IfcCartesianPoint>(x.Select(y => db.Factory.Duplicate(y, options)))));
 			mSurfaceForm = s.mSurfaceForm;
 			mUClosed = s.mUClosed;
 			mVClosed = s.mVClosed;
@@ -3141,7 +3141,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			if (obj["ControlPointsList"] is JArray rows)
-				mControlPointsList = rows.OfType<JArray>().Select(x => x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)).ToList()).ToList();
+				mControlPointsList = new LIST<LIST<IfcCartesianPoint>>(rows.OfType<JArray>().Select(x => new LIST<IfcCartesianPoint>(x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)))));
 			if (obj["UDegree"] != null)
 				mUDegree = obj["UDegree"].Value<int>();
 			if (obj["VDegree"] != null)
@@ -3158,7 +3158,7 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			foreach (List<IfcCartesianPoint> row in mControlPointsList)
+			foreach (LIST<IfcCartesianPoint> row in mControlPointsList)
 				GeometryStep.AppendXml(xml, "ControlPoints", row.Cast<IBaseClassIfc>(), this, processed);
 			xml.SetAttribute("UDegree", mUDegree.ToString().ToLower());
 			xml.SetAttribute("VDegree", mVDegree.ToString().ToLower());
@@ -3171,7 +3171,7 @@ namespace ZenviNia.Ifc
 		{
 			base.ReadXml(xml);
 			foreach (XmlElement row in xml.ChildNodes.OfType<XmlElement>().Where(x => x.LocalName == "ControlPoints"))
-				mControlPointsList.Add(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x)).ToList());
+				mControlPointsList.Add(new LIST<IfcCartesianPoint>(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x))));
 			if (xml.HasAttribute("UDegree"))
 				mUDegree = int.Parse(xml.GetAttribute("UDegree"));
 			if (xml.HasAttribute("VDegree"))
@@ -3195,7 +3195,7 @@ namespace ZenviNia.Ifc
 			mUDegree = ParserSTEP.StripInt(str, ref pos, len);
 			mVDegree = ParserSTEP.StripInt(str, ref pos, len);
 			foreach (List<int> row in ParserSTEP.StripListListLink(str, ref pos, len))
-				mControlPointsList.Add(row.Select(x => dictionary[x] as IfcCartesianPoint).ToList());
+				mControlPointsList.Add(new LIST<IfcCartesianPoint>(row.Select(x => dictionary[x] as IfcCartesianPoint)));
 			mSurfaceForm = GeometryStep.ParseEnum(str, ref pos, len, IfcBSplineSurfaceForm.UNSPECIFIED);
 			mUClosed = GeometryStep.ParseLogical(str, ref pos, len);
 			mVClosed = GeometryStep.ParseLogical(str, ref pos, len);

@@ -23,6 +23,28 @@ namespace ZenviNia.Ifc
         /// The node expands whenever products use this shape.
         /// </summary>
         public override TreeNodeBaseIfc RequestRootNode(TreeNodeBaseIfc node, bool expand, string prefix) { return base.RequestRootNode(node, expand || mShapeOfProduct.Count > 0, prefix); }
+        /// <summary>
+        /// The shape model of the body, named Body; null when there is none.
+        /// </summary>
+        internal IfcShapeModel bodyShape() { return mRepresentations.FirstOrDefault(x => string.Compare(x.RepresentationIdentifier, "Body", true) == 0); }
+        /// <summary>
+        /// Each item of the representations that optimizes into other items is replaced by them.
+        /// </summary>
+        internal void SimplifyRepresentation(IfcRepresentationItem.GeometryOptimizeOptions options)
+        {
+            foreach (IfcShapeModel shapeModel in mRepresentations)
+            {
+                foreach (IfcRepresentationItem item in shapeModel.Items.ToList())
+                {
+                    List<IfcRepresentationItem> optimized = item.GetOptimizedGeometry(options);
+                    if (optimized == null || optimized.Count == 0)
+                        continue;
+                    shapeModel.Items.Remove(item);
+                    foreach (IfcRepresentationItem replacement in optimized)
+                        shapeModel.Items.Add(replacement);
+                }
+            }
+        }
         public override void RequestNodes(Eto.Forms.TreeGridView treeView, TreeNodeBaseIfc node)
         {
             addNodes(ShapeOfProduct, StringTable.DecodeString(42113), node);
@@ -239,11 +261,11 @@ namespace ZenviNia.Ifc
             if (products.Count > 0)
             {
                 IfcProduct product = products.First();
-                material = product.GetMaterial() as IfcMaterial;
+                material = product.MaterialSelect() as IfcMaterial;
                 typeProduct = product.RelatingType() as IfcTypeProduct;
                 for (int icc = 1; icc < products.Count; icc++)
                 {
-                    if (products[icc].GetMaterial() != material)
+                    if (products[icc].MaterialSelect() != material)
                         material = null;
                     if (products[icc].RelatingType() != typeProduct)
                         typeProduct = null;
@@ -481,7 +503,7 @@ namespace ZenviNia.Ifc
             if (c == null)
                 return Guid.Empty;
             ObjectAttributes attrs = attributes.Duplicate();
-            RhinoDoc doc = f.RhinoDoc; Layer currLayer = doc.Layers[attrs.LayerIndex];
+            RhinoDoc doc = f.mDoc; Layer currLayer = doc.Layers[attrs.LayerIndex];
             foreach (IfcShapeModel srep in Representations)
             {
                 if (options.LayerMode != IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && srep.mLayerAssignment != null)
@@ -495,7 +517,7 @@ namespace ZenviNia.Ifc
                 }
             }
             c.Transform(wm.l2w); c.Scale(wm.Scale);
-            Guid id = f.RhinoDoc.Objects.AddCurve(c, attrs);
+            Guid id = f.mDoc.Objects.AddCurve(c, attrs);
             if (id != Guid.Empty)
                 return id;
             return Guid.Empty;
@@ -515,7 +537,7 @@ namespace ZenviNia.Ifc
             List<IfcShapeModel> srereps = Representations.Where(x => string.Compare(x.RepresentationIdentifier, "Point", true) == 0).ToList();
             if (srereps.Count > 0)
             {
-                RhinoDoc doc = f.RhinoDoc; Layer currLayer = doc.Layers[attrs0.LayerIndex];
+                RhinoDoc doc = f.mDoc; Layer currLayer = doc.Layers[attrs0.LayerIndex];
                 foreach (IfcShapeModel srep in srereps)
                 {
                     if (options.LayerMode != IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && srep.mLayerAssignment != null)
@@ -622,7 +644,7 @@ namespace ZenviNia.Ifc
         internal static List<Guid> BakeRepresentationItems(IfcObjectDefinition.RhinoFactory f, Transform transform, double scale, ObjectAttributes attributes, IfcObjectDefinition.RhinoGenerateOptions options, IfcShapeModel rep, List<IfcRepresentationItem> items, List<IfcRepresentationItem> excludes, List<Transform> transforms, ref List<IfcRepresentationItem> failedReps)
         {
             double tol = rep.Database.Tolerance;
-            RhinoDoc doc = f.RhinoDoc;
+            RhinoDoc doc = f.mDoc;
             ObjectAttributes attrs = attributes.Duplicate();
             Layer parent = doc.Layers[attributes.LayerIndex];
             if (options.LayerMode != IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && rep.mLayerAssignment != null)

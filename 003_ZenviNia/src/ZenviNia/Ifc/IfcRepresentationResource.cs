@@ -78,6 +78,8 @@ namespace ZenviNia.Ifc
 		internal IfcAxis2Placement mWorldCoordinateSystem = null;
 		internal IfcDirection mTrueNorth = null;
 		internal SET<IfcGeometricRepresentationSubContext> mHasSubContexts = new SET<IfcGeometricRepresentationSubContext>();
+		internal IfcCoordinateOperation mHasCoordinateOperation = null;
+		public IfcCoordinateOperation HasCoordinateOperation { get { return mHasCoordinateOperation; } }
 		public int CoordinateSpaceDimension { get { return mCoordinateSpaceDimension; } set { mCoordinateSpaceDimension = value; } }
 		public double Precision { get { return mPrecision; } set { mPrecision = value; } }
 		public IfcAxis2Placement WorldCoordinateSystem { get { return mWorldCoordinateSystem; } set { mWorldCoordinateSystem = value; } }

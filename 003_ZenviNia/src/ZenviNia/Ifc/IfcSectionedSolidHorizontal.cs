@@ -98,7 +98,7 @@ namespace ZenviNia.Ifc
 				string[] vArr = passTop.Substring(1, passTop.Length - 2).Split(',');
 				for (int n = 0; n < vArr.Length; n++)
 				{
-					IfcCurveMeasureSelect m = ParserIfc.parsePossible(vArr[n].Trim()) as IfcCurveMeasureSelect;
+					IfcCurveMeasureSelect m = ParserIfc.Parse(vArr[n].Trim()) as IfcCurveMeasureSelect;
 					if (m != null)
 						mCrossSectionPositionMeasures_OBSOLETE.Add(m);
 				}

@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {
@@ -17,6 +18,8 @@ namespace ZenviNia.Ifc
 	public interface IfcShell : IBaseClassIfc // IfcClosedShell, IfcOpenShell
 	{
 		SET<IfcFace> CfsFaces { get; }
+		void setMesh(ref Mesh mesh, double tol, Geometry.NodeOctree ocTree);
+		Brep getBrep(int maxFaces, double tol, double angleTolerance);
 		BoundingBox GetBoundingBox(bool accurate, double tol);
 	}
 
@@ -197,6 +200,17 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The circle of an edge geometry that is a circle or a trimmed circle; Circle.Unset otherwise.
 		/// </summary>
+		/// <summary>
+		/// True when the edge collapses: its ends meet within tol and its curve is no longer than
+		/// lengthTolerance.
+		/// </summary>
+		internal bool sameCurve(double tol, double lengthTolerance)
+		{
+			if (mEdgeStart == null || mEdgeEnd == null || mEdgeStart.Location.DistanceTo(mEdgeEnd.Location) > tol)
+				return false;
+			Curve curve = CreateCurve(tol);
+			return curve == null || curve.GetLength() <= lengthTolerance;
+		}
 		internal Circle tryCircle(double tol)
 		{
 			IfcTrimmedCurve tc = mEdgeGeometry as IfcTrimmedCurve;
@@ -305,6 +319,18 @@ namespace ZenviNia.Ifc
 				result.Add(new LineCurve(polyline[i], polyline[i + 1]));
 			return result;
 		}
+		/// <summary>
+		/// True when the loop closes on at least three distinct points (a repeated last point not
+		/// counted).
+		/// </summary>
+		internal bool checkClose(Geometry.NodeOctree octree)
+		{
+			List<Point3d> points = Points();
+			double tol = mDatabase == null ? 0.0001 : mDatabase.Tolerance;
+			if (points.Count > 1 && points[0].DistanceTo(points[points.Count - 1]) <= tol)
+				points.RemoveAt(points.Count - 1);
+			return points.Count >= 3;
+		}
 		internal Polyline Polyline(double tol)
 		{
 			List<Point3d> points = Points();
@@ -376,6 +402,45 @@ namespace ZenviNia.Ifc
 		internal IfcEdgeLoop() : base() { }
 		internal IfcEdgeLoop(DatabaseIfc db, IfcEdgeLoop l, DuplicateOptions options) : base(db, l, options) { addEdges(l.mEdgeList.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcEdgeLoop(IEnumerable<IfcOrientedEdge> edges) : base(edges.First().Database) { addEdges(edges); }
+		/// <summary>
+		/// The loop of the segments of the curve, its vertices shared within the tolerance through
+		/// vertexPoints (by the step id of the vertex); the ids of the new entities are added to
+		/// stepIds.
+		/// </summary>
+		internal IfcEdgeLoop(DatabaseIfc db, PolyCurve loop, Geometry.NodeOctree vertexPoints, Geometry.NodeOctree polylinePoints, List<int> stepIds) : base(db)
+		{
+			int count = loop.SegmentCount;
+			List<IfcVertex> vertices = new List<IfcVertex>();
+			for (int i = 0; i < count; i++)
+			{
+				Point3d point = loop.SegmentCurve(i).PointAtStart;
+				Geometry.TreeNode<int, Geometry.PointLocation> node = vertexPoints.Find(point);
+				IfcVertexPoint vertex = node == null ? null : db[node.Index] as IfcVertexPoint;
+				if (vertex == null)
+				{
+					vertex = new IfcVertexPoint(db, point);
+					vertexPoints.Add(vertex.StepId, point);
+					stepIds.Add(vertex.StepId);
+				}
+				vertices.Add(vertex);
+			}
+			ConvertCurveOptions options = new ConvertCurveOptions(db.Tolerance, db.Tolerance, db.ToleranceAngleRadians);
+			for (int i = 0; i < count; i++)
+			{
+				IfcCurve geometry = IfcBoundedCurve.convertToIFCCurve(db, loop.SegmentCurve(i), options, stepIds);
+				IfcEdgeCurve edge = new IfcEdgeCurve(vertices[i], vertices[(i + 1) % count], geometry, true);
+				IfcOrientedEdge orientedEdge = new IfcOrientedEdge(edge, true);
+				stepIds.Add(edge.StepId);
+				stepIds.Add(orientedEdge.StepId);
+				addEdges(new IfcOrientedEdge[] { orientedEdge });
+			}
+			stepIds.Add(StepId);
+		}
+		/// <summary>
+		/// Adds the loop to the face of the brep, its trims on the surface; needs a geometry kernel,
+		/// so false.
+		/// </summary>
+		internal bool tryBrepLoop(Brep brep, BrepLoop loop, Surface surface, Dictionary<int, BrepVertex> vertices, Dictionary<int, Tuple<BrepEdge, Curve>> edges, double tol) { return false; }
 		private void addEdges(IEnumerable<IfcOrientedEdge> edges)
 		{
 			foreach (IfcOrientedEdge e in edges)
@@ -499,6 +564,94 @@ namespace ZenviNia.Ifc
 			return faces;
 		}
 		/// <summary>
+		/// True when the points of every bound lie in one plane within the database tolerance.
+		/// </summary>
+		internal bool isPlanar()
+		{
+			double tol = mDatabase == null ? 0.0001 : mDatabase.Tolerance;
+			List<Point3d> points = mBounds.Where(x => x.Bound != null).SelectMany(x => x.Bound.Points()).ToList();
+			return ArcCalculator.getPlane(points, tol).IsValid;
+		}
+		/// <summary>
+		/// True when the face is a triangle: one bound of three points.
+		/// </summary>
+		internal bool isAnyTriangle()
+		{
+			if (mBounds.Count != 1 || mBounds[0].Bound == null)
+				return false;
+			double tol = mDatabase == null ? 0.0001 : mDatabase.Tolerance;
+			List<Point3d> points = mBounds[0].Bound.Points();
+			if (points.Count > 1 && points[0].DistanceTo(points[points.Count - 1]) <= tol)
+				points.RemoveAt(points.Count - 1);
+			return points.Count == 3;
+		}
+		/// <summary>
+		/// True when the face has one bound taken as its outer, ahead of the others: a single bound,
+		/// or exactly one outer bound.
+		/// </summary>
+		internal bool bound1Order() { return mBounds.Count == 1 || mBounds.Count(x => x is IfcFaceOuterBound) == 1; }
+		/// <summary>
+		/// True when the first bound of the face, oriented as the face, closes on at least three
+		/// points.
+		/// </summary>
+		internal bool bound1Closed()
+		{
+			List<IfcFaceBound> bounds = orderedBounds();
+			return bounds.Count > 0 && bounds[0].Orientation && bounds[0].Bound != null && bounds[0].Bound.checkClose(null);
+		}
+		/// <summary>
+		/// Adds the face to the mesh: each bound's polygon, welded on shared points when weld is set
+		/// (indices by step id of the point), else through the octree.
+		/// </summary>
+		internal void addToMesh(Mesh mesh, GeometryGenerateOptions options, bool weld, Dictionary<int, int> indices, Geometry.NodeOctree octree)
+		{
+			List<IfcFaceBound> bounds = orderedBounds();
+			if (bounds.Count != 1)
+			{
+				Brep brep = Brep.CreatePlanarBreps(bounds.Select(x => x.Bound.GetCurve(options.Tolerance)).Where(x => x != null), options.Tolerance)?.FirstOrDefault();
+				Mesh[] meshes = brep == null ? null : Mesh.CreateFromBrep(brep, MeshingParameters.Default);
+				if (meshes != null)
+					mesh.Append(meshes);
+				return;
+			}
+			IfcPolyLoop polyLoop = bounds[0].Bound as IfcPolyLoop;
+			List<int> face = new List<int>();
+			List<Point3d> points = bounds[0].Bound.Points();
+			for (int i = 0; i < points.Count; i++)
+			{
+				int index = -1;
+				int id = polyLoop == null ? 0 : polyLoop.Polygon[i].StepId;
+				if (weld && id > 0 && indices.TryGetValue(id, out index))
+				{
+					face.Add(index);
+					continue;
+				}
+				Geometry.TreeNode<int, Geometry.PointLocation> node = octree == null ? null : octree.Find(points[i]);
+				if (node != null)
+					index = node.Index;
+				else
+				{
+					index = mesh.Vertices.Add(points[i]);
+					if (octree != null)
+						octree.Add(index, points[i]);
+				}
+				if (id > 0)
+					indices[id] = index;
+				face.Add(index);
+			}
+			if (!bounds[0].Orientation)
+				face.Reverse();
+			if (face.Count == 3)
+				mesh.Faces.AddFace(face[0], face[1], face[2]);
+			else if (face.Count == 4)
+				mesh.Faces.AddFace(face[0], face[1], face[2], face[3]);
+			else if (face.Count > 4)
+			{
+				for (int i = 1; i + 1 < face.Count; i++)
+					mesh.Faces.AddFace(face[0], face[i], face[i + 1]);
+			}
+		}
+		/// <summary>
 		/// The outer bound first (the first bound when none is marked outer), then the others.
 		/// </summary>
 		internal List<IfcFaceBound> orderedBounds()
@@ -600,6 +753,23 @@ namespace ZenviNia.Ifc
 		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
+		/// <summary>
+		/// The extrusion that the shell's brep is; null when it is none.
+		/// </summary>
+		internal Extrusion extrude()
+		{
+			double tol = mDatabase.Tolerance;
+			Brep brep = getBrep(0, tol, mDatabase.ToleranceAngleRadians);
+			return brep == null ? null : BrepExtruder.ToExtrusion(brep, new BrepExtruder.ExtrusionOptions(tol), tol);
+		}
+		/// <summary>
+		/// The extruded area solid that the shell is; null when it is no extrusion.
+		/// </summary>
+		internal IfcGeometricRepresentationItem approximateItems(GeometryOptions options)
+		{
+			Extrusion extrusion = extrude();
+			return extrusion == null ? null : IfcExtrudedAreaSolid.CreateFromExtrusion(mDatabase, extrusion, options, Guid.Empty, new List<int>(), null);
+		}
 	}
 	[Serializable]
 	public class IfcOpenShell : IfcConnectedFaceSet, IfcShell
@@ -612,6 +782,16 @@ namespace ZenviNia.Ifc
 	}
 	public partial class IfcConnectedFaceSet
 	{
+		/// <summary>
+		/// The brep of the faces; null when there are more faces than maxFaces (zero for no limit)
+		/// or they give none.
+		/// </summary>
+		internal Brep getBrep(int maxFaces, bool forcedMesh, double tol, double angleTolerance)
+		{
+			GeometryGenerateOptions options = new GeometryGenerateOptions(tol, tol, angleTolerance) { MaxFacesFacetedAsBrep = maxFaces };
+			return BuildBrep(options, forcedMesh, null);
+		}
+		public Brep getBrep(int maxFaces, double tol, double angleTolerance) { return getBrep(maxFaces, false, tol, angleTolerance); }
 		/// <summary>
 		/// A face of poly loops for each planar face of the brep, on points shared within the
 		/// tolerance; null when a face is not planar.
