@@ -11,6 +11,11 @@ namespace ZenviNia.Ifc
 	public enum IfcRoleEnum { SUPPLIER, MANUFACTURER, CONTRACTOR, SUBCONTRACTOR, ARCHITECT, STRUCTURALENGINEER, COSTENGINEER, CLIENT, BUILDINGOWNER, BUILDINGOPERATOR, MECHANICALENGINEER, ELECTRICALENGINEER, PROJECTMANAGER, FACILITIESMANAGER, CIVILENGINEER, COMMISSIONINGENGINEER, ENGINEER, OWNER, CONSULTANT, CONSTRUCTIONMANAGER, FIELDCONSTRUCTIONMANAGER, RESELLER, USERDEFINED };
 	public enum IfcAddressTypeEnum { OFFICE, SITE, HOME, DISTRIBUTIONPOINT, USERDEFINED, NOTDEFINED };
 	public enum IfcChangeActionEnum { NOCHANGE, MODIFIED, ADDED, DELETED, NOTDEFINED };
+	/// <summary>
+	/// How the components of an applied value combine; NONE leaves it unset.
+	/// </summary>
+	public enum IfcArithmeticOperatorEnum { NONE, ADD, DIVIDE, MULTIPLY, SUBTRACT };
+	public interface IfcAppliedValueSelect { } // IfcMeasureWithUnit, IfcReference, IfcValue
 
 	public interface IfcActorSelect : IBaseClassIfc { } // IfcOrganization, IfcPerson, IfcPersonAndOrganization
 
@@ -477,6 +482,77 @@ namespace ZenviNia.Ifc
 			mStartTime = ParserSTEP.StripString(str, ref pos, len);
 			mEndTime = ParserSTEP.StripString(str, ref pos, len);
 		}
+	}
+	#endregion
+
+	#region Costs
+	/// <summary>
+	/// A value applied (a cost, a rate...) with the basis of its unit, the dates it applies from
+	/// and until, and its components combined by ArithmeticOperator (IFC4).
+	/// </summary>
+	[Serializable]
+	public partial class IfcAppliedValue : BaseClassIfc, IfcResourceObjectSelect
+	{
+		internal string mName = "", mDescription = "", mCategory = "", mCondition = "";
+		internal IfcAppliedValueSelect mAppliedValue = null;
+		internal IfcMeasureWithUnit mUnitBasis = null;
+		internal DateTime mApplicableDate = DateTime.MinValue, mFixedUntilDate = DateTime.MinValue;
+		internal IfcArithmeticOperatorEnum mArithmeticOperator = IfcArithmeticOperatorEnum.NONE;
+		internal List<IfcAppliedValue> mComponents = new List<IfcAppliedValue>();
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
+		public IfcAppliedValueSelect AppliedValue { get { return mAppliedValue; } set { mAppliedValue = value; } }
+		public IfcMeasureWithUnit UnitBasis { get { return mUnitBasis; } set { mUnitBasis = value; } }
+		public DateTime ApplicableDate { get { return mApplicableDate; } set { mApplicableDate = value; } }
+		public DateTime FixedUntilDate { get { return mFixedUntilDate; } set { mFixedUntilDate = value; } }
+		public string Category { get { return mCategory; } set { mCategory = value == null ? "" : value; } }
+		public string Condition { get { return mCondition; } set { mCondition = value == null ? "" : value; } }
+		public IfcArithmeticOperatorEnum ArithmeticOperator { get { return mArithmeticOperator; } set { mArithmeticOperator = value; } }
+		public List<IfcAppliedValue> Components { get { return mComponents; } }
+
+		internal IfcAppliedValue() : base() { }
+		internal IfcAppliedValue(DatabaseIfc db, IfcAppliedValue v, DuplicateOptions options) : base(db, v)
+		{
+			mName = v.mName; mDescription = v.mDescription; mCategory = v.mCategory; mCondition = v.mCondition;
+			mAppliedValue = v.mAppliedValue is IfcMeasureWithUnit measure ? db.Factory.Duplicate(measure, options) : v.mAppliedValue;
+			if (v.mUnitBasis != null)
+				mUnitBasis = db.Factory.Duplicate(v.mUnitBasis, options);
+			mApplicableDate = v.mApplicableDate; mFixedUntilDate = v.mFixedUntilDate; mArithmeticOperator = v.mArithmeticOperator;
+			mComponents.AddRange(v.mComponents.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcAppliedValue(DatabaseIfc db) : base(db) { }
+		private static string date(DateTime d) { return d == DateTime.MinValue ? "$" : "'" + d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'"; }
+		private static DateTime parseDate(string str) { return string.IsNullOrEmpty(str) ? DateTime.MinValue : DateTime.Parse(str, CultureInfo.InvariantCulture); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return null;
+			return ActorStep.Text(mName) + "," + ActorStep.Text(mDescription) + "," + IfcPresentationStyle.writeSelect(mAppliedValue) + "," + IfcRelationship.writeLink(mUnitBasis) + "," +
+				date(mApplicableDate) + "," + date(mFixedUntilDate) + "," + ActorStep.Text(mCategory) + "," + ActorStep.Text(mCondition) + "," +
+				(mArithmeticOperator == IfcArithmeticOperatorEnum.NONE ? "$" : "." + mArithmeticOperator.ToString() + ".") + "," + ActorStep.Optional(mComponents);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mAppliedValue = IfcPresentationStyle.parseSelect<IfcAppliedValueSelect>(ParserSTEP.StripField(str, ref pos, len), dictionary);
+			mUnitBasis = IfcRelationship.link<IfcMeasureWithUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mApplicableDate = parseDate(ParserSTEP.StripString(str, ref pos, len));
+			mFixedUntilDate = parseDate(ParserSTEP.StripString(str, ref pos, len));
+			mCategory = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mCondition = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mArithmeticOperator = IfcProduct.parseEnum(str, ref pos, len, IfcArithmeticOperatorEnum.NONE);
+			mComponents.AddRange(IfcRelationship.links<IfcAppliedValue>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+
+	[Serializable]
+	public partial class IfcCostValue : IfcAppliedValue
+	{
+		internal IfcCostValue() : base() { }
+		internal IfcCostValue(DatabaseIfc db, IfcCostValue v, DuplicateOptions options) : base(db, v, options) { }
+		public IfcCostValue(DatabaseIfc db) : base(db) { }
 	}
 	#endregion
 }

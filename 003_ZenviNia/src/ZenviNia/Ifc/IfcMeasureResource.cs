@@ -14,7 +14,7 @@ namespace ZenviNia.Ifc
 	/// value, e.g. IFCLABEL('x') or IFCLENGTHMEASURE(2.5) (ToString), and read back by
 	/// ParserIfc.Parse.
 	/// </summary>
-	public interface IfcValue { object Value { get; } string ValueString { get; } } // IfcMeasureValue, IfcSimpleValue, IfcDerivedMeasureValue
+	public interface IfcValue : IfcAppliedValueSelect { object Value { get; } string ValueString { get; } } // IfcMeasureValue, IfcSimpleValue, IfcDerivedMeasureValue
 	public interface IfcSimpleValue : IfcValue { }
 	public interface IfcMeasureValue : IfcValue { double Measure { get; } }
 	public interface IfcDerivedMeasureValue : IfcValue { double Measure { get; } }
@@ -565,7 +565,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public partial class IfcMeasureWithUnit : BaseClassIfc
+	public partial class IfcMeasureWithUnit : BaseClassIfc, IfcAppliedValueSelect
 	{
 		internal IfcValue mValueComponent = null;
 		internal IfcUnit mUnitComponent = null;

@@ -39,6 +39,10 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcStyledItem : IfcRepresentationItem
 	{
+		/// <summary>
+		/// The style context that geometry generation options carry.
+		/// </summary>
+		internal class StyleSettings { }
 		internal IfcRepresentationItem mItem = null;
 		internal List<IfcStyleAssignmentSelect> mStyles = new List<IfcStyleAssignmentSelect>();
 		internal string mName = "";
