@@ -29,6 +29,10 @@ namespace ZenviNia.Ifc
 		public string Location { get { return mLocation; } set { mLocation = value == null ? "" : value; } }
 		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
+		/// <summary>
+		/// The relationships relating this reference to resources.
+		/// </summary>
+		public SET<IfcExternalReferenceRelationship> HasExternalReference { get { return mHasExternalReferences; } }
 
 		protected IfcExternalReference() : base() { }
 		protected IfcExternalReference(DatabaseIfc db) : base(db) { }
