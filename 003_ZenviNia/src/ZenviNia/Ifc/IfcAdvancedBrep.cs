@@ -116,7 +116,7 @@ namespace ZenviNia.Ifc
         /// <summary>
         /// The source brep is kept, so later geometry requests return it without rebuilding.
         /// </summary>
-        internal IfcAdvancedBrep(DatabaseIfc m, Brep b, IfcRepresentationItem.GeometryToIfcOptions options) : base(new IfcClosedShell(IfcConnectedFaceSet.breps(m, b, options)))
+        internal IfcAdvancedBrep(DatabaseIfc m, Brep b, IfcRepresentationItem.GeometryToIfcOptions options) : base(IfcClosedShell.CreateFromBrep(m, b, options))
         {
             mBrep = b;
         }

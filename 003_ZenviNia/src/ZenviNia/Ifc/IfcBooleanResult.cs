@@ -15,7 +15,7 @@ using ZenviNia.STEP;
 namespace ZenviNia.Ifc
 {
     [Serializable]
-    public class IfcBooleanResult : IfcGeometricRepresentationItem, IfcBooleanOperand, IfcCsgSelect
+    public partial class IfcBooleanResult : IfcGeometricRepresentationItem, IfcBooleanOperand, IfcCsgSelect
     {
         private IfcBooleanOperator mOperator;
         private IfcBooleanOperand mFirstOperand, mSecondOperand = null;

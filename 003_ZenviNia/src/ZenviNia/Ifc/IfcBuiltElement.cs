@@ -16,6 +16,10 @@ namespace ZenviNia.Ifc
     {
         protected IfcBuiltElement() : base() { }
         public IfcBuiltElement(DatabaseIfc db) : base(db) { }
+        /// <summary>
+        /// True when the element has its GlobalId.
+        /// </summary>
+        internal bool hasIfcGloballyUniqueId { get { return !string.IsNullOrEmpty(mGlobalId); } }
         protected IfcBuiltElement(DatabaseIfc db, IfcBuiltElement e, DuplicateOptions options) : base(db, e, options) { }
         public IfcBuiltElement(IfcObjectDefinition host, IfcObjectPlacement p, IfcProductDefinitionShape r) : base(host, p, r) { }
         public IfcBuiltElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, double length) : base(host, profile, placement, length) { }
@@ -36,7 +40,7 @@ namespace ZenviNia.Ifc
                     IfcArbitraryClosedProfileDef acpd = ega.SweptArea as IfcArbitraryClosedProfileDef;
                     if(acpd == null)
                         return;
-                    string pn = acpd.Name;
+                    string pn = acpd.ProfileName;
                     if (string.IsNullOrEmpty(pn))
                     {
                         foreach(IfcPropertySingleValue psv in Extract<IfcPropertySingleValue>())
@@ -286,7 +290,7 @@ namespace ZenviNia.Ifc
 
             IfcProduct host = getHost();
             ObjectPlacement = host == null ? new IfcLocalPlacement(new IfcAxis2Placement3D(db, pln, genData), genData) : host.RelativePlacement(pln, genData);
-            return IfcProfileDef.createArea(db, name, c2, options, genData);
+            return IfcProfileDef.Convert(db, name, c2, options, genData);
         }
         protected void setStandardCaseAreaExtrusion(IfcProfileDef pd, IfcBuiltElementType type, double offset, bool positive, Plane pln, List<Plane> clippings, List<int> genData)
         {
@@ -412,7 +416,7 @@ namespace ZenviNia.Ifc
             IfcStructuralMember.StructuralAnalysisMemberVariables p = new IfcStructuralMember.StructuralAnalysisMemberVariables(this);
             if (ibc != null)
             {
-                Rhino.Geometry.Curve c = ibc.Approximate(options, cache);
+                Rhino.Geometry.Curve c = ibc.GetCurve(options, cache);
                 if (c != null)
                 {
                     // The profile curve is in local coordinates, so it is moved by the placement
@@ -476,7 +480,7 @@ namespace ZenviNia.Ifc
                     IfcAxis2Placement3D placement = iea.Position;
                     // An extrusion without its own position uses the factory's XY placement plane.
                     if (placement == null)
-                        placement = db.Factory.mPlacementPlaneXY;
+                        placement = db.Factory.XYPlanePlacement;
                     // The first piece runs from the axis base up to the first height. Heights are
                     // absolute Z values, and the base is the axis start after placement. For
                     // example, with the base at Z 1 and heights {4, 7}, the first piece is 3 high.

@@ -206,13 +206,46 @@ namespace ZenviNia.Ifc
 			map.Add(eas.StepId);
 			return eas;
 		}
+		/// <summary>
+		/// The plane of the position with its normal turned to the extrusion, its X axis kept in
+		/// the position's XZ plane; the plane of the position where the extrusion is along it.
+		/// </summary>
+		internal Plane getAlternateSweptPlane()
+		{
+			Plane plane = getPlane();
+			Vector3d extrusion = GetExtrusionVector();
+			extrusion.Transform(getTransform());
+			Vector3d y = Vector3d.CrossProduct(extrusion, plane.XAxis);
+			if (!extrusion.IsValid || y.Length < 1e-9)
+				return plane;
+			return new Plane(plane.Origin, Vector3d.CrossProduct(y, extrusion), y);
+		}
+		/// <summary>
+		/// The plane of the position, or the plane of the solid's own frame without it.
+		/// </summary>
+		internal Plane getLinearPlacement() { return getPlane(); }
+		/// <summary>
+		/// An extrusion down the position's Z axis is placed at its lower end and extruded up, the
+		/// same solid.
+		/// </summary>
+		internal void flattenPlacement()
+		{
+			Vector3d direction = ExtrudedDirection == null ? Vector3d.ZAxis : ExtrudedDirection.Vector3d;
+			if (direction.IsParallelTo(Vector3d.ZAxis) != -1)
+				return;
+			Plane plane = getPlane();
+			plane.Origin = plane.Origin - plane.ZAxis * mDepth;
+			Position = new IfcAxis2Placement3D(mDatabase, plane);
+			ExtrudedDirection = mDatabase.Factory.ZAxis;
+		}
+		internal Plane getLinearPlacementWithoutPosition() { return Plane.WorldXY; }
 		internal override List<GeometryBase> GenerateGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
 		{
 			Extrusion extrusion = CreateExtrusion(Transform.Identity, options, cache);
 			if (extrusion != null && extrusion.IsValid)
 				return new List<GeometryBase>() { extrusion };
 			// The base implementation is used when no valid Extrusion can be made.
-			return base.GetBrepGeometry(options, cache, ref extraItems);
+			return base.GenerateGeometry(options, cache, ref extraItems);
 		}
 		internal override List<GeometryBase> GenerateGeometryFromItems(GeometryGenerateOptions options, List<IfcRepresentationItem> items, List<Transform> transforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> extraItems)
 		{

@@ -276,9 +276,9 @@ namespace ZenviNia.Ifc
 				// final transform.
 				if (breppy.IsSolid && breppy.SolidOrientation == BrepSolidOrientation.Inward)
 					breppy.Flip();
-				// The jls() transform is applied last, after orientation. The same transform is
+				// The getTransform() transform is applied last, after orientation. The same transform is
 				// used in GetTransformedDirectrixCurve and ResolveItem.
-				breppy.Transform(jls());
+				breppy.Transform(getTransform());
 				return breppy;
 			}
 			catch (System.Exception) { }
@@ -346,7 +346,7 @@ namespace ZenviNia.Ifc
 			if (ic != null)
 			{
 				Curve segmentedCurve = ic.GetCurve(options, settings);
-				segmentedCurve.Transform(t * jls());
+				segmentedCurve.Transform(t * getTransform());
 				return segmentedCurve;
 			}
 			return null;
@@ -388,7 +388,7 @@ namespace ZenviNia.Ifc
 				// The angle tolerance is 5 degrees in radians.
 				Polyline mainS = ArcCalculator.Tessellate(c, tol, tol, 0.08726646259971647);
 				Polyline first = ArcCalculator.Tessellate(lstC[0], tol, tol, 0.08726646259971647);
-				Transform trsfm = jls();
+				Transform trsfm = getTransform();
 				if (mainS == null || first == null)
 					return null;
 				Plane p = ArcCalculator.getPlane(first, tol);

@@ -305,7 +305,6 @@ namespace ZenviNia.Ifc
 
 	public partial class FactoryIfc
 	{
-		internal Plane mPlacementPlaneXY = Plane.WorldXY;
 		private IfcCartesianPoint mOrigin = null;
 		private IfcDirection mZAxis = null;
 		private IfcAxis2Placement3D mXYPlanePlacement = null;

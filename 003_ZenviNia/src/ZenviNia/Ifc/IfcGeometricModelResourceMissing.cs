@@ -15,11 +15,52 @@ namespace ZenviNia.Ifc
 	public interface IfcBooleanOperand : IBaseClassIfc // IfcBooleanResult, IfcCsgPrimitive3D, IfcHalfSpaceSolid, IfcSolidModel, IfcTessellatedFaceSet
 	{
 		BoundingBox GetBoundingBox(bool accurate, double tol);
+		BoundingBox GetBoundingBox(Plane plane, bool accurate, double tol);
 		void roundDimensions(int digits);
 		Newtonsoft.Json.Linq.JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
 		void SetAtts(Rhino.DocObjects.ObjectAttributes atts, IfcObjectDefinition.RhinoGenerateOptions options, IfcObjectDefinition.RhinoFactory factory, bool ignoreLayer);
 	}
 	public interface IfcCsgSelect : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D
+	public partial class IfcBooleanResult
+	{
+		/// <summary>
+		/// The faces of a brep taken part in a boolean by their planes.
+		/// </summary>
+		internal class BooleanOperations
+		{
+			internal class BooleanCutPlane
+			{
+				internal BrepFace mFace = null;
+				internal Plane mPlane = Plane.Unset;
+				internal BooleanCutPlane(BrepFace face, Plane plane) { mFace = face; mPlane = plane; }
+			}
+			/// <summary>
+			/// The plane of each face of the brep (facing out of the brep), null for a face that is
+			/// not planar within the deviation tolerance.
+			/// </summary>
+			internal class BooleanOperand
+			{
+				internal Brep mBrep = null;
+				internal List<BooleanCutPlane> mNormalFaces = new List<BooleanCutPlane>();
+				internal BooleanOperand(Brep brep, GeometryOptions options)
+				{
+					mBrep = brep;
+					foreach (BrepFace face in brep.Faces)
+					{
+						Plane plane;
+						if (!face.TryGetPlane(out plane, options.DeviationTolerance))
+						{
+							mNormalFaces.Add(null);
+							continue;
+						}
+						if (face.OrientationIsReversed)
+							plane.Flip();
+						mNormalFaces.Add(new BooleanCutPlane(face, plane));
+					}
+				}
+			}
+		}
+	}
 	public enum IfcBooleanOperator { UNION, INTERSECTION, DIFFERENCE };
 
 	[Serializable]
@@ -59,10 +100,6 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The plane of the swept profile, in the frame of transform.
 		/// </summary>
-		/// <summary>
-		/// The transform from the solid's Position to the placement it stands in.
-		/// </summary>
-		internal Transform jls() { return mPosition == null ? Transform.Identity : mPosition.Transform(); }
 		internal virtual Plane GetSweptPlane(Transform transform, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Plane plane = mPosition == null ? Plane.WorldXY : mPosition.Plane();
@@ -424,6 +461,26 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The plane of the base surface, its normal pointing into the half space.
 		/// </summary>
+		/// <summary>
+		/// The brep less this half space; null when the boolean fails.
+		/// </summary>
+		internal Brep SubtractFrom(Brep brep, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Brep halfSpace = CreateHalfSpaceBrep(makePlane(), brep.GetBoundingBox(false), options);
+			Brep[] result = Brep.CreateBooleanDifference(brep, halfSpace, options.Tolerance);
+			return result == null || result.Length != 1 ? null : result[0];
+		}
+		/// <summary>
+		/// A box standing on the back of the plane (against its normal) that takes in the box.
+		/// </summary>
+		internal static Brep CreateHalfSpaceBrep(Plane plane, BoundingBox box, GeometryOptions options)
+		{
+			BoundingBox local = new BoundingBox(box.GetCorners(), Transform.ChangeBasis(Plane.WorldXY, plane));
+			double margin = Math.Max(box.Diagonal.Length, options.Tolerance);
+			Interval x = new Interval(local.Min.X - margin, local.Max.X + margin), y = new Interval(local.Min.Y - margin, local.Max.Y + margin);
+			Interval z = new Interval(Math.Min(local.Min.Z, 0) - margin, 0);
+			return Brep.CreateFromBox(new Box(plane, x, y, z));
+		}
 		internal Plane makePlane()
 		{
 			IfcPlane plane = mBaseSurface as IfcPlane;
@@ -474,6 +531,11 @@ namespace ZenviNia.Ifc
 		public IfcBoundedCurve PolygonalBoundary { get { return mPolygonalBoundary; } set { mPolygonalBoundary = value; } }
 		internal IfcPolygonalBoundedHalfSpace() : base() { }
 		internal IfcPolygonalBoundedHalfSpace(DatabaseIfc db, IfcPolygonalBoundedHalfSpace s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); mPolygonalBoundary = db.Factory.Duplicate(s.mPolygonalBoundary, options); }
+		/// <summary>
+		/// The part of the half space within its boundary that the brep reaches; needs a geometry
+		/// kernel, so null.
+		/// </summary>
+		internal Brep TrimBrep(Brep brep, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
 		public IfcPolygonalBoundedHalfSpace(IfcSurface baseSurface, bool agreementFlag, IfcAxis2Placement3D position, IfcBoundedCurve boundary) : base(baseSurface, agreementFlag) { mPosition = position; mPolygonalBoundary = boundary; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{

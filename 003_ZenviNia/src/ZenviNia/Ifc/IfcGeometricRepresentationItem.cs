@@ -61,7 +61,7 @@ namespace ZenviNia.Ifc
       {
          if (geometry is Extrusion ex)
          {
-            IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.CreateFromExtrusion(db, ex, options, guid, step, entities);
+            IfcGeometricRepresentationItem eas = IfcExtrudedAreaSolid.CreateFromExtrusion(db, ex, options, guid, step, entities);
             return eas;
          }
          if (geometry is Brep brep)
@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
             {
                if (options.DetectExtrusions && BrepExtruder.TryConvertBrepToExtrusion(brep, new BrepExtruder.ExtrusionOptions(db.Tolerance) { ExtrusionFaceBased = options.ExtrusionFaceBased, TargetExtrusionDepth = options.TargetExtrusionDepth, NominatedProfile = options.NominatedProfile }, options.DeviationTolerance) is Extrusion extrusion)
                {
-                  IfcExtrudedAreaSolid iex = IfcExtrudedAreaSolid.CreateFromExtrusion(db, extrusion, options, guid, step, entities);
+                  IfcGeometricRepresentationItem iex = IfcExtrudedAreaSolid.CreateFromExtrusion(db, extrusion, options, guid, step, entities);
                   if (iex != null)
                      return iex;
                }               

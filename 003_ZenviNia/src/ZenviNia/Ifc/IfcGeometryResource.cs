@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {
@@ -327,6 +328,19 @@ namespace ZenviNia.Ifc
 
 		internal IfcDirection() : base() { }
 		internal IfcDirection(DatabaseIfc db, IfcDirection d, DuplicateOptions options) : base(db, d, options) { mX = d.mX; mY = d.mY; mZ = d.mZ; }
+		/// <summary>
+		/// The ratios with those smaller than tol in size set to zero, so that a direction rounded
+		/// off an axis comes back onto it.
+		/// </summary>
+		internal void reverseVector(double tol)
+		{
+			if (Math.Abs(mX) < tol)
+				mX = 0;
+			if (Math.Abs(mY) < tol)
+				mY = 0;
+			if (!double.IsNaN(mZ) && Math.Abs(mZ) < tol)
+				mZ = 0;
+		}
 		public IfcDirection(DatabaseIfc db, double x, double y, double z) : base(db) { mX = x; mY = y; mZ = z; }
 		public IfcDirection(DatabaseIfc db, double x, double y) : base(db) { mX = x; mY = y; }
 		public IfcDirection(DatabaseIfc db, Vector3d v) : this(db, v.X, v.Y, v.Z) { }
@@ -1107,6 +1121,15 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal virtual Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
 		/// <summary>
+		/// The interval of the curve's own parameter over its extent: its length, where the curve
+		/// is parametrized by length; Interval.Unset where it has no extent.
+		/// </summary>
+		internal virtual Interval parameterIn()
+		{
+			Curve curve = GetCurve(new GeometryGenerateOptions(mDatabase), null);
+			return curve == null ? Interval.Unset : new Interval(0, curve.GetLength());
+		}
+		/// <summary>
 		/// The part of the curve between two of its parameters.
 		/// </summary>
 		internal Curve GetCurve(double start, double end, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
@@ -1474,6 +1497,10 @@ namespace ZenviNia.Ifc
 	{
 		internal LIST<IfcCartesianPoint> mPoints = new LIST<IfcCartesianPoint>();
 		public LIST<IfcCartesianPoint> Points { get { return mPoints; } }
+		/// <summary>
+		/// A polyline takes a parameter of one on each of its segments.
+		/// </summary>
+		internal override Interval parameterIn() { return new Interval(0, Math.Max(0, mPoints.Count - 1)); }
 
 		internal IfcPolyline() : base() { }
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
@@ -2017,6 +2044,10 @@ namespace ZenviNia.Ifc
 		internal IfcLogicalEnum mSelfIntersect = IfcLogicalEnum.UNKNOWN;
 		public LIST<IfcSegment> Segments { get { return mSegments; } }
 		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+		/// <summary>
+		/// A composite curve takes a parameter of one on each of its segments.
+		/// </summary>
+		internal override Interval parameterIn() { return new Interval(0, mSegments.Count); }
 
 		internal IfcCompositeCurve() : base() { }
 		internal IfcCompositeCurve(DatabaseIfc db, IfcCompositeCurve c, DuplicateOptions options) : base(db, c, options) { mSegments.AddRange(c.mSegments.Select(x => db.Factory.Duplicate(x, options))); mSelfIntersect = c.mSelfIntersect; }
@@ -2338,6 +2369,17 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcBSplineCurveWithKnots : IfcBSplineCurve
 	{
+		/// <summary>
+		/// The arc the curve lies on within tol; else Arc.Unset.
+		/// </summary>
+		internal Arc tryArc(double tol)
+		{
+			Arc arc = Arc.Unset;
+			Curve curve = GetCurve(new GeometryGenerateOptions(mDatabase), null);
+			if (curve == null || !curve.TryGetArc(out arc, tol))
+				return Arc.Unset;
+			return arc;
+		}
 		internal List<int> mKnotMultiplicities = new List<int>();
 		internal List<double> mKnots = new List<double>();
 		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;
@@ -3205,6 +3247,15 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcBSplineSurfaceWithKnots : IfcBSplineSurface
 	{
+		/// <summary>
+		/// The plane of the control points when they all lie in one within tol; else Plane.Unset.
+		/// </summary>
+		internal Plane GetPlane(double tol) { return ArcCalculator.getPlane(mControlPointsList.SelectMany(x => x).Select(x => x.Location), tol); }
+		internal Plane tryPlanar(double tol) { return GetPlane(tol); }
+		/// <summary>
+		/// The cylinder the surface lies on; fitting one needs a geometry kernel, so Cylinder.Unset.
+		/// </summary>
+		internal Cylinder tryCylinder(double tol) { return Cylinder.Unset; }
 		internal List<int> mUMultiplicities = new List<int>(), mVMultiplicities = new List<int>();
 		internal List<double> mUKnots = new List<double>(), mVKnots = new List<double>();
 		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;

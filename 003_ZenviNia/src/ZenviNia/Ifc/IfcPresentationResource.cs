@@ -5,6 +5,9 @@ using System.Collections.Specialized;
 using System.Drawing;
 using System.Linq;
 
+using Rhino;
+using Rhino.DocObjects;
+
 using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
@@ -639,13 +642,38 @@ namespace ZenviNia.Ifc
 		{
 			if (e.NewItems != null)
 				foreach (IfcLayeredItem item in e.NewItems)
-					if (item is IfcRepresentationItem ri)
-						ri.LayerAssignment = this;
+					setLayer(item, this);
 			if (e.OldItems != null)
 				foreach (IfcLayeredItem item in e.OldItems)
-					if (item is IfcRepresentationItem ri && ri.LayerAssignment == this)
-						ri.LayerAssignment = null;
+					setLayer(item, null);
 		}
+		private void setLayer(IfcLayeredItem item, IfcPresentationLayerAssignment layer)
+		{
+			if (item is IfcRepresentationItem ri && (layer != null || ri.LayerAssignment == this))
+				ri.LayerAssignment = layer;
+			else if (item is IfcRepresentation<IfcRepresentationItem> shape && (layer != null || shape.mLayerAssignment == this))
+				shape.mLayerAssignment = layer;
+			else if (item is IfcRepresentation<IfcStyledItem> style && (layer != null || style.mLayerAssignment == this))
+				style.mLayerAssignment = layer;
+		}
+		/// <summary>
+		/// The Rhino layer of this presentation layer, below parent (a top layer without parent):
+		/// found by name, or added with the colour and visibility of its style.
+		/// </summary>
+		internal Layer GetLayer(RhinoDoc doc, Layer parent)
+		{
+			if (doc == null || string.IsNullOrEmpty(mName))
+				return null;
+			Guid parentId = parent == null ? Guid.Empty : parent.Id;
+			Layer layer = doc.Layers.FirstOrDefault(x => !x.IsDeleted && x.ParentLayerId == parentId && string.Compare(x.Name, mName, true) == 0);
+			if (layer != null)
+				return layer;
+			layer = new Layer() { Name = mName, ParentLayerId = parentId };
+			setStyle(layer);
+			int index = doc.Layers.Add(layer);
+			return doc.Layers[index];
+		}
+		protected virtual void setStyle(Layer layer) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -681,6 +709,24 @@ namespace ZenviNia.Ifc
 			mLayerStyles.AddRange(l.mLayerStyles.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcPresentationLayerWithStyle(DatabaseIfc db, string name) : base(db, name) { }
+		/// <summary>
+		/// A layer switched off is hidden; the colour is that of the first curve or surface style.
+		/// </summary>
+		protected override void setStyle(Layer layer)
+		{
+			if (mLayerOn == IfcLogicalEnum.FALSE)
+				layer.IsVisible = false;
+			foreach (IfcPresentationStyle style in mLayerStyles)
+			{
+				IfcColourRgb colour = style is IfcCurveStyle curveStyle ? curveStyle.mCurveColour as IfcColourRgb :
+					(style is IfcSurfaceStyle surfaceStyle ? surfaceStyle.mStyles.OfType<IfcSurfaceStyleShading>().Select(x => x.mSurfaceColour).FirstOrDefault() : null);
+				if (colour != null)
+				{
+					layer.Color = colour.Colour;
+					return;
+				}
+			}
+		}
 		private static string logical(IfcLogicalEnum l) { return l == IfcLogicalEnum.TRUE ? ".T." : (l == IfcLogicalEnum.FALSE ? ".F." : ".U."); }
 		private static IfcLogicalEnum parseLogical(string str, ref int pos, int len)
 		{

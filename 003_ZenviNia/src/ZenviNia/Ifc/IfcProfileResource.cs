@@ -74,6 +74,22 @@ namespace ZenviNia.Ifc
 			}
 			return bb;
 		}
+		/// <summary>
+		/// The box of the outlines placed by location, aligned to plane.
+		/// </summary>
+		internal BoundingBox GetBoundingBox(Plane plane, Transform location, double tol)
+		{
+			BoundingBox bb = BoundingBox.Empty;
+			foreach (Curve c in getProfileCurves(new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, Math.PI / 180), null))
+			{
+				if (c == null)
+					continue;
+				Curve d = c.DuplicateCurve();
+				d.Transform(location);
+				bb.Union(d.GetBoundingBox(plane));
+			}
+			return bb;
+		}
 		internal virtual string BuildDescription() { return mProfileName; }
 		/// <summary>
 		/// A closed Rhino curve as a profile: a circle profile for a circle in the xy plane, else an
@@ -92,6 +108,41 @@ namespace ZenviNia.Ifc
 			IfcBoundedCurve outer = IfcBoundedCurve.convertToIFCCurve(db, curve, options, addedEntities);
 			return outer == null ? null : new IfcArbitraryClosedProfileDef(db, name, outer, addedEntities);
 		}
+		/// <summary>
+		/// Profiles of closed curves: the largest with the curves inside it as its voids, each other
+		/// curve a profile of its own.
+		/// </summary>
+		internal static List<IfcProfileDef> ConvertToProfiles(DatabaseIfc db, string name, List<Curve> curves, IfcRepresentationItem.ConvertCurveOptions options, List<int> addedEntities)
+		{
+			List<IfcProfileDef> result = new List<IfcProfileDef>();
+			List<Curve> remaining = curves.Where(x => x != null).OrderByDescending(x => x.GetBoundingBox(true).Diagonal.Length).ToList();
+			if (remaining.Count == 0)
+				return result;
+			Curve outer = remaining[0];
+			BoundingBox outerBox = outer.GetBoundingBox(true);
+			List<Curve> voids = remaining.Skip(1).Where(x => outerBox.Contains(x.GetBoundingBox(true))).ToList();
+			if (voids.Count == 0)
+				result.Add(Convert(db, name, outer, options, addedEntities));
+			else
+			{
+				IfcBoundedCurve outerCurve = IfcBoundedCurve.convertToIFCCurve(db, outer, options, addedEntities);
+				List<IfcCurve> innerCurves = voids.Select(x => IfcBoundedCurve.convertToIFCCurve(db, x, options, addedEntities) as IfcCurve).ToList();
+				if (outerCurve != null && innerCurves.All(x => x != null))
+				{
+					IfcArbitraryProfileDefWithVoids profile = new IfcArbitraryProfileDefWithVoids(name, outerCurve, innerCurves);
+					addedEntities.Add(profile.StepId);
+					result.Add(profile);
+				}
+			}
+			foreach (Curve curve in remaining.Skip(1).Where(x => !voids.Contains(x)))
+				result.Add(Convert(db, name, curve, options, addedEntities));
+			return result.Where(x => x != null).ToList();
+		}
+		/// <summary>
+		/// The plane in which the profile fits the curves; matching a named profile to curves needs
+		/// a geometry kernel, so Plane.Unset.
+		/// </summary>
+		internal Plane createPlane(List<Curve> curves) { return Plane.Unset; }
 		internal virtual void ApplyScale(ScaleOptions options) { }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -197,7 +248,45 @@ namespace ZenviNia.Ifc
 		internal IfcArbitraryClosedProfileDef() : base() { }
 		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, IfcArbitraryClosedProfileDef p, DuplicateOptions options) : base(db, p, options) { mOuterCurve = db.Factory.Duplicate(p.mOuterCurve, options); }
 		public IfcArbitraryClosedProfileDef(string name, IfcCurve outerCurve) : base(outerCurve.Database, name) { mOuterCurve = outerCurve; }
+		/// <summary>
+		/// The profile of a brep of one planar face, in the plane of the face (its X axis along the
+		/// guidance where that lies in the plane), given in plane; null when the face is not
+		/// planar.
+		/// </summary>
+		internal static IfcProfileDef create(DatabaseIfc db, string name, Brep brep, IfcRepresentationItem.ConvertCurveOptions options, Vector3d guidance, List<int> addedEntities, out Plane plane)
+		{
+			plane = Plane.Unset;
+			BrepFace face = brep.Faces.Count == 1 ? brep.Faces[0] : null;
+			Plane facePlane;
+			if (face == null || !face.TryGetPlane(out facePlane, options.Tolerance))
+				return null;
+			if (face.OrientationIsReversed)
+				facePlane.Flip();
+			Vector3d x = guidance - facePlane.ZAxis * (guidance * facePlane.ZAxis);
+			if (guidance.IsValid && x.Length > options.Tolerance)
+				facePlane = new Plane(facePlane.Origin, x, Vector3d.CrossProduct(facePlane.ZAxis, x));
+			plane = facePlane;
+			Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, facePlane);
+			List<Curve> loops = face.Loops.OrderBy(l => l.LoopType == BrepLoopType.Outer ? 0 : 1).Select(l => l.To3dCurve()).Where(c => c != null).ToList();
+			foreach (Curve loop in loops)
+				loop.Transform(toPlane);
+			return ConvertToProfiles(db, name, loops, options, addedEntities).FirstOrDefault();
+		}
+		/// <summary>
+		/// The profile of the outline of an extruded brep found between its kinks; needs a geometry
+		/// kernel, so null.
+		/// </summary>
+		internal static IfcProfileDef tryCreateFromKink(DatabaseIfc db, string name, Brep brep, IfcRepresentationItem.ConvertCurveOptions options, Vector3d extrusion, List<int> addedEntities, out Plane plane)
+		{
+			plane = Plane.Unset;
+			return null;
+		}
+		/// <summary>
+		/// The pieces of the profile either side of the plane; needs a geometry kernel, so null.
+		/// </summary>
+		internal List<IfcProfileDef> cut(Plane plane, double tol, double angleTolerance) { return null; }
 		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, IfcCurve outerCurve, List<int> addedEntities) : base(db, name, addedEntities) { mOuterCurve = outerCurve; }
+		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, string name, Polyline outline, List<int> addedEntities) : this(db, name, new IfcPolyline(db, outline, addedEntities), addedEntities) { }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>() { mOuterCurve.GetCurve(options, cache) }; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)

@@ -885,7 +885,7 @@ namespace ZenviNia.Ifc
 					{//EXTEND IFCEXTRUDEDSOLID TO ADD DEPTH FOR INTERSECTION
 						depth += offset;
 					}
-					List<Curve> crvs = es.SweptArea.calculateBase(options, lib);
+					List<Curve> crvs = es.SweptArea.GetCurves(options, lib);
 					Polyline pl;
 					if (crvs.Count > 0 && crvs[0].TryGetPolyline(out pl)) //CHECK TO FIX ISSUES WITH INTERSECTION...
 					{

@@ -510,6 +510,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcShapeRepresentation(IfcRepresentationItem item) : this(item.Database.Factory.SubContext(SubContextOf(item)), item) { }
 		public IfcShapeRepresentation(IEnumerable<IfcRepresentationItem> items) : this(items.First().Database.Factory.SubContext(SubContextOf(items.First())), items) { }
+		/// <summary>
+		/// The body representation of the item, in the Body subcontext.
+		/// </summary>
+		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
 
 		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
 		{

@@ -753,6 +753,11 @@ namespace ZenviNia.Ifc
 		public IfcClosedShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
 		internal IfcClosedShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
+		internal static new IfcClosedShell CreateFromBrep(DatabaseIfc db, Brep brep, GeometryToIfcOptions options)
+		{
+			List<IfcFace> faces = convertBrep(db, brep, options);
+			return faces == null || faces.Count == 0 ? null : new IfcClosedShell(faces);
+		}
 		/// <summary>
 		/// The extrusion that the shell's brep is; null when it is none.
 		/// </summary>
@@ -792,6 +797,22 @@ namespace ZenviNia.Ifc
 			return BuildBrep(options, forcedMesh, null);
 		}
 		public Brep getBrep(int maxFaces, double tol, double angleTolerance) { return getBrep(maxFaces, false, tol, angleTolerance); }
+		/// <summary>
+		/// The planes of the faces of the brep when each is planar within the deviation tolerance;
+		/// else null.
+		/// </summary>
+		internal static List<Plane> ValidateFaces(Brep brep, GeometryOptions options)
+		{
+			List<Plane> planes = new List<Plane>();
+			foreach (BrepFace face in brep.Faces)
+			{
+				Plane plane;
+				if (!face.TryGetPlane(out plane, options.DeviationTolerance))
+					return null;
+				planes.Add(plane);
+			}
+			return planes;
+		}
 		/// <summary>
 		/// A face of poly loops for each planar face of the brep, on points shared within the
 		/// tolerance; null when a face is not planar.
