@@ -455,7 +455,7 @@ namespace ZenviNia.Ifc
 			{
 				string result = "P" + (Years != 0 ? Years + "Y" : "") + (Months != 0 ? Months + "M" : "") + (Days != 0 ? Days + "D" : "");
 				if (Hours != 0 || Minutes != 0 || Seconds != 0)
-					result += "T" + (Hours != 0 ? Hours + "H" : "") + (Minutes != 0 ? Minutes + "M" : "") + (Seconds != 0 ? ParserSTEP.DoubleToString(Seconds) + "S" : "");
+					result += "T" + (Hours != 0 ? Hours + "H" : "") + (Minutes != 0 ? Minutes + "M" : "") + (Seconds != 0 ? Seconds.ToString(CultureInfo.InvariantCulture) + "S" : "");
 				return result == "P" ? "P0D" : result;
 			}
 		}

@@ -258,7 +258,10 @@ namespace ZenviNia.Ifc
 			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			if (release < ReleaseVersion.IFC4)
-				ParserSTEP.StripField(str, ref pos, len);
+			{
+				foreach (IfcDocumentReference reference in IfcRelationship.links<IfcDocumentReference>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+					reference.ReferencedDocument = this;
+			}
 			else
 				mLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mPurpose = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
@@ -350,7 +353,12 @@ namespace ZenviNia.Ifc
 			mVersion = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mPublisher = IfcRelationship.link<IfcActorSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			if (release < ReleaseVersion.IFC4)
+			{
+				ParserSTEP.StripField(str, ref pos, len);
+				foreach (IfcLibraryReference reference in IfcRelationship.links<IfcLibraryReference>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
+					reference.ReferencedLibrary = this;
 				return;
+			}
 			mVersionDate = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mLocation = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
