@@ -232,7 +232,7 @@ namespace ZenviNia.Geometry
 		/// within the deviation tolerance becoming arcs; null when no run is found or the curve
 		/// would need more than maximumSegments segments.
 		/// </summary>
-		public static PolyCurve ConvertSegmentsToCurve(Polyline polyline, double angleTolerance, double deviationTolerance, int maximumSegments)
+		public static PolyCurve ConvertSegmentsToCurve(Polyline polyline, double angleTolerance, double deviationTolerance, double maximumSegments)
 		{
 			if (polyline == null || polyline.Count < 4)
 				return null;

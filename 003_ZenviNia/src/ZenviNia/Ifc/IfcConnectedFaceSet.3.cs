@@ -373,7 +373,7 @@ namespace ZenviNia.Ifc
 					else
 					{
 						Vertex tn = new Vertex(bv.VertexIndex, bv.Location);
-						data.Nodes[bv.VertexIndex] = tn;
+						data.Vertices[bv.VertexIndex] = tn;
 						vertexReference[bv.VertexIndex] = tn;
 						tree.add(bv.VertexIndex, bv.Location);
 					}
@@ -407,15 +407,15 @@ namespace ZenviNia.Ifc
 					// more than 45 degrees, the plane is flipped so it agrees with the loop
 					// winding.
 					if (p2.IsValid && ZenviNia.Geometry.BasicOpenNurbs.calcAngleBetweenVectors(p2.Normal, p.Normal) > Math.PI / 4)
-						outerLoop.plane.Flip();
-					outerLoop.bounds.Add(outerPoly);
+						outerLoop.Plane.Flip();
+					outerLoop.Bounds.Add(outerPoly);
 					foreach (BrepLoop l in bf.Loops)
 					{
 						if (l.LoopIndex != outer.LoopIndex)
 						{
 							FaceLoop poly = TraceLoop(l, data, outerLoop, bf.OrientationIsReversed, opt, tree, vertexReference, faceEdgeMatching, ref counter);
 							if (poly != null)
-								outerLoop.bounds.Add(poly);
+								outerLoop.Bounds.Add(poly);
 						}
 					}
 				}
@@ -486,25 +486,25 @@ namespace ZenviNia.Ifc
 			Face invpl = new Face(null, -1, Plane.Unset);
 			Vertex vOld = nodesOld[0], vNew = nodesNew[0];
 			Edge edgePrev = new Edge(invpl, vOld, vNew);
-			Face face = new Face(data, data.Triplets.Count, new Plane(vertex.loc, vOld.loc, vNew.loc));
-			face.bounds.Add(new FaceLoop(face, new List<Vertex>() { vertex, vOld, vNew }, new List<Edge>() { edgeList[0], edgePrev, edgeListOld[0] }));
+			Face face = new Face(data, data.Triplets.Count, new Plane(vertex.Point, vOld.Point, vNew.Point));
+			face.Bounds.Add(new FaceLoop(face, new List<Vertex>() { vertex, vOld, vNew }, new List<Edge>() { edgeList[0], edgePrev, edgeListOld[0] }));
 			for (int i = 1; i < edgeList.Count - 1; i++)
 			{
 				Vertex vNextOld = nodesOld[i - 1], vNextNew = nodesNew[i - 1];
 				Edge edgeCross = new Edge(invpl, vNextOld, vNextNew), edgeDiagonal = new Edge(invpl, vNextOld, vNew);
-				face = new Face(data, data.Triplets.Count, new Plane(vOld.loc, vNextOld.loc, vNew.loc));
-				face.bounds.Add(new FaceLoop(face, new List<Vertex>() { vOld, vNextOld, vNew }, new List<Edge>() { edgeList[i], edgeDiagonal, edgePrev }));
-				face = new Face(data, data.Triplets.Count, new Plane(vOld.loc, vNextOld.loc, vNew.loc));
-				face.bounds.Add(new FaceLoop(face, new List<Vertex>() { vNextOld, vNextNew, vNew }, new List<Edge>() { edgeCross, edgeListOld[i], edgeDiagonal }));
+				face = new Face(data, data.Triplets.Count, new Plane(vOld.Point, vNextOld.Point, vNew.Point));
+				face.Bounds.Add(new FaceLoop(face, new List<Vertex>() { vOld, vNextOld, vNew }, new List<Edge>() { edgeList[i], edgeDiagonal, edgePrev }));
+				face = new Face(data, data.Triplets.Count, new Plane(vOld.Point, vNextOld.Point, vNew.Point));
+				face.Bounds.Add(new FaceLoop(face, new List<Vertex>() { vNextOld, vNextNew, vNew }, new List<Edge>() { edgeCross, edgeListOld[i], edgeDiagonal }));
 				vOld = vNextOld;
 				vNew = vNextNew;
 				edgePrev = edgeCross;
 			}
 			Edge edgeClose = new Edge(invpl, vertexOld, vNew), edgeLast = edgeList.Last(), edgeLastOld = edgeListOld.Last();
-			face = new Face(data, data.Triplets.Count, new Plane(vOld.loc, vertexOld.loc, vNew.loc));
-			face.bounds.Add(new FaceLoop(face, new List<Vertex>() { vOld, vertexOld, vNew }, new List<Edge>() { edgeLast, edgeClose, edgePrev }));
-			face = new Face(data, data.Triplets.Count, new Plane(vOld.loc, vertexNew.loc, vNew.loc));
-			face.bounds.Add(new FaceLoop(face, new List<Vertex>() { vertexOld, vertexNew, vNew }, new List<Edge>() { edgeTrip, edgeLastOld, edgeClose }));
+			face = new Face(data, data.Triplets.Count, new Plane(vOld.Point, vertexOld.Point, vNew.Point));
+			face.Bounds.Add(new FaceLoop(face, new List<Vertex>() { vOld, vertexOld, vNew }, new List<Edge>() { edgeLast, edgeClose, edgePrev }));
+			face = new Face(data, data.Triplets.Count, new Plane(vOld.Point, vertexNew.Point, vNew.Point));
+			face.Bounds.Add(new FaceLoop(face, new List<Vertex>() { vertexOld, vertexNew, vNew }, new List<Edge>() { edgeTrip, edgeLastOld, edgeClose }));
 		}
 
 		private static IfcRepresentationItem.ClosedPointList BuildLoopData(BrepFace bf, BrepLoop outerLoop, BrepFaceMapper data, IfcRepresentationItem.GeometryOptions opt, int brepTessellationType, ZenviNia.Geometry.NodeOctree tree, Dictionary<int, List<Edge>> faceEdgeMatching, Dictionary<int, Vertex> vertexReference, Dictionary<string, Edge> interiorEdgesAdded, List<List<PathPoint>> breakDownFaces, ref double area, ref List<Vertex> interiorVerticesAdded, ref int counter, ref IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature nature)

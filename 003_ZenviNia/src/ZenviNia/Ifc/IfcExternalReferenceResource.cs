@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -456,4 +459,145 @@ namespace ZenviNia.Ifc
 			mRelatedResourceObjects.AddRange(IfcRelationship.links<IfcResourceObjectSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 		}
 	}
+
+	#region JSON and XML
+	public partial class IfcExternalReference
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mLocation))
+				obj["Location"] = mLocation;
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Location = extractString(obj["Location"]);
+			Identification = extractString(obj["Identification"]);
+			Name = extractString(obj["Name"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mLocation))
+				xml.SetAttribute("Location", mLocation);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Location"))
+				Location = xml.GetAttribute("Location");
+			if (xml.HasAttribute("Identification"))
+				Identification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+		}
+	}
+	public partial class IfcClassification
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mSource))
+				obj["Source"] = mSource;
+			if (!string.IsNullOrEmpty(mEdition))
+				obj["Edition"] = mEdition;
+			if (!string.IsNullOrEmpty(mEditionDate))
+				obj["EditionDate"] = mEditionDate;
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mSpecification))
+				obj["Specification"] = mSpecification;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Source = extractString(obj["Source"]);
+			Edition = extractString(obj["Edition"]);
+			EditionDate = extractString(obj["EditionDate"]);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			Specification = extractString(obj["Specification"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mSource))
+				xml.SetAttribute("Source", mSource);
+			if (!string.IsNullOrEmpty(mEdition))
+				xml.SetAttribute("Edition", mEdition);
+			if (!string.IsNullOrEmpty(mEditionDate))
+				xml.SetAttribute("EditionDate", mEditionDate);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mSpecification))
+				xml.SetAttribute("Specification", mSpecification);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Source"))
+				Source = xml.GetAttribute("Source");
+			if (xml.HasAttribute("Edition"))
+				Edition = xml.GetAttribute("Edition");
+			if (xml.HasAttribute("EditionDate"))
+				EditionDate = xml.GetAttribute("EditionDate");
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Specification"))
+				Specification = xml.GetAttribute("Specification");
+		}
+	}
+	public partial class IfcClassificationReference
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ReferencedSource", mReferencedSource, this, options);
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mSort))
+				obj["Sort"] = mSort;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			ReferencedSource = mDatabase.ParseJsonObject<IfcClassificationReferenceSelect>(obj["ReferencedSource"] as JObject);
+			Description = extractString(obj["Description"]);
+			Sort = extractString(obj["Sort"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ReferencedSource", mReferencedSource, this, processed);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mSort))
+				xml.SetAttribute("Sort", mSort);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			ReferencedSource = GeometryStep.ReadXml<IfcClassificationReferenceSelect>(mDatabase, xml, "ReferencedSource");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Sort"))
+				Sort = xml.GetAttribute("Sort");
+		}
+	}
+	#endregion
 }

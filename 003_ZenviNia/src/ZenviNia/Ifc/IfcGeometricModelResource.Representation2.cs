@@ -106,9 +106,9 @@ namespace ZenviNia.Ifc
                                                     // so every point is taken once and in loop order.
                                                     foreach (Edge bed in edgeData.AsEnumerable<Edge>().Reverse())
                                                     {
-                                                        vIndices.Add(bed.end.index);
-                                                        pCircle.Add(bed.end.pt);
-                                                        bed.plane = plane;
+                                                        vIndices.Add(bed.end.Index);
+                                                        pCircle.Add(bed.end.Point);
+                                                        bed.Face = plane;
                                                         trimData.Add(bed);
                                                     }
                                                 }
@@ -116,9 +116,9 @@ namespace ZenviNia.Ifc
                                                 {
                                                     foreach (Edge bed in edgeData)
                                                     {
-                                                        vIndices.Add(bed.start.index);
-                                                        pCircle.Add(bed.start.pt);
-                                                        bed.plane = plane;
+                                                        vIndices.Add(bed.start.Index);
+                                                        pCircle.Add(bed.start.Point);
+                                                        bed.Face = plane;
                                                         trimData.Add(bed);
                                                     }
                                                 }
@@ -163,9 +163,9 @@ namespace ZenviNia.Ifc
                                             {
                                                 Point3d pt = pCircle[i];
                                                 Vertex vd = new Vertex(brep.Vertices.Count + 1, pt);
-                                                brep.Vertices[vd.index] = vd;
+                                                brep.Vertices[vd.Index] = vd;
                                                 trimData.Add(new Edge(plane, current, vd));
-                                                vIndices.Add(vd.index);
+                                                vIndices.Add(vd.Index);
                                                 current = vd;
                                             }
                                             trimData.Add(new Edge(plane, current, brep.Vertices[edge.EndVertex.VertexIndex]));
@@ -213,8 +213,8 @@ namespace ZenviNia.Ifc
                         {
                             foreach (Edge bed in edgeData.AsEnumerable<Edge>().Reverse())
                             {
-                                polyline.Add(bed.end.pt);
-                                vertices.Add(bed.end.index);
+                                polyline.Add(bed.end.Point);
+                                vertices.Add(bed.end.Index);
                                 trimData.Add(bed);
                             }
                         }
@@ -222,8 +222,8 @@ namespace ZenviNia.Ifc
                         {
                             foreach (Edge bed in edgeData)
                             {
-                                polyline.Add(bed.start.pt);
-                                vertices.Add(bed.start.index);
+                                polyline.Add(bed.start.Point);
+                                vertices.Add(bed.start.Index);
                                 trimData.Add(bed);
                             }
                         }
@@ -253,7 +253,7 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal void CollectPoints(List<Point3d> vertices, Geometry.NodeOctree octree)
         {
-            double tol = m_db.Tolerance;
+            double tol = mDatabase.Tolerance;
             foreach (IfcFace f in CfsFaces)
             {
                 foreach (Point3d pt in f.GetUniqueVertices(tol))
@@ -277,7 +277,7 @@ namespace ZenviNia.Ifc
                 mOriginalBrep = new BrepFaceMapper(this);
                 mOriginalFaces = CfsFaces;
             }
-            Geometry.NodeOctree octree = new Geometry.NodeOctree(m_db.Tolerance);
+            Geometry.NodeOctree octree = new Geometry.NodeOctree(mDatabase.Tolerance);
             List<IfcFace> faces = OptimizeFaces(options, octree);
             if (faces != null)
                 mCfsFaces = new STEP.SET<IfcFace>(faces);
@@ -305,7 +305,7 @@ namespace ZenviNia.Ifc
                         faces.Add(face);
                 }
             }
-            double tol = m_db.Tolerance;
+            double tol = mDatabase.Tolerance;
             BrepFaceMapper brepCopy = new BrepFaceMapper(this);
             Dictionary<string, MeshPostProcessor.EdgeLink> links = new Dictionary<string, MeshPostProcessor.EdgeLink>();
             List<Point3d> vertices = new List<Point3d>();
@@ -403,7 +403,7 @@ namespace ZenviNia.Ifc
                 {
                     List<IfcFaceBound> bounds = f.GetBounds();
                     List<IfcFaceBound> fbs = new List<IfcFaceBound>();
-                    List<IfcPolyLoop> loops = IfcPolyLoop.Get(m_db, bounds[0].Bound.Polyline(tol), octCleanPln, tol, null);
+                    List<IfcPolyLoop> loops = IfcPolyLoop.Get(mDatabase, bounds[0].Bound.Polyline(tol), octCleanPln, tol, null);
                     // The outer bound of a holed face must come back as exactly one loop, or
                     // nothing is changed.
                     if (loops.Count != 1)
@@ -411,7 +411,7 @@ namespace ZenviNia.Ifc
                     fbs.Add(new IfcFaceOuterBound(loops[0], true));
                     foreach (IfcFaceBound fb in bounds.Skip(1))
                     {
-                        loops = IfcPolyLoop.Get(m_db, fb.Bound.Polyline(tol), octCleanPln, tol, null);
+                        loops = IfcPolyLoop.Get(mDatabase, fb.Bound.Polyline(tol), octCleanPln, tol, null);
                         foreach (IfcPolyLoop l in loops)
                             fbs.Add(new IfcFaceBound(l, true));
                     }
@@ -419,7 +419,7 @@ namespace ZenviNia.Ifc
                 }
                 foreach (List<Polyline> list2 in optFaces)
                 {
-                    List<IfcPolyLoop> loops = IfcPolyLoop.Get(m_db, list2[0], octCleanPln, tol, null);
+                    List<IfcPolyLoop> loops = IfcPolyLoop.Get(mDatabase, list2[0], octCleanPln, tol, null);
                     // An outer polyline that splits into several loops is accepted only without
                     // holes, and each part becomes its own face.
                     if (loops.Count > 1)
@@ -438,7 +438,7 @@ namespace ZenviNia.Ifc
                             List<IfcFaceBound> bounds = new List<IfcFaceBound>() { fob };
                             foreach (Polyline pl in list2.Skip(1))
                             {
-                                foreach (IfcPolyLoop l in IfcPolyLoop.Get(m_db, pl, octCleanPln, tol, null))
+                                foreach (IfcPolyLoop l in IfcPolyLoop.Get(mDatabase, pl, octCleanPln, tol, null))
                                     bounds.Add(new IfcFaceBound(l, true));
                             }
                             list.Add(new IfcFace(bounds));

@@ -903,7 +903,7 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianPointList3D mCoordinates = null;
 		internal IfcLogicalEnum mClosed = IfcLogicalEnum.UNKNOWN; // on the subtypes in schema order
 		public IfcCartesianPointList3D Coordinates { get { return mCoordinates; } set { mCoordinates = value; } }
-		public IfcLogicalEnum Closed { get { return mClosed; } set { mClosed = value; } }
+		public bool Closed { get { return mClosed == IfcLogicalEnum.TRUE; } set { mClosed = value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE; } }
 		protected IfcTessellatedFaceSet() : base() { }
 		protected IfcTessellatedFaceSet(IfcCartesianPointList3D coordinates) : base(coordinates.Database) { mCoordinates = coordinates; }
 		protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mCoordinates = db.Factory.Duplicate(s.mCoordinates, options); mClosed = s.mClosed; }

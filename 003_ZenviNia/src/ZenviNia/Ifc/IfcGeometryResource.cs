@@ -148,6 +148,16 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
 		public Point3d Location3D { get { return Location; } set { mLocation = value; } }
+		/// <summary>
+		/// Moves the point by the transform (a two dimensional point stays in its plane).
+		/// </summary>
+		internal void synchronizeValues(Transform transform)
+		{
+			bool is2D = Is2D;
+			Point3d point = Location;
+			point.Transform(transform);
+			mLocation = is2D ? new Point3d(point.X, point.Y, double.NaN) : point;
+		}
 		public Point2d Location2D { get { return new Point2d(mLocation.X, mLocation.Y); } set { mLocation = new Point3d(value.X, value.Y, double.NaN); } }
 		public bool Is2D { get { return double.IsNaN(mLocation.Z); } }
 		public double CoordinateX { get { return mLocation.X; } }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -612,4 +615,183 @@ namespace ZenviNia.Ifc
 		public IfcExtendedMaterialProperties(string name, IEnumerable<IfcProperty> properties, IfcMaterialDefinition material) : base(name, properties, material) { }
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcExtendedMaterialProperties" : "IfcMaterialProperties"; } }
 	}
+
+	#region JSON and XML
+	public partial class IfcMaterial
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			Category = extractString(obj["Category"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Category"))
+				Category = xml.GetAttribute("Category");
+		}
+	}
+	public partial class IfcMaterialLayer
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Material", mMaterial, this, options);
+			obj["LayerThickness"] = mLayerThickness;
+			obj["IsVentilated"] = mIsVentilated.ToString();
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mMaterial = mDatabase.ParseJsonObject<IfcMaterial>(obj["Material"] as JObject);
+			if (obj["LayerThickness"] != null)
+				mLayerThickness = obj["LayerThickness"].Value<double>();
+			Enum.TryParse(extractString(obj["IsVentilated"]), true, out mIsVentilated);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			Category = extractString(obj["Category"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Material", mMaterial, this, processed);
+			xml.SetAttribute("LayerThickness", ParserSTEP.DoubleToString(mLayerThickness));
+			xml.SetAttribute("IsVentilated", mIsVentilated.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mMaterial = GeometryStep.ReadXml<IfcMaterial>(mDatabase, xml, "Material");
+			if (xml.HasAttribute("LayerThickness"))
+				mLayerThickness = ParserSTEP.ParseDouble(xml.GetAttribute("LayerThickness"));
+			Enum.TryParse(xml.GetAttribute("IsVentilated"), true, out mIsVentilated);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Category"))
+				Category = xml.GetAttribute("Category");
+		}
+	}
+	public partial class IfcMaterialLayerSet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "MaterialLayers", mMaterialLayers, this, options);
+			if (!string.IsNullOrEmpty(mLayerSetName))
+				obj["LayerSetName"] = mLayerSetName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			addLayers(GeometryStep.ParseJson<IfcMaterialLayer>(mDatabase, obj["MaterialLayers"]));
+			LayerSetName = extractString(obj["LayerSetName"]);
+			Description = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "MaterialLayers", mMaterialLayers, this, processed);
+			if (!string.IsNullOrEmpty(mLayerSetName))
+				xml.SetAttribute("LayerSetName", mLayerSetName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			addLayers(GeometryStep.ReadXmlList<IfcMaterialLayer>(mDatabase, xml, "MaterialLayers"));
+			if (xml.HasAttribute("LayerSetName"))
+				LayerSetName = xml.GetAttribute("LayerSetName");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+		}
+	}
+	public partial class IfcMaterialLayerSetUsage
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ForLayerSet", mForLayerSet, this, options);
+			obj["LayerSetDirection"] = mLayerSetDirection.ToString();
+			obj["DirectionSense"] = mDirectionSense.ToString();
+			obj["OffsetFromReferenceLine"] = mOffsetFromReferenceLine;
+			if (!double.IsNaN(mReferenceExtent))
+				obj["ReferenceExtent"] = mReferenceExtent;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mForLayerSet = mDatabase.ParseJsonObject<IfcMaterialLayerSet>(obj["ForLayerSet"] as JObject);
+			Enum.TryParse(extractString(obj["LayerSetDirection"]), true, out mLayerSetDirection);
+			Enum.TryParse(extractString(obj["DirectionSense"]), true, out mDirectionSense);
+			if (obj["OffsetFromReferenceLine"] != null)
+				mOffsetFromReferenceLine = obj["OffsetFromReferenceLine"].Value<double>();
+			if (obj["ReferenceExtent"] != null)
+				mReferenceExtent = obj["ReferenceExtent"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ForLayerSet", mForLayerSet, this, processed);
+			xml.SetAttribute("LayerSetDirection", mLayerSetDirection.ToString().ToLower());
+			xml.SetAttribute("DirectionSense", mDirectionSense.ToString().ToLower());
+			xml.SetAttribute("OffsetFromReferenceLine", ParserSTEP.DoubleToString(mOffsetFromReferenceLine));
+			if (!double.IsNaN(mReferenceExtent))
+				xml.SetAttribute("ReferenceExtent", ParserSTEP.DoubleToString(mReferenceExtent));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mForLayerSet = GeometryStep.ReadXml<IfcMaterialLayerSet>(mDatabase, xml, "ForLayerSet");
+			Enum.TryParse(xml.GetAttribute("LayerSetDirection"), true, out mLayerSetDirection);
+			Enum.TryParse(xml.GetAttribute("DirectionSense"), true, out mDirectionSense);
+			if (xml.HasAttribute("OffsetFromReferenceLine"))
+				mOffsetFromReferenceLine = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetFromReferenceLine"));
+			if (xml.HasAttribute("ReferenceExtent"))
+				mReferenceExtent = ParserSTEP.ParseDouble(xml.GetAttribute("ReferenceExtent"));
+		}
+	}
+	#endregion
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 using System.Reflection;
 
 using ZenviNia.STEP;
@@ -581,6 +584,237 @@ namespace ZenviNia.Ifc
 		{
 			mValueComponent = ParserIfc.StripValue(str, ref pos, len);
 			mUnitComponent = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	public static partial class ParserIfc
+	{
+		/// <summary>
+		/// A value as ifcJSON writes it: its type and its value (a number, a boolean or text).
+		/// </summary>
+		internal static JObject ValueJson(IfcValue value)
+		{
+			JObject obj = new JObject();
+			obj["type"] = value.GetType().Name;
+			if (value is IfcMeasureValueBase measure)
+				obj["value"] = measure.Measure;
+			else if (value is IfcBoolean boolean)
+				obj["value"] = boolean.mValue;
+			else
+				obj["value"] = value.ValueString;
+			return obj;
+		}
+		internal static IfcValue ParseValueJson(JToken token)
+		{
+			JObject obj = token as JObject;
+			if (obj == null || obj["type"] == null || obj["value"] == null)
+				return null;
+			JToken value = obj["value"];
+			string text = value.Type == JTokenType.Float || value.Type == JTokenType.Integer ? ParserSTEP.DoubleToString(value.Value<double>()) : value.ToString();
+			return valueFromText(obj["type"].ToString(), text);
+		}
+		/// <summary>
+		/// A value as an element named after its attribute, of the value's type, holding the value
+		/// as text.
+		/// </summary>
+		internal static void AppendValueXml(XmlElement xml, string name, IfcValue value)
+		{
+			if (value == null)
+				return;
+			XmlElement element = xml.OwnerDocument.CreateElement(name, xml.NamespaceURI);
+			element.SetAttribute("type", BaseClassIfc.mXsiNamespace, value.GetType().Name);
+			element.InnerText = value is IfcMeasureValueBase measure ? ParserSTEP.DoubleToString(measure.Measure) : value.ValueString;
+			xml.AppendChild(element);
+		}
+		internal static IfcValue ReadValueXml(XmlElement xml, string name)
+		{
+			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return element == null ? null : valueFromText(element.GetAttribute("type", BaseClassIfc.mXsiNamespace), element.InnerText);
+		}
+		private static IfcValue valueFromText(string type, string text)
+		{
+			string argument = text;
+			if (string.Compare(type, "IfcBoolean", true) == 0)
+				argument = string.Compare(text, "True", true) == 0 ? ".T." : ".F.";
+			else if (string.Compare(type, "IfcLogical", true) == 0)
+				argument = string.Compare(text, "TRUE", true) == 0 ? ".T." : (string.Compare(text, "FALSE", true) == 0 ? ".F." : ".U.");
+			else if (string.Compare(type, "IfcCompoundPlaneAngleMeasure", true) == 0)
+				argument = "(" + text + ")";
+			else if (string.Compare(type, "IfcInteger", true) != 0 && !typeof(IfcMeasureValueBase).IsAssignableFrom(typeof(IfcValue).Assembly.GetType(typeof(IfcValue).Namespace + "." + type) ?? typeof(object)))
+				argument = "'" + ParserSTEP.Encode(text) + "'";
+			return parseValue(type, argument);
+		}
+	}
+	public partial class IfcUnitAssignment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Units", mUnits, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUnits.AddRange(GeometryStep.ParseJson<IfcUnit>(mDatabase, obj["Units"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Units", mUnits, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mUnits.AddRange(GeometryStep.ReadXmlList<IfcUnit>(mDatabase, xml, "Units"));
+		}
+	}
+	public partial class IfcDimensionalExponents
+	{
+		private static readonly string[] mNames = new string[] { "LengthExponent", "MassExponent", "TimeExponent", "ElectricCurrentExponent", "ThermodynamicTemperatureExponent", "AmountOfSubstanceExponent", "LuminousIntensityExponent" };
+		private int[] exponents() { return new int[] { mLengthExponent, mMassExponent, mTimeExponent, mElectricCurrentExponent, mThermodynamicTemperatureExponent, mAmountOfSubstanceExponent, mLuminousIntensityExponent }; }
+		private void setExponents(int[] e)
+		{
+			mLengthExponent = e[0]; mMassExponent = e[1]; mTimeExponent = e[2]; mElectricCurrentExponent = e[3];
+			mThermodynamicTemperatureExponent = e[4]; mAmountOfSubstanceExponent = e[5]; mLuminousIntensityExponent = e[6];
+		}
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			int[] e = exponents();
+			for (int i = 0; i < mNames.Length; i++)
+				obj[mNames[i]] = e[i];
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			setExponents(mNames.Select(x => obj[x] == null ? 0 : obj[x].Value<int>()).ToArray());
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			int[] e = exponents();
+			for (int i = 0; i < mNames.Length; i++)
+				xml.SetAttribute(mNames[i], e[i].ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			setExponents(mNames.Select(x => xml.HasAttribute(x) ? int.Parse(xml.GetAttribute(x)) : 0).ToArray());
+		}
+	}
+	public partial class IfcNamedUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!(this is IfcSIUnit))
+				GeometryStep.SetJson(obj, "Dimensions", mDimensions, this, options);
+			obj["UnitType"] = mUnitType.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDimensions = mDatabase.ParseJsonObject<IfcDimensionalExponents>(obj["Dimensions"] as JObject);
+			Enum.TryParse(extractString(obj["UnitType"]), true, out mUnitType);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!(this is IfcSIUnit))
+				GeometryStep.AppendXml(xml, "Dimensions", mDimensions, this, processed);
+			xml.SetAttribute("UnitType", mUnitType.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDimensions = GeometryStep.ReadXml<IfcDimensionalExponents>(mDatabase, xml, "Dimensions");
+			Enum.TryParse(xml.GetAttribute("UnitType"), true, out mUnitType);
+		}
+	}
+	public partial class IfcSIUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mPrefix != IfcSIPrefix.NONE)
+				obj["Prefix"] = mPrefix.ToString();
+			obj["Name"] = mName.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Prefix"]), true, out mPrefix);
+			Enum.TryParse(extractString(obj["Name"]), true, out mName);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mPrefix != IfcSIPrefix.NONE)
+				xml.SetAttribute("Prefix", mPrefix.ToString().ToLower());
+			xml.SetAttribute("Name", mName.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Prefix"), true, out mPrefix);
+			Enum.TryParse(xml.GetAttribute("Name"), true, out mName);
+		}
+	}
+	public partial class IfcConversionBasedUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Name"] = mName;
+			GeometryStep.SetJson(obj, "ConversionFactor", mConversionFactor, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			mConversionFactor = mDatabase.ParseJsonObject<IfcMeasureWithUnit>(obj["ConversionFactor"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Name", mName);
+			GeometryStep.AppendXml(xml, "ConversionFactor", mConversionFactor, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Name = xml.GetAttribute("Name");
+			mConversionFactor = GeometryStep.ReadXml<IfcMeasureWithUnit>(mDatabase, xml, "ConversionFactor");
+		}
+	}
+	public partial class IfcMeasureWithUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mValueComponent != null)
+				obj["ValueComponent"] = ParserIfc.ValueJson(mValueComponent);
+			GeometryStep.SetJson(obj, "UnitComponent", mUnitComponent, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mValueComponent = ParserIfc.ParseValueJson(obj["ValueComponent"]);
+			mUnitComponent = mDatabase.ParseJsonObject<IfcUnit>(obj["UnitComponent"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			ParserIfc.AppendValueXml(xml, "ValueComponent", mValueComponent);
+			GeometryStep.AppendXml(xml, "UnitComponent", mUnitComponent, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mValueComponent = ParserIfc.ReadValueXml(xml, "ValueComponent");
+			mUnitComponent = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "UnitComponent");
 		}
 	}
 	#endregion

@@ -4,6 +4,9 @@ using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using Rhino;
 using Rhino.DocObjects;
@@ -750,6 +753,234 @@ namespace ZenviNia.Ifc
 			mLayerFrozen = parseLogical(str, ref pos, len);
 			mLayerBlocked = parseLogical(str, ref pos, len);
 			mLayerStyles.AddRange(IfcRelationship.links<IfcPresentationStyle>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	public partial class IfcStyledItem
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Item", mItem, this, options);
+			GeometryStep.SetJson(obj, "Styles", mStyles, this, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Item = mDatabase.ParseJsonObject<IfcRepresentationItem>(obj["Item"] as JObject);
+			mStyles.AddRange(GeometryStep.ParseJson<IfcStyleAssignmentSelect>(mDatabase, obj["Styles"]));
+			Name = extractString(obj["Name"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Item", mItem, this, processed);
+			GeometryStep.AppendXml(xml, "Styles", mStyles, this, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Item = GeometryStep.ReadXml<IfcRepresentationItem>(mDatabase, xml, "Item");
+			mStyles.AddRange(GeometryStep.ReadXmlList<IfcStyleAssignmentSelect>(mDatabase, xml, "Styles"));
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+		}
+	}
+	public partial class IfcPresentationStyle
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+		}
+	}
+	public partial class IfcSurfaceStyle
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Side"] = mSide.ToString();
+			GeometryStep.SetJson(obj, "Styles", mStyles, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Side"]), true, out mSide);
+			mStyles.AddRange(GeometryStep.ParseJson<IfcSurfaceStyleElementSelect>(mDatabase, obj["Styles"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Side", mSide.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "Styles", mStyles, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Side"), true, out mSide);
+			mStyles.AddRange(GeometryStep.ReadXmlList<IfcSurfaceStyleElementSelect>(mDatabase, xml, "Styles"));
+		}
+	}
+	public partial class IfcColourSpecification
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+		}
+	}
+	public partial class IfcColourRgb
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Red"] = mRed;
+			obj["Green"] = mGreen;
+			obj["Blue"] = mBlue;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["Red"] != null)
+				mRed = obj["Red"].Value<double>();
+			if (obj["Green"] != null)
+				mGreen = obj["Green"].Value<double>();
+			if (obj["Blue"] != null)
+				mBlue = obj["Blue"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Red", ParserSTEP.DoubleToString(mRed));
+			xml.SetAttribute("Green", ParserSTEP.DoubleToString(mGreen));
+			xml.SetAttribute("Blue", ParserSTEP.DoubleToString(mBlue));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Red"))
+				mRed = ParserSTEP.ParseDouble(xml.GetAttribute("Red"));
+			if (xml.HasAttribute("Green"))
+				mGreen = ParserSTEP.ParseDouble(xml.GetAttribute("Green"));
+			if (xml.HasAttribute("Blue"))
+				mBlue = ParserSTEP.ParseDouble(xml.GetAttribute("Blue"));
+		}
+	}
+	public partial class IfcSurfaceStyleShading
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "SurfaceColour", mSurfaceColour, this, options);
+			if (!double.IsNaN(mTransparency))
+				obj["Transparency"] = mTransparency;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mSurfaceColour = mDatabase.ParseJsonObject<IfcColourRgb>(obj["SurfaceColour"] as JObject);
+			if (obj["Transparency"] != null)
+				mTransparency = obj["Transparency"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "SurfaceColour", mSurfaceColour, this, processed);
+			if (!double.IsNaN(mTransparency))
+				xml.SetAttribute("Transparency", ParserSTEP.DoubleToString(mTransparency));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mSurfaceColour = GeometryStep.ReadXml<IfcColourRgb>(mDatabase, xml, "SurfaceColour");
+			if (xml.HasAttribute("Transparency"))
+				mTransparency = ParserSTEP.ParseDouble(xml.GetAttribute("Transparency"));
+		}
+	}
+	public partial class IfcPresentationLayerAssignment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "AssignedItems", mAssignedItems, this, options);
+			if (!string.IsNullOrEmpty(mIdentifier))
+				obj["Identifier"] = mIdentifier;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+			mAssignedItems.AddRange(GeometryStep.ParseJson<IfcLayeredItem>(mDatabase, obj["AssignedItems"]));
+			Identifier = extractString(obj["Identifier"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "AssignedItems", mAssignedItems, this, processed);
+			if (!string.IsNullOrEmpty(mIdentifier))
+				xml.SetAttribute("Identifier", mIdentifier);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+			mAssignedItems.AddRange(GeometryStep.ReadXmlList<IfcLayeredItem>(mDatabase, xml, "AssignedItems"));
+			if (xml.HasAttribute("Identifier"))
+				Identifier = xml.GetAttribute("Identifier");
 		}
 	}
 	#endregion

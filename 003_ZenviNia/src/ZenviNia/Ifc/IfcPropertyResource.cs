@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -834,6 +837,101 @@ namespace ZenviNia.Ifc
 			mTemplateType = IfcProduct.parseEnum(str, ref pos, len, IfcComplexPropertyTemplateTypeEnum.NOTDEFINED);
 			foreach (IfcPropertyTemplate template in IfcRelationship.links<IfcPropertyTemplate>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
 				mHasPropertyTemplates[template.Name] = template;
+		}
+	}
+	#endregion
+
+	#region JSON and XML
+	public partial class IfcProperty
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mSpecification))
+				obj["Specification"] = mSpecification;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Specification = extractString(obj["Specification"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mSpecification))
+				xml.SetAttribute("Specification", mSpecification);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Specification"))
+				Specification = xml.GetAttribute("Specification");
+		}
+	}
+	public partial class IfcPropertySingleValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mNominalValue != null)
+				obj["NominalValue"] = ParserIfc.ValueJson(mNominalValue);
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mNominalValue = ParserIfc.ParseValueJson(obj["NominalValue"]);
+			mUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["Unit"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			ParserIfc.AppendValueXml(xml, "NominalValue", mNominalValue);
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mNominalValue = ParserIfc.ReadValueXml(xml, "NominalValue");
+			mUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "Unit");
+		}
+	}
+	public partial class IfcPropertySet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "HasProperties", mHasProperties.Values, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			addProperties(GeometryStep.ParseJson<IfcProperty>(mDatabase, obj["HasProperties"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "HasProperties", mHasProperties.Values, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			addProperties(GeometryStep.ReadXmlList<IfcProperty>(mDatabase, xml, "HasProperties"));
+		}
+	}
+	public partial class IfcPropertySet
+	{
+		private void addProperties(IEnumerable<IfcProperty> properties)
+		{
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
 		}
 	}
 	#endregion

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -181,4 +184,114 @@ namespace ZenviNia.Ifc
 		public IfcQuantityNumber(DatabaseIfc db, string name, double number) : base(db, name, number) { }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X3 ? null : base.BuildStringSTEP(release); }
 	}
+
+	#region JSON and XML
+	public partial class IfcElementQuantity
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mMethodOfMeasurement))
+				obj["MethodOfMeasurement"] = mMethodOfMeasurement;
+			GeometryStep.SetJson(obj, "Quantities", mQuantities.Values, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			MethodOfMeasurement = extractString(obj["MethodOfMeasurement"]);
+			addQuantities(GeometryStep.ParseJson<IfcPhysicalQuantity>(mDatabase, obj["Quantities"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mMethodOfMeasurement))
+				xml.SetAttribute("MethodOfMeasurement", mMethodOfMeasurement);
+			GeometryStep.AppendXml(xml, "Quantities", mQuantities.Values, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("MethodOfMeasurement"))
+				MethodOfMeasurement = xml.GetAttribute("MethodOfMeasurement");
+			addQuantities(GeometryStep.ReadXmlList<IfcPhysicalQuantity>(mDatabase, xml, "Quantities"));
+		}
+	}
+	public partial class IfcElementQuantity
+	{
+		private void addQuantities(IEnumerable<IfcPhysicalQuantity> quantities)
+		{
+			foreach (IfcPhysicalQuantity quantity in quantities)
+				AddQuantity(quantity);
+		}
+	}
+	public partial class IfcPhysicalQuantity
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Name = extractString(obj["Name"]);
+			Description = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				Name = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				Description = xml.GetAttribute("Description");
+		}
+	}
+	public partial class IfcPhysicalSimpleQuantity
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+			obj["Value"] = mValue;
+			if (!string.IsNullOrEmpty(mFormula))
+				obj["Formula"] = mFormula;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUnit = mDatabase.ParseJsonObject<IfcNamedUnit>(obj["Unit"] as JObject);
+			if (obj["Value"] != null)
+				mValue = obj["Value"].Value<double>();
+			Formula = extractString(obj["Formula"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+			xml.SetAttribute("Value", ParserSTEP.DoubleToString(mValue));
+			if (!string.IsNullOrEmpty(mFormula))
+				xml.SetAttribute("Formula", mFormula);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mUnit = GeometryStep.ReadXml<IfcNamedUnit>(mDatabase, xml, "Unit");
+			if (xml.HasAttribute("Value"))
+				mValue = ParserSTEP.ParseDouble(xml.GetAttribute("Value"));
+			if (xml.HasAttribute("Formula"))
+				Formula = xml.GetAttribute("Formula");
+		}
+	}
+	#endregion
 }

@@ -352,7 +352,7 @@ namespace ZenviNia.Ifc
                 // The stored angle is multiplied by the model's angle scale and passed to
                 // RevSurface.Create, which takes radians.
                 angle = mAngle * scaleAngle;
-                rc = iprofile.GetCurve(options, null);
+                rc = iprofile.GetCurves(options, null);
                 if (rc == null || rc.Count == 0)
                     return null;
                 curveRev = rc[0];

@@ -598,11 +598,11 @@ namespace ZenviNia.Ifc
             base.ReadXml(element);
             if (element.HasAttribute("LongName"))
                 LongName = element.Attributes["LongName"].Value;
-            foreach (XmlNode node in element.Children)
+            foreach (XmlNode node in element.ChildNodes)
             {
                 if(string.Compare(node.Name, "ContainsElements") == 0)
                 {
-                    foreach (XmlNode n in node.Children)
+                    foreach (XmlNode n in node.ChildNodes)
                     {
                         IfcRelContainedInSpatialStructure rel = mDatabase.ReadXmlElement<IfcRelContainedInSpatialStructure>(n as XmlElement);
                         if (rel != null)
@@ -726,7 +726,7 @@ namespace ZenviNia.Ifc
                 }
                 else
                 {
-                    bo = DuplicateEntity(ao) as IfcProduct;
+                    bo = mDatabase.Factory.Duplicate(ao) as IfcProduct;
                     bo.OwnerHistory = mDatabase.Factory.OwnerHistory(IfcChangeActionEnum.DELETED, ao, b);
                     AddElement(bo);
                 }
@@ -769,7 +769,7 @@ namespace ZenviNia.Ifc
                 IfcSpatialElement hostNew = ohost > 0 ? db[ohost] as IfcSpatialElement : host.DuplicateInto(db);
                 IfcSpatialElement ret = MapToCopy(hostNew);
                 db.Factory.mDuplicateMapping.AddMapping(host, ret.StepId);
-                ret.AddRelatedObject(this);
+                ret.AddAggregated(this);
                 return ret;
             }
             return null;
