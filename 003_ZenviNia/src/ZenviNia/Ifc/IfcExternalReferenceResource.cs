@@ -524,7 +524,7 @@ namespace ZenviNia.Ifc
 			base.parseJObject(obj);
 			Source = extractString(obj["Source"]);
 			Edition = extractString(obj["Edition"]);
-			EditionDate = extractString(obj["EditionDate"]);
+			mEditionDate = extractString(obj["EditionDate"]);
 			Name = extractString(obj["Name"]);
 			Description = extractString(obj["Description"]);
 			Specification = extractString(obj["Specification"]);
@@ -553,7 +553,7 @@ namespace ZenviNia.Ifc
 			if (xml.HasAttribute("Edition"))
 				Edition = xml.GetAttribute("Edition");
 			if (xml.HasAttribute("EditionDate"))
-				EditionDate = xml.GetAttribute("EditionDate");
+				mEditionDate = xml.GetAttribute("EditionDate");
 			if (xml.HasAttribute("Name"))
 				Name = xml.GetAttribute("Name");
 			if (xml.HasAttribute("Description"))
