@@ -59,6 +59,17 @@ namespace ZenviNia.Ifc
             mOrientation = f.mOrientation;
         }
         public IfcFaceBound(IfcLoop l, bool orientation) : base(l.mDatabase) { Bound = l; mOrientation = orientation; }
+        internal IfcFaceBound(IfcLoop l) : this(l, true) { }
+        /// <summary>
+        /// The curve of the loop, running as the bound is oriented.
+        /// </summary>
+        internal Curve get(double tol)
+        {
+            Curve curve = Bound == null ? null : Bound.GetCurve(tol);
+            if (curve != null && !mOrientation)
+                curve.Reverse();
+            return curve;
+        }
 
         #region Methods
         protected override List<T> Extract<T>(Type type)

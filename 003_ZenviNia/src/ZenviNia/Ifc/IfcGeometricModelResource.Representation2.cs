@@ -298,7 +298,7 @@ namespace ZenviNia.Ifc
                 if (face != null)
                 {
                     face.Optimize(options, octree);
-                    IfcPolyLoop loop = face.GetBounds()[0].Bound as IfcPolyLoop;
+                    IfcPolyLoop loop = face.orderedBounds()[0].Bound as IfcPolyLoop;
                     // A face whose poly loop falls below three points after Optimize is left out.
                     // Faces bounded by other loop types are kept.
                     if (loop == null || loop.Polygon.Count >= 3)
@@ -401,7 +401,7 @@ namespace ZenviNia.Ifc
                 Geometry.NodeOctree octCleanPln = new Geometry.NodeOctree(tol);
                 foreach (IfcFace f in multipleLoopFaces)
                 {
-                    List<IfcFaceBound> bounds = f.GetBounds();
+                    List<IfcFaceBound> bounds = f.orderedBounds();
                     List<IfcFaceBound> fbs = new List<IfcFaceBound>();
                     List<IfcPolyLoop> loops = IfcPolyLoop.Get(mDatabase, bounds[0].Bound.Polyline(tol), octCleanPln, tol, null);
                     // The outer bound of a holed face must come back as exactly one loop, or

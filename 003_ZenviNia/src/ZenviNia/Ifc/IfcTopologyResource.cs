@@ -358,6 +358,50 @@ namespace ZenviNia.Ifc
 		internal IfcPolyLoop(DatabaseIfc db, IfcPolyLoop l, DuplicateOptions options) : base(db, l, options) { mPolygon.AddRange(l.mPolygon.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcPolyLoop(IEnumerable<IfcCartesianPoint> polygon) : base(polygon.First().Database) { mPolygon.AddRange(polygon); }
 		public IfcPolyLoop(params IfcCartesianPoint[] polygon) : this((IEnumerable<IfcCartesianPoint>)polygon) { }
+		/// <summary>
+		/// The loops of the polyline on points shared through the octree (by step id): points
+		/// within tol of the one before are dropped, and where the polyline comes back to a point
+		/// it passed, the loop between is cut off as a loop of its own. Loops of less than three
+		/// points are left out; the ids of new entities are added to addedEntities (may be null).
+		/// </summary>
+		internal static List<IfcPolyLoop> Get(DatabaseIfc db, Polyline polyline, Geometry.NodeOctree octree, double tol, List<int> addedEntities)
+		{
+			List<IfcCartesianPoint> points = new List<IfcCartesianPoint>();
+			List<IfcPolyLoop> loops = new List<IfcPolyLoop>();
+			int count = polyline.Count;
+			if (count > 1 && polyline[0].DistanceTo(polyline[count - 1]) <= tol)
+				count--;
+			for (int i = 0; i < count; i++)
+			{
+				Geometry.TreeNode<int, Geometry.PointLocation> node = octree.Find(polyline[i]);
+				IfcCartesianPoint point = node == null ? null : db[node.Index] as IfcCartesianPoint;
+				if (point == null)
+				{
+					point = new IfcCartesianPoint(db, polyline[i]);
+					octree.Add(point.StepId, polyline[i]);
+					addedEntities?.Add(point.StepId);
+				}
+				if (points.Count > 0 && points[points.Count - 1] == point)
+					continue;
+				int passed = points.IndexOf(point);
+				if (passed >= 0)
+				{
+					List<IfcCartesianPoint> cut = points.GetRange(passed, points.Count - passed);
+					points.RemoveRange(passed + 1, points.Count - passed - 1);
+					if (cut.Count >= 3)
+						loops.Add(new IfcPolyLoop(cut));
+					continue;
+				}
+				points.Add(point);
+			}
+			if (points.Count > 1 && points[0] == points[points.Count - 1])
+				points.RemoveAt(points.Count - 1);
+			if (points.Count >= 3)
+				loops.Insert(0, new IfcPolyLoop(points));
+			foreach (IfcPolyLoop loop in loops)
+				addedEntities?.Add(loop.StepId);
+			return loops;
+		}
 		internal override List<Point3d> Points() { return mPolygon.Select(x => x.Location).ToList(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -539,6 +583,35 @@ namespace ZenviNia.Ifc
 		internal IfcFace(DatabaseIfc db, IfcFace f, DuplicateOptions options) : base(db, f, options) { addBounds(f.mBounds.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcFace(IEnumerable<IfcFaceBound> bounds) : base(bounds.First().Database) { addBounds(bounds); }
 		public IfcFace(IfcFaceBound bound) : base(bound.Database) { addBounds(new IfcFaceBound[] { bound }); }
+		internal IfcFace(IfcPolyLoop loop) : this(new IfcFaceOuterBound(loop, true)) { }
+		/// <summary>
+		/// The points of the bounds, each once within tol.
+		/// </summary>
+		internal List<Point3d> GetUniqueVertices(double tol)
+		{
+			List<Point3d> result = new List<Point3d>();
+			foreach (Point3d point in mBounds.Where(x => x.Bound != null).SelectMany(x => x.Bound.Points()))
+			{
+				if (!result.Any(x => x.DistanceTo(point) <= tol))
+					result.Add(point);
+			}
+			return result;
+		}
+		/// <summary>
+		/// Each bound optimized on the points of the octree.
+		/// </summary>
+		internal void Optimize(GeometryOptimizeOptions options, Geometry.NodeOctree octree)
+		{
+			foreach (IfcFaceBound bound in mBounds.ToList())
+				bound.OptimizeBound(options, octree);
+		}
+		/// <summary>
+		/// Adds the face to the mesh, on vertices shared through the octree.
+		/// </summary>
+		internal void setMesh(Mesh mesh, double tol, Geometry.NodeOctree octree)
+		{
+			addToMesh(mesh, new GeometryGenerateOptions(tol, tol, Math.PI / 180), false, new Dictionary<int, int>(), octree);
+		}
 		private void addBounds(IEnumerable<IfcFaceBound> bounds)
 		{
 			foreach (IfcFaceBound b in bounds)
