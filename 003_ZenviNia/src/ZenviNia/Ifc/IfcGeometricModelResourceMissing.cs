@@ -15,11 +15,52 @@ namespace ZenviNia.Ifc
 	public interface IfcBooleanOperand : IBaseClassIfc // IfcBooleanResult, IfcCsgPrimitive3D, IfcHalfSpaceSolid, IfcSolidModel, IfcTessellatedFaceSet
 	{
 		BoundingBox GetBoundingBox(bool accurate, double tol);
+		BoundingBox GetBoundingBox(Plane plane, bool accurate, double tol);
 		void roundDimensions(int digits);
 		Newtonsoft.Json.Linq.JObject getJson(BaseClassIfc host, BaseClassIfc.SetJsonOptions options);
 		void SetAtts(Rhino.DocObjects.ObjectAttributes atts, IfcObjectDefinition.RhinoGenerateOptions options, IfcObjectDefinition.RhinoFactory factory, bool ignoreLayer);
 	}
 	public interface IfcCsgSelect : IBaseClassIfc { } // IfcBooleanResult, IfcCsgPrimitive3D
+	public partial class IfcBooleanResult
+	{
+		/// <summary>
+		/// The faces of a brep taken part in a boolean by their planes.
+		/// </summary>
+		internal class BooleanOperations
+		{
+			internal class BooleanCutPlane
+			{
+				internal BrepFace mFace = null;
+				internal Plane mPlane = Plane.Unset;
+				internal BooleanCutPlane(BrepFace face, Plane plane) { mFace = face; mPlane = plane; }
+			}
+			/// <summary>
+			/// The plane of each face of the brep (facing out of the brep), null for a face that is
+			/// not planar within the deviation tolerance.
+			/// </summary>
+			internal class BooleanOperand
+			{
+				internal Brep mBrep = null;
+				internal List<BooleanCutPlane> mNormalFaces = new List<BooleanCutPlane>();
+				internal BooleanOperand(Brep brep, GeometryOptions options)
+				{
+					mBrep = brep;
+					foreach (BrepFace face in brep.Faces)
+					{
+						Plane plane;
+						if (!face.TryGetPlane(out plane, options.DeviationTolerance))
+						{
+							mNormalFaces.Add(null);
+							continue;
+						}
+						if (face.OrientationIsReversed)
+							plane.Flip();
+						mNormalFaces.Add(new BooleanCutPlane(face, plane));
+					}
+				}
+			}
+		}
+	}
 	public enum IfcBooleanOperator { UNION, INTERSECTION, DIFFERENCE };
 
 	[Serializable]
@@ -420,10 +461,30 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The plane of the base surface, its normal pointing into the half space.
 		/// </summary>
+		/// <summary>
+		/// The brep less this half space; null when the boolean fails.
+		/// </summary>
+		internal Brep SubtractFrom(Brep brep, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			Brep halfSpace = CreateHalfSpaceBrep(makePlane(), brep.GetBoundingBox(false), options);
+			Brep[] result = Brep.CreateBooleanDifference(brep, halfSpace, options.Tolerance);
+			return result == null || result.Length != 1 ? null : result[0];
+		}
+		/// <summary>
+		/// A box standing on the back of the plane (against its normal) that takes in the box.
+		/// </summary>
+		internal static Brep CreateHalfSpaceBrep(Plane plane, BoundingBox box, GeometryOptions options)
+		{
+			BoundingBox local = new BoundingBox(box.GetCorners(), Transform.ChangeBasis(Plane.WorldXY, plane));
+			double margin = Math.Max(box.Diagonal.Length, options.Tolerance);
+			Interval x = new Interval(local.Min.X - margin, local.Max.X + margin), y = new Interval(local.Min.Y - margin, local.Max.Y + margin);
+			Interval z = new Interval(Math.Min(local.Min.Z, 0) - margin, 0);
+			return Brep.CreateFromBox(new Box(plane, x, y, z));
+		}
 		internal Plane makePlane()
 		{
 			IfcPlane plane = mBaseSurface as IfcPlane;
-			Plane result = plane == null ? Plane.Unset : plane.Plane();
+			Plane result = plane == null ? Plane.Unset : plane.Plane;
 			if (plane != null && !mAgreementFlag)
 				result.Flip();
 			return result;
@@ -470,6 +531,11 @@ namespace ZenviNia.Ifc
 		public IfcBoundedCurve PolygonalBoundary { get { return mPolygonalBoundary; } set { mPolygonalBoundary = value; } }
 		internal IfcPolygonalBoundedHalfSpace() : base() { }
 		internal IfcPolygonalBoundedHalfSpace(DatabaseIfc db, IfcPolygonalBoundedHalfSpace s, DuplicateOptions options) : base(db, s, options) { mPosition = db.Factory.Duplicate(s.mPosition, options); mPolygonalBoundary = db.Factory.Duplicate(s.mPolygonalBoundary, options); }
+		/// <summary>
+		/// The part of the half space within its boundary that the brep reaches; needs a geometry
+		/// kernel, so null.
+		/// </summary>
+		internal Brep TrimBrep(Brep brep, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
 		public IfcPolygonalBoundedHalfSpace(IfcSurface baseSurface, bool agreementFlag, IfcAxis2Placement3D position, IfcBoundedCurve boundary) : base(baseSurface, agreementFlag) { mPosition = position; mPolygonalBoundary = boundary; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -837,7 +903,7 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianPointList3D mCoordinates = null;
 		internal IfcLogicalEnum mClosed = IfcLogicalEnum.UNKNOWN; // on the subtypes in schema order
 		public IfcCartesianPointList3D Coordinates { get { return mCoordinates; } set { mCoordinates = value; } }
-		public IfcLogicalEnum Closed { get { return mClosed; } set { mClosed = value; } }
+		public bool Closed { get { return mClosed == IfcLogicalEnum.TRUE; } set { mClosed = value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE; } }
 		protected IfcTessellatedFaceSet() : base() { }
 		protected IfcTessellatedFaceSet(IfcCartesianPointList3D coordinates) : base(coordinates.Database) { mCoordinates = coordinates; }
 		protected IfcTessellatedFaceSet(DatabaseIfc db, IfcTessellatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mCoordinates = db.Factory.Duplicate(s.mCoordinates, options); mClosed = s.mClosed; }

@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using Rhino.Geometry;
 
 using ZenviNia.STEP;
+using ZenviNia.Geometry;
 
 namespace ZenviNia.Ifc
 {
@@ -147,6 +148,16 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
 		public Point3d Location3D { get { return Location; } set { mLocation = value; } }
+		/// <summary>
+		/// Moves the point by the transform (a two dimensional point stays in its plane).
+		/// </summary>
+		internal void synchronizeValues(Transform transform)
+		{
+			bool is2D = Is2D;
+			Point3d point = Location;
+			point.Transform(transform);
+			mLocation = is2D ? new Point3d(point.X, point.Y, double.NaN) : point;
+		}
 		public Point2d Location2D { get { return new Point2d(mLocation.X, mLocation.Y); } set { mLocation = new Point3d(value.X, value.Y, double.NaN); } }
 		public bool Is2D { get { return double.IsNaN(mLocation.Z); } }
 		public double CoordinateX { get { return mLocation.X; } }
@@ -327,6 +338,19 @@ namespace ZenviNia.Ifc
 
 		internal IfcDirection() : base() { }
 		internal IfcDirection(DatabaseIfc db, IfcDirection d, DuplicateOptions options) : base(db, d, options) { mX = d.mX; mY = d.mY; mZ = d.mZ; }
+		/// <summary>
+		/// The ratios with those smaller than tol in size set to zero, so that a direction rounded
+		/// off an axis comes back onto it.
+		/// </summary>
+		internal void reverseVector(double tol)
+		{
+			if (Math.Abs(mX) < tol)
+				mX = 0;
+			if (Math.Abs(mY) < tol)
+				mY = 0;
+			if (!double.IsNaN(mZ) && Math.Abs(mZ) < tol)
+				mZ = 0;
+		}
 		public IfcDirection(DatabaseIfc db, double x, double y, double z) : base(db) { mX = x; mY = y; mZ = z; }
 		public IfcDirection(DatabaseIfc db, double x, double y) : base(db) { mX = x; mY = y; }
 		public IfcDirection(DatabaseIfc db, Vector3d v) : this(db, v.X, v.Y, v.Z) { }
@@ -447,7 +471,7 @@ namespace ZenviNia.Ifc
 		/// Whether the placement is the world XY plane at the origin, within tol.
 		/// </summary>
 		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
-		protected Point3d LocationPoint() { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; }
+		internal Point3d LocationPoint { get { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; } }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -491,7 +515,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// From the location a unit length along the axis.
 		/// </summary>
-		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint(); return new Line(p, p + v); } }
+		public Line AxisLine { get { Vector3d v = AxisVector; v.Unitize(); Point3d p = LocationPoint; return new Line(p, p + v); } }
 
 		internal IfcAxis1Placement() : base() { }
 		internal IfcAxis1Placement(DatabaseIfc db, IfcAxis1Placement p, DuplicateOptions options) : base(db, p, options) { if (p.mAxis != null) mAxis = db.Factory.Duplicate(p.mAxis, options); }
@@ -501,7 +525,7 @@ namespace ZenviNia.Ifc
 			mAxis = new IfcDirection(db, axis, addedEntities);
 			addedEntities.Add(StepId);
 		}
-		protected override Plane PlacementPlane() { return new Plane(LocationPoint(), AxisVector); }
+		protected override Plane PlacementPlane() { return new Plane(LocationPoint, AxisVector); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -548,7 +572,7 @@ namespace ZenviNia.Ifc
 		public Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
-			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
+			return new Plane(LocationPoint, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
@@ -628,7 +652,7 @@ namespace ZenviNia.Ifc
 			Vector3d x = mRefDirection == null ? (z.IsParallelTo(Vector3d.XAxis) != 0 ? Vector3d.YAxis : Vector3d.XAxis) : mRefDirection.Vector3d;
 			x = x - (x * z) * z;
 			x.Unitize();
-			return new Plane(LocationPoint(), x, Vector3d.CrossProduct(z, x));
+			return new Plane(LocationPoint, x, Vector3d.CrossProduct(z, x));
 		}
 		protected override Plane PlacementPlane() { return Plane(); }
 
@@ -1107,6 +1131,15 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal virtual Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
 		/// <summary>
+		/// The interval of the curve's own parameter over its extent: its length, where the curve
+		/// is parametrized by length; Interval.Unset where it has no extent.
+		/// </summary>
+		internal virtual Interval parameterIn()
+		{
+			Curve curve = GetCurve(new GeometryGenerateOptions(mDatabase), null);
+			return curve == null ? Interval.Unset : new Interval(0, curve.GetLength());
+		}
+		/// <summary>
 		/// The part of the curve between two of its parameters.
 		/// </summary>
 		internal Curve GetCurve(double start, double end, GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
@@ -1474,6 +1507,10 @@ namespace ZenviNia.Ifc
 	{
 		internal LIST<IfcCartesianPoint> mPoints = new LIST<IfcCartesianPoint>();
 		public LIST<IfcCartesianPoint> Points { get { return mPoints; } }
+		/// <summary>
+		/// A polyline takes a parameter of one on each of its segments.
+		/// </summary>
+		internal override Interval parameterIn() { return new Interval(0, Math.Max(0, mPoints.Count - 1)); }
 
 		internal IfcPolyline() : base() { }
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
@@ -2017,6 +2054,10 @@ namespace ZenviNia.Ifc
 		internal IfcLogicalEnum mSelfIntersect = IfcLogicalEnum.UNKNOWN;
 		public LIST<IfcSegment> Segments { get { return mSegments; } }
 		public IfcLogicalEnum SelfIntersect { get { return mSelfIntersect; } set { mSelfIntersect = value; } }
+		/// <summary>
+		/// A composite curve takes a parameter of one on each of its segments.
+		/// </summary>
+		internal override Interval parameterIn() { return new Interval(0, mSegments.Count); }
 
 		internal IfcCompositeCurve() : base() { }
 		internal IfcCompositeCurve(DatabaseIfc db, IfcCompositeCurve c, DuplicateOptions options) : base(db, c, options) { mSegments.AddRange(c.mSegments.Select(x => db.Factory.Duplicate(x, options))); mSelfIntersect = c.mSelfIntersect; }
@@ -2338,6 +2379,17 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcBSplineCurveWithKnots : IfcBSplineCurve
 	{
+		/// <summary>
+		/// The arc the curve lies on within tol; else Arc.Unset.
+		/// </summary>
+		internal Arc tryArc(double tol)
+		{
+			Arc arc = Arc.Unset;
+			Curve curve = GetCurve(new GeometryGenerateOptions(mDatabase), null);
+			if (curve == null || !curve.TryGetArc(out arc, tol))
+				return Arc.Unset;
+			return arc;
+		}
 		internal List<int> mKnotMultiplicities = new List<int>();
 		internal List<double> mKnots = new List<double>();
 		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;
@@ -2745,8 +2797,8 @@ namespace ZenviNia.Ifc
 		internal IfcPlane(DatabaseIfc db, IfcPlane p, DuplicateOptions options) : base(db, p, options) { }
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
-		public Plane Plane() { return mPosition.Plane(); }
-		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane(), bb); }
+		public Plane Plane { get { return mPosition.Plane(); } }
+		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane, bb); }
 		/// <summary>
 		/// The part of the plane over the corners of bb.
 		/// </summary>
@@ -3099,12 +3151,12 @@ namespace ZenviNia.Ifc
 	public abstract class IfcBSplineSurface : IfcBoundedSurface
 	{
 		internal int mUDegree = 0, mVDegree = 0;
-		internal List<List<IfcCartesianPoint>> mControlPointsList = new List<List<IfcCartesianPoint>>();
+		internal LIST<LIST<IfcCartesianPoint>> mControlPointsList = new LIST<LIST<IfcCartesianPoint>>();
 		internal IfcBSplineSurfaceForm mSurfaceForm = IfcBSplineSurfaceForm.UNSPECIFIED;
 		internal IfcLogicalEnum mUClosed = IfcLogicalEnum.UNKNOWN, mVClosed = IfcLogicalEnum.UNKNOWN, mSelfIntersect = IfcLogicalEnum.UNKNOWN;
 		public int UDegree { get { return mUDegree; } set { mUDegree = value; } }
 		public int VDegree { get { return mVDegree; } set { mVDegree = value; } }
-		public List<List<IfcCartesianPoint>> ControlPointsList { get { return mControlPointsList; } }
+		public LIST<LIST<IfcCartesianPoint>> ControlPointsList { get { return mControlPointsList; } }
 		public IfcBSplineSurfaceForm SurfaceForm { get { return mSurfaceForm; } set { mSurfaceForm = value; } }
 		public IfcLogicalEnum UClosed { get { return mUClosed; } set { mUClosed = value; } }
 		public IfcLogicalEnum VClosed { get { return mVClosed; } set { mVClosed = value; } }
@@ -3114,13 +3166,13 @@ namespace ZenviNia.Ifc
 		{
 			mUDegree = uDegree;
 			mVDegree = vDegree;
-			mControlPointsList.AddRange(controlPoints.Select(x => x.ToList()));
+			mControlPointsList.AddRange(controlPoints.Select(x => new LIST<IfcCartesianPoint>(x)));
 		}
 		protected IfcBSplineSurface(DatabaseIfc db, IfcBSplineSurface s, DuplicateOptions options) : base(db, s, options)
 		{
 			mUDegree = s.mUDegree;
 			mVDegree = s.mVDegree;
-			mControlPointsList.AddRange(s.mControlPointsList.Select(x => x.Select(y => db.Factory.Duplicate(y, options)).ToList()));
+			mControlPointsList.AddRange(s.mControlPointsList.Select(x => new LIST<IfcCartesianPoint>(x.Select(y => db.Factory.Duplicate(y, options)))));
 			mSurfaceForm = s.mSurfaceForm;
 			mUClosed = s.mUClosed;
 			mVClosed = s.mVClosed;
@@ -3141,7 +3193,7 @@ namespace ZenviNia.Ifc
 		{
 			base.parseJObject(obj);
 			if (obj["ControlPointsList"] is JArray rows)
-				mControlPointsList = rows.OfType<JArray>().Select(x => x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)).ToList()).ToList();
+				mControlPointsList = new LIST<LIST<IfcCartesianPoint>>(rows.OfType<JArray>().Select(x => new LIST<IfcCartesianPoint>(x.OfType<JObject>().Select(y => mDatabase.ParseJsonObject<IfcCartesianPoint>(y)))));
 			if (obj["UDegree"] != null)
 				mUDegree = obj["UDegree"].Value<int>();
 			if (obj["VDegree"] != null)
@@ -3158,7 +3210,7 @@ namespace ZenviNia.Ifc
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
-			foreach (List<IfcCartesianPoint> row in mControlPointsList)
+			foreach (LIST<IfcCartesianPoint> row in mControlPointsList)
 				GeometryStep.AppendXml(xml, "ControlPoints", row.Cast<IBaseClassIfc>(), this, processed);
 			xml.SetAttribute("UDegree", mUDegree.ToString().ToLower());
 			xml.SetAttribute("VDegree", mVDegree.ToString().ToLower());
@@ -3171,7 +3223,7 @@ namespace ZenviNia.Ifc
 		{
 			base.ReadXml(xml);
 			foreach (XmlElement row in xml.ChildNodes.OfType<XmlElement>().Where(x => x.LocalName == "ControlPoints"))
-				mControlPointsList.Add(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x)).ToList());
+				mControlPointsList.Add(new LIST<IfcCartesianPoint>(row.ChildNodes.OfType<XmlElement>().Select(x => mDatabase.ReadXmlElement<IfcCartesianPoint>(x))));
 			if (xml.HasAttribute("UDegree"))
 				mUDegree = int.Parse(xml.GetAttribute("UDegree"));
 			if (xml.HasAttribute("VDegree"))
@@ -3195,7 +3247,7 @@ namespace ZenviNia.Ifc
 			mUDegree = ParserSTEP.StripInt(str, ref pos, len);
 			mVDegree = ParserSTEP.StripInt(str, ref pos, len);
 			foreach (List<int> row in ParserSTEP.StripListListLink(str, ref pos, len))
-				mControlPointsList.Add(row.Select(x => dictionary[x] as IfcCartesianPoint).ToList());
+				mControlPointsList.Add(new LIST<IfcCartesianPoint>(row.Select(x => dictionary[x] as IfcCartesianPoint)));
 			mSurfaceForm = GeometryStep.ParseEnum(str, ref pos, len, IfcBSplineSurfaceForm.UNSPECIFIED);
 			mUClosed = GeometryStep.ParseLogical(str, ref pos, len);
 			mVClosed = GeometryStep.ParseLogical(str, ref pos, len);
@@ -3205,6 +3257,15 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public class IfcBSplineSurfaceWithKnots : IfcBSplineSurface
 	{
+		/// <summary>
+		/// The plane of the control points when they all lie in one within tol; else Plane.Unset.
+		/// </summary>
+		internal Plane GetPlane(double tol) { return ArcCalculator.getPlane(mControlPointsList.SelectMany(x => x).Select(x => x.Location), tol); }
+		internal Plane tryPlanar(double tol) { return GetPlane(tol); }
+		/// <summary>
+		/// The cylinder the surface lies on; fitting one needs a geometry kernel, so Cylinder.Unset.
+		/// </summary>
+		internal Cylinder tryCylinder(double tol) { return Cylinder.Unset; }
 		internal List<int> mUMultiplicities = new List<int>(), mVMultiplicities = new List<int>();
 		internal List<double> mUKnots = new List<double>(), mVKnots = new List<double>();
 		internal IfcKnotType mKnotSpec = IfcKnotType.UNSPECIFIED;

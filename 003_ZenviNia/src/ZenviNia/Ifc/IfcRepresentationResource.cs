@@ -78,6 +78,8 @@ namespace ZenviNia.Ifc
 		internal IfcAxis2Placement mWorldCoordinateSystem = null;
 		internal IfcDirection mTrueNorth = null;
 		internal SET<IfcGeometricRepresentationSubContext> mHasSubContexts = new SET<IfcGeometricRepresentationSubContext>();
+		internal IfcCoordinateOperation mHasCoordinateOperation = null;
+		public IfcCoordinateOperation HasCoordinateOperation { get { return mHasCoordinateOperation; } }
 		public int CoordinateSpaceDimension { get { return mCoordinateSpaceDimension; } set { mCoordinateSpaceDimension = value; } }
 		public double Precision { get { return mPrecision; } set { mPrecision = value; } }
 		public IfcAxis2Placement WorldCoordinateSystem { get { return mWorldCoordinateSystem; } set { mWorldCoordinateSystem = value; } }
@@ -508,6 +510,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcShapeRepresentation(IfcRepresentationItem item) : this(item.Database.Factory.SubContext(SubContextOf(item)), item) { }
 		public IfcShapeRepresentation(IEnumerable<IfcRepresentationItem> items) : this(items.First().Database.Factory.SubContext(SubContextOf(items.First())), items) { }
+		/// <summary>
+		/// The body representation of the item, in the Body subcontext.
+		/// </summary>
+		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
 
 		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
 		{
