@@ -193,6 +193,7 @@ namespace ZenviNia.Ifc
 		/// The sum of the layers' thicknesses.
 		/// </summary>
 		public double getThickness() { return mMaterialLayers.Sum(x => x.mLayerThickness); }
+		public double TotalThickness { get { return getThickness(); } }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -94,6 +94,17 @@ namespace ZenviNia.Ifc
 			if (ids != null)
 				ids.Add(StepId);
 		}
+		/// <summary>
+		/// The style takes the place of the style of its kind, or is added.
+		/// </summary>
+		public void ReplaceOrAddStyle(IfcStyleAssignmentSelect style)
+		{
+			int index = mStyles.FindIndex(x => x.GetType() == style.GetType());
+			if (index < 0)
+				addStyles(new IfcStyleAssignmentSelect[] { style }, null);
+			else
+				mStyles[index] = style;
+		}
 		private void addStyles(IEnumerable<IfcStyleAssignmentSelect> styles, List<int> ids)
 		{
 			foreach (IfcStyleAssignmentSelect style in styles)

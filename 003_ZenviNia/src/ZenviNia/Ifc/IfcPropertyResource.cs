@@ -406,6 +406,10 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcRelDefinesByProperties> mDefinesOccurrence = new SET<IfcRelDefinesByProperties>();
 		public SET<IfcRelDefinesByProperties> DefinesOccurrence { get { return mDefinesOccurrence; } }
+		/// <summary>
+		/// The types holding this set in HasPropertySets.
+		/// </summary>
+		public IEnumerable<IfcTypeObject> DefinesType { get { return mDatabase == null ? Enumerable.Empty<IfcTypeObject>() : mDatabase.OfType<IfcTypeObject>().Where(x => x.mHasPropertySets.Contains(this)); } }
 
 		protected IfcPropertySetDefinition() : base() { }
 		protected IfcPropertySetDefinition(DatabaseIfc db, string name) : base(db) { Name = name; }
@@ -471,6 +475,16 @@ namespace ZenviNia.Ifc
 			if (!property.mPartOfPset.Contains(this))
 				property.mPartOfPset.Add(this);
 		}
+		/// <summary>
+		/// The property takes the place of the one of its name, which leaves the set.
+		/// </summary>
+		public void ReplaceOrAddProperty(IfcProperty property)
+		{
+			IfcProperty existing = FindProperty(property.Name);
+			if (existing != null && existing != property)
+				existing.mPartOfPset.Remove(this);
+			AddProperty(property);
+		}
 		public IfcProperty FindProperty(string name)
 		{
 			IfcProperty result = null;
@@ -523,6 +537,18 @@ namespace ZenviNia.Ifc
 		internal double mLiningDepth = double.NaN, mLiningThickness = double.NaN, mThresholdDepth = double.NaN, mThresholdThickness = double.NaN, mTransomThickness = double.NaN, mTransomOffset = double.NaN;
 		internal double mLiningOffset = double.NaN, mThresholdOffset = double.NaN, mCasingThickness = double.NaN, mCasingDepth = double.NaN, mLiningToPanelOffsetX = double.NaN, mLiningToPanelOffsetY = double.NaN;
 		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+		public double LiningDepth { get { return mLiningDepth; } set { mLiningDepth = value; } }
+		public double LiningThickness { get { return mLiningThickness; } set { mLiningThickness = value; } }
+		public double ThresholdDepth { get { return mThresholdDepth; } set { mThresholdDepth = value; } }
+		public double ThresholdThickness { get { return mThresholdThickness; } set { mThresholdThickness = value; } }
+		public double TransomThickness { get { return mTransomThickness; } set { mTransomThickness = value; } }
+		public double TransomOffset { get { return mTransomOffset; } set { mTransomOffset = value; } }
+		public double LiningOffset { get { return mLiningOffset; } set { mLiningOffset = value; } }
+		public double ThresholdOffset { get { return mThresholdOffset; } set { mThresholdOffset = value; } }
+		public double CasingThickness { get { return mCasingThickness; } set { mCasingThickness = value; } }
+		public double CasingDepth { get { return mCasingDepth; } set { mCasingDepth = value; } }
+		public double LiningToPanelOffsetX { get { return mLiningToPanelOffsetX; } set { mLiningToPanelOffsetX = value; } }
+		public double LiningToPanelOffsetY { get { return mLiningToPanelOffsetY; } set { mLiningToPanelOffsetY = value; } }
 
 		internal IfcDoorLiningProperties() : base() { }
 		internal IfcDoorLiningProperties(DatabaseIfc db, IfcDoorLiningProperties p, DuplicateOptions options) : base(db, p, options)
@@ -569,7 +595,9 @@ namespace ZenviNia.Ifc
 		internal IfcDoorPanelOperationEnum mPanelOperation = IfcDoorPanelOperationEnum.NOTDEFINED;
 		internal IfcDoorPanelPositionEnum mPanelPosition = IfcDoorPanelPositionEnum.NOTDEFINED;
 		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
-		public IfcDoorPanelOperationEnum PanelOperation { get { return mPanelOperation; } set { mPanelOperation = value; } }
+		public double PanelDepth { get { return mPanelDepth; } set { mPanelDepth = value; } }
+		public double PanelWidth { get { return mPanelWidth; } set { mPanelWidth = value; } }
+		public IfcDoorPanelOperationEnum OperationType { get { return mPanelOperation; } set { mPanelOperation = value; } }
 		public IfcDoorPanelPositionEnum PanelPosition { get { return mPanelPosition; } set { mPanelPosition = value; } }
 
 		internal IfcDoorPanelProperties() : base() { }
@@ -600,6 +628,17 @@ namespace ZenviNia.Ifc
 		internal double mLiningDepth = double.NaN, mLiningThickness = double.NaN, mTransomThickness = double.NaN, mMullionThickness = double.NaN, mFirstTransomOffset = double.NaN, mSecondTransomOffset = double.NaN;
 		internal double mFirstMullionOffset = double.NaN, mSecondMullionOffset = double.NaN, mLiningOffset = double.NaN, mLiningToPanelOffsetX = double.NaN, mLiningToPanelOffsetY = double.NaN;
 		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+		public double LiningDepth { get { return mLiningDepth; } set { mLiningDepth = value; } }
+		public double LiningThickness { get { return mLiningThickness; } set { mLiningThickness = value; } }
+		public double TransomThickness { get { return mTransomThickness; } set { mTransomThickness = value; } }
+		public double MullionThickness { get { return mMullionThickness; } set { mMullionThickness = value; } }
+		public double FirstTransomOffset { get { return mFirstTransomOffset; } set { mFirstTransomOffset = value; } }
+		public double SecondTransomOffset { get { return mSecondTransomOffset; } set { mSecondTransomOffset = value; } }
+		public double FirstMullionOffset { get { return mFirstMullionOffset; } set { mFirstMullionOffset = value; } }
+		public double SecondMullionOffset { get { return mSecondMullionOffset; } set { mSecondMullionOffset = value; } }
+		public double LiningOffset { get { return mLiningOffset; } set { mLiningOffset = value; } }
+		public double LiningToPanelOffsetX { get { return mLiningToPanelOffsetX; } set { mLiningToPanelOffsetX = value; } }
+		public double LiningToPanelOffsetY { get { return mLiningToPanelOffsetY; } set { mLiningToPanelOffsetY = value; } }
 
 		internal IfcWindowLiningProperties() : base() { }
 		internal IfcWindowLiningProperties(DatabaseIfc db, IfcWindowLiningProperties p, DuplicateOptions options) : base(db, p, options)
@@ -644,6 +683,8 @@ namespace ZenviNia.Ifc
 		internal IfcWindowPanelPositionEnum mPanelPosition = IfcWindowPanelPositionEnum.NOTDEFINED;
 		internal double mFrameDepth = double.NaN, mFrameThickness = double.NaN;
 		internal BaseClassIfc mShapeAspectStyle = null; // IfcShapeAspect
+		public double FrameDepth { get { return mFrameDepth; } set { mFrameDepth = value; } }
+		public double FrameThickness { get { return mFrameThickness; } set { mFrameThickness = value; } }
 		public IfcWindowPanelOperationEnum OperationType { get { return mOperationType; } set { mOperationType = value; } }
 		public IfcWindowPanelPositionEnum PanelPosition { get { return mPanelPosition; } set { mPanelPosition = value; } }
 
