@@ -77,6 +77,6 @@ namespace ZenviNia.Geometry
 		/// The loops of faces that share edges merged into polygons; needs a geometry kernel, so
 		/// null.
 		/// </summary>
-		public static List<List<Polyline>> getPolylines(Dictionary<string, EdgeLink> links, List<Point3d> vertices, List<LevelLink> edges, List<List<int>> loopVertices, List<HashSet<int>> loopEdges, List<Plane> planes, List<int> faceIndices, BoundingBox bbox, double deviationTolerance, double tolerance) { return null; }
+		public static List<List<Polyline>> getPolylines(Dictionary<string, EdgeLink> links, List<Point3d> vertices, List<LevelLink> edges, List<List<int>> loopVertices, List<HashSet<int>> loopEdges, List<Plane> planes, HashSet<int> faceIndices, BoundingBox bbox, double deviationTolerance, double tolerance) { return null; }
 	}
 }

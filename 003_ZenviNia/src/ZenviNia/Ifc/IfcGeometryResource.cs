@@ -2730,6 +2730,62 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract class IfcSurface : IfcGeometricRepresentationItem, IfcGeometricSetSelect, IfcSurfaceOrFaceSurface
 	{
+		/// <summary>
+		/// The surface as an IFC surface: a plane where it is planar within the tolerance, else a
+		/// B-spline surface of its NURBS form; null where it has none.
+		/// </summary>
+		internal static IfcSurface construct(DatabaseIfc db, Surface surface, GeometryOptions options, List<int> addedEntities)
+		{
+			Plane plane;
+			if (surface.TryGetPlane(out plane, options.Tolerance))
+			{
+				IfcPlane result = new IfcPlane(db, plane);
+				addedEntities.Add(result.StepId);
+				return result;
+			}
+			NurbsSurface nurbs = surface.ToNurbsSurface();
+			if (nurbs == null)
+				return null;
+			List<List<IfcCartesianPoint>> controlPoints = new List<List<IfcCartesianPoint>>();
+			for (int u = 0; u < nurbs.Points.CountU; u++)
+			{
+				List<IfcCartesianPoint> row = new List<IfcCartesianPoint>();
+				for (int v = 0; v < nurbs.Points.CountV; v++)
+					row.Add(new IfcCartesianPoint(db, nurbs.Points.GetControlPoint(u, v).Location));
+				controlPoints.Add(row);
+			}
+			List<double> uKnots, vKnots;
+			List<int> uMultiplicities, vMultiplicities;
+			knotsOf(nurbs.KnotsU, out uKnots, out uMultiplicities);
+			knotsOf(nurbs.KnotsV, out vKnots, out vMultiplicities);
+			IfcBSplineSurfaceWithKnots bspline = new IfcBSplineSurfaceWithKnots(db, nurbs.OrderU - 1, nurbs.OrderV - 1, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, IfcKnotType.UNSPECIFIED);
+			addedEntities.Add(bspline.StepId);
+			return bspline;
+		}
+		/// <summary>
+		/// The distinct knots of a Rhino knot vector with their multiplicities, an end knot more at
+		/// each end as IFC counts them.
+		/// </summary>
+		private static void knotsOf(Rhino.Geometry.Collections.NurbsSurfaceKnotList list, out List<double> knots, out List<int> multiplicities)
+		{
+			knots = new List<double>();
+			multiplicities = new List<int>();
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (knots.Count > 0 && Math.Abs(knots[knots.Count - 1] - list[i]) < 1e-12)
+					multiplicities[multiplicities.Count - 1]++;
+				else
+				{
+					knots.Add(list[i]);
+					multiplicities.Add(1);
+				}
+			}
+			if (multiplicities.Count > 0)
+			{
+				multiplicities[0]++;
+				multiplicities[multiplicities.Count - 1]++;
+			}
+		}
 		protected IfcSurface() : base() { }
 		protected IfcSurface(DatabaseIfc db) : base(db) { }
 		protected IfcSurface(DatabaseIfc db, IfcSurface s, DuplicateOptions options) : base(db, s, options) { }
@@ -3111,6 +3167,38 @@ namespace ZenviNia.Ifc
 			mInnerBoundaries.AddRange(p.mInnerBoundaries.Select(x => db.Factory.Duplicate(x, options)));
 		}
 		public IfcCurveBoundedPlane(IfcPlane basis, IfcCurve outer) : base(basis.Database) { mBasisSurface = basis; mOuterBoundary = outer; }
+		/// <summary>
+		/// The planar face as a plane bounded by its loops, drawn in the plane's own coordinates;
+		/// null when the face is not planar or a loop does not convert.
+		/// </summary>
+		internal static IfcCurveBoundedPlane construct(DatabaseIfc db, BrepFace face, ConvertCurveOptions options, List<int> addedEntities)
+		{
+			Plane plane;
+			if (!face.TryGetPlane(out plane, options.Tolerance))
+				return null;
+			Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane);
+			List<IfcCurve> boundaries = new List<IfcCurve>();
+			foreach (BrepLoop loop in face.Loops.OrderBy(x => x.LoopType == BrepLoopType.Outer ? 0 : 1))
+			{
+				Curve curve = loop.To3dCurve();
+				if (curve == null)
+					return null;
+				curve.Transform(toPlane);
+				IfcCurve boundary = IfcBoundedCurve.convertToIFCCurve(db, curve, options, addedEntities);
+				if (boundary == null)
+					return null;
+				boundaries.Add(boundary);
+			}
+			if (boundaries.Count == 0)
+				return null;
+			IfcPlane basis = new IfcPlane(db, plane);
+			addedEntities.Add(basis.StepId);
+			IfcCurveBoundedPlane result = new IfcCurveBoundedPlane(basis, boundaries[0]);
+			foreach (IfcCurve inner in boundaries.Skip(1))
+				result.mInnerBoundaries.Add(inner);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

@@ -197,6 +197,28 @@ namespace ZenviNia.Ifc
 		internal IfcEdgeCurve() : base() { }
 		internal IfcEdgeCurve(DatabaseIfc db, IfcEdgeCurve e, DuplicateOptions options) : base(db, e, options) { mEdgeGeometry = db.Factory.Duplicate(e.mEdgeGeometry, options); mSameSense = e.mSameSense; }
 		public IfcEdgeCurve(IfcVertex start, IfcVertex end, IfcCurve edgeGeometry, bool sameSense) : base(start, end) { mEdgeGeometry = edgeGeometry; mSameSense = sameSense; }
+		internal IfcEdgeCurve(IfcVertex start, IfcVertex end, Curve curve, ConvertCurveOptions options) : this(start, end, IfcBoundedCurve.convertToIFCCurve(start.Database, curve, options, new List<int>()), true) { }
+		/// <summary>
+		/// The edge of the curve, run in sense (else reversed), between vertices shared through the
+		/// octree of vertices (by step id).
+		/// </summary>
+		internal static IfcEdgeCurve construct(DatabaseIfc db, Curve curve, Geometry.NodeOctree vertices, bool sense, double tol, double angleTolerance, Geometry.NodeOctree edges)
+		{
+			IfcVertex start = vertexAt(db, sense ? curve.PointAtStart : curve.PointAtEnd, vertices), end = vertexAt(db, sense ? curve.PointAtEnd : curve.PointAtStart, vertices);
+			IfcCurve geometry = IfcBoundedCurve.convertToIFCCurve(db, curve, new ConvertCurveOptions(tol, tol, angleTolerance), new List<int>());
+			return geometry == null ? null : new IfcEdgeCurve(start, end, geometry, sense);
+		}
+		private static IfcVertex vertexAt(DatabaseIfc db, Point3d point, Geometry.NodeOctree vertices)
+		{
+			Geometry.TreeNode<int, Geometry.PointLocation> node = vertices.Find(point);
+			IfcVertex vertex = node == null ? null : db[node.Index] as IfcVertex;
+			if (vertex == null)
+			{
+				vertex = new IfcVertexPoint(db, point);
+				vertices.Add(vertex.StepId, point);
+			}
+			return vertex;
+		}
 		/// <summary>
 		/// The circle of an edge geometry that is a circle or a trimmed circle; Circle.Unset otherwise.
 		/// </summary>
