@@ -105,7 +105,7 @@ namespace ZenviNia.Ifc
 			// A limit of 0 means no limit on faces for the brep.
 			if (options.MaxFacesFacetedAsBrep == 0 || mCfsFaces.Count < maxFaces)
 				{
-				Brep brep = createFacetedBrep(maxFaces, false, options.Tolerance, options.AngleTolerance) ;
+				Brep brep = getBrep(maxFaces, false, options.Tolerance, options.AngleTolerance) ;
 				if (brep != null && brep.IsValid)
 					{
 					List<GeometryBase> result = ConvertBrepsToGeometry(brep, voids, transforms, options, cache, ref facesFailed) ;
@@ -207,8 +207,8 @@ namespace ZenviNia.Ifc
 			if (brep == null)
 				return null ;
 			if (brep.IsSolid)
-				return IfcClosedShell.computeClosedShell(db, brep, options) ;
-			return IfcOpenShell.computeOpenShell(db, brep, options) ;
+				return IfcClosedShell.CreateFromBrep(db, brep, options) ;
+			return IfcOpenShell.CreateFromBrep(db, brep, options) ;
 			}
 		internal bool TransformPoints(Transform xform)
 			{

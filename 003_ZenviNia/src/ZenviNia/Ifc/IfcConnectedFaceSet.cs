@@ -300,7 +300,7 @@ namespace ZenviNia.Ifc
 				}
 				if(!planar)
 				{
-					List<IfcFace> faces = convertAdvancedBrep(db, brep, optionsNoSplit);
+					List<IfcFace> faces = CreateFacesFromBrep(db, brep, optionsNoSplit);
 					if (faces != null && faces.Count > 0)
 						return faces;
 				}
@@ -309,7 +309,7 @@ namespace ZenviNia.Ifc
 			// resort.
 			try
 			{
-				BrepFaceMapper mapper = CreateBrepFaceMapper(brep, optionsNoSplit);
+				BrepFaceMapper mapper = BuildMeshData(brep, optionsNoSplit);
 				if (mapper != null)
 				{
 					List<IfcFace> faces = mapper.generatePolygons(db);
@@ -593,7 +593,7 @@ namespace ZenviNia.Ifc
 			{
 				if (dist.DistanceTo(Point3d.Origin) > 0)
 					rhinoMesh.Translate(dist.X, dist.Y, dist.Z);
-				return CreateMeshBased(db, rhinoMesh, options);
+				return IfcFace.FacesOfMesh(db, rhinoMesh);
 			}
 			ggBasic.printMessage("File.ConvertBrep: Polyline and well as mesh generation failed");
 			return null;

@@ -238,7 +238,7 @@ namespace ZenviNia.Ifc
             }
             else
             {
-               MeshSection destructured = IfcConnectedFaceSet.destructureBrep(brep, opts);
+               MeshSection destructured = IfcConnectedFaceSet.BuildMeshData(brep, opts);
                if (destructured != null)
                   geom = destructured.getTessellatedShell(db, step);
                if (geom == null)

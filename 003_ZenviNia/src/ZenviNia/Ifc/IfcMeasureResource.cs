@@ -91,6 +91,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositiveRatioMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositiveRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcVolumetricFlowRateMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcVolumetricFlowRateMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcNormalisedRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcColourOrFactor, IfcSizeSelect { public IfcNormalisedRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcCountMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcCountMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcMassMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcMassMeasure(double value) : base(value) { } }

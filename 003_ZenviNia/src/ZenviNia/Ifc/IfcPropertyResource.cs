@@ -976,4 +976,289 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region Property sets of the specification
+	public enum PEnum_Status { NEW, EXISTING, DEMOLISH, TEMPORARY, OTHER, NOTKNOWN, UNSET };
+	public enum PEnum_AssemblyPlace { FACTORY, OFFSITE, SITE, OTHER, NOTKNOWN, UNSET };
+	public partial class IfcPropertySet
+	{
+		/// <summary>
+		/// The value of the single value (or first enumerated value) property of the name; null
+		/// when there is none.
+		/// </summary>
+		internal IfcValue getValue(string name)
+		{
+			IfcProperty property = FindProperty(name);
+			if (property is IfcPropertySingleValue single)
+				return single.mNominalValue;
+			if (property is IfcPropertyEnumeratedValue enumerated)
+				return enumerated.mEnumerationValues.FirstOrDefault();
+			return null;
+		}
+		/// <summary>
+		/// A single value property of the name takes the value; without value (null, empty text,
+		/// NaN) the property leaves the set.
+		/// </summary>
+		internal void setValue(string name, IfcValue value)
+		{
+			if (value == null || (value is IfcTextValueBase text && string.IsNullOrEmpty(text.mValue)) || (value is IfcMeasureValueBase measure && double.IsNaN(measure.mValue)))
+			{
+				IfcProperty existing = FindProperty(name);
+				if (existing != null)
+				{
+					mHasProperties.Remove(name);
+					existing.mPartOfPset.Remove(this);
+				}
+				return;
+			}
+			ReplaceOrAddProperty(new IfcPropertySingleValue(mDatabase, name, value));
+		}
+		/// <summary>
+		/// An enumerated value property of the name with the value; UNSET removes it.
+		/// </summary>
+		internal void setEnumeration(string name, string value)
+		{
+			if (value == "UNSET")
+				setValue(name, null);
+			else
+				ReplaceOrAddProperty(new IfcPropertyEnumeratedValue(mDatabase, name, new IfcValue[] { new IfcLabel(value) }));
+		}
+		internal string getText(string name) { IfcValue value = getValue(name); return value == null ? "" : value.ValueString; }
+		internal bool getBoolean(string name) { IfcBoolean value = getValue(name) as IfcBoolean; return value != null && value.mValue; }
+		internal double getMeasure(string name) { IfcMeasureValueBase value = getValue(name) as IfcMeasureValueBase; return value == null ? double.NaN : value.mValue; }
+		internal T getEnumeration<T>(string name, T unset) where T : struct { T result; return Enum.TryParse(getText(name), true, out result) ? result : unset; }
+	}
+	/// <summary>
+	/// Pset_BeamCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_BeamCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public double Span { get { return getMeasure("Span"); } set { setValue("Span", new IfcPositiveLengthMeasure(value)); } }
+		public double Slope { get { return getMeasure("Slope"); } set { setValue("Slope", new IfcPlaneAngleMeasure(value)); } }
+		public double Roll { get { return getMeasure("Roll"); } set { setValue("Roll", new IfcPlaneAngleMeasure(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_BeamCommon() : base() { }
+		internal Pset_BeamCommon(DatabaseIfc db, Pset_BeamCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_BeamCommon(IfcObjectDefinition related) : base(related.Database, "Pset_BeamCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_ColumnCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_ColumnCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public double Slope { get { return getMeasure("Slope"); } set { setValue("Slope", new IfcPlaneAngleMeasure(value)); } }
+		public double Roll { get { return getMeasure("Roll"); } set { setValue("Roll", new IfcPlaneAngleMeasure(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_ColumnCommon() : base() { }
+		internal Pset_ColumnCommon(DatabaseIfc db, Pset_ColumnCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_ColumnCommon(IfcObjectDefinition related) : base(related.Database, "Pset_ColumnCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_ManufacturerTypeInformation of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_ManufacturerTypeInformation : IfcPropertySet
+	{
+		public string GlobalTradeItemNumber { get { return getText("GlobalTradeItemNumber"); } set { setValue("GlobalTradeItemNumber", new IfcIdentifier(value)); } }
+		public string ArticleNumber { get { return getText("ArticleNumber"); } set { setValue("ArticleNumber", new IfcIdentifier(value)); } }
+		public string ModelReference { get { return getText("ModelReference"); } set { setValue("ModelReference", new IfcLabel(value)); } }
+		public string ModelLabel { get { return getText("ModelLabel"); } set { setValue("ModelLabel", new IfcLabel(value)); } }
+		public string Manufacturer { get { return getText("Manufacturer"); } set { setValue("Manufacturer", new IfcLabel(value)); } }
+		public string ProductionYear { get { return getText("ProductionYear"); } set { setValue("ProductionYear", new IfcLabel(value)); } }
+		public PEnum_AssemblyPlace AssemblyPlace { get { return getEnumeration("AssemblyPlace", PEnum_AssemblyPlace.UNSET); } set { setEnumeration("AssemblyPlace", value.ToString()); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_ManufacturerTypeInformation() : base() { }
+		internal Pset_ManufacturerTypeInformation(DatabaseIfc db, Pset_ManufacturerTypeInformation p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_ManufacturerTypeInformation(IfcObjectDefinition related) : base(related.Database, "Pset_ManufacturerTypeInformation") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_PileCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_PileCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_PileCommon() : base() { }
+		internal Pset_PileCommon(DatabaseIfc db, Pset_PileCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_PileCommon(IfcObjectDefinition related) : base(related.Database, "Pset_PileCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_RoofCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_RoofCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public string AcousticRating { get { return getText("AcousticRating"); } set { setValue("AcousticRating", new IfcLabel(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_RoofCommon() : base() { }
+		internal Pset_RoofCommon(DatabaseIfc db, Pset_RoofCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_RoofCommon(IfcObjectDefinition related) : base(related.Database, "Pset_RoofCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_SlabCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_SlabCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public string AcousticRating { get { return getText("AcousticRating"); } set { setValue("AcousticRating", new IfcLabel(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public double PitchAngle { get { return getMeasure("PitchAngle"); } set { setValue("PitchAngle", new IfcPlaneAngleMeasure(value)); } }
+		public bool Combustible { get { return getBoolean("Combustible"); } set { setValue("Combustible", new IfcBoolean(value)); } }
+		public string SurfaceSpreadOfFlame { get { return getText("SurfaceSpreadOfFlame"); } set { setValue("SurfaceSpreadOfFlame", new IfcLabel(value)); } }
+		public bool Compartmentation { get { return getBoolean("Compartmentation"); } set { setValue("Compartmentation", new IfcBoolean(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_SlabCommon() : base() { }
+		internal Pset_SlabCommon(DatabaseIfc db, Pset_SlabCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_SlabCommon(IfcObjectDefinition related) : base(related.Database, "Pset_SlabCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_SpaceCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_SpaceCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double GrossPlannedArea { get { return getMeasure("GrossPlannedArea"); } set { setValue("GrossPlannedArea", new IfcAreaMeasure(value)); } }
+		public double NetPlannedArea { get { return getMeasure("NetPlannedArea"); } set { setValue("NetPlannedArea", new IfcAreaMeasure(value)); } }
+		public bool PubliclyAccessible { get { return getBoolean("PubliclyAccessible"); } set { setValue("PubliclyAccessible", new IfcBoolean(value)); } }
+		public bool HandicapAccessible { get { return getBoolean("HandicapAccessible"); } set { setValue("HandicapAccessible", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_SpaceCommon() : base() { }
+		internal Pset_SpaceCommon(DatabaseIfc db, Pset_SpaceCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_SpaceCommon(IfcObjectDefinition related) : base(related.Database, "Pset_SpaceCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_SpaceThermalRequirements of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_SpaceThermalRequirements : IfcPropertySet
+	{
+		public double SpaceTemperature { get { return getMeasure("SpaceTemperature"); } set { setValue("SpaceTemperature", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureMax { get { return getMeasure("SpaceTemperatureMax"); } set { setValue("SpaceTemperatureMax", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureMin { get { return getMeasure("SpaceTemperatureMin"); } set { setValue("SpaceTemperatureMin", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureSummerMax { get { return getMeasure("SpaceTemperatureSummerMax"); } set { setValue("SpaceTemperatureSummerMax", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureSummerMin { get { return getMeasure("SpaceTemperatureSummerMin"); } set { setValue("SpaceTemperatureSummerMin", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureWinterMax { get { return getMeasure("SpaceTemperatureWinterMax"); } set { setValue("SpaceTemperatureWinterMax", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceTemperatureWinterMin { get { return getMeasure("SpaceTemperatureWinterMin"); } set { setValue("SpaceTemperatureWinterMin", new IfcThermodynamicTemperatureMeasure(value)); } }
+		public double SpaceHumidity { get { return getMeasure("SpaceHumidity"); } set { setValue("SpaceHumidity", new IfcRatioMeasure(value)); } }
+		public double SpaceHumidityMax { get { return getMeasure("SpaceHumidityMax"); } set { setValue("SpaceHumidityMax", new IfcRatioMeasure(value)); } }
+		public double SpaceHumidityMin { get { return getMeasure("SpaceHumidityMin"); } set { setValue("SpaceHumidityMin", new IfcRatioMeasure(value)); } }
+		public double SpaceHumiditySummer { get { return getMeasure("SpaceHumiditySummer"); } set { setValue("SpaceHumiditySummer", new IfcRatioMeasure(value)); } }
+		public double SpaceHumidityWinter { get { return getMeasure("SpaceHumidityWinter"); } set { setValue("SpaceHumidityWinter", new IfcRatioMeasure(value)); } }
+		public bool DiscontinuedHeating { get { return getBoolean("DiscontinuedHeating"); } set { setValue("DiscontinuedHeating", new IfcBoolean(value)); } }
+		public bool NaturalVentilation { get { return getBoolean("NaturalVentilation"); } set { setValue("NaturalVentilation", new IfcBoolean(value)); } }
+		public double NaturalVentilationRate { get { return getMeasure("NaturalVentilationRate"); } set { setValue("NaturalVentilationRate", new IfcNumericMeasure(value)); } }
+		public double MechanicalVentilationRate { get { return getMeasure("MechanicalVentilationRate"); } set { setValue("MechanicalVentilationRate", new IfcNumericMeasure(value)); } }
+		public bool AirConditioning { get { return getBoolean("AirConditioning"); } set { setValue("AirConditioning", new IfcBoolean(value)); } }
+		public bool AirConditioningCentral { get { return getBoolean("AirConditioningCentral"); } set { setValue("AirConditioningCentral", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_SpaceThermalRequirements() : base() { }
+		internal Pset_SpaceThermalRequirements(DatabaseIfc db, Pset_SpaceThermalRequirements p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_SpaceThermalRequirements(IfcObjectDefinition related) : base(related.Database, "Pset_SpaceThermalRequirements") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_Stationing of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_Stationing : IfcPropertySet
+	{
+		public double Station { get { return getMeasure("Station"); } set { setValue("Station", new IfcLengthMeasure(value)); } }
+		public double IncomingStation { get { return getMeasure("IncomingStation"); } set { setValue("IncomingStation", new IfcLengthMeasure(value)); } }
+		public bool HasIncreasingStation { get { return getBoolean("HasIncreasingStation"); } set { setValue("HasIncreasingStation", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_Stationing() : base() { }
+		internal Pset_Stationing(DatabaseIfc db, Pset_Stationing p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_Stationing(IfcObjectDefinition related) : base(related.Database, "Pset_Stationing") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_WallCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_WallCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public string AcousticRating { get { return getText("AcousticRating"); } set { setValue("AcousticRating", new IfcLabel(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public bool Combustible { get { return getBoolean("Combustible"); } set { setValue("Combustible", new IfcBoolean(value)); } }
+		public string SurfaceSpreadOfFlame { get { return getText("SurfaceSpreadOfFlame"); } set { setValue("SurfaceSpreadOfFlame", new IfcLabel(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public bool ExtendToStructure { get { return getBoolean("ExtendToStructure"); } set { setValue("ExtendToStructure", new IfcBoolean(value)); } }
+		public bool LoadBearing { get { return getBoolean("LoadBearing"); } set { setValue("LoadBearing", new IfcBoolean(value)); } }
+		public bool Compartmentation { get { return getBoolean("Compartmentation"); } set { setValue("Compartmentation", new IfcBoolean(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_WallCommon() : base() { }
+		internal Pset_WallCommon(DatabaseIfc db, Pset_WallCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_WallCommon(IfcObjectDefinition related) : base(related.Database, "Pset_WallCommon") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Pset_WindowCommon of the IFC property set specification, written as an IfcPropertySet of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Pset_WindowCommon : IfcPropertySet
+	{
+		public string Reference { get { return getText("Reference"); } set { setValue("Reference", new IfcIdentifier(value)); } }
+		public PEnum_Status Status { get { return getEnumeration("Status", PEnum_Status.UNSET); } set { setEnumeration("Status", value.ToString()); } }
+		public string AcousticRating { get { return getText("AcousticRating"); } set { setValue("AcousticRating", new IfcLabel(value)); } }
+		public string FireRating { get { return getText("FireRating"); } set { setValue("FireRating", new IfcLabel(value)); } }
+		public string SecurityRating { get { return getText("SecurityRating"); } set { setValue("SecurityRating", new IfcLabel(value)); } }
+		public bool IsExternal { get { return getBoolean("IsExternal"); } set { setValue("IsExternal", new IfcBoolean(value)); } }
+		public double Infiltration { get { return getMeasure("Infiltration"); } set { setValue("Infiltration", new IfcVolumetricFlowRateMeasure(value)); } }
+		public double ThermalTransmittance { get { return getMeasure("ThermalTransmittance"); } set { setValue("ThermalTransmittance", new IfcThermalTransmittanceMeasure(value)); } }
+		public double GlazingAreaFraction { get { return getMeasure("GlazingAreaFraction"); } set { setValue("GlazingAreaFraction", new IfcPositiveRatioMeasure(value)); } }
+		public bool HasSillExternal { get { return getBoolean("HasSillExternal"); } set { setValue("HasSillExternal", new IfcBoolean(value)); } }
+		public bool HasSillInternal { get { return getBoolean("HasSillInternal"); } set { setValue("HasSillInternal", new IfcBoolean(value)); } }
+		public bool HasDrive { get { return getBoolean("HasDrive"); } set { setValue("HasDrive", new IfcBoolean(value)); } }
+		public bool SmokeStop { get { return getBoolean("SmokeStop"); } set { setValue("SmokeStop", new IfcBoolean(value)); } }
+		public bool FireExit { get { return getBoolean("FireExit"); } set { setValue("FireExit", new IfcBoolean(value)); } }
+		public string WaterTightnessRating { get { return getText("WaterTightnessRating"); } set { setValue("WaterTightnessRating", new IfcLabel(value)); } }
+		public string MechanicalLoadRating { get { return getText("MechanicalLoadRating"); } set { setValue("MechanicalLoadRating", new IfcLabel(value)); } }
+		public string WindLoadRating { get { return getText("WindLoadRating"); } set { setValue("WindLoadRating", new IfcLabel(value)); } }
+		public override string StepClassName { get { return "IfcPropertySet"; } }
+
+		internal Pset_WindowCommon() : base() { }
+		internal Pset_WindowCommon(DatabaseIfc db, Pset_WindowCommon p, DuplicateOptions options) : base(db, p, options) { }
+		public Pset_WindowCommon(IfcObjectDefinition related) : base(related.Database, "Pset_WindowCommon") { RelateObjectDefinition(related); }
+	}
+	#endregion
 }

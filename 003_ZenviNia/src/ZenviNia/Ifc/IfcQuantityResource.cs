@@ -28,6 +28,7 @@ namespace ZenviNia.Ifc
 			foreach (IfcPhysicalQuantity quantity in q.mQuantities.Values)
 				AddQuantity(db.Factory.Duplicate(quantity, options));
 		}
+		protected IfcElementQuantity(DatabaseIfc db, string name) : base(db, name) { }
 		public IfcElementQuantity(string name, IEnumerable<IfcPhysicalQuantity> quantities) : base(quantities.First().Database, name)
 		{
 			foreach (IfcPhysicalQuantity quantity in quantities)
@@ -292,6 +293,186 @@ namespace ZenviNia.Ifc
 			if (xml.HasAttribute("Formula"))
 				Formula = xml.GetAttribute("Formula");
 		}
+	}
+	#endregion
+
+	#region Quantity sets of the specification
+	public partial class IfcElementQuantity
+	{
+		internal double getQuantity(string name) { IfcPhysicalQuantity quantity; return mQuantities.TryGetValue(name, out quantity) && quantity is IfcPhysicalSimpleQuantity simple ? simple.mValue : double.NaN; }
+		/// <summary>
+		/// The quantity of the name takes the value; the quantity it replaces leaves the set.
+		/// </summary>
+		internal void setQuantity(IfcPhysicalSimpleQuantity quantity)
+		{
+			IfcPhysicalQuantity existing;
+			if (mQuantities.TryGetValue(quantity.Name, out existing) && existing != quantity)
+				existing.mPartOfSet.Remove(this);
+			AddQuantity(quantity);
+		}
+	}
+	/// <summary>
+	/// Qto_BeamBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_BeamBaseQuantities : IfcElementQuantity
+	{
+		public double Length { get { return getQuantity("Length"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Length", value)); } }
+		public double CrossSectionArea { get { return getQuantity("CrossSectionArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "CrossSectionArea", value)); } }
+		public double OuterSurfaceArea { get { return getQuantity("OuterSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "OuterSurfaceArea", value)); } }
+		public double GrossSurfaceArea { get { return getQuantity("GrossSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossSurfaceArea", value)); } }
+		public double NetSurfaceArea { get { return getQuantity("NetSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetSurfaceArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public double GrossWeight { get { return getQuantity("GrossWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "GrossWeight", value)); } }
+		public double NetWeight { get { return getQuantity("NetWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "NetWeight", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_BeamBaseQuantities() : base() { }
+		internal Qto_BeamBaseQuantities(DatabaseIfc db, Qto_BeamBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_BeamBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_BeamBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_ColumnBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_ColumnBaseQuantities : IfcElementQuantity
+	{
+		public double Length { get { return getQuantity("Length"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Length", value)); } }
+		public double CrossSectionArea { get { return getQuantity("CrossSectionArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "CrossSectionArea", value)); } }
+		public double OuterSurfaceArea { get { return getQuantity("OuterSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "OuterSurfaceArea", value)); } }
+		public double GrossSurfaceArea { get { return getQuantity("GrossSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossSurfaceArea", value)); } }
+		public double NetSurfaceArea { get { return getQuantity("NetSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetSurfaceArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public double GrossWeight { get { return getQuantity("GrossWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "GrossWeight", value)); } }
+		public double NetWeight { get { return getQuantity("NetWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "NetWeight", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_ColumnBaseQuantities() : base() { }
+		internal Qto_ColumnBaseQuantities(DatabaseIfc db, Qto_ColumnBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_ColumnBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_ColumnBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_PileBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_PileBaseQuantities : IfcElementQuantity
+	{
+		public double Length { get { return getQuantity("Length"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Length", value)); } }
+		public double CrossSectionArea { get { return getQuantity("CrossSectionArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "CrossSectionArea", value)); } }
+		public double OuterSurfaceArea { get { return getQuantity("OuterSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "OuterSurfaceArea", value)); } }
+		public double GrossSurfaceArea { get { return getQuantity("GrossSurfaceArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossSurfaceArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public double GrossWeight { get { return getQuantity("GrossWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "GrossWeight", value)); } }
+		public double NetWeight { get { return getQuantity("NetWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "NetWeight", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_PileBaseQuantities() : base() { }
+		internal Qto_PileBaseQuantities(DatabaseIfc db, Qto_PileBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_PileBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_PileBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_RoofBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_RoofBaseQuantities : IfcElementQuantity
+	{
+		public double GrossArea { get { return getQuantity("GrossArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossArea", value)); } }
+		public double NetArea { get { return getQuantity("NetArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetArea", value)); } }
+		public double ProjectedArea { get { return getQuantity("ProjectedArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "ProjectedArea", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_RoofBaseQuantities() : base() { }
+		internal Qto_RoofBaseQuantities(DatabaseIfc db, Qto_RoofBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_RoofBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_RoofBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_SlabBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_SlabBaseQuantities : IfcElementQuantity
+	{
+		public double Width { get { return getQuantity("Width"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Width", value)); } }
+		public double Length { get { return getQuantity("Length"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Length", value)); } }
+		public double Depth { get { return getQuantity("Depth"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Depth", value)); } }
+		public double Perimeter { get { return getQuantity("Perimeter"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Perimeter", value)); } }
+		public double GrossArea { get { return getQuantity("GrossArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossArea", value)); } }
+		public double NetArea { get { return getQuantity("NetArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public double GrossWeight { get { return getQuantity("GrossWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "GrossWeight", value)); } }
+		public double NetWeight { get { return getQuantity("NetWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "NetWeight", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_SlabBaseQuantities() : base() { }
+		internal Qto_SlabBaseQuantities(DatabaseIfc db, Qto_SlabBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_SlabBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_SlabBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_SpaceBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_SpaceBaseQuantities : IfcElementQuantity
+	{
+		public double Height { get { return getQuantity("Height"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Height", value)); } }
+		public double FinishCeilingHeight { get { return getQuantity("FinishCeilingHeight"); } set { setQuantity(new IfcQuantityLength(mDatabase, "FinishCeilingHeight", value)); } }
+		public double FinishFloorHeight { get { return getQuantity("FinishFloorHeight"); } set { setQuantity(new IfcQuantityLength(mDatabase, "FinishFloorHeight", value)); } }
+		public double GrossPerimeter { get { return getQuantity("GrossPerimeter"); } set { setQuantity(new IfcQuantityLength(mDatabase, "GrossPerimeter", value)); } }
+		public double NetPerimeter { get { return getQuantity("NetPerimeter"); } set { setQuantity(new IfcQuantityLength(mDatabase, "NetPerimeter", value)); } }
+		public double GrossFloorArea { get { return getQuantity("GrossFloorArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossFloorArea", value)); } }
+		public double NetFloorArea { get { return getQuantity("NetFloorArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetFloorArea", value)); } }
+		public double GrossWallArea { get { return getQuantity("GrossWallArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossWallArea", value)); } }
+		public double NetWallArea { get { return getQuantity("NetWallArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetWallArea", value)); } }
+		public double GrossCeilingArea { get { return getQuantity("GrossCeilingArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossCeilingArea", value)); } }
+		public double NetCeilingArea { get { return getQuantity("NetCeilingArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetCeilingArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_SpaceBaseQuantities() : base() { }
+		internal Qto_SpaceBaseQuantities(DatabaseIfc db, Qto_SpaceBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_SpaceBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_SpaceBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_WallBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_WallBaseQuantities : IfcElementQuantity
+	{
+		public double Length { get { return getQuantity("Length"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Length", value)); } }
+		public double Width { get { return getQuantity("Width"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Width", value)); } }
+		public double Height { get { return getQuantity("Height"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Height", value)); } }
+		public double GrossFootprintArea { get { return getQuantity("GrossFootprintArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossFootprintArea", value)); } }
+		public double NetFootprintArea { get { return getQuantity("NetFootprintArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetFootprintArea", value)); } }
+		public double GrossSideArea { get { return getQuantity("GrossSideArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "GrossSideArea", value)); } }
+		public double NetSideArea { get { return getQuantity("NetSideArea"); } set { setQuantity(new IfcQuantityArea(mDatabase, "NetSideArea", value)); } }
+		public double GrossVolume { get { return getQuantity("GrossVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "GrossVolume", value)); } }
+		public double NetVolume { get { return getQuantity("NetVolume"); } set { setQuantity(new IfcQuantityVolume(mDatabase, "NetVolume", value)); } }
+		public double GrossWeight { get { return getQuantity("GrossWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "GrossWeight", value)); } }
+		public double NetWeight { get { return getQuantity("NetWeight"); } set { setQuantity(new IfcQuantityWeight(mDatabase, "NetWeight", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_WallBaseQuantities() : base() { }
+		internal Qto_WallBaseQuantities(DatabaseIfc db, Qto_WallBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_WallBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_WallBaseQuantities") { RelateObjectDefinition(related); }
+	}
+	/// <summary>
+	/// Qto_WindowBaseQuantities of the IFC quantity set specification, written as an IfcElementQuantity of that name.
+	/// </summary>
+	[Serializable]
+	public partial class Qto_WindowBaseQuantities : IfcElementQuantity
+	{
+		public double Width { get { return getQuantity("Width"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Width", value)); } }
+		public double Height { get { return getQuantity("Height"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Height", value)); } }
+		public double Perimeter { get { return getQuantity("Perimeter"); } set { setQuantity(new IfcQuantityLength(mDatabase, "Perimeter", value)); } }
+		public double Area { get { return getQuantity("Area"); } set { setQuantity(new IfcQuantityArea(mDatabase, "Area", value)); } }
+		public override string StepClassName { get { return "IfcElementQuantity"; } }
+
+		internal Qto_WindowBaseQuantities() : base() { }
+		internal Qto_WindowBaseQuantities(DatabaseIfc db, Qto_WindowBaseQuantities q, DuplicateOptions options) : base(db, q, options) { }
+		public Qto_WindowBaseQuantities(IfcObjectDefinition related) : base(related.Database, "Qto_WindowBaseQuantities") { RelateObjectDefinition(related); }
 	}
 	#endregion
 }

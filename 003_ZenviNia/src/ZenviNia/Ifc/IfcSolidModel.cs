@@ -209,7 +209,7 @@ namespace ZenviNia.Ifc
             }
             try
             {
-                MeshSection faceSet = IfcConnectedFaceSet.GetGoodTriangles(brep, op);
+                MeshSection faceSet = IfcConnectedFaceSet.BuildMeshData(brep, op);
                 if (faceSet != null)
                 {
                     // Polygonal face sets are only written for releases after IFC4A1. Earlier

@@ -879,6 +879,11 @@ namespace ZenviNia.Ifc
 		public IfcOpenShell(IEnumerable<IfcFace> faces) : base(faces) { }
 		internal IfcOpenShell(DatabaseIfc db, Mesh mesh) : base(IfcFace.FacesOfMesh(db, mesh)) { }
 		internal IfcOpenShell(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : this(db, mesh) { }
+		internal static new IfcOpenShell CreateFromBrep(DatabaseIfc db, Brep brep, GeometryToIfcOptions options)
+		{
+			List<IfcFace> faces = convertBrep(db, brep, options);
+			return faces == null || faces.Count == 0 ? null : new IfcOpenShell(faces);
+		}
 	}
 	public partial class IfcConnectedFaceSet
 	{
@@ -896,6 +901,52 @@ namespace ZenviNia.Ifc
 		/// The planes of the faces of the brep when each is planar within the deviation tolerance;
 		/// else null.
 		/// </summary>
+		/// <summary>
+		/// The brep of the faces built on their shared edges and vertices; needs a geometry kernel,
+		/// so null (the faces are joined instead).
+		/// </summary>
+		internal Brep BuildTopologicalBrep(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return null; }
+		/// <summary>
+		/// Adds the points of the faces not yet in the octree to points (and to the octree).
+		/// </summary>
+		internal void AddBoundaryIntersections(List<Point3d> points, Geometry.NodeOctree octree)
+		{
+			foreach (Point3d point in mCfsFaces.SelectMany(x => x.Bounds).Where(x => x.Bound != null).SelectMany(x => x.Bound.Points()))
+			{
+				if (octree.Find(point) != null)
+					continue;
+				octree.Add(points.Count, point);
+				points.Add(point);
+			}
+		}
+		/// <summary>
+		/// The index of the vertex at point: the vertex of the octree there, else a new vertex of
+		/// the section numbered count (count then advances); the index is added to indices.
+		/// </summary>
+		internal static void AddVertex(Point3d point, Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, MeshSection section, ref List<int> indices, ref int count)
+		{
+			Geometry.TreeNode<int, Geometry.PointLocation> node = octree.Find(point);
+			if (node != null)
+			{
+				indices.Add(node.Index);
+				return;
+			}
+			Vertex vertex = new Vertex(count, point);
+			vertices[count] = vertex;
+			section.Vertices[count] = vertex;
+			octree.Add(count, point);
+			indices.Add(count);
+			count++;
+		}
+		/// <summary>
+		/// The face is taken when it has an outer loop, and faces go largest loop first.
+		/// </summary>
+		internal class DelegateCache
+		{
+			internal static readonly DelegateCache Instance = new DelegateCache();
+			internal Func<BrepFace, bool> HasOuterLoop = face => face.OuterLoop != null;
+			internal Func<BrepFace, double> OuterLoopDiagonal = face => face.OuterLoop.To3dCurve().GetBoundingBox(true).Diagonal.Length;
+		}
 		internal static List<Plane> ValidateFaces(Brep brep, GeometryOptions options)
 		{
 			List<Plane> planes = new List<Plane>();
