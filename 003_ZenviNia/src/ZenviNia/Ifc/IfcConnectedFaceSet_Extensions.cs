@@ -182,7 +182,7 @@ namespace ZenviNia.Ifc
 				}
 			}
 			foreach (Point3d v in newMesh.Vertices.ToPoint3dArray())
-				gif(v, moctree, dictFaceDefiningPoints, meshSection, ref nodesNotFullyAttached, ref counter);
+				AddVertex(v, moctree, dictFaceDefiningPoints, meshSection, ref nodesNotFullyAttached, ref counter);
 			// Quads are tried only on a copy. If the conversion fails or gives an invalid mesh,
 			// the triangle mesh is returned.
 			if (options is IfcRepresentationItem.GeometryToIfcOptions giOptions && !giOptions.TriangulateAllFaces)
@@ -497,12 +497,12 @@ namespace ZenviNia.Ifc
 
 			bool add = true;
 			// The deviation check runs only from the fourth pass on. It checks each new face with
-			// gig against the plane of the original triangle.
+			// IsFaceNormalDeviating against the plane of the original triangle.
 			if (iterations >= 4)
 			{
 				foreach (MeshFace mf in newMeshFaces)
 				{
-					if (gig(mf, pl, deviation, dictp3d))
+					if (IsFaceNormalDeviating(mf, pl, deviation, dictp3d))
 					{
 						add = false;
 						break;
@@ -569,11 +569,11 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcConnectedFaceSet(DatabaseIfc m, Mesh p) : base(m)
 		{
-			CfsFaces.AddRange(gin(m, p, new IfcRepresentationItem.GeometryToIfcOptions(m.Tolerance, m)));
+			CfsFaces.AddRange(IfcFace.FacesOfMesh(m, p));
 		}
 		internal IfcConnectedFaceSet(DatabaseIfc m, Mesh p, IfcRepresentationItem.GeometryToIfcOptions options) : base(m)
 		{
-			CfsFaces.AddRange(gin(m, p, options));
+			CfsFaces.AddRange(IfcFace.FacesOfMesh(m, p));
 		}
 	}
 }

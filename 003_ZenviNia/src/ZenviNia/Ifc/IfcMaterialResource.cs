@@ -483,6 +483,8 @@ namespace ZenviNia.Ifc
 			mMaterial = IfcRelationship.link<IfcMaterial>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mFraction = ParserSTEP.StripDouble(str, ref pos, len);
 			mCategory = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (mToMaterialConstituentSet != null)
+				ParserIfc.Rekey(mToMaterialConstituentSet.mMaterialConstituents, this, mName);
 		}
 	}
 
@@ -510,7 +512,7 @@ namespace ZenviNia.Ifc
 		{
 			foreach (IfcMaterialConstituent constituent in constituents)
 			{
-				mMaterialConstituents[constituent.Name] = constituent;
+				mMaterialConstituents[ParserIfc.NameKey(constituent.Name, constituent)] = constituent;
 				constituent.mToMaterialConstituentSet = this;
 			}
 		}

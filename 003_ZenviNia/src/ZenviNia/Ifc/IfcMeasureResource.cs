@@ -196,6 +196,20 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal static IfcValue StripValue(string str, ref int pos, int len) { return Parse(ParserSTEP.StripField(str, ref pos, len)); }
 		internal static List<IfcValue> StripListValue(string str, ref int pos, int len) { return ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => Parse(x)).Where(x => x != null).ToList(); }
+		/// <summary>
+		/// The key of an entity held by name: its name, or its instance number while its name is
+		/// unread (an aggregate read before its members).
+		/// </summary>
+		internal static string NameKey(string name, BaseClassIfc entity) { return string.IsNullOrEmpty(name) ? "#" + entity.StepId : name; }
+		internal static void Rekey<T>(Dictionary<string, T> dictionary, T entity, string name) where T : BaseClassIfc
+		{
+			string key = "#" + entity.StepId;
+			T held;
+			if (string.IsNullOrEmpty(name) || !dictionary.TryGetValue(key, out held) || held != entity)
+				return;
+			dictionary.Remove(key);
+			dictionary[name] = entity;
+		}
 		internal static string ValueToString(IfcValue value) { return value == null ? "$" : value.ToString(); }
 		internal static string ValuesToString(IEnumerable<IfcValue> values) { return "(" + string.Join(",", values.Where(x => x != null).Select(x => x.ToString())) + ")"; }
 	}

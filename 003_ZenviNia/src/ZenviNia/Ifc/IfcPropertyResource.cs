@@ -61,10 +61,18 @@ namespace ZenviNia.Ifc
 		{
 			return "'" + ParserSTEP.Encode(mName) + "'," + (string.IsNullOrEmpty(mSpecification) ? "$" : "'" + ParserSTEP.Encode(mSpecification) + "'");
 		}
+		/// <summary>
+		/// A set read before this property holds it under its instance number until its name is
+		/// read.
+		/// </summary>
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mSpecification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (IfcPropertySet pset in mPartOfPset)
+				ParserIfc.Rekey(pset.mHasProperties, this, mName);
+			foreach (IfcComplexProperty complex in mPartOfComplex)
+				ParserIfc.Rekey(complex.mHasProperties, this, mName);
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{
@@ -360,7 +368,7 @@ namespace ZenviNia.Ifc
 		}
 		public void AddProperty(IfcProperty property)
 		{
-			mHasProperties[property.Name] = property;
+			mHasProperties[ParserIfc.NameKey(property.Name, property)] = property;
 			if (!property.mPartOfComplex.Contains(this))
 				property.mPartOfComplex.Add(this);
 		}
@@ -471,7 +479,7 @@ namespace ZenviNia.Ifc
 		{
 			if (property == null)
 				return;
-			mHasProperties[property.Name] = property;
+			mHasProperties[ParserIfc.NameKey(property.Name, property)] = property;
 			if (!property.mPartOfPset.Contains(this))
 				property.mPartOfPset.Add(this);
 		}
@@ -750,7 +758,7 @@ namespace ZenviNia.Ifc
 		}
 		public void AddPropertyTemplate(IfcPropertyTemplate template)
 		{
-			mHasPropertyTemplates[template.Name] = template;
+			mHasPropertyTemplates[ParserIfc.NameKey(template.Name, template)] = template;
 			if (!template.mPartOfPsetTemplate.Contains(this))
 				template.mPartOfPsetTemplate.Add(this);
 		}
@@ -778,6 +786,15 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcPropertySetTemplate> mPartOfPsetTemplate = new SET<IfcPropertySetTemplate>();
 		public SET<IfcPropertySetTemplate> PartOfPsetTemplate { get { return mPartOfPsetTemplate; } }
+		internal SET<IfcComplexPropertyTemplate> mPartOfComplexTemplate = new SET<IfcComplexPropertyTemplate>();
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			foreach (IfcPropertySetTemplate template in mPartOfPsetTemplate)
+				ParserIfc.Rekey(template.mHasPropertyTemplates, this, Name);
+			foreach (IfcComplexPropertyTemplate template in mPartOfComplexTemplate)
+				ParserIfc.Rekey(template.mHasPropertyTemplates, this, Name);
+		}
 
 		protected IfcPropertyTemplate() : base() { }
 		protected IfcPropertyTemplate(DatabaseIfc db, string name) : base(db, name) { }
@@ -877,7 +894,10 @@ namespace ZenviNia.Ifc
 			mUsageName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mTemplateType = IfcProduct.parseEnum(str, ref pos, len, IfcComplexPropertyTemplateTypeEnum.NOTDEFINED);
 			foreach (IfcPropertyTemplate template in IfcRelationship.links<IfcPropertyTemplate>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)))
-				mHasPropertyTemplates[template.Name] = template;
+			{
+				mHasPropertyTemplates[ParserIfc.NameKey(template.Name, template)] = template;
+				template.mPartOfComplexTemplate.Add(this);
+			}
 		}
 	}
 	#endregion

@@ -36,7 +36,7 @@ namespace ZenviNia.Ifc
 		}
 		internal void AddQuantity(IfcPhysicalQuantity quantity)
 		{
-			mQuantities[quantity.Name] = quantity;
+			mQuantities[ParserIfc.NameKey(quantity.Name, quantity)] = quantity;
 			if (!quantity.mPartOfSet.Contains(this))
 				quantity.mPartOfSet.Add(this);
 		}
@@ -79,6 +79,8 @@ namespace ZenviNia.Ifc
 		{
 			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			foreach (IfcElementQuantity set in mPartOfSet)
+				ParserIfc.Rekey(set.mQuantities, this, mName);
 		}
 	}
 

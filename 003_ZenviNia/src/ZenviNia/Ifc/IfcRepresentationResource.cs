@@ -377,6 +377,31 @@ namespace ZenviNia.Ifc
 		protected IfcShapeModel(IfcRepresentationContext context) : base(context) { }
 		protected IfcShapeModel(IfcRepresentationContext context, IEnumerable<IfcRepresentationItem> items) : base(context, items) { }
 		protected IfcShapeModel(DatabaseIfc db, IfcShapeModel m, DuplicateOptions options) : base(db, m, options) { }
+		/// <summary>
+		/// Finds the swept solid the items are made of (through booleans of differences and mapped
+		/// items) with the plane of its profile, and adds the operands cut from it to operands.
+		/// </summary>
+		internal void AppendBooleanOperands(ref Plane plane, ref IfcSweptAreaSolid sweptAreaSolid, List<IfcBooleanOperand> operands, Transform transform, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			foreach (IfcRepresentationItem item in mItems)
+			{
+				IfcMappedItem mappedItem = item as IfcMappedItem;
+				if (mappedItem != null)
+				{
+					IfcShapeModel mapped = mappedItem.MappingSource.MappedRepresentation as IfcShapeModel;
+					if (mapped != null)
+						mapped.AppendBooleanOperands(ref plane, ref sweptAreaSolid, operands, transform * mappedItem.MappingTarget.Transform(), options, cache);
+					continue;
+				}
+				IfcBooleanResult booleanResult = item as IfcBooleanResult;
+				IfcSweptAreaSolid solid = booleanResult == null ? item as IfcSweptAreaSolid : booleanResult.FindSweptAreaSolid(operands);
+				if (solid != null && sweptAreaSolid == null)
+				{
+					sweptAreaSolid = solid;
+					plane = solid.GetSweptPlane(transform, options, cache);
+				}
+			}
+		}
 
 		internal List<Mesh> GetMesh(MeshingParameters mp) { return mItems.Select(x => x.CreateMesh(mp)).Where(x => x != null).ToList(); }
 		internal List<Mesh> GetMesh(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return mItems.Select(x => x.GetAdjustedMesh(options, cache)).Where(x => x != null).ToList(); }
