@@ -245,3 +245,15 @@ namespace ZenviNia.Geometry
 		}
 	}
 }
+namespace ZenviNia.Geometry
+{
+	/// <summary>
+	/// Walks edges as path points, reversed as set for the first and for the second path.
+	/// </summary>
+	public class FlagWrapperTrue
+	{
+		public bool UseFirst = true, UseSecond = true;
+		public PathPoint WrapFirst(Edge edge) { return new PathPoint(edge, UseFirst); }
+		public PathPoint WrapSecond(Edge edge) { return new PathPoint(edge, UseSecond); }
+	}
+}

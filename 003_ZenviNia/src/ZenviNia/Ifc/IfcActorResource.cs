@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -553,6 +556,387 @@ namespace ZenviNia.Ifc
 		internal IfcCostValue() : base() { }
 		internal IfcCostValue(DatabaseIfc db, IfcCostValue v, DuplicateOptions options) : base(db, v, options) { }
 		public IfcCostValue(DatabaseIfc db) : base(db) { }
+	}
+	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcActorRole
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Role"] = mRole.ToString();
+			if (!string.IsNullOrEmpty(mUserDefinedRole))
+				obj["UserDefinedRole"] = mUserDefinedRole;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Role"]), true, out mRole);
+			mUserDefinedRole = extractString(obj["UserDefinedRole"]);
+			mDescription = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Role", mRole.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mUserDefinedRole))
+				xml.SetAttribute("UserDefinedRole", mUserDefinedRole);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Role"), true, out mRole);
+			if (xml.HasAttribute("UserDefinedRole"))
+				mUserDefinedRole = xml.GetAttribute("UserDefinedRole");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+		}
+	}
+	public partial class IfcPerson
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mFamilyName))
+				obj["FamilyName"] = mFamilyName;
+			if (!string.IsNullOrEmpty(mGivenName))
+				obj["GivenName"] = mGivenName;
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+			GeometryStep.SetJson(obj, "Addresses", mAddresses, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mIdentification = extractString(obj["Identification"]);
+			mFamilyName = extractString(obj["FamilyName"]);
+			mGivenName = extractString(obj["GivenName"]);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+			mAddresses.AddRange(GeometryStep.ParseJson<IfcAddress>(mDatabase, obj["Addresses"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mFamilyName))
+				xml.SetAttribute("FamilyName", mFamilyName);
+			if (!string.IsNullOrEmpty(mGivenName))
+				xml.SetAttribute("GivenName", mGivenName);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+			GeometryStep.AppendXml(xml, "Addresses", mAddresses, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				mIdentification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("FamilyName"))
+				mFamilyName = xml.GetAttribute("FamilyName");
+			if (xml.HasAttribute("GivenName"))
+				mGivenName = xml.GetAttribute("GivenName");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+			mAddresses.AddRange(GeometryStep.ReadXmlList<IfcAddress>(mDatabase, xml, "Addresses"));
+		}
+	}
+	public partial class IfcOrganization
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+			GeometryStep.SetJson(obj, "Addresses", mAddresses, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mIdentification = extractString(obj["Identification"]);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+			mAddresses.AddRange(GeometryStep.ParseJson<IfcAddress>(mDatabase, obj["Addresses"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+			GeometryStep.AppendXml(xml, "Addresses", mAddresses, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				mIdentification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+			mAddresses.AddRange(GeometryStep.ReadXmlList<IfcAddress>(mDatabase, xml, "Addresses"));
+		}
+	}
+	public partial class IfcPersonAndOrganization
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ThePerson", mThePerson, this, options);
+			GeometryStep.SetJson(obj, "TheOrganization", mTheOrganization, this, options);
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mThePerson = mDatabase.ParseJsonObject<IfcPerson>(obj["ThePerson"] as JObject);
+			mTheOrganization = mDatabase.ParseJsonObject<IfcOrganization>(obj["TheOrganization"] as JObject);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ThePerson", mThePerson, this, processed);
+			GeometryStep.AppendXml(xml, "TheOrganization", mTheOrganization, this, processed);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mThePerson = GeometryStep.ReadXml<IfcPerson>(mDatabase, xml, "ThePerson");
+			mTheOrganization = GeometryStep.ReadXml<IfcOrganization>(mDatabase, xml, "TheOrganization");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+		}
+	}
+	public partial class IfcAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Purpose"] = mPurpose.ToString();
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mUserDefinedPurpose))
+				obj["UserDefinedPurpose"] = mUserDefinedPurpose;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Purpose"]), true, out mPurpose);
+			mDescription = extractString(obj["Description"]);
+			mUserDefinedPurpose = extractString(obj["UserDefinedPurpose"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Purpose", mPurpose.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mUserDefinedPurpose))
+				xml.SetAttribute("UserDefinedPurpose", mUserDefinedPurpose);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Purpose"), true, out mPurpose);
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			if (xml.HasAttribute("UserDefinedPurpose"))
+				mUserDefinedPurpose = xml.GetAttribute("UserDefinedPurpose");
+		}
+	}
+	public partial class IfcPostalAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mInternalLocation))
+				obj["InternalLocation"] = mInternalLocation;
+			if (!string.IsNullOrEmpty(mPostalBox))
+				obj["PostalBox"] = mPostalBox;
+			if (!string.IsNullOrEmpty(mTown))
+				obj["Town"] = mTown;
+			if (!string.IsNullOrEmpty(mRegion))
+				obj["Region"] = mRegion;
+			if (!string.IsNullOrEmpty(mPostalCode))
+				obj["PostalCode"] = mPostalCode;
+			if (!string.IsNullOrEmpty(mCountry))
+				obj["Country"] = mCountry;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mInternalLocation = extractString(obj["InternalLocation"]);
+			mPostalBox = extractString(obj["PostalBox"]);
+			mTown = extractString(obj["Town"]);
+			mRegion = extractString(obj["Region"]);
+			mPostalCode = extractString(obj["PostalCode"]);
+			mCountry = extractString(obj["Country"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mInternalLocation))
+				xml.SetAttribute("InternalLocation", mInternalLocation);
+			if (!string.IsNullOrEmpty(mPostalBox))
+				xml.SetAttribute("PostalBox", mPostalBox);
+			if (!string.IsNullOrEmpty(mTown))
+				xml.SetAttribute("Town", mTown);
+			if (!string.IsNullOrEmpty(mRegion))
+				xml.SetAttribute("Region", mRegion);
+			if (!string.IsNullOrEmpty(mPostalCode))
+				xml.SetAttribute("PostalCode", mPostalCode);
+			if (!string.IsNullOrEmpty(mCountry))
+				xml.SetAttribute("Country", mCountry);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("InternalLocation"))
+				mInternalLocation = xml.GetAttribute("InternalLocation");
+			if (xml.HasAttribute("PostalBox"))
+				mPostalBox = xml.GetAttribute("PostalBox");
+			if (xml.HasAttribute("Town"))
+				mTown = xml.GetAttribute("Town");
+			if (xml.HasAttribute("Region"))
+				mRegion = xml.GetAttribute("Region");
+			if (xml.HasAttribute("PostalCode"))
+				mPostalCode = xml.GetAttribute("PostalCode");
+			if (xml.HasAttribute("Country"))
+				mCountry = xml.GetAttribute("Country");
+		}
+	}
+	public partial class IfcTelecomAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mPagerNumber))
+				obj["PagerNumber"] = mPagerNumber;
+			if (!string.IsNullOrEmpty(mWWWHomePageURL))
+				obj["WWWHomePageURL"] = mWWWHomePageURL;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPagerNumber = extractString(obj["PagerNumber"]);
+			mWWWHomePageURL = extractString(obj["WWWHomePageURL"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mPagerNumber))
+				xml.SetAttribute("PagerNumber", mPagerNumber);
+			if (!string.IsNullOrEmpty(mWWWHomePageURL))
+				xml.SetAttribute("WWWHomePageURL", mWWWHomePageURL);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("PagerNumber"))
+				mPagerNumber = xml.GetAttribute("PagerNumber");
+			if (xml.HasAttribute("WWWHomePageURL"))
+				mWWWHomePageURL = xml.GetAttribute("WWWHomePageURL");
+		}
+	}
+	public partial class IfcApplication
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ApplicationDeveloper", mApplicationDeveloper, this, options);
+			if (!string.IsNullOrEmpty(mVersion))
+				obj["Version"] = mVersion;
+			if (!string.IsNullOrEmpty(mApplicationFullName))
+				obj["ApplicationFullName"] = mApplicationFullName;
+			if (!string.IsNullOrEmpty(mApplicationIdentifier))
+				obj["ApplicationIdentifier"] = mApplicationIdentifier;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mApplicationDeveloper = mDatabase.ParseJsonObject<IfcOrganization>(obj["ApplicationDeveloper"] as JObject);
+			mVersion = extractString(obj["Version"]);
+			mApplicationFullName = extractString(obj["ApplicationFullName"]);
+			mApplicationIdentifier = extractString(obj["ApplicationIdentifier"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ApplicationDeveloper", mApplicationDeveloper, this, processed);
+			if (!string.IsNullOrEmpty(mVersion))
+				xml.SetAttribute("Version", mVersion);
+			if (!string.IsNullOrEmpty(mApplicationFullName))
+				xml.SetAttribute("ApplicationFullName", mApplicationFullName);
+			if (!string.IsNullOrEmpty(mApplicationIdentifier))
+				xml.SetAttribute("ApplicationIdentifier", mApplicationIdentifier);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mApplicationDeveloper = GeometryStep.ReadXml<IfcOrganization>(mDatabase, xml, "ApplicationDeveloper");
+			if (xml.HasAttribute("Version"))
+				mVersion = xml.GetAttribute("Version");
+			if (xml.HasAttribute("ApplicationFullName"))
+				mApplicationFullName = xml.GetAttribute("ApplicationFullName");
+			if (xml.HasAttribute("ApplicationIdentifier"))
+				mApplicationIdentifier = xml.GetAttribute("ApplicationIdentifier");
+		}
+	}
+	public partial class IfcOwnerHistory
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "OwningUser", mOwningUser, this, options);
+			GeometryStep.SetJson(obj, "OwningApplication", mOwningApplication, this, options);
+			obj["ChangeAction"] = mChangeAction.ToString();
+			if (mCreationDate != int.MinValue)
+				obj["CreationDate"] = mCreationDate;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOwningUser = mDatabase.ParseJsonObject<IfcPersonAndOrganization>(obj["OwningUser"] as JObject);
+			mOwningApplication = mDatabase.ParseJsonObject<IfcApplication>(obj["OwningApplication"] as JObject);
+			Enum.TryParse(extractString(obj["ChangeAction"]), true, out mChangeAction);
+			if (obj["CreationDate"] != null)
+				mCreationDate = obj["CreationDate"].Value<int>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "OwningUser", mOwningUser, this, processed);
+			GeometryStep.AppendXml(xml, "OwningApplication", mOwningApplication, this, processed);
+			xml.SetAttribute("ChangeAction", mChangeAction.ToString().ToLower());
+			if (mCreationDate != int.MinValue)
+				xml.SetAttribute("CreationDate", mCreationDate.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOwningUser = GeometryStep.ReadXml<IfcPersonAndOrganization>(mDatabase, xml, "OwningUser");
+			mOwningApplication = GeometryStep.ReadXml<IfcApplication>(mDatabase, xml, "OwningApplication");
+			Enum.TryParse(xml.GetAttribute("ChangeAction"), true, out mChangeAction);
+			if (xml.HasAttribute("CreationDate"))
+				mCreationDate = int.Parse(xml.GetAttribute("CreationDate"));
+		}
 	}
 	#endregion
 }

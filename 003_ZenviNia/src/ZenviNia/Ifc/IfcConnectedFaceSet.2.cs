@@ -237,7 +237,7 @@ namespace ZenviNia.Ifc
 				if (mesh.Faces.Count == 1 || (mesh.Faces.Count == 2 && mesh.Faces.TriangleCount == 2))
 					{
 					Face outer = new Face(container, container.Faces.Count, Plane.Unset) ;
-					FaceLoop poly = aggregateLoopEdges(face.OuterLoop, container, outer, face.OrientationIsReversed, options, octree, vertices, edgeLookup, ref vertexIndex) ;
+					FaceLoop poly = TraceLoop(face.OuterLoop, container, outer, face.OrientationIsReversed, options, octree, vertices, edgeLookup, ref vertexIndex) ;
 					outer.Bounds.Add(poly) ;
 					return ;
 					}
@@ -360,16 +360,16 @@ namespace ZenviNia.Ifc
 						double ignoreDeviate = 0 ;
 						List<Vertex> edgeStart = new List<Vertex>() ;
 						IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature nature = IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature.General ;
-						var polyA = aggregateLoopEdges(faceA, faceA.OuterLoop, container, options, maxFaces, octree, edgeLookup, vertices, edges, false, meshLookup, ref ignoreDeviate, ref edgeStart, ref vertexIndex, ref topP, ref nature) ;
+						var polyA = TrimLoopVertices(faceA, faceA.OuterLoop, container, options, maxFaces, octree, edgeLookup, vertices, edges, false, meshLookup, ref ignoreDeviate, ref edgeStart, ref vertexIndex, ref topP, ref nature) ;
 						
 						nature = IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature.General ;
 						IfcTessellatedFaceSet.FaceSetBuilder tracker = new IfcTessellatedFaceSet.FaceSetBuilder() ;
 						List<IfcRepresentationItem.ClosedPointList> facesBad = new List<IfcRepresentationItem.ClosedPointList>();
-						Mesh result = triangulateWithPoints(faceA, polyA, facesBad, doorPoints, other, ref tracker, ref doorPlane, options, divTol, 0, nature) ;
+						Mesh result = BuildProjectedMesh(faceA, polyA, facesBad, doorPoints, other, ref tracker, ref doorPlane, options, divTol, 0, nature) ;
 						if (result != null && result.IsValid)
 							{
 							foreach (Point3d v in result.Vertices.ToPoint3dArray())
-								aggregateVertex(v, octree, vertices, container, ref lookup, ref vertexIndex) ;
+								FindOrAddVertex(v, octree, vertices, container, ref lookup, ref vertexIndex) ;
 							AddMeshFaces(result, faceA, container, options, vertices, edges, octree, edgeLookup, lookup, ref vertexIndex) ;
 							return true ;
 							}
@@ -418,10 +418,10 @@ namespace ZenviNia.Ifc
 				if (revolve2.TrimType == BrepTrimType.Seam && revolve1.TrimType == BrepTrimType.Seam)
 					{
 					FlagWrapperTrue reversed = new FlagWrapperTrue() ;
-					List<Edge> edgesA = aggregateEdgeSegments(rail.Edge, container, outer, options, maxFaces, octree, vertices, edgeLookup, ref vertexIndex) ;
+					List<Edge> edgesA = GetEdgeSegments(rail.Edge, container, outer, options, maxFaces, octree, vertices, edgeLookup, ref vertexIndex) ;
 					reversed.UseFirst = rail.IsReversed() ;
 					List<PathPoint> lines1 = edgesA.ConvertAll<PathPoint>(new Converter<Edge, PathPoint>(reversed.WrapFirst)) ;
-					List<Edge> edgesB = aggregateEdgeSegments(revolve2.Edge, container, outer, options, maxFaces, octree, vertices, edgeLookup, ref vertexIndex) ;
+					List<Edge> edgesB = GetEdgeSegments(revolve2.Edge, container, outer, options, maxFaces, octree, vertices, edgeLookup, ref vertexIndex) ;
 					reversed.UseSecond = rail.IsReversed() ;
 					List<PathPoint> lines2 = edgesB.ConvertAll<PathPoint>(new Converter<Edge, PathPoint>(reversed.WrapSecond)) ;
 					Vertex t1 = lines2[0].Start;
@@ -457,7 +457,7 @@ namespace ZenviNia.Ifc
 						Vertex t1A = t1 ;
 						foreach (Point3d ptA in outerLoop)
 							{
-							Vertex t = aggregateVertex(pl.PointAt(ptA.X, ptA.Y, ptA.Z), octree, vertices, container, ref lookup, ref vertexIndex) ;
+							Vertex t = FindOrAddVertex(pl.PointAt(ptA.X, ptA.Y, ptA.Z), octree, vertices, container, ref lookup, ref vertexIndex) ;
 							loopB.Add(t);
 							Edge edge = new Edge(outer, t1A, t);
 							lines3.Add(edge);
@@ -465,7 +465,7 @@ namespace ZenviNia.Ifc
 						Edge edgeA = new Edge(outer, t1A, t2A) ;
 						lines3.Add(edgeA);
 						loopB.Add(t2A) ;
-						addQuadStrip(container, loopA, loopB, t1, t2, t2A, innerEdges, lines3, current.Edge);
+						AddTriangles(container, loopA, loopB, t1, t2, t2A, innerEdges, lines3, current.Edge);
 						loopA = loopB ;
 						t2 = t2A ;
 						innerEdges = lines3 ;
@@ -473,7 +473,7 @@ namespace ZenviNia.Ifc
 					PathPoint last = lines1.Last();
 					// The last strip joins back to the first section, closing the revolution at
 					// the seam.
-					addQuadStrip(container, loopA, inner1, t1, t2, last.End, innerEdges, inner2, last.Edge);
+					AddTriangles(container, loopA, inner1, t1, t2, last.End, innerEdges, inner2, last.Edge);
 
 					return true ;
 					}	

@@ -481,7 +481,7 @@ namespace ZenviNia.Ifc
 		/// the start, two sharing a diagonal at each inner step, and two closing on vertexOld and
 		/// vertexNew. With 4 edges in edgeList this gives 1 + 2·2 + 2 = 7 triangles.
 		/// </summary>
-		private static void AddTriangles(BrepFaceMapper data, List<Vertex> nodesOld, List<Vertex> nodesNew, Vertex vertex, Vertex vertexOld, Vertex vertexNew, List<Edge> edgeList, List<Edge> edgeListOld, Edge edgeTrip)
+		private static void AddTriangles(MeshSection data, List<Vertex> nodesOld, List<Vertex> nodesNew, Vertex vertex, Vertex vertexOld, Vertex vertexNew, List<Edge> edgeList, List<Edge> edgeListOld, Edge edgeTrip)
 		{
 			Face invpl = new Face(null, -1, Plane.Unset);
 			Vertex vOld = nodesOld[0], vNew = nodesNew[0];

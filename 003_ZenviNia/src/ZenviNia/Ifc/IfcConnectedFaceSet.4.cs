@@ -13,7 +13,7 @@ namespace ZenviNia.Ifc {
         /// singular trims only set pl. Trims without an edge, or shorter than the tolerance, add
         /// nothing.
         /// </summary>
-        internal static IfcRepresentationItem.ClosedPointList TrimLoopVertices(Rhino.Geometry.BrepFace face, Rhino.Geometry.BrepLoop loop, BrepFaceMapper tessell, IfcRepresentationItem.GeometryOptions options, int mwp, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<Edge>> loopCurves, Dictionary<int, Vertex> vertices, Dictionary<string, Edge> edges, bool acrossLoops, List<List<PathPoint>> curves, ref double tol, ref List<Vertex> loopVertices, ref int index, ref Rhino.Geometry.Plane pl, ref IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature approxNature) {
+        internal static IfcRepresentationItem.ClosedPointList TrimLoopVertices(Rhino.Geometry.BrepFace face, Rhino.Geometry.BrepLoop loop, MeshSection tessell, IfcRepresentationItem.GeometryOptions options, int mwp, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<Edge>> loopCurves, Dictionary<int, Vertex> vertices, Dictionary<string, Edge> edges, bool acrossLoops, List<List<PathPoint>> curves, ref double tol, ref List<Vertex> loopVertices, ref int index, ref Rhino.Geometry.Plane pl, ref IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature approxNature) {
             Face vmp = new Face(null, -1, Rhino.Geometry.Plane.Unset);
             List<Rhino.Geometry.BrepTrim> trims = loop.Trims.ToList();
             IfcRepresentationItem.ClosedPointList loopParams = new IfcRepresentationItem.ClosedPointList();
@@ -327,7 +327,7 @@ namespace ZenviNia.Ifc {
         /// Registers a new vertex under index in the dictionary, the octree and tessell, then
         /// advances index, so index is always the next id to hand out.
         /// </summary>
-        private static Vertex AddOctreeVertex(Rhino.Geometry.Point3d point3d, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, BrepFaceMapper tessell, ref List<int> topLevel, ref int index) {
+        private static Vertex AddOctreeVertex(Rhino.Geometry.Point3d point3d, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, MeshSection tessell, ref List<int> topLevel, ref int index) {
             Vertex result = new Vertex(index, point3d);
             vertices[index] = result;
             ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = new ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation>(-1, new ZenviNia.Geometry.PointLocation(point3d));
@@ -343,7 +343,7 @@ namespace ZenviNia.Ifc {
         /// Reuses whatever vertex the octree already holds for arg, adding one otherwise. When
         /// topLevel is given, it records the id either way.
         /// </summary>
-        private static Vertex FindOrAddVertex(Rhino.Geometry.Point3d arg, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, BrepFaceMapper tessell, ref List<int> topLevel, ref int index) {
+        internal static Vertex FindOrAddVertex(Rhino.Geometry.Point3d arg, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, MeshSection tessell, ref List<int> topLevel, ref int index) {
             ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(arg);
             if (node == null)
                 return AddOctreeVertex(arg, octree, vertices, tessell, ref topLevel, ref index);
@@ -363,7 +363,7 @@ namespace ZenviNia.Ifc {
                 return true;
             return false;
         }
-        private static List<Edge> GetEdgeSegments(Rhino.Geometry.BrepEdge edge, BrepFaceMapper tessell, Face parSrf, IfcRepresentationItem.GeometryOptions options, int mwp, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, Dictionary<int, List<Edge>> loopCurves, ref int index) {
+        internal static List<Edge> GetEdgeSegments(Rhino.Geometry.BrepEdge edge, MeshSection tessell, Face parSrf, IfcRepresentationItem.GeometryOptions options, int mwp, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, Dictionary<int, List<Edge>> loopCurves, ref int index) {
             int i = edge.StartVertex.VertexIndex;
             int j = edge.EndVertex.VertexIndex;
             double smp = options.DeviationTolerance;

@@ -600,4 +600,248 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcDocumentInformation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mLocation))
+				obj["Location"] = mLocation;
+			if (!string.IsNullOrEmpty(mPurpose))
+				obj["Purpose"] = mPurpose;
+			if (!string.IsNullOrEmpty(mIntendedUse))
+				obj["IntendedUse"] = mIntendedUse;
+			if (!string.IsNullOrEmpty(mScope))
+				obj["Scope"] = mScope;
+			if (!string.IsNullOrEmpty(mRevision))
+				obj["Revision"] = mRevision;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mIdentification = extractString(obj["Identification"]);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mLocation = extractString(obj["Location"]);
+			mPurpose = extractString(obj["Purpose"]);
+			mIntendedUse = extractString(obj["IntendedUse"]);
+			mScope = extractString(obj["Scope"]);
+			mRevision = extractString(obj["Revision"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mLocation))
+				xml.SetAttribute("Location", mLocation);
+			if (!string.IsNullOrEmpty(mPurpose))
+				xml.SetAttribute("Purpose", mPurpose);
+			if (!string.IsNullOrEmpty(mIntendedUse))
+				xml.SetAttribute("IntendedUse", mIntendedUse);
+			if (!string.IsNullOrEmpty(mScope))
+				xml.SetAttribute("Scope", mScope);
+			if (!string.IsNullOrEmpty(mRevision))
+				xml.SetAttribute("Revision", mRevision);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				mIdentification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Location"))
+				mLocation = xml.GetAttribute("Location");
+			if (xml.HasAttribute("Purpose"))
+				mPurpose = xml.GetAttribute("Purpose");
+			if (xml.HasAttribute("IntendedUse"))
+				mIntendedUse = xml.GetAttribute("IntendedUse");
+			if (xml.HasAttribute("Scope"))
+				mScope = xml.GetAttribute("Scope");
+			if (xml.HasAttribute("Revision"))
+				mRevision = xml.GetAttribute("Revision");
+		}
+	}
+	public partial class IfcDocumentReference
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "ReferencedDocument", mReferencedDocument, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDescription = extractString(obj["Description"]);
+			ReferencedDocument = mDatabase.ParseJsonObject<IfcDocumentInformation>(obj["ReferencedDocument"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "ReferencedDocument", mReferencedDocument, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			ReferencedDocument = GeometryStep.ReadXml<IfcDocumentInformation>(mDatabase, xml, "ReferencedDocument");
+		}
+	}
+	public partial class IfcLibraryInformation
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mVersion))
+				obj["Version"] = mVersion;
+			GeometryStep.SetJson(obj, "Publisher", mPublisher, this, options);
+			if (!string.IsNullOrEmpty(mVersionDate))
+				obj["VersionDate"] = mVersionDate;
+			if (!string.IsNullOrEmpty(mLocation))
+				obj["Location"] = mLocation;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mVersion = extractString(obj["Version"]);
+			mPublisher = mDatabase.ParseJsonObject<IfcActorSelect>(obj["Publisher"] as JObject);
+			mVersionDate = extractString(obj["VersionDate"]);
+			mLocation = extractString(obj["Location"]);
+			mDescription = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mVersion))
+				xml.SetAttribute("Version", mVersion);
+			GeometryStep.AppendXml(xml, "Publisher", mPublisher, this, processed);
+			if (!string.IsNullOrEmpty(mVersionDate))
+				xml.SetAttribute("VersionDate", mVersionDate);
+			if (!string.IsNullOrEmpty(mLocation))
+				xml.SetAttribute("Location", mLocation);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Version"))
+				mVersion = xml.GetAttribute("Version");
+			mPublisher = GeometryStep.ReadXml<IfcActorSelect>(mDatabase, xml, "Publisher");
+			if (xml.HasAttribute("VersionDate"))
+				mVersionDate = xml.GetAttribute("VersionDate");
+			if (xml.HasAttribute("Location"))
+				mLocation = xml.GetAttribute("Location");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+		}
+	}
+	public partial class IfcLibraryReference
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mLanguage))
+				obj["Language"] = mLanguage;
+			GeometryStep.SetJson(obj, "ReferencedLibrary", mReferencedLibrary, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDescription = extractString(obj["Description"]);
+			mLanguage = extractString(obj["Language"]);
+			ReferencedLibrary = mDatabase.ParseJsonObject<IfcLibraryInformation>(obj["ReferencedLibrary"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mLanguage))
+				xml.SetAttribute("Language", mLanguage);
+			GeometryStep.AppendXml(xml, "ReferencedLibrary", mReferencedLibrary, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			if (xml.HasAttribute("Language"))
+				mLanguage = xml.GetAttribute("Language");
+			ReferencedLibrary = GeometryStep.ReadXml<IfcLibraryInformation>(mDatabase, xml, "ReferencedLibrary");
+		}
+	}
+	public partial class IfcExternalReferenceRelationship
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "RelatingReference", mRelatingReference, this, options);
+			GeometryStep.SetJson(obj, "RelatedResourceObjects", mRelatedResourceObjects, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			RelatingReference = mDatabase.ParseJsonObject<IfcExternalReference>(obj["RelatingReference"] as JObject);
+			mRelatedResourceObjects.AddRange(GeometryStep.ParseJson<IfcResourceObjectSelect>(mDatabase, obj["RelatedResourceObjects"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "RelatingReference", mRelatingReference, this, processed);
+			GeometryStep.AppendXml(xml, "RelatedResourceObjects", mRelatedResourceObjects, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			RelatingReference = GeometryStep.ReadXml<IfcExternalReference>(mDatabase, xml, "RelatingReference");
+			mRelatedResourceObjects.AddRange(GeometryStep.ReadXmlList<IfcResourceObjectSelect>(mDatabase, xml, "RelatedResourceObjects"));
+		}
+	}
+	#endregion
 }

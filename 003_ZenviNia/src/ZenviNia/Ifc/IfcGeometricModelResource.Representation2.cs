@@ -13,7 +13,7 @@ namespace ZenviNia.Ifc
         /// or returns null when fewer than three segments remain. An inner loop whose edges all lie
         /// on one circle is sampled as a single ring instead of edge by edge.
         /// </summary>
-        private static FaceLoop TraceLoop(BrepLoop loop, BrepFaceMapper brep, Face plane, bool reversed, GeometryOptions options, Geometry.NodeOctree octree, Dictionary<int, Vertex> brepVertices, Dictionary<int, List<Edge>> brepEdges, ref int newVertexIndex)
+        internal static FaceLoop TraceLoop(BrepLoop loop, MeshSection brep, Face plane, bool reversed, GeometryOptions options, Geometry.NodeOctree octree, Dictionary<int, Vertex> brepVertices, Dictionary<int, List<Edge>> brepEdges, ref int newVertexIndex)
         {
             List<BrepTrim> trims = loop.Trims.ToList();
             double devTol = options.DeviationTolerance, tol = options.Tolerance, angleTol = options.AngleTolerance;

@@ -797,4 +797,319 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcMaterialProfile
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Material", mMaterial, this, options);
+			GeometryStep.SetJson(obj, "Profile", mProfile, this, options);
+			if (mPriority != int.MinValue)
+				obj["Priority"] = mPriority;
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mMaterial = mDatabase.ParseJsonObject<IfcMaterial>(obj["Material"] as JObject);
+			mProfile = mDatabase.ParseJsonObject<IfcProfileDef>(obj["Profile"] as JObject);
+			if (obj["Priority"] != null)
+				mPriority = obj["Priority"].Value<int>();
+			mCategory = extractString(obj["Category"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Material", mMaterial, this, processed);
+			GeometryStep.AppendXml(xml, "Profile", mProfile, this, processed);
+			if (mPriority != int.MinValue)
+				xml.SetAttribute("Priority", mPriority.ToString());
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mMaterial = GeometryStep.ReadXml<IfcMaterial>(mDatabase, xml, "Material");
+			mProfile = GeometryStep.ReadXml<IfcProfileDef>(mDatabase, xml, "Profile");
+			if (xml.HasAttribute("Priority"))
+				mPriority = int.Parse(xml.GetAttribute("Priority"));
+			if (xml.HasAttribute("Category"))
+				mCategory = xml.GetAttribute("Category");
+		}
+	}
+	public partial class IfcMaterialProfileSet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "MaterialProfiles", mMaterialProfiles, this, options);
+			GeometryStep.SetJson(obj, "CompositeProfile", mCompositeProfile, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			addProfiles(GeometryStep.ParseJson<IfcMaterialProfile>(mDatabase, obj["MaterialProfiles"]));
+			mCompositeProfile = mDatabase.ParseJsonObject<IfcCompositeProfileDef>(obj["CompositeProfile"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "MaterialProfiles", mMaterialProfiles, this, processed);
+			GeometryStep.AppendXml(xml, "CompositeProfile", mCompositeProfile, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			addProfiles(GeometryStep.ReadXmlList<IfcMaterialProfile>(mDatabase, xml, "MaterialProfiles"));
+			mCompositeProfile = GeometryStep.ReadXml<IfcCompositeProfileDef>(mDatabase, xml, "CompositeProfile");
+		}
+	}
+	public partial class IfcMaterialProfileSetUsage
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ForProfileSet", mForProfileSet, this, options);
+			obj["CardinalPoint"] = mCardinalPoint.ToString();
+			if (!double.IsNaN(mReferenceExtent))
+				obj["ReferenceExtent"] = mReferenceExtent;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mForProfileSet = mDatabase.ParseJsonObject<IfcMaterialProfileSet>(obj["ForProfileSet"] as JObject);
+			Enum.TryParse(extractString(obj["CardinalPoint"]), true, out mCardinalPoint);
+			if (obj["ReferenceExtent"] != null)
+				mReferenceExtent = obj["ReferenceExtent"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ForProfileSet", mForProfileSet, this, processed);
+			xml.SetAttribute("CardinalPoint", mCardinalPoint.ToString().ToLower());
+			if (!double.IsNaN(mReferenceExtent))
+				xml.SetAttribute("ReferenceExtent", ParserSTEP.DoubleToString(mReferenceExtent));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mForProfileSet = GeometryStep.ReadXml<IfcMaterialProfileSet>(mDatabase, xml, "ForProfileSet");
+			Enum.TryParse(xml.GetAttribute("CardinalPoint"), true, out mCardinalPoint);
+			if (xml.HasAttribute("ReferenceExtent"))
+				mReferenceExtent = ParserSTEP.ParseDouble(xml.GetAttribute("ReferenceExtent"));
+		}
+	}
+	public partial class IfcMaterialProfileSetUsageTapering
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ForProfileEndSet", mForProfileEndSet, this, options);
+			obj["CardinalEndPoint"] = mCardinalEndPoint.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mForProfileEndSet = mDatabase.ParseJsonObject<IfcMaterialProfileSet>(obj["ForProfileEndSet"] as JObject);
+			Enum.TryParse(extractString(obj["CardinalEndPoint"]), true, out mCardinalEndPoint);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ForProfileEndSet", mForProfileEndSet, this, processed);
+			xml.SetAttribute("CardinalEndPoint", mCardinalEndPoint.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mForProfileEndSet = GeometryStep.ReadXml<IfcMaterialProfileSet>(mDatabase, xml, "ForProfileEndSet");
+			Enum.TryParse(xml.GetAttribute("CardinalEndPoint"), true, out mCardinalEndPoint);
+		}
+	}
+	public partial class IfcMaterialConstituent
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Material", mMaterial, this, options);
+			if (!double.IsNaN(mFraction))
+				obj["Fraction"] = mFraction;
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mMaterial = mDatabase.ParseJsonObject<IfcMaterial>(obj["Material"] as JObject);
+			if (obj["Fraction"] != null)
+				mFraction = obj["Fraction"].Value<double>();
+			mCategory = extractString(obj["Category"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Material", mMaterial, this, processed);
+			if (!double.IsNaN(mFraction))
+				xml.SetAttribute("Fraction", ParserSTEP.DoubleToString(mFraction));
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mMaterial = GeometryStep.ReadXml<IfcMaterial>(mDatabase, xml, "Material");
+			if (xml.HasAttribute("Fraction"))
+				mFraction = ParserSTEP.ParseDouble(xml.GetAttribute("Fraction"));
+			if (xml.HasAttribute("Category"))
+				mCategory = xml.GetAttribute("Category");
+		}
+	}
+	public partial class IfcMaterialConstituentSet
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "MaterialConstituents", mMaterialConstituents.Values, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			addConstituents(GeometryStep.ParseJson<IfcMaterialConstituent>(mDatabase, obj["MaterialConstituents"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "MaterialConstituents", mMaterialConstituents.Values, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			addConstituents(GeometryStep.ReadXmlList<IfcMaterialConstituent>(mDatabase, xml, "MaterialConstituents"));
+		}
+	}
+	public partial class IfcMaterialList
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Materials", mMaterials, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mMaterials.AddRange(GeometryStep.ParseJson<IfcMaterial>(mDatabase, obj["Materials"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Materials", mMaterials, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mMaterials.AddRange(GeometryStep.ReadXmlList<IfcMaterial>(mDatabase, xml, "Materials"));
+		}
+	}
+	public partial class IfcMaterialProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Properties", mProperties, this, options);
+			GeometryStep.SetJson(obj, "Material", mMaterial, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mProperties.AddRange(GeometryStep.ParseJson<IfcProperty>(mDatabase, obj["Properties"]));
+			Material = mDatabase.ParseJsonObject<IfcMaterialDefinition>(obj["Material"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Properties", mProperties, this, processed);
+			GeometryStep.AppendXml(xml, "Material", mMaterial, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mProperties.AddRange(GeometryStep.ReadXmlList<IfcProperty>(mDatabase, xml, "Properties"));
+			Material = GeometryStep.ReadXml<IfcMaterialDefinition>(mDatabase, xml, "Material");
+		}
+	}
+	#endregion
 }

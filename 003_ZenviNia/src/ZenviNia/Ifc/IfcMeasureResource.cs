@@ -646,7 +646,10 @@ namespace ZenviNia.Ifc
 		}
 		internal static IfcValue ReadValueXml(XmlElement xml, string name)
 		{
-			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return ReadValueXml(xml, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name));
+		}
+		internal static IfcValue ReadValueXml(XmlElement xml, XmlElement element)
+		{
 			return element == null ? null : valueFromText(element.GetAttribute("type", BaseClassIfc.mXsiNamespace), element.InnerText);
 		}
 		private static IfcValue valueFromText(string type, string text)

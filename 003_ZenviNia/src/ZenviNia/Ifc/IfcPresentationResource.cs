@@ -995,4 +995,177 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcPresentationStyleAssignment
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Styles", mStyles, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStyles.AddRange(GeometryStep.ParseJson<IfcPresentationStyleSelect>(mDatabase, obj["Styles"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Styles", mStyles, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mStyles.AddRange(GeometryStep.ReadXmlList<IfcPresentationStyleSelect>(mDatabase, xml, "Styles"));
+		}
+	}
+	public partial class IfcCurveStyle
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "CurveColour", mCurveColour, this, options);
+			obj["ModelOrDraughting"] = mModelOrDraughting.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurveColour = mDatabase.ParseJsonObject<IfcColour>(obj["CurveColour"] as JObject);
+			Enum.TryParse(extractString(obj["ModelOrDraughting"]), true, out mModelOrDraughting);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "CurveColour", mCurveColour, this, processed);
+			xml.SetAttribute("ModelOrDraughting", mModelOrDraughting.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mCurveColour = GeometryStep.ReadXml<IfcColour>(mDatabase, xml, "CurveColour");
+			Enum.TryParse(xml.GetAttribute("ModelOrDraughting"), true, out mModelOrDraughting);
+		}
+	}
+	public partial class IfcFillAreaStyle
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "FillStyles", mFillStyles, this, options);
+			obj["ModelOrDraughting"] = mModelOrDraughting.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mFillStyles.AddRange(GeometryStep.ParseJson<IfcFillStyleSelect>(mDatabase, obj["FillStyles"]));
+			Enum.TryParse(extractString(obj["ModelOrDraughting"]), true, out mModelOrDraughting);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "FillStyles", mFillStyles, this, processed);
+			xml.SetAttribute("ModelOrDraughting", mModelOrDraughting.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mFillStyles.AddRange(GeometryStep.ReadXmlList<IfcFillStyleSelect>(mDatabase, xml, "FillStyles"));
+			Enum.TryParse(xml.GetAttribute("ModelOrDraughting"), true, out mModelOrDraughting);
+		}
+	}
+	public partial class IfcSurfaceStyleRendering
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["ReflectanceMethod"] = mReflectanceMethod.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["ReflectanceMethod"]), true, out mReflectanceMethod);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("ReflectanceMethod", mReflectanceMethod.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("ReflectanceMethod"), true, out mReflectanceMethod);
+		}
+	}
+	public partial class IfcSurfaceStyleRefraction
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mRefractionIndex))
+				obj["RefractionIndex"] = mRefractionIndex;
+			if (!double.IsNaN(mDispersionFactor))
+				obj["DispersionFactor"] = mDispersionFactor;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["RefractionIndex"] != null)
+				mRefractionIndex = obj["RefractionIndex"].Value<double>();
+			if (obj["DispersionFactor"] != null)
+				mDispersionFactor = obj["DispersionFactor"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mRefractionIndex))
+				xml.SetAttribute("RefractionIndex", ParserSTEP.DoubleToString(mRefractionIndex));
+			if (!double.IsNaN(mDispersionFactor))
+				xml.SetAttribute("DispersionFactor", ParserSTEP.DoubleToString(mDispersionFactor));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("RefractionIndex"))
+				mRefractionIndex = ParserSTEP.ParseDouble(xml.GetAttribute("RefractionIndex"));
+			if (xml.HasAttribute("DispersionFactor"))
+				mDispersionFactor = ParserSTEP.ParseDouble(xml.GetAttribute("DispersionFactor"));
+		}
+	}
+	public partial class IfcPresentationLayerWithStyle
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["LayerOn"] = mLayerOn.ToString();
+			obj["LayerFrozen"] = mLayerFrozen.ToString();
+			obj["LayerBlocked"] = mLayerBlocked.ToString();
+			GeometryStep.SetJson(obj, "LayerStyles", mLayerStyles, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["LayerOn"]), true, out mLayerOn);
+			Enum.TryParse(extractString(obj["LayerFrozen"]), true, out mLayerFrozen);
+			Enum.TryParse(extractString(obj["LayerBlocked"]), true, out mLayerBlocked);
+			mLayerStyles.AddRange(GeometryStep.ParseJson<IfcPresentationStyle>(mDatabase, obj["LayerStyles"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("LayerOn", mLayerOn.ToString().ToLower());
+			xml.SetAttribute("LayerFrozen", mLayerFrozen.ToString().ToLower());
+			xml.SetAttribute("LayerBlocked", mLayerBlocked.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "LayerStyles", mLayerStyles, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("LayerOn"), true, out mLayerOn);
+			Enum.TryParse(xml.GetAttribute("LayerFrozen"), true, out mLayerFrozen);
+			Enum.TryParse(xml.GetAttribute("LayerBlocked"), true, out mLayerBlocked);
+			mLayerStyles.AddRange(GeometryStep.ReadXmlList<IfcPresentationStyle>(mDatabase, xml, "LayerStyles"));
+		}
+	}
+	#endregion
 }

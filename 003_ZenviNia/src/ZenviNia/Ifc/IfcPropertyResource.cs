@@ -1281,4 +1281,365 @@ namespace ZenviNia.Ifc
 		public Pset_WindowCommon(IfcObjectDefinition related) : base(related.Database, "Pset_WindowCommon") { RelateObjectDefinition(related); }
 	}
 	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcPropertyEnumeratedValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mEnumerationValues.Count > 0)
+				obj["EnumerationValues"] = new JArray(mEnumerationValues.Select(x => ParserIfc.ValueJson(x)));
+			GeometryStep.SetJson(obj, "EnumerationReference", mEnumerationReference, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["EnumerationValues"] is JArray enumerationvalues)
+				mEnumerationValues.AddRange(enumerationvalues.Select(x => ParserIfc.ParseValueJson(x)).Where(x => x != null));
+			mEnumerationReference = mDatabase.ParseJsonObject<IfcPropertyEnumeration>(obj["EnumerationReference"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mEnumerationValues.Count > 0)
+			{
+				XmlElement enumerationvalues = xml.OwnerDocument.CreateElement("EnumerationValues", xml.NamespaceURI);
+				xml.AppendChild(enumerationvalues);
+				foreach (IfcValue value in mEnumerationValues)
+					ParserIfc.AppendValueXml(enumerationvalues, value.GetType().Name, value);
+			}
+			GeometryStep.AppendXml(xml, "EnumerationReference", mEnumerationReference, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			XmlElement enumerationvalues = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "EnumerationValues");
+			if (enumerationvalues != null)
+				mEnumerationValues.AddRange(enumerationvalues.ChildNodes.OfType<XmlElement>().Select(x => ParserIfc.ReadValueXml(enumerationvalues, x)).Where(x => x != null));
+			mEnumerationReference = GeometryStep.ReadXml<IfcPropertyEnumeration>(mDatabase, xml, "EnumerationReference");
+		}
+	}
+	public partial class IfcPropertyEnumeration
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (mEnumerationValues.Count > 0)
+				obj["EnumerationValues"] = new JArray(mEnumerationValues.Select(x => ParserIfc.ValueJson(x)));
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			if (obj["EnumerationValues"] is JArray enumerationvalues)
+				mEnumerationValues.AddRange(enumerationvalues.Select(x => ParserIfc.ParseValueJson(x)).Where(x => x != null));
+			mUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["Unit"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (mEnumerationValues.Count > 0)
+			{
+				XmlElement enumerationvalues = xml.OwnerDocument.CreateElement("EnumerationValues", xml.NamespaceURI);
+				xml.AppendChild(enumerationvalues);
+				foreach (IfcValue value in mEnumerationValues)
+					ParserIfc.AppendValueXml(enumerationvalues, value.GetType().Name, value);
+			}
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			XmlElement enumerationvalues = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "EnumerationValues");
+			if (enumerationvalues != null)
+				mEnumerationValues.AddRange(enumerationvalues.ChildNodes.OfType<XmlElement>().Select(x => ParserIfc.ReadValueXml(enumerationvalues, x)).Where(x => x != null));
+			mUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "Unit");
+		}
+	}
+	public partial class IfcPropertyBoundedValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mUpperBoundValue != null)
+				obj["UpperBoundValue"] = ParserIfc.ValueJson(mUpperBoundValue);
+			if (mLowerBoundValue != null)
+				obj["LowerBoundValue"] = ParserIfc.ValueJson(mLowerBoundValue);
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+			if (mSetPointValue != null)
+				obj["SetPointValue"] = ParserIfc.ValueJson(mSetPointValue);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUpperBoundValue = ParserIfc.ParseValueJson(obj["UpperBoundValue"]);
+			mLowerBoundValue = ParserIfc.ParseValueJson(obj["LowerBoundValue"]);
+			mUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["Unit"] as JObject);
+			mSetPointValue = ParserIfc.ParseValueJson(obj["SetPointValue"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			ParserIfc.AppendValueXml(xml, "UpperBoundValue", mUpperBoundValue);
+			ParserIfc.AppendValueXml(xml, "LowerBoundValue", mLowerBoundValue);
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+			ParserIfc.AppendValueXml(xml, "SetPointValue", mSetPointValue);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mUpperBoundValue = ParserIfc.ReadValueXml(xml, "UpperBoundValue");
+			mLowerBoundValue = ParserIfc.ReadValueXml(xml, "LowerBoundValue");
+			mUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "Unit");
+			mSetPointValue = ParserIfc.ReadValueXml(xml, "SetPointValue");
+		}
+	}
+	public partial class IfcPropertyListValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mListValues.Count > 0)
+				obj["ListValues"] = new JArray(mListValues.Select(x => ParserIfc.ValueJson(x)));
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["ListValues"] is JArray listvalues)
+				mListValues.AddRange(listvalues.Select(x => ParserIfc.ParseValueJson(x)).Where(x => x != null));
+			mUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["Unit"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mListValues.Count > 0)
+			{
+				XmlElement listvalues = xml.OwnerDocument.CreateElement("ListValues", xml.NamespaceURI);
+				xml.AppendChild(listvalues);
+				foreach (IfcValue value in mListValues)
+					ParserIfc.AppendValueXml(listvalues, value.GetType().Name, value);
+			}
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			XmlElement listvalues = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "ListValues");
+			if (listvalues != null)
+				mListValues.AddRange(listvalues.ChildNodes.OfType<XmlElement>().Select(x => ParserIfc.ReadValueXml(listvalues, x)).Where(x => x != null));
+			mUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "Unit");
+		}
+	}
+	public partial class IfcPropertyTableValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mDefiningValues.Count > 0)
+				obj["DefiningValues"] = new JArray(mDefiningValues.Select(x => ParserIfc.ValueJson(x)));
+			if (mDefinedValues.Count > 0)
+				obj["DefinedValues"] = new JArray(mDefinedValues.Select(x => ParserIfc.ValueJson(x)));
+			if (!string.IsNullOrEmpty(mExpression))
+				obj["Expression"] = mExpression;
+			GeometryStep.SetJson(obj, "DefiningUnit", mDefiningUnit, this, options);
+			GeometryStep.SetJson(obj, "DefinedUnit", mDefinedUnit, this, options);
+			obj["CurveInterpolation"] = mCurveInterpolation.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["DefiningValues"] is JArray definingvalues)
+				mDefiningValues.AddRange(definingvalues.Select(x => ParserIfc.ParseValueJson(x)).Where(x => x != null));
+			if (obj["DefinedValues"] is JArray definedvalues)
+				mDefinedValues.AddRange(definedvalues.Select(x => ParserIfc.ParseValueJson(x)).Where(x => x != null));
+			mExpression = extractString(obj["Expression"]);
+			mDefiningUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["DefiningUnit"] as JObject);
+			mDefinedUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["DefinedUnit"] as JObject);
+			Enum.TryParse(extractString(obj["CurveInterpolation"]), true, out mCurveInterpolation);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mDefiningValues.Count > 0)
+			{
+				XmlElement definingvalues = xml.OwnerDocument.CreateElement("DefiningValues", xml.NamespaceURI);
+				xml.AppendChild(definingvalues);
+				foreach (IfcValue value in mDefiningValues)
+					ParserIfc.AppendValueXml(definingvalues, value.GetType().Name, value);
+			}
+			if (mDefinedValues.Count > 0)
+			{
+				XmlElement definedvalues = xml.OwnerDocument.CreateElement("DefinedValues", xml.NamespaceURI);
+				xml.AppendChild(definedvalues);
+				foreach (IfcValue value in mDefinedValues)
+					ParserIfc.AppendValueXml(definedvalues, value.GetType().Name, value);
+			}
+			if (!string.IsNullOrEmpty(mExpression))
+				xml.SetAttribute("Expression", mExpression);
+			GeometryStep.AppendXml(xml, "DefiningUnit", mDefiningUnit, this, processed);
+			GeometryStep.AppendXml(xml, "DefinedUnit", mDefinedUnit, this, processed);
+			xml.SetAttribute("CurveInterpolation", mCurveInterpolation.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			XmlElement definingvalues = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "DefiningValues");
+			if (definingvalues != null)
+				mDefiningValues.AddRange(definingvalues.ChildNodes.OfType<XmlElement>().Select(x => ParserIfc.ReadValueXml(definingvalues, x)).Where(x => x != null));
+			XmlElement definedvalues = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "DefinedValues");
+			if (definedvalues != null)
+				mDefinedValues.AddRange(definedvalues.ChildNodes.OfType<XmlElement>().Select(x => ParserIfc.ReadValueXml(definedvalues, x)).Where(x => x != null));
+			if (xml.HasAttribute("Expression"))
+				mExpression = xml.GetAttribute("Expression");
+			mDefiningUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "DefiningUnit");
+			mDefinedUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "DefinedUnit");
+			Enum.TryParse(xml.GetAttribute("CurveInterpolation"), true, out mCurveInterpolation);
+		}
+	}
+	public partial class IfcComplexProperty
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mUsageName))
+				obj["UsageName"] = mUsageName;
+			GeometryStep.SetJson(obj, "HasProperties", mHasProperties.Values, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUsageName = extractString(obj["UsageName"]);
+			addProperties(GeometryStep.ParseJson<IfcProperty>(mDatabase, obj["HasProperties"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mUsageName))
+				xml.SetAttribute("UsageName", mUsageName);
+			GeometryStep.AppendXml(xml, "HasProperties", mHasProperties.Values, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("UsageName"))
+				mUsageName = xml.GetAttribute("UsageName");
+			addProperties(GeometryStep.ReadXmlList<IfcProperty>(mDatabase, xml, "HasProperties"));
+		}
+	}
+	public partial class IfcComplexProperty
+	{
+		private void addProperties(IEnumerable<IfcProperty> properties)
+		{
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
+		}
+	}
+	public partial class IfcPropertySetTemplate
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["TemplateType"] = mTemplateType.ToString();
+			if (!string.IsNullOrEmpty(mApplicableEntity))
+				obj["ApplicableEntity"] = mApplicableEntity;
+			GeometryStep.SetJson(obj, "HasPropertyTemplates", mHasPropertyTemplates.Values, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["TemplateType"]), true, out mTemplateType);
+			mApplicableEntity = extractString(obj["ApplicableEntity"]);
+			addTemplates(GeometryStep.ParseJson<IfcPropertyTemplate>(mDatabase, obj["HasPropertyTemplates"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("TemplateType", mTemplateType.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mApplicableEntity))
+				xml.SetAttribute("ApplicableEntity", mApplicableEntity);
+			GeometryStep.AppendXml(xml, "HasPropertyTemplates", mHasPropertyTemplates.Values, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("TemplateType"), true, out mTemplateType);
+			if (xml.HasAttribute("ApplicableEntity"))
+				mApplicableEntity = xml.GetAttribute("ApplicableEntity");
+			addTemplates(GeometryStep.ReadXmlList<IfcPropertyTemplate>(mDatabase, xml, "HasPropertyTemplates"));
+		}
+	}
+	public partial class IfcPropertySetTemplate
+	{
+		private void addTemplates(IEnumerable<IfcPropertyTemplate> templates)
+		{
+			foreach (IfcPropertyTemplate template in templates)
+				AddPropertyTemplate(template);
+		}
+	}
+	public partial class IfcSimplePropertyTemplate
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["TemplateType"] = mTemplateType.ToString();
+			if (!string.IsNullOrEmpty(mPrimaryMeasureType))
+				obj["PrimaryMeasureType"] = mPrimaryMeasureType;
+			if (!string.IsNullOrEmpty(mSecondaryMeasureType))
+				obj["SecondaryMeasureType"] = mSecondaryMeasureType;
+			GeometryStep.SetJson(obj, "Enumerators", mEnumerators, this, options);
+			GeometryStep.SetJson(obj, "PrimaryUnit", mPrimaryUnit, this, options);
+			GeometryStep.SetJson(obj, "SecondaryUnit", mSecondaryUnit, this, options);
+			if (!string.IsNullOrEmpty(mExpression))
+				obj["Expression"] = mExpression;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["TemplateType"]), true, out mTemplateType);
+			mPrimaryMeasureType = extractString(obj["PrimaryMeasureType"]);
+			mSecondaryMeasureType = extractString(obj["SecondaryMeasureType"]);
+			mEnumerators = mDatabase.ParseJsonObject<IfcPropertyEnumeration>(obj["Enumerators"] as JObject);
+			mPrimaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["PrimaryUnit"] as JObject);
+			mSecondaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["SecondaryUnit"] as JObject);
+			mExpression = extractString(obj["Expression"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("TemplateType", mTemplateType.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mPrimaryMeasureType))
+				xml.SetAttribute("PrimaryMeasureType", mPrimaryMeasureType);
+			if (!string.IsNullOrEmpty(mSecondaryMeasureType))
+				xml.SetAttribute("SecondaryMeasureType", mSecondaryMeasureType);
+			GeometryStep.AppendXml(xml, "Enumerators", mEnumerators, this, processed);
+			GeometryStep.AppendXml(xml, "PrimaryUnit", mPrimaryUnit, this, processed);
+			GeometryStep.AppendXml(xml, "SecondaryUnit", mSecondaryUnit, this, processed);
+			if (!string.IsNullOrEmpty(mExpression))
+				xml.SetAttribute("Expression", mExpression);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("TemplateType"), true, out mTemplateType);
+			if (xml.HasAttribute("PrimaryMeasureType"))
+				mPrimaryMeasureType = xml.GetAttribute("PrimaryMeasureType");
+			if (xml.HasAttribute("SecondaryMeasureType"))
+				mSecondaryMeasureType = xml.GetAttribute("SecondaryMeasureType");
+			mEnumerators = GeometryStep.ReadXml<IfcPropertyEnumeration>(mDatabase, xml, "Enumerators");
+			mPrimaryUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "PrimaryUnit");
+			mSecondaryUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "SecondaryUnit");
+			if (xml.HasAttribute("Expression"))
+				mExpression = xml.GetAttribute("Expression");
+		}
+	}
+	#endregion
 }
