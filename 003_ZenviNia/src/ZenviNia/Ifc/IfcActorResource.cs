@@ -610,6 +610,12 @@ namespace ZenviNia.Ifc
 				obj["GivenName"] = mGivenName;
 			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
 			GeometryStep.SetJson(obj, "Addresses", mAddresses, this, options);
+			if (mMiddleNames.Count > 0)
+				obj["MiddleNames"] = new JArray(mMiddleNames);
+			if (mPrefixTitles.Count > 0)
+				obj["PrefixTitles"] = new JArray(mPrefixTitles);
+			if (mSuffixTitles.Count > 0)
+				obj["SuffixTitles"] = new JArray(mSuffixTitles);
 		}
 		internal override void parseJObject(JObject obj)
 		{
@@ -619,6 +625,12 @@ namespace ZenviNia.Ifc
 			mGivenName = extractString(obj["GivenName"]);
 			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
 			mAddresses.AddRange(GeometryStep.ParseJson<IfcAddress>(mDatabase, obj["Addresses"]));
+			if (obj["MiddleNames"] is JArray middlenames)
+				mMiddleNames.AddRange(middlenames.Select(x => x.ToString()));
+			if (obj["PrefixTitles"] is JArray prefixtitles)
+				mPrefixTitles.AddRange(prefixtitles.Select(x => x.ToString()));
+			if (obj["SuffixTitles"] is JArray suffixtitles)
+				mSuffixTitles.AddRange(suffixtitles.Select(x => x.ToString()));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -631,6 +643,12 @@ namespace ZenviNia.Ifc
 				xml.SetAttribute("GivenName", mGivenName);
 			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
 			GeometryStep.AppendXml(xml, "Addresses", mAddresses, this, processed);
+			if (mMiddleNames.Count > 0)
+				xml.SetAttribute("MiddleNames", string.Join(" ", mMiddleNames.Select(x => x.Replace(" ", "%20"))));
+			if (mPrefixTitles.Count > 0)
+				xml.SetAttribute("PrefixTitles", string.Join(" ", mPrefixTitles.Select(x => x.Replace(" ", "%20"))));
+			if (mSuffixTitles.Count > 0)
+				xml.SetAttribute("SuffixTitles", string.Join(" ", mSuffixTitles.Select(x => x.Replace(" ", "%20"))));
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -643,6 +661,12 @@ namespace ZenviNia.Ifc
 				mGivenName = xml.GetAttribute("GivenName");
 			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
 			mAddresses.AddRange(GeometryStep.ReadXmlList<IfcAddress>(mDatabase, xml, "Addresses"));
+			if (xml.HasAttribute("MiddleNames"))
+				mMiddleNames.AddRange(xml.GetAttribute("MiddleNames").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("PrefixTitles"))
+				mPrefixTitles.AddRange(xml.GetAttribute("PrefixTitles").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("SuffixTitles"))
+				mSuffixTitles.AddRange(xml.GetAttribute("SuffixTitles").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
 		}
 	}
 	public partial class IfcOrganization
@@ -778,6 +802,8 @@ namespace ZenviNia.Ifc
 				obj["PostalCode"] = mPostalCode;
 			if (!string.IsNullOrEmpty(mCountry))
 				obj["Country"] = mCountry;
+			if (mAddressLines.Count > 0)
+				obj["AddressLines"] = new JArray(mAddressLines);
 		}
 		internal override void parseJObject(JObject obj)
 		{
@@ -788,6 +814,8 @@ namespace ZenviNia.Ifc
 			mRegion = extractString(obj["Region"]);
 			mPostalCode = extractString(obj["PostalCode"]);
 			mCountry = extractString(obj["Country"]);
+			if (obj["AddressLines"] is JArray addresslines)
+				mAddressLines.AddRange(addresslines.Select(x => x.ToString()));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -804,6 +832,8 @@ namespace ZenviNia.Ifc
 				xml.SetAttribute("PostalCode", mPostalCode);
 			if (!string.IsNullOrEmpty(mCountry))
 				xml.SetAttribute("Country", mCountry);
+			if (mAddressLines.Count > 0)
+				xml.SetAttribute("AddressLines", string.Join(" ", mAddressLines.Select(x => x.Replace(" ", "%20"))));
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -820,6 +850,8 @@ namespace ZenviNia.Ifc
 				mPostalCode = xml.GetAttribute("PostalCode");
 			if (xml.HasAttribute("Country"))
 				mCountry = xml.GetAttribute("Country");
+			if (xml.HasAttribute("AddressLines"))
+				mAddressLines.AddRange(xml.GetAttribute("AddressLines").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
 		}
 	}
 	public partial class IfcTelecomAddress
@@ -831,12 +863,28 @@ namespace ZenviNia.Ifc
 				obj["PagerNumber"] = mPagerNumber;
 			if (!string.IsNullOrEmpty(mWWWHomePageURL))
 				obj["WWWHomePageURL"] = mWWWHomePageURL;
+			if (mTelephoneNumbers.Count > 0)
+				obj["TelephoneNumbers"] = new JArray(mTelephoneNumbers);
+			if (mFacsimileNumbers.Count > 0)
+				obj["FacsimileNumbers"] = new JArray(mFacsimileNumbers);
+			if (mElectronicMailAddresses.Count > 0)
+				obj["ElectronicMailAddresses"] = new JArray(mElectronicMailAddresses);
+			if (mMessagingIDs.Count > 0)
+				obj["MessagingIDs"] = new JArray(mMessagingIDs);
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			mPagerNumber = extractString(obj["PagerNumber"]);
 			mWWWHomePageURL = extractString(obj["WWWHomePageURL"]);
+			if (obj["TelephoneNumbers"] is JArray telephonenumbers)
+				mTelephoneNumbers.AddRange(telephonenumbers.Select(x => x.ToString()));
+			if (obj["FacsimileNumbers"] is JArray facsimilenumbers)
+				mFacsimileNumbers.AddRange(facsimilenumbers.Select(x => x.ToString()));
+			if (obj["ElectronicMailAddresses"] is JArray electronicmailaddresses)
+				mElectronicMailAddresses.AddRange(electronicmailaddresses.Select(x => x.ToString()));
+			if (obj["MessagingIDs"] is JArray messagingids)
+				mMessagingIDs.AddRange(messagingids.Select(x => x.ToString()));
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -845,6 +893,14 @@ namespace ZenviNia.Ifc
 				xml.SetAttribute("PagerNumber", mPagerNumber);
 			if (!string.IsNullOrEmpty(mWWWHomePageURL))
 				xml.SetAttribute("WWWHomePageURL", mWWWHomePageURL);
+			if (mTelephoneNumbers.Count > 0)
+				xml.SetAttribute("TelephoneNumbers", string.Join(" ", mTelephoneNumbers.Select(x => x.Replace(" ", "%20"))));
+			if (mFacsimileNumbers.Count > 0)
+				xml.SetAttribute("FacsimileNumbers", string.Join(" ", mFacsimileNumbers.Select(x => x.Replace(" ", "%20"))));
+			if (mElectronicMailAddresses.Count > 0)
+				xml.SetAttribute("ElectronicMailAddresses", string.Join(" ", mElectronicMailAddresses.Select(x => x.Replace(" ", "%20"))));
+			if (mMessagingIDs.Count > 0)
+				xml.SetAttribute("MessagingIDs", string.Join(" ", mMessagingIDs.Select(x => x.Replace(" ", "%20"))));
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -853,6 +909,14 @@ namespace ZenviNia.Ifc
 				mPagerNumber = xml.GetAttribute("PagerNumber");
 			if (xml.HasAttribute("WWWHomePageURL"))
 				mWWWHomePageURL = xml.GetAttribute("WWWHomePageURL");
+			if (xml.HasAttribute("TelephoneNumbers"))
+				mTelephoneNumbers.AddRange(xml.GetAttribute("TelephoneNumbers").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("FacsimileNumbers"))
+				mFacsimileNumbers.AddRange(xml.GetAttribute("FacsimileNumbers").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("ElectronicMailAddresses"))
+				mElectronicMailAddresses.AddRange(xml.GetAttribute("ElectronicMailAddresses").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("MessagingIDs"))
+				mMessagingIDs.AddRange(xml.GetAttribute("MessagingIDs").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
 		}
 	}
 	public partial class IfcApplication
@@ -936,6 +1000,126 @@ namespace ZenviNia.Ifc
 			Enum.TryParse(xml.GetAttribute("ChangeAction"), true, out mChangeAction);
 			if (xml.HasAttribute("CreationDate"))
 				mCreationDate = int.Parse(xml.GetAttribute("CreationDate"));
+		}
+	}
+	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcTimePeriod
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mStartTime))
+				obj["StartTime"] = mStartTime;
+			if (!string.IsNullOrEmpty(mEndTime))
+				obj["EndTime"] = mEndTime;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartTime = extractString(obj["StartTime"]);
+			mEndTime = extractString(obj["EndTime"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mStartTime))
+				xml.SetAttribute("StartTime", mStartTime);
+			if (!string.IsNullOrEmpty(mEndTime))
+				xml.SetAttribute("EndTime", mEndTime);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("StartTime"))
+				mStartTime = xml.GetAttribute("StartTime");
+			if (xml.HasAttribute("EndTime"))
+				mEndTime = xml.GetAttribute("EndTime");
+		}
+	}
+	public partial class IfcAppliedValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (mAppliedValue is BaseClassIfc)
+				GeometryStep.SetJson(obj, "AppliedValue", mAppliedValue as IBaseClassIfc, this, options);
+			else if (mAppliedValue is IfcValue)
+				obj["AppliedValue"] = ParserIfc.ValueJson(mAppliedValue as IfcValue);
+			GeometryStep.SetJson(obj, "UnitBasis", mUnitBasis, this, options);
+			if (mApplicableDate != DateTime.MinValue)
+				obj["ApplicableDate"] = date(mApplicableDate).Trim('\'');
+			if (mFixedUntilDate != DateTime.MinValue)
+				obj["FixedUntilDate"] = date(mFixedUntilDate).Trim('\'');
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+			if (!string.IsNullOrEmpty(mCondition))
+				obj["Condition"] = mCondition;
+			obj["ArithmeticOperator"] = mArithmeticOperator.ToString();
+			GeometryStep.SetJson(obj, "Components", mComponents, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			if (obj["AppliedValue"] is JObject appliedvalue)
+				mAppliedValue = (appliedvalue["value"] != null ? ParserIfc.ParseValueJson(appliedvalue) as object : mDatabase.ParseJsonObject<BaseClassIfc>(appliedvalue)) as IfcAppliedValueSelect;
+			mUnitBasis = mDatabase.ParseJsonObject<IfcMeasureWithUnit>(obj["UnitBasis"] as JObject);
+			mApplicableDate = parseDate(extractString(obj["ApplicableDate"]));
+			mFixedUntilDate = parseDate(extractString(obj["FixedUntilDate"]));
+			mCategory = extractString(obj["Category"]);
+			mCondition = extractString(obj["Condition"]);
+			Enum.TryParse(extractString(obj["ArithmeticOperator"]), true, out mArithmeticOperator);
+			mComponents.AddRange(GeometryStep.ParseJson<IfcAppliedValue>(mDatabase, obj["Components"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (mAppliedValue is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "AppliedValue", mAppliedValue as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "AppliedValue", mAppliedValue as IfcValue);
+			GeometryStep.AppendXml(xml, "UnitBasis", mUnitBasis, this, processed);
+			if (mApplicableDate != DateTime.MinValue)
+				xml.SetAttribute("ApplicableDate", date(mApplicableDate).Trim('\''));
+			if (mFixedUntilDate != DateTime.MinValue)
+				xml.SetAttribute("FixedUntilDate", date(mFixedUntilDate).Trim('\''));
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+			if (!string.IsNullOrEmpty(mCondition))
+				xml.SetAttribute("Condition", mCondition);
+			xml.SetAttribute("ArithmeticOperator", mArithmeticOperator.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "Components", mComponents, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			XmlElement appliedvalue = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "AppliedValue");
+			if (appliedvalue != null)
+				mAppliedValue = (appliedvalue.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !appliedvalue.HasAttribute("id") && !appliedvalue.HasAttribute("ref") && appliedvalue.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, appliedvalue) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "AppliedValue")) as IfcAppliedValueSelect;
+			mUnitBasis = GeometryStep.ReadXml<IfcMeasureWithUnit>(mDatabase, xml, "UnitBasis");
+			mApplicableDate = parseDate(xml.GetAttribute("ApplicableDate"));
+			mFixedUntilDate = parseDate(xml.GetAttribute("FixedUntilDate"));
+			if (xml.HasAttribute("Category"))
+				mCategory = xml.GetAttribute("Category");
+			if (xml.HasAttribute("Condition"))
+				mCondition = xml.GetAttribute("Condition");
+			Enum.TryParse(xml.GetAttribute("ArithmeticOperator"), true, out mArithmeticOperator);
+			mComponents.AddRange(GeometryStep.ReadXmlList<IfcAppliedValue>(mDatabase, xml, "Components"));
 		}
 	}
 	#endregion

@@ -837,4 +837,96 @@ namespace ZenviNia.Ifc
 		}
 	}
 	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcDerivedUnitElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+			obj["Exponent"] = mExponent;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUnit = mDatabase.ParseJsonObject<IfcNamedUnit>(obj["Unit"] as JObject);
+			if (obj["Exponent"] != null)
+				mExponent = obj["Exponent"].Value<int>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+			xml.SetAttribute("Exponent", mExponent.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mUnit = GeometryStep.ReadXml<IfcNamedUnit>(mDatabase, xml, "Unit");
+			if (xml.HasAttribute("Exponent"))
+				mExponent = int.Parse(xml.GetAttribute("Exponent"));
+		}
+	}
+	public partial class IfcDerivedUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Elements", mElements, this, options);
+			obj["UnitType"] = mUnitType.ToString();
+			if (!string.IsNullOrEmpty(mUserDefinedType))
+				obj["UserDefinedType"] = mUserDefinedType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElements.AddRange(GeometryStep.ParseJson<IfcDerivedUnitElement>(mDatabase, obj["Elements"]));
+			Enum.TryParse(extractString(obj["UnitType"]), true, out mUnitType);
+			mUserDefinedType = extractString(obj["UserDefinedType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Elements", mElements, this, processed);
+			xml.SetAttribute("UnitType", mUnitType.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mUserDefinedType))
+				xml.SetAttribute("UserDefinedType", mUserDefinedType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mElements.AddRange(GeometryStep.ReadXmlList<IfcDerivedUnitElement>(mDatabase, xml, "Elements"));
+			Enum.TryParse(xml.GetAttribute("UnitType"), true, out mUnitType);
+			if (xml.HasAttribute("UserDefinedType"))
+				mUserDefinedType = xml.GetAttribute("UserDefinedType");
+		}
+	}
+	public partial class IfcMonetaryUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mCurrency))
+				obj["Currency"] = mCurrency;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurrency = extractString(obj["Currency"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mCurrency))
+				xml.SetAttribute("Currency", mCurrency);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Currency"))
+				mCurrency = xml.GetAttribute("Currency");
+		}
+	}
+	#endregion
 }

@@ -1027,24 +1027,29 @@ namespace ZenviNia.Ifc
 			base.setJSON(obj, host, options);
 			GeometryStep.SetJson(obj, "CurveColour", mCurveColour, this, options);
 			obj["ModelOrDraughting"] = mModelOrDraughting.ToString();
+			if (mCurveWidth != null)
+				obj["CurveWidth"] = ParserIfc.ValueJson(mCurveWidth as IfcValue);
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			mCurveColour = mDatabase.ParseJsonObject<IfcColour>(obj["CurveColour"] as JObject);
 			Enum.TryParse(extractString(obj["ModelOrDraughting"]), true, out mModelOrDraughting);
+			mCurveWidth = ParserIfc.ParseValueJson(obj["CurveWidth"]) as IfcSizeSelect;
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
 			GeometryStep.AppendXml(xml, "CurveColour", mCurveColour, this, processed);
 			xml.SetAttribute("ModelOrDraughting", mModelOrDraughting.ToString().ToLower());
+			ParserIfc.AppendValueXml(xml, "CurveWidth", mCurveWidth as IfcValue);
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			mCurveColour = GeometryStep.ReadXml<IfcColour>(mDatabase, xml, "CurveColour");
 			Enum.TryParse(xml.GetAttribute("ModelOrDraughting"), true, out mModelOrDraughting);
+			mCurveWidth = ParserIfc.ReadValueXml(xml, "CurveWidth") as IfcSizeSelect;
 		}
 	}
 	public partial class IfcFillAreaStyle
@@ -1080,21 +1085,91 @@ namespace ZenviNia.Ifc
 		{
 			base.setJSON(obj, host, options);
 			obj["ReflectanceMethod"] = mReflectanceMethod.ToString();
+			if (mDiffuseColour is BaseClassIfc)
+				GeometryStep.SetJson(obj, "DiffuseColour", mDiffuseColour as IBaseClassIfc, this, options);
+			else if (mDiffuseColour is IfcValue)
+				obj["DiffuseColour"] = ParserIfc.ValueJson(mDiffuseColour as IfcValue);
+			if (mTransmissionColour is BaseClassIfc)
+				GeometryStep.SetJson(obj, "TransmissionColour", mTransmissionColour as IBaseClassIfc, this, options);
+			else if (mTransmissionColour is IfcValue)
+				obj["TransmissionColour"] = ParserIfc.ValueJson(mTransmissionColour as IfcValue);
+			if (mDiffuseTransmissionColour is BaseClassIfc)
+				GeometryStep.SetJson(obj, "DiffuseTransmissionColour", mDiffuseTransmissionColour as IBaseClassIfc, this, options);
+			else if (mDiffuseTransmissionColour is IfcValue)
+				obj["DiffuseTransmissionColour"] = ParserIfc.ValueJson(mDiffuseTransmissionColour as IfcValue);
+			if (mReflectionColour is BaseClassIfc)
+				GeometryStep.SetJson(obj, "ReflectionColour", mReflectionColour as IBaseClassIfc, this, options);
+			else if (mReflectionColour is IfcValue)
+				obj["ReflectionColour"] = ParserIfc.ValueJson(mReflectionColour as IfcValue);
+			if (mSpecularColour is BaseClassIfc)
+				GeometryStep.SetJson(obj, "SpecularColour", mSpecularColour as IBaseClassIfc, this, options);
+			else if (mSpecularColour is IfcValue)
+				obj["SpecularColour"] = ParserIfc.ValueJson(mSpecularColour as IfcValue);
+			if (mSpecularHighlight != null)
+				obj["SpecularHighlight"] = ParserIfc.ValueJson(mSpecularHighlight as IfcValue);
 		}
 		internal override void parseJObject(JObject obj)
 		{
 			base.parseJObject(obj);
 			Enum.TryParse(extractString(obj["ReflectanceMethod"]), true, out mReflectanceMethod);
+			if (obj["DiffuseColour"] is JObject diffusecolour)
+				mDiffuseColour = (diffusecolour["value"] != null ? ParserIfc.ParseValueJson(diffusecolour) as object : mDatabase.ParseJsonObject<BaseClassIfc>(diffusecolour)) as IfcColourOrFactor;
+			if (obj["TransmissionColour"] is JObject transmissioncolour)
+				mTransmissionColour = (transmissioncolour["value"] != null ? ParserIfc.ParseValueJson(transmissioncolour) as object : mDatabase.ParseJsonObject<BaseClassIfc>(transmissioncolour)) as IfcColourOrFactor;
+			if (obj["DiffuseTransmissionColour"] is JObject diffusetransmissioncolour)
+				mDiffuseTransmissionColour = (diffusetransmissioncolour["value"] != null ? ParserIfc.ParseValueJson(diffusetransmissioncolour) as object : mDatabase.ParseJsonObject<BaseClassIfc>(diffusetransmissioncolour)) as IfcColourOrFactor;
+			if (obj["ReflectionColour"] is JObject reflectioncolour)
+				mReflectionColour = (reflectioncolour["value"] != null ? ParserIfc.ParseValueJson(reflectioncolour) as object : mDatabase.ParseJsonObject<BaseClassIfc>(reflectioncolour)) as IfcColourOrFactor;
+			if (obj["SpecularColour"] is JObject specularcolour)
+				mSpecularColour = (specularcolour["value"] != null ? ParserIfc.ParseValueJson(specularcolour) as object : mDatabase.ParseJsonObject<BaseClassIfc>(specularcolour)) as IfcColourOrFactor;
+			mSpecularHighlight = ParserIfc.ParseValueJson(obj["SpecularHighlight"]) as IfcSpecularHighlightSelect;
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
 			base.WriteXml(xml, host, processed);
 			xml.SetAttribute("ReflectanceMethod", mReflectanceMethod.ToString().ToLower());
+			if (mDiffuseColour is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "DiffuseColour", mDiffuseColour as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "DiffuseColour", mDiffuseColour as IfcValue);
+			if (mTransmissionColour is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "TransmissionColour", mTransmissionColour as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "TransmissionColour", mTransmissionColour as IfcValue);
+			if (mDiffuseTransmissionColour is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "DiffuseTransmissionColour", mDiffuseTransmissionColour as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "DiffuseTransmissionColour", mDiffuseTransmissionColour as IfcValue);
+			if (mReflectionColour is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "ReflectionColour", mReflectionColour as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "ReflectionColour", mReflectionColour as IfcValue);
+			if (mSpecularColour is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "SpecularColour", mSpecularColour as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "SpecularColour", mSpecularColour as IfcValue);
+			ParserIfc.AppendValueXml(xml, "SpecularHighlight", mSpecularHighlight as IfcValue);
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
 			base.ReadXml(xml);
 			Enum.TryParse(xml.GetAttribute("ReflectanceMethod"), true, out mReflectanceMethod);
+			XmlElement diffusecolour = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "DiffuseColour");
+			if (diffusecolour != null)
+				mDiffuseColour = (diffusecolour.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !diffusecolour.HasAttribute("id") && !diffusecolour.HasAttribute("ref") && diffusecolour.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, diffusecolour) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "DiffuseColour")) as IfcColourOrFactor;
+			XmlElement transmissioncolour = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "TransmissionColour");
+			if (transmissioncolour != null)
+				mTransmissionColour = (transmissioncolour.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !transmissioncolour.HasAttribute("id") && !transmissioncolour.HasAttribute("ref") && transmissioncolour.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, transmissioncolour) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "TransmissionColour")) as IfcColourOrFactor;
+			XmlElement diffusetransmissioncolour = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "DiffuseTransmissionColour");
+			if (diffusetransmissioncolour != null)
+				mDiffuseTransmissionColour = (diffusetransmissioncolour.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !diffusetransmissioncolour.HasAttribute("id") && !diffusetransmissioncolour.HasAttribute("ref") && diffusetransmissioncolour.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, diffusetransmissioncolour) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "DiffuseTransmissionColour")) as IfcColourOrFactor;
+			XmlElement reflectioncolour = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "ReflectionColour");
+			if (reflectioncolour != null)
+				mReflectionColour = (reflectioncolour.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !reflectioncolour.HasAttribute("id") && !reflectioncolour.HasAttribute("ref") && reflectioncolour.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, reflectioncolour) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "ReflectionColour")) as IfcColourOrFactor;
+			XmlElement specularcolour = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "SpecularColour");
+			if (specularcolour != null)
+				mSpecularColour = (specularcolour.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !specularcolour.HasAttribute("id") && !specularcolour.HasAttribute("ref") && specularcolour.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, specularcolour) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "SpecularColour")) as IfcColourOrFactor;
+			mSpecularHighlight = ParserIfc.ReadValueXml(xml, "SpecularHighlight") as IfcSpecularHighlightSelect;
 		}
 	}
 	public partial class IfcSurfaceStyleRefraction
@@ -1165,6 +1240,116 @@ namespace ZenviNia.Ifc
 			Enum.TryParse(xml.GetAttribute("LayerFrozen"), true, out mLayerFrozen);
 			Enum.TryParse(xml.GetAttribute("LayerBlocked"), true, out mLayerBlocked);
 			mLayerStyles.AddRange(GeometryStep.ReadXmlList<IfcPresentationStyle>(mDatabase, xml, "LayerStyles"));
+		}
+	}
+	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcColourRgbList
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (mColourList.Count > 0)
+				obj["ColourList"] = new JArray(mColourList.Select(x => GeometryStep.Json(x)));
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["ColourList"] is JArray colourList)
+				mColourList.AddRange(colourList.Select(x => GeometryStep.ParseJson(x).ToArray()));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (mColourList.Count > 0)
+				xml.SetAttribute("ColourList", string.Join(" ", mColourList.Select(x => GeometryStep.Xml(x))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("ColourList"))
+			{
+				List<double> values = GeometryStep.ParseXml(xml.GetAttribute("ColourList"));
+				for (int i = 0; i + 2 < values.Count; i += 3)
+					mColourList.Add(new double[] { values[i], values[i + 1], values[i + 2] });
+			}
+		}
+	}
+	public partial class IfcIndexedColourMap
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "MappedTo", mMappedTo, this, options);
+			if (!double.IsNaN(mOpacity))
+				obj["Opacity"] = mOpacity;
+			GeometryStep.SetJson(obj, "Colours", mColours, this, options);
+			obj["ColourIndex"] = new JArray(mColourIndex);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mMappedTo = mDatabase.ParseJsonObject<IfcTessellatedFaceSet>(obj["MappedTo"] as JObject);
+			if (obj["Opacity"] != null)
+				mOpacity = obj["Opacity"].Value<double>();
+			mColours = mDatabase.ParseJsonObject<IfcColourRgbList>(obj["Colours"] as JObject);
+			if (obj["ColourIndex"] is JArray colourIndex)
+				mColourIndex.AddRange(colourIndex.Select(x => x.Value<int>()));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "MappedTo", mMappedTo, this, processed);
+			if (!double.IsNaN(mOpacity))
+				xml.SetAttribute("Opacity", ParserSTEP.DoubleToString(mOpacity));
+			GeometryStep.AppendXml(xml, "Colours", mColours, this, processed);
+			xml.SetAttribute("ColourIndex", string.Join(" ", mColourIndex));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mMappedTo = GeometryStep.ReadXml<IfcTessellatedFaceSet>(mDatabase, xml, "MappedTo");
+			if (xml.HasAttribute("Opacity"))
+				mOpacity = ParserSTEP.ParseDouble(xml.GetAttribute("Opacity"));
+			mColours = GeometryStep.ReadXml<IfcColourRgbList>(mDatabase, xml, "Colours");
+			if (xml.HasAttribute("ColourIndex"))
+				mColourIndex.AddRange(xml.GetAttribute("ColourIndex").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => int.Parse(x)));
+		}
+	}
+	public partial class IfcSurfaceStyleLighting
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "DiffuseTransmissionColour", mDiffuseTransmissionColour, this, options);
+			GeometryStep.SetJson(obj, "DiffuseReflectionColour", mDiffuseReflectionColour, this, options);
+			GeometryStep.SetJson(obj, "TransmissionColour", mTransmissionColour, this, options);
+			GeometryStep.SetJson(obj, "ReflectanceColour", mReflectanceColour, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mDiffuseTransmissionColour = mDatabase.ParseJsonObject<IfcColourRgb>(obj["DiffuseTransmissionColour"] as JObject);
+			mDiffuseReflectionColour = mDatabase.ParseJsonObject<IfcColourRgb>(obj["DiffuseReflectionColour"] as JObject);
+			mTransmissionColour = mDatabase.ParseJsonObject<IfcColourRgb>(obj["TransmissionColour"] as JObject);
+			mReflectanceColour = mDatabase.ParseJsonObject<IfcColourRgb>(obj["ReflectanceColour"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "DiffuseTransmissionColour", mDiffuseTransmissionColour, this, processed);
+			GeometryStep.AppendXml(xml, "DiffuseReflectionColour", mDiffuseReflectionColour, this, processed);
+			GeometryStep.AppendXml(xml, "TransmissionColour", mTransmissionColour, this, processed);
+			GeometryStep.AppendXml(xml, "ReflectanceColour", mReflectanceColour, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mDiffuseTransmissionColour = GeometryStep.ReadXml<IfcColourRgb>(mDatabase, xml, "DiffuseTransmissionColour");
+			mDiffuseReflectionColour = GeometryStep.ReadXml<IfcColourRgb>(mDatabase, xml, "DiffuseReflectionColour");
+			mTransmissionColour = GeometryStep.ReadXml<IfcColourRgb>(mDatabase, xml, "TransmissionColour");
+			mReflectanceColour = GeometryStep.ReadXml<IfcColourRgb>(mDatabase, xml, "ReflectanceColour");
 		}
 	}
 	#endregion

@@ -1600,6 +1600,8 @@ namespace ZenviNia.Ifc
 			GeometryStep.SetJson(obj, "SecondaryUnit", mSecondaryUnit, this, options);
 			if (!string.IsNullOrEmpty(mExpression))
 				obj["Expression"] = mExpression;
+			if (mAccessState != null)
+				obj["AccessState"] = mAccessState.Value.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
@@ -1611,6 +1613,9 @@ namespace ZenviNia.Ifc
 			mPrimaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["PrimaryUnit"] as JObject);
 			mSecondaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["SecondaryUnit"] as JObject);
 			mExpression = extractString(obj["Expression"]);
+			IfcStateEnum accessstate;
+			if (Enum.TryParse(extractString(obj["AccessState"]), true, out accessstate))
+				mAccessState = accessstate;
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1625,6 +1630,8 @@ namespace ZenviNia.Ifc
 			GeometryStep.AppendXml(xml, "SecondaryUnit", mSecondaryUnit, this, processed);
 			if (!string.IsNullOrEmpty(mExpression))
 				xml.SetAttribute("Expression", mExpression);
+			if (mAccessState != null)
+				xml.SetAttribute("AccessState", mAccessState.Value.ToString().ToLower());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -1639,6 +1646,350 @@ namespace ZenviNia.Ifc
 			mSecondaryUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "SecondaryUnit");
 			if (xml.HasAttribute("Expression"))
 				mExpression = xml.GetAttribute("Expression");
+			IfcStateEnum accessstateX;
+			if (Enum.TryParse(xml.GetAttribute("AccessState"), true, out accessstateX))
+				mAccessState = accessstateX;
+		}
+	}
+	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcPropertyReferenceValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mUsageName))
+				obj["UsageName"] = mUsageName;
+			GeometryStep.SetJson(obj, "PropertyReference", mPropertyReference, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUsageName = extractString(obj["UsageName"]);
+			mPropertyReference = mDatabase.ParseJsonObject<IfcObjectReferenceSelect>(obj["PropertyReference"] as JObject);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mUsageName))
+				xml.SetAttribute("UsageName", mUsageName);
+			GeometryStep.AppendXml(xml, "PropertyReference", mPropertyReference, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("UsageName"))
+				mUsageName = xml.GetAttribute("UsageName");
+			mPropertyReference = GeometryStep.ReadXml<IfcObjectReferenceSelect>(mDatabase, xml, "PropertyReference");
+		}
+	}
+	public partial class IfcDoorLiningProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mLiningDepth))
+				obj["LiningDepth"] = mLiningDepth;
+			if (!double.IsNaN(mLiningThickness))
+				obj["LiningThickness"] = mLiningThickness;
+			if (!double.IsNaN(mThresholdDepth))
+				obj["ThresholdDepth"] = mThresholdDepth;
+			if (!double.IsNaN(mThresholdThickness))
+				obj["ThresholdThickness"] = mThresholdThickness;
+			if (!double.IsNaN(mTransomThickness))
+				obj["TransomThickness"] = mTransomThickness;
+			if (!double.IsNaN(mTransomOffset))
+				obj["TransomOffset"] = mTransomOffset;
+			if (!double.IsNaN(mLiningOffset))
+				obj["LiningOffset"] = mLiningOffset;
+			if (!double.IsNaN(mThresholdOffset))
+				obj["ThresholdOffset"] = mThresholdOffset;
+			if (!double.IsNaN(mCasingThickness))
+				obj["CasingThickness"] = mCasingThickness;
+			if (!double.IsNaN(mCasingDepth))
+				obj["CasingDepth"] = mCasingDepth;
+			if (!double.IsNaN(mLiningToPanelOffsetX))
+				obj["LiningToPanelOffsetX"] = mLiningToPanelOffsetX;
+			if (!double.IsNaN(mLiningToPanelOffsetY))
+				obj["LiningToPanelOffsetY"] = mLiningToPanelOffsetY;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["LiningDepth"] != null)
+				mLiningDepth = obj["LiningDepth"].Value<double>();
+			if (obj["LiningThickness"] != null)
+				mLiningThickness = obj["LiningThickness"].Value<double>();
+			if (obj["ThresholdDepth"] != null)
+				mThresholdDepth = obj["ThresholdDepth"].Value<double>();
+			if (obj["ThresholdThickness"] != null)
+				mThresholdThickness = obj["ThresholdThickness"].Value<double>();
+			if (obj["TransomThickness"] != null)
+				mTransomThickness = obj["TransomThickness"].Value<double>();
+			if (obj["TransomOffset"] != null)
+				mTransomOffset = obj["TransomOffset"].Value<double>();
+			if (obj["LiningOffset"] != null)
+				mLiningOffset = obj["LiningOffset"].Value<double>();
+			if (obj["ThresholdOffset"] != null)
+				mThresholdOffset = obj["ThresholdOffset"].Value<double>();
+			if (obj["CasingThickness"] != null)
+				mCasingThickness = obj["CasingThickness"].Value<double>();
+			if (obj["CasingDepth"] != null)
+				mCasingDepth = obj["CasingDepth"].Value<double>();
+			if (obj["LiningToPanelOffsetX"] != null)
+				mLiningToPanelOffsetX = obj["LiningToPanelOffsetX"].Value<double>();
+			if (obj["LiningToPanelOffsetY"] != null)
+				mLiningToPanelOffsetY = obj["LiningToPanelOffsetY"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mLiningDepth))
+				xml.SetAttribute("LiningDepth", ParserSTEP.DoubleToString(mLiningDepth));
+			if (!double.IsNaN(mLiningThickness))
+				xml.SetAttribute("LiningThickness", ParserSTEP.DoubleToString(mLiningThickness));
+			if (!double.IsNaN(mThresholdDepth))
+				xml.SetAttribute("ThresholdDepth", ParserSTEP.DoubleToString(mThresholdDepth));
+			if (!double.IsNaN(mThresholdThickness))
+				xml.SetAttribute("ThresholdThickness", ParserSTEP.DoubleToString(mThresholdThickness));
+			if (!double.IsNaN(mTransomThickness))
+				xml.SetAttribute("TransomThickness", ParserSTEP.DoubleToString(mTransomThickness));
+			if (!double.IsNaN(mTransomOffset))
+				xml.SetAttribute("TransomOffset", ParserSTEP.DoubleToString(mTransomOffset));
+			if (!double.IsNaN(mLiningOffset))
+				xml.SetAttribute("LiningOffset", ParserSTEP.DoubleToString(mLiningOffset));
+			if (!double.IsNaN(mThresholdOffset))
+				xml.SetAttribute("ThresholdOffset", ParserSTEP.DoubleToString(mThresholdOffset));
+			if (!double.IsNaN(mCasingThickness))
+				xml.SetAttribute("CasingThickness", ParserSTEP.DoubleToString(mCasingThickness));
+			if (!double.IsNaN(mCasingDepth))
+				xml.SetAttribute("CasingDepth", ParserSTEP.DoubleToString(mCasingDepth));
+			if (!double.IsNaN(mLiningToPanelOffsetX))
+				xml.SetAttribute("LiningToPanelOffsetX", ParserSTEP.DoubleToString(mLiningToPanelOffsetX));
+			if (!double.IsNaN(mLiningToPanelOffsetY))
+				xml.SetAttribute("LiningToPanelOffsetY", ParserSTEP.DoubleToString(mLiningToPanelOffsetY));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LiningDepth"))
+				mLiningDepth = ParserSTEP.ParseDouble(xml.GetAttribute("LiningDepth"));
+			if (xml.HasAttribute("LiningThickness"))
+				mLiningThickness = ParserSTEP.ParseDouble(xml.GetAttribute("LiningThickness"));
+			if (xml.HasAttribute("ThresholdDepth"))
+				mThresholdDepth = ParserSTEP.ParseDouble(xml.GetAttribute("ThresholdDepth"));
+			if (xml.HasAttribute("ThresholdThickness"))
+				mThresholdThickness = ParserSTEP.ParseDouble(xml.GetAttribute("ThresholdThickness"));
+			if (xml.HasAttribute("TransomThickness"))
+				mTransomThickness = ParserSTEP.ParseDouble(xml.GetAttribute("TransomThickness"));
+			if (xml.HasAttribute("TransomOffset"))
+				mTransomOffset = ParserSTEP.ParseDouble(xml.GetAttribute("TransomOffset"));
+			if (xml.HasAttribute("LiningOffset"))
+				mLiningOffset = ParserSTEP.ParseDouble(xml.GetAttribute("LiningOffset"));
+			if (xml.HasAttribute("ThresholdOffset"))
+				mThresholdOffset = ParserSTEP.ParseDouble(xml.GetAttribute("ThresholdOffset"));
+			if (xml.HasAttribute("CasingThickness"))
+				mCasingThickness = ParserSTEP.ParseDouble(xml.GetAttribute("CasingThickness"));
+			if (xml.HasAttribute("CasingDepth"))
+				mCasingDepth = ParserSTEP.ParseDouble(xml.GetAttribute("CasingDepth"));
+			if (xml.HasAttribute("LiningToPanelOffsetX"))
+				mLiningToPanelOffsetX = ParserSTEP.ParseDouble(xml.GetAttribute("LiningToPanelOffsetX"));
+			if (xml.HasAttribute("LiningToPanelOffsetY"))
+				mLiningToPanelOffsetY = ParserSTEP.ParseDouble(xml.GetAttribute("LiningToPanelOffsetY"));
+		}
+	}
+	public partial class IfcDoorPanelProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mPanelDepth))
+				obj["PanelDepth"] = mPanelDepth;
+			obj["PanelOperation"] = mPanelOperation.ToString();
+			if (!double.IsNaN(mPanelWidth))
+				obj["PanelWidth"] = mPanelWidth;
+			obj["PanelPosition"] = mPanelPosition.ToString();
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["PanelDepth"] != null)
+				mPanelDepth = obj["PanelDepth"].Value<double>();
+			Enum.TryParse(extractString(obj["PanelOperation"]), true, out mPanelOperation);
+			if (obj["PanelWidth"] != null)
+				mPanelWidth = obj["PanelWidth"].Value<double>();
+			Enum.TryParse(extractString(obj["PanelPosition"]), true, out mPanelPosition);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mPanelDepth))
+				xml.SetAttribute("PanelDepth", ParserSTEP.DoubleToString(mPanelDepth));
+			xml.SetAttribute("PanelOperation", mPanelOperation.ToString().ToLower());
+			if (!double.IsNaN(mPanelWidth))
+				xml.SetAttribute("PanelWidth", ParserSTEP.DoubleToString(mPanelWidth));
+			xml.SetAttribute("PanelPosition", mPanelPosition.ToString().ToLower());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("PanelDepth"))
+				mPanelDepth = ParserSTEP.ParseDouble(xml.GetAttribute("PanelDepth"));
+			Enum.TryParse(xml.GetAttribute("PanelOperation"), true, out mPanelOperation);
+			if (xml.HasAttribute("PanelWidth"))
+				mPanelWidth = ParserSTEP.ParseDouble(xml.GetAttribute("PanelWidth"));
+			Enum.TryParse(xml.GetAttribute("PanelPosition"), true, out mPanelPosition);
+		}
+	}
+	public partial class IfcWindowLiningProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!double.IsNaN(mLiningDepth))
+				obj["LiningDepth"] = mLiningDepth;
+			if (!double.IsNaN(mLiningThickness))
+				obj["LiningThickness"] = mLiningThickness;
+			if (!double.IsNaN(mTransomThickness))
+				obj["TransomThickness"] = mTransomThickness;
+			if (!double.IsNaN(mMullionThickness))
+				obj["MullionThickness"] = mMullionThickness;
+			if (!double.IsNaN(mFirstTransomOffset))
+				obj["FirstTransomOffset"] = mFirstTransomOffset;
+			if (!double.IsNaN(mSecondTransomOffset))
+				obj["SecondTransomOffset"] = mSecondTransomOffset;
+			if (!double.IsNaN(mFirstMullionOffset))
+				obj["FirstMullionOffset"] = mFirstMullionOffset;
+			if (!double.IsNaN(mSecondMullionOffset))
+				obj["SecondMullionOffset"] = mSecondMullionOffset;
+			if (!double.IsNaN(mLiningOffset))
+				obj["LiningOffset"] = mLiningOffset;
+			if (!double.IsNaN(mLiningToPanelOffsetX))
+				obj["LiningToPanelOffsetX"] = mLiningToPanelOffsetX;
+			if (!double.IsNaN(mLiningToPanelOffsetY))
+				obj["LiningToPanelOffsetY"] = mLiningToPanelOffsetY;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			if (obj["LiningDepth"] != null)
+				mLiningDepth = obj["LiningDepth"].Value<double>();
+			if (obj["LiningThickness"] != null)
+				mLiningThickness = obj["LiningThickness"].Value<double>();
+			if (obj["TransomThickness"] != null)
+				mTransomThickness = obj["TransomThickness"].Value<double>();
+			if (obj["MullionThickness"] != null)
+				mMullionThickness = obj["MullionThickness"].Value<double>();
+			if (obj["FirstTransomOffset"] != null)
+				mFirstTransomOffset = obj["FirstTransomOffset"].Value<double>();
+			if (obj["SecondTransomOffset"] != null)
+				mSecondTransomOffset = obj["SecondTransomOffset"].Value<double>();
+			if (obj["FirstMullionOffset"] != null)
+				mFirstMullionOffset = obj["FirstMullionOffset"].Value<double>();
+			if (obj["SecondMullionOffset"] != null)
+				mSecondMullionOffset = obj["SecondMullionOffset"].Value<double>();
+			if (obj["LiningOffset"] != null)
+				mLiningOffset = obj["LiningOffset"].Value<double>();
+			if (obj["LiningToPanelOffsetX"] != null)
+				mLiningToPanelOffsetX = obj["LiningToPanelOffsetX"].Value<double>();
+			if (obj["LiningToPanelOffsetY"] != null)
+				mLiningToPanelOffsetY = obj["LiningToPanelOffsetY"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!double.IsNaN(mLiningDepth))
+				xml.SetAttribute("LiningDepth", ParserSTEP.DoubleToString(mLiningDepth));
+			if (!double.IsNaN(mLiningThickness))
+				xml.SetAttribute("LiningThickness", ParserSTEP.DoubleToString(mLiningThickness));
+			if (!double.IsNaN(mTransomThickness))
+				xml.SetAttribute("TransomThickness", ParserSTEP.DoubleToString(mTransomThickness));
+			if (!double.IsNaN(mMullionThickness))
+				xml.SetAttribute("MullionThickness", ParserSTEP.DoubleToString(mMullionThickness));
+			if (!double.IsNaN(mFirstTransomOffset))
+				xml.SetAttribute("FirstTransomOffset", ParserSTEP.DoubleToString(mFirstTransomOffset));
+			if (!double.IsNaN(mSecondTransomOffset))
+				xml.SetAttribute("SecondTransomOffset", ParserSTEP.DoubleToString(mSecondTransomOffset));
+			if (!double.IsNaN(mFirstMullionOffset))
+				xml.SetAttribute("FirstMullionOffset", ParserSTEP.DoubleToString(mFirstMullionOffset));
+			if (!double.IsNaN(mSecondMullionOffset))
+				xml.SetAttribute("SecondMullionOffset", ParserSTEP.DoubleToString(mSecondMullionOffset));
+			if (!double.IsNaN(mLiningOffset))
+				xml.SetAttribute("LiningOffset", ParserSTEP.DoubleToString(mLiningOffset));
+			if (!double.IsNaN(mLiningToPanelOffsetX))
+				xml.SetAttribute("LiningToPanelOffsetX", ParserSTEP.DoubleToString(mLiningToPanelOffsetX));
+			if (!double.IsNaN(mLiningToPanelOffsetY))
+				xml.SetAttribute("LiningToPanelOffsetY", ParserSTEP.DoubleToString(mLiningToPanelOffsetY));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("LiningDepth"))
+				mLiningDepth = ParserSTEP.ParseDouble(xml.GetAttribute("LiningDepth"));
+			if (xml.HasAttribute("LiningThickness"))
+				mLiningThickness = ParserSTEP.ParseDouble(xml.GetAttribute("LiningThickness"));
+			if (xml.HasAttribute("TransomThickness"))
+				mTransomThickness = ParserSTEP.ParseDouble(xml.GetAttribute("TransomThickness"));
+			if (xml.HasAttribute("MullionThickness"))
+				mMullionThickness = ParserSTEP.ParseDouble(xml.GetAttribute("MullionThickness"));
+			if (xml.HasAttribute("FirstTransomOffset"))
+				mFirstTransomOffset = ParserSTEP.ParseDouble(xml.GetAttribute("FirstTransomOffset"));
+			if (xml.HasAttribute("SecondTransomOffset"))
+				mSecondTransomOffset = ParserSTEP.ParseDouble(xml.GetAttribute("SecondTransomOffset"));
+			if (xml.HasAttribute("FirstMullionOffset"))
+				mFirstMullionOffset = ParserSTEP.ParseDouble(xml.GetAttribute("FirstMullionOffset"));
+			if (xml.HasAttribute("SecondMullionOffset"))
+				mSecondMullionOffset = ParserSTEP.ParseDouble(xml.GetAttribute("SecondMullionOffset"));
+			if (xml.HasAttribute("LiningOffset"))
+				mLiningOffset = ParserSTEP.ParseDouble(xml.GetAttribute("LiningOffset"));
+			if (xml.HasAttribute("LiningToPanelOffsetX"))
+				mLiningToPanelOffsetX = ParserSTEP.ParseDouble(xml.GetAttribute("LiningToPanelOffsetX"));
+			if (xml.HasAttribute("LiningToPanelOffsetY"))
+				mLiningToPanelOffsetY = ParserSTEP.ParseDouble(xml.GetAttribute("LiningToPanelOffsetY"));
+		}
+	}
+	public partial class IfcWindowPanelProperties
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["OperationType"] = mOperationType.ToString();
+			obj["PanelPosition"] = mPanelPosition.ToString();
+			if (!double.IsNaN(mFrameDepth))
+				obj["FrameDepth"] = mFrameDepth;
+			if (!double.IsNaN(mFrameThickness))
+				obj["FrameThickness"] = mFrameThickness;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["OperationType"]), true, out mOperationType);
+			Enum.TryParse(extractString(obj["PanelPosition"]), true, out mPanelPosition);
+			if (obj["FrameDepth"] != null)
+				mFrameDepth = obj["FrameDepth"].Value<double>();
+			if (obj["FrameThickness"] != null)
+				mFrameThickness = obj["FrameThickness"].Value<double>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("OperationType", mOperationType.ToString().ToLower());
+			xml.SetAttribute("PanelPosition", mPanelPosition.ToString().ToLower());
+			if (!double.IsNaN(mFrameDepth))
+				xml.SetAttribute("FrameDepth", ParserSTEP.DoubleToString(mFrameDepth));
+			if (!double.IsNaN(mFrameThickness))
+				xml.SetAttribute("FrameThickness", ParserSTEP.DoubleToString(mFrameThickness));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("OperationType"), true, out mOperationType);
+			Enum.TryParse(xml.GetAttribute("PanelPosition"), true, out mPanelPosition);
+			if (xml.HasAttribute("FrameDepth"))
+				mFrameDepth = ParserSTEP.ParseDouble(xml.GetAttribute("FrameDepth"));
+			if (xml.HasAttribute("FrameThickness"))
+				mFrameThickness = ParserSTEP.ParseDouble(xml.GetAttribute("FrameThickness"));
 		}
 	}
 	#endregion
