@@ -37,6 +37,18 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public SET<IfcExternalReferenceRelationship> HasExternalReference { get { return mHasExternalReferences; } }
 
+		/// <summary>
+		/// The resource refers to this reference, through the first relationship that relates it.
+		/// </summary>
+		public void Relate(IfcResourceObjectSelect related)
+		{
+			IfcExternalReferenceRelationship rel = mHasExternalReferences.FirstOrDefault();
+			if (rel == null)
+				new IfcExternalReferenceRelationship(this, new IfcResourceObjectSelect[] { related });
+			else if (!rel.mRelatedResourceObjects.Contains(related))
+				rel.RelatedResourceObjects.Add(related);
+		}
+
 		protected IfcExternalReference() : base() { }
 		protected IfcExternalReference(DatabaseIfc db) : base(db) { }
 		protected IfcExternalReference(DatabaseIfc db, IfcExternalReference r) : base(db, r) { mLocation = r.mLocation; mIdentification = r.mIdentification; mName = r.mName; }
