@@ -233,14 +233,21 @@ namespace ZenviNia.Ifc
 		protected IfcExternalInformation(DatabaseIfc db, IfcExternalInformation i) : base(db, i) { }
 	}
 
+	public enum IfcDocumentConfidentialityEnum { PUBLIC, RESTRICTED, CONFIDENTIAL, PERSONAL, USERDEFINED, NOTDEFINED };
+	public enum IfcDocumentStatusEnum { DRAFT, FINALDRAFT, FINAL, REVISION, NOTDEFINED };
 	/// <summary>
-	/// A document: written with its Identification, Name, Description, Location (IFC4), Purpose,
-	/// IntendedUse, Scope and Revision; its owner, editors, dates, format and status are left unset.
+	/// A document. IFC2x3 holds its references where IFC4 has its Location, and writes no dates
+	/// or electronic format (entities there).
 	/// </summary>
 	[Serializable]
 	public partial class IfcDocumentInformation : IfcExternalInformation, IfcDocumentSelect
 	{
-		internal string mIdentification = "", mName = "", mDescription = "", mLocation = "", mPurpose = "", mIntendedUse = "", mScope = "", mRevision = "";
+		internal string mIdentification = "", mName = "", mDescription = "", mLocation = "", mPurpose = "", mIntendedUse = "", mScope = "", mRevision = "", mElectronicFormat = "";
+		internal IfcActorSelect mDocumentOwner = null;
+		internal SET<IfcActorSelect> mEditors = new SET<IfcActorSelect>();
+		internal DateTime mCreationTime = DateTime.MinValue, mLastRevisionTime = DateTime.MinValue, mValidFrom = DateTime.MinValue, mValidUntil = DateTime.MinValue;
+		internal IfcDocumentConfidentialityEnum mConfidentiality = IfcDocumentConfidentialityEnum.NOTDEFINED;
+		internal IfcDocumentStatusEnum mStatus = IfcDocumentStatusEnum.NOTDEFINED;
 		internal SET<IfcDocumentReference> mHasDocumentReferences = new SET<IfcDocumentReference>();
 		public string Identification { get { return mIdentification; } set { mIdentification = value == null ? "" : value; } }
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
@@ -250,22 +257,41 @@ namespace ZenviNia.Ifc
 		public string IntendedUse { get { return mIntendedUse; } set { mIntendedUse = value == null ? "" : value; } }
 		public string Scope { get { return mScope; } set { mScope = value == null ? "" : value; } }
 		public string Revision { get { return mRevision; } set { mRevision = value == null ? "" : value; } }
+		public IfcActorSelect DocumentOwner { get { return mDocumentOwner; } set { mDocumentOwner = value; } }
+		public SET<IfcActorSelect> Editors { get { return mEditors; } }
+		public DateTime CreationTime { get { return mCreationTime; } set { mCreationTime = value; } }
+		public DateTime LastRevisionTime { get { return mLastRevisionTime; } set { mLastRevisionTime = value; } }
+		public string ElectronicFormat { get { return mElectronicFormat; } set { mElectronicFormat = value == null ? "" : value; } }
+		public DateTime ValidFrom { get { return mValidFrom; } set { mValidFrom = value; } }
+		public DateTime ValidUntil { get { return mValidUntil; } set { mValidUntil = value; } }
+		public IfcDocumentConfidentialityEnum Confidentiality { get { return mConfidentiality; } set { mConfidentiality = value; } }
+		public IfcDocumentStatusEnum Status { get { return mStatus; } set { mStatus = value; } }
 
 		internal IfcDocumentInformation() : base() { }
-		internal IfcDocumentInformation(DatabaseIfc db, IfcDocumentInformation i) : base(db, i)
+		internal IfcDocumentInformation(DatabaseIfc db, IfcDocumentInformation i, DuplicateOptions options) : base(db, i)
 		{
 			mIdentification = i.mIdentification; mName = i.mName; mDescription = i.mDescription; mLocation = i.mLocation;
-			mPurpose = i.mPurpose; mIntendedUse = i.mIntendedUse; mScope = i.mScope; mRevision = i.mRevision;
+			mPurpose = i.mPurpose; mIntendedUse = i.mIntendedUse; mScope = i.mScope; mRevision = i.mRevision; mElectronicFormat = i.mElectronicFormat;
+			if (i.mDocumentOwner != null)
+				mDocumentOwner = db.Factory.Duplicate(i.mDocumentOwner, options);
+			mEditors.AddRange(i.mEditors.Select(x => db.Factory.Duplicate(x, options)));
+			mCreationTime = i.mCreationTime; mLastRevisionTime = i.mLastRevisionTime; mValidFrom = i.mValidFrom; mValidUntil = i.mValidUntil;
+			mConfidentiality = i.mConfidentiality; mStatus = i.mStatus;
 		}
 		public IfcDocumentInformation(DatabaseIfc db, string identification, string name) : base(db) { Identification = identification; Name = name; }
+		private static string dateTime(DateTime d) { return d == DateTime.MinValue ? "$" : "'" + IfcDateTime.FormatSTEP(d) + "'"; }
+		private static string date(DateTime d) { return d == DateTime.MinValue ? "$" : "'" + d.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'"; }
+		private static DateTime parseDate(string s) { return string.IsNullOrEmpty(s) ? DateTime.MinValue : IfcDateTime.ParseSTEP(s); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string text(string s) { return IfcMaterialDefinition.text(s); }
 			string result = "'" + ParserSTEP.Encode(mIdentification) + "','" + ParserSTEP.Encode(mName) + "'," + text(mDescription) + ",";
-			// IFC2x3 has DocumentReferences where IFC4 has Location.
 			result += release < ReleaseVersion.IFC4 ? (mHasDocumentReferences.Count == 0 ? "$" : IfcRelationship.writeSet(mHasDocumentReferences)) : text(mLocation);
-			return result + "," + text(mPurpose) + "," + text(mIntendedUse) + "," + text(mScope) + "," + text(mRevision) + ",$,$,$,$,$,$,$,$,$";
+			result += "," + text(mPurpose) + "," + text(mIntendedUse) + "," + text(mScope) + "," + text(mRevision) + "," + IfcRelationship.writeLink(mDocumentOwner as BaseClassIfc) + "," +
+				(mEditors.Count == 0 ? "$" : IfcRelationship.writeSet(mEditors.OfType<BaseClassIfc>())) + ",";
+			result += release < ReleaseVersion.IFC4 ? "$,$,$,$,$" : dateTime(mCreationTime) + "," + dateTime(mLastRevisionTime) + "," + text(mElectronicFormat) + "," + date(mValidFrom) + "," + date(mValidUntil);
+			return result + "," + (mConfidentiality == IfcDocumentConfidentialityEnum.NOTDEFINED ? "$" : "." + mConfidentiality + ".") + "," + (mStatus == IfcDocumentStatusEnum.NOTDEFINED ? "$" : "." + mStatus + ".");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -283,6 +309,23 @@ namespace ZenviNia.Ifc
 			mIntendedUse = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mScope = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mRevision = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mDocumentOwner = IfcRelationship.link<IfcActorSelect>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mEditors.AddRange(IfcRelationship.links<IfcActorSelect>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
+			if (release < ReleaseVersion.IFC4)
+			{
+				for (int i = 0; i < 5; i++)
+					ParserSTEP.StripField(str, ref pos, len);
+			}
+			else
+			{
+				mCreationTime = parseDate(ParserSTEP.StripString(str, ref pos, len));
+				mLastRevisionTime = parseDate(ParserSTEP.StripString(str, ref pos, len));
+				mElectronicFormat = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+				mValidFrom = parseDate(ParserSTEP.StripString(str, ref pos, len));
+				mValidUntil = parseDate(ParserSTEP.StripString(str, ref pos, len));
+			}
+			mConfidentiality = IfcProduct.parseEnum(str, ref pos, len, IfcDocumentConfidentialityEnum.NOTDEFINED);
+			mStatus = IfcProduct.parseEnum(str, ref pos, len, IfcDocumentStatusEnum.NOTDEFINED);
 		}
 	}
 
@@ -635,6 +678,20 @@ namespace ZenviNia.Ifc
 				obj["Scope"] = mScope;
 			if (!string.IsNullOrEmpty(mRevision))
 				obj["Revision"] = mRevision;
+			GeometryStep.SetJson(obj, "DocumentOwner", mDocumentOwner, this, options);
+			GeometryStep.SetJson(obj, "Editors", mEditors, this, options);
+			if (!string.IsNullOrEmpty(mElectronicFormat))
+				obj["ElectronicFormat"] = mElectronicFormat;
+			if (mCreationTime != DateTime.MinValue)
+				obj["CreationTime"] = IfcDateTime.FormatSTEP(mCreationTime);
+			if (mLastRevisionTime != DateTime.MinValue)
+				obj["LastRevisionTime"] = IfcDateTime.FormatSTEP(mLastRevisionTime);
+			if (mValidFrom != DateTime.MinValue)
+				obj["ValidFrom"] = IfcDateTime.FormatSTEP(mValidFrom);
+			if (mValidUntil != DateTime.MinValue)
+				obj["ValidUntil"] = IfcDateTime.FormatSTEP(mValidUntil);
+			obj["Confidentiality"] = mConfidentiality.ToString();
+			obj["Status"] = mStatus.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
@@ -647,6 +704,19 @@ namespace ZenviNia.Ifc
 			mIntendedUse = extractString(obj["IntendedUse"]);
 			mScope = extractString(obj["Scope"]);
 			mRevision = extractString(obj["Revision"]);
+			mDocumentOwner = mDatabase.ParseJsonObject<IfcActorSelect>(obj["DocumentOwner"] as JObject);
+			mEditors.AddRange(GeometryStep.ParseJson<IfcActorSelect>(mDatabase, obj["Editors"]));
+			mElectronicFormat = extractString(obj["ElectronicFormat"]);
+			if (obj["CreationTime"] != null)
+				mCreationTime = obj["CreationTime"].Type == JTokenType.Date ? obj["CreationTime"].Value<DateTime>() : parseDate(extractString(obj["CreationTime"]));
+			if (obj["LastRevisionTime"] != null)
+				mLastRevisionTime = obj["LastRevisionTime"].Type == JTokenType.Date ? obj["LastRevisionTime"].Value<DateTime>() : parseDate(extractString(obj["LastRevisionTime"]));
+			if (obj["ValidFrom"] != null)
+				mValidFrom = obj["ValidFrom"].Type == JTokenType.Date ? obj["ValidFrom"].Value<DateTime>() : parseDate(extractString(obj["ValidFrom"]));
+			if (obj["ValidUntil"] != null)
+				mValidUntil = obj["ValidUntil"].Type == JTokenType.Date ? obj["ValidUntil"].Value<DateTime>() : parseDate(extractString(obj["ValidUntil"]));
+			Enum.TryParse(extractString(obj["Confidentiality"]), true, out mConfidentiality);
+			Enum.TryParse(extractString(obj["Status"]), true, out mStatus);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -667,6 +737,21 @@ namespace ZenviNia.Ifc
 				xml.SetAttribute("Scope", mScope);
 			if (!string.IsNullOrEmpty(mRevision))
 				xml.SetAttribute("Revision", mRevision);
+			GeometryStep.AppendXml(xml, "DocumentOwner", mDocumentOwner, this, processed);
+			if (mEditors.Count > 0)
+				GeometryStep.AppendXml(xml, "Editors", mEditors, this, processed);
+			if (!string.IsNullOrEmpty(mElectronicFormat))
+				xml.SetAttribute("ElectronicFormat", mElectronicFormat);
+			if (mCreationTime != DateTime.MinValue)
+				xml.SetAttribute("CreationTime", IfcDateTime.FormatSTEP(mCreationTime));
+			if (mLastRevisionTime != DateTime.MinValue)
+				xml.SetAttribute("LastRevisionTime", IfcDateTime.FormatSTEP(mLastRevisionTime));
+			if (mValidFrom != DateTime.MinValue)
+				xml.SetAttribute("ValidFrom", IfcDateTime.FormatSTEP(mValidFrom));
+			if (mValidUntil != DateTime.MinValue)
+				xml.SetAttribute("ValidUntil", IfcDateTime.FormatSTEP(mValidUntil));
+			xml.SetAttribute("Confidentiality", mConfidentiality.ToString().ToLower());
+			xml.SetAttribute("Status", mStatus.ToString().ToLower());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -687,6 +772,16 @@ namespace ZenviNia.Ifc
 				mScope = xml.GetAttribute("Scope");
 			if (xml.HasAttribute("Revision"))
 				mRevision = xml.GetAttribute("Revision");
+			mDocumentOwner = GeometryStep.ReadXml<IfcActorSelect>(mDatabase, xml, "DocumentOwner");
+			mEditors.AddRange(GeometryStep.ReadXmlList<IfcActorSelect>(mDatabase, xml, "Editors"));
+			if (xml.HasAttribute("ElectronicFormat"))
+				mElectronicFormat = xml.GetAttribute("ElectronicFormat");
+			mCreationTime = parseDate(xml.GetAttribute("CreationTime"));
+			mLastRevisionTime = parseDate(xml.GetAttribute("LastRevisionTime"));
+			mValidFrom = parseDate(xml.GetAttribute("ValidFrom"));
+			mValidUntil = parseDate(xml.GetAttribute("ValidUntil"));
+			Enum.TryParse(xml.GetAttribute("Confidentiality"), true, out mConfidentiality);
+			Enum.TryParse(xml.GetAttribute("Status"), true, out mStatus);
 		}
 	}
 	public partial class IfcDocumentReference
@@ -742,7 +837,8 @@ namespace ZenviNia.Ifc
 			mName = extractString(obj["Name"]);
 			mVersion = extractString(obj["Version"]);
 			mPublisher = mDatabase.ParseJsonObject<IfcActorSelect>(obj["Publisher"] as JObject);
-			mVersionDate = extractString(obj["VersionDate"]);
+			// A reader that takes ISO text for dates gives a date token.
+			mVersionDate = obj["VersionDate"] != null && obj["VersionDate"].Type == JTokenType.Date ? IfcDateTime.FormatSTEP(obj["VersionDate"].Value<DateTime>()) : extractString(obj["VersionDate"]);
 			mLocation = extractString(obj["Location"]);
 			mDescription = extractString(obj["Description"]);
 		}

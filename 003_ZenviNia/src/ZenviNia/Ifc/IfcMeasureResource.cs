@@ -535,7 +535,8 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcDerivedUnitElement> mElements = new SET<IfcDerivedUnitElement>();
 		internal IfcDerivedUnitEnum mUnitType = IfcDerivedUnitEnum.USERDEFINED;
-		internal string mUserDefinedType = "";
+		internal string mUserDefinedType = "", mName = "";
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public SET<IfcDerivedUnitElement> Elements { get { return mElements; } }
 		public IfcDerivedUnitEnum UnitType { get { return mUnitType; } set { mUnitType = value; } }
 		public string UserDefinedType { get { return mUserDefinedType; } set { mUserDefinedType = value == null ? "" : value; } }
@@ -546,13 +547,15 @@ namespace ZenviNia.Ifc
 			mElements.AddRange(u.mElements.Select(x => db.Factory.Duplicate(x, options)));
 			mUnitType = u.mUnitType;
 			mUserDefinedType = u.mUserDefinedType;
+			mName = u.mName;
 		}
 		public IfcDerivedUnit(IEnumerable<IfcDerivedUnitElement> elements, IfcDerivedUnitEnum unitType) : base(elements.First().Database) { mElements.AddRange(elements); mUnitType = unitType; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			// UserDefinedType came with IFC4.
-			return IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + "." + (release < ReleaseVersion.IFC4 ? "" : "," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'"));
+			// UserDefinedType came with IFC4, Name with IFC4X3.
+			string result = IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + "." + (release < ReleaseVersion.IFC4 ? "" : "," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'"));
+			return release < ReleaseVersion.IFC4X3 ? result : result + "," + (string.IsNullOrEmpty(mName) ? "$" : "'" + ParserSTEP.Encode(mName) + "'");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -560,6 +563,8 @@ namespace ZenviNia.Ifc
 			mUnitType = IfcProduct.parseEnum(str, ref pos, len, IfcDerivedUnitEnum.USERDEFINED);
 			if (release >= ReleaseVersion.IFC4)
 				mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4X3)
+				mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 
