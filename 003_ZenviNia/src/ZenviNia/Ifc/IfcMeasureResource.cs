@@ -381,6 +381,25 @@ namespace ZenviNia.Ifc
 		/// The SI value of one of this unit.
 		/// </summary>
 		public abstract double SIFactor();
+		/// <summary>
+		/// The length unit named (in any case, spaces or underscores between words): an SI metre
+		/// with its prefix (MILLIMETRE, METRE, KILOMETRE...) or inch, foot, yard, mile or US
+		/// survey foot; null for any other name.
+		/// </summary>
+		internal static IfcNamedUnit hfx(DatabaseIfc db, string name)
+		{
+			string key = name.Trim().ToUpper().Replace(" ", "").Replace("_", "");
+			foreach (IfcSIPrefix prefix in Enum.GetValues(typeof(IfcSIPrefix)))
+			{
+				string p = prefix == IfcSIPrefix.NONE ? "" : prefix.ToString();
+				if (key == p + "METRE" || key == p + "METER")
+					return new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, prefix, IfcSIUnitName.METRE);
+			}
+			double factor = key == "INCH" ? 0.0254 : (key == "FOOT" ? 0.3048 : (key == "YARD" ? 0.9144 : (key == "MILE" ? 1609.344 : (key == "USSURVEYFOOT" ? 1200.0 / 3937.0 : 0))));
+			if (factor == 0)
+				return null;
+			return new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, name.Trim(), new IfcMeasureWithUnit(new IfcLengthMeasure(factor), new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE)));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
