@@ -393,11 +393,29 @@ namespace ZenviNia.Ifc
 		public IfcDate(string date) : base(date) { }
 	}
 	/// <summary>
+	/// A point in time: an IfcDateTime text from IFC4 on, an IfcCalendarDate, IfcLocalTime or
+	/// IfcDateAndTime entity in IFC2x3.
+	/// </summary>
+	public interface IfcDateTimeSelect { }
+	/// <summary>
 	/// A date and time as text YYYY-MM-DDThh:mm:ss (IFC4).
 	/// </summary>
 	[Serializable]
-	public class IfcDateTime : IfcTextValueBase
+	public class IfcDateTime : IfcTextValueBase, IfcDateTimeSelect
 	{
+		/// <summary>
+		/// The date and time in the form of the database's release: an IfcDateAndTime entity
+		/// before IFC4 (its instance numbers added to ids), else the text.
+		/// </summary>
+		public static IfcDateTimeSelect CreateDateTimeSelect(DatabaseIfc db, DateTime dateTime, List<int> ids)
+		{
+			if (db.Release >= ReleaseVersion.IFC4)
+				return new IfcDateTime(dateTime);
+			IfcDateAndTime result = new IfcDateAndTime(new IfcCalendarDate(db, dateTime), new IfcLocalTime(db, dateTime));
+			if (ids != null)
+				ids.AddRange(new int[] { result.mDateComponent.StepId, result.mTimeComponent.StepId, result.StepId });
+			return result;
+		}
 		public IfcDateTime(DateTime dateTime) : base(FormatSTEP(dateTime)) { }
 		public IfcDateTime(string dateTime) : base(dateTime) { }
 		public static string FormatSTEP(DateTime dateTime) { return dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture); }
@@ -463,6 +481,67 @@ namespace ZenviNia.Ifc
 			}
 		}
 		public override string ToString() { return "IFCDURATION('" + ValueString + "')"; }
+	}
+
+	/// <summary>
+	/// A date (IFC2x3).
+	/// </summary>
+	[Serializable]
+	public partial class IfcCalendarDate : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal int mDayComponent = 1, mMonthComponent = 1, mYearComponent = 1;
+		internal IfcCalendarDate() : base() { }
+		internal IfcCalendarDate(DatabaseIfc db, IfcCalendarDate d) : base(db, d) { mDayComponent = d.mDayComponent; mMonthComponent = d.mMonthComponent; mYearComponent = d.mYearComponent; }
+		public IfcCalendarDate(DatabaseIfc db, DateTime date) : base(db) { mDayComponent = date.Day; mMonthComponent = date.Month; mYearComponent = date.Year; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : mDayComponent + "," + mMonthComponent + "," + mYearComponent; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDayComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mMonthComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mYearComponent = ParserSTEP.StripInt(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A time of day (IFC2x3): hour, minute and second; its zone is left unset.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLocalTime : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal int mHourComponent = 0, mMinuteComponent = 0;
+		internal double mSecondComponent = 0;
+		internal IfcLocalTime() : base() { }
+		internal IfcLocalTime(DatabaseIfc db, IfcLocalTime t) : base(db, t) { mHourComponent = t.mHourComponent; mMinuteComponent = t.mMinuteComponent; mSecondComponent = t.mSecondComponent; }
+		public IfcLocalTime(DatabaseIfc db, DateTime time) : base(db) { mHourComponent = time.Hour; mMinuteComponent = time.Minute; mSecondComponent = time.Second; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : mHourComponent + "," + mMinuteComponent + "," + ParserSTEP.DoubleToString(mSecondComponent) + ",$,$"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mHourComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mMinuteComponent = ParserSTEP.StripInt(str, ref pos, len);
+			double second = ParserSTEP.StripDouble(str, ref pos, len);
+			mSecondComponent = double.IsNaN(second) ? 0 : second;
+		}
+	}
+	/// <summary>
+	/// A date with a time of day (IFC2x3).
+	/// </summary>
+	[Serializable]
+	public partial class IfcDateAndTime : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal IfcCalendarDate mDateComponent = null;
+		internal IfcLocalTime mTimeComponent = null;
+		internal IfcDateAndTime() : base() { }
+		internal IfcDateAndTime(DatabaseIfc db, IfcDateAndTime d, DuplicateOptions options) : base(db, d) { mDateComponent = db.Factory.Duplicate(d.mDateComponent, options); mTimeComponent = db.Factory.Duplicate(d.mTimeComponent, options); }
+		public IfcDateAndTime(IfcCalendarDate date, IfcLocalTime time) : base(date.Database) { mDateComponent = date; mTimeComponent = time; }
+		/// <summary>
+		/// The date and time in the form of the database's release (IfcDateTime.CreateDateTimeSelect).
+		/// </summary>
+		public static IfcDateTimeSelect create(DatabaseIfc db, DateTime dateTime, List<int> ids) { return IfcDateTime.CreateDateTimeSelect(db, dateTime, ids); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : IfcRelationship.writeLink(mDateComponent) + "," + IfcRelationship.writeLink(mTimeComponent); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDateComponent = IfcRelationship.link<IfcCalendarDate>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTimeComponent = IfcRelationship.link<IfcLocalTime>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
 	}
 
 	/// <summary>
