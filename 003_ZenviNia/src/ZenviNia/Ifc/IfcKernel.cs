@@ -1514,6 +1514,67 @@ namespace ZenviNia.Ifc
 		}
 	}
 
+	/// <summary>
+	/// An action or event in time; IFC4 adds its Identification and LongDescription.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcProcess : IfcObject, IfcProcessSelect
+	{
+		internal string mIdentification = "", mLongDescription = "";
+		internal SET<IfcRelAssignsToProcess> mOperatesOn = new SET<IfcRelAssignsToProcess>();
+		internal SET<IfcRelSequence> mIsPredecessorTo = new SET<IfcRelSequence>(), mIsSuccessorFrom = new SET<IfcRelSequence>();
+		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
+		public string LongDescription { get { return mLongDescription; } set { mLongDescription = value ?? ""; } }
+		public SET<IfcRelAssignsToProcess> OperatesOn { get { return mOperatesOn; } }
+		public SET<IfcRelSequence> IsPredecessorTo { get { return mIsPredecessorTo; } }
+		public SET<IfcRelSequence> IsSuccessorFrom { get { return mIsSuccessorFrom; } }
+
+		protected IfcProcess() : base() { }
+		protected IfcProcess(DatabaseIfc db) : base(db) { }
+		protected IfcProcess(DatabaseIfc db, IfcProcess p, DuplicateOptions options) : base(db, p, options) { mIdentification = p.mIdentification; mLongDescription = p.mLongDescription; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mIdentification) ? ",$" : ",'" + ParserSTEP.Encode(mIdentification) + "'") +
+				(string.IsNullOrEmpty(mLongDescription) ? ",$" : ",'" + ParserSTEP.Encode(mLongDescription) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				return;
+			mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mLongDescription = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// What controls or constrains other objects; IFC4 adds its Identification.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcControl : IfcObject
+	{
+		internal string mIdentification = "";
+		internal SET<IfcRelAssignsToControl> mControls = new SET<IfcRelAssignsToControl>();
+		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
+		public SET<IfcRelAssignsToControl> Controls { get { return mControls; } }
+
+		protected IfcControl() : base() { }
+		protected IfcControl(DatabaseIfc db) : base(db) { }
+		protected IfcControl(DatabaseIfc db, IfcControl c, DuplicateOptions options) : base(db, c, options) { mIdentification = c.mIdentification; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release);
+			return base.BuildStringSTEP(release) + (string.IsNullOrEmpty(mIdentification) ? ",$" : ",'" + ParserSTEP.Encode(mIdentification) + "'");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
 	[Serializable]
 	public partial class IfcRelAssignsToProcess : IfcRelAssigns
 	{
