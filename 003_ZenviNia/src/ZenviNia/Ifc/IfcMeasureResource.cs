@@ -572,16 +572,15 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			// UserDefinedType came with IFC4, Name with IFC4X3.
-			string result = IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + "." + (release < ReleaseVersion.IFC4 ? "" : "," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'"));
+			// Name came with IFC4X3.
+			string result = IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + ".," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'");
 			return release < ReleaseVersion.IFC4X3 ? result : result + "," + (string.IsNullOrEmpty(mName) ? "$" : "'" + ParserSTEP.Encode(mName) + "'");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mElements.AddRange(IfcRelationship.links<IfcDerivedUnitElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 			mUnitType = IfcProduct.parseEnum(str, ref pos, len, IfcDerivedUnitEnum.USERDEFINED);
-			if (release >= ReleaseVersion.IFC4)
-				mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			if (release >= ReleaseVersion.IFC4X3)
 				mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
