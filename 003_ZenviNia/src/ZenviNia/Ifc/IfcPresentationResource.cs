@@ -60,8 +60,12 @@ namespace ZenviNia.Ifc
 				if (mItem != null && mItem.mStyledByItem == this)
 					mItem.mStyledByItem = null;
 				mItem = value;
-				if (value != null)
-					value.mStyledByItem = this;
+				if (value == null)
+					return;
+				// The style the item had before lets it go.
+				if (value.mStyledByItem != null && value.mStyledByItem != this && value.mStyledByItem.mItem == value)
+					value.mStyledByItem.mItem = null;
+				value.mStyledByItem = this;
 			}
 		}
 		public List<IfcStyleAssignmentSelect> Styles { get { return mStyles; } }
