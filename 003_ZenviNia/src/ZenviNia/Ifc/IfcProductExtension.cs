@@ -2283,6 +2283,105 @@ namespace ZenviNia.Ifc
 	/// IFC4X3 products positioned relative to a positioning element: the element lists it in
 	/// Positions, each product in PositionedRelativeTo.
 	/// </summary>
+	/// <summary>
+	/// A product that places others (IFC4X1); the grid is one. It adds no attributes.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcPositioningElement : IfcProduct
+	{
+		internal SET<IfcRelPositions> mPositions = new SET<IfcRelPositions>();
+		public SET<IfcRelPositions> Positions { get { return mPositions; } }
+		protected IfcPositioningElement() : base() { }
+		protected IfcPositioningElement(DatabaseIfc db) : base(db) { }
+		protected IfcPositioningElement(DatabaseIfc db, IfcPositioningElement e, DuplicateOptions options) : base(db, e, options) { }
+	}
+	public enum IfcGridTypeEnum { RECTANGULAR, RADIAL, TRIANGULAR, IRREGULAR, USERDEFINED, NOTDEFINED };
+	/// <summary>
+	/// A planar grid of axes in its U, V and (optional) W directions; IFC4 adds its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGrid : IfcPositioningElement
+	{
+		internal LIST<IfcGridAxis> mUAxes = new LIST<IfcGridAxis>(), mVAxes = new LIST<IfcGridAxis>(), mWAxes = new LIST<IfcGridAxis>();
+		internal IfcGridTypeEnum mPredefinedType = IfcGridTypeEnum.NOTDEFINED;
+		public LIST<IfcGridAxis> UAxes { get { return mUAxes; } }
+		public LIST<IfcGridAxis> VAxes { get { return mVAxes; } }
+		public LIST<IfcGridAxis> WAxes { get { return mWAxes; } }
+		public IfcGridTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcGrid() : base() { }
+		internal IfcGrid(DatabaseIfc db, IfcGrid g, DuplicateOptions options) : base(db, g, options)
+		{
+			mUAxes.AddRange(g.mUAxes.Select(x => db.Factory.Duplicate(x, options)));
+			mVAxes.AddRange(g.mVAxes.Select(x => db.Factory.Duplicate(x, options)));
+			mWAxes.AddRange(g.mWAxes.Select(x => db.Factory.Duplicate(x, options)));
+			mPredefinedType = g.mPredefinedType;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mUAxes) + "," + GeometryStep.Links(mVAxes) + "," + (mWAxes.Count == 0 ? "$" : GeometryStep.Links(mWAxes)) +
+				(release < ReleaseVersion.IFC4 ? "" : (mPredefinedType == IfcGridTypeEnum.NOTDEFINED ? ",$" : "," + GeometryStep.Enum(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mUAxes.AddRange(GeometryStep.Links<IfcGridAxis>(str, ref pos, len, dictionary));
+			mVAxes.AddRange(GeometryStep.Links<IfcGridAxis>(str, ref pos, len, dictionary));
+			mWAxes.AddRange(GeometryStep.Links<IfcGridAxis>(str, ref pos, len, dictionary));
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = parseEnum(str, ref pos, len, IfcGridTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// An axis of a grid: its tag, its curve and whether it runs with the curve.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGridAxis : BaseClassIfc
+	{
+		internal string mAxisTag = "";
+		internal IfcCurve mAxisCurve = null;
+		internal bool mSameSense = true;
+		public string AxisTag { get { return mAxisTag; } set { mAxisTag = value ?? ""; } }
+		public IfcCurve AxisCurve { get { return mAxisCurve; } set { mAxisCurve = value; } }
+		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
+
+		internal IfcGridAxis() : base() { }
+		internal IfcGridAxis(DatabaseIfc db, IfcGridAxis a, DuplicateOptions options) : base(db, a) { mAxisTag = a.mAxisTag; mAxisCurve = db.Factory.Duplicate(a.mAxisCurve, options); mSameSense = a.mSameSense; }
+		public IfcGridAxis(string tag, IfcCurve curve, bool sameSense) : base(curve.Database) { AxisTag = tag; mAxisCurve = curve; mSameSense = sameSense; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return (string.IsNullOrEmpty(mAxisTag) ? "$" : "'" + ParserSTEP.Encode(mAxisTag) + "'") + ",#" + mAxisCurve.StepId + "," + ParserSTEP.BoolToString(mSameSense);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mAxisTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mAxisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mSameSense = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+	public enum IfcAnnotationTypeEnum { ASBUILTAREA, ASBUILTLINE, ASBUILTPOINT, ASSUMEDAREA, ASSUMEDLINE, ASSUMEDPOINT, NON_PHYSICAL_SIGNAL, SUPERELEVATIONEVENT, WIDTHEVENT, USERDEFINED, NOTDEFINED };
+	/// <summary>
+	/// A product for annotation (text, drawings); IFC4X3 adds its PredefinedType.
+	/// </summary>
+	[Serializable]
+	public partial class IfcAnnotation : IfcProduct
+	{
+		internal IfcAnnotationTypeEnum mPredefinedType = IfcAnnotationTypeEnum.NOTDEFINED;
+		public IfcAnnotationTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcAnnotation() : base() { }
+		internal IfcAnnotation(DatabaseIfc db, IfcAnnotation a, DuplicateOptions options) : base(db, a, options) { mPredefinedType = a.mPredefinedType; }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? "" : (mPredefinedType == IfcAnnotationTypeEnum.NOTDEFINED ? ",$" : "," + GeometryStep.Enum(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4X3)
+				mPredefinedType = parseEnum(str, ref pos, len, IfcAnnotationTypeEnum.NOTDEFINED);
+		}
+	}
 	[Serializable, VersionAdded(ReleaseVersion.IFC4X3)]
 	public partial class IfcRelPositions : IfcRelConnects
 	{
