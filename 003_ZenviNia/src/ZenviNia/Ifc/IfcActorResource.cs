@@ -60,7 +60,7 @@ namespace ZenviNia.Ifc
 	/// A person: Identification (the Id of IFC2x3), names, titles, roles and addresses.
 	/// </summary>
 	[Serializable]
-	public partial class IfcPerson : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcPerson : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal string mIdentification = "", mFamilyName = "", mGivenName = "";
 		internal List<string> mMiddleNames = new List<string>(), mPrefixTitles = new List<string>(), mSuffixTitles = new List<string>();
@@ -104,7 +104,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public partial class IfcOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal string mIdentification = "", mName = "", mDescription = "";
 		internal List<IfcActorRole> mRoles = new List<IfcActorRole>();
@@ -139,7 +139,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public partial class IfcPersonAndOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcPersonAndOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal IfcPerson mThePerson = null;
 		internal IfcOrganization mTheOrganization = null;

@@ -25,7 +25,7 @@ namespace ZenviNia.Ifc
 	/// ItemReference of IFC2x3) and Name.
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcExternalReference : BaseClassIfc
+	public abstract partial class IfcExternalReference : BaseClassIfc, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal string mLocation = "", mIdentification = "", mName = "";
 		internal SET<IfcExternalReferenceRelationship> mHasExternalReferences = new SET<IfcExternalReferenceRelationship>();
@@ -226,7 +226,7 @@ namespace ZenviNia.Ifc
 	/// Information held outside references: classifications, documents and libraries.
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcExternalInformation : BaseClassIfc
+	public abstract partial class IfcExternalInformation : BaseClassIfc, IfcResourceObjectSelect
 	{
 		protected IfcExternalInformation() : base() { }
 		protected IfcExternalInformation(DatabaseIfc db) : base(db) { }
