@@ -327,7 +327,7 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcPersonAndOrganization mOwningUser = null, mLastModifyingUser = null;
 		internal IfcApplication mOwningApplication = null, mLastModifyingApplication = null;
-		internal IfcStateEnum? mState = null;
+		internal IfcStateEnum mState = IfcStateEnum.NOTDEFINED;
 		internal IfcChangeActionEnum mChangeAction = IfcChangeActionEnum.NOTDEFINED;
 		internal int mLastModifiedDate = 0, mCreationDate = 0;
 		public IfcPersonAndOrganization OwningUser { get { return mOwningUser; } set { mOwningUser = value; } }
@@ -362,7 +362,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			IfcChangeActionEnum action = release < ReleaseVersion.IFC4 && mChangeAction == IfcChangeActionEnum.NOTDEFINED ? IfcChangeActionEnum.NOCHANGE : mChangeAction;
-			return IfcRelationship.writeLink(mOwningUser) + "," + IfcRelationship.writeLink(mOwningApplication) + "," + (mState == null ? "$" : "." + mState.Value.ToString() + ".") + "," +
+			return IfcRelationship.writeLink(mOwningUser) + "," + IfcRelationship.writeLink(mOwningApplication) + "," + (mState == IfcStateEnum.NOTDEFINED ? "$" : "." + mState.ToString() + ".") + "," +
 				(action == IfcChangeActionEnum.NOTDEFINED ? "$" : "." + action.ToString() + ".") + "," + (mLastModifiedDate == 0 ? "$" : mLastModifiedDate.ToString()) + "," +
 				IfcRelationship.writeLink(mLastModifyingUser) + "," + IfcRelationship.writeLink(mLastModifyingApplication) + "," + mCreationDate;
 		}
@@ -370,9 +370,7 @@ namespace ZenviNia.Ifc
 		{
 			mOwningUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mOwningApplication = IfcRelationship.link<IfcApplication>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
-			IfcStateEnum state;
-			if (Enum.TryParse(ParserSTEP.StripField(str, ref pos, len).Replace(".", ""), true, out state))
-				mState = state;
+			mState = IfcProduct.parseEnum(str, ref pos, len, IfcStateEnum.NOTDEFINED);
 			mChangeAction = IfcProduct.parseEnum(str, ref pos, len, IfcChangeActionEnum.NOTDEFINED);
 			mLastModifiedDate = ParserSTEP.StripInt(str, ref pos, len);
 			mLastModifyingUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));

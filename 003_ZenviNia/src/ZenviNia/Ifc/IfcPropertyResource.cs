@@ -11,7 +11,7 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
-	public enum IfcStateEnum { READWRITE, READONLY, LOCKED, READWRITELOCKED, READONLYLOCKED };
+	public enum IfcStateEnum { READWRITE, READONLY, LOCKED, READWRITELOCKED, READONLYLOCKED, NOTDEFINED }; // NOTDEFINED: unset
 	public enum IfcSimplePropertyTemplateTypeEnum { P_SINGLEVALUE, P_ENUMERATEDVALUE, P_BOUNDEDVALUE, P_LISTVALUE, P_TABLEVALUE, P_REFERENCEVALUE, Q_LENGTH, Q_AREA, Q_VOLUME, Q_COUNT, Q_WEIGHT, Q_TIME, Q_NUMBER, NOTDEFINED };
 	public enum IfcPropertySetTemplateTypeEnum { PSET_TYPEDRIVENONLY, PSET_TYPEDRIVENOVERRIDE, PSET_OCCURRENCEDRIVEN, PSET_PERFORMANCEDRIVEN, QTO_TYPEDRIVENONLY, QTO_TYPEDRIVENOVERRIDE, QTO_OCCURRENCEDRIVEN, NOTDEFINED };
 	public enum IfcComplexPropertyTemplateTypeEnum { P_COMPLEX, Q_COMPLEX, NOTDEFINED };
@@ -808,7 +808,7 @@ namespace ZenviNia.Ifc
 		internal string mPrimaryMeasureType = "", mSecondaryMeasureType = "", mExpression = "";
 		internal IfcPropertyEnumeration mEnumerators = null;
 		internal IfcUnit mPrimaryUnit = null, mSecondaryUnit = null;
-		internal IfcStateEnum? mAccessState = null;
+		internal IfcStateEnum mAccessState = IfcStateEnum.NOTDEFINED;
 		public IfcSimplePropertyTemplateTypeEnum TemplateType { get { return mTemplateType; } set { mTemplateType = value; } }
 		public string PrimaryMeasureType { get { return mPrimaryMeasureType; } set { mPrimaryMeasureType = value == null ? "" : value; } }
 		public string SecondaryMeasureType { get { return mSecondaryMeasureType; } set { mSecondaryMeasureType = value == null ? "" : value; } }
@@ -816,7 +816,7 @@ namespace ZenviNia.Ifc
 		public IfcUnit PrimaryUnit { get { return mPrimaryUnit; } set { mPrimaryUnit = value; } }
 		public IfcUnit SecondaryUnit { get { return mSecondaryUnit; } set { mSecondaryUnit = value; } }
 		public string Expression { get { return mExpression; } set { mExpression = value == null ? "" : value; } }
-		public IfcStateEnum? AccessState { get { return mAccessState; } set { mAccessState = value; } }
+		public IfcStateEnum AccessState { get { return mAccessState; } set { mAccessState = value; } }
 
 		internal IfcSimplePropertyTemplate() : base() { }
 		internal IfcSimplePropertyTemplate(DatabaseIfc db, IfcSimplePropertyTemplate p, DuplicateOptions options) : base(db, p, options)
@@ -840,7 +840,7 @@ namespace ZenviNia.Ifc
 				(string.IsNullOrEmpty(mPrimaryMeasureType) ? "$" : "'" + ParserSTEP.Encode(mPrimaryMeasureType) + "'") + "," +
 				(string.IsNullOrEmpty(mSecondaryMeasureType) ? "$" : "'" + ParserSTEP.Encode(mSecondaryMeasureType) + "'") + "," +
 				IfcRelationship.writeLink(mEnumerators) + "," + IfcSimpleProperty.writeUnit(mPrimaryUnit) + "," + IfcSimpleProperty.writeUnit(mSecondaryUnit) + "," +
-				(string.IsNullOrEmpty(mExpression) ? "$" : "'" + ParserSTEP.Encode(mExpression) + "'") + "," + (mAccessState == null ? "$" : "." + mAccessState.Value.ToString() + ".");
+				(string.IsNullOrEmpty(mExpression) ? "$" : "'" + ParserSTEP.Encode(mExpression) + "'") + "," + (mAccessState == IfcStateEnum.NOTDEFINED ? "$" : "." + mAccessState.ToString() + ".");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -852,10 +852,7 @@ namespace ZenviNia.Ifc
 			mPrimaryUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mSecondaryUnit = IfcRelationship.link<IfcUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mExpression = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
-			string state = ParserSTEP.StripField(str, ref pos, len).Replace(".", "");
-			IfcStateEnum accessState;
-			if (Enum.TryParse(state, true, out accessState))
-				mAccessState = accessState;
+			mAccessState = IfcProduct.parseEnum(str, ref pos, len, IfcStateEnum.NOTDEFINED);
 		}
 	}
 
@@ -1600,8 +1597,7 @@ namespace ZenviNia.Ifc
 			GeometryStep.SetJson(obj, "SecondaryUnit", mSecondaryUnit, this, options);
 			if (!string.IsNullOrEmpty(mExpression))
 				obj["Expression"] = mExpression;
-			if (mAccessState != null)
-				obj["AccessState"] = mAccessState.Value.ToString();
+			obj["AccessState"] = mAccessState.ToString();
 		}
 		internal override void parseJObject(JObject obj)
 		{
@@ -1613,9 +1609,7 @@ namespace ZenviNia.Ifc
 			mPrimaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["PrimaryUnit"] as JObject);
 			mSecondaryUnit = mDatabase.ParseJsonObject<IfcUnit>(obj["SecondaryUnit"] as JObject);
 			mExpression = extractString(obj["Expression"]);
-			IfcStateEnum accessstate;
-			if (Enum.TryParse(extractString(obj["AccessState"]), true, out accessstate))
-				mAccessState = accessstate;
+			Enum.TryParse(extractString(obj["AccessState"]), true, out mAccessState);
 		}
 		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
 		{
@@ -1630,8 +1624,7 @@ namespace ZenviNia.Ifc
 			GeometryStep.AppendXml(xml, "SecondaryUnit", mSecondaryUnit, this, processed);
 			if (!string.IsNullOrEmpty(mExpression))
 				xml.SetAttribute("Expression", mExpression);
-			if (mAccessState != null)
-				xml.SetAttribute("AccessState", mAccessState.Value.ToString().ToLower());
+			xml.SetAttribute("AccessState", mAccessState.ToString().ToLower());
 		}
 		internal override void ReadXml(XmlElement xml)
 		{
@@ -1646,9 +1639,7 @@ namespace ZenviNia.Ifc
 			mSecondaryUnit = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "SecondaryUnit");
 			if (xml.HasAttribute("Expression"))
 				mExpression = xml.GetAttribute("Expression");
-			IfcStateEnum accessstateX;
-			if (Enum.TryParse(xml.GetAttribute("AccessState"), true, out accessstateX))
-				mAccessState = accessstateX;
+			Enum.TryParse(xml.GetAttribute("AccessState"), true, out mAccessState);
 		}
 	}
 	#endregion
