@@ -91,6 +91,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositiveRatioMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositiveRatioMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcVolumetricFlowRateMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcVolumetricFlowRateMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcNormalisedRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcColourOrFactor, IfcSizeSelect { public IfcNormalisedRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcCountMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcCountMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcMassMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcMassMeasure(double value) : base(value) { } }
@@ -194,6 +196,20 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal static IfcValue StripValue(string str, ref int pos, int len) { return Parse(ParserSTEP.StripField(str, ref pos, len)); }
 		internal static List<IfcValue> StripListValue(string str, ref int pos, int len) { return ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => Parse(x)).Where(x => x != null).ToList(); }
+		/// <summary>
+		/// The key of an entity held by name: its name, or its instance number while its name is
+		/// unread (an aggregate read before its members).
+		/// </summary>
+		internal static string NameKey(string name, BaseClassIfc entity) { return string.IsNullOrEmpty(name) ? "#" + entity.StepId : name; }
+		internal static void Rekey<T>(Dictionary<string, T> dictionary, T entity, string name) where T : BaseClassIfc
+		{
+			string key = "#" + entity.StepId;
+			T held;
+			if (string.IsNullOrEmpty(name) || !dictionary.TryGetValue(key, out held) || held != entity)
+				return;
+			dictionary.Remove(key);
+			dictionary[name] = entity;
+		}
 		internal static string ValueToString(IfcValue value) { return value == null ? "$" : value.ToString(); }
 		internal static string ValuesToString(IEnumerable<IfcValue> values) { return "(" + string.Join(",", values.Where(x => x != null).Select(x => x.ToString())) + ")"; }
 	}
@@ -365,6 +381,25 @@ namespace ZenviNia.Ifc
 		/// The SI value of one of this unit.
 		/// </summary>
 		public abstract double SIFactor();
+		/// <summary>
+		/// The length unit named (in any case, spaces or underscores between words): an SI metre
+		/// with its prefix (MILLIMETRE, METRE, KILOMETRE...) or inch, foot, yard, mile or US
+		/// survey foot; null for any other name.
+		/// </summary>
+		internal static IfcNamedUnit hfx(DatabaseIfc db, string name)
+		{
+			string key = name.Trim().ToUpper().Replace(" ", "").Replace("_", "");
+			foreach (IfcSIPrefix prefix in Enum.GetValues(typeof(IfcSIPrefix)))
+			{
+				string p = prefix == IfcSIPrefix.NONE ? "" : prefix.ToString();
+				if (key == p + "METRE" || key == p + "METER")
+					return new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, prefix, IfcSIUnitName.METRE);
+			}
+			double factor = key == "INCH" ? 0.0254 : (key == "FOOT" ? 0.3048 : (key == "YARD" ? 0.9144 : (key == "MILE" ? 1609.344 : (key == "USSURVEYFOOT" ? 1200.0 / 3937.0 : 0))));
+			if (factor == 0)
+				return null;
+			return new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, name.Trim(), new IfcMeasureWithUnit(new IfcLengthMeasure(factor), new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE)));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -519,7 +554,8 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcDerivedUnitElement> mElements = new SET<IfcDerivedUnitElement>();
 		internal IfcDerivedUnitEnum mUnitType = IfcDerivedUnitEnum.USERDEFINED;
-		internal string mUserDefinedType = "";
+		internal string mUserDefinedType = "", mName = "";
+		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public SET<IfcDerivedUnitElement> Elements { get { return mElements; } }
 		public IfcDerivedUnitEnum UnitType { get { return mUnitType; } set { mUnitType = value; } }
 		public string UserDefinedType { get { return mUserDefinedType; } set { mUserDefinedType = value == null ? "" : value; } }
@@ -530,20 +566,23 @@ namespace ZenviNia.Ifc
 			mElements.AddRange(u.mElements.Select(x => db.Factory.Duplicate(x, options)));
 			mUnitType = u.mUnitType;
 			mUserDefinedType = u.mUserDefinedType;
+			mName = u.mName;
 		}
 		public IfcDerivedUnit(IEnumerable<IfcDerivedUnitElement> elements, IfcDerivedUnitEnum unitType) : base(elements.First().Database) { mElements.AddRange(elements); mUnitType = unitType; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			// UserDefinedType came with IFC4.
-			return IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + "." + (release < ReleaseVersion.IFC4 ? "" : "," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'"));
+			// Name came with IFC4X3.
+			string result = IfcRelationship.writeSet(mElements) + ",." + mUnitType.ToString() + ".," + (string.IsNullOrEmpty(mUserDefinedType) ? "$" : "'" + ParserSTEP.Encode(mUserDefinedType) + "'");
+			return release < ReleaseVersion.IFC4X3 ? result : result + "," + (string.IsNullOrEmpty(mName) ? "$" : "'" + ParserSTEP.Encode(mName) + "'");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mElements.AddRange(IfcRelationship.links<IfcDerivedUnitElement>(dictionary, ParserSTEP.StripListLink(str, ref pos, len)));
 			mUnitType = IfcProduct.parseEnum(str, ref pos, len, IfcDerivedUnitEnum.USERDEFINED);
-			if (release >= ReleaseVersion.IFC4)
-				mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mUserDefinedType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4X3)
+				mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 
@@ -630,7 +669,10 @@ namespace ZenviNia.Ifc
 		}
 		internal static IfcValue ReadValueXml(XmlElement xml, string name)
 		{
-			XmlElement element = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name);
+			return ReadValueXml(xml, xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == name));
+		}
+		internal static IfcValue ReadValueXml(XmlElement xml, XmlElement element)
+		{
 			return element == null ? null : valueFromText(element.GetAttribute("type", BaseClassIfc.mXsiNamespace), element.InnerText);
 		}
 		private static IfcValue valueFromText(string type, string text)
@@ -815,6 +857,98 @@ namespace ZenviNia.Ifc
 			base.ReadXml(xml);
 			mValueComponent = ParserIfc.ReadValueXml(xml, "ValueComponent");
 			mUnitComponent = GeometryStep.ReadXml<IfcUnit>(mDatabase, xml, "UnitComponent");
+		}
+	}
+	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcDerivedUnitElement
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Unit", mUnit, this, options);
+			obj["Exponent"] = mExponent;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mUnit = mDatabase.ParseJsonObject<IfcNamedUnit>(obj["Unit"] as JObject);
+			if (obj["Exponent"] != null)
+				mExponent = obj["Exponent"].Value<int>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Unit", mUnit, this, processed);
+			xml.SetAttribute("Exponent", mExponent.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mUnit = GeometryStep.ReadXml<IfcNamedUnit>(mDatabase, xml, "Unit");
+			if (xml.HasAttribute("Exponent"))
+				mExponent = int.Parse(xml.GetAttribute("Exponent"));
+		}
+	}
+	public partial class IfcDerivedUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "Elements", mElements, this, options);
+			obj["UnitType"] = mUnitType.ToString();
+			if (!string.IsNullOrEmpty(mUserDefinedType))
+				obj["UserDefinedType"] = mUserDefinedType;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mElements.AddRange(GeometryStep.ParseJson<IfcDerivedUnitElement>(mDatabase, obj["Elements"]));
+			Enum.TryParse(extractString(obj["UnitType"]), true, out mUnitType);
+			mUserDefinedType = extractString(obj["UserDefinedType"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "Elements", mElements, this, processed);
+			xml.SetAttribute("UnitType", mUnitType.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mUserDefinedType))
+				xml.SetAttribute("UserDefinedType", mUserDefinedType);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mElements.AddRange(GeometryStep.ReadXmlList<IfcDerivedUnitElement>(mDatabase, xml, "Elements"));
+			Enum.TryParse(xml.GetAttribute("UnitType"), true, out mUnitType);
+			if (xml.HasAttribute("UserDefinedType"))
+				mUserDefinedType = xml.GetAttribute("UserDefinedType");
+		}
+	}
+	public partial class IfcMonetaryUnit
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mCurrency))
+				obj["Currency"] = mCurrency;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mCurrency = extractString(obj["Currency"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mCurrency))
+				xml.SetAttribute("Currency", mCurrency);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Currency"))
+				mCurrency = xml.GetAttribute("Currency");
 		}
 	}
 	#endregion
