@@ -67,7 +67,7 @@ namespace ZenviNia.Forms {
             // Start uses the URL as FileName and needs shell execution to open it in a browser;
             // the .NET Framework default for UseShellExecute is true.
             p.StartInfo.FileName = url; p.Start();
-         } catch { ZenviNia.Ifc.ggBasic.SetClipboardText(fp); this.line2.Text = "Clipboard has email output"; }
+         } catch { ggBasic.SetClipboardText(fp); this.line2.Text = "Clipboard has email output"; }
       }
       private void register() {
          // UseShellExecute is set explicitly so the URL opens in the default browser.
