@@ -29,7 +29,7 @@ namespace ZenviNia.SolviFen
 
         protected override Result RunCommand(RhinoDoc doc, Rhino.Commands.RunMode mode)
         {
-            string path = Ifc.UtilityIFC.SeekOpenPath();
+            string path = ZenviNia.Ifc.UtilityIFC.SeekOpenPath();
             if (string.IsNullOrEmpty(path))
                 return Result.Cancel;
             string types = Settings.GetString("ClassNames", "");
@@ -39,7 +39,7 @@ namespace ZenviNia.SolviFen
             // The class list is stored before the save path is asked for, so it is kept even if
             // the save dialog is then cancelled.
             Settings.SetString("ClassNames", types);
-            string output = Ifc.UtilityIFC.SeekSavePath();
+            string output = ZenviNia.Ifc.UtilityIFC.SeekSavePath();
             if (string.IsNullOrEmpty(output))
                 return Result.Cancel;
             // Class names may be separated by commas or semicolons, and empty entries are dropped,
@@ -62,7 +62,7 @@ namespace ZenviNia.SolviFen
         
         protected override Result RunCommand(RhinoDoc doc, Rhino.Commands.RunMode mode)
         {
-            string path = Ifc.UtilityIFC.SeekOpenPath();
+            string path = ZenviNia.Ifc.UtilityIFC.SeekOpenPath();
             if (!string.IsNullOrEmpty(path))
             {
                 Box box = Box.Unset;
@@ -70,7 +70,7 @@ namespace ZenviNia.SolviFen
                 {
                     // A null result means the picked box does not meet any part of the model. That
                     // case is reported as a failure rather than a cancel.
-                    Ifc.DatabaseIfc db = GGRhinoUtil.Instance.FilterIFCBoundingBox(new Ifc.DatabaseIfc(path), box.BoundingBox);
+                    ZenviNia.Ifc.DatabaseIfc db = GGRhinoUtil.Instance.FilterIFCBoundingBox(new ZenviNia.Ifc.DatabaseIfc(path), box.BoundingBox);
                     if (db == null)
                     {
                         ggBasic.printMessage("XXX Boundingbox doesn't intersect model!");
@@ -258,7 +258,7 @@ namespace ZenviNia.SolviFen
         public override string EnglishName { get { return "prireVikDecimate"; } }
 
         private string mPath = "";
-        Ifc.DecimateOptions mOptions = new Ifc.DecimateOptions();
+        ZenviNia.Ifc.DecimateOptions mOptions = new ZenviNia.Ifc.DecimateOptions();
 
         private int mCancelIndex, mPathIndex, mExcludedIndex, mDecimatedIndex, mConfigIndex;
         private OptionDouble mOptionDeviation;
@@ -295,7 +295,7 @@ namespace ZenviNia.SolviFen
             mPath = base.Settings.GetString("FileSourcePath", "");
             // Options start fresh on every run. The DecimateOptions defaults are used only where
             // no stored setting exists yet.
-            mOptions = new Ifc.DecimateOptions();
+            mOptions = new ZenviNia.Ifc.DecimateOptions();
             GetOption go = new GetOption();
             go.AcceptNothing(true);
             System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog();
@@ -589,7 +589,7 @@ namespace ZenviNia.SolviFen
 
         protected override Result RunCommand(RhinoDoc doc, Rhino.Commands.RunMode mode)
         {
-            return GGRhino.Ifc.CommandModifyIfcRoot.Modify(this);
+            return SolviFen.Ifc.CommandModifyIfcRoot.Modify(this);
         }
     }
 
@@ -602,7 +602,7 @@ namespace ZenviNia.SolviFen
 
         protected override Result RunCommand(RhinoDoc doc, Rhino.Commands.RunMode mode)
         {
-            return GGRhino.Ifc.CommandGenerateTasks.Generate(this);
+            return SolviFen.Ifc.CommandGenerateTasks.Generate(this);
         }
     }
 
@@ -615,7 +615,7 @@ namespace ZenviNia.SolviFen
 
         protected override Result RunCommand(RhinoDoc doc, RunMode mode)
         {
-            return GGRhino.Ifc.CommandRenameNestedTasks.Execute(this);
+            return SolviFen.Ifc.CommandRenameNestedTasks.Execute(this);
         }
     }
 
@@ -628,7 +628,7 @@ namespace ZenviNia.SolviFen
 
         protected override Result RunCommand(RhinoDoc doc, Rhino.Commands.RunMode mode)
         {
-            return GGRhino.Ifc.CommandGenerateTasksBySelection.Generate(this);
+            return SolviFen.Ifc.CommandGenerateTasksBySelection.Generate(this);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace ZenviNia
     using Rhino.UI;
 
     using ZenviNia.Ifc;
-    using GGRhino;
+    using ZenviNia.SolviFen;
     using Structure;
     using CIS2;
     using DSTV;
@@ -40,7 +40,7 @@ namespace ZenviNia
         internal StructDocOptions docOptions = new StructDocOptions();
         internal Structure.StructureAnalysisModel analysisModel = new Structure.StructureAnalysisModel();
         #region Constructors
-        internal GGRhino.RHINOEventWatcher eventWatcher = new GGRhino.RHINOEventWatcher();
+        internal RHINOEventWatcher eventWatcher = new RHINOEventWatcher();
         private PlugIn plugIn;
         public GGRhinoUtil(PlugIn rcPlugin)
         {
@@ -191,7 +191,7 @@ namespace ZenviNia
             }
             // A relative path is resolved against the document's folder. Unsaved documents use the
             // path as stored.
-            string fullPath = string.IsNullOrEmpty(doc.Path) ? modelPath : ggBasic.art(modelPath, doc.Path);
+            string fullPath = string.IsNullOrEmpty(doc.Path) ? modelPath : ggBasic.getRelativePath(modelPath, doc.Path);
             if (File.Exists(fullPath))
                 return new DatabaseIfc(fullPath);
             Rhino.UI.Dialogs.ShowMessage(StringTable.DecodeString(22431) + modelPath, StringTable.DecodeString(22514), ShowMessageButton.OK, ShowMessageIcon.Error);
@@ -201,7 +201,7 @@ namespace ZenviNia
         {
             // Exactly one of the two keys is kept filled: the first when the resolved file exists,
             // the second otherwise. The other key is cleared.
-            string fullPath = doc == null ? modelPath : ggBasic.art(modelPath, doc.Path);
+            string fullPath = doc == null ? modelPath : ggBasic.getRelativePath(modelPath, doc.Path);
             if (File.Exists(fullPath))
             {
                 RhinoDoc.ActiveDoc.Strings.SetString(StringTable.DecodeString(22493), modelPath);
@@ -402,7 +402,7 @@ namespace ZenviNia
                 return false;
             List<string> messages = new List<string>();
             RhinoDoc doc = RhinoDoc.ActiveDoc;
-            ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = doc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD };
+            ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = doc.ModelAbsoluteTolerance * SolviFen.GGRhino.mScaleFromCAD };
             List<BaseClassIfc> created = new List<BaseClassIfc>();
             IfcProject project = landXml.CreateProject(config, ref messages, created);
             foreach (string message in messages)
@@ -622,7 +622,7 @@ namespace ZenviNia
             LandXmlDocument landXml = LandXmlDocument.OpenFromDialog();
             if (landXml == null)
                 return false;
-            ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * GGRhino.GGRhino.mScaleFromCAD };
+            ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * SolviFen.GGRhino.mScaleFromCAD };
             config.Release = ReleaseVersion.IFC4X3_ADD2;
             List<string> messages = new List<string>();
             List<BaseClassIfc> created = new List<BaseClassIfc>();
@@ -678,11 +678,11 @@ namespace ZenviNia
             System.Drawing.Color deletedColor = System.Drawing.Color.Red;
             System.Drawing.Color unchangedColor = System.Drawing.Color.Gray;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
-            Layer diffLayer = GGRhino.GGRhino.CreateLayer(doc, StringTable.DecodeString(18462), RhinoDoc.ActiveDoc.Layers.CurrentLayer, System.Drawing.Color.Blue);
-            Layer addedLayer = GGRhino.GGRhino.CreateLayer(doc, StringTable.DecodeString(18534), diffLayer, addedColor);
-            Layer modifiedLayer = GGRhino.GGRhino.CreateLayer(doc, StringTable.DecodeString(18536), diffLayer, modifiedColor);
-            Layer deletedLayer = GGRhino.GGRhino.CreateLayer(doc, StringTable.DecodeString(18545), diffLayer, deletedColor);
-            Layer unchangedLayer = GGRhino.GGRhino.CreateLayer(doc, StringTable.DecodeString(18553), diffLayer, unchangedColor);
+            Layer diffLayer = SolviFen.GGRhino.CreateLayer(doc, StringTable.DecodeString(18462), RhinoDoc.ActiveDoc.Layers.CurrentLayer, System.Drawing.Color.Blue);
+            Layer addedLayer = SolviFen.GGRhino.CreateLayer(doc, StringTable.DecodeString(18534), diffLayer, addedColor);
+            Layer modifiedLayer = SolviFen.GGRhino.CreateLayer(doc, StringTable.DecodeString(18536), diffLayer, modifiedColor);
+            Layer deletedLayer = SolviFen.GGRhino.CreateLayer(doc, StringTable.DecodeString(18545), diffLayer, deletedColor);
+            Layer unchangedLayer = SolviFen.GGRhino.CreateLayer(doc, StringTable.DecodeString(18553), diffLayer, unchangedColor);
             foreach (IfcProduct revisedProduct in revised.OfType<IfcProduct>())
             {
                 IfcProduct product = revisedProduct;
@@ -1229,7 +1229,7 @@ namespace ZenviNia
             go.SetCommandPrompt(StringTable.DecodeString(26163));
             // Stored in metres and shown in model units. mScaleToCAD converts on the way in and
             // mScaleFromCAD on the way back.
-            OptionDouble tolOpt = new OptionDouble(tolerance * GGRhino.GGRhino.mScaleToCAD);
+            OptionDouble tolOpt = new OptionDouble(tolerance * SolviFen.GGRhino.mScaleToCAD);
             go.AddOptionDouble(StringTable.DecodeString(26119), ref tolOpt);
             OptionToggle toggleOpt = new OptionToggle(toggleValue, StringTable.DecodeString(26133), StringTable.DecodeString(26147));
             go.AddOptionToggle(StringTable.DecodeString(26140), ref toggleOpt);
@@ -1237,7 +1237,7 @@ namespace ZenviNia
             GetResult res = go.Get();
             while (res == GetResult.Option)
                 res = go.Get();
-            tolerance = tolOpt.CurrentValue * GGRhino.GGRhino.mScaleFromCAD;
+            tolerance = tolOpt.CurrentValue * SolviFen.GGRhino.mScaleFromCAD;
             toggleValue = toggleOpt.CurrentValue;
             settings.SetDouble(StringTable.DecodeString(26325), tolerance);
             settings.SetBool(StringTable.DecodeString(26147), toggleValue);
@@ -1381,7 +1381,7 @@ namespace ZenviNia
                                 else
                                 {
                                     projectedCRS.MapUnit = ifcMapUnit;
-                                    double docscaleToMetres = GGRhino.GGRhino.mScaleFromCAD;
+                                    double docscaleToMetres = SolviFen.GGRhino.mScaleFromCAD;
                                     if (ifcMapUnit is IfcSIUnit)
                                     {
                                         // Converts the plane origin from document units into the
@@ -1629,7 +1629,7 @@ namespace ZenviNia
             int mViewOpt = getOpt.AddOptionEnumSelectionList(StringTable.DecodeString(16001), Enum.GetValues(typeof(ModelView)).Cast<ModelView>(), (int)mView);
             OptionToggle useExtrusionDetectionTolOtp = new OptionToggle(SharedState.Instance.Options.detectExtrusion, StringTable.DecodeString(15943), StringTable.DecodeString(14365));
             getOpt.AddOptionToggle(StringTable.DecodeString(14629), ref useExtrusionDetectionTolOtp);
-            double tolInModelUnits = Instance.docOptions.dGeometryDetectionTolerance * GGRhino.GGRhino.mScaleToCAD;
+            double tolInModelUnits = Instance.docOptions.dGeometryDetectionTolerance * SolviFen.GGRhino.mScaleToCAD;
             OptionDouble tolOpt = new OptionDouble(tolInModelUnits);
             getOpt.AddOptionDouble(StringTable.DecodeString(12972), ref tolOpt);
             OptionToggle boolDetectExtrusion = new OptionToggle(true, StringTable.DecodeString(13025), StringTable.DecodeString(15943));
@@ -1661,7 +1661,7 @@ namespace ZenviNia
 
             // The tolerance is kept in metres, while the prompt and GeometryToIfcOptions use model
             // units.
-            Instance.docOptions.dGeometryDetectionTolerance = tolOpt.CurrentValue * GGRhino.GGRhino.mScaleFromCAD;
+            Instance.docOptions.dGeometryDetectionTolerance = tolOpt.CurrentValue * SolviFen.GGRhino.mScaleFromCAD;
 
             var rco = new IfcRepresentationItem.GeometryToIfcOptions(tolOpt.CurrentValue, (DatabaseIfc)null);
             rco.DetectExtrusions = useExtrusionDetectionTolOtp.CurrentValue;

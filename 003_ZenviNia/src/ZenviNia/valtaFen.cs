@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using GH_IO.Serialization;
-using Grasshopper.Kernel;
 using Rhino.Runtime;
-using Grasshopper;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Display;
@@ -62,7 +59,7 @@ namespace ZenviNia
         {
             // Relies on GGRhinoUtil.Instance, which OnLoad must already have created; the index of
             // the chosen file type is ignored.
-            return GGRhinoUtil.Instance.ImportModel(doc, filename, true, GGRhino.Import.Instance.Settings);
+            return GGRhinoUtil.Instance.ImportModel(doc, filename, true, SolviFen.Import.mInstance.Settings);
         }
         protected override bool ShouldCallWriteDocument(Rhino.FileIO.FileWriteOptions options)
         {

@@ -45,30 +45,29 @@ namespace ZenviNia.SolviFen
 			mesh.Append(meshes);
 			return mesh;
 		}
-
-		/// <summary>
-		/// Keeps the scales following the model units of the documents: when one is opened, and when its
-		/// properties change.
-		/// </summary>
-		public class RHINOEventWatcher
+	}
+	/// <summary>
+	/// Keeps the scales following the model units of the documents: when one is opened, and when its
+	/// properties change.
+	/// </summary>
+	public class RHINOEventWatcher
+	{
+		/// <summary>Starts (true) or stops (false) watching.</summary>
+		internal void deb(bool enable)
 		{
-			/// <summary>Starts (true) or stops (false) watching.</summary>
-			internal void deb(bool enable)
-			{
-				RhinoDoc.DocumentPropertiesChanged -= onDocumentChanged;
-				RhinoDoc.EndOpenDocument -= onDocumentOpened;
-				if (!enable)
-					return;
-				RhinoDoc.DocumentPropertiesChanged += onDocumentChanged;
-				RhinoDoc.EndOpenDocument += onDocumentOpened;
-			}
-			/// <summary>Stops watching.</summary>
-			internal void ded() { deb(false); }
-			/// <summary>Stops watching, for the command that disables the watcher.</summary>
-			internal bool dec() { ded(); return true; }
-
-			private void onDocumentChanged(object sender, DocumentEventArgs e) { setScales(e.Document); }
-			private void onDocumentOpened(object sender, DocumentOpenEventArgs e) { setScales(e.Document); }
+			RhinoDoc.DocumentPropertiesChanged -= onDocumentChanged;
+			RhinoDoc.EndOpenDocument -= onDocumentOpened;
+			if (!enable)
+				return;
+			RhinoDoc.DocumentPropertiesChanged += onDocumentChanged;
+			RhinoDoc.EndOpenDocument += onDocumentOpened;
 		}
+		/// <summary>Stops watching.</summary>
+		internal void ded() { deb(false); }
+		/// <summary>Stops watching, for the command that disables the watcher.</summary>
+		internal bool dec() { ded(); return true; }
+
+		private void onDocumentChanged(object sender, DocumentEventArgs e) { GGRhino.setScales(e.Document); }
+		private void onDocumentOpened(object sender, DocumentOpenEventArgs e) { GGRhino.setScales(e.Document); }
 	}
 }
