@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
+using System.Xml;
+
+using Newtonsoft.Json.Linq;
 
 using ZenviNia.STEP;
 
@@ -57,7 +60,7 @@ namespace ZenviNia.Ifc
 	/// A person: Identification (the Id of IFC2x3), names, titles, roles and addresses.
 	/// </summary>
 	[Serializable]
-	public partial class IfcPerson : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcPerson : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal string mIdentification = "", mFamilyName = "", mGivenName = "";
 		internal List<string> mMiddleNames = new List<string>(), mPrefixTitles = new List<string>(), mSuffixTitles = new List<string>();
@@ -101,7 +104,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public partial class IfcOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal string mIdentification = "", mName = "", mDescription = "";
 		internal List<IfcActorRole> mRoles = new List<IfcActorRole>();
@@ -136,7 +139,7 @@ namespace ZenviNia.Ifc
 	}
 
 	[Serializable]
-	public partial class IfcPersonAndOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect
+	public partial class IfcPersonAndOrganization : BaseClassIfc, IfcActorSelect, IfcObjectReferenceSelect, IfcResourceObjectSelect
 	{
 		internal IfcPerson mThePerson = null;
 		internal IfcOrganization mTheOrganization = null;
@@ -324,7 +327,7 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcPersonAndOrganization mOwningUser = null, mLastModifyingUser = null;
 		internal IfcApplication mOwningApplication = null, mLastModifyingApplication = null;
-		internal IfcStateEnum? mState = null;
+		internal IfcStateEnum mState = IfcStateEnum.NOTDEFINED;
 		internal IfcChangeActionEnum mChangeAction = IfcChangeActionEnum.NOTDEFINED;
 		internal int mLastModifiedDate = 0, mCreationDate = 0;
 		public IfcPersonAndOrganization OwningUser { get { return mOwningUser; } set { mOwningUser = value; } }
@@ -359,7 +362,7 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			IfcChangeActionEnum action = release < ReleaseVersion.IFC4 && mChangeAction == IfcChangeActionEnum.NOTDEFINED ? IfcChangeActionEnum.NOCHANGE : mChangeAction;
-			return IfcRelationship.writeLink(mOwningUser) + "," + IfcRelationship.writeLink(mOwningApplication) + "," + (mState == null ? "$" : "." + mState.Value.ToString() + ".") + "," +
+			return IfcRelationship.writeLink(mOwningUser) + "," + IfcRelationship.writeLink(mOwningApplication) + "," + (mState == IfcStateEnum.NOTDEFINED ? "$" : "." + mState.ToString() + ".") + "," +
 				(action == IfcChangeActionEnum.NOTDEFINED ? "$" : "." + action.ToString() + ".") + "," + (mLastModifiedDate == 0 ? "$" : mLastModifiedDate.ToString()) + "," +
 				IfcRelationship.writeLink(mLastModifyingUser) + "," + IfcRelationship.writeLink(mLastModifyingApplication) + "," + mCreationDate;
 		}
@@ -367,9 +370,7 @@ namespace ZenviNia.Ifc
 		{
 			mOwningUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
 			mOwningApplication = IfcRelationship.link<IfcApplication>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
-			IfcStateEnum state;
-			if (Enum.TryParse(ParserSTEP.StripField(str, ref pos, len).Replace(".", ""), true, out state))
-				mState = state;
+			mState = IfcProduct.parseEnum(str, ref pos, len, IfcStateEnum.NOTDEFINED);
 			mChangeAction = IfcProduct.parseEnum(str, ref pos, len, IfcChangeActionEnum.NOTDEFINED);
 			mLastModifiedDate = ParserSTEP.StripInt(str, ref pos, len);
 			mLastModifyingUser = IfcRelationship.link<IfcPersonAndOrganization>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
@@ -390,11 +391,29 @@ namespace ZenviNia.Ifc
 		public IfcDate(string date) : base(date) { }
 	}
 	/// <summary>
+	/// A point in time: an IfcDateTime text from IFC4 on, an IfcCalendarDate, IfcLocalTime or
+	/// IfcDateAndTime entity in IFC2x3.
+	/// </summary>
+	public interface IfcDateTimeSelect { }
+	/// <summary>
 	/// A date and time as text YYYY-MM-DDThh:mm:ss (IFC4).
 	/// </summary>
 	[Serializable]
-	public class IfcDateTime : IfcTextValueBase
+	public class IfcDateTime : IfcTextValueBase, IfcDateTimeSelect
 	{
+		/// <summary>
+		/// The date and time in the form of the database's release: an IfcDateAndTime entity
+		/// before IFC4 (its instance numbers added to ids), else the text.
+		/// </summary>
+		public static IfcDateTimeSelect CreateDateTimeSelect(DatabaseIfc db, DateTime dateTime, List<int> ids)
+		{
+			if (db.Release >= ReleaseVersion.IFC4)
+				return new IfcDateTime(dateTime);
+			IfcDateAndTime result = new IfcDateAndTime(new IfcCalendarDate(db, dateTime), new IfcLocalTime(db, dateTime));
+			if (ids != null)
+				ids.AddRange(new int[] { result.mDateComponent.StepId, result.mTimeComponent.StepId, result.StepId });
+			return result;
+		}
 		public IfcDateTime(DateTime dateTime) : base(FormatSTEP(dateTime)) { }
 		public IfcDateTime(string dateTime) : base(dateTime) { }
 		public static string FormatSTEP(DateTime dateTime) { return dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture); }
@@ -460,6 +479,67 @@ namespace ZenviNia.Ifc
 			}
 		}
 		public override string ToString() { return "IFCDURATION('" + ValueString + "')"; }
+	}
+
+	/// <summary>
+	/// A date (IFC2x3).
+	/// </summary>
+	[Serializable]
+	public partial class IfcCalendarDate : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal int mDayComponent = 1, mMonthComponent = 1, mYearComponent = 1;
+		internal IfcCalendarDate() : base() { }
+		internal IfcCalendarDate(DatabaseIfc db, IfcCalendarDate d) : base(db, d) { mDayComponent = d.mDayComponent; mMonthComponent = d.mMonthComponent; mYearComponent = d.mYearComponent; }
+		public IfcCalendarDate(DatabaseIfc db, DateTime date) : base(db) { mDayComponent = date.Day; mMonthComponent = date.Month; mYearComponent = date.Year; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : mDayComponent + "," + mMonthComponent + "," + mYearComponent; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDayComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mMonthComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mYearComponent = ParserSTEP.StripInt(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A time of day (IFC2x3): hour, minute and second; its zone is left unset.
+	/// </summary>
+	[Serializable]
+	public partial class IfcLocalTime : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal int mHourComponent = 0, mMinuteComponent = 0;
+		internal double mSecondComponent = 0;
+		internal IfcLocalTime() : base() { }
+		internal IfcLocalTime(DatabaseIfc db, IfcLocalTime t) : base(db, t) { mHourComponent = t.mHourComponent; mMinuteComponent = t.mMinuteComponent; mSecondComponent = t.mSecondComponent; }
+		public IfcLocalTime(DatabaseIfc db, DateTime time) : base(db) { mHourComponent = time.Hour; mMinuteComponent = time.Minute; mSecondComponent = time.Second; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : mHourComponent + "," + mMinuteComponent + "," + ParserSTEP.DoubleToString(mSecondComponent) + ",$,$"; }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mHourComponent = ParserSTEP.StripInt(str, ref pos, len);
+			mMinuteComponent = ParserSTEP.StripInt(str, ref pos, len);
+			double second = ParserSTEP.StripDouble(str, ref pos, len);
+			mSecondComponent = double.IsNaN(second) ? 0 : second;
+		}
+	}
+	/// <summary>
+	/// A date with a time of day (IFC2x3).
+	/// </summary>
+	[Serializable]
+	public partial class IfcDateAndTime : BaseClassIfc, IfcDateTimeSelect
+	{
+		internal IfcCalendarDate mDateComponent = null;
+		internal IfcLocalTime mTimeComponent = null;
+		internal IfcDateAndTime() : base() { }
+		internal IfcDateAndTime(DatabaseIfc db, IfcDateAndTime d, DuplicateOptions options) : base(db, d) { mDateComponent = db.Factory.Duplicate(d.mDateComponent, options); mTimeComponent = db.Factory.Duplicate(d.mTimeComponent, options); }
+		public IfcDateAndTime(IfcCalendarDate date, IfcLocalTime time) : base(date.Database) { mDateComponent = date; mTimeComponent = time; }
+		/// <summary>
+		/// The date and time in the form of the database's release (IfcDateTime.CreateDateTimeSelect).
+		/// </summary>
+		public static IfcDateTimeSelect create(DatabaseIfc db, DateTime dateTime, List<int> ids) { return IfcDateTime.CreateDateTimeSelect(db, dateTime, ids); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release >= ReleaseVersion.IFC4 ? null : IfcRelationship.writeLink(mDateComponent) + "," + IfcRelationship.writeLink(mTimeComponent); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mDateComponent = IfcRelationship.link<IfcCalendarDate>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mTimeComponent = IfcRelationship.link<IfcLocalTime>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
 	}
 
 	/// <summary>
@@ -553,6 +633,571 @@ namespace ZenviNia.Ifc
 		internal IfcCostValue() : base() { }
 		internal IfcCostValue(DatabaseIfc db, IfcCostValue v, DuplicateOptions options) : base(db, v, options) { }
 		public IfcCostValue(DatabaseIfc db) : base(db) { }
+	}
+	#endregion
+
+	#region JSON and XML of the other classes
+	public partial class IfcActorRole
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Role"] = mRole.ToString();
+			if (!string.IsNullOrEmpty(mUserDefinedRole))
+				obj["UserDefinedRole"] = mUserDefinedRole;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Role"]), true, out mRole);
+			mUserDefinedRole = extractString(obj["UserDefinedRole"]);
+			mDescription = extractString(obj["Description"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Role", mRole.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mUserDefinedRole))
+				xml.SetAttribute("UserDefinedRole", mUserDefinedRole);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Role"), true, out mRole);
+			if (xml.HasAttribute("UserDefinedRole"))
+				mUserDefinedRole = xml.GetAttribute("UserDefinedRole");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+		}
+	}
+	public partial class IfcPerson
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mFamilyName))
+				obj["FamilyName"] = mFamilyName;
+			if (!string.IsNullOrEmpty(mGivenName))
+				obj["GivenName"] = mGivenName;
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+			GeometryStep.SetJson(obj, "Addresses", mAddresses, this, options);
+			if (mMiddleNames.Count > 0)
+				obj["MiddleNames"] = new JArray(mMiddleNames);
+			if (mPrefixTitles.Count > 0)
+				obj["PrefixTitles"] = new JArray(mPrefixTitles);
+			if (mSuffixTitles.Count > 0)
+				obj["SuffixTitles"] = new JArray(mSuffixTitles);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mIdentification = extractString(obj["Identification"]);
+			mFamilyName = extractString(obj["FamilyName"]);
+			mGivenName = extractString(obj["GivenName"]);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+			mAddresses.AddRange(GeometryStep.ParseJson<IfcAddress>(mDatabase, obj["Addresses"]));
+			if (obj["MiddleNames"] is JArray middlenames)
+				mMiddleNames.AddRange(middlenames.Select(x => x.ToString()));
+			if (obj["PrefixTitles"] is JArray prefixtitles)
+				mPrefixTitles.AddRange(prefixtitles.Select(x => x.ToString()));
+			if (obj["SuffixTitles"] is JArray suffixtitles)
+				mSuffixTitles.AddRange(suffixtitles.Select(x => x.ToString()));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mFamilyName))
+				xml.SetAttribute("FamilyName", mFamilyName);
+			if (!string.IsNullOrEmpty(mGivenName))
+				xml.SetAttribute("GivenName", mGivenName);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+			GeometryStep.AppendXml(xml, "Addresses", mAddresses, this, processed);
+			if (mMiddleNames.Count > 0)
+				xml.SetAttribute("MiddleNames", string.Join(" ", mMiddleNames.Select(x => x.Replace(" ", "%20"))));
+			if (mPrefixTitles.Count > 0)
+				xml.SetAttribute("PrefixTitles", string.Join(" ", mPrefixTitles.Select(x => x.Replace(" ", "%20"))));
+			if (mSuffixTitles.Count > 0)
+				xml.SetAttribute("SuffixTitles", string.Join(" ", mSuffixTitles.Select(x => x.Replace(" ", "%20"))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				mIdentification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("FamilyName"))
+				mFamilyName = xml.GetAttribute("FamilyName");
+			if (xml.HasAttribute("GivenName"))
+				mGivenName = xml.GetAttribute("GivenName");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+			mAddresses.AddRange(GeometryStep.ReadXmlList<IfcAddress>(mDatabase, xml, "Addresses"));
+			if (xml.HasAttribute("MiddleNames"))
+				mMiddleNames.AddRange(xml.GetAttribute("MiddleNames").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("PrefixTitles"))
+				mPrefixTitles.AddRange(xml.GetAttribute("PrefixTitles").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("SuffixTitles"))
+				mSuffixTitles.AddRange(xml.GetAttribute("SuffixTitles").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+		}
+	}
+	public partial class IfcOrganization
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mIdentification))
+				obj["Identification"] = mIdentification;
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+			GeometryStep.SetJson(obj, "Addresses", mAddresses, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mIdentification = extractString(obj["Identification"]);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+			mAddresses.AddRange(GeometryStep.ParseJson<IfcAddress>(mDatabase, obj["Addresses"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mIdentification))
+				xml.SetAttribute("Identification", mIdentification);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+			GeometryStep.AppendXml(xml, "Addresses", mAddresses, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Identification"))
+				mIdentification = xml.GetAttribute("Identification");
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+			mAddresses.AddRange(GeometryStep.ReadXmlList<IfcAddress>(mDatabase, xml, "Addresses"));
+		}
+	}
+	public partial class IfcPersonAndOrganization
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ThePerson", mThePerson, this, options);
+			GeometryStep.SetJson(obj, "TheOrganization", mTheOrganization, this, options);
+			GeometryStep.SetJson(obj, "Roles", mRoles, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mThePerson = mDatabase.ParseJsonObject<IfcPerson>(obj["ThePerson"] as JObject);
+			mTheOrganization = mDatabase.ParseJsonObject<IfcOrganization>(obj["TheOrganization"] as JObject);
+			mRoles.AddRange(GeometryStep.ParseJson<IfcActorRole>(mDatabase, obj["Roles"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ThePerson", mThePerson, this, processed);
+			GeometryStep.AppendXml(xml, "TheOrganization", mTheOrganization, this, processed);
+			GeometryStep.AppendXml(xml, "Roles", mRoles, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mThePerson = GeometryStep.ReadXml<IfcPerson>(mDatabase, xml, "ThePerson");
+			mTheOrganization = GeometryStep.ReadXml<IfcOrganization>(mDatabase, xml, "TheOrganization");
+			mRoles.AddRange(GeometryStep.ReadXmlList<IfcActorRole>(mDatabase, xml, "Roles"));
+		}
+	}
+	public partial class IfcAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			obj["Purpose"] = mPurpose.ToString();
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (!string.IsNullOrEmpty(mUserDefinedPurpose))
+				obj["UserDefinedPurpose"] = mUserDefinedPurpose;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			Enum.TryParse(extractString(obj["Purpose"]), true, out mPurpose);
+			mDescription = extractString(obj["Description"]);
+			mUserDefinedPurpose = extractString(obj["UserDefinedPurpose"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			xml.SetAttribute("Purpose", mPurpose.ToString().ToLower());
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (!string.IsNullOrEmpty(mUserDefinedPurpose))
+				xml.SetAttribute("UserDefinedPurpose", mUserDefinedPurpose);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			Enum.TryParse(xml.GetAttribute("Purpose"), true, out mPurpose);
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			if (xml.HasAttribute("UserDefinedPurpose"))
+				mUserDefinedPurpose = xml.GetAttribute("UserDefinedPurpose");
+		}
+	}
+	public partial class IfcPostalAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mInternalLocation))
+				obj["InternalLocation"] = mInternalLocation;
+			if (!string.IsNullOrEmpty(mPostalBox))
+				obj["PostalBox"] = mPostalBox;
+			if (!string.IsNullOrEmpty(mTown))
+				obj["Town"] = mTown;
+			if (!string.IsNullOrEmpty(mRegion))
+				obj["Region"] = mRegion;
+			if (!string.IsNullOrEmpty(mPostalCode))
+				obj["PostalCode"] = mPostalCode;
+			if (!string.IsNullOrEmpty(mCountry))
+				obj["Country"] = mCountry;
+			if (mAddressLines.Count > 0)
+				obj["AddressLines"] = new JArray(mAddressLines);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mInternalLocation = extractString(obj["InternalLocation"]);
+			mPostalBox = extractString(obj["PostalBox"]);
+			mTown = extractString(obj["Town"]);
+			mRegion = extractString(obj["Region"]);
+			mPostalCode = extractString(obj["PostalCode"]);
+			mCountry = extractString(obj["Country"]);
+			if (obj["AddressLines"] is JArray addresslines)
+				mAddressLines.AddRange(addresslines.Select(x => x.ToString()));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mInternalLocation))
+				xml.SetAttribute("InternalLocation", mInternalLocation);
+			if (!string.IsNullOrEmpty(mPostalBox))
+				xml.SetAttribute("PostalBox", mPostalBox);
+			if (!string.IsNullOrEmpty(mTown))
+				xml.SetAttribute("Town", mTown);
+			if (!string.IsNullOrEmpty(mRegion))
+				xml.SetAttribute("Region", mRegion);
+			if (!string.IsNullOrEmpty(mPostalCode))
+				xml.SetAttribute("PostalCode", mPostalCode);
+			if (!string.IsNullOrEmpty(mCountry))
+				xml.SetAttribute("Country", mCountry);
+			if (mAddressLines.Count > 0)
+				xml.SetAttribute("AddressLines", string.Join(" ", mAddressLines.Select(x => x.Replace(" ", "%20"))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("InternalLocation"))
+				mInternalLocation = xml.GetAttribute("InternalLocation");
+			if (xml.HasAttribute("PostalBox"))
+				mPostalBox = xml.GetAttribute("PostalBox");
+			if (xml.HasAttribute("Town"))
+				mTown = xml.GetAttribute("Town");
+			if (xml.HasAttribute("Region"))
+				mRegion = xml.GetAttribute("Region");
+			if (xml.HasAttribute("PostalCode"))
+				mPostalCode = xml.GetAttribute("PostalCode");
+			if (xml.HasAttribute("Country"))
+				mCountry = xml.GetAttribute("Country");
+			if (xml.HasAttribute("AddressLines"))
+				mAddressLines.AddRange(xml.GetAttribute("AddressLines").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+		}
+	}
+	public partial class IfcTelecomAddress
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mPagerNumber))
+				obj["PagerNumber"] = mPagerNumber;
+			if (!string.IsNullOrEmpty(mWWWHomePageURL))
+				obj["WWWHomePageURL"] = mWWWHomePageURL;
+			if (mTelephoneNumbers.Count > 0)
+				obj["TelephoneNumbers"] = new JArray(mTelephoneNumbers);
+			if (mFacsimileNumbers.Count > 0)
+				obj["FacsimileNumbers"] = new JArray(mFacsimileNumbers);
+			if (mElectronicMailAddresses.Count > 0)
+				obj["ElectronicMailAddresses"] = new JArray(mElectronicMailAddresses);
+			if (mMessagingIDs.Count > 0)
+				obj["MessagingIDs"] = new JArray(mMessagingIDs);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mPagerNumber = extractString(obj["PagerNumber"]);
+			mWWWHomePageURL = extractString(obj["WWWHomePageURL"]);
+			if (obj["TelephoneNumbers"] is JArray telephonenumbers)
+				mTelephoneNumbers.AddRange(telephonenumbers.Select(x => x.ToString()));
+			if (obj["FacsimileNumbers"] is JArray facsimilenumbers)
+				mFacsimileNumbers.AddRange(facsimilenumbers.Select(x => x.ToString()));
+			if (obj["ElectronicMailAddresses"] is JArray electronicmailaddresses)
+				mElectronicMailAddresses.AddRange(electronicmailaddresses.Select(x => x.ToString()));
+			if (obj["MessagingIDs"] is JArray messagingids)
+				mMessagingIDs.AddRange(messagingids.Select(x => x.ToString()));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mPagerNumber))
+				xml.SetAttribute("PagerNumber", mPagerNumber);
+			if (!string.IsNullOrEmpty(mWWWHomePageURL))
+				xml.SetAttribute("WWWHomePageURL", mWWWHomePageURL);
+			if (mTelephoneNumbers.Count > 0)
+				xml.SetAttribute("TelephoneNumbers", string.Join(" ", mTelephoneNumbers.Select(x => x.Replace(" ", "%20"))));
+			if (mFacsimileNumbers.Count > 0)
+				xml.SetAttribute("FacsimileNumbers", string.Join(" ", mFacsimileNumbers.Select(x => x.Replace(" ", "%20"))));
+			if (mElectronicMailAddresses.Count > 0)
+				xml.SetAttribute("ElectronicMailAddresses", string.Join(" ", mElectronicMailAddresses.Select(x => x.Replace(" ", "%20"))));
+			if (mMessagingIDs.Count > 0)
+				xml.SetAttribute("MessagingIDs", string.Join(" ", mMessagingIDs.Select(x => x.Replace(" ", "%20"))));
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("PagerNumber"))
+				mPagerNumber = xml.GetAttribute("PagerNumber");
+			if (xml.HasAttribute("WWWHomePageURL"))
+				mWWWHomePageURL = xml.GetAttribute("WWWHomePageURL");
+			if (xml.HasAttribute("TelephoneNumbers"))
+				mTelephoneNumbers.AddRange(xml.GetAttribute("TelephoneNumbers").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("FacsimileNumbers"))
+				mFacsimileNumbers.AddRange(xml.GetAttribute("FacsimileNumbers").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("ElectronicMailAddresses"))
+				mElectronicMailAddresses.AddRange(xml.GetAttribute("ElectronicMailAddresses").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+			if (xml.HasAttribute("MessagingIDs"))
+				mMessagingIDs.AddRange(xml.GetAttribute("MessagingIDs").Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Replace("%20", " ")));
+		}
+	}
+	public partial class IfcApplication
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "ApplicationDeveloper", mApplicationDeveloper, this, options);
+			if (!string.IsNullOrEmpty(mVersion))
+				obj["Version"] = mVersion;
+			if (!string.IsNullOrEmpty(mApplicationFullName))
+				obj["ApplicationFullName"] = mApplicationFullName;
+			if (!string.IsNullOrEmpty(mApplicationIdentifier))
+				obj["ApplicationIdentifier"] = mApplicationIdentifier;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mApplicationDeveloper = mDatabase.ParseJsonObject<IfcOrganization>(obj["ApplicationDeveloper"] as JObject);
+			mVersion = extractString(obj["Version"]);
+			mApplicationFullName = extractString(obj["ApplicationFullName"]);
+			mApplicationIdentifier = extractString(obj["ApplicationIdentifier"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "ApplicationDeveloper", mApplicationDeveloper, this, processed);
+			if (!string.IsNullOrEmpty(mVersion))
+				xml.SetAttribute("Version", mVersion);
+			if (!string.IsNullOrEmpty(mApplicationFullName))
+				xml.SetAttribute("ApplicationFullName", mApplicationFullName);
+			if (!string.IsNullOrEmpty(mApplicationIdentifier))
+				xml.SetAttribute("ApplicationIdentifier", mApplicationIdentifier);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mApplicationDeveloper = GeometryStep.ReadXml<IfcOrganization>(mDatabase, xml, "ApplicationDeveloper");
+			if (xml.HasAttribute("Version"))
+				mVersion = xml.GetAttribute("Version");
+			if (xml.HasAttribute("ApplicationFullName"))
+				mApplicationFullName = xml.GetAttribute("ApplicationFullName");
+			if (xml.HasAttribute("ApplicationIdentifier"))
+				mApplicationIdentifier = xml.GetAttribute("ApplicationIdentifier");
+		}
+	}
+	public partial class IfcOwnerHistory
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			GeometryStep.SetJson(obj, "OwningUser", mOwningUser, this, options);
+			GeometryStep.SetJson(obj, "OwningApplication", mOwningApplication, this, options);
+			obj["ChangeAction"] = mChangeAction.ToString();
+			if (mCreationDate != int.MinValue)
+				obj["CreationDate"] = mCreationDate;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mOwningUser = mDatabase.ParseJsonObject<IfcPersonAndOrganization>(obj["OwningUser"] as JObject);
+			mOwningApplication = mDatabase.ParseJsonObject<IfcApplication>(obj["OwningApplication"] as JObject);
+			Enum.TryParse(extractString(obj["ChangeAction"]), true, out mChangeAction);
+			if (obj["CreationDate"] != null)
+				mCreationDate = obj["CreationDate"].Value<int>();
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			GeometryStep.AppendXml(xml, "OwningUser", mOwningUser, this, processed);
+			GeometryStep.AppendXml(xml, "OwningApplication", mOwningApplication, this, processed);
+			xml.SetAttribute("ChangeAction", mChangeAction.ToString().ToLower());
+			if (mCreationDate != int.MinValue)
+				xml.SetAttribute("CreationDate", mCreationDate.ToString());
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			mOwningUser = GeometryStep.ReadXml<IfcPersonAndOrganization>(mDatabase, xml, "OwningUser");
+			mOwningApplication = GeometryStep.ReadXml<IfcApplication>(mDatabase, xml, "OwningApplication");
+			Enum.TryParse(xml.GetAttribute("ChangeAction"), true, out mChangeAction);
+			if (xml.HasAttribute("CreationDate"))
+				mCreationDate = int.Parse(xml.GetAttribute("CreationDate"));
+		}
+	}
+	#endregion
+
+	#region JSON and XML of lists, selects and predefined sets
+	public partial class IfcTimePeriod
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mStartTime))
+				obj["StartTime"] = mStartTime;
+			if (!string.IsNullOrEmpty(mEndTime))
+				obj["EndTime"] = mEndTime;
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mStartTime = extractString(obj["StartTime"]);
+			mEndTime = extractString(obj["EndTime"]);
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mStartTime))
+				xml.SetAttribute("StartTime", mStartTime);
+			if (!string.IsNullOrEmpty(mEndTime))
+				xml.SetAttribute("EndTime", mEndTime);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("StartTime"))
+				mStartTime = xml.GetAttribute("StartTime");
+			if (xml.HasAttribute("EndTime"))
+				mEndTime = xml.GetAttribute("EndTime");
+		}
+	}
+	public partial class IfcAppliedValue
+	{
+		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
+		{
+			base.setJSON(obj, host, options);
+			if (!string.IsNullOrEmpty(mName))
+				obj["Name"] = mName;
+			if (!string.IsNullOrEmpty(mDescription))
+				obj["Description"] = mDescription;
+			if (mAppliedValue is BaseClassIfc)
+				GeometryStep.SetJson(obj, "AppliedValue", mAppliedValue as IBaseClassIfc, this, options);
+			else if (mAppliedValue is IfcValue)
+				obj["AppliedValue"] = ParserIfc.ValueJson(mAppliedValue as IfcValue);
+			GeometryStep.SetJson(obj, "UnitBasis", mUnitBasis, this, options);
+			if (mApplicableDate != DateTime.MinValue)
+				obj["ApplicableDate"] = date(mApplicableDate).Trim('\'');
+			if (mFixedUntilDate != DateTime.MinValue)
+				obj["FixedUntilDate"] = date(mFixedUntilDate).Trim('\'');
+			if (!string.IsNullOrEmpty(mCategory))
+				obj["Category"] = mCategory;
+			if (!string.IsNullOrEmpty(mCondition))
+				obj["Condition"] = mCondition;
+			obj["ArithmeticOperator"] = mArithmeticOperator.ToString();
+			GeometryStep.SetJson(obj, "Components", mComponents, this, options);
+		}
+		internal override void parseJObject(JObject obj)
+		{
+			base.parseJObject(obj);
+			mName = extractString(obj["Name"]);
+			mDescription = extractString(obj["Description"]);
+			if (obj["AppliedValue"] is JObject appliedvalue)
+				mAppliedValue = (appliedvalue["value"] != null ? ParserIfc.ParseValueJson(appliedvalue) as object : mDatabase.ParseJsonObject<BaseClassIfc>(appliedvalue)) as IfcAppliedValueSelect;
+			mUnitBasis = mDatabase.ParseJsonObject<IfcMeasureWithUnit>(obj["UnitBasis"] as JObject);
+			mApplicableDate = parseDate(extractString(obj["ApplicableDate"]));
+			mFixedUntilDate = parseDate(extractString(obj["FixedUntilDate"]));
+			mCategory = extractString(obj["Category"]);
+			mCondition = extractString(obj["Condition"]);
+			Enum.TryParse(extractString(obj["ArithmeticOperator"]), true, out mArithmeticOperator);
+			mComponents.AddRange(GeometryStep.ParseJson<IfcAppliedValue>(mDatabase, obj["Components"]));
+		}
+		internal override void WriteXml(XmlElement xml, BaseClassIfc host, Dictionary<string, XmlElement> processed)
+		{
+			base.WriteXml(xml, host, processed);
+			if (!string.IsNullOrEmpty(mName))
+				xml.SetAttribute("Name", mName);
+			if (!string.IsNullOrEmpty(mDescription))
+				xml.SetAttribute("Description", mDescription);
+			if (mAppliedValue is BaseClassIfc)
+				GeometryStep.AppendXml(xml, "AppliedValue", mAppliedValue as IBaseClassIfc, this, processed);
+			else
+				ParserIfc.AppendValueXml(xml, "AppliedValue", mAppliedValue as IfcValue);
+			GeometryStep.AppendXml(xml, "UnitBasis", mUnitBasis, this, processed);
+			if (mApplicableDate != DateTime.MinValue)
+				xml.SetAttribute("ApplicableDate", date(mApplicableDate).Trim('\''));
+			if (mFixedUntilDate != DateTime.MinValue)
+				xml.SetAttribute("FixedUntilDate", date(mFixedUntilDate).Trim('\''));
+			if (!string.IsNullOrEmpty(mCategory))
+				xml.SetAttribute("Category", mCategory);
+			if (!string.IsNullOrEmpty(mCondition))
+				xml.SetAttribute("Condition", mCondition);
+			xml.SetAttribute("ArithmeticOperator", mArithmeticOperator.ToString().ToLower());
+			GeometryStep.AppendXml(xml, "Components", mComponents, this, processed);
+		}
+		internal override void ReadXml(XmlElement xml)
+		{
+			base.ReadXml(xml);
+			if (xml.HasAttribute("Name"))
+				mName = xml.GetAttribute("Name");
+			if (xml.HasAttribute("Description"))
+				mDescription = xml.GetAttribute("Description");
+			XmlElement appliedvalue = xml.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "AppliedValue");
+			if (appliedvalue != null)
+				mAppliedValue = (appliedvalue.HasAttribute("type", BaseClassIfc.mXsiNamespace) && !appliedvalue.HasAttribute("id") && !appliedvalue.HasAttribute("ref") && appliedvalue.ChildNodes.OfType<XmlElement>().Count() == 0 ? ParserIfc.ReadValueXml(xml, appliedvalue) as object : GeometryStep.ReadXml<BaseClassIfc>(mDatabase, xml, "AppliedValue")) as IfcAppliedValueSelect;
+			mUnitBasis = GeometryStep.ReadXml<IfcMeasureWithUnit>(mDatabase, xml, "UnitBasis");
+			mApplicableDate = parseDate(xml.GetAttribute("ApplicableDate"));
+			mFixedUntilDate = parseDate(xml.GetAttribute("FixedUntilDate"));
+			if (xml.HasAttribute("Category"))
+				mCategory = xml.GetAttribute("Category");
+			if (xml.HasAttribute("Condition"))
+				mCondition = xml.GetAttribute("Condition");
+			Enum.TryParse(xml.GetAttribute("ArithmeticOperator"), true, out mArithmeticOperator);
+			mComponents.AddRange(GeometryStep.ReadXmlList<IfcAppliedValue>(mDatabase, xml, "Components"));
+		}
 	}
 	#endregion
 }
