@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 
 using Rhino;
 using Rhino.DocObjects;
+using Rhino.Geometry;
 
 using ZenviNia.STEP;
 
@@ -200,6 +201,57 @@ namespace ZenviNia.Ifc
 			internal IfcProduct.GeometryCache mGeometryCache = new IfcProduct.GeometryCache();
 			public IfcProduct.GeometryCache GeometryCache { get { return mGeometryCache; } }
 			public RhinoFactory(RhinoDoc doc, Layer layer) { mDoc = doc; mLayer = layer; }
+			/// <summary>
+			/// The material of the surface style of the style assignment (a document material of
+			/// the style's name and colour, made once) is given to the attributes.
+			/// </summary>
+			internal void setStyle(IfcStyleAssignmentSelect style, ObjectAttributes attributes)
+			{
+				IfcSurfaceStyle surfaceStyle = style as IfcSurfaceStyle;
+				IfcPresentationStyleAssignment assignment = style as IfcPresentationStyleAssignment;
+				if (surfaceStyle == null && assignment != null)
+					surfaceStyle = assignment.Styles.OfType<IfcSurfaceStyle>().FirstOrDefault();
+				IfcSurfaceStyleShading shading = surfaceStyle == null ? null : surfaceStyle.Styles.OfType<IfcSurfaceStyleShading>().FirstOrDefault();
+				if (shading == null || shading.SurfaceColour == null)
+					return;
+				string name = string.IsNullOrEmpty(surfaceStyle.Name) ? surfaceStyle.StepClassName + " " + surfaceStyle.StepId : surfaceStyle.Name;
+				int index = mDoc.Materials.Find(name, true);
+				if (index < 0)
+				{
+					Material material = new Material() { Name = name, DiffuseColor = shading.SurfaceColour.Colour };
+					if (!double.IsNaN(shading.Transparency))
+						material.Transparency = shading.Transparency;
+					index = mDoc.Materials.Add(material);
+				}
+				attributes.MaterialIndex = index;
+				attributes.MaterialSource = ObjectMaterialSource.MaterialFromObject;
+			}
+			private Dictionary<int, int> mMapDefinitions = new Dictionary<int, int>();
+			/// <summary>
+			/// The index of the block definition of the representation map in the document, made
+			/// from its items the first time; -1 when the map gives no geometry.
+			/// </summary>
+			internal int getIndex(IfcRepresentationMap map, RhinoGenerateOptions options)
+			{
+				int index;
+				if (mMapDefinitions.TryGetValue(map.StepId, out index))
+					return index;
+				List<GeometryBase> geometry = new List<GeometryBase>();
+				List<IfcRepresentationItem> failed = new List<IfcRepresentationItem>();
+				IfcShapeModel representation = map.MappedRepresentation;
+				if (representation != null)
+				{
+					foreach (IfcRepresentationItem item in representation.Items)
+					{
+						List<GeometryBase> itemGeometry = item.GenerateGeometry(options.GeometryOptions, mGeometryCache, ref failed);
+						if (itemGeometry != null)
+							geometry.AddRange(itemGeometry);
+					}
+				}
+				index = geometry.Count == 0 ? -1 : mDoc.InstanceDefinitions.Add(map.StepClassName + " " + map.StepId, "", Point3d.Origin, geometry, geometry.Select(x => new ObjectAttributes()));
+				mMapDefinitions[map.StepId] = index;
+				return index;
+			}
 		}
 		/// <summary>
 		/// How IFC objects become Rhino objects: the geometry options, layers, blocks, assemblies,

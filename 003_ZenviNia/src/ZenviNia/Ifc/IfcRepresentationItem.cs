@@ -1787,7 +1787,7 @@ namespace ZenviNia.Ifc
 			// hierarchy.
 			if (!ignoreLayer && options.LayerMode != IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && mLayerAssignment != null)
 			{
-				Layer l = mLayerAssignment.getLayer(factory.mDoc, factory.mDoc.Layers[atts.LayerIndex]);
+				Layer l = mLayerAssignment.GetLayer(factory.mDoc, factory.mDoc.Layers[atts.LayerIndex]);
 				if (l != null)
 					atts.LayerIndex = l.LayerIndex;
 			}
