@@ -138,7 +138,7 @@ namespace ZenviNia.Ifc
 					cps.Add(cpt) ;
 					}
 				else
-					cps.Add(points[t.Value]) ;
+					cps.Add(points[t.Index]) ;
 				}
 			return new IfcPolyLoop(cps) ;
 			}

@@ -56,11 +56,11 @@ namespace ZenviNia.Ifc
 			List<IfcVertexPoint> vps = new List<IfcVertexPoint>();
 			foreach (Point3d pt in pts)
 			{
-				if (vertices.contains(pt) == null)
+				if (vertices.Find(pt) == null)
 				{
 					IfcVertexPoint vp = new IfcVertexPoint(db, pt);
 					vps.Add(vp);
-					vertices.add(vp.StepId, pt);
+					vertices.Add(vp.StepId, pt);
 				}
 			}
 			Dictionary<int, IfcEdgeCurve> edges1 = new Dictionary<int, IfcEdgeCurve>();
@@ -74,25 +74,25 @@ namespace ZenviNia.Ifc
 				Curve c = brep.Curves3D[0];
 				if (c is PolyCurve pc)
 				{
-					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = vertices.contains(pc.PointAtStart);
+					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = vertices.Find(pc.PointAtStart);
 					if (node == null)
 					{
 						IfcVertexPoint vp = new IfcVertexPoint(db, pc.PointAtStart);
 						vps.Add(vp);
-						node = vertices.add(vp.StepId, pc.PointAtStart);
+						node = vertices.Add(vp.StepId, pc.PointAtStart);
 					}
-					IfcVertexPoint cur = db[node.loc.id] as IfcVertexPoint;
+					IfcVertexPoint cur = db[node.Index] as IfcVertexPoint;
 					for (int i = 0; i < pc.SegmentCount; i++)
 					{
 						Curve x1 = pc.SegmentCurve(i);
-						node = vertices.contains(x1.PointAtEnd);
+						node = vertices.Find(x1.PointAtEnd);
 						if (node == null)
 						{
 							IfcVertexPoint vp = new IfcVertexPoint(db, x1.PointAtEnd);
 							vps.Add(vp);
-							node = vertices.add(vp.StepId, x1.PointAtEnd);
+							node = vertices.Add(vp.StepId, x1.PointAtEnd);
 						}
-						IfcVertexPoint nxt = db[node.loc.id] as IfcVertexPoint;
+						IfcVertexPoint nxt = db[node.Index] as IfcVertexPoint;
 						edges1[nxt.StepId] = new IfcEdgeCurve(cur, nxt, c, edgeoptions1);
 						cur = nxt;
 					}
@@ -100,24 +100,24 @@ namespace ZenviNia.Ifc
 				else
 				{
 					IfcVertexPoint start = null, end = null;
-					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = vertices.contains(c.PointAtStart);
+					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = vertices.Find(c.PointAtStart);
 					if (node == null)
 					{
 						start = new IfcVertexPoint(db, c.PointAtStart);
 						vps.Add(start);
-						node = vertices.add(start.StepId, c.PointAtStart);
+						node = vertices.Add(start.StepId, c.PointAtStart);
 					}
 					else
-						start = db[node.loc.id] as IfcVertexPoint;
-					node = vertices.contains(c.PointAtEnd);
+						start = db[node.Index] as IfcVertexPoint;
+					node = vertices.Find(c.PointAtEnd);
 					if (node == null)
 					{
 						end = new IfcVertexPoint(db, c.PointAtEnd);
 						vps.Add(end);
-						node = vertices.add(end.StepId, c.PointAtEnd);
+						node = vertices.Add(end.StepId, c.PointAtEnd);
 					}
 					else
-						end = db[node.loc.id] as IfcVertexPoint;
+						end = db[node.Index] as IfcVertexPoint;
 					edges1[0] = new IfcEdgeCurve(start, end, c, edgeoptions1);
 				}
 			}
@@ -130,18 +130,18 @@ namespace ZenviNia.Ifc
 					// from the face loops further down.
 					if (c == null || c.GetLength() < tol)
 						continue;
-					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> vs = vertices.contains(c.PointAtStart), ve = vertices.contains(c.PointAtEnd);
+					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> vs = vertices.Find(c.PointAtStart), ve = vertices.Find(c.PointAtEnd);
 					if(vs == null)
 					{
 						IfcVertexPoint vp = new IfcVertexPoint(db, c.PointAtStart);
-						vs = vertices.add(vp.StepId, c.PointAtStart);
+						vs = vertices.Add(vp.StepId, c.PointAtStart);
 					}
 					if(ve == null)
 					{
 						IfcVertexPoint vp = new IfcVertexPoint(db, c.PointAtEnd);
-						ve = vertices.add(vp.StepId, c.PointAtEnd);
+						ve = vertices.Add(vp.StepId, c.PointAtEnd);
 					}
-					IfcVertexPoint start = db[vs.loc.id] as IfcVertexPoint, end = db[ve.loc.id] as IfcVertexPoint;
+					IfcVertexPoint start = db[vs.Index] as IfcVertexPoint, end = db[ve.Index] as IfcVertexPoint;
 					// An edge whose own tolerance lies strictly between 1e-8 and tol tightens the
 					// curve conversion for that edge only. With tol 0.001 and an edge tolerance of
 					// 1e-5, the curve is built at 1e-5. A zero or unset edge tolerance keeps tol.
@@ -250,7 +250,7 @@ namespace ZenviNia.Ifc
 				Point3d vp = pts[i];
 				IfcCartesianPoint pt = new IfcCartesianPoint(m, vp, entities);
 				points.Add(pt);
-				tree.add(i, vp);
+				tree.Add(i, vp);
 			}
 			int fnum = brep.Faces.Count;
 			for (int i = 0; i < fnum; i++)
@@ -270,7 +270,7 @@ namespace ZenviNia.Ifc
 					{
 						BrepEdge e = bl.Trims[t].Edge;
 						if (e != null)
-							verts.Add(points[tree.contains(e.PointAtStart).loc.id]);
+							verts.Add(points[tree.Find(e.PointAtStart).Index]);
 					}
 					IfcPolyLoop loop = new IfcPolyLoop(verts);
 					// entities collects the step id of every entity created here, in creation
@@ -365,17 +365,17 @@ namespace ZenviNia.Ifc
 				foreach (BrepVertex bv in brep.Vertices)
 				{
 					counter = Math.Max(counter, bv.VertexIndex + 1);
-					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = tree.contains(bv.Location);
+					ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = tree.Find(bv.Location);
 					// A vertex within deviation tolerance of one already stored shares that Vertex
 					// object. Only the first of a coincident group goes into data.Nodes.
 					if (node != null)
-						vertexReference[bv.VertexIndex] = vertexReference[node.loc.id];
+						vertexReference[bv.VertexIndex] = vertexReference[node.Index];
 					else
 					{
 						Vertex tn = new Vertex(bv.VertexIndex, bv.Location);
 						data.Vertices[bv.VertexIndex] = tn;
 						vertexReference[bv.VertexIndex] = tn;
-						tree.add(bv.VertexIndex, bv.Location);
+						tree.Add(bv.VertexIndex, bv.Location);
 					}
 				}
 				Dictionary<int, BrepFace> ignoreFaces = new Dictionary<int, BrepFace>();

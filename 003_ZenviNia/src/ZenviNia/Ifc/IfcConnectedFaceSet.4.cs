@@ -124,11 +124,11 @@ namespace ZenviNia.Ifc {
                         if (loop.LoopType != Rhino.Geometry.BrepLoopType.Outer || k > 0)
                             loopParam.PointNature = approxNature;
                         loopParams.Add(loopParam);
-                        // The node is added with data -1 and then given the vertex index, which
+                        // The node is added with index -1 and then given the vertex index, which
                         // FindOrAddVertex uses to look the vertex up in the dictionary.
                         ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> inode = new ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation>(-1, new ZenviNia.Geometry.PointLocation(pvk.Point));
                         octree.Add(inode);
-                        inode.Data = pvk.Index;
+                        inode.Index = pvk.Index;
                     }
                     curves.Add(plist);
                 }
@@ -333,9 +333,9 @@ namespace ZenviNia.Ifc {
             ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = new ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation>(-1, new ZenviNia.Geometry.PointLocation(point3d));
             octree.Add(node);
             tessell.Vertices[result.Index] = result;
-            node.Data = result.Index;
+            node.Index = result.Index;
             if (topLevel != null)
-                topLevel.Add(node.Data);
+                topLevel.Add(node.Index);
             index++;
             return result;
         }
@@ -344,12 +344,12 @@ namespace ZenviNia.Ifc {
         /// topLevel is given, it records the id either way.
         /// </summary>
         internal static Vertex FindOrAddVertex(Rhino.Geometry.Point3d arg, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, Vertex> vertices, MeshSection tessell, ref List<int> topLevel, ref int index) {
-            ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.FindNode(arg);
+            ZenviNia.Geometry.TreeNode<int, ZenviNia.Geometry.PointLocation> node = octree.Find(arg);
             if (node == null)
                 return AddOctreeVertex(arg, octree, vertices, tessell, ref topLevel, ref index);
             if (topLevel != null)
-                topLevel.Add(node.Data);
-            return vertices[node.Data];
+                topLevel.Add(node.Index);
+            return vertices[node.Index];
         }
         /// <summary>
         /// True when the triangle's normal is further than angle from the plane normal, in the

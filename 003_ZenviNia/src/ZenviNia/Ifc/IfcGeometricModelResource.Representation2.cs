@@ -260,7 +260,7 @@ namespace ZenviNia.Ifc
                 {
                     if (octree.Find(pt) == null)
                     {
-                        octree.AddPoint(vertices.Count, pt);
+                        octree.Add(vertices.Count, pt);
                         vertices.Add(pt);
                     }
                 }
@@ -339,20 +339,20 @@ namespace ZenviNia.Ifc
                     Geometry.TreeNode<int, Geometry.PointLocation> lastNode = octreeLink.Find(outline[0]);
                     if (lastNode == null)
                     {
-                        lastNode = octreeLink.AddPoint(index++, outline[0]);
+                        lastNode = octreeLink.Add(index++, outline[0]);
                         vertices.Add(outline[0]);
                     }
-                    loopIndices.Add(lastNode.mIndex);
+                    loopIndices.Add(lastNode.Index);
                     for (int i = 1; i < outline.Count; i++)
                     {
                         Geometry.TreeNode<int, Geometry.PointLocation> vpl = octreeLink.Find(outline[i]);
                         if (vpl == null)
                         {
-                            vpl = octreeLink.AddPoint(index++, outline[i]);
+                            vpl = octreeLink.Add(index++, outline[i]);
                             vertices.Add(outline[i]);
                         }
-                        loopIndices.Add(vpl.mIndex);
-                        MeshPostProcessor.LevelLink ll = new MeshPostProcessor.LevelLink(lastNode.mIndex, vpl.mIndex);
+                        loopIndices.Add(vpl.Index);
+                        MeshPostProcessor.LevelLink ll = new MeshPostProcessor.LevelLink(lastNode.Index, vpl.Index);
                         MeshPostProcessor.EdgeLink llo;
                         if (links.TryGetValue(ll.Id, out llo))
                         {
@@ -367,7 +367,7 @@ namespace ZenviNia.Ifc
                         {
                             // Edges are keyed by LevelLink.Id, so a segment walked by two faces
                             // maps to one EdgeLink holding its length and both face indices.
-                            links.Add(ll.Id, new MeshPostProcessor.EdgeLink(lastNode.mLocation.Location.DistanceTo(vpl.mLocation.Location), edges.Count, faceIndex));
+                            links.Add(ll.Id, new MeshPostProcessor.EdgeLink(lastNode.Data.Location.DistanceTo(vpl.Data.Location), edges.Count, faceIndex));
                             levelLinkIndices.Add(edges.Count);
                             edges.Add(ll);
                         }

@@ -1402,7 +1402,7 @@ namespace ZenviNia.Ifc
 			Mesh mesh = new Mesh();
 			NodeOctree octree = null;
 			if (!weld)
-				octree = new NodeOctree(tol) { mBaseIndex = -1 };
+				octree = new NodeOctree(tol) { kLastLevel = -1 };
 			Dictionary<int, int> indices = new Dictionary<int, int>();
 			foreach (IfcFace face in faces)
 				face.addToMesh(mesh, options, weld, indices, octree);
