@@ -1402,7 +1402,7 @@ namespace ZenviNia.Ifc
 			Mesh mesh = new Mesh();
 			NodeOctree octree = null;
 			if (!weld)
-				octree = new NodeOctree(tol) { mBaseIndex = -1 };
+				octree = new NodeOctree(tol) { kLastLevel = -1 };
 			Dictionary<int, int> indices = new Dictionary<int, int>();
 			foreach (IfcFace face in faces)
 				face.addToMesh(mesh, options, weld, indices, octree);
@@ -1787,7 +1787,7 @@ namespace ZenviNia.Ifc
 			// hierarchy.
 			if (!ignoreLayer && options.LayerMode != IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && mLayerAssignment != null)
 			{
-				Layer l = mLayerAssignment.getLayer(factory.mDoc, factory.mDoc.Layers[atts.LayerIndex]);
+				Layer l = mLayerAssignment.GetLayer(factory.mDoc, factory.mDoc.Layers[atts.LayerIndex]);
 				if (l != null)
 					atts.LayerIndex = l.LayerIndex;
 			}
