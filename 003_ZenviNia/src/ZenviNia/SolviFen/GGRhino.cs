@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Rhino;
 using Rhino.DocObjects;
@@ -33,6 +34,13 @@ namespace ZenviNia.SolviFen
 			if (layer != null)
 				return layer;
 			return doc.Layers[doc.Layers.Add(new Layer() { Name = name, Color = color, ParentLayerId = parent.Id })];
+		}
+
+		/// <summary>The brep lofted through the curves; null when no loft is made.</summary>
+		public static Brep Loft(List<Curve> curves, LoftType loftType, bool closed, double tolerance)
+		{
+			Brep[] breps = Brep.CreateFromLoft(curves, Point3d.Unset, Point3d.Unset, loftType, closed);
+			return breps == null || breps.Length == 0 ? null : breps[0];
 		}
 
 		/// <summary>The render mesh of a brep, its faces' meshes joined; null when it can't be meshed.</summary>
