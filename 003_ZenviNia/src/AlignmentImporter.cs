@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
+using ZenviNia.Geometry;
 
 internal class AlignmentImporter
 {

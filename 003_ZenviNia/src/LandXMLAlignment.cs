@@ -7,6 +7,7 @@ using Rhino.Geometry;
 
 using ZenviNia.Ifc;
 using ZenviNia.LandXML;
+using ZenviNia.Geometry;
 
 internal class Alignment2 : LandXmlBase
 {
