@@ -229,7 +229,7 @@ class PipeNetwork : LandXmlBase
                     IfcDistributionPort port = null;
                     // Any earlier free end at this point is looked up before this pipe's own ends
                     // are registered, so a pipe never connects to itself.
-                    TreeNode<int, PointLocation> or = octree.Fetch(start);
+                    TreeNode<int, PointLocation> or = octree.Find(start);
                     if (or != null)
                         port = mapPorts[or.Index];
                     // A marked start invert reverses the flow directions of both ports.
@@ -255,7 +255,7 @@ class PipeNetwork : LandXmlBase
                     }
                     // Reset so the end lookup does not reuse the port found at the start.
                     port = null;
-                    or = octree.Fetch(end);
+                    or = octree.Find(end);
                     if (or != null)
                         port = mapPorts[or.Index];
                     IfcDistributionPort portSource = segment.mSourcePort;
