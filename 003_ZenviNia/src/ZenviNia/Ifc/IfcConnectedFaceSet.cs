@@ -162,7 +162,7 @@ namespace ZenviNia.Ifc
 			{
 				IfcConnectedFaceSet dup = db.Factory.Duplicate(this, options) as IfcConnectedFaceSet;
 				string hash = string.Join(",", dup.mCfsFaces.Select(x=>x.StepId));
-				if (options.mCachedEntities.mFaceBasedSurfaceModels.TryGetValue(hash, out IfcConnectedFaceSet cfs))
+				if (options.CommonGeometryCache.FaceBasedSurfaceModels.TryGetValue(hash, out IfcConnectedFaceSet cfs))
 				{
 					// The duplicate was already registered in db, so its slot is cleared when an
 					// equal cached set exists and the cached one is returned. The key is the face
@@ -171,7 +171,7 @@ namespace ZenviNia.Ifc
 					db[dup.StepId] = null;
 					return cfs;
 				}
-				options.mCachedEntities.mFaceBasedSurfaceModels[hash] = dup;
+				options.CommonGeometryCache.FaceBasedSurfaceModels[hash] = dup;
 				return dup;
 			}
 			return null;

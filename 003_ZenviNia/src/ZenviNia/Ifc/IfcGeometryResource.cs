@@ -1687,7 +1687,7 @@ namespace ZenviNia.Ifc
 			if (!senseAgreement)
 				plane.Flip();
 			mBasisCurve = new IfcCircle(new IfcAxis2Placement3D(db, new Plane(arc.Center, plane.XAxis, plane.YAxis)), arc.Radius);
-			double scale = db.ScaleAngle <= 0 ? 1 : db.ScaleAngle;
+			double scale = db.ScaleAngle() <= 0 ? 1 : db.ScaleAngle();
 			double a0 = senseAgreement ? arc.StartAngle : 2 * Math.PI - arc.StartAngle, a1 = senseAgreement ? arc.AngleDomain.Max : 2 * Math.PI - arc.AngleDomain.Max;
 			mTrim1 = new IfcTrimmingSelect(a0 / scale, new IfcCartesianPoint(db, arc.StartPoint));
 			mTrim2 = new IfcTrimmingSelect(a1 / scale, new IfcCartesianPoint(db, arc.EndPoint));
@@ -1704,7 +1704,7 @@ namespace ZenviNia.Ifc
 			IfcCircle circle = mBasisCurve as IfcCircle;
 			if (circle == null || double.IsNaN(mTrim1.mParameterValue) || double.IsNaN(mTrim2.mParameterValue))
 				return false;
-			double scale = mDatabase == null || mDatabase.ScaleAngle <= 0 ? 1 : mDatabase.ScaleAngle;
+			double scale = mDatabase == null || mDatabase.ScaleAngle() <= 0 ? 1 : mDatabase.ScaleAngle();
 			double a0 = mTrim1.mParameterValue * scale, a1 = mTrim2.mParameterValue * scale;
 			Plane plane = circle.Plane();
 			if (!mSenseAgreement)
