@@ -236,8 +236,8 @@ namespace ZenviNia.Ifc
 		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mStartTag) + "," + GeometryStep.Text(mEndTag); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
-			mStartTag = ParserSTEP.StripString(str, ref pos, len);
-			mEndTag = ParserSTEP.StripString(str, ref pos, len);
+			mStartTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mEndTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 	/// <summary>
@@ -573,7 +573,7 @@ namespace ZenviNia.Ifc
 		{
 			mHorizontal = GeometryStep.Link<IfcAlignment2DHorizontal>(str, ref pos, len, dictionary);
 			mVertical = GeometryStep.Link<IfcAlignment2DVertical>(str, ref pos, len, dictionary);
-			mTag = ParserSTEP.StripString(str, ref pos, len);
+			mTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 	[Serializable]
@@ -621,8 +621,8 @@ namespace ZenviNia.Ifc
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mTangentialContinuity = GeometryStep.ParseLogical(str, ref pos, len);
-			mStartTag = ParserSTEP.StripString(str, ref pos, len);
-			mEndTag = ParserSTEP.StripString(str, ref pos, len);
+			mStartTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mEndTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 	[Serializable]

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Linq;
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcWorkControlTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
+	public enum IfcWorkPlanTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
+	public enum IfcWorkScheduleTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
+
+	/// <summary>
+	/// A plan or schedule of work: created when and by whom, for what purpose, and when it runs.
+	/// IFC2x3 writes its identifier first, its duration and float as time measures, its dates as
+	/// date and time entities and its type at the end; IFC4 writes dates and durations as text.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcWorkControl : IfcControl
+	{
+		internal IfcDateTimeSelect mCreationDate = null, mStartTime = null, mFinishTime = null;
+		internal SET<IfcPerson> mCreators = new SET<IfcPerson>();
+		internal string mPurpose = "";
+		internal IfcDuration mDuration = null, mTotalFloat = null;
+		internal IfcWorkControlTypeEnum mWorkControlType = IfcWorkControlTypeEnum.NOTDEFINED;
+		internal string mUserDefinedControlType = "";
+		public IfcDateTimeSelect CreationDate { get { return mCreationDate; } set { mCreationDate = value; } }
+		public SET<IfcPerson> Creators { get { return mCreators; } }
+		public string Purpose { get { return mPurpose; } set { mPurpose = value ?? ""; } }
+		public IfcDuration Duration { get { return mDuration; } set { mDuration = value; } }
+		public IfcDuration TotalFloat { get { return mTotalFloat; } set { mTotalFloat = value; } }
+		public IfcDateTimeSelect StartTime { get { return mStartTime; } set { mStartTime = value; } }
+		public IfcDateTimeSelect FinishTime { get { return mFinishTime; } set { mFinishTime = value; } }
+
+		protected IfcWorkControl() : base() { }
+		protected IfcWorkControl(DatabaseIfc db, IfcWorkControl c, DuplicateOptions options) : base(db, c, options)
+		{
+			mCreationDate = duplicate(db, c.mCreationDate, options);
+			mCreators.AddRange(c.mCreators.Select(x => db.Factory.Duplicate(x, options)));
+			mPurpose = c.mPurpose;
+			mDuration = c.mDuration;
+			mTotalFloat = c.mTotalFloat;
+			mStartTime = duplicate(db, c.mStartTime, options);
+			mFinishTime = duplicate(db, c.mFinishTime, options);
+			mWorkControlType = c.mWorkControlType;
+			mUserDefinedControlType = c.mUserDefinedControlType;
+		}
+		/// <summary>
+		/// A work control created now, starting now.
+		/// </summary>
+		protected IfcWorkControl(DatabaseIfc db) : base(db)
+		{
+			mCreationDate = IfcDateTime.CreateDateTimeSelect(db, DateTime.Now, null);
+			mStartTime = IfcDateTime.CreateDateTimeSelect(db, DateTime.Now, null);
+		}
+		private static IfcDateTimeSelect duplicate(DatabaseIfc db, IfcDateTimeSelect d, DuplicateOptions options)
+		{
+			return d is BaseClassIfc entity ? db.Factory.Duplicate(entity, options) as IfcDateTimeSelect : d;
+		}
+		internal static string dateTime(IfcDateTimeSelect d)
+		{
+			if (d is BaseClassIfc entity)
+				return "#" + entity.StepId;
+			return d is IfcDateTime text ? "'" + ParserSTEP.Encode(text.ValueString) + "'" : "$";
+		}
+		internal static IfcDateTimeSelect parseDateTime(string str, ref int pos, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			string field = ParserSTEP.StripField(str, ref pos, len);
+			if (field.StartsWith("#"))
+				return IfcRelationship.link<BaseClassIfc>(dictionary, int.Parse(field.Substring(1))) as IfcDateTimeSelect;
+			if (field.Length > 1 && field[0] == '\'')
+				return new IfcDateTime(ParserSTEP.Decode(field.Substring(1, field.Length - 2)));
+			return null;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",'" + ParserSTEP.Encode(string.IsNullOrEmpty(mIdentification) ? StepId.ToString() : mIdentification) + "'," + dateTime(mCreationDate) + "," +
+					GeometryStep.OptionalLinks(mCreators) + "," + GeometryStep.Text(mPurpose) + "," + (mDuration == null ? "$" : ParserSTEP.DoubleToString(mDuration.Value)) + "," +
+					(mTotalFloat == null ? "$" : ParserSTEP.DoubleToString(mTotalFloat.Value)) + "," + dateTime(mStartTime) + "," + dateTime(mFinishTime) + "," + GeometryStep.Enum(mWorkControlType) + "," + GeometryStep.Text(mUserDefinedControlType);
+			return base.BuildStringSTEP(release) + "," + dateTime(mCreationDate) + "," + GeometryStep.OptionalLinks(mCreators) + "," + GeometryStep.Text(mPurpose) + "," + IfcSchedulingTime.duration(mDuration) + "," +
+				IfcSchedulingTime.duration(mTotalFloat) + "," + dateTime(mStartTime) + "," + dateTime(mFinishTime);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+				mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mCreationDate = parseDateTime(str, ref pos, len, dictionary);
+			mCreators.AddRange(GeometryStep.Links<IfcPerson>(str, ref pos, len, dictionary));
+			mPurpose = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			if (release < ReleaseVersion.IFC4)
+			{
+				double duration = ParserSTEP.StripDouble(str, ref pos, len), totalFloat = ParserSTEP.StripDouble(str, ref pos, len);
+				if (!double.IsNaN(duration))
+					mDuration = new IfcDuration() { Seconds = duration };
+				if (!double.IsNaN(totalFloat))
+					mTotalFloat = new IfcDuration() { Seconds = totalFloat };
+			}
+			else
+			{
+				mDuration = IfcSchedulingTime.parseDuration(str, ref pos, len);
+				mTotalFloat = IfcSchedulingTime.parseDuration(str, ref pos, len);
+			}
+			mStartTime = parseDateTime(str, ref pos, len, dictionary);
+			mFinishTime = parseDateTime(str, ref pos, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+			{
+				mWorkControlType = GeometryStep.ParseEnum(str, ref pos, len, IfcWorkControlTypeEnum.NOTDEFINED);
+				mUserDefinedControlType = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			}
+		}
+	}
+	[Serializable]
+	public partial class IfcWorkPlan : IfcWorkControl
+	{
+		internal IfcWorkPlanTypeEnum mPredefinedType = IfcWorkPlanTypeEnum.NOTDEFINED;
+		public IfcWorkPlanTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWorkPlan() : base() { }
+		internal IfcWorkPlan(DatabaseIfc db, IfcWorkPlan p, DuplicateOptions options) : base(db, p, options) { mPredefinedType = p.mPredefinedType; }
+		public IfcWorkPlan(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + (mPredefinedType == IfcWorkPlanTypeEnum.NOTDEFINED ? "$" : GeometryStep.Enum(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcWorkPlanTypeEnum.NOTDEFINED);
+		}
+	}
+	[Serializable]
+	public partial class IfcWorkSchedule : IfcWorkControl
+	{
+		internal IfcWorkScheduleTypeEnum mPredefinedType = IfcWorkScheduleTypeEnum.NOTDEFINED;
+		public IfcWorkScheduleTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWorkSchedule() : base() { }
+		internal IfcWorkSchedule(DatabaseIfc db, IfcWorkSchedule s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; }
+		public IfcWorkSchedule(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + (mPredefinedType == IfcWorkScheduleTypeEnum.NOTDEFINED ? "$" : GeometryStep.Enum(mPredefinedType)));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcWorkScheduleTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// IFC2x3: the times of a task, assigned to it by IfcRelAssignsTasks. Dates are date and time
+	/// entities, durations and floats time measures in seconds.
+	/// </summary>
+	[Serializable]
+	public partial class IfcScheduleTimeControl : IfcControl
+	{
+		internal IfcDateTimeSelect mActualStart = null, mEarlyStart = null, mLateStart = null, mScheduleStart = null, mActualFinish = null, mEarlyFinish = null, mLateFinish = null, mScheduleFinish = null, mStatusTime = null;
+		internal double mScheduleDuration = double.NaN, mActualDuration = double.NaN, mRemainingTime = double.NaN, mFreeFloat = double.NaN, mTotalFloat = double.NaN, mStartFloat = double.NaN, mFinishFloat = double.NaN, mCompletion = double.NaN;
+		internal IfcLogicalEnum mIsCritical = IfcLogicalEnum.UNKNOWN;
+		public IfcDateTimeSelect ActualStart { get { return mActualStart; } set { mActualStart = value; } }
+		public IfcDateTimeSelect ScheduleStart { get { return mScheduleStart; } set { mScheduleStart = value; } }
+		public IfcDateTimeSelect ActualFinish { get { return mActualFinish; } set { mActualFinish = value; } }
+		public IfcDateTimeSelect ScheduleFinish { get { return mScheduleFinish; } set { mScheduleFinish = value; } }
+		public double ScheduleDuration { get { return mScheduleDuration; } set { mScheduleDuration = value; } }
+
+		internal IfcScheduleTimeControl() : base() { }
+		internal IfcScheduleTimeControl(DatabaseIfc db, IfcScheduleTimeControl c, DuplicateOptions options) : base(db, c, options)
+		{
+			mActualStart = c.mActualStart; mEarlyStart = c.mEarlyStart; mLateStart = c.mLateStart; mScheduleStart = c.mScheduleStart;
+			mActualFinish = c.mActualFinish; mEarlyFinish = c.mEarlyFinish; mLateFinish = c.mLateFinish; mScheduleFinish = c.mScheduleFinish; mStatusTime = c.mStatusTime;
+			mScheduleDuration = c.mScheduleDuration; mActualDuration = c.mActualDuration; mRemainingTime = c.mRemainingTime; mFreeFloat = c.mFreeFloat; mTotalFloat = c.mTotalFloat;
+			mStartFloat = c.mStartFloat; mFinishFloat = c.mFinishFloat; mCompletion = c.mCompletion; mIsCritical = c.mIsCritical;
+		}
+		public IfcScheduleTimeControl(DatabaseIfc db) : base(db) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release >= ReleaseVersion.IFC4)
+				return null;
+			return base.BuildStringSTEP(release) + "," + IfcWorkControl.dateTime(mActualStart) + "," + IfcWorkControl.dateTime(mEarlyStart) + "," + IfcWorkControl.dateTime(mLateStart) + "," + IfcWorkControl.dateTime(mScheduleStart) + "," +
+				IfcWorkControl.dateTime(mActualFinish) + "," + IfcWorkControl.dateTime(mEarlyFinish) + "," + IfcWorkControl.dateTime(mLateFinish) + "," + IfcWorkControl.dateTime(mScheduleFinish) + "," +
+				ParserSTEP.DoubleOptionalToString(mScheduleDuration) + "," + ParserSTEP.DoubleOptionalToString(mActualDuration) + "," + ParserSTEP.DoubleOptionalToString(mRemainingTime) + "," +
+				ParserSTEP.DoubleOptionalToString(mFreeFloat) + "," + ParserSTEP.DoubleOptionalToString(mTotalFloat) + "," + GeometryStep.OptionalBoolean(mIsCritical) + "," + IfcWorkControl.dateTime(mStatusTime) + "," +
+				ParserSTEP.DoubleOptionalToString(mStartFloat) + "," + ParserSTEP.DoubleOptionalToString(mFinishFloat) + "," + ParserSTEP.DoubleOptionalToString(mCompletion);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mActualStart = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mEarlyStart = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mLateStart = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mScheduleStart = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mActualFinish = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mEarlyFinish = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mLateFinish = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mScheduleFinish = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mScheduleDuration = ParserSTEP.StripDouble(str, ref pos, len);
+			mActualDuration = ParserSTEP.StripDouble(str, ref pos, len);
+			mRemainingTime = ParserSTEP.StripDouble(str, ref pos, len);
+			mFreeFloat = ParserSTEP.StripDouble(str, ref pos, len);
+			mTotalFloat = ParserSTEP.StripDouble(str, ref pos, len);
+			mIsCritical = GeometryStep.ParseLogical(str, ref pos, len);
+			mStatusTime = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mStartFloat = ParserSTEP.StripDouble(str, ref pos, len);
+			mFinishFloat = ParserSTEP.StripDouble(str, ref pos, len);
+			mCompletion = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+}
