@@ -1,0 +1,484 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Linq;
+using Rhino.Geometry;
+using ZenviNia.STEP;
+
+namespace ZenviNia.Ifc
+{
+	public enum IfcAnalysisModelTypeEnum { IN_PLANE_LOADING_2D, OUT_PLANE_LOADING_2D, LOADING_3D, USERDEFINED, NOTDEFINED };
+	public enum IfcStructuralCurveMemberTypeEnum { RIGID_JOINED_MEMBER, PIN_JOINED_MEMBER, CABLE, TENSION_MEMBER, COMPRESSION_MEMBER, USERDEFINED, NOTDEFINED };
+	public enum IfcStructuralSurfaceMemberTypeEnum { BENDING_ELEMENT, MEMBRANE_ELEMENT, SHELL, USERDEFINED, NOTDEFINED };
+	public enum IfcLoadGroupTypeEnum { LOAD_GROUP, LOAD_CASE, LOAD_COMBINATION_GROUP, LOAD_COMBINATION, USERDEFINED, NOTDEFINED };
+	public enum IfcActionTypeEnum { PERMANENT_G, VARIABLE_Q, EXTRAORDINARY_A, USERDEFINED, NOTDEFINED };
+	public enum IfcActionSourceTypeEnum { DEAD_LOAD_G, COMPLETION_G1, LIVE_LOAD_Q, SNOW_S, WIND_W, PRESTRESSING_P, SETTLEMENT_U, TEMPERATURE_T, EARTHQUAKE_E, FIRE, IMPULSE, IMPACT, TRANSPORT, ERECTION, PROPPING, SYSTEM_IMPERFECTION, SHRINKAGE, CREEP, LACK_OF_FIT, BUOYANCY, ICE, CURRENT, WAVE, RAIN, BRAKES, USERDEFINED, NOTDEFINED };
+
+	/// <summary>
+	/// A structural analysis model: a system serving a building, loaded by load groups and giving
+	/// result groups. IFC4 adds the placement its items share.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralAnalysisModel : IfcSystem
+	{
+		internal IfcAnalysisModelTypeEnum mPredefinedType = IfcAnalysisModelTypeEnum.NOTDEFINED;
+		internal IfcAxis2Placement3D mOrientationOf2DPlane = null;
+		internal SET<IfcStructuralLoadGroup> mLoadedBy = new SET<IfcStructuralLoadGroup>();
+		internal SET<IfcStructuralResultGroup> mHasResults = new SET<IfcStructuralResultGroup>();
+		internal IfcObjectPlacement mSharedPlacement = null;
+		public IfcAnalysisModelTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public IfcAxis2Placement3D OrientationOf2DPlane { get { return mOrientationOf2DPlane; } set { mOrientationOf2DPlane = value; } }
+		public SET<IfcStructuralLoadGroup> LoadedBy { get { return mLoadedBy; } }
+		public SET<IfcStructuralResultGroup> HasResults { get { return mHasResults; } }
+		public IfcObjectPlacement SharedPlacement { get { return mSharedPlacement; } set { mSharedPlacement = value; } }
+
+		internal IfcStructuralAnalysisModel() : base() { }
+		internal IfcStructuralAnalysisModel(DatabaseIfc db, IfcStructuralAnalysisModel m, DuplicateOptions options) : base(db, m, options)
+		{
+			mPredefinedType = m.mPredefinedType;
+			if (m.mOrientationOf2DPlane != null)
+				mOrientationOf2DPlane = db.Factory.Duplicate(m.mOrientationOf2DPlane, options);
+			mLoadedBy.AddRange(m.mLoadedBy.Select(x => db.Factory.Duplicate(x, options)));
+			mHasResults.AddRange(m.mHasResults.Select(x => db.Factory.Duplicate(x, options)));
+			if (m.mSharedPlacement != null)
+				mSharedPlacement = db.Factory.Duplicate(m.mSharedPlacement, options);
+		}
+		public IfcStructuralAnalysisModel(IfcSpatialElement building, string name, IfcAnalysisModelTypeEnum type) : base(building, name) { mPredefinedType = type; }
+
+		/// <summary>
+		/// How an analysis model is derived from the elements of a building.
+		/// </summary>
+		public class ConvertFromIfcOptions
+		{
+			internal double ScaleSI = 1;
+			public bool AnalysisMembersOnly = true;
+			public ConvertFromIfcOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mPredefinedType) + "," + GeometryStep.Link(mOrientationOf2DPlane) + "," + GeometryStep.OptionalLinks(mLoadedBy) + "," +
+				GeometryStep.OptionalLinks(mHasResults) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Link(mSharedPlacement));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcAnalysisModelTypeEnum.NOTDEFINED);
+			mOrientationOf2DPlane = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+			mLoadedBy.AddRange(GeometryStep.Links<IfcStructuralLoadGroup>(str, ref pos, len, dictionary));
+			mHasResults.AddRange(GeometryStep.Links<IfcStructuralResultGroup>(str, ref pos, len, dictionary));
+			if (release >= ReleaseVersion.IFC4)
+				mSharedPlacement = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// A member or connection of an analysis model, grouped into its model.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralItem : IfcProduct
+	{
+		protected IfcStructuralItem() : base() { }
+		protected IfcStructuralItem(DatabaseIfc db, IfcStructuralItem i, DuplicateOptions options) : base(db, i, options) { }
+		protected IfcStructuralItem(IfcStructuralAnalysisModel model) : base(model.Database)
+		{
+			model.AssignObject(this);
+			if (model.mSharedPlacement != null)
+				ObjectPlacement = model.mSharedPlacement;
+		}
+	}
+	[Serializable]
+	public abstract partial class IfcStructuralMember : IfcStructuralItem
+	{
+		protected IfcStructuralMember() : base() { }
+		protected IfcStructuralMember(DatabaseIfc db, IfcStructuralMember m, DuplicateOptions options) : base(db, m, options) { }
+		protected IfcStructuralMember(IfcStructuralAnalysisModel model) : base(model) { }
+
+		/// <summary>
+		/// What is read from a building element to make an analysis member of it: its axis.
+		/// </summary>
+		internal class StructuralAnalysisMemberVariables
+		{
+			internal IfcBuiltElement Element = null;
+			internal Line LocalAxis = Line.Unset;
+			internal StructuralAnalysisMemberVariables(IfcBuiltElement element) { Element = element; }
+		}
+	}
+	/// <summary>
+	/// A member along a curve; IFC4 gives it the direction of its local Z axis.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralCurveMember : IfcStructuralMember
+	{
+		internal IfcStructuralCurveMemberTypeEnum mPredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+		internal IfcDirection mAxis = null;
+		public IfcStructuralCurveMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public IfcDirection Axis { get { return mAxis; } set { mAxis = value; } }
+
+		internal IfcStructuralCurveMember() : base() { }
+		internal IfcStructuralCurveMember(DatabaseIfc db, IfcStructuralCurveMember m, DuplicateOptions options) : base(db, m, options) { mPredefinedType = m.mPredefinedType; if (m.mAxis != null) mAxis = db.Factory.Duplicate(m.mAxis, options); }
+		public IfcStructuralCurveMember(IfcStructuralAnalysisModel model, IfcStructuralCurveMemberTypeEnum type, IfcDirection axis) : base(model) { mPredefinedType = type; mAxis = axis; }
+
+		/// <summary>
+		/// How a curve member ends: the connection condition at the extremity, if any.
+		/// </summary>
+		public class ExtremityAttributes
+		{
+			internal IfcBoundaryCondition BoundaryCondition = null;
+			internal IfcStructuralConnectionCondition ConnectionCondition = null;
+			public ExtremityAttributes() { }
+		}
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mPredefinedType) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Link(mAxis));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcStructuralCurveMemberTypeEnum.NOTDEFINED);
+			if (release >= ReleaseVersion.IFC4)
+				mAxis = GeometryStep.Link<IfcDirection>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public partial class IfcStructuralSurfaceMember : IfcStructuralMember
+	{
+		internal IfcStructuralSurfaceMemberTypeEnum mPredefinedType = IfcStructuralSurfaceMemberTypeEnum.NOTDEFINED;
+		internal double mThickness = double.NaN;
+		public IfcStructuralSurfaceMemberTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public double Thickness { get { return mThickness; } set { mThickness = value; } }
+
+		internal IfcStructuralSurfaceMember() : base() { }
+		internal IfcStructuralSurfaceMember(DatabaseIfc db, IfcStructuralSurfaceMember m, DuplicateOptions options) : base(db, m, options) { mPredefinedType = m.mPredefinedType; mThickness = m.mThickness; }
+		public IfcStructuralSurfaceMember(IfcStructuralAnalysisModel model, IfcStructuralSurfaceMemberTypeEnum type, double thickness) : base(model) { mPredefinedType = type; mThickness = thickness; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mPredefinedType) + "," + ParserSTEP.DoubleOptionalToString(mThickness);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcStructuralSurfaceMemberTypeEnum.NOTDEFINED);
+			mThickness = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A connection of members, restrained by its applied boundary condition.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralConnection : IfcStructuralItem
+	{
+		internal IfcBoundaryCondition mAppliedCondition = null;
+		public IfcBoundaryCondition AppliedCondition { get { return mAppliedCondition; } set { mAppliedCondition = value; } }
+
+		protected IfcStructuralConnection() : base() { }
+		protected IfcStructuralConnection(DatabaseIfc db, IfcStructuralConnection c, DuplicateOptions options) : base(db, c, options) { if (c.mAppliedCondition != null) mAppliedCondition = db.Factory.Duplicate(c.mAppliedCondition, options); }
+		protected IfcStructuralConnection(IfcStructuralAnalysisModel model) : base(model) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAppliedCondition); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAppliedCondition = GeometryStep.Link<IfcBoundaryCondition>(str, ref pos, len, dictionary);
+		}
+	}
+	[Serializable]
+	public partial class IfcStructuralPointConnection : IfcStructuralConnection
+	{
+		internal IfcAxis2Placement3D mConditionCoordinateSystem = null;
+		public IfcAxis2Placement3D ConditionCoordinateSystem { get { return mConditionCoordinateSystem; } set { mConditionCoordinateSystem = value; } }
+
+		internal IfcStructuralPointConnection() : base() { }
+		internal IfcStructuralPointConnection(DatabaseIfc db, IfcStructuralPointConnection c, DuplicateOptions options) : base(db, c, options) { if (c.mConditionCoordinateSystem != null) mConditionCoordinateSystem = db.Factory.Duplicate(c.mConditionCoordinateSystem, options); }
+		public IfcStructuralPointConnection(IfcStructuralAnalysisModel model, IfcBoundaryCondition condition) : base(model) { mAppliedCondition = condition; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Link(mConditionCoordinateSystem)); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release >= ReleaseVersion.IFC4)
+				mConditionCoordinateSystem = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// The connection of a member to a connection, with its own condition.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsStructuralMember : IfcRelConnects
+	{
+		internal IfcStructuralMember mRelatingStructuralMember = null;
+		internal IfcStructuralConnection mRelatedStructuralConnection = null;
+		internal IfcBoundaryCondition mAppliedCondition = null;
+		internal IfcStructuralConnectionCondition mAdditionalConditions = null;
+		internal double mSupportedLength = double.NaN;
+		internal IfcAxis2Placement3D mConditionCoordinateSystem = null;
+		public IfcStructuralMember RelatingStructuralMember { get { return mRelatingStructuralMember; } set { mRelatingStructuralMember = value; } }
+		public IfcStructuralConnection RelatedStructuralConnection { get { return mRelatedStructuralConnection; } set { mRelatedStructuralConnection = value; } }
+		public IfcBoundaryCondition AppliedCondition { get { return mAppliedCondition; } set { mAppliedCondition = value; } }
+
+		internal IfcRelConnectsStructuralMember() : base() { }
+		internal IfcRelConnectsStructuralMember(DatabaseIfc db, IfcRelConnectsStructuralMember r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRelatingStructuralMember = db.Factory.Duplicate(r.mRelatingStructuralMember, options);
+			mRelatedStructuralConnection = db.Factory.Duplicate(r.mRelatedStructuralConnection, options);
+			if (r.mAppliedCondition != null)
+				mAppliedCondition = db.Factory.Duplicate(r.mAppliedCondition, options);
+			if (r.mAdditionalConditions != null)
+				mAdditionalConditions = db.Factory.Duplicate(r.mAdditionalConditions, options);
+			mSupportedLength = r.mSupportedLength;
+			if (r.mConditionCoordinateSystem != null)
+				mConditionCoordinateSystem = db.Factory.Duplicate(r.mConditionCoordinateSystem, options);
+		}
+		public IfcRelConnectsStructuralMember(IfcStructuralMember member, IfcStructuralConnection connection) : base(member.Database) { mRelatingStructuralMember = member; mRelatedStructuralConnection = connection; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mRelatingStructuralMember) + "," + GeometryStep.Link(mRelatedStructuralConnection) + "," + GeometryStep.Link(mAppliedCondition) + "," +
+				GeometryStep.Link(mAdditionalConditions) + "," + ParserSTEP.DoubleOptionalToString(mSupportedLength) + "," + GeometryStep.Link(mConditionCoordinateSystem);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatingStructuralMember = GeometryStep.Link<IfcStructuralMember>(str, ref pos, len, dictionary);
+			mRelatedStructuralConnection = GeometryStep.Link<IfcStructuralConnection>(str, ref pos, len, dictionary);
+			mAppliedCondition = GeometryStep.Link<IfcBoundaryCondition>(str, ref pos, len, dictionary);
+			mAdditionalConditions = GeometryStep.Link<IfcStructuralConnectionCondition>(str, ref pos, len, dictionary);
+			mSupportedLength = ParserSTEP.StripDouble(str, ref pos, len);
+			mConditionCoordinateSystem = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// A restraint named by its kind.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcBoundaryCondition : BaseClassIfc
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } set { mName = value ?? ""; } }
+		protected IfcBoundaryCondition() : base() { }
+		protected IfcBoundaryCondition(DatabaseIfc db, string name) : base(db) { Name = name; }
+		protected IfcBoundaryCondition(DatabaseIfc db, IfcBoundaryCondition c) : base(db, c) { mName = c.mName; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) { mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len)); }
+	}
+	/// <summary>
+	/// A stiffness of a boundary condition: rigid or free (IFC4 writes IFCBOOLEAN, IFC2x3 -1 for
+	/// rigid and 0 for free) or a spring stiffness.
+	/// </summary>
+	[Serializable]
+	public class IfcTranslationalStiffnessSelect
+	{
+		internal bool mRigid = false;
+		internal double mStiffness = double.NaN;
+		public IfcTranslationalStiffnessSelect(bool rigid) { mRigid = rigid; }
+		public IfcTranslationalStiffnessSelect(double stiffness) { mStiffness = stiffness; }
+		internal virtual string measureName { get { return "IFCLINEARSTIFFNESSMEASURE"; } }
+		internal string ToStep(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return ParserSTEP.DoubleToString(double.IsNaN(mStiffness) ? (mRigid ? -1 : 0) : mStiffness);
+			return double.IsNaN(mStiffness) ? "IFCBOOLEAN(" + ParserSTEP.BoolToString(mRigid) + ")" : measureName + "(" + ParserSTEP.DoubleToString(mStiffness) + ")";
+		}
+		internal static T Parse<T>(string field, Func<bool, T> rigid, Func<double, T> stiffness) where T : IfcTranslationalStiffnessSelect
+		{
+			if (field == "$" || field == "*")
+				return null;
+			int open = field.IndexOf('(');
+			string value = open < 0 ? field : field.Substring(open + 1, field.Length - open - 2);
+			if (value == ".T." || value == ".F.")
+				return rigid(value == ".T.");
+			double d = ParserSTEP.ParseDouble(value);
+			if (open < 0 && (d == -1 || d == 0))
+				return rigid(d == -1);
+			return stiffness(d);
+		}
+	}
+	[Serializable]
+	public class IfcRotationalStiffnessSelect : IfcTranslationalStiffnessSelect
+	{
+		public IfcRotationalStiffnessSelect(bool rigid) : base(rigid) { }
+		public IfcRotationalStiffnessSelect(double stiffness) : base(stiffness) { }
+		internal override string measureName { get { return "IFCROTATIONALSTIFFNESSMEASURE"; } }
+	}
+	/// <summary>
+	/// The restraint of a node in the three translations and rotations.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBoundaryNodeCondition : IfcBoundaryCondition
+	{
+		internal IfcTranslationalStiffnessSelect mTranslationalStiffnessX = null, mTranslationalStiffnessY = null, mTranslationalStiffnessZ = null;
+		internal IfcRotationalStiffnessSelect mRotationalStiffnessX = null, mRotationalStiffnessY = null, mRotationalStiffnessZ = null;
+
+		internal IfcBoundaryNodeCondition() : base() { }
+		internal IfcBoundaryNodeCondition(DatabaseIfc db, IfcBoundaryNodeCondition c, DuplicateOptions options) : base(db, c)
+		{
+			mTranslationalStiffnessX = c.mTranslationalStiffnessX; mTranslationalStiffnessY = c.mTranslationalStiffnessY; mTranslationalStiffnessZ = c.mTranslationalStiffnessZ;
+			mRotationalStiffnessX = c.mRotationalStiffnessX; mRotationalStiffnessY = c.mRotationalStiffnessY; mRotationalStiffnessZ = c.mRotationalStiffnessZ;
+		}
+		/// <summary>
+		/// A node fixed (true) or free (false) in each translation and rotation.
+		/// </summary>
+		public IfcBoundaryNodeCondition(DatabaseIfc db, string name, bool x, bool y, bool z, bool rx, bool ry, bool rz) : base(db, name)
+		{
+			mTranslationalStiffnessX = new IfcTranslationalStiffnessSelect(x);
+			mTranslationalStiffnessY = new IfcTranslationalStiffnessSelect(y);
+			mTranslationalStiffnessZ = new IfcTranslationalStiffnessSelect(z);
+			mRotationalStiffnessX = new IfcRotationalStiffnessSelect(rx);
+			mRotationalStiffnessY = new IfcRotationalStiffnessSelect(ry);
+			mRotationalStiffnessZ = new IfcRotationalStiffnessSelect(rz);
+		}
+		private static string step(IfcTranslationalStiffnessSelect s, ReleaseVersion release) { return s == null ? "$" : s.ToStep(release); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + step(mTranslationalStiffnessX, release) + "," + step(mTranslationalStiffnessY, release) + "," + step(mTranslationalStiffnessZ, release) + "," +
+				step(mRotationalStiffnessX, release) + "," + step(mRotationalStiffnessY, release) + "," + step(mRotationalStiffnessZ, release);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTranslationalStiffnessX = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			mTranslationalStiffnessY = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			mTranslationalStiffnessZ = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcTranslationalStiffnessSelect(b), d => new IfcTranslationalStiffnessSelect(d));
+			mRotationalStiffnessX = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+			mRotationalStiffnessY = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+			mRotationalStiffnessZ = IfcTranslationalStiffnessSelect.Parse(ParserSTEP.StripField(str, ref pos, len), b => new IfcRotationalStiffnessSelect(b), d => new IfcRotationalStiffnessSelect(d));
+		}
+	}
+	/// <summary>
+	/// The restraint of a face: its stiffness by area in the three directions.
+	/// </summary>
+	[Serializable]
+	public partial class IfcBoundaryFaceCondition : IfcBoundaryCondition
+	{
+		internal double mTranslationalStiffnessByAreaX = double.NaN, mTranslationalStiffnessByAreaY = double.NaN, mTranslationalStiffnessByAreaZ = double.NaN;
+
+		internal IfcBoundaryFaceCondition() : base() { }
+		internal IfcBoundaryFaceCondition(DatabaseIfc db, IfcBoundaryFaceCondition c, DuplicateOptions options) : base(db, c)
+		{
+			mTranslationalStiffnessByAreaX = c.mTranslationalStiffnessByAreaX; mTranslationalStiffnessByAreaY = c.mTranslationalStiffnessByAreaY; mTranslationalStiffnessByAreaZ = c.mTranslationalStiffnessByAreaZ;
+		}
+		private static string step(double d, ReleaseVersion release) { return double.IsNaN(d) ? "$" : (release < ReleaseVersion.IFC4 ? ParserSTEP.DoubleToString(d) : "IFCMODULUSOFSUBGRADEREACTIONMEASURE(" + ParserSTEP.DoubleToString(d) + ")"); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + step(mTranslationalStiffnessByAreaX, release) + "," + step(mTranslationalStiffnessByAreaY, release) + "," + step(mTranslationalStiffnessByAreaZ, release);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTranslationalStiffnessByAreaX = ParserSTEP.StripDouble(str, ref pos, len);
+			mTranslationalStiffnessByAreaY = ParserSTEP.StripDouble(str, ref pos, len);
+			mTranslationalStiffnessByAreaZ = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A condition of a connection between members, named by its kind.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralConnectionCondition : BaseClassIfc
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } set { mName = value ?? ""; } }
+		protected IfcStructuralConnectionCondition() : base() { }
+		protected IfcStructuralConnectionCondition(DatabaseIfc db, IfcStructuralConnectionCondition c) : base(db, c) { mName = c.mName; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) { mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len)); }
+	}
+	/// <summary>
+	/// A group of loads of an analysis model: a load group, case or combination.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralLoadGroup : IfcGroup
+	{
+		internal IfcLoadGroupTypeEnum mPredefinedType = IfcLoadGroupTypeEnum.NOTDEFINED;
+		internal IfcActionTypeEnum mActionType = IfcActionTypeEnum.NOTDEFINED;
+		internal IfcActionSourceTypeEnum mActionSource = IfcActionSourceTypeEnum.NOTDEFINED;
+		internal double mCoefficient = double.NaN;
+		internal string mPurpose = "";
+		public IfcLoadGroupTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public IfcActionTypeEnum ActionType { get { return mActionType; } set { mActionType = value; } }
+		public IfcActionSourceTypeEnum ActionSource { get { return mActionSource; } set { mActionSource = value; } }
+		public double Coefficient { get { return mCoefficient; } set { mCoefficient = value; } }
+		public string Purpose { get { return mPurpose; } set { mPurpose = value ?? ""; } }
+
+		internal IfcStructuralLoadGroup() : base() { }
+		internal IfcStructuralLoadGroup(DatabaseIfc db, IfcStructuralLoadGroup g, DuplicateOptions options) : base(db, g, options)
+		{
+			mPredefinedType = g.mPredefinedType; mActionType = g.mActionType; mActionSource = g.mActionSource; mCoefficient = g.mCoefficient; mPurpose = g.mPurpose;
+		}
+		/// <summary>
+		/// A load group loading an analysis model.
+		/// </summary>
+		public IfcStructuralLoadGroup(IfcStructuralAnalysisModel model, string name, IfcLoadGroupTypeEnum type) : base(model.Database, name) { mPredefinedType = type; model.mLoadedBy.Add(this); }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			IfcLoadGroupTypeEnum type = release >= ReleaseVersion.IFC4 && mPredefinedType == IfcLoadGroupTypeEnum.LOAD_COMBINATION_GROUP ? IfcLoadGroupTypeEnum.LOAD_COMBINATION : mPredefinedType;
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(type) + "," + GeometryStep.Enum(mActionType) + "," + GeometryStep.Enum(mActionSource) + "," + ParserSTEP.DoubleOptionalToString(mCoefficient) + "," + GeometryStep.Text(mPurpose);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcLoadGroupTypeEnum.NOTDEFINED);
+			mActionType = GeometryStep.ParseEnum(str, ref pos, len, IfcActionTypeEnum.NOTDEFINED);
+			mActionSource = GeometryStep.ParseEnum(str, ref pos, len, IfcActionSourceTypeEnum.NOTDEFINED);
+			mCoefficient = ParserSTEP.StripDouble(str, ref pos, len);
+			mPurpose = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// A load case (IFC4): a load group with the coefficients of self weight.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralLoadCase : IfcStructuralLoadGroup
+	{
+		internal List<double> mSelfWeightCoefficients = new List<double>();
+		public List<double> SelfWeightCoefficients { get { return mSelfWeightCoefficients; } }
+
+		internal IfcStructuralLoadCase() : base() { }
+		internal IfcStructuralLoadCase(DatabaseIfc db, IfcStructuralLoadCase c, DuplicateOptions options) : base(db, c, options) { mSelfWeightCoefficients.AddRange(c.mSelfWeightCoefficients); }
+		public IfcStructuralLoadCase(IfcStructuralAnalysisModel model, string name) : base(model, name, IfcLoadGroupTypeEnum.LOAD_CASE) { }
+
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcStructuralLoadGroup" : base.StepClassName; } }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + (mSelfWeightCoefficients.Count == 3 ? GeometryStep.Doubles(mSelfWeightCoefficients) : "$"));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mSelfWeightCoefficients.AddRange(ParserSTEP.StripListDouble(str, ref pos, len));
+		}
+	}
+	/// <summary>
+	/// A group of analysis results for a load group.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralResultGroup : IfcGroup
+	{
+		internal IfcAnalysisTheoryTypeEnum mTheoryType = IfcAnalysisTheoryTypeEnum.NOTDEFINED;
+		internal IfcStructuralLoadGroup mResultForLoadGroup = null;
+		internal bool mIsLinear = true;
+
+		internal IfcStructuralResultGroup() : base() { }
+		internal IfcStructuralResultGroup(DatabaseIfc db, IfcStructuralResultGroup g, DuplicateOptions options) : base(db, g, options)
+		{
+			mTheoryType = g.mTheoryType;
+			if (g.mResultForLoadGroup != null)
+				mResultForLoadGroup = db.Factory.Duplicate(g.mResultForLoadGroup, options);
+			mIsLinear = g.mIsLinear;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mTheoryType) + "," + GeometryStep.Link(mResultForLoadGroup) + "," + ParserSTEP.BoolToString(mIsLinear);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mTheoryType = GeometryStep.ParseEnum(str, ref pos, len, IfcAnalysisTheoryTypeEnum.NOTDEFINED);
+			mResultForLoadGroup = GeometryStep.Link<IfcStructuralLoadGroup>(str, ref pos, len, dictionary);
+			mIsLinear = ParserSTEP.StripBool(str, ref pos, len);
+		}
+	}
+	public enum IfcAnalysisTheoryTypeEnum { FIRST_ORDER_THEORY, SECOND_ORDER_THEORY, THIRD_ORDER_THEORY, FULL_NONLINEAR_THEORY, USERDEFINED, NOTDEFINED };
+}
