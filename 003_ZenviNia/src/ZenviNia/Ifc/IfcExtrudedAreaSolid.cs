@@ -531,7 +531,7 @@ namespace ZenviNia.Ifc
 		{
 			string remark = "";
 			// Validation failure is reported and thrown before any geometry is built.
-			if (FileValidator.Validator.validate(ref remark) != FileValidator.VALIDATE.VALID)
+			if (FileValidator.Validator.Validate(ref remark) != FileValidator.VALIDATE.VALID)
 			{
 				valleBex.printMessage(remark);
 				throw new Exception(remark + "\r\n" + AppConstants.SupportInfo + "\r\n");

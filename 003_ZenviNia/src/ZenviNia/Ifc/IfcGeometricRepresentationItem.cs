@@ -35,7 +35,7 @@ namespace ZenviNia.Ifc
       public static IfcRepresentationItem ConvertGeometry(DatabaseIfc db, GeometryBase g, GeometryToIfcOptions options)
       {
          string s = "";
-         if (FileValidator.Validator.validate(ref s) != FileValidator.VALIDATE.VALID)
+         if (FileValidator.Validator.Validate(ref s) != FileValidator.VALIDATE.VALID)
             throw new Exception(s);
          List<int> step = new List<int>();
          List<BaseClassIfc> entities = new List<BaseClassIfc>();
