@@ -480,5 +480,50 @@ namespace ZenviNia.Ifc
 			mIsLinear = ParserSTEP.StripBool(str, ref pos, len);
 		}
 	}
+	public partial class IfcBuilding
+	{
+		/// <summary>
+		/// The analysis model of the building, with a curve member along the axis of each of its
+		/// elements that has one (only beams, columns and members with AnalysisMembersOnly), each
+		/// assigned to its element and connected at its ends to point connections that coincident
+		/// ends share.
+		/// </summary>
+		internal IfcStructuralAnalysisModel detectStructureAnalysis(IfcStructuralAnalysisModel.ConvertFromIfcOptions options)
+		{
+			DatabaseIfc db = mDatabase;
+			IfcStructuralAnalysisModel model = CreateOrFindStructAnalysisModel();
+			IfcRepresentationItem.GeometryGenerateOptions generate = new IfcRepresentationItem.GeometryGenerateOptions(db);
+			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
+			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
+			List<Point3d> points = new List<Point3d>();
+			foreach (IfcBuiltElement element in Extract<IfcBuiltElement>())
+			{
+				if (options.AnalysisMembersOnly && !(element is IfcBeam || element is IfcColumn || element is IfcMember))
+					continue;
+				IfcStructuralMember.StructuralAnalysisMemberVariables variables = element.GetStructuralModel(generate, null);
+				if (variables == null || !variables.LocalAxis.IsValid || variables.LocalAxis.Length < db.Tolerance)
+					continue;
+				Line axis = variables.LocalAxis;
+				IfcVertexPoint start = new IfcVertexPoint(new IfcCartesianPoint(db, axis.From)), end = new IfcVertexPoint(new IfcCartesianPoint(db, axis.To));
+				IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, IfcStructuralCurveMemberTypeEnum.RIGID_JOINED_MEMBER, new IfcDirection(db, 0, 0, 1)) { Name = element.Name };
+				member.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, new IfcEdge(start, end)));
+				new IfcRelAssignsToProduct(member, element);
+				foreach (Point3d point in new Point3d[] { axis.From, axis.To })
+				{
+					int index = points.FindIndex(x => x.DistanceTo(point) < db.Tolerance);
+					if (index < 0)
+					{
+						IfcStructuralPointConnection connection = new IfcStructuralPointConnection(model, null);
+						connection.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, new IfcVertexPoint(new IfcCartesianPoint(db, point))));
+						points.Add(point);
+						connections.Add(connection);
+						index = connections.Count - 1;
+					}
+					new IfcRelConnectsStructuralMember(member, connections[index]);
+				}
+			}
+			return model;
+		}
+	}
 	public enum IfcAnalysisTheoryTypeEnum { FIRST_ORDER_THEORY, SECOND_ORDER_THEORY, THIRD_ORDER_THEORY, FULL_NONLINEAR_THEORY, USERDEFINED, NOTDEFINED };
 }
