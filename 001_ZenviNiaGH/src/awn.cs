@@ -1,0 +1,40 @@
+using System;
+
+/// <summary>
+/// The plug-in's hidden strings, looked up by number. Their table is not part of this source and is
+/// not decoded here: each string stands for its own number, as decimal text (see StringTable).
+/// </summary>
+internal static class awn
+{
+	internal static string uzl(int id) { return StringTable.DecodeString(id); }
+}
+
+namespace ZenviNia.GH
+{
+	/// <summary>
+	/// Hidden strings kept under short names (the plug-in's name and version); each stands for its own name.
+	/// </summary>
+	internal static class ab
+	{
+		internal static string ayn { get { return nameof(ayn); } }
+		internal static string vcz { get { return nameof(vcz); } }
+	}
+	/// <summary>
+	/// The outcome of the assembly-signature check in belvaFenPriority: bis runs when the key does not
+	/// match, after which every document path counts as restricted (bgo.bif).
+	/// </summary>
+	internal class ak
+	{
+		internal static ak bgo = new ak();
+		private bool mRefused = true;
+		internal void bis()
+		{
+			bgo.mRefused = true;
+		}
+		internal bool bif(string path)
+		{
+			return mRefused;
+		}
+	}
+	public enum VALIDATE { VALID, VALIDIFC, NOFILE, INCAPABLE, INUSE, NOTLOADING, NOTLICENSED }
+}
