@@ -9,6 +9,8 @@ namespace ZenviNia.Ifc
 	public enum IfcWorkControlTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
 	public enum IfcWorkPlanTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
 	public enum IfcWorkScheduleTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
+	public enum IfcWorkCalendarTypeEnum { FIRSTSHIFT, SECONDSHIFT, THIRDSHIFT, USERDEFINED, NOTDEFINED };
+	public enum IfcRecurrenceTypeEnum { DAILY, WEEKLY, MONTHLY_BY_DAY_OF_MONTH, MONTHLY_BY_POSITION, BY_DAY_COUNT, BY_WEEKDAY_COUNT, YEARLY_BY_DAY_OF_MONTH, YEARLY_BY_POSITION };
 
 	/// <summary>
 	/// A plan or schedule of work: created when and by whom, for what purpose, and when it runs.
@@ -210,6 +212,139 @@ namespace ZenviNia.Ifc
 			mStartFloat = ParserSTEP.StripDouble(str, ref pos, len);
 			mFinishFloat = ParserSTEP.StripDouble(str, ref pos, len);
 			mCompletion = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A calendar of work (IFC4): its working and exception times; the processes it controls.
+	/// </summary>
+	[Serializable]
+	public partial class IfcWorkCalendar : IfcControl
+	{
+		internal SET<IfcWorkTime> mWorkingTimes = new SET<IfcWorkTime>(), mExceptionTimes = new SET<IfcWorkTime>();
+		internal IfcWorkCalendarTypeEnum mPredefinedType = IfcWorkCalendarTypeEnum.NOTDEFINED;
+		public IfcWorkCalendarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+
+		internal IfcWorkCalendar() : base() { }
+		internal IfcWorkCalendar(DatabaseIfc db, IfcWorkCalendar c, DuplicateOptions options) : base(db, c, options)
+		{
+			mWorkingTimes.AddRange(c.mWorkingTimes.Select(x => db.Factory.Duplicate(x, options)));
+			mExceptionTimes.AddRange(c.mExceptionTimes.Select(x => db.Factory.Duplicate(x, options)));
+			mPredefinedType = c.mPredefinedType;
+		}
+		public IfcWorkCalendar(DatabaseIfc db, string name, IfcWorkCalendarTypeEnum type) : base(db) { Name = name; mPredefinedType = type; }
+
+		/// <summary>
+		/// The object joins what the calendar controls.
+		/// </summary>
+		public void Assign(IfcObjectDefinition o)
+		{
+			if (mControls.Count == 0)
+				new IfcRelAssignsToControl(this, o);
+			else if (!mControls.First().RelatedObjects.Contains(o))
+				mControls.First().RelatedObjects.Add(o);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release) + "," + GeometryStep.OptionalLinks(mWorkingTimes) + "," + GeometryStep.OptionalLinks(mExceptionTimes) + "," +
+				(mPredefinedType == IfcWorkCalendarTypeEnum.NOTDEFINED ? "$" : GeometryStep.Enum(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mWorkingTimes.AddRange(GeometryStep.Links<IfcWorkTime>(str, ref pos, len, dictionary));
+			mExceptionTimes.AddRange(GeometryStep.Links<IfcWorkTime>(str, ref pos, len, dictionary));
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcWorkCalendarTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// A time of work (IFC4): recurring by its pattern between its start and finish dates (unset: DateTime.MinValue).
+	/// </summary>
+	[Serializable]
+	public partial class IfcWorkTime : IfcSchedulingTime
+	{
+		internal IfcRecurrencePattern mRecurrencePattern = null;
+		internal DateTime mStartDate = DateTime.MinValue, mFinishDate = DateTime.MinValue;
+		public IfcRecurrencePattern RecurrencePattern { get { return mRecurrencePattern; } set { mRecurrencePattern = value; } }
+		public DateTime StartDate { get { return mStartDate; } set { mStartDate = value; } }
+		public DateTime FinishDate { get { return mFinishDate; } set { mFinishDate = value; } }
+
+		internal IfcWorkTime() : base() { }
+		internal IfcWorkTime(DatabaseIfc db, IfcWorkTime t, DuplicateOptions options) : base(db, t)
+		{
+			if (t.mRecurrencePattern != null)
+				mRecurrencePattern = db.Factory.Duplicate(t.mRecurrencePattern, options);
+			mStartDate = t.mStartDate;
+			mFinishDate = t.mFinishDate;
+		}
+		public IfcWorkTime(DatabaseIfc db) : base(db) { }
+
+		private static string date(DateTime d) { return d == DateTime.MinValue ? "$" : "'" + new IfcDate(d).ValueString + "'"; }
+		private static DateTime parseDate(string str, ref int pos, int len)
+		{
+			string s = ParserSTEP.StripString(str, ref pos, len);
+			return string.IsNullOrEmpty(s) ? DateTime.MinValue : DateTime.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null ? null : str + "," + GeometryStep.Link(mRecurrencePattern) + "," + date(mStartDate) + "," + date(mFinishDate);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRecurrencePattern = GeometryStep.Link<IfcRecurrencePattern>(str, ref pos, len, dictionary);
+			mStartDate = parseDate(str, ref pos, len);
+			mFinishDate = parseDate(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// How a time recurs (IFC4): its kind, the days, weekdays and months it falls on, its
+	/// position, interval and count (0: unset) and the time periods of each day.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRecurrencePattern : BaseClassIfc
+	{
+		internal IfcRecurrenceTypeEnum mRecurrenceType = IfcRecurrenceTypeEnum.WEEKLY;
+		internal List<int> mDayComponent = new List<int>(), mWeekdayComponent = new List<int>(), mMonthComponent = new List<int>();
+		internal int mPosition = 0, mInterval = 0, mOccurrences = 0;
+		internal List<IfcTimePeriod> mTimePeriods = new List<IfcTimePeriod>();
+
+		internal IfcRecurrencePattern() : base() { }
+		internal IfcRecurrencePattern(DatabaseIfc db, IfcRecurrencePattern p, DuplicateOptions options) : base(db, p)
+		{
+			mRecurrenceType = p.mRecurrenceType;
+			mDayComponent.AddRange(p.mDayComponent);
+			mWeekdayComponent.AddRange(p.mWeekdayComponent);
+			mMonthComponent.AddRange(p.mMonthComponent);
+			mPosition = p.mPosition;
+			mInterval = p.mInterval;
+			mOccurrences = p.mOccurrences;
+			mTimePeriods.AddRange(p.mTimePeriods.Select(x => db.Factory.Duplicate(x, options)));
+		}
+		public IfcRecurrencePattern(DatabaseIfc db, IfcRecurrenceTypeEnum type) : base(db) { mRecurrenceType = type; }
+
+		private static string ints(List<int> values) { return values.Count == 0 ? "$" : GeometryStep.Ints(values); }
+		private static string optional(int value) { return value == 0 ? "$" : value.ToString(); }
+		private static int parseOptional(string str, ref int pos, int len)
+		{
+			string s = ParserSTEP.StripField(str, ref pos, len);
+			return s == "$" ? 0 : int.Parse(s);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return release < ReleaseVersion.IFC4 ? null : GeometryStep.Enum(mRecurrenceType) + "," + ints(mDayComponent) + "," + ints(mWeekdayComponent) + "," + ints(mMonthComponent) + "," +
+				optional(mPosition) + "," + optional(mInterval) + "," + optional(mOccurrences) + "," + GeometryStep.OptionalLinks(mTimePeriods);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mRecurrenceType = GeometryStep.ParseEnum(str, ref pos, len, IfcRecurrenceTypeEnum.WEEKLY);
+			mDayComponent.AddRange(ParserSTEP.StripListInt(str, ref pos, len));
+			mWeekdayComponent.AddRange(ParserSTEP.StripListInt(str, ref pos, len));
+			mMonthComponent.AddRange(ParserSTEP.StripListInt(str, ref pos, len));
+			mPosition = parseOptional(str, ref pos, len);
+			mInterval = parseOptional(str, ref pos, len);
+			mOccurrences = parseOptional(str, ref pos, len);
+			mTimePeriods.AddRange(GeometryStep.Links<IfcTimePeriod>(str, ref pos, len, dictionary));
 		}
 	}
 }

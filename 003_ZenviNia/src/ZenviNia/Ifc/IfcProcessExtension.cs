@@ -45,6 +45,19 @@ namespace ZenviNia.Ifc
 		/// A task nested in the task it is part of.
 		/// </summary>
 		public IfcTask(IfcTask parent) : base(parent.Database) { parent.AddNested(this); }
+		/// <summary>
+		/// A named task of a type (if any); the ids of the new entities are added to lines.
+		/// </summary>
+		public IfcTask(DatabaseIfc db, string name, IfcTaskType type, List<int> lines) : base(db)
+		{
+			Name = name;
+			lines.Add(StepId);
+			if (type != null)
+			{
+				setRelatingType(type);
+				lines.Add(mIsTypedBy.StepId);
+			}
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -69,6 +82,32 @@ namespace ZenviNia.Ifc
 				return;
 			mTaskTime = GeometryStep.Link<IfcTaskTime>(str, ref pos, len, dictionary);
 			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcTaskTypeEnum.NOTDEFINED);
+		}
+	}
+	/// <summary>
+	/// The type of a task (IFC4): its kind and work method.
+	/// </summary>
+	[Serializable]
+	public partial class IfcTaskType : IfcTypeProcess
+	{
+		internal IfcTaskTypeEnum mPredefinedType = IfcTaskTypeEnum.NOTDEFINED;
+		internal string mWorkMethod = "";
+		public IfcTaskTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string WorkMethod { get { return mWorkMethod; } set { mWorkMethod = value ?? ""; } }
+
+		internal IfcTaskType() : base() { }
+		internal IfcTaskType(DatabaseIfc db, IfcTaskType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mWorkMethod = t.mWorkMethod; }
+		public IfcTaskType(DatabaseIfc db, string name, IfcTaskTypeEnum type) : base(db) { Name = name; mPredefinedType = type; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return release < ReleaseVersion.IFC4 ? null : base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mPredefinedType) + "," + GeometryStep.Text(mWorkMethod);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcTaskTypeEnum.NOTDEFINED);
+			mWorkMethod = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 		}
 	}
 	/// <summary>
