@@ -95,6 +95,7 @@ namespace ZenviNia.Ifc
 			if (host is IfcProduct product && product.ObjectPlacement != null)
 				ObjectPlacement = new IfcLocalPlacement(product.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
 		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X3_RC1 ? null : base.BuildStringSTEP(release); }
 		internal IEnumerable<T> designParameters<T>() where T : IfcAlignmentParameterSegment
 		{
 			return mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcAlignmentSegment>().Select(x => x.DesignParameters).OfType<T>();
@@ -180,7 +181,11 @@ namespace ZenviNia.Ifc
 			}
 			return curveSegments.Count == 0 ? null : new IfcSegmentedReferenceCurve(baseCurve, curveSegments);
 		}
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + formatLength(mRailHeadDistance); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null ? null : str + "," + formatLength(mRailHeadDistance);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -211,7 +216,11 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentSegment(DatabaseIfc db, IfcAlignmentSegment s, DuplicateOptions options) : base(db, s, options) { DesignParameters = db.Factory.Duplicate(s.mDesignParameters, options); }
 		public IfcAlignmentSegment(IfcLinearElement layout, IfcAlignmentParameterSegment designParameters) : base(layout) { DesignParameters = designParameters; }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mDesignParameters); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null ? null : str + "," + GeometryStep.Link(mDesignParameters);
+		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
@@ -233,7 +242,7 @@ namespace ZenviNia.Ifc
 		protected IfcAlignmentParameterSegment(DatabaseIfc db) : base(db) { }
 		protected IfcAlignmentParameterSegment(DatabaseIfc db, IfcAlignmentParameterSegment s) : base(db, s) { mStartTag = s.mStartTag; mEndTag = s.mEndTag; }
 
-		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mStartTag) + "," + GeometryStep.Text(mEndTag); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X3_RC1 ? null : GeometryStep.Text(mStartTag) + "," + GeometryStep.Text(mEndTag); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mStartTag = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
@@ -323,7 +332,10 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mStartPoint) + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + formatLength(mStartRadiusOfCurvature) + "," +
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + GeometryStep.Link(mStartPoint) + "," + ParserSTEP.DoubleToString(mStartDirection) + "," + formatLength(mStartRadiusOfCurvature) + "," +
 				formatLength(mEndRadiusOfCurvature) + "," + formatLength(mSegmentLength) + "," + ParserSTEP.DoubleOptionalToString(mGravityCenterLineHeight) + "," + GeometryStep.Enum(mPredefinedType);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -425,7 +437,10 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + "," + formatLength(mStartDistAlong) + "," + formatLength(mHorizontalLength) + "," + formatLength(mStartHeight) + "," + ParserSTEP.DoubleToString(mStartGradient) + "," +
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + formatLength(mStartDistAlong) + "," + formatLength(mHorizontalLength) + "," + formatLength(mStartHeight) + "," + ParserSTEP.DoubleToString(mStartGradient) + "," +
 				ParserSTEP.DoubleToString(mEndGradient) + "," + ParserSTEP.DoubleOptionalToString(mRadiusOfCurvature) + "," + GeometryStep.Enum(mPredefinedType);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
@@ -484,7 +499,10 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			return base.BuildStringSTEP(release) + "," + formatLength(mStartDistAlong) + "," + formatLength(mHorizontalLength) + "," + formatLength(mStartCantLeft) + "," + ParserSTEP.DoubleOptionalToString(mEndCantLeft) + "," +
+			string str = base.BuildStringSTEP(release);
+			if (str == null)
+				return null;
+			return str + "," + formatLength(mStartDistAlong) + "," + formatLength(mHorizontalLength) + "," + formatLength(mStartCantLeft) + "," + ParserSTEP.DoubleOptionalToString(mEndCantLeft) + "," +
 				formatLength(mStartCantRight) + "," + ParserSTEP.DoubleOptionalToString(mEndCantRight) + "," + GeometryStep.Enum(mPredefinedType);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)

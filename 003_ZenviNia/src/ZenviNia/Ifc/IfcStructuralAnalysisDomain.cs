@@ -447,7 +447,8 @@ namespace ZenviNia.Ifc
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
-			mSelfWeightCoefficients.AddRange(ParserSTEP.StripListDouble(str, ref pos, len));
+			if (release >= ReleaseVersion.IFC4)
+				mSelfWeightCoefficients.AddRange(ParserSTEP.StripListDouble(str, ref pos, len));
 		}
 	}
 	/// <summary>
