@@ -526,5 +526,293 @@ namespace ZenviNia.Ifc
 			return model;
 		}
 	}
+	public enum IfcGlobalOrLocalEnum { GLOBAL_COORDS, LOCAL_COORDS };
+	public enum IfcProjectedOrTrueLengthEnum { PROJECTED_LENGTH, TRUE_LENGTH };
+	public enum IfcStructuralCurveActivityTypeEnum { CONST, LINEAR, POLYGONAL, EQUIDISTANT, SINUS, PARABOLA, DISCRETE, USERDEFINED, NOTDEFINED };
+	public enum IfcStructuralSurfaceActivityTypeEnum { CONST, BILINEAR, DISCRETE, ISOCONTOUR, USERDEFINED, NOTDEFINED };
+
+	public partial class IfcStructuralLoadCase
+	{
+		/// <summary>
+		/// A point action of the load on each connection (null ones skipped), in the load case;
+		/// the ids of the new entities are added to ids.
+		/// </summary>
+		internal List<IfcStructuralPointAction> createPointActionModel(string name, List<IfcStructuralPointConnection> connections, IfcStructuralLoadSingleForce load, bool global, List<int> ids)
+		{
+			List<IfcStructuralPointAction> result = new List<IfcStructuralPointAction>();
+			foreach (IfcStructuralPointConnection connection in connections.Where(x => x != null))
+			{
+				IfcStructuralPointAction action = new IfcStructuralPointAction(this, connection, load, global) { Name = name };
+				ids.Add(action.StepId);
+				ids.Add(action.mAssignedToStructuralItem.StepId);
+				result.Add(action);
+			}
+			return result;
+		}
+		/// <summary>
+		/// A linear action of the load along each curve member (null ones skipped).
+		/// </summary>
+		internal List<IfcStructuralLinearAction> createLinearActionModel(string name, List<IfcStructuralCurveMember> members, IfcStructuralLoadLinearForce load, bool global, bool projected, List<int> ids)
+		{
+			List<IfcStructuralLinearAction> result = new List<IfcStructuralLinearAction>();
+			foreach (IfcStructuralCurveMember member in members.Where(x => x != null))
+			{
+				IfcStructuralLinearAction action = new IfcStructuralLinearAction(this, member, load, global, projected) { Name = name };
+				ids.Add(action.StepId);
+				ids.Add(action.mAssignedToStructuralItem.StepId);
+				result.Add(action);
+			}
+			return result;
+		}
+		/// <summary>
+		/// A planar action of the load over each surface member (null ones skipped).
+		/// </summary>
+		internal List<IfcStructuralPlanarAction> AddStructuralSurfaceMembers(string name, List<IfcStructuralSurfaceMember> members, IfcStructuralLoadPlanarForce load, bool global, bool projected, List<int> ids)
+		{
+			List<IfcStructuralPlanarAction> result = new List<IfcStructuralPlanarAction>();
+			foreach (IfcStructuralSurfaceMember member in members.Where(x => x != null))
+			{
+				IfcStructuralPlanarAction action = new IfcStructuralPlanarAction(this, member, load, global, projected) { Name = name };
+				ids.Add(action.StepId);
+				ids.Add(action.mAssignedToStructuralItem.StepId);
+				result.Add(action);
+			}
+			return result;
+		}
+	}
+	/// <summary>
+	/// A load applied to an item of an analysis model, in global or local coordinates; it is
+	/// grouped in its load group and connected to its item, whose placement it shares.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralActivity : IfcProduct
+	{
+		internal IfcStructuralLoad mAppliedLoad = null;
+		internal IfcGlobalOrLocalEnum mGlobalOrLocal = IfcGlobalOrLocalEnum.GLOBAL_COORDS;
+		internal IfcRelConnectsStructuralActivity mAssignedToStructuralItem = null;
+		public IfcStructuralLoad AppliedLoad { get { return mAppliedLoad; } set { mAppliedLoad = value; } }
+		public IfcGlobalOrLocalEnum GlobalOrLocal { get { return mGlobalOrLocal; } set { mGlobalOrLocal = value; } }
+
+		protected IfcStructuralActivity() : base() { }
+		protected IfcStructuralActivity(DatabaseIfc db, IfcStructuralActivity a, DuplicateOptions options) : base(db, a, options) { mAppliedLoad = db.Factory.Duplicate(a.mAppliedLoad, options); mGlobalOrLocal = a.mGlobalOrLocal; }
+		protected IfcStructuralActivity(IfcStructuralLoadGroup group, IfcStructuralItem item, IfcStructuralLoad load, bool global) : base(group.Database)
+		{
+			mAppliedLoad = load;
+			mGlobalOrLocal = global ? IfcGlobalOrLocalEnum.GLOBAL_COORDS : IfcGlobalOrLocalEnum.LOCAL_COORDS;
+			ObjectPlacement = item.ObjectPlacement;
+			group.AssignObject(this);
+			mAssignedToStructuralItem = new IfcRelConnectsStructuralActivity(item, this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mAppliedLoad) + "," + GeometryStep.Enum(mGlobalOrLocal); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mAppliedLoad = GeometryStep.Link<IfcStructuralLoad>(str, ref pos, len, dictionary);
+			mGlobalOrLocal = GeometryStep.ParseEnum(str, ref pos, len, IfcGlobalOrLocalEnum.GLOBAL_COORDS);
+		}
+	}
+	/// <summary>
+	/// An action: IFC2x3 writes whether it destabilizes and the reaction causing it, IFC4 only
+	/// the former (optional).
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralAction : IfcStructuralActivity
+	{
+		internal bool mDestabilizingLoad = false;
+		protected IfcStructuralAction() : base() { }
+		protected IfcStructuralAction(DatabaseIfc db, IfcStructuralAction a, DuplicateOptions options) : base(db, a, options) { mDestabilizingLoad = a.mDestabilizingLoad; }
+		protected IfcStructuralAction(IfcStructuralLoadGroup group, IfcStructuralItem item, IfcStructuralLoad load, bool global) : base(group, item, load, global) { }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + ParserSTEP.BoolToString(mDestabilizingLoad) + (release < ReleaseVersion.IFC4 ? ",$" : "");
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mDestabilizingLoad = ParserSTEP.StripBool(str, ref pos, len);
+			if (release < ReleaseVersion.IFC4)
+				ParserSTEP.StripField(str, ref pos, len);
+		}
+	}
+	[Serializable]
+	public partial class IfcStructuralPointAction : IfcStructuralAction
+	{
+		internal IfcStructuralPointAction() : base() { }
+		internal IfcStructuralPointAction(DatabaseIfc db, IfcStructuralPointAction a, DuplicateOptions options) : base(db, a, options) { }
+		public IfcStructuralPointAction(IfcStructuralLoadGroup group, IfcStructuralPointConnection connection, IfcStructuralLoadSingleForce load, bool global) : base(group, connection, load, global) { }
+	}
+	/// <summary>
+	/// An action along a curve (IFC4; IFC2x3 writes the linear action with its length kind only).
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralCurveAction : IfcStructuralAction
+	{
+		internal IfcProjectedOrTrueLengthEnum mProjectedOrTrue = IfcProjectedOrTrueLengthEnum.TRUE_LENGTH;
+		internal IfcStructuralCurveActivityTypeEnum mPredefinedType = IfcStructuralCurveActivityTypeEnum.CONST;
+		internal IfcStructuralCurveAction() : base() { }
+		internal IfcStructuralCurveAction(DatabaseIfc db, IfcStructuralCurveAction a, DuplicateOptions options) : base(db, a, options) { mProjectedOrTrue = a.mProjectedOrTrue; mPredefinedType = a.mPredefinedType; }
+		protected IfcStructuralCurveAction(IfcStructuralLoadGroup group, IfcStructuralItem item, IfcStructuralLoad load, bool global, bool projected) : base(group, item, load, global)
+		{
+			mProjectedOrTrue = projected ? IfcProjectedOrTrueLengthEnum.PROJECTED_LENGTH : IfcProjectedOrTrueLengthEnum.TRUE_LENGTH;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mProjectedOrTrue) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Enum(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mProjectedOrTrue = GeometryStep.ParseEnum(str, ref pos, len, IfcProjectedOrTrueLengthEnum.TRUE_LENGTH);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcStructuralCurveActivityTypeEnum.CONST);
+		}
+	}
+	[Serializable]
+	public partial class IfcStructuralLinearAction : IfcStructuralCurveAction
+	{
+		internal IfcStructuralLinearAction() : base() { }
+		internal IfcStructuralLinearAction(DatabaseIfc db, IfcStructuralLinearAction a, DuplicateOptions options) : base(db, a, options) { }
+		public IfcStructuralLinearAction(IfcStructuralLoadGroup group, IfcStructuralCurveMember member, IfcStructuralLoadLinearForce load, bool global, bool projected) : base(group, member, load, global, projected) { }
+	}
+	/// <summary>
+	/// An action over a surface (IFC4; IFC2x3 writes the planar action with its length kind only).
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralSurfaceAction : IfcStructuralAction
+	{
+		internal IfcProjectedOrTrueLengthEnum mProjectedOrTrue = IfcProjectedOrTrueLengthEnum.TRUE_LENGTH;
+		internal IfcStructuralSurfaceActivityTypeEnum mPredefinedType = IfcStructuralSurfaceActivityTypeEnum.CONST;
+		internal IfcStructuralSurfaceAction() : base() { }
+		internal IfcStructuralSurfaceAction(DatabaseIfc db, IfcStructuralSurfaceAction a, DuplicateOptions options) : base(db, a, options) { mProjectedOrTrue = a.mProjectedOrTrue; mPredefinedType = a.mPredefinedType; }
+		protected IfcStructuralSurfaceAction(IfcStructuralLoadGroup group, IfcStructuralItem item, IfcStructuralLoad load, bool global, bool projected) : base(group, item, load, global)
+		{
+			mProjectedOrTrue = projected ? IfcProjectedOrTrueLengthEnum.PROJECTED_LENGTH : IfcProjectedOrTrueLengthEnum.TRUE_LENGTH;
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			return base.BuildStringSTEP(release) + "," + GeometryStep.Enum(mProjectedOrTrue) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Enum(mPredefinedType));
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mProjectedOrTrue = GeometryStep.ParseEnum(str, ref pos, len, IfcProjectedOrTrueLengthEnum.TRUE_LENGTH);
+			if (release >= ReleaseVersion.IFC4)
+				mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcStructuralSurfaceActivityTypeEnum.CONST);
+		}
+	}
+	[Serializable]
+	public partial class IfcStructuralPlanarAction : IfcStructuralSurfaceAction
+	{
+		internal IfcStructuralPlanarAction() : base() { }
+		internal IfcStructuralPlanarAction(DatabaseIfc db, IfcStructuralPlanarAction a, DuplicateOptions options) : base(db, a, options) { }
+		public IfcStructuralPlanarAction(IfcStructuralLoadGroup group, IfcStructuralSurfaceMember member, IfcStructuralLoadPlanarForce load, bool global, bool projected) : base(group, member, load, global, projected) { }
+	}
+	/// <summary>
+	/// The connection of an activity to the item (or element) it acts on.
+	/// </summary>
+	[Serializable]
+	public partial class IfcRelConnectsStructuralActivity : IfcRelConnects
+	{
+		internal IfcProduct mRelatingElement = null;
+		internal IfcStructuralActivity mRelatedStructuralActivity = null;
+		public IfcProduct RelatingElement { get { return mRelatingElement; } set { mRelatingElement = value; } }
+		public IfcStructuralActivity RelatedStructuralActivity { get { return mRelatedStructuralActivity; } set { mRelatedStructuralActivity = value; } }
+
+		internal IfcRelConnectsStructuralActivity() : base() { }
+		internal IfcRelConnectsStructuralActivity(DatabaseIfc db, IfcRelConnectsStructuralActivity r, DuplicateOptions options) : base(db, r, options)
+		{
+			mRelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
+			mRelatedStructuralActivity = db.Factory.Duplicate(r.mRelatedStructuralActivity, options);
+		}
+		public IfcRelConnectsStructuralActivity(IfcProduct element, IfcStructuralActivity activity) : base(element.Database) { mRelatingElement = element; mRelatedStructuralActivity = activity; activity.mAssignedToStructuralItem = this; }
+
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + GeometryStep.Link(mRelatingElement) + "," + GeometryStep.Link(mRelatedStructuralActivity); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mRelatingElement = GeometryStep.Link<IfcProduct>(str, ref pos, len, dictionary);
+			mRelatedStructuralActivity = GeometryStep.Link<IfcStructuralActivity>(str, ref pos, len, dictionary);
+			if (mRelatedStructuralActivity != null)
+				mRelatedStructuralActivity.mAssignedToStructuralItem = this;
+		}
+	}
+	/// <summary>
+	/// A load, named.
+	/// </summary>
+	[Serializable]
+	public abstract partial class IfcStructuralLoad : BaseClassIfc
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } set { mName = value ?? ""; } }
+		protected IfcStructuralLoad() : base() { }
+		protected IfcStructuralLoad(DatabaseIfc db) : base(db) { }
+		protected IfcStructuralLoad(DatabaseIfc db, IfcStructuralLoad l) : base(db, l) { mName = l.mName; }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return GeometryStep.Text(mName); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) { mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len)); }
+		internal static string components(Vector3d v) { return ParserSTEP.DoubleToString(v.X) + "," + ParserSTEP.DoubleToString(v.Y) + "," + ParserSTEP.DoubleToString(v.Z); }
+		internal static Vector3d parseComponents(string str, ref int pos, int len)
+		{
+			double x = ParserSTEP.StripDouble(str, ref pos, len), y = ParserSTEP.StripDouble(str, ref pos, len), z = ParserSTEP.StripDouble(str, ref pos, len);
+			return new Vector3d(double.IsNaN(x) ? 0 : x, double.IsNaN(y) ? 0 : y, double.IsNaN(z) ? 0 : z);
+		}
+	}
+	/// <summary>
+	/// A force and moment at a point.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralLoadSingleForce : IfcStructuralLoad
+	{
+		internal Vector3d mForce = Vector3d.Zero, mMoment = Vector3d.Zero;
+		public Vector3d Force { get { return mForce; } set { mForce = value; } }
+		public Vector3d Moment { get { return mMoment; } set { mMoment = value; } }
+		internal IfcStructuralLoadSingleForce() : base() { }
+		internal IfcStructuralLoadSingleForce(DatabaseIfc db, IfcStructuralLoadSingleForce l, DuplicateOptions options) : base(db, l) { mForce = l.mForce; mMoment = l.mMoment; }
+		public IfcStructuralLoadSingleForce(DatabaseIfc db) : base(db) { }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + components(mForce) + "," + components(mMoment); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mForce = parseComponents(str, ref pos, len);
+			mMoment = parseComponents(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A force and moment per length.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralLoadLinearForce : IfcStructuralLoad
+	{
+		internal Vector3d mLinearForce = Vector3d.Zero, mLinearMoment = Vector3d.Zero;
+		public Vector3d LinearForce { get { return mLinearForce; } set { mLinearForce = value; } }
+		public Vector3d LinearMoment { get { return mLinearMoment; } set { mLinearMoment = value; } }
+		internal IfcStructuralLoadLinearForce() : base() { }
+		internal IfcStructuralLoadLinearForce(DatabaseIfc db, IfcStructuralLoadLinearForce l, DuplicateOptions options) : base(db, l) { mLinearForce = l.mLinearForce; mLinearMoment = l.mLinearMoment; }
+		public IfcStructuralLoadLinearForce(DatabaseIfc db) : base(db) { }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + components(mLinearForce) + "," + components(mLinearMoment); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mLinearForce = parseComponents(str, ref pos, len);
+			mLinearMoment = parseComponents(str, ref pos, len);
+		}
+	}
+	/// <summary>
+	/// A force per area.
+	/// </summary>
+	[Serializable]
+	public partial class IfcStructuralLoadPlanarForce : IfcStructuralLoad
+	{
+		internal Vector3d mPlanarForce = Vector3d.Zero;
+		public Vector3d PlanarForce { get { return mPlanarForce; } set { mPlanarForce = value; } }
+		internal IfcStructuralLoadPlanarForce() : base() { }
+		internal IfcStructuralLoadPlanarForce(DatabaseIfc db, IfcStructuralLoadPlanarForce l, DuplicateOptions options) : base(db, l) { mPlanarForce = l.mPlanarForce; }
+		public IfcStructuralLoadPlanarForce(DatabaseIfc db) : base(db) { }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + "," + components(mPlanarForce); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mPlanarForce = parseComponents(str, ref pos, len);
+		}
+	}
 	public enum IfcAnalysisTheoryTypeEnum { FIRST_ORDER_THEORY, SECOND_ORDER_THEORY, THIRD_ORDER_THEORY, FULL_NONLINEAR_THEORY, USERDEFINED, NOTDEFINED };
 }
