@@ -96,6 +96,13 @@ namespace ZenviNia.Ifc
 				ObjectPlacement = new IfcLocalPlacement(product.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release) { return release < ReleaseVersion.IFC4X3_RC1 ? null : base.BuildStringSTEP(release); }
+		/// <summary>
+		/// The product takes the curve as its axis representation.
+		/// </summary>
+		internal static void setAxis(IfcProduct product, IfcRepresentationItem curve, ShapeRepresentationType type)
+		{
+			product.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(curve.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Axis), curve, type));
+		}
 		internal IEnumerable<T> designParameters<T>() where T : IfcAlignmentParameterSegment
 		{
 			return mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcAlignmentSegment>().Select(x => x.DesignParameters).OfType<T>();
@@ -115,15 +122,24 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal double ComputeLength() { return HorizontalSegments.Sum(x => x.SegmentLength); }
 		/// <summary>
-		/// The composite curve of the horizontal segments, each ended by the one that follows.
+		/// The composite curve of the horizontal segments, each ended by the one that follows;
+		/// the segments and the alignment take their curves as their axis.
 		/// </summary>
 		internal IfcCompositeCurve ComputeHorizontalGeometry(IfcAlignment alignment)
 		{
 			List<IfcAlignmentHorizontalSegment> segments = HorizontalSegments.ToList();
 			List<IfcSegment> curveSegments = new List<IfcSegment>();
 			for (int i = 0; i < segments.Count; i++)
-				curveSegments.Add(segments[i].GenerateCurveSegment(i + 1 < segments.Count ? segments[i + 1] : null));
-			return curveSegments.Count == 0 ? null : new IfcCompositeCurve(curveSegments);
+			{
+				IfcCurveSegment curveSegment = segments[i].GenerateCurveSegment(i + 1 < segments.Count ? segments[i + 1] : null);
+				setAxis(segments[i].mDesignerOf, curveSegment, ShapeRepresentationType.Segment);
+				curveSegments.Add(curveSegment);
+			}
+			if (curveSegments.Count == 0)
+				return null;
+			IfcCompositeCurve curve = new IfcCompositeCurve(curveSegments);
+			setAxis(alignment, curve, ShapeRepresentationType.Curve2D);
+			return curve;
 		}
 	}
 	[Serializable]
@@ -136,17 +152,26 @@ namespace ZenviNia.Ifc
 		public IfcAlignmentVertical(IfcAlignment alignment) : base(alignment) { }
 
 		/// <summary>
-		/// The gradient curve of the vertical segments over the horizontal curve.
+		/// The gradient curve of the vertical segments over the horizontal curve; the segments and
+		/// the alignment take their curves as their axis.
 		/// </summary>
 		internal List<IfcGradientCurve> ComputeVerticalGeometry(IfcAlignment alignment, IfcCompositeCurve horizontal)
 		{
 			List<IfcAlignmentVerticalSegment> segments = VerticalSegments.ToList();
 			List<IfcSegment> curveSegments = new List<IfcSegment>();
 			for (int i = 0; i < segments.Count; i++)
-				curveSegments.Add(segments[i].generateCurveSegment(i + 1 < segments.Count ? segments[i + 1] : null));
+			{
+				IfcCurveSegment curveSegment = segments[i].generateCurveSegment(i + 1 < segments.Count ? segments[i + 1] : null);
+				setAxis(segments[i].mDesignerOf, curveSegment, ShapeRepresentationType.Segment);
+				curveSegments.Add(curveSegment);
+			}
 			List<IfcGradientCurve> result = new List<IfcGradientCurve>();
 			if (curveSegments.Count > 0)
-				result.Add(new IfcGradientCurve(horizontal, curveSegments));
+			{
+				IfcGradientCurve curve = new IfcGradientCurve(horizontal, curveSegments);
+				setAxis(alignment, curve, ShapeRepresentationType.Curve3D);
+				result.Add(curve);
+			}
 			return result;
 		}
 	}
@@ -163,7 +188,8 @@ namespace ZenviNia.Ifc
 
 		/// <summary>
 		/// The segmented reference curve of the cant segments over the gradient curve: each cant
-		/// segment a line from its mean start cant to its mean end cant over its length.
+		/// segment a line from its mean start cant to its mean end cant over its length; the
+		/// segments and the alignment take their curves as their axis.
 		/// </summary>
 		internal IfcSegmentedReferenceCurve ComputeCantGeometry(IfcAlignment alignment, IfcBoundedCurve baseCurve)
 		{
@@ -177,9 +203,15 @@ namespace ZenviNia.Ifc
 				direction.Unitize();
 				IfcAxis2Placement2D placement = new IfcAxis2Placement2D(mDatabase, new Point2d(segment.StartDistAlong, start), direction);
 				IfcLine line = new IfcLine(new IfcCartesianPoint(mDatabase, 0, 0), new IfcVector(new IfcDirection(mDatabase, 1, 0), 1));
-				curveSegments.Add(new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, placement, 0, length, line));
+				IfcCurveSegment curveSegment = new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, placement, 0, length, line);
+				IfcLinearElement.setAxis(segment.mDesignerOf, curveSegment, ShapeRepresentationType.Segment);
+				curveSegments.Add(curveSegment);
 			}
-			return curveSegments.Count == 0 ? null : new IfcSegmentedReferenceCurve(baseCurve, curveSegments);
+			if (curveSegments.Count == 0)
+				return null;
+			IfcSegmentedReferenceCurve curve = new IfcSegmentedReferenceCurve(baseCurve, curveSegments);
+			IfcLinearElement.setAxis(alignment, curve, ShapeRepresentationType.Curve3D);
+			return curve;
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
