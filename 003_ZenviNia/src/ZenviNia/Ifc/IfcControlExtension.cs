@@ -9,6 +9,7 @@ namespace ZenviNia.Ifc
 	public enum IfcWorkControlTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
 	public enum IfcWorkPlanTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
 	public enum IfcWorkScheduleTypeEnum { ACTUAL, BASELINE, PLANNED, USERDEFINED, NOTDEFINED };
+	public enum IfcCostScheduleTypeEnum { BUDGET, COSTPLAN, ESTIMATE, TENDER, PRICEDBILLOFQUANTITIES, UNPRICEDBILLOFQUANTITIES, SCHEDULEOFRATES, USERDEFINED, NOTDEFINED };
 	public enum IfcWorkCalendarTypeEnum { FIRSTSHIFT, SECONDSHIFT, THIRDSHIFT, USERDEFINED, NOTDEFINED };
 	public enum IfcRecurrenceTypeEnum { DAILY, WEEKLY, MONTHLY_BY_DAY_OF_MONTH, MONTHLY_BY_POSITION, BY_DAY_COUNT, BY_WEEKDAY_COUNT, YEARLY_BY_DAY_OF_MONTH, YEARLY_BY_POSITION };
 
@@ -345,6 +346,61 @@ namespace ZenviNia.Ifc
 			mInterval = parseOptional(str, ref pos, len);
 			mOccurrences = parseOptional(str, ref pos, len);
 			mTimePeriods.AddRange(GeometryStep.Links<IfcTimePeriod>(str, ref pos, len, dictionary));
+		}
+	}
+	/// <summary>
+	/// A schedule of costs, declared in its project: its kind, status and when it was submitted.
+	/// IFC2x3 writes its actors (none here), dates as date and time entities and its identifier.
+	/// </summary>
+	[Serializable]
+	public partial class IfcCostSchedule : IfcControl
+	{
+		internal IfcCostScheduleTypeEnum mPredefinedType = IfcCostScheduleTypeEnum.NOTDEFINED;
+		internal string mStatus = "";
+		internal IfcDateTimeSelect mSubmittedOn = null, mUpdateDate = null;
+		public IfcCostScheduleTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
+		public string Status { get { return mStatus; } set { mStatus = value ?? ""; } }
+
+		internal IfcCostSchedule() : base() { }
+		internal IfcCostSchedule(DatabaseIfc db, IfcCostSchedule s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mStatus = s.mStatus; mSubmittedOn = s.mSubmittedOn; mUpdateDate = s.mUpdateDate; }
+		/// <summary>
+		/// A cost schedule declared in the project; a submission time of DateTime.MinValue is unset.
+		/// </summary>
+		public IfcCostSchedule(FactoryIfc factory, IfcCostScheduleTypeEnum type, string status, DateTime submittedOn, IfcProject project) : base(factory.mDatabase)
+		{
+			mPredefinedType = type;
+			Status = status;
+			if (submittedOn != DateTime.MinValue)
+				mSubmittedOn = IfcDateTime.CreateDateTimeSelect(mDatabase, submittedOn, null);
+			project.AddDeclared(this);
+		}
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release < ReleaseVersion.IFC4)
+				return base.BuildStringSTEP(release) + ",$,$," + IfcWorkControl.dateTime(mSubmittedOn) + "," + GeometryStep.Text(mStatus) + ",$," + IfcWorkControl.dateTime(mUpdateDate) + ",'" +
+					ParserSTEP.Encode(string.IsNullOrEmpty(mIdentification) ? StepId.ToString() : mIdentification) + "'," + GeometryStep.Enum(mPredefinedType);
+			return base.BuildStringSTEP(release) + "," + (mPredefinedType == IfcCostScheduleTypeEnum.NOTDEFINED ? "$" : GeometryStep.Enum(mPredefinedType)) + "," + GeometryStep.Text(mStatus) + "," +
+				IfcWorkControl.dateTime(mSubmittedOn) + "," + IfcWorkControl.dateTime(mUpdateDate);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			if (release < ReleaseVersion.IFC4)
+			{
+				ParserSTEP.StripField(str, ref pos, len);
+				ParserSTEP.StripField(str, ref pos, len);
+				mSubmittedOn = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+				mStatus = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+				ParserSTEP.StripField(str, ref pos, len);
+				mUpdateDate = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+				mIdentification = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+				mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcCostScheduleTypeEnum.NOTDEFINED);
+				return;
+			}
+			mPredefinedType = GeometryStep.ParseEnum(str, ref pos, len, IfcCostScheduleTypeEnum.NOTDEFINED);
+			mStatus = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
+			mSubmittedOn = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
+			mUpdateDate = IfcWorkControl.parseDateTime(str, ref pos, len, dictionary);
 		}
 	}
 }
