@@ -56,6 +56,22 @@ namespace ZenviNia.Ifc
 			mCreationDate = IfcDateTime.CreateDateTimeSelect(db, DateTime.Now, null);
 			mStartTime = IfcDateTime.CreateDateTimeSelect(db, DateTime.Now, null);
 		}
+		/// <summary>
+		/// A work control created now by the creators, for the purpose, of the duration and
+		/// float, starting and finishing then (a finish of DateTime.MinValue is unset); the ids of
+		/// the new date entities (IFC2x3) are added to lines.
+		/// </summary>
+		protected IfcWorkControl(DatabaseIfc db, List<IfcPerson> creators, string purpose, IfcDuration duration, IfcDuration totalFloat, DateTime start, DateTime finish, List<int> lines) : base(db)
+		{
+			mCreationDate = IfcDateTime.CreateDateTimeSelect(db, DateTime.Now, lines);
+			mCreators.AddRange(creators);
+			Purpose = purpose;
+			mDuration = duration;
+			mTotalFloat = totalFloat;
+			mStartTime = IfcDateTime.CreateDateTimeSelect(db, start, lines);
+			if (finish != DateTime.MinValue)
+				mFinishTime = IfcDateTime.CreateDateTimeSelect(db, finish, lines);
+		}
 		private static IfcDateTimeSelect duplicate(DatabaseIfc db, IfcDateTimeSelect d, DuplicateOptions options)
 		{
 			return d is BaseClassIfc entity ? db.Factory.Duplicate(entity, options) as IfcDateTimeSelect : d;
@@ -123,6 +139,8 @@ namespace ZenviNia.Ifc
 		internal IfcWorkPlan() : base() { }
 		internal IfcWorkPlan(DatabaseIfc db, IfcWorkPlan p, DuplicateOptions options) : base(db, p, options) { mPredefinedType = p.mPredefinedType; }
 		public IfcWorkPlan(DatabaseIfc db) : base(db) { }
+		public IfcWorkPlan(DatabaseIfc db, List<IfcPerson> creators, string purpose, IfcDuration duration, IfcDuration totalFloat, DateTime start, DateTime finish, IfcWorkPlanTypeEnum type, List<int> lines)
+			: base(db, creators, purpose, duration, totalFloat, start, finish, lines) { mPredefinedType = type; lines.Add(StepId); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
