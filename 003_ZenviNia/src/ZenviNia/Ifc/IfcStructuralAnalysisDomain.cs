@@ -319,14 +319,16 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A node fixed (true) or free (false) in each translation and rotation.
 		/// </summary>
-		public IfcBoundaryNodeCondition(DatabaseIfc db, string name, bool x, bool y, bool z, bool rx, bool ry, bool rz) : base(db, name)
+		public IfcBoundaryNodeCondition(DatabaseIfc db, string name, bool x, bool y, bool z, bool rx, bool ry, bool rz)
+			: this(db, name, new IfcTranslationalStiffnessSelect(x), new IfcTranslationalStiffnessSelect(y), new IfcTranslationalStiffnessSelect(z), new IfcRotationalStiffnessSelect(rx), new IfcRotationalStiffnessSelect(ry), new IfcRotationalStiffnessSelect(rz)) { }
+		public IfcBoundaryNodeCondition(DatabaseIfc db, string name, IfcTranslationalStiffnessSelect x, IfcTranslationalStiffnessSelect y, IfcTranslationalStiffnessSelect z, IfcRotationalStiffnessSelect rx, IfcRotationalStiffnessSelect ry, IfcRotationalStiffnessSelect rz) : base(db, name)
 		{
-			mTranslationalStiffnessX = new IfcTranslationalStiffnessSelect(x);
-			mTranslationalStiffnessY = new IfcTranslationalStiffnessSelect(y);
-			mTranslationalStiffnessZ = new IfcTranslationalStiffnessSelect(z);
-			mRotationalStiffnessX = new IfcRotationalStiffnessSelect(rx);
-			mRotationalStiffnessY = new IfcRotationalStiffnessSelect(ry);
-			mRotationalStiffnessZ = new IfcRotationalStiffnessSelect(rz);
+			mTranslationalStiffnessX = x;
+			mTranslationalStiffnessY = y;
+			mTranslationalStiffnessZ = z;
+			mRotationalStiffnessX = rx;
+			mRotationalStiffnessY = ry;
+			mRotationalStiffnessZ = rz;
 		}
 		private static string step(IfcTranslationalStiffnessSelect s, ReleaseVersion release) { return s == null ? "$" : s.ToStep(release); }
 		protected override string BuildStringSTEP(ReleaseVersion release)
