@@ -119,12 +119,15 @@ namespace ZenviNia.Ifc
 		public IfcStructuralCurveMember(IfcStructuralAnalysisModel model, IfcStructuralCurveMemberTypeEnum type, IfcDirection axis) : base(model) { mPredefinedType = type; mAxis = axis; }
 
 		/// <summary>
-		/// How a curve member ends: the connection condition at the extremity, if any.
+		/// How a curve member is connected at an end: the attributes of that member connection
+		/// (its condition, additional condition, supported length and coordinate system).
 		/// </summary>
 		public class ExtremityAttributes
 		{
-			internal IfcBoundaryCondition BoundaryCondition = null;
-			internal IfcStructuralConnectionCondition ConnectionCondition = null;
+			public IfcBoundaryCondition BoundaryCondition = null;
+			public IfcStructuralConnectionCondition StructuralConnectionCondition = null;
+			public double SupportedLength = double.NaN;
+			public IfcAxis2Placement3D ExtremityLocation = null;
 			public ExtremityAttributes() { }
 		}
 
