@@ -502,6 +502,10 @@ namespace ZenviNia.Ifc
 			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
 			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
 			List<Point3d> points = new List<Point3d>();
+			// Axes are found in world coordinates; the items are placed at the model's shared placement.
+			Transform toShared = Transform.Identity;
+			if (model.SharedPlacement != null)
+				model.SharedPlacement.Transform().TryGetInverse(out toShared);
 			foreach (IfcBuiltElement element in Extract<IfcBuiltElement>())
 			{
 				if (options.AnalysisMembersOnly && !(element is IfcBeam || element is IfcColumn || element is IfcMember))
@@ -510,6 +514,7 @@ namespace ZenviNia.Ifc
 				if (variables == null || !variables.LocalAxis.IsValid || variables.LocalAxis.Length < db.Tolerance)
 					continue;
 				Line axis = variables.LocalAxis;
+				axis.Transform(toShared);
 				IfcVertexPoint start = new IfcVertexPoint(new IfcCartesianPoint(db, axis.From)), end = new IfcVertexPoint(new IfcCartesianPoint(db, axis.To));
 				IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, IfcStructuralCurveMemberTypeEnum.RIGID_JOINED_MEMBER, new IfcDirection(db, 0, 0, 1)) { Name = element.Name };
 				member.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, new IfcEdge(start, end)));
