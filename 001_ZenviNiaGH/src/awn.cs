@@ -20,13 +20,26 @@ namespace ZenviNia.GH
 		internal static string vcz { get { return nameof(vcz); } }
 	}
 	/// <summary>
+	/// Hidden strings kept under short names (the components' name prefix, category, subcategories);
+	/// each stands for its own name. item and list are the parameter accesses the components ask for.
+	/// </summary>
+	internal static class ao
+	{
+		internal static string bla { get { return nameof(bla); } }
+		internal static string bkx { get { return nameof(bkx); } }
+		internal static string blc { get { return nameof(blc); } }
+		internal static string ifc { get { return nameof(ifc); } }
+		internal const Grasshopper.Kernel.GH_ParamAccess item = Grasshopper.Kernel.GH_ParamAccess.item;
+		internal const Grasshopper.Kernel.GH_ParamAccess list = Grasshopper.Kernel.GH_ParamAccess.list;
+	}
+	/// <summary>
 	/// The outcome of the assembly-signature check in belvaFenPriority: bis runs when the key does not
 	/// match, after which every document path counts as restricted (bgo.bif).
 	/// </summary>
 	internal class ak
 	{
 		internal static ak bgo = new ak();
-		private bool mRefused = true;
+		private bool mRefused = false;
 		internal void bis()
 		{
 			bgo.mRefused = true;

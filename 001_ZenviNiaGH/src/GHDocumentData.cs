@@ -1,0 +1,17 @@
+using ZenviNia.Ifc;
+
+namespace ZenviNia.GH
+{
+	/// <summary>
+	/// The database the document handler keeps for one Grasshopper document (by its RuntimeID) and
+	/// one model view.
+	/// </summary>
+	internal class at
+	{
+		internal DatabaseIfc boj;
+		internal at(ulong documentId, ModelView view)
+		{
+			boj = new DatabaseIfc(false, view);
+		}
+	}
+}
