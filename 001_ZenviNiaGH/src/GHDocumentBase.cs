@@ -121,7 +121,7 @@ namespace ZenviNia.GH
                     {
                         ggGuidCompIFC guidComp2 = component as ggGuidCompIFC;
                         if (guidComp2 != null)
-                            guidComp2.bog(0);
+                            guidComp2.AddFile(0);
                     }
                 }
                 pendingDocument = null;
@@ -193,7 +193,7 @@ namespace ZenviNia.GH
                 belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].boj;
             else
             {
-                at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.bom.boq);
+                at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
                 belvaFenPriority.Instance.Ifc4Database = data.boj;
                 IfcSite site = new IfcSite(belvaFenPriority.Instance.Ifc4Database, awn.uzl(28134));
                 new IfcBuilding(site, awn.uzl(28047));
@@ -203,7 +203,7 @@ namespace ZenviNia.GH
                 if (doc != null)
                     length = IfcUnitAssignment.TranslateLength(doc.ModelUnitSystem);
                 else if (settings != null)
-                    length = settings.bom.boy();
+                    length = settings.vBeforeSettings.myUnitsLength();
                 new IfcProject(site, awn.uzl(27850), length);
                 ifc4Data.Add(documentID, data);
             }
@@ -218,12 +218,12 @@ namespace ZenviNia.GH
             {
                 ModelView viewTarget = ModelView.Ifc2x3Coordination;
                 if (settings != null)
-                    viewTarget = settings.bol.boq;
+                    viewTarget = settings.vDev9Settings.modelView;
                 at data = new at(target.RuntimeID, viewTarget);
                 belvaFenPriority.Instance.Ifc2x3Database = data.boj;
                 if (settings != null)
                 {
-                    belvaFenPriority.Instance.Ifc2x3Database.Factory.Options.AngleUnitsInRadians = settings.bol.bon;
+                    belvaFenPriority.Instance.Ifc2x3Database.Factory.Options.AngleUnitsInRadians = settings.vDev9Settings.angleUnitsInRadians;
                 }
                 ifc2x3Data.Add(documentID, data);
             }
@@ -276,11 +276,11 @@ namespace ZenviNia.GH
                         belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].boj;
                     else
                     {
-                        at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.bom.boq);
+                        at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
                         belvaFenPriority.Instance.Ifc4Database = data.boj;
                         // Here the project's Guid is taken from the Grasshopper document, so it
                         // stays the same whenever this document is loaded.
-                        IfcProject project = new IfcProject(new IfcBuilding(belvaFenPriority.Instance.Ifc4Database, awn.uzl(27788)), awn.uzl(27802), settings == null ? IfcUnitAssignment.Length.Metre : settings.bom.boy());
+                        IfcProject project = new IfcProject(new IfcBuilding(belvaFenPriority.Instance.Ifc4Database, awn.uzl(27788)), awn.uzl(27802), settings == null ? IfcUnitAssignment.Length.Metre : settings.vBeforeSettings.myUnitsLength());
                         project.Guid = target.DocumentID;
                         ifc4Data.Add(documentID, data);
                     }
@@ -289,7 +289,7 @@ namespace ZenviNia.GH
                         belvaFenPriority.Instance.Ifc2x3Database = ifc2x3Data[documentID].boj;
                     else
                     {
-                        at data = new at(documentID, settings == null ? ModelView.Ifc2x3Coordination : settings.bol.boq);
+                        at data = new at(documentID, settings == null ? ModelView.Ifc2x3Coordination : settings.vDev9Settings.modelView);
                         belvaFenPriority.Instance.Ifc2x3Database = data.boj;
                         ifc2x3Data.Add(documentID, data);
                     }

@@ -13,7 +13,7 @@ namespace ZenviNia.GH
     /// Runs before components load: checks the signature, registers categories and hooks document
     /// events.
     /// </summary>
-    public class belvaFenPriority : GH_AssemblyPriority
+    public partial class belvaFenPriority : GH_AssemblyPriority
     {
         internal GHDocumentHandler DocumentHandler = new GHDocumentHandler();
         internal bool InHostProcess = false;
@@ -104,7 +104,7 @@ namespace ZenviNia.GH
                 comp.AddCategorySymbolName(ggGHConstants.MainCategory, 'R');
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 if (doc != null)
-                    GGRhino.GGRhino.setScales(doc);
+                    GGRhino.setScales(doc);
                 RhinoDoc.DocumentPropertiesChanged += new EventHandler<Rhino.DocumentEventArgs>(DocumentHandler.OnDocumentPropertiesChanged);
                 RhinoDoc.EndOpenDocument += new EventHandler<Rhino.DocumentOpenEventArgs>(DocumentHandler.OnEndOpenDocument);
                 Grasshopper.Kernel.GH_DocumentServer server = Grasshopper.Instances.DocumentServer;
@@ -114,10 +114,10 @@ namespace ZenviNia.GH
                     server.DocumentRemoved += new GH_DocumentServer.DocumentRemovedEventHandler(DocumentHandler.OnDocumentRemoved);
                 }
                 if (Rhino.RhinoDoc.ActiveDoc != null)
-                    GGRhino.GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
+                    GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
                 RHINOEventWatcher watcher = new RHINOEventWatcher();
-                watcher.dtn();
-                watcher.dtl(true);
+                watcher.ded();
+                watcher.deb(true);
             }
             catch (Exception ex)
             {

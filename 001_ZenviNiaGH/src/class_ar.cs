@@ -5,31 +5,28 @@ using System.Reflection.Emit;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
-using Grasshopper.Kernel.Geometry;
-using Grasshopper.Kernel.Geometry.SpatialTrees;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Types.Transforms;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.IO;
 using ZenviNia.Ifc;
 
 /// <summary>
-/// Hands out GUIDs in a fixed order so that repeated solutions reuse the same ids. Reset clears the
-/// stored list; Trim drops the unused tail.
+/// Hands out GUIDs in a fixed order so that repeated solutions reuse the same ids. ClearData clears the
+/// stored list; Minimize drops the unused tail.
 /// </summary>
-internal class ggGuidSequence
+internal class ggFileGuid
 {
-    internal int mIndex;
-    internal int mLastIndex;
-    internal int mCount;
-    internal string mKey = "";
-    internal List<string> mGuids = new List<string>();
+    internal int uniqueIdNumber;
+    internal int numPrint;
+    internal int uiNumberPrint;
+    internal string serializedUids = "";
+    internal List<string> uids = new List<string>();
 
-    public ggGuidSequence() { }
+    public ggFileGuid() { }
 
-    internal Guid NextGuid(string globalId)
+    internal Guid getGuid(string globalId)
     {
         // A supplied id wins. It is tried first as an IFC-encoded GlobalId and then as a normal
         // GUID string. If neither parses to a non-empty GUID, the next stored GUID is used
@@ -48,24 +45,24 @@ internal class ggGuidSequence
             catch (Exception) { }
         }
         // A new GUID is created only when the index has run past the stored list. Stored entries
-        // are returned again after mIndex is rewound.
-        if (mIndex == mGuids.Count)
-            mGuids.Add(ParserIfc.EncodeGuid(Guid.NewGuid()));
-        return ParserIfc.DecodeGlobalID(mGuids[mIndex++]);
+        // are returned again after uniqueIdNumber is rewound.
+        if (uniqueIdNumber == uids.Count)
+            uids.Add(ParserIfc.EncodeGuid(Guid.NewGuid()));
+        return ParserIfc.DecodeGlobalID(uids[uniqueIdNumber++]);
     }
-    internal void Reset()
+    internal void ClearData()
     {
-        mCount = mLastIndex = mIndex = 0;
-        mGuids.Clear();
-        mKey = "";
+        uiNumberPrint = numPrint = uniqueIdNumber = 0;
+        uids.Clear();
+        serializedUids = "";
     }
-    internal void Trim()
+    internal void Minimize()
     {
-        // Everything after mIndex is removed, so the list keeps only the GUIDs issued in this
-        // pass. For example, with 5 stored and mIndex 3, two entries are removed.
-        mGuids.RemoveRange(mIndex, mGuids.Count - mIndex);
-        mLastIndex = mIndex;
-        mCount = 0;
+        // Everything after uniqueIdNumber is removed, so the list keeps only the GUIDs issued in this
+        // pass. For example, with 5 stored and uniqueIdNumber 3, two entries are removed.
+        uids.RemoveRange(uniqueIdNumber, uids.Count - uniqueIdNumber);
+        numPrint = uniqueIdNumber;
+        uiNumberPrint = 0;
     }
 }
 

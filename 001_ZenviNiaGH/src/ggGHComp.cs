@@ -160,7 +160,7 @@ namespace ZenviNia.GH
             if (obj != null)
             {
                 setData(obj.StepId);
-                mModel = obj.Model;
+                mModel = obj.Database;
             }
         }
         public void setData(DatabaseIfc db, List<int> genData)

@@ -69,7 +69,7 @@ namespace ZenviNia.GH
             {
                 // true updates the shared Ifc2x3 model and false the Ifc4x3 one. A model that does
                 // not exist yet is skipped.
-                DatabaseIfc m = b ? belvaFenPriority.Instance.Ifc2x3 : belvaFenPriority.Instance.Ifc4x3;
+                DatabaseIfc m = b ? belvaFenPriority.Instance.Ifc2x3Database : belvaFenPriority.Instance.Ifc4Database;
                 if (m != null)
                 {
                     m.Factory.Options.AngleUnitsInRadians = angleUnitsInRadians;

@@ -32,44 +32,44 @@ namespace ZenviNia.GH
     /// </summary>
     public abstract class ggGHCompStructureElement : ggGuidCompIFC
     {
-        public ggGHCompStructureElement(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC + " Structural Products")
+        public ggGHCompStructureElement(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory + " Structural Products")
         {
         }
     }
     public abstract class ggGHCompReference : ggGuidCompIFC
     {
-        public ggGHCompReference(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC + " Reference")
+        public ggGHCompReference(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory + " Reference")
         {
         }
     }
     public abstract class ggGHCompStructureDesign : ggGHComp
     {
-        public ggGHCompStructureDesign(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC + " Structural Design")
+        public ggGHCompStructureDesign(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory + " Structural Design")
         { }
     }
 
     public abstract class ggGHCompProject : ggGHComp
     {
-        public ggGHCompProject(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC)
+        public ggGHCompProject(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory)
         { }
     }
 
     public abstract class ggGHCompStructureAttributes : ggGHComp
     {
-        public ggGHCompStructureAttributes(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC) { }
+        public ggGHCompStructureAttributes(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory) { }
     }
     public abstract class ggGHCompStructureAttributeCurve : ggGHCompStructureAttributes
     { protected ggGHCompStructureAttributeCurve(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription) { } }
 
     public abstract class ggGHCompStructureAttributeMaterial : ggGHComp
     {
-        public ggGHCompStructureAttributeMaterial(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC)
+        public ggGHCompStructureAttributeMaterial(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory)
         {
         }
     }
     public abstract class ggGHCompStructureAttributePoint : ggGHComp
     {
-        public ggGHCompStructureAttributePoint(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggEntry.m_category_IFC, ggEntry.m_subcategory_IFC)
+        public ggGHCompStructureAttributePoint(string sName, string sAbbreviation, string sDescription) : base(sName, sAbbreviation, sDescription, ggGHInfo.Category, ggGHInfo.SubCategory)
         {
         }
     }

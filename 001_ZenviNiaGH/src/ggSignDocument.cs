@@ -475,7 +475,7 @@ namespace ZenviNia.GH
                 {
                     mSignature = new XmlDocument();
                     mSignature.LoadXml(data);
-                    ggGHComp.SignatureActiveComp = this;
+                    ggGHComp.mIgnoreComps = this;
                 }
             }
             catch (Exception)

@@ -19,5 +19,6 @@ namespace ZenviNia.Properties
 	internal partial class Resources
 	{
 		internal static Bitmap vdx { get { return (Bitmap)ResourceManager.GetObject(nameof(vdx), resourceCulture); } }
+		internal static Bitmap ggGuid { get { return (Bitmap)ResourceManager.GetObject(nameof(ggGuid), resourceCulture); } }
 	}
 }
