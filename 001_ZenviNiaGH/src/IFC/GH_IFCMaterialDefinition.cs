@@ -10,7 +10,7 @@ using System;
 
 namespace ZenviNia.GH.IFC {
     /// <summary> Data container </summary>
-    public class GH_IFCMaterialDefinition : GH_IFCEntity, IResourceObjectSelect, IMaterialSelect {
+    public class GH_IFCMaterialDefinition : GH_IFCEntity, IGH_IFCResourceObjectSelect, GH_IFCMaterialSelect {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCMaterialDefinition() { }
@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC {
             if (imcs != null)
                 return new GH_IFCMaterialConstituentSet(imcs);
             // A constituent is wrapped as a plain GH_IFCEntity here, so the result is not an
-            // IMaterialSelect or IResourceObjectSelect wrapper.
+            // GH_IFCMaterialSelect or IGH_IFCResourceObjectSelect wrapper.
             IfcMaterialConstituent imc = a as IfcMaterialConstituent;
             if (imc != null)
                 return new GH_IFCEntity(imc);
@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC {
         /// Explicit implementation, so the resource object is only reachable through the interface.
         /// It is null when Value is not an IfcResourceObjectSelect.
         /// </summary>
-        IfcResourceObjectSelect IResourceObjectSelect.ResourceObject { get { return Value as IfcResourceObjectSelect; } }
+        IfcResourceObjectSelect IGH_IFCResourceObjectSelect.ResourceObject { get { return Value as IfcResourceObjectSelect; } }
         /// <summary> Returns underlying Value if it is IfcMaterialSelect </summary>
         public IfcMaterialSelect IfcMaterialSelect { get { return Value as IfcMaterialSelect; } }
         #endregion
@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC {
     /// <summary>
     /// The RGB colour is usable both as a fill style and as a colour-or-factor.
     /// </summary>
-    public class GH_IFCColourRGB : GH_IFCColourSpecification, IFillStyleSelect, IColourOrFactor {
+    public class GH_IFCColourRGB : GH_IFCColourSpecification, GH_IFCFillStyleSelect, GH_IFCColourOrFactor {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCColourRGB() { }
@@ -141,9 +141,9 @@ namespace ZenviNia.GH.IFC {
         internal GH_IFCColourRGB(IfcColourRgb a) : base(a) { }
         internal GH_IFCColourRGB(GH_IFCColourRGB a) : this(a.Value as IfcColourRgb) { }
         /// <summary>
-        /// Reached only through IFillStyleSelect; null when Value is not an IfcColourRgb.
+        /// Reached only through GH_IFCFillStyleSelect; null when Value is not an IfcColourRgb.
         /// </summary>
-        IfcFillStyleSelect IFillStyleSelect.IfcFillStyleSelect { get { return Value as IfcColourRgb; } }
+        IfcFillStyleSelect GH_IFCFillStyleSelect.IfcFillStyleSelect { get { return Value as IfcColourRgb; } }
         /// <summary>
         /// Exposes the same value as a colour-or-factor; null when Value is not an IfcColourRgb.
         /// </summary>
@@ -195,10 +195,10 @@ namespace ZenviNia.GH.IFC {
         #endregion
     }
     /// <summary>
-    /// A material list is not a material definition, so it implements IMaterialSelect itself
+    /// A material list is not a material definition, so it implements GH_IFCMaterialSelect itself
     /// instead of inheriting it.
     /// </summary>
-    public class GH_IFCMaterialList : GH_IFCEntity, IMaterialSelect {
+    public class GH_IFCMaterialList : GH_IFCEntity, GH_IFCMaterialSelect {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCMaterialList() { }
@@ -303,10 +303,10 @@ namespace ZenviNia.GH.IFC {
         #endregion
     }
     /// <summary>
-    /// Named units and derived units both implement IDerivedMeasure without sharing a wrapper base
+    /// Named units and derived units both implement GH_IFCUnit without sharing a wrapper base
     /// class.
     /// </summary>
-    public class GH_IFCNamedUnit : GH_IFCEntity, IDerivedMeasure{
+    public class GH_IFCNamedUnit : GH_IFCEntity, GH_IFCUnit{
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCNamedUnit() { }
@@ -344,7 +344,7 @@ namespace ZenviNia.GH.IFC {
     /// Its IfcUnit property matches the one on GH_IFCNamedUnit, but it is declared separately
     /// because the two classes do not share a base.
     /// </summary>
-    public class GH_IFCDerivedUnit : GH_IFCEntity, IDerivedMeasure {
+    public class GH_IFCDerivedUnit : GH_IFCEntity, GH_IFCUnit {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCDerivedUnit() { }
@@ -434,7 +434,7 @@ namespace ZenviNia.GH.IFC {
         internal GH_IFCColourRgbList(GH_IFCColourRgbList a) : this(a.Value as IfcColourRgbList) { }
         #endregion
     }
-    public class GH_IFCPresentationStyleAssignment : GH_IFCEntity, IPresentationStyleSelect {
+    public class GH_IFCPresentationStyleAssignment : GH_IFCEntity, GH_IFCStyle {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCPresentationStyleAssignment() { }
@@ -453,7 +453,7 @@ namespace ZenviNia.GH.IFC {
     /// Base wrapper for presentation styles; GH_IFCSurfaceStyle derives from it and inherits the
     /// style assignment property.
     /// </summary>
-    public class GH_IFCPresentationStyle : GH_IFCEntity, IPresentationStyleSelect {
+    public class GH_IFCPresentationStyle : GH_IFCEntity, GH_IFCStyle {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCPresentationStyle() { }
@@ -529,7 +529,7 @@ namespace ZenviNia.GH.IFC {
         internal GH_IFCSurfaceStyleRefraction(GH_IFCSurfaceStyleRefraction a) : this(a.Value as IfcSurfaceStyleRefraction) { }
         #endregion
     }
-    public class GH_IFCExternallyDefinedHatchStyle : GH_IFCEntity, IFillStyleSelect {
+    public class GH_IFCExternallyDefinedHatchStyle : GH_IFCEntity, GH_IFCFillStyleSelect {
         #region construction
         /// <summary> Grasshopper Constructor </summary>
         public GH_IFCExternallyDefinedHatchStyle() { }
@@ -539,9 +539,9 @@ namespace ZenviNia.GH.IFC {
         internal GH_IFCExternallyDefinedHatchStyle(IfcExternallyDefinedHatchStyle a) : base(a) { }
         internal GH_IFCExternallyDefinedHatchStyle(GH_IFCExternallyDefinedHatchStyle a) : this(a.Value as IfcExternallyDefinedHatchStyle) { }
         /// <summary>
-        /// Reached only through IFillStyleSelect; null when Value is not a fill style select.
+        /// Reached only through GH_IFCFillStyleSelect; null when Value is not a fill style select.
         /// </summary>
-        IfcFillStyleSelect IFillStyleSelect.IfcFillStyleSelect { get { return Value as IfcFillStyleSelect; } }
+        IfcFillStyleSelect GH_IFCFillStyleSelect.IfcFillStyleSelect { get { return Value as IfcFillStyleSelect; } }
         #endregion
     }
     public class GH_IFCLagTime : GH_IFCEntity {

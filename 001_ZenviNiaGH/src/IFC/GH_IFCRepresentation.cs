@@ -6,7 +6,7 @@ namespace ZenviNia.GH.IFC
     /// Base wrapper for representations of a given item type, exposed as a layered item so layer
     /// assignment can reach the wrapped value.
     /// </summary>
-    public abstract class GH_IFCRepresentation<RepresentationItem> : GH_IFCGEntity, IfcLayeredItemInterface where RepresentationItem : IfcRepresentationItem
+    public abstract class GH_IFCRepresentation<RepresentationItem> : GH_IFCGEntity, IGH_IFCLayeredItem where RepresentationItem : IfcRepresentationItem
     {
         public GH_IFCRepresentation() : base() { }
         internal GH_IFCRepresentation(IfcRepresentation<RepresentationItem> a) : base(a) { }
@@ -14,6 +14,6 @@ namespace ZenviNia.GH.IFC
         /// <summary>
         /// Null when the wrapped value is not a layered item.
         /// </summary>
-        IfcLayeredItem IfcLayeredItemInterface.ifcLayeredItem { get { return Value as IfcLayeredItem; } }
+        IfcLayeredItem IGH_IFCLayeredItem.Target { get { return Value as IfcLayeredItem; } }
     }
 }

@@ -8,7 +8,7 @@ namespace ZenviNia.GH.IFC
 	/// Derived measure, measure and simple values share the same pattern: casting from other data
 	/// is refused, and names come from the runtime type of the value.
 	/// </summary>
-	public class GH_IFCDerivedMeasureValue : GH_Goo<IfcDerivedMeasureValue>, IGH_IFCParameter
+	public class GH_IFCDerivedMeasureValue : GH_Goo<IfcDerivedMeasureValue>, GH_IFCValue
     {
         public GH_IFCDerivedMeasureValue() : base() {  }
 		internal GH_IFCDerivedMeasureValue(GH_IFCDerivedMeasureValue a) : base(a.Value) { }
@@ -49,7 +49,7 @@ namespace ZenviNia.GH.IFC
 		public IfcValue IfcValue { get { return Value; } }
 	}
 
-	public class GH_IFCMeasureValue : GH_Goo<IfcMeasureValue>, IGH_IFCParameter
+	public class GH_IFCMeasureValue : GH_Goo<IfcMeasureValue>, GH_IFCValue
 	{
 		public GH_IFCMeasureValue() : base() { }
 		internal GH_IFCMeasureValue(GH_IFCMeasureValue a) : base(a.Value) { }
@@ -95,7 +95,7 @@ namespace ZenviNia.GH.IFC
 		public IfcColourOrFactor ColourOrFactor { get { return Value as IfcNormalisedRatioMeasure; } }
 	}
 
-	public class GH_IFCSimpleValue : GH_Goo<IfcSimpleValue>, IGH_IFCParameter
+	public class GH_IFCSimpleValue : GH_Goo<IfcSimpleValue>, GH_IFCValue
     {
         public GH_IFCSimpleValue() : base() {  }
 		internal GH_IFCSimpleValue(GH_IFCSimpleValue a) : base(a.Value) { }

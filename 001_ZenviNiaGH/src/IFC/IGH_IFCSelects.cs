@@ -19,6 +19,10 @@ namespace ZenviNia.GH.IFC
 	public interface GH_IFCProductRepresentationSelect { IfcProductRepresentationSelect IfcProductRepresentationSelect { get; } }
 	public interface IGH_IFCSpatialReferenceSelect { IfcSpatialReferenceSelect IfcSpatialReferenceSelect { get; } }
 	public interface GH_IFCAxis2Placement { }
+	public interface GH_IFCMaterialSelect { IfcMaterialSelect IfcMaterialSelect { get; } }
+	public interface GH_IFCFillStyleSelect { IfcFillStyleSelect IfcFillStyleSelect { get; } }
+	public interface GH_IFCUnit { IfcUnit IfcUnit { get; } }
+	public interface GH_IFCStyle { IfcStyleAssignmentSelect IfcStyleAssignment { get; } }
+	public interface GH_IFCValue { IfcValue IfcValue { get; } }
 	public interface IGH_IFCPropertyResource { }
-	public interface IGH_IFCParameter { }
 }
