@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
 
 namespace ZenviNia.Examples
@@ -17,7 +16,7 @@ namespace ZenviNia.Examples
 	static class GrasshopperHost
 	{
 		// The definition: each component by its class, and what feeds its inputs (by index):
-		// From(n) wires output 0 of component n above into it, anything else is a value the host sets on it.
+		// From(n) wires output 0 of component n above into it, anything else is a value set on it.
 		class Step
 		{
 			public string Class;
@@ -84,8 +83,9 @@ namespace ZenviNia.Examples
 				{
 					IGH_Param param = components[i].Params.Input[input.Key];
 					From from = input.Value as From;
+					// A value is set as the input's own (persistent) data, as a user sets it on the canvas.
 					if (from == null)
-						param.AddVolatileData(new GH_Path(0), 0, input.Value);
+						param.GetType().GetMethod("SetPersistentData").Invoke(param, new object[] { new[] { input.Value } });
 					else if (components[from.Step] != null)
 						param.AddSource(components[from.Step].Params.Output[0]);
 				}
