@@ -61,12 +61,12 @@ namespace ZenviNia.Ifc
 		protected virtual string BuildStringSTEP(ReleaseVersion release) { return ""; }
 		/// <summary>
 		/// The instance as a line of the DATA section; empty when the entity has no form in the
-		/// release (BuildStringSTEP gives null).
+		/// release (BuildStringSTEP gives null) or nothing to write (it gives "").
 		/// </summary>
 		internal string StringSTEP(ReleaseVersion release)
 		{
 			string str = BuildStringSTEP(release);
-			if (str == null)
+			if (string.IsNullOrEmpty(str))
 				return "";
 			return "#" + StepId + "= " + StepClassName.ToUpper() + "(" + str + ");";
 		}

@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// Radians per angle unit of the model.
 		/// </summary>
-		public double ScaleAngle { get { return mScaleAngle; } set { mScaleAngle = value; } }
+		public double ScaleAngle() { return mScaleAngle; }
 		public FormatIfcSerialization Format { get { return mFormat; } set { mFormat = value; } }
 		public string FileName { get { return mFileName; } set { mFileName = value; } }
 		public FactoryIfc Factory { get { return mFactory; } }

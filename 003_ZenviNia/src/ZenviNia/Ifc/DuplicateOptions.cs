@@ -9,13 +9,19 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class DuplicateOptions
 	{
-		private double mTolerance = 0.0001;
+		private double mTolerance = 0.0001, mDeviationTolerance = double.NaN;
 		private bool mDuplicateDownstream = false, mDuplicateHost = false;
 		private bool mDuplicateProperties = true, mDuplicateAssociations = true, mDuplicateRepresentation = true;
-		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true;
+		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true, mCommonGeometry = false;
+		internal BaseClassIfc mOwnerHistory = null;// IfcOwnerHistory
 		private HashSet<BaseClassIfc> mShallowExceptions = new HashSet<BaseClassIfc>();
 
 		public double Tolerance { get { return mTolerance; } set { mTolerance = value; } }
+		/// <summary>
+		/// The deviation allowed where the duplicate's geometry is approximated; the tolerance when
+		/// not set.
+		/// </summary>
+		public double DeviationTolerance { get { return double.IsNaN(mDeviationTolerance) ? mTolerance : mDeviationTolerance; } set { mDeviationTolerance = value; } }
 		/// <summary>
 		/// Also duplicates what the entity holds (the contents of a spatial element, nested parts).
 		/// </summary>
@@ -29,6 +35,10 @@ namespace ZenviNia.Ifc
 		public bool DuplicateRepresentation { get { return mDuplicateRepresentation; } set { mDuplicateRepresentation = value; } }
 		public bool DuplicatePresentationStyling { get { return mDuplicatePresentationStyling; } set { mDuplicatePresentationStyling = value; } }
 		public bool CommonPropertySets { get { return mCommonPropertySets; } set { mCommonPropertySets = value; } }
+		/// <summary>
+		/// Geometry that comes out the same is duplicated once and shared.
+		/// </summary>
+		public bool CommonGeometry { get { return mCommonGeometry; } set { mCommonGeometry = value; } }
 		/// <summary>
 		/// Entities duplicated with their downstream content even when DuplicateDownstream is off.
 		/// </summary>
@@ -45,6 +55,9 @@ namespace ZenviNia.Ifc
 			mDuplicateRepresentation = options.mDuplicateRepresentation;
 			mDuplicatePresentationStyling = options.mDuplicatePresentationStyling;
 			mCommonPropertySets = options.mCommonPropertySets;
+			mDeviationTolerance = options.mDeviationTolerance;
+			mCommonGeometry = options.mCommonGeometry;
+			mOwnerHistory = options.mOwnerHistory;
 			mShallowExceptions = new HashSet<BaseClassIfc>(options.mShallowExceptions);
 		}
 	}

@@ -38,6 +38,8 @@ namespace ZenviNia.Ifc
 			mGlobalId = r.mGlobalId;
 			mName = r.mName;
 			mDescription = r.mDescription;
+			if (options.mOwnerHistory != null)
+				mOwnerHistory = options.mOwnerHistory;
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)

@@ -18,6 +18,13 @@ namespace ZenviNia.STEP
 			foreach (T item in items)
 				Add(item);
 		}
+		public List<TOutput> ConvertAll<TOutput>(Converter<T, TOutput> converter)
+		{
+			List<TOutput> result = new List<TOutput>(Count);
+			foreach (T item in this)
+				result.Add(converter(item));
+			return result;
+		}
 	}
 	/// <summary>
 	/// An unordered aggregate of EXPRESS: a member is held once, adding it again does nothing.
