@@ -494,7 +494,7 @@ namespace ZenviNia.GH
                     {
                         var doc = OnPingDocument();
                         GH_Document newDoc = doc;
-                        belvaFenPriority.Instance.Tracker.RegisterDocument(newDoc);
+                        belvaFenPriority.Instance.DocumentHandler.InitializeDocument(newDoc);
                         ggGHSettingsDocObject gd = ggGHSettingsDocObject.FindSettings(doc);
                         string mode = gd == null ? "" : gd.Options.SignatureMode;
                         VerifyDocument(true, mode);
