@@ -359,11 +359,11 @@ namespace ZenviNia.Ifc
 							}
 						double ignoreDeviate = 0 ;
 						List<Vertex> edgeStart = new List<Vertex>() ;
-						IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature nature = IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature.General ;
+						IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature nature = IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature.General ;
 						var polyA = TrimLoopVertices(faceA, faceA.OuterLoop, container, options, maxFaces, octree, edgeLookup, vertices, edges, false, meshLookup, ref ignoreDeviate, ref edgeStart, ref vertexIndex, ref topP, ref nature) ;
 						
-						nature = IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature.General ;
-						IfcTessellatedFaceSet.FaceSetBuilder tracker = new IfcTessellatedFaceSet.FaceSetBuilder() ;
+						nature = IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature.General ;
+						IfcTessellatedFaceSet.TessellatedFaceBuilder tracker = new IfcTessellatedFaceSet.TessellatedFaceBuilder() ;
 						List<IfcRepresentationItem.ClosedPointList> facesBad = new List<IfcRepresentationItem.ClosedPointList>();
 						Mesh result = BuildProjectedMesh(faceA, polyA, facesBad, doorPoints, other, ref tracker, ref doorPlane, options, divTol, 0, nature) ;
 						if (result != null && result.IsValid)

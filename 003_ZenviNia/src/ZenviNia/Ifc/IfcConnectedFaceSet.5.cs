@@ -155,8 +155,8 @@ namespace ZenviNia.Ifc
             internal double Length { get { return length; } private set { length = value; } }
             internal string Key { get { return key; } private set { key = value; } }
 
-            internal SharedEdge(IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo start, IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo end, int firstFace, int secondFace)
-                : this(start.Index, start.Point, start.Uv, end.Index, end.Point, end.Uv, firstFace, secondFace)
+            internal SharedEdge(IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex start, IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex end, int firstFace, int secondFace)
+                : this(start.Index, start.Point, start.UV, end.Index, end.Point, end.UV, firstFace, secondFace)
             {
             }
             internal SharedEdge(int startId, Point3d startPoint, Point2d startUv, int endId, Point3d endPoint, Point2d endUv, int firstFace, int secondFace)

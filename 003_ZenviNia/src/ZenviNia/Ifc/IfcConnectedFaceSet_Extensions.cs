@@ -8,14 +8,14 @@ using Plane = Rhino.Geometry.Plane;
 using Point2d = Rhino.Geometry.Point2d;
 using Point3d = Rhino.Geometry.Point3d;
 using Vector3d = Rhino.Geometry.Vector3d;
-using FaceSetBuilder = ZenviNia.Ifc.IfcTessellatedFaceSet.FaceSetBuilder;
+using TessellatedFaceBuilder = ZenviNia.Ifc.IfcTessellatedFaceSet.TessellatedFaceBuilder;
 
 
 namespace ZenviNia.Ifc
 {
 	public partial class IfcConnectedFaceSet : IfcTopologicalRepresentationItem
 	{
-		private static Mesh BuildTriangulatedMesh(Mesh mOriginal, BrepFace bf, Plane pl, NodeOctree moctree, Dictionary<int, Vertex> dictFaceDefiningPoints, ref int counter, MeshSection meshSection, ref List<int> nodesNotFullyAttached, FaceSetBuilder pMeshFaceSet, IfcRepresentationItem.GeometryOptions options, double max, FaceSetBuilder.FaceSetInfo.Nature edgeNature)
+		private static Mesh BuildTriangulatedMesh(Mesh mOriginal, BrepFace bf, Plane pl, NodeOctree moctree, Dictionary<int, Vertex> dictFaceDefiningPoints, ref int counter, MeshSection meshSection, ref List<int> nodesNotFullyAttached, TessellatedFaceBuilder pMeshFaceSet, IfcRepresentationItem.GeometryOptions options, double max, TessellatedFaceBuilder.FaceVertex.Nature edgeNature)
 		{
 			double tol = options.Tolerance;
 			double deviation = options.DeviationTolerance;
@@ -32,30 +32,30 @@ namespace ZenviNia.Ifc
 			bool closedX = bf.IsClosed(0);
 			bool closedY = bf.IsClosed(1);
 			bool closed = closedX || closedY;
-			List<FaceSetBuilder.SurfaceVertex> aciTria = pMeshFaceSet.uad.jqd();
+			List<TessellatedFaceBuilder.FaceVertex> aciTria = pMeshFaceSet.uad.jqd();
 			bool hasPlane = pl.IsValid;
 			int id = -1;
-			IEnumerable<FaceSetBuilder.SurfaceVertex> orderedValues = aciTria.OrderBy(x => x.jnx);
-			List<FaceSetBuilder.FaceSetInfo> edgePoints = new List<FaceSetBuilder.FaceSetInfo>();
+			IEnumerable<TessellatedFaceBuilder.FaceVertex> orderedValues = aciTria.OrderBy(x => x.Index);
+			List<TessellatedFaceBuilder.FaceVertex> edgePoints = new List<TessellatedFaceBuilder.FaceVertex>();
 			BoundingBox bbox = BoundingBox.Empty;
 			Mesh mm = new Mesh();
-			foreach (FaceSetBuilder.SurfaceVertex aci in orderedValues)
+			foreach (TessellatedFaceBuilder.FaceVertex aci in orderedValues)
 			{
-				// After ordering by jnx, only the first vertex of each jnx value is kept. This
+				// After ordering by Index, only the first vertex of each Index value is kept. This
 				// removes duplicates, so edgePoints and the vertices of mm stay in the same order
 				// with the same indices. CollectBoundaryEdges depends on that match.
-				if (aci.jnx != id)
+				if (aci.Index != id)
 				{
 					edgePoints.Add(aci);
-					mm.Vertices.Add(aci.uah);
+					mm.Vertices.Add(aci.Point);
 					if (closed)
 						bbox.Union(aci.jon());
 					else
-						bbox.Union(aci.uah);
-					id = aci.jnx;
+						bbox.Union(aci.Point);
+					id = aci.Index;
 				}
 			}
-			List<FaceSetBuilder.SurfaceVertex> edgePointsNormal = pMeshFaceSet.uac.jqd();
+			List<TessellatedFaceBuilder.FaceVertex> edgePointsNormal = pMeshFaceSet.uac.jqd();
 			List<Point3d> pts = new List<Point3d>();
 			List<IfcRepresentationItem.LoopPoint> newOpenings = new List<IfcRepresentationItem.LoopPoint>();
 			// This is the starting spacing between split points. For an open face with deviation
@@ -70,28 +70,28 @@ namespace ZenviNia.Ifc
 				Mesh previous = m;
 				int iterations = 1;
 				HashSet<string> addedEdges = new HashSet<string>();
-				FaceSetBuilder.VertexGrid meshPointOctree = new FaceSetBuilder.VertexGrid(edgePointsNormal, tol);
+				TessellatedFaceBuilder.FaceSolver meshPointOctree = new TessellatedFaceBuilder.FaceSolver(edgePointsNormal, tol);
 
 				// prev starts at the last vertex so that the first pass also handles the segment
 				// that closes the loop back to the start.
-				FaceSetBuilder.SurfaceVertex prev = edgePointsNormal.Last();
-				foreach (FaceSetBuilder.SurfaceVertex aci in edgePointsNormal)
+				TessellatedFaceBuilder.FaceVertex prev = edgePointsNormal.Last();
+				foreach (TessellatedFaceBuilder.FaceVertex aci in edgePointsNormal)
 				{
-					pts.Add(closed ? aci.jon() : aci.uah);
+					pts.Add(closed ? aci.jon() : aci.Point);
 					if (!closed)
 					{
 						// This counts how many pieces the segment needs so that no piece is longer
 						// than minLength. For a length of 0.25 and minLength 0.1, iter is 3, so
 						// two points are added between the ends. Closed faces skip this step.
-						int iter = (int)Math.Ceiling(aci.uah.DistanceTo(prev.uah) / minLength);
+						int iter = (int)Math.Ceiling(aci.Point.DistanceTo(prev.Point) / minLength);
 						if (iter > 1)
 						{
-							Vector3d step = aci.uah - prev.uah;
+							Vector3d step = aci.Point - prev.Point;
 							step /= iter;
 
 							for (int k = 1; k < iter; k++)
 							{
-								Point3d intermediate = prev.uah + k * step;
+								Point3d intermediate = prev.Point + k * step;
 								pts.Add(intermediate);
 							}
 						}
@@ -107,11 +107,11 @@ namespace ZenviNia.Ifc
 				{
 					int si = mm.Vertices.Count;
 					newMesh = mm.DuplicateMesh();
-					List<FaceSetBuilder.FaceSetInfo> edgePointsBackup = new List<FaceSetBuilder.FaceSetInfo>(edgePoints);
+					List<TessellatedFaceBuilder.FaceVertex> edgePointsBackup = new List<TessellatedFaceBuilder.FaceVertex>(edgePoints);
 					// The divisor grows with each pass and stops at 30: 15, 20, 25, then 30. The
 					// allowed spacing gets smaller each pass, but never below 10 * deviation.
 					minLength = Math.Max(10 * deviation, (closed ? Math.Min(bbox.Diagonal.X, bbox.Diagonal.Y) : bbox.Diagonal.Length) / Math.Min(30, 10 + iterations * 5));
-					meshPointOctree = new FaceSetBuilder.VertexGrid(edgePointsNormal, tol);
+					meshPointOctree = new TessellatedFaceBuilder.FaceSolver(edgePointsNormal, tol);
 					foreach (SharedEdge td in toBeDoneEdges)
 					{
 						// On closed faces the distance test uses the UV split point with z set to
@@ -139,28 +139,28 @@ namespace ZenviNia.Ifc
 						newMesh = m;
 						break;
 					}
-					FaceSetBuilder dummyFaceSet = new FaceSetBuilder();
+					TessellatedFaceBuilder dummyFaceSet = new TessellatedFaceBuilder();
 					// This snapshot is taken before new vertices are added, so the code can go
 					// back to it when triangulation gives no faces.
 					previous = newMesh.DuplicateMesh();
 					insertNewPoints = false;
-					List<FaceSetBuilder.SurfaceVertex> addedPoints = meshPointOctree.jqg(newOpenings, edgeNature, minLength, minLength, tol, ref si);
+					List<TessellatedFaceBuilder.FaceVertex> addedPoints = meshPointOctree.AddPoints(newOpenings, edgeNature, minLength, minLength, tol, ref si);
 					if (addedPoints.Count > 0)
 					{
-						foreach (FaceSetBuilder.SurfaceVertex aci in addedPoints)
+						foreach (TessellatedFaceBuilder.FaceVertex aci in addedPoints)
 						{
 							// Each added vertex gets its 3D position by evaluating the surface at
 							// its UV, so the new vertices lie on the face.
-							aci.uah = bf.PointAt(aci.uag.X, aci.uag.Y);
-							newMesh.Vertices.Add(aci.uah);
+							aci.Point = bf.PointAt(aci.UV.X, aci.UV.Y);
+							newMesh.Vertices.Add(aci.Point);
 							// edgePointsBackup grows in step with newMesh.Vertices, so vertex
 							// indices keep matching when the edges are collected again below.
 							edgePointsBackup.Add(aci);
-							pts.Add(closed ? aci.jon() : aci.uah);
+							pts.Add(closed ? aci.jon() : aci.Point);
 						}
 					}
-					List<Tuple<int, int, int>> meshFaceInfo = dummyFaceSet.jns(meshPointOctree, options.Tolerance);
-					if (dummyFaceSet.uae)
+					List<Tuple<int, int, int>> meshFaceInfo = dummyFaceSet.Triangulate(meshPointOctree, options.Tolerance);
+					if (dummyFaceSet.Failed)
 						break;
 					// An empty triangulation would leave the mesh with no faces, so the mesh from
 					// before this pass is used instead.
@@ -197,7 +197,7 @@ namespace ZenviNia.Ifc
 		/// Collects the edges that still need a split point. edgePoints must have one entry for
 		/// each vertex of m, in the same order.
 		/// </summary>
-		private static List<SharedEdge> CollectBoundaryEdges(Mesh m, BrepFace bf, bool hasPlane, int iterations, List<FaceSetBuilder.FaceSetInfo> edgePoints, IfcRepresentationItem.GeometryOptions options, double deviation)
+		private static List<SharedEdge> CollectBoundaryEdges(Mesh m, BrepFace bf, bool hasPlane, int iterations, List<TessellatedFaceBuilder.FaceVertex> edgePoints, IfcRepresentationItem.GeometryOptions options, double deviation)
 		{
 			List<SharedEdge> toBeDoneEdges = new List<SharedEdge>();
 			Dictionary<string, SharedEdge> dictAllEdges = new Dictionary<string, SharedEdge>();
@@ -209,9 +209,9 @@ namespace ZenviNia.Ifc
 				int a = mf.A;
 				int b = mf.B;
 				int c = mf.C;
-				FaceSetBuilder.FaceSetInfo maci = edgePoints[a];
-				FaceSetBuilder.FaceSetInfo mbci = edgePoints[b];
-				FaceSetBuilder.FaceSetInfo mcci = edgePoints[c];
+				TessellatedFaceBuilder.FaceVertex maci = edgePoints[a];
+				TessellatedFaceBuilder.FaceVertex mbci = edgePoints[b];
+				TessellatedFaceBuilder.FaceVertex mcci = edgePoints[c];
 				string triA = SharedEdge.MakeKey(a, b);
 				// The first face that uses an edge creates it. A second face that uses the same
 				// edge only records its face index.
@@ -427,37 +427,37 @@ namespace ZenviNia.Ifc
 			}
 			else
 			{
-				List<FaceSetBuilder.FaceSetInfo> planePoints = new List<FaceSetBuilder.FaceSetInfo>();
+				List<TessellatedFaceBuilder.FaceVertex> planePoints = new List<TessellatedFaceBuilder.FaceVertex>();
 				pl.RemapToPlaneSpace(pointA, out Point3d test);
-				planePoints.Add(new FaceSetBuilder.FaceSetInfo(vertexA, new Point2d(test.X, test.Y)));
+				planePoints.Add(new TessellatedFaceBuilder.FaceVertex(vertexA, new Point2d(test.X, test.Y)));
 				if (edgeAB.SplitIndex >= 0)
 				{
 					pl.RemapToPlaneSpace(edgeAB.SplitPoint, out test);
-					planePoints.Add(new FaceSetBuilder.FaceSetInfo(edgeAB.SplitIndex, new Point2d(test.X, test.Y)));
+					planePoints.Add(new TessellatedFaceBuilder.FaceVertex(edgeAB.SplitIndex, new Point2d(test.X, test.Y)));
 				}
 				pl.RemapToPlaneSpace(pointB, out test);
-				planePoints.Add(new FaceSetBuilder.FaceSetInfo(vertexB, new Point2d(test.X, test.Y)));
+				planePoints.Add(new TessellatedFaceBuilder.FaceVertex(vertexB, new Point2d(test.X, test.Y)));
 				if (edgeBC.SplitIndex >= 0)
 				{
 					pl.RemapToPlaneSpace(edgeBC.SplitPoint, out test);
-					planePoints.Add(new FaceSetBuilder.FaceSetInfo(edgeBC.SplitIndex, new Point2d(test.X, test.Y)));
+					planePoints.Add(new TessellatedFaceBuilder.FaceVertex(edgeBC.SplitIndex, new Point2d(test.X, test.Y)));
 				}
 				pl.RemapToPlaneSpace(pointC, out test);
-				planePoints.Add(new FaceSetBuilder.FaceSetInfo(vertexC, new Point2d(test.X, test.Y)));
+				planePoints.Add(new TessellatedFaceBuilder.FaceVertex(vertexC, new Point2d(test.X, test.Y)));
 				if (edgeCA.SplitIndex >= 0)
 				{
 					pl.RemapToPlaneSpace(edgeCA.SplitPoint, out test);
-					planePoints.Add(new FaceSetBuilder.FaceSetInfo(edgeCA.SplitIndex, new Point2d(test.X, test.Y)));
+					planePoints.Add(new TessellatedFaceBuilder.FaceVertex(edgeCA.SplitIndex, new Point2d(test.X, test.Y)));
 				}
 
 
-				FaceSetBuilder tm = new FaceSetBuilder();
-				FaceSetBuilder.VertexGrid grid = new FaceSetBuilder.VertexGrid(planePoints, tol);
-				List<Tuple<int, int, int>> si = tm.jns(grid, tol);
+				TessellatedFaceBuilder tm = new TessellatedFaceBuilder();
+				TessellatedFaceBuilder.FaceSolver grid = new TessellatedFaceBuilder.FaceSolver(planePoints, tol);
+				List<Tuple<int, int, int>> si = tm.Triangulate(grid, tol);
 				bool hasSomething = false;
-				// The four-triangle pattern is used when the triangulator sets uae, or when any
+				// The four-triangle pattern is used when the triangulator sets Failed, or when any
 				// triangle it returns shares an edge with the original triangle.
-				if (tm.uae)
+				if (tm.Failed)
 					hasSomething = true;
 				if (!hasSomething)
 				{

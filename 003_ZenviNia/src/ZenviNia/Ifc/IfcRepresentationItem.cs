@@ -689,7 +689,7 @@ namespace ZenviNia.Ifc
 		{
 			internal Point2d Point2D = Point2d.Unset;
 			internal Point3d Point3D = Point3d.Unset;
-			internal IfcTessellatedFaceSet.FaceSetBuilder.FaceSetInfo.Nature PointNature;
+			internal IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature PointNature;
 			internal LoopPoint(Point3d point) { Point3D = point; }
 			internal LoopPoint(Point2d point2D) { Point2D = point2D; }
 			public override string ToString() { return (this.Point2D.IsValid ? this.Point2D.X.ToString() + "," + this.Point2D.Y.ToString() : this.Point3D.X.ToString() + "," + this.Point3D.Y.ToString() + "," + this.Point3D.Z.ToString()); }
@@ -1177,7 +1177,7 @@ namespace ZenviNia.Ifc
 					cumul = ri.getBrep(options, lib);
 					if (cumul == null)
 					{
-						valleBex.printMessage(StringTable.DecodeString(98009) + ri.ToString());
+						ggBasic.printMessage(StringTable.DecodeString(98009) + ri.ToString());
 						continue;
 					}
 					cumul.Transform(transform);
