@@ -713,6 +713,14 @@ namespace Rhino.Geometry
 		public override GeometryBase Duplicate() { return DuplicateFace(false); }
 	}
 
+	/// <summary>Two-rail sweep: needs the geometry kernel, so no brep is made.</summary>
+	public class SweepTwoRail
+	{
+		public double SweepTolerance { get; set; }
+		public double AngleToleranceRadians { get; set; }
+		public bool ClosedSweep { get; set; }
+		public Brep[] PerformSweep(Curve rail1, Curve rail2, IEnumerable<Curve> crossSections) { return null; }
+	}
 }
 
 namespace Rhino.Geometry.Collections

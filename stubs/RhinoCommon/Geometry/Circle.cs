@@ -140,14 +140,11 @@ namespace Rhino.Geometry
 			return t;
 		}
 		public Point3d ClosestPoint(Point3d testPoint) { return PointAt(ClosestParameter(testPoint)); }
-		public BoundingBox BoundingBox
+		public BoundingBox BoundingBox()
 		{
-			get
-			{
-				BoundingBox b = new BoundingBox(new Point3d[] { StartPoint, EndPoint });
-				for (int i = 0; i <= 256; i++) b.Union(PointAt(m_angle.ParameterAt(i / 256.0)));
-				return b;
-			}
+			BoundingBox b = new BoundingBox(new Point3d[] { StartPoint, EndPoint });
+			for (int i = 0; i <= 256; i++) b.Union(PointAt(m_angle.ParameterAt(i / 256.0)));
+			return b;
 		}
 		public void Reverse()
 		{

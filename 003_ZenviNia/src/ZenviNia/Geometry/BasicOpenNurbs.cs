@@ -10,6 +10,14 @@ namespace ZenviNia.Geometry
 	public static class BasicOpenNurbs
 	{
 		/// <summary>
+		/// The world axis the vector runs most along.
+		/// </summary>
+		public static AXIS identifyAxis(Vector3d v)
+		{
+			double x = Math.Abs(v.X), y = Math.Abs(v.Y), z = Math.Abs(v.Z);
+			return x >= y && x >= z ? AXIS.X : (y >= z ? AXIS.Y : AXIS.Z);
+		}
+		/// <summary>
 		/// The angle from v1 to v2 in plan (Z ignored), counter-clockwise, from 0 to 2 PI.
 		/// </summary>
 		public static double calcAngleBetweenXYVectors(Vector3d v1, Vector3d v2)

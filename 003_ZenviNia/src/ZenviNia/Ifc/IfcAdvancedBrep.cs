@@ -309,7 +309,7 @@ namespace ZenviNia.Ifc
                                 Point3d x2 = p2.ClosestPoint(p2.Origin + p.XAxis), y2 = p2.ClosestPoint(p2.Origin + p.YAxis);
                                 p2 = new Plane(p2.Origin, x2, y2);
                                 List<Curve> curves = new List<Curve>() { new ArcCurve(new Circle(p, c1.Radius)), new ArcCurve(new Circle(p2, c2.Radius))};                                
-                                mBrep = ZenviNia.SolviFen.SolviFen.Loft(curves, Rhino.Geometry.LoftType.Normal, false, tolerance);
+                                mBrep = ZenviNia.SolviFen.GGRhino.Loft(curves, Rhino.Geometry.LoftType.Normal, false, tolerance);
                                 if (mBrep.IsValid)
                                     return new List<Brep>() { mBrep.DuplicateBrep() };
                             }

@@ -87,7 +87,7 @@ namespace ZenviNia.Ifc
             base.parseJObject(jRep);
             JToken token = jRep["Operator"];
             if (token != null)
-                Enum.TryParse(JsonIFCExtensions.GetValue<string>(token), true, out mOperator);
+                Enum.TryParse(token.ToObject<string>(), true, out mOperator);
             FirstOperand = mDatabase.ParseJsonObject<IfcBooleanOperand>(jRep["FirstOperand"] as JObject);
             SecondOperand = mDatabase.ParseJsonObject<IfcBooleanOperand>(jRep["SecondOperand"] as JObject);
         }

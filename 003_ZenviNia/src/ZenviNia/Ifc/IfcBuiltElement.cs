@@ -101,10 +101,10 @@ namespace ZenviNia.Ifc
                             else if(cols.Count == 2)
                             {
                                 if(!specification.StartsWith("TUB"))
-                                    valleBex.printMessage("Profile not compatible for refresh "+specification+" in "+GlobalId);
+                                    ggBasic.printMessage("Profile not compatible for refresh "+specification+" in "+GlobalId);
                             }
                             else
-                                valleBex.printMessage("Profile not compatible for refresh " + specification + " in " + GlobalId);
+                                ggBasic.printMessage("Profile not compatible for refresh " + specification + " in " + GlobalId);
                         }
                     }
                 }

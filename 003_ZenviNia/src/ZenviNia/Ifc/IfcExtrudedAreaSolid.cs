@@ -533,7 +533,7 @@ namespace ZenviNia.Ifc
 			// Validation failure is reported and thrown before any geometry is built.
 			if (FileValidator.Validator.Validate(ref remark) != FileValidator.VALIDATE.VALID)
 			{
-				valleBex.printMessage(remark);
+				ggBasic.printMessage(remark);
 				throw new Exception(remark + "\r\n" + AppConstants.SupportInfo + "\r\n");
 			}
 			return CreateExtrusion(Transform.Identity, new GeometryGenerateOptions(mDatabase) { Tolerance = tol, AngleTolerance = angleTolerance }, null);
@@ -686,7 +686,7 @@ namespace ZenviNia.Ifc
 			// More than 200 curves are refused with a message rather than extruded.
 			if (count > limit)
 			{
-				valleBex.printMessage(StringTable.DecodeString(57945) + limit.ToString() + StringTable.DecodeString(58247));
+				ggBasic.printMessage(StringTable.DecodeString(57945) + limit.ToString() + StringTable.DecodeString(58247));
 				return null;
 			}
 			Brep brep;
@@ -832,7 +832,7 @@ namespace ZenviNia.Ifc
 			IfcProfileDef profile = SweptArea;
 			if (profile == null)
 			{
-				valleBex.printMessage("IfcExtrudedAreaSolid.Brep only valid where IfcProfileDef populated" + ToString());
+				ggBasic.printMessage("IfcExtrudedAreaSolid.Brep only valid where IfcProfileDef populated" + ToString());
 				return null;
 			}
 			List<Curve> complexCurve = profile.GetCurves(options, cache);
@@ -965,7 +965,7 @@ namespace ZenviNia.Ifc
 				moved.Translate(-loc * depth / 2);
 				return IfcExtrudedAreaSolid.CreateFromCurveProfile(m, moved, loc * depth, "", map, tol);
 			}
-			valleBex.printMessage("IfcExtrudedAreaSolid.SetGeometry failed because zAxis could not be determined from curve\t");
+			ggBasic.printMessage("IfcExtrudedAreaSolid.SetGeometry failed because zAxis could not be determined from curve\t");
 			return null;
 		}
 		internal static IfcExtrudedAreaSolid CreateFromCurveProfile(DatabaseIfc m, Curve curve, Vector3d normal, string name, List<int> map, double tol)
@@ -1232,7 +1232,7 @@ namespace ZenviNia.Ifc
 			// no usable profile or path can be formed from them.
 			if (Math.Abs(diag.X) < tol || Math.Abs(diag.Y) < tol || Math.Abs(diag.Z) < tol)
 			{
-				valleBex.printMessage("IfcExtrudedAreaSolid.createFrom file piece was smaller than model tolerance" + (guid == Guid.Empty ? "" : "\t" + guid.ToString()));
+				ggBasic.printMessage("IfcExtrudedAreaSolid.createFrom file piece was smaller than model tolerance" + (guid == Guid.Empty ? "" : "\t" + guid.ToString()));
 				return null;
 			}
 			Plane centerPlane = Plane.Unset;
@@ -1245,7 +1245,7 @@ namespace ZenviNia.Ifc
 			diag = bb.Diagonal;
 			if (Math.Abs(diag.X) < tol || Math.Abs(diag.Y) < tol)
 			{
-				valleBex.printMessage("IfcExtrudedAreaSolid.createFrom file piece was smaller than model tolerance" + (guid == Guid.Empty ? "" : "\t" + guid.ToString()));
+				ggBasic.printMessage("IfcExtrudedAreaSolid.createFrom file piece was smaller than model tolerance" + (guid == Guid.Empty ? "" : "\t" + guid.ToString()));
 				return null;
 			}
 			Vector3d normal = trajectory.To - trajectory.From;
@@ -1253,12 +1253,12 @@ namespace ZenviNia.Ifc
 			Plane startP = Plane.WorldXY, endP = Plane.WorldXY;
 			if (!start.TryGetPlane(out startP, tol))
 			{
-				valleBex.printMessage("IfcExtrudedAreaSolid.createFrom file piece profile did not define a plane");
+				ggBasic.printMessage("IfcExtrudedAreaSolid.createFrom file piece profile did not define a plane");
 				return null;
 			}
 			if (!end.TryGetPlane(out endP, tol))
 			{
-				valleBex.printMessage("IfcExtrudedAreaSolid.createFrom file piece trajectory did not define segment\r\n" + "Segment points: \r\n" + "_-Point3d PlaneNode0 {0};Point3d PlaneNode1 {1};Point3d PlaneNode2 {2};Point3d PlaneNode3 {3}_Enter"); 
+				ggBasic.printMessage("IfcExtrudedAreaSolid.createFrom file piece trajectory did not define segment\r\n" + "Segment points: \r\n" + "_-Point3d PlaneNode0 {0};Point3d PlaneNode1 {1};Point3d PlaneNode2 {2};Point3d PlaneNode3 {3}_Enter"); 
 				return null;
 			}
 			// The start clipping plane is made to face along the trajectory.

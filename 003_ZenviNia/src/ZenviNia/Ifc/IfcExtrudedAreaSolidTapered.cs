@@ -23,7 +23,7 @@ namespace ZenviNia.Ifc
         public override void RequestNodes(TreeGridView treeView, TreeNodeBaseIfc node)
         {
             base.RequestNodes(treeView, node);
-            addNode(EndSweptArea, __.EndSweptArea, node);
+            addNode(EndSweptArea, labels.EndSweptArea, node);
         }
         public IfcProfileDef EndSweptArea { get { return mEndSweptArea; } set { mEndSweptArea = value; } }
 
@@ -181,7 +181,7 @@ namespace ZenviNia.Ifc
                 }
                 break;
             }
-            valleBex.printMessage("Failed to CreateBrep from IfcExtrudedAreaSolid: " + ToString());
+            ggBasic.printMessage("Failed to CreateBrep from IfcExtrudedAreaSolid: " + ToString());
             return null;
         }
         internal IfcExtrudedAreaSolidTapered(IfcProfileDef profile, Plane position, double depth, IfcProfileDef end, List<int> styleId) :

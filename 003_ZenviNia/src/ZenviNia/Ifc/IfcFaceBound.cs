@@ -89,7 +89,7 @@ namespace ZenviNia.Ifc
                 Bound = mDatabase.ParseJsonObject<IfcLoop>(job);
             Newtonsoft.Json.Linq.JToken o = jObj["Orientation"];
             if (o != null)
-                Orientation = JsonIFCExtensions.GetValue<bool>(o);
+                Orientation = o.ToObject<bool>();
         }
         protected override void setJSON(Newtonsoft.Json.Linq.JObject obj, BaseClassIfc host, SetJsonOptions options)
         {

@@ -228,7 +228,7 @@ namespace ZenviNia.Ifc
 						lstI.Add(c3);
 						// Each profile curve is lofted on its own. One failure makes the whole
 						// solid null.
-						breppy = SolviFen.SolviFen.loft(lstI, LoftType.Normal, false, tol);
+						breppy = SolviFen.GGRhino.Loft(lstI, LoftType.Normal, false, tol);
 						if (breppy == null)
 							return null;
 						brepList.Add(breppy);
@@ -245,7 +245,7 @@ namespace ZenviNia.Ifc
 						Curve c2 = closedCurves[i].DuplicateCurve();
 						c2.Transform(trsfm2);
 						lst2.Add(c2);
-						breppy = SolviFen.SolviFen.sweep(path, new List<Curve>() { c, c2 }, false, n, tol, fa);
+						breppy = SolviFen.GGRhino.sweep(path, new List<Curve>() { c, c2 }, false, n, tol, fa);
 						if (breppy == null)
 							return null;
 						brepList.Add(breppy);

@@ -404,7 +404,7 @@ namespace ZenviNia.Ifc
                     if (b == null)
                     {
                         altRep.Add(this);
-                        valleBex.printMessage("Mapped rep could not convert to Brep: " + MappingSource.ToString());
+                        ggBasic.printMessage("Mapped rep could not convert to Brep: " + MappingSource.ToString());
                         result3.Add(rh);
                         continue;
                     }

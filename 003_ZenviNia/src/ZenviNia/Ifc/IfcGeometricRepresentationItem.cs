@@ -380,7 +380,7 @@ namespace ZenviNia.Ifc
                Plane plane0 = loc.GetPlane(options, cache);
                if(plane0.IsValid == false)
                {
-                  valleBex.printMessage("Invalid linear placement: " + loc.ToString());
+                  ggBasic.printMessage("Invalid linear placement: " + loc.ToString());
                   return null;
                }
                curveA.ClosestPoint(plane0.Origin, out crossPt);
@@ -421,7 +421,7 @@ namespace ZenviNia.Ifc
             // Once an end point is set, no more sections may follow.
             if (endPoint.IsValid)
             {
-               valleBex.printMessage("GeometryCurveSet curves[" + i.ToString() + "] recursive IfcCompositeCurve found in: " + ToString());
+               ggBasic.printMessage("GeometryCurveSet curves[" + i.ToString() + "] recursive IfcCompositeCurve found in: " + ToString());
                return null;
             }
             hasPlaneData = true;
@@ -433,7 +433,7 @@ namespace ZenviNia.Ifc
          }
          if(brepCurves.Count == 0)
          {
-            valleBex.printMessage("GeometryCurveSet may contain point data but requires at least one curve" + ToString());
+            ggBasic.printMessage("GeometryCurveSet may contain point data but requires at least one curve" + ToString());
             return null;
          }
          // The curve is trimmed only when the span differs from the full domain at either end,
@@ -521,14 +521,14 @@ namespace ZenviNia.Ifc
       /// </summary>
       private Brep ExtrudeAlongCurve(Curve cg, List<Curve> nonPointCurves, bool closed, GeometryGenerateOptions options)
       {
-         Brep brep = ZenviNia.SolviFen.SolviFen.loftCurves(cg, nonPointCurves, closed, Vector3d.Unset, options.Tolerance, options.AngleTolerance);
+         Brep brep = ZenviNia.SolviFen.GGRhino.loftCurves(cg, nonPointCurves, closed, Vector3d.Unset, options.Tolerance, options.AngleTolerance);
 
          if (brep != null)
          {
             string s = "";
             if (brep .IsValidWithLog(out s) == true)
                return brep;
-            valleBex.printMessage(s);
+            ggBasic.printMessage(s);
          }
          return null;
       }

@@ -24,6 +24,27 @@ namespace ZenviNia.Ifc
 		public ReleaseVersion Release { get; }
 		public VersionAddedAttribute(ReleaseVersion release) { Release = release; }
 	}
+	/// <summary>
+	/// The text of an include or exclude filter of the import options, as it was given.
+	/// </summary>
+	public class ApplicableFilter
+	{
+		internal string mName = "";
+		public string Name { get { return mName; } }
+		public string ubo { get { return mName; } }
+		public ApplicableFilter(string filter) { mName = filter; }
+	}
+	/// <summary>
+	/// The names of attributes as they are written to XML and shown in the tree.
+	/// </summary>
+	internal static class labels
+	{
+		internal const string Directrix = "Directrix", Radius = "Radius", InnerRadius = "InnerRadius", StartParam = "StartParam", EndParam = "EndParam", EndSweptArea = "EndSweptArea";
+	}
+	internal static class StandardHelper
+	{
+		internal const string gcRepresentationBody = "Body";
+	}
 	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
 	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
 	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess

@@ -775,6 +775,23 @@ namespace ZenviNia.Ifc
 	#region JSON and XML
 	public partial class IfcStyledItem
 	{
+		/// <summary>The object colour from the first surface style with a shading colour.</summary>
+		internal void SetAtts(ObjectAttributes atts)
+		{
+			foreach (IfcStyleAssignmentSelect style in mStyles)
+			{
+				IfcSurfaceStyle surfaceStyle = style as IfcSurfaceStyle;
+				IfcPresentationStyleAssignment assignment = style as IfcPresentationStyleAssignment;
+				if (surfaceStyle == null && assignment != null)
+					surfaceStyle = assignment.Styles.OfType<IfcSurfaceStyle>().FirstOrDefault();
+				IfcSurfaceStyleShading shading = surfaceStyle == null ? null : surfaceStyle.Styles.OfType<IfcSurfaceStyleShading>().FirstOrDefault();
+				if (shading == null || shading.SurfaceColour == null)
+					continue;
+				atts.ObjectColor = shading.SurfaceColour.Colour;
+				atts.ColorSource = ObjectColorSource.ColorFromObject;
+				return;
+			}
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

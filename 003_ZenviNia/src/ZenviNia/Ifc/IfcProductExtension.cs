@@ -431,7 +431,7 @@ namespace ZenviNia.Ifc
 		{
 			Layer sub = layer;
 			if (options.LayerMode == IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration.HierarchyIfc && layer != null)
-				sub = SolviFen.SolviFen.CreateLayer(factory.mDoc, string.IsNullOrEmpty(Name) ? StepClassName : Name, layer, layer.Color);
+				sub = SolviFen.GGRhino.CreateLayer(factory.mDoc, string.IsNullOrEmpty(Name) ? StepClassName : Name, layer, layer.Color);
 			List<Guid> ids = base.BakeGeometry(factory, sub, wm, options, ref count);
 			foreach (IfcRelContainedInSpatialStructure rel in mContainsElements)
 				ids.AddRange(rel.CreateRhinoObjects(factory, sub, wm, this, options, ref count));

@@ -442,7 +442,7 @@ namespace ZenviNia.Ifc
                         IfcProduct.TransformAndScale om0 = color;
                         if (node.Products.Count > 0)
                         {
-                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
+                            subLayer = SolviFen.GGRhino.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
                             // The transform is copied before its LayerIndex is changed, so the
                             // caller's attributes stay on the parent layer.
                             om0 = new IfcProduct.TransformAndScale(color);
@@ -454,7 +454,7 @@ namespace ZenviNia.Ifc
                     {
                         foreach (ContainerTreeNode node in Children.Values)
                         {
-                            subLayer = SolviFen.SolviFen.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
+                            subLayer = SolviFen.GGRhino.CreateLayer(factory.mDoc, node.Name, parentLayer, parentLayer.Color);
                             ids.AddRange(node.AddRhinoObjects(factory, subLayer, color, options, ref modulus, ref progress, ref count));
                         }
                     }

@@ -397,7 +397,7 @@ namespace ZenviNia.Ifc
                 }
                 catch (Exception e)
                 {
-                    valleBex.printMessage("Failed to process object: " + definitionName + "\n" + e.Message);
+                    ggBasic.printMessage("Failed to process object: " + definitionName + "\n" + e.Message);
                 }
             }
             if (items.Count > 0)

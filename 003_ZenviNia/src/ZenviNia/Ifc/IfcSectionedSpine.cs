@@ -262,7 +262,7 @@ namespace ZenviNia.Ifc
         Curve y = crossSections[1].GetCurve(ggo, gc);
         x.Transform(crossPositions[0].Transform());
         y.Transform(crossPositions[1].Transform());
-        brep = GGRhino.GGRhino.Sweep(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
+        brep = ZenviNia.SolviFen.GGRhino.Sweep(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
         if (brep != null && ((CommonObject)brep).IsValid)
           return brep;
       }
@@ -286,7 +286,7 @@ namespace ZenviNia.Ifc
       if (curves.Count < 2)
         return null;
       // A closed spine produces a closed loft.
-      brep = GGRhino.GGRhino.Loft(curves, LoftType.Normal, spine.IsClosed, tol);
+      brep = ZenviNia.SolviFen.GGRhino.Loft(curves, LoftType.Normal, spine.IsClosed, tol);
       if (brep == null)
         return null;
 

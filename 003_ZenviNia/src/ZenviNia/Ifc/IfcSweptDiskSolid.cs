@@ -11,7 +11,7 @@ using ZenviNia.Forms;
 using ZenviNia.STEP;
 using ZenviNia.Geometry;
 using Eto.Forms;
-using SolviFen = ZenviNia.SolviFen.SolviFen;
+using SolviFen = ZenviNia.SolviFen.GGRhino;
 using Rhino.Collections;
 
 namespace ZenviNia.Ifc
