@@ -11,6 +11,7 @@ using Rhino.UI;
 using ZenviNia.Ifc;
 using ZenviNia.STEP;
 using ZenviNia.SolviFen;
+using ZenviNia.SolviFen.Ifc;
 using ZenviNia;
 
 namespace ZenviNia.Forms
