@@ -365,7 +365,7 @@ namespace ZenviNia.Forms
             // Converts model units to document units: the database's SI scale multiplied by the
             // CAD scale. For example, with 0.001 × 1000 = 1, millimetres go onto a metre-based CAD
             // scale unchanged.
-            double scale = placement.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = placement.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(new Plane(scale * highlightPlane.Origin, highlightPlane.XAxis, highlightPlane.YAxis));
         }
         internal void CopyNodeText(object sender, EventArgs e)
@@ -408,7 +408,7 @@ namespace ZenviNia.Forms
             {
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 List<Rhino.Geometry.Curve> entities = curve.GenerateCurves(curve.Database.Tolerance, doc.ModelAbsoluteTolerance);
-                double scale = GGRhino.GGRhino.mScaleToCAD * curve.mDatabase.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * curve.mDatabase.ScaleSI;
                 foreach (Curve c in entities)
                 {
                     // Curves are generated in model units and scaled about the world origin before
@@ -435,7 +435,7 @@ namespace ZenviNia.Forms
                     // segments in the loop.
                     IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(x.Database) { DeviationTolerance = doc.ModelAbsoluteTolerance };
                     IfcProduct.GeometryCache cache = new IfcProduct.GeometryCache();
-                    double scale = GGRhino.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
+                    double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
                     foreach (IfcAlignment2DHorizontalSegment seg in x.Segments)
                     {
                         Rhino.Geometry.Curve crv = seg.CurveGeometry.GenerateGeometry(answers, cache);
@@ -462,7 +462,7 @@ namespace ZenviNia.Forms
                 {
                     RhinoDoc doc = RhinoDoc.ActiveDoc;
                     ObjectAttributes attributes = doc.CreateDefaultAttributes();
-                    double scale = GGRhino.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
+                    double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
                     foreach (IfcAlignment2DHorizontalSegment seg in x.Segments)
                     {
                         Point3d pt = seg.CurveGeometry.StartPoint.Location;
@@ -483,7 +483,7 @@ namespace ZenviNia.Forms
                 {
                     RhinoDoc doc = RhinoDoc.ActiveDoc;
                     ObjectAttributes attributes = doc.CreateDefaultAttributes();
-                    double scale = GGRhino.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
+                    double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
                     foreach (IfcAlignment2DHorizontalSegment seg in x.Segments)
                     {
                         if (!string.IsNullOrEmpty(seg.StartTag))
@@ -506,7 +506,7 @@ namespace ZenviNia.Forms
         {
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             ObjectAttributes attributes = doc.CreateDefaultAttributes();
-            double scale = GGRhino.GGRhino.mScaleToCAD * ifc.mDatabase.ScaleSI;
+            double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * ifc.mDatabase.ScaleSI;
             // Only B-spline surfaces and curves draw anything; other entity types are ignored.
             if (ifc is IfcBSplineSurface surface)
             {
@@ -678,7 +678,7 @@ namespace ZenviNia.Forms
             {
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 IfcObjectDefinition.RhinoFactory rhinoGeomentFactory = new IfcObjectDefinition.RhinoFactory(doc, doc.Layers.CurrentLayer);
-                double scale = GGRhino.GGRhino.mScaleToCAD * context.mDatabase.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * context.mDatabase.ScaleSI;
                 ObjectAttributes attributes = doc.CreateDefaultAttributes();
                 IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(context.Database);
                 IfcObjectDefinition.RhinoGenerateOptions options = new IfcObjectDefinition.RhinoGenerateOptions(answers, GGRhinoUtil.Instance.GetFormatProvider());
@@ -712,7 +712,7 @@ namespace ZenviNia.Forms
             if (bbox.IsValid)
             {
                 Brep brep = bbox.ToBrep();
-                brep.Scale(GGRhino.GGRhino.mScaleToCAD * item.mDatabase.ScaleSI);
+                brep.Scale(ZenviNia.SolviFen.GGRhino.mScaleToCAD * item.mDatabase.ScaleSI);
                 doc.Objects.AddBrep(brep);
             }
         }
@@ -736,7 +736,7 @@ namespace ZenviNia.Forms
                 {
                     // Only the origin is scaled to document units. The axes are directions and are
                     // left as they are.
-                    plane.Origin = GGRhino.GGRhino.mScaleToCAD * node.DataItem.mDatabase.ScaleSI * plane.Origin;
+                    plane.Origin = ZenviNia.SolviFen.GGRhino.mScaleToCAD * node.DataItem.mDatabase.ScaleSI * plane.Origin;
                     RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport.SetConstructionPlane(plane);
                 }
             }
@@ -748,7 +748,7 @@ namespace ZenviNia.Forms
             {
                 DatabaseIfc db = node.DataItem.Database;
                 IfcObjectDefinition.RhinoGenerateOptions opts = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(db), GGRhinoUtil.Instance.GetFormatProvider());
-                double scale = GGRhino.GGRhino.mScaleToCAD * db.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI;
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 IfcObjectDefinition.RhinoFactory rhinoGeomentFactory = new IfcObjectDefinition.RhinoFactory(doc, doc.Layers.CurrentLayer);
 
@@ -766,7 +766,7 @@ namespace ZenviNia.Forms
             {
                 DatabaseIfc db = node.DataItem.Database;
                 IfcObjectDefinition.RhinoGenerateOptions opts = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(db), GGRhinoUtil.Instance.GetFormatProvider());
-                double scale = GGRhino.GGRhino.mScaleToCAD * db.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI;
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 IfcObjectDefinition.RhinoFactory rhinoGeomentFactory = new IfcObjectDefinition.RhinoFactory(doc, doc.Layers.CurrentLayer);
 
@@ -788,7 +788,7 @@ namespace ZenviNia.Forms
         {
             DatabaseIfc db = ifc.Database;
             IfcObjectDefinition.RhinoGenerateOptions opts = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(db), GGRhinoUtil.Instance.GetFormatProvider());
-            double scale = GGRhino.GGRhino.mScaleToCAD * db.ScaleSI;
+            double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI;
             if (ifc is IfcTessellatedFaceSet tessellation)
             {
                 // Tessellated sets produce one brep per face. Faces are named from the polygonal
@@ -832,7 +832,7 @@ namespace ZenviNia.Forms
         {
             DatabaseIfc db = item.Database;
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db);
-            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, GGRhino.GGRhino.mScaleToCAD * db.ScaleSI);
+            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI);
             Mesh mesh = item.GetAdjustedMesh(options, null);
             if (mesh != null)
             {
@@ -848,7 +848,7 @@ namespace ZenviNia.Forms
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 if (node.DataItem is IfcIndexedPolygonalFace face)
                 {
-                    double scale = face.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                    double scale = face.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                     // Only the first face set that references this face is used. If none
                     // references it, nothing is drawn.
                     IfcPolygonalFaceSet faceSet = face.mToFaceSet.FirstOrDefault();
@@ -883,7 +883,7 @@ namespace ZenviNia.Forms
             IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
             DatabaseIfc db = ifc.Database;
             IfcObjectDefinition.RhinoGenerateOptions opts = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(db), formatProvider);
-            double scale = GGRhino.GGRhino.mScaleToCAD * db.ScaleSI;
+            double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI;
             // A polygonal face set is baked here and then still passes through TraceFaces, which
             // returns null for it unless it is also one of the traced types.
             if (ifc is IfcPolygonalFaceSet faceSet)
@@ -908,7 +908,7 @@ namespace ZenviNia.Forms
             {
                 BaseClassIfc ifc = node.DataItem;
                 DatabaseIfc db = ifc.mDatabase;
-                double scale = GGRhino.GGRhino.mScaleToCAD * db.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI;
                 IfcObjectDefinition.RhinoGenerateOptions opts = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(db), GGRhinoUtil.Instance.GetFormatProvider());
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 IfcObjectDefinition.RhinoFactory rhinoGeomentFactory = new IfcObjectDefinition.RhinoFactory(doc, doc.Layers.CurrentLayer);
@@ -973,7 +973,7 @@ namespace ZenviNia.Forms
         internal void AddFacePoints(BaseClassIfc ifc)
         {
             DatabaseIfc db = ifc.Database;
-            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, GGRhino.GGRhino.mScaleToCAD * db.ScaleSI);
+            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI);
             if (ifc is IfcTessellatedFaceSet tessellation)
             {
                 // Tessellated points are named with 1-based positions, since they have no StepId
@@ -1006,7 +1006,7 @@ namespace ZenviNia.Forms
         internal void AddFaceTextDots(BaseClassIfc ifc)
         {
             DatabaseIfc db = ifc.Database;
-            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, GGRhino.GGRhino.mScaleToCAD * db.ScaleSI);
+            Transform scale = Rhino.Geometry.Transform.Scale(Rhino.Geometry.Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleToCAD * db.ScaleSI);
             if (ifc is IfcTessellatedFaceSet tessellation)
             {
                 List<Point3d> points = tessellation.Coordinates.Points();
@@ -1053,7 +1053,7 @@ namespace ZenviNia.Forms
                 profile = (IfcProfileDef)ifc;
             if (profile == null)
                 return;
-            double scale = profile.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = profile.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database);
             foreach (Curve curve in profile.GenerateGeometry(answers, null))
             {
@@ -1083,7 +1083,7 @@ namespace ZenviNia.Forms
                         profiles = surface.CrossSections.ToList();
                     }
                 }
-                double scale = node.DataItem.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = node.DataItem.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 int i = 0;
                 foreach (Curve curve in curves)
                 {
@@ -1102,7 +1102,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcCartesianPointList points)
             {
-                double scale = points.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = points.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 if (points != null)
                 {
                     List<Point3d> list = points.Points();
@@ -1128,7 +1128,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcSectionedSurface surface)
             {
-                double scale = surface.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = surface.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 if (surface != null)
                 {
                     LIST<IfcProfileDef> profiles = surface.CrossSections;
@@ -1173,7 +1173,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcSectionedSolidHorizontal solid)
             {
-                double scale = solid.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = solid.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 if (solid != null)
                 {
                     LIST<IfcProfileDef> profiles = solid.CrossSections;
@@ -1215,7 +1215,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcRevolvedAreaSolidTapered revolved)
             {
-                double scale = revolved.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(revolved.Database);
                 foreach (Curve curve in revolved.EndSweptArea.GenerateGeometry(answers, null))
                 {
@@ -1229,7 +1229,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcRevolvedAreaSolid revolved)
             {
-                double scale = GGRhino.GGRhino.mScaleToCAD * revolved.Database.ScaleSI;
+                double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * revolved.Database.ScaleSI;
                 if (revolved != null)
                 {
                     Line axis = revolved.Axis.AxisLine;
@@ -1258,7 +1258,7 @@ namespace ZenviNia.Forms
         }
         internal void AddPolyLoopPoints(IfcPolyLoop loop)
         {
-            double scale = loop.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = loop.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             ObjectAttributes attributes = RhinoDoc.ActiveDoc.CreateDefaultAttributes();
             foreach (IfcCartesianPoint cpt in loop.Polygon)
             {
@@ -1270,7 +1270,7 @@ namespace ZenviNia.Forms
 
         internal void AddPolyLoopTextDots(IfcPolyLoop loop)
         {
-            double scale = loop.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = loop.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             ObjectAttributes attributes = RhinoDoc.ActiveDoc.CreateDefaultAttributes();
             foreach (IfcCartesianPoint cpt in loop.Polygon)
             {
@@ -1289,7 +1289,7 @@ namespace ZenviNia.Forms
         {
             if (revolved != null)
             {
-                double scale = revolved.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 foreach (Curve curve in revolved.GenerateCurvesGeometry(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null))
                 {
                     curve.Scale(scale);
@@ -1301,7 +1301,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcFixedReferenceSweptAreaSolid revolved)
             {
-                double scale = revolved.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 if (revolved != null)
                 {
                     Line axis = revolved.ExtractOutlines(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null);
@@ -1316,7 +1316,7 @@ namespace ZenviNia.Forms
         }
         internal void AddSweptCurveOf(IfcSweptAreaSolid revolved)
         {
-            double scale = revolved.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase);
             // Here the scale is passed to the extraction as a transform, instead of being applied
             // to the curve after it is generated.
@@ -1363,7 +1363,7 @@ namespace ZenviNia.Forms
             if (FileValidator.Validator.Validate() != FileValidator.VALIDATE.VALID)
                 return;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
-            double scale = item.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+            double scale = item.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             if (item is IfcFaceBound faceBound)
             {
                 Curve curve = faceBound.Bound.GetCurve(doc.ModelAbsoluteTolerance);
@@ -1406,7 +1406,7 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && FileValidator.Validator.Validate() == FileValidator.VALIDATE.VALID && node.DataItem is IfcRepresentationMap map)
             {
-                double scale = map.mDatabase.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = map.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 IfcObjectDefinition.RhinoGenerateOptions answers = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(map.Database));
                 RhinoDoc doc = RhinoDoc.ActiveDoc;
                 IfcObjectDefinition.RhinoFactory rhinoGeomentFactory = new IfcObjectDefinition.RhinoFactory(doc, doc.Layers.CurrentLayer);
