@@ -729,7 +729,7 @@ namespace ZenviNia.Forms
                 else if (node.DataItem is IfcPlacement pl)
                     plane = pl.Plane();
                 else if (node.DataItem is IfcObjectPlacement pt)
-                    plane = pt.WorldXY();
+                    plane = pt.PlacementPlane();
                 else if (node.DataItem is IfcAlignmentHorizontalSegment seg)
                     plane = seg.Plane();
                 if (plane.IsValid)
@@ -793,7 +793,7 @@ namespace ZenviNia.Forms
             {
                 // Tessellated sets produce one brep per face. Faces are named from the polygonal
                 // faces' StepIds when the index has one, and by a 1-based number otherwise.
-                List<Brep> breps = tessellation.GenerateGeometry(opts.mDeviationTolerance);
+                List<Brep> breps = tessellation.GenerateGeometry(opts.GeometryOptions.DeviationTolerance);
                 List<string> ids = new List<string>();
                 if (tessellation is IfcPolygonalFaceSet pfs)
                     ids = pfs.Faces.Select(x => "Face : " + x.StepId.ToString()).ToList();
@@ -887,7 +887,7 @@ namespace ZenviNia.Forms
             // A polygonal face set is baked here and then still passes through TraceFaces, which
             // returns null for it unless it is also one of the traced types.
             if (ifc is IfcPolygonalFaceSet faceSet)
-                faceSet.BakeFaces(RhinoDoc.ActiveDoc, scale, opts.mDeviationTolerance);
+                faceSet.BakeFaces(RhinoDoc.ActiveDoc, scale, opts.GeometryOptions.DeviationTolerance);
             List<IfcFace> faces = TraceFaces(ifc);
             if (faces == null)
                 return;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Xml;
 
@@ -818,6 +819,8 @@ namespace ZenviNia.Ifc
 	{
 		internal List<int> mCoordIndex = new List<int>();
 		public List<int> CoordIndex { get { return mCoordIndex; } }
+		//INVERSE
+		internal SET<IfcPolygonalFaceSet> mToFaceSet = new SET<IfcPolygonalFaceSet>();
 		internal IfcIndexedPolygonalFace() : base() { }
 		internal IfcIndexedPolygonalFace(DatabaseIfc db, IfcIndexedPolygonalFace f, DuplicateOptions options) : base(db, f, options) { mCoordIndex.AddRange(f.mCoordIndex); }
 		public IfcIndexedPolygonalFace(DatabaseIfc db, IEnumerable<int> coordIndex) : base(db) { mCoordIndex.AddRange(coordIndex); }
@@ -1054,6 +1057,20 @@ namespace ZenviNia.Ifc
 		internal IfcPolygonalFaceSet(DatabaseIfc db, IfcPolygonalFaceSet s, DuplicateOptions options) : base(db, s, options) { mFaces.AddRange(s.mFaces.Select(x => db.Factory.Duplicate(x, options))); mPnIndex.AddRange(s.mPnIndex); }
 		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
+		protected override void initialize()
+		{
+			base.initialize();
+			mFaces.CollectionChanged += faces_CollectionChanged;
+		}
+		private void faces_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.NewItems != null)
+				foreach (IfcIndexedPolygonalFace f in e.NewItems)
+					f?.mToFaceSet.Add(this);
+			if (e.OldItems != null)
+				foreach (IfcIndexedPolygonalFace f in e.OldItems)
+					f?.mToFaceSet.Remove(this);
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{

@@ -465,12 +465,12 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The placement as the transform from the local system to the one it lies in.
 		/// </summary>
-		public Transform Transform() { Plane plane = PlacementPlane(); return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane); }
-		protected abstract Plane PlacementPlane();
+		public Transform Transform() { Plane plane = Plane(); return Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane); }
+		public abstract Plane Plane();
 		/// <summary>
 		/// Whether the placement is the world XY plane at the origin, within tol.
 		/// </summary>
-		public bool IsXYPlane(double tol) { Plane p = PlacementPlane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
+		public bool IsXYPlane(double tol) { Plane p = Plane(); return p.Origin.DistanceTo(Point3d.Origin) < tol && (p.XAxis - Vector3d.XAxis).Length < tol && (p.YAxis - Vector3d.YAxis).Length < tol; }
 		internal Point3d LocationPoint { get { IfcCartesianPoint cp = mLocation as IfcCartesianPoint; return cp == null ? Point3d.Origin : cp.Location; } }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -525,7 +525,7 @@ namespace ZenviNia.Ifc
 			mAxis = new IfcDirection(db, axis, addedEntities);
 			addedEntities.Add(StepId);
 		}
-		protected override Plane PlacementPlane() { return new Plane(LocationPoint, AxisVector); }
+		public override Plane Plane() { return new Plane(LocationPoint, AxisVector); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -569,12 +569,11 @@ namespace ZenviNia.Ifc
 				mRefDirection = new IfcDirection(db, refDirection);
 		}
 		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
-		public Plane Plane()
+		public override Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
 			return new Plane(LocationPoint, x, Vector3d.CrossProduct(Vector3d.ZAxis, x));
 		}
-		protected override Plane PlacementPlane() { return Plane(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -645,7 +644,7 @@ namespace ZenviNia.Ifc
 		/// The x axis is the reference direction projected normal to the axis; without one it is
 		/// the x axis of the system, or its y axis where the axis is along x.
 		/// </summary>
-		public Plane Plane()
+		public override Plane Plane()
 		{
 			Vector3d z = mAxis == null ? Vector3d.ZAxis : mAxis.Vector3d;
 			z.Unitize();
@@ -654,7 +653,6 @@ namespace ZenviNia.Ifc
 			x.Unitize();
 			return new Plane(LocationPoint, x, Vector3d.CrossProduct(z, x));
 		}
-		protected override Plane PlacementPlane() { return Plane(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -719,8 +717,8 @@ namespace ZenviNia.Ifc
 				mRefDirection = db.Factory.Duplicate(p.mRefDirection, options);
 		}
 		public IfcAxis2PlacementLinear(IfcPointByDistanceExpression location) : base(location) { }
-		protected override Plane PlacementPlane() { return Plane.WorldXY; }
-		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return Location == null ? Plane.Unset : Location.GetPlane(options, cache); }
+		public override Plane Plane() { return Rhino.Geometry.Plane.WorldXY; }
+		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return Location == null ? Rhino.Geometry.Plane.Unset : Location.GetPlane(options, cache); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
