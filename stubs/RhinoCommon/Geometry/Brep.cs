@@ -713,6 +713,15 @@ namespace Rhino.Geometry
 		public override GeometryBase Duplicate() { return DuplicateFace(false); }
 	}
 
+	/// <summary>One-rail sweep: needs the geometry kernel, so no brep is made.</summary>
+	public class SweepOneRail
+	{
+		public double SweepTolerance { get; set; }
+		public double AngleToleranceRadians { get; set; }
+		public void SetRoadlikeUpDirection(Vector3d up) { }
+		public Brep[] PerformSweep(Curve rail, IEnumerable<Curve> crossSections) { return null; }
+	}
+
 	/// <summary>Two-rail sweep: needs the geometry kernel, so no brep is made.</summary>
 	public class SweepTwoRail
 	{

@@ -245,7 +245,7 @@ namespace ZenviNia.Ifc
 						Curve c2 = closedCurves[i].DuplicateCurve();
 						c2.Transform(trsfm2);
 						lst2.Add(c2);
-						breppy = SolviFen.GGRhino.sweep(path, new List<Curve>() { c, c2 }, false, n, tol, fa);
+						breppy = SolviFen.GGRhino.sweepAlongCurve(path, new List<Curve>() { c, c2 }, false, n, tol, fa);
 						if (breppy == null)
 							return null;
 						brepList.Add(breppy);

@@ -521,7 +521,7 @@ namespace ZenviNia.Ifc
       /// </summary>
       private Brep ExtrudeAlongCurve(Curve cg, List<Curve> nonPointCurves, bool closed, GeometryGenerateOptions options)
       {
-         Brep brep = ZenviNia.SolviFen.GGRhino.loftCurves(cg, nonPointCurves, closed, Vector3d.Unset, options.Tolerance, options.AngleTolerance);
+         Brep brep = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(cg, nonPointCurves, closed, Vector3d.Unset, options.Tolerance, options.AngleTolerance);
 
          if (brep != null)
          {

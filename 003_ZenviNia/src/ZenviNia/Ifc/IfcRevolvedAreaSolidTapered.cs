@@ -66,7 +66,7 @@ namespace ZenviNia.Ifc
 			// A single profile curve is swept on its own; only the first end curve is used.
 			if (startCrvs.Count == 1)
 			{
-				Brep b = ZenviNia.SolviFen.GGRhino.Sweep1(arccurve, new List<Curve>() { startCrvs[0], endCurves[0] }, true, Vector3d.Unset, tol, op.AngleTolerance);
+				Brep b = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(arccurve, new List<Curve>() { startCrvs[0], endCurves[0] }, true, Vector3d.Unset, tol, op.AngleTolerance);
 				if (b == null || !b.IsValid)
 					return null;
 				// Flipped so that the solid's normals point outward.
@@ -81,7 +81,7 @@ namespace ZenviNia.Ifc
 			// many curves as the start.
 			for (int icrv = 0; icrv < startCrvs.Count; icrv++)
 			{
-				Brep b = ZenviNia.SolviFen.GGRhino.Sweep1(arccurve, new List<Curve>() { startCrvs[icrv], endCurves[icrv] }, false, Vector3d.Unset, tol, op.AngleTolerance);
+				Brep b = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(arccurve, new List<Curve>() { startCrvs[icrv], endCurves[icrv] }, false, Vector3d.Unset, tol, op.AngleTolerance);
 				if (b == null || !b.IsValid)
 					return null;
 				breps.Add(b);

@@ -262,7 +262,7 @@ namespace ZenviNia.Ifc
         Curve y = crossSections[1].GetCurve(ggo, gc);
         x.Transform(crossPositions[0].Transform());
         y.Transform(crossPositions[1].Transform());
-        brep = ZenviNia.SolviFen.GGRhino.Sweep(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
+        brep = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(spine, new List<Curve>() { x, y }, crossSections[0].mProfileType == IfcProfileTypeEnum.AREA, Vector3d.Unset, mDatabase.Tolerance, mDatabase.ToleranceAngleRadians);
         if (brep != null && ((CommonObject)brep).IsValid)
           return brep;
       }

@@ -217,7 +217,7 @@ namespace ZenviNia.Ifc
                 Brep[] breps = Brep.CreatePipe(c, mRadius, false, PipeCapMode.Flat, true, tol, options.AngleTolerance);
                 if (breps != null && breps.Length == 1)
                     return breps[0];
-                return SolviFen.sweepAlongCurve(c, circle, true, Vector3d.Unset, devtol, options.AngleTolerance);
+                return ZenviNia.SolviFen.GGRhino.sweepAlongCurve(c, new List<Curve>() { circle }, true, Vector3d.Unset, devtol, options.AngleTolerance);
             }
             Brep[] thickBreps = Brep.CreateThickPipe(c, mRadius, mInnerRadius, false, PipeCapMode.Flat,true, tol, options.AngleTolerance);
             if (thickBreps != null && thickBreps.Length == 1)
@@ -227,10 +227,10 @@ namespace ZenviNia.Ifc
             Plane pl = new Plane(c.PointAtEnd, c.TangentAtEnd);
             Curve circleEnd = new ArcCurve(new Circle(mRadius));
             circleEnd.Transform(Transform.ChangeBasis(pl, Plane.WorldXY));
-            Brep outerSurface = SolviFen.loft(c, new List<Curve>() { circle, circleEnd }, false, Vector3d.Unset,tol, options.AngleTolerance);
+            Brep outerSurface = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(c, new List<Curve>() { circle, circleEnd }, false, Vector3d.Unset,tol, options.AngleTolerance);
             Curve innerCircleEnd = new ArcCurve(new Circle(mInnerRadius));
             innerCircleEnd.Transform(Transform.ChangeBasis(pl, Plane.WorldXY));
-			Brep innerSurface = SolviFen.loft(c, new List<Curve>() { innerCircle, innerCircleEnd }, false, Vector3d.Unset,tol, options.AngleTolerance);
+			Brep innerSurface = ZenviNia.SolviFen.GGRhino.sweepAlongCurve(c, new List<Curve>() { innerCircle, innerCircleEnd }, false, Vector3d.Unset,tol, options.AngleTolerance);
             List<Brep> list = new List<Brep>() { outerSurface, innerSurface };
 			// Outer and inner circles together bound a flat annular cap at each end.
 			list.AddRange(Brep.CreatePlanarBreps(new List<Curve>() { circle, innerCircle }));

@@ -43,6 +43,21 @@ namespace ZenviNia.SolviFen
             return breps == null || breps.Length == 0 ? null : breps[0];
         }
 
+        /// <summary>
+        /// The brep swept along the rail through the shape curves, its planar ends capped when solid; the up
+        /// direction, when valid, keeps the shapes upright; null when no sweep is made.
+        /// </summary>
+        public static Brep sweepAlongCurve(Curve rail, List<Curve> shapes, bool solid, Vector3d up, double tolerance, double angleTolerance)
+        {
+            SweepOneRail sweep = new SweepOneRail() { SweepTolerance = tolerance, AngleToleranceRadians = angleTolerance };
+            if (up.IsValid)
+                sweep.SetRoadlikeUpDirection(up);
+            Brep[] breps = sweep.PerformSweep(rail, shapes);
+            if (breps == null || breps.Length == 0)
+                return null;
+            return solid ? breps[0].CapPlanarHoles(tolerance) : breps[0];
+        }
+
         /// <summary>The render mesh of a brep, its faces' meshes joined; null when it can't be meshed.</summary>
         public static Mesh BrepToMesh(Brep brep, MeshingParameters parameters)
         {
