@@ -7,6 +7,6 @@ namespace ZenviNia.Ifc
 	/// <summary>
 	/// The model view definition a file is written for; each belongs to one release.
 	/// </summary>
-	public enum ModelView { Ifc2x3NotAssigned, Ifc2x3Coordination, Ifc4NotAssigned, Ifc4Reference, Ifc4DesignTransfer, Ifc4X1NotAssigned, Ifc4X2NotAssigned, Ifc4X3NotAssigned };
+	public enum ModelView { Ifc2x3NotAssigned, Ifc2x3Coordination, Ifc4NotAssigned, Ifc4Reference, Ifc4DesignTransfer, Ifc4X1NotAssigned, Ifc4X2NotAssigned, Ifc4X3NotAssigned, View3d };
 	public enum FormatIfcSerialization { STEP, XML, JSON };
 }
