@@ -438,7 +438,7 @@ namespace ZenviNia.Forms
                     double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * x.mDatabase.ScaleSI;
                     foreach (IfcAlignment2DHorizontalSegment seg in x.Segments)
                     {
-                        Rhino.Geometry.Curve crv = seg.CurveGeometry.GenerateGeometry(answers, cache);
+                        Rhino.Geometry.Curve crv = seg.CurveGeometry.GetCurve(answers, cache);
                         if (crv != null)
                         {
                             crv.Scale(scale);
@@ -636,7 +636,7 @@ namespace ZenviNia.Forms
                 {
                     try
                     {
-                        Curve curve = segment.GenerateCurve(options, cache);
+                        Curve curve = segment.GetCurve(options, cache);
                         attributes.Name = StringTable.DecodeString(55694) + segment.StepId.ToString();
                         if (curve != null)
                             doc.Objects.AddCurve(curve, attributes);
@@ -1055,7 +1055,7 @@ namespace ZenviNia.Forms
                 return;
             double scale = profile.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
             IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database);
-            foreach (Curve curve in profile.GenerateGeometry(answers, null))
+            foreach (Curve curve in profile.GetCurves(answers, null))
             {
                 Curve crv = curve.DuplicateCurve();
                 crv.Scale(scale);
@@ -1071,7 +1071,7 @@ namespace ZenviNia.Forms
                 IfcSectionedSolidHorizontal solid = node.DataItem as IfcSectionedSolidHorizontal;
                 if (solid != null)
                 {
-                    curves = solid.GenerateCurvesGeometry(new IfcRepresentationItem.GeometryGenerateOptions(solid.Database), new IfcProduct.GeometryCache());
+                    curves = solid.BuildCurves(new IfcRepresentationItem.GeometryGenerateOptions(solid.Database), new IfcProduct.GeometryCache());
                     profiles = solid.CrossSections.ToList();
                 }
                 else
@@ -1217,7 +1217,7 @@ namespace ZenviNia.Forms
             {
                 double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 IfcRepresentationItem.GeometryGenerateOptions answers = new IfcRepresentationItem.GeometryGenerateOptions(revolved.Database);
-                foreach (Curve curve in revolved.EndSweptArea.GenerateGeometry(answers, null))
+                foreach (Curve curve in revolved.EndSweptArea.GetCurves(answers, null))
                 {
                     Curve crv = curve.DuplicateCurve();
                     crv.Scale(scale);
@@ -1251,7 +1251,7 @@ namespace ZenviNia.Forms
                 // The undo record is closed only if one was opened, since an id of 0 means it was
                 // not started.
                 uint historyRecord = doc.BeginUndoRecord("Add Edge Alignment");
-                doc.Objects.AddPoints(curve.ExtractCtrlPoints());
+                doc.Objects.AddPoints(curve.Polyline());
                 if (historyRecord > 0)
                     doc.EndUndoRecord(historyRecord);
             }
@@ -1290,7 +1290,7 @@ namespace ZenviNia.Forms
             if (revolved != null)
             {
                 double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
-                foreach (Curve curve in revolved.GenerateCurvesGeometry(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null))
+                foreach (Curve curve in revolved.GetTransformedCurves(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null))
                 {
                     curve.Scale(scale);
                     RhinoDoc.ActiveDoc.Objects.AddCurve(curve);
@@ -1304,7 +1304,7 @@ namespace ZenviNia.Forms
                 double scale = revolved.mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
                 if (revolved != null)
                 {
-                    Line axis = revolved.ExtractOutlines(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null);
+                    Line axis = revolved.GetAxisLine(new IfcRepresentationItem.GeometryGenerateOptions(revolved.mDatabase), null);
                     RhinoDoc.ActiveDoc.Objects.AddLine(axis.From * scale, axis.To * scale);
                 }
             }
@@ -1321,7 +1321,7 @@ namespace ZenviNia.Forms
             // Here the scale is passed to the extraction as a transform, instead of being applied
             // to the curve after it is generated.
             Transform transform = Transform.Scale(Rhino.Geometry.Point3d.Origin, scale);
-            Curve curve = revolved.ExtractEdge(transform, answers, null);
+            Curve curve = revolved.GetCurveWorker(transform, answers, null);
             if (curve != null)
                 RhinoDoc.ActiveDoc.Objects.AddCurve(curve);
         }
