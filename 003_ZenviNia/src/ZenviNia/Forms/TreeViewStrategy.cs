@@ -688,7 +688,7 @@ namespace ZenviNia.Forms
                     // non-identity placement are returned in remaining and only reported.
                     Transform transform = Transform.Identity;
                     List<IfcRepresentationItem> remaining = new List<IfcRepresentationItem>();
-                    shape.GenerateGeometry(rhinoGeomentFactory, transform, scale, attributes, options, ref remaining);
+                    shape.BakeGeometry(rhinoGeomentFactory, transform, scale, attributes, options, ref remaining);
                     if (remaining.Count > 0)
                     {
                         foreach (IfcRepresentationItem item in remaining)
@@ -1413,7 +1413,7 @@ namespace ZenviNia.Forms
                 List<IfcRepresentationItem> remaining = new List<IfcRepresentationItem>();
                 // The mapped geometry is placed by the mapping origin's transform. Items that
                 // cannot carry that placement are reported, not drawn.
-                map.MappedRepresentation.GenerateGeometry(rhinoGeomentFactory, map.MappingOrigin.Transform(), scale, RhinoDoc.ActiveDoc.CreateDefaultAttributes(), answers, ref remaining);
+                map.MappedRepresentation.BakeGeometry(rhinoGeomentFactory, map.MappingOrigin.Transform(), scale, RhinoDoc.ActiveDoc.CreateDefaultAttributes(), answers, ref remaining);
                 if (remaining.Count > 0)
                 {
                     foreach (IfcRepresentationItem item in remaining)

@@ -993,6 +993,23 @@ namespace ZenviNia.Ifc
 			}
 			return mesh;
 		}
+		/// <summary>
+		/// One planar brep per face, from the closed loop of its points; a face that makes none is skipped.
+		/// </summary>
+		internal List<Brep> GenerateGeometry(double tolerance)
+		{
+			List<Point3d> points = mCoordinates.Points();
+			List<Brep> result = new List<Brep>();
+			foreach (List<int> face in FaceIndices())
+			{
+				Polyline loop = new Polyline(face.Select(x => points[x - 1]));
+				loop.Add(loop[0]);
+				Brep[] breps = Brep.CreatePlanarBreps(new PolylineCurve(loop), tolerance);
+				if (breps != null)
+					result.AddRange(breps);
+			}
+			return result;
+		}
 	}
 	[Serializable]
 	public class IfcTriangulatedFaceSet : IfcTessellatedFaceSet
@@ -1061,6 +1078,25 @@ namespace ZenviNia.Ifc
 		{
 			base.initialize();
 			mFaces.CollectionChanged += faces_CollectionChanged;
+		}
+		/// <summary>
+		/// Adds each face to the document as a brep scaled by scale, named by the face's StepId.
+		/// </summary>
+		internal void BakeFaces(Rhino.RhinoDoc doc, double scale, double tolerance)
+		{
+			List<Point3d> points = mCoordinates.Points();
+			foreach (IfcIndexedPolygonalFace face in mFaces)
+			{
+				Polyline loop = new Polyline(face.mCoordIndex.Select(x => points[x - 1] * scale));
+				loop.Add(loop[0]);
+				Brep[] breps = Brep.CreatePlanarBreps(new PolylineCurve(loop), tolerance);
+				if (breps == null)
+					continue;
+				Rhino.DocObjects.ObjectAttributes attributes = doc.CreateDefaultAttributes();
+				attributes.Name = "Face : " + face.StepId.ToString();
+				foreach (Brep brep in breps)
+					doc.Objects.AddBrep(brep, attributes);
+			}
 		}
 		private void faces_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
