@@ -1345,7 +1345,7 @@ namespace ZenviNia.Forms
             int counter = 0;
             // The counter is shared by reference across all openings.
             foreach (IfcFeatureElementSubtraction subtraction in element.HasOpenings.Select(x => x.RelatedOpeningElement))
-                subtraction.AddToTree(new IfcObjectDefinition.RhinoFactory(RhinoDoc.ActiveDoc, layer), layer, ifcMethod, gen, ref counter);
+                subtraction.BakeGeometry(new IfcObjectDefinition.RhinoFactory(RhinoDoc.ActiveDoc, layer), layer, ifcMethod, gen, ref counter);
         }
 
         internal void RebuildProduct(object sender, EventArgs e)
@@ -1470,7 +1470,7 @@ namespace ZenviNia.Forms
                     // Selected document objects are converted relative to the world XY plane.
                     // generationCache is shared across the loop so every object uses the same
                     // cache.
-                    List<IfcRepresentationItem> items = shape.Database.CreateItems(rObj, Rhino.Geometry.Plane.WorldXY, options, true, generationCache);
+                    List<IfcRepresentationItem> items = shape.Database.add(rObj, Rhino.Geometry.Plane.WorldXY, options, true, generationCache);
                     shape.Items.AddRange(items);
                 }
             }

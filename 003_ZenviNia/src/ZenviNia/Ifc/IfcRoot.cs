@@ -13,8 +13,15 @@ namespace ZenviNia.Ifc
 	/// The root of every object, relationship and property definition: GlobalId, OwnerHistory,
 	/// Name and Description.
 	/// </summary>
+	/// <summary>
+	/// An entity known by its name.
+	/// </summary>
+	public interface NamedObjectIfc : IBaseClassIfc
+	{
+		string Name { get; set; }
+	}
 	[Serializable]
-	public abstract partial class IfcRoot : BaseClassIfc
+	public abstract partial class IfcRoot : BaseClassIfc, NamedObjectIfc
 	{
 		internal string mGlobalId = "";
 		internal BaseClassIfc mOwnerHistory = null;// IfcOwnerHistory
