@@ -73,6 +73,16 @@ namespace ZenviNia.Ifc
 		public IfcRelAggregates Decomposes { get { return mDecomposes; } set { if (mDecomposes != null) mDecomposes.mRelatedObjects.Remove(this); mDecomposes = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		internal IfcRelAggregates ParentAggregation { get { return mDecomposes; } }
 		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
+		/// <summary>
+		/// Writes a copy of the definition in a new database to path: on its own where single,
+		/// else with what it holds.
+		/// </summary>
+		internal bool WriteToFile(string path, bool single)
+		{
+			DatabaseIfc db = new DatabaseIfc(mDatabase);
+			db.Factory.Duplicate(this, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = !single });
+			return db.WriteFile(path);
+		}
 
 		protected IfcObjectDefinition() : base() { }
 		protected IfcObjectDefinition(DatabaseIfc db) : base(db) { }
