@@ -74,6 +74,24 @@ namespace ZenviNia.Ifc
 		internal IfcRelAggregates ParentAggregation { get { return mDecomposes; } }
 		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
 		/// <summary>
+		/// Selects in tree the node of the product with the GlobalId filter, expanding the nodes
+		/// of the definitions that hold it on the way down from this definition's node.
+		/// </summary>
+		internal void SelectInTree(ZenviNia.Forms.TreeViewStrategyIfc tree, string filter)
+		{
+			ZenviNia.Forms.TreeNodeBaseIfc node = tree.RootItems.OfType<ZenviNia.Forms.TreeNodeBaseIfc>().FirstOrDefault(x => x.DataItem == this);
+			while (node != null)
+			{
+				if (node.DataItem is IfcProduct product && string.Compare(product.GlobalId, filter) == 0)
+				{
+					tree.SelectedNode = node;
+					return;
+				}
+				node.ExpandNode();
+				node = node.Children.OfType<ZenviNia.Forms.TreeNodeBaseIfc>().FirstOrDefault(x => x.DataItem is IfcObjectDefinition o && o.FindProduct(filter) != null);
+			}
+		}
+		/// <summary>
 		/// Writes a copy of the definition in a new database to path: on its own where single,
 		/// else with what it holds.
 		/// </summary>
