@@ -3508,6 +3508,26 @@ namespace ZenviNia.Ifc
 			mCrossSectionPositions.AddRange(positions);
 			mCrossSections.AddRange(crossSections);
 		}
+		/// <summary>
+		/// The cross-section curves placed on the directrix at their positions; null where the
+		/// directrix or a position can't be evaluated.
+		/// </summary>
+		internal List<Curve> GenerateCurvesGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Plane> planes = ComputeSweepPlanes(mDirectrix, mCrossSectionPositions, options, cache, out Curve directrix, out Interval trim);
+			if (planes == null)
+				return null;
+			List<Curve> result = new List<Curve>();
+			for (int n = 0; n < mCrossSections.Count && n < planes.Count; n++)
+			{
+				Curve curve = mCrossSections[n].GetCurve(options, cache);
+				if (curve == null)
+					continue;
+				curve.Transform(Rhino.Geometry.Transform.ChangeBasis(planes[n], Rhino.Geometry.Plane.WorldXY));
+				result.Add(curve);
+			}
+			return result;
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
