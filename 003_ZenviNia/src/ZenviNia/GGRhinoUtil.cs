@@ -1278,7 +1278,7 @@ namespace ZenviNia
         {
             return new IfcObjectPropertiesPage();
         }
-        internal bool ExportModelToFile(ModelView mView, string filePath, Layer hostLayer, RhinoDoc doc, DatabaseIfc.aeb options, ref string errorMessage)
+        internal bool ExportModelToFile(ModelView mView, string filePath, Layer hostLayer, RhinoDoc doc, DatabaseIfc.ExportOptions options, ref string errorMessage)
         {
             DatabaseIfc db = null;
             try
@@ -1670,10 +1670,10 @@ namespace ZenviNia
 
             SharedState.Instance.Options.detectExtrusion = useExtrusionDetectionTolOtp.CurrentValue;
 
-            DatabaseIfc.aeb exportOptions = new DatabaseIfc.aeb(rco, format);
+            DatabaseIfc.ExportOptions exportOptions = new DatabaseIfc.ExportOptions(rco, format);
             return ExportWithStoredView(mView, fileLocation, hostLayer, doc, exportOptions);
         }
-        internal int ExportWithStoredView(ModelView mView, string filePath, Layer hostLayer, RhinoDoc doc, DatabaseIfc.aeb options)
+        internal int ExportWithStoredView(ModelView mView, string filePath, Layer hostLayer, RhinoDoc doc, DatabaseIfc.ExportOptions options)
         {
             // The chosen view is recorded only when none is stored yet. An existing value is left
             // unchanged.
