@@ -468,10 +468,10 @@ namespace ZenviNia
                     DuplicateOptions dup = new DuplicateOptions(db.Tolerance);
                     IfcPropertySingleValue firstProperty = match.FindProperty(StringTable.DecodeString(21451)) as IfcPropertySingleValue;
                     if (firstProperty != null)
-                        properties.Add(db.Factory.DuplicateProperty(firstProperty, dup));
+                        properties.Add(db.Factory.Duplicate(firstProperty, dup));
                     IfcPropertySingleValue secondProperty = match.FindProperty(StringTable.DecodeString(21289)) as IfcPropertySingleValue;
                     if (secondProperty != null)
-                        properties.Add(db.Factory.DuplicateProperty(secondProperty, dup));
+                        properties.Add(db.Factory.Duplicate(secondProperty, dup));
                 }
                 if (properties.Count > 0)
                 {
