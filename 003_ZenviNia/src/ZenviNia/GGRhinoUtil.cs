@@ -1291,7 +1291,7 @@ namespace ZenviNia
                 List<Layer> layersUsed = new List<Layer>();
                 List<int> checkedAssemblyPos = new List<int>();
                 IfcUnitAssignment unitAssignment = new IfcUnitAssignment(db);
-                unitAssignment.SetUnits(Units.asu(doc.ModelUnitSystem));
+                unitAssignment.SetUnits(IfcUnitAssignment.TranslateLength(doc.ModelUnitSystem));
                 string key = hostLayer.GetUserString(StringTable.DecodeString(6278));
                 GenerationFactory factory = new GenerationFactory(options.kct);
                 // Every document material is registered before any geometry is exported, so
