@@ -514,7 +514,7 @@ namespace ZenviNia
             IfcProduct source = db.Project.FindProduct(StringTable.DecodeString(19936));
             if (target != null && source != null)
             {
-                Point3d sourceLocation = ((source.ObjectPlacement as IfcLocalPlacement).RelativePlacement as IfcAxis2Placement3D).tzd;
+                Point3d sourceLocation = ((source.ObjectPlacement as IfcLocalPlacement).RelativePlacement as IfcAxis2Placement3D).Location.Location;
                 IfcExtrudedAreaSolid extrusion = (source.Representation.Representations.First().Items.First() as IfcMappedItem).MappingSource.MappedRepresentation.Items.First() as IfcExtrudedAreaSolid;
                 IfcExtrudedAreaSolid duplicate = db.Factory.ForcedDuplicate(extrusion, new DuplicateOptions(db.Tolerance), "") as IfcExtrudedAreaSolid;
                 if (duplicate != null)
@@ -525,7 +525,7 @@ namespace ZenviNia
                     mappedItem.MappingSource.MappedRepresentation.Items.Add(duplicate);
                     IfcCartesianPoint point = ((target.ObjectPlacement as IfcLocalPlacement).RelativePlacement as IfcAxis2Placement3D).Location;
                     Point3d location = point.Location;
-                    point.ubv = new Point3d(location.X, location.Y, sourceLocation.Z);
+                    point.Location3D = new Point3d(location.X, location.Y, sourceLocation.Z);
                     if (styledItem != null)
                         styledItem.Item = duplicate;
                 }
