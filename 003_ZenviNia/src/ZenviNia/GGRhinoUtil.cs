@@ -931,7 +931,7 @@ namespace ZenviNia
                 string name = Path.GetFileNameWithoutExtension(path);
                 string extension = Path.GetExtension(path);
                 IfcContext context = db.Context;
-                List<IfcProduct> products = context.hht();
+                List<IfcProduct> products = context.Extract<IfcProduct>();
                 HashSet<string> globalIds = new HashSet<string>();
                 // The same set is passed to every product, so uniqueness is enforced across the
                 // whole file.
