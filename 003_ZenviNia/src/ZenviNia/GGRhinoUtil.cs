@@ -629,7 +629,7 @@ namespace ZenviNia
             IfcProject project = landXml.CreateProject(config, ref messages, created);
             foreach (string message in messages)
                 ggBasic.printMessage(message);
-            return project.kia.WriteFile();
+            return project.Database.WriteFile();
         }
         public bool ConvertDSTVToIfc()
         {
@@ -661,7 +661,7 @@ namespace ZenviNia
             IfcBuilding building = cis2.ConvertToIfc();
             if (building == null)
                 return false;
-            return building.kia.WriteFile();
+            return building.Database.WriteFile();
         }
         public bool DiffIfc()
         {
