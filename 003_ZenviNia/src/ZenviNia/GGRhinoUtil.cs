@@ -291,7 +291,7 @@ namespace ZenviNia
         private void SaveImportOptions(IfcObjectDefinition.RhinoGenerateOptions options, PersistentSettings settingsCommand)
         {
             PersistentSettings pluginSettings = plugIn == null ? null : plugIn.Settings;
-            IfcRepresentationItem.GeometryGenerateOptions geometryOptions = options.hkm;
+            IfcRepresentationItem.GeometryGenerateOptions geometryOptions = options.GeometryOptions;
             string included = options.IncludedFilter == null ? "" : options.IncludedFilter.ubo;
             string excluded = options.ExcludedFilter == null ? "" : options.ExcludedFilter.ubo;
             if (pluginSettings != null)
