@@ -12,6 +12,7 @@ using Rhino.Geometry;
 using Rhino.Input;
 using Rhino.Input.Custom;
 using Rhino.UI;
+using ZenviNia.BCF;
 
 internal class ModelArchive
 {   //bcf

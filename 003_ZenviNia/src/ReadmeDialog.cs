@@ -2,8 +2,6 @@ using System;
 using Eto.Forms;
 using Eto.Drawing;
 using System.Reflection;
-using Grasshopper.Kernel;
-using Grasshopper.Documentation;
 using Rhino;
 using IOPath = System.IO.Path;
 
