@@ -1493,11 +1493,11 @@ namespace ZenviNia
             if (string.IsNullOrEmpty(filePath))
                 return;
             DatabaseIfc db = new DatabaseIfc(filePath);
-            BaseClassIfc.aet printRef = new BaseClassIfc.aet();
+            BaseClassIfc.UnitScale printRef = new BaseClassIfc.UnitScale();
             // The scale is inverted, so 100 (a 1:100 print) gives 0.01. The minimum thickness goes
             // from millimetres to metres and then to file units: 2 mm with ScaleSI 0.001 gives 2.
-            printRef.kjp = 1.0 / scale;
-            printRef.kjq = minThicknessMM / 1000 / db.ScaleSI;
+            printRef.Denominator = 1.0 / scale;
+            printRef.Numerator = minThicknessMM / 1000 / db.ScaleSI;
 
             // Openings and slabs are adjusted in the first pass, before the second pass applies
             // the unit scale to every entity.

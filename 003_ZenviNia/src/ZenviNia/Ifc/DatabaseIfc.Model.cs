@@ -21,6 +21,74 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal bool IsUpdating() { return mIsUpdating; }
 		internal bool HasParameterOperations() { return mHasParameterOperations; }
+		/// <summary>
+		/// The IFC file to read: chosen in the open dialog, else typed at the command line.
+		/// </summary>
+		internal static string kbf(bool showDialogs)
+		{
+			if (showDialogs)
+				return UtilityIFC.SeekOpenPath();
+			Rhino.Input.Custom.GetString getString = new Rhino.Input.Custom.GetString();
+			getString.SetCommandPrompt("IFC file");
+			return getString.Get() == Rhino.Input.GetResult.String ? getString.StringResult() : "";
+		}
+		/// <summary>
+		/// Writes to the path a model of the products whose GlobalId is in globalIds, each with its
+		/// hosts but without what it holds.
+		/// </summary>
+		internal bool kbh(string filePath, HashSet<string> globalIds)
+		{
+			DatabaseIfc db = new DatabaseIfc(this);
+			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = false, DuplicateHost = true };
+			foreach (IfcProduct product in this.OfType<IfcProduct>().Where(x => globalIds.Contains(x.GlobalId)).ToList())
+				db.Factory.Duplicate(product, options);
+			return db.WriteFile(filePath);
+		}
+		/// <summary>
+		/// Prints the file's size and the sizes of its spatial elements of type T that pass the
+		/// filter.
+		/// </summary>
+		internal static void kbl<T>(string filePath, System.Func<T, bool> filter) where T : IfcSpatialElement
+		{
+			DatabaseIfc db = new DatabaseIfc(filePath);
+			ggBasic.printMessage(filePath + " " + (new System.IO.FileInfo(filePath).Length / 1024.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " kB");
+			if (db.Context != null)
+				ggBasic.printMessage(db.Context.SpatialSizeSummary(x => x is T t && filter(t)));
+		}
+		/// <summary>
+		/// Optimizes the geometry of every shape, then gives a copy of the model as it is reached
+		/// from its context.
+		/// </summary>
+		internal DatabaseIfc kbo(IfcRepresentationItem.GeometryOptimizeOptions options, DuplicateOptions duplicateOptions)
+		{
+			foreach (IfcProductDefinitionShape shape in this.OfType<IfcProductDefinitionShape>().ToList())
+				shape.OptimizeGeometry(options);
+			return mContext.gly(mModelView, duplicateOptions, new DatabaseIfc(this)).Database;
+		}
+		/// <summary>
+		/// Adds the model to the document: the products below its context are baked on a layer
+		/// named after the source file (else the context).
+		/// </summary>
+		internal bool kbu(Rhino.RhinoDoc doc, IfcObjectDefinition.RhinoGenerateOptions options)
+		{
+			if (mContext == null)
+				return false;
+			string name = string.IsNullOrEmpty(options.hks) ? mContext.Name : options.hks;
+			Layer layer = doc.Layers.FirstOrDefault(x => !x.IsDeleted && x.ParentLayerId == System.Guid.Empty && string.Compare(x.Name, name, true) == 0);
+			if (layer == null)
+				layer = doc.Layers[doc.Layers.Add(new Layer() { Name = name })];
+			IfcObjectDefinition.RhinoFactory factory = new IfcObjectDefinition.RhinoFactory(doc, layer);
+			IfcProduct.TransformAndScale wm = new IfcProduct.SyncObjectLayer(this, doc);
+			int count = 0;
+			foreach (IfcProduct product in mContext.IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				product.BakeGeometry(factory, layer, wm, options, ref count);
+			doc.Views.Redraw();
+			return true;
+		}
+		/// <summary>
+		/// Adds the model to the document with the options given.
+		/// </summary>
+		public bool ImportModel(Rhino.RhinoDoc doc, bool showDialogs, IfcObjectDefinition.RhinoGenerateOptions options) { return kbu(doc, options); }
 
 		/// <summary>
 		/// The geometry of the Rhino object as representation items, in the coordinates of plane:

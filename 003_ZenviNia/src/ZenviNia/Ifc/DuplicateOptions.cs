@@ -12,7 +12,7 @@ namespace ZenviNia.Ifc
 		private double mTolerance = 0.0001, mDeviationTolerance = double.NaN;
 		private bool mDuplicateDownstream = false, mDuplicateHost = false;
 		private bool mDuplicateProperties = true, mDuplicateAssociations = true, mDuplicateRepresentation = true;
-		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true, mCommonGeometry = false;
+		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true, mCommonGeometry = false, mDuplicateAxisRepresentations = true;
 		internal BaseClassIfc mOwnerHistory = null;// IfcOwnerHistory
 		private HashSet<BaseClassIfc> mShallowExceptions = new HashSet<BaseClassIfc>();
 
@@ -40,6 +40,10 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public bool CommonGeometry { get { return mCommonGeometry; } set { mCommonGeometry = value; } }
 		/// <summary>
+		/// Shape models identified as Axis are duplicated with the shape that holds them.
+		/// </summary>
+		public bool DuplicateAxisRepresentations { get { return mDuplicateAxisRepresentations; } set { mDuplicateAxisRepresentations = value; } }
+		/// <summary>
 		/// Entities duplicated with their downstream content even when DuplicateDownstream is off.
 		/// </summary>
 		public HashSet<BaseClassIfc> ShallowExceptions { get { return mShallowExceptions; } }
@@ -57,6 +61,7 @@ namespace ZenviNia.Ifc
 			mCommonPropertySets = options.mCommonPropertySets;
 			mDeviationTolerance = options.mDeviationTolerance;
 			mCommonGeometry = options.mCommonGeometry;
+			mDuplicateAxisRepresentations = options.mDuplicateAxisRepresentations;
 			mOwnerHistory = options.mOwnerHistory;
 			mShallowExceptions = new HashSet<BaseClassIfc>(options.mShallowExceptions);
 		}

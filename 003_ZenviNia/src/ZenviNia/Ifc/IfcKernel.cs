@@ -320,6 +320,10 @@ namespace ZenviNia.Ifc
 			public bool MaterialsFromPresentationStyle = false, LocalCoordinatesProjectedOrSite = false, LayersForSpaces = false, SaveGlobalIdToLayer = true;
 			public bool UserTextFromProperties = false, PrefixUserTextPropertySetName = true, GroupAggregatedElements = false, MechanicalFastenersAsPoints = false;
 			public ApplicableFilter IncludedFilter = null, ExcludedFilter = null;
+			/// <summary>
+			/// The name of the file the objects come from, given to the layer they are made on.
+			/// </summary>
+			public string hks = "";
 
 			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions) { GeometryOptions = geometryOptions; }
 			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions, IFormatProvider formatProvider) : this(geometryOptions) { FormatProvider = formatProvider; }
@@ -340,6 +344,7 @@ namespace ZenviNia.Ifc
 				MechanicalFastenersAsPoints = options.MechanicalFastenersAsPoints;
 				IncludedFilter = options.IncludedFilter;
 				ExcludedFilter = options.ExcludedFilter;
+				hks = options.hks;
 			}
 		}
 		#endregion
@@ -397,6 +402,28 @@ namespace ZenviNia.Ifc
 					return result;
 			}
 			return null;
+		}
+		/// <summary>
+		/// Duplicates into db, with their hosts, the products below this one (and this one) whose
+		/// body (else placement origin) lies inside the box grown by tol; true when any does.
+		/// </summary>
+		internal bool hif(DatabaseIfc db, BoundingBox box, double tol)
+		{
+			bool found = false;
+			foreach (IfcObjectDefinition o in DecomposedIfcProducts())
+				found = o.hif(db, box, tol) | found;
+			IfcProduct product = this as IfcProduct;
+			if (product == null || product is IfcSpatialElement)
+				return found;
+			BoundingBox inflated = box;
+			inflated.Inflate(tol);
+			Brep brep = product.GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			Point3d origin = Point3d.Origin;
+			origin.Transform(product.PlacementTransform());
+			if (brep == null ? !inflated.Contains(origin) : !inflated.Contains(brep.GetBoundingBox(true)))
+				return found;
+			db.Factory.Duplicate(product, new DuplicateOptions(db.Tolerance) { DuplicateHost = true });
+			return true;
 		}
 		/// <summary>
 		/// The property set of the name that defines this object; null when there is none.
@@ -627,6 +654,21 @@ namespace ZenviNia.Ifc
 			return str;
 		}
 		/// <summary>
+		/// A copy of the context and all that is aggregated below it in db, or (when null) in a new
+		/// database of the model view with this one's tolerance and scale.
+		/// </summary>
+		internal IfcContext gly(ModelView view, DuplicateOptions options, DatabaseIfc db)
+		{
+			if (db == null)
+				db = new DatabaseIfc(view) { Tolerance = mDatabase.Tolerance, ScaleSI = mDatabase.ScaleSI };
+			IfcContext context = db.Factory.Duplicate(this, options);
+			db.mContext = context;
+			DuplicateOptions downstream = new DuplicateOptions(options) { DuplicateDownstream = true };
+			foreach (IfcRelAggregates aggregates in mIsDecomposedBy)
+				db.Factory.Duplicate(aggregates, downstream);
+			return context;
+		}
+		/// <summary>
 		/// Declares a definition within this context, sharing the first declaring relationship.
 		/// </summary>
 		public void AddDeclared(IfcDefinitionSelect definition)
@@ -712,6 +754,10 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
+		/// <summary>
+		/// A copy of the project and all it holds in a new database with the settings of this one.
+		/// </summary>
+		public IfcProject DuplicateProject(DuplicateOptions options) { return gly(mDatabase.ModelView, options, new DatabaseIfc(mDatabase)) as IfcProject; }
 		/// <summary>
 		/// A project read from file (STEP, ifcJSON or ifcXML) becomes its database's project.
 		/// </summary>

@@ -298,6 +298,15 @@ namespace ZenviNia.Ifc
 		{
 			return AddAggregated(product);
 		}
+		/// <summary>
+		/// A GlobalId already in globalIds is replaced by one hashed from it and the context's, until
+		/// it is new; the id is then added.
+		/// </summary>
+		internal void hxs(HashSet<string> globalIds, IfcContext context)
+		{
+			while (!globalIds.Add(GlobalId))
+				GlobalId = ParserIfc.HashGlobalID(GlobalId + context.GlobalId);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -401,6 +410,17 @@ namespace ZenviNia.Ifc
 			foreach (IfcProduct part in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
 				ids.AddRange(part.BakeGeometry(factory, layer, wm, options, ref count));
 			return ids;
+		}
+		/// <summary>
+		/// Adds the product's own shape to the document on the layer, named after the product.
+		/// </summary>
+		public List<Guid> AddToRhinoDocument(Rhino.RhinoDoc doc, Layer layer)
+		{
+			TransformAndScale wm = new SyncObjectLayer(mDatabase, doc);
+			ObjectAttributes attributes = new ObjectAttributes() { Name = Name, LayerIndex = layer.Index };
+			List<IfcRepresentationItem> failed = new List<IfcRepresentationItem>();
+			IfcObjectDefinition.RhinoGenerateOptions options = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase));
+			return mRepresentation.BakeToDocument(new IfcObjectDefinition.RhinoFactory(doc, layer), this, new TransformAndScale(wm.l2w * PlacementTransform(), wm.Scale, attributes), attributes, options, new List<IfcRepresentationItem>(), new List<Transform>(), ref failed);
 		}
 		#endregion
 

@@ -460,6 +460,20 @@ namespace ZenviNia.Ifc
 				AddProperty(db.Factory.Duplicate(property, options));
 		}
 		public IfcPropertySet(DatabaseIfc db, string name) : base(db, name) { }
+		/// <summary>
+		/// A new set of the name defining the object (held by it when a type).
+		/// </summary>
+		public IfcPropertySet(IfcObjectDefinition obj, string name) : base(obj.Database, name)
+		{
+			if (obj is IfcTypeObject type)
+				type.AddPropertySet(this);
+			else if (obj is IfcObject o)
+				o.AddPropertySet(this);
+		}
+		/// <summary>
+		/// The property of the name; one set takes the place of the property of its name.
+		/// </summary>
+		public IfcProperty this[string name] { get { return FindProperty(name); } set { ReplaceOrAddProperty(value); } }
 		public IfcPropertySet(string name, IfcProperty property) : base(property.Database, name) { AddProperty(property); }
 		public IfcPropertySet(string name, IEnumerable<IfcProperty> properties) : base(properties.First().Database, name)
 		{

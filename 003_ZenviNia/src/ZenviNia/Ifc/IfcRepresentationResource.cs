@@ -70,7 +70,7 @@ namespace ZenviNia.Ifc
 		}
 	}
 	[Serializable]
-	public class IfcGeometricRepresentationContext : IfcRepresentationContext
+	public class IfcGeometricRepresentationContext : IfcRepresentationContext, IfcCoordinateReferenceSystemSelect
 	{
 		public enum GeometricContextIdentifier { Model, Plan, NotDefined };
 		internal int mCoordinateSpaceDimension = 3;
@@ -642,7 +642,7 @@ namespace ZenviNia.Ifc
 			mRepresentations.CollectionChanged += representationsChanged;
 			mName = r.mName;
 			mDescription = r.mDescription;
-			mRepresentations.AddRange(r.mRepresentations.Select(x => db.Factory.Duplicate(x, options)));
+			mRepresentations.AddRange(r.mRepresentations.Where(x => options.DuplicateAxisRepresentations || string.Compare(x.RepresentationIdentifier, "Axis", true) != 0).Select(x => db.Factory.Duplicate(x, options)));
 		}
 		/// <summary>
 		/// Keeps OfProductRepresentation of the shape models in step.
