@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace ZenviNia.Ifc
 {
     /// <summary>
@@ -27,6 +29,79 @@ namespace ZenviNia.Ifc
         {
             Rhino.UI.SaveFileDialog dialog = new Rhino.UI.SaveFileDialog() { Filter = valtaFenBasic.dlgFileDesc };
             return dialog.ShowSaveDialog() ? dialog.FileName : "";
+        }
+        /// <summary>
+        /// Merges a second chosen model into a first and writes the result where chosen.
+        /// </summary>
+        public static bool MergeModels()
+        {
+            string path = SeekOpenPath();
+            if (string.IsNullOrEmpty(path))
+                return false;
+            string otherPath = SeekOpenPath();
+            if (string.IsNullOrEmpty(otherPath))
+                return false;
+            DatabaseIfc db = new DatabaseIfc(path);
+            merge(db, new DatabaseIfc(otherPath));
+            string savePath = SeekSavePath();
+            return !string.IsNullOrEmpty(savePath) && db.WriteFile(savePath);
+        }
+        /// <summary>
+        /// Reads a chosen original and revision. revised is the original merged with the revision:
+        /// its products carry the change (ADDED, MODIFIED, DELETED or NOCHANGE) in their owner
+        /// history.
+        /// </summary>
+        public static bool DiffIFC(ref DatabaseIfc original, ref DatabaseIfc revised)
+        {
+            string path = SeekOpenPath();
+            if (string.IsNullOrEmpty(path))
+                return false;
+            string revisedPath = SeekOpenPath();
+            if (string.IsNullOrEmpty(revisedPath))
+                return false;
+            original = new DatabaseIfc(path);
+            DatabaseIfc revision = new DatabaseIfc(revisedPath);
+            revised = new DatabaseIfc(path);
+            System.Collections.Generic.HashSet<string> kept = new System.Collections.Generic.HashSet<string>(revision.OfType<IfcProduct>().Select(x => x.GlobalId));
+            foreach (IfcProduct product in revised.OfType<IfcProduct>().ToList())
+                product.OwnerHistory = revised.Factory.OwnerHistory(kept.Contains(product.GlobalId) ? IfcChangeActionEnum.NOCHANGE : IfcChangeActionEnum.DELETED);
+            merge(revised, revision);
+            return true;
+        }
+        /// <summary>
+        /// Each spatial element of source merges into the one of its GlobalId in target, made below
+        /// its host's match when there is none; the products they contain end contained there.
+        /// </summary>
+        private static void merge(DatabaseIfc target, DatabaseIfc source)
+        {
+            FactoryIfc.DuplicateMapping mapping = target.Factory.mDuplicateMapping;
+            mapping.AddMapping(source.Context, target.Context.StepId);
+            System.Collections.Generic.List<IfcSpatialElement> spatials = source.Context.Extract<IfcSpatialElement>();
+            foreach (IfcSpatialElement spatial in spatials)
+            {
+                IfcSpatialElement existing = target.OfType<IfcSpatialElement>().FirstOrDefault(x => x.GlobalId == spatial.GlobalId);
+                if (existing == null)
+                {
+                    existing = target.Factory.Duplicate(spatial, new DuplicateOptions(target.Tolerance));
+                    IfcObjectDefinition host = spatial.Decomposes == null ? null : target[mapping.FindMapped(spatial.Decomposes.RelatingObject)] as IfcObjectDefinition;
+                    if (host != null)
+                        host.AddAggregated(existing);
+                }
+                else
+                    mapping.AddMapping(spatial, existing.StepId);
+                existing.MergeFrom(spatial, new IfcRoot.MergeSettings(), new IfcRoot.MergeAction());
+            }
+            System.Collections.Generic.Dictionary<string, IfcProduct> products = target.OfType<IfcProduct>().GroupBy(x => x.GlobalId).ToDictionary(x => x.Key, x => x.First());
+            foreach (IfcSpatialElement spatial in spatials)
+            {
+                IfcSpatialElement host = target[mapping.FindMapped(spatial)] as IfcSpatialElement;
+                foreach (IfcProduct product in spatial.ContainsElements.SelectMany(x => x.RelatedElements))
+                {
+                    IfcProduct merged;
+                    if (host != null && products.TryGetValue(product.GlobalId, out merged) && merged.ContainedInStructure == null && merged.Decomposes == null)
+                        host.AddElement(merged);
+                }
+            }
         }
     }
 }

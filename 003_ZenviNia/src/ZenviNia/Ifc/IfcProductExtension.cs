@@ -1248,6 +1248,15 @@ namespace ZenviNia.Ifc
 
 		internal IfcOpeningElement() : base() { }
 		internal IfcOpeningElement(DatabaseIfc db, IfcOpeningElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		/// <summary>
+		/// The opening's extrusions are lengthened by the minimum thickness of the scale
+		/// (Numerator / Denominator), so that they still pass through hosts thickened to it.
+		/// </summary>
+		internal void hrf(BaseClassIfc.UnitScale scale)
+		{
+			foreach (IfcExtrudedAreaSolid extrusion in Extract<IfcExtrudedAreaSolid>())
+				extrusion.Depth += scale.Numerator / scale.Denominator;
+		}
 		public IfcOpeningElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)

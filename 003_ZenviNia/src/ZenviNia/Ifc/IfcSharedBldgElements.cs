@@ -401,6 +401,26 @@ namespace ZenviNia.Ifc
 
 		internal IfcSlab() : base() { }
 		internal IfcSlab(DatabaseIfc db, IfcSlab e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		/// <summary>
+		/// Extrusions thinner than the minimum thickness of the scale (Numerator / Denominator) are
+		/// moved back along their direction by what they grow when the scale is applied, so the slab
+		/// keeps its top.
+		/// </summary>
+		internal void lql(BaseClassIfc.UnitScale scale)
+		{
+			double minimum = scale.Numerator / scale.Denominator;
+			foreach (IfcExtrudedAreaSolid extrusion in Extract<IfcExtrudedAreaSolid>())
+			{
+				if (extrusion.Depth >= minimum)
+					continue;
+				Plane plane = extrusion.Position == null ? Plane.WorldXY : extrusion.Position.Plane();
+				Vector3d direction = extrusion.ExtrudedDirection.Vector3d;
+				direction.Transform(Transform.PlaneToPlane(Plane.WorldXY, plane));
+				direction.Unitize();
+				plane.Origin -= direction * (minimum - extrusion.Depth);
+				extrusion.Position = new IfcAxis2Placement3D(mDatabase, plane);
+			}
+		}
 		public IfcSlab(DatabaseIfc db) : base(db) { }
 		public IfcSlab(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
