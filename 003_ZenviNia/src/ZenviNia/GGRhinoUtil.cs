@@ -1438,7 +1438,7 @@ namespace ZenviNia
                 {
                     project = new IfcProject(db, hostLayer.Name) { UnitsInContext = unitAssignment };
                     project.Guid = hostLayer.Id;
-                    db.kcd(project, null, new anb(hostLayer), options.kcq, factory);
+                    db.kcd(project, null, new anb(hostLayer), options.mFormatProvider, factory);
                     // The project has already been generated at this point, but without child
                     // layers the export is reported as failed.
                     if (childLayers == null || childLayers.Length == 0)

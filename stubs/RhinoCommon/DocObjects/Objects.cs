@@ -162,6 +162,7 @@ namespace Rhino.DocObjects
 			return true;
 		}
 		public string GetUserString(string key) { return m_userStrings[key]; }
+		public NameValueCollection GetUserStrings() { return new NameValueCollection(m_userStrings); }
 	}
 
 	public class Group

@@ -89,6 +89,91 @@ namespace ZenviNia.Ifc
 		/// Adds the model to the document with the options given.
 		/// </summary>
 		public bool ImportModel(Rhino.RhinoDoc doc, bool showDialogs, IfcObjectDefinition.RhinoGenerateOptions options) { return kbu(doc, options); }
+		/// <summary>
+		/// The layer becomes, below host, an object of the class its IFCEntity user string names
+		/// (a spatial element contains what follows) and takes the layer's attributes. Each object
+		/// on the layer becomes an element of that class (a proxy when the layer names no element
+		/// class; none when proxies are hidden) in the container, its geometry in the coordinates
+		/// of plane. Child layers follow when recursive.
+		/// </summary>
+		internal void kbv(IfcObjectDefinition host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, IfcSpatialElement container)
+		{
+			string entity = layer.GetUserString("IFCEntity");
+			BaseClassIfc constructed = string.IsNullOrEmpty(entity) ? null : Construct(entity);
+			if (constructed is IfcObjectDefinition layerObject && !(constructed is IfcElement))
+			{
+				AddEntity(layerObject);
+				layerObject.Name = layer.Name;
+				layerObject.Guid = layer.Id;
+				if (layerObject is IfcProduct product)
+					product.ObjectPlacement = placementBelow(host);
+				kcd(layerObject, host, new anb(layer), options.mFormatProvider, factory);
+				host = layerObject;
+				if (layerObject is IfcSpatialElement spatial)
+					container = spatial;
+			}
+			foreach (RhinoObject rhinoObject in Rhino.RhinoDoc.ActiveDoc.Objects.FindByLayer(layer))
+			{
+				List<IfcRepresentationItem> items = add(rhinoObject, plane, options.kcr, true, factory);
+				if (items.Count == 0 || (!(constructed is IfcElement) && options.HideProxies))
+					continue;
+				IfcElement element = constructed is IfcElement ? Construct(entity) as IfcElement : new IfcBuildingElementProxy(this);
+				if (element.Database != this)
+					AddEntity(element);
+				element.Name = rhinoObject.Attributes.Name;
+				element.Guid = rhinoObject.Id;
+				element.ObjectPlacement = placementBelow(container == null ? host : container);
+				element.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(items));
+				if (container == null)
+					host.AddAggregated(element);
+				else
+					container.AddElement(element);
+			}
+			if (recursive && layer.GetChildren() != null)
+			{
+				foreach (Layer child in layer.GetChildren())
+					kbv(host, plane, child, true, options, factory, container);
+			}
+		}
+		private IfcLocalPlacement placementBelow(IfcObjectDefinition host)
+		{
+			IfcProduct product = host as IfcProduct;
+			if (product == null || product.ObjectPlacement == null)
+				return new IfcLocalPlacement(Factory.XYPlanePlacement);
+			return new IfcLocalPlacement(product.ObjectPlacement, Factory.XYPlanePlacement);
+		}
+		/// <summary>
+		/// obj, aggregated by host when one is given, takes the attributes in the user strings of
+		/// its layer: one naming a writable text or number property of obj's class sets it (numbers
+		/// read in format); one naming a property of a template of the factory applicable to obj
+		/// goes into obj's property set of the template's name.
+		/// </summary>
+		internal void kcd(IfcObjectDefinition obj, IfcObjectDefinition host, anb layer, System.IFormatProvider format, GenerationFactory factory)
+		{
+			if (host != null)
+				host.AddAggregated(obj);
+			System.Collections.Specialized.NameValueCollection userStrings = layer.mLayer.GetUserStrings();
+			foreach (string key in userStrings.AllKeys)
+			{
+				string value = userStrings[key];
+				System.Reflection.PropertyInfo property = obj.GetType().GetProperty(key);
+				double number;
+				if (property != null && property.CanWrite && property.PropertyType == typeof(string))
+					property.SetValue(obj, value);
+				else if (property != null && property.CanWrite && property.PropertyType == typeof(double) && double.TryParse(value, System.Globalization.NumberStyles.Float, format, out number))
+					property.SetValue(obj, number);
+				else
+				{
+					foreach (IfcPropertySetTemplate template in factory.propertySetTemplates.Where(x => x.HasPropertyTemplates.ContainsKey(key) && x.IsApplicable(obj)))
+					{
+						IfcPropertySet pset = obj.FindPropertySet(template.Name) as IfcPropertySet;
+						if (pset == null)
+							pset = new IfcPropertySet(obj, template.Name);
+						pset[key] = new IfcPropertySingleValue(this, key, new IfcLabel(value));
+					}
+				}
+			}
+		}
 
 		/// <summary>
 		/// The geometry of the Rhino object as representation items, in the coordinates of plane:

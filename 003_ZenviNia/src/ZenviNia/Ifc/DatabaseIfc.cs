@@ -206,6 +206,25 @@ namespace ZenviNia.Ifc
 		#region Writing
 		public bool WriteFile() { return WriteFile(mFileName); }
 		/// <summary>
+		/// Writes a zip archive holding the model as an .ifc file and, when the document is saved,
+		/// its .3dm file.
+		/// </summary>
+		internal bool kcg(string fileName, Rhino.RhinoDoc doc)
+		{
+			if (File.Exists(fileName))
+				File.Delete(fileName);
+			mFileName = fileName;
+			string name = Path.GetFileNameWithoutExtension(fileName) + ".ifc";
+			using (ZipArchive archive = ZipFile.Open(fileName, ZipArchiveMode.Create))
+			{
+				using (StreamWriter writer = new StreamWriter(archive.CreateEntry(name).Open()))
+					WriteSTEP(writer, name);
+				if (!string.IsNullOrEmpty(doc.Path) && File.Exists(doc.Path))
+					archive.CreateEntryFromFile(doc.Path, Path.GetFileName(doc.Path));
+			}
+			return true;
+		}
+		/// <summary>
 		/// Writes the model as a STEP physical file (.ifc), zipped (.ifczip), as ifcXML (.ifcxml)
 		/// or ifcJSON (.ifcjson, .json); a .ifc name takes the extension of Format when that is
 		/// XML or JSON. False without a file name.
