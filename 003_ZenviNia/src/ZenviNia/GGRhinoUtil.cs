@@ -420,17 +420,19 @@ namespace ZenviNia
             if (folderDialog.ShowDialog((Eto.Forms.Window)null) != Eto.Forms.DialogResult.Ok)
                 return false;
             string[] files = Directory.GetFiles(folderDialog.Directory);
-            Grasshopper.Plugin.GH_RhinoScriptInterface grasshopper = Rhino.RhinoApp.GetPlugInObject(StringTable.DecodeString(20994)) as Grasshopper.Plugin.GH_RhinoScriptInterface;
+            // The host's script interface is reached late-bound, as this assembly does not
+            // reference Grasshopper.
+            object grasshopper = Rhino.RhinoApp.GetPlugInObject(StringTable.DecodeString(20994));
             bool run = true;
             foreach (string file in files)
             {
                 string extension = Path.GetExtension(file);
                 if (string.Compare(extension, StringTable.DecodeString(21088), true) != 0 && string.Compare(extension, StringTable.DecodeString(21092), true) != 0)
                     continue;
-                grasshopper.OpenDocument(file);
-                grasshopper.AssignDataToParameter(StringTable.DecodeString(21097), run);
-                grasshopper.RunSolver(false);
-                grasshopper.CloseDocument();
+                Microsoft.VisualBasic.Interaction.CallByName(grasshopper, "OpenDocument", Microsoft.VisualBasic.CallType.Method, file);
+                Microsoft.VisualBasic.Interaction.CallByName(grasshopper, "AssignDataToParameter", Microsoft.VisualBasic.CallType.Method, StringTable.DecodeString(21097), run);
+                Microsoft.VisualBasic.Interaction.CallByName(grasshopper, "RunSolver", Microsoft.VisualBasic.CallType.Method, false);
+                Microsoft.VisualBasic.Interaction.CallByName(grasshopper, "CloseDocument", Microsoft.VisualBasic.CallType.Method);
             }
             return true;
         }

@@ -113,6 +113,15 @@ namespace ZenviNia.Ifc
 				IfcRelAssociates dup = db.Factory.Duplicate(associates, new DuplicateOptions(options) { DuplicateDownstream = false });
 				dup.RelatedObjects.Add(this);
 			}
+			// With its host, the object is aggregated by the copy of the object it is part of.
+			if (options.DuplicateHost && o.mDecomposes != null && o.mDecomposes.RelatingObject != null)
+				db.Factory.Duplicate(o.mDecomposes.RelatingObject, new DuplicateOptions(options) { DuplicateDownstream = false }).AddAggregated(this);
+			// Downstream, the objects aggregated below come with the copy.
+			if (options.DuplicateDownstream)
+			{
+				foreach (IfcRelAggregates aggregates in o.mIsDecomposedBy)
+					db.Factory.Duplicate(aggregates, options);
+			}
 		}
 
 		/// <summary>
@@ -661,11 +670,8 @@ namespace ZenviNia.Ifc
 		{
 			if (db == null)
 				db = new DatabaseIfc(view) { Tolerance = mDatabase.Tolerance, ScaleSI = mDatabase.ScaleSI };
-			IfcContext context = db.Factory.Duplicate(this, options);
+			IfcContext context = db.Factory.Duplicate(this, new DuplicateOptions(options) { DuplicateDownstream = true });
 			db.mContext = context;
-			DuplicateOptions downstream = new DuplicateOptions(options) { DuplicateDownstream = true };
-			foreach (IfcRelAggregates aggregates in mIsDecomposedBy)
-				db.Factory.Duplicate(aggregates, downstream);
 			return context;
 		}
 		/// <summary>
