@@ -66,6 +66,61 @@ namespace ZenviNia.Ifc
 			return mContext.gly(mModelView, duplicateOptions, new DatabaseIfc(this)).Database;
 		}
 		/// <summary>
+		/// The fields (m and the schema's attribute name) of the attributes the schema gives as
+		/// lengths.
+		/// </summary>
+		private static readonly HashSet<string> mLengthFields = new HashSet<string>() { "mDepth", "mRadius", "mInnerRadius", "mXDim", "mYDim", "mZDim",
+			"mOverallDepth", "mOverallWidth", "mOverallHeight", "mWebThickness", "mFlangeThickness", "mFilletRadius", "mEdgeRadius", "mFlangeEdgeRadius",
+			"mFlangeWidth", "mWallThickness", "mThickness", "mLayerThickness", "mWidth", "mHeight", "mElevation", "mRefElevation", "mElevationOfRefHeight",
+			"mElevationOfTerrain", "mElevationWithFlooring", "mBottomFlangeEdgeRadius", "mBottomFlangeFilletRadius", "mBottomFlangeThickness",
+			"mBottomFlangeWidth", "mTopFlangeEdgeRadius", "mTopFlangeFilletRadius", "mTopFlangeThickness", "mTopFlangeWidth", "mGirth",
+			"mInternalFilletRadius", "mInnerFilletRadius", "mOuterFilletRadius", "mWebEdgeRadius", "mRoundingRadius", "mSemiAxis1", "mSemiAxis2",
+			"mMajorRadius", "mMinorRadius", "mStartRadius", "mEndRadius", "mRadiusOfCurvature", "mStartRadiusOfCurvature", "mEndRadiusOfCurvature",
+			"mSegmentLength", "mStartDistAlong", "mHorizontalLength", "mStartHeight", "mStartCantLeft", "mStartCantRight", "mEndCantLeft", "mEndCantRight",
+			"mDistanceAlong", "mOffsetLateral", "mOffsetVertical", "mOffsetLongitudinal", "mNominalDiameter", "mNominalLength", "mBarLength",
+			"mCasingDepth", "mCasingThickness", "mFrameDepth", "mFrameThickness", "mLiningDepth", "mLiningOffset", "mLiningThickness",
+			"mLiningToPanelOffsetX", "mLiningToPanelOffsetY", "mMullionThickness", "mTransomThickness", "mPanelDepth", "mThresholdDepth",
+			"mThresholdOffset", "mThresholdThickness", "mRiserHeight", "mTreadLength", "mRailHeadDistance", "mCentreOfGravityInX", "mCentreOfGravityInY",
+			"mClothoidConstant", "mSizeInX", "mSizeInY", "mMagnitude", "mPrecision" };
+		/// <summary>
+		/// The model takes the length unit: every length it holds is converted (point coordinates,
+		/// the length attributes of its entities, length measures of properties, and length, area
+		/// and volume quantities) and its context's units are set. Coordinate operations keep the
+		/// values of their map unit.
+		/// </summary>
+		internal void kbn(IfcUnitAssignment.Length length)
+		{
+			double factor = ScaleSI / IfcUnitAssignment.SiFactorLength(length);
+			foreach (BaseClassIfc entity in this)
+			{
+				if (entity is IfcCartesianPoint point)
+					point.mLocation = new Point3d(point.mLocation.X * factor, point.mLocation.Y * factor, point.mLocation.Z * factor);
+				else if (entity is IfcCartesianPointList2D list2D)
+					list2D.mCoordList = list2D.mCoordList.Select(x => System.Tuple.Create(x.Item1 * factor, x.Item2 * factor)).ToList();
+				else if (entity is IfcCartesianPointList3D list3D)
+					list3D.mCoordList = list3D.mCoordList.Select(x => System.Tuple.Create(x.Item1 * factor, x.Item2 * factor, x.Item3 * factor)).ToList();
+				else if (entity is IfcQuantityArea area)
+					area.mValue *= factor * factor;
+				else if (entity is IfcQuantityVolume volume)
+					volume.mValue *= factor * factor * factor;
+				else if (entity is IfcQuantityLength quantity)
+					quantity.mValue *= factor;
+				else if (entity is IfcPropertySingleValue property && property.mNominalValue is IfcLengthMeasure measure)
+					property.mNominalValue = new IfcLengthMeasure(measure.Measure * factor);
+				else if (!(entity is IfcCoordinateOperation))
+				{
+					foreach (System.Reflection.FieldInfo field in entity.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+					{
+						if (field.FieldType == typeof(double) && mLengthFields.Contains(field.Name))
+							field.SetValue(entity, (double)field.GetValue(entity) * factor);
+					}
+				}
+			}
+			Tolerance = Tolerance * factor;
+			if (mContext != null && mContext.UnitsInContext != null)
+				mContext.UnitsInContext.SetUnits(length);
+		}
+		/// <summary>
 		/// Adds the model to the document: the products below its context are baked on a layer
 		/// named after the source file (else the context).
 		/// </summary>
