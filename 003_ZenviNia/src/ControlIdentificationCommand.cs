@@ -16,7 +16,7 @@ class ControlIdentificationCommand<T0> : IfcObjectEditor<T0> where T0 : IfcContr
         // values are left alone.
         if(toggle && string.IsNullOrEmpty(obj.Identification))
             obj.Identification = Settings.GetString(StringTable.DecodeString(5734), "");
-        opt_identifier = CommandGetter.AddOption(StringTable.DecodeString(5752));
+        opt_identifier = Getter.AddOption(StringTable.DecodeString(5752));
     }
     protected override void HandleOption(int optionIndex)
     {

@@ -13,7 +13,7 @@ class ControlPurposeCommand<T0> : ControlIdentificationCommand<T0> where T0 : If
         // A remembered Purpose fills in only for new entities lacking one.
         if(toggle && string.IsNullOrEmpty(obj.Purpose))
             obj.Purpose = Settings.GetString(StringTable.DecodeString(5892), "");
-        opt_purpose = CommandGetter.AddOption(StringTable.DecodeString(5919));
+        opt_purpose = Getter.AddOption(StringTable.DecodeString(5919));
     }
     protected override void HandleOption(int optionIndex)
     {

@@ -16,7 +16,7 @@ internal class MultilineTextDialog : Dialog<bool>
         Height = 600;
         Width = 900;
         WindowStyle = WindowStyle.Utility;
-        Panel buttonPanel, textPanel;
+        Control buttonPanel, textPanel;
         Padding padding = new Padding(5, 10, 5, 5);
         Size size = new Size(5, 5);
         Button btnSave = new Button { Text = "&Save" };
@@ -31,7 +31,7 @@ internal class MultilineTextDialog : Dialog<bool>
         textArea.ReadOnly = false;
         table = new TableLayout { Padding = padding, Spacing = size, Rows = { new TableRow(textArea) } };
         textPanel = table;
-        Panel layout = new TableLayout { Padding = new Padding(5), Spacing = new Size(5, 5), Rows = { new TableRow(buttonPanel), new TableRow(textPanel) } };
+        Control layout = new TableLayout { Padding = new Padding(5), Spacing = new Size(5, 5), Rows = { new TableRow(buttonPanel), new TableRow(textPanel) } };
 
         Content = layout;
     }

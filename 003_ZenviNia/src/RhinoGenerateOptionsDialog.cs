@@ -1,5 +1,6 @@
 using Eto.Drawing;
 using Eto.Forms;
+using ZenviNia;
 using ZenviNia.SolviFen;
 using ZenviNia.Ifc;
 using Rhino;
@@ -352,11 +353,11 @@ internal class RhinoGenerateOptionsDialog : ResultDialog
         Content = prireVikOptions;
     }
     /// <summary>
-    /// DialogResult is set before Close so the caller sees Success once the modal call returns.
+    /// The result is set before Close so the caller sees Success once the modal call returns.
     /// </summary>
-    void DialogOk(object sender, System.EventArgs e) { this.DialogResult = Result.Success; Close(); }
+    void DialogOk(object sender, System.EventArgs e) { this.result = Result.Success; Close(); }
     /// <summary>
     /// Cancel sets Result.Cancel. The caller should ignore the control values in that case.
     /// </summary>
-    void DialogCancel(object sender, System.EventArgs e) { this.DialogResult = Result.Cancel; Close(); }
+    void DialogCancel(object sender, System.EventArgs e) { this.result = Result.Cancel; Close(); }
 }

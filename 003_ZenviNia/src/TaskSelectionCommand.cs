@@ -27,11 +27,11 @@ class TaskSelectionCommand : IfcTaskEditor
         inc = new OptionInteger(Settings.GetInteger(StringTable.DecodeString(5949), 1));
         padding = new OptionInteger(Settings.GetInteger(StringTable.DecodeString(5915), 2));
         listOfCurvesToTasks = new OptionToggle(true, StringTable.DecodeString(15833), StringTable.DecodeString(15671));
-        CommandGetter.AddOptionInteger(StringTable.DecodeString(5949), ref inc, StringTable.DecodeString(5949));
-        CommandGetter.AddOptionInteger(StringTable.DecodeString(5915), ref padding, StringTable.DecodeString(5915));
-        CommandGetter.AddOptionToggle(StringTable.DecodeString(15950), ref listOfCurvesToTasks);
+        Getter.AddOptionInteger(StringTable.DecodeString(5949), ref inc, StringTable.DecodeString(5949));
+        Getter.AddOptionInteger(StringTable.DecodeString(5915), ref padding, StringTable.DecodeString(5915));
+        Getter.AddOptionToggle(StringTable.DecodeString(15950), ref listOfCurvesToTasks);
         // This option index ends the picking loop.
-        opt_idx = CommandGetter.AddOption(StringTable.DecodeString(15957));
+        opt_idx = Getter.AddOption(StringTable.DecodeString(15957));
     }
     protected override void WriteSettings()
     {
@@ -44,8 +44,8 @@ class TaskSelectionCommand : IfcTaskEditor
         string oldPrompt = GetPrompt();
         while(true)
         {
-            CommandGetter.SetCommandPrompt(oldPrompt);
-            GetObject go = CommandGetter as GetObject;
+            Getter.SetCommandPrompt(oldPrompt);
+            GetObject go = Getter as GetObject;
             // GetMultiple(0, 0) allows any number of objects per pick.
             GetResult rc = go.GetMultiple(0, 0);
             List<IfcTask> tasks = new List<IfcTask>();

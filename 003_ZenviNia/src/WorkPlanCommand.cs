@@ -19,14 +19,14 @@ class WorkPlanCommand : ControlPurposeCommand<IfcWorkPlan>
                 obj.Purpose = Settings.GetString(StringTable.DecodeString(5981), StringTable.DecodeString(4280));
         }
         // The enum option starts at the type already set above.
-        opt_PredefinedType = CommandGetter.AddOptionEnumList<IfcWorkPlanTypeEnum>(StringTable.DecodeString(4239), Target.PredefinedType);
+        opt_PredefinedType = Getter.AddOptionEnumList<IfcWorkPlanTypeEnum>(StringTable.DecodeString(4239), Target.PredefinedType);
     }
 
     protected override void HandleOption(int optionIndex)
     {
         if (optionIndex == opt_PredefinedType)
         {
-            Target.PredefinedType = CommandGetter.GetSelectedEnumValue<IfcWorkPlanTypeEnum>(); return;
+            Target.PredefinedType = Getter.GetSelectedEnumValue<IfcWorkPlanTypeEnum>(); return;
         }
         base.HandleOption(optionIndex);
     }

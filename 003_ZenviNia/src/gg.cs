@@ -419,7 +419,7 @@ class IfcTaskEditor : IfcProcessEditor<IfcTask>
                 {
                     // Objects that do not resolve to an IfcProduct are reported and skipped, so
                     // the rest of the picks are still linked.
-                    IfcProduct p = Target.kia.kby(or) as IfcProduct;
+                    IfcProduct p = Target.Database.Factory.GetObject(or) as IfcProduct;
                     if (p == null)
                         ggBasic.printMessage(StringTable.DecodeString(101) + or.ObjectId + StringTable.DecodeString(110));
                     else
@@ -456,7 +456,7 @@ class IfcTaskEditor : IfcProcessEditor<IfcTask>
             {
                 foreach (ObjRef or in gfo.Objects())
                 {
-                    IfcProduct p = Target.kia.kby(or) as IfcProduct;
+                    IfcProduct p = Target.Database.Factory.GetObject(or) as IfcProduct;
                     if (p == null)
                         ggBasic.printMessage(StringTable.DecodeString(101) + or.ObjectId + StringTable.DecodeString(110));
                     else
@@ -489,7 +489,7 @@ class IfcTaskEditor : IfcProcessEditor<IfcTask>
             Target.PredefinedType = Getter.GetSelectedEnumValue<IfcTaskTypeEnum>();
             // For releases before IFC4, an empty ObjectType is also filled with the chosen type's
             // name.
-            if ((Target.kia.Release < IFCRELEASE.IFC4) && (string.IsNullOrEmpty(Target.ObjectType)))
+            if ((Target.Database.Release < ReleaseVersion.IFC4) && (string.IsNullOrEmpty(Target.ObjectType)))
                 Target.ObjectType = Target.PredefinedType.ToString();
         }
         else

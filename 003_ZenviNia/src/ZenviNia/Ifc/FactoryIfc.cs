@@ -91,6 +91,15 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>
+		/// The entity of this database that the document object stands for (the id of an object
+		/// exported as a product is its GlobalId); null when there is none.
+		/// </summary>
+		internal BaseClassIfc GetObject(Rhino.DocObjects.ObjRef objRef)
+		{
+			string globalId = ParserIfc.EncodeGuid(objRef.ObjectId);
+			return mDatabase.OfType<IfcRoot>().FirstOrDefault(x => string.Compare(x.GlobalId, globalId) == 0);
+		}
+		/// <summary>
 		/// Calls the class's copy constructor, (DatabaseIfc, the class, DuplicateOptions) or
 		/// (DatabaseIfc, the class).
 		/// </summary>

@@ -46,7 +46,7 @@ namespace ZenviNia.Ifc
 		internal const string gcRepresentationBody = "Body";
 	}
 	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
-	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
+	public interface IfcProductSelect : IBaseClassIfc { string GlobalId { get; } } // IfcProduct, IfcTypeProduct
 	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess
 	public interface IfcResourceSelect : IBaseClassIfc { } // IfcResource, IfcTypeResource
 
@@ -144,6 +144,25 @@ namespace ZenviNia.Ifc
 			string name = Enum.GetNames(field.FieldType).FirstOrDefault(x => string.Compare(x, value, true) == 0);
 			if (name != null)
 				field.SetValue(this, Enum.Parse(field.FieldType, name));
+		}
+		/// <summary>
+		/// The kind (PredefinedType) as text, the ObjectType when it is USERDEFINED. With fromType,
+		/// an object whose own kind is NOTDEFINED (or that has none) gives that of its type.
+		/// </summary>
+		internal string GetPredefinedType(bool fromType)
+		{
+			System.Reflection.FieldInfo field = predefinedType();
+			string result = field == null ? "" : field.GetValue(this).ToString();
+			IfcObject obj = this as IfcObject;
+			if (obj != null && string.Compare(result, "USERDEFINED") == 0 && !string.IsNullOrEmpty(obj.ObjectType))
+				return obj.ObjectType;
+			if (fromType && obj != null && (field == null || string.Compare(result, "NOTDEFINED") == 0) && obj.RelatingType() != null)
+			{
+				string typeResult = obj.RelatingType().GetPredefinedType(false);
+				if (!string.IsNullOrEmpty(typeResult))
+					return typeResult;
+			}
+			return result;
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
