@@ -11,7 +11,7 @@ class MeshDeduplicator : DirectoryFileFinder {
     internal bool DeduplicateFiles (string directory)
     {
         ZenviNia.ggBasic.printMessage(StringTable.DecodeString(99459));
-        string outputDirectory = ZenviNia.ggBasic.art (StringTable.DecodeString(99367), directory);
+        string outputDirectory = ZenviNia.ggBasic.getRelativePath (StringTable.DecodeString(99367), directory);
         if (!System.IO.Directory.Exists (outputDirectory))
         {
             System.IO.Directory.CreateDirectory (outputDirectory);
@@ -241,7 +241,7 @@ class MeshDeduplicator : DirectoryFileFinder {
             }
             // Products without a representation get no bounds entry, so they are skipped by the
             // deduplication loop.
-            Rhino.Geometry.BoundingBox bounds = product.Representation.getBoundingBox (true, product.Database.Tolerance);
+            Rhino.Geometry.BoundingBox bounds = product.Representation.ComputeBoundingBox (true, product.Database.Tolerance);
             boundsList.Add (new ProductBounds (product, bounds));
         }
         foreach (ZenviNia.Ifc.IfcProduct child in product.DecomposedIfcProducts ())

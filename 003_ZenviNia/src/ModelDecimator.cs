@@ -154,12 +154,12 @@ internal class ModelDecimator : DirectoryFileFinder
                         gos.AngleTolerance = Math.PI / 180;
                         if (inst.Representation != null)
                         {
-                            inst.populate(gos, cache);
+                            (inst as IfcBuiltElement)?.ApplyNominatedProfile(gos, cache);
                             if (gos.NominatedProfile == null)
                             {
                                 IfcSweptAreaSolid sa = null;
                                 Plane wcs = Plane.WorldXY;
-                                inst.getSweptAreaSolid(ref wcs, ref sa, new List<IfcBooleanOperand>());
+                                inst.extractProfile(ref wcs, ref sa, new List<IfcBooleanOperand>());
                                 if (sa != null)
                                     gos.NominatedProfile = sa.SweptArea;
                             }
@@ -176,7 +176,7 @@ internal class ModelDecimator : DirectoryFileFinder
                 // The model is shifted only when the first top-level product sits on an XY
                 // placement. Its bounding box minimum becomes the new origin, and the shift is
                 // skipped if that box is degenerate.
-                if (ifcPA != null && ifcPA.ObjectPlacement.isXYPlane(dTol))
+                if (ifcPA != null && ifcPA.ObjectPlacement.IsXYPlane(dTol))
                 {
                     BoundingBox bb = ifcPA.GetBoundingBox(false);
                     Vector3d v = bb.Diagonal;
@@ -275,7 +275,7 @@ internal class ModelDecimator : DirectoryFileFinder
                         {
                             foreach (IfcPropertySet pset in rel.RelatingPropertyDefinition.OfType<IfcPropertySet>())
                             {
-                                IfcPropertySet psClone = project.Database.Factory.DuplicatePropertySet(pset, duplOptions3);
+                                IfcPropertySet psClone = project.Database.Factory.Duplicate(pset, duplOptions3);
                                 if (psClone != null)
                                 {
                                     foreach (IfcObjectDefinition i in lst)
@@ -511,8 +511,8 @@ internal class ModelDecimator : DirectoryFileFinder
                 // plane keeps its world position through a change of basis.
                 if (ilp.PlacementRelTo.StepId != parent.ObjectPlacement.StepId)
                 {
-                    Plane p0 = ilp.getPlane();
-                    Plane p1 = parent.ObjectPlacement.getPlane();
+                    Plane p0 = ilp.PlacementPlane();
+                    Plane p1 = parent.ObjectPlacement.PlacementPlane();
                     // Placements relative to this one are captured before ilp may be replaced, so
                     // they can be re-pointed to the new placement afterwards.
                     List<IfcObjectPlacement> placements = ilp.ReferencedByPlacements.ToList();
@@ -752,7 +752,7 @@ internal class ModelDecimator : DirectoryFileFinder
                                                                 continue;
                                                         }
                                                     }
-                                                    Replacements.Add(IfcTessellatedFaceSet.constructShell(db, mesh, tesslateToIFCSetting, new List<int>()));
+                                                    Replacements.Add(IfcTessellatedFaceSet.convertToIfc(db, mesh, tesslateToIFCSetting, new List<int>()));
                                                 }
                                                 if (Replacements.Count == 0)
                                                     kept = null;
@@ -889,9 +889,9 @@ internal class ModelDecimator : DirectoryFileFinder
         // A root with an identity placement takes the placement of its first child placement, so
         // the shared frame sits near the parts.
         if (ilp.RelativePlacement.IsXYPlane(dTol))
-            ilp.setPlacement(references.First().RelativePlacement);
+            ilp.RelativePlacement = references.First().RelativePlacement;
 
-        Plane references0 = root.ObjectPlacement.getPlane();
+        Plane references0 = root.ObjectPlacement.PlacementPlane();
         // The GroupBy below will throw if this list is empty. It also needs every grouped child to
         // have a local placement, because lp is used without a null check.
         List<IfcProduct> children = decomposition.SelectMany(x => x.Extract<IfcProduct>()).Where(x => x.Representation != null).ToList();
@@ -903,11 +903,11 @@ internal class ModelDecimator : DirectoryFileFinder
             foreach (IfcProduct ifcChild in family)
             {
                 IfcLocalPlacement lp = ifcChild.ObjectPlacement as IfcLocalPlacement;
-                Plane p1 = lp.getPlane();
+                Plane p1 = lp.PlacementPlane();
                 Transform transform = Transform.ChangeBasis(BasicOpenNurbs.changeBasis(references0, p1), Plane.WorldXY);
-                ifcChild.Representation.transform(transform);
+                ifcChild.Representation.TransformItems(transform);
                 ifcChild.ObjectPlacement = projectX;
-                BoundingBox bb = ifcChild.Representation.getBoundingBox(false, dTol);
+                BoundingBox bb = ifcChild.Representation.ComputeBoundingBox(false, dTol);
                 Vector3d v = bb.Diagonal;
                 // Boxes are inflated by 1/20 of the diagonal, so near touches still count. For
                 // example, a diagonal of 2 grows each side by 0.1.

@@ -1022,6 +1022,26 @@ namespace ZenviNia.Ifc
 		internal IfcTriangulatedFaceSet(DatabaseIfc db, IfcTriangulatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mNormals.AddRange(s.mNormals); mCoordIndex.AddRange(s.mCoordIndex); mPnIndex.AddRange(s.mPnIndex); }
 		public IfcTriangulatedFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mCoordIndex.Select(x => new List<int>() { x.Item1, x.Item2, x.Item3 }); }
+		/// <summary>
+		/// The triangles of the face sets, with their points, are added to this set; the normals
+		/// are dropped, as they no longer match.
+		/// </summary>
+		internal void join(List<IfcTriangulatedFaceSet> faceSets)
+		{
+			List<Tuple<double, double, double>> coordinates = new List<Tuple<double, double, double>>();
+			List<Tuple<int, int, int>> indices = new List<Tuple<int, int, int>>();
+			foreach (IfcTriangulatedFaceSet faceSet in new List<IfcTriangulatedFaceSet>() { this }.Concat(faceSets))
+			{
+				int offset = coordinates.Count;
+				Func<int, int> index = i => offset + (faceSet.mPnIndex.Count == 0 ? i : faceSet.mPnIndex[i - 1]);
+				coordinates.AddRange(faceSet.mCoordinates.mCoordList);
+				indices.AddRange(faceSet.mCoordIndex.Select(x => new Tuple<int, int, int>(index(x.Item1), index(x.Item2), index(x.Item3))));
+			}
+			mCoordinates = new IfcCartesianPointList3D(mDatabase, coordinates);
+			mCoordIndex = indices;
+			mNormals.Clear();
+			mPnIndex.Clear();
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{

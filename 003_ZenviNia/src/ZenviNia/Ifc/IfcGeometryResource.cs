@@ -907,6 +907,11 @@ namespace ZenviNia.Ifc
 		public IfcCartesianTransformationOperator3D(IfcCartesianPoint localOrigin) : base(localOrigin) { }
 		public IfcCartesianTransformationOperator3D(DatabaseIfc db) : base(new IfcCartesianPoint(db, 0, 0, 0)) { }
 		/// <summary>
+		/// The plane of the operator: at its origin, along its first and second axes (x and y
+		/// where they are unset).
+		/// </summary>
+		internal Plane getPlane() { return new Plane(mLocalOrigin == null ? Point3d.Origin : mLocalOrigin.Location, mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d); }
+		/// <summary>
 		/// The operator of a transform without shear: axes and a uniform scale are taken from its
 		/// columns, and left unset where they are the defaults.
 		/// </summary>

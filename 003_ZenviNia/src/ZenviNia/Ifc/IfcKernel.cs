@@ -429,6 +429,24 @@ namespace ZenviNia.Ifc
 			return products;
 		}
 		/// <summary>
+		/// The box in world coordinates of the shape of this object (when it is a product) and of
+		/// the products below it; Empty when none has a shape.
+		/// </summary>
+		public BoundingBox GetBoundingBox(bool accurate)
+		{
+			BoundingBox result = BoundingBox.Empty;
+			IfcProduct product = this as IfcProduct;
+			if (product != null && product.Representation != null)
+			{
+				BoundingBox box = product.Representation.ComputeBoundingBox(accurate, mDatabase.Tolerance);
+				if (box.IsValid && box.Transform(product.PlacementTransform()))
+					result.Union(box);
+			}
+			foreach (IfcProduct part in DecomposedIfcProducts())
+				result.Union(part.GetBoundingBox(accurate));
+			return result;
+		}
+		/// <summary>
 		/// Drops the shapes of the objects below this one.
 		/// </summary>
 		internal virtual void ClearRepresentations()
@@ -731,6 +749,53 @@ namespace ZenviNia.Ifc
 			mDatabase.Project = this;
 		}
 		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
+		/// <summary>
+		/// A product keeps its GlobalId unless a file processed before used it (done holds the
+		/// GlobalIds of those); it then takes one hashed from its GlobalId and the file name.
+		/// </summary>
+		internal void markProcessed(string file, HashSet<string> done)
+		{
+			foreach (IfcProduct product in Extract<IfcProduct>())
+			{
+				if (!done.Add(product.GlobalId))
+				{
+					product.GlobalId = ParserIfc.HashGlobalID(product.GlobalId + file);
+					done.Add(product.GlobalId);
+				}
+			}
+		}
+		/// <summary>
+		/// Products left with no shape and nothing below them leave the tree, from the leaves up.
+		/// </summary>
+		internal void Simplify()
+		{
+			void prune(IfcProduct product)
+			{
+				foreach (IfcProduct part in product.DecomposedIfcProducts())
+					prune(part);
+				if (product.Representation == null && product.DecomposedIfcProducts().Count == 0)
+					product.cleanReferences();
+			}
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				prune(product);
+		}
+		/// <summary>
+		/// The items of the products' shapes are replaced by what they resolve to in the context
+		/// (the forms its release and view allow), and each representation is typed anew.
+		/// </summary>
+		internal void updateReps(GeometryContext context)
+		{
+			foreach (IfcProduct product in Extract<IfcProduct>().Where(x => x.Representation != null))
+			{
+				foreach (IfcShapeModel model in product.Representation.Representations)
+				{
+					model.ResolveItems(context);
+					IfcShapeRepresentation shape = model as IfcShapeRepresentation;
+					if (shape != null && shape.Items.Count > 0)
+						shape.replaceIfc2D(shape.Items.First());
+				}
+			}
+		}
 		public IfcSpatialElement RootElement() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(); }
 	}
 

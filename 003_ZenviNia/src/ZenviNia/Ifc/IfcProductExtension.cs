@@ -288,6 +288,116 @@ namespace ZenviNia.Ifc
 				body.Items.Add(item);
 		}
 		/// <summary>
+		/// The product leaves its container, the structures referencing it and the object it is
+		/// part of or nested in, so that it is no longer reached from the project. It stays in the
+		/// database with what is below it.
+		/// </summary>
+		internal void cleanReferences()
+		{
+			if (mContainedInStructure != null)
+				mContainedInStructure.mRelatedElements.Remove(this);
+			foreach (IfcRelReferencedInSpatialStructure referenced in mReferencedInStructures.ToList())
+				referenced.mRelatedElements.Remove(this);
+			Decomposes = null;
+			Nests = null;
+		}
+		/// <summary>
+		/// The shape of the product joins this product's shape, placed where the product's
+		/// placement puts it relative to this product's placement.
+		/// </summary>
+		internal void AddToElementAggregation(IfcProduct product)
+		{
+			IfcProductDefinitionShape shape = product.mRepresentation;
+			if (shape == null || mRepresentation == null || shape == mRepresentation)
+				return;
+			product.Representation = null;
+			Plane plane = Plane.Unset;
+			if (product.mObjectPlacement != mObjectPlacement)
+			{
+				Transform toLocal;
+				if (!PlacementTransform().TryGetInverse(out toLocal))
+					toLocal = Transform.Identity;
+				plane = Plane.WorldXY;
+				plane.Transform(toLocal * product.PlacementTransform());
+			}
+			mRepresentation.MergeRepresentations(shape, plane);
+		}
+		/// <summary>
+		/// Moves the product's shape and the placements relative to its placement by -point, so
+		/// that its placement can take the point with nothing moving in the world. ids holds the
+		/// shapes and placements moved already.
+		/// </summary>
+		internal void absorbBasePoint(Point3d point, HashSet<int> ids)
+		{
+			Transform shift = Transform.Translation(-point.X, -point.Y, -point.Z);
+			if (mRepresentation != null && ids.Add(mRepresentation.StepId))
+				mRepresentation.TransformItems(shift);
+			if (mObjectPlacement == null)
+				return;
+			foreach (IfcLocalPlacement placement in mObjectPlacement.ReferencedByPlacements.OfType<IfcLocalPlacement>())
+			{
+				if (!ids.Add(placement.StepId))
+					continue;
+				Plane plane = placement.RelativePlacement.Plane();
+				plane.Transform(shift);
+				placement.RelativePlacement = new IfcAxis2Placement3D(mDatabase, plane);
+			}
+		}
+		/// <summary>
+		/// A product named (by Name or GlobalId) in excludes is recorded in removeIds with what is
+		/// below it. Otherwise, when the options enforce unique ids, a GlobalId that another
+		/// product of the file took already is replaced by one hashed from it and the root's, and
+		/// the products below are decimated in turn.
+		/// </summary>
+		internal void decimate(IfcProduct root, Dictionary<string, IfcProduct> products, DecimateOptions options, HashSet<string> excludes, HashSet<int> removeIds)
+		{
+			if (excludes.Contains(Name) || excludes.Contains(GlobalId))
+			{
+				removeIds.Add(StepId);
+				return;
+			}
+			IfcProduct existing;
+			if (options.EnforceUniqueIds && products.TryGetValue(GlobalId, out existing) && existing != this)
+				GlobalId = ParserIfc.HashGlobalID(GlobalId + root.GlobalId + StepId);
+			products[GlobalId] = this;
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				product.decimate(root, products, options, excludes, removeIds);
+		}
+		/// <summary>
+		/// Drops the 2D annotation representations of this product and the products below it; a
+		/// shape left with none is dropped.
+		/// </summary>
+		internal void simplify()
+		{
+			if (mRepresentation != null)
+			{
+				mRepresentation.PruneRepresentations();
+				if (mRepresentation.Representations.Count == 0)
+					Representation = null;
+			}
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				product.simplify();
+		}
+		/// <summary>
+		/// The products below this one move up to parent.
+		/// </summary>
+		internal void ungroupChildren(IfcProduct parent)
+		{
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				parent.AddElement(product);
+		}
+		/// <summary>
+		/// The GlobalIds of this product and the products below it that the project's database also
+		/// holds are added to necessary.
+		/// </summary>
+		internal void populateNecessary(HashSet<string> necessary, IfcProject project)
+		{
+			if (project.Database[GlobalId] != null)
+				necessary.Add(GlobalId);
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				product.populateNecessary(necessary, project);
+		}
+		/// <summary>
 		/// This product and the products aggregated below it, counted.
 		/// </summary>
 		internal int ElementCount() { return 1 + IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>().Sum(x => x.ElementCount()); }

@@ -461,6 +461,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcPropertySet(DatabaseIfc db, string name) : base(db, name) { }
 		public IfcPropertySet(string name, IfcProperty property) : base(property.Database, name) { AddProperty(property); }
+		public IfcPropertySet(IfcObjectDefinition relatedObject, string name, IfcProperty property) : this(name, property) { RelateObjectDefinition(relatedObject); }
 		public IfcPropertySet(string name, IEnumerable<IfcProperty> properties) : base(properties.First().Database, name)
 		{
 			foreach (IfcProperty property in properties)

@@ -539,6 +539,15 @@ namespace ZenviNia.Ifc
 		/// The body representation of the item, in the Body subcontext.
 		/// </summary>
 		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
+		/// <summary>
+		/// A representation that holds no mapped item (any more) takes the type of the item put
+		/// in it.
+		/// </summary>
+		internal void replaceIfc2D(IfcRepresentationItem item)
+		{
+			if (!mItems.OfType<IfcMappedItem>().Any())
+				mRepresentationType = RepresentationTypeOf(item).ToString();
+		}
 
 		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
 		{
