@@ -572,7 +572,7 @@ internal class ModelDecimator : DirectoryFileFinder
                                         nu3D.Scale3 = cto3d.Scale3;
                                     }
                                     Point3d pt0 = ifcB.LocalOrigin.Location;
-                                    Vector3d v = ifcB.Axis3.Vector3d;
+                                    Vector3d v = ifcB.Axis3?.Vector3d ?? p1.ZAxis;
                                     // An axis is written only when it is not already parallel to
                                     // the matching plane axis; IsParallelTo returns 1 for the same
                                     // direction. Unwritten axes keep their defaults.
@@ -581,13 +581,13 @@ internal class ModelDecimator : DirectoryFileFinder
                                         p1.RemapToPlaneSpace(pt0 + v, out Point3d pt);
                                         res.Axis3 = new IfcDirection(db, pt.X, pt.Y, pt.Z);
                                     }
-                                    v = ifcB.Axis2.Vector3d;
+                                    v = ifcB.Axis2?.Vector3d ?? p1.YAxis;
                                     if (v.IsParallelTo(p1.YAxis) != 1)
                                     {
                                         p1.RemapToPlaneSpace(pt0 + v, out Point3d pt);
                                         res.Axis2 = new IfcDirection(db, pt.X, pt.Y, pt.Z);
                                     }
-                                    v = ifcB.Axis1.Vector3d;
+                                    v = ifcB.Axis1?.Vector3d ?? p1.XAxis;
                                     if (v.IsParallelTo(p1.XAxis) != 1)
                                     {
                                         p1.RemapToPlaneSpace(pt0 + v, out Point3d pt);
