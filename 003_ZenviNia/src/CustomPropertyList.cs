@@ -52,7 +52,7 @@ internal class CustomPropertyList : List<CustomProperty>, System.ComponentModel.
                     str = str.Split(StringTable.DecodeString(1368).ToCharArray())[0];
                 // Construct builds a throwaway instance only so its type can be tested for
                 // applicable templates and for the Tag or LongName entry.
-                IfcObjectDefinition objdef = database.Factory.Construct(str) as IfcObjectDefinition;
+                IfcObjectDefinition objdef = DatabaseIfc.Construct(str) as IfcObjectDefinition;
                 if (objdef != null)
                 {
                     Add(new CustomProperty(id, StringTable.DecodeString(1374), objdef.GetType().Name, typeof(string), true, true) { Group = StringTable.DecodeString(1383) });
@@ -157,7 +157,7 @@ internal class CustomPropertyList : List<CustomProperty>, System.ComponentModel.
             {
                 if (str.IndexOf('.') > 0)
                     str = str.Split(StringTable.DecodeString(14968).ToCharArray())[0];
-                IfcObjectDefinition objdef = database.Factory.Construct(str) as IfcObjectDefinition;
+                IfcObjectDefinition objdef = DatabaseIfc.Construct(str) as IfcObjectDefinition;
                 if (objdef != null)
                 {
                     if (!objtypeset)

@@ -291,7 +291,7 @@ internal class LayerNode : TreeGridItem
             {
                 try
                 {
-                    path = db.JSON().ToString();
+                    path = db.Json().ToString();
                 }
                 catch (Exception)
                 { }

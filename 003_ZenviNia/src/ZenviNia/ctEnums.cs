@@ -8,7 +8,7 @@ namespace ZenviNia
   /// <summary>
   /// Represents a selection of IfcProduct or IfcType attributes
   /// </summary>
-  public enum IFCAttEnum { IFCSTOREY, IFCTYPE, IFCZONE
+  public enum IFCAttEnum { IFCSTOREY, IFCTYPE, IFCZONE, IFCWALL
   }
   /// <summary>
   /// A plain yes or no choice shown to the user.

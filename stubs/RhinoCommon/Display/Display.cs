@@ -43,6 +43,7 @@ namespace Rhino.Display
 		public Vector3d CameraUp { get; set; }
 		public DisplayModeDescription DisplayMode { get; set; }
 		Plane m_cplane = Plane.WorldXY;
+		public Plane ConstructionPlane() { return m_cplane; }
 		public void SetConstructionPlane(Plane plane) { m_cplane = plane; }
 		public void SetConstructionPlane(ConstructionPlane cplane) { m_cplane = cplane.Plane; }
 		public void SetCameraLocations(Point3d targetLocation, Point3d cameraLocation) { CameraTarget = targetLocation; CameraLocation = cameraLocation; }

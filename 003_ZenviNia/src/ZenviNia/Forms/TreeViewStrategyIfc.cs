@@ -372,16 +372,16 @@ namespace ZenviNia.Forms
                                     IfcProduct.GeometryCache cache = new IfcProduct.GeometryCache();
                                     Eto.Forms.ButtonMenuItem generateFull = new Eto.Forms.ButtonMenuItem { Text = StringTable.DecodeString(2802) };
                                     showMenu.Items.Add(generateFull);
-                                    generateFull.Click += (s, args) => booleanResult.GenerateGeometryFull(options, cache);
+                                    generateFull.Click += (s, args) => booleanResult.AddFirstRhinoObject(options, cache);
                                     Eto.Forms.ButtonMenuItem generateQuick = new Eto.Forms.ButtonMenuItem { Text = StringTable.DecodeString(2767) };
                                     showMenu.Items.Add(generateQuick);
-                                    generateQuick.Click += (s, args) => booleanResult.GenerateGeometryQuick(options, cache);
+                                    generateQuick.Click += (s, args) => booleanResult.AddSecondRhinoObject(options, cache);
                                     Eto.Forms.ButtonMenuItem generateMesh = new Eto.Forms.ButtonMenuItem { Text = StringTable.DecodeString(2593) };
                                     showMenu.Items.Add(generateMesh);
-                                    generateMesh.Click += (s, args) => booleanResult.GenerateGeometryMesh(options, cache);
+                                    generateMesh.Click += (s, args) => booleanResult.AddRhinoObjects(options, cache);
                                     Eto.Forms.ButtonMenuItem generateCache = new Eto.Forms.ButtonMenuItem { Text = StringTable.DecodeString(2620) };
                                     showMenu.Items.Add(generateCache);
-                                    generateCache.Click += (s, args) => booleanResult.GenerateGeometryCache(options, cache);
+                                    generateCache.Click += (s, args) => booleanResult.AddLeafRhinoObjects(options, cache);
                                 }
                                 if (representationItem is IfcBoundedCurve)
                                 {

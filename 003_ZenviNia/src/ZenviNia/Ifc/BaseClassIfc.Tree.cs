@@ -80,6 +80,13 @@ namespace ZenviNia.Ifc
 		}
 	}
 	/// <summary>
+	/// The group node of the objects nested in an object definition, in their order.
+	/// </summary>
+	internal class NestedReference : TreeGroup
+	{
+		internal NestedReference(List<BaseClassIfc> nested) : base("Nested", nested, false) { }
+	}
+	/// <summary>
 	/// The entity of a node that groups other entities in the tree view; it is in no database.
 	/// </summary>
 	internal class TreeGroup : BaseClassIfc

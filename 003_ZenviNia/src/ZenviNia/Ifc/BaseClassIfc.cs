@@ -77,6 +77,10 @@ namespace ZenviNia.Ifc
 		internal virtual void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary) { }
 		internal static string STEPnumber(double d) { return ParserSTEP.DoubleToString(d); }
 		/// <summary>
+		/// The IFC class named (in any case); null when there is none.
+		/// </summary>
+		public static Type GetType(string className) { return STEPEntity.FindType(className, typeof(BaseClassIfc).Namespace); }
+		/// <summary>
 		/// A length rounded to the digits that the database tolerance resolves.
 		/// </summary>
 		internal string formatLength(double d) { return ParserSTEP.DoubleToString(Math.Round(d, mDatabase == null ? 9 : mDatabase.mLengthDigits)); }

@@ -50,6 +50,17 @@ namespace ZenviNia.Ifc
 			p.Transform(Transform());
 			return p;
 		}
+		/// <summary>
+		/// Prints the placement, those it is relative to, and its plane in world coordinates on the
+		/// command line.
+		/// </summary>
+		internal void ShowPlacementDetails()
+		{
+			for (IfcObjectPlacement p = this; p != null; p = p.mPlacementRelTo)
+				ggBasic.printMessage(p.ToString());
+			Plane plane = PlacementPlane();
+			ggBasic.printMessage("Origin " + plane.Origin.ToString() + " X " + plane.XAxis.ToString() + " Y " + plane.YAxis.ToString());
+		}
 		protected abstract Transform RelativeTransform();
 		/// <summary>
 		/// Whether the placement in world coordinates is the world XY plane at the origin, within tol.

@@ -73,6 +73,20 @@ namespace ZenviNia.Ifc
 		public IfcRelAggregates Decomposes { get { return mDecomposes; } set { if (mDecomposes != null) mDecomposes.mRelatedObjects.Remove(this); mDecomposes = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		internal IfcRelAggregates ParentAggregation { get { return mDecomposes; } }
 		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
+		public override ZenviNia.Forms.TreeNodeBaseIfc RequestRootNode(ZenviNia.Forms.TreeNodeBaseIfc node, bool expand, string prefix)
+		{
+			return base.RequestRootNode(node, expand || mIsNestedBy.Count > 0, prefix);
+		}
+		/// <summary>
+		/// The objects nested in this one are shown under a node of their own.
+		/// </summary>
+		public override void RequestNodes(Eto.Forms.TreeGridView treeView, ZenviNia.Forms.TreeNodeBaseIfc node)
+		{
+			base.RequestNodes(treeView, node);
+			List<BaseClassIfc> nested = mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<BaseClassIfc>().ToList();
+			if (nested.Count > 0)
+				addGroupNode(new NestedReference(nested), node);
+		}
 		/// <summary>
 		/// Selects in tree the node of the product with the GlobalId filter, expanding the nodes
 		/// of the definitions that hold it on the way down from this definition's node.
@@ -475,6 +489,16 @@ namespace ZenviNia.Ifc
 		public IfcRelDefinesByType IsTypedBy { get { return mIsTypedBy; } set { if (mIsTypedBy != null) mIsTypedBy.mRelatedObjects.Remove(this); mIsTypedBy = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		public SET<IfcRelDefinesByProperties> IsDefinedBy { get { return mIsDefinedBy; } }
 		public IfcTypeObject RelatingType() { return mIsTypedBy == null ? null : mIsTypedBy.RelatingType; }
+		/// <summary>
+		/// Prints the objects aggregated below this one on the command line, indented by level.
+		/// </summary>
+		internal void ShowDecomposition() { showDecomposition(this, ""); }
+		private static void showDecomposition(IfcObjectDefinition o, string indent)
+		{
+			ggBasic.printMessage(indent + o.ToString());
+			foreach (IfcObjectDefinition part in o.IsDecomposedBy.SelectMany(x => x.RelatedObjects))
+				showDecomposition(part, indent + "  ");
+		}
 
 		protected IfcObject() : base() { }
 		protected IfcObject(DatabaseIfc db) : base(db) { }
@@ -603,6 +627,10 @@ namespace ZenviNia.Ifc
 		public SET<IfcRepresentationContext> RepresentationContexts { get { return mRepresentationContexts; } }
 		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
 		public SET<IfcRelDeclares> Declares { get { return mDeclares; } }
+		/// <summary>
+		/// Reads the typed STEP entity instances into the database of the context.
+		/// </summary>
+		internal void ProcessInput(string text) { mDatabase.ReadSTEP(text); }
 
 		protected IfcContext() : base() { }
 		protected IfcContext(DatabaseIfc db) : base(db) { }
@@ -1663,6 +1691,25 @@ namespace ZenviNia.Ifc
 		protected IfcControl() : base() { }
 		protected IfcControl(DatabaseIfc db) : base(db) { }
 		protected IfcControl(DatabaseIfc db, IfcControl c, DuplicateOptions options) : base(db, c, options) { mIdentification = c.mIdentification; }
+		/// <summary>
+		/// Bakes the products this control controls on the layer; while level + 1 is below levels,
+		/// those of the controls nested in it too.
+		/// </summary>
+		internal void HighlightProduct(RhinoDoc doc, Layer layer, int level, int levels)
+		{
+			IfcObjectDefinition.RhinoFactory factory = new IfcObjectDefinition.RhinoFactory(doc, layer);
+			IfcObjectDefinition.RhinoGenerateOptions options = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase));
+			double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * mDatabase.ScaleSI;
+			int count = 0;
+			foreach (IfcProduct product in mControls.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				product.BakeGeometry(factory, layer, new IfcProduct.TransformAndScale(Transform.Identity, scale, doc.CreateDefaultAttributes()), options, ref count);
+			if (level + 1 < levels)
+			{
+				foreach (IfcControl control in IsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcControl>())
+					control.HighlightProduct(doc, layer, level + 1, levels);
+			}
+			doc.Views.Redraw();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

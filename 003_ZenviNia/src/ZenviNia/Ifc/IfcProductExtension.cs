@@ -277,6 +277,90 @@ namespace ZenviNia.Ifc
 				placement.Dispose(false);
 		}
 		/// <summary>
+		/// Shows or hides the document object of this product (found by its GlobalId); without a
+		/// value its visibility is swapped.
+		/// </summary>
+		internal void SwapVisible()
+		{
+			RhinoObject ro = IfcElement.FindRhinoObject(Rhino.RhinoDoc.ActiveDoc, GlobalId);
+			if (ro != null)
+				SwapVisible(!ro.Visible);
+		}
+		internal void SwapVisible(bool visible)
+		{
+			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
+			RhinoObject ro = IfcElement.FindRhinoObject(doc, GlobalId);
+			if (ro == null)
+				return;
+			if (visible)
+				doc.Objects.Show(ro.Id, true);
+			else
+				doc.Objects.Hide(ro.Id, true);
+			doc.Views.Redraw();
+		}
+		/// <summary>
+		/// Prints the product, its placement and its representations on the command line.
+		/// </summary>
+		internal void ShowDetails()
+		{
+			ggBasic.printMessage(ToString());
+			if (mObjectPlacement != null)
+				ggBasic.printMessage(mObjectPlacement.ToString());
+			if (mRepresentation != null)
+			{
+				foreach (IfcShapeModel rep in mRepresentation.Representations)
+					ggBasic.printMessage(rep.ToString());
+			}
+		}
+		/// <summary>
+		/// Prints the property sets defining the product and their properties on the command line.
+		/// </summary>
+		internal void ShowProperties()
+		{
+			foreach (IfcPropertySet pset in IsDefinedBy.SelectMany(x => x.RelatingPropertyDefinition).OfType<IfcPropertySet>())
+			{
+				ggBasic.printMessage(pset.Name);
+				foreach (IfcProperty property in pset.HasProperties.Values)
+					ggBasic.printMessage("  " + property.ToString());
+			}
+		}
+		/// <summary>
+		/// Shows and selects the document object of this product.
+		/// </summary>
+		internal void ShowGeometry()
+		{
+			RhinoObject ro = IfcElement.FindRhinoObject(Rhino.RhinoDoc.ActiveDoc, GlobalId);
+			if (ro == null)
+				return;
+			SwapVisible(true);
+			ro.Select(true);
+		}
+		/// <summary>
+		/// Adds the placement of this product to the document: a point at its origin and a line of
+		/// unit length along each axis.
+		/// </summary>
+		internal void AddPlacement()
+		{
+			if (mObjectPlacement == null)
+				return;
+			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
+			Plane plane = mObjectPlacement.PlacementPlane();
+			Point3d origin = plane.Origin * (mDatabase.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
+			doc.Objects.AddPoint(origin);
+			doc.Objects.AddLine(origin, origin + plane.XAxis);
+			doc.Objects.AddLine(origin, origin + plane.YAxis);
+			doc.Objects.AddLine(origin, origin + plane.ZAxis);
+			doc.Views.Redraw();
+		}
+		/// <summary>
+		/// Bakes the representation of this product in the document again, beside what stands for
+		/// it already.
+		/// </summary>
+		internal void AddRepresentation()
+		{
+			DrawGeometry(false);
+		}
+		/// <summary>
 		/// Sets the item as the product's body (replacing its shape) or adds it to the body.
 		/// </summary>
 		internal void setAddStandardCaseExtrusion(IfcGeometricRepresentationItem item, bool replace)

@@ -249,6 +249,40 @@ namespace ZenviNia.Ifc
 		internal IfcArbitraryClosedProfileDef(DatabaseIfc db, IfcArbitraryClosedProfileDef p, DuplicateOptions options) : base(db, p, options) { mOuterCurve = db.Factory.Duplicate(p.mOuterCurve, options); }
 		public IfcArbitraryClosedProfileDef(string name, IfcCurve outerCurve) : base(outerCurve.Database, name) { mOuterCurve = outerCurve; }
 		/// <summary>
+		/// A polyline outline loses the points within tolerance of the one before and those on a
+		/// straight run (within angleTolerance), and is closed on its first point. True when it
+		/// changed.
+		/// </summary>
+		internal bool Improve(double tolerance, double angleTolerance)
+		{
+			IfcPolyline polyline = mOuterCurve as IfcPolyline;
+			if (polyline == null || polyline.mPoints.Count < 4)
+				return false;
+			List<IfcCartesianPoint> points = new List<IfcCartesianPoint>() { polyline.mPoints[0] };
+			for (int i = 1; i < polyline.mPoints.Count; i++)
+			{
+				IfcCartesianPoint point = polyline.mPoints[i];
+				if (point.Location.DistanceTo(points[points.Count - 1].Location) < tolerance)
+					continue;
+				if (points.Count > 1)
+				{
+					Point3d before = points[points.Count - 2].Location, at = points[points.Count - 1].Location;
+					if (Vector3d.VectorAngle(at - before, point.Location - at) < angleTolerance)
+						points.RemoveAt(points.Count - 1);
+				}
+				points.Add(point);
+			}
+			if (points[points.Count - 1].Location.DistanceTo(points[0].Location) < tolerance)
+				points[points.Count - 1] = points[0];
+			else
+				points.Add(points[0]);
+			if (points.Count < 4 || points.SequenceEqual(polyline.mPoints))
+				return false;
+			polyline.mPoints.Clear();
+			polyline.mPoints.AddRange(points);
+			return true;
+		}
+		/// <summary>
 		/// The profile of a brep of one planar face, in the plane of the face (its X axis along the
 		/// guidance where that lies in the plane), given in plane; null when the face is not
 		/// planar.

@@ -539,6 +539,29 @@ namespace ZenviNia.Ifc
 		/// The body representation of the item, in the Body subcontext.
 		/// </summary>
 		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
+		/// <summary>
+		/// Booleans cut by polygonal bounded half spaces are replaced by a solid or shell model;
+		/// the other items are optimized in place. True when an item changed.
+		/// </summary>
+		internal bool improve(IfcRepresentationItem.GeometryGenerateOptions options)
+		{
+			bool changed = false;
+			IfcRepresentationItem.GeometryOptimizeOptions optimizeOptions = new IfcRepresentationItem.GeometryOptimizeOptions(options);
+			foreach (IfcRepresentationItem item in mItems.ToList())
+			{
+				IfcBooleanResult booleanResult = item as IfcBooleanResult;
+				IfcGeometricRepresentationItem reliable = booleanResult == null ? null : booleanResult.MakeReliableIfPolygonal();
+				if (reliable != null)
+				{
+					mItems.Remove(item);
+					mItems.Add(reliable);
+					changed = true;
+				}
+				else
+					changed = item.optimizeGeometry(optimizeOptions) || changed;
+			}
+			return changed;
+		}
 
 		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
 		{

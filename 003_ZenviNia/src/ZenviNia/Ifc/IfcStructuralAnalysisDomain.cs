@@ -44,6 +44,22 @@ namespace ZenviNia.Ifc
 				mSharedPlacement = db.Factory.Duplicate(m.mSharedPlacement, options);
 		}
 		public IfcStructuralAnalysisModel(IfcSpatialElement building, string name, IfcAnalysisModelTypeEnum type) : base(building, name) { mPredefinedType = type; }
+		/// <summary>
+		/// Draws the members and connections of the model in the document.
+		/// </summary>
+		internal void ShowAnalysisModel()
+		{
+			foreach (IfcProduct product in IsGroupedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				product.DrawGeometry(false);
+		}
+		/// <summary>
+		/// Draws the reactions and actions of the result groups of the model in the document.
+		/// </summary>
+		internal void ShowAnalysisResults()
+		{
+			foreach (IfcProduct product in mHasResults.SelectMany(x => x.IsGroupedBy).SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				product.DrawGeometry(false);
+		}
 
 		/// <summary>
 		/// How an analysis model is derived from the elements of a building.

@@ -8,5 +8,6 @@ namespace ZenviNia.Properties
 	internal class Resources
 	{
 		internal static Icon tkq { get { return Icon.FromHandle(new Bitmap(16, 16).GetHicon()); } }
+		internal static Icon icon { get { return Icon.FromHandle(new Bitmap(16, 16).GetHicon()); } }
 	}
 }
