@@ -628,9 +628,10 @@ namespace ZenviNia.Ifc
 		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
 		public SET<IfcRelDeclares> Declares { get { return mDeclares; } }
 		/// <summary>
-		/// Reads the typed STEP entity instances into the database of the context.
+		/// Reads the typed STEP entity instances (the last may lack its semicolon) into the database
+		/// of the context; they refer to each other only.
 		/// </summary>
-		internal void ProcessInput(string text) { mDatabase.ReadSTEP(text); }
+		internal void ProcessInput(string text) { mDatabase.ReadSTEP(text.TrimEnd().EndsWith(";") ? text : text + ";"); }
 
 		protected IfcContext() : base() { }
 		protected IfcContext(DatabaseIfc db) : base(db) { }
