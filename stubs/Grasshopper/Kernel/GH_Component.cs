@@ -172,6 +172,8 @@ namespace Grasshopper.Kernel
 			public int ParamCount { get { return m_list.Count; } }
 			public IGH_Param this[int index] { get { return m_list[index]; } }
 			public IGH_Param Param(int index) { return m_list[index]; }
+			/// <summary>The indexed property Param(index) as C# callers name it.</summary>
+			public IGH_Param get_Param(int index) { return m_list[index]; }
 			public void HideParameter(int index)
 			{
 				if (m_list[index] is IGH_PreviewObject preview)

@@ -44,6 +44,8 @@ namespace Grasshopper.Kernel.Data
 			}
 			return branch;
 		}
+		/// <summary>Appends to the last branch, or to a new branch {0} when there is none.</summary>
+		public void Append(T data) { Append(data, m_data.Count == 0 ? new GH_Path(0) : m_data.Keys[m_data.Count - 1]); }
 		public void Append(T data, GH_Path path) { EnsurePath(path).Add(data); }
 		public void AppendRange(IEnumerable<T> data, GH_Path path) { EnsurePath(path).AddRange(data); }
 		public void Clear() { m_data.Clear(); }

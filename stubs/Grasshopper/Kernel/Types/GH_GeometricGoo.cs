@@ -258,6 +258,7 @@ namespace Grasshopper.Kernel.Types
 	{
 		public GH_Box() { }
 		public GH_Box(Box internal_data) : base(internal_data) { }
+		public GH_Box(BoundingBox bbox) : base(new Box(bbox)) { }
 		public override bool IsValid { get { return m_value.IsValid; } }
 		public override string TypeName { get { return "Box"; } }
 		public override string TypeDescription { get { return "A box"; } }
