@@ -3,6 +3,7 @@ using System.Drawing.Text;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using ZenviNia;
 using ZenviNia.Ifc;
 using System.Windows.Forms;
 using Rhino;
@@ -229,7 +230,7 @@ internal class AlignmentImporter
                                     {
                                         Rhino.Geometry.Point3d IntersectPt = firstLine.PointAt(paramA);
                                         Point2d IP = new Point2d(IntersectPt.X, IntersectPt.Y);
-                                        Rhino.Geometry.Arc circle = ArcCalculator.dsn(FirstPVIPT, IP, FourthPVIPT, prev1.RadiusOfCurvature);
+                                        Rhino.Geometry.Arc circle = ArcCalculator.FilletArc(FirstPVIPT, IP, FourthPVIPT, prev1.RadiusOfCurvature);
                                         // Replaces the lengths and stations of the
                                         // gradient-arc-gradient triple with the tangent points of
                                         // an arc of the parsed radius fitted between the two

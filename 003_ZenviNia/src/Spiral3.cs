@@ -160,7 +160,7 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
         // segment. Any failure in that evaluation is swallowed and the earlier rotation kept.
         if (Math.Abs(rotation) < cfg.AngleToleranceRadians)
         {
-          Vector3d v0 = previous.Evaluate(o, g).TangentAtEnd;
+          Vector3d v0 = previous.GetCurve(o, g).TangentAtEnd;
           rotation = (Vector3d.VectorAngle(Vector3d.XAxis, v0, Plane.WorldXY) / d.ScaleAngle());
         }
       }

@@ -124,6 +124,10 @@ namespace ZenviNia.Ifc
 		/// Setting an entity here also makes this its database.
 		/// </summary>
 		public override BaseClassIfc this[int index] { set { base[index] = value; if (value != null) value.mDatabase = this; } }
+		/// <summary>
+		/// The object, relationship or property definition of the GlobalId; null when none has it.
+		/// </summary>
+		public IfcRoot this[string globalId] { get { return this.OfType<IfcRoot>().FirstOrDefault(x => x.mGlobalId == globalId); } }
 		internal static ReleaseVersion translateMV(ModelView view)
 		{
 			if (view == ModelView.Ifc2x3Coordination || view == ModelView.Ifc2x3NotAssigned)

@@ -336,6 +336,54 @@ namespace ZenviNia.Ifc
 		}
 		private static double curvature(double radius) { return Math.Abs(radius) < 1e-12 ? 0 : 1 / radius; }
 		/// <summary>
+		/// The plane at the length along the segment, its X axis along the tangent there. The
+		/// curvature runs linearly from the start radius to the end radius (constant on an arc, zero
+		/// on a line); the points of a transition are integrated until they hold within the
+		/// tolerance.
+		/// </summary>
+		public Plane PlaneAtLength(double length, double tolerance)
+		{
+			Plane start = Plane();
+			double k0 = mPredefinedType == IfcAlignmentHorizontalSegmentTypeEnum.LINE ? 0 : curvature(mStartRadiusOfCurvature);
+			double k1 = mPredefinedType == IfcAlignmentHorizontalSegmentTypeEnum.LINE ? 0 : (mPredefinedType == IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC ? k0 : curvature(mEndRadiusOfCurvature));
+			double rate = Math.Abs(mSegmentLength) < tolerance ? 0 : (k1 - k0) / mSegmentLength;
+			Func<double, double> angle = t => mStartDirection + k0 * t + rate * t * t / 2;
+			double x = 0, y = 0;
+			if (rate == 0)
+			{
+				if (k0 == 0)
+				{
+					x = length * Math.Cos(mStartDirection);
+					y = length * Math.Sin(mStartDirection);
+				}
+				else
+				{
+					x = (Math.Sin(angle(length)) - Math.Sin(mStartDirection)) / k0;
+					y = (Math.Cos(mStartDirection) - Math.Cos(angle(length))) / k0;
+				}
+			}
+			else
+			{
+				for (int count = 8; count <= 65536; count *= 2)
+				{
+					double h = length / count, sx = 0, sy = 0;
+					for (int i = 0; i < count; i++)
+					{
+						double t0 = i * h, tm = t0 + h / 2, t1 = t0 + h;
+						sx += h / 6 * (Math.Cos(angle(t0)) + 4 * Math.Cos(angle(tm)) + Math.Cos(angle(t1)));
+						sy += h / 6 * (Math.Sin(angle(t0)) + 4 * Math.Sin(angle(tm)) + Math.Sin(angle(t1)));
+					}
+					bool converged = Math.Abs(sx - x) < tolerance && Math.Abs(sy - y) < tolerance;
+					x = sx;
+					y = sy;
+					if (converged)
+						break;
+				}
+			}
+			double direction = angle(length);
+			return new Plane(new Point3d(start.OriginX + x, start.OriginY + y, start.OriginZ), new Vector3d(Math.Cos(direction), Math.Sin(direction), 0), new Vector3d(-Math.Sin(direction), Math.Cos(direction), 0));
+		}
+		/// <summary>
 		/// The curve segment of this segment: a line, an arc of a circle or a part of a clothoid,
 		/// placed at the start point along the start direction. The following segment is where it
 		/// ends; the segment's own length is used.

@@ -10,7 +10,14 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Ifc
 {
-	public interface IfcClassificationSelect : IBaseClassIfc { } // IfcClassification, IfcClassificationReference
+	public interface IfcClassificationSelect : IBaseClassIfc // IfcClassification, IfcClassificationReference
+	{
+		/// <summary>
+		/// The reference identified or named so among the references of this item (with recursive,
+		/// among theirs too); null when there is none.
+		/// </summary>
+		IfcClassificationReference FindItem(string name, bool recursive);
+	}
 	public interface IfcClassificationReferenceSelect : IBaseClassIfc { } // IfcClassification, IfcClassificationReference
 	public interface IfcDocumentSelect : IBaseClassIfc { } // IfcDocumentInformation, IfcDocumentReference
 	public interface IfcLibrarySelect : IBaseClassIfc { } // IfcLibraryInformation, IfcLibraryReference
@@ -122,6 +129,7 @@ namespace ZenviNia.Ifc
 			else if (!rel.mRelatedObjects.Contains(related))
 				rel.RelatedObjects.Add(related);
 		}
+		public IfcClassificationReference FindItem(string name, bool recursive) { return IfcClassificationReference.findItem(mHasReferences, name, recursive); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -193,6 +201,21 @@ namespace ZenviNia.Ifc
 				new IfcRelAssociatesClassification(this, related);
 			else if (!rel.mRelatedObjects.Contains(related))
 				rel.RelatedObjects.Add(related);
+		}
+		public IfcClassificationReference FindItem(string name, bool recursive) { return findItem(mHasReferences, name, recursive); }
+		internal static IfcClassificationReference findItem(IEnumerable<IfcClassificationReference> references, string name, bool recursive)
+		{
+			IfcClassificationReference result = references.FirstOrDefault(x => x.mIdentification == name || x.mName == name);
+			if (result == null && recursive)
+			{
+				foreach (IfcClassificationReference reference in references)
+				{
+					result = findItem(reference.mHasReferences, name, true);
+					if (result != null)
+						break;
+				}
+			}
+			return result;
 		}
 
 		/// <summary>

@@ -103,6 +103,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcEnergyMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcEnergyMeasure(double value) : base(value) { } }
 
 	/// <summary>
 	/// An angle as degrees, minutes, seconds and millionths of a second, each with the sign of the
@@ -245,19 +247,7 @@ namespace ZenviNia.Ifc
 		public void SetUnits(Length length)
 		{
 			DatabaseIfc db = mDatabase;
-			IfcNamedUnit lengthUnit = null;
-			switch (length)
-			{
-				case Length.Millimetre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE); break;
-				case Length.Centimetre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE); break;
-				case Length.Metre: lengthUnit = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); break;
-				default:
-					IfcSIUnit metre = new IfcSIUnit(db, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE);
-					double factor = length == Length.Inch ? 0.0254 : (length == Length.Foot ? 0.3048 : 1200.0 / 3937.0);
-					string name = length == Length.Inch ? "inch" : (length == Length.Foot ? "foot" : "US survey foot");
-					lengthUnit = new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, name, new IfcMeasureWithUnit(new IfcLengthMeasure(factor), metre));
-					break;
-			}
+			IfcNamedUnit lengthUnit = db.Factory.LengthUnit(length);
 			db.ScaleSI = SiFactorLength(length);
 			IfcNamedUnit angle = new IfcSIUnit(db, IfcUnitEnum.PLANEANGLEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN);
 			if (!db.Factory.Options.AngleUnitsInRadians)
@@ -513,6 +503,9 @@ namespace ZenviNia.Ifc
 				case IfcUnitEnum.MASSUNIT: return new IfcDimensionalExponents(db, 0, 1, 0, 0, 0, 0, 0);
 				case IfcUnitEnum.TIMEUNIT: return new IfcDimensionalExponents(db, 0, 0, 1, 0, 0, 0, 0);
 				case IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT: return new IfcDimensionalExponents(db, 0, 0, 0, 0, 1, 0, 0);
+				case IfcUnitEnum.FORCEUNIT: return new IfcDimensionalExponents(db, 1, 1, -2, 0, 0, 0, 0);
+				case IfcUnitEnum.PRESSUREUNIT: return new IfcDimensionalExponents(db, -1, 1, -2, 0, 0, 0, 0);
+				case IfcUnitEnum.ENERGYUNIT: return new IfcDimensionalExponents(db, 2, 1, -2, 0, 0, 0, 0);
 			}
 			return new IfcDimensionalExponents(db, 0, 0, 0, 0, 0, 0, 0);
 		}
@@ -526,6 +519,102 @@ namespace ZenviNia.Ifc
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			mName = ParserSTEP.Decode(ParserSTEP.StripString(str, ref pos, len));
 			mConversionFactor = IfcRelationship.link<IfcMeasureWithUnit>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+		}
+	}
+	public partial class FactoryIfc
+	{
+		private IfcSIUnit mSILength = null;
+		private Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit> mConversionUnits = new Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit>();
+		// The SI value of one of each common unit, in the order of CommonUnitName.
+		private static readonly double[] mCommonUnitFactors = { 0.0254, 0.3048, 0.9144, 1609.344, 0.00064516, 0.09290304, 0.83612736, 4046.8564224, 2589988.110336,
+			1.6387064e-5, 0.028316846592, 0.764554857984, 0.001, 2.84130625e-5, 2.95735295625e-5, 5.6826125e-4, 4.73176473e-4, 4.54609e-3, 3.785411784e-3,
+			Math.PI / 180, 0.028349523125, 0.45359237, 1016.0469088, 907.18474, 4.4482216152605, 4448.2216152605, 6894.757293168, 6894757.293168, 60, 3600, 86400, 1055.05585262 };
+		/// <summary>
+		/// The metre, made once.
+		/// </summary>
+		public IfcSIUnit SILength { get { if (mSILength == null) mSILength = new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); return mSILength; } }
+		/// <summary>
+		/// The length unit: the metre with its prefix, or the inch, foot or US survey foot converted
+		/// from the metre.
+		/// </summary>
+		public IfcNamedUnit LengthUnit(IfcUnitAssignment.Length length)
+		{
+			switch (length)
+			{
+				case IfcUnitAssignment.Length.Millimetre: return new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE);
+				case IfcUnitAssignment.Length.Centimetre: return new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE);
+				case IfcUnitAssignment.Length.Metre: return SILength;
+				case IfcUnitAssignment.Length.Inch: return ConversionUnit(IfcConversionBasedUnit.CommonUnitName.inch);
+				case IfcUnitAssignment.Length.Foot: return ConversionUnit(IfcConversionBasedUnit.CommonUnitName.foot);
+			}
+			return new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, "US survey foot", new IfcMeasureWithUnit(new IfcLengthMeasure(1200.0 / 3937.0), SILength));
+		}
+		/// <summary>
+		/// The common unit (named as IFC names it, e.g. 'square foot') converted from its SI unit,
+		/// made once.
+		/// </summary>
+		public IfcConversionBasedUnit ConversionUnit(IfcConversionBasedUnit.CommonUnitName name)
+		{
+			IfcConversionBasedUnit result = null;
+			if (mConversionUnits.TryGetValue(name, out result))
+				return result;
+			double factor = mCommonUnitFactors[(int)name];
+			IfcUnitEnum unitType = IfcUnitEnum.LENGTHUNIT;
+			IfcValue value = new IfcLengthMeasure(factor);
+			IfcNamedUnit unit = null;
+			if (name <= IfcConversionBasedUnit.CommonUnitName.mile)
+				unit = SILength;
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.square_mile)
+			{
+				unitType = IfcUnitEnum.AREAUNIT;
+				value = new IfcAreaMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE);
+			}
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.gallon_US)
+			{
+				unitType = IfcUnitEnum.VOLUMEUNIT;
+				value = new IfcVolumeMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE);
+			}
+			else if (name == IfcConversionBasedUnit.CommonUnitName.degree)
+			{
+				unitType = IfcUnitEnum.PLANEANGLEUNIT;
+				value = new IfcPlaneAngleMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN);
+			}
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.ton_US)
+			{
+				unitType = IfcUnitEnum.MASSUNIT;
+				value = new IfcMassMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.KILO, IfcSIUnitName.GRAM);
+			}
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.kip)
+			{
+				unitType = IfcUnitEnum.FORCEUNIT;
+				value = new IfcForceMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.NEWTON);
+			}
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.ksi)
+			{
+				unitType = IfcUnitEnum.PRESSUREUNIT;
+				value = new IfcPressureMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.PASCAL);
+			}
+			else if (name <= IfcConversionBasedUnit.CommonUnitName.day)
+			{
+				unitType = IfcUnitEnum.TIMEUNIT;
+				value = new IfcTimeMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.SECOND);
+			}
+			else
+			{
+				unitType = IfcUnitEnum.ENERGYUNIT;
+				value = new IfcEnergyMeasure(factor);
+				unit = new IfcSIUnit(mDatabase, unitType, IfcSIPrefix.NONE, IfcSIUnitName.JOULE);
+			}
+			result = new IfcConversionBasedUnit(unitType, name.ToString().Replace('_', ' '), new IfcMeasureWithUnit(value, unit));
+			mConversionUnits[name] = result;
+			return result;
 		}
 	}
 

@@ -474,6 +474,15 @@ namespace ZenviNia.Ifc
 			if (ids != null)
 				ids.Add(StepId);
 		}
+		/// <summary>
+		/// The set with its properties, defining the object.
+		/// </summary>
+		public IfcPropertySet(IfcObjectDefinition relatedObject, string name, IEnumerable<IfcProperty> properties) : base(relatedObject.Database, name)
+		{
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
+			RelateObjectDefinition(relatedObject);
+		}
 
 		public void AddProperty(IfcProperty property)
 		{
