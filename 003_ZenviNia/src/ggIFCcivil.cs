@@ -153,7 +153,7 @@ class PipeNetwork : LandXmlBase
                         {
                             materials[material] = ifcMat = new IfcMaterial(db, material);
                         }
-                        pipeType.AddMaterialProfileSet(new IfcMaterialProfileSet(typeName, new IfcMaterialProfile(typeName, ifcMat,
+                        pipeType.AddMaterial(new IfcMaterialProfileSet(typeName, new IfcMaterialProfile(typeName, ifcMat,
                                 new IfcCircleHollowProfileDef(db, profileName, circ.Start / 2, circ.Finish))));
                     }
                     // Lifts the axis by Start/2 minus Finish above the invert, presumably to
@@ -190,7 +190,7 @@ class PipeNetwork : LandXmlBase
                         points.Add(new Tuple<double,double> (elli.Length / 2, elli.Start));
                         IfcPolyline pline = new IfcPolyline(db, points);
                         IfcArbitraryOpenProfileDef arb = new IfcArbitraryOpenProfileDef(profileName, pline);
-                        pipeType.AddMaterialProfileSet(new IfcMaterialProfileSet(typeName, new IfcMaterialProfile(typeName, ifcMat, arb)));
+                        pipeType.AddMaterial(new IfcMaterialProfileSet(typeName, new IfcMaterialProfile(typeName, ifcMat, arb)));
                     }
                 }
                 // Z defaults to off.Z and is overwritten by a matching invert entry. The invert

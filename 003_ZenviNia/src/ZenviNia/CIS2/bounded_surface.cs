@@ -109,10 +109,10 @@ namespace ZenviNia.CIS2
 				// IFC point.
 				List<List<Ifc.IfcCartesianPoint>> cpts = mControl_points_list.ConvertAll<List<Ifc.IfcCartesianPoint>>(x => x.ConvertAll<Ifc.IfcCartesianPoint>(y => (database[y] as cartesian_point).ToIfcCartesianPoint(db, scale, ids)));
 				if (isRationalBSplineSurface)
-					bss = new Ifc.IfcRationalBSplineSurfaceWithKnots(mU_degree, mV_degree, cpts, UKnotMultiplicities, VKnotMultiplicities, UKnots, VKnots, kt, mWeight_data)
+					bss = new Ifc.IfcRationalBSplineSurfaceWithKnots(db, mU_degree, mV_degree, cpts, UKnotMultiplicities, VKnotMultiplicities, UKnots, VKnots, kt, mWeight_data)
 						{ SurfaceForm = surfform, UClosed = ConvertLogical(mU_closed), VClosed = ConvertLogical(mV_closed), SelfIntersect = ConvertLogical(mSelf_intersect) };
 				else
-					bss = new Ifc.IfcBSplineSurfaceWithKnots(mU_degree, mV_degree, cpts, UKnotMultiplicities, VKnotMultiplicities, UKnots, VKnots, kt)
+					bss = new Ifc.IfcBSplineSurfaceWithKnots(db, mU_degree, mV_degree, cpts, UKnotMultiplicities, VKnotMultiplicities, UKnots, VKnots, kt)
 						{ SurfaceForm = surfform, UClosed = ConvertLogical(mU_closed), VClosed = ConvertLogical(mV_closed), SelfIntersect = ConvertLogical(mSelf_intersect) };
 			}
 			if (bss != null)

@@ -1064,6 +1064,31 @@ namespace ZenviNia.Ifc
 				mPnIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => int.Parse(x));
 		}
 	}
+	/// <summary>
+	/// IFC4X1: a triangulated terrain surface with a flag for each triangle (0 a triangle of the
+	/// surface; others mark its edges and voids). Before IFC4X1 it is written as a triangulated face
+	/// set.
+	/// </summary>
+	[Serializable]
+	public class IfcTriangulatedIrregularNetwork : IfcTriangulatedFaceSet
+	{
+		internal List<int> mFlags = new List<int>();
+		public List<int> Flags { get { return mFlags; } }
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X1 ? "IfcTriangulatedFaceSet" : base.StepClassName; } }
+		internal IfcTriangulatedIrregularNetwork() : base() { }
+		internal IfcTriangulatedIrregularNetwork(DatabaseIfc db, IfcTriangulatedIrregularNetwork n, DuplicateOptions options) : base(db, n, options) { mFlags.AddRange(n.mFlags); }
+		public IfcTriangulatedIrregularNetwork(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex, IEnumerable<int> flags) : base(coordinates, coordIndex) { mFlags.AddRange(flags); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null || release < ReleaseVersion.IFC4X1 ? str : str + "," + GeometryStep.Ints(mFlags);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFlags = ParserSTEP.StripListInt(str, ref pos, len);
+		}
+	}
 	[Serializable]
 	public class IfcPolygonalFaceSet : IfcTessellatedFaceSet
 	{

@@ -1322,6 +1322,7 @@ namespace ZenviNia.Ifc
 		internal IfcCircle(DatabaseIfc db, IfcCircle c, DuplicateOptions options) : base(db, c, options) { mRadius = c.mRadius; }
 		public IfcCircle(IfcAxis2Placement position, double radius) : base(position) { mRadius = radius; }
 		public IfcCircle(DatabaseIfc db, double radius) : base(new IfcAxis2Placement2D(new IfcCartesianPoint(db, 0, 0))) { mRadius = radius; }
+		public IfcCircle(DatabaseIfc db, Circle circle) : base(new IfcAxis2Placement3D(db, circle.Plane)) { mRadius = circle.Radius; }
 		public Circle Circle { get { return new Circle(Plane(), mRadius); } }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new ArcCurve(Circle); }
 
@@ -1364,6 +1365,7 @@ namespace ZenviNia.Ifc
 		internal IfcEllipse() : base() { }
 		internal IfcEllipse(DatabaseIfc db, IfcEllipse e, DuplicateOptions options) : base(db, e, options) { mSemiAxis1 = e.mSemiAxis1; mSemiAxis2 = e.mSemiAxis2; }
 		public IfcEllipse(IfcAxis2Placement position, double semiAxis1, double semiAxis2) : base(position) { mSemiAxis1 = semiAxis1; mSemiAxis2 = semiAxis2; }
+		public IfcEllipse(DatabaseIfc db, double semiAxis1, double semiAxis2) : this(new IfcAxis2Placement2D(new IfcCartesianPoint(db, 0, 0)), semiAxis1, semiAxis2) { }
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new Ellipse(Plane(), mSemiAxis1, mSemiAxis2).ToNurbsCurve(); }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
@@ -1514,6 +1516,7 @@ namespace ZenviNia.Ifc
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcPolyline(IEnumerable<IfcCartesianPoint> points) : base(points.First().Database) { mPoints.AddRange(points); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x))); }
+		public IfcPolyline(DatabaseIfc db, IEnumerable<Tuple<double, double>> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x.Item1, x.Item2))); }
 		internal IfcPolyline(DatabaseIfc db, Polyline polyline, List<int> addedEntities) : base(db)
 		{
 			mPoints.AddRange(polyline.Select(x => new IfcCartesianPoint(db, x, addedEntities)));
@@ -2524,6 +2527,8 @@ namespace ZenviNia.Ifc
 	{
 		internal double mDistanceAlong = 0, mOffsetLateral = double.NaN, mOffsetVertical = double.NaN, mOffsetLongitudinal = double.NaN;
 		internal IfcCurve mBasisCurve = null;
+		// IFC4X1 and IFC4X2: the distance is measured along the horizontal projection of the curve.
+		internal bool mAlongHorizontal = false;
 		public double DistanceAlong { get { return mDistanceAlong; } set { mDistanceAlong = value; } }
 		public double OffsetLateral { get { return mOffsetLateral; } set { mOffsetLateral = value; } }
 		public double OffsetVertical { get { return mOffsetVertical; } set { mOffsetVertical = value; } }
@@ -2538,8 +2543,13 @@ namespace ZenviNia.Ifc
 			mOffsetVertical = p.mOffsetVertical;
 			mOffsetLongitudinal = p.mOffsetLongitudinal;
 			mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options);
+			mAlongHorizontal = p.mAlongHorizontal;
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
+		/// <summary>
+		/// A distance along the curve that holds the expression (IFC4X1 and IFC4X2).
+		/// </summary>
+		public IfcPointByDistanceExpression(DatabaseIfc db, double distanceAlong) : base(db) { mDistanceAlong = distanceAlong; }
 		/// <summary>
 		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
 		/// left in plan) and the vertical offset: x along the curve, z up.
@@ -2610,7 +2620,7 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (release < ReleaseVersion.IFC4X3)
+			if (release < ReleaseVersion.IFC4X3_RC2)
 				return null;
 			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," +
 				ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal) + ",#" + mBasisCurve.StepId;
@@ -3492,6 +3502,10 @@ namespace ZenviNia.Ifc
 		internal IfcCurve mDirectrix = null;
 		internal LIST<IfcAxis2PlacementLinear> mCrossSectionPositions = new LIST<IfcAxis2PlacementLinear>();
 		internal LIST<IfcProfileDef> mCrossSections = new LIST<IfcProfileDef>();
+		// Before IFC4X3_RC4 the positions are distance expressions, and until IFC4X3 the surface
+		// says whether its sections stand vertical.
+		internal LIST<IfcPointByDistanceExpression> mCrossSectionPositions_OBSOLETE = new LIST<IfcPointByDistanceExpression>();
+		internal bool mFixedAxisVertical = false;
 		public IfcCurve Directrix { get { return mDirectrix; } set { mDirectrix = value; } }
 		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions { get { return mCrossSectionPositions; } }
 		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
@@ -3501,6 +3515,8 @@ namespace ZenviNia.Ifc
 			mDirectrix = db.Factory.Duplicate(s.mDirectrix, options);
 			mCrossSectionPositions.AddRange(s.mCrossSectionPositions.Select(x => db.Factory.Duplicate(x, options)));
 			mCrossSections.AddRange(s.mCrossSections.Select(x => db.Factory.Duplicate(x, options)));
+			mCrossSectionPositions_OBSOLETE.AddRange(s.mCrossSectionPositions_OBSOLETE.Select(x => db.Factory.Duplicate(x, options)));
+			mFixedAxisVertical = s.mFixedAxisVertical;
 		}
 		public IfcSectionedSurface(IfcCurve directrix, IEnumerable<IfcAxis2PlacementLinear> positions, IEnumerable<IfcProfileDef> crossSections) : base(directrix.Database)
 		{
@@ -3508,13 +3524,24 @@ namespace ZenviNia.Ifc
 			mCrossSectionPositions.AddRange(positions);
 			mCrossSections.AddRange(crossSections);
 		}
+		public IfcSectionedSurface(IfcCurve directrix, IEnumerable<IfcAxis2PlacementLinear> positions, IEnumerable<IfcProfileDef> crossSections, bool fixedAxisVertical) : this(directrix, positions, crossSections) { mFixedAxisVertical = fixedAxisVertical; }
+		public IfcSectionedSurface(IfcCurve directrix, IEnumerable<IfcPointByDistanceExpression> positions, IEnumerable<IfcProfileDef> crossSections, bool fixedAxisVertical) : base(directrix.Database)
+		{
+			mDirectrix = directrix;
+			mCrossSectionPositions_OBSOLETE.AddRange(positions);
+			mCrossSections.AddRange(crossSections);
+			mFixedAxisVertical = fixedAxisVertical;
+		}
 		/// <summary>
 		/// The cross-section curves placed on the directrix at their positions; null where the
 		/// directrix or a position can't be evaluated.
 		/// </summary>
 		internal List<Curve> GenerateCurvesGeometry(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			List<Plane> planes = ComputeSweepPlanes(mDirectrix, mCrossSectionPositions, options, cache, out Curve directrix, out Interval trim);
+			IEnumerable<IfcAxis2PlacementLinear> positions = mCrossSectionPositions;
+			if (mCrossSectionPositions.Count == 0)
+				positions = mCrossSectionPositions_OBSOLETE.Select(x => new IfcAxis2PlacementLinear(x) { Axis = mFixedAxisVertical ? mDatabase.Factory.ZAxis : null });
+			List<Plane> planes = ComputeSweepPlanes(mDirectrix, positions, options, cache, out Curve directrix, out Interval trim);
 			if (planes == null)
 				return null;
 			List<Curve> result = new List<Curve>();
@@ -3558,15 +3585,21 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (release < ReleaseVersion.IFC4X3)
+			if (release < ReleaseVersion.IFC4X3_RC2)
 				return null;
-			return "#" + mDirectrix.StepId + "," + GeometryStep.Links(mCrossSectionPositions) + "," + GeometryStep.Links(mCrossSections);
+			return "#" + mDirectrix.StepId + "," + (release < ReleaseVersion.IFC4X3_RC4 ? GeometryStep.Links(mCrossSectionPositions_OBSOLETE) : GeometryStep.Links(mCrossSectionPositions)) + "," +
+				GeometryStep.Links(mCrossSections) + (release < ReleaseVersion.IFC4X3 ? "," + ParserSTEP.BoolToString(mFixedAxisVertical) : "");
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mDirectrix = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
-			mCrossSectionPositions.AddRange(GeometryStep.Links<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary));
+			if (release < ReleaseVersion.IFC4X3_RC4)
+				mCrossSectionPositions_OBSOLETE.AddRange(GeometryStep.Links<IfcPointByDistanceExpression>(str, ref pos, len, dictionary));
+			else
+				mCrossSectionPositions.AddRange(GeometryStep.Links<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary));
 			mCrossSections.AddRange(GeometryStep.Links<IfcProfileDef>(str, ref pos, len, dictionary));
+			if (release < ReleaseVersion.IFC4X3)
+				mFixedAxisVertical = ParserSTEP.StripBool(str, ref pos, len);
 		}
 	}
 }

@@ -69,6 +69,18 @@ namespace ZenviNia.Ifc
         public IfcProductDefinitionShape(IEnumerable<IfcShapeModel> reps) : base(reps) { }
         internal IfcProductDefinitionShape(DatabaseIfc m, IfcProductDefinitionShape p, DuplicateOptions options) : base(m, p, options) { }
         internal IfcProductDefinitionShape CreateCopy() { return new IfcProductDefinitionShape(this); }
+        /// <summary>
+        /// The shape of one body representation of the solid; the representation and the shape
+        /// are added to addedEntities.
+        /// </summary>
+        internal static IfcProductDefinitionShape FromSolid(IfcSolidModel solid, List<int> addedEntities)
+        {
+            IfcShapeRepresentation representation = new IfcShapeRepresentation(solid);
+            IfcProductDefinitionShape result = new IfcProductDefinitionShape(representation);
+            addedEntities.Add(representation.StepId);
+            addedEntities.Add(result.StepId);
+            return result;
+        }
         #endregion
         #region JSON
         /// <summary>

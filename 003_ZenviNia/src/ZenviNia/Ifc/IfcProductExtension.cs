@@ -517,6 +517,7 @@ namespace ZenviNia.Ifc
 				SiteAddress = db.Factory.Duplicate(s.mSiteAddress, options);
 		}
 		public IfcSite(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcSite(string name, IfcObjectPlacement placement) : base(placement) { Name = name; }
 		public IfcSite(IfcProject host, string name) : base(host, name, null, null) { }
 		public IfcSite(IfcSite host, string name) : base(host, name) { }
 		public IfcSite(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }

@@ -70,7 +70,7 @@ namespace ZenviNia.Ifc
 		}
 	}
 	[Serializable]
-	public class IfcGeometricRepresentationContext : IfcRepresentationContext
+	public class IfcGeometricRepresentationContext : IfcRepresentationContext, IfcCoordinateReferenceSystemSelect
 	{
 		public enum GeometricContextIdentifier { Model, Plan, NotDefined };
 		internal int mCoordinateSpaceDimension = 3;
@@ -747,7 +747,7 @@ namespace ZenviNia.Ifc
 		}
 	}
 	[Serializable]
-	public class IfcShapeAspect : BaseClassIfc
+	public class IfcShapeAspect : BaseClassIfc, IfcResourceObjectSelect
 	{
 		internal LIST<IfcShapeModel> mShapeRepresentations = new LIST<IfcShapeModel>();
 		internal string mName = "", mDescription = "";

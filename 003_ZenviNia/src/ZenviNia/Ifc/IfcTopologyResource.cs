@@ -35,7 +35,7 @@ namespace ZenviNia.Ifc
 	{
 		internal List<IfcEdge> mAttachedEdges = new List<IfcEdge>();
 		internal IfcVertex() : base() { }
-		protected IfcVertex(DatabaseIfc db) : base(db) { }
+		public IfcVertex(DatabaseIfc db) : base(db) { }
 		internal IfcVertex(DatabaseIfc db, IfcVertex v, DuplicateOptions options) : base(db, v, options) { }
 		/// <summary>
 		/// The origin for a vertex without geometry.
@@ -861,6 +861,19 @@ namespace ZenviNia.Ifc
 			double tol = mDatabase.Tolerance;
 			Brep brep = getBrep(0, tol, mDatabase.ToleranceAngleRadians);
 			return brep == null ? null : BrepExtruder.ToExtrusion(brep, new BrepExtruder.ExtrusionOptions(tol), tol);
+		}
+		/// <summary>
+		/// The profile extruded along the path of the extrusion that the shell is, from its start
+		/// over its length, the profile centred on the path; null when the shell is no extrusion.
+		/// </summary>
+		internal IfcExtrudedAreaSolid ToExtrudedAreaSolid(IfcProfileDef profile, double tol)
+		{
+			Extrusion extrusion = extrude();
+			Line trajectory;
+			Plane principal;
+			if (extrusion == null || IfcExtrudedAreaSolid.GetProfileCurves(extrusion, out trajectory, out principal, tol, mDatabase.ToleranceAngleRadians) == null || !principal.IsValid)
+				return null;
+			return new IfcExtrudedAreaSolid(profile, new Plane(trajectory.From, principal.XAxis, principal.YAxis), trajectory.Length, new List<int>());
 		}
 		/// <summary>
 		/// The extruded area solid that the shell is; null when it is no extrusion.
