@@ -84,15 +84,16 @@ namespace ZenviNia.Geometry
 			return true;
 		}
 		/// <summary>
-		/// The arc of the radius tangent to the line from start to corner and the line from corner
-		/// to end, in the XY plane; invalid when the lines run on in one direction.
+		/// The arc of the radius (its size: the sign is dropped) tangent to the line from start to
+		/// corner and the line from corner to end, in the XY plane; invalid when the lines run on in
+		/// one direction.
 		/// </summary>
 		public static Arc FilletArc(Point2d start, Point2d corner, Point2d end, double radius)
 		{
 			Vector3d incoming = new Vector3d(corner.X - start.X, corner.Y - start.Y, 0), outgoing = new Vector3d(end.X - corner.X, end.Y - corner.Y, 0);
 			incoming.Unitize();
 			outgoing.Unitize();
-			double tangentLength = radius * Math.Tan(Vector3d.VectorAngle(incoming, outgoing) / 2);
+			double tangentLength = Math.Abs(radius) * Math.Tan(Vector3d.VectorAngle(incoming, outgoing) / 2);
 			Point3d apex = new Point3d(corner.X, corner.Y, 0);
 			return new Arc(apex - incoming * tangentLength, incoming, apex + outgoing * tangentLength);
 		}

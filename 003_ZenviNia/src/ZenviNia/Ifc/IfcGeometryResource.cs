@@ -2618,12 +2618,18 @@ namespace ZenviNia.Ifc
 				mOffsetLongitudinal = ParserSTEP.ParseDouble(xml.GetAttribute("OffsetLongitudinal"));
 			mBasisCurve = GeometryStep.ReadXml<IfcCurve>(mDatabase, xml, "BasisCurve");
 		}
+		/// <summary>
+		/// IFC4X1 to IFC4X3_RC1 name it IfcDistanceExpression, with no basis curve.
+		/// </summary>
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3_RC2 ? "IfcDistanceExpression" : base.StepClassName; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (release < ReleaseVersion.IFC4X3_RC2)
+			if (release < ReleaseVersion.IFC4X1)
 				return null;
-			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," +
-				ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal) + ",#" + mBasisCurve.StepId;
+			string offsets = ParserSTEP.DoubleOptionalToString(mOffsetLateral) + "," + ParserSTEP.DoubleOptionalToString(mOffsetVertical) + "," + ParserSTEP.DoubleOptionalToString(mOffsetLongitudinal);
+			if (release < ReleaseVersion.IFC4X3_RC2)
+				return formatLength(mDistanceAlong) + "," + offsets + "," + ParserSTEP.BoolToString(mAlongHorizontal);
+			return "IFCLENGTHMEASURE(" + formatLength(mDistanceAlong) + ")," + offsets + ",#" + mBasisCurve.StepId;
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
@@ -2631,7 +2637,10 @@ namespace ZenviNia.Ifc
 			mOffsetLateral = ParserSTEP.StripDouble(str, ref pos, len);
 			mOffsetVertical = ParserSTEP.StripDouble(str, ref pos, len);
 			mOffsetLongitudinal = ParserSTEP.StripDouble(str, ref pos, len);
-			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			if (release < ReleaseVersion.IFC4X3_RC2)
+				mAlongHorizontal = ParserSTEP.StripBool(str, ref pos, len);
+			else
+				mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
 		}
 	}
 	[Serializable]
@@ -2721,7 +2730,7 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (release < ReleaseVersion.IFC4X3)
+			if (release < ReleaseVersion.IFC4X1)
 				return null;
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mOffsetValues) + "," + GeometryStep.Text(mTag);
 		}
