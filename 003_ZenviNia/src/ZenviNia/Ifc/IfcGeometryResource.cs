@@ -2527,7 +2527,7 @@ namespace ZenviNia.Ifc
 	{
 		internal double mDistanceAlong = 0, mOffsetLateral = double.NaN, mOffsetVertical = double.NaN, mOffsetLongitudinal = double.NaN;
 		internal IfcCurve mBasisCurve = null;
-		// IFC4X1 and IFC4X2: the distance is measured along the horizontal projection of the curve.
+		// Before IFC4X3_RC2: the distance is measured along the horizontal projection of the curve.
 		internal bool mAlongHorizontal = false;
 		public double DistanceAlong { get { return mDistanceAlong; } set { mDistanceAlong = value; } }
 		public double OffsetLateral { get { return mOffsetLateral; } set { mOffsetLateral = value; } }
@@ -2547,7 +2547,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcPointByDistanceExpression(double distanceAlong, IfcCurve basisCurve) : base(basisCurve.Database) { mDistanceAlong = distanceAlong; mBasisCurve = basisCurve; }
 		/// <summary>
-		/// A distance along the curve that holds the expression (IFC4X1 and IFC4X2).
+		/// A distance along the curve that holds the expression (before IFC4X3_RC2).
 		/// </summary>
 		public IfcPointByDistanceExpression(DatabaseIfc db, double distanceAlong) : base(db) { mDistanceAlong = distanceAlong; }
 		/// <summary>
@@ -3549,7 +3549,7 @@ namespace ZenviNia.Ifc
 		{
 			IEnumerable<IfcAxis2PlacementLinear> positions = mCrossSectionPositions;
 			if (mCrossSectionPositions.Count == 0)
-				positions = mCrossSectionPositions_OBSOLETE.Select(x => new IfcAxis2PlacementLinear(x) { Axis = mFixedAxisVertical ? mDatabase.Factory.ZAxis : null });
+				positions = mCrossSectionPositions_OBSOLETE.Select(x => new IfcAxis2PlacementLinear(x) { Axis = mFixedAxisVertical ? mDatabase.Factory.ZAxis : null }).ToList();
 			List<Plane> planes = ComputeSweepPlanes(mDirectrix, positions, options, cache, out Curve directrix, out Interval trim);
 			if (planes == null)
 				return null;
