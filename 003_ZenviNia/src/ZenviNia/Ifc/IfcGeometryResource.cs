@@ -3522,10 +3522,6 @@ namespace ZenviNia.Ifc
 		internal bool mFixedAxisVertical = false;
 		public IfcCurve Directrix { get { return mDirectrix; } set { mDirectrix = value; } }
 		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions { get { return mCrossSectionPositions; } }
-		/// <summary>
-		/// The positions as distance expressions, as releases before IFC4X3_RC4 give them.
-		/// </summary>
-		internal LIST<IfcPointByDistanceExpression> mCrossSectionPositions_OBSOLETE = new LIST<IfcPointByDistanceExpression>();
 		public LIST<IfcPointByDistanceExpression> CrossSectionPositions_OBSOLETE { get { return mCrossSectionPositions_OBSOLETE; } }
 		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
 		internal IfcSectionedSurface() : base() { }
