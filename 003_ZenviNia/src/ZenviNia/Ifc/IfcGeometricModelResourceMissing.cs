@@ -1022,6 +1022,26 @@ namespace ZenviNia.Ifc
 		internal IfcTriangulatedFaceSet(DatabaseIfc db, IfcTriangulatedFaceSet s, DuplicateOptions options) : base(db, s, options) { mNormals.AddRange(s.mNormals); mCoordIndex.AddRange(s.mCoordIndex); mPnIndex.AddRange(s.mPnIndex); }
 		public IfcTriangulatedFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex) : base(coordinates) { mCoordIndex.AddRange(coordIndex); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mCoordIndex.Select(x => new List<int>() { x.Item1, x.Item2, x.Item3 }); }
+		/// <summary>
+		/// The triangles of the face sets, with their points, are added to this set; the normals
+		/// are dropped, as they no longer match.
+		/// </summary>
+		internal void join(List<IfcTriangulatedFaceSet> faceSets)
+		{
+			List<Tuple<double, double, double>> coordinates = new List<Tuple<double, double, double>>();
+			List<Tuple<int, int, int>> indices = new List<Tuple<int, int, int>>();
+			foreach (IfcTriangulatedFaceSet faceSet in new List<IfcTriangulatedFaceSet>() { this }.Concat(faceSets))
+			{
+				int offset = coordinates.Count;
+				Func<int, int> index = i => offset + (faceSet.mPnIndex.Count == 0 ? i : faceSet.mPnIndex[i - 1]);
+				coordinates.AddRange(faceSet.mCoordinates.mCoordList);
+				indices.AddRange(faceSet.mCoordIndex.Select(x => new Tuple<int, int, int>(index(x.Item1), index(x.Item2), index(x.Item3))));
+			}
+			mCoordinates = new IfcCartesianPointList3D(mDatabase, coordinates);
+			mCoordIndex = indices;
+			mNormals.Clear();
+			mPnIndex.Clear();
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -1062,6 +1082,31 @@ namespace ZenviNia.Ifc
 			mCoordIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => ParserSTEP.SplitList(x).ConvertAll(y => int.Parse(y))).ConvertAll(x => new Tuple<int, int, int>(x[0], x[1], x[2]));
 			if (pos < len)
 				mPnIndex = ParserSTEP.SplitList(ParserSTEP.StripField(str, ref pos, len)).ConvertAll(x => int.Parse(x));
+		}
+	}
+	/// <summary>
+	/// IFC4X1: a triangulated terrain surface with a flag for each triangle (0 a triangle of the
+	/// surface; others mark its edges and voids). Before IFC4X1 it is written as a triangulated face
+	/// set.
+	/// </summary>
+	[Serializable]
+	public class IfcTriangulatedIrregularNetwork : IfcTriangulatedFaceSet
+	{
+		internal List<int> mFlags = new List<int>();
+		public List<int> Flags { get { return mFlags; } }
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X1 ? "IfcTriangulatedFaceSet" : base.StepClassName; } }
+		internal IfcTriangulatedIrregularNetwork() : base() { }
+		internal IfcTriangulatedIrregularNetwork(DatabaseIfc db, IfcTriangulatedIrregularNetwork n, DuplicateOptions options) : base(db, n, options) { mFlags.AddRange(n.mFlags); }
+		public IfcTriangulatedIrregularNetwork(IfcCartesianPointList3D coordinates, IEnumerable<Tuple<int, int, int>> coordIndex, IEnumerable<int> flags) : base(coordinates, coordIndex) { mFlags.AddRange(flags); }
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			string str = base.BuildStringSTEP(release);
+			return str == null || release < ReleaseVersion.IFC4X1 ? str : str + "," + GeometryStep.Ints(mFlags);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			base.ParseStep(str, ref pos, release, len, dictionary);
+			mFlags = ParserSTEP.StripListInt(str, ref pos, len);
 		}
 	}
 	[Serializable]

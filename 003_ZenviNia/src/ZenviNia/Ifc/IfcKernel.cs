@@ -46,7 +46,7 @@ namespace ZenviNia.Ifc
 		internal const string gcRepresentationBody = "Body";
 	}
 	public interface IfcDefinitionSelect : IBaseClassIfc { } // IfcObjectDefinition, IfcPropertyDefinition
-	public interface IfcProductSelect : IBaseClassIfc { } // IfcProduct, IfcTypeProduct
+	public interface IfcProductSelect : IBaseClassIfc { string GlobalId { get; } } // IfcProduct, IfcTypeProduct
 	public interface IfcProcessSelect : IBaseClassIfc { } // IfcProcess, IfcTypeProcess
 	public interface IfcResourceSelect : IBaseClassIfc { } // IfcResource, IfcTypeResource
 
@@ -73,6 +73,20 @@ namespace ZenviNia.Ifc
 		public IfcRelAggregates Decomposes { get { return mDecomposes; } set { if (mDecomposes != null) mDecomposes.mRelatedObjects.Remove(this); mDecomposes = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		internal IfcRelAggregates ParentAggregation { get { return mDecomposes; } }
 		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
+		public override ZenviNia.Forms.TreeNodeBaseIfc RequestRootNode(ZenviNia.Forms.TreeNodeBaseIfc node, bool expand, string prefix)
+		{
+			return base.RequestRootNode(node, expand || mIsNestedBy.Count > 0, prefix);
+		}
+		/// <summary>
+		/// The objects nested in this one are shown under a node of their own.
+		/// </summary>
+		public override void RequestNodes(Eto.Forms.TreeGridView treeView, ZenviNia.Forms.TreeNodeBaseIfc node)
+		{
+			base.RequestNodes(treeView, node);
+			List<BaseClassIfc> nested = mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<BaseClassIfc>().ToList();
+			if (nested.Count > 0)
+				addGroupNode(new NestedReference(nested), node);
+		}
 		/// <summary>
 		/// Selects in tree the node of the product with the GlobalId filter, expanding the nodes
 		/// of the definitions that hold it on the way down from this definition's node.
@@ -153,6 +167,25 @@ namespace ZenviNia.Ifc
 			string name = Enum.GetNames(field.FieldType).FirstOrDefault(x => string.Compare(x, value, true) == 0);
 			if (name != null)
 				field.SetValue(this, Enum.Parse(field.FieldType, name));
+		}
+		/// <summary>
+		/// The kind (PredefinedType) as text, the ObjectType when it is USERDEFINED. With fromType,
+		/// an object whose own kind is NOTDEFINED (or that has none) gives that of its type.
+		/// </summary>
+		internal string GetPredefinedType(bool fromType)
+		{
+			System.Reflection.FieldInfo field = predefinedType();
+			string result = field == null ? "" : field.GetValue(this).ToString();
+			IfcObject obj = this as IfcObject;
+			if (obj != null && string.Compare(result, "USERDEFINED") == 0 && !string.IsNullOrEmpty(obj.ObjectType))
+				return obj.ObjectType;
+			if (fromType && obj != null && (field == null || string.Compare(result, "NOTDEFINED") == 0) && obj.RelatingType() != null)
+			{
+				string typeResult = obj.RelatingType().GetPredefinedType(false);
+				if (!string.IsNullOrEmpty(typeResult))
+					return typeResult;
+			}
+			return result;
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -465,6 +498,24 @@ namespace ZenviNia.Ifc
 			return products;
 		}
 		/// <summary>
+		/// The box in world coordinates of the shape of this object (when it is a product) and of
+		/// the products below it; Empty when none has a shape.
+		/// </summary>
+		public BoundingBox GetBoundingBox(bool accurate)
+		{
+			BoundingBox result = BoundingBox.Empty;
+			IfcProduct product = this as IfcProduct;
+			if (product != null && product.Representation != null)
+			{
+				BoundingBox box = product.Representation.ComputeBoundingBox(accurate, mDatabase.Tolerance);
+				if (box.IsValid && box.Transform(product.PlacementTransform()))
+					result.Union(box);
+			}
+			foreach (IfcProduct part in DecomposedIfcProducts())
+				result.Union(part.GetBoundingBox(accurate));
+			return result;
+		}
+		/// <summary>
 		/// Drops the shapes of the objects below this one.
 		/// </summary>
 		internal virtual void ClearRepresentations()
@@ -511,6 +562,16 @@ namespace ZenviNia.Ifc
 		public IfcRelDefinesByType IsTypedBy { get { return mIsTypedBy; } set { if (mIsTypedBy != null) mIsTypedBy.mRelatedObjects.Remove(this); mIsTypedBy = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		public SET<IfcRelDefinesByProperties> IsDefinedBy { get { return mIsDefinedBy; } }
 		public IfcTypeObject RelatingType() { return mIsTypedBy == null ? null : mIsTypedBy.RelatingType; }
+		/// <summary>
+		/// Prints the objects aggregated below this one on the command line, indented by level.
+		/// </summary>
+		internal void ShowDecomposition() { showDecomposition(this, ""); }
+		private static void showDecomposition(IfcObjectDefinition o, string indent)
+		{
+			ggBasic.printMessage(indent + o.ToString());
+			foreach (IfcObjectDefinition part in o.IsDecomposedBy.SelectMany(x => x.RelatedObjects))
+				showDecomposition(part, indent + "  ");
+		}
 
 		protected IfcObject() : base() { }
 		protected IfcObject(DatabaseIfc db) : base(db) { }
@@ -639,6 +700,11 @@ namespace ZenviNia.Ifc
 		public SET<IfcRepresentationContext> RepresentationContexts { get { return mRepresentationContexts; } }
 		public IfcUnitAssignment UnitsInContext { get { return mUnitsInContext; } set { mUnitsInContext = value; } }
 		public SET<IfcRelDeclares> Declares { get { return mDeclares; } }
+		/// <summary>
+		/// Reads the typed STEP entity instances (the last may lack its semicolon) into the database
+		/// of the context; they refer to each other only.
+		/// </summary>
+		internal void ProcessInput(string text) { mDatabase.ReadSTEP(text.TrimEnd().EndsWith(";") ? text : text + ";"); }
 
 		protected IfcContext() : base() { }
 		protected IfcContext(DatabaseIfc db) : base(db) { }
@@ -783,6 +849,53 @@ namespace ZenviNia.Ifc
 			mDatabase.Project = this;
 		}
 		public IfcSite UppermostSite() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSite>().FirstOrDefault(); }
+		/// <summary>
+		/// A product keeps its GlobalId unless a file processed before used it (done holds the
+		/// GlobalIds of those); it then takes one hashed from its GlobalId and the file name.
+		/// </summary>
+		internal void markProcessed(string file, HashSet<string> done)
+		{
+			foreach (IfcProduct product in Extract<IfcProduct>())
+			{
+				if (!done.Add(product.GlobalId))
+				{
+					product.GlobalId = ParserIfc.HashGlobalID(product.GlobalId + file);
+					done.Add(product.GlobalId);
+				}
+			}
+		}
+		/// <summary>
+		/// Products left with no shape and nothing below them leave the tree, from the leaves up.
+		/// </summary>
+		internal void Simplify()
+		{
+			void prune(IfcProduct product)
+			{
+				foreach (IfcProduct part in product.DecomposedIfcProducts())
+					prune(part);
+				if (product.Representation == null && product.DecomposedIfcProducts().Count == 0)
+					product.cleanReferences();
+			}
+			foreach (IfcProduct product in DecomposedIfcProducts())
+				prune(product);
+		}
+		/// <summary>
+		/// The items of the products' shapes are replaced by what they resolve to in the context
+		/// (the forms its release and view allow), and each representation is typed anew.
+		/// </summary>
+		internal void updateReps(GeometryContext context)
+		{
+			foreach (IfcProduct product in Extract<IfcProduct>().Where(x => x.Representation != null))
+			{
+				foreach (IfcShapeModel model in product.Representation.Representations)
+				{
+					model.ResolveItems(context);
+					IfcShapeRepresentation shape = model as IfcShapeRepresentation;
+					if (shape != null && shape.Items.Count > 0)
+						shape.replaceIfc2D(shape.Items.First());
+				}
+			}
+		}
 		public IfcSpatialElement RootElement() { return IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(); }
 	}
 
@@ -1715,6 +1828,25 @@ namespace ZenviNia.Ifc
 		protected IfcControl() : base() { }
 		protected IfcControl(DatabaseIfc db) : base(db) { }
 		protected IfcControl(DatabaseIfc db, IfcControl c, DuplicateOptions options) : base(db, c, options) { mIdentification = c.mIdentification; }
+		/// <summary>
+		/// Bakes the products this control controls on the layer; while level + 1 is below levels,
+		/// those of the controls nested in it too.
+		/// </summary>
+		internal void HighlightProduct(RhinoDoc doc, Layer layer, int level, int levels)
+		{
+			IfcObjectDefinition.RhinoFactory factory = new IfcObjectDefinition.RhinoFactory(doc, layer);
+			IfcObjectDefinition.RhinoGenerateOptions options = new IfcObjectDefinition.RhinoGenerateOptions(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase));
+			double scale = ZenviNia.SolviFen.GGRhino.mScaleToCAD * mDatabase.ScaleSI;
+			int count = 0;
+			foreach (IfcProduct product in mControls.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				product.BakeGeometry(factory, layer, new IfcProduct.TransformAndScale(Transform.Identity, scale, doc.CreateDefaultAttributes()), options, ref count);
+			if (level + 1 < levels)
+			{
+				foreach (IfcControl control in IsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcControl>())
+					control.HighlightProduct(doc, layer, level + 1, levels);
+			}
+			doc.Views.Redraw();
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

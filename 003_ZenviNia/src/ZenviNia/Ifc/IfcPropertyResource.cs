@@ -475,6 +475,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcProperty this[string name] { get { return FindProperty(name); } set { ReplaceOrAddProperty(value); } }
 		public IfcPropertySet(string name, IfcProperty property) : base(property.Database, name) { AddProperty(property); }
+		public IfcPropertySet(IfcObjectDefinition relatedObject, string name, IfcProperty property) : this(name, property) { RelateObjectDefinition(relatedObject); }
 		public IfcPropertySet(string name, IEnumerable<IfcProperty> properties) : base(properties.First().Database, name)
 		{
 			foreach (IfcProperty property in properties)
@@ -487,6 +488,15 @@ namespace ZenviNia.Ifc
 		{
 			if (ids != null)
 				ids.Add(StepId);
+		}
+		/// <summary>
+		/// The set with its properties, defining the object.
+		/// </summary>
+		public IfcPropertySet(IfcObjectDefinition relatedObject, string name, IEnumerable<IfcProperty> properties) : base(relatedObject.Database, name)
+		{
+			foreach (IfcProperty property in properties)
+				AddProperty(property);
+			RelateObjectDefinition(relatedObject);
 		}
 
 		public void AddProperty(IfcProperty property)

@@ -539,6 +539,38 @@ namespace ZenviNia.Ifc
 		/// The body representation of the item, in the Body subcontext.
 		/// </summary>
 		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
+		/// <summary>
+		/// A representation that holds no mapped item (any more) takes the type of the item put
+		/// in it.
+		/// </summary>
+		internal void replaceIfc2D(IfcRepresentationItem item)
+		{
+			if (!mItems.OfType<IfcMappedItem>().Any())
+				mRepresentationType = RepresentationTypeOf(item).ToString();
+		}
+		/// <summary>
+		/// Booleans cut by polygonal bounded half spaces are replaced by a solid or shell model;
+		/// the other items are optimized in place. True when an item changed.
+		/// </summary>
+		internal bool improve(IfcRepresentationItem.GeometryGenerateOptions options)
+		{
+			bool changed = false;
+			IfcRepresentationItem.GeometryOptimizeOptions optimizeOptions = new IfcRepresentationItem.GeometryOptimizeOptions(options);
+			foreach (IfcRepresentationItem item in mItems.ToList())
+			{
+				IfcBooleanResult booleanResult = item as IfcBooleanResult;
+				IfcGeometricRepresentationItem reliable = booleanResult == null ? null : booleanResult.MakeReliableIfPolygonal();
+				if (reliable != null)
+				{
+					mItems.Remove(item);
+					mItems.Add(reliable);
+					changed = true;
+				}
+				else
+					changed = item.optimizeGeometry(optimizeOptions) || changed;
+			}
+			return changed;
+		}
 
 		internal static IfcGeometricRepresentationSubContext.SubContextIdentifier SubContextOf(IfcRepresentationItem item)
 		{
@@ -747,7 +779,7 @@ namespace ZenviNia.Ifc
 		}
 	}
 	[Serializable]
-	public class IfcShapeAspect : BaseClassIfc
+	public class IfcShapeAspect : BaseClassIfc, IfcResourceObjectSelect
 	{
 		internal LIST<IfcShapeModel> mShapeRepresentations = new LIST<IfcShapeModel>();
 		internal string mName = "", mDescription = "";
