@@ -463,13 +463,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A new set of the name defining the object (held by it when a type).
 		/// </summary>
-		public IfcPropertySet(IfcObjectDefinition obj, string name) : base(obj.Database, name)
-		{
-			if (obj is IfcTypeObject type)
-				type.AddPropertySet(this);
-			else if (obj is IfcObject o)
-				o.AddPropertySet(this);
-		}
+		public IfcPropertySet(IfcObjectDefinition obj, string name) : base(obj.Database, name) { RelateObjectDefinition(obj); }
 		/// <summary>
 		/// The property of the name; one set takes the place of the property of its name.
 		/// </summary>
