@@ -392,6 +392,12 @@ namespace ZenviNia.Ifc
 			}
 			else
 				ReadSTEP(text);
+			// Lengths and angles read are in the units of the model's context.
+			if (mContext != null && mContext.UnitsInContext != null)
+			{
+				mScaleSI = mContext.UnitsInContext.ScaleSI(IfcUnitEnum.LENGTHUNIT);
+				mScaleAngle = mContext.UnitsInContext.ScaleSI(IfcUnitEnum.PLANEANGLEUNIT);
+			}
 		}
 		/// <summary>
 		/// Reads the text of a STEP physical file (or only entity instances, which keep the release

@@ -501,6 +501,28 @@ namespace ZenviNia.Ifc
 			while (!globalIds.Add(GlobalId))
 				GlobalId = ParserIfc.HashGlobalID(GlobalId + context.GlobalId);
 		}
+		/// <summary>
+		/// The same names, object type, placement (its origin and axes within tol) and shape items,
+		/// as a merge of two versions of a model compares products.
+		/// </summary>
+		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
+		{
+			IfcProduct p = other as IfcProduct;
+			if (p == null || !base.IsEquivalentTo(other, tol) || string.Compare(Name, p.Name) != 0 || string.Compare(Description, p.Description) != 0 || string.Compare(ObjectType, p.ObjectType) != 0)
+				return false;
+			Transform transform = PlacementTransform(), otherTransform = p.PlacementTransform();
+			foreach (Point3d point in new Point3d[] { Point3d.Origin, new Point3d(1, 0, 0), new Point3d(0, 1, 0) })
+			{
+				Point3d a = point, b = point;
+				a.Transform(transform);
+				b.Transform(otherTransform);
+				if (a.DistanceTo(b) > tol)
+					return false;
+			}
+			List<IfcRepresentationItem> items = mRepresentation == null ? new List<IfcRepresentationItem>() : mRepresentation.Representations.SelectMany(x => x.Items).ToList();
+			List<IfcRepresentationItem> otherItems = p.mRepresentation == null ? new List<IfcRepresentationItem>() : p.mRepresentation.Representations.SelectMany(x => x.Items).ToList();
+			return items.Count == otherItems.Count && items.Zip(otherItems, (x, y) => x.IsEquivalentTo(y, tol)).All(x => x);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
