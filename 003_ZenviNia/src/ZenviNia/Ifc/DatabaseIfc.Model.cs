@@ -141,9 +141,48 @@ namespace ZenviNia.Ifc
 			return true;
 		}
 		/// <summary>
-		/// Adds the model to the document with the options given.
+		/// Adds the model to the document; with dialogs the options are first chosen in the options
+		/// dialog, and nothing is added when it is cancelled.
 		/// </summary>
-		public bool ImportModel(Rhino.RhinoDoc doc, bool showDialogs, IfcObjectDefinition.RhinoGenerateOptions options) { return kbu(doc, options); }
+		public bool ImportModel(Rhino.RhinoDoc doc, bool showDialogs, IfcObjectDefinition.RhinoGenerateOptions options)
+		{
+			if (showDialogs && !chooseImportOptions(doc, options))
+				return false;
+			return kbu(doc, options);
+		}
+		/// <summary>
+		/// The options dialog, filled from the options, gives them the choices made (tolerance in
+		/// document units); false when it is cancelled. A filter the dialog locks is kept.
+		/// </summary>
+		private bool chooseImportOptions(Rhino.RhinoDoc doc, IfcObjectDefinition.RhinoGenerateOptions options)
+		{
+			RhinoGenerateOptionsDialog dialog = new RhinoGenerateOptionsDialog(doc, this, new global::ExportOptions(), options);
+			dialog.ShowModal(Rhino.UI.RhinoEtoApp.MainWindow);
+			if (dialog.result != Rhino.Commands.Result.Success)
+				return false;
+			IfcRepresentationItem.GeometryGenerateOptions geometry = options.GeometryOptions;
+			ZenviNia.GGRhinoUtil.Instance.docOptions.bFileDeviationTolerance = dialog.ToleranceMode.SelectedIndex == 0;
+			geometry.DeviationTolerance = (double)dialog.ToleranceValue.Value;
+			geometry.FixAndImproveGeometry = dialog.FixAndImproveGeometry.Checked == true;
+			geometry.IgnoreUnsuccessfulBooleanDifference = dialog.IgnoreUnsuccessfulBooleanDifference.Checked == true;
+			geometry.ConnectedFaceSetsAsMesh = dialog.ConnectedFaceSetsAsMesh.Checked == true;
+			geometry.ProfileFillets = dialog.ProfileFillets.Checked == true;
+			geometry.MaxFacesFacetedAsBrep = dialog.MaxFacesFacetedAsBrep.Value;
+			geometry.MeshUnweldAngleRadians = dialog.MeshUnweldAngle.Value * System.Math.PI / 180;
+			options.LayerMode = (IfcObjectDefinition.RhinoGenerateOptions.LayerGeneration)((Eto.Forms.ListControl)dialog.LayerGeneration).SelectedIndex;
+			options.RepresentationMapsAsBlocks = (IfcObjectDefinition.RhinoGenerateOptions.RepMapsAsBlocks)((Eto.Forms.ListControl)dialog.RepMapsAsBlocks).SelectedIndex;
+			options.AssemblyCreationMode = (IfcObjectDefinition.RhinoGenerateOptions.AssemblyMode)((Eto.Forms.ListControl)dialog.AssemblyMode).SelectedIndex;
+			options.LayersForSpaces = dialog.LayersForSpaces.Checked == true;
+			options.SaveGlobalIdToLayer = dialog.SaveGlobalIdToLayer.Checked == true;
+			options.MaterialsFromPresentationStyle = dialog.MaterialsFromPresentationStyle.Checked == true;
+			options.GroupAggregatedElements = dialog.GroupAggregatedElements.Checked == true;
+			options.MechanicalFastenersAsPoints = dialog.MechanicalFastenersAsPoints.Checked == true;
+			if (dialog.IncludedFilterText.Enabled)
+				options.IncludedFilter = string.IsNullOrEmpty(dialog.IncludedFilterText.Text) ? null : new ApplicableFilter(dialog.IncludedFilterText.Text);
+			if (dialog.ExcludedFilterText.Enabled)
+				options.ExcludedFilter = string.IsNullOrEmpty(dialog.ExcludedFilterText.Text) ? null : new ApplicableFilter(dialog.ExcludedFilterText.Text);
+			return true;
+		}
 		/// <summary>
 		/// The layer becomes, below host, an object of the class its IFCEntity user string names
 		/// (a spatial element contains what follows) and takes the layer's attributes. Each object
