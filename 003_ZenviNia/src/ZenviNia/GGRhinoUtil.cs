@@ -645,7 +645,7 @@ namespace ZenviNia
             if (string.IsNullOrEmpty(fileDialog.FileName))
                 return false;
             DatabaseDSTV dstv = new DatabaseDSTV(fileDialog.FileName);
-            return dstv.crp(ReleaseVersion.IFC4).kia.WriteFile();
+            return dstv.crp(ReleaseVersion.IFC4).Database.WriteFile();
         }
         public static bool ConvertStpToIfc()
         {
