@@ -63,7 +63,7 @@ namespace ZenviNia.GH
 			DatabaseIfc database = project.Database;
 			// Only the shared database gets its proxies' step ids recorded; proxies in any other
 			// database are never returned, so BakeFile never disposes them.
-			if (project.Database == belvaFenPriority.Instance.blw)
+			if (project.Database == belvaFenPriority.Instance.Database)
 			{
 				foreach (IGH_DocumentObject obj in doc.Objects)
 				{

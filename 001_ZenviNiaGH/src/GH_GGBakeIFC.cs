@@ -32,7 +32,7 @@ namespace ZenviNia.GH
 				GH_Document document = base.OnPingDocument();
 				// Settings are fetched before the dialog opens, so cancelling still leaves a
 				// settings object on the document.
-				GH_GGBake.BakeFile(saveFileDialog.FileName, verbose: true, belvaFenPriority.Instance.blv, true, document, ggGHSettingsDocObject2.bol.boo);
+				GH_GGBake.BakeFile(saveFileDialog.FileName, verbose: true, belvaFenPriority.Instance.Database, true, document, ggGHSettingsDocObject2.bol.boo);
 			}
 		}
 
@@ -45,18 +45,18 @@ namespace ZenviNia.GH
 			EventHandler clickHandler = SetSchema;
 			// The schema item is checked by comparing the enum value with its position in the name
 			// list, which holds only while the ModelView values run 0, 1, 2 in declaration order.
-			int num = (int)belvaFenPriority.Instance.blv.ModelView;
+			int num = (int)belvaFenPriority.Instance.Database.ModelView;
 			for (int i = 0; i < names.Length; i++)
 			{
 				Menu_AppendItem(toolStripMenuItem.DropDown, names[i], clickHandler, enabled: true, num == i);
 			}
 			Menu_AppendItem(menu, awn.uzl(26421), SetIdentifyObsolete, enabled: true, ggGHSettingsDocObject2.bol.boo);
-			Menu_AppendItem(menu, awn.uzl(26562), SetOwnerHistory, enabled: true, belvaFenPriority.Instance.blv.Factory.Options.GenerateOwnerHistory);
+			Menu_AppendItem(menu, awn.uzl(26562), SetOwnerHistory, enabled: true, belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
 			Menu_AppendItem(menu, awn.uzl(26583), SetRadians, enabled: true, ggGHSettingsDocObject2.bol.bon);
 			ToolStripMenuItem toolStripMenuItem2 = Menu_AppendItem(menu, awn.uzl(26584));
-			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26604), FormatSTEP, enabled: true, belvaFenPriority.Instance.blv.Format == FormatIfcSerialization.STEP);
-			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26547), FormatXML, enabled: true, belvaFenPriority.Instance.blv.Format == FormatIfcSerialization.XML);
-			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26178), FormatJSON, enabled: true, belvaFenPriority.Instance.blv.Format == FormatIfcSerialization.JSON);
+			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26604), FormatSTEP, enabled: true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.STEP);
+			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26547), FormatXML, enabled: true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.XML);
+			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26178), FormatJSON, enabled: true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.JSON);
 			Menu_AppendSeparator(menu);
 			Menu_AppendItem(menu, awn.uzl(24961), Menu_Clicked, enabled: true);
 			ToolStripMenuItem toolStripMenuItem3 = Menu_AppendItem(menu, ao.bla + awn.uzl(24980));
@@ -77,13 +77,13 @@ namespace ZenviNia.GH
 			{
 				ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
 				bol.boq = result;
-				belvaFenPriority.Instance.blv.mModelView = result;
+				belvaFenPriority.Instance.Database.mModelView = result;
 				// The release is derived from the view first; the setting below can only lift
 				// Ifc4X3NotAssigned to IFC4X3, never change other views.
-				belvaFenPriority.Instance.blv.Release = DatabaseIfc.jbd(result);
+				belvaFenPriority.Instance.Database.Release = DatabaseIfc.jbd(result);
 				if (result == ModelView.Ifc4X3NotAssigned && GGRhinoUtil.Instance.GetSetting(awn.uzl(19133), false))
 				{
-					belvaFenPriority.Instance.blv.Release = ReleaseVersion.IFC4X3;
+					belvaFenPriority.Instance.Database.Release = ReleaseVersion.IFC4X3;
 				}
 				// Expiring and scheduling a solution makes downstream components rebuild with the
 				// new schema.
@@ -98,7 +98,7 @@ namespace ZenviNia.GH
 			// The document setting and the factory option are toggled together so the saved file
 			// and the live export agree.
 			settings.bol.bon = !settings.bol.bon;
-			belvaFenPriority.Instance.blv.Factory.Options.AngleUnitsInRadians = settings.bol.bon;
+			belvaFenPriority.Instance.Database.Factory.Options.AngleUnitsInRadians = settings.bol.bon;
 			Instances.ActiveCanvas.Document.ExpireSolution();
 			Instances.ActiveCanvas.Document.ScheduleSolution(1);
 		}
@@ -207,7 +207,7 @@ namespace ZenviNia.GH
 		{
 			// The factory option is flipped and the same new value is stored on the document
 			// settings.
-			ggGHSettingsDocObject.EnsureSettings(this).bol.bop = (belvaFenPriority.Instance.blv.Factory.Options.GenerateOwnerHistory = !belvaFenPriority.Instance.blv.Factory.Options.GenerateOwnerHistory);
+			ggGHSettingsDocObject.EnsureSettings(this).bol.bop = (belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
 		}
 
 		protected void FormatSTEP(object sender, EventArgs e)
@@ -215,21 +215,21 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
 			// Each format handler writes the format both to the shared database and to the
 			// document settings.
-			FormatIfcSerialization format = (belvaFenPriority.Instance.blv.Format = FormatIfcSerialization.STEP);
+			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP);
 			bol.bor = format;
 		}
 
 		protected void FormatXML(object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
-			FormatIfcSerialization format = (belvaFenPriority.Instance.blv.Format = FormatIfcSerialization.XML);
+			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML);
 			bol.bor = format;
 		}
 
 		protected void FormatJSON(object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
-			FormatIfcSerialization format = (belvaFenPriority.Instance.blv.Format = FormatIfcSerialization.JSON);
+			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON);
 			bol.bor = format;
 		}
 	}

@@ -95,17 +95,17 @@ namespace ZenviNia.GH
 						// Obsolete objects are found before the document is disabled and the
 						// assembly manager is set, so the indices refer to the database as it was
 						// when the bake started.
-						vRemoved = IdentitifyObsolete(doc, belvaFenPriority.Instance.mDB.Project);
+						vRemoved = IdentitifyObsolete(doc, belvaFenPriority.Instance.Database.Project);
 						// The document stays disabled while objects are disposed, so no solution
 						// runs against a half-cleared database.
 						OnPingDocument().Enabled = false;
-						List<string> list = new ggDBAssemblyLoadPriority(belvaFenPriority.Instance.mDB).PriorityList();
+						List<string> list = new ggDBAssemblyLoadPriority(belvaFenPriority.Instance.Database).PriorityList();
 						Type l = typeof(List<string>);
 						t.GetMethod("SetAssemblyManager", new Type[] { l }).Invoke(null, new object[] { list });
 						// Disposal happens only after SetAssemblyManager has been given the
 						// priority list.
 						foreach (int i in vRemoved)
-							belvaFenPriority.Instance.mDB[i].Dispose(false);
+							belvaFenPriority.Instance.Database[i].Dispose(false);
 						OnPingDocument().Enabled = true;
 						return;
 					}
@@ -124,12 +124,12 @@ namespace ZenviNia.GH
 				Enum.TryParse<FormatIfcSerialization>(format, out f);
 			// The release and format go to the shared database only when it exists, while Schema
 			// above is always restored.
-			if (belvaFenPriority.Instance.mDB != null)
+			if (belvaFenPriority.Instance.Database != null)
 			{
 				// b is still false when "Schema" is missing from the file, so an older file
 				// without the key loads as IFC2x3.
-				belvaFenPriority.Instance.mDB.mRelease = b ? ReleaseVersion.IFC4A1 : ReleaseVersion.IFC2x3;
-				belvaFenPriority.Instance.mDB.Format = f;
+				belvaFenPriority.Instance.Database.mRelease = b ? ReleaseVersion.IFC4A1 : ReleaseVersion.IFC2x3;
+				belvaFenPriority.Instance.Database.Format = f;
 			}
 
 			return base.Read(reader);
@@ -152,15 +152,15 @@ namespace ZenviNia.GH
 		}
 		protected void FormatSTEP(Object sender, EventArgs e)
 		{
-			belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.STEP;
+			belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP;
 		}
 		protected void FormatXML(Object sender, EventArgs e)
 		{
-			belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.XML;
+			belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML;
 		}
 		protected void FormatJSON(Object sender, EventArgs e)
 		{
-			belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.JSON;
+			belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON;
 		}
 
 		protected void BakeClicked(Object sender, EventArgs e)
@@ -186,7 +186,7 @@ namespace ZenviNia.GH
 				// EnsureSettings is called before reading mIdentifyObsolete, so the settings
 				// object exists on first use.
 				ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-				GH_GGBake.BakeWork(directory, true, belvaFenPriority.Instance.mDB, true, OnPingDocument(), settings.mSettings.mIdentifyObsolete);
+				GH_GGBake.BakeWork(directory, true, belvaFenPriority.Instance.Database, true, OnPingDocument(), settings.mSettings.mIdentifyObsolete);
 			}
 		}
 
@@ -223,14 +223,14 @@ namespace ZenviNia.GH
 		public override void AppendAdditionalMenuItems(System.Windows.Forms.ToolStripDropDown menu)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			Menu_AppendItem(menu, "IFC 4", SetSchema, true, belvaFenPriority.Instance.mDB.mRelease != ReleaseVersion.IFC2x3);
+			Menu_AppendItem(menu, "IFC 4", SetSchema, true, belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3);
 
 			Menu_AppendItem(menu, "Identify Obsolete", SetIdentifyObsolete, true, settings.mSettings.mIdentifyObsolete);
-			Menu_AppendItem(menu, "Write Owner History", SetOwnerHistory, true, belvaFenPriority.Instance.mDB.Factory.Options.GenerateOwnerHistory);
+			Menu_AppendItem(menu, "Write Owner History", SetOwnerHistory, true, belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
 			System.Windows.Forms.ToolStripMenuItem item = Menu_AppendItem(menu, "Format");
-			Menu_AppendItem(item.DropDown, "STEP .ifc", FormatSTEP, true, belvaFenPriority.Instance.mDB.Format == FormatIfcSerialization.STEP);
-			Menu_AppendItem(item.DropDown, "Serialized .xml", FormatXML, true, belvaFenPriority.Instance.mDB.Format == FormatIfcSerialization.XML);
-			Menu_AppendItem(item.DropDown, "Serialized .json", FormatJSON, true, belvaFenPriority.Instance.mDB.Format == FormatIfcSerialization.JSON);
+			Menu_AppendItem(item.DropDown, "STEP .ifc", FormatSTEP, true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.STEP);
+			Menu_AppendItem(item.DropDown, "Serialized .xml", FormatXML, true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.XML);
+			Menu_AppendItem(item.DropDown, "Serialized .json", FormatJSON, true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.JSON);
 
 			Menu_AppendSeparator(menu);
 
@@ -247,7 +247,7 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// The database option and the document settings get the same toggled value, keeping
 			// the menu check state and the saved settings in step.
-			belvaFenPriority.Instance.mDB.Factory.Options.GenerateOwnerHistory = settings.mSettings.mOwnerHistory = !belvaFenPriority.Instance.mDB.Factory.Options.GenerateOwnerHistory;
+			belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = settings.mSettings.mOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory;
 		}
 
 		protected void SetSchema(Object sender, EventArgs e)
@@ -255,13 +255,13 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// This toggles on the current release. IFC2x3 switches to Ifc4Reference, and any other
 			// release switches to Ifc2x3Coordination.
-			ModelView SCHEMA_ID = belvaFenPriority.Instance.mDB.Release == ReleaseVersion.IFC2x3 ? ModelView.Ifc4Reference : ModelView.Ifc2x3Coordination;
+			ModelView SCHEMA_ID = belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 ? ModelView.Ifc4Reference : ModelView.Ifc2x3Coordination;
 			settings.mSettings.mModelView = SCHEMA_ID;
-			belvaFenPriority.Instance.mDB.ModelView = SCHEMA_ID;
+			belvaFenPriority.Instance.Database.ModelView = SCHEMA_ID;
 			// The release is derived from the chosen model view, so the view has to be assigned
 			// first.
-			belvaFenPriority.Instance.mDB.Release = DatabaseIfc.ReleaseFromModelView(SCHEMA_ID);
-			belvaFenPriority.Instance.mDB.mModelView = belvaFenPriority.Instance.mDB.mRelease == ReleaseVersion.IFC2x3 ? ModelView.Ifc2x3NotAssigned : ModelView.Ifc4NotAssigned;
+			belvaFenPriority.Instance.Database.Release = DatabaseIfc.ReleaseFromModelView(SCHEMA_ID);
+			belvaFenPriority.Instance.Database.mModelView = belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3 ? ModelView.Ifc2x3NotAssigned : ModelView.Ifc4NotAssigned;
 			// Expiring alone does not recompute. ScheduleSolution queues a new solution 1 ms later
 			// so outputs reflect the new schema.
 			Grasshopper.Instances.ActiveCanvas.Document.ExpireSolution();
@@ -272,17 +272,17 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// The format is set on both the shared database and the document settings so later
 			// bakes and the menu agree.
-			settings.mSettings.mFormat = belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.STEP;
+			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP;
 		}
 		protected void FormatXML(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			settings.mSettings.mFormat = belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.XML;
+			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML;
 		}
 		protected void FormatJSON(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			settings.mSettings.mFormat = belvaFenPriority.Instance.mDB.Format = FormatIfcSerialization.JSON;
+			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON;
 		}
 
 		protected void BakeClicked(Object sender, EventArgs e)

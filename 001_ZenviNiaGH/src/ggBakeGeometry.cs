@@ -188,7 +188,7 @@ namespace ZenviNia.GH
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Directory does not exist: " + directoryName);
                     else
                     {
-                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.LoadedDatabaseIfc;
+                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
                         GH_IFCContext context = null;
                         // A connected context replaces the loaded database; without one, the
                         // shared loaded database is written.
@@ -243,7 +243,7 @@ namespace ZenviNia.GH
                         string test = fileName.ToLower();
                         if (!test.EndsWith(".ifc") && !test.EndsWith(".ifczip") && !test.EndsWith(".json") && !test.EndsWith(".json.gz"))
                             fileName += ".ifc";
-                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.LoadedDatabaseIfc;
+                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
                         GH_Document doc = OnPingDocument();
                         // The return value is not checked, so the timestamped result below is
                         // reported whatever the outcome.
@@ -292,7 +292,7 @@ namespace ZenviNia.GH
                         // "a.rvtx" is kept and "a" becomes "a.rvtx".
                         if (!test.EndsWith(".rvtx") && !test.EndsWith(".rvtxzip") && !test.EndsWith(".rvtxjson") && !test.EndsWith(".rvtxjson.gz"))
                             path += ".rvtx";
-                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.LoadedDatabaseRvtIfc;
+                        ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
                         GH_Document doc = OnPingDocument();
                         GH_GGBake.AddGeometry(path, false, db, false, doc, true);
 
@@ -392,7 +392,7 @@ namespace ZenviNia.GH
                 {
                     // A loaded database without a context cannot be serialized here, so that case
                     // is reported as an error.
-                    ZenviNia.Ifc.IfcContext c = belvaFenPriority.Instance.LoadedDatabaseIfc.Context;
+                    ZenviNia.Ifc.IfcContext c = belvaFenPriority.Instance.Database.Context;
                     if (c == null)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Context undefined");
                     else
@@ -408,7 +408,7 @@ namespace ZenviNia.GH
                         bool write = false;
                         if (DA.GetData(1, ref write) && write)
                         {
-                            string res = belvaFenPriority.Instance.LoadedDatabaseIfc.ToString(format);
+                            string res = belvaFenPriority.Instance.Database.ToString(format);
                             DA.SetData(0, res);
                         }
                     }
@@ -455,7 +455,7 @@ namespace ZenviNia.GH
                     // stays empty.
                     if (DA.GetData(1, ref write) && write)
                     {
-                        string res = belvaFenPriority.Instance.LoadedDatabaseRvtIfc.ToString(format);
+                        string res = belvaFenPriority.Instance.Database.ToString(format);
                         DA.SetData(0, res);
                     }
                 }

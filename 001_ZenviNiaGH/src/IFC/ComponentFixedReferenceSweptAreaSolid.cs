@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
             else
             {
                 base.SolveInstance(DA);
-                ReleaseVersion schema = belvaFenPriority.Instance.Model.mRelease;
+                ReleaseVersion schema = belvaFenPriority.Instance.Database.mRelease;
                 // The release enum is compared by its integer value, so any release ordered below
                 // the fourth entry is rejected before any input is read.
                 if ((int)schema < 3)
@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
                                 // along the path and the extrusion depth is the segment length.
                                 Plane placement = new Plane(pline[0], refDir, wdir);
                                 IfcExtrudedAreaSolid ies = new IfcExtrudedAreaSolid(ipd, placement, direction.Length, ids);
-                                setData(belvaFenPriority.Instance.Model, ids);
+                                setData(belvaFenPriority.Instance.Database, ids);
                                 DA.SetData(0, new GH_IFCExtrudedAreaSolid(ies));
                             }
                             else
@@ -123,11 +123,11 @@ namespace ZenviNia.GH.IFC
                         }
                         else
                         {
-                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Model, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Model.Tolerance, atol), ids);
-                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Model, fixedref, ids);
+                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                             frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                         }
-                        setData(belvaFenPriority.Instance.Model, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, new GH_IFCSweptAreaSolid(frsas));
                     }
                 }
@@ -190,7 +190,7 @@ namespace ZenviNia.GH.IFC
             else
             {
                 base.SolveInstance(DA);
-                ReleaseVersion schema = belvaFenPriority.Instance.Model.mRelease;
+                ReleaseVersion schema = belvaFenPriority.Instance.Database.mRelease;
                 if ((int)schema < 3)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IFC Version must be IFC2x3 or greater"); return;
@@ -205,12 +205,12 @@ namespace ZenviNia.GH.IFC
                     IfcProfileDef ipd = (profile as GH_IFCProfileDef).Value as IfcProfileDef;
                     double tol = ipd.Database.Tolerance;
                     double atol = ipd.Database.ToleranceAngleRadians;
-                    IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Model, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Model.Tolerance, atol), ids);
-                    IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Model, fixedref, ids);
+                    IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                    IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                     IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                     // The entities are registered before the optional parameters are set, so
                     // StartParam and EndParam change an entity that is already in the model.
-                    setData(belvaFenPriority.Instance.Model, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     double parameter = 0;
                     // The same variable is reused for both optional inputs, because each GetData
                     // call overwrites it only when data is present.
@@ -286,7 +286,7 @@ namespace ZenviNia.GH.IFC
             else
             {
                 base.SolveInstance(DA);
-                ReleaseVersion schema = belvaFenPriority.Instance.Model.mRelease;
+                ReleaseVersion schema = belvaFenPriority.Instance.Database.mRelease;
                 if ((int)schema < 3)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IFC Version must be IFC2x3 or greater"); return;
@@ -308,10 +308,10 @@ namespace ZenviNia.GH.IFC
                             IfcProfileDef ipd = (profile as GH_IFCProfileDef).Value as IfcProfileDef;
                             double tol = ipd.Database.Tolerance;
                             double atol = ipd.Database.ToleranceAngleRadians;
-                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Model, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Model.Tolerance, atol), ids);
-                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Model, fixedref, ids);
+                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                             IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
-                            setData(belvaFenPriority.Instance.Model, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_IFCSweptAreaSolid(frsas));
                         }
                     }

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
 			DA.GetData(6, ref tag);
 			DA.GetData(7, ref elementType);
 			
-			IfcAlarmType at = new IfcAlarmType(belvaFenPriority.Instance.Priority, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = mat };
+			IfcAlarmType at = new IfcAlarmType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = mat };
 			// A single representation map is attached; the type is only created once all required
 			// inputs have been read.
 			at.RepresentationMaps.Add((IfcRepresentationMap)grm.Value);

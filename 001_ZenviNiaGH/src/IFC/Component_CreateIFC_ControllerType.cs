@@ -85,7 +85,7 @@ namespace ZenviNia.GH.IFC
 			
 			// The creation priority is read from the shared belvaFenPriority instance at solve
 			// time.
-			IfcControllerType ct = new IfcControllerType(belvaFenPriority.Instance.Priority, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = mat };
+			IfcControllerType ct = new IfcControllerType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = mat };
 			ct.RepresentationMaps.Add((IfcRepresentationMap)grm.Value);
 			GH_IFCTypeProduct ty = new GH_IFCTypeProduct(ct);
 			// Hands the finished type to the base before output, so it is registered even if

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
 			{
 				// A library model must have no context. When one exists, the library is not
 				// created.
-				IfcContext context = belvaFenPriority.Instance.m_model.Context;
+				IfcContext context = belvaFenPriority.Instance.Database.Context;
 				if (context != null)
 				{
 					AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Project Library model do not use contexts");
@@ -60,9 +60,9 @@ namespace ZenviNia.GH.IFC
 				// With Units true, the library gets units derived from the document length
 				// setting. With Units false, it is built without them.
 				if (useUnits)
-					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.m_model, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				else
-					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.m_model, name) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
 				DA.SetData(0, new GH_IFCProjectLibrary(prjLib));
 			}
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
 		{
 			try
 			{
-				IfcContext context = belvaFenPriority.Instance.m_model.Context;
+				IfcContext context = belvaFenPriority.Instance.Database.Context;
 				if (context != null)
 				{
 					AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Project Library model do not use contexts");
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
 				DA.GetData(2, ref sDescr);
 				DA.GetData(3, ref sLongName);
 				DA.GetData(4, ref sPhase);
-				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.m_model, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
 				DA.SetData(0, new GH_IFCProjectLibrary(prjLib));
 			}
@@ -324,7 +324,7 @@ namespace ZenviNia.GH.IFC
 			{
 				// A model that already holds a context is refused, so only one project or library
 				// root is created per model.
-				IfcContext context = belvaFenPriority.Instance.m_model.Context;
+				IfcContext context = belvaFenPriority.Instance.Database.Context;
 				if (context != null)
 				{
 					AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Project model do not use contexts");
@@ -332,7 +332,7 @@ namespace ZenviNia.GH.IFC
 				}
 				base.SolveInstance(DA);
 
-				DatabaseIfc project = belvaFenPriority.Instance.m_model;
+				DatabaseIfc project = belvaFenPriority.Instance.Database;
 				FileInfoIFC info;
 				GH_FileInfoIFC ghinfo = null;
 				// File info is applied before the project is created so that the application and

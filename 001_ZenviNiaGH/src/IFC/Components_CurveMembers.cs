@@ -66,7 +66,7 @@ namespace ZenviNia.GH.IFC
 
                 IfcTranslationalStiffnessSelect xs, ys, zs;
                 IfcRotationalStiffnessSelect rxs, rys, rzs;
-                if (belvaFenPriority.Instance.PriorityModel.mRelease == ReleaseVersion.IFC2x3)
+                if (belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3)
                 {
                     // Under IFC2x3 a fixed direction is written as a stiffness of -1 because this
                     // branch has no boolean form, so the Fixed flag replaces any number given.
@@ -93,7 +93,7 @@ namespace ZenviNia.GH.IFC
 
                 // The condition is created inside the priority model. The Grasshopper wrapper only
                 // carries a reference to it for downstream components.
-                IfcBoundaryNodeCondition e = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.PriorityModel, _name, xs, ys, zs, rxs, rys, rzs);
+                IfcBoundaryNodeCondition e = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.Database, _name, xs, ys, zs, rxs, rys, rzs);
                 GH_IFCBoundaryNodeCondition ret = new GH_IFCBoundaryNodeCondition(e);
 
                 setData(e);
@@ -216,7 +216,7 @@ namespace ZenviNia.GH.IFC
                 DA.SetDataList(0, members.ConvertAll(x => new GH_IFCStructuralCurveMember(x)));
             // The ids filled in by the generation call are recorded against the priority model
             // even when no members were returned.
-            setData(belvaFenPriority.Instance.PriorityModel, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
         }
         public override Guid ComponentGuid { get { return new Guid("9C6B0DE1-10BE-4EF7-9754-5236C542E1CE"); } }
 

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // The colours are passed lazily through Select, so they are enumerated only
                     // when IfcColourRgbList consumes them.
-                    IfcColourRgbList rgbList = new IfcColourRgbList(belvaFenPriority.Instance.Model, ghcolours.Select(x => x.Value));
+                    IfcColourRgbList rgbList = new IfcColourRgbList(belvaFenPriority.Instance.Database, ghcolours.Select(x => x.Value));
                     setData(rgbList);
                     DA.SetData(0, new GH_IFCColourRgbList(rgbList));
                 }
@@ -349,29 +349,29 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(1, ref transparency);
                     if (DA.GetData(2, ref diffuseColor))
                     {
-                        diffuseColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Model, diffuseColor);
+                        diffuseColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Database, diffuseColor);
                         // Each colour entity is created in the model as soon as its input is read,
                         // and its StepId is collected for setData further down.
                         ids.Add(diffuseColorRGB.StepId);
                     }
                     if (DA.GetData(3, ref transmissionColor))
                     {
-                        transmissionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Model, transmissionColor);
+                        transmissionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Database, transmissionColor);
                         ids.Add(transmissionColorRGB.StepId);
                     }
                     if (DA.GetData(4, ref diffuseTransmissionColor))
                     {
-                        diffuseTransmissionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Model, diffuseTransmissionColor);
+                        diffuseTransmissionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Database, diffuseTransmissionColor);
                         ids.Add(diffuseTransmissionColorRGB.StepId);
                     }
                     if (DA.GetData(5, ref reflectionColor))
                     {
-                        reflectionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Model, reflectionColor);
+                        reflectionColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Database, reflectionColor);
                         ids.Add(reflectionColorRGB.StepId);
                     }
                     if (DA.GetData(6, ref specularColor))
                     {
-                        specularColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Model, specularColor);
+                        specularColorRGB = new IfcColourRgb(belvaFenPriority.Instance.Database, specularColor);
                         ids.Add(specularColorRGB.StepId);
                     }
                     if (DA.GetData(7, ref specularHighlight))
@@ -406,7 +406,7 @@ namespace ZenviNia.GH.IFC
                     // The surface colour entity is created after the optional ones, so its StepId
                     // is added to ids after theirs. The shading style's id always comes last in
                     // the list.
-                    IfcColourRgb surfaceColorRgb = new IfcColourRgb(belvaFenPriority.Instance.Model, surfaceColor);
+                    IfcColourRgb surfaceColorRgb = new IfcColourRgb(belvaFenPriority.Instance.Database, surfaceColor);
                     ids.Add(surfaceColorRgb.StepId);
                     IfcSurfaceStyleShading shadingStyle = null;
                     // A bare IfcSurfaceStyleShading is produced only when every optional input is
@@ -435,7 +435,7 @@ namespace ZenviNia.GH.IFC
                     // Every entity created in this solve is passed by StepId, including
                     // intermediate colours, so the base class can track all of them and not only
                     // the returned style.
-                    setData(belvaFenPriority.Instance.Model, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                 }                
             }
             catch (Exception ex)

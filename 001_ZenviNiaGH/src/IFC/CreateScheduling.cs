@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            ReleaseVersion release = belvaFenPriority.Instance.mModel.mRelease;
+            ReleaseVersion release = belvaFenPriority.Instance.Database.mRelease;
             // IFC2x3 has no IfcTimePeriod, so the component stops there. Every other release goes
             // on.
             switch (release)
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData(0, ref start);
             DA.GetData(1, ref end);
             // The period is created in the shared model, so it exists there before it is output.
-            IfcTimePeriod t = new IfcTimePeriod(belvaFenPriority.Instance.mModel, start.Value, end.Value);
+            IfcTimePeriod t = new IfcTimePeriod(belvaFenPriority.Instance.Database, start.Value, end.Value);
             setData( t);
             DA.SetData(0, new GH_IFCTimePeriod(t));
         }
@@ -203,7 +203,7 @@ namespace ZenviNia.GH.IFC
 
             // The entity is created in the shared model with the parsed duration type. Name and
             // DataOrigin are set after construction.
-            IfcLagTime ift = new IfcLagTime(belvaFenPriority.Instance.mModel, duration.Value, taskDuration) { Name = name, DataOrigin = dataOrigin };
+            IfcLagTime ift = new IfcLagTime(belvaFenPriority.Instance.Database, duration.Value, taskDuration) { Name = name, DataOrigin = dataOrigin };
             setData(ift);
             DA.SetData(0, new GH_IFCLagTime(ift));
         }
@@ -256,7 +256,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // IFC2x3 has no IfcWorkTime, so the component stops before reading any input.
-            ReleaseVersion release = belvaFenPriority.Instance.mModel.mRelease;
+            ReleaseVersion release = belvaFenPriority.Instance.Database.mRelease;
             switch (release)
             {
                 case ReleaseVersion.IFC2x3:
@@ -290,7 +290,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData(3, ref startTime);
             DA.GetData(4, ref finishTime);
 
-            IfcWorkTime ift = new IfcWorkTime(belvaFenPriority.Instance.mModel) { Name = name, DataOrigin = dataOrigin };
+            IfcWorkTime ift = new IfcWorkTime(belvaFenPriority.Instance.Database) { Name = name, DataOrigin = dataOrigin };
             // A null recurrence leaves RecurrencePattern unassigned rather than setting it to
             // null.
             if(rec != null)
@@ -355,7 +355,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             // IFC2x3 has no IfcWorkCalendar, so the component stops before reading any input.
-            ReleaseVersion release = belvaFenPriority.Instance.mModel.mRelease;
+            ReleaseVersion release = belvaFenPriority.Instance.Database.mRelease;
             switch (release)
             {
                 case ReleaseVersion.IFC2x3:
@@ -407,7 +407,7 @@ namespace ZenviNia.GH.IFC
                 // Work and exception times are added after construction. The calendar is then
                 // declared in the project before it is output, so a calendar that has been output
                 // always belongs to a project.
-                IfcWorkCalendar wc = new IfcWorkCalendar(belvaFenPriority.Instance.mModel, name, workCalendarType) { Guid = getGuid(guid), Description = description, Identification = identification };
+                IfcWorkCalendar wc = new IfcWorkCalendar(belvaFenPriority.Instance.Database, name, workCalendarType) { Guid = getGuid(guid), Description = description, Identification = identification };
                 wc.mWorkingTimes.AddRange(wk.ConvertAll<IfcWorkTime>(x => x.Value as IfcWorkTime));
                 wc.mExceptionTimes.AddRange(wt.ConvertAll<IfcWorkTime>(x => x.Value as IfcWorkTime));
                 (parentProject.Value as IfcProject).AddDeclared(wc);

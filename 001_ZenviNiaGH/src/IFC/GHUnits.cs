@@ -178,7 +178,7 @@ namespace ZenviNia.GH.IFC
             }
 
             // The unit is created in the shared model held by belvaFenPriority.Instance.
-            IfcSIUnit siUnit = new IfcSIUnit(belvaFenPriority.Instance.model, unitType, prefixType, unitName);
+            IfcSIUnit siUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, unitType, prefixType, unitName);
             // setData runs before the validity check, so the base class receives the unit even
             // when it is invalid and no output is set.
             setData(siUnit);
@@ -328,7 +328,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // The integer is cast without a range check and is passed straight to the factory.
             IfcConversionBasedUnit.CommonUnitName unitType = (IfcConversionBasedUnit.CommonUnitName)value;
-            IfcConversionBasedUnit uc = belvaFenPriority.Instance.model.Factory.ConversionUnit(unitType);
+            IfcConversionBasedUnit uc = belvaFenPriority.Instance.Database.Factory.ConversionUnit(unitType);
             DA.SetData(0, new GH_IFCNamedUnit(uc));
             setData(uc);
             // The conversion factor is handed to the base class as a separate entity after the

@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
           catch (Exception) { }
           DA.GetData(8, ref referenceElev);
           DA.GetData(9, ref groundElev);
-          IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.model, name) { Guid = getGuid(guid), Description = description, ObjectType = tag, 
+          IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = description, ObjectType = tag, 
             LongName = longName, CompositionType = eComposition, ElevationOfRefHeight = referenceElev, ElevationOfTerrain = groundElev };
           // Step ids are gathered in the order the entities are created: the building first, then
           // its postal address, then the shape. setData receives them in that order.
@@ -114,7 +114,7 @@ namespace ZenviNia.GH.IFC
             lstPriorities.Add(oPostal.StepId);
           if (item != null)
             building.Representation = IfcProductDefinitionShape.Create(item, lstPriorities);
-          setData(belvaFenPriority.Instance.model, lstPriorities);
+          setData(belvaFenPriority.Instance.Database, lstPriorities);
           // The output is set before the aggregation checks. An aggregation error still leaves the
           // building on the output.
           DA.SetData(0, new GH_IFCBuilding(building));
@@ -283,13 +283,13 @@ namespace ZenviNia.GH.IFC
           // leaves the default composition.
           try { composition = (ElementCompositionEnum)iEnum; Enum.TryParse(composition.ToString(), out eComposition); }
           catch (Exception) { }
-          IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.model, name) { Guid = getGuid(guid), Description = description, ObjectType = tag, 
+          IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = description, ObjectType = tag, 
             LongName = longName, CompositionType = eComposition};
           lstPriorities.Add(building.StepId);
           IfcPostalAddress oPostal = building.BuildingAddress;
           if (oPostal != null)
             lstPriorities.Add(oPostal.StepId);
-          setData(belvaFenPriority.Instance.model, lstPriorities);
+          setData(belvaFenPriority.Instance.Database, lstPriorities);
           // The output is set before aggregation, so failed composition checks still return the
           // building.
           DA.SetData(0, new GH_IFCBuilding(building));
@@ -410,7 +410,7 @@ namespace ZenviNia.GH.IFC
           {
             DA.GetData(2, ref longName);
             // The Guid is taken from input 2, which is read just above.
-            IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.model, name) { Guid = getGuid(longName), Description = description };
+            IfcBuilding building = new IfcBuilding(belvaFenPriority.Instance.Database, name) { Guid = getGuid(longName), Description = description };
             lstPriorities.Add(building.StepId);
             IfcPostalAddress oPostal = building.BuildingAddress;
             if (oPostal != null)
@@ -445,7 +445,7 @@ namespace ZenviNia.GH.IFC
               }
             }
             // Ids are recorded only after a valid parent has taken the building.
-            setData(belvaFenPriority.Instance.model, lstPriorities);
+            setData(belvaFenPriority.Instance.Database, lstPriorities);
             DA.SetData(0, gh_building);
           }
         }

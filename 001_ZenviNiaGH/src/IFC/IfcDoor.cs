@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
             // next solution.
             ghWall.mModified = false;
             mListWalls.Add(ghWall);
-            setData(belvaFenPriority.Instance.Data, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
         }
         public override Guid ComponentGuid { get { return new Guid("{380c54c8-7b66-44af-8e88-d9c597c42dda}"); } }
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
                     ghDoorType.mOverallWidth, iPlacement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
             ghWall.mModified = false;
             mListWalls.Add(ghWall);
-            setData(belvaFenPriority.Instance.Data, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
         }
         public override Guid ComponentGuid { get { return new Guid("{5a5a9b84-9da8-44d7-85cb-5b68beecc0dd}"); } }

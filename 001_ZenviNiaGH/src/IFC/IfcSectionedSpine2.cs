@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(2, ref deburr);
                 // The gap-fill tolerance comes from the shared model settings, so it follows the
                 // active model rather than a value on this component.
-                double tol = belvaFenPriority.Instance.ModelElevation.Tolerance;
+                double tol = belvaFenPriority.Instance.Database.Tolerance;
                 List<Curve> running = new List<Curve>();
                 // With gap filling off, the duplicated curves are used as they are, and any gaps
                 // between them remain.
@@ -74,8 +74,8 @@ namespace ZenviNia.GH.IFC
                 else
                     running = parts;
                 List<int> l = new List<int>();
-                GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(belvaFenPriority.Instance.ModelElevation, running, banked.Value, l));
-                setData(belvaFenPriority.Instance.ModelElevation, l);
+                GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(belvaFenPriority.Instance.Database, running, banked.Value, l));
+                setData(belvaFenPriority.Instance.Database, l);
                 DA.SetData(0, sectionedSpine);
             }
         }
@@ -117,15 +117,15 @@ namespace ZenviNia.GH.IFC
                     Curve crv = spine[i].Value.DuplicateCurve();
                     parts.Add(crv);
                 }
-                double tol = belvaFenPriority.Instance.ModelElevation.Tolerance;
+                double tol = belvaFenPriority.Instance.Database.Tolerance;
                 List<Curve> running = new List<Curve>();
                 // Gap filling always runs here, the same as the newer component with its gap-fill
                 // input set to true.
                 GGRhino.GGRhino.GapFill(parts, LoftType.Normal, false, tol, out running);
 
                 List<int> l = new List<int>();
-                GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(belvaFenPriority.Instance.ModelElevation, running, banked.Value, l));
-                setData(belvaFenPriority.Instance.ModelElevation, l);
+                GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(belvaFenPriority.Instance.Database, running, banked.Value, l));
+                setData(belvaFenPriority.Instance.Database, l);
                 DA.SetData(0, sectionedSpine);
             }
         }

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(4, ref iDescription))
                 ifcWindow.Description = iDescription;
             GH_IFCBuildingElement ifcElevation = new GH_IFCBuildingElement(ifcWindow);
-            setData(belvaFenPriority.Instance.Data, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
             // The wall is marked unmodified only after the output is set, and is then recorded for
             // ClearData.
@@ -178,7 +178,7 @@ namespace ZenviNia.GH.IFC
             // All identity fields are copied from the params object onto the new window.
             GH_IFCBuildingElement ifcElevation = new GH_IFCBuildingElement(
                 new IfcWindowStandardCase(wall, windowType, wt, ht, placement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
-            setData(belvaFenPriority.Instance.Data, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
             ghWall.mModified = false;
             mListWalls.Add(ghWall);

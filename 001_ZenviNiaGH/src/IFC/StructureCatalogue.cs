@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
 
         internal virtual DatabaseIfc GetModel()
         {
-            return belvaFenPriority.Instance.mIFCFile;
+            return belvaFenPriority.Instance.Database;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
             // The input curve is duplicated so conversion cannot alter geometry owned by the
             // upstream component.
             Curve crv = gh_c.Value.DuplicateCurve();
-            double tolLinear = belvaFenPriority.Instance.Model.Tolerance;
+            double tolLinear = belvaFenPriority.Instance.Database.Tolerance;
             // Fixed angular tolerance of pi/36 radians, which is 5 degrees, regardless of the
             // model setting.
             double tolAngular = System.Math.PI / 36;
@@ -60,11 +60,11 @@ namespace ZenviNia.GH.IFC
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tolLinear, tolAngular);
             // Conversion may create several entities; their step ids collect in ids so all of them
             // get registered.
-            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Model, crv, options, ids);
+            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, crv, options, ids);
             // Keeps the link back to the drawn object so the exported entity can be traced to it.
             bc.mRhinoId = gh_c.ReferenceID;
             GH_IFCBoundedCurve curve = GH_IFCBoundedCurve.convert(bc);
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, curve);
         }
 
@@ -116,12 +116,12 @@ namespace ZenviNia.GH.IFC
                 return;
             List<int> ids = new List<int>();
             Curve crv = gh_c.Value.DuplicateCurve();
-            double tolLinear = belvaFenPriority.Instance.Model.Tolerance;
-            double tolAngular = belvaFenPriority.Instance.Model.ToleranceAngleRadians;
-            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Model, crv, new IfcRepresentationItem.ConvertCurveOptions(tolLinear, tolLinear, tolAngular), ids);
+            double tolLinear = belvaFenPriority.Instance.Database.Tolerance;
+            double tolAngular = belvaFenPriority.Instance.Database.ToleranceAngleRadians;
+            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tolLinear, tolLinear, tolAngular), ids);
             bc.mRhinoId = gh_c.ReferenceID;
             GH_IFCBoundedCurve curve = GH_IFCBoundedCurve.convert(bc);
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, curve);
         }
 
@@ -175,12 +175,12 @@ namespace ZenviNia.GH.IFC
             {
                 // Options start from the model defaults; only the deviation tolerance is
                 // overridden when the optional input is supplied.
-                IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Model);
-                double tol = belvaFenPriority.Instance.Model.Tolerance;
+                IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
+                double tol = belvaFenPriority.Instance.Database.Tolerance;
                 double tol2 = 0;
                 if (DA.GetData(1, ref tol2))
                     options.DeviationTolerance = tol2;
-                Plane plane = GeometryOperations.BestFitPlane(gh_c.Value, belvaFenPriority.Instance.Model.Tolerance);
+                Plane plane = GeometryOperations.BestFitPlane(gh_c.Value, belvaFenPriority.Instance.Database.Tolerance);
                 // The curve is treated as 2D only when its best fit plane lies at Z near zero and
                 // is parallel to the world Z axis in either direction; IsParallelTo returns -1 or
                 // 1 for that, 0 otherwise.
@@ -193,16 +193,16 @@ namespace ZenviNia.GH.IFC
                 // A polycurve keeps its segment structure as an IfcCompositeCurve; other curve
                 // types go through the general bounded curve conversion.
                 if(pc != null)
-                    crv = new IfcCompositeCurve(belvaFenPriority.Instance.Model, pc, options);
+                    crv = new IfcCompositeCurve(belvaFenPriority.Instance.Database, pc, options);
                 else
-                    crv = IfcBoundedCurve.convert(belvaFenPriority.Instance.Model, gh_c.Value, options, ids);
+                    crv = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, gh_c.Value, options, ids);
             }
             // Unlike the bounded curve nodes, there is no validity check on the input curve before
             // this point.
             crv.mRhinoId = gh_c.ReferenceID;
             // In the polycurve branch nothing is added to ids, so only the bounded curve branch
             // registers its step ids here.
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, GH_IFCCurve.convert(crv));
         }
 

@@ -116,7 +116,7 @@ namespace ZenviNia.GH.IFC
                         element.Representation = IfcProductDefinitionShape.construct(rep, entities);
                     GH_IFCSpace space = new GH_IFCSpace(element);
                     // Registers all collected step ids with HIGH assembly priority.
-                    setData(belvaFenPriority.Instance.HIGH, entities);
+                    setData(belvaFenPriority.Instance.Database, entities);
 
                     DA.SetData(0, space);
                 }
@@ -206,7 +206,7 @@ namespace ZenviNia.GH.IFC
                     if (ri != null)
                         space.Representation = IfcProductDefinitionShape.construct(ri, entities);
                     GH_IFCSpace s = new GH_IFCSpace(space);
-                    setData(belvaFenPriority.Instance.HIGH, entities);
+                    setData(belvaFenPriority.Instance.Database, entities);
 
                     DA.SetData(0, s);
                 }

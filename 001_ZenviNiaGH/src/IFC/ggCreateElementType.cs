@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(2, ref name))
             {
                 List<int> ids = new List<int>();
-                IfcTypeProduct type = new IfcTypeProduct(belvaFenPriority.Instance.model); type.Name = name;
+                IfcTypeProduct type = new IfcTypeProduct(belvaFenPriority.Instance.Database); type.Name = name;
                 ids.Add(type.StepId);
                 GH_IFCRepresentationMap grm = null;
                 if (DA.GetData(0, ref grm))
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.IFC
                     type.HasPropertySets.AddRange(pSets.ConvertAll(x => x.Value as IfcPropertySet));
                 // Only the type's own step id is recorded; attached maps, materials and property
                 // sets are not added to ids.
-                setData(belvaFenPriority.Instance.model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCTypeProduct(type));
             }
         }
@@ -198,12 +198,12 @@ namespace ZenviNia.GH.IFC
             {
                 List<int> ids = new List<int>();
                 // The construct call receives ids and may add the ids of entities it creates.
-                IfcElementType type = IfcTypeProduct.construct(belvaFenPriority.Instance.model, typename, name, ids) as IfcElementType;
+                IfcElementType type = IfcTypeProduct.construct(belvaFenPriority.Instance.Database, typename, name, ids) as IfcElementType;
                 // An unknown or non-element type name falls back to a NOTDEFINED building element
                 // proxy type, keeping output available while a warning is raised.
                 if (type == null)
                 {
-                    type = new IfcBuildingElementProxyType(belvaFenPriority.Instance.model, name, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
+                    type = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
                     ids.Add(type.StepId);
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to construct Type of name " + typename);
                 }
@@ -222,7 +222,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCMaterialDefinition gm = null;
                 if (DA.GetData(7, ref gm))
                     (gm.Value as IfcMaterialDefinition).Associate(type);
-                setData(belvaFenPriority.Instance.model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCElementType(type));
             }
         }

@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
 			ids.Add(element.StepId);
 			GH_IFCElement ele = new GH_IFCElement(element);
 			// Registers every created step id with the current assembly priority.
-			setData(belvaFenPriority.Instance.Priority, ids);
+			setData(belvaFenPriority.Instance.Database, ids);
 			DA.SetData(0, ele);
 		}
 

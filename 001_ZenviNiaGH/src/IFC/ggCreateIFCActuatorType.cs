@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
         DA.GetData(5, ref description);
         DA.GetData(6, ref tag);
         DA.GetData(7, ref typeID);
-        IfcActuatorType type1 = new IfcActuatorType(belvaFenPriority.Instance.Release, name, type) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = typeID, MaterialSelect = material};
+        IfcActuatorType type1 = new IfcActuatorType(belvaFenPriority.Instance.Database, name, type) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = typeID, MaterialSelect = material};
         type1.RepresentationMaps.Add((IfcRepresentationMap)rm.Value);
         GH_IFCTypeProduct gh_type = new GH_IFCTypeProduct(type1);
         // Unlike the other components, the whole type object is handed over here instead of a list

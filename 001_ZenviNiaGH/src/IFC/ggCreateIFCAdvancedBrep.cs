@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC {
         }
         protected override void SolveInstance(IGH_DataAccess DA) {
             base.SolveInstance(DA);
-            DatabaseIfc md = belvaFenPriority.Instance.DefaultModel;
+            DatabaseIfc md = belvaFenPriority.Instance.Database;
             // Advanced breps require IFC4 or later. A null model is not stopped by this check.
             if (md != null && md.Release < DatabaseIfc.ReleaseVersion.IFC4) {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "This component requires IFC4 or greater");
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC {
                         GH_IFCSolidModel ghSolidModel = new GH_IFCSolidModel(abox);
                         DA.SetData(0, ghSolidModel);
                     }
-                    setData(belvaFenPriority.Instance.DefaultModel, idOffset);
+                    setData(belvaFenPriority.Instance.Database, idOffset);
                 }
             }
         }

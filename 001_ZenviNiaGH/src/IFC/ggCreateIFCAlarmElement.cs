@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
 			GH_IFCElement ele = new GH_IFCElement(element);
 			// Passes all step ids, from the shape and the element, to the base together with the
 			// current priority.
-			setData(belvaFenPriority.Instance.Priority, ids);
+			setData(belvaFenPriority.Instance.Database, ids);
 			DA.SetData(0, ele);
 		}
 

@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
 
 			// Converted Rhino curves are added to the shared model. Their ids are collected in
 			// dependents so they can be tracked with this component's output.
-			var model = belvaFenPriority.Instance.mIFCFile;
+			var model = belvaFenPriority.Instance.Database;
 			List<int> dependents = new List<int>();
 			IfcBoundedCurve ep = null;
 			Curve c = null;

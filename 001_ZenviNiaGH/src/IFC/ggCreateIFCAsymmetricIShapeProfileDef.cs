@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                                 // The bottom flange width is also passed as the last constructor
                                 // argument, so unless input 6 overrides it the top flange starts
                                 // equal to the bottom width.
-                                IfcAsymmetricIShapeProfileDef islab = new IfcAsymmetricIShapeProfileDef(belvaFenPriority.Instance.model, strName, dBW, dHeight, dWT, dFT, dBW) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
+                                IfcAsymmetricIShapeProfileDef islab = new IfcAsymmetricIShapeProfileDef(belvaFenPriority.Instance.Database, strName, dBW, dHeight, dWT, dFT, dBW) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
                                 // Unlike the other profile components, the constructor takes no
                                 // step list, so the profile's own step id is added by hand before
                                 // setData.
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                                 DA.SetData(0, new GH_IFCProfileDef(islab));
                                 GH_Plane plane = null;
                                 if (DA.GetData(14, ref plane))
-                                    islab.Position = new IfcAxis2Placement2D(belvaFenPriority.Instance.model, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
+                                    islab.Position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
                                 if (DA.GetData(5, ref dBotFillet))
                                     islab.BottomFlangeFilletRadius = dBotFillet;
                                 // dBW is reused as a temporary here; if input 6 is missing it
@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                                     islab.TopFlangeSlope = dTopSlope;
                                 // Runs last so the profile id and any placement steps reach the
                                 // model together.
-                                setData(belvaFenPriority.Instance.model, extraSteps);
+                                setData(belvaFenPriority.Instance.Database, extraSteps);
                             }
                         }
                     }

@@ -54,15 +54,15 @@ namespace ZenviNia.GH.IFC
             List<IfcProperty> properties = new List<IfcProperty>();
             // Each constructor is passed the ids list, so each property's id is gathered for
             // registration in setData below.
-            if (sstatus != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Status", new IfcIdentifier(sstatus.Value), ids));
-            if (isp != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Span", new IfcPositiveLengthMeasure(isp.Value), ids));
+            if (sstatus != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcIdentifier(sstatus.Value), ids));
+            if (isp != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Span", new IfcPositiveLengthMeasure(isp.Value), ids));
             // Height is written as a plane angle measure, the same measure type as Slope.
-            if (ih != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Height", new IfcPlaneAngleMeasure(ih.Value), ids));
-            if (islo != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Slope", new IfcPlaneAngleMeasure(islo.Value), ids));
-            if (sup != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Supporting", new IfcBoolean(sup.Value), ids));
-            if (iw != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(iw.Value), ids));
-            if (lb != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "LoadBearing", new IfcBoolean(lb.Value), ids));
-            if (sref != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, "Reference", new IfcLabel(sref.Value), ids));
+            if (ih != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Height", new IfcPlaneAngleMeasure(ih.Value), ids));
+            if (islo != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Slope", new IfcPlaneAngleMeasure(islo.Value), ids));
+            if (sup != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Supporting", new IfcBoolean(sup.Value), ids));
+            if (iw != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(iw.Value), ids));
+            if (lb != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LoadBearing", new IfcBoolean(lb.Value), ids));
+            if (sref != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcLabel(sref.Value), ids));
 
             // With no inputs supplied no property set is created, and the output stays empty.
             if (properties.Count <= 0)
@@ -71,7 +71,7 @@ namespace ZenviNia.GH.IFC
             IfcPropertySet pset = new IfcPropertySet("Pset_BeamCommon", properties);
             ids.Add(pset.StepId);
             GH_IFCPropertySet pset3 = new GH_IFCPropertySet(pset);
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, pset3);
         }
         public override Guid ComponentGuid => new Guid("37ef37f8-fc07-40e3-9812-5541ae678b9e");

@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(7, ref o2))
                 item.Description = o2;
             // The same lays list that was given to the beam constructor is passed on here.
-            setData(belvaFenPriority.Instance.Settings, lays);
+            setData(belvaFenPriority.Instance.Database, lays);
             DA.SetData(0, value);
         }
         public override Guid ComponentGuid => new Guid(ggComponentGuids.BeamStandardCase());

@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCBeam gh= new GH_IFCBeam(ibeam);
                 // indexList is filled by the beam constructor and then passed to setData, so
                 // setData must run after construction.
-                setData(belvaFenPriority.Instance.Setting, indexList);
+                setData(belvaFenPriority.Instance.Database, indexList);
                 DA.SetData(0, gh);
                 return;
             }
@@ -154,7 +154,7 @@ namespace ZenviNia.GH.IFC
                 if (ibeam == null)
                     return;
                 GH_IFCBeam gh = new GH_IFCBeam(ibeam);
-                setData(belvaFenPriority.Instance.Setting, indexList);
+                setData(belvaFenPriority.Instance.Database, indexList);
                 DA.SetData(0, gh);
                 return;
             }
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
             if (ib == null)
                 return;
             GH_IFCBeam gib = new GH_IFCBeam(ib);
-            setData(belvaFenPriority.Instance.Setting, indexList);
+            setData(belvaFenPriority.Instance.Database, indexList);
             DA2.SetData(0, gib);
         }
         public override Guid ComponentGuid { get { return new Guid("{7C72BAC8-5F3C-401E-ADEC-955A278079B2}"); } }

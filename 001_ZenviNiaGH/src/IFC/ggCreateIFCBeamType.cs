@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC
                 // A profile already owned by a profile set is copied, keeping priority and
                 // category, so the new set does not share it with the existing set; this is
                 // skipped for IFC2x3 models.
-                if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.Model.mRelease != ReleaseVersion.IFC2x3)
+                if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                 {
                     mp = new IfcMaterialProfile(mp.mName, mp.Material, mp.Profile) { Priority = mp.mPriority, Category = mp.mCategory };
                     ids.Add(mp.StepId);
@@ -100,12 +100,12 @@ namespace ZenviNia.GH.IFC
                     // type is still empty here because element type is read only further down.
                     if(grm != null)
                     {
-                        IfcBeamType bt = new IfcBeamType(belvaFenPriority.Instance.Model, name, pst) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = type };
+                        IfcBeamType bt = new IfcBeamType(belvaFenPriority.Instance.Database, name, pst) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = type };
                         bt.RepresentationMaps.Add(grm.Value as IfcRepresentationMap);
                         ids.Add(bt.StepId);
 
                         DA.SetData(0, new GH_IFCBeamType(bt));
-                        setData(belvaFenPriority.Instance.Model, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         return;
                     }
                     // Any input other than a profile, profile set or representation map ends the
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.IFC
             ids.Add(type2.StepId);
             // Registers every entity created this solve, so the ids list must hold all of them
             // before this call.
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
 
             DA.SetData(0, new GH_IFCBeamType(type2));
         }

@@ -59,21 +59,21 @@ namespace ZenviNia.GH.IFC
                         List<IfcProperty> lProperty = new List<IfcProperty>();
                         GH_Boolean ghPreStressed = null;
                         if (DA.GetData<GH_Boolean>(3, ref ghPreStressed))
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "PreStressed", new IfcBoolean(ghPreStressed.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PreStressed", new IfcBoolean(ghPreStressed.Value), lstepIDs));
                         GH_Boolean ghDynamic = null;
                         if (DA.GetData<GH_Boolean>(4, ref ghDynamic))
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "Dynamic", new IfcBoolean(ghDynamic.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Dynamic", new IfcBoolean(ghDynamic.Value), lstepIDs));
                         // Numeric properties are written only when strictly positive, so the 0
                         // defaults leave them out of the set.
                         if (DA.GetData<GH_Number>(6, ref ghMinD) && ghMinD.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "Length", new IfcLengthMeasure(ghMinD.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Length", new IfcLengthMeasure(ghMinD.Value), lstepIDs));
                         if (DA.GetData<GH_Number>(7, ref ghL) && ghL.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "Length", new IfcLengthMeasure(ghL.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Length", new IfcLengthMeasure(ghL.Value), lstepIDs));
                         bool lowerDefined = false;
                         GH_String ghTxt = null;
                         if (DA.GetData<GH_String>(8, ref ghTxt) && !string.IsNullOrEmpty(ghTxt.Value))
                         {
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "ExtentUsage", new IfcLabel(ghTxt.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ExtentUsage", new IfcLabel(ghTxt.Value), lstepIDs));
                             // The comparison ignores case. Any usage other than Stress stores
                             // input 9 as ExtentInward; Stress, or an empty usage, stores it as
                             // ExtentOutward. For example, "Shear" with 5 gives ExtentInward = 5.
@@ -82,13 +82,13 @@ namespace ZenviNia.GH.IFC
                         }
                         GH_Number ghU = new GH_Number(0);
                         if (DA.GetData<GH_Number>(9, ref ghU) && ghU.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, lowerDefined ? "ExtentInward" : "ExtentOutward", new IfcLengthMeasure(ghU.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, lowerDefined ? "ExtentInward" : "ExtentOutward", new IfcLengthMeasure(ghU.Value), lstepIDs));
                         GH_Number ghO = new GH_Number(0);
                         if (DA.GetData<GH_Number>(10, ref ghO) && ghO.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "ExtentOutward", new IfcLengthMeasure(ghO.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ExtentOutward", new IfcLengthMeasure(ghO.Value), lstepIDs));
                         GH_Number ghD = new GH_Number(0);
                         if (DA.GetData<GH_Number>(11, ref ghD) && ghD.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.projectModel, "Diameter", new IfcLengthMeasure(ghD.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Diameter", new IfcLengthMeasure(ghD.Value), lstepIDs));
                         List<IfcPropertySetDefinition> lPset = new List<IfcPropertySetDefinition>();
                         // A type with no properties gets no property set rather than an empty one.
                         if (lProperty.Count > 0)
@@ -100,13 +100,13 @@ namespace ZenviNia.GH.IFC
 
                         // Anchor true gives predefined BOLT with an empty ElementType; false gives
                         // USERDEFINED with ElementType "BOLT".
-                        IfcMechanicalFastenerType mft = new IfcMechanicalFastenerType(belvaFenPriority.Instance.projectModel, "", ghMaxD.Value, ghLength.Value, ghAnchor.Value ? IfcMechanicalFastenerTypeEnum.BOLT : IfcMechanicalFastenerTypeEnum.USERDEFINED, lstepIDs)
+                        IfcMechanicalFastenerType mft = new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, "", ghMaxD.Value, ghLength.Value, ghAnchor.Value ? IfcMechanicalFastenerTypeEnum.BOLT : IfcMechanicalFastenerTypeEnum.USERDEFINED, lstepIDs)
                         { Guid = getGuid(""), ElementType = ghAnchor.Value ? "" : "BOLT" };
                         lPset.ForEach(x => mft.HasPropertySets.Add(x));
                         (ghC.Value as IfcClassification).mClassificationForObjects.First().RelatedObjects.Add(mft);
 
                         DA.SetData(0, new GH_IFCMechanicalFastenerType(mft));
-                        setData(belvaFenPriority.Instance.projectModel, lstepIDs);
+                        setData(belvaFenPriority.Instance.Database, lstepIDs);
                     }
                 }
             }

@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                         for (int i = 0; i < points.Count; i++)
                         {
                             Point2d p = points[i];
-                            IfcPolyline ifcCurve = new IfcPolyline(belvaFenPriority.Instance.projectModel, new Line(new Point3d(p.X, p.Y, 0), new Point3d(p.X, p.Y, -length)), lstepIDs);
+                            IfcPolyline ifcCurve = new IfcPolyline(belvaFenPriority.Instance.Database, new Line(new Point3d(p.X, p.Y, 0), new Point3d(p.X, p.Y, -length)), lstepIDs);
                             lbb.Add(ifcCurve);
                         }
 
@@ -142,7 +142,7 @@ namespace ZenviNia.GH.IFC
                         }
 
                         DA.SetData(0, new GH_IFCProduct(imf));
-                        setData(belvaFenPriority.Instance.projectModel, lstepIDs);
+                        setData(belvaFenPriority.Instance.Database, lstepIDs);
                     }
                 }
             }

@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC {
                     GH_IFCBooleanResult ghGB = new GH_IFCBooleanResult(res);
                     DA.SetData(0, ghGB);
                 }
-                setData(belvaFenPriority.Instance.DefaultModel, idOffset);
+                setData(belvaFenPriority.Instance.Database, idOffset);
             }
         }
     }

@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                     GH_IFCBooleanResult ghBResult = new GH_IFCBooleanResult(bResult);
                     DA.SetData(0, ghBResult);
                 }
-                setData(belvaFenPriority.Instance.Assembly, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
 

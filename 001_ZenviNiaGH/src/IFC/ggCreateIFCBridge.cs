@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(9, ref ind);
                     try { bridgeType = (IfcBridgeTypeEnum)ind; }
                     catch (Exception) { }
-                    DatabaseIfc db = belvaFenPriority.Instance.ActiveDatabase;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     // The container is read as a general object definition rather than a spatial
                     // element, so a project is also accepted as a parent.
                     GH_IFCObjectDefinition assembly = null;
@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
 
                     // The output is set last, after the placement and shape are attached.
                     DA.SetData(0, new GH_IFCSpatialStructureElement(bridge));
-                    setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                 }
             }
             catch (Exception ex)

@@ -103,7 +103,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(9, ref type1);
                     try { enumType = (IfcFacilityUsageEnum)type1; } catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.database;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     IfcSpatialStructureElement parent = null, site = null;
 
 
@@ -153,7 +153,7 @@ namespace ZenviNia.GH.IFC
                     lstIds.Add(site.ObjectPlacement.StepId);
                     // Ids are handed over against the shared database even when a host switched db
                     // to another one.
-                    setData(belvaFenPriority.Instance.database, lstIds);
+                    setData(belvaFenPriority.Instance.Database, lstIds);
                 }
             }
             catch (Exception e)

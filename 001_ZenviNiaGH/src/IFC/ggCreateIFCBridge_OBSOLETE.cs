@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(8, ref ind);
                     try { bridgeType = (IfcBridgeTypeEnum)ind; }
                     catch (Exception ) { }
-                    DatabaseIfc db = belvaFenPriority.Instance.ActiveDatabase;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     GH_IFCSpatialStructureElement assembly = null;
                     // Only a spatial structure element is accepted as the container here. A
                     // project cannot be the parent.
@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
                     ids.Add(bridge.ObjectPlacement.StepId);
                 }
                 // This runs even when no name was given, reporting an empty id list.
-                setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
             catch (Exception ex)
             {

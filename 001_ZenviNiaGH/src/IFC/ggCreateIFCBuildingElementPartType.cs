@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            ReleaseVersion release = belvaFenPriority.Instance.Release.mRelease;
+            ReleaseVersion release = belvaFenPriority.Instance.Database.mRelease;
             // This type is refused for the IFC2x3 release, so the check runs before any input is
             // read.
             if (release == ReleaseVersion.IFC2x3)
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
             IfcRepresentationMap rm4 = rm.Value as IfcRepresentationMap;
             // The Guid property is overwritten from the name via getGuid, after ghGuid has been
             // passed to the constructor.
-            IfcBuildingElementPartType partTypeEntity = new IfcBuildingElementPartType(belvaFenPriority.Instance.Release, ghGuid, ifcBEPET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag };
+            IfcBuildingElementPartType partTypeEntity = new IfcBuildingElementPartType(belvaFenPriority.Instance.Database, ghGuid, ifcBEPET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag };
             if (DA.GetData<string>(6, ref ghElementType) && !string.IsNullOrEmpty(ghElementType))
                 partTypeEntity.ElementType = ghElementType;
             partTypeEntity.RepresentationMaps.Add(rm4);

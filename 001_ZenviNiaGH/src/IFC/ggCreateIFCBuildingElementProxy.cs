@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Placement stays null when the host has no placement or one within the
                     // database tolerance of zero; otherwise a new placement at the origin is made.
-                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.m_model.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
+                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
 
                     IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.Create(rep.Value, nested))
                     {
@@ -71,7 +71,7 @@ namespace ZenviNia.GH.IFC
                     // receives the shape entities and then the element.
                     nested.Add(bldProx.StepId);
                     GH_IFCBuildingElement bld = new GH_IFCBuildingElement(bldProx);
-                    setData(belvaFenPriority.Instance.m_model, nested);
+                    setData(belvaFenPriority.Instance.Database, nested);
                     DA.SetData(0, bld);
                 }
             }

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                         {
                             DA.GetData(4, ref desc);
                             DA.GetData(5, ref tag);
-                            IfcBuildingElementProxyType ifcType = new IfcBuildingElementProxyType(belvaFenPriority.Instance.IfcDatabase, name, etype) { Guid = guid, Description = desc, Tag = tag};
+                            IfcBuildingElementProxyType ifcType = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, etype) { Guid = guid, Description = desc, Tag = tag};
                             // An empty ElementType is skipped so the property keeps whatever the
                             // constructor set.
                             if (DA.GetData(6, ref typeName) && !string.IsNullOrEmpty(typeName))

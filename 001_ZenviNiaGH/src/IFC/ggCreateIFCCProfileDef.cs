@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                     GH_Plane pln = null;
                     // Only the plane's origin and X axis are kept, projected to 2D.
                     if (DA.GetData(6, ref pln))
-                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Model, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
+                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
                     // Flange width, girth thickness and wall thickness must all be present before
                     // the profile is created.
                     if (DA.GetData(2, ref flangeWidth) && DA.GetData(3, ref girthThickness) && DA.GetData(4, ref wallThickness))
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                         DA.GetData(5, ref internalFillet);
                         // Unlike the other profile components this one sets no profile type and
                         // passes no error list, and an unconnected fillet is assigned as 0.
-                        IfcProfileDef ifcProfileDef = new IfcCShapeProfileDef(belvaFenPriority.Instance.Model, name, dep, flangeWidth, girthThickness, wallThickness) { InternalFilletRadius = internalFillet, Position = position };
+                        IfcProfileDef ifcProfileDef = new IfcCShapeProfileDef(belvaFenPriority.Instance.Database, name, dep, flangeWidth, girthThickness, wallThickness) { InternalFilletRadius = internalFillet, Position = position };
                         DA.SetData(0, new GH_IFCProfileDef(ifcProfileDef));
                         // Passes the profile itself rather than the model and error list used by
                         // the other profile components.

@@ -62,23 +62,23 @@ namespace ZenviNia.GH.IFC
                             // origin and X axis projected onto XY are kept, so a tilted plane
                             // loses its Z parts.
                             if (DA.GetData(4, ref plane))
-                                pos = new IfcAxis2Placement2D(belvaFenPriority.Instance.model, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
+                                pos = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
                             // A thickness of zero, a negative one, or no thickness at all falls
                             // through to a solid circle instead of a hollow one.
                             if (DA.GetData(2, ref ghThick) && ghThick.Value > 0)
                             {
-                                IfcProfileDef circle = new IfcCircleHollowProfileDef(belvaFenPriority.Instance.model, strName, ghRad.Value / 2, ghThick.Value, extraSteps) { ProfileType = (isParameter.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = pos };
+                                IfcProfileDef circle = new IfcCircleHollowProfileDef(belvaFenPriority.Instance.Database, strName, ghRad.Value / 2, ghThick.Value, extraSteps) { ProfileType = (isParameter.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = pos };
                                 DA.SetData(0, new GH_IFCProfileDef(circle));
-                                setData(belvaFenPriority.Instance.model, extraSteps);
+                                setData(belvaFenPriority.Instance.Database, extraSteps);
                                 // Returns so the solid-circle branch cannot also run; both
                                 // branches finish with setData.
                                 return;
                             }
                             else
                             {
-                                IfcProfileDef circle = new IfcCircleProfileDef(belvaFenPriority.Instance.model, strName, ghRad.Value / 2, extraSteps) { ProfileType = (isParameter.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = pos };
+                                IfcProfileDef circle = new IfcCircleProfileDef(belvaFenPriority.Instance.Database, strName, ghRad.Value / 2, extraSteps) { ProfileType = (isParameter.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = pos };
                                 DA.SetData(0, new GH_IFCProfileDef(circle));
-                                setData(belvaFenPriority.Instance.model, extraSteps);
+                                setData(belvaFenPriority.Instance.Database, extraSteps);
                             }
                         }
                     }

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // The colour is registered with setData before it is output, matching the other
                 // components.
-                IfcColourRgb colour = new IfcColourRgb(belvaFenPriority.Instance.DB, color.Value);
+                IfcColourRgb colour = new IfcColourRgb(belvaFenPriority.Instance.Database, color.Value);
                 setData(colour);
                 DA.SetData(0, new GH_IFCColourRGB(colour));
             }

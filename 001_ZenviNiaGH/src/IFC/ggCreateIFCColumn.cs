@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // A host placement within tolerance of zero gives the column no placement;
                     // otherwise a placement at origin 0,0,0 is created.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.m_model, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
                     IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
                     {
@@ -72,7 +72,7 @@ namespace ZenviNia.GH.IFC
                     };
                     reps.Add(pc.StepId);
                     GH_IFCBuildingElement col = new GH_IFCBuildingElement(pc);
-                    setData(belvaFenPriority.Instance.m_model, reps);
+                    setData(belvaFenPriority.Instance.Database, reps);
                     // The column is registered with its host before output; the proxy component
                     // does not do this.
                     host.AddElement(col);

@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
             // The length is scaled to SI units before testing, so the 0.001 limit does not depend
             // on the document's units. For example, in millimetres with ScaleSI 0.001, a line of
             // 0.5 mm gives 0.0005 and no column is created.
-            if (r.Length * belvaFenPriority.Instance.Setting.ScaleSI < 0.001)
+            if (r.Length * belvaFenPriority.Instance.Database.ScaleSI < 0.001)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "Zero length line. Column not created");
                 return;
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCColumn gcolumn = new GH_IFCColumn(column);
             // setData consumes the indexList that the IfcColumn constructor filled, so it must
             // follow construction.
-            setData(belvaFenPriority.Instance.Setting, indexList);
+            setData(belvaFenPriority.Instance.Database, indexList);
             DA2.SetData(0, gcolumn);
         }
 
@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
             Line r = gc.Value;
             // Same SI-scaled zero-length guard as the current component. Lines shorter than 1 mm
             // in SI are skipped with a remark.
-            if (r.Length * belvaFenPriority.Instance.Setting.ScaleSI < 0.001)
+            if (r.Length * belvaFenPriority.Instance.Database.ScaleSI < 0.001)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "Zero length line. Column not created");
                 return;
@@ -175,7 +175,7 @@ namespace ZenviNia.GH.IFC
                 return;
 
             GH_IFCColumn gcolumn = new GH_IFCColumn(column);
-            setData(belvaFenPriority.Instance.Setting, indexList);
+            setData(belvaFenPriority.Instance.Database, indexList);
             DA2.SetData(0, gcolumn);
         }
 

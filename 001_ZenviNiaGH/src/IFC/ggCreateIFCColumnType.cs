@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                 // A profile already owned by a profile set is copied, keeping priority and
                 // category, so the new set does not share it with the existing set; this is
                 // skipped for IFC2x3 models.
-                if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.Model.mRelease != ReleaseVersion.IFC2x3)
+                if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                 {
                     mp = new IfcMaterialProfile(mp.mName, mp.Material, mp.Profile) { Priority = mp.mPriority, Category = mp.mCategory };
                     ids.Add(mp.StepId);
@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
 
             // Registers every entity created this solve, the profile copy, the set and the type,
             // after the output has been set.
-            setData(belvaFenPriority.Instance.Model, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
         }
         public override System.Guid ComponentGuid { get { return new Guid("097f3be5-e893-4a24-bbf7-32d9b8973c20"); } }
 

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
             // Only the cost value's own step id is recorded. Referenced applied values and units
             // are not added to this list.
             List<int> sis = new List<int>();
-            IfcCostValue cv = new IfcCostValue(belvaFenPriority.Instance.Factory)
+            IfcCostValue cv = new IfcCostValue(belvaFenPriority.Instance.Database)
             {
                  Name = strName, Description = strDescription
             };
@@ -115,7 +115,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(0, new GH_IFCCostValue(cv));
             // Runs after the output is set, passing the collected step ids together with the
             // factory.
-            setData(belvaFenPriority.Instance.Factory, sis);
+            setData(belvaFenPriority.Instance.Database, sis);
         }
         public override Guid ComponentGuid => new Guid("{914DD363-D8DE-4BDD-8917-0DAC17F9502E}");
 

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Placement is omitted when the host placement is within tolerance of zero,
                     // and otherwise anchored at origin 0,0,0.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.m_model, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
                     IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
                     {
@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
 
                     GH_IFCBuildingElement bldElem = new GH_IFCBuildingElement(cov);
                     // Unlike the column, the covering is not added to the host element here.
-                    setData(belvaFenPriority.Instance.m_model, reps);
+                    setData(belvaFenPriority.Instance.Database, reps);
                     DA.SetData(0, bldElem);
                 }
             }

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // With a host placement within tolerance of zero the wall gets no placement;
                     // otherwise one at origin 0,0,0.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.m_model, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
                     IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
                     {
@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
 
                     GH_IFCBuildingElement bldElem = new GH_IFCBuildingElement(cw);
                     host.AddElement(bldElem);
-                    setData(belvaFenPriority.Instance.m_model, reps);
+                    setData(belvaFenPriority.Instance.Database, reps);
                     DA.SetData(0, bldElem);
                 }
             }

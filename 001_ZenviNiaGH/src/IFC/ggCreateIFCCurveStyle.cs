@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
             {
                 // The colour entity is named with Color.ToString(), so the name reflects the .NET
                 // colour text, for example "Color [Red]".
-                clr = new IfcColourRgb(belvaFenPriority.Instance.Model, colour) { Name = colour.ToString() };
+                clr = new IfcColourRgb(belvaFenPriority.Instance.Database, colour) { Name = colour.ToString() };
                 pids.Add(clr.StepId);
             }
             IfcSizeSelect sizeSelect = null;
@@ -62,11 +62,11 @@ namespace ZenviNia.GH.IFC
             // cannot hold them; the default of 0 therefore means "no width".
             if (width > 0)
                 sizeSelect = new IfcPositiveLengthMeasure(width);
-            IfcCurveStyle cs = new IfcCurveStyle(belvaFenPriority.Instance.Model) { Name = name, CurveWidth = sizeSelect, CurveColour = clr };
+            IfcCurveStyle cs = new IfcCurveStyle(belvaFenPriority.Instance.Database) { Name = name, CurveWidth = sizeSelect, CurveColour = clr };
             // The curve style id is added after the colour id, so pids always ends with the style.
             pids.Add(cs.StepId);
             DA.SetData(0, new GH_IFCPresentationStyle(cs));
-            setData(belvaFenPriority.Instance.Model, pids);
+            setData(belvaFenPriority.Instance.Database, pids);
         }
         public override Guid ComponentGuid => new Guid("777cb8c1-8680-4ff8-b195-0c5be4f0c223");
         protected override System.Drawing.Bitmap Icon => Properties.Resources.PresentationStyle2b_27_24x24;
@@ -104,16 +104,16 @@ namespace ZenviNia.GH.IFC
             // Same rule as the current component: Color.Empty means no colour entity.
             if (colour != Color.Empty)
             {
-                clr = new IfcColourRgb(belvaFenPriority.Instance.Model, colour) { Name = colour.ToString() };
+                clr = new IfcColourRgb(belvaFenPriority.Instance.Database, colour) { Name = colour.ToString() };
                 pids.Add(clr.StepId);
             }
             IfcSizeSelect sizeSelect = null;
             if (width > 0)
                 sizeSelect = new IfcPositiveLengthMeasure(width);
-            IfcCurveStyle cs = new IfcCurveStyle(belvaFenPriority.Instance.Model) { CurveWidth = sizeSelect, CurveColour = clr };
+            IfcCurveStyle cs = new IfcCurveStyle(belvaFenPriority.Instance.Database) { CurveWidth = sizeSelect, CurveColour = clr };
             pids.Add(cs.StepId);
             DA.SetData(0, new GH_IFCPresentationStyle(cs));
-            setData(belvaFenPriority.Instance.Model, pids);
+            setData(belvaFenPriority.Instance.Database, pids);
         }
         public override Guid ComponentGuid => new Guid("9e4292d1-29b0-4b48-aafc-e08a6a652093");
         protected override System.Drawing.Bitmap Icon => Properties.Resources.PresentationStyle2b_27_24x24;

@@ -72,7 +72,7 @@ namespace ZenviNia.GH.IFC
                         // used by every profile component here.
                         d.ProfileType = (isParameter.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE);
                         DA.SetData(0, new GH_IFCProfileDef(d));
-                        setData(belvaFenPriority.Instance.model, extraSteps);
+                        setData(belvaFenPriority.Instance.Database, extraSteps);
                     }
                 }
             }

@@ -77,12 +77,12 @@ namespace ZenviNia.GH.IFC
                 DA.GetData<String>(2, ref guid);
                 DA.GetData<String>(5, ref tag);
                 DA.GetData<String>(6, ref type);
-                IfcDiscreteAccessoryType da = new IfcDiscreteAccessoryType(belvaFenPriority.Instance.projectModel, name, predefType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type };
+                IfcDiscreteAccessoryType da = new IfcDiscreteAccessoryType(belvaFenPriority.Instance.Database, name, predefType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type };
                 da.RepresentationMaps.Add(ghR.Value as IfcRepresentationMap);
                 lstepIDs.Add(da.StepId);
 
                 GH_IFCElementType ghType = new GH_IFCElementType(da);
-                setData(belvaFenPriority.Instance.projectModel, lstepIDs);
+                setData(belvaFenPriority.Instance.Database, lstepIDs);
 
                 DA.SetData(0, ghType);
             }

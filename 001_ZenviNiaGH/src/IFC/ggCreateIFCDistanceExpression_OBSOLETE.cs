@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
       // All five inputs must be present, so any missing input yields no output.
       if (!DA.GetData(0, ref distanceAlong) || !DA.GetData(1, ref lat) || !DA.GetData(2, ref num1) || !DA.GetData(3, ref ordinate) || !DA.GetData(4, ref alongHorizontal))
       return;
-      IfcPointByDistanceExpression d = new IfcPointByDistanceExpression(belvaFenPriority.Instance.blv, distanceAlong)
+      IfcPointByDistanceExpression d = new IfcPointByDistanceExpression(belvaFenPriority.Instance.Database, distanceAlong)
       {OffsetLateral=lat,OffsetVertical=num1,OffsetLongitudinal=ordinate,mAlongHorizontal=alongHorizontal};setData((BaseClassIfc) d);
       DA.SetData(0, (object) new GH_IFCPointByDistanceExpression(d));
     }    public override Guid ComponentGuid { get { return new Guid(awn.uzl(344217)); } }

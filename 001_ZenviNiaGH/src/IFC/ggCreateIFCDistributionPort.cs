@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
           // output along with the port.
           IfcAxis2Placement3D position = new IfcAxis2Placement3D(de.Database, pln, ids);
           DA.SetData(0, new GH_IFCProduct(new IfcDistributionPort(direction, portType, system, de, position, ids) { Guid = getGuid(guid), Name = name, Description = description, ObjectType = objectType }));
-          setData(belvaFenPriority.Instance.Release, ids);
+          setData(belvaFenPriority.Instance.Database, ids);
         }
         else if (host is GH_IFCDistributionElementType)
         {
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.IFC
           // constructor to record into ids.
           ids.Add(dp.StepId);
           DA.SetData(0, new GH_IFCProduct(dp));
-          setData(belvaFenPriority.Instance.Release, ids);
+          setData(belvaFenPriority.Instance.Database, ids);
         }
         else
           AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Host parameter needs to be a either a cIfcTransportElement or a IfcTransportElement");

@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
                 // this component.
                 List<int> joinWith = new List<int>();
                 // The join component instance is handed to the constructor as well as to setData.
-                IfcDocumentInformation document = new IfcDocumentInformation(belvaFenPriority.Instance.JoinComponent, indentifier, name)
+                IfcDocumentInformation document = new IfcDocumentInformation(belvaFenPriority.Instance.Database, indentifier, name)
                 {
                     Description = description,
                     Location = location,
@@ -149,7 +149,7 @@ namespace ZenviNia.GH.IFC
                     Scope = scope
                 };
                 DA.SetData(0, new GH_IFCDocumentInformation(document));
-                setData(belvaFenPriority.Instance.JoinComponent, joinWith);
+                setData(belvaFenPriority.Instance.Database, joinWith);
             }
             catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ERROR \n" + e.Message + e.StackTrace); }
         }

@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
 				DA.GetData(3, ref desc);
 				// The entity is created in the model held by belvaFenPriority.Instance, so
 				// every solve adds a new reference to that shared model.
-				IfcDocumentReference doc = new IfcDocumentReference(belvaFenPriority.Instance.m_model) { Location = loc, Identification = ident, Name = name, Description = desc }; 
+				IfcDocumentReference doc = new IfcDocumentReference(belvaFenPriority.Instance.Database) { Location = loc, Identification = ident, Name = name, Description = desc }; 
 				DA.SetData(0, new GH_IFCDocumentReference(doc));
 				setData(doc);
 			}

@@ -143,41 +143,41 @@ namespace ZenviNia.GH.IFC
             // property set.
             List<IfcProperty> properties = new List<IfcProperty>();
             if (reference != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "Reference", new IfcIdentifier(reference.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcIdentifier(reference.Value), ids));
             // NOTKNOWN is the only status that is suppressed; every other value, UNSET included,
             // is written as its member name.
             if (stat != PEnum_Status.NOTKNOWN)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "Status", new IfcLabel(stat.ToString()), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcLabel(stat.ToString()), ids));
             if (referenceTagSerial != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "ReferenceTagSerial", new IfcLabel(referenceTagSerial.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ReferenceTagSerial", new IfcLabel(referenceTagSerial.Value), ids));
             if (handing != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "Handing", new IfcLabel(handing.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Handing", new IfcLabel(handing.Value), ids));
             if (frameDepth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "FrameDepth", new IfcLabel(frameDepth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameDepth", new IfcLabel(frameDepth.Value), ids));
             if (frameThickness != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "FrameThickness", new IfcLabel(frameThickness.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameThickness", new IfcLabel(frameThickness.Value), ids));
             if (operationType != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "OperationType", new IfcLabel(operationType.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "OperationType", new IfcLabel(operationType.Value), ids));
             if (fireExit != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "FireExit", new IfcBoolean(fireExit.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireExit", new IfcBoolean(fireExit.Value), ids));
             // SmokeStop, AcousticRating and FireRating are stored with the measure types used
             // here; a change to the value type changes what downstream readers see.
             if (smokeStop != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "SmokeStop", new IfcVolumetricFlowRateMeasure(smokeStop.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SmokeStop", new IfcVolumetricFlowRateMeasure(smokeStop.Value), ids));
             if (acousticRating != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "AcousticRating", new IfcThermalTransmittanceMeasure(acousticRating.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "AcousticRating", new IfcThermalTransmittanceMeasure(acousticRating.Value), ids));
             if (fireRating != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "FireRating", new IfcPositiveRatioMeasure(fireRating.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireRating", new IfcPositiveRatioMeasure(fireRating.Value), ids));
             if (security != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "Security", new IfcBoolean(security.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Security", new IfcBoolean(security.Value), ids));
             if (selfClosing != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "SelfClosing", new IfcBoolean(selfClosing.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SelfClosing", new IfcBoolean(selfClosing.Value), ids));
             if (hingeSwivel != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "HingeSwivel", new IfcBoolean(hingeSwivel.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "HingeSwivel", new IfcBoolean(hingeSwivel.Value), ids));
             if (extraFlag1 != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "ExtraFlag1", new IfcBoolean(extraFlag1.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ExtraFlag1", new IfcBoolean(extraFlag1.Value), ids));
             if (extraFlag2 != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.schemaVersion, "ExtraFlag2", new IfcBoolean(extraFlag2.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ExtraFlag2", new IfcBoolean(extraFlag2.Value), ids));
             // With no inputs present, no set is built and the output stays empty instead of
             // holding an empty Pset_DoorCommon.
             if (properties.Count == 0)
@@ -185,7 +185,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCPropertySet pset = new GH_IFCPropertySet(new IfcPropertySet("Pset_DoorCommon", properties, ids));
             // setData runs only after the set is built, so ids already holds the identifiers of
             // the properties and the set.
-            setData(belvaFenPriority.Instance.schemaVersion, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, pset);
         }
         /// <summary>
@@ -259,7 +259,7 @@ namespace ZenviNia.GH.IFC
             // GUID, the dimensions and the output.
             if (DA.GetData(1, ref name))
             {
-                IfcDoorLiningProperties dlp = new IfcDoorLiningProperties(belvaFenPriority.Instance.schemaVersion);
+                IfcDoorLiningProperties dlp = new IfcDoorLiningProperties(belvaFenPriority.Instance.Database);
                 dlp.Name = name;
                 // The GUID is resolved from id before any dimension is read.
                 dlp.Guid = getGuid(id);

@@ -89,45 +89,45 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             // Each property is created in the shared model held by the assembly singleton, so even
             // an unused property still ends up in that model.
-            if (_frameDepth != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "FrameDepth", new IfcCountMeasure(_frameDepth.Value), ids));
+            if (_frameDepth != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameDepth", new IfcCountMeasure(_frameDepth.Value), ids));
             if (_frameThickness != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "FrameThickness", new IfcPositiveLengthMeasure(_frameThickness.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameThickness", new IfcPositiveLengthMeasure(_frameThickness.Value), ids));
             if (_overwidth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "Overwidth", new IfcPositiveLengthMeasure(_overwidth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Overwidth", new IfcPositiveLengthMeasure(_overwidth.Value), ids));
             if (_overheight != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "Overheight", new IfcPositiveLengthMeasure(_overheight.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Overheight", new IfcPositiveLengthMeasure(_overheight.Value), ids));
             if (_operation != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "Operation", new IfcLabel(_operation.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Operation", new IfcLabel(_operation.Value), ids));
             if (_frameOrientation != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "FrameOrientation", new IfcLabel(_frameOrientation.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameOrientation", new IfcLabel(_frameOrientation.Value), ids));
             if (_hasSymm != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "HasSymmetricalSashOperation", new IfcBoolean(_hasSymm.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "HasSymmetricalSashOperation", new IfcBoolean(_hasSymm.Value), ids));
             if (_plusMinus != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "PlusMinusSashOperation", new IfcBoolean(_plusMinus.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PlusMinusSashOperation", new IfcBoolean(_plusMinus.Value), ids));
             if (_liningSwitchOn != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningSwitchOn", new IfcBoolean(_liningSwitchOn.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningSwitchOn", new IfcBoolean(_liningSwitchOn.Value), ids));
             // This and the next check both use the name LiningDepth; when both inputs hold values,
             // the set contains two properties with that name.
             if (_liningDepthFlag != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningDepth", new IfcBoolean(_liningDepthFlag.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningDepth", new IfcBoolean(_liningDepthFlag.Value), ids));
             if (_liningDepth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningDepth", new IfcNormalisedRatioMeasure(_liningDepth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningDepth", new IfcNormalisedRatioMeasure(_liningDepth.Value), ids));
             if (_liningThickness != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningThickness", new IfcNormalisedRatioMeasure(_liningThickness.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningThickness", new IfcNormalisedRatioMeasure(_liningThickness.Value), ids));
             if (_liningOverwidth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningOverwidth", new IfcNormalisedRatioMeasure(_liningOverwidth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverwidth", new IfcNormalisedRatioMeasure(_liningOverwidth.Value), ids));
             if (_liningOverheight != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningOverheight", new IfcNormalisedRatioMeasure(_liningOverheight.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverheight", new IfcNormalisedRatioMeasure(_liningOverheight.Value), ids));
             if (_liningOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningOffset", new IfcNormalisedRatioMeasure(_liningOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOffset", new IfcNormalisedRatioMeasure(_liningOffset.Value), ids));
             if (_liningTopOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningToPanelOffsetX", new IfcNormalisedRatioMeasure(_liningTopOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetX", new IfcNormalisedRatioMeasure(_liningTopOffset.Value), ids));
             if (_liningBottomOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "LiningToPanelOffsetY", new IfcNormalisedRatioMeasure(_liningBottomOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetY", new IfcNormalisedRatioMeasure(_liningBottomOffset.Value), ids));
             if (_symmAngle != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "ConstructionSymmetricalOperationAngle", new IfcThermalTransmittanceMeasure(_symmAngle.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ConstructionSymmetricalOperationAngle", new IfcThermalTransmittanceMeasure(_symmAngle.Value), ids));
             if (_thermalTransmittance != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(_thermalTransmittance.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(_thermalTransmittance.Value), ids));
             // An empty list means no input held a value, so neither a set nor the recorded ids are
             // produced for this solve.
             if (properties.Count > 0)
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCPropertySet set = new GH_IFCPropertySet(new IfcPropertySet("Pset_DoorWindowGlazingType", properties, ids));
                 // The ids gathered by all the properties and the set are recorded against the
                 // model before the set is sent downstream.
-                setData(belvaFenPriority.Instance.ggXF, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, set);
             }
         }

@@ -51,18 +51,18 @@ namespace ZenviNia.GH.IFC
             // records them afterwards.
             List<int> ids = new List<int>();
             if (_operabilityPercentage != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "OperabilityPercentage", new IfcNormalisedRatioMeasure(_operabilityPercentage.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "OperabilityPercentage", new IfcNormalisedRatioMeasure(_operabilityPercentage.Value), ids));
             if (_maxSlatsAngle != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "MaxSlatsAngle", new IfcPositiveLengthMeasure(_maxSlatsAngle.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaxSlatsAngle", new IfcPositiveLengthMeasure(_maxSlatsAngle.Value), ids));
             if (_materialReflectionPercentage != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "MaterialReflectionPercentage", new IfcPositiveLengthMeasure(_materialReflectionPercentage.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaterialReflectionPercentage", new IfcPositiveLengthMeasure(_materialReflectionPercentage.Value), ids));
             if (_solarTransmittance != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.ggXF, "SolarTransmittance", new IfcPositiveLengthMeasure(_solarTransmittance.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SolarTransmittance", new IfcPositiveLengthMeasure(_solarTransmittance.Value), ids));
             // With no supplied input there is nothing to record, so the output is left unset.
             if (properties.Count > 0)
             {
                 GH_IFCPropertySet set = new GH_IFCPropertySet(new IfcPropertySet("Pset_DoorWindowShadingType", properties, ids));
-                setData(belvaFenPriority.Instance.ggXF, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, set);
             }
         }

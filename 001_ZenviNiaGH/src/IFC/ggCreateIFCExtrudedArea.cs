@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData(1, ref p) && DA.GetData(2, ref d) && DA.GetData(0, ref ghPD))
                 {
                     List<Int32> ids = new List<Int32>();
-                    DatabaseIfc db = belvaFenPriority.Instance.Assembly;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     // The profile is duplicated into the current assembly database when it belongs
                     // to another one, so the solid never references entities from a different
                     // database.

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             IGH_Goo goo = null;
             if (!DA.GetData(0, ref goo))
                 return;
-            DatabaseIfc db = belvaFenPriority.Instance.BaseClass;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             List<int> ids = new List<int>();
             if (goo is GH_IFCProfileDef)
             {

@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
             GH_Curve gc = null;
             if (!DA.GetData(0, ref gc))
                 return;
-            DatabaseIfc db = belvaFenPriority.Instance.BaseClass;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             List<int> ids = new List<int>();
             // An invalid curve gives the warning below instead of an attempt to build the solid.
             if (gc != null && gc.IsValid)

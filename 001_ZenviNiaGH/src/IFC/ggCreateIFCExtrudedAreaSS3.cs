@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
             IGH_Goo goo = null;
             if (!DA.GetData(0, ref goo))
                 return;
-            DatabaseIfc db = belvaFenPriority.Instance.BaseClass;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             List<int> ids = new List<int>();
             // An existing profile definition is used as it is, with no reprojection into the
             // placement.

@@ -37,8 +37,8 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            double tol = belvaFenPriority.Instance.BaseClass.Tolerance;
-            double angleTol = belvaFenPriority.Instance.BaseClass.ToleranceAngleRadians;
+            double tol = belvaFenPriority.Instance.Database.Tolerance;
+            double angleTol = belvaFenPriority.Instance.Database.ToleranceAngleRadians;
             IGH_Goo goo = null;
             // The bottom profile is read first, because its plane pln2 is needed to orient the top
             // one.
@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to determine brep or curve for profile definition");
                 return;
             }
-            DatabaseIfc db = belvaFenPriority.Instance.BaseClass;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             List<int> ids = new List<int>();
             Brep tapTop = null, tapBtm = null;
             Curve topCurve = null, btmCurve = null;

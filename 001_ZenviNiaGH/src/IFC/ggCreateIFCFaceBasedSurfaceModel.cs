@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             IGH_GeometricGoo geo = null;
             if (DA.GetData(0, ref geo) )
             {
-                DatabaseIfc db = belvaFenPriority.Instance.Assembly;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // Inputs are matched by their exact Grasshopper wrapper type, tried in order mesh,
                 // Brep, surface; each branch returns after output.
                 Grasshopper.Kernel.Types.GH_Mesh ghMesh = geo as Grasshopper.Kernel.Types.GH_Mesh;
@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
                     mp.Tolerance = t;
                     // The minimum edge length is five times the tolerance, so 0.025 gives 0.125.
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcFaceBasedSurfaceModel faceBasedSurfaceModel = new IfcFaceBasedSurfaceModel(IfcConnectedFaceSet.computeCFS(db, brep, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Assembly.Tolerance, mp, belvaFenPriority.Instance.Assembly)));
+                    IfcFaceBasedSurfaceModel faceBasedSurfaceModel = new IfcFaceBasedSurfaceModel(IfcConnectedFaceSet.computeCFS(db, brep, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database)));
                     faceBasedSurfaceModel.mRhinoId = geo.ReferenceID;
                     mGeneratedObjects.Add(faceBasedSurfaceModel);
                     GH_IFCFaceBasedSurfaceModel gh = new GH_IFCFaceBasedSurfaceModel(faceBasedSurfaceModel);
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                     MeshingParameters mp = MeshingParameters.Minimal;
                     mp.Tolerance = t;
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcFaceBasedSurfaceModel faceBasedSurfaceModel = new IfcFaceBasedSurfaceModel(IfcConnectedFaceSet.computeCFS(db, brep, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Assembly.Tolerance, mp, belvaFenPriority.Instance.Assembly)));
+                    IfcFaceBasedSurfaceModel faceBasedSurfaceModel = new IfcFaceBasedSurfaceModel(IfcConnectedFaceSet.computeCFS(db, brep, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database)));
                     mGeneratedObjects.Add(faceBasedSurfaceModel);
                     faceBasedSurfaceModel.mRhinoId = geo.ReferenceID;
                     GH_IFCFaceBasedSurfaceModel gh = new GH_IFCFaceBasedSurfaceModel(faceBasedSurfaceModel);

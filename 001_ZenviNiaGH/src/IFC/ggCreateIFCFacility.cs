@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
                     // 99 becomes an unnamed enum value instead of falling back to NOTDEFINED.
                     try { cet = (IfcElementCompositionEnum)ind; }
                     catch (Exception ) { }
-                    DatabaseIfc db = belvaFenPriority.Instance.ActiveDatabase;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     GH_IFCSpatialStructureElement assembly = null;
                     // A connected container overrides the active database, so the new element
                     // lives in the same model as its parent.
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
                 }
                 // The ids are reported against the active database even when the elements were
                 // built in a container's database.
-                setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
             catch (Exception ex)
             {

@@ -101,7 +101,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(9, ref type1);
                     try { enumType = (IfcFacilityUsageEnum)type1; } catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.database;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     IfcSpatialStructureElement parent = null, site = null;
 
                     GH_IFCSpatialStructureElement g = null;
@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
                     lstIds.Add(site.ObjectPlacement.StepId);
                     // Collected step ids, part then placement, go to setData with the shared
                     // database.
-                    setData(belvaFenPriority.Instance.database, lstIds);
+                    setData(belvaFenPriority.Instance.Database, lstIds);
                 }
             }
             catch (Exception e)

@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
                     try { use = (IfcFacilityUsageEnum)type; }
                     catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.Model;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
 
                     IfcSpatialStructureElement entity = null;
                     IfcSpatialStructureElement parent = null;
@@ -179,7 +179,7 @@ namespace ZenviNia.GH.IFC
 
                     // The step ids of the entity and its placement are handed to setData against
                     // the shared model, even when the entity was created in the parent's database.
-                    setData(belvaFenPriority.Instance.Model, items);
+                    setData(belvaFenPriority.Instance.Database, items);
                 }
             }
             catch (Exception ex)
@@ -304,7 +304,7 @@ namespace ZenviNia.GH.IFC
                     try { use = (IfcFacilityUsageEnum)type; }
                     catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.Model;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
 
                     IfcSpatialStructureElement entity = null;
                     IfcSpatialStructureElement parent = null;
@@ -358,7 +358,7 @@ namespace ZenviNia.GH.IFC
                         entity.ObjectPlacement = new IfcLocalPlacement(parent.ObjectPlacement, location);
                     items.Add(entity.ObjectPlacement.StepId);
                     // Both collected step ids are passed to setData with the shared model.
-                    setData(belvaFenPriority.Instance.Model, items);
+                    setData(belvaFenPriority.Instance.Database, items);
                 }
             }
             catch (Exception ex)

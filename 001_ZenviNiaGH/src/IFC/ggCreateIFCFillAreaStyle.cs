@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
                         return;
                     // The value read from input 1 (labelled Name) is stored as Identification and
                     // input 2 (labelled Identification) as Name.
-                    IfcExternallyDefinedHatchStyle fs = new IfcExternallyDefinedHatchStyle(belvaFenPriority.Instance.Model) { Location = location, Identification = id, Name = name };
+                    IfcExternallyDefinedHatchStyle fs = new IfcExternallyDefinedHatchStyle(belvaFenPriority.Instance.Database) { Location = location, Identification = id, Name = name };
                     GH_IFCExternallyDefinedHatchStyle GH_IFCFillStyleHatching = new GH_IFCExternallyDefinedHatchStyle(fs);
                     setData(fs);
                     DA.SetData(0, GH_IFCFillStyleHatching);

@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCElement ghEV = new GH_IFCElement(product);
             // Hands the collected ids to the export model so that they are written with this
             // product.
-            setData(belvaFenPriority.Instance.product, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ghEV);
 
             return;

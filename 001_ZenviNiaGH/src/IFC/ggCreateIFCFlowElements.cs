@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
             // flows and fittings are filled in place by this call.
             IfcDistributionFlowElement.addFlowElements(hObj.Value as IfcProduct, pl, hPE.Value as IfcPipeSegmentType, hPF.Value as IfcPipeFittingType, null, IfcCardinalPointReference.MID, uOps, flows, fittings, fromPorts, toPorts);
 
-            setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+            setData(belvaFenPriority.Instance.Database, uOps);
             // Outputs are left empty rather than set to empty lists when nothing was created.
             if(flows.Count > 0)
                 DA.SetDataList(0, flows.ConvertAll(x => new GH_IFCElement(x)));

@@ -63,12 +63,12 @@ namespace ZenviNia.GH.IFC
             IfcProduct product = spatial.Value as IfcProduct;
             // Same placement rule as the other elements: no own placement when the container has
             // zero translation.
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.PlacementWCS, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             IfcFooting footing = new IfcFooting(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = eFooting };
             // The footing's id is appended after the shape ids that Create already added.
             lstItems.Add(footing.StepId);
             GH_IFCBuildingElement element = new GH_IFCBuildingElement(footing);
-            setData(belvaFenPriority.Instance.PlacementWCS, lstItems);
+            setData(belvaFenPriority.Instance.Database, lstItems);
             // Besides being output, the footing is added to the container's element collection
             // before the output is set.
             spatial.AddElement(element);

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCElement ifc = new GH_IFCElement(fe);
             // Unlike the bar components, ids go to the checked assembly, not to the host's
             // database.
-            setData(belvaFenPriority.Instance.checkedAssembly, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             // The element is also added to the host wrapper, so the host holds its contents.
             host.Add(ifc);
             DA.SetData(0, ifc);

@@ -68,11 +68,11 @@ namespace ZenviNia.GH.IFC
             IfcProduct host = hostRef.Value as IfcProduct;
             // A host with an identity placement gives a null placement; any other host gets a
             // local placement at the origin of the base model.
-            IfcObjectPlacement plac = host.ObjectPlacement.IsIdentity(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.mBaseModel, 0, 0, 0)));
+            IfcObjectPlacement plac = host.ObjectPlacement.IsIdentity(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             
             // IFC2x3 output uses a building element proxy instead, and it carries no predefined
             // type.
-            if(belvaFenPriority.Instance.mBaseModel.mRelease==ReleaseVersion.IFC2x3)
+            if(belvaFenPriority.Instance.Database.mRelease==ReleaseVersion.IFC2x3)
             {
                 IfcBuildingElementProxy pilesegment = new IfcBuildingElementProxy(host, 
                     plac, 
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                 nextSteps.Add(pilesegment.StepId); 
                 GH_IFCElement element = new GH_IFCElement(pilesegment);
                 // Steps are registered with the base model before the output is set.
-                setData(belvaFenPriority.Instance.mBaseModel, nextSteps);
+                setData(belvaFenPriority.Instance.Database, nextSteps);
                 DA.SetData(0, element);
                 return;
             }
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 IfcProductDefinitionShape.FromRepresentationItem(representation.Value as IfcRepresentationItem, nextSteps)) { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, Tag=elemParams.Value.Tag, ObjectType=elemParams.Value.ObjectType, PredefinedType = pdt};
             nextSteps.Add(ge.StepId);
             GH_IFCElement fe = new GH_IFCElement(ge);
-            setData(belvaFenPriority.Instance.mBaseModel, nextSteps);
+            setData(belvaFenPriority.Instance.Database, nextSteps);
             DA.SetData(0, fe);
         }
 

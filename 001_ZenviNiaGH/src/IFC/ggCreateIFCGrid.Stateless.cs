@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
         Name = ghName.Value
       };
       DA.SetData(0, new GH_IFCGrid(grd));
-      setData(belvaFenPriority.Instance.theDB, styleIndex);
+      setData(belvaFenPriority.Instance.Database, styleIndex);
     }
     public override Guid ComponentGuid { get { return new Guid("52BC71FD-B3D1-4470-8F69-1F0161E42844"); } }
     protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.vdc; } }

@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
           // placement.
           Transform tp = Transform.PlanarProjection(pln);
           Transform tr = Transform.ChangeBasis(Plane.WorldXY, pln);
-          DatabaseIfc model = belvaFenPriority.Instance.theDB;
+          DatabaseIfc model = belvaFenPriority.Instance.Database;
           double tol = model.Tolerance, angleTol = model.ToleranceAngleRadians;
           // Curve conversion uses the model's own length and angle tolerances so the axes agree
           // with the rest of the model.
@@ -141,14 +141,14 @@ namespace ZenviNia.GH.IFC
             Curve c = vCrvs[i].Value.DuplicateCurve();
             c.Transform(tp);
             c.Transform(tr);
-            vAxes.Add(new IfcGridAxis((i < vNms.Count ? vNms[i] : ii++.ToString()), IfcBoundedCurve.Create(belvaFenPriority.Instance.theDB, c, opts, styleIndex), true));
+            vAxes.Add(new IfcGridAxis((i < vNms.Count ? vNms[i] : ii++.ToString()), IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
           }
           for (int i = 0; i < aCrvs.Count; i++)
           {
             Curve c = aCrvs[i].Value.DuplicateCurve();
             c.Transform(tp);
             c.Transform(tr);
-            aAxes.Add(new IfcGridAxis(aNms[i], IfcBoundedCurve.Create(belvaFenPriority.Instance.theDB, c, opts, styleIndex), true));
+            aAxes.Add(new IfcGridAxis(aNms[i], IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
           }
           IfcSpatialElement ifcSpatial = ghObj.Value as IfcSpatialElement;
           // Step ids of every axis are collected so all created entities are reported together
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
             PredefinedType = gridType
           };
           DA.SetData(0, new GH_IFCGrid(grd));
-          setData(belvaFenPriority.Instance.theDB, styleIndex);
+          setData(belvaFenPriority.Instance.Database, styleIndex);
         }
       public override Guid ComponentGuid { get { return new Guid("AD451F8F-CC0D-4ABA-9261-CAECFD1DCE24"); } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.vdc; } }

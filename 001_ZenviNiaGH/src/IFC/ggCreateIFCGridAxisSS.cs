@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
             // The curve is duplicated, but unlike the grid component it is neither projected nor
             // moved onto a plane; it is used as given.
             Curve curve = ghCurve.Value.DuplicateCurve();
-            DatabaseIfc db = belvaFenPriority.Instance.theDB;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             // Conversion uses the model's tolerances so this axis matches axes made by the other
             // components.
             double tol = db.Tolerance, angleTol = db.ToleranceAngleRadians;
@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
             styleIndex.Add(axis.StepId);
             GH_IFCGridAxis ghAxis = new GH_IFCGridAxis(axis);
             DA.SetData(0, ghAxis);
-            setData(belvaFenPriority.Instance.theDB, styleIndex);
+            setData(belvaFenPriority.Instance.Database, styleIndex);
         }
         public override Guid ComponentGuid { get { return new Guid("9FDC1001-67E3-412B-ACC8-8A15A35C81EA"); } }
         protected override System.Drawing.Bitmap Icon { get { return ZenviNia.Properties.Resources.vdc; } }

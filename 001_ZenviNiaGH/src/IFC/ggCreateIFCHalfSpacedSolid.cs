@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                     //declare and initialize the attribute list
                     List<int> attributes = new List<int>();
                     //create the new HalfSpaceSolid with...
-                    DatabaseIfc m = belvaFenPriority.Instance.ActiveDatabase;
+                    DatabaseIfc m = belvaFenPriority.Instance.Database;
                     // The plane is rebuilt from its origin and normal. Two input planes with the
                     // same origin and Z axis therefore yield the same half space.
                     Plane pplane = new Plane(location,p.Value.ZAxis);

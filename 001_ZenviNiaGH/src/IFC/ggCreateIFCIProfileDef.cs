@@ -64,13 +64,13 @@ namespace ZenviNia.GH.IFC
                             // are never read.
                             if (DA.GetData(2, ref dHeight) && DA.GetData(3, ref dWebThick) && DA.GetData(4, ref dFlangeThick))
                             {
-                                IfcIShapeProfileDef islab = new IfcIShapeProfileDef(belvaFenPriority.Instance.model, name, dWidth, dHeight, dWebThick, dFlangeThick, extraSteps) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
+                                IfcIShapeProfileDef islab = new IfcIShapeProfileDef(belvaFenPriority.Instance.Database, name, dWidth, dHeight, dWebThick, dFlangeThick, extraSteps) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
                                 // Output is set before the optional values are added; they still
                                 // show up because the same object is changed afterwards.
                                 DA.SetData(0, new GH_IFCProfileDef(islab));
                                 GH_Plane plane = null;
                                 if (DA.GetData(9, ref plane))
-                                    islab.Position = new IfcAxis2Placement2D(belvaFenPriority.Instance.model, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
+                                    islab.Position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(plane.Value.Origin.X, plane.Value.Origin.Y), new Vector2d(plane.Value.XAxis.X, plane.Value.XAxis.Y), extraSteps);
                                 if (DA.GetData(5, ref dFilletRadius))
                                     islab.FilletRadius = dFilletRadius;
                                 if (DA.GetData(6, ref dEdgeRad))
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
                                     islab.FlangeSlope = dSlope;
                                 // Runs last so every step collected above, including the
                                 // placement, reaches the model together.
-                                setData(belvaFenPriority.Instance.model, extraSteps);
+                                setData(belvaFenPriority.Instance.Database, extraSteps);
                             }
                         }
                     }

@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                     // Only the plane's origin and X axis are projected to 2D; any Z offset or tilt
                     // of the plane is dropped.
                     if (DA.GetData(8, ref pln))
-                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Model, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
+                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
                     // Width and web thickness are both required; if either is missing the
                     // component returns silently after the placement may already have been created
                     // in the model.
@@ -75,11 +75,11 @@ namespace ZenviNia.GH.IFC
                         // True gives an AREA profile, false a CURVE profile, so the default of
                         // true produces a filled section.
                         IfcProfileTypeEnum profileType = aP.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE;
-                        IfcProfileDef ifcProfileDef = new IfcLShapeProfileDef(belvaFenPriority.Instance.Model, name, dep, wid, wt, ft, fillet, er, errors) { ProfileType = profileType, Position = position };
+                        IfcProfileDef ifcProfileDef = new IfcLShapeProfileDef(belvaFenPriority.Instance.Database, name, dep, wid, wt, ft, fillet, er, errors) { ProfileType = profileType, Position = position };
                         DA.SetData(0, new GH_IFCProfileDef(ifcProfileDef));
                         // Registers the model together with any error codes collected by the
                         // placement and profile constructors.
-                        setData(belvaFenPriority.Instance.Model, errors);
+                        setData(belvaFenPriority.Instance.Database, errors);
                     }
                 }
             }

@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct product = new IfcLamp(ifcSpace.Value, null, IfcProductDefinitionShape.construct(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
             ids.Add(product.StepId);
             GH_IFCElement ghEV = new GH_IFCElement(product);
-            setData(belvaFenPriority.Instance.product, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             // Links the lamp into the spatial structure it was placed in.
             ifcSpace.addElement(ghEV);
             DA.SetData(0, ghEV);

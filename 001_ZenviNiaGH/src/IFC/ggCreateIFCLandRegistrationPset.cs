@@ -48,16 +48,16 @@ namespace ZenviNia.GH.IFC
             // Properties are added in the order CadastralReference, RealmType, Jurisdiction. This
             // does not follow the input order.
             if (ghCadRef != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "CadastralReference", new IfcIdentifier(ghCadRef.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "CadastralReference", new IfcIdentifier(ghCadRef.Value), ids));
             if (ghRealm != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "RealmType", new IfcIdentifier(ghRealm.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "RealmType", new IfcIdentifier(ghRealm.Value), ids));
             if (ghJuris != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "Jurisdiction", new IfcBoolean(ghJuris.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Jurisdiction", new IfcBoolean(ghJuris.Value), ids));
             // When no input has a value, no set is created and the output stays empty.
             if (props.Count > 0)
             {
                 GH_IFCPropertySet ifcPset = new GH_IFCPropertySet(new IfcPropertySet("Pset_LandRegistration", props, ids));
-                setData(belvaFenPriority.Instance.Author, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, ifcPset);
             }
         }

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                 // constructor needs it.
                 if (DA.GetData(0, ref nm))
                 {
-                    IfcLibraryInformation lib = new  IfcLibraryInformation(belvaFenPriority.Instance.m_model, nm);
+                    IfcLibraryInformation lib = new  IfcLibraryInformation(belvaFenPriority.Instance.Database, nm);
                     if (DA.GetData(1, ref ver))
                         lib.Version = ver;
                     GH_IFCOrganization goOrg = null;

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(3, ref desc);
                 DA.GetData(4, ref lang);
                 // A new entity is added to the shared model on every solve.
-                IfcLibraryReference lib = new IfcLibraryReference(belvaFenPriority.Instance.m_model) { Location = loc, Identification = ident, Name = name, Description = desc, Language = lang };
+                IfcLibraryReference lib = new IfcLibraryReference(belvaFenPriority.Instance.Database) { Location = loc, Identification = ident, Name = name, Description = desc, Language = lang };
                 GH_IFCLibraryInformation goLI = null;
                 // A value that is not IfcLibraryInformation becomes null through the cast, leaving
                 // ReferencedLibrary empty.

@@ -98,7 +98,7 @@ namespace ZenviNia.GH.IFC
             ids.Add(product.StepId);
             GH_IFCElement ghEV = new GH_IFCElement(product);
             // Registers the collected ids with the export model.
-            setData(belvaFenPriority.Instance.product, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ghEV);
 
             return;

@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(8, ref index);
                     try { predefType = (IfcMarineFacilityTypeEnum)index; } catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.Active;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     GH_IFCSpatialStructureElement host = null;
                     // A connected host forces the new element into the host's database, so parent
                     // and child never end up in different models.
@@ -136,7 +136,7 @@ namespace ZenviNia.GH.IFC
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
                     // The recorded step ids are handed to setData along with the active database,
                     // which may differ from db when a host from another model is connected.
-                    setData(belvaFenPriority.Instance.Active, stepIds);
+                    setData(belvaFenPriority.Instance.Database, stepIds);
 
                 } while (false);
             }

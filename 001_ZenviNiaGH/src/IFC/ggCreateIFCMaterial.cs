@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(1, ref description);
                 DA.GetData(2, ref category);
                 List<int> indexPropInfo = new List<int>();
-                DatabaseIfc db = belvaFenPriority.Instance.DB;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 GH_IFCEntity matInfoEnt = null;
                 // When material properties are supplied, the material is created in the database
                 // that owns them, so both sit in the same model.
@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(db, name, indexPropInfo) { Description = description, Category = category });
                 // setData always gets the shared database, even when the material was created in
                 // the properties' database.
-                setData(belvaFenPriority.Instance.DB, indexPropInfo);
+                setData(belvaFenPriority.Instance.Database, indexPropInfo);
                 DA.SetData(0, matGoo);
             }
             catch (Exception err)

@@ -35,8 +35,8 @@ namespace ZenviNia.GH.IFC
                     return;
                 List<int> indexPropInfo = new List<int>();
                 // The description and category are left at whatever the material constructor sets.
-                GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(belvaFenPriority.Instance.DB, name, indexPropInfo));
-                setData(belvaFenPriority.Instance.DB, indexPropInfo);
+                GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(belvaFenPriority.Instance.Database, name, indexPropInfo));
+                setData(belvaFenPriority.Instance.Database, indexPropInfo);
                 DA.SetData(0, matGoo);
             }
             catch (Exception err)

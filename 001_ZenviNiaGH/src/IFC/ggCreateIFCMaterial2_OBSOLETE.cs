@@ -41,10 +41,10 @@ namespace ZenviNia.GH.IFC
                 List<int> indexPropInfo = new List<int>();
                 // The material always goes into the shared database, and the description and
                 // category are set as soon as it is made.
-                GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(belvaFenPriority.Instance.DB, name, indexPropInfo) { Description = description, Category = category });
+                GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(belvaFenPriority.Instance.Database, name, indexPropInfo) { Description = description, Category = category });
                 // The indices filled in by the material constructor are passed to setData with the
                 // shared database.
-                setData(belvaFenPriority.Instance.DB, indexPropInfo);
+                setData(belvaFenPriority.Instance.Database, indexPropInfo);
                 DA.SetData(0, matGoo);
             }
             catch (Exception err)

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // The branch follows the shared model's release, not the release of the
                     // material's own database.
-                    if(belvaFenPriority.Instance.mIFCModel.mRelease == ZenviNia.Ifc.ReleaseVersion.IFC2x3)
+                    if(belvaFenPriority.Instance.Database.mRelease == ZenviNia.Ifc.ReleaseVersion.IFC2x3)
                     {
                         // NaN marks a value the user left unset, since the IFC2x3 entity has fixed
                         // fields rather than optional properties.
@@ -71,11 +71,11 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(3, ref massDensity);
                     List<IfcProperty> props = new List<IfcProperty>();
                     if(molecularWeight != null)
-                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mIFCModel, "MolecularWeight", new IfcMolecularWeightMeasure(molecularWeight.Value), rel));
+                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MolecularWeight", new IfcMolecularWeightMeasure(molecularWeight.Value), rel));
                     if (porosity != null)
-                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mIFCModel, "Porosity", new IfcNormalisedRatioMeasure(porosity.Value), rel));
+                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Porosity", new IfcNormalisedRatioMeasure(porosity.Value), rel));
                     if (massDensity != null)
-                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mIFCModel, "MassDensity", new IfcMassDensityMeasure(massDensity.Value), rel));
+                        props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MassDensity", new IfcMassDensityMeasure(massDensity.Value), rel));
                     // With no values supplied no entity is created and the output stays empty.
                     if (props.Count > 0)
                     {   
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                         // The set's own id is added so it is registered alongside its single-value
                         // properties.
                         rel.Add(ep.StepId);
-                        setData(belvaFenPriority.Instance.mIFCModel, rel);
+                        setData(belvaFenPriority.Instance.Database, rel);
                         DA.SetData(0, new GH_IFCEntity(ep));
                     }
                 }

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                 IfcMaterialDefinitionRepresentation matRep = new IfcMaterialDefinitionRepresentation(rep, (material != null ? material.Value : null) as IfcMaterial) { Name = name, Description = description };
                 joinWith.Add(matRep.StepId);
                 DA.SetData(0, new GH_IFCEntity(matRep));
-                setData(belvaFenPriority.Instance.JoinComponent, joinWith);
+                setData(belvaFenPriority.Instance.Database, joinWith);
             }
             catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ERROR \n" + e.Message + e.StackTrace); }
         }

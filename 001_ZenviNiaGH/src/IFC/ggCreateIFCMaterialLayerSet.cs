@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                     GH_IFCMaterialLayerSet gh_set = new GH_IFCMaterialLayerSet(ilayerset);
                     // The step ids of the created entities are handed to the base class together
                     // with the active database.
-                    setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
 
                     DA.SetData(0, gh_set);
                     DA.SetData(1, ilayerset.TotalThickness);

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     // The trailing 0 is passed through as is; the cast assumes the input really
                     // wraps an IfcMaterial.
                     BaseClassIfc ifcMaterial = (material.Value as IfcMaterial).SetMechanical(dynV.Value, youngsM.Value, shearMod, possionsR.Value, thermalE.Value, 0, rel);
-                    setData(belvaFenPriority.Instance.mIFCModel, rel);
+                    setData(belvaFenPriority.Instance.Database, rel);
                     DA.SetData(0, new GH_IFCEntity(ifcMaterial));
                 }
             }

@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(1, ref profilename);
 				GH_IFCMaterial ghm = null;
 				IfcMaterial material = null;
-				DatabaseIfc db = belvaFenPriority.Instance.ActiveDatabase;
+				DatabaseIfc db = belvaFenPriority.Instance.Database;
 				if (DA.GetData(2, ref ghm))
 				{
 					material = ghm.Value as IfcMaterial;
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
                                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Cannot use curve with non XY plane");
                                         return;
                                     }
-                                    profile = IfcProfileDef.create(belvaFenPriority.Instance.ActiveDatabase, profilename, curve, c, ids);
+                                    profile = IfcProfileDef.create(belvaFenPriority.Instance.Database, profilename, curve, c, ids);
 								}
 								else
 								{
@@ -231,7 +231,7 @@ namespace ZenviNia.GH.IFC
                         // gives a null entry in the set.
                         IfcMaterialProfileSet imc = new IfcMaterialProfileSet(name, mlayers.ConvertAll(x => x.Value as IfcMaterialProfile)) { Description = desc };
 						ids.Add(imc.StepId);
-						setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+						setData(belvaFenPriority.Instance.Database, ids);
 						DA.SetData(0, new GH_IFCMaterialProfileSet(imc));
 					}
 				}
@@ -330,7 +330,7 @@ namespace ZenviNia.GH.IFC
 					// When both inputs were already sets nothing new was created and setData is
 					// skipped.
 					if (ids.Count > 0)
-						setData(belvaFenPriority.Instance.ActiveDatabase, ids);
+						setData(belvaFenPriority.Instance.Database, ids);
 					DA.SetData(0, new GH_IFCMaterialProfileSet(ilayerset));
 				}
 			}

@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
                             if (p != null) {
                                 // Outside IFC2x3, a profile already in a set is copied first so
                                 // the new set does not take a profile another set owns.
-                                if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.m_ifcVersion.mRelease != ReleaseVersion.IFC2x3) {
+                                if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3) {
                                     p = new IfcMaterialProfile(p.mName, p.Material, p.Profile) { Priority = p.mPriority, Category = p.mCategory };
                                     // Identifiers collect in creation order: copied profile, new
                                     // set, then the member type.
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                             if (map != null) {
                                 // Only the representation map route takes the IFC version; the
                                 // profile set route relies on the set.
-                                it = new IfcMemberType(belvaFenPriority.Instance.m_ifcVersion, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType };
+                                it = new IfcMemberType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType };
                                 it.RepresentationMaps.Add(map);
                             } else {
                                 base.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ShapeSelect not valid");
@@ -114,7 +114,7 @@ namespace ZenviNia.GH.IFC
                             }
                         }
                         identifiers.Add(it.StepId);
-                        setData(belvaFenPriority.Instance.m_ifcVersion, identifiers);
+                        setData(belvaFenPriority.Instance.Database, identifiers);
                         DA.SetData(0, new GH_IFCMemberType(it));
 
                         // Element type is set after the output goo has been built, so it reaches

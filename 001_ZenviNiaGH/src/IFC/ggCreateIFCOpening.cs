@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                     { GlobalId = ep.Value.GlobalId, Name = ep.Value.Name, Description = ep.Value.Description, PredefinedType = IfcOpeningElementTypeEnum.USERDEFINED, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag };
                     lstItems.Add(opening.StepId);
                     GH_IFCElement element = new GH_IFCElement(opening);
-                    setData(belvaFenPriority.Instance.PlacementWCS, lstItems);
+                    setData(belvaFenPriority.Instance.Database, lstItems);
                     DA.SetData(0, element);
                     // Reports to the user that no placement was set for the opening.
                     base.AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "Placement disabled due to IfcBuilding not currently supported in 'this' viewer of choice");

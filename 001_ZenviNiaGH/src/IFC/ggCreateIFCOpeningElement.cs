@@ -116,7 +116,7 @@ namespace ZenviNia.GH.IFC
             // before they are handed to setData.
             ownerHistory.Add(element.StepId);
             GH_IFCOpeningElement ghElement2 = new GH_IFCOpeningElement(element);
-            setData(belvaFenPriority.Instance.DB, ownerHistory);
+            setData(belvaFenPriority.Instance.Database, ownerHistory);
             DA.SetData(0, (object)ghElement2);
         }
         public override void ClearData()

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
             List<int> ownerHistory = new List<int>();
             // For IFC2x3 with no object type given, the predefined type name is written into
             // ObjectType.
-            if (belvaFenPriority.Instance.DB.Release == ReleaseVersion.IFC2x3 && string.IsNullOrEmpty(ghP.Value.Object))
+            if (belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 && string.IsNullOrEmpty(ghP.Value.Object))
                 ghP.Value.Object = ePredefined.ToString();
 
             IfcRepresentationItem ifcShape = ghShape.Value as IfcRepresentationItem;
@@ -103,7 +103,7 @@ namespace ZenviNia.GH.IFC
             ownerHistory.Add(element.StepId);
             GH_IFCOpeningElement ghElement2 = new GH_IFCOpeningElement(element);
             // Uses the shared assembly database, not the host element's database.
-            setData(belvaFenPriority.Instance.DB, ownerHistory);
+            setData(belvaFenPriority.Instance.Database, ownerHistory);
             DA.SetData(0, (object)ghElement2);
         }
         public override void ClearData()

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
       if (!DA.GetData(0, ref vec1) || !DA.GetData(1, ref vec2))
       return;
       List<int> stepIDs = new List<int>();
-      DatabaseIfc database = belvaFenPriority.Instance.blv;
+      DatabaseIfc database = belvaFenPriority.Instance.Database;
       IfcOrientationExpression orientation = new IfcOrientationExpression(new IfcDirection(database, vec1, stepIDs), new IfcDirection(database, vec2, stepIDs));
       // The orientation's own step id is added after the two directions, so it is recorded along
       // with them.

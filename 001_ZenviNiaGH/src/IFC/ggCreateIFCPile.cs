@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
             }
             List<int> lstItems = new List<int>();
             IfcProduct product = spatial.Value as IfcProduct;
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.PlacementWCS, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // The construction type is written straight to the mConstructionType field alongside
             // PredefinedType.
             IfcPile pile = new IfcPile(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = ePile, mConstructionType = ePileConstruct };
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
             // Here the pile is added to the container before setData, the reverse of the footing's
             // order.
             spatial.AddElement(element);
-            setData(belvaFenPriority.Instance.PlacementWCS, lstItems);
+            setData(belvaFenPriority.Instance.Database, lstItems);
             DA.SetData(0, element);
         }
 

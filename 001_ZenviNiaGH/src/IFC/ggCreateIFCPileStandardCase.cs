@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
                             GH_IFCPile wrapElem = new GH_IFCPile(element);
                             // setData receives the representation indices collected by the IfcPile
                             // constructor and must be called with them before the output is set.
-                            setData(belvaFenPriority.Instance.sssAssemblies, indexRep);
+                            setData(belvaFenPriority.Instance.Database, indexRep);
                             DA.SetData(0, wrapElem);
                         }
                     }
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
                         if (element != null)
                         {
                             GH_IFCBuildingElement wrapElem = new GH_IFCBuildingElement(element);
-                            setData(belvaFenPriority.Instance.sssAssemblies, indexRep);
+                            setData(belvaFenPriority.Instance.Database, indexRep);
                             DA.SetData(0, wrapElem);
                         }
                     }

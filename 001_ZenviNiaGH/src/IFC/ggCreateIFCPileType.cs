@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                         // A profile already owned by a set is copied into a fresh
                         // IfcMaterialProfile, except under IFC2x3, so the new set does not take
                         // over the existing instance.
-                        if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.iENV.mRelease != ReleaseVersion.IFC2x3)
+                        if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                         {
                             p = new IfcMaterialProfile(p.mName, p.Material, p.Profile) { Priority = p.mPriority, Category = p.mCategory };
                             // Every newly created entity's StepId goes into entityList, which
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                             item.ElementType = elementType;
                     entityList.Add(item.StepId);
                     var ata = new GH_IFCPileType(item);
-                    setData(belvaFenPriority.Instance.iENV, entityList);
+                    setData(belvaFenPriority.Instance.Database, entityList);
                     DA.SetData(0, ata);
                 }
             }

@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                         IfcMaterialProfile p = mp.Value as IfcMaterialProfile;
                         // A profile already owned by a set is copied, except under IFC2x3, so the
                         // new set gets its own instance.
-                        if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.iENV.mRelease != ReleaseVersion.IFC2x3)
+                        if (p.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                         {
                             p = new IfcMaterialProfile(p.mName, p.Material, p.Profile) { Priority = p.mPriority, Category = p.mCategory };
                             entityList.Add(p.StepId);
@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                             item.ElementType = elementType;
                     entityList.Add(item.StepId);
                     var pile = new GH_IFCPileType(item);
-                    setData(belvaFenPriority.Instance.iENV, entityList);
+                    setData(belvaFenPriority.Instance.Database, entityList);
                     DA.SetData(0, pile);
                 }
             }

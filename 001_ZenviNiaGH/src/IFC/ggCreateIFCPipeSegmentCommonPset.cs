@@ -94,9 +94,9 @@ namespace ZenviNia.GH.IFC
             List<int> uOps = new List<int>();
             List<IfcProperty> props = new List<IfcProperty>();
             if (hName != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.assemblyPriority, "Reference", new IfcLabel(hName.Value), uOps));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcLabel(hName.Value), uOps));
             if (stat != Status.NOTKNOWN)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.assemblyPriority, "Status", new IfcLabel(stat.ToString()), uOps));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcLabel(stat.ToString()), uOps));
 
             if (ext != null)
             {
@@ -119,17 +119,17 @@ namespace ZenviNia.GH.IFC
                 props.Add(pset);
             }
             if(hLe != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.assemblyPriority, "Length", new IfcPositiveLengthMeasure(hLe.Value), uOps));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Length", new IfcPositiveLengthMeasure(hLe.Value), uOps));
             if(hW != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.assemblyPriority, "Width", new IfcPositiveLengthMeasure(hW.Value), uOps));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Width", new IfcPositiveLengthMeasure(hW.Value), uOps));
             if (hH != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.assemblyPriority, "Height", new IfcPositiveLengthMeasure(hH.Value), uOps));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Height", new IfcPositiveLengthMeasure(hH.Value), uOps));
 
             // With no inputs supplied no property set is created and the output stays empty.
             if (props.Count > 0)
             {
                 GH_IFCPropertySet res = new GH_IFCPropertySet(new IfcPropertySet("Pset_PipeSegmentCommon_CommonPset", props, uOps));
-                setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+                setData(belvaFenPriority.Instance.Database, uOps);
                 DA.SetData(0, res);
             }
         }

@@ -54,26 +54,26 @@ namespace ZenviNia.GH.IFC
             // Name and reference are written as identifiers, while the load-bearing and colour
             // inputs become labels even though both are read as text.
             if (name != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294376), new IfcIdentifier(name), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294376), new IfcIdentifier(name), entityList));
             if (reference != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294278), new IfcIdentifier(reference), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294278), new IfcIdentifier(reference), entityList));
             if (FireResistance != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294273), new IfcBoolean(FireResistance.Value), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294273), new IfcBoolean(FireResistance.Value), entityList));
             if (IsExternal != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294292), new IfcBoolean(IsExternal.Value), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294292), new IfcBoolean(IsExternal.Value), entityList));
             if (loadBearing != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294296), new IfcLabel(loadBearing), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294296), new IfcLabel(loadBearing), entityList));
             if (colour != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(293970), new IfcLabel(colour), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(293970), new IfcLabel(colour), entityList));
             // The number input is wrapped as an IfcThermalTransmittanceMeasure.
             if (grossArea != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.iENV, awn.uzl(294895), new IfcThermalTransmittanceMeasure(grossArea.Value), entityList));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, awn.uzl(294895), new IfcThermalTransmittanceMeasure(grossArea.Value), entityList));
             // When none of the inputs has data, no property set is created and the output stays
             // empty.
             if (properties.Count > 0)
             {
                 var ifcPropertySet = new GH_IFCPropertySet(new IfcPropertySet(awn.uzl(294904), properties, entityList));
-                setData(belvaFenPriority.Instance.iENV, entityList);
+                setData(belvaFenPriority.Instance.Database, entityList);
                 DA.SetData(0, ifcPropertySet);
             }
         }

@@ -141,7 +141,7 @@ namespace ZenviNia.GH.IFC
                     // message, even though items were collected.
                     if(DA.GetDataList(7, styles) )
                     {
-                        IfcPresentationLayerWithStyle layer = new IfcPresentationLayerWithStyle(belvaFenPriority.Instance.documentIfc, l.Value)
+                        IfcPresentationLayerWithStyle layer = new IfcPresentationLayerWithStyle(belvaFenPriority.Instance.Database, l.Value)
                         { Description = n.Value, Identifier = i.Value, LayerOn = on.Value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE, LayerFrozen = freeze.Value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE, LayerBlocked = blocked.Value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE};
                         // The release filter runs again on the layer's own database. It applies to
                         // items that came directly from the input as well as those taken from
@@ -162,7 +162,7 @@ namespace ZenviNia.GH.IFC
                         // Only the layer's own step id is recorded; the items and styles it refers
                         // to are not.
                         cids.Add(layer.StepId);
-                        setData(belvaFenPriority.Instance.documentIfc, cids);
+                        setData(belvaFenPriority.Instance.Database, cids);
                     }
                 }
             }

@@ -190,7 +190,7 @@ namespace ZenviNia.GH.IFC
                     ids.Add(b.StepId);
                     // The ids go to the assembly-priority data rather than to the database, unlike
                     // the assembly component.
-                    setData(belvaFenPriority.Instance.dataCreateAssemblyPriority, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, GH_IFCProduct.Convert(b));
                 }
             }

@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
             // output nor message.
             if (DA.GetData(0, ref fFoo))
             {
-                DatabaseIfc db = belvaFenPriority.Instance._Database;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 double tol = db.Tolerance;
                 string sName = "";
                 DA.GetData(1, ref sName);
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Section properties are rescaled by the inverse of the database's SI
                             // scale so their dimensions match the model units.
-                            props = props.scale(1 / belvaFenPriority.Instance._Database.ScaleSI);
+                            props = props.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
                             if (sName == "")
                                 sName = props.Title;
                             bp = props;
@@ -103,12 +103,12 @@ namespace ZenviNia.GH.IFC
                         fCurve = fCurve.DuplicateCurve();
                         // The curve path has no line setting the area/curve type, unlike the other
                         // paths.
-                        IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, belvaFenPriority.Instance._Database.ToleranceAngleRadians);
-                        IfcProfileDef fProfiledef = IfcProfileDef.ift(belvaFenPriority.Instance._Database, sName, fCurve, options, linkedObjIds);
+                        IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, belvaFenPriority.Instance.Database.ToleranceAngleRadians);
+                        IfcProfileDef fProfiledef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, sName, fCurve, options, linkedObjIds);
                         if (fProfiledef != null)
                         {
                             DA.SetData(0, new GH_IFCProfileDef(fProfiledef));
-                            base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                            base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                             return;
                         }
                     }
@@ -119,15 +119,15 @@ namespace ZenviNia.GH.IFC
                         {
                             fBrep = fBrep.DuplicateBrep();
                             Rhino.Geometry.Plane pl = Rhino.Geometry.Plane.WorldXY;
-                            IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance._Database);
+                            IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
                             // The Z axis is passed as the projection direction; the plane it
                             // returns is not used afterwards.
-                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance._Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
+                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
                             if (fProfiledef != null)
                             {
                                 fProfiledef.mProfileType = type;
                                 DA.SetData(0, new GH_IFCProfileDef(fProfiledef));
-                                base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                                base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                                 return;
                             }
                         }
@@ -139,12 +139,12 @@ namespace ZenviNia.GH.IFC
                     // properties' text form is used.
                     if (sName == "")
                         sName = bp.ToString();
-                    IfcProfileDef fProfiledef = IfcProfileDef.ifr(belvaFenPriority.Instance._Database, sName, bp, linkedObjIds, 1);
+                    IfcProfileDef fProfiledef = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, sName, bp, linkedObjIds, 1);
                     if (fProfiledef != null)
                     {
                         fProfiledef.ProfileType = type;
                         DA.SetData(0, new GH_IFCProfileDef(fProfiledef));
-                        base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                        base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                         return;
                     }
                 }

@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                         if (j != null)
                         {
                             fProfile = dbTest.ParseJsonObject<ZenviNia.Ifc.IfcProfileDef>(j);
-                            if (fProfile != null) fProfile = belvaFenPriority.Instance._Database.Factory.Duplicate(fProfile, new ZenviNia.Ifc.DuplicateOptions(belvaFenPriority.Instance._Database.Tolerance) { DuplicateDownstream = true });
+                            if (fProfile != null) fProfile = belvaFenPriority.Instance.Database.Factory.Duplicate(fProfile, new ZenviNia.Ifc.DuplicateOptions(belvaFenPriority.Instance.Database.Tolerance) { DuplicateDownstream = true });
                         }
                         if (fProfile == null)
                         {
@@ -87,8 +87,8 @@ namespace ZenviNia.GH.IFC
                                 // profile.
                                 if (text == "")
                                     text = cp.Title;
-                                cp = cp.scale(1 / belvaFenPriority.Instance._Database.ScaleSI);
-                                fProfile = cp.__n56b1b445ab45c1c1c7dfb72f(belvaFenPriority.Instance._Database, cp.Title, 1, linkedObjIds);
+                                cp = cp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
+                                fProfile = cp.__n56b1b445ab45c1c1c7dfb72f(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
                             }
                         }
                     }
@@ -108,16 +108,16 @@ namespace ZenviNia.GH.IFC
                     // produced a profile.
                     if (fProfile == null)
                     {
-                        IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance._Database);
+                        IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
                         Rhino.Geometry.Curve fCurve = null;
                         if (fFoo.CastTo(out fCurve))
                         {
-                            fProfile = IfcProfileDef.ift(belvaFenPriority.Instance._Database, text, fCurve, options, linkedObjIds);
+                            fProfile = IfcProfileDef.ift(belvaFenPriority.Instance.Database, text, fCurve, options, linkedObjIds);
                             if (fProfile != null)
                             {
                                 fProfile.ProfileType = type;
                                 DA.SetData(0, new GH_IFCProfileDef(fProfile));
-                                base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                                base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                                 return;
                             }
                         }
@@ -129,12 +129,12 @@ namespace ZenviNia.GH.IFC
                                 Rhino.Geometry.Plane pl;
                                 // An unset direction is passed here, unlike the Z axis the other
                                 // component uses; the output plane is not used.
-                                fProfile = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance._Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
+                                fProfile = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
                                 if (fProfile != null)
                                 {
                                     fProfile.mProfileType = type;
                                     DA.SetData(0, new GH_IFCProfileDef(fProfile));
-                                    base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                                    base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                                     return;
                                 }
                             }
@@ -146,7 +146,7 @@ namespace ZenviNia.GH.IFC
                     {
                         fProfile.ProfileType = type;
                         DA.SetData(0, new GH_IFCProfileDef(fProfile));
-                        base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                        base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                         return;
                     }
                     // Reached when every path failed to produce a profile.

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            DatabaseIfc db = belvaFenPriority.Instance.DB;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             IGH_Goo input = null;
             // Without a profile input there is nothing to build, so the component leaves its
             // output empty.
@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                         name.Value = sbp2.Title;
                     // Section data is scaled by the inverse of the database SI scale. For example,
                     // a ScaleSI of 0.001 multiplies the dimensions by 1000.
-                    sbp2 = sbp2.scale(1.0 / belvaFenPriority.Instance.DB.ScaleSI);
+                    sbp2 = sbp2.scale(1.0 / belvaFenPriority.Instance.Database.ScaleSI);
                     sbp = sbp2;
                 }
             }
@@ -81,13 +81,13 @@ namespace ZenviNia.GH.IFC
                     // Conversion works on a duplicate, so the caller's curve is left untouched.
                     Rhino.Geometry.Curve dupCrv = crv.DuplicateCurve();
                     IfcRepresentationItem.ConvertCurveOptions opt = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, tola);
-                    IfcProfileDef profileDef = IfcProfileDef.ift(belvaFenPriority.Instance.DB, name.Value, dupCrv, opt, indexCrv);
+                    IfcProfileDef profileDef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, name.Value, dupCrv, opt, indexCrv);
                     if (profileDef != null)
                     {
                         DA.SetData(0, new GH_IFCProfileDef(profileDef));
                         // indexCrv collects the entity indices the conversion filled in and is
                         // handed to setData with the database.
-                        setData(belvaFenPriority.Instance.DB, indexCrv);
+                        setData(belvaFenPriority.Instance.Database, indexCrv);
                         return;
                     }
                 }
@@ -96,12 +96,12 @@ namespace ZenviNia.GH.IFC
             if (sbp == null)
                 return;
 
-            IfcProfileDef profileDef2 = IfcProfileDef.ifr(belvaFenPriority.Instance.DB, name.Value, sbp, indexCrv, 1.0);
+            IfcProfileDef profileDef2 = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, name.Value, sbp, indexCrv, 1.0);
             if (profileDef2 != null)
             {
                 profileDef2.ProfileType = profile;
                 DA.SetData(0, new GH_IFCProfileDef(profileDef2));
-                setData(belvaFenPriority.Instance.DB, indexCrv);
+                setData(belvaFenPriority.Instance.Database, indexCrv);
             }
         }
         public override Guid ComponentGuid

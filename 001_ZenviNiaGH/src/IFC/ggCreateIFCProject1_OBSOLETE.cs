@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
         {
             try
             {
-                IfcContext context = belvaFenPriority.Instance.mDatabase.Context;
+                IfcContext context = belvaFenPriority.Instance.Database.Context;
                 // A project is refused once the shared database already holds a context.
                 if (context != null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ggGHWarn.W100");
@@ -66,7 +66,7 @@ namespace ZenviNia.GH.IFC
                     // Record the new project's step id for setData.
                     created.Add(project.StepId);
                     GH_IFCProject ghproject = new GH_IFCProject(project);
-                    setData(belvaFenPriority.Instance.mDatabase, created);
+                    setData(belvaFenPriority.Instance.Database, created);
                     DA.SetData(0, ghproject);
                 }
             }

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Only one project per shared database is allowed; an existing context blocks
                 // creation.
-                IfcContext context = belvaFenPriority.Instance.mDatabase.Context;
+                IfcContext context = belvaFenPriority.Instance.Database.Context;
                 if (context != null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Existing Project detected, adding a second Project to the same IFC Database is not recommended");
                 else
@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
                             // run.
                             created.Add(project.StepId);
                             GH_IFCProject ghproject = new GH_IFCProject(project);
-                            setData(belvaFenPriority.Instance.mDatabase, created);
+                            setData(belvaFenPriority.Instance.Database, created);
                             DA.SetData(0, ghproject);
                         }
                         else if (spatialStructure.Value is IfcBuilding)
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
                             { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                             created.Add(project.StepId);
                             GH_IFCProject ghproject = new GH_IFCProject(project);
-                            setData(belvaFenPriority.Instance.mDatabase, created);
+                            setData(belvaFenPriority.Instance.Database, created);
                             DA.SetData(0, ghproject);
                         }
                         else

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             {
                 // One shared database serves all components; refuse to add a project once a
                 // context already exists in it.
-                IfcContext context = belvaFenPriority.Instance.mDatabase.Context;
+                IfcContext context = belvaFenPriority.Instance.Database.Context;
                 if (context != null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Existing Project detected, adding a second Project to the same IFC Database is not recommended");
                 else
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
                             // this run created.
                             created.Add(project.StepId);
                             GH_IFCProject ghproject = new GH_IFCProject(project);
-                            setData(belvaFenPriority.Instance.mDatabase, created);
+                            setData(belvaFenPriority.Instance.Database, created);
                             DA.SetData(0, ghproject);
                         }
                         else if (spatialStructure.Value is IfcBuilding)
@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                                 project.RepresentationContexts.Add(rc);
                             created.Add(project.StepId);
                             GH_IFCProject ghproject = new GH_IFCProject(project);
-                            setData(belvaFenPriority.Instance.mDatabase, created);
+                            setData(belvaFenPriority.Instance.Database, created);
                             DA.SetData(0, ghproject);
                         }
                         else

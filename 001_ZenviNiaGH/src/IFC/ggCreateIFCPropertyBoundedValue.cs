@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             IfcValue upper = au != null ? au.IfcValue : null;
             IfcValue lower = al != null ? al.IfcValue : null;
             IfcValue setpoint = asp != null ? asp.IfcValue : null;
-            IfcPropertyBoundedValue pbv = new IfcPropertyBoundedValue(belvaFenPriority.Instance.IfcFile, name){ UpperBoundValue = upper, LowerBoundValue = lower, SetPointValue = setpoint, Specification = specification};
+            IfcPropertyBoundedValue pbv = new IfcPropertyBoundedValue(belvaFenPriority.Instance.Database, name){ UpperBoundValue = upper, LowerBoundValue = lower, SetPointValue = setpoint, Specification = specification};
             IFCUnit unit = null;
             if(DA.GetData(4, ref unit))
                 pbv.Unit = unit.IfcUnit;

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
             DA.GetDataList(2, iValues);
             // A null item in the list would throw inside the conversion; no try/catch here stops
             // it.
-            IfcPropertyEnumeratedValue pev = new IfcPropertyEnumeratedValue(belvaFenPriority.Instance.IfcFile, name, iValues.ConvertAll(t => t.IfcValue)) { Specification = specification };
+            IfcPropertyEnumeratedValue pev = new IfcPropertyEnumeratedValue(belvaFenPriority.Instance.Database, name, iValues.ConvertAll(t => t.IfcValue)) { Specification = specification };
             DA.SetData(0, new GH_IFCPropertyEnumeratedValue(pev));
             // The unit input is registered but never read, so it has no effect on the result.
             setData(pev);

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
                 if (!DA.GetDataList(2, iValues))
                     return;
                 // The values keep their input order and duplicates are kept.
-                IfcPropertyListValue plv = new IfcPropertyListValue(belvaFenPriority.Instance.IfcFile, name, iValues.ConvertAll(t => t.IfcValue)) { Specification = specification };
+                IfcPropertyListValue plv = new IfcPropertyListValue(belvaFenPriority.Instance.Database, name, iValues.ConvertAll(t => t.IfcValue)) { Specification = specification };
                 // The property is stored and output before the unit is read, so an unconnected
                 // unit leaves it unitless.
                 setData(plv);

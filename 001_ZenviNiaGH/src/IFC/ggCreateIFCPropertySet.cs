@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
                     {
                         // Only this constructor receives the application label. The branch with
                         // properties builds the set from name and list alone.
-                        IfcPropertySet pset = new IfcPropertySet(belvaFenPriority.Instance.appLabel, name) { Guid = getGuid(guid), Description = descr };
+                        IfcPropertySet pset = new IfcPropertySet(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = descr };
                         setData(pset);
                         DA.SetData(0, new GH_IFCPropertySet(pset));
                     }

@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
                 if (ifcMeasureValue != null)
                 {
                     IfcMeasureValue measure = ifcMeasureValue.Value;
-                    psv = new IfcPropertySingleValue(belvaFenPriority.Instance.IfcFile, name, measure) { Specification = specification };
+                    psv = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, measure) { Specification = specification };
                 }
                 else
                 {
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Environment.uol);
                             return;
                         }
-                        psv = new IfcPropertySingleValue(belvaFenPriority.Instance.IfcFile, name, simple) { Specification = specification };
+                        psv = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, simple) { Specification = specification };
                     }
                     else
                     {
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
                             return;
                         }
                         else
-                            psv = new IfcPropertySingleValue(belvaFenPriority.Instance.IfcFile, name, nominal) { Specification = specification };
+                            psv = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, nominal) { Specification = specification };
                     }
                 }
                 // The property is stored and output before the unit is read, so an unconnected

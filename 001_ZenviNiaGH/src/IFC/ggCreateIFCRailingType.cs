@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                             IfcMaterialProfile mp = (mat as GH_IFCMaterialProfile).Value as IfcMaterialProfile;
                             // A profile already owned by a set is copied for releases other than
                             // IFC2x3, so the new set gets its own profile instead of sharing it.
-                            if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.IFCModel.mRelease != ReleaseVersion.IFC2x3)
+                            if (mp.ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                                 mp = new IfcMaterialProfile(mp.mName, mp.Material, mp.Profile) { Priority = mp.mPriority, Category = mp.mCategory };
                             materialprofile = new IfcMaterialProfileSet(name, mp) { Description = des };
                             // Only the newly built set is recorded in ids; a set passed in
@@ -94,11 +94,11 @@ namespace ZenviNia.GH.IFC
                         {
                             // The representation map branch outputs its type and returns early, so
                             // the ObjectType input is never read and ElementType stays unset.
-                            IfcRailingType tt = new IfcRailingType(belvaFenPriority.Instance.IFCModel, name, e) { Guid = getGuid(n), Description = des, Tag = t };
+                            IfcRailingType tt = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t };
                             tt.RepresentationMaps.Add((mat as GH_IFCRepresentationMap).Value as IfcRepresentationMap);
                             DA.SetData(0, new GH_IFCRailingType(tt));
                             ids.Add(tt.StepId);
-                            setData(belvaFenPriority.Instance.IFCModel, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             return;
                         }
                         else
@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Only Material, MaterialProfile or MaterialProfileSet supported as input via Material (MaterialList not supported)");
                             return;
                         }
-                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.IFCModel, name, e) { Guid = getGuid(n), Description = des, Tag = t, MaterialSelect = materialprofile };
+                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t, MaterialSelect = materialprofile };
                         // An empty ObjectType leaves the type's ElementType untouched.
                         if (DA.GetData(index++, ref elementtype) && !string.IsNullOrEmpty(elementtype))
                             type.ElementType = elementtype;
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
                         // Step ids of everything made in this solve are handed to setData together
                         // with the model.
                         ids.Add(type.StepId);
-                        setData(belvaFenPriority.Instance.IFCModel, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                     }
                 }
             }

@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
                     // composition value instead of the NOTDEFINED default.
                     try { ec = (IfcElementCompositionEnum)index; } catch (Exception) { }
                     
-                    DatabaseIfc db = belvaFenPriority.Instance.Active;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     IfcObjectDefinition host = null;
                     if (DA.GetData(0, ref hostElement))
                     {
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
                         ssElement.ObjectPlacement = new IfcLocalPlacement(hostproduct.ObjectPlacement, axis);
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
                     // The step ids are stored against the active database, not against db.
-                    setData(belvaFenPriority.Instance.Active, stepIds);
+                    setData(belvaFenPriority.Instance.Database, stepIds);
 
                 } while (false);
             }

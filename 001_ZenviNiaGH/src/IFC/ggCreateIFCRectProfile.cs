@@ -58,9 +58,9 @@ namespace ZenviNia.GH.IFC
                     double dHeight = dWidth;
                     DA.GetData(4, ref dHeight);
                     List<int> linkedObjIds = new List<int>();
-                    IfcRectangleProfileDef pd = new IfcRectangleProfileDef(belvaFenPriority.Instance._Database, sName, dWidth, dHeight, linkedObjIds) { ProfileType = (bCreateProfileType ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = ifcP };
+                    IfcRectangleProfileDef pd = new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, sName, dWidth, dHeight, linkedObjIds) { ProfileType = (bCreateProfileType ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE), Position = ifcP };
                     DA.SetData(0, new GH_IFCProfileDef(pd));
-                    base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                    base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                 }
             }
         }

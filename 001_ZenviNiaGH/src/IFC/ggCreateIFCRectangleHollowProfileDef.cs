@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                 string name = "";
                 double x = 0;
                 double y = 0, wt = 0, ofr = 0, ifr = 0;
-                DatabaseIfc db = belvaFenPriority.Instance.Model;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // Model tolerances decide when a plane, radius or fillet is treated as zero.
                 double tol = db.Tolerance, ang = db.ToleranceAngleRadians;
                 bool aP = true;
@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
                         // frame, either by an origin further than the tolerance from zero or by an
                         // X axis not parallel to world X; otherwise position stays null.
                         if (pln.Origin.DistanceTo(Point3d.Origin) > tol || !pln.XAxis.IsParallelTo(Vector3d.XAxis, ang).Equals(1))
-                            position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Model, new Point2d(pln.Origin.X, pln.Origin.Y), new Vector2d(pln.XAxis.X, pln.XAxis.Y), errors);
+                            position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(pln.Origin.X, pln.Origin.Y), new Vector2d(pln.XAxis.X, pln.XAxis.Y), errors);
                     }
 
                     // A missing or non-positive Y dimension falls back to X, so a single dimension
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
                         // gives inner 12. Both radius inputs must be readable for this to happen.
                         if (DA.GetData(4, ref ofr) && DA.GetData(5, ref ifr) && ifr <= tol && ofr > tol)
                             ifr = ofr - wt;
-                        IfcRectangleHollowProfileDef hollow = new IfcRectangleHollowProfileDef(belvaFenPriority.Instance.Model, name, x, y, wt, errors) { ProfileType = profileType, Position = position };
+                        IfcRectangleHollowProfileDef hollow = new IfcRectangleHollowProfileDef(belvaFenPriority.Instance.Database, name, x, y, wt, errors) { ProfileType = profileType, Position = position };
                         if (ofr > tol)
                             hollow.OuterFilletRadius = ofr;
                         // A derived inner radius at or below tolerance, such as when the wall is
@@ -95,7 +95,7 @@ namespace ZenviNia.GH.IFC
                         if (ifr > tol)
                             hollow.InnerFilletRadius = ifr;
                         DA.SetData(0, new GH_IFCProfileDef(hollow));
-                        setData(belvaFenPriority.Instance.Model, errors);
+                        setData(belvaFenPriority.Instance.Database, errors);
                         // Returning here keeps the solid rectangle branch from also writing to the
                         // output.
                         return;
@@ -105,12 +105,12 @@ namespace ZenviNia.GH.IFC
                     IfcRectangleProfileDef profile = null;
                     // Input 4 doubles as the corner radius of the solid rectangle; a radius above
                     // tolerance gives a rounded rectangle.
-                    if (DA.GetData(4, ref radius) && radius > belvaFenPriority.Instance.Model.Tolerance)
-                        profile = new IfcRoundedRectangleProfileDef(belvaFenPriority.Instance.Model, name, x, y, radius, errors) { ProfileType = profileType, Position = position };
+                    if (DA.GetData(4, ref radius) && radius > belvaFenPriority.Instance.Database.Tolerance)
+                        profile = new IfcRoundedRectangleProfileDef(belvaFenPriority.Instance.Database, name, x, y, radius, errors) { ProfileType = profileType, Position = position };
                     else
-                        profile = new IfcRectangleProfileDef(belvaFenPriority.Instance.Model, name, x, y, errors) { ProfileType = profileType, Position = position };
+                        profile = new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, name, x, y, errors) { ProfileType = profileType, Position = position };
                     DA.SetData(0, new GH_IFCProfileDef(profile));
-                    setData(belvaFenPriority.Instance.Model, errors);
+                    setData(belvaFenPriority.Instance.Database, errors);
                 }
             }
             catch (Exception ex)

@@ -138,7 +138,7 @@ namespace ZenviNia.GH.IFC
 
             List<int> ids = new List<int>();
             // The steel grade input is read nowhere, and bar length is passed as null.
-            IFCReinforcingBarProperty irbp = new IFCReinforcingBarProperty(belvaFenPriority.Instance.checkedAssembly, diameter, null, csectionValue, barType, barSurface, ids);
+            IFCReinforcingBarProperty irbp = new IFCReinforcingBarProperty(belvaFenPriority.Instance.Database, diameter, null, csectionValue, barType, barSurface, ids);
             DA.SetData(0, new GH_IFCReinforcingBarProperty(irbp));
         }
         public override Guid ComponentGuid => new Guid("ad98ed42-3e05-489a-8a35-99ced8d77c57");

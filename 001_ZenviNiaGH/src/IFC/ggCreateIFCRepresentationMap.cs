@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            DatabaseIfc m = belvaFenPriority.Instance.mDB;
+            DatabaseIfc m = belvaFenPriority.Instance.Database;
             List<IGH_GeometricGoo> geometryGoos = new List<IGH_GeometricGoo>();
             if (!DA.GetDataList(0, geometryGoos))
                 return;
@@ -66,7 +66,7 @@ namespace ZenviNia.GH.IFC
                         {
                             GenerationFactory factory = new GenerationFactory(false);
                             // Note giving rhinoobject priority in this case -- if geometry needed rebuild -- issue for subset of geometry on object allowed to be a reference
-                            List< IfcRepresentationItem> nested = belvaFenPriority.Instance.mDB.getIFC(ro, Plane.WorldXY, options, null, ids, mGeneratedObjects, factory);
+                            List< IfcRepresentationItem> nested = belvaFenPriority.Instance.Database.getIFC(ro, Plane.WorldXY, options, null, ids, mGeneratedObjects, factory);
                             if(nested != null)
                             {
                                 items.AddRange(nested);
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                             // Example: IFC2x3 with database tolerance 0.001 gives a meshing
                             // tolerance of 1 and minimum edge length of 5; other releases get 0
                             // for both.
-                            double tol = belvaFenPriority.Instance.mDB.Release == ReleaseVersion.IFC2x3 ? 1000 * belvaFenPriority.Instance.mDB.Tolerance : 0;
+                            double tol = belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 ? 1000 * belvaFenPriority.Instance.Database.Tolerance : 0;
                             Rhino.Geometry.MeshingParameters mp = Rhino.Geometry.MeshingParameters.Minimal;
                             mp.Tolerance = tol;
                             mp.MinimumEdgeLength = 5 * tol;

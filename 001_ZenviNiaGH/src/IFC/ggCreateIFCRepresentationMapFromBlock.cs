@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(flag);
             // convert may return null, which is reported as a conversion error below.
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.mDB, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if(antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
             }
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.mDB, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if (antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
@@ -170,7 +170,7 @@ namespace ZenviNia.GH.IFC
             mp.MinimumEdgeLength = 5 * mp.Tolerance;
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);
-            IfcRepresentationMap antity = IfcRepresentationMap.convertInstanceDefinition(belvaFenPriority.Instance.mDB, blockInstance, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.mDB.Tolerance, mp, belvaFenPriority.Instance.mDB), ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.convertInstanceDefinition(belvaFenPriority.Instance.Database, blockInstance, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database), ids, mGeneratedObjects, factory);
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
             setData(antity.mDB, ids);
             DA.SetData(0, obj);

@@ -40,12 +40,12 @@ namespace ZenviNia.GH.IFC
                 // times it. For example, with a scale of 1000 the tolerance is 25 and the edge
                 // length is 125.
                 meshingParameters.Tolerance = 0.025 * GGRhino.GGRhino.mScaleFromCAD; meshingParameters.MinimumEdgeLength = 5 * meshingParameters.Tolerance;
-                IfcRepresentationItem.GeometryToIfcOptions options = new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.blv.Tolerance, meshingParameters, belvaFenPriority.Instance.blv);
+                IfcRepresentationItem.GeometryToIfcOptions options = new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, meshingParameters, belvaFenPriority.Instance.Database);
                 GenerationFactory factory = new GenerationFactory(false);
                 // Indices is filled during map creation and then passed to setData, so this call
                 // must come before setData.
-                GH_IFCRepresentationMap representationMap = new GH_IFCRepresentationMap(IfcRepresentationMap.mmy(belvaFenPriority.Instance.blv, options, rhinoIds, indices, mGeneratedObjects, factory));
-                setData(belvaFenPriority.Instance.blv, indices);
+                GH_IFCRepresentationMap representationMap = new GH_IFCRepresentationMap(IfcRepresentationMap.mmy(belvaFenPriority.Instance.Database, options, rhinoIds, indices, mGeneratedObjects, factory));
+                setData(belvaFenPriority.Instance.Database, indices);
                 DA.SetData(0, representationMap);
             }
         }

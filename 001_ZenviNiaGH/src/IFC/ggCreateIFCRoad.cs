@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
                     // NOTDEFINED.
                     try { ec = (IfcElementCompositionEnum)index; } catch (Exception) { }
 
-                    DatabaseIfc db = belvaFenPriority.Instance.Active;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     GH_IFCSpatialStructureElement host = null;
                     // Reading into GH_IFCSpatialStructureElement fails for hosts that are not
                     // spatial elements, so such hosts are ignored and the road is created without
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                     else
                         ssElement.ObjectPlacement = new IfcLocalPlacement(hostproduct.ObjectPlacement, axis);
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
-                    setData(belvaFenPriority.Instance.Active, stepIds);
+                    setData(belvaFenPriority.Instance.Database, stepIds);
 
                 } while (false);
             }

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                             GH_IFCBuildingElement ggElevation = new GH_IFCBuildingElement(s);
                             // The ids filled in by the IfcRoof constructor are registered before
                             // the element is output.
-                            setData(belvaFenPriority.Instance.Data, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, ggElevation);
                         }
                         // Return after a Brep match so a Brep cannot also be handled as a curve.
@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                         if (slab != null)
                         {
                             GH_IFCBuildingElement ggElevation = new GH_IFCBuildingElement(slab);
-                            setData(belvaFenPriority.Instance.Data, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, ggElevation);
                         }
                         return;

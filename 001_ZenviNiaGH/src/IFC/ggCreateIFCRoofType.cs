@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
         {
             // Checked before base.SolveInstance, so with an IFC2x3 model nothing else runs and no
             // output is set.
-            if(belvaFenPriority.Instance.IFCModel.mRelease == ReleaseVersion.IFC2x3)
+            if(belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Only Slabs in IFC2x3");
                 return;
@@ -86,12 +86,12 @@ namespace ZenviNia.GH.IFC
                             ids.Add(lset.StepId);
                             // elementtype is still empty here, because ObjectType is only read
                             // after the output is set.
-                            proftype = new IfcRoofType(belvaFenPriority.Instance.IFCModel, name, select) { Guid = getGuid(n), Description = des, Tag = t, ElementType = elementtype, MaterialSelect = lset };
+                            proftype = new IfcRoofType(belvaFenPriority.Instance.Database, name, select) { Guid = getGuid(n), Description = des, Tag = t, ElementType = elementtype, MaterialSelect = lset };
                         }
                         else if(mat is GH_IFCRepresentationMap)
                         {
                             IfcRepresentationMap rm = (mat as GH_IFCRepresentationMap).Value as IfcRepresentationMap;
-                            proftype = new IfcRoofType(belvaFenPriority.Instance.IFCModel, name, select) { Guid = getGuid(n), Description = des, Tag = t };
+                            proftype = new IfcRoofType(belvaFenPriority.Instance.Database, name, select) { Guid = getGuid(n), Description = des, Tag = t };
                             proftype.RepresentationMaps.Add(rm);
                         }
                         else
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
                         // when there is one.
                         ids.Add(proftype.StepId);
                         GH_IFCRoofType pt = new GH_IFCRoofType(proftype);
-                        setData(belvaFenPriority.Instance.IFCModel, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, pt);
                         // ObjectType is read last and applied to a type that has already been
                         // output; an empty value leaves ElementType as it is.

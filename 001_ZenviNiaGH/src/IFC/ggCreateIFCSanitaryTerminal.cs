@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(7, ref et);
                     // An empty guidStr is passed to getGuid unchanged. The type is created against
                     // the assembly priority's BulidingElementProxy entry.
-                    IfcSanitaryTerminalType ist = new IfcSanitaryTerminalType(belvaFenPriority.Instance.BulidingElementProxy, name, iste) { Guid = getGuid(guidStr), Description = desc, Tag = tag, ElementType = et, MaterialSelect = m };
+                    IfcSanitaryTerminalType ist = new IfcSanitaryTerminalType(belvaFenPriority.Instance.Database, name, iste) { Guid = getGuid(guidStr), Description = desc, Tag = tag, ElementType = et, MaterialSelect = m };
                     // Only the single supplied representation map is attached to the new type.
                     ist.RepresentationMaps.Add((IfcRepresentationMap)ghSpace.Value);
                     GH_IFCTypeProduct template = new GH_IFCTypeProduct(ist);
@@ -190,7 +190,7 @@ namespace ZenviNia.GH.IFC
                     GH_IFCElement ghSU = new GH_IFCElement(stu);
                     // The collected ids are registered under the BulidingElementProxy priority
                     // entry.
-                    setData(belvaFenPriority.Instance.BulidingElementProxy, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     
                     DA.SetData(0, ghSU);
                 }

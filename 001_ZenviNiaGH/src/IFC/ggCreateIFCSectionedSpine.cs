@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
                 // The list l is passed to the constructor and then handed to setData below, so it
                 // has to be created before the spine is built.
                 GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(profs, ps, l));
-                setData(belvaFenPriority.Instance.ModelElevation, l);
+                setData(belvaFenPriority.Instance.Database, l);
                 DA.SetData(0, sectionedSpine);
             }
         }

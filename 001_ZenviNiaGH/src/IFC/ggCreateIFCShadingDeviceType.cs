@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(index++, ref des);
                 DA.GetData(index++, ref t);
                 IfcRepresentationMap r = rep.Value as IfcRepresentationMap;
-                IfcShadingDeviceType type = new IfcShadingDeviceType(belvaFenPriority.Instance.IFCModel, name, select) { Guid = getGuid(n), Description = des, Tag = t , MaterialSelect = material};
+                IfcShadingDeviceType type = new IfcShadingDeviceType(belvaFenPriority.Instance.Database, name, select) { Guid = getGuid(n), Description = des, Tag = t , MaterialSelect = material};
                 // An empty ObjectType leaves ElementType unset.
                 if (DA.GetData(index++, ref elementtype) && !string.IsNullOrEmpty(elementtype))
                     type.ElementType = elementtype;

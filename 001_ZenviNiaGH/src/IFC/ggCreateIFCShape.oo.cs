@@ -46,10 +46,10 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             IGH_GeometricGoo goo = null;
 
-            DatabaseIfc db = belvaFenPriority.Instance.IFC;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             GH_IFCEntity hostEntity = null;
             // A connected host entity switches db to that entity's database. Several later calls
-            // still pass belvaFenPriority.Instance.IFC, so in those branches the result is
+            // still pass belvaFenPriority.Instance.Database, so in those branches the result is
             // built in the global database, not db.
             if (DA.GetData(9, ref hostEntity))
                 db = hostEntity.Value.Database;
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                     targetDepth = double.NaN;
                 if (DA.GetData(0, ref goo) && goo.IsValid)
                 {
-                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, belvaFenPriority.Instance.IFC) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
+                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, belvaFenPriority.Instance.Database) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
                     List<int> ids = new List<int>();
                     // Referenced Rhino extrusions are tried first through
                     // IfcExtrudedAreaSolid.convert, with fresh options built from design only. The
@@ -96,12 +96,12 @@ namespace ZenviNia.GH.IFC
                             Extrusion extrusion = ro.Geometry as Extrusion;
                             if(extrusion!=null)
                             {
-                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.IFC, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.IFC), goo.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
                                 if(gri!=null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
                                     DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
-                                    setData(belvaFenPriority.Instance.IFC, ids);
+                                    setData(belvaFenPriority.Instance.Database, ids);
                                     return;
                                 }
                             }
@@ -149,10 +149,10 @@ namespace ZenviNia.GH.IFC
                             BoundingBox bb = brep2.GetBoundingBox(false);
                             // The result is dereferenced with no null check. A null return ends up
                             // as an exception caught below and reported as an error message.
-                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.IFC, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
-                            setData(belvaFenPriority.Instance.IFC, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                         }
                         else
                         {
@@ -164,7 +164,7 @@ namespace ZenviNia.GH.IFC
                                 // Meshes that come out closed then continue as faceted Breps.
                                 if (!mesh.IsClosed)
                                 {
-                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(belvaFenPriority.Instance.IFC.Tolerance);
+                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(belvaFenPriority.Instance.Database.Tolerance);
                                     Dictionary<int, int> map = new Dictionary<int, int>();
                                     Mesh welded = new Mesh();
                                     for (int a = 0; a < mesh.Vertices.Count; a++)
@@ -212,7 +212,7 @@ namespace ZenviNia.GH.IFC
                                             if (tfc != null)
                                             {
                                                 DA.SetData(0, new GH_IFCTessellatedFaceSet(tfc));
-                                                setData(belvaFenPriority.Instance.IFC, ids);
+                                                setData(belvaFenPriority.Instance.Database, ids);
                                                 return;
                                             }
                                         }
@@ -226,10 +226,10 @@ namespace ZenviNia.GH.IFC
                                 // Closed meshes, whether welded or already closed, are duplicated
                                 // before the faceted Brep is built from them.
                                 Mesh mesh2 = mesh.DuplicateMesh();
-                                IfcFacetedBrep brp = new IfcFacetedBrep(belvaFenPriority.Instance.IFC, mesh2, options) { mRhinoId = goo.ReferenceID };
+                                IfcFacetedBrep brp = new IfcFacetedBrep(belvaFenPriority.Instance.Database, mesh2, options) { mRhinoId = goo.ReferenceID };
                                 mGeneratedObjects.Add(brp);
                                 DA.SetData(0, new GH_IFCFacetedBrep(brp));
-                                setData(belvaFenPriority.Instance.IFC, ids);
+                                setData(belvaFenPriority.Instance.Database, ids);
                             }
                             else
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Unsupported geometry provided to Create IFCShape" + (goo.ReferenceID != Guid.Empty ? "(Rhino Id: " + goo.ReferenceID.ToString() : "") + ". Did you want to created a Reference?");
@@ -281,7 +281,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             IGH_GeometricGoo goo = null;
-            DatabaseIfc db = belvaFenPriority.Instance.IFC;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             double design = 0;
             double tol = db.Tolerance;
             double shortLine = tol;
@@ -302,7 +302,7 @@ namespace ZenviNia.GH.IFC
                     targetDepth = double.NaN;
                 if (DA.GetData(0, ref goo) && goo.IsValid)
                 {
-                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, belvaFenPriority.Instance.IFC) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
+                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, belvaFenPriority.Instance.Database) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
                     List<int> ids = new List<int>();
                     if (goo.ReferenceID != Guid.Empty)
                     {
@@ -312,12 +312,12 @@ namespace ZenviNia.GH.IFC
                             Extrusion extrusion = ro.Geometry as Extrusion;
                             if (extrusion != null)
                             {
-                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.IFC, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.IFC), goo.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
                                 if (gri != null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
                                     DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
-                                    setData(belvaFenPriority.Instance.IFC, ids);
+                                    setData(belvaFenPriority.Instance.Database, ids);
                                     return;
                                 }
                             }
@@ -355,10 +355,10 @@ namespace ZenviNia.GH.IFC
                             BoundingBox bb = brep2.GetBoundingBox(false);
                             // This overload passes false and Guid.Empty instead of the reference
                             // id. The id is attached afterwards through mRhinoId.
-                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.IFC, brep2, options, false, Guid.Empty, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, false, Guid.Empty, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
-                            setData(belvaFenPriority.Instance.IFC, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                         }
                         else
                         {
@@ -367,7 +367,7 @@ namespace ZenviNia.GH.IFC
                             {
                                 if (!mesh.IsClosed)
                                 {
-                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(belvaFenPriority.Instance.IFC.Tolerance);
+                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(belvaFenPriority.Instance.Database.Tolerance);
                                     Dictionary<int, int> map = new Dictionary<int, int>();
                                     Mesh welded = new Mesh();
                                     for (int a = 0; a < mesh.Vertices.Count; a++)
@@ -403,7 +403,7 @@ namespace ZenviNia.GH.IFC
                                             if (tfc != null)
                                             {
                                                 DA.SetData(0, new GH_IFCTessellatedFaceSet(tfc));
-                                                setData(belvaFenPriority.Instance.IFC, ids);
+                                                setData(belvaFenPriority.Instance.Database, ids);
                                                 return;
                                             }
                                         }
@@ -415,10 +415,10 @@ namespace ZenviNia.GH.IFC
                                     }
                                 }
                                 Mesh mesh2 = mesh.DuplicateMesh();
-                                IfcFacetedBrep brp = new IfcFacetedBrep(belvaFenPriority.Instance.IFC, mesh2, options) { mRhinoId = goo.ReferenceID };
+                                IfcFacetedBrep brp = new IfcFacetedBrep(belvaFenPriority.Instance.Database, mesh2, options) { mRhinoId = goo.ReferenceID };
                                 mGeneratedObjects.Add(brp);
                                 DA.SetData(0, new GH_IFCFacetedBrep(brp));
-                                setData(belvaFenPriority.Instance.IFC, ids);
+                                setData(belvaFenPriority.Instance.Database, ids);
                             }
                             else
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Unsupported geometry provided to Create IFCShape" + (goo.ReferenceID != Guid.Empty ? "(Rhino Id: " + goo.ReferenceID.ToString() : "") + ". Did you want to created a Reference?");

@@ -84,12 +84,12 @@ namespace ZenviNia.GH.IFC
                 // and may add to it before the mapped item's id is appended.
                 List<int> pids = new List<int>();
                 plane.Origin = plane.Origin;
-                IfcMappedItem mi = new IfcMappedItem(map.Value as IfcRepresentationMap, new IfcCartesianTransformationOperator3D(belvaFenPriority.Instance.Model, plane, pids));
+                IfcMappedItem mi = new IfcMappedItem(map.Value as IfcRepresentationMap, new IfcCartesianTransformationOperator3D(belvaFenPriority.Instance.Database, plane, pids));
                 // The mapped item's id goes last, after any ids added while the operator was
                 // built.
                 pids.Add(mi.StepId);
                 GH_IFCRepresentationItem ghRepeI = new GH_IFCRepresentationItem(mi);
-                setData(belvaFenPriority.Instance.Model, pids);
+                setData(belvaFenPriority.Instance.Database, pids);
                 DA.SetData(0, ghRepeI);
             }
         }
@@ -130,7 +130,7 @@ namespace ZenviNia.GH.IFC
                     // by another component.
                     pids.Add(mi.StepId);
                     GH_IFCRepresentationItem ghRepeI = new GH_IFCRepresentationItem(mi);
-                    setData(belvaFenPriority.Instance.Model, pids);
+                    setData(belvaFenPriority.Instance.Database, pids);
                     DA.SetData(0, ghRepeI);
                 }
             }

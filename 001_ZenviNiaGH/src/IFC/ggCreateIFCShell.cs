@@ -45,13 +45,13 @@ namespace ZenviNia.GH.IFC
                     // five times it.
                     mp.Tolerance = 0.025 * GGRhino.GGRhino.mScaleFromCAD;
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Assembly.Tolerance, mp, belvaFenPriority.Instance.Assembly);
+                    IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database);
                     if (option.GenerateAdvancedBreps)
                     {
                         if (solid)
-                            shell = new IfcClosedShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Assembly, dupBrep, option));
+                            shell = new IfcClosedShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Database, dupBrep, option));
                         else
-                            shell = new IfcOpenShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Assembly, dupBrep, option));
+                            shell = new IfcOpenShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Database, dupBrep, option));
                     }
                     else
                     {
@@ -63,9 +63,9 @@ namespace ZenviNia.GH.IFC
                         option.MeshingParameters.Tolerance = dupBrep.GetBoundingBox(false).Diagonal.Length / 500;
                         option.MeshingParameters.MinimumEdgeLength = 5 * option.MeshingParameters.Tolerance;
                         if (solid)
-                            shell = IfcClosedShell.Create(belvaFenPriority.Instance.Assembly, dupBrep, option);
+                            shell = IfcClosedShell.Create(belvaFenPriority.Instance.Database, dupBrep, option);
                         else
-                            shell = IfcOpenShell.Create(belvaFenPriority.Instance.Assembly, dupBrep, option);
+                            shell = IfcOpenShell.Create(belvaFenPriority.Instance.Database, dupBrep, option);
                     }
                 }
                 else
@@ -73,16 +73,16 @@ namespace ZenviNia.GH.IFC
                     Mesh mesh = null;
                     if (geo.CastTo(out mesh))
                     {
-                        DatabaseIfc db = belvaFenPriority.Instance.Assembly;
+                        DatabaseIfc db = belvaFenPriority.Instance.Database;
                         IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db);
                         // Coplanar mesh faces are kept as separate faces rather than merged.
                         option.MergeMeshCoPlanarFaces = false;
                         Mesh dupMesh = mesh.DuplicateMesh();
                         // A closed mesh becomes a closed shell and an open mesh an open shell.
                         if (dupMesh.IsClosed)
-                            shell = new IfcClosedShell(belvaFenPriority.Instance.Assembly, dupMesh, option);
+                            shell = new IfcClosedShell(belvaFenPriority.Instance.Database, dupMesh, option);
                         else
-                            shell = new IfcOpenShell(belvaFenPriority.Instance.Assembly, dupMesh, option);
+                            shell = new IfcOpenShell(belvaFenPriority.Instance.Database, dupMesh, option);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry type invalid: Input should be Brep or Mesh");

@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
                 if (ghMesh != null)
                 {
                     
-                    DatabaseIfc db = belvaFenPriority.Instance.Assembly;
+                    DatabaseIfc db = belvaFenPriority.Instance.Database;
                     IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db);
                     // Coplanar mesh faces are kept as separate faces rather than merged.
                     option.MergeMeshCoPlanarFaces = false;
@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(1, ref t);
                     // The Brep is copied so the conversion never changes the input geometry.
                     Brep brep = ghBrep.Value.DuplicateBrep();
-                    IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Assembly.Tolerance, MeshingParameters.Minimal, belvaFenPriority.Instance.Assembly);
+                    IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, MeshingParameters.Minimal, belvaFenPriority.Instance.Database);
                     // The tolerance comes from the bounding box diagonal, not from the
                     // MeshTolerance input: a 50 unit diagonal gives 0.1, with a minimum edge of
                     // 0.5.
@@ -82,9 +82,9 @@ namespace ZenviNia.GH.IFC
                     IfcShell shell = null;
                     // Only a solid Brep becomes a closed shell.
                     if (brep.IsSolid)
-                        shell = IfcClosedShell.Create(belvaFenPriority.Instance.Assembly, brep, option);
+                        shell = IfcClosedShell.Create(belvaFenPriority.Instance.Database, brep, option);
                     else
-                        shell = IfcOpenShell.Create(belvaFenPriority.Instance.Assembly, brep, option);
+                        shell = IfcOpenShell.Create(belvaFenPriority.Instance.Database, brep, option);
                     IfcShellBasedSurfaceModel faceBasedSurfaceModel = new IfcShellBasedSurfaceModel(shell);
                     mGeneratedObjects.Add(faceBasedSurfaceModel);
                     faceBasedSurfaceModel.mRhinoId = geo.ReferenceID;

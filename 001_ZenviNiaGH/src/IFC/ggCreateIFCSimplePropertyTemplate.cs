@@ -127,7 +127,7 @@ namespace ZenviNia.GH.IFC
                 }
                 // getGuid and setData come from ggGuidCompIFC. An empty GlobalId is passed on to
                 // getGuid unchanged.
-                IfcSimplePropertyTemplate ghdb = new IfcSimplePropertyTemplate(belvaFenPriority.Instance.FormatCreator, name) { Guid = getGuid(globalId), Description = description, TemplateType = templateType, PrimaryMeasureType = primary, SecondaryMeasureType = secondary, PrimaryUnit = primaryUnit, SecondaryUnit = secondaryUnit, Expression = expression, AccessState = accessState };
+                IfcSimplePropertyTemplate ghdb = new IfcSimplePropertyTemplate(belvaFenPriority.Instance.Database, name) { Guid = getGuid(globalId), Description = description, TemplateType = templateType, PrimaryMeasureType = primary, SecondaryMeasureType = secondary, PrimaryUnit = primaryUnit, SecondaryUnit = secondaryUnit, Expression = expression, AccessState = accessState };
                 setData(ghdb);
                 
                 DA.SetData(0, new GH_IFCSimplePropertyTemplate(ghdb));

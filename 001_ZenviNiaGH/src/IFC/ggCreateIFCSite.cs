@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
 					}
 
 					GH_IFCSite ifcSite = new GH_IFCSite(site);
-                    setData(belvaFenPriority.Instance.mID, indices);
+                    setData(belvaFenPriority.Instance.Database, indices);
                     DA.SetData(0, ifcSite);
 				}
 			}
@@ -227,7 +227,7 @@ namespace ZenviNia.GH.IFC
 
 					}
 					GH_IFCSite ghSite = new GH_IFCSite(site);
-					setData(belvaFenPriority.Instance.mID, indices);
+					setData(belvaFenPriority.Instance.Database, indices);
 					DA.SetData(0, ghSite);
 
 					// Input 8 is read after the output is set, so this only adds a warning and
@@ -314,7 +314,7 @@ namespace ZenviNia.GH.IFC
 						rel.mRelatedObjects.Add(site);
 
 						GH_IFCSite ghSite = new GH_IFCSite(site);
-						setData(belvaFenPriority.Instance.mID, indices);
+						setData(belvaFenPriority.Instance.Database, indices);
 						DA.SetData(0, ghSite);
 					}
 				}

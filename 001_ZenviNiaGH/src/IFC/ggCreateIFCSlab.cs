@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // A global host placement gives the slab no placement of its own; otherwise it gets
                // a local placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Tolerance, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // The shape is created before the element, and Create fills ids, so the
                // representation's step ids come first and the slab's own id is appended after it.
                IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
@@ -101,7 +101,7 @@ namespace ZenviNia.GH.IFC
                }
                GH_IFCBuildingElement ghBE = new GH_IFCBuildingElement(ifcBeam);
                // setData receives every step id created in this run, shape entities included.
-               setData(belvaFenPriority.Instance.Tolerance, ids);
+               setData(belvaFenPriority.Instance.Database, ids);
 
                DA.SetData(0, ghBE);
             }

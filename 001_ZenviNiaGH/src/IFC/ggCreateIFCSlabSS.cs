@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // No placement of its own when the host placement is global; otherwise a local
                // placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Tolerance, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
                {
                   Guid = getGuid(""),
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                if(ifcBeam != null)
                {
                   GH_IFCBuildingElement ghBE = new GH_IFCBuildingElement(ifcBeam);
-                  setData(belvaFenPriority.Instance.Tolerance, ids);
+                  setData(belvaFenPriority.Instance.Database, ids);
                   // Containment is recorded on the spatial structure wrapper before the element is
                   // output.
                   ifcProduct.AddContainedElement(ghBE);

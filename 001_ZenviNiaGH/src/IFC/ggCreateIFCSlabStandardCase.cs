@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(1, ref typeGoo))
                 return;
 
-            ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.db;
+            ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
             double tol = db.Tolerance;
             double angleTol = db.ToleranceAngleRadians;
             double offset = 0;
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
                     slab.Description = desc;
                 // The created entities are recorded only after the slab and its optional text are
                 // set, and only when a slab exists.
-                setData(belvaFenPriority.Instance.db, objs);
+                setData(belvaFenPriority.Instance.Database, objs);
                 DA.SetData(0, new GH_IFCSlab(slab));
             }
         }
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(2, ref typeGoo))
                 return;
 
-            ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.db;
+            ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
             double tol = db.Tolerance;
             double angleTol = db.ToleranceAngleRadians;
             double offset = 0;
@@ -210,7 +210,7 @@ namespace ZenviNia.GH.IFC
                 if (slab != null)
                 {
                     GH_IFCSlab gh = new GH_IFCSlab(slab);
-                    setData(belvaFenPriority.Instance.db, objs);
+                    setData(belvaFenPriority.Instance.Database, objs);
                     DA.SetData(0, gh);
                 }
             }
@@ -229,7 +229,7 @@ namespace ZenviNia.GH.IFC
                     if (slab != null)
                     {
                         GH_IFCSlab gh = new GH_IFCSlab(slab);
-                        setData(belvaFenPriority.Instance.db, objs);
+                        setData(belvaFenPriority.Instance.Database, objs);
                         DA.SetData(0, gh);
                     }
                 }
@@ -317,7 +317,7 @@ namespace ZenviNia.GH.IFC
                 if (slab != null)
                 {
                     GH_IFCSlab gh = new GH_IFCSlab(slab);
-                    setData(belvaFenPriority.Instance.db, objs);
+                    setData(belvaFenPriority.Instance.Database, objs);
                     DA.SetData(0, gh);
                 }
             }
@@ -338,7 +338,7 @@ namespace ZenviNia.GH.IFC
                     if (slab != null)
                     {
                         GH_IFCSlab gh = new GH_IFCSlab(slab);
-                        setData(belvaFenPriority.Instance.db, objs);
+                        setData(belvaFenPriority.Instance.Database, objs);
                         DA.SetData(0, gh);
                     }
                 }

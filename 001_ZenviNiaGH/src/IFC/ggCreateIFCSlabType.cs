@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
 
             // The ids of every instance created in this solve are registered under the shared
             // writer priority before the output is set.
-            setData(belvaFenPriority.Instance.writerPriority, lInstancesWritten);
+            setData(belvaFenPriority.Instance.Database, lInstancesWritten);
             DA.SetData(0, gst);
         }
         public override Guid ComponentGuid { get { return new Guid(Ids.Comp_ifcsc); } }

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
                 return;
             if (geom.IsValid == false)
                 return;
-            DatabaseIfc db = belvaFenPriority.Instance.m;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             double tol = db.Tolerance;
             double profileTol = 0;
             // Both numbers must be read. If either read fails, nothing is output and no message is
@@ -73,10 +73,10 @@ namespace ZenviNia.GH.IFC
 						mp.JaggedSeams = false;
                         // Convert fills styleIds and mGeneratedObjects. styleIds is then handed to
                         // setData.
-                        IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, new IfcRepresentationItem.GeometryToIfcOptions(profileTol, mp, belvaFenPriority.Instance.m) { ExtrusionFaceBased = true }, geom.ReferenceID, styleIds, mGeneratedObjects);
+                        IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, new IfcRepresentationItem.GeometryToIfcOptions(profileTol, mp, belvaFenPriority.Instance.Database) { ExtrusionFaceBased = true }, geom.ReferenceID, styleIds, mGeneratedObjects);
                         rep.mRhinoId = geom.ReferenceID;
                         DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
-                        setData(belvaFenPriority.Instance.m, styleIds);
+                        setData(belvaFenPriority.Instance.Database, styleIds);
                     }
                     else
                     {

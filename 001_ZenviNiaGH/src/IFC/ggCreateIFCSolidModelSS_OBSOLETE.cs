@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             // Invalid geometry produces no output and no message.
             if (geom.IsValid)
             {
-                DatabaseIfc db = belvaFenPriority.Instance.m;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // One options object serves both branches. ExtrusionFaceBased applies to the Brep
                 // conversion and MergeMeshCoPlanarFaces to the mesh conversion.
                 IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db) { ExtrusionFaceBased = true, MergeMeshCoPlanarFaces = false };
@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                     IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, options, geom.ReferenceID, styleIds, mGeneratedObjects);
                     rep.mRhinoId = geom.ReferenceID;
                     DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
-                    setData(belvaFenPriority.Instance.m, styleIds);
+                    setData(belvaFenPriority.Instance.Database, styleIds);
                 }
                 else
                 {

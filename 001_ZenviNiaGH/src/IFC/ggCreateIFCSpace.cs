@@ -149,7 +149,7 @@ namespace ZenviNia.GH.IFC
                 allocationsWithRepresentation.Add(space.StepId);
                 GH_IFCSpace site = new GH_IFCSpace(space);
                 // Every recorded id is registered at root priority.
-                setData(belvaFenPriority.Instance.RootPriority, allocationsWithRepresentation);
+                setData(belvaFenPriority.Instance.Database, allocationsWithRepresentation);
                 DA.SetData(0, site);
             }
         }

@@ -72,22 +72,22 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             List<IfcProperty> props = new List<IfcProperty>();
             if (ghRef != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "Reference", new IfcIdentifier(ghRef.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcIdentifier(ghRef.Value), ids));
             if (ghExt != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "IsExternal", new IfcBoolean(ghExt.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsExternal", new IfcBoolean(ghExt.Value), ids));
             if (ghPA_NPA != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "NetPlannedArea", new IfcAreaMeasure(dScaleArea * ghPA_NPA.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "NetPlannedArea", new IfcAreaMeasure(dScaleArea * ghPA_NPA.Value), ids));
             if (ghPA_GPA != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "GrossPlannedArea", new IfcAreaMeasure(dScaleArea * ghPA_GPA.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "GrossPlannedArea", new IfcAreaMeasure(dScaleArea * ghPA_GPA.Value), ids));
             if (ghPA != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "PubliclyAccessible", new IfcBoolean(ghPA.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PubliclyAccessible", new IfcBoolean(ghPA.Value), ids));
             if (ghHA != null)
-                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Author, "HandicapAccessible", new IfcBoolean(ghHA.Value), ids));
+                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "HandicapAccessible", new IfcBoolean(ghHA.Value), ids));
             // When every property input is absent, no set is emitted, even though a unit was read.
             if (props.Count > 0)
             {
                 GH_IFCPropertySet ifcPset = new GH_IFCPropertySet(new IfcPropertySet("Pset_SpaceCommon", props, ids));
-                setData(belvaFenPriority.Instance.Author, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, ifcPset);
             }
         }

@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
                     space.Representation = IfcProductDefinitionShape.constructFromRepresentation(rep, allocationsWithRepresentation);
                 allocationsWithRepresentation.Add(space.StepId);
                 GH_IFCSpace site = new GH_IFCSpace(space);
-                setData(belvaFenPriority.Instance.RootPriority, allocationsWithRepresentation);
+                setData(belvaFenPriority.Instance.Database, allocationsWithRepresentation);
                 DA.SetData(0, site);
             }
         }

@@ -46,14 +46,14 @@ namespace ZenviNia.GH.IFC
                 List<int> l = new List<int>();
                 Point3d loc = pt.Value;
 
-                IfcCsgSolid body = new IfcCsgSolid(new IfcSphere(belvaFenPriority.Instance.ModelElevation, loc, rad.Value, l));
+                IfcCsgSolid body = new IfcCsgSolid(new IfcSphere(belvaFenPriority.Instance.Database, loc, rad.Value, l));
                 // The solid's step id is added after construction, so l holds the ids collected
                 // while the sphere was built and then the solid's own id, and setData receives all
                 // of them.
                 l.Add(body.StepId);
                 GH_IFCSolidModel ss = new GH_IFCSolidModel(body);
                 DA.SetData(0, ss);
-                setData(belvaFenPriority.Instance.ModelElevation, l);
+                setData(belvaFenPriority.Instance.Database, l);
             }
         }
         public override Guid ComponentGuid { get { return new Guid(awn.uzl(330088)); } }

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                     
                     GH_IFCElement ghSU = new GH_IFCElement(stu);
                     // All collected ids go to the BulidingElementProxy priority entry.
-                    setData(belvaFenPriority.Instance.BulidingElementProxy, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
 
                     // Unlike the sanitary and waste components, this one also adds the new element
                     // to the spatial element's wrapper.

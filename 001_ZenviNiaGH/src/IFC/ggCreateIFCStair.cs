@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // A global host placement leaves the stair without a placement of its own;
                // otherwise it gets a local placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Tolerance, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                IfcStair ifcBeam = new IfcStair(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
                {
                   Guid = getGuid(""),
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
                // Create has already added the shape's step ids; the stair's id is appended last.
                ids.Add(ifcBeam.StepId);
                GH_IFCBuildingElement ghBE = new GH_IFCBuildingElement(ifcBeam);
-               setData(belvaFenPriority.Instance.Tolerance, ids);
+               setData(belvaFenPriority.Instance.Database, ids);
                // Containment is added before output so the stair is part of its spatial structure.
                ifcProduct.AddContainedElement(ghBE);
 

@@ -90,7 +90,7 @@ namespace ZenviNia.GH.IFC
                         DA.GetData(5, ref description);
                         DA.GetData(6, ref tag);
                         IfcRepresentationMap map = ghRep.Value as IfcRepresentationMap;
-                        IfcStairFlightType type2 = new IfcStairFlightType(belvaFenPriority.Instance.blv, namedType, type) { Guid = getGuid(guid), Description = description, Tag = tag, MaterialSelect = material };
+                        IfcStairFlightType type2 = new IfcStairFlightType(belvaFenPriority.Instance.Database, namedType, type) { Guid = getGuid(guid), Description = description, Tag = tag, MaterialSelect = material };
                         // An empty element type is skipped so the type keeps whatever ElementType
                         // it had before.
                         if (DA.GetData(7, ref eleType) && !string.IsNullOrEmpty(eleType))

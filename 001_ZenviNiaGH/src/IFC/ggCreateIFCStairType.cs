@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
                         IfcRepresentationMap map = ghRep.Value as IfcRepresentationMap;
                         // The guid text passes through getGuid, so an empty identifier still
                         // yields a Guid for the new type.
-                        IfcStairType type2 = new IfcStairType(belvaFenPriority.Instance.blv, namedType, type) { Guid = getGuid(guid), Description = description, Tag = tag, MaterialSelect = material };
+                        IfcStairType type2 = new IfcStairType(belvaFenPriority.Instance.Database, namedType, type) { Guid = getGuid(guid), Description = description, Tag = tag, MaterialSelect = material };
                         if (DA.GetData(7, ref eleType) && !string.IsNullOrEmpty(eleType))
                             type2.ElementType = eleType;
                         type2.RepresentationMaps.Add(map);

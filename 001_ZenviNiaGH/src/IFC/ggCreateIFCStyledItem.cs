@@ -102,7 +102,7 @@ namespace ZenviNia.GH.IFC
                     {
                         isi.Name = name;
                         DA.SetData(0, new GH_IFCStyledItem(isi));
-                        setData(belvaFenPriority.Instance.Priority, usedIds);
+                        setData(belvaFenPriority.Instance.Database, usedIds);
                     }
                     return;
                 }

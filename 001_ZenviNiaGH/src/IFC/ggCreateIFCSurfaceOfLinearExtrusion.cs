@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC {
                 if (DA.GetData(1, ref vector)) {
                     List<int> idOffset = new List<int>();
                     Curve crvPlanar = crv.Value.DuplicateCurve();
-                    DatabaseIfc md = belvaFenPriority.Instance.DefaultModel;
+                    DatabaseIfc md = belvaFenPriority.Instance.Database;
                     double tol = md.Tolerance;
                     double angleTol = md.ToleranceAngleRadians;
                     if (crvPlanar.IsPlanar(tol) == false) {
@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC {
                     v.Unitize();
                     v *= l;
                     // A profile already in world XY is used as it is, with no transform.
-                    if (plane.ZAxis.IsParallelTo(Vector3d.ZAxis, angleTol) != 0 && Math.Abs(plane.Origin.Z) < belvaFenPriority.Instance.DefaultModel.Tolerance)
+                    if (plane.ZAxis.IsParallelTo(Vector3d.ZAxis, angleTol) != 0 && Math.Abs(plane.Origin.Z) < belvaFenPriority.Instance.Database.Tolerance)
                         plane = Plane.WorldXY;
                     else if (plane.ZAxis.IsParallelTo(Vector3d.XAxis, angleTol) != 0 && Math.Abs(plane.Origin.X) < md.Tolerance) {
                         Transform ct = Transform.ChangeBasis(Plane.WorldXY, Plane.WorldYZ);
@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC {
                         GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfLinearExtrusion(profile, plane, v, idOffset));
                         DA.SetData(0, ghSurf);
                     }
-                    setData(belvaFenPriority.Instance.DefaultModel, idOffset);
+                    setData(belvaFenPriority.Instance.Database, idOffset);
                 }
             }
         }

@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC {
                     // The input curve is duplicated so the transform below never changes the
                     // geometry held by the input parameter.
                     Curve crvPlanar = crv.Value.DuplicateCurve();
-                    double tol = belvaFenPriority.Instance.DefaultModel.Tolerance;
+                    double tol = belvaFenPriority.Instance.Database.Tolerance;
                     Plane plane = new Plane();
                     if (crvPlanar.TryGetPlane(out plane, tol)) {
                         // We have a planar boundary curve.
@@ -77,14 +77,14 @@ namespace ZenviNia.GH.IFC {
                     // revolution axis becomes the local Y axis through the origin.
                     crvPlanar.Transform(Transform.ChangeBasis(Plane.WorldXY, plane));
                     List<int> idOffset = new List<int>();
-                    IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.DefaultModel);
-                    IfcProfileDef profile = IfcProfileDef.ift(belvaFenPriority.Instance.DefaultModel, "Profile", crvPlanar, opts, idOffset);
+                    IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
+                    IfcProfileDef profile = IfcProfileDef.ift(belvaFenPriority.Instance.Database, "Profile", crvPlanar, opts, idOffset);
                     profile.ProfileType = IfcProfileTypeEnum.CURVE;
-                    GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfRevolution(profile, plane, new IfcAxis1Placement(belvaFenPriority.Instance.DefaultModel, Point3d.Origin, Vector3d.YAxis, idOffset), idOffset));
+                    GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfRevolution(profile, plane, new IfcAxis1Placement(belvaFenPriority.Instance.Database, Point3d.Origin, Vector3d.YAxis, idOffset), idOffset));
                     DA.SetData(0, ghSurf);
                     // idOffset collects the step ids created during this solve and is handed over
                     // with the model.
-                    setData(belvaFenPriority.Instance.DefaultModel, idOffset);
+                    setData(belvaFenPriority.Instance.Database, idOffset);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
             // is stored as NaN.
             if (!(double.IsNaN(dRefractionIndex) && double.IsNaN(dDispersionFactor)))
             {
-                IfcSurfaceStyleRefraction refraction = new IfcSurfaceStyleRefraction(belvaFenPriority.Instance.Priority) { mRefractionIndex = dRefractionIndex, mDispersionFactor = dDispersionFactor };
+                IfcSurfaceStyleRefraction refraction = new IfcSurfaceStyleRefraction(belvaFenPriority.Instance.Database) { mRefractionIndex = dRefractionIndex, mDispersionFactor = dDispersionFactor };
                 // Registers the entity before it is output.
                 setData(refraction);
                 DA.SetData(0, new GH_IFCSurfaceStyleRefraction(refraction));

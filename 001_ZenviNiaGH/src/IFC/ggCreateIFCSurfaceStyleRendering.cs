@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 // Collects the step ids of created entities so setData can register them for this
                 // component.
                 List<int> usedIds = new List<int>();
-                IfcColourRgb clr = new IfcColourRgb(belvaFenPriority.Instance.Priority, col);
+                IfcColourRgb clr = new IfcColourRgb(belvaFenPriority.Instance.Database, col);
                 usedIds.Add(clr.StepId);
                 IfcSurfaceStyleShading shader = null;
                 // With no input beyond colour, a plain shading entity is built; any extra input,
@@ -119,7 +119,7 @@ namespace ZenviNia.GH.IFC
                 usedIds.Add(shader.StepId);
                 DA.SetData(0, new GH_IFCSurfaceStyleShading(shader));
                 // Must follow creation of both entities so that both ids are included.
-                setData(belvaFenPriority.Instance.Priority, usedIds);
+                setData(belvaFenPriority.Instance.Database, usedIds);
             }
         }
 

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
       if(ifcExtrudedAreaSolid==null)
       return;
       GH_IFCSweptAreaSolid y = new GH_IFCSweptAreaSolid((IfcSweptAreaSolid) ifcExtrudedAreaSolid);
-      setData(belvaFenPriority.Instance.blv, stepIDs);
+      setData(belvaFenPriority.Instance.Database, stepIDs);
       DA.SetData(0, (object) y);
       }
       else
@@ -145,12 +145,12 @@ namespace ZenviNia.GH.IFC
         // becomes the reference surface of the sweep.
         if (!curve3.TryGetPlane(out planeOut, tolerance))
         return;
-        IfcCurve p = IfcBoundedCurve.jmg(belvaFenPriority.Instance.blv, curve3, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.blv.Tolerance, toleranceAngleRadians), stepIDs);
-        IfcSurfaceCurveSweptAreaSolid curveSweptAreaSolid = new IfcSurfaceCurveSweptAreaSolid(ifcProfileDef, Plane.WorldXY, p, (IfcSurface) new IfcPlane(belvaFenPriority.Instance.blv, planeOut, stepIDs), stepIDs);
+        IfcCurve p = IfcBoundedCurve.jmg(belvaFenPriority.Instance.Database, curve3, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, toleranceAngleRadians), stepIDs);
+        IfcSurfaceCurveSweptAreaSolid curveSweptAreaSolid = new IfcSurfaceCurveSweptAreaSolid(ifcProfileDef, Plane.WorldXY, p, (IfcSurface) new IfcPlane(belvaFenPriority.Instance.Database, planeOut, stepIDs), stepIDs);
         if (curveSweptAreaSolid == null)
           return;
         GH_IFCSweptAreaSolid y = new GH_IFCSweptAreaSolid((IfcSweptAreaSolid) curveSweptAreaSolid);
-        setData(belvaFenPriority.Instance.blv, stepIDs);
+        setData(belvaFenPriority.Instance.Database, stepIDs);
         DA.SetData(0, (object) y);
       }
       }

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(2, ref name);
                     DA.GetData(3, ref desc);
                     DA.GetData(4, ref guid);
-                    DatabaseIfc db = host == null ? belvaFenPriority.Instance.model : host.Database;
+                    DatabaseIfc db = host == null ? belvaFenPriority.Instance.Database : host.Database;
                     List<GH_IFCObjectDefinition> more = new List<GH_IFCObjectDefinition>();
                     // With no host, the first extra object decides the target database so related
                     // objects and the system share one model.

@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                     GH_Plane pln = null;
                     // The plane is reduced to its 2D origin and X axis; Z components are ignored.
                     if (DA.GetData(11, ref pln))
-                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Model, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
+                        position = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Point2d(pln.Value.Origin.X, pln.Value.Origin.Y), new Vector2d(pln.Value.XAxis.X, pln.Value.XAxis.Y), errors);
                     // All three of width, web thickness and flange thickness must be present,
                     // otherwise nothing is output.
                     if (DA.GetData(2, ref width) && DA.GetData(3, ref wt) && DA.GetData(4, ref ft))
@@ -78,9 +78,9 @@ namespace ZenviNia.GH.IFC
                         IfcProfileTypeEnum profileType = aP.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE;
                         // The radii and slopes are assigned through the initializer after
                         // construction, so they are always set, even when 0.
-                        IfcProfileDef ifcProfileDef = new IfcTShapeProfileDef(belvaFenPriority.Instance.Model, name, dep, width, wt, ft, errors) { ProfileType = profileType, Position = position, FilletRadius = fr, FlangeEdgeRadius = fer, WebEdgeRadius = wer, WebSlope = ws, FlangeSlope = fs };
+                        IfcProfileDef ifcProfileDef = new IfcTShapeProfileDef(belvaFenPriority.Instance.Database, name, dep, width, wt, ft, errors) { ProfileType = profileType, Position = position, FilletRadius = fr, FlangeEdgeRadius = fer, WebEdgeRadius = wer, WebSlope = ws, FlangeSlope = fs };
                         DA.SetData(0, new GH_IFCProfileDef(ifcProfileDef));
-                        setData(belvaFenPriority.Instance.Model, errors);
+                        setData(belvaFenPriority.Instance.Database, errors);
                     }
                 }
             }

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
             AddressTypeEnum addType = AddressTypeEnum.NOTDEFINED;
             // The address is created in the base model before any input is read, so each solve
             // creates a new one even if only the type is given.
-            IfcTelecomAddress telAddress = new IfcTelecomAddress(belvaFenPriority.Instance.BaseModel);
+            IfcTelecomAddress telAddress = new IfcTelecomAddress(belvaFenPriority.Instance.Database);
             if (DA.GetData(0, ref iInp))
             {
                 try
@@ -249,7 +249,7 @@ namespace ZenviNia.GH.IFC
         public enum SequenceEnum { START_START = 0, START_FINISH = 1, FINISH_START = 2, FINISH_FINISH = 3, USERDEFINED = 4, NOTDEFINED = 5 };
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            ReleaseVersion release = belvaFenPriority.Instance.BaseModel.mRelease;
+            ReleaseVersion release = belvaFenPriority.Instance.Database.mRelease;
             // Under IFC2x3 the component reports an error and returns before any input is read, so
             // no output is produced.
             if (release == ReleaseVersion.IFC2x3)

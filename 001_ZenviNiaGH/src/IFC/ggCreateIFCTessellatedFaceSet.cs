@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
       if (!DA.GetData(0, ref data1))
         return;
       List<int> stepIDs = new List<int>();
-      DatabaseIfc database = belvaFenPriority.Instance.blv;
+      DatabaseIfc database = belvaFenPriority.Instance.Database;
       double num1;
       if (data1 is GH_Mesh gh)
       {
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
       {
         IfcTessellatedFaceSet ifcTessellatedFaceSet = IfcTessellatedFaceSet.nfo(database, gh.Value, ifcOptions2, stepIDs);
         if (ifcTessellatedFaceSet != null)
-        {DA.SetData(0, (object) new GH_IFCTessellatedFaceSet(ifcTessellatedFaceSet));setData(belvaFenPriority.Instance.blv, stepIDs);return;}
+        {DA.SetData(0, (object) new GH_IFCTessellatedFaceSet(ifcTessellatedFaceSet));setData(belvaFenPriority.Instance.Database, stepIDs);return;}
       }
       // Closed meshes become closed shells and open meshes become open shells.
       IfcShell ifcShell = gh.Value.IsClosed ? (IfcShell) new IfcClosedShell(database, gh.Value, ifcOptions2) : (IfcShell) new IfcOpenShell(database, gh.Value, ifcOptions2);

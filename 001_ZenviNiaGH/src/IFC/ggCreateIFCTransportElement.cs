@@ -79,9 +79,9 @@ namespace ZenviNia.GH.IFC
           te.PredefinedType = type;
           // Before IFC4 the predefined type is also carried by a separate type object related to
           // the element; USERDEFINED gets none because no custom type text is supplied.
-          if(belvaFenPriority.Instance.Release.Release < ReleaseVersion.IFC4 && type != IfcTransportElementTypeEnum.USERDEFINED)
+          if(belvaFenPriority.Instance.Database.Release < ReleaseVersion.IFC4 && type != IfcTransportElementTypeEnum.USERDEFINED)
           {
-            IfcTransportElementType tet = new IfcTransportElementType(belvaFenPriority.Instance.Release, name.Value, type);
+            IfcTransportElementType tet = new IfcTransportElementType(belvaFenPriority.Instance.Database, name.Value, type);
             ids.Add(tet.StepId);
             te.setRelatingType(tet);
           }
@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
           foreach (IfcPropertySet pset in props.Select(a => a.Value as IfcPropertySet))
             pset.RelateObjectDefinition(te);
 
-        setData(belvaFenPriority.Instance.Release, ids);
+        setData(belvaFenPriority.Instance.Database, ids);
         // Registers the element with its spatial container after all ids are collected.
         space.AddElement(gte);
         DA.SetData(0, gte);

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                     // any Z values and the plane's normal are discarded.
                     if (DA.GetData(9, ref fPosition))
                     {
-                        ifcP = new IfcAxis2Placement2D(belvaFenPriority.Instance._Database, new Rhino.Geometry.Point2d(fPosition.Value.Origin.X, fPosition.Value.Origin.Y), new Rhino.Geometry.Vector2d(fPosition.Value.XAxis.X, fPosition.Value.XAxis.Y), linkedObjIds);
+                        ifcP = new IfcAxis2Placement2D(belvaFenPriority.Instance.Database, new Rhino.Geometry.Point2d(fPosition.Value.Origin.X, fPosition.Value.Origin.Y), new Rhino.Geometry.Vector2d(fPosition.Value.XAxis.X, fPosition.Value.XAxis.Y), linkedObjIds);
                     }
                     // All three of width, web thickness and flange thickness must be supplied, or
                     // no profile is produced and no message is raised.
@@ -66,11 +66,11 @@ namespace ZenviNia.GH.IFC
                         DA.GetData(7, ref dSlope);
                         // A true type input gives an AREA profile and false gives a CURVE profile;
                         // a null placement leaves the profile at its default position.
-                        IfcUShapeProfileDef pd = new IfcUShapeProfileDef(belvaFenPriority.Instance._Database, sName, dDepth, dWidth, dWebThickness, dFlangeThickness, dFilletRadius, dEdgeRadius, dSlope, linkedObjIds) { ProfileType = dType.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE, Position = ifcP };
+                        IfcUShapeProfileDef pd = new IfcUShapeProfileDef(belvaFenPriority.Instance.Database, sName, dDepth, dWidth, dWebThickness, dFlangeThickness, dFilletRadius, dEdgeRadius, dSlope, linkedObjIds) { ProfileType = dType.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE, Position = ifcP };
                         DA.SetData(0, new GH_IFCProfileDef(pd));
                         // Registers the ids collected while creating the placement and profile, so
                         // this must run after both constructors have filled the list.
-                        base.setData(belvaFenPriority.Instance._Database, linkedObjIds);
+                        base.setData(belvaFenPriority.Instance.Database, linkedObjIds);
                     }
                 }
             }

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // A global host placement gives the wall no placement of its own; otherwise it gets
                // a local placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Tolerance, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // GlobalId, Name, Description, ObjectType and Tag are all copied from the element
                // parameters.
                IfcWall ifcWall = new IfcWall(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                ifcWall.setRelatingType(ifcDt);
                ids.Add(ifcWall.StepId);
                GH_IFCBuildingElement ghBE = new GH_IFCBuildingElement(ifcWall);
-               setData(belvaFenPriority.Instance.Tolerance, ids);
+               setData(belvaFenPriority.Instance.Database, ids);
 
                DA.SetData(0, ghBE);
             }

@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                             GH_IFCWall wrap = new GH_IFCWall(wall);
                             // indexRep is filled by the IfcWall constructor and must be passed to
                             // setData after construction, before the output is set.
-                            setData(belvaFenPriority.Instance.sssAssemblies, indexRep);
+                            setData(belvaFenPriority.Instance.Database, indexRep);
                             DA.SetData(0, wrap);
                         }
                     }
@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC
                         if (wall != null)
                         {
                             GH_IFCWall wrap = new GH_IFCWall(wall);
-                            setData(belvaFenPriority.Instance.sssAssemblies, indexRep);
+                            setData(belvaFenPriority.Instance.Database, indexRep);
                             DA.SetData(0, wrap);
                         }
                     }

@@ -119,7 +119,7 @@ namespace ZenviNia.GH.IFC
                         GH_IFCWallType t = new GH_IFCWallType(it);
                         // The identifier list holds the wall type and any set built here, not one
                         // passed in, nor the property sets.
-                        setData(belvaFenPriority.Instance.m_ifcVersion, identifiers);
+                        setData(belvaFenPriority.Instance.Database, identifiers);
                         DA.SetData(0, t);
                         }
                     }

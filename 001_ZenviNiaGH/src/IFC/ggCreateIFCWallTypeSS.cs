@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
                         // list given to setData.
                         identifiers.Add(it.StepId);
                         GH_IFCWallType t = new GH_IFCWallType(it);
-                        setData(belvaFenPriority.Instance.m_ifcVersion, identifiers);
+                        setData(belvaFenPriority.Instance.Database, identifiers);
                         DA.SetData(0, t);
                         }
                     }

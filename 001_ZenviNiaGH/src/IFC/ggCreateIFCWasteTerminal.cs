@@ -93,7 +93,7 @@ namespace ZenviNia.GH.IFC
                     
                     GH_IFCElement ghSU = new GH_IFCElement(stu);
                     // The ids are registered under the BulidingElementProxy priority entry.
-                    setData(belvaFenPriority.Instance.BulidingElementProxy, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     
                     DA.SetData(0, ghSU);
                 }

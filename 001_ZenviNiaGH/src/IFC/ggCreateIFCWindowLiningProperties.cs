@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
             // left empty.
             if (DA.GetData(1, ref name))
             {
-                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.model;
+                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.Database;
                 // The record is created in the shared model before any size check, so it exists
                 // even when some sizes are rejected with a warning.
                 ZenviNia.Ifc.IfcWindowLiningProperties ms = new ZenviNia.Ifc.IfcWindowLiningProperties(m) { Name = name, Guid = getGuid(guid) };

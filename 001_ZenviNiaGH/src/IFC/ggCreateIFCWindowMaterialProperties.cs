@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                 ZenviNia.Ifc.IfcMaterialConstituentSet mcss = new ZenviNia.Ifc.IfcMaterialConstituentSet("WrrASet", mcs);
                 ids.Add(mcss.StepId);
 
-                setData(belvaFenPriority.Instance.model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCMaterialConstituentSet(mcss));
             }
         }

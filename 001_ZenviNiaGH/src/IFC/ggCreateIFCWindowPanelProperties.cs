@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
                     Enum.TryParse(position1.ToString(), out position);
                 }
                 catch (Exception) { }
-                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.model;
+                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.Database;
                 // Unlike the lining component, Description is always assigned, so an empty
                 // description is written as given.
                 ZenviNia.Ifc.IfcWindowPanelProperties ms = new ZenviNia.Ifc.IfcWindowPanelProperties(m, operation, position) { Name = name, Description = description, Guid = getGuid(guid) };

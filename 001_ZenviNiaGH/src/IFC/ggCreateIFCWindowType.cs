@@ -186,7 +186,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData<string>(10, ref ghTag);
             // The Guid property is set from getGuid(ghName) in the initializer, after the
             // constructor has already received ghGuid.
-            IfcWindowType ifcWindowType = new IfcWindowType(belvaFenPriority.Instance.Release, ghGuid, ifcET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag, MaterialSelect = material };
+            IfcWindowType ifcWindowType = new IfcWindowType(belvaFenPriority.Instance.Database, ghGuid, ifcET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag, MaterialSelect = material };
             // An empty element type string leaves the entity's own default untouched.
             if (DA.GetData<string>(11, ref ghElementType) && !string.IsNullOrEmpty(ghElementType))
                 ifcWindowType.ElementType = ghElementType;
@@ -279,7 +279,7 @@ namespace ZenviNia.GH.IFC
             // With 'as', a wrapped value that is not IfcWindowType becomes null here.
             IfcWindowType ifcWT = obj.Value as IfcWindowType;
             DA.SetData(0, new GH_IFCEntity(ifcWT.CreateQuantities(ghWidth.Value, ghHeight.Value, ghNetArea.Value, ghNetPerimeter.Value, entities)));
-            setData(belvaFenPriority.Instance.Release, entities);
+            setData(belvaFenPriority.Instance.Database, entities);
         }
         /// <summary>
         /// Unique identifier for the component.

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                     {
                         DA.GetData(4, ref desc);
                         DA.GetData(5, ref tag);
-                        IfcWindowType ifcType = new IfcWindowType(belvaFenPriority.Instance.IfcDatabase, name, etype) { Guid = guid, Description = desc, Tag = tag };
+                        IfcWindowType ifcType = new IfcWindowType(belvaFenPriority.Instance.Database, name, etype) { Guid = guid, Description = desc, Tag = tag };
                         // Unlike the proxy type, an empty string is still assigned here.
                         if (DA.GetData(6, ref typeName))
                             ifcType.ElementType = typeName;

@@ -42,10 +42,10 @@ namespace ZenviNia.GH.IFC
                 // The horizontal is always created in the shared Project database held by
                 // belvaFenPriority.Instance, not in a database taken from the inputs; the
                 // constructor records the ids it creates in lstApplicablePriorities.
-                IfcAlignment2DHorizontal hcurve = new IfcAlignment2DHorizontal(belvaFenPriority.Instance.Project, c, lstApplicablePriorities) { StartDistAlong = startDistAlong };
+                IfcAlignment2DHorizontal hcurve = new IfcAlignment2DHorizontal(belvaFenPriority.Instance.Database, c, lstApplicablePriorities) { StartDistAlong = startDistAlong };
                 // setData receives the ids gathered by the constructor, and the output is set only
                 // when a curve is supplied.
-                setData(belvaFenPriority.Instance.Project, lstApplicablePriorities);
+                setData(belvaFenPriority.Instance.Database, lstApplicablePriorities);
                 DA.SetData(0, new GH_IFCAlignment2DHorizontal(hcurve));
             }
         }

@@ -72,7 +72,7 @@ namespace ZenviNia.GH.IFC
             // input.
             if (DA.GetData(0, ref startDist) && DA.GetData(1, ref length) && DA.GetData(2, ref startCantLeft) && DA.GetData(4, ref startCantRight))
             {
-                IfcAlignmentCantSegment csegment = new IfcAlignmentCantSegment(belvaFenPriority.Instance.Revision, startDist, length, startCantLeft, startCantRight) { PredefinedType = ct };
+                IfcAlignmentCantSegment csegment = new IfcAlignmentCantSegment(belvaFenPriority.Instance.Database, startDist, length, startCantLeft, startCantRight) { PredefinedType = ct };
                 // Input 3 is a boolean on the component, yet it is read here into a double.
                 if (DA.GetData(3, ref endCantLeft))
                     csegment.EndCantLeft = endCantLeft;

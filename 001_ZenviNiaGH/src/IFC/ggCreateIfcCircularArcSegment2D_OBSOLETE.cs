@@ -66,8 +66,8 @@ namespace ZenviNia.GH.IFC
                         // Z is dropped from the start point, and the heading is divided by the
                         // revision's angle scale as for the line segment. The new step ids are
                         // recorded for setData.
-                        IfcCircularArcSegment2D arc = new IfcCircularArcSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Revision, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Revision.ScaleAngle(), length, radius, b); existing.Add(arc.StepId);
-                        setData(belvaFenPriority.Instance.Revision, existing);
+                        IfcCircularArcSegment2D arc = new IfcCircularArcSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Database.ScaleAngle(), length, radius, b); existing.Add(arc.StepId);
+                        setData(belvaFenPriority.Instance.Database, existing);
                         DA.SetData(0, new GH_IFCCurveSegment2D(arc));
                     }
                 }

@@ -63,8 +63,8 @@ namespace ZenviNia.GH.IFC
                         // Only the X and Y of the start point are used. The heading is divided by
                         // the revision's angle scale to convert it into the model's angle unit
                         // before the line is built.
-                        IfcLineSegment2D line = new IfcLineSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Revision, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Revision.ScaleAngle(), length); existing.Add(line.StepId);
-                        setData(belvaFenPriority.Instance.Revision, existing);
+                        IfcLineSegment2D line = new IfcLineSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Database.ScaleAngle(), length); existing.Add(line.StepId);
+                        setData(belvaFenPriority.Instance.Database, existing);
                         DA.SetData(0, new GH_IFCCurveSegment2D(line));
                     }
                 }

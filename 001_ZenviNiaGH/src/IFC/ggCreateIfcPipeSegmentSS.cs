@@ -109,7 +109,7 @@ namespace ZenviNia.GH.IFC
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
-                setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+                setData(belvaFenPriority.Instance.Database, uOps);
                 DA.SetData(0, res);
                 return;
             }
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.IFC
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
-                setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+                setData(belvaFenPriority.Instance.Database, uOps);
                 DA.SetData(0, res);
                 return;
             }
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
-                setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+                setData(belvaFenPriority.Instance.Database, uOps);
                 DA.SetData(0, res);
                 return;
             }
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
             if (b != null)
             {
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(b);
-                setData(belvaFenPriority.Instance.assemblyPriority, uOps);
+                setData(belvaFenPriority.Instance.Database, uOps);
                 DA.SetData(0, res);
             }
         }

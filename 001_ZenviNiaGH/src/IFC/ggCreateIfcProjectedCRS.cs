@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
             string name = "";
             if (DA.GetData(0, ref name))
             {
-                IfcProjectedCRS crs = new IfcProjectedCRS(belvaFenPriority.Instance.documentIfc, name);
+                IfcProjectedCRS crs = new IfcProjectedCRS(belvaFenPriority.Instance.Database, name);
                 // The local variable names do not line up with the fields they feed. Input 1 sets
                 // Description, and each following input sets the field named in its own parameter,
                 // so the input index decides the field.

@@ -87,8 +87,8 @@ namespace ZenviNia.GH.IFC
                             // the flag true the start radius is infinite and the end radius is the
                             // given value, with it false the reverse. The same ccw value is passed
                             // for both the start and end direction.
-                            IfcTransitionCurveSegment2D tcs = new IfcTransitionCurveSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Revision, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Revision.ScaleAngle(), length, infinitySing ? double.PositiveInfinity : radius, infinitySing ? radius : double.PositiveInfinity, ccw, ccw, tc); existing.Add(tcs.StepId);
-                            setData(belvaFenPriority.Instance.Revision, existing);
+                            IfcTransitionCurveSegment2D tcs = new IfcTransitionCurveSegment2D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, new Point2d(start.X, start.Y), existing), heading / belvaFenPriority.Instance.Database.ScaleAngle(), length, infinitySing ? double.PositiveInfinity : radius, infinitySing ? radius : double.PositiveInfinity, ccw, ccw, tc); existing.Add(tcs.StepId);
+                            setData(belvaFenPriority.Instance.Database, existing);
                             DA.SetData(0, new GH_IFCCurveSegment2D(tcs));
                         }
                     }

@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
             IGH_GeometricGoo geom = null;
             if (DA.GetData(0, ref geom))
             {
-                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.ActiveDatabase;
+                ZenviNia.Ifc.DatabaseIfc m = belvaFenPriority.Instance.Database;
                 GH_Brep bh = geom as GH_Brep;
                 if (bh != null)
                 {
@@ -186,9 +186,9 @@ namespace ZenviNia.GH.IFC
                         innerRadius = Radius - thickness;
                     // voidindices starts empty and is filled by makeFacetedSweptDiskSolid before
                     // being passed to setData.
-                    ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.ActiveDatabase, c, Radius, innerRadius, start, belvaFenPriority.Instance.ActiveDatabase.Tolerance, belvaFenPriority.Instance.ActiveDatabase.ToleranceAngleRadians, voidindices);
+                    ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.Database, c, Radius, innerRadius, start, belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database.ToleranceAngleRadians, voidindices);
                     DA.SetData(0, GH_IFCGeometricRepresentationItem.FromIFCType(ifc));
-                    setData(belvaFenPriority.Instance.ActiveDatabase, voidindices);
+                    setData(belvaFenPriority.Instance.Database, voidindices);
                 }
             }
         }
@@ -235,9 +235,9 @@ namespace ZenviNia.GH.IFC
                     // built.
                     if (!DA.GetData(2, ref innerRadius))
                         innerRadius = Double.NaN;
-                    ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.ActiveDatabase, c, Radius, innerRadius, start, belvaFenPriority.Instance.ActiveDatabase.Tolerance, belvaFenPriority.Instance.ActiveDatabase.ToleranceAngleRadians, voidindices);
+                    ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.Database, c, Radius, innerRadius, start, belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database.ToleranceAngleRadians, voidindices);
                     DA.SetData(0, GH_IFCGeometricRepresentationItem.FromIFCType(ifc));
-                    setData(belvaFenPriority.Instance.ActiveDatabase, voidindices);
+                    setData(belvaFenPriority.Instance.Database, voidindices);
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
                     // mScaleToCAD.
                     mp.Tolerance = 0.025 * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcClosedShell ics = IfcClosedShell.construct(belvaFenPriority.Instance.ActiveDatabase, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.ActiveDatabase.Tolerance, mp, belvaFenPriority.Instance.ActiveDatabase));
+                    IfcClosedShell ics = IfcClosedShell.construct(belvaFenPriority.Instance.Database, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database));
                     List<GH_IFCClosedShell> voids = new List<GH_IFCClosedShell>();
                     if (DA.GetDataList(1, voids))
                     {

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCApplication inputAPP = null;
                 // Starts as the shared database but is replaced by the owner's own database when
                 // one is given.
-                DatabaseIfc db = belvaFenPriority.Instance.mDatabase;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 if (DA.GetData(0, ref inputAPP))
                     mFileInfo.mApplication = inputAPP.Value as IfcApplication;
                 GH_IFCPersonAndOrganization inputPao = null;

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
                 FileInfoIFC mFileInfo = new FileInfoIFC();
                 GH_IFCApplication inputAPP = null;
                 // Replaced by the owner's database below whenever an owner is supplied.
-                DatabaseIfc db = belvaFenPriority.Instance.mDatabase;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 if(DA.GetData(0,ref inputAPP))
                     mFileInfo.mApplication = inputAPP.Value as IfcApplication;
                 GH_IFCPersonAndOrganization inputPao = null;

@@ -49,7 +49,7 @@ namespace ZenviNia.GH.IFC
             // The global destination database is only a default. If elements are supplied, the
             // first element's database replaces it, so the relation is built where the elements
             // live.
-            DatabaseIfc db = belvaFenPriority.Instance.m_Destination;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
             List<GH_IFCDefinitionSelect> ifcDefinitions = new List<GH_IFCDefinitionSelect>();
             bool recursive = true;
             // The flag keeps its default of true when the input has no data.
@@ -294,7 +294,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            DatabaseIfc db = belvaFenPriority.Instance.m_Destination;
+            DatabaseIfc db = belvaFenPriority.Instance.Database;
 
             List<GH_IFCDefinitionSelect> ifcDefinitions = new List<GH_IFCDefinitionSelect>();
             DA.GetDataList(2, ifcDefinitions);
@@ -465,7 +465,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Duplicating a reference also records its classification in the
                             // destination's duplicate mapping, which the loop below reads.
-                            found = belvaFenPriority.Instance.m_Destination.Factory.Duplicate(r) as IfcClassificationReference;
+                            found = belvaFenPriority.Instance.Database.Factory.Duplicate(r) as IfcClassificationReference;
                             break;
                         }
                     }
@@ -479,9 +479,9 @@ namespace ZenviNia.GH.IFC
             {
                 // Only classifications that received a duplicate during this solve have a mapping
                 // entry. Only positive indices are collected.
-                int ind = belvaFenPriority.Instance.m_Destination.Factory.mDuplicateMapping.FindDuplicateIndex(classif);
+                int ind = belvaFenPriority.Instance.Database.Factory.mDuplicateMapping.FindDuplicateIndex(classif);
                 if (ind > 0)
-                    mClassifications.Add(belvaFenPriority.Instance.m_Destination[ind] as IfcClassification);
+                    mClassifications.Add(belvaFenPriority.Instance.Database[ind] as IfcClassification);
             }
 
             DA.SetDataTree(0, ghTreeOutput);

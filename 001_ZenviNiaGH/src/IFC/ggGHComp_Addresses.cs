@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             List<string> middleNames = new List<string>(),prefixTitles = new List<string>(), suffixTitles = new List<string>();
             // The person is created in the shared model before any input is read, so it is added
             // even when every input is left empty.
-            IfcPerson p = new IfcPerson(belvaFenPriority.Instance.model);
+            IfcPerson p = new IfcPerson(belvaFenPriority.Instance.Database);
             // Each property is assigned only when its input supplies data; otherwise the entity
             // keeps its own default.
             if (DA.GetData(0, ref id))
@@ -190,12 +190,12 @@ namespace ZenviNia.GH.IFC
             // Release is compared by its underlying integer, so this threshold depends on the
             // numeric order of the model's release enum. The warning is only advisory: the address
             // is still built and output.
-            if((int)belvaFenPriority.Instance.model.Release >= 12)
+            if((int)belvaFenPriority.Instance.Database.Release >= 12)
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Deprecation warning, this entity is replaced by IfcPostalAddressDetails at schema IFC4x3-RC2 " 
-                    + belvaFenPriority.Instance.model.Release.ToString() +" is set.");
+                    + belvaFenPriority.Instance.Database.Release.ToString() +" is set.");
             // The address is created in the shared model before inputs are read, so it exists even
             // when every input is empty.
-            IfcPostalAddress address = new IfcPostalAddress(belvaFenPriority.Instance.model);
+            IfcPostalAddress address = new IfcPostalAddress(belvaFenPriority.Instance.Database);
             if (DA.GetData(0, ref iAddressType))
             {
                 try

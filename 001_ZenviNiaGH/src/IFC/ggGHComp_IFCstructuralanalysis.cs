@@ -168,7 +168,7 @@ namespace ZenviNia.GH.IFC
                         // negatives, counts as "unset" and is replaced by the shared model's
                         // tolerance; any other value, even a negative one, is passed through
                         // unchanged.
-                        IfcStructuralPointConnection pc = model.CreatePointConnection(point.Value, bnc, tol < (1.0E-6) && tol > (-1.0E-6) ? belvaFenPriority.Instance.m_Model.Tolerance : tol, index, null, guids);
+                        IfcStructuralPointConnection pc = model.CreatePointConnection(point.Value, bnc, tol < (1.0E-6) && tol > (-1.0E-6) ? belvaFenPriority.Instance.Database.Tolerance : tol, index, null, guids);
                         // An empty name or description leaves whatever value CreatePointConnection
                         // assigned.
                         if (!string.IsNullOrEmpty(name))
@@ -183,7 +183,7 @@ namespace ZenviNia.GH.IFC
                         mspointConnections.Add(pc);
                         GH_IFCStructuralPointConnection ghpc = new GH_IFCStructuralPointConnection(pc);
 
-                        setData(belvaFenPriority.Instance.m_Model, guids);
+                        setData(belvaFenPriority.Instance.Database, guids);
                         DA.SetData(0, ghpc);
                     }
                 }
@@ -252,7 +252,7 @@ namespace ZenviNia.GH.IFC
                     // The six flags are passed in the order translational X, Y, Z, then rotational
                     // X, Y, Z; reordering the inputs or these arguments would swap which degree of
                     // freedom each flag controls.
-                    IfcBoundaryNodeCondition bnc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.m_Model, name.Value, new IfcTranslationalStiffnessSelect(tsx.Value),
+                    IfcBoundaryNodeCondition bnc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.Database, name.Value, new IfcTranslationalStiffnessSelect(tsx.Value),
                         new IfcTranslationalStiffnessSelect(tsy.Value), new IfcTranslationalStiffnessSelect(tsz.Value), new IfcRotationalStiffnessSelect(rsx.Value),
                         new IfcRotationalStiffnessSelect(rsy.Value), new IfcRotationalStiffnessSelect(rsz.Value));
                     GH_IFCBoundaryNodeCondition ghbnc = new GH_IFCBoundaryNodeCondition(bnc);

@@ -38,20 +38,20 @@ namespace ZenviNia.GH.IFC
             IGH_Goo goo = null;
             if (DA.GetData<IGH_Goo>(0, ref goo) == false)
                 return;
-            DatabaseIfc m = belvaFenPriority.Instance.m;
+            DatabaseIfc m = belvaFenPriority.Instance.Database;
             double radius = 0, innerRadius = double.NaN;
             if (DA.GetData<double>(1, ref radius))
             {
                 // A radius below the database tolerance is rejected. With a tolerance of 0.001, a
                 // radius of 0.0005 fails.
-                if (radius < belvaFenPriority.Instance.m.Tolerance) {
+                if (radius < belvaFenPriority.Instance.Database.Tolerance) {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Radius too small");
                     return;
                 }
                 // An inner radius that is missing, larger than the outer radius, or below
                 // tolerance becomes NaN, meaning there is no inner radius. An inner radius equal
                 // to the outer radius is still accepted.
-                if (DA.GetData<double>(2, ref innerRadius) == false || innerRadius > radius || innerRadius < belvaFenPriority.Instance.m.Tolerance)
+                if (DA.GetData<double>(2, ref innerRadius) == false || innerRadius > radius || innerRadius < belvaFenPriority.Instance.Database.Tolerance)
                     innerRadius = double.NaN;
 
                 Curve curve = null;
@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
                         rep.InnerRadius = innerRadius;
                 }
                 else if (goo.CastTo(out curve))
-                    rep = new IfcSweptDiskSolid(belvaFenPriority.Instance.m, curve, radius, innerRadius, styleIds);
+                    rep = new IfcSweptDiskSolid(belvaFenPriority.Instance.Database, curve, radius, innerRadius, styleIds);
                 else
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Geometry: " + goo.ToString() + " is not supported");
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData<double>(4, ref d))
                     rep.EndParam = d;
 
-                setData(belvaFenPriority.Instance.m, styleIds);
+                setData(belvaFenPriority.Instance.Database, styleIds);
                 DA.SetData(0, new GH_IFCSolidModel(rep));
             }
         }
@@ -114,17 +114,17 @@ namespace ZenviNia.GH.IFC
             IGH_Goo goo = null;
             if (DA.GetData<IGH_Goo>(0, ref goo) == false)
                 return;
-            DatabaseIfc m = belvaFenPriority.Instance.m;
+            DatabaseIfc m = belvaFenPriority.Instance.Database;
             double radius = 0, innerRadius = double.NaN;
             if (DA.GetData<double>(1, ref radius))
             {
                 // On this error the method does not return. It skips the else branch, so no output
                 // is set.
-                if (radius < belvaFenPriority.Instance.m.Tolerance)
+                if (radius < belvaFenPriority.Instance.Database.Tolerance)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Radius too small");
                 else
                 {
-                    if (DA.GetData<double>(2, ref innerRadius) == false || innerRadius > radius || innerRadius < belvaFenPriority.Instance.m.Tolerance)
+                    if (DA.GetData<double>(2, ref innerRadius) == false || innerRadius > radius || innerRadius < belvaFenPriority.Instance.Database.Tolerance)
                         innerRadius = double.NaN;
 
                     Curve curve = null;
@@ -139,11 +139,11 @@ namespace ZenviNia.GH.IFC
                             rep.InnerRadius = innerRadius;
                     } 
                     else if (goo.CastTo(out curve))
-                        rep = new IfcSweptDiskSolid(belvaFenPriority.Instance.m, curve, radius, innerRadius, styleIds);
+                        rep = new IfcSweptDiskSolid(belvaFenPriority.Instance.Database, curve, radius, innerRadius, styleIds);
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Geometry: " + goo.ToString() + " is not supported");
 
-                    setData(belvaFenPriority.Instance.m, styleIds);
+                    setData(belvaFenPriority.Instance.Database, styleIds);
                     DA.SetData(0, new GH_IFCSolidModel((IfcSolidModel)rep));
                 }
             }
@@ -197,8 +197,8 @@ namespace ZenviNia.GH.IFC
                 double tol = pd.Database.Tolerance, angleTol = pd.Database.ToleranceAngleRadians;
                 // The same styleIds list is passed to both the curve conversion and the solid, so
                 // setData receives ids from both.
-                GH_IFCSweptAreaSolid sa = new GH_IFCSweptAreaSolid(new IfcSurfaceCurveSweptAreaSolid(pd, gp.Value, IfcBoundedCurve.Convert(belvaFenPriority.Instance.m, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIds), (IfcSurface)gs.Value, styleIds));
-                setData(belvaFenPriority.Instance.m, styleIds);
+                GH_IFCSweptAreaSolid sa = new GH_IFCSweptAreaSolid(new IfcSurfaceCurveSweptAreaSolid(pd, gp.Value, IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIds), (IfcSurface)gs.Value, styleIds));
+                setData(belvaFenPriority.Instance.Database, styleIds);
                 DA.SetData(0, sa);
             }
         }

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
             // The defaults below are divided by the model's scale factor, so they stay the same
             // physical size in any model unit. For example, at a scale of 0.001 the value 0.0005
             // becomes 0.5 model units.
-            double toleranceUnits = belvaFenPriority.Instance.ModelElevation.ScaleSI;
+            double toleranceUnits = belvaFenPriority.Instance.Database.ScaleSI;
             double tolInput = 0.0005 / toleranceUnits;
             double tol = 0.00001 / toleranceUnits;
             double shortTol = 0.001 / toleranceUnits;
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                 // The value read from input 0 goes to the options constructor, while the value
                 // read from input 1 is set as the Tolerance property; they are two separate
                 // settings.
-                IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(tolInput, null, belvaFenPriority.Instance.ModelElevation)
+                IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(tolInput, null, belvaFenPriority.Instance.Database)
                 {
                     Tolerance = tol, ShortLineLength = shortTol, AngleTolerance = angleTol, MergeMeshCoPlanarFaces = merge,
                     DetectVoidingFeatures = detectVoiding, DetectExtrusions = detectExtr, ExtrusionFaceBased = convertExtruded,

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     // entities created, and these are handed to setData.
                     IfcPipeFitting ipf = spt.Replicate(pp0.mSinkPort, pp1.mSourcePort, pp0.AssignedSystems().OfType<IfcDistributionSystem>().FirstOrDefault(), intIds) as IfcPipeFitting;
                     DA.SetData(0, new GH_IFCElement(ipf));
-                    setData(belvaFenPriority.Instance.ID, intIds);
+                    setData(belvaFenPriority.Instance.Database, intIds);
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace ZenviNia.GH.IFC
                     // The element's own step id is appended last, after the ids of its shape.
                     intIds.Add(dfp.StepId);
                     GH_IFCElement iFCElement = new GH_IFCElement(dfp);
-                    setData(belvaFenPriority.Instance.ID, intIds);
+                    setData(belvaFenPriority.Instance.Database, intIds);
                     DA.SetData(0, iFCElement);
                 }
             }
@@ -301,7 +301,7 @@ namespace ZenviNia.GH.IFC
                     // The element's own step id is appended last, after the ids of its shape.
                     intIds.Add(dfp.StepId);
                     GH_IFCElement iFCElement = new GH_IFCElement(dfp);
-                    setData(belvaFenPriority.Instance.ID, intIds);
+                    setData(belvaFenPriority.Instance.Database, intIds);
                     DA.SetData(0, iFCElement);
                 }
             }
@@ -397,7 +397,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(7, ref ElementType);
                     // The GUID is derived from the IfcGuid text, whose input default is an empty
                     // string. The type is registered against the current assembly priority ID.
-                    IfcFireSuppressionTerminalType dfp = new IfcFireSuppressionTerminalType(belvaFenPriority.Instance.ID, objT, predefinedType) { Guid = getGuid(gi), Description = description, Tag = tag, ElementType = ElementType, MaterialSelect = mat };
+                    IfcFireSuppressionTerminalType dfp = new IfcFireSuppressionTerminalType(belvaFenPriority.Instance.Database, objT, predefinedType) { Guid = getGuid(gi), Description = description, Tag = tag, ElementType = ElementType, MaterialSelect = mat };
                     // The representation map is required, as this block is only reached when input
                     // 1 has data.
                     dfp.RepresentationMaps.Add(rm.Value as IfcRepresentationMap);

@@ -37,13 +37,13 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(0, ref element))
                 return;
             IfcBuiltElement builtElement = element.Value as IfcBuiltElement;
-            IfcBuildingElementProxy proxy = new IfcBuildingElementProxy(belvaFenPriority.Instance.Model, builtElement);
+            IfcBuildingElementProxy proxy = new IfcBuildingElementProxy(belvaFenPriority.Instance.Database, builtElement);
             // Clears any type relation carried over from the source element, so the proxy is not
             // typed by the original element's type.
             proxy.IsTypedBy = null;
             // Stores the proxy in the model under its own step id, replacing whatever entity
             // already holds that id.
-            belvaFenPriority.Instance.Model[proxy.StepId] = proxy;
+            belvaFenPriority.Instance.Database[proxy.StepId] = proxy;
             DA.SetData(0, new GH_IFCBuildingElement(proxy));
         }
 

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
                 // the output stays empty, whatever else is connected.
                 if (DA.GetData(7, ref name) && DA.GetData(1, ref diameter))
                 {
-                    IfcReinforcingBarType rbType = new IfcReinforcingBarType(belvaFenPriority.Instance.db, name, enumType) { NominalDiameter = diameter };
+                    IfcReinforcingBarType rbType = new IfcReinforcingBarType(belvaFenPriority.Instance.Database, name, enumType) { NominalDiameter = diameter };
                     // `diameter` is reused as scratch for the area and the length. This only works
                     // because NominalDiameter was already copied into the object on the line
                     // above.
@@ -194,9 +194,9 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(8, ref elementType);
                     // The guid text goes through getGuid, as in the rebar component. Description,
                     // Tag and ElementType are set after construction from the input strings.
-                    GH_IFCMechanicalFastenerType ghType = new GH_IFCMechanicalFastenerType(new IfcMechanicalFastenerType(belvaFenPriority.Instance.db, name, 
+                    GH_IFCMechanicalFastenerType ghType = new GH_IFCMechanicalFastenerType(new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, name, 
                         diameter.Value, length.Value, enumType, lStepIds) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = materialSelect });
-                    setData(belvaFenPriority.Instance.db, lStepIds);
+                    setData(belvaFenPriority.Instance.Database, lStepIds);
                     DA.SetData(0, ghType);
                 }
             }
@@ -257,21 +257,21 @@ namespace ZenviNia.GH.IFC
             List<int> lStepId = new List<int>();
             List<IfcProperty> lProperties = new List<IfcProperty>();
             if (nominalDiameter != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "NominalDiameter", new IfcPositiveLengthMeasure(nominalDiameter.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "NominalDiameter", new IfcPositiveLengthMeasure(nominalDiameter.Value), lStepId));
             if(nominalLength != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "NominalLength", new IfcPositiveLengthMeasure(nominalLength.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "NominalLength", new IfcPositiveLengthMeasure(nominalLength.Value), lStepId));
             if (nominalShearStrength != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "NominalShearStrength", new IfcCountMeasure(nominalShearStrength.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "NominalShearStrength", new IfcCountMeasure(nominalShearStrength.Value), lStepId));
             if (nominalTensileStrength != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "NominalTensileStrength", new IfcCountMeasure(nominalTensileStrength.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "NominalTensileStrength", new IfcCountMeasure(nominalTensileStrength.Value), lStepId));
             if (shearPlanes != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "ShearPlanes", new IfcLabel(shearPlanes.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ShearPlanes", new IfcLabel(shearPlanes.Value), lStepId));
             if (finishType != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "FinishType", new IfcLabel(finishType.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FinishType", new IfcLabel(finishType.Value), lStepId));
             if (standardDesignation != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "StandardDesignation", new IfcLabel(standardDesignation.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "StandardDesignation", new IfcLabel(standardDesignation.Value), lStepId));
             if (materialGrade != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.db, "MaterialGrade", new IfcLabel(materialGrade.Value), lStepId));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaterialGrade", new IfcLabel(materialGrade.Value), lStepId));
             // With no inputs connected, no property set is created and the output stays empty.
             if (lProperties.Count > 0)
             {
@@ -281,7 +281,7 @@ namespace ZenviNia.GH.IFC
                 // The set's own step id is appended after those of its properties.
                 lStepId.Add(pset.StepId);
                 GH_IFCPropertySet ghPSet = new GH_IFCPropertySet(pset);
-                setData(belvaFenPriority.Instance.db, lStepId);
+                setData(belvaFenPriority.Instance.Database, lStepId);
                 DA.SetData(0, ghPSet);
             }
 

@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
             // The assembly release, not the database release, decides how input 9 is read. For
             // IFC2x3 a schedule time control is tried first. If that read fails, the same input is
             // read again as an IfcTaskTime.
-            if (belvaFenPriority.Instance.prireVikAssembly.mRelease == ReleaseVersion.IFC2x3 && DA.GetData(9, ref tControl))
+            if (belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3 && DA.GetData(9, ref tControl))
                 timeControl = tControl.Value as IfcScheduleTimeControl;
             else if (DA.GetData(9, ref time) && time != null)
                 task.TaskTime = time.Value as IfcTaskTime;
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCScheduleTimeControl tControl = null;
             IfcScheduleTimeControl timeControl = null;
             GH_IFCTaskTime time = null;
-            if (belvaFenPriority.Instance.prireVikAssembly.mRelease == ReleaseVersion.IFC2x3 && DA.GetData(8, ref tControl))
+            if (belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3 && DA.GetData(8, ref tControl))
                 timeControl = tControl.Value as IfcScheduleTimeControl;
             else if (DA.GetData(8, ref time) && time != null)
                 task.TaskTime = time.Value as IfcTaskTime;
@@ -263,7 +263,7 @@ namespace ZenviNia.GH.IFC
             }
             // Unlike the current component, setData receives the shared assembly rather than the
             // parent's database.
-            setData(belvaFenPriority.Instance.prireVikAssembly, lines);
+            setData(belvaFenPriority.Instance.Database, lines);
             DA.SetData(0, new GH_IFCTask(task));
         }
         public override Guid ComponentGuid { get { return new Guid("65af550c-a535-4720-8f90-a43fcc34e0db"); } }
@@ -333,7 +333,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData(7, ref workMethod);
             // Status is read but is not set on the type. The other text fields are set even when
             // empty.
-            IfcTaskType tt = new IfcTaskType(belvaFenPriority.Instance.prireVikAssembly, name, enumType) {  Guid = getGuid(id), Description = desc, Identification = id, LongDescription = longDesc, ProcessType = pType, WorkMethod = workMethod };
+            IfcTaskType tt = new IfcTaskType(belvaFenPriority.Instance.Database, name, enumType) {  Guid = getGuid(id), Description = desc, Identification = id, LongDescription = longDesc, ProcessType = pType, WorkMethod = workMethod };
             DA.SetData(0, new GH_IFCTaskType(tt));
             // The output is set before registration; both refer to the same entity.
             setData(tt);

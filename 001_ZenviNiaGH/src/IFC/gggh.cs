@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
                 parent = (_objectPlacement as GH_IFCObjectPlacement).Value as IfcObjectPlacement;
             // New entities are created in the parent's database, so the result can reference the
             // parent within one file.
-            DatabaseIfc db = parent == null ? belvaFenPriority.Instance.DefaultDatabase : parent.Database;
+            DatabaseIfc db = parent == null ? belvaFenPriority.Instance.Database : parent.Database;
             // Collects step ids of entities created here so setData can report them for this
             // solve.
             List<int> sList = new List<int>();

@@ -109,7 +109,7 @@ namespace ZenviNia.GH.IFC
 					catch (Exception)
 					{ }
 					// The shared database is used unless a parent supplies its own.
-					DatabaseIfc db = belvaFenPriority.Instance.lDb;
+					DatabaseIfc db = belvaFenPriority.Instance.Database;
 					IfcSpatialStructureElement prnt = null, spatial = null;
 					GH_IFCSpatialStructureElement iProd = null;
 					if (DA.GetData(0, ref iProd))
@@ -160,7 +160,7 @@ namespace ZenviNia.GH.IFC
                     else
                         element.ObjectPlacement = new IfcLocalPlacement(prnt.ObjectPlacement, lcs);
                     ids.Add(element.ObjectPlacement.StepId);
-					setData(belvaFenPriority.Instance.lDb, ids);
+					setData(belvaFenPriority.Instance.Database, ids);
 				}
 			}
 			catch (Exception ex)

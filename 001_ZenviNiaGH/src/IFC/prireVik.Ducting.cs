@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
             {
                 // A profile that already belongs to a profile set is refused, except when the
                 // model is IFC2x3.
-                if((gH_IFC.Value as IfcMaterialProfile).ToMaterialProfileSet!=null && belvaFenPriority.Instance.model.mRelease != ReleaseVersion.IFC2x3)
+                if((gH_IFC.Value as IfcMaterialProfile).ToMaterialProfileSet!=null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid MaterialProfile input");
                     return;
@@ -109,12 +109,12 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid Material input");
                 return;
             }
-            IfcDuctSegmentType ductType = new IfcDuctSegmentType(belvaFenPriority.Instance.model, input1, enumType)
+            IfcDuctSegmentType ductType = new IfcDuctSegmentType(belvaFenPriority.Instance.Database, input1, enumType)
             { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4, MaterialSelect = mps };
             entities.Add(ductType.StepId);
             // Records the new step ids against the shared model so this component's entities can
             // be tracked between solutions.
-            setData(belvaFenPriority.Instance.model, entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, new GH_IFCDuctSegmentType(ductType));
         }
 
@@ -210,7 +210,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCMaterialProfileSet GH_IFC2 = goo as GH_IFCMaterialProfileSet;
             if (gH_IFC != null)
             {
-                if ((gH_IFC.Value as IfcMaterialProfile).ToMaterialProfileSet != null && belvaFenPriority.Instance.model.mRelease != ReleaseVersion.IFC2x3)
+                if ((gH_IFC.Value as IfcMaterialProfile).ToMaterialProfileSet != null && belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid MaterialProfile input");
                     return;
@@ -225,10 +225,10 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid Material input");
                 return;
             }
-            IfcPipeSegmentType ductType = new IfcPipeSegmentType(belvaFenPriority.Instance.model, input1, enumType)
+            IfcPipeSegmentType ductType = new IfcPipeSegmentType(belvaFenPriority.Instance.Database, input1, enumType)
             { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4, MaterialSelect = mps };
             entities.Add(ductType.StepId);
-            setData(belvaFenPriority.Instance.model, entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, new GH_IFCPipeSegmentType(ductType));
         }
 
@@ -323,7 +323,7 @@ namespace ZenviNia.GH.IFC
                 };
                 if (ductSeg == null)
                     return;
-                setData(belvaFenPriority.Instance.model, entities);
+                setData(belvaFenPriority.Instance.Database, entities);
                 DA.SetData(0, new GH_IFCElement(ductSeg));
                 return;
             }
@@ -342,7 +342,7 @@ namespace ZenviNia.GH.IFC
                 };
                 if (ductSeg == null)
                     return;
-                setData(belvaFenPriority.Instance.model, entities);
+                setData(belvaFenPriority.Instance.Database, entities);
                 DA.SetData(0, new GH_IFCElement(ductSeg));
                 return;
             }
@@ -361,7 +361,7 @@ namespace ZenviNia.GH.IFC
                 };
                 if (ductSeg == null)
                     return;
-                setData(belvaFenPriority.Instance.model, entities);
+                setData(belvaFenPriority.Instance.Database, entities);
                 DA.SetData(0, new GH_IFCElement(ductSeg));
                 return;
             }
@@ -380,7 +380,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // Entities created by the segment constructor are collected in the list and registered
             // with the shared model before output.
-            setData(belvaFenPriority.Instance.model, entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, new GH_IFCElement(ductSegment));
         }
 

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
                     // Objects whose value is not an IfcDefinitionSelect are added as null entries.
                     rel.RelatedObjects.AddRange(objects.ConvertAll((x) => x.Value as IfcDefinitionSelect));
                     DA.SetData(0, new GH_IFCEntity(rel));
-                    setData(belvaFenPriority.Instance.JoinComponent, joinWith);
+                    setData(belvaFenPriority.Instance.Database, joinWith);
                 }
             }
             catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ERROR \n" + e.Message + e.StackTrace); }

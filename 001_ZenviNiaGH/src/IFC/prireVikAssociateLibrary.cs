@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                     joinWith.Add(rel.StepId);
                     rel.RelatedObjects.AddRange(objects.ConvertAll((x) => x.Value as IfcDefinitionSelect));
                     DA.SetData(0, new GH_IFCEntity(rel));
-                    setData(belvaFenPriority.Instance.JoinComponent, joinWith);
+                    setData(belvaFenPriority.Instance.Database, joinWith);
                 }
             }
             catch (Exception e) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "ERROR \n" + e.Message + e.StackTrace); }

@@ -66,28 +66,28 @@ namespace ZenviNia.GH.IFC
             // "Structural" input, for example, is written as "IsStructural". Each property is
             // given lInstancesWritten to record the instances it creates.
             if (sReference != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Reference", new IfcIdentifier(sReference.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcIdentifier(sReference.Value), lInstancesWritten));
             if (sStatus != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Status", new IfcLabel(sStatus.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcLabel(sStatus.Value), lInstancesWritten));
             if (sLoadBearing != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "LoadBearingType", new IfcLabel(sLoadBearing.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LoadBearingType", new IfcLabel(sLoadBearing.Value), lInstancesWritten));
             if (iIsExternal != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "IsExternal", new IfcBoolean(iIsExternal.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsExternal", new IfcBoolean(iIsExternal.Value), lInstancesWritten));
             if (sPhase != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "PhaseCreated", new IfcLabel(sPhase.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PhaseCreated", new IfcLabel(sPhase.Value), lInstancesWritten));
             // The number is passed through unchanged, with no unit conversion or range check.
             if (iThermalTransmittance != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "HeatTransferCoefficient", new IfcThermalTransmittanceMeasure(iThermalTransmittance.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "HeatTransferCoefficient", new IfcThermalTransmittanceMeasure(iThermalTransmittance.Value), lInstancesWritten));
             if (iCompartmentation != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Compartmentation", new IfcBoolean(iCompartmentation.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Compartmentation", new IfcBoolean(iCompartmentation.Value), lInstancesWritten));
             if (iIsStructural != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "IsStructural", new IfcBoolean(iIsStructural.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsStructural", new IfcBoolean(iIsStructural.Value), lInstancesWritten));
             if (iFireExit != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "FireExit", new IfcBoolean(iFireExit.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireExit", new IfcBoolean(iFireExit.Value), lInstancesWritten));
             // Pitch is wrapped as a plane angle measure exactly as entered. No conversion between
             // degrees and radians happens here.
             if (iPitch != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Pitch", new IfcPlaneAngleMeasure(iPitch.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Pitch", new IfcPlaneAngleMeasure(iPitch.Value), lInstancesWritten));
             // With no properties, nothing is registered with the writer and output 0 stays empty.
             if (lProperties.Count == 0)
                 return;
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
             lInstancesWritten.Add(pset.StepId);
             GH_IFCPropertySet ghPSet = new GH_IFCPropertySet(pset);
 
-            setData(belvaFenPriority.Instance.writerPriority, lInstancesWritten);
+            setData(belvaFenPriority.Instance.Database, lInstancesWritten);
             DA.SetData(0, ghPSet);
         }
         public override Guid ComponentGuid { get { return new Guid(Ids.Comp_cpsl); } }
@@ -161,26 +161,26 @@ namespace ZenviNia.GH.IFC
             // lInstancesWritten. Exported names are fixed strings, as in the slab version, so
             // "Structural" becomes "IsStructural".
             if (sReference != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Reference", new IfcIdentifier(sReference.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Reference", new IfcIdentifier(sReference.Value), lInstancesWritten));
             if (sStatus != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Status", new IfcLabel(sStatus.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcLabel(sStatus.Value), lInstancesWritten));
             if (sLoadBearing != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "LoadBearingType", new IfcLabel(sLoadBearing.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LoadBearingType", new IfcLabel(sLoadBearing.Value), lInstancesWritten));
             if (iIsExternal != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "IsExternal", new IfcBoolean(iIsExternal.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsExternal", new IfcBoolean(iIsExternal.Value), lInstancesWritten));
             if (sPhase != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "PhaseCreated", new IfcLabel(sPhase.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PhaseCreated", new IfcLabel(sPhase.Value), lInstancesWritten));
             if (iThermalTransmittance != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "HeatTransferCoefficient", new IfcThermalTransmittanceMeasure(iThermalTransmittance.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "HeatTransferCoefficient", new IfcThermalTransmittanceMeasure(iThermalTransmittance.Value), lInstancesWritten));
             if (iCompartmentation != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "Compartmentation", new IfcBoolean(iCompartmentation.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Compartmentation", new IfcBoolean(iCompartmentation.Value), lInstancesWritten));
             if (iIsStructural != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "IsStructural", new IfcBoolean(iIsStructural.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsStructural", new IfcBoolean(iIsStructural.Value), lInstancesWritten));
             if (iFireExit != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "FireExit", new IfcBoolean(iFireExit.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireExit", new IfcBoolean(iFireExit.Value), lInstancesWritten));
             // Sound transmission is stored as an IfcBoolean under the name "SoundTransmission".
             if (iSoundTransmission != null)
-                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.writerPriority, "SoundTransmission", new IfcBoolean(iSoundTransmission.Value), lInstancesWritten));
+                lProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SoundTransmission", new IfcBoolean(iSoundTransmission.Value), lInstancesWritten));
             // The set, the writer registration and the output all happen only when at least one
             // property exists.
             if (lProperties.Count > 0)
@@ -188,7 +188,7 @@ namespace ZenviNia.GH.IFC
                 // Here lInstancesWritten is passed to the set's constructor, as it is to each
                 // property. The slab component instead adds pset.StepId after construction.
                 GH_IFCPropertySet ghPSet = new GH_IFCPropertySet(new IfcPropertySet("CommonProperties", lProperties, lInstancesWritten));
-                setData(belvaFenPriority.Instance.writerPriority, lInstancesWritten);
+                setData(belvaFenPriority.Instance.Database, lInstancesWritten);
                 DA.SetData(0, ghPSet);
             }
         }

@@ -111,7 +111,7 @@ namespace ZenviNia.GH.IFC
 							IfcStructuralLoadCase slc = ifcLC.Value as IfcStructuralLoadCase;
 							// One single-force entity is created first and shared by every point
 							// action built below.
-							IfcStructuralLoadSingleForce model = new IfcStructuralLoadSingleForce(belvaFenPriority.Instance.ActiveDatabase) { Name = tag, Force = f, Moment = m };
+							IfcStructuralLoadSingleForce model = new IfcStructuralLoadSingleForce(belvaFenPriority.Instance.Database) { Name = tag, Force = f, Moment = m };
 							// Collects the step ids of every entity created here so setData can
 							// register them with the active database.
 							entityIds.Add(model.StepId);
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
 							DA.SetDataList(0, sas.ConvertAll(x => new GH_IFCProduct(x)));
 							// Runs after the outputs are set, with entityIds now holding the load
 							// entity plus whatever createPointActionModel added.
-							setData(belvaFenPriority.Instance.ActiveDatabase, entityIds);
+							setData(belvaFenPriority.Instance.Database, entityIds);
 						}
 					}
 				}
@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC
 							IfcStructuralLoadCase slc = ifcLC.Value as IfcStructuralLoadCase;
 							// One linear-force entity is shared by the actions on all curve
 							// members.
-							IfcStructuralLoadLinearForce model = new IfcStructuralLoadLinearForce(belvaFenPriority.Instance.ActiveDatabase) { Name = tag, LinearForce = f };
+							IfcStructuralLoadLinearForce model = new IfcStructuralLoadLinearForce(belvaFenPriority.Instance.Database) { Name = tag, LinearForce = f };
 							entityIds.Add(model.StepId);
 
 							// global and projected default to true and false when left
@@ -231,7 +231,7 @@ namespace ZenviNia.GH.IFC
 							DA.SetDataList(0, sas.ConvertAll(x => new GH_IFCProduct(x)));
 							// Registers the created entity ids with the active database after the
 							// action list has been output.
-							setData(belvaFenPriority.Instance.ActiveDatabase, entityIds);
+							setData(belvaFenPriority.Instance.Database, entityIds);
 						}
 					}
 				}

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
                 List<GH_IFCObjectReference> refs = new List<GH_IFCObjectReference>();
                 string sID = "";
                 DA.GetData<string>(3, ref sID);
-                IfcPresentationLayerAssignment pla = new IfcPresentationLayerAssignment(belvaFenPriority.Instance.Priority, name) { Identifier = sID, Description = cadLayerName };
+                IfcPresentationLayerAssignment pla = new IfcPresentationLayerAssignment(belvaFenPriority.Instance.Database, name) { Identifier = sID, Description = cadLayerName };
                 // The assignment is created and output even when no items are connected, leaving
                 // AssignedItems empty.
                 if (DA.GetDataList<GH_IFCObjectReference>(2, refs))

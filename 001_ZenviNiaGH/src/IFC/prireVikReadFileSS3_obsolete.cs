@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 string line = sr.ReadLine();
                 // New lines are numbered after the shared database's last key, so merged entries
                 // keep distinct ids.
-                int linecounter = belvaFenPriority.Instance.mUpdateDB.LastKey() + 1;
+                int linecounter = belvaFenPriority.Instance.Database.LastKey() + 1;
                 while (line != null)
                 {
                     // Empty lines are skipped without being trimmed or parsed.
@@ -95,13 +95,13 @@ namespace ZenviNia.GH.IFC
                         lines.Add(line);
                         int myId = Utilities.stepID(line);
                         if (myId > 0)
-                            setData(belvaFenPriority.Instance.mUpdateDB, myId);
+                            setData(belvaFenPriority.Instance.Database, myId);
                         line = sr.ReadLine();
                     }
                 }
                 sr.Close();
-                belvaFenPriority.Instance.mUpdateDB.IfcHeader.Adjust(lines);
-                dBase = belvaFenPriority.Instance.mUpdateDB;
+                belvaFenPriority.Instance.Database.IfcHeader.Adjust(lines);
+                dBase = belvaFenPriority.Instance.Database;
             }
             else
                 dBase = new ZenviNia.Ifc.DatabaseIfc(path);

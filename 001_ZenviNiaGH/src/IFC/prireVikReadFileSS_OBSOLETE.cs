@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // New lines are numbered from after the last key already in the shared update
                     // database, so their ids do not collide with existing entries.
-                    int linecounter = belvaFenPriority.Instance.mUpdateDB.LastKey()+1;
+                    int linecounter = belvaFenPriority.Instance.Database.LastKey()+1;
                     
                     for(int i = 0; i < paths.Count; i++)
                     {
@@ -65,12 +65,12 @@ namespace ZenviNia.GH.IFC
                         lines.Add(line);
                         int myId = ZenviNia.Utilities.stepID(line);
                         if (myId > 0)
-                            setData(belvaFenPriority.Instance.mUpdateDB, myId);
+                            setData(belvaFenPriority.Instance.Database, myId);
                     }
                     // In update mode the lines are merged into the shared database, and its
                     // context becomes the output.
-                    belvaFenPriority.Instance.mUpdateDB.IfcHeader.Adjust(lines);
-                    myModel = belvaFenPriority.Instance.mUpdateDB.Context;
+                    belvaFenPriority.Instance.Database.IfcHeader.Adjust(lines);
+                    myModel = belvaFenPriority.Instance.Database.Context;
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace ZenviNia.GH.IFC
                         {
                             int myId = ZenviNia.Utilities.stepID(line);
                             if (myId > 0)
-                                setData(belvaFenPriority.Instance.mUpdateDB, myId);
+                                setData(belvaFenPriority.Instance.Database, myId);
                         }
                         catch (Exception) { }
                     }

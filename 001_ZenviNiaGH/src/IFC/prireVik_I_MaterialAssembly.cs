@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                     IfcMaterialConstituentSet mcs = new IfcMaterialConstituentSet("Construction", list);
                     steplist.Add(mcs.StepId);
                     DA.SetData(0, new GH_IFCMaterialConstituentSet(mcs));
-                    setData(belvaFenPriority.Instance.database, steplist);
+                    setData(belvaFenPriority.Instance.Database, steplist);
                 }
             }
             catch (Exception e)
@@ -143,19 +143,19 @@ namespace ZenviNia.GH.IFC
             // collects their step ids before the set is created.
             List < IfcProperty > list = new List<IfcProperty>();
             if (ghStress != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "FyNom", new IfcPressureMeasure(ghStress.Value * f), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FyNom", new IfcPressureMeasure(ghStress.Value * f), steplist));
             if (ghYieldStress != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "FuNom", new IfcPressureMeasure(ghYieldStress.Value * f), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FuNom", new IfcPressureMeasure(ghYieldStress.Value * f), steplist));
             if (ghPoisson != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "PoissonRatio", new IfcPositiveRatioMeasure(ghPoisson.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PoissonRatio", new IfcPositiveRatioMeasure(ghPoisson.Value), steplist));
             if (ghExpansion != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "ThermalExpansionCoefficient", new IfcModulusOfElasticityMeasure(ghExpansion.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalExpansionCoefficient", new IfcModulusOfElasticityMeasure(ghExpansion.Value), steplist));
             if (ghYield != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "YieldStress", new IfcPressureMeasure(ghYield.Value * f), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "YieldStress", new IfcPressureMeasure(ghYield.Value * f), steplist));
             if (ghUltimate != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "UltimateStress", new IfcPositiveRatioMeasure(ghUltimate.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UltimateStress", new IfcPositiveRatioMeasure(ghUltimate.Value), steplist));
             if (ghStrain != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.database, "UltimateStrain", new IfcNormalisedRatioMeasure(ghStrain.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UltimateStrain", new IfcNormalisedRatioMeasure(ghStrain.Value), steplist));
             // If no numeric input is supplied, no property set is built and the output stays
             // empty.
             if (list.Count > 0)
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
                 // The set's constructor receives the same steplist, so setData afterwards sees the
                 // ids of both the properties and the set.
                 GH_IFCPropertySet PS = new GH_IFCPropertySet(new IfcPropertySet("Steel common", list, steplist));
-                setData(belvaFenPriority.Instance.database, steplist);
+                setData(belvaFenPriority.Instance.Database, steplist);
                 DA.SetData(0, PS);
             }
         }
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
                 GH_IFCMaterial ghMaterial = null;
                 IfcMaterial material = null;
-                ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.database;
+                ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // When a material is given, the layer is created in that material's database
                 // instead of the assembly database. This keeps both in the same model.
                 if (DA.GetData(0, ref ghMaterial))
@@ -297,7 +297,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(2, ref ghIsVentilated);
                     // A missing material falls back to the assembly database. The thickness is
                     // passed unchanged, with no tolerance check.
-                    IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(belvaFenPriority.Instance.database, ghThickness.Value, "") : new IfcMaterialLayer(material, ghThickness.Value, "");
+                    IfcMaterialLayer layer = material == null ? new IfcMaterialLayer(belvaFenPriority.Instance.Database, ghThickness.Value, "") : new IfcMaterialLayer(material, ghThickness.Value, "");
                     // A null ghIsVentilated means the input was empty and is treated as not
                     // ventilated.
                     if (ghIsVentilated != null && ghIsVentilated.Value)

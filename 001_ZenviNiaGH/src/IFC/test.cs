@@ -186,9 +186,9 @@ namespace ZenviNia.GH.IFC {
                 if (!DA.GetData<Grasshopper.Kernel.Types.GH_String>(0, ref name))
                     return;
                 System.Collections.Generic.List<int> stepIds = new System.Collections.Generic.List<int>();
-                ZenviNia.Ifc.IfcNamedUnit lengthUnit = belvaFenPriority.Instance.blv.Factory.SILength;
-                ZenviNia.Ifc.IfcNamedUnit areaUnit = belvaFenPriority.Instance.blv.Factory.SIArea;
-                ZenviNia.Ifc.IfcNamedUnit volumeUnit = belvaFenPriority.Instance.blv.Factory.SIVolume;
+                ZenviNia.Ifc.IfcNamedUnit lengthUnit = belvaFenPriority.Instance.Database.Factory.SILength;
+                ZenviNia.Ifc.IfcNamedUnit areaUnit = belvaFenPriority.Instance.Database.Factory.SIArea;
+                ZenviNia.Ifc.IfcNamedUnit volumeUnit = belvaFenPriority.Instance.Database.Factory.SIVolume;
                 double lengthFactor = 1.0;
                 double areaFactor = 1.0;
                 double volumeFactor = 1.0;
@@ -202,13 +202,13 @@ namespace ZenviNia.GH.IFC {
                     Units.Length unit = (Units.Length)unitIndex;
                     if (unit != Units.Length.m) {
                         if (unit == Units.Length.mm) {
-                            lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
-                            areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
-                            volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                         } else if (unit == Units.Length.cm) {
-                            lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
-                            areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
-                            volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.blv, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
+                            volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                         } else if (unit == Units.Length.inch) {
                             lengthFactor = 0.0254;
                             areaFactor = 0.000645;
@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC {
                             // unit. Area and volume are measured against areaUnit and volumeUnit,
                             // which at this point still hold the SI units from the factory, so
                             // each assignment has to come after its measure is built.
-                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.blv.Factory.SILength);
+                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.Database.Factory.SILength);
                             // Every entity created here has its StepId collected. setData later
                             // receives the whole list together with the property set.
                             stepIds.Add(measure.StepId);
@@ -232,7 +232,7 @@ namespace ZenviNia.GH.IFC {
                             lengthFactor = 0.3048;
                             areaFactor = 0.092903;
                             volumeFactor = 0.028317;
-                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.blv.Factory.SILength);
+                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.Database.Factory.SILength);
                             stepIds.Add(measure.StepId);
                             lengthUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, global::awn.uzl(149464), measure);
                             measure = new ZenviNia.Ifc.IfcMeasureWithUnit(areaFactor, areaUnit);
@@ -283,7 +283,7 @@ namespace ZenviNia.GH.IFC {
                     // cover all items in a run and not only the current one.
                     mTotalArea += value;
                     ZenviNia.Ifc.IfcAreaMeasure areaMeasure = new ZenviNia.Ifc.IfcAreaMeasure(value);
-                    ZenviNia.Ifc.IfcProperty areaProperty = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.blv, global::awn.uzl(149026), areaMeasure, stepIds) {
+                    ZenviNia.Ifc.IfcProperty areaProperty = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.Database, global::awn.uzl(149026), areaMeasure, stepIds) {
                         Unit = areaUnit
                     };
                     properties.Add(areaProperty);
@@ -294,7 +294,7 @@ namespace ZenviNia.GH.IFC {
                     value = lengthA.Value * lengthFactor;
                     mTotalLengthA += value;
                     ZenviNia.Ifc.IfcLengthMeasure lengthMeasureA = new ZenviNia.Ifc.IfcLengthMeasure(value);
-                    ZenviNia.Ifc.IfcProperty lengthPropertyA = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.blv, global::awn.uzl(149199), lengthMeasureA, stepIds) {
+                    ZenviNia.Ifc.IfcProperty lengthPropertyA = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.Database, global::awn.uzl(149199), lengthMeasureA, stepIds) {
                         Unit = lengthUnit
                     };
                     properties.Add(lengthPropertyA);
@@ -305,7 +305,7 @@ namespace ZenviNia.GH.IFC {
                     value = lengthB.Value * lengthFactor;
                     mTotalLengthB += value;
                     ZenviNia.Ifc.IfcLengthMeasure lengthMeasureB = new ZenviNia.Ifc.IfcLengthMeasure(value);
-                    ZenviNia.Ifc.IfcProperty lengthPropertyB = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.blv, global::awn.uzl(149205), lengthMeasureB, stepIds) {
+                    ZenviNia.Ifc.IfcProperty lengthPropertyB = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.Database, global::awn.uzl(149205), lengthMeasureB, stepIds) {
                         Unit = lengthUnit
                     };
                     properties.Add(lengthPropertyB);
@@ -316,7 +316,7 @@ namespace ZenviNia.GH.IFC {
                     value = volume.Value * volumeFactor;
                     mTotalVolume += value;
                     ZenviNia.Ifc.IfcVolumeMeasure volumeMeasure = new ZenviNia.Ifc.IfcVolumeMeasure(value);
-                    ZenviNia.Ifc.IfcProperty volumeProperty = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.blv, global::awn.uzl(149218), volumeMeasure, stepIds) {
+                    ZenviNia.Ifc.IfcProperty volumeProperty = new ZenviNia.Ifc.IfcPropertySingleValue(belvaFenPriority.Instance.Database, global::awn.uzl(149218), volumeMeasure, stepIds) {
                         Unit = volumeUnit
                     };
                     properties.Add(volumeProperty);
@@ -332,7 +332,7 @@ namespace ZenviNia.GH.IFC {
                 GH_IFCEntity entity = new GH_IFCEntity(propertySet);
                 // setData is given the same stepIds list that was passed to each property and to
                 // the set.
-                setData(belvaFenPriority.Instance.blv, stepIds);
+                setData(belvaFenPriority.Instance.Database, stepIds);
                 DA.SetData(0, entity);
             } catch (System.Exception ex) {
                 base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, string.Concat(global::awn.uzl(149234), ex.Message, ex.StackTrace));

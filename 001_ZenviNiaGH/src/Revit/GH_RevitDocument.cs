@@ -103,14 +103,14 @@ namespace ZenviNia.GH.Revit
                 if (db.Release > ReleaseVersion.IFC2x3)
                 {
                     List<IfcProperty> properties = new List<IfcProperty>();
-                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mPackage, "IsStruct", new IfcBoolean(isStruct), ids));
-                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mPackage, "IsVar", new IfcBoolean(isVar), ids));
-                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.mPackage, "IsStatistic", new IfcBoolean(isStat), ids));
+                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsStruct", new IfcBoolean(isStruct), ids));
+                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsVar", new IfcBoolean(isVar), ids));
+                    properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsStatistic", new IfcBoolean(isStat), ids));
                     IfcMaterialProperties matProps = new IfcMaterialProperties("", properties, layer);
                     ids.Add(matProps.StepId);
                 }
 
-                setData(belvaFenPriority.Instance.mPackage, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
             catch (Exception ex)
             {
@@ -309,7 +309,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 // created with the FLOOR predefined type.
                 IfcSlabType slabtype = new IfcSlabType(name, model, IfcSlabTypeEnum.FLOOR) { Guid = getGuid(""), Tag = function };
                 // The type is declared in the package context before its ids are collected.
-                belvaFenPriority.Instance.mPackage.Context.AddDeclared(slabtype);
+                belvaFenPriority.Instance.Database.Context.AddDeclared(slabtype);
                 List<int> ids = new List<int>();
                 // The material select id is listed before the slab type's own id.
                 ids.Add(slabtype.MaterialSelect.StepId);
@@ -329,7 +329,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                     slabtype.HasPropertySets.Add(ifcPropertySet);
                 }
 
-                setData(belvaFenPriority.Instance.mPackage, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 
                 DA.SetData(0, ghFlrType);
             }

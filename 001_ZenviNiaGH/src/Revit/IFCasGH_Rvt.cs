@@ -54,7 +54,7 @@ namespace ZenviNia.GH.Revit
                     // The fillet input is optional; if it is absent, fillet stays 0 and the
                     // profile gets no internal radius.
                     DA.GetData(5, ref fillet);
-                    IfcCShapeProfileDef profile = new IfcCShapeProfileDef(belvaFenPriority.Instance.assembly, sName, dDepth, dWidth, dThickness, dGirth) { InternalFilletRadius = fillet };
+                    IfcCShapeProfileDef profile = new IfcCShapeProfileDef(belvaFenPriority.Instance.Database, sName, dDepth, dWidth, dThickness, dGirth) { InternalFilletRadius = fillet };
                     DA.SetData(0, new GH_RvtProfileDef(profile));
                     // The profile is handed to the base class here, while the other components
                     // pass the assembly and an id list.
@@ -111,19 +111,19 @@ namespace ZenviNia.GH.Revit
                 double thickness = 0;
                 // A wall thickness at or below the assembly tolerance, including the default 0,
                 // yields a solid circle instead of a hollow one.
-                if (DA.GetData(1, ref thickness) && thickness > belvaFenPriority.Instance.assembly.Tolerance)
+                if (DA.GetData(1, ref thickness) && thickness > belvaFenPriority.Instance.Database.Tolerance)
                 {
                     // The input is a diameter but the profile takes a radius, so it is halved. A
                     // diameter of 200 gives a radius of 100.
-                    IfcCircleHollowProfileDef hollowProfile = new IfcCircleHollowProfileDef(belvaFenPriority.Instance.assembly, "", dia / 2, thickness, ids);
+                    IfcCircleHollowProfileDef hollowProfile = new IfcCircleHollowProfileDef(belvaFenPriority.Instance.Database, "", dia / 2, thickness, ids);
                     DA.SetData(0, new GH_RvtProfileDef(hollowProfile));
-                    setData(belvaFenPriority.Instance.assembly, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     // Return here so the solid circle below is not built as well.
                     return;
                 }
-                IfcCircleProfileDef circleProfile = new IfcCircleProfileDef(belvaFenPriority.Instance.assembly, "", dia / 2, ids);
+                IfcCircleProfileDef circleProfile = new IfcCircleProfileDef(belvaFenPriority.Instance.Database, "", dia / 2, ids);
                 DA.SetData(0, new GH_RvtProfileDef(circleProfile));
-                setData(belvaFenPriority.Instance.assembly, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
         public override Guid ComponentGuid
@@ -175,17 +175,17 @@ namespace ZenviNia.GH.Revit
             DA.GetData(1, ref height);
             // A height below the assembly tolerance, including the default of 0, is treated as
             // unset, so the profile becomes a square of side width.
-            if (height < belvaFenPriority.Instance.assembly.Tolerance) height = width;
+            if (height < belvaFenPriority.Instance.Database.Tolerance) height = width;
             List<int> ids = new List<int>();
             // A wall thickness at or below the assembly tolerance counts as no wall, so the solid
             // branch is taken. Negative values also land there.
-            if (DA.GetData(2, ref dHollow) && dHollow > belvaFenPriority.Instance.assembly.Tolerance)
+            if (DA.GetData(2, ref dHollow) && dHollow > belvaFenPriority.Instance.Database.Tolerance)
             {
                 DA.GetData(3, ref external);
                 DA.GetData(4, ref internalF);
-                IfcRectangleHollowProfileDef hollowProfile = new IfcRectangleHollowProfileDef(belvaFenPriority.Instance.assembly, "", width, height, dHollow, ids) { InnerFilletRadius = internalF, OuterFilletRadius = external };
+                IfcRectangleHollowProfileDef hollowProfile = new IfcRectangleHollowProfileDef(belvaFenPriority.Instance.Database, "", width, height, dHollow, ids) { InnerFilletRadius = internalF, OuterFilletRadius = external };
                 DA.SetData(0, new GH_RvtProfileDef(hollowProfile));
-                setData(belvaFenPriority.Instance.assembly, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
             else
             {
@@ -197,16 +197,16 @@ namespace ZenviNia.GH.Revit
                 // wall thickness, so a fillet between the two thresholds still produces a rounded
                 // rectangle.
                 if (external < .0001)
-                    rectangleProfile = new IfcRectangleProfileDef(belvaFenPriority.Instance.assembly, "", width, height, ids);
+                    rectangleProfile = new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "", width, height, ids);
                 else
                 {
-                    rectangleProfile = new IfcRoundedRectangleProfileDef(belvaFenPriority.Instance.assembly, "", width, height, external);
+                    rectangleProfile = new IfcRoundedRectangleProfileDef(belvaFenPriority.Instance.Database, "", width, height, external);
                     // Unlike the other constructors, the rounded rectangle does not take the id
                     // list, so its StepId is appended here so that setData still receives it.
                     ids.Add(rectangleProfile.StepId);
                 }
                 DA.SetData(0, new GH_RvtProfileDef(rectangleProfile));
-                setData(belvaFenPriority.Instance.assembly, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
         public override Guid ComponentGuid
@@ -265,7 +265,7 @@ namespace ZenviNia.GH.Revit
                     Brep geom_ = b.DuplicateBrep();
                     // V supplies both the extrusion direction and the depth, taken from its
                     // length.
-                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.assembly, geom_, V, ids, belvaFenPriority.Instance.assembly.Tolerance);
+                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.Database, geom_, V, ids, belvaFenPriority.Instance.Database.Tolerance);
                     // FromBrep returns null when the face cannot be turned into a profile. In that
                     // case only an error is shown and no ids are recorded.
                     if (item == null)
@@ -274,7 +274,7 @@ namespace ZenviNia.GH.Revit
                     {
                         // The ids are recorded only after a successful conversion, so a failed
                         // profile leaves no entries behind.
-                        setData(belvaFenPriority.Instance.assembly, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, new GH_RvtExtrusion(item));
                     }
                 }
@@ -288,12 +288,12 @@ namespace ZenviNia.GH.Revit
                         Curve curve_ = curve.DuplicateCurve();
                         // The name is passed as an empty string; the curve overload takes a name
                         // where the Brep overload does not.
-                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.assembly, curve_, V, "", ids, belvaFenPriority.Instance.assembly.Tolerance);
+                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.Database, curve_, V, "", ids, belvaFenPriority.Instance.Database.Tolerance);
                         if (item == null)
                             base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                         else
                         {
-                            setData(belvaFenPriority.Instance.assembly, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_RvtExtrusion(item));
                         }
                     }
@@ -358,12 +358,12 @@ namespace ZenviNia.GH.Revit
                     // The input is duplicated so that any changes made while converting do not
                     // affect the geometry held by the upstream parameter.
                     Brep geom_ = b.DuplicateBrep();
-                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.assembly, geom_, depth, ids, belvaFenPriority.Instance.assembly.Tolerance);
+                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.Database, geom_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
                     if (item == null)
                         base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                     else
                     {
-                        setData(belvaFenPriority.Instance.assembly, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, new GH_RvtExtrusion(item));
                     }
                 }
@@ -375,12 +375,12 @@ namespace ZenviNia.GH.Revit
                         // The input is duplicated so that any changes made while converting do not
                         // affect the geometry held by the upstream parameter.
                         Curve curve_ = curve.DuplicateCurve();
-                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.assembly, curve_, depth, ids, belvaFenPriority.Instance.assembly.Tolerance);
+                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.Database, curve_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
                         if (item == null)
                             base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                         else
                         {
-                            setData(belvaFenPriority.Instance.assembly, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_RvtExtrusion(item));
                         }
                     }

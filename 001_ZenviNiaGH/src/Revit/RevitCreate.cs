@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Revit
                         else
                         {
                             // The tolerance is read but not used in this method.
-                            double tolerance = belvaFenPriority.Instance.ifcFile.Tolerance;
+                            double tolerance = belvaFenPriority.Instance.Database.Tolerance;
                             ibr = new IfcBooleanResult(IfcBooleanOperator.DIFFERENCE, result, cut);
                             entityLabels.Add(ibr.StepId);
                             // Later cutters are subtracted from the previous result, so the output
@@ -107,7 +107,7 @@ namespace ZenviNia.GH.Revit
                     IfcCsgSolid csg = new IfcCsgSolid(ibr);
                     // The solid's own id goes in last, after every boolean step it wraps.
                     entityLabels.Add(csg.StepId);
-                    setData(belvaFenPriority.Instance.ifcFile, entityLabels);
+                    setData(belvaFenPriority.Instance.Database, entityLabels);
                     DA.SetData(0, new GH_IFCRepresentationItem(csg));
                 }
             }
@@ -152,7 +152,7 @@ namespace ZenviNia.GH.Revit
                         else
                         {
                             List<int> entityLabels = new List<int>();
-                            double tolerance = belvaFenPriority.Instance.ifcFile.Tolerance;
+                            double tolerance = belvaFenPriority.Instance.Database.Tolerance;
                             // Same chaining as the current cut component: the first cutter must be
                             // a boolean operand or nothing is produced.
                             IfcBooleanResult ibr = new IfcBooleanResult(IfcBooleanOperator.DIFFERENCE, result, cut);
@@ -170,7 +170,7 @@ namespace ZenviNia.GH.Revit
                             }
                             IfcCsgSolid csg = new IfcCsgSolid(ibr);
                             entityLabels.Add(csg.StepId);
-                            setData(belvaFenPriority.Instance.ifcFile, entityLabels);
+                            setData(belvaFenPriority.Instance.Database, entityLabels);
                             DA.SetData(0, new GH_IFCRepresentationItem(csg));
                         }
                     }
@@ -248,8 +248,8 @@ namespace ZenviNia.GH.Revit
                             // A profile owned by another model is duplicated into the active file
                             // so the new type does not reference entities from a different
                             // database.
-                            if (profileDef.Database.mModel != belvaFenPriority.Instance.ifcFile.mModel)
-                                profileDef = belvaFenPriority.Instance.ifcFile.Factory.Duplicate(profileDef) as IfcProfileDef;
+                            if (profileDef.Database.mModel != belvaFenPriority.Instance.Database.mModel)
+                                profileDef = belvaFenPriority.Instance.Database.Factory.Duplicate(profileDef) as IfcProfileDef;
                         }
                         else
                         {
@@ -266,8 +266,8 @@ namespace ZenviNia.GH.Revit
                         StructBaseProperties prop = StructBaseProperties.Parse(goo.ToString());
                         if(prop != null)
                         {
-                            prop = prop.scale(1 / belvaFenPriority.Instance.ifcFile.ScaleSI);
-                            profileDef = IfcProfileDef.FromProperties(belvaFenPriority.Instance.ifcFile, "", prop, entityLabels, 1);
+                            prop = prop.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
+                            profileDef = IfcProfileDef.FromProperties(belvaFenPriority.Instance.Database, "", prop, entityLabels, 1);
                         }
                     }
                     if (profileDef == null)
@@ -327,7 +327,7 @@ namespace ZenviNia.GH.Revit
                         // The type is created with an undefined predefined type and registered as
                         // declared in the file context so it is kept in the model.
                         IfcMemberType framing = new IfcMemberType(name, matProfileSet, IfcMemberTypeEnum.NOTDEFINED) { Guid = getGuid(""), Description = description, Tag = tag };
-                        belvaFenPriority.Instance.ifcFile.Context.AddDeclared(framing);
+                        belvaFenPriority.Instance.Database.Context.AddDeclared(framing);
                         entityLabels.Add(framing.StepId);
                         // Attributes are applied after construction so they can overwrite the
                         // name, description or tag just set.
@@ -348,7 +348,7 @@ namespace ZenviNia.GH.Revit
                         }
                         // setData runs only once every entity has been created, so an early return
                         // leaves nothing recorded.
-                        setData(belvaFenPriority.Instance.ifcFile, entityLabels);
+                        setData(belvaFenPriority.Instance.Database, entityLabels);
                         DA.SetData(0, new GH_RvtMemberType(framing));
                     }
                     else

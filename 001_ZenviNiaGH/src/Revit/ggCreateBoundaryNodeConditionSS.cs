@@ -47,7 +47,7 @@ or edges of structural members, or of structural point connections
                     DA.GetData(4, ref rx); DA.GetData(5, ref ry); DA.GetData(6, ref rz);
                     // Flags are passed as given, not inverted as in the end release component, so
                     // true here means that component is fixed.
-                    IfcBoundaryNodeCondition bc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.assembly, name, x, y, z, rx, ry, rz);
+                    IfcBoundaryNodeCondition bc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.Database, name, x, y, z, rx, ry, rz);
                     // Output uses the same wrapper as end releases, so the curve member component
                     // accepts either as an extremity.
                     GH_RvtEndReleaseCondition gh = new GH_RvtEndReleaseCondition(bc);

@@ -175,7 +175,7 @@ namespace ZenviNia.GH.Revit
                         psMem.RelateObjectDefinition(ism);
                 }
                 // setData receives the ids before the output is set.
-                setData(belvaFenPriority.Instance.Model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 // Output is set only when at least one member was generated. Otherwise the output
                 // stays empty.
                 if (null != sms)

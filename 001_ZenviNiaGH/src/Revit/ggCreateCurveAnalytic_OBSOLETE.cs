@@ -153,7 +153,7 @@ The entity is a sub-type of a physical or virtual IfcMember. As a structural ana
                 List<int> warnings = new List<int>();
                 IfcStructuralCurveMember.AnalyticalAttributes attributes = new IfcStructuralCurveMember.AnalyticalAttributes(){ PredefinedType = type, Area = area, MaterialId = matId, TypeId = it, Start = start, End = end };
                 List<IfcStructuralCurveMember> members = element.CreateStructuralCurveMembers(attributes, iUpdate, points, curves, new IfcRepresentationItem.GeometryGenerateOptions(element.Database), null, warnings);
-                setData(belvaFenPriority.Instance.assembly, warnings);
+                setData(belvaFenPriority.Instance.Database, warnings);
                 // A null or empty result leaves the output unset instead of emitting an empty
                 // list.
                 if (members != null && members.Count > 0)

@@ -50,7 +50,7 @@ or edges of structural members, or of structural point connections
                     // The inputs say which components are released, but the condition stores
                     // fixity, so each flag is negated: releasing start force X gives a condition
                     // free in X.
-                    IfcBoundaryNodeCondition bc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.assembly, name, !x, !y, !z, !rx, !ry, !rz);
+                    IfcBoundaryNodeCondition bc = new IfcBoundaryNodeCondition(belvaFenPriority.Instance.Database, name, !x, !y, !z, !rx, !ry, !rz);
                     // Wrapped as an end release condition so the curve member component accepts it
                     // as a start or end extremity.
                     GH_RvtEndReleaseCondition gh = new GH_RvtEndReleaseCondition(bc);

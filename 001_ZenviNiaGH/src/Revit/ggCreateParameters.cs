@@ -73,10 +73,10 @@ namespace ZenviNia.GH.Revit
                     List<int> ids = new List<int>();
                     // The value is divided by the file's SI scale and then by the factor of the
                     // chosen unit, so LengthFactors must be indexed in the same order as the enum.
-                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, strName, new IfcLengthMeasure(value / belvaFenPriority.Instance.mFile.ScaleSI / Units.LengthFactors[(int)units]), ids);
+                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, strName, new IfcLengthMeasure(value / belvaFenPriority.Instance.Database.ScaleSI / Units.LengthFactors[(int)units]), ids);
                     // The step ids gathered while the property was built are handed over so the
                     // component tracks the entities it added to the shared file.
-                    setData(belvaFenPriority.Instance.mFile, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, new GH_RvtParameter(ip));
                 }
             }
@@ -111,8 +111,8 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref value))
                 {
                     List<int> ids = new List<int>();
-                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, strName, new IfcPlaneAngleMeasure(value), ids);
-                    setData(belvaFenPriority.Instance.mFile, ids);
+                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, strName, new IfcPlaneAngleMeasure(value), ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, new GH_RvtParameter(ip));
                 }
             }
@@ -181,8 +181,8 @@ namespace ZenviNia.GH.Revit
                     List<int> ids = new List<int>();
                     // Unlike length, the file's SI scale is not applied here; only the unit factor
                     // divides the value.
-                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, strName, new IfcAreaMeasure(value / Units.getAreaUnitFactor(units)), ids);
-                    setData(belvaFenPriority.Instance.mFile, ids);
+                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, strName, new IfcAreaMeasure(value / Units.getAreaUnitFactor(units)), ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, new GH_RvtParameter(ip));
                 }
             }
@@ -249,8 +249,8 @@ namespace ZenviNia.GH.Revit
                     }
                     List<int> ids = new List<int>();
                     // As with area, only the unit factor divides the value, with no file scale.
-                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, strName, new IfcVolumeMeasure(value / Units.getVolumeUnitFactor(units)), ids);
-                    setData(belvaFenPriority.Instance.mFile, ids);
+                    IfcPropertySingleValue ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, strName, new IfcVolumeMeasure(value / Units.getVolumeUnitFactor(units)), ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, new GH_RvtParameter(ip));
                 }
             }

@@ -50,16 +50,16 @@ Revit has bugs (as known in summer 2023) in the IFC implementation which will le
                     // The same boundary condition is reused when one with identical flags already
                     // exists, so repeated solves do not add duplicates; the true first argument
                     // and the flag order follow the factory signature.
-                    IfcBoundaryNodeCondition bc = belvaFenPriority.Instance.assembly.Factory.FindOrCreateBoundaryNodeCondition(true, x, y, z, rx, ry, rz);
+                    IfcBoundaryNodeCondition bc = belvaFenPriority.Instance.Database.Factory.FindOrCreateBoundaryNodeCondition(true, x, y, z, rx, ry, rz);
                     // The analysis model is fetched from the project root or created on first use,
                     // so every restraint lands in one shared model.
-                    IfcStructuralAnalysisModel sm = belvaFenPriority.Instance.assembly.Project.RootElement().CreateOrFindStructAnalysisModel();
+                    IfcStructuralAnalysisModel sm = belvaFenPriority.Instance.Database.Project.RootElement().CreateOrFindStructAnalysisModel();
                     List<int> warnings = new List<int>();
                     // The connection is placed at the point using the database tolerance for
                     // matching nodes, and warnings are collected as integer codes for setData to
                     // report.
                     GH_IFCStructuralPointConnection gh =  new GH_IFCStructuralPointConnection(sm.CreateStructuralPointConnection(p, bc, bc.Database.Tolerance, 0, null, warnings));
-                    setData(belvaFenPriority.Instance.assembly, warnings);
+                    setData(belvaFenPriority.Instance.Database, warnings);
                     DA.SetData(0, gh);
                 }
             }

@@ -91,7 +91,7 @@ namespace ZenviNia.GH.Revit
 						}
 						IfcPlateType pltype = typeP as IfcPlateType;
 						IfcElement ele = null;
-						IfcBuilding building = belvaFenPriority.Instance.Model.Project.UppermostBuilding();
+						IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
 						// Plate type is checked first, then proxy type, then furniture type; the
 						// first match decides which element class is created.
 						if (pltype != null)
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.Revit
 							// curve leaves it Unset.
 							if (point.IsValid)
 							{
-								IfcShapeRepresentation rep = new IfcShapeRepresentation(new IfcCartesianPoint(belvaFenPriority.Instance.Model, point, entities));
+								IfcShapeRepresentation rep = new IfcShapeRepresentation(new IfcCartesianPoint(belvaFenPriority.Instance.Database, point, entities));
 								entities.Add(rep.StepId);
 								ele.Representation = new IfcProductDefinitionShape(rep) { Description = "Adaptive" };
 								entities.Add(ele.Representation.StepId);
@@ -144,11 +144,11 @@ namespace ZenviNia.GH.Revit
 								// For model releases numbered 2 or lower the polyline is written
 								// as an IfcPolyline; later releases use an IfcIndexedPolyCurve
 								// built on a 3D point list.
-								if ((int)belvaFenPriority.Instance.Model.Release <= 2)
-									rep = new IfcShapeRepresentation(new IfcPolyline(belvaFenPriority.Instance.Model, pline, entities));
+								if ((int)belvaFenPriority.Instance.Database.Release <= 2)
+									rep = new IfcShapeRepresentation(new IfcPolyline(belvaFenPriority.Instance.Database, pline, entities));
 								else
 								{
-									IfcCartesianPointList3D pointList = new IfcCartesianPointList3D(belvaFenPriority.Instance.Model, pline);
+									IfcCartesianPointList3D pointList = new IfcCartesianPointList3D(belvaFenPriority.Instance.Database, pline);
 									entities.Add(pointList.StepId);
 									rep = new IfcShapeRepresentation(new IfcIndexedPolyCurve(pointList, entities));
 								}
@@ -173,7 +173,7 @@ namespace ZenviNia.GH.Revit
 									pset.RelateObjectDefinition(ele);
 								}
 							}							
-							setData(belvaFenPriority.Instance.Model, entities);
+							setData(belvaFenPriority.Instance.Database, entities);
 							return;
 						}
 					}

@@ -71,24 +71,24 @@ namespace ZenviNia.GH.Revit
                         // a system family; any other value not listed falls to a building element
                         // proxy type.
                         if ((int)t == 0)
-                            et = new IfcFurnitureType(belvaFenPriority.Instance.Model, name, IfcFurnitureTypeEnum.NOTDEFINED) { ElementType = "System Family:SPS_FurnitureUnitType" };
+                            et = new IfcFurnitureType(belvaFenPriority.Instance.Database, name, IfcFurnitureTypeEnum.NOTDEFINED) { ElementType = "System Family:SPS_FurnitureUnitType" };
                         else if (t == RevitArchAdaptiveCategories.Column)
-                            et = new IfcColumnType(belvaFenPriority.Instance.Model, name, IfcColumnTypeEnum.COLUMN);
+                            et = new IfcColumnType(belvaFenPriority.Instance.Database, name, IfcColumnTypeEnum.COLUMN);
                         else if (t == RevitArchAdaptiveCategories.CurtainPanel)
-                            et = new IfcPlateType(belvaFenPriority.Instance.Model, name, IfcPlateTypeEnum.CURTAIN_PANEL);
+                            et = new IfcPlateType(belvaFenPriority.Instance.Database, name, IfcPlateTypeEnum.CURTAIN_PANEL);
                         else if (t == RevitArchAdaptiveCategories.Door)
-                            et = new IfcDoorType(belvaFenPriority.Instance.Model, name, IfcDoorTypeEnum.DOOR, IfcDoorTypeOperationEnum.NOTDEFINED, null, null);
+                            et = new IfcDoorType(belvaFenPriority.Instance.Database, name, IfcDoorTypeEnum.DOOR, IfcDoorTypeOperationEnum.NOTDEFINED, null, null);
                         else if (t == RevitArchAdaptiveCategories.Furniture)
-                            et = new IfcFurnitureType(belvaFenPriority.Instance.Model, name, IfcFurnitureTypeEnum.NOTDEFINED);
+                            et = new IfcFurnitureType(belvaFenPriority.Instance.Database, name, IfcFurnitureTypeEnum.NOTDEFINED);
                         else
-                            et = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Model, name, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
+                            et = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.NOTDEFINED);
                         // Every branch assigns a type, so this is always true and the null output
                         // below is reached only when the name is missing.
                         if (et != null)
                         {
                             // The type is declared before attributes are applied and before its
                             // step id is read into cids.
-                            belvaFenPriority.Instance.Model.Context.AddDeclared(et);
+                            belvaFenPriority.Instance.Database.Context.AddDeclared(et);
                             if (att != null)
                                 att.Value.setAttributes(et);
                             // The type's own step id goes into cids ahead of any property set ids,
@@ -112,7 +112,7 @@ namespace ZenviNia.GH.Revit
                                     new IfcPropertySet("Parameters", pps, cids).RelateObjectDefinition(et);
                                 }
                             }
-                            setData(belvaFenPriority.Instance.Model, cids);
+                            setData(belvaFenPriority.Instance.Database, cids);
                             return;
                         }
                     }

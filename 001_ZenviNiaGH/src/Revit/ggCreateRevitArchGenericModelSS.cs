@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Revit
 
                         try
                         {
-                            IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Model.Tolerance, belvaFenPriority.Instance.Model);
+                            IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                             // Type mark is passed as empty and material as null whatever is
                             // connected.
                             if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, "", shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
@@ -96,8 +96,8 @@ namespace ZenviNia.GH.Revit
                                 // model context.
                                 if (att != null)
                                     att.Value.setAttributes(bep);
-                                belvaFenPriority.Instance.Model.Context.AddDeclared(bep);
-                                setData(belvaFenPriority.Instance.Model, cids);
+                                belvaFenPriority.Instance.Database.Context.AddDeclared(bep);
+                                setData(belvaFenPriority.Instance.Database, cids);
                                 DA.SetData(0, new GH_RvtTypeProduct(bep));
                             } 
                         }

@@ -99,7 +99,7 @@ namespace ZenviNia.GH.Revit
 
                             try
                             {
-                                IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Model.Tolerance, belvaFenPriority.Instance.Model);
+                                IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                                 // Only an IfcTypeProduct result is declared and output; any other
                                 // result falls through to a null output.
                                 if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, typ, shape, material, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
@@ -107,8 +107,8 @@ namespace ZenviNia.GH.Revit
                                     // The type is declared in the model context before type
                                     // attributes are applied, unlike the SS variant, which applies
                                     // them first.
-                                    belvaFenPriority.Instance.Model.Context.AddDeclared(bep);
-                                    setData(belvaFenPriority.Instance.Model, cids);
+                                    belvaFenPriority.Instance.Database.Context.AddDeclared(bep);
+                                    setData(belvaFenPriority.Instance.Database, cids);
                                     DA.SetData(0, new GH_RvtTypeProduct(bep));
                                     if (att != null)
                                         att.Value.setAttributes(bep);

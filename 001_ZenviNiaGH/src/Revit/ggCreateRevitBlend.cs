@@ -32,7 +32,7 @@ namespace ZenviNia.GH.Revit
             if (DA.GetData(0, ref profile0) && DA.GetData(1, ref profile1))
             {
                 List<int> ids = new List<int>();
-                double tolerance = belvaFenPriority.Instance.mModel.Tolerance;
+                double tolerance = belvaFenPriority.Instance.Database.Tolerance;
                 Plane p1 = profile0.getPlane(tolerance);
                 if (!p1.IsValid)
                 {
@@ -60,20 +60,20 @@ namespace ZenviNia.GH.Revit
                     p1 = new Plane(p1.Origin, p1.XAxis, -p1.YAxis);
                 Curve profileDef3 = profile0.DuplicateCurve();
                 profileDef3.Transform(Transform.ChangeBasis(Plane.WorldXY, p1));
-                IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.mModel);
-                IfcProfileDef profileDef1 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.mModel, "", profileDef3, options, ids);
+                IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
+                IfcProfileDef profileDef1 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
 
                 // The second profile is mapped into a plane shifted along Z by the depth, with the
                 // first plane's axes, so both profiles share one orientation.
                 p2 = new Plane(p1.Origin + p1.ZAxis * Math.Abs(origin.Z), p1.XAxis, p1.YAxis);
                 profileDef3 = profile1.DuplicateCurve();
                 profileDef3.Transform(Transform.ChangeBasis(Plane.WorldXY, p2));
-                IfcProfileDef profileDef2 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.mModel, "", profileDef3, options, ids);
+                IfcProfileDef profileDef2 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
 
                 // The depth is the absolute offset between the planes, matching the shift applied
                 // to p2.
                 IfcExtrudedAreaSolidTapered solid = new IfcExtrudedAreaSolidTapered(profileDef1, p1, Math.Abs(origin.Z), profileDef2, ids);
-                setData(belvaFenPriority.Instance.mModel, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCExtrudedAreaSolid(solid));
             }
         }

@@ -30,7 +30,7 @@ namespace ZenviNia.GH.Revit
             GH_Brep brep = null;
             if (DA.GetData(0, ref brep))
             {
-                DatabaseIfc db = belvaFenPriority.Instance.mModel;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 if (brep.Value.IsSolid)
                 {
                     // Closed breps use the tolerance of the active Rhino document, while open ones

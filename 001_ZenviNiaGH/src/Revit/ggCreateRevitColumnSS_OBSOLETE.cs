@@ -62,7 +62,7 @@ namespace ZenviNia.GH.Revit
                         List<int> ids = new List<int>();
                         // Unlike the sibling component, this one anchors the profile at the MID
                         // cardinal point.
-                        IfcColumn col = new IfcColumn(belvaFenPriority.Instance.blw.Project.UppermostBuilding(), type.Value as IfcColumnType, axis, dir.Value, 
+                        IfcColumn col = new IfcColumn(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), type.Value as IfcColumnType, axis, dir.Value, 
                             IfcCardinalPointReference.MID, null, ids){ Guid = getGuid(), Tag = name };
                         if (col != null)
                         {
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.Revit
                                 if (lstProps.Count > 0)
                                     new IfcPropertySet(MODEL.PROFILE_ATTRIBUTES, lstProps, ids).RelateObjectDefinition(col);
                             }
-                            setData(belvaFenPriority.Instance.blw, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, element);
                             if (attr != null)
                                 attr.Value.updateHost(col);

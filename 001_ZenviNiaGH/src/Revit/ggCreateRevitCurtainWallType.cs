@@ -67,7 +67,7 @@ namespace ZenviNia.GH.Revit
                         // type's name. An input that is not an IfcMaterialLayer becomes null in
                         // the set.
                         IfcWallType type = new IfcWallType(name, new IfcMaterialLayerSet(list.ConvertAll(m => m.Value as IfcMaterialLayer).ToList(), name), IfcWallTypeEnum.NOTDEFINED) { Guid = getGuid(""), Tag = tag };
-                        belvaFenPriority.Instance.Assembly.Context.AddDeclared(type);
+                        belvaFenPriority.Instance.Database.Context.AddDeclared(type);
                         // The step ids gathered here are passed to setData so the component's
                         // created entities can be tracked; the layer set comes before the type.
                         stepIds.Add(type.MaterialSelect.StepId);
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.Revit
                             stepIds.Add(ps.StepId);
                             type.HasPropertySets.Add(ps);
                         }
-                        setData(belvaFenPriority.Instance.Assembly, stepIds);
+                        setData(belvaFenPriority.Instance.Database, stepIds);
                         DA.SetData(0, ghtype);
                     }
                     else
@@ -203,7 +203,7 @@ namespace ZenviNia.GH.Revit
                         // because this method may have created new layers.
                         List<int> stepIds = layers.ConvertAll(m => m.StepId);
                         IfcWallType type = new IfcWallType(name, new IfcMaterialLayerSet(layers, name), IfcWallTypeEnum.NOTDEFINED) { Guid = getGuid(""), Tag = tag };
-                        belvaFenPriority.Instance.Assembly.Context.AddDeclared(type);
+                        belvaFenPriority.Instance.Database.Context.AddDeclared(type);
                         stepIds.Add(type.MaterialSelect.StepId);
                         stepIds.Add(type.StepId);
 
@@ -220,7 +220,7 @@ namespace ZenviNia.GH.Revit
                             stepIds.Add(ps.StepId);
                             type.HasPropertySets.Add(ps);
                         }
-                        setData(belvaFenPriority.Instance.Assembly, stepIds);
+                        setData(belvaFenPriority.Instance.Database, stepIds);
                         DA.SetData(0, ghtype);
                     }
                     else

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.Revit
                 {
                     // The annotation hangs off the project root element, not a building storey as
                     // the description says.
-                    IfcAnnotation annot = new IfcAnnotation(belvaFenPriority.Instance.mFile.Project.RootElement())
+                    IfcAnnotation annot = new IfcAnnotation(belvaFenPriority.Instance.Database.Project.RootElement())
                     {
                         GlobalId = strGUID, ObjectType = "DRAWING"
                     };
@@ -143,7 +143,7 @@ namespace ZenviNia.GH.Revit
                             // Reuses a type object already declared with the same name and a
                             // DRAWING description, matched without regard to case; if several
                             // match, the last one found wins.
-                            foreach (IfcRelDeclares del in belvaFenPriority.Instance.mFile.Context.mDeclares)
+                            foreach (IfcRelDeclares del in belvaFenPriority.Instance.Database.Context.mDeclares)
                             {
                                 foreach (IfcDefinitionSelect defS in del.RelatedDefinitions)
                                 {
@@ -156,25 +156,25 @@ namespace ZenviNia.GH.Revit
                             // runs with the same subtype reuse it.
                             if (tobj == null)
                             {
-                                tobj = new IfcTypeObject(belvaFenPriority.Instance.mFile) { Name = strSubType, Description = "DRAWING", ApplicableOccurrence = "IfcDocumentReference" };
-                                belvaFenPriority.Instance.mFile.Context.AddDeclared(tobj);
+                                tobj = new IfcTypeObject(belvaFenPriority.Instance.Database) { Name = strSubType, Description = "DRAWING", ApplicableOccurrence = "IfcDocumentReference" };
+                                belvaFenPriority.Instance.Database.Context.AddDeclared(tobj);
                             }
                             // Every entity's step id goes into ids so setData can track everything
                             // this run created.
                             ids.Add(annot.StepId);
                             annot.setRelatingType(tobj);
-                            IfcPropertySet ifcP = new IfcPropertySet(belvaFenPriority.Instance.mFile, "Revit_CreatePlanView");
+                            IfcPropertySet ifcP = new IfcPropertySet(belvaFenPriority.Instance.Database, "Revit_CreatePlanView");
                             ids.Add(ifcP.StepId);
                             IfcPropertySingleValue ip;
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, "ViewDiscipline", discipline.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewDiscipline", discipline.ToString());
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, "ViewType", viewType.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewType", viewType.ToString());
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             // The scale is only written when the Scale input was read; it defaults
                             // to 100.
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, "ViewScale", scale);
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewScale", scale);
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             ifcP.RelateObjectDefinition(annot);
@@ -184,7 +184,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTemplate))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, "TITLE_BLOCK", strTemplate);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "TITLE_BLOCK", strTemplate);
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }
@@ -193,7 +193,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTitle))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.mFile, "VIEW_TITLE", strTitle);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "VIEW_TITLE", strTitle);
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }
@@ -209,7 +209,7 @@ namespace ZenviNia.GH.Revit
                             }
 
                             GH_IFCAnnotation ghp = new GH_IFCAnnotation(annot);
-                            setData(belvaFenPriority.Instance.mFile, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, ghp);
                         }
                     }

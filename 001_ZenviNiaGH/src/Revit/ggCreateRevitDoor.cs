@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
                 // always uses the size stored when the type was created.
                 IfcDoorStandardCase door = new IfcDoorStandardCase(wall, ghType.Value as IfcDoorType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(), Tag = tag };
                 GH_RvtElement ghResult = new GH_RvtElement(door);
-                setData(belvaFenPriority.Instance.rvt, warnings);
+                setData(belvaFenPriority.Instance.Database, warnings);
 
                 List<GH_RvtParameter> oa = new List<GH_RvtParameter>();
                 // The parameters input is optional, so GetDataList returns false when nothing is
@@ -163,8 +163,8 @@ namespace ZenviNia.GH.Revit
                 DA.GetData(2, ref height);
                 // The type is declared in the shared project context so later window components
                 // can reference it.
-                IfcWindowType windowType = new IfcWindowType(belvaFenPriority.Instance.rvt, name, IfcWindowTypeEnum.NOTDEFINED) { Guid = getGuid()};
-                belvaFenPriority.Instance.rvt.Context.AddDeclared(windowType);
+                IfcWindowType windowType = new IfcWindowType(belvaFenPriority.Instance.Database, name, IfcWindowTypeEnum.NOTDEFINED) { Guid = getGuid()};
+                belvaFenPriority.Instance.Database.Context.AddDeclared(windowType);
                 // This constructor takes height before width, the reverse of the input order.
                 GH_RvtWindowType ghType = new GH_RvtWindowType(windowType, height, width);
                 DA.SetData(0, ghType);
@@ -250,7 +250,7 @@ namespace ZenviNia.GH.Revit
                 // in millimetres as entered there.
                 IfcWindowStandardCase window = new IfcWindowStandardCase(wall, ghType.Value as IfcWindowType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(), Tag = tag  };
                 GH_RvtElement ghResult = new GH_RvtElement(window);
-                setData(belvaFenPriority.Instance.rvt, warnings);
+                setData(belvaFenPriority.Instance.Database, warnings);
 
                 List<GH_RvtParameter> oa = new List<GH_RvtParameter>();
                 // Optional list. When it is unconnected or empty, no property set is created.
@@ -314,7 +314,7 @@ namespace ZenviNia.GH.Revit
                 return;
             // The storey is always added to the project's uppermost building, with the elevation
             // value passed through as entered (default 0).
-            IfcBuildingStorey level = new IfcBuildingStorey(belvaFenPriority.Instance.rvt.Project.UppermostBuilding(), name, elevation) { Guid = getGuid() };
+            IfcBuildingStorey level = new IfcBuildingStorey(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), name, elevation) { Guid = getGuid() };
             GH_RvtBuildingStorey ghLevel = new GH_RvtBuildingStorey(level);
             setData(level);
             DA.SetData(0, ghLevel);

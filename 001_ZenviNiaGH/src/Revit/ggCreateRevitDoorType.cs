@@ -52,10 +52,10 @@ namespace ZenviNia.GH.Revit
 					DA.GetData<double>(1, ref h); DA.GetData<double>(2, ref w); 
 					// getGuid("") supplies the component's guid so a re-solve keeps the type's
 					// identity instead of making a new one each time.
-					ZenviNia.Ifc.IfcDoorType type = new ZenviNia.Ifc.IfcDoorType(belvaFenPriority.Instance.assembly, name, IfcDoorTypeEnum.NOTDEFINED, IfcDoorTypeOperationEnum.NOTDEFINED, null, null) { Guid = getGuid("")};
+					ZenviNia.Ifc.IfcDoorType type = new ZenviNia.Ifc.IfcDoorType(belvaFenPriority.Instance.Database, name, IfcDoorTypeEnum.NOTDEFINED, IfcDoorTypeOperationEnum.NOTDEFINED, null, null) { Guid = getGuid("")};
 					// The type is declared in the assembly context so it is exported even when no
 					// instance uses it.
-					belvaFenPriority.Instance.assembly.Context.AddDeclared(type);
+					belvaFenPriority.Instance.Database.Context.AddDeclared(type);
 					DA.SetData(0, new GH_RvtDoorType(type, w, h));
 					setData(type);
 					return;

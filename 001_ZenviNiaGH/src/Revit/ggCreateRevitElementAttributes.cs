@@ -34,10 +34,10 @@ namespace ZenviNia.GH.Revit
                 {
                     // The group is built with the assembly, and its ObjectType is set to
                     // "ComponentStack".
-                    IfcGroup group = new IfcGroup(belvaFenPriority.Instance.Assembly, name) { ObjectType = "ComponentStack" };
+                    IfcGroup group = new IfcGroup(belvaFenPriority.Instance.Database, name) { ObjectType = "ComponentStack" };
                     // The group is handed to setData before it is declared in the context.
                     setData(group);
-                    belvaFenPriority.Instance.Assembly.Context.AddDeclared(group);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(group);
                     DA.SetData(0, new GH_ElementAttributes(new ElementAttributes(group)));
                 }
             }
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.Revit
                     // The property set is named "PSet_DocumentationRevit" and holds only the
                     // document name as text; unlike the element attributes group, it is not
                     // declared in the context here.
-                    IfcPropertySet ps = new IfcPropertySet("PSet_DocumentationRevit", new IfcPropertySingleValue(belvaFenPriority.Instance.Assembly, "Document", new IfcText(name)));
+                    IfcPropertySet ps = new IfcPropertySet("PSet_DocumentationRevit", new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Document", new IfcText(name)));
                     setData(ps);
                     DA.SetData(0, new GH_TypeAttributes(new TypeAttributes(ps)));
                 }

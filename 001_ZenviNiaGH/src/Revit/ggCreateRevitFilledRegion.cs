@@ -36,7 +36,7 @@ namespace ZenviNia.GH.Revit
                 string pattern = "";
                 if (DA.GetData(0, ref pattern))
                 {
-                    IfcExternallyDefinedHatchStyle eds = new IfcExternallyDefinedHatchStyle(belvaFenPriority.Instance.Model) { Name = pattern };
+                    IfcExternallyDefinedHatchStyle eds = new IfcExternallyDefinedHatchStyle(belvaFenPriority.Instance.Database) { Name = pattern };
                     // The style goes through the single-argument setData overload, unlike the
                     // elements that carry an id list.
                     setData(eds);
@@ -143,7 +143,7 @@ namespace ZenviNia.GH.Revit
                         if (DA.GetDataList(3, props))
                             new IfcPropertySet(Result.ArchiCADPset, props.ConvertAll<IfcProperty>((x) => x.Value as IfcProperty), ids).RelateObjectDefinition(detail_group);
                         GH_IFCProduct gh_detailGroup = new GH_IFCProduct(detail_group);
-                        setData(belvaFenPriority.Instance.Model, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, gh_detailGroup);
                     }
                 }

@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Revit
                 // Collects the step ids created for this slab and its property set; setData needs
                 // the full list to register them in the model.
                 List<int> added = new List<int>();
-                IfcBuilding b = belvaFenPriority.Instance.Model.Project.UppermostBuilding();
+                IfcBuilding b = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                 GH_ElementAttributes ghAtt = null;
                 DA.GetData(4, ref ghAtt);
                 IGH_GeometricGoo geo = null;
@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Revit
                             }
                             if (ghAtt != null)
                                 ghAtt.Value.Assign(e);
-                            setData(belvaFenPriority.Instance.Model, added);
+                            setData(belvaFenPriority.Instance.Database, added);
                         }
                         // Returns even when no slab came back, so a Brep input never falls through
                         // to the curve path.
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.Revit
                             GH_RvtSlab gh = new GH_RvtSlab(e);
                             // Here setData runs before the property set is added, so that set's
                             // step id is not in the list passed to it.
-                            setData(belvaFenPriority.Instance.Model, added);
+                            setData(belvaFenPriority.Instance.Database, added);
                             List<GH_RvtParameter> pms = new List<GH_RvtParameter>();
                             if (DA.GetDataList(3, pms))
                             {

@@ -106,7 +106,7 @@ namespace ZenviNia.GH.Revit
                     IfcSlabType st = new IfcSlabType(name, els, IfcSlabTypeEnum.FLOOR) { Guid = getGuid(""), Tag = tag };
                     // The type must be declared in the shared building-story context before its
                     // ids are recorded, or it is not part of the exported model.
-                    belvaFenPriority.Instance.BuildingStory.Context.AddDeclared(st);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends to the attributes object when one is connected; nothing happens
@@ -122,7 +122,7 @@ namespace ZenviNia.GH.Revit
                         ids.Add(pset.StepId);
                         st.HasPropertySets.Add(pset);
                     }
-                    setData(belvaFenPriority.Instance.BuildingStory, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, ghST);
                 }
                 else

@@ -80,7 +80,7 @@ namespace ZenviNia.GH.Revit
                 // Step ids of everything created here, the footing and the property set, are
                 // collected and later handed to setData.
                 List<int> ids = new List<int>();
-                IfcFooting fdn = new IfcFooting(belvaFenPriority.Instance.Model.Project.UppermostBuilding() as IfcProduct, (IfcFootingType)ght.Value, loc, gvec.Value,
+                IfcFooting fdn = new IfcFooting(belvaFenPriority.Instance.Database.Project.UppermostBuilding() as IfcProduct, (IfcFootingType)ght.Value, loc, gvec.Value,
                     IfcCardinalPointReference.MID, null, ids) { Guid = getGuid(""), Tag = tag };
                 if (fdn == null)
                 {
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.Revit
                     if (props.Count > 0)
                         new IfcPropertySet("Revit Properties", props, ids).RelateObjectDefinition(fdn);
                 }
-                setData(belvaFenPriority.Instance.Model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, rel);
                 // Element attributes are applied after the output is set, to the same footing
                 // instance.

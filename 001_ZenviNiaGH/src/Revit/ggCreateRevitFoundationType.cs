@@ -67,8 +67,8 @@ namespace ZenviNia.GH.Revit
                         {
                             // Parsed values are divided by ScaleSI to convert them into model
                             // units; for example, with ScaleSI of 1000 a width of 300 becomes 0.3.
-                            sProps = sProps.scale(1 / belvaFenPriority.Instance.blw.ScaleSI);
-                            profile = IfcProfileDef.ifr(belvaFenPriority.Instance.blw, "", sProps, ids);
+                            sProps = sProps.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
+                            profile = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, "", sProps, ids);
                         }
                     }
                     if (profile != null)
@@ -109,7 +109,7 @@ namespace ZenviNia.GH.Revit
                             // The type is declared in the context before properties are attached,
                             // so a property set added later is still reached through
                             // HasPropertySets.
-                            belvaFenPriority.Instance.blw.Context.AddDeclared(ft);
+                            belvaFenPriority.Instance.Database.Context.AddDeclared(ft);
                             // Any host update happens before properties are read, so the host sees
                             // the type before any property set is attached.
                             if (attr != null)
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.Revit
                                     ft.HasPropertySets.Add(p);
                                 }
                             }
-                            setData(belvaFenPriority.Instance.blw, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_RvtFootingType(ft));
                             return;
                         }

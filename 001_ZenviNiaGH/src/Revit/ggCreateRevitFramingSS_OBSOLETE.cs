@@ -67,7 +67,7 @@ namespace ZenviNia.GH.Revit
                 // become USERDEFINED, and their names go into ObjectType.
                 IfcMemberTypeEnum type = usage == RevitStructuralInstanceUsage.Brace ? IfcMemberTypeEnum.BRACE : (usage == RevitStructuralInstanceUsage.TrussChord ? IfcMemberTypeEnum.CHORD : (usage == RevitStructuralInstanceUsage.Purlin ? IfcMemberTypeEnum.PURLIN : IfcMemberTypeEnum.USERDEFINED));
                 string tag = "";
-                IfcBuilding building = belvaFenPriority.Instance.model.Project.UppermostBuilding();
+                IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                 double tol = building.Database.Tolerance;
                 DA.GetData(2, ref tag);
                 GH_RvtMemberType rmt = null;
@@ -185,7 +185,7 @@ namespace ZenviNia.GH.Revit
                                 if (props.Count > 0)
                                     new IfcPropertySet("Revit Parameters", props, componentsWithContraflexure).RelateObjectDefinition(mbr);
                             }
-                            setData(belvaFenPriority.Instance.model, componentsWithContraflexure);
+                            setData(belvaFenPriority.Instance.Database, componentsWithContraflexure);
 
                             DA.SetData(0, rm);
                             if (attr != null)

@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Revit
                     type = ZenviNia.Ifc.IfcMemberTypeEnum.CHORD;
                 // The member is placed in the uppermost building of the shared model. The database
                 // tolerance from that building drives all geometric checks below.
-                ZenviNia.Ifc.IfcBuilding building = belvaFenPriority.Instance.model.Project.UppermostBuilding();
+                ZenviNia.Ifc.IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                 string tag = "";
                 double tol = building.Database.Tolerance;
                 DA.GetData(2, ref tag);
@@ -237,7 +237,7 @@ namespace ZenviNia.GH.Revit
                                 if (props.Count > 0)
                                     new IfcPropertySet("Revit Parameters", props, componentsWithContraflexure).RelateObjectDefinition(mbr);
                             }
-                            setData(belvaFenPriority.Instance.model, componentsWithContraflexure);
+                            setData(belvaFenPriority.Instance.Database, componentsWithContraflexure);
 
                             DA.SetData(0, rm);
                             // Linking attributes are applied only after the output has been set.

@@ -36,14 +36,14 @@ namespace ZenviNia.GH.Revit
                 Plane p = Plane.Unset;
                 // The first non-planar outline stops the component, so nothing is created.
                 foreach (Curve s in lst)
-                    if (!s.TryGetPlane(out p, belvaFenPriority.Instance.mModel.Tolerance))
+                    if (!s.TryGetPlane(out p, belvaFenPriority.Instance.Database.Tolerance))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "All profiles must be planar");
                         return;
                     }
                 // The outline order in the list gives the section order along the spine.
-                IfcSectionedSpine spine = new IfcSectionedSpine(belvaFenPriority.Instance.mModel, lst, true, ids);
-                setData(belvaFenPriority.Instance.mModel, ids);
+                IfcSectionedSpine spine = new IfcSectionedSpine(belvaFenPriority.Instance.Database, lst, true, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCSectionedSpine(spine));
             }
         }

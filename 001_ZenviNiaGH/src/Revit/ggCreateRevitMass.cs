@@ -57,7 +57,7 @@ namespace ZenviNia.GH.Revit
 						GH_GeometryToIfcOptions options = null;
 						// These default options use the model tolerance; a connected Options input
 						// replaces them completely.
-						IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Model.Tolerance, belvaFenPriority.Instance.Model);
+						IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
 						if (DA.GetData(2, ref options))
 							opt = options.Value;
 						// A material value that is not an IfcMaterial leaves material null, so no
@@ -90,7 +90,7 @@ namespace ZenviNia.GH.Revit
 							// whatever makeShape left in it.
 							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
 
-							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Model, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
+							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Revit
 
 							// setData runs before the type is added to the owner and sent to the
 							// output.
-							setData(belvaFenPriority.Instance.Model, entities);
+							setData(belvaFenPriority.Instance.Database, entities);
 
 							if(typeMass != null)
 							{

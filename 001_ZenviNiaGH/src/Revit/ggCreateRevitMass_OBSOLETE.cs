@@ -74,12 +74,12 @@ namespace ZenviNia.GH.Revit
 							Guid guid = getGuid("");
 							// Geometry is always converted with default options built from the
 							// model tolerance.
-							IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Model.Tolerance, belvaFenPriority.Instance.Model);
+							IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
 							// makeShape takes guid by ref, so the type gets whatever guid
 							// makeShape leaves in it.
 							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
 
-							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Model, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
+							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.Revit
 							typeMass.RepresentationMaps.Add(representationMap);
 							typeMass.HasPropertySets.AddRange(propertySets);
 
-							setData(belvaFenPriority.Instance.Model, entities);
+							setData(belvaFenPriority.Instance.Database, entities);
 
 							if(typeMass != null)
 							{

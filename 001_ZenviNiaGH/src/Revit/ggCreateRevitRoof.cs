@@ -56,7 +56,7 @@ namespace ZenviNia.GH.Revit
                 string tag = "";
                 DA.GetData(2, ref tag);
                 List<int> added = new List<int>();
-                IfcBuilding b = belvaFenPriority.Instance.Model.Project.UppermostBuilding();
+                IfcBuilding b = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                 GH_ElementAttributes ghAtt = null;
                 DA.GetData(4, ref ghAtt);
                 IGH_GeometricGoo geo = null;
@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Revit
                             }
                             if (ghAtt != null)
                                 ghAtt.Value.Assign(e);
-                            setData(belvaFenPriority.Instance.Model, added);
+                            setData(belvaFenPriority.Instance.Database, added);
                         }
                         // Returns even with no slab, so Brep input never reaches the curve path.
                         return;
@@ -119,7 +119,7 @@ namespace ZenviNia.GH.Revit
                             GH_RvtSlab gh = new GH_RvtSlab(e);
                             // Runs before the property set is added, so that set's step id is
                             // absent from the list passed here.
-                            setData(belvaFenPriority.Instance.Model, added);
+                            setData(belvaFenPriority.Instance.Database, added);
                             List<GH_RvtParameter> pms = new List<GH_RvtParameter>();
                             if (DA.GetDataList(3, pms))
                             {

@@ -66,7 +66,7 @@ namespace ZenviNia.GH.Revit
                     IfcSlabType st = new IfcSlabType(name, new IfcMaterialLayerSet(layers.ConvertAll(x => x.Value as IfcMaterialLayer), name), IfcSlabTypeEnum.ROOF) { Guid = getGuid(""), Tag = tag };
                     // The type is declared in the shared building-story context before its ids are
                     // recorded.
-                    belvaFenPriority.Instance.BuildingStory.Context.AddDeclared(st);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     types?.Value.Append(st);
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Revit
                         ids.Add(pset.StepId);
                         st.HasPropertySets.Add(pset);
                     }
-                    setData(belvaFenPriority.Instance.BuildingStory, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, ghST);
                 }
                 else

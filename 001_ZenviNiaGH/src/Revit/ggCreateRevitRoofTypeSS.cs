@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Revit
                     IfcSlabType st = new IfcSlabType(name, new IfcMaterialLayerSet(layers, name), IfcSlabTypeEnum.ROOF) { Guid = getGuid(""), Tag = tag };
                     // The type is declared in the shared building-story context before its ids are
                     // stored.
-                    belvaFenPriority.Instance.BuildingStory.Context.AddDeclared(st);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends only when type attributes are connected.
@@ -115,7 +115,7 @@ namespace ZenviNia.GH.Revit
                         ids.Add(pset.StepId);
                         st.HasPropertySets.Add(pset);
                     }
-                    setData(belvaFenPriority.Instance.BuildingStory, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, ghST);
                 }
                 else

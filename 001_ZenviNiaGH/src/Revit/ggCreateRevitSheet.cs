@@ -44,12 +44,12 @@ namespace ZenviNia.GH.Revit
                     if (da.GetData(2, ref desc))
                     {
                         List<int> ids = new List<int>();
-                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Model) { Guid = getGuid(), Name = name, ObjectType = Result.IFCLAYOUT };
+                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Database) { Guid = getGuid(), Name = name, ObjectType = Result.IFCLAYOUT };
                         IfcTypeObject to = null;
-                        belvaFenPriority.Instance.Model.Project.AddDeclared(anno);
+                        belvaFenPriority.Instance.Database.Project.AddDeclared(anno);
                         // Scans every declaration; when several type objects match, the last one
                         // found wins.
-                        foreach (IfcRelDeclares declares in belvaFenPriority.Instance.Model.Context.mDeclares)
+                        foreach (IfcRelDeclares declares in belvaFenPriority.Instance.Database.Context.mDeclares)
                             foreach (IfcDefinitionSelect defSel in declares.RelatedDefinitions)
                             {
                                 IfcTypeObject tt = defSel as IfcTypeObject;
@@ -60,16 +60,16 @@ namespace ZenviNia.GH.Revit
                         // solves with the same Type reuse one declared type.
                         if (to == null)
                         {
-                            to = new IfcTypeObject(belvaFenPriority.Instance.Model) { Name = type, Description = Result.IFCLAYOUT, ApplicableOccurrence = Result.IFCLAYOUT + ".SHEET" };
-                            belvaFenPriority.Instance.Model.Context.AddDeclared(to);
+                            to = new IfcTypeObject(belvaFenPriority.Instance.Database) { Name = type, Description = Result.IFCLAYOUT, ApplicableOccurrence = Result.IFCLAYOUT + ".SHEET" };
+                            belvaFenPriority.Instance.Database.Context.AddDeclared(to);
                         }
                         // The shared description property set is made only for a non-empty
                         // description, since an empty string can still satisfy GetData.
                         if (!string.IsNullOrEmpty(desc))
                         {
-                            IfcPropertySet id = new IfcPropertySet(belvaFenPriority.Instance.Model, Result.PsetShared);
+                            IfcPropertySet id = new IfcPropertySet(belvaFenPriority.Instance.Database, Result.PsetShared);
                             ids.Add(id.StepId);
-                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Model, Result.IFCDESCRIPTION, desc);
+                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCDESCRIPTION, desc);
                             ids.Add(desc2.StepId);
                             id.AddProperty(desc2);
                             id.RelateObjectDefinition(anno);
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
                         if (da.GetDataList(3, props))
                             new IfcPropertySet(Result.ArchiCADPset, props.ConvertAll<IfcProperty>((x) => x.Value as IfcProperty), ids).RelateObjectDefinition(anno);
                         GH_IFCProduct gh_anno = new GH_IFCProduct(anno);
-                        setData(belvaFenPriority.Instance.Model, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         da.SetData(0, gh_anno);
                     }
                 }

@@ -56,11 +56,11 @@ namespace ZenviNia.GH.Revit
                 List<int> story = new List<int>(); Guid guid = Guid.Empty;
                 IGH_GeometricGoo goo = null;
                 
-                DatabaseIfc model = belvaFenPriority.Instance.Model;
+                DatabaseIfc model = belvaFenPriority.Instance.Database;
                 GH_GeometryToIfcOptions opt = null;
                 // Default conversion options use the shared model's tolerance; a wired Options
                 // input replaces them entirely.
-                IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Model.Tolerance, belvaFenPriority.Instance.Model);
+                IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                 if (DA.GetData(2, ref opt))
                     options = opt.Value;
 
@@ -73,7 +73,7 @@ namespace ZenviNia.GH.Revit
                         item = ghri.Value as IfcRepresentationItem;
                         // A representation item built in another database cannot be referenced
                         // from this model, so the mismatch aborts the solve.
-                        if (item.Database != belvaFenPriority.Instance.Model)
+                        if (item.Database != belvaFenPriority.Instance.Database)
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input IFC-GH does not match model");
                             return;
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.Revit
                                 {
                                     Plane pln = Plane.Unset;
                                     BrepFace bf = brep.Faces[0];
-                                    if (bf.TryGetPlane(out pln, belvaFenPriority.Instance.Model.Tolerance))
+                                    if (bf.TryGetPlane(out pln, belvaFenPriority.Instance.Database.Tolerance))
                                     {
                                         IfcRepresentationItem.ConvertCurveOptions cco = new IfcRepresentationItem.ConvertCurveOptions(model);
                                         item = IfcCurveBoundedPlane.Create(model, bf, cco, story);
@@ -150,7 +150,7 @@ namespace ZenviNia.GH.Revit
                         return;
                     }
                     IfcElement element = null;
-                    IfcBuilding building = belvaFenPriority.Instance.Model.Project.UppermostBuilding();
+                    IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                     GH_RvtMaterial mg = null; IfcMaterial material = null;
                     // The shape is created before the category is resolved, so every branch below
                     // wraps the same definition.
@@ -214,7 +214,7 @@ namespace ZenviNia.GH.Revit
                         if (props.Count > 0)
                             new IfcPropertySet("PropertyCollection", props, story).RelateObjectDefinition(element);
                     }
-                    setData(belvaFenPriority.Instance.Model, story);
+                    setData(belvaFenPriority.Instance.Database, story);
                     DA.SetData(0, new GH_RvtElement(element));
                     return;
                 }
@@ -266,7 +266,7 @@ namespace ZenviNia.GH.Revit
                     Rhino.Geometry.Curve crv = null;
                     if (DA.GetData(1, ref crv))
                     {
-                        IfcBuilding building = belvaFenPriority.Instance.Model.Project.UppermostBuilding();
+                        IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                         List<IfcGrid> grids = building.Extract<IfcGrid>();
                         List<int> story = new List<int>();
                         // Only the first existing grid receives new axes; any further grids are
@@ -279,7 +279,7 @@ namespace ZenviNia.GH.Revit
                         // flattened in place.
                         crv = crv.DuplicateCurve();
                         crv.Transform(Transform.PlanarProjection(Plane.WorldXY));
-                        DatabaseIfc m = belvaFenPriority.Instance.Model;
+                        DatabaseIfc m = belvaFenPriority.Instance.Database;
                         double tol = m.Tolerance;
                         double atol = m.ToleranceAngleRadians;
                         // Projection onto world XY can shrink a vertical curve to near zero
@@ -287,7 +287,7 @@ namespace ZenviNia.GH.Revit
                         // into the catch below.
                         if (crv.GetLength() < tol)
                             throw new Exception("Closed Grid Axis");
-                        IfcGridAxis axis = new IfcGridAxis(name, IfcBoundedCurve.Create(belvaFenPriority.Instance.Model, crv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Model.Tolerance, atol), story), true);
+                        IfcGridAxis axis = new IfcGridAxis(name, IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), story), true);
                         story.Add(axis.StepId);
                         // Names that parse as integers, such as "1" or "12", go to the U axes; any
                         // other name, such as "A", goes to the V axes.
@@ -298,7 +298,7 @@ namespace ZenviNia.GH.Revit
                         DA.SetData(0, new GH_IFCGridAxis(axis));
                         // Output is set before the generated objects are committed, but both
                         // happen in the same solve.
-                        setData(belvaFenPriority.Instance.Model, story);
+                        setData(belvaFenPriority.Instance.Database, story);
                         return;
                     }
                 }
@@ -350,9 +350,9 @@ namespace ZenviNia.GH.Revit
                     List<int> story = new List<int>();
                     // Each property is created in the shared model and its ids are collected in
                     // story so setData can register them with this component.
-                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Model, name, new IfcBoolean(b), story);
+                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, new IfcBoolean(b), story);
      
-                    setData(belvaFenPriority.Instance.Model, story);
+                    setData(belvaFenPriority.Instance.Database, story);
                     DA.SetData(0, new GH_RvtParameter(txt));
                 }
             }
@@ -392,9 +392,9 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref i))
                 {
                     List<int> story = new List<int>();
-                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Model, name, new IfcInteger(i), story);
+                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, new IfcInteger(i), story);
                    
-                    setData(belvaFenPriority.Instance.Model, story);
+                    setData(belvaFenPriority.Instance.Database, story);
                     DA.SetData(0, new GH_RvtParameter(txt));
                 }
             }
@@ -435,9 +435,9 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref d))
                 {
                     List<int> story = new List<int>();
-                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Model, name, new IfcReal(d), story);
+                    IfcPropertySingleValue txt = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, new IfcReal(d), story);
                  
-                    setData(belvaFenPriority.Instance.Model, story);
+                    setData(belvaFenPriority.Instance.Database, story);
                     DA.SetData(0, new GH_RvtParameter(txt));
                 }
             }
@@ -477,9 +477,9 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref txt))
                 {
                     List<int> story = new List<int>();
-                    IfcPropertySingleValue pr = new IfcPropertySingleValue(belvaFenPriority.Instance.Model, name, new IfcText(txt), story);
+                    IfcPropertySingleValue pr = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, name, new IfcText(txt), story);
                    
-                    setData(belvaFenPriority.Instance.Model, story);
+                    setData(belvaFenPriority.Instance.Database, story);
                     DA.SetData(0, new GH_RvtParameter(pr));
                 }
             }

@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Revit
                         // The viewport type is looked up by the Description text rather than by
                         // name. With no Description, desc stays empty and an empty-named type is
                         // shared.
-                        foreach (IfcRelDeclares declares in belvaFenPriority.Instance.Model.Context.mDeclares)
+                        foreach (IfcRelDeclares declares in belvaFenPriority.Instance.Database.Context.mDeclares)
                             foreach (IfcDefinitionSelect defSel in declares.RelatedDefinitions)
                             {
                                 IfcTypeObject tt = defSel as IfcTypeObject;
@@ -86,8 +86,8 @@ namespace ZenviNia.GH.Revit
                             }
                         if (to == null)
                         {
-                            to = new IfcTypeObject(belvaFenPriority.Instance.Model) { Name = desc, Description = Result.IFCVIEWPORT, ApplicableOccurrence = Result.IFCVIEWPORT + ".VIEW" };
-                            belvaFenPriority.Instance.Model.Context.AddDeclared(to);
+                            to = new IfcTypeObject(belvaFenPriority.Instance.Database) { Name = desc, Description = Result.IFCVIEWPORT, ApplicableOccurrence = Result.IFCVIEWPORT + ".VIEW" };
+                            belvaFenPriority.Instance.Database.Context.AddDeclared(to);
                         }
                         vp.setRelatingType(to);
                         ids.Add(vp.StepId);
@@ -102,9 +102,9 @@ namespace ZenviNia.GH.Revit
                             List<IfcProperty> props = new List<IfcProperty>();
 
                             if (Math.Abs(cx) > 1e-06)
-                                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, Result.IFCCENTERX, new IfcLengthMeasure(cx)));
+                                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCCENTERX, new IfcLengthMeasure(cx)));
                             if (Math.Abs(cy) > 1e-06)
-                                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Model, Result.IFCCENTERY, new IfcLengthMeasure(cy)));
+                                props.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCCENTERY, new IfcLengthMeasure(cy)));
                             // Property step ids are added before the set is built. The set
                             // constructor is also handed ids and may append its own.
                             ids.AddRange(props.ConvertAll((x) => x.StepId));
@@ -114,7 +114,7 @@ namespace ZenviNia.GH.Revit
                         if (da.GetDataList(6, props2))
                             new IfcPropertySet(Result.ArchiCADPset, props2.ConvertAll<IfcProperty>((x) => x.Value as IfcProperty), ids).RelateObjectDefinition(vp);
                         GH_IFCProduct gh_vp = new GH_IFCProduct(vp);
-                        setData(belvaFenPriority.Instance.Model, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         da.SetData(0, gh_vp);
                     }
                 }

@@ -54,7 +54,7 @@ namespace ZenviNia.GH.Revit
                     double slope = 0;
                     // Tolerance comes from the model builder, not the Rhino document, so joining
                     // and planarity checks use the model's units.
-                    double tol = belvaFenPriority.Instance.HouseBuilder.Tolerance;
+                    double tol = belvaFenPriority.Instance.Database.Tolerance;
                     DA.GetData(1, ref height);
                     bool sloped = false;
                     DA.GetData(2, ref sloped);
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.Revit
 
                         List<int> newEnts = new List<int>();
                         IfcWallType wt = (IfcWallType)wallType.Value;
-                        IfcBuilding db = belvaFenPriority.Instance.HouseBuilder.Project.UppermostBuilding();
+                        IfcBuilding db = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                         if (crv.IsClosed)
                         {
                             // A closed curve in a vertical plane becomes a profile wall, and slope
@@ -175,7 +175,7 @@ namespace ZenviNia.GH.Revit
                                     attr.Value.SetAttributes(wall);
 
                                 DA.SetData(0, ghWall);
-                                setData(belvaFenPriority.Instance.HouseBuilder, newEnts);
+                                setData(belvaFenPriority.Instance.Database, newEnts);
                                 return;
                             }
                         }
@@ -228,7 +228,7 @@ namespace ZenviNia.GH.Revit
                                     newEnts.Add(ips.StepId);
                                     ips.RelateObjectDefinition(wall);
                                 }
-                                setData(belvaFenPriority.Instance.HouseBuilder, newEnts);
+                                setData(belvaFenPriority.Instance.Database, newEnts);
                                 DA.SetData(0, ghWall);
                                 if (attr != null)
                                     attr.Value.SetAttributes(wall);

@@ -89,7 +89,7 @@ namespace ZenviNia.GH.Revit
                         // never changed.
                         Curve crv = c.Value.DuplicateCurve();
                         IfcWallType wt = (IfcWallType)wallType.Value;
-                        IfcBuilding db = belvaFenPriority.Instance.HouseBuilder.Project.UppermostBuilding();
+                        IfcBuilding db = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
                         if (crv.IsClosed)
                         {
                             // A closed curve makes a profile wall only if its plane is vertical,
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.Revit
                                     attr.Value.SetAttributes(wall);
 
                                 DA.SetData(0, ghWall);
-                                setData(belvaFenPriority.Instance.HouseBuilder, newEnts);
+                                setData(belvaFenPriority.Instance.Database, newEnts);
                                 return;
                             }
                         }
@@ -178,7 +178,7 @@ namespace ZenviNia.GH.Revit
                                     newEnts.Add(ips.StepId);
                                     ips.RelateObjectDefinition(wall);
                                 }
-                                setData(belvaFenPriority.Instance.HouseBuilder, newEnts);
+                                setData(belvaFenPriority.Instance.Database, newEnts);
                                 DA.SetData(0, ghWall);
                                 if (attr != null)
                                     attr.Value.SetAttributes(wall);

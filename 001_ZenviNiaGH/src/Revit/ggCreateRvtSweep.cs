@@ -30,7 +30,7 @@ namespace ZenviNia.GH.Revit
         {
             base.SolveInstance(DA);
             // This component stops with an error when the model release is IFC4.
-            if(belvaFenPriority.Instance.mModel.mRelease == ReleaseVersion.IFC4)
+            if(belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC4)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Not supported in IFC4 either because not found or license expired, uncomment source code here and compile yourself");
                 return;
@@ -48,16 +48,16 @@ namespace ZenviNia.GH.Revit
             {
                 List<int> ids = new List<int>();
                 Plane p = new Plane(directrix.PointAtStart, directrix.TangentAtStart);
-                DatabaseIfc db = belvaFenPriority.Instance.mModel;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 double tolerance = db.Tolerance;
                 double tolerance_angle = db.ToleranceAngleRadians;
 
                 // The profile input is cast to an IfcProfileDef, and the path is converted to a
                 // bounded curve using the model tolerances.
                 IfcFixedReferenceSweptAreaSolid solid = new IfcFixedReferenceSweptAreaSolid(profile.Value as IfcProfileDef, 
-                    IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.mModel, directrix, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.mModel.Tolerance, tolerance_angle), ids), IfcDirection.ConvertVector(belvaFenPriority.Instance.mModel, direction, ids), ids);
+                    IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.Database, directrix, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, tolerance_angle), ids), IfcDirection.ConvertVector(belvaFenPriority.Instance.Database, direction, ids), ids);
 
-                setData(belvaFenPriority.Instance.mModel, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCSweptAreaSolid(solid));
             }
         }

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.Revit
             // Nothing is produced unless all three curves arrive.
             if (DA.GetData(0, ref curve0) && DA.GetData(1, ref curve1) && DA.GetData(2, ref cl))
             {
-                DatabaseIfc db = belvaFenPriority.Instance.mModel;
+                DatabaseIfc db = belvaFenPriority.Instance.Database;
                 Plane p1 = Plane.Unset, p2 = Plane.Unset;
                 double tolerance = db.Tolerance;
                 // Each profile must be planar within the model tolerance, since its plane becomes
@@ -121,7 +121,7 @@ namespace ZenviNia.GH.Revit
 
                 // Any other centre line becomes a single continuous segment of a composite curve,
                 // which is the spine.
-                IfcBoundedCurve ifcCurve = IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.mModel, cl, options, ids);
+                IfcBoundedCurve ifcCurve = IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.Database, cl, options, ids);
                 if(ifcCurve == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cannot be converted to IFC boundary curve");
@@ -134,16 +134,16 @@ namespace ZenviNia.GH.Revit
                 curve1.Transform(Transform.ChangeBasis(Plane.WorldXY, p2));
                 // Profiles and placements are paired by index: the first at the start, the second
                 // at the end.
-                List<IfcProfileDef> listProfiles = new List<IfcProfileDef>() { IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.mModel, "", curve0, options, ids),
-                    IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.mModel, "", curve1, options, ids)};
-                List<IfcAxis2Placement3D> listPlacements = new List<IfcAxis2Placement3D>() { new IfcAxis2Placement3D(belvaFenPriority.Instance.mModel, p1, ids),
-                    new IfcAxis2Placement3D(belvaFenPriority.Instance.mModel, p2, ids)};
+                List<IfcProfileDef> listProfiles = new List<IfcProfileDef>() { IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", curve0, options, ids),
+                    IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", curve1, options, ids)};
+                List<IfcAxis2Placement3D> listPlacements = new List<IfcAxis2Placement3D>() { new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, p1, ids),
+                    new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, p2, ids)};
 
                 IfcSectionedSpine spine = new IfcSectionedSpine(composite, listProfiles, listPlacements);
                 ids.Add(spine.StepId);
                 GH_IFCSectionedSpine ghspine = new GH_IFCSectionedSpine(spine);
 
-                setData(belvaFenPriority.Instance.mModel, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
 
                 DA.SetData(0, ghspine);
             }

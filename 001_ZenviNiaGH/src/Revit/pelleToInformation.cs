@@ -41,8 +41,8 @@ namespace ZenviNia.GH.Revit
             string name = "", desc = "", projectLongName = "", projectName = "", projectDesc = "", projectOrg = "";
             // Both the building and the project come from the same previous document, so each
             // solve changes shared model state rather than building a copy.
-            IfcBuilding building = belvaFenPriority.Instance.PrevDocument.Project.UppermostBuilding();
-            IfcProject ifcProject = belvaFenPriority.Instance.PrevDocument.Project;
+            IfcBuilding building = belvaFenPriority.Instance.Database.Project.UppermostBuilding();
+            IfcProject ifcProject = belvaFenPriority.Instance.Database.Project;
             // Without a building name nothing is written and no output is set, even when the
             // project inputs are supplied.
             if (!DA.GetData(0, ref name))
