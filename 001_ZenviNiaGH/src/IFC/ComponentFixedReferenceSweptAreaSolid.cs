@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
                         }
                         else
                         {
-                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                            IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
                             IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                             frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                         }
@@ -205,7 +205,7 @@ namespace ZenviNia.GH.IFC
                     IfcProfileDef ipd = (profile as GH_IFCProfileDef).Value as IfcProfileDef;
                     double tol = ipd.Database.Tolerance;
                     double atol = ipd.Database.ToleranceAngleRadians;
-                    IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                    IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
                     IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                     IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                     // The entities are registered before the optional parameters are set, so
@@ -308,7 +308,7 @@ namespace ZenviNia.GH.IFC
                             IfcProfileDef ipd = (profile as GH_IFCProfileDef).Value as IfcProfileDef;
                             double tol = ipd.Database.Tolerance;
                             double atol = ipd.Database.ToleranceAngleRadians;
-                            IfcBoundedCurve tcurve = IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
+                            IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
                             IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
                             IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                             setData(belvaFenPriority.Instance.Database, ids);

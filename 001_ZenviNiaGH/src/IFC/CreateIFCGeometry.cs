@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
                         pl2.Origin = c.PointAtEnd;
                     List<int> ints = new List<int>();
                     IfcCompositeCurve cc = new IfcCompositeCurve(new List<IfcCompositeCurveSegment>() { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, 
-                            IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, c, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angTol), ints)) });
+                            IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, c, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angTol), ints)) });
                     ints.Add(cc.StepId);
 
                     // Duplicated again before the basis change so the curve objects are not shared

@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
           if (oPostal != null)
             lstPriorities.Add(oPostal.StepId);
           if (item != null)
-            building.Representation = IfcProductDefinitionShape.Create(item, lstPriorities);
+            building.Representation = IfcProductDefinitionShape.CreateFromItem(item, lstPriorities);
           setData(belvaFenPriority.Instance.Database, lstPriorities);
           // The output is set before the aggregation checks. An aggregation error still leaves the
           // building on the output.

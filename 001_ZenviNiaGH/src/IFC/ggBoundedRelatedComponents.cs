@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tolLinear, tolAngular);
             // Conversion may create several entities; their step ids collect in ids so all of them
             // get registered.
-            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, crv, options, ids);
+            IfcBoundedCurve bc = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, crv, options, ids);
             // Keeps the link back to the drawn object so the exported entity can be traced to it.
             bc.mRhinoId = gh_c.ReferenceID;
             GH_IFCBoundedCurve curve = GH_IFCBoundedCurve.convert(bc);
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
             Curve crv = gh_c.Value.DuplicateCurve();
             double tolLinear = belvaFenPriority.Instance.Database.Tolerance;
             double tolAngular = belvaFenPriority.Instance.Database.ToleranceAngleRadians;
-            IfcBoundedCurve bc = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tolLinear, tolLinear, tolAngular), ids);
+            IfcBoundedCurve bc = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tolLinear, tolLinear, tolAngular), ids);
             bc.mRhinoId = gh_c.ReferenceID;
             GH_IFCBoundedCurve curve = GH_IFCBoundedCurve.convert(bc);
             setData(belvaFenPriority.Instance.Database, ids);
@@ -195,7 +195,7 @@ namespace ZenviNia.GH.IFC
                 if(pc != null)
                     crv = new IfcCompositeCurve(belvaFenPriority.Instance.Database, pc, options);
                 else
-                    crv = IfcBoundedCurve.convert(belvaFenPriority.Instance.Database, gh_c.Value, options, ids);
+                    crv = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, gh_c.Value, options, ids);
             }
             // Unlike the bounded curve nodes, there is no validity check on the input curve before
             // this point.

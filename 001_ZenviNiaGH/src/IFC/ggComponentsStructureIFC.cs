@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
                     // holds any shape entities that construct appends.
                     entities.Add(element.StepId);
                     if (rep != null)
-                        element.Representation = IfcProductDefinitionShape.construct(rep, entities);
+                        element.Representation = IfcProductDefinitionShape.CreateFromItem(rep, entities);
                     GH_IFCSpace space = new GH_IFCSpace(element);
                     // Registers all collected step ids with HIGH assembly priority.
                     setData(belvaFenPriority.Instance.Database, entities);
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.IFC
                     IfcSpace space = new IfcSpace(bs.Value as IfcBuildingStorey, name) { Guid = getGuid(tag), Description = description, mElevationWithFlooring = elevationWithFlooring.Value, PredefinedType= tot };
                     entities.Add(space.StepId);
                     if (ri != null)
-                        space.Representation = IfcProductDefinitionShape.construct(ri, entities);
+                        space.Representation = IfcProductDefinitionShape.CreateFromItem(ri, entities);
                     GH_IFCSpace s = new GH_IFCSpace(space);
                     setData(belvaFenPriority.Instance.Database, entities);
 

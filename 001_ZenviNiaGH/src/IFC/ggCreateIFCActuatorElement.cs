@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
 			List<int> ids = new List<int>();
 			// The shape is created before the element, so its step ids come first in ids and the
 			// element's own id is added after it.
-			IfcActuator element = new IfcActuator((IfcSpatialStructureElement)parent.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)geom.Value, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = iate };
+			IfcActuator element = new IfcActuator((IfcSpatialStructureElement)parent.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)geom.Value, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = iate };
 			ids.Add(element.StepId);
 			GH_IFCElement ele = new GH_IFCElement(element);
 			// Registers every created step id with the current assembly priority.

@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
 			List<int> ids = new List<int>();
 			// The shape's step ids are gathered into ids before the element id is appended to
 			// them.
-			IfcAlarm element = new IfcAlarm((IfcSpatialStructureElement)parent.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)geom.Value, ids), null) { Name = name, PredefinedType = iate };
+			IfcAlarm element = new IfcAlarm((IfcSpatialStructureElement)parent.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)geom.Value, ids), null) { Name = name, PredefinedType = iate };
 			ids.Add(element.StepId);
 			GH_IFCElement ele = new GH_IFCElement(element);
 			// Passes all step ids, from the shape and the element, to the base together with the

@@ -122,7 +122,7 @@ namespace ZenviNia.GH.IFC
 				catch { }
 			}
 			else if (extS.CastTo<Curve>(out c))
-				ep = IfcBoundedCurve.Convert(model, c, new IfcRepresentationItem.ConvertCurveOptions(model), dependents);
+				ep = IfcBoundedCurve.convertToIFCCurve(model, c, new IfcRepresentationItem.ConvertCurveOptions(model), dependents);
 			bool isClosed = c == null || c.IsClosed;
 
 			if (ep == null)
@@ -155,7 +155,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Conversion returns null for curves it cannot express, which is
                             // reported as non-planar.
-                            IfcCurve iC = IfcBoundedCurve.Convert(model, c, new IfcRepresentationItem.ConvertCurveOptions(model), dependents);
+                            IfcCurve iC = IfcBoundedCurve.convertToIFCCurve(model, c, new IfcRepresentationItem.ConvertCurveOptions(model), dependents);
 							if (iC != null)
 								extVCurves.Add(iC);
 							else

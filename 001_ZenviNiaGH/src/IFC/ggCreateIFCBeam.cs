@@ -85,9 +85,9 @@ namespace ZenviNia.GH.IFC
             // When the host placement is equivalent within the database tolerance, the beam gets
             // no placement of its own. Otherwise it gets a new local placement at the origin
             // 0,0,0.
-            IfcObjectPlacement place = prod.ObjectPlacement.IsEquivalent(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-            // addBody appends the body's step ids to refs, so they come before the beam's own id.
-            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.addBody((IfcRepresentationItem)ghRep.Value, refs)) { GlobalId = elemParams.Value.GlobalId, Name = elemParams.Value.Name, Description = elemParams.Value.Description, ObjectType = elemParams.Value.ObjectType, Tag = elemParams.Value.Tag, PredefinedType = bT };
+            IfcObjectPlacement place = prod.ObjectPlacement.IsXYPlane(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            // CreateFromItem appends the body's step ids to refs, so they come before the beam's own id.
+            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRep.Value, refs)) { GlobalId = elemParams.Value.GlobalId, Name = elemParams.Value.Name, Description = elemParams.Value.Description, ObjectType = elemParams.Value.ObjectType, Tag = elemParams.Value.Tag, PredefinedType = bT };
             beam.SetMaterial(material);
             refs.Add(beam.StepId);
 

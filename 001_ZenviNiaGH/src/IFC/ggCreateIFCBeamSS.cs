@@ -72,9 +72,9 @@ namespace ZenviNia.GH.IFC
             IfcProduct prod = ghSpatial.Value as IfcProduct;
             // A placement is created only when the storey placement is not equivalent within
             // tolerance. The new placement sits at the origin.
-            IfcObjectPlacement place = prod.ObjectPlacement.IsEquivalent(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.addBody((IfcRepresentationItem)ghRep.Value, refs)) { Guid = getGuid(), Name = ghName.Value, PredefinedType = bT };
-            // The beam id goes last, after the body ids added by addBody.
+            IfcObjectPlacement place = prod.ObjectPlacement.IsXYPlane(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRep.Value, refs)) { Guid = getGuid(), Name = ghName.Value, PredefinedType = bT };
+            // The beam id goes last, after the body ids added by CreateFromItem.
             refs.Add(beam.StepId);
             setData(belvaFenPriority.Instance.Database, refs);
 

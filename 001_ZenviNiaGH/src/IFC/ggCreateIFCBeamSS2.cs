@@ -78,10 +78,10 @@ namespace ZenviNia.GH.IFC
             IfcProduct prod = ghSpatial.Value as IfcProduct;
             // The beam carries no placement when the storey placement is equivalent within
             // tolerance. Otherwise it gets a local placement at the origin.
-            IfcObjectPlacement place = prod.ObjectPlacement.IsEquivalent(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement place = prod.ObjectPlacement.IsXYPlane(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // Every solve assigns a fresh GUID. The body's step ids enter refs before the beam's
             // id.
-            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.addBody((IfcRepresentationItem)ghRep.Value, refs)) { Guid = getGuid(), Name = ghName.Value, PredefinedType = bT };
+            IfcBeam beam = new IfcBeam(prod, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRep.Value, refs)) { Guid = getGuid(), Name = ghName.Value, PredefinedType = bT };
             beam.SetMaterial(material);
             refs.Add(beam.StepId);
 

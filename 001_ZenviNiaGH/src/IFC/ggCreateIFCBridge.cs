@@ -146,7 +146,7 @@ namespace ZenviNia.GH.IFC
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, gdb.uzl);
                         if (iriInput != null)
-                            bridge.Representation = IfcProductDefinitionShape.constructShape(iriInput, ids);
+                            bridge.Representation = IfcProductDefinitionShape.CreateFromItem(iriInput, ids);
                     }
 
                     // The output is set last, after the placement and shape are attached.

@@ -56,9 +56,9 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Placement stays null when the host has no placement or one within the
                     // database tolerance of zero; otherwise a new placement at the origin is made.
-                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
+                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
 
-                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.Create(rep.Value, nested))
+                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.CreateFromItem(rep.Value, nested))
                     {
                         GlobalId = data.Value.globalId,
                         Name = data.Value.name,

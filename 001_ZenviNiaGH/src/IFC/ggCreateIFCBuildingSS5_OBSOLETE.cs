@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Failed to cast PDS to Shape Representation");                            
                         }
                         if(ri != null)
-                            pds = IfcProductDefinitionShape.Create(ri, InverseIndices);
+                            pds = IfcProductDefinitionShape.CreateFromItem(ri, InverseIndices);
                     }
 
                 }

@@ -62,9 +62,9 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // A host placement within tolerance of zero gives the column no placement;
                     // otherwise a placement at origin 0,0,0 is created.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
+                    IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID.Value,

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                     List<int> ids = new List<int>();
                     // The shape creation call receives ids first; the controller's own step id is
                     // added after it.
-                    IfcController ifcE = new IfcController((IfcSpatialStructureElement)ssE.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)ghRI.Value, ids), null) { Guid = getGuid(""), Name = name, PredefinedType = ifcPT };
+                    IfcController ifcE = new IfcController((IfcSpatialStructureElement)ssE.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRI.Value, ids), null) { Guid = getGuid(""), Name = name, PredefinedType = ifcPT };
                     ids.Add(ifcE.StepId);
 
                     GH_IFCElement gh1 = new GH_IFCElement(ifcE);

@@ -67,9 +67,9 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Placement is omitted when the host placement is within tolerance of zero,
                     // and otherwise anchored at origin 0,0,0.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
+                    IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID.Value,

@@ -52,9 +52,9 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Host placement within tolerance of zero gives no placement; otherwise a new
                     // placement at origin 0,0,0.
-                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+                    IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.Create(rep.Value, reps))
+                    IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID.Value

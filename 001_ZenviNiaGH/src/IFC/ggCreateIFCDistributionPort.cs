@@ -102,7 +102,7 @@ namespace ZenviNia.GH.IFC
         if (host is GH_IFCDistributionElement)
         {
           IfcDistributionElement de = ((host as GH_IFCDistributionElement).Value as IfcDistributionElement);
-          Plane plnDE = de.ObjectPlacement.ToPlane();
+          Plane plnDE = de.ObjectPlacement.PlacementPlane();
           // Converts the world-space plane into the element's local frame. For example, with the
           // element at (10,0,0) a port plane at world (12,0,0) becomes local (2,0,0).
           pln.Transform(Transform.ChangeBasis(Plane.WorldXY, plnDE));

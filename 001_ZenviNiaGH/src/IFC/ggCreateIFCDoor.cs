@@ -46,10 +46,10 @@ namespace ZenviNia.GH.IFC
             // If the container's placement has no translation within the database tolerance, the
             // door gets no placement of its own. Otherwise it gets a new local placement at the
             // origin, built with the PlacementWCS setting.
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // Create appends the step ids of the shape it builds to lstItems. The door's own id
             // can only be added after construction.
-            IfcDoor door = new IfcDoor(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ricLining.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value };
+            IfcDoor door = new IfcDoor(product, oph, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ricLining.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value };
             lstItems.Add(door.StepId);
             GH_IFCBuildingElement element = new GH_IFCBuildingElement(door);
             // setData receives every step id made in this solve, with the door's id last.

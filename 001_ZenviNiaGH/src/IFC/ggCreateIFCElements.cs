@@ -337,7 +337,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData<GH_String>(2, ref name);
             List<int> indices = new System.Collections.Generic.List<int>();
             // The shape's step IDs are gathered in indices while the representation is built.
-            IfcOpeningElement elem = new IfcOpeningElement(ghLocal.Value as IfcElement, null, IfcProductDefinitionShape.constructShape(ghReprItem.Value as IfcRepresentationItem, indices))
+            IfcOpeningElement elem = new IfcOpeningElement(ghLocal.Value as IfcElement, null, IfcProductDefinitionShape.CreateFromItem(ghReprItem.Value as IfcRepresentationItem, indices))
             { Guid = getGuid(""), Name = name.Value };
             // The opening's own step ID is added alongside its shape's IDs so setData receives all
             // of them.

@@ -1241,7 +1241,7 @@ namespace ZenviNia.Ifc
 		private IfcProfileDef linearProfile(IfcTypeProduct type, IfcCardinalPointReference ip, List<int> genData)
 		{
 			setRelatingType(type);
-			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
+			IfcMaterialProfileSet profileSet = type.MaterialSelect as IfcMaterialProfileSet;
 			if (profileSet == null)
 				throw new Exception("No material profile set for type: " + type.Name);
 			IfcMaterialProfileSetUsage usage = new IfcMaterialProfileSetUsage(profileSet, ip);
@@ -1316,7 +1316,7 @@ namespace ZenviNia.Ifc
 		protected IfcOpeningElement fillOpening(IfcElement host, Plane location, double width, double height, List<int> genData)
 		{
 			double thickness = 0;
-			IfcMaterialSelect material = host.MaterialSelect();
+			IfcMaterialSelect material = host.MaterialSelect;
 			if (material is IfcMaterialLayerSetUsage usage)
 				thickness = usage.ForLayerSet.getThickness();
 			else if (material is IfcMaterialLayerSet layerSet)
