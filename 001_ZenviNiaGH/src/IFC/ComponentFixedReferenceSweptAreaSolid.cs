@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
                                 // For longer polylines the library decides what to build and
                                 // returns a general representation item, so the output wrapper is
                                 // made with Create instead of a swept-solid type.
-                                IfcGeometricRepresentationItem igri = IfcSolidModel.CreateIfcFixedReferenceSweptAreaSolid(ipd, pline, fixedref, tol);
+                                IfcGeometricRepresentationItem igri = IfcSolidModel.ConvertPolylineAlongPath(ipd, pline, fixedref, tol);
                                 DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(igri));
                                 // This overload registers the single item instead of an id list.
                                 setData(igri);
@@ -124,7 +124,7 @@ namespace ZenviNia.GH.IFC
                         else
                         {
                             IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
-                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
+                            IfcDirection dir = new IfcDirection(belvaFenPriority.Instance.Database, fixedref, ids);
                             frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                         }
                         setData(belvaFenPriority.Instance.Database, ids);
@@ -206,7 +206,7 @@ namespace ZenviNia.GH.IFC
                     double tol = ipd.Database.Tolerance;
                     double atol = ipd.Database.ToleranceAngleRadians;
                     IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
-                    IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
+                    IfcDirection dir = new IfcDirection(belvaFenPriority.Instance.Database, fixedref, ids);
                     IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                     // The entities are registered before the optional parameters are set, so
                     // StartParam and EndParam change an entity that is already in the model.
@@ -215,14 +215,14 @@ namespace ZenviNia.GH.IFC
                     // The same variable is reused for both optional inputs, because each GetData
                     // call overwrites it only when data is present.
                     if (DA.GetData(2, ref parameter))
-                        frsas.StartParam = new IfcParameterValue(parameter);
+                        frsas.StartParam = parameter;
                     if (DA.GetData(3, ref parameter))
                     {
-                        frsas.EndParam = new IfcParameterValue(parameter);
+                        frsas.EndParam = parameter;
                         // An end parameter without a start parameter gets a start of zero, so an
                         // end value never appears alone.
-                        if (frsas.StartParam == null)
-                            frsas.StartParam = new IfcParameterValue(0);
+                        if (double.IsNaN(frsas.StartParam))
+                            frsas.StartParam = 0;
                     }
                     DA.SetData(0, new GH_IFCSweptAreaSolid(frsas));
                 }
@@ -309,7 +309,7 @@ namespace ZenviNia.GH.IFC
                             double tol = ipd.Database.Tolerance;
                             double atol = ipd.Database.ToleranceAngleRadians;
                             IfcBoundedCurve tcurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids);
-                            IfcDirection dir = IfcDirection.Convert(belvaFenPriority.Instance.Database, fixedref, ids);
+                            IfcDirection dir = new IfcDirection(belvaFenPriority.Instance.Database, fixedref, ids);
                             IfcFixedReferenceSweptAreaSolid frsas = new IfcFixedReferenceSweptAreaSolid(ipd, tcurve, dir, ids);
                             setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_IFCSweptAreaSolid(frsas));

@@ -342,7 +342,7 @@ namespace ZenviNia.GH.IFC
 				{
 					info = ghinfo.Value;
 
-					IfcApplication app = info.m_app;
+					IfcApplication app = info.Application;
 					if (app != null)
 					{
 						project.Factory.Application = app;
@@ -351,10 +351,10 @@ namespace ZenviNia.GH.IFC
 						if (project.Factory.mOwnerHistoryAdded != null)
 							project.Factory.mOwnerHistoryAdded.OwningApplication = app;
 					}
-					IfcPersonAndOrganization poa = info.m_poa;
+					IfcPersonAndOrganization poa = info.Organisation;
 					if (poa != null)
 					{
-						project.Factory.m_poa = poa;
+						project.Factory.mPersonAndOrganization = poa;
 						project.Factory.Person = poa.ThePerson;
 						project.Factory.Organization = poa.TheOrganization;
 						if (project.Factory.mOwnerHistoryAdded != null)
@@ -389,7 +389,7 @@ namespace ZenviNia.GH.IFC
 					{
 						ModelView mview = (ModelView)view;
 						project.ModelView = mview;
-						project.mRelease = DatabaseIfc.mapModelView(mview);
+						project.mRelease = DatabaseIfc.translateMV(mview);
 
 					}
 					catch { }

@@ -147,8 +147,8 @@ namespace ZenviNia.GH.IFC
                     p1.Transform(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pl1));
                     p2.Transform(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pl2));
                     IfcRepresentationItem.ConvertCurveOptions ccOpts = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
-                    List<IfcProfileDef> ipds = new List<IfcProfileDef>() { IfcProfileDef.convert(belvaFenPriority.Instance.Database, "", p1, ccOpts, ints),
-                                                        IfcProfileDef.convert(belvaFenPriority.Instance.Database, "", p2, ccOpts, ints) };
+                    List<IfcProfileDef> ipds = new List<IfcProfileDef>() { IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", p1, ccOpts, ints),
+                                                        IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", p2, ccOpts, ints) };
                     // Placements pair with profiles by index: first with the start, second with
                     // the end.
                     List<IfcAxis2Placement3D> ias3d = new List<IfcAxis2Placement3D>() { new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, pl1, ints), new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, pl2, ints) };

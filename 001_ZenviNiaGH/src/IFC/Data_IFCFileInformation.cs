@@ -16,6 +16,8 @@ namespace ZenviNia.GH.IFC
         internal string UnitsTypeName = "";
         internal bool ExportGeometry = true; 
         internal bool ExportProperties = true;
+        internal string authorization = "", mDescriptionPrefix = "";
+        internal bool WriteComments = false, WriteFullPath = false, mUseFileSchema = false;
         public FileInfoIFC() { }
 
         /// <summary>

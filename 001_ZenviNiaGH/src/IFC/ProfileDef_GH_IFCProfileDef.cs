@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     public GH_IFCProfileDef() : base() { }
     internal GH_IFCProfileDef(IfcProfileDef profile) : base(profile)
     {
-      Curve cr = profile.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(profile.Database));
+      Curve cr = profile.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(profile.Database), null);
       if (cr != null)
         m_Curves.Add(cr);
       // Marked valid even when no curve was produced, so a profile without an outline still counts
@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
       IfcRepresentationItem.GeometryGenerateOptions geomOptions = new IfcRepresentationItem.GeometryGenerateOptions(profile.Database);
       // Only the first planar Brep is returned, so a profile whose curves split into several
       // regions loses the rest.
-      Brep[] breps = Rhino.Geometry.Brep.CreatePlanarBreps(profile.GetCurves(geomOptions), geomOptions.Tolerance);
+      Brep[] breps = Rhino.Geometry.Brep.CreatePlanarBreps(profile.GetCurves(geomOptions, null), geomOptions.Tolerance);
       return breps == null || breps.Length == 0 ? null : breps[0];
     }
     IfcResourceObjectSelect IGH_IFCResourceObject.ResourceObject { get { return Value as IfcResourceObjectSelect; } }

@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                     }
 
                     // The space's StepId is collected first, so the list passed to setData also
-                    // holds any shape entities that construct appends.
+                    // holds any shape entities that CreateFromItem appends.
                     entities.Add(element.StepId);
                     if (rep != null)
                         element.Representation = IfcProductDefinitionShape.CreateFromItem(rep, entities);

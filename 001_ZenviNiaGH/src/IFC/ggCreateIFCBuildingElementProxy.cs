@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
                     // database tolerance of zero; otherwise a new placement at the origin is made.
                     IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
 
-                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.CreateFromItem(rep.Value, nested))
+                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, nested))
                     {
                         GlobalId = data.Value.globalId,
                         Name = data.Value.name,

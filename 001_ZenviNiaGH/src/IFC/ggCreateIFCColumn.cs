@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
                     // otherwise a placement at origin 0,0,0 is created.
                     IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
+                    IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID.Value,

@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
                     // and otherwise anchored at origin 0,0,0.
                     IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
+                    IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID.Value,

@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                     // otherwise one at origin 0,0,0.
                     IfcObjectPlacement place2 = host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
 
-                    IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.CreateFromItem(rep.Value, reps))
+                    IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
                         Guid = getGuid(""),
                         Name = globalID

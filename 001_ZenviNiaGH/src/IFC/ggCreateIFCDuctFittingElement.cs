@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                 { }
             }
 
-            // constructShape fills this list with the step ids it creates. The fitting's own id is
+            // CreateFromItem fills this list with the step ids it creates. The fitting's own id is
             // added next, so setData receives every entity made in this solve.
             List<int> ids = new List<int>();
             IfcDuctFitting new_element = new IfcDuctFitting((IfcSpatialStructureElement)parent.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)gh_types.Value, ids), null)

@@ -108,16 +108,16 @@ namespace ZenviNia.GH.IFC
                             // The measure-with-unit entity must exist before the conversion-based
                             // unit that refers to it. Its id is tracked so it is emitted along
                             // with the unit.
-                            IfcMeasureWithUnit mwu = new IfcMeasureWithUnit(ft, belvaFenPriority.Instance.Database.Factory.SILength);
+                            IfcMeasureWithUnit mwu = new IfcMeasureWithUnit(new IfcLengthMeasure(ft), belvaFenPriority.Instance.Database.Factory.SILength);
                             ids.Add(mwu.StepId);
                             ifcLengthUnit = new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, "in", mwu);
                             // The area and volume conversions are expressed against the current
                             // area and volume units, which on this branch are still the factory SI
                             // units.
-                            mwu = new IfcMeasureWithUnit(sqf, ifcAreaUnit);
+                            mwu = new IfcMeasureWithUnit(new IfcAreaMeasure(sqf), ifcAreaUnit);
                             ids.Add(mwu.StepId);
                             ifcAreaUnit = new IfcConversionBasedUnit(IfcUnitEnum.AREAUNIT, "sqin", mwu);
-                            mwu = new IfcMeasureWithUnit(cuf, ifcVolumeUnit);
+                            mwu = new IfcMeasureWithUnit(new IfcVolumeMeasure(cuf), ifcVolumeUnit);
                             ids.Add(mwu.StepId);
                             ifcVolumeUnit = new IfcConversionBasedUnit(IfcUnitEnum.VOLUMEUNIT, "cuin", mwu);
                         }
@@ -128,13 +128,13 @@ namespace ZenviNia.GH.IFC
                             ft = 0.3048;
                             sqf = 0.092903;
                             cuf = 0.028317;
-                            IfcMeasureWithUnit mwu = new IfcMeasureWithUnit(ft, belvaFenPriority.Instance.Database.Factory.SILength);
+                            IfcMeasureWithUnit mwu = new IfcMeasureWithUnit(new IfcLengthMeasure(ft), belvaFenPriority.Instance.Database.Factory.SILength);
                             ids.Add(mwu.StepId);
                             ifcLengthUnit = new IfcConversionBasedUnit(IfcUnitEnum.LENGTHUNIT, "ft", mwu);
-                            mwu = new IfcMeasureWithUnit(sqf, ifcAreaUnit);
+                            mwu = new IfcMeasureWithUnit(new IfcAreaMeasure(sqf), ifcAreaUnit);
                             ids.Add(mwu.StepId);
                             ifcAreaUnit = new IfcConversionBasedUnit(IfcUnitEnum.AREAUNIT, "sqft", mwu);
-                            mwu = new IfcMeasureWithUnit(cuf, ifcVolumeUnit);
+                            mwu = new IfcMeasureWithUnit(new IfcVolumeMeasure(cuf), ifcVolumeUnit);
                             ids.Add(mwu.StepId);
                             ifcVolumeUnit = new IfcConversionBasedUnit(IfcUnitEnum.VOLUMEUNIT, "cuft", mwu);
                         }

@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Example: a depth of 0.2 places the profile at Z=-0.1 and extrudes it along +Z to
                 // Z=0.1.
-                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((goo as GH_IFCProfileDef).Value, new IfcAxis2Placement3D(db, new Plane(new Point3d(0, 0, -depth / 2), Vector3d.XAxis, Vector3d.YAxis), ids), IfcDirection.construct(db, new Vector3d(0, 0, 1), ids), depth);
+                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((IfcProfileDef)(goo as GH_IFCProfileDef).Value, new IfcAxis2Placement3D(db, new Plane(new Point3d(0, 0, -depth / 2), Vector3d.XAxis, Vector3d.YAxis), ids), new IfcDirection(db, new Vector3d(0, 0, 1), ids), depth);
                 setData(db, ids);
                 // Unlike the other components, the output is wrapped as GH_IFCExtrudedAreaSolid.
                 DA.SetData(0, new GH_IFCExtrudedAreaSolid(eas));
@@ -60,9 +60,9 @@ namespace ZenviNia.GH.IFC
             if (goo.CastTo(out brep))
             {
                 Brep brep2 = brep.DuplicateBrep();
-                // Brep and curve input are centred by constructCL, which is given the depth rather
+                // Brep and curve input are centred by ExtrudeBrep and CreateFromCurve, which are given the depth rather
                 // than a vector.
-                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.constructCL(db, brep2, depth, ids, db.Tolerance);
+                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.ExtrudeBrep(db, brep2, depth, ids, db.Tolerance);
                 if (eas == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry could not be parsed");
                 else
@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                 if (goo.CastTo(out crv))
                 {
                     Curve crv2 = crv.DuplicateCurve();
-                    IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.constructCL(db, crv2, depth,  ids, db.Tolerance);
+                    IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.CreateFromCurve(db, crv2, depth,  ids, db.Tolerance);
                     if (eas == null)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry could not be parsed");
                     else

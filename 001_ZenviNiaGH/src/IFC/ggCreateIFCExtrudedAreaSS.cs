@@ -51,9 +51,9 @@ namespace ZenviNia.GH.IFC
             // An invalid curve gives the warning below instead of an attempt to build the solid.
             if (gc != null && gc.IsValid)
             {
-                // The copy keeps the input curve unchanged by construct.
+                // The copy keeps the input curve unchanged by CreateFromCurveProfile.
                 Curve crv = gc.Value.DuplicateCurve();
-                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.construct(db, crv, dir, "", ids, db.Tolerance);
+                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.CreateFromCurveProfile(db, crv, dir, "", ids, db.Tolerance);
                 if (eas == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry could not be parsed");
                 else

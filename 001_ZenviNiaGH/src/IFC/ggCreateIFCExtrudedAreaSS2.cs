@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Built on the database's shared XY placement; the solid's id is added by hand
                 // because this constructor is not given the id list.
-                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((goo as GH_IFCProfileDef).Value, db.Factory.XYPlanePlacement, IfcDirection.construct(db, dir, ids), dir.Length);
+                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((IfcProfileDef)(goo as GH_IFCProfileDef).Value, db.Factory.XYPlanePlacement, new IfcDirection(db, dir, ids), dir.Length);
                 ids.Add(eas.StepId);
                 setData(db, ids);
                 DA.SetData(0, new GH_IFCSweptAreaSolid(eas));
@@ -60,10 +60,10 @@ namespace ZenviNia.GH.IFC
             Brep brep = null;
             if (goo.CastTo(out brep))
             {
-                // The copy keeps the caller's brep unchanged by anything construct does.
+                // The copy keeps the caller's brep unchanged by anything CreateFromBrepEdges does.
                 Brep brep2 = brep.DuplicateBrep();
-                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.construct(db, brep2, dir, ids, db.Tolerance);
-                // construct returns null when the geometry cannot be turned into a profile, and
+                IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.CreateFromBrepEdges(db, brep2, dir, ids, db.Tolerance);
+                // CreateFromBrepEdges returns null when the geometry cannot be turned into a profile, and
                 // this is reported as a warning rather than an error.
                 if (eas == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry could not be parsed");
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
                 if (goo.CastTo(out crv))
                 {
                     Curve crv2 = crv.DuplicateCurve();
-                    IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.construct(db, crv2, dir, "", ids, db.Tolerance);
+                    IfcExtrudedAreaSolid eas = IfcExtrudedAreaSolid.CreateFromCurveProfile(db, crv2, dir, "", ids, db.Tolerance);
                     if (eas == null)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Geometry could not be parsed");
                     else

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
             // placement.
             if (goo is GH_IFCProfileDef)
             {
-                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((goo as GH_IFCProfileDef).Value, pln, depth, ids);
+                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid((IfcProfileDef)(goo as GH_IFCProfileDef).Value, pln, depth, ids);
                 setData(db, ids);
                 DA.SetData(0, new GH_IFCSweptAreaSolid(eas));
                 return;
@@ -85,7 +85,7 @@ namespace ZenviNia.GH.IFC
                 }
                 // pln2 is overwritten here by the profile's output plane and is not used
                 // afterwards.
-                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcArbitraryClosedProfileDef.construct(db, NAME_BREP, brep2, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pln.ZAxis, ids, out pln2), pln, depth, ids);
+                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcArbitraryClosedProfileDef.create(db, NAME_BREP, brep2, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pln.ZAxis, ids, out pln2), pln, depth, ids);
                 if (eas == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to parse brep");
                 else
@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                     // The curve path builds its options from the database, unlike the brep path,
                     // which passes the tolerances in explicitly.
                     IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions(db);
-                    IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcProfileDef.construct(db, NAME_CURVE, crv2, convertOptions, ids), pln, depth, ids);
+                    IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcProfileDef.Convert(db, NAME_CURVE, crv2, convertOptions, ids), pln, depth, ids);
                     if (eas == null)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to parse brep");
                     else

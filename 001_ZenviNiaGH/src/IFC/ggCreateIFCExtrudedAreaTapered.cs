@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
                 // The top profile is mapped into its own plane's local coordinates, so the profile
                 // definition lies on world XY.
                 tapTop.Transform(Transform.ChangeBasis(Plane.WorldXY, pltop));
-                ipd = IfcArbitraryClosedProfileDef.construct(db, "TopProfile", tapTop, convertOptions, Vector3d.ZAxis, ids, out oPlane);
+                ipd = IfcArbitraryClosedProfileDef.create(db, "TopProfile", tapTop, convertOptions, Vector3d.ZAxis, ids, out oPlane);
                 // The bottom plane is moved to the foot of the top origin and given the top
                 // plane's axes, so both profiles share one frame and differ only by an offset
                 // along the normal.
@@ -131,12 +131,12 @@ namespace ZenviNia.GH.IFC
                 if (tapBtm != null)
                 {
                     tapBtm.Transform(Transform.ChangeBasis(Plane.WorldXY, pln2));
-                    ipd2 = IfcArbitraryClosedProfileDef.construct(db, "BtmProfile", tapBtm, convertOptions, Vector3d.ZAxis, ids, out oPlane);
+                    ipd2 = IfcArbitraryClosedProfileDef.create(db, "BtmProfile", tapBtm, convertOptions, Vector3d.ZAxis, ids, out oPlane);
                 }
                 else
                 {
                     btmCurve.Transform(Transform.ChangeBasis(Plane.WorldXY, pln2));
-                    ipd2 = IfcProfileDef.construct(db, "BtmProfile", btmCurve, convertOptions, ids);
+                    ipd2 = IfcProfileDef.Convert(db, "BtmProfile", btmCurve, convertOptions, ids);
                 }
             }
             else
@@ -159,17 +159,17 @@ namespace ZenviNia.GH.IFC
                     if (dummy.Z < 0)
                         pltop = new Plane(pltop.Origin, pltop.XAxis, -pltop.YAxis);
                     topCurve.Transform(Transform.ChangeBasis(Plane.WorldXY, pltop));
-                    ipd = IfcProfileDef.construct(db, "TopProfile", topCurve, convertOptions, ids);
+                    ipd = IfcProfileDef.Convert(db, "TopProfile", topCurve, convertOptions, ids);
                     pln2 = new Plane(pln2.ClosestPoint(pltop.Origin), pltop.XAxis, pltop.YAxis);
                     if (btmCurve != null)
                     {
                         btmCurve.Transform(Transform.ChangeBasis(Plane.WorldXY, pln2));
-                        ipd2 = IfcProfileDef.construct(db, "BtmProfile", btmCurve, convertOptions, ids);
+                        ipd2 = IfcProfileDef.Convert(db, "BtmProfile", btmCurve, convertOptions, ids);
                     }
                     else
                     {
                         tapBtm.Transform(Transform.ChangeBasis(Plane.WorldXY, pln2));
-                        ipd2 = IfcArbitraryClosedProfileDef.construct(db, "BtmProfile", tapBtm, convertOptions, Vector3d.ZAxis, ids, out oPlane);
+                        ipd2 = IfcArbitraryClosedProfileDef.create(db, "BtmProfile", tapBtm, convertOptions, Vector3d.ZAxis, ids, out oPlane);
                     }
                 }
                 else

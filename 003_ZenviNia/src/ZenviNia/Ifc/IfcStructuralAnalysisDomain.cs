@@ -292,6 +292,7 @@ namespace ZenviNia.Ifc
 		internal double mStiffness = double.NaN;
 		public IfcTranslationalStiffnessSelect(bool rigid) { mRigid = rigid; }
 		public IfcTranslationalStiffnessSelect(double stiffness) { mStiffness = stiffness; }
+		public IfcTranslationalStiffnessSelect(IfcLinearStiffnessMeasure stiffness) : this(stiffness.Measure) { }
 		internal virtual string measureName { get { return "IFCLINEARSTIFFNESSMEASURE"; } }
 		internal string ToStep(ReleaseVersion release)
 		{
@@ -318,6 +319,7 @@ namespace ZenviNia.Ifc
 	{
 		public IfcRotationalStiffnessSelect(bool rigid) : base(rigid) { }
 		public IfcRotationalStiffnessSelect(double stiffness) : base(stiffness) { }
+		public IfcRotationalStiffnessSelect(IfcRotationalStiffnessMeasure stiffness) : base(stiffness.Measure) { }
 		internal override string measureName { get { return "IFCROTATIONALSTIFFNESSMEASURE"; } }
 	}
 	/// <summary>
