@@ -32,7 +32,7 @@ namespace ZenviNia.GH.IFC {
             base.SolveInstance(DA);
             DatabaseIfc md = belvaFenPriority.Instance.Database;
             // Advanced breps require IFC4 or later. A null model is not stopped by this check.
-            if (md != null && md.Release < DatabaseIfc.ReleaseVersion.IFC4) {
+            if (md != null && md.Release < ReleaseVersion.IFC4) {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "This component requires IFC4 or greater");
                 return;
             }

@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
                 // With no name given, the set and the type take the profile's name, e.g. a profile
                 // named "IPE200" gives a beam type named "IPE200".
                 if (string.IsNullOrEmpty(name) && mp.Profile != null)
-                    name = mp.Profile.Name;
+                    name = mp.Profile.ProfileName;
                 mset = new IfcMaterialProfileSet(name, mp) { Description = desc };
                 ids.Add(mset.StepId);
             }

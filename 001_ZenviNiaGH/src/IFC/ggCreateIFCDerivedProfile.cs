@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                     // null and the next line throws, and this method has no try/catch.
                     IfcProfileDef pd = parent.Value as IfcProfileDef;
                     // The parent's name is the default, so an unconnected Name input reuses it.
-                    string strName = pd.Name;
+                    string strName = pd.ProfileName;
                     GH_Boolean isParameter = new GH_Boolean(true);
                     {
                         DA.GetData(1, ref isParameter);

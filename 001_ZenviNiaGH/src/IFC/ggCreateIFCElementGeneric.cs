@@ -65,10 +65,10 @@ namespace ZenviNia.GH.IFC
             {
                 if (tconv.Value is IfcPlateType type)
                 {
-                    // A non-null inh() sends creation through IfcPlateStandardCase, which also
+                    // A non-null getMaterialLayerSet() sends creation through IfcPlateStandardCase, which also
                     // takes thickness and alignment. Otherwise a plain IfcPlate is made and those
                     // two inputs are not used.
-                    bool userSpecificedType = (type.inh() != null);
+                    bool userSpecificedType = (type.getMaterialLayerSet() != null);
                     double thickness = 0.0;
                     DatabaseIfc db = type.Database;
                     double tol = db.Tolerance;
@@ -194,7 +194,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (tconv.Value is IfcPlateType type)
                 {
-                    bool userSpecificedType = (type.inh() != null);
+                    bool userSpecificedType = (type.getMaterialLayerSet() != null);
                     double thicknessUsedWithCenterLine = 0.0;
                     DatabaseIfc db = type.Database;
                     double tol = db.Tolerance;
@@ -331,7 +331,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (tconv.Value is IfcPlateType type)
                 {
-                    bool userSpecificedType = (type.inh() != null);
+                    bool userSpecificedType = (type.getMaterialLayerSet() != null);
                     // Tolerances here are read from the shared instance database, not from the
                     // type's database.
                     DatabaseIfc db = belvaFenPriority.Instance.Database;
@@ -443,7 +443,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (tconv.Value is IfcPlateType type)
                 {
-                    bool userSpecificedType = (type.inh() != null);
+                    bool userSpecificedType = (type.getMaterialLayerSet() != null);
                     DatabaseIfc db = belvaFenPriority.Instance.Database;
                     double tol = db.Tolerance;
                     double angleTol = db.ToleranceAngleRadians;

@@ -751,6 +751,7 @@ namespace ZenviNia.Ifc
 		internal IfcBoundingBox(DatabaseIfc db, IfcBoundingBox b, DuplicateOptions options) : base(db, b, options) { mCorner = db.Factory.Duplicate(b.mCorner, options); mXDim = b.mXDim; mYDim = b.mYDim; mZDim = b.mZDim; }
 		public IfcBoundingBox(IfcCartesianPoint corner, double xDim, double yDim, double zDim) : base(corner.Database) { mCorner = corner; mXDim = xDim; mYDim = yDim; mZDim = zDim; }
 		public IfcBoundingBox(DatabaseIfc db, BoundingBox bb) : this(new IfcCartesianPoint(db, bb.Min), bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y, bb.Max.Z - bb.Min.Z) { }
+		internal IfcBoundingBox(DatabaseIfc db, Point3d corner, double xDim, double yDim, double zDim, List<int> addedEntities) : this(new IfcCartesianPoint(db, corner, addedEntities), xDim, yDim, zDim) { addedEntities.Add(StepId); }
 		public override BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
 			Point3d corner = mCorner.Location;

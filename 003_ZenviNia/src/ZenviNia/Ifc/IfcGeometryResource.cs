@@ -569,6 +569,17 @@ namespace ZenviNia.Ifc
 				mRefDirection = new IfcDirection(db, refDirection);
 		}
 		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
+		/// <summary>
+		/// The instance numbers of the point, the direction (where one is written) and the
+		/// placement are added to addedEntities.
+		/// </summary>
+		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, Vector2d refDirection, List<int> addedEntities) : this(db, location, refDirection)
+		{
+			addedEntities.Add(mLocation.StepId);
+			if (mRefDirection != null)
+				addedEntities.Add(mRefDirection.StepId);
+			addedEntities.Add(StepId);
+		}
 		public override Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
@@ -853,6 +864,20 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianTransformationOperator2D() : base() { }
 		internal IfcCartesianTransformationOperator2D(DatabaseIfc db, IfcCartesianTransformationOperator2D o, DuplicateOptions options) : base(db, o, options) { }
 		public IfcCartesianTransformationOperator2D(IfcCartesianPoint localOrigin) : base(localOrigin) { }
+		/// <summary>
+		/// The mirror in the line (in the xy plane), without scale.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator2D NoScale(DatabaseIfc db, Line line, List<int> addedEntities)
+		{
+			Vector2d d = new Vector2d(line.Direction.X, line.Direction.Y), n = new Vector2d(-d.Y, d.X);
+			n.Unitize();
+			double offset = 2 * (line.From.X * n.X + line.From.Y * n.Y);
+			IfcCartesianTransformationOperator2D result = new IfcCartesianTransformationOperator2D(new IfcCartesianPoint(db, new Point2d(offset * n.X, offset * n.Y), addedEntities));
+			result.mAxis1 = new IfcDirection(db, new Vector2d(1 - 2 * n.X * n.X, -2 * n.X * n.Y), addedEntities);
+			result.mAxis2 = new IfcDirection(db, new Vector2d(-2 * n.X * n.Y, 1 - 2 * n.Y * n.Y), addedEntities);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
 	}
 	[Serializable]
 	public class IfcCartesianTransformationOperator2DnonUniform : IfcCartesianTransformationOperator2D
@@ -935,6 +960,28 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(result.StepId);
 			return result;
 		}
+		/// <summary>
+		/// The mirror in the plane.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D XY(DatabaseIfc db, Plane plane, List<int> addedEntities)
+		{
+			Vector3d n = plane.ZAxis;
+			n.Unitize();
+			double offset = 2 * (new Vector3d(plane.Origin) * n);
+			Transform t = Rhino.Geometry.Transform.Identity;
+			t.M00 = 1 - 2 * n.X * n.X; t.M01 = -2 * n.X * n.Y; t.M02 = -2 * n.X * n.Z; t.M03 = offset * n.X;
+			t.M10 = -2 * n.Y * n.X; t.M11 = 1 - 2 * n.Y * n.Y; t.M12 = -2 * n.Y * n.Z; t.M13 = offset * n.Y;
+			t.M20 = -2 * n.Z * n.X; t.M21 = -2 * n.Z * n.Y; t.M22 = 1 - 2 * n.Z * n.Z; t.M23 = offset * n.Z;
+			return construct(db, t, addedEntities);
+		}
+		/// <summary>
+		/// The rotation by the angle (radians) about the normal of the plane at its origin.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D XY(DatabaseIfc db, Plane plane, double angle, List<int> addedEntities) { return construct(db, Rhino.Geometry.Transform.Rotation(angle, plane.ZAxis, plane.Origin), addedEntities); }
+		/// <summary>
+		/// The transform of the source plane onto the target plane.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D ZXPlanes(DatabaseIfc db, Plane source, Plane target, List<int> addedEntities) { return construct(db, Rhino.Geometry.Transform.PlaneToPlane(source, target), addedEntities); }
 		public override Transform Transform()
 		{
 			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.ZAxis : mAxis3.Vector3d;
@@ -2772,27 +2819,13 @@ namespace ZenviNia.Ifc
 			NurbsSurface nurbs = surface.ToNurbsSurface();
 			if (nurbs == null)
 				return null;
-			List<List<IfcCartesianPoint>> controlPoints = new List<List<IfcCartesianPoint>>();
-			for (int u = 0; u < nurbs.Points.CountU; u++)
-			{
-				List<IfcCartesianPoint> row = new List<IfcCartesianPoint>();
-				for (int v = 0; v < nurbs.Points.CountV; v++)
-					row.Add(new IfcCartesianPoint(db, nurbs.Points.GetControlPoint(u, v).Location));
-				controlPoints.Add(row);
-			}
-			List<double> uKnots, vKnots;
-			List<int> uMultiplicities, vMultiplicities;
-			knotsOf(nurbs.KnotsU, out uKnots, out uMultiplicities);
-			knotsOf(nurbs.KnotsV, out vKnots, out vMultiplicities);
-			IfcBSplineSurfaceWithKnots bspline = new IfcBSplineSurfaceWithKnots(db, nurbs.OrderU - 1, nurbs.OrderV - 1, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, IfcKnotType.UNSPECIFIED);
-			addedEntities.Add(bspline.StepId);
-			return bspline;
+			return new IfcBSplineSurfaceWithKnots(db, nurbs, addedEntities);
 		}
 		/// <summary>
 		/// The distinct knots of a Rhino knot vector with their multiplicities, an end knot more at
 		/// each end as IFC counts them.
 		/// </summary>
-		private static void knotsOf(Rhino.Geometry.Collections.NurbsSurfaceKnotList list, out List<double> knots, out List<int> multiplicities)
+		internal static void knotsOf(Rhino.Geometry.Collections.NurbsSurfaceKnotList list, out List<double> knots, out List<int> multiplicities)
 		{
 			knots = new List<double>();
 			multiplicities = new List<int>();
@@ -3225,6 +3258,35 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(result.StepId);
 			return result;
 		}
+		/// <summary>
+		/// The plane of the first (outer) curve bounded by the curves, the others inner, drawn in
+		/// the plane's own coordinates; null when the first curve is not planar or a curve does
+		/// not convert.
+		/// </summary>
+		internal static IfcCurveBoundedPlane create(DatabaseIfc db, List<Curve> curves, ConvertCurveOptions options, List<int> addedEntities)
+		{
+			Plane plane;
+			if (curves.Count == 0 || !curves[0].TryGetPlane(out plane, options.Tolerance))
+				return null;
+			Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane);
+			List<IfcCurve> boundaries = new List<IfcCurve>();
+			foreach (Curve curve in curves)
+			{
+				Curve local = curve.DuplicateCurve();
+				local.Transform(toPlane);
+				IfcCurve boundary = IfcBoundedCurve.convertToIFCCurve(db, local, options, addedEntities);
+				if (boundary == null)
+					return null;
+				boundaries.Add(boundary);
+			}
+			IfcPlane basis = new IfcPlane(db, plane);
+			addedEntities.Add(basis.StepId);
+			IfcCurveBoundedPlane result = new IfcCurveBoundedPlane(basis, boundaries[0]);
+			foreach (IfcCurve inner in boundaries.Skip(1))
+				result.mInnerBoundaries.Add(inner);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -3406,6 +3468,17 @@ namespace ZenviNia.Ifc
 			mVKnots.AddRange(vKnots);
 			mKnotSpec = knotSpec;
 		}
+		/// <summary>
+		/// The B-spline surface of the NURBS surface (its weights left out); the instance numbers of
+		/// the control points and the surface are added to addedEntities.
+		/// </summary>
+		internal IfcBSplineSurfaceWithKnots(DatabaseIfc db, NurbsSurface nurbs, List<int> addedEntities)
+			: base(db, nurbs.OrderU - 1, nurbs.OrderV - 1, Enumerable.Range(0, nurbs.Points.CountU).Select(u => Enumerable.Range(0, nurbs.Points.CountV).Select(v => new IfcCartesianPoint(db, nurbs.Points.GetControlPoint(u, v).Location, addedEntities)).ToList()).ToList())
+		{
+			IfcSurface.knotsOf(nurbs.KnotsU, out mUKnots, out mUMultiplicities);
+			IfcSurface.knotsOf(nurbs.KnotsV, out mVKnots, out mVMultiplicities);
+			addedEntities.Add(StepId);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -3475,6 +3548,14 @@ namespace ZenviNia.Ifc
 		public List<List<double>> WeightsData { get { return mWeightsData; } }
 		internal IfcRationalBSplineSurfaceWithKnots() : base() { }
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
+		/// <summary>
+		/// The rational B-spline surface of the NURBS surface with its weights.
+		/// </summary>
+		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, NurbsSurface nurbs, List<int> addedEntities) : base(db, nurbs, addedEntities)
+		{
+			for (int u = 0; u < nurbs.Points.CountU; u++)
+				mWeightsData.Add(Enumerable.Range(0, nurbs.Points.CountV).Select(v => nurbs.Points.GetControlPoint(u, v).Weight).ToList());
+		}
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)

@@ -103,8 +103,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
-	[Serializable] public class IfcLinearStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcLinearStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcLinearStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcLinearStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcEnergyMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcEnergyMeasure(double value) : base(value) { } }
 
 	/// <summary>
@@ -535,12 +535,9 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcSIUnit SILength { get { if (mSILength == null) mSILength = new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); return mSILength; } }
 		/// <summary>
-		/// The square metre, made once.
+		/// The square metre and the cubic metre, each made once.
 		/// </summary>
 		public IfcSIUnit SIArea { get { if (mSIArea == null) mSIArea = new IfcSIUnit(mDatabase, IfcUnitEnum.AREAUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE); return mSIArea; } }
-		/// <summary>
-		/// The cubic metre, made once.
-		/// </summary>
 		public IfcSIUnit SIVolume { get { if (mSIVolume == null) mSIVolume = new IfcSIUnit(mDatabase, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE); return mSIVolume; } }
 		/// <summary>
 		/// The length unit: the metre with its prefix, or the inch, foot or US survey foot converted

@@ -1390,6 +1390,10 @@ namespace ZenviNia.Ifc
 		protected IfcElementType(DatabaseIfc db) : base(db) { }
 		protected IfcElementType(DatabaseIfc db, IfcElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
 		/// <summary>
+		/// The layer set of the type's material; null when its material is no layer set.
+		/// </summary>
+		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect as IfcMaterialLayerSet; }
+		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release)

@@ -757,6 +757,10 @@ namespace ZenviNia.Ifc
 			mBottomFlangeEdgeRadius = p.mBottomFlangeEdgeRadius; mBottomFlangeSlope = p.mBottomFlangeSlope; mTopFlangeEdgeRadius = p.mTopFlangeEdgeRadius; mTopFlangeSlope = p.mTopFlangeSlope;
 			mCentreOfGravityInY = p.mCentreOfGravityInY;
 		}
+		public IfcAsymmetricIShapeProfileDef(DatabaseIfc db, string name, double bottomFlangeWidth, double overallDepth, double webThickness, double bottomFlangeThickness, double topFlangeWidth) : base(db, name)
+		{
+			mBottomFlangeWidth = bottomFlangeWidth; mOverallDepth = overallDepth; mWebThickness = webThickness; mBottomFlangeThickness = bottomFlangeThickness; mTopFlangeWidth = topFlangeWidth;
+		}
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			double b = mBottomFlangeWidth / 2, u = mTopFlangeWidth / 2, d = mOverallDepth / 2, t = mWebThickness / 2, fb = mBottomFlangeThickness, ft = double.IsNaN(mTopFlangeThickness) ? fb : mTopFlangeThickness;
@@ -1240,6 +1244,7 @@ namespace ZenviNia.Ifc
 		public double Width { get { return mWidth; } set { mWidth = value; } }
 		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
 		public double Girth { get { return mGirth; } set { mGirth = value; } }
+		public double InternalFilletRadius { get { return mInternalFilletRadius; } set { mInternalFilletRadius = value; } }
 
 		internal IfcCShapeProfileDef() : base() { }
 		internal IfcCShapeProfileDef(DatabaseIfc db, IfcCShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
@@ -1336,6 +1341,7 @@ namespace ZenviNia.Ifc
 		internal IfcDerivedProfileDef(DatabaseIfc db, IfcDerivedProfileDef p, DuplicateOptions options) : base(db, p, options) { mParentProfile = db.Factory.Duplicate(p.mParentProfile, options); mOperator = db.Factory.Duplicate(p.mOperator, options); mLabel = p.mLabel; }
 		internal Transform Transform() { return mOperator.Transform(); }
 		public IfcDerivedProfileDef(IfcProfileDef parent, IfcCartesianTransformationOperator2D op, string label) : base(parent.Database, "") { mParentProfile = parent; mOperator = op; mLabel = label; mProfileType = parent.mProfileType; }
+		internal IfcDerivedProfileDef(string name, IfcProfileDef parent, IfcCartesianTransformationOperator2D op, string label, List<int> addedEntities) : this(parent, op, label) { ProfileName = name; addedEntities.Add(StepId); }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			List<Curve> result = mParentProfile.GetCurves(options, cache).Where(x => x != null).Select(x => x.DuplicateCurve()).ToList();
