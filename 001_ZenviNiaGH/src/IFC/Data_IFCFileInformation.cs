@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
         /// </summary>
         public override string ToString()
         {
-            return (Application == null ? "" : Application.Name + ",") + (Organisation == null ? "" : Organisation.Name + ",") + (string.IsNullOrEmpty(UnitsTypeName) ? "" : UnitsTypeName);
+            return (Application == null ? "" : Application.ApplicationFullName + ",") + (Organisation == null ? "" : Organisation.TheOrganization.Name + ",") + (string.IsNullOrEmpty(UnitsTypeName) ? "" : UnitsTypeName);
         }
     }
 

@@ -321,7 +321,7 @@ namespace ZenviNia.GH.IFC
                     // database before attaching. psd is reassigned here, so later objects compare
                     // against the duplicate, and the set recorded below is whichever copy was
                     // current after the last object.
-                    if (psd.Database.Id != od.Database.Id)
+                    if (psd.Database.DatabaseId != od.Database.DatabaseId)
                         psd = od.Database.Factory.Duplicate(psd) as IfcPropertySetDefinition;
                     bool found = false;
                     IfcObject ob = od as IfcObject;

@@ -23,7 +23,7 @@ namespace ZenviNia.GH.IFC
     internal GH_IFCObjectPlacement(IfcObjectPlacement p) : base(p)
     {
       m_transform = p.Transform();
-      Plane pl = p.Plane;
+      Plane pl = p.PlacementPlane();
       // An invalid plane leaves the preview plane null, and both draw overrides then draw nothing.
       if (pl.IsValid)
         m_plane = new GH_Plane(pl);

@@ -111,7 +111,7 @@ namespace ZenviNia.GH.IFC
           {
               // Scaling happens in place on the curve returned by Curve(), so the result is taken
               // straight from that call each time.
-              c.Scale(p.Database.ScaleSI * ZenviNia.SolviFen.SolviFen.mScaleToCAD);
+              c.Scale(p.Database.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
             target = (T)(object)new GH_Curve(c);
             return true;
           }
@@ -120,7 +120,7 @@ namespace ZenviNia.GH.IFC
         {
           Curve c = p.Curve();
           if (c != null)
-          {c.Scale(p.Database.ScaleSI * ZenviNia.SolviFen.SolviFen.mScaleToCAD);
+          {c.Scale(p.Database.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
             target = (T)(object)c;
             return true;
           }
@@ -270,7 +270,7 @@ namespace ZenviNia.GH.IFC
       {
         // Scaled the same way as curves: database units to SI, then to the drawing. For example,
         // (1000, 0, 0) in millimetres becomes (1, 0, 0) in metres.
-        Point3d pk = p.Database.ScaleSI * ZenviNia.SolviFen.SolviFen.mScaleToCAD * p.Location;
+        Point3d pk = p.Database.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD * p.Location;
         if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_point))
         {
           target = (T)(object)new GH_Point(pk);
@@ -307,9 +307,9 @@ namespace ZenviNia.GH.IFC
         RhinoDoc doc = RhinoDoc.ActiveDoc;
         if (doc != null)
           tol = doc.ModelAbsoluteTolerance;
-        Plane loc = p._plane(new IfcRepresentationItem.GeometryGenerateOptions(p.Database) { DeviationTolerance = tol }, null);
+        Plane loc = p.GetPlane(new IfcRepresentationItem.GeometryGenerateOptions(p.Database) { DeviationTolerance = tol }, null);
         // Only the origin is scaled; the axes are directions and need no unit change.
-        loc.Origin = loc.Origin * p.Database.ScaleSI * ZenviNia.SolviFen.SolviFen.mScaleToCAD;
+        loc.Origin = loc.Origin * p.Database.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
         // Point casts come first, so a target accepting both a point and a plane gets the point.
         if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_point))
         {

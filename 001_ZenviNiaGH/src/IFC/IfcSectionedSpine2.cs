@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
                 // With gap filling off, the duplicated curves are used as they are, and any gaps
                 // between them remain.
                 if (deburr.Value)
-                    GGRhino.GGRhino.GapFill(parts, LoftType.Normal, false, tol, out running);
+                    GGRhino.GapFill(parts, LoftType.Normal, false, tol, out running);
                 else
                     running = parts;
                 List<int> l = new List<int>();
@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
                 List<Curve> running = new List<Curve>();
                 // Gap filling always runs here, the same as the newer component with its gap-fill
                 // input set to true.
-                GGRhino.GGRhino.GapFill(parts, LoftType.Normal, false, tol, out running);
+                GGRhino.GapFill(parts, LoftType.Normal, false, tol, out running);
 
                 List<int> l = new List<int>();
                 GH_IFCSectionedSpine sectionedSpine = new GH_IFCSectionedSpine(new IfcSectionedSpine(belvaFenPriority.Instance.Database, running, banked.Value, l));

@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
                 // spanning X 0 to 1.2 and Z 0 to 1.5 gives wt 1.5 and ht 1.2.
                 BoundingBox bbox = BoundingBox.Empty;
                 foreach (IfcRepresentationMap map in windowType.RepresentationMaps)
-                    bbox.Union(map.boundingBox(true, tol));
+                    bbox.Union(map.ComputeBoundingBox(true, tol));
                 wt = bbox.Max.Z - bbox.Min.Z;
                 ht = bbox.Max.X - bbox.Min.X;
             }
@@ -171,7 +171,7 @@ namespace ZenviNia.GH.IFC
             {
                 BoundingBox bbox = BoundingBox.Empty;
                 foreach (IfcRepresentationMap map in windowType.RepresentationMaps)
-                    bbox.Union(map.boundingBox(true, tol));
+                    bbox.Union(map.ComputeBoundingBox(true, tol));
                 wt = bbox.Max.Z - bbox.Min.Z;
                 ht = bbox.Max.X - bbox.Min.X;
             }

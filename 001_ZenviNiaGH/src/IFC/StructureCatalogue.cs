@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
 			}
 			mSourceModel = GetModel();
 			// The scale passes the catalogue dimensions into the units of the Rhino model.
-			double num = GGRhino.GGRhino.mScaleToCAD;
+			double num = GGRhino.mScaleToCAD;
 			try
 			{
 				// A failure while building leaves mProfileDef null. The parameter then outputs

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
 					IfcGroup g = goG.mVal as IfcGroup;
 					IfcObjectDefinition od = goOD.mVal as IfcObjectDefinition;
 					// The pair is recorded after adding so the group change can later be reversed.
-					g.AddRelated(od);
+					g.AssignObject(od);
 					mDone.Add(new Tuple<IfcGroup, IfcObjectDefinition>(g, od));
 				}
 			}

@@ -193,7 +193,7 @@ namespace ZenviNia.GH.IFC
                 // A polycurve keeps its segment structure as an IfcCompositeCurve; other curve
                 // types go through the general bounded curve conversion.
                 if(pc != null)
-                    crv = new IfcCompositeCurve(belvaFenPriority.Instance.Database, pc, options);
+                    crv = new IfcCompositeCurve(belvaFenPriority.Instance.Database, pc, options, ids);
                 else
                     crv = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, gh_c.Value, options, ids);
             }

@@ -23,13 +23,13 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Anchor", "Bolt is an anchor.", "Anchor", GH_ParamAccess.item, true);
             // Defaults are metres scaled to CAD units: 12 mm diameter here, 100 mm length and 2 mm
             // end radius below.
-            pManager.AddNumberParameter("DiameterFastener", "Diameter of the bolt.", "DiameterFastener", GH_ParamAccess.item, 12.0/1000.0 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("DiameterFastener", "Diameter of the bolt.", "DiameterFastener", GH_ParamAccess.item, 12.0/1000.0 * GGRhino.mScaleToCAD);
             pManager.AddGenericParameter("Classification", "Classification object defining the bolt type.", "Classification", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Pre-Stressed", "Bolt is pre-stressed.", "Stress", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Dynamic", "Bolt is designed for dynamic loads.", "Dynamic", GH_ParamAccess.item, true);
-            pManager.AddNumberParameter("Length", "Length of the bolt.", "Length", GH_ParamAccess.item, 100.0/1000 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("Length", "Length of the bolt.", "Length", GH_ParamAccess.item, 100.0/1000 * GGRhino.mScaleToCAD);
             pManager.AddNumberParameter("StartRadius", "Start radius of the bolt.", "StartRadius", GH_ParamAccess.item, 0);
-            pManager.AddNumberParameter("EndRadius", "End radius of the bolt.", "EndRadius", GH_ParamAccess.item, 2.0 / 1000.0 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("EndRadius", "End radius of the bolt.", "EndRadius", GH_ParamAccess.item, 2.0 / 1000.0 * GGRhino.mScaleToCAD);
             pManager.AddTextParameter("ExtentUsage", "Extent usage of bolt: Stress, PartialThroat or Shear", "Extent usage", GH_ParamAccess.item, "");
             pManager.AddNumberParameter("ExtentInward", "Extent inward of bolt", "Extent inward", GH_ParamAccess.item, 0);
             pManager.AddNumberParameter("ExtentOutward", "Extent outward of bolt", "Extent outward", GH_ParamAccess.item, 0);

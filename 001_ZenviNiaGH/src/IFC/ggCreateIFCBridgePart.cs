@@ -145,7 +145,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D objectPlacement = site.Database.Factory.XYPlanePlacement;
                     // The parent is re-derived from the aggregation link rather than reusing the
                     // input, so placement follows whatever the part is actually aggregated to.
-                    parent = site.imw == null ? null : site.imw.RelatingObject as IfcSpatialStructureElement;
+                    parent = site.Decomposes == null ? null : site.Decomposes.RelatingObject as IfcSpatialStructureElement;
                     if (parent == null)
                         site.ObjectPlacement = new IfcLocalPlacement(objectPlacement);
                     else

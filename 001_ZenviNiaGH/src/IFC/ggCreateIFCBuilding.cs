@@ -245,7 +245,7 @@ namespace ZenviNia.GH.IFC
                 // Placement must come after aggregation, because Host is only set once
                 // AddAggregated has run. The building is then placed relative to its parent's
                 // placement.
-                IfcProduct placementHost = building.Host == null ? null : building.Host.RelatingObject as IfcProduct;
+                IfcProduct placementHost = building.Decomposes == null ? null : building.Decomposes.RelatingObject as IfcProduct;
                 if (placementHost == null)
                     building.ObjectPlacement = new IfcLocalPlacement(axis);
                 else

@@ -232,7 +232,7 @@ namespace ZenviNia.GH.IFC
                 IfcAxis2Placement3D axis = placementPlane.IsValid ? new IfcAxis2Placement3D(building.Database, placementPlane, InverseIndices) : building.Database.Factory.XYPlanePlacement;
                 // When there is no parent, Host is null, so the placement is absolute and not
                 // relative.
-                IfcProduct placementHost = building.Host == null ? null : building.Host.RelatingObject as IfcProduct;
+                IfcProduct placementHost = building.Decomposes == null ? null : building.Decomposes.RelatingObject as IfcProduct;
                 if (placementHost == null)
                     building.ObjectPlacement = new IfcLocalPlacement(axis);
                 else

@@ -138,6 +138,10 @@ namespace ZenviNia.Ifc
 		protected IfcPoint() : base() { }
 		protected IfcPoint(DatabaseIfc db) : base(db) { }
 		protected IfcPoint(DatabaseIfc db, IfcPoint p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// Where the point lies; Point3d.Unset where that can not be found.
+		/// </summary>
+		public virtual Point3d Location { get { return Point3d.Unset; } }
 	}
 	[Serializable]
 	public class IfcCartesianPoint : IfcPoint
@@ -146,7 +150,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A two dimensional point lies at z 0.
 		/// </summary>
-		public Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
+		public override Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
 		public Point3d Location3D { get { return Location; } set { mLocation = value; } }
 		/// <summary>
 		/// Moves the point by the transform (a two dimensional point stays in its plane).
@@ -1571,6 +1575,7 @@ namespace ZenviNia.Ifc
 		internal IfcPolyline() : base() { }
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcPolyline(IEnumerable<IfcCartesianPoint> points) : base(points.First().Database) { mPoints.AddRange(points); }
+		public IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end) : base(start.Database) { mPoints.Add(start); mPoints.Add(end); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x))); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Tuple<double, double>> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x.Item1, x.Item2))); }
 		internal IfcPolyline(DatabaseIfc db, Polyline polyline, List<int> addedEntities) : base(db)
@@ -2610,6 +2615,7 @@ namespace ZenviNia.Ifc
 		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
 		/// left in plan) and the vertical offset: x along the curve, z up.
 		/// </summary>
+		public override Point3d Location { get { return mBasisCurve == null ? Point3d.Unset : GetPlane(new GeometryGenerateOptions(mDatabase), null).Origin; } }
 		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Curve curve = mBasisCurve.GetCurve(options, cache);
@@ -2697,6 +2703,28 @@ namespace ZenviNia.Ifc
 				mAlongHorizontal = ParserSTEP.StripBool(str, ref pos, len);
 			else
 				mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// A point at a parameter of a curve.
+	/// </summary>
+	[Serializable]
+	public class IfcPointOnCurve : IfcPoint
+	{
+		internal IfcCurve mBasisCurve = null;
+		internal double mPointParameter = 0;
+		public IfcCurve BasisCurve { get { return mBasisCurve; } set { mBasisCurve = value; } }
+		public double PointParameter { get { return mPointParameter; } set { mPointParameter = value; } }
+
+		internal IfcPointOnCurve() : base() { }
+		internal IfcPointOnCurve(DatabaseIfc db, IfcPointOnCurve p, DuplicateOptions options) : base(db, p, options) { mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options); mPointParameter = p.mPointParameter; }
+		public IfcPointOnCurve(IfcCurve basisCurve, double pointParameter) : base(basisCurve.Database) { mBasisCurve = basisCurve; mPointParameter = pointParameter; }
+		public override Point3d Location { get { Curve curve = mBasisCurve == null ? null : mBasisCurve.Curve(); return curve == null ? Point3d.Unset : curve.PointAt(mPointParameter); } }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisCurve.StepId + "," + ParserSTEP.DoubleToString(mPointParameter); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mPointParameter = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 	}
 	[Serializable]

@@ -782,6 +782,16 @@ namespace ZenviNia.Ifc
 		internal IfcProject() : base() { }
 		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
+		/// The products of the project's model by their GlobalId.
+		/// </summary>
+		internal Dictionary<string, IfcProduct> AllObjectDictionary()
+		{
+			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
+			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
+				result[product.GlobalId] = product;
+			return result;
+		}
+		/// <summary>
 		/// A project in a database becomes that database's project; it is declared with the units
 		/// of the database and a model context.
 		/// </summary>
@@ -1802,6 +1812,18 @@ namespace ZenviNia.Ifc
 		protected IfcProcess() : base() { }
 		protected IfcProcess(DatabaseIfc db) : base(db) { }
 		protected IfcProcess(DatabaseIfc db, IfcProcess p, DuplicateOptions options) : base(db, p, options) { mIdentification = p.mIdentification; mLongDescription = p.mLongDescription; }
+		/// <summary>
+		/// This process is nested in the parent, directly or through other processes.
+		/// </summary>
+		internal bool IsChildOf(IfcProcess parent)
+		{
+			for (IfcObjectDefinition o = mNests == null ? null : mNests.RelatingObject; o != null; o = o.mNests == null ? null : o.mNests.RelatingObject)
+			{
+				if (o == parent)
+					return true;
+			}
+			return false;
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

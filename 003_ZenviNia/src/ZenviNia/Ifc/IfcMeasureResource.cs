@@ -52,6 +52,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcLabel : IfcTextValueBase { public IfcLabel(string value) : base(value) { } }
 	[Serializable] public class IfcText : IfcTextValueBase { public IfcText(string value) : base(value) { } }
 	[Serializable] public class IfcIdentifier : IfcTextValueBase { public IfcIdentifier(string value) : base(value) { } }
+	[Serializable] public class IfcURIReference : IfcTextValueBase { public IfcURIReference(string value) : base(value) { } }
 	[Serializable]
 	public class IfcBoolean : IfcSimpleValue
 	{
@@ -410,6 +411,18 @@ namespace ZenviNia.Ifc
 		internal IfcSIUnitName mName = IfcSIUnitName.METRE;
 		public IfcSIPrefix Prefix { get { return mPrefix; } set { mPrefix = value; } }
 		public IfcSIUnitName Name { get { return mName; } set { mName = value; } }
+		// The unit type of the dimensions of each unit name, in the order of IfcSIUnitName.
+		private static readonly IfcUnitEnum[] mNameUnitTypes = { IfcUnitEnum.ELECTRICCURRENTUNIT, IfcUnitEnum.RADIOACTIVITYUNIT, IfcUnitEnum.LUMINOUSINTENSITYUNIT, IfcUnitEnum.ELECTRICCHARGEUNIT,
+			IfcUnitEnum.VOLUMEUNIT, IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcUnitEnum.ELECTRICCAPACITANCEUNIT, IfcUnitEnum.MASSUNIT, IfcUnitEnum.ABSORBEDDOSEUNIT, IfcUnitEnum.INDUCTANCEUNIT,
+			IfcUnitEnum.FREQUENCYUNIT, IfcUnitEnum.ENERGYUNIT, IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcUnitEnum.LUMINOUSFLUXUNIT, IfcUnitEnum.ILLUMINANCEUNIT, IfcUnitEnum.LENGTHUNIT,
+			IfcUnitEnum.AMOUNTOFSUBSTANCEUNIT, IfcUnitEnum.FORCEUNIT, IfcUnitEnum.ELECTRICRESISTANCEUNIT, IfcUnitEnum.PRESSUREUNIT, IfcUnitEnum.PLANEANGLEUNIT, IfcUnitEnum.TIMEUNIT,
+			IfcUnitEnum.ELECTRICCONDUCTANCEUNIT, IfcUnitEnum.DOSEEQUIVALENTUNIT, IfcUnitEnum.AREAUNIT, IfcUnitEnum.SOLIDANGLEUNIT, IfcUnitEnum.MAGNETICFLUXDENSITYUNIT, IfcUnitEnum.ELECTRICVOLTAGEUNIT,
+			IfcUnitEnum.POWERUNIT, IfcUnitEnum.MAGNETICFLUXUNIT };
+		/// <summary>
+		/// The dimensions of the unit name agree with the unit type (the schema's rule for named
+		/// units).
+		/// </summary>
+		internal bool isValid() { return mNameUnitTypes[(int)mName] == mUnitType; }
 		/// <summary>
 		/// The SI value of one of this unit (the prefix applied per dimension for area and volume;
 		/// the gram is a thousandth of the SI kilogram).

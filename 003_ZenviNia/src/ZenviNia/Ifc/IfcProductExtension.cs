@@ -814,6 +814,7 @@ namespace ZenviNia.Ifc
 				BuildingAddress = db.Factory.Duplicate(b.mBuildingAddress, options);
 		}
 		public IfcBuilding(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcBuilding(IfcPostalAddress address, string name) : this(address.Database, name) { mBuildingAddress = address; }
 		public IfcBuilding(IfcSpatialElement host, string name) : base(host, name) { }
 		public IfcBuilding(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuilding(host, Name); }
