@@ -58,24 +58,24 @@ namespace ZenviNia.GH.IFC
             string type = "";
             DA.GetData(1, ref identifier);
             DA.GetData(2, ref type);
-            IfcStyledItem.ada style = new IfcStyledItem.ada();
+            IfcStyledItem.StyleSettings style = new IfcStyledItem.StyleSettings();
             if (!string.IsNullOrEmpty(identifier))
             {
                 // The text is compiled as a regular expression, not matched literally, so
                 // characters like "." or "(" carry pattern meaning. An invalid pattern makes the
                 // Regex constructor throw an ArgumentException.
-                style.jum = new System.Text.RegularExpressions.Regex(identifier);
-                rio.vuj = style;
+                style.Pattern = new System.Text.RegularExpressions.Regex(identifier);
+                rio.StyleContext = style;
             }
             // Both inputs write to the same style object, so when both are supplied, the Context
-            // Type pattern is the one left in style.jum.
+            // Type pattern is the one left in style.Pattern.
             if (!string.IsNullOrEmpty(type))
             {
-                style.jum = new System.Text.RegularExpressions.Regex(type);
+                style.Pattern = new System.Text.RegularExpressions.Regex(type);
                
-                rio.vuj = style;
+                rio.StyleContext = style;
             }
-            List<GeometryBase> geometry = ifc.ixi(rio, cru);
+            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, cru);
             
             // A null or empty result leaves the output unset rather than writing an empty list.
             if (geometry != null && geometry.Count > 0)
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                 foreach (GeometryBase gb in geometry)
                 {
                     // RhinoCommon's Scale changes geometry in place. Duplicating first leaves the
-                    // objects returned by ixi untouched, so scaling happens on copies only.
+                    // objects returned by GenerateGeometry untouched, so scaling happens on copies only.
                     GeometryBase dup = gb.Duplicate();
                     dup.Scale(scale);
                     scaled.Add(dup);
@@ -134,7 +134,7 @@ namespace ZenviNia.GH.IFC
                 return;
             IfcProduct ifc = prod.Value as IfcProduct;
             IfcRepresentationItem.GeometryGenerateOptions rio = new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database);
-            List<GeometryBase> geometry = ifc.ixi(rio, cru);
+            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, cru);
             // Nothing is written when generation yields null or no items.
             if (geometry != null && geometry.Count > 0)
             {
@@ -145,7 +145,7 @@ namespace ZenviNia.GH.IFC
                 foreach (GeometryBase gb in geometry)
                 {
                     // Scale acts in place, so each item is copied before scaling and the list
-                    // returned by ixi is not modified.
+                    // returned by GenerateGeometry is not modified.
                     GeometryBase dup = gb.Duplicate();
                     dup.Scale(scale);
                     scaled.Add(dup);
@@ -188,13 +188,13 @@ namespace ZenviNia.GH.IFC
                 return;
             IfcProduct ifc = prod.Value as IfcProduct;
 
-            // Plane.Unset marks the position as not yet assigned before ixg runs.
+            // Plane.Unset marks the position as not yet assigned before extractProfile runs.
             Plane pos = Plane.Unset;
             IfcSweptAreaSolid profile = null;
             List<IfcBooleanOperand> bools = new List<IfcBooleanOperand>();
-            // ixg fills pos, profile and bools by reference. Only profile is passed on from this
+            // extractProfile fills pos, profile and bools by reference. Only profile is passed on from this
             // component.
-            ifc.ixg(ref pos, ref profile, bools);
+            ifc.extractProfile(ref pos, ref profile, bools);
             // A null output means the representation did not resolve to a single swept solid.
             DA.SetData(0, profile == null ? null : GH_IFCSweptAreaSolid.dpb(profile));
         }
@@ -423,7 +423,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(2, new GH_String(ifc.GlobalId));
             // Unlike the geometry components above, this passes null instead of cru and applies no
             // CAD scaling. The geometry is returned in model units.
-            List<GeometryBase> geom = ifc.ixi(new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database), null);
+            List<GeometryBase> geom = ifc.GenerateGeometry(new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database), null);
             DA.SetDataList(3, geom);
         }
         public override Guid ComponentGuid

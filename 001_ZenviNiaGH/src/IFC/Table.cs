@@ -10,7 +10,6 @@ using Rhino.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ggRhinoIFC;
 
 namespace ZenviNia.GH.IFC
 {
@@ -33,7 +32,7 @@ namespace ZenviNia.GH.IFC
         public Table(Point2d location, IEnumerable<TableRow> rows) : base(location) { Rows.AddRange(rows); }
         public Table(Point2d location, TableHeader header, IEnumerable<TableRow> rows) : this(location, rows) { Header = header; }
 
-        internal override List<Guid> addToDoc(RhinoPageView v)
+        internal override List<Guid> BakeGeometry(RhinoPageView v)
         {
             RhinoDoc doc = v.Document;
             // A missing style falls back to the document's first dimension style, so the document

@@ -197,8 +197,8 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(3, ref name))
             {
                 List<int> ids = new List<int>();
-                // The construct call receives ids and may add the ids of entities it creates.
-                IfcElementType type = IfcTypeProduct.construct(belvaFenPriority.Instance.Database, typename, name, ids) as IfcElementType;
+                // The NamedI call receives ids and may add the ids of entities it creates.
+                IfcElementType type = IfcTypeProduct.NamedI(belvaFenPriority.Instance.Database, typename, name, ids) as IfcElementType;
                 // An unknown or non-element type name falls back to a NOTDEFINED building element
                 // proxy type, keeping output available while a warning is raised.
                 if (type == null)

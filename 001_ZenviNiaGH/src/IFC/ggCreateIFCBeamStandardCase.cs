@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
             // general curve options.
             if (curve.Value.IsLinear(tolerance))
                 item = new IfcBeam(hostElement, (IfcBeamType)type.Value, new Line(curve.Value.PointAtStart, curve.Value.PointAtEnd), vec.Value, cardinalPoint, items, lays);
-            else if (curve.Value.IsArc(tolerance, out Arc arc))
+            else if (curve.Value.TryGetArc(out Arc arc, tolerance))
                 item = new IfcBeam(hostElement, (IfcBeamType)type.Value, arc, vec.Value, cardinalPoint, items, lays);
             else
             {

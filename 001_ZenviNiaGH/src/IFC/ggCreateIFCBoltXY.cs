@@ -120,8 +120,8 @@ namespace ZenviNia.GH.IFC
 
                         // The placement uses the adjusted origin and axes, which is the frame the
                         // 2D bolt coordinates were measured in.
-                        IfcLocalPlacement lp = parent.ApplyGGRhinoTransform(new Plane(origin, plane.XAxis, plane.YAxis), lstepIDs);
-                        IfcMechanicalFastener imf = new IfcMechanicalFastener(parent, lp, geom, ghType.Value as IfcMechanicalFastenerType, lstepIDs);
+                        IfcLocalPlacement lp = parent.RelativePlacement(new Plane(origin, plane.XAxis, plane.YAxis), lstepIDs);
+                        IfcMechanicalFastener imf = new IfcMechanicalFastener(parent, lp, IfcProductDefinitionShape.CreateFromItem(geom, lstepIDs), ghType.Value as IfcMechanicalFastenerType, lstepIDs);
                         // With no children there is one element-to-fastener relation; otherwise
                         // there is one rigid realizing relation per child, with the fastener as
                         // the realizing element.

@@ -109,7 +109,7 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Failed to obtain Project (IfcProject)");
                 return;
             }
-            schedule = new IfcCostSchedule(belvaFenPriority.Instance.Database, enumCostScheduleType, strTag, time.Value, project.Value as IfcProject)
+            schedule = new IfcCostSchedule(belvaFenPriority.Instance.Database.Factory, enumCostScheduleType, strTag, time.Value, project.Value as IfcProject)
             {
                 Guid = getGuid(strGuid), Name = strName, Description = strDescription, Identification = strIdentification
             };

@@ -749,6 +749,10 @@ namespace ZenviNia.Ifc
 	{
 		internal LIST<IfcAlignment2DVerticalSegment> mSegments = new LIST<IfcAlignment2DVerticalSegment>();
 		public LIST<IfcAlignment2DVerticalSegment> Segments { get { return mSegments; } }
+		/// <summary>
+		/// The alignment curve of which this is the vertical (inverse); null when there is none.
+		/// </summary>
+		public IfcAlignmentCurve ToAlignmentCurve { get { return mDatabase.OfType<IfcAlignmentCurve>().FirstOrDefault(x => x.mVertical == this); } }
 
 		internal IfcAlignment2DVertical() : base() { }
 		internal IfcAlignment2DVertical(DatabaseIfc db, IfcAlignment2DVertical a, DuplicateOptions options) : base(db, a, options) { mSegments.AddRange(a.mSegments.Select(x => db.Factory.Duplicate(x, options))); }

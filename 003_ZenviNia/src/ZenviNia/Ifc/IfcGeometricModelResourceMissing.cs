@@ -372,6 +372,7 @@ namespace ZenviNia.Ifc
 		internal IfcAdvancedBrepWithVoids() : base() { }
 		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, IfcAdvancedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAdvancedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, Brep brep, IEnumerable<IfcClosedShell> voids, GeometryToIfcOptions options) : this(IfcClosedShell.CreateFromBrep(db, brep, options), voids) { }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -453,6 +454,10 @@ namespace ZenviNia.Ifc
 		internal IfcHalfSpaceSolid() : base() { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, IfcHalfSpaceSolid s, DuplicateOptions options) : base(db, s, options) { mBaseSurface = db.Factory.Duplicate(s.mBaseSurface, options); mAgreementFlag = s.mAgreementFlag; }
 		public IfcHalfSpaceSolid(IfcSurface baseSurface, bool agreementFlag) : base(baseSurface.Database) { mBaseSurface = baseSurface; mAgreementFlag = agreementFlag; }
+		/// <summary>
+		/// The plane of the base surface; Plane.Unset when the base surface is no plane.
+		/// </summary>
+		internal Plane getSurface() { IfcPlane plane = mBaseSurface as IfcPlane; return plane == null ? Plane.Unset : plane.Plane; }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag) : this(new IfcPlane(db, plane), agreementFlag) { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag, List<int> addedEntities) : this(new IfcPlane(new IfcAxis2Placement3D(db, plane, addedEntities)), agreementFlag)
 		{

@@ -633,6 +633,7 @@ namespace ZenviNia.Ifc
 				mRefDirection = db.Factory.Duplicate(p.mRefDirection, options);
 		}
 		public IfcAxis2Placement3D(IfcCartesianPoint location) : base(location) { }
+		internal IfcAxis2Placement3D(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
 		public IfcAxis2Placement3D(IfcCartesianPoint location, IfcDirection axis, IfcDirection refDirection) : base(location) { mAxis = axis; mRefDirection = refDirection; }
 		/// <summary>
 		/// Axis and reference direction are left unset where they are the defaults (z and x).
@@ -1578,6 +1579,7 @@ namespace ZenviNia.Ifc
 		public IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end) : base(start.Database) { mPoints.Add(start); mPoints.Add(end); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x))); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Tuple<double, double>> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x.Item1, x.Item2))); }
+		internal IfcPolyline(DatabaseIfc db, Line line, List<int> addedEntities) : this(db, new Polyline(new Point3d[] { line.From, line.To }), addedEntities) { }
 		internal IfcPolyline(DatabaseIfc db, Polyline polyline, List<int> addedEntities) : base(db)
 		{
 			mPoints.AddRange(polyline.Select(x => new IfcCartesianPoint(db, x, addedEntities)));
@@ -1991,6 +1993,7 @@ namespace ZenviNia.Ifc
 			mSegmentLength = segmentLength;
 			mParentCurve = parentCurve;
 		}
+		public IfcCurveSegment(IfcTransitionCode transition, IfcPlacement placement, IfcCurveMeasureSelect segmentStart, IfcCurveMeasureSelect segmentLength, IfcCurve parentCurve) : this(transition, placement, segmentStart.Measure, segmentLength.Measure, parentCurve) { }
 		/// <summary>
 		/// The part of the parent curve moved from its start onto the placement.
 		/// </summary>

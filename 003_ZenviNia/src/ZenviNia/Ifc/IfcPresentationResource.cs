@@ -48,7 +48,11 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The style context that geometry generation options carry.
 		/// </summary>
-		internal class StyleSettings { }
+		/// <summary>
+		/// Which representation geometry is generated from: the one whose identifier or type
+		/// matches the pattern.
+		/// </summary>
+		internal class StyleSettings { internal System.Text.RegularExpressions.Regex Pattern = null; }
 		internal IfcRepresentationItem mItem = null;
 		internal List<IfcStyleAssignmentSelect> mStyles = new List<IfcStyleAssignmentSelect>();
 		internal string mName = "";

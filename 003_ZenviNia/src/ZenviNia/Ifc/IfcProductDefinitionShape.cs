@@ -871,7 +871,8 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal List<GeometryBase> BuildGeometries(IfcProduct p, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache globals)
         {
-            IfcShapeModel iShapeModel = SelectPrimaryRepresentation();
+            System.Text.RegularExpressions.Regex pattern = options.StyleContext == null ? null : options.StyleContext.Pattern;
+            IfcShapeModel iShapeModel = pattern == null ? SelectPrimaryRepresentation() : Representations.FirstOrDefault(x => pattern.IsMatch(x.RepresentationIdentifier) || pattern.IsMatch(x.RepresentationType));
             if (iShapeModel != null)
             {
                 int nfail = 0;

@@ -232,6 +232,11 @@ namespace ZenviNia.Ifc
 				host.co.AddElement(this);
 		}
 		/// <summary>
+		/// The geometry of the product's shape (the representation the options' style context
+		/// picks, else the primary one); empty without a shape.
+		/// </summary>
+		internal List<GeometryBase> GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache) { return mRepresentation == null ? new List<GeometryBase>() : mRepresentation.BuildGeometries(this, options, cache); }
+		/// <summary>
 		/// The product's placement plane, the swept solid of its body (the first operand of a
 		/// boolean result, the other operands added to pieces) and, as result, the curve of its
 		/// axis representation; null without one.
