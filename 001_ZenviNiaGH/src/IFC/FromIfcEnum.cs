@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCCoveringType() : base() { }
         internal GH_IFCCoveringType(IfcCoveringType a) : base(a) { }
-        internal GH_IFCCoveringType(GH_IFCCoveringType a) : this(a.Value) { }
+        internal GH_IFCCoveringType(GH_IFCCoveringType a) : this((IfcCoveringType)a.Value) { }
     }
     public class GH_IFCCoveringTypeEnum : GH_IFCEnum<IfcCoveringTypeEnum>
     {

@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
 			{
 				// A failure while building leaves mProfileDef null. The parameter then outputs
 				// nothing instead of throwing during the solve.
-				mProfileDef = CreateProfileDef(IfcProfileDef.FromSectionProperties(mSourceModel, this.mStrSection, structBaseProperties, mDependInstances, num));
+				mProfileDef = CreateProfileDef(structBaseProperties.Create(mSourceModel, this.mStrSection, num, mDependInstances));
 			}
 			catch
 			{

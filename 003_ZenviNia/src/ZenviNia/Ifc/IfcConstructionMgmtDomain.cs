@@ -49,6 +49,7 @@ namespace ZenviNia.Ifc
 		internal string mResourceGroup = "";
 		internal IfcResourceConsumptionEnum mResourceConsumption = IfcResourceConsumptionEnum.NOTDEFINED;
 		internal IfcMeasureWithUnit mBaseQuantity2x3 = null;
+		public IfcPhysicalQuantity BaseQuantity { get { return mBaseQuantity; } set { mBaseQuantity = value; } }
 
 		protected IfcConstructionResource() : base() { }
 		protected IfcConstructionResource(DatabaseIfc db) : base(db) { }

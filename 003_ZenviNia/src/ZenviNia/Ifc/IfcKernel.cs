@@ -988,6 +988,41 @@ namespace ZenviNia.Ifc
 		internal IfcTypeProduct() : base() { }
 		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
 		/// <summary>
+		/// An occurrence of the type: an element of the class the type is named for (a building
+		/// element proxy where there is none) in the host, placed relative to it, its shape the
+		/// type's representation maps mapped in place. The instance numbers created are added to ids.
+		/// </summary>
+		internal IfcElement CreateElement(IfcProduct host, IfcAxis2Placement3D placement, List<int> ids)
+		{
+			IfcLocalPlacement localPlacement = host.ObjectPlacement == null ? new IfcLocalPlacement(placement, ids) : new IfcLocalPlacement(host.ObjectPlacement, placement, ids);
+			List<IfcShapeModel> representations = new List<IfcShapeModel>();
+			foreach (IfcRepresentationMap map in mRepresentationMaps)
+			{
+				IfcShapeRepresentation representation = new IfcShapeRepresentation(new IfcMappedItem(map, ids));
+				ids.Add(representation.StepId);
+				representations.Add(representation);
+			}
+			IfcProductDefinitionShape shape = new IfcProductDefinitionShape(representations);
+			ids.Add(shape.StepId);
+			return construct(host, localPlacement, shape, ids);
+		}
+		/// <summary>
+		/// An element of the class the type is named for (a building element proxy where there is
+		/// none) in the host, of the type, with the placement and shape; its instance number is
+		/// added to ids.
+		/// </summary>
+		internal IfcElement construct(IfcProduct host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, List<int> ids)
+		{
+			string className = StepClassName;
+			className = className.EndsWith("Type") ? className.Substring(0, className.Length - 4) : (className.EndsWith("Style") ? className.Substring(0, className.Length - 5) : className);
+			IfcElement element = mDatabase.Factory.ConstructProduct(className, host, placement, representation) as IfcElement;
+			if (element == null)
+				element = new IfcBuildingElementProxy(host, placement, representation);
+			element.setRelatingType(this);
+			ids.Add(element.StepId);
+			return element;
+		}
+		/// <summary>
 		/// A type made from text naming its class and kind, e.g. "IfcWallType.NOTDEFINED.SOLIDWALL":
 		/// the class named (in any case) with the last part as its predefined type, or USERDEFINED
 		/// with that part as element type when it is none of its kinds. Null when there is no such

@@ -86,4 +86,29 @@ namespace ZenviNia.Ifc
         }
     }
 
+    /// <summary>
+    /// The attributes an element is given when it is created; without a GlobalId it gets a new one.
+    /// </summary>
+    public class ElementParams
+    {
+        internal System.Guid mGuid = System.Guid.NewGuid();
+        internal string mName = "", mDescription = "", mObjectType = "", mTag = "";
+        public System.Guid Guid { get { return mGuid; } set { mGuid = value; } }
+        public string GlobalId { get { return ParserIfc.EncodeGuid(mGuid); } }
+        public string Name { get { return mName; } set { mName = value ?? ""; } }
+        public string Description { get { return mDescription; } set { mDescription = value ?? ""; } }
+        public string ObjectType { get { return mObjectType; } set { mObjectType = value ?? ""; } }
+        public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
+
+        internal ElementParams() { }
+        internal ElementParams(System.Guid guid, string name, string description, string objectType, string tag)
+        {
+            if (guid != System.Guid.Empty)
+                mGuid = guid;
+            Name = name;
+            Description = description;
+            ObjectType = objectType;
+            Tag = tag;
+        }
+    }
 }

@@ -1185,6 +1185,14 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, null, null)
 		{
+			createPart(host, type, l, orient, ip, clippings, genData);
+		}
+		/// <summary>
+		/// The element (in the host) made linear along the line: the profile of the type extruded
+		/// from the line's start, placed as by the constructor along a line.
+		/// </summary>
+		internal void createPart(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData)
+		{
 			IfcProfileDef profile = linearProfile(type, ip, genData);
 			Plane pln = linearPlane(l.From, l.Direction, orient);
 			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, l.Length, genData);

@@ -643,6 +643,16 @@ namespace ZenviNia.Ifc
 		internal IfcCurtainWall(DatabaseIfc db, IfcCurtainWall e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcCurtainWall(DatabaseIfc db) : base(db) { }
 		public IfcCurtainWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A curtain wall from its planar outline: the outline extruded by the thickness of the
+		/// type's layers on the side of its normal.
+		/// </summary>
+		public IfcCurtainWall(IfcProduct host, IfcCurtainWallType type, Polyline outline, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, outline, 0, false, Vector3d.Unset, genData, ref pln);
+			setStandardCase(profile, type, 0, true, pln, null, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
