@@ -57,8 +57,8 @@ namespace ZenviNia.GH.IFC
             GH_IFCElemParams param = new GH_IFCElemParams();
             // When Parameters is unconnected, or comes without a guid, a new guid is generated so
             // that GlobalId is always set.
-            if (!DA2.GetData(1, ref param) || string.IsNullOrEmpty(param.Value.guid))
-                param.Value.guid = getGuid("");
+            if (!DA2.GetData(1, ref param) || string.IsNullOrEmpty(param.Value.GlobalId))
+                param.Value.Guid = getGuid("");
 
             GH_IFCBeamType gt = null;
             if (!DA2.GetData(2, ref gt))
@@ -138,7 +138,7 @@ namespace ZenviNia.GH.IFC
             if (gc.Value.IsLinear(tol))
             {
                 Line line = new Line(gc.Value.PointAtStart, gc.Value.PointAtEnd);
-                IfcBeamStandardCase ibeam = new IfcBeamStandardCase(ifc, (IfcBeamType)gt.Value, line, reference.Value, refPt, planes, indexList) { GlobalId = param.Value.guid, Name = param.Value.name, Description = param.Value.description, Tag = param.Value.tag, ObjectType = param.Value.objectType };
+                IfcBeamStandardCase ibeam = new IfcBeamStandardCase(ifc, (IfcBeamType)gt.Value, line, reference.Value, refPt, planes, indexList) { GlobalId = param.Value.GlobalId, Name = param.Value.Name, Description = param.Value.Description, Tag = param.Value.Tag, ObjectType = param.Value.ObjectType };
                 if (ibeam == null)
                     return;
                 GH_IFCBeam gh= new GH_IFCBeam(ibeam);
@@ -150,7 +150,7 @@ namespace ZenviNia.GH.IFC
             }
             else if (gc.Value.TryGetArc(out Arc arc, tol))
             {
-                IfcBeamStandardCase ibeam = new IfcBeamStandardCase(ifc, (IfcBeamType)gt.Value, arc, reference.Value, refPt, planes, indexList) { GlobalId = param.Value.guid, Name = param.Value.name, Description = param.Value.description, Tag = param.Value.tag, ObjectType = param.Value.objectType };
+                IfcBeamStandardCase ibeam = new IfcBeamStandardCase(ifc, (IfcBeamType)gt.Value, arc, reference.Value, refPt, planes, indexList) { GlobalId = param.Value.GlobalId, Name = param.Value.Name, Description = param.Value.Description, Tag = param.Value.Tag, ObjectType = param.Value.ObjectType };
                 if (ibeam == null)
                     return;
                 GH_IFCBeam gh = new GH_IFCBeam(ibeam);
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
             Curve c = gc.Value.DuplicateCurve();
 
             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(ifc.Database);
-            IfcBeam ib = new IfcBeam(ifc, (IfcBeamType)gt.Value, c, reference.Value, refPt, planes, options, indexList) { GlobalId = param.Value.guid, Name = param.Value.name, Description = param.Value.description, Tag = param.Value.tag, ObjectType = param.Value.objectType };
+            IfcBeam ib = new IfcBeam(ifc, (IfcBeamType)gt.Value, c, reference.Value, refPt, planes, options, indexList) { GlobalId = param.Value.GlobalId, Name = param.Value.Name, Description = param.Value.Description, Tag = param.Value.Tag, ObjectType = param.Value.ObjectType };
             if (ib == null)
                 return;
             GH_IFCBeam gib = new GH_IFCBeam(ib);

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 // With no ElementData connected, a fresh GlobalID is generated so the element
                 // still gets an identifier.
                 if (!set)
-                    data.Value.GlobalID = getGuid("");
+                    data.Value.Guid = getGuid("");
                 GH_IFCMaterial mat = null;
                 GH_IFCRepresentationItem rep = null;
                 IfcMaterial material = DA.GetData(3, ref mat) ? mat.Value as IfcMaterial : null;
@@ -60,11 +60,11 @@ namespace ZenviNia.GH.IFC
 
                     IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, nested))
                     {
-                        GlobalId = data.Value.globalId,
-                        Name = data.Value.name,
-                        Description = data.Value.description,
-                        ObjectType = data.Value.objectType,
-                        Tag = data.Value.tag
+                        GlobalId = data.Value.GlobalId,
+                        Name = data.Value.Name,
+                        Description = data.Value.Description,
+                        ObjectType = data.Value.ObjectType,
+                        Tag = data.Value.Tag
                     };
                     bldProx.SetMaterial(material);
                     // The element's own step id is appended after the shape ids, so setData

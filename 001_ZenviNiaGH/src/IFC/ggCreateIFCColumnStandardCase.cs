@@ -138,8 +138,8 @@ namespace ZenviNia.GH.IFC
             GH_IFCElemParams param = new GH_IFCElemParams();
             // When Parameters is missing, or has no guid, a generated guid is used, so GlobalId is
             // always assigned.
-            if (!DA2.GetData(1, ref param) || string.IsNullOrEmpty(param.Value.guid))
-                param.Value.guid = getGuid("");
+            if (!DA2.GetData(1, ref param) || string.IsNullOrEmpty(param.Value.GlobalId))
+                param.Value.Guid = getGuid("");
 
             GH_IFCColumnType gt = null;
             if (!DA2.GetData(2, ref gt))
@@ -170,7 +170,7 @@ namespace ZenviNia.GH.IFC
             List<Plane> planes = new List<Plane>(); DA2.GetDataList(6, planes);
             // Identity fields come from the Parameters object, not from separate Name or
             // Description inputs.
-            IfcColumn column = new IfcColumn((IfcProduct)product.Value, (IfcColumnType)gt.Value, r, reference, refPt, planes, indexList) { GlobalId = param.Value.guid, Name = param.Value.name, Description = param.Value.description, Tag = param.Value.tag, ObjectType = param.Value.objectType };
+            IfcColumn column = new IfcColumn((IfcProduct)product.Value, (IfcColumnType)gt.Value, r, reference, refPt, planes, indexList) { GlobalId = param.Value.GlobalId, Name = param.Value.Name, Description = param.Value.Description, Tag = param.Value.Tag, ObjectType = param.Value.ObjectType };
             if (column == null)
                 return;
 

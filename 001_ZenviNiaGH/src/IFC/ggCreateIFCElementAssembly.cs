@@ -73,8 +73,8 @@ namespace ZenviNia.GH.IFC
                 bool bParam = DA.GetData(1, ref gH_IFCElemParams);
                 // A fresh Guid is assigned when no parameters are connected or their IFC string is
                 // empty, so each solve gives the assembly its own identity.
-                if (bParam == false || string.IsNullOrEmpty(gH_IFCElemParams.Value.ifcString))
-                    gH_IFCElemParams.Value.guid = getGuid("");
+                if (bParam == false || string.IsNullOrEmpty(gH_IFCElemParams.Value.GlobalId))
+                    gH_IFCElemParams.Value.Guid = getGuid("");
                 GH_IFCElementAssemblyType gH_IFCElementAssemblyType = null;
                 DA.GetData(2, ref gH_IFCElementAssemblyType);
 
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                 IfcLocalPlacement elementPlacement = productPlacement == null ? db.Factory.RootPlacement : new IfcLocalPlacement(productPlacement, db.Factory.XYPlanePlacement, ids);
 
                 IfcElementAssembly element = new IfcElementAssembly(hostProduct, elementPlacement, null)
-                { Guid = gH_IFCElemParams.Value.guid, Name = gH_IFCElemParams.Value.name, Description = gH_IFCElemParams.Value.description, ObjectType = gH_IFCElemParams.Value.objectType, Tag = gH_IFCElemParams.Value.tag };
+                { Guid = gH_IFCElemParams.Value.Guid, Name = gH_IFCElemParams.Value.Name, Description = gH_IFCElemParams.Value.Description, ObjectType = gH_IFCElemParams.Value.ObjectType, Tag = gH_IFCElemParams.Value.Tag };
                 if (null == element)
                     return;
 

@@ -206,7 +206,7 @@ namespace ZenviNia.GH.IFC
                     // With no element parameters connected, the default object still gets a fresh
                     // GlobalId, so every plate built below receives an identifier.
                     if (!DA.GetData(1, ref phPar))
-                        phPar.Value.GlobalId = getGuid("");
+                        phPar.Value.Guid = getGuid("");
                     GH_IFCProduct gWH = null;
                     if (DA.GetData(0, ref gWH))
                     {
@@ -240,7 +240,7 @@ namespace ZenviNia.GH.IFC
                                 plate.Name = phPar.Value.Name;
                                 plate.Description = phPar.Value.Description;
                                 plate.Tag = phPar.Value.Tag;
-                                plate.ObjectType = phPar.Value.SPredefinedType;
+                                plate.ObjectType = phPar.Value.ObjectType;
                             }
                             else if (geoCL.CastTo(out Curve c))
                             {
@@ -258,7 +258,7 @@ namespace ZenviNia.GH.IFC
                                         GlobalId = phPar.Value.GlobalId,
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
-                                        ObjectType = phPar.Value.SPredefinedType,
+                                        ObjectType = phPar.Value.ObjectType,
                                         Tag = phPar.Value.Tag
                                     };
                                 else
@@ -267,7 +267,7 @@ namespace ZenviNia.GH.IFC
                                         GlobalId = phPar.Value.GlobalId,
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
-                                        ObjectType = phPar.Value.SPredefinedType,
+                                        ObjectType = phPar.Value.ObjectType,
                                         Tag = phPar.Value.Tag
                                     };
                             }
@@ -451,7 +451,7 @@ namespace ZenviNia.GH.IFC
                     // Without element parameters a new GlobalId is still generated, so created
                     // plates are never left with the default identifier.
                     if (!DA.GetData(1, ref phPar))
-                        phPar.Value.GlobalId = getGuid("");
+                        phPar.Value.Guid = getGuid("");
                     GH_IFCProduct gWH = null;
                     if (DA.GetData(0, ref gWH))
                     {
@@ -476,7 +476,7 @@ namespace ZenviNia.GH.IFC
                                         GlobalId = phPar.Value.GlobalId,
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
-                                        ObjectType = phPar.Value.SPredefinedType,
+                                        ObjectType = phPar.Value.ObjectType,
                                         Tag = phPar.Value.Tag
                                     };
                                 else
@@ -486,7 +486,7 @@ namespace ZenviNia.GH.IFC
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
                                         Tag = phPar.Value.Tag,
-                                        ObjectType = phPar.Value.SPredefinedType
+                                        ObjectType = phPar.Value.ObjectType
                                     };
                                 if (plate != null)
                                 {
@@ -514,7 +514,7 @@ namespace ZenviNia.GH.IFC
                                         GlobalId = phPar.Value.GlobalId,
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
-                                        ObjectType = phPar.Value.SPredefinedType,
+                                        ObjectType = phPar.Value.ObjectType,
                                         Tag = phPar.Value.Tag
                                     };
                                 else
@@ -523,7 +523,7 @@ namespace ZenviNia.GH.IFC
                                         GlobalId = phPar.Value.GlobalId,
                                         Name = phPar.Value.Name,
                                         Description = phPar.Value.Description,
-                                        ObjectType = phPar.Value.SPredefinedType,
+                                        ObjectType = phPar.Value.ObjectType,
                                         Tag = phPar.Value.Tag
                                     };
                             }
