@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                 // The model's SI factor is multiplied by the CAD factor. For example, a model with
                 // ScaleSI 0.001 and mScaleToCAD 1000 gives a scale of 1, so coordinates pass
                 // through unchanged.
-                double scale = ifc.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = ifc.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                 List<GeometryBase> scaled = new List<GeometryBase>();
                 foreach (GeometryBase gb in geometry)
                 {
@@ -140,7 +140,7 @@ namespace ZenviNia.GH.IFC
             {
                 // The combined factor converts model units to CAD units. For example, 0.001 × 1000
                 // = 1.
-                double scale = ifc.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                double scale = ifc.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                 List<GeometryBase> scaled = new List<GeometryBase>();
                 foreach (GeometryBase gb in geometry)
                 {

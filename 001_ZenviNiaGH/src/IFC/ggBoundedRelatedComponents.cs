@@ -180,7 +180,7 @@ namespace ZenviNia.GH.IFC
                 double tol2 = 0;
                 if (DA.GetData(1, ref tol2))
                     options.DeviationTolerance = tol2;
-                Plane plane = GeometryOperations.BestFitPlane(gh_c.Value, belvaFenPriority.Instance.Database.Tolerance);
+                Plane plane = ZenviNia.Geometry.ArcCalculator.fitPlane(gh_c.Value, belvaFenPriority.Instance.Database.Tolerance);
                 // The curve is treated as 2D only when its best fit plane lies at Z near zero and
                 // is parallel to the world Z axis in either direction; IsParallelTo returns -1 or
                 // 1 for that, 0 otherwise.
