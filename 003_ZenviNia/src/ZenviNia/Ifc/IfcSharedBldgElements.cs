@@ -219,6 +219,44 @@ namespace ZenviNia.Ifc
 		internal IfcPlate(DatabaseIfc db, IfcPlate e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcPlate(DatabaseIfc db) : base(db) { }
 		public IfcPlate(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// A plate of a type that gives no thickness: its boundary (a planar closed curve) as a
+		/// bounded plane, drawn in the plate's placement at its host.
+		/// </summary>
+		public IfcPlate(IfcObjectDefinition host, IfcPlateType type, Curve boundary, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Curve local = boundary.DuplicateCurve();
+			local.Transform(toLocal());
+			setBoundedPlane(type, IfcCurveBoundedPlane.create(mDatabase, new List<Curve>() { local }, options, genData), genData);
+		}
+		/// <summary>
+		/// A plate of a type that gives no thickness: its planar face as a bounded plane; the plane
+		/// is added to the generated objects.
+		/// </summary>
+		public IfcPlate(IfcObjectDefinition host, IfcPlateType type, Brep face, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData, List<BaseClassIfc> generated) : base(host, null, null)
+		{
+			Brep local = face.DuplicateBrep();
+			local.Transform(toLocal());
+			IfcCurveBoundedPlane plane = IfcCurveBoundedPlane.construct(mDatabase, local.Faces[0], options, genData);
+			if (plane != null)
+				generated.Add(plane);
+			setBoundedPlane(type, plane, genData);
+		}
+		private Transform toLocal()
+		{
+			Transform result;
+			return PlacementTransform().TryGetInverse(out result) ? result : Transform.Identity;
+		}
+		private void setBoundedPlane(IfcPlateType type, IfcCurveBoundedPlane plane, List<int> genData)
+		{
+			setRelatingType(type);
+			if (plane == null)
+				return;
+			IfcShapeRepresentation representation = new IfcShapeRepresentation(plane);
+			genData.Add(representation.StepId);
+			Representation = new IfcProductDefinitionShape(representation);
+			genData.Add(Representation.StepId);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
