@@ -87,6 +87,21 @@ namespace ZenviNia.Ifc
     }
 
     /// <summary>
+    /// The attributes of a root entity: its id, name and description.
+    /// </summary>
+    public class RootParams
+    {
+        public System.Guid Guid = System.Guid.Empty;
+        public string Name = "", Description = "";
+        public RootParams() { }
+        public RootParams(System.Guid guid, string name, string description)
+        {
+            Guid = guid;
+            Name = name;
+            Description = description;
+        }
+    }
+    /// <summary>
     /// The attributes an element is given when it is created; without a GlobalId it gets a new one.
     /// </summary>
     public class ElementParams
