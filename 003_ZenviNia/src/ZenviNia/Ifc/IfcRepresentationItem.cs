@@ -571,10 +571,7 @@ namespace ZenviNia.Ifc
 			{
 				ApplyModelView(modelView);
 			}
-			/// <summary>
-			/// The model view is read from db even when db is null.
-			/// </summary>
-			public GeometryToIfcOptions(double deviationTolerance, DatabaseIfc db) : this(deviationTolerance, db == null ? 0.000001 : db.Tolerance, db == null ? 0.0017453292519943296 : db.ToleranceAngleRadians, db.ModelView) { }
+			public GeometryToIfcOptions(double deviationTolerance, DatabaseIfc db) : this(deviationTolerance, db == null ? 0.000001 : db.Tolerance, db == null ? 0.0017453292519943296 : db.ToleranceAngleRadians, db == null ? ModelView.Ifc4NotAssigned : db.ModelView) { }
 			public GeometryToIfcOptions(double deviationTolerance, MeshingParameters meshingParameters, DatabaseIfc db) : base(deviationTolerance, db == null ? 0.000001 : db.Tolerance, db == null ? 0.0017453292519943296 : db.ToleranceAngleRadians)
 			{
 				MeshingParameters = meshingParameters;
