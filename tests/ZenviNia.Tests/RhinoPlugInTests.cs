@@ -62,7 +62,7 @@ namespace ZenviNia.Tests
 			Run("prireVikExport", output, "_Enter");
 			DatabaseIfc db = new DatabaseIfc(Path.ChangeExtension(output, null) + StringTable.DecodeString(15972));
 			Assert.Equal(project.Name, db.Project.Name);
-			Assert.NotEmpty(db.OfType<IfcProduct>().Where(x => x.Representation != null));
+			Assert.Contains(db.OfType<IfcProduct>(), x => x.Representation != null);
 		}
 
 		[Fact]
@@ -90,6 +90,39 @@ namespace ZenviNia.Tests
 			Run("prireVikFilterExclude", TestModel.Write("filter.ifc"), "IfcWall", excluded);
 			Assert.Equal(1, Walls(included));
 			Assert.Equal(0, Walls(excluded));
+		}
+
+		[Fact]
+		public void FindIdSelectsTheImportedProduct()
+		{
+			Run("ggImportIFC", TestModel.Write("find.ifc"));
+			Assert.True(Run("prireVikFindId", "1D1vLaVnf2owS7S7b0_h2n"));
+			Assert.Contains(RhinoDoc.ActiveDoc.Objects.GetSelectedObjects(false, false), x => x.Name == "Wall 1");
+		}
+
+		[Fact]
+		public void DiffPutsTheChangedWallOnTheModifiedLayer()
+		{
+			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
+			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
+			Assert.Single(RhinoDoc.ActiveDoc.Objects.FindByLayer(modified));
+		}
+
+		[Fact]
+		public void ChangeLengthUnitsScalesTheModel()
+		{
+			string path = TestModel.Write("units.ifc");
+			Run("prireVikChangeLengthUnits", path, StringTable.DecodeString(16977), "Millimetre", "_Enter");
+			DatabaseIfc db = new DatabaseIfc(path);
+			Assert.Equal(0.001, db.ScaleSI, 9);
+			Assert.Equal(3000, db.OfType<IfcExtrudedAreaSolid>().Single().Depth, 6);
+		}
+
+		[Fact]
+		public void LoadMakesTheFileTheActiveModel()
+		{
+			Run("prireVikLoad", TestModel.Write("load.ifc"));
+			Assert.Equal("Project", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
 		}
 	}
 }

@@ -39,11 +39,11 @@ ENDSEC;
 END-ISO-10303-21;
 ";
 		/// <summary>Writes the model under the name and returns its path.</summary>
-		internal static string Write(string name)
+		internal static string Write(string name, string wallName = "Wall 1")
 		{
 			Directory.CreateDirectory(Folder);
 			string path = Path.Combine(Folder, name);
-			File.WriteAllText(path, Step);
+			File.WriteAllText(path, Step.Replace("'Wall 1'", "'" + wallName + "'"));
 			return path;
 		}
 		internal static string PathOf(string name) { Directory.CreateDirectory(Folder); string path = Path.Combine(Folder, name); File.Delete(path); return path; }

@@ -606,7 +606,7 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// Bakes the product in the document, on the layer: its shape placed by its placement,
-		/// named after it, then the products aggregated below it. count is raised for each product
+		/// named after it and with its GlobalId as the object id, then the products aggregated below it. count is raised for each product
 		/// baked with a shape.
 		/// </summary>
 		internal virtual List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
@@ -614,6 +614,7 @@ namespace ZenviNia.Ifc
 			List<Guid> ids = new List<Guid>();
 			ObjectAttributes attributes = wm.mAttributes == null ? new ObjectAttributes() : wm.mAttributes.Duplicate();
 			attributes.Name = Name;
+			attributes.ObjectId = Guid;
 			if (layer != null)
 				attributes.LayerIndex = layer.Index;
 			if (mRepresentation != null)
