@@ -1,6 +1,7 @@
 // Stand-in of the Rhino host (RhinoCommon): Rhino can't be had here. Only what the plug-ins call.
 // The command line is standard output; RunScript runs a command by its English name and feeds the
-// words after it to the command's prompts, as Rhino's scripted command line does.
+// words after it to the command's prompts, as Rhino's scripted command line does ("-" before the
+// name runs the command's scripted form, else its interactive form, whose dialogs take the words).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,7 +54,7 @@ namespace Rhino
 					continue;
 				}
 				if (echo) WriteLine(name);
-				cmd.Run(RhinoDoc.ActiveDoc, RunMode.Scripted);
+				cmd.Run(RhinoDoc.ActiveDoc, word.TrimStart('_').StartsWith("-") ? RunMode.Scripted : RunMode.Interactive);
 				ran = true;
 			}
 			return ran;

@@ -20,10 +20,12 @@ namespace ZenviNia.Tests
 			PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id);
 		}
 		static void Licensed(bool valid) { FileValidator.Validator.SetStatusForTest(valid ? FileValidator.VALIDATE.VALID : FileValidator.VALIDATE.NOTLICENSED); }
-		static bool Run(params string[] words)
+		static bool Run(params string[] words) { return Script("-_", words); }
+		static bool RunInteractive(params string[] words) { return Script("_", words); }
+		static bool Script(string prefix, string[] words)
 		{
 			Licensed(true);
-			return RhinoApp.RunScript("-_" + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
+			return RhinoApp.RunScript(prefix + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
 		}
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 
@@ -123,6 +125,20 @@ namespace ZenviNia.Tests
 		{
 			Run("prireVikLoad", TestModel.Write("load.ifc"));
 			Assert.Equal("Project", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
+		}
+
+		[Fact]
+		public void BcfZipAndUnzipRoundTheFolder()
+		{
+			string folder = Path.Combine(TestModel.Folder, "issues");
+			Directory.CreateDirectory(Path.Combine(folder, "topic"));
+			File.WriteAllText(Path.Combine(folder, "topic", "markup.bcf"), "<Markup />");
+			string archive = TestModel.PathOf("issues.bcfzip");
+			Assert.True(RunInteractive("ggBcfZip", archive));
+			Directory.Delete(folder, true);
+			Assert.True(Run("ggBcfUnzip", StringTable.DecodeString(18837) + "=" + TestModel.Folder, archive));
+			Assert.Equal("<Markup />", File.ReadAllText(Path.Combine(folder, "topic", "markup.bcf")));
+			Assert.True(Run("ggBcfOpen", archive));
 		}
 	}
 }

@@ -784,16 +784,16 @@ namespace ZenviNia
                 fileDialog.Filter = filter;
                 if (!fileDialog.ShowSaveDialog())
                     return false;
-                filePath = Path.GetFileNameWithoutExtension(fileDialog.FileName);
+                filePath = fileDialog.FileName;
             }
             if (string.IsNullOrEmpty(folderPath))
-                folderPath = Path.Combine(Path.GetDirectoryName(filePath), filePath);
+                folderPath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath));
             if (!Directory.Exists(folderPath))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19156) + folderPath);
                 return false;
             }
-            string archivePath = ModelArchive.CompressFolder(filePath, folderPath);
+            string archivePath = ModelArchive.CompressFolder(folderPath, filePath);
             if (string.IsNullOrEmpty(archivePath))
             {
                 ggBasic.printMessage(StringTable.DecodeString(18951) + folderPath);
