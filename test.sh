@@ -5,4 +5,4 @@ cd "$(dirname "$0")"
 dotnet build ZenviNia.sln -c Debug -v q -nologo
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472" -name xunit.console.exe | head -n 1)"
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" tests/ZenviNia.Tests/bin/Debug/ZenviNia.Tests.dll -noshadow -parallel none
+timeout 900 xvfb-run -a mono "$runner" tests/ZenviNia.Tests/bin/Debug/ZenviNia.Tests.dll -noshadow -parallel none

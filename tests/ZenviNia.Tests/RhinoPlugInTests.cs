@@ -140,5 +140,53 @@ namespace ZenviNia.Tests
 			Assert.Equal("<Markup />", File.ReadAllText(Path.Combine(folder, "topic", "markup.bcf")));
 			Assert.True(Run("ggBcfOpen", archive));
 		}
+
+		[Fact]
+		public void TasksAreGeneratedRenamedAndModified()
+		{
+			Run("prireVikGenerateTasks", StringTable.DecodeString(5660), "3", "_Enter");
+			Assert.Equal(3, SolviFen.Ifc.CommandGenerateTasks.Tasks.Count);
+			IfcTask parent = new IfcTask(SolviFen.Ifc.CommandGenerateTasks.DatabaseIfc);
+			SolviFen.Ifc.CommandGenerateTasks.Tasks.ForEach(x => parent.AddNested(x));
+			SolviFen.Ifc.CommandRenameNestedTasks.TaskParent = parent;
+			Run("prireVikRenameNestedTasks", "Stage");
+			Assert.Equal(new[] { "Stage01", "Stage02", "Stage03" }, SolviFen.Ifc.CommandGenerateTasks.Tasks.Select(x => x.Name));
+			SolviFen.Ifc.CommandModifyIfcRoot.Object = parent;
+			Run("prireVikModifyRoot", StringTable.DecodeString(7321), "Works", "_Enter");
+			Assert.Equal("Works", parent.Name);
+		}
+
+		[Fact]
+		public void TasksBySelectionTakeTheSelectedProducts()
+		{
+			Run("ggImportIFC", TestModel.Write("tasks.ifc"));
+			SolviFen.Ifc.CommandGenerateTasksBySelection.DatabaseIfc = GGRhinoUtil.Instance.ActiveDatabase;
+			Guid wall = RhinoDoc.ActiveDoc.Objects.First(x => x.Name == "Wall 1").Id;
+			Run("prireVikGenerateTasksBySelection", wall.ToString(), "_Enter", "15957");
+			Assert.NotEmpty(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+		}
+
+		[Fact]
+		public void ContourByPropertyAndQuantityColourTheProduct()
+		{
+			Run("ggImportIFC", TestModel.Write("contour.ifc"));
+			DatabaseIfc db = GGRhinoUtil.Instance.ActiveDatabase;
+			ggContourByProperty.Property = db.OfType<IfcPropertySingleValue>().Single();
+			Run("prireVikContourByProperty");
+			Rhino.DocObjects.RhinoObject wall = IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
+			Assert.Equal(ObjectColorSource.ColorFromObject, wall.Attributes.ColorSource);
+			wall.Attributes.ColorSource = ObjectColorSource.ColorFromLayer;
+			ggContourByQuantity.Quantity = db.OfType<IfcQuantityLength>().Single();
+			Run(ggContourByQuantity.EnglishName);
+			Assert.Equal(ObjectColorSource.ColorFromObject, IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n").Attributes.ColorSource);
+		}
+
+		[Fact]
+		public void NamedCPlaneIsAddedAtTheSurveyPoint()
+		{
+			Run("prireVikNamedCPlane", "Northing", "10", "Easting", "20", "Survey");
+			ConstructionPlane plane = RhinoDoc.ActiveDoc.NamedConstructionPlanes[RhinoDoc.ActiveDoc.NamedConstructionPlanes.Find("Survey")];
+			Assert.Equal(new Point3d(20, 10, 0), plane.Plane.Origin);
+		}
 	}
 }

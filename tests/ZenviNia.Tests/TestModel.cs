@@ -2,7 +2,8 @@ using System.IO;
 
 namespace ZenviNia.Tests
 {
-	/// <summary>A small IFC4 model (project, building, storey, one extruded wall) written as a file.</summary>
+	/// <summary>A small IFC4 model (project, building, storey, one extruded wall with a property and a
+	/// quantity) written as a file.</summary>
 	static class TestModel
 	{
 		internal static readonly string Folder = Path.Combine(Path.GetTempPath(), "zenvinia-tests");
@@ -35,6 +36,12 @@ DATA;
 #27= IFCPRODUCTDEFINITIONSHAPE($,$,(#26));
 #28= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 1',$,$,#24,#27,$,.NOTDEFINED.);
 #29= IFCRELCONTAINEDINSPATIALSTRUCTURE('39c8TK4bicFG88CsrceHJ6',$,$,$,(#28),#19);
+#30= IFCPROPERTYSINGLEVALUE('Load',$,IFCREAL(5.),$);
+#31= IFCPROPERTYSET('2ZnF4Sg1r6bQmTf5lCkJ9a',$,'Pset_Test',$,(#30));
+#32= IFCRELDEFINESBYPROPERTIES('0kD8s2Hq97XwbVh1YtT3Lm',$,$,$,(#28),#31);
+#33= IFCQUANTITYLENGTH('Length',$,$,5.,$);
+#34= IFCELEMENTQUANTITY('1Qw3Er5Ty7Ui9Op1As3Df5',$,'Qto_Test',$,$,(#33));
+#35= IFCRELDEFINESBYPROPERTIES('3Gh5Jk7Lz9Xc1Vb3Nm5Qw7',$,$,$,(#28),#34);
 ENDSEC;
 END-ISO-10303-21;
 ";

@@ -27,6 +27,7 @@ namespace Rhino.Input
 		}
 		internal static void End(Queue<string> outer) { s_words = outer; }
 		internal static bool IsEmpty => s_words.Count == 0;
+		internal static bool NextIsEnter => s_words.Count > 0 && IsEnter(s_words.Peek());
 		internal static void Push(IEnumerable<string> words) { foreach (string w in words) s_words.Enqueue(w); }
 		internal static bool TryNext(out string word)
 		{
@@ -365,6 +366,7 @@ namespace Rhino.Input.Custom
 			{
 				// The end of the words ends a selection that has objects, as Enter does.
 				if (m_objects.Count > 0 && Input.ScriptQueue.IsEmpty) break;
+				if (m_objects.Count > 0 && Input.ScriptQueue.NextIsEnter) { string enter; Input.ScriptQueue.TryNext(out enter); break; }
 				string w;
 				GetResult r = Next(out w);
 				if (r == GetResult.Nothing)

@@ -125,7 +125,7 @@ namespace ZenviNia.Forms
                     IfcWorkPlan nested = new IfcWorkPlan(context.Database);
                     CommandModifyIfcRoot.Object = nested;
                     CommandModifyIfcRoot.IsNew = true;
-                    RhinoApp.RunScript("ModifyIfcWorkPlan", false);
+                    RhinoApp.RunScript(CommandModifyIfcRoot.EnglishName, false);
                     context.AddDeclared(nested);
                 }
                 ReloadNode(node, true);
@@ -180,7 +180,7 @@ namespace ZenviNia.Forms
                 CommandModifyIfcRoot.Object = task;
                 CommandModifyIfcRoot.IsNew = true;
                 // The task is edited before it is inserted into the relationship.
-                RhinoApp.RunScript("ModifyIfcTask", false);
+                RhinoApp.RunScript(CommandModifyIfcRoot.EnglishName, false);
                 decomposes.RelatedObjects.Insert(index, task);
                 ReloadNode(node.Parent.Parent as TreeNodeBaseIfc, true);
             }
@@ -193,7 +193,7 @@ namespace ZenviNia.Forms
                 IfcTask task = new IfcTask(obj.mDatabase);
                 CommandModifyIfcRoot.Object = task;
                 CommandModifyIfcRoot.IsNew = true;
-                RhinoApp.RunScript("ModifyIfcTask", false);
+                RhinoApp.RunScript(CommandModifyIfcRoot.EnglishName, false);
                 decomposes.RelatedObjects.Insert(index + 1, task);
                 ReloadNode(node.Parent.Parent as TreeNodeBaseIfc, true);
             }
@@ -208,7 +208,7 @@ namespace ZenviNia.Forms
                     IfcTask child = new IfcTask(parent.mDatabase);
                     CommandModifyIfcRoot.Object = child;
                     CommandModifyIfcRoot.IsNew = true;
-                    RhinoApp.RunScript("ModifyIfcTask", false);
+                    RhinoApp.RunScript(CommandModifyIfcRoot.EnglishName, false);
                     // Under a task, the new task becomes nested. Under a work control it is linked
                     // by an assignment relationship, which its constructor sets up. Other parents
                     // get an unattached task.
@@ -232,7 +232,7 @@ namespace ZenviNia.Forms
                 if (parent is IfcObject ifcObject)
                 {
                     CommandRenameNestedTasks.TaskParent = ifcObject;
-                    RhinoApp.RunScript("RenameNestedTasks", false);
+                    RhinoApp.RunScript(CommandRenameNestedTasks.EnglishName, false);
                 }
                 ReloadNode(node, true);
             }
@@ -247,7 +247,7 @@ namespace ZenviNia.Forms
                     // The command reads its database from a static field, and its result is read
                     // back from a static Tasks list afterwards.
                     CommandGenerateTasksBySelection.DatabaseIfc = parent.Database;
-                    RhinoApp.RunScript("GenerateTasksBySelection", false);
+                    RhinoApp.RunScript(CommandGenerateTasksBySelection.EnglishName, false);
                 }
                 // This check runs even when parent is null, in which case neither branch matches.
                 if (parent is IfcTask task)
@@ -273,7 +273,7 @@ namespace ZenviNia.Forms
                 if (parent != null)
                 {
                     CommandGenerateTasks.DatabaseIfc = parent.Database;
-                    RhinoApp.RunScript("GenerateTasks", false);
+                    RhinoApp.RunScript(CommandGenerateTasks.EnglishName, false);
                 }
                 if (parent is IfcTask task)
                 {
@@ -298,7 +298,7 @@ namespace ZenviNia.Forms
                 if (node.DataItem is IfcPropertySingleValue property)
                 {
                     ggContourByProperty.Property = property;
-                    RhinoApp.RunScript("ContourByPropertySingle", false);
+                    RhinoApp.RunScript(ggContourByProperty.EnglishName, false);
                 }
                 else
                     Rhino.UI.Dialogs.ShowMessage("Node selected does not appear to be a simple property", "No Match", ShowMessageButton.OK, ShowMessageIcon.Error);
