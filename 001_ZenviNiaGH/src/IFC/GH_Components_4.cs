@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
 				{
 					// The model is stored before the cast so that later scaling, and the base
 					// component, use the units of the model this object came from.
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					// The explicit cast from the wrapped value can give null when the wrapper
 					// holds some other kind of entity. In that case the component returns with no
 					// outputs set.
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
 						IfcRepresentationItem item = alignment.Representation.Representations.First().Items.First();
 						if (item != null)
 						{
-							DA.SetData(1, GH_IFCRepresentationItem.dor(item));
+							DA.SetData(1, GH_IFCRepresentationItem.makeGoo(item));
 						}
 					}
 				}
@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
 				GH_IFCAlignmentVerticalSegment goo = null;
 				if (DA.GetData<GH_IFCAlignmentVerticalSegment>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					IfcAlignmentVerticalSegment segment = (IfcAlignmentVerticalSegment)goo.Value;
 					if (segment == null)
 					{
@@ -169,7 +169,7 @@ namespace ZenviNia.GH.IFC
 				GH_IFCAlignment2DHorizontal goo = null;
 				if (DA.GetData<GH_IFCAlignment2DHorizontal>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					IfcAlignment2DHorizontal horizontal = (IfcAlignment2DHorizontal)goo.Value;
 					if (horizontal == null)
 					{
@@ -229,7 +229,7 @@ namespace ZenviNia.GH.IFC
 				GH_IFCAlignment2DHorizontalSegment goo = null;
 				if (DA.GetData<GH_IFCAlignment2DHorizontalSegment>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					IfcAlignment2DHorizontalSegment segment = (IfcAlignment2DHorizontalSegment)goo.Value;
 					if (segment == null)
 					{
@@ -238,10 +238,10 @@ namespace ZenviNia.GH.IFC
 					DA.SetData(0, segment.TangentialContinuity);
 					DA.SetData(1, segment.StartTag);
 					DA.SetData(2, segment.EndTag);
-					DA.SetData(3, GH_IFCCurveSegment2D.dot(segment.CurveGeometry));
+					DA.SetData(3, GH_IFCCurveSegment2D.makeGoo(segment.CurveGeometry));
 					// This is the only length in this component converted to drawing units. The
 					// sub-geometry on output 3 is passed through as it is.
-					DA.SetData(4, segment.CurveGeometry.SegmentLength * mModel.ScaleSI * GGRhino.GGRhino.mScaleToCAD);
+					DA.SetData(4, segment.CurveGeometry.SegmentLength * mModel.ScaleSI * GGRhino.mScaleToCAD);
 				}
 				break;
 			}
@@ -283,11 +283,11 @@ namespace ZenviNia.GH.IFC
 				GH_IFCTransitionCurveSegment2D goo = null;
 				if (DA.GetData<GH_IFCTransitionCurveSegment2D>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					// This factor converts model lengths to SI units and then to drawing units.
 					// Only lengths use it: the point and the radii, output 2 included. The start
 					// direction uses the model's angle scale instead.
-					double scale = mModel.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+					double scale = mModel.ScaleSI * GGRhino.mScaleToCAD;
 					IfcTransitionCurveSegment2D segment = (IfcTransitionCurveSegment2D)goo.Value;
 					if (segment == null)
 					{
@@ -339,7 +339,7 @@ namespace ZenviNia.GH.IFC
 				GH_IFCAlignment2DVertical goo = null;
 				if (DA.GetData<GH_IFCAlignment2DVertical>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					IfcAlignment2DVertical vertical = (IfcAlignment2DVertical)goo.Value;
 					if (vertical == null)
 					{
@@ -407,7 +407,7 @@ namespace ZenviNia.GH.IFC
 				GH_IFCAlignment2DVerticalSegment goo = null;
 				if (DA.GetData<GH_IFCAlignment2DVerticalSegment>(0, ref goo))
 				{
-					mModel = goo.Value.jwv;
+					mModel = goo.Value.Database;
 					IfcAlignment2DVerticalSegment segment = (IfcAlignment2DVerticalSegment)goo.Value;
 					if (segment == null)
 					{

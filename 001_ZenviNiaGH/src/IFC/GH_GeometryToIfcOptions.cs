@@ -3,7 +3,6 @@ using GH_IO.Serialization;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry.Delaunay;
 using Grasshopper.Kernel.Types;
 using System.Linq;
 

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                 // Input 1 ("Tolerance") is held in scaleLine and input 2 ("Short Line Threshold")
                 // in tol, so Tolerance takes scaleLine and ShortLineLength takes tol. Scale input
                 // 0 goes to the constructor, not to a property.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, database : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = triangulateAll };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = triangulateAll };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
@@ -156,7 +156,7 @@ namespace ZenviNia.GH.IFC
                     depth = double.NaN;
                 // TriangulateAllFaces is fixed to false because this variant exposes no input for
                 // it.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, database : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
@@ -222,7 +222,7 @@ namespace ZenviNia.GH.IFC
                     depth = double.NaN;
                 // GenerateSweptSolids is not assigned here, so whatever the options object holds
                 // by default is kept.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, database : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
@@ -296,7 +296,7 @@ namespace ZenviNia.GH.IFC
                     depth = double.NaN;
                 // MaxArcRadius and AngleTolerance are not assigned in this variant, so the options
                 // object keeps its own values for them.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, database : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, ShortLineLength = tol, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, TriangulateAllFaces = false };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, ShortLineLength = tol, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }

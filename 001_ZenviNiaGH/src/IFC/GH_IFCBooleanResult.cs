@@ -1,6 +1,5 @@
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 
@@ -13,7 +12,7 @@ namespace ZenviNia.GH.IFC
     {
         IfcCsgSelect GH_IFCCsgSelect.IfcCsgSelect { get { return Value as IfcCsgSelect; } }
         public GH_IFCBooleanResult() : base() { }
-        internal GH_IFCBooleanResult(GH_IFCBooleanResult a) : this(a.Value) { }
+        internal GH_IFCBooleanResult(GH_IFCBooleanResult a) : this((IfcBooleanResult)a.Value) { }
         /// <summary>
         /// The explicit cast picks the geometric-item base constructor.
         /// </summary>
@@ -25,7 +24,7 @@ namespace ZenviNia.GH.IFC
         /// <summary>
         /// The brep is built with options taken entirely from the wrapped value's own database.
         /// </summary>
-        internal override Brep processGeometry()
+        internal override Brep getBrep()
         {
             IfcBooleanResult ibr = Value as IfcBooleanResult;
             return ibr.GetBrep(new IfcRepresentationItem.GeometryGenerateOptions(ibr.Database));

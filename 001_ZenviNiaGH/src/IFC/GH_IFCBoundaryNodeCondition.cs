@@ -9,6 +9,6 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCBoundaryNodeCondition() : base() { }
         internal GH_IFCBoundaryNodeCondition(IfcBoundaryNodeCondition a) : base(a) { }
-        internal GH_IFCBoundaryNodeCondition(GH_IFCBoundaryNodeCondition a) : this(a.Value) { }
+        internal GH_IFCBoundaryNodeCondition(GH_IFCBoundaryNodeCondition a) : this((IfcBoundaryNodeCondition)a.Value) { }
     }
 }

@@ -1,6 +1,5 @@
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 
@@ -12,7 +11,7 @@ namespace ZenviNia.GH.IFC
     public class GH_IFCClosedShell : GH_IFCConnectedFaceSet, GH_IFCShell
     {
         public GH_IFCClosedShell() : base() { }
-        internal GH_IFCClosedShell(GH_IFCClosedShell a) : this(a.Value) { }
+        internal GH_IFCClosedShell(GH_IFCClosedShell a) : this((IfcClosedShell)a.Value) { }
         internal GH_IFCClosedShell(IfcClosedShell a) : base(a) { }
         /// <summary>
         /// Null when the wrapped value is not a shell.

@@ -1,6 +1,5 @@
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 
 namespace ZenviNia.GH.IFC
@@ -12,7 +11,7 @@ namespace ZenviNia.GH.IFC
     public class GH_IFCConnectedFaceSet : GH_IFCTopologicalRepresentationItem
     {
         public GH_IFCConnectedFaceSet() : base() { }
-        internal GH_IFCConnectedFaceSet(GH_IFCConnectedFaceSet a) : this(a.Value) { }
+        internal GH_IFCConnectedFaceSet(GH_IFCConnectedFaceSet a) : this((IfcConnectedFaceSet)a.Value) { }
         internal GH_IFCConnectedFaceSet(IfcConnectedFaceSet a) : base(a) { }
         /// <summary>
         /// Both duplicates are new wrappers around the same wrapped value, so changes to that value

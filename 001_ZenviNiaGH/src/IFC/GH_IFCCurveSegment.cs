@@ -17,16 +17,16 @@ namespace ZenviNia.GH.IFC
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCCurveSegment(this); }
     public override IGH_Goo Duplicate() { return new GH_IFCCurveSegment(this); }
 
-    internal override void generateGeometry(MeshingParameters m, IfcProduct.GeometryCache gc)
+    internal override void bake(MeshingParameters m, IfcProduct.GeometryCache gc)
     {
       // Set before generating so a null curve is not retried on every preview; the wrapper then
       // stays without geometry.
-      _geometryProcessed = true;
+      mAreGeometriesValidated = true;
       IfcCurveSegment p = Value as IfcCurveSegment;
       double tol = p.Database.Tolerance;
-      Curve c = p.generateCurve(new IfcRepresentationItem.GeometryGenerateOptions(p.Database), null);
+      Curve c = p.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(p.Database), null);
       if (c != null)
-        _value.Add(c);
+        mCurves.Add(c);
     }
     /// <summary>
     /// Unlike the bounded-curve casts, the curve returned here is not scaled by the database scale
@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
         IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(p.Database);
         if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_gh_curve))
         {
-          Curve c = p.generateCurve(options, null);
+          Curve c = p.GetCurve(options, null);
           if (c != null)
           {
             target = (Q)(object)new GH_Curve(c);
@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
         // is generated again here.
         if (typeof(Q).IsAssignableFrom(GH_TypeLib.t_rc_curve))
         {
-          Curve c = p.generateCurve(options, null);
+          Curve c = p.GetCurve(options, null);
           if (c != null)
           {
             target = (Q)(object)c;

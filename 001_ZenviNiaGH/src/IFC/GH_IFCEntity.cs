@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)placement.mTransform;
+                    target = (Q)(object)placement.m_transform;
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -138,7 +138,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)new GH_Transform(placement.mTransform);
+                    target = (Q)(object)new GH_Transform(placement.m_transform);
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)new GH_Plane(placement.mPlane);
+                    target = (Q)(object)new GH_Plane(placement.m_plane.Value);
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -180,7 +180,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)placement.mPlane;
+                    target = (Q)(object)placement.m_plane.Value;
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -209,7 +209,7 @@ namespace ZenviNia.GH.IFC
                     IfcFaceBound bound = face.OuterBound;
                     if (bound != null)
                     {
-                        Curve curve = bound.Bound.Curve(bound.Database.Tolerance);
+                        Curve curve = bound.Bound.GetCurve(bound.Database.Tolerance);
                         if (curve != null)
                         {
                             target = (Q)(object)new GH_Curve(curve);
@@ -274,6 +274,11 @@ namespace ZenviNia.GH.IFC
                     }
                 }
             }
+            if (Value is Q entity)
+            {
+                target = entity;
+                return true;
+            }
             // Returning false with a default value tells Grasshopper that the conversion is not
             // supported.
             target = default(Q);
@@ -306,16 +311,16 @@ namespace ZenviNia.GH.IFC
             if (ifcEntity == null)
                 return null;
             if (ifcEntity is IfcSpatialElement)
-                return ifcEntity.StringSTEP();
+                return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
             if(ifcEntity.Database != null)
             {
                 if(ifcEntity.Database.Format == FormatIfcSerialization.JSON)
                     return ifcEntity.getJson(null, new BaseClassIfc.SetJsonOptions()).ToString();
                 if(ifcEntity.Database.Format == FormatIfcSerialization.XML)
-                    return ifcEntity.getXml(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml;
+                    return ifcEntity.toXmlElement(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml;
             }
             // Reached for STEP databases, for entities with no database, and for any other format.
-            return ifcEntity.StringSTEP();
+            return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
         }
 
         /// <summary>Defined in Grasshopper: <see cref="IGH_Goo"/> <see cref="M:IGH_GeometricGoo DuplicateGeometry()"/></summary>

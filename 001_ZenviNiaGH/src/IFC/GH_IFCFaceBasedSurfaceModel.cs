@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
         /// </summary>
         internal Plane plane = Plane.Unset;
         public GH_IFCFaceBasedSurfaceModel() : base() { }
-        internal GH_IFCFaceBasedSurfaceModel(GH_IFCFaceBasedSurfaceModel a) : this(a.Value) { }
+        internal GH_IFCFaceBasedSurfaceModel(GH_IFCFaceBasedSurfaceModel a) : this((IfcFaceBasedSurfaceModel)a.Value) { }
         internal GH_IFCFaceBasedSurfaceModel(IfcFaceBasedSurfaceModel a) : base(a) { }
         IfcSurfaceOrFaceSurface GH_IFCSurfaceOrFaceSurface.IfcSurfaceOrFaceSurface { get { return Value as IfcFaceBasedSurfaceModel; } }
     }

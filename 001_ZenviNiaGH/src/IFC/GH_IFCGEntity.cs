@@ -86,8 +86,8 @@ namespace ZenviNia.GH.IFC
         /// <param name="meshingParameters"></param>
         protected void processGeometry(IEnumerable<GeometryBase> geometry, MeshingParameters meshingParameters)
         {
-            // The flag is set before any work, so a failed or empty pass is never retried by draw
-            // or drawWires.
+            // The flag is set before any work, so a failed or empty pass is never retried by DrawViewportMeshesOverride
+            // or DrawViewportWiresOverride.
             mAreGeometriesValidated = true;
             try
             {
@@ -95,7 +95,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // Converts model units to CAD units. For example, a ScaleSI of 0.001 and
                 // mScaleToCAD of 1000 give 1, leaving millimetre data unchanged.
-                double fac = Value.Database.ScaleSI * SolviFen.SolviFen.mScaleToCAD;
+                double fac = Value.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                 foreach (GeometryBase gb in geometry)
                 {
                     if (gb == null)
@@ -159,21 +159,21 @@ namespace ZenviNia.GH.IFC
             if (ifcEntity == null)
                 return null;
             if (ifcEntity is IfcSpatialElement)
-                return ifcEntity.StringSTEP();
+                return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
             // Unlike the base class, an entity without a database is written as JSON rather than
             // STEP.
             if (ifcEntity.Database == null || ifcEntity.Database.Format == FormatIfcSerialization.JSON)
                 return ifcEntity.getJson(null, new BaseClassIfc.SetJsonOptions()).ToString();
             if (ifcEntity.Database != null && ifcEntity.Database.Format == FormatIfcSerialization.XML)
-                return ifcEntity.getXml(new System.Xml.XmlDocument(), "", null, new Dictionary<string, System.Xml.XmlElement>()).OuterXml;
-            return ifcEntity.StringSTEP();
+                return ifcEntity.toXmlElement(new System.Xml.XmlDocument(), "", null, new Dictionary<string, System.Xml.XmlElement>()).OuterXml;
+            return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
         }
         /// <summary>
         /// The clipping box reuses the cached box, so it can trigger a bake.
         /// </summary>
         BoundingBox IGH_PreviewData.ClippingBox { get { return CalculateBoundingBox(); } }
-        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs args) { draw(args); }
-        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs args) { drawWires(args); }
+        void IGH_PreviewData.DrawViewportMeshes(GH_PreviewMeshArgs args) { DrawViewportMeshesOverride(args); }
+        void IGH_PreviewData.DrawViewportWires(GH_PreviewWireArgs args) { DrawViewportWiresOverride(args); }
         /// <summary>Defined in Grasshopper: <see cref="IGH_BakeAwareData"/> <see cref="M:bool BakeGeometry(RhinoDoc doc, ObjectAttributes att, out Guid obj_guid)"/></summary>
         public virtual bool BakeGeometry(RhinoDoc doc, ObjectAttributes att, out Guid obj_guid)
         {
@@ -246,10 +246,10 @@ namespace ZenviNia.GH.IFC
         public override BoundingBox Boundingbox { get { return CalculateBoundingBox(); } }
         #endregion
         #region preview / helpers
-        internal virtual void draw(GH_PreviewMeshArgs args)
+        internal virtual void DrawViewportMeshesOverride(GH_PreviewMeshArgs args)
         {
             // Bakes with the viewport meshing parameters only if nothing has baked yet. Whichever
-            // of draw or drawWires runs first fixes the mesh quality.
+            // of the mesh or wire draw runs first fixes the mesh quality.
             if (!mAreGeometriesValidated)
                 bake(args.MeshingParameters, IfcProduct.GeometryCache.GH);
             // Shading is skipped in pipelines that do not support it. Wires are drawn separately.
@@ -265,7 +265,7 @@ namespace ZenviNia.GH.IFC
                     args.Pipeline.DrawBrepShaded(geo, args.Material);
             }
         }
-        internal virtual void drawWires(GH_PreviewWireArgs args)
+        internal virtual void DrawViewportWiresOverride(GH_PreviewWireArgs args)
         {
             // Wire drawing bakes with render-quality meshing when it runs first.
             MeshingParameters mp = MeshingParameters.QualityRenderMesh;

@@ -2,11 +2,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using Rhino.Geometry;
-using Grasshopper.Kernel.Geometry;
-using Elements = ZenviNia.Ifc.DatabaseIfc.Elements;
-using ResourceGH = ZenviNia.Ifc.ResourceBuilder;
-using static ZenviNia.Ifc.CurveIfc;
-using Grasshopper.Kernel.Geometry.Voronoi;
 using Grasshopper.GUI;
 
 namespace ZenviNia.GH.IFC
@@ -21,10 +16,10 @@ namespace ZenviNia.GH.IFC
     internal GH_IFCGridAxis(IfcGridAxis a) : base(a)
     {
       // Valid is set before the curve is read, so an axis without geometry still counts as valid.
-      m_valid = true;
+      mAreGeometriesValidated = true;
       Curve cr = a.GetCurve();
       if (cr != null)
-        m_Curves.Add(cr);
+        mCurves.Add(cr);
     }
   }
 }

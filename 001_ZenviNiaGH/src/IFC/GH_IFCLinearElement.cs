@@ -1,6 +1,5 @@
 using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
@@ -18,6 +17,6 @@ namespace ZenviNia.GH.IFC
   {
     public GH_IFCLinearElement() : base() { }
     public GH_IFCLinearElement(IfcLinearElement obj) : base(obj) { }
-    internal override void GetMeshes(MeshingParameters mp, IfcProduct.GeometryCache cache) { return; }
+    internal override void bake(MeshingParameters mp, IfcProduct.GeometryCache cache) { return; }
   }
 }

@@ -101,10 +101,10 @@ namespace ZenviNia.GH.IFC
             return false;
         }
 
-        internal override Brep generateBrep()
+        internal override Brep getBrep()
         {
             IfcProduct p = this.Value as IfcProduct;
-            Brep b = p.generateBrep(new IfcRepresentationItem.GeometryGenerateOptions(p.Database));
+            Brep b = p.GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(p.Database), null);
             if (b != null)
             {
                 // Scales only when the combined factor differs from 1 by more than 1e-5. For
@@ -115,11 +115,11 @@ namespace ZenviNia.GH.IFC
             }
             return b;
         }
-        internal override Mesh generateMesh()
+        internal override Mesh getMesh()
         {
             IfcProduct p = this.Value as IfcProduct;
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(p.Database);
-            Mesh m = p.generateMesh(options);
+            Mesh m = p.GenerateMesh(options, null);
             if (m != null)
             {
                 if (Math.Abs(p.Database.ScaleSI * ZenviNia.SolviFen.GGRhino.mScaleToCAD - 1) > 0.00001)
@@ -128,20 +128,20 @@ namespace ZenviNia.GH.IFC
             return m;
         }
 
-        internal override void generateGeometry(MeshingParameters mp, IfcProduct.GeometryCache geometryCache)
+        internal override void bake(MeshingParameters mp, IfcProduct.GeometryCache geometryCache)
         {
             IfcProduct p = this.Value as IfcProduct;
             string exceptionMessage = "";
             // Geometry is built only when validation returns VALID. Every other result throws, and
             // anything other than INUSE adds the settings description to the message.
-            switch (ModelValidation.Current.Validate(ref exceptionMessage))
+            switch (FileValidator.Validator.Validate(ref exceptionMessage))
             {
-                case ModelValidation.VALIDATE.VALID:
+                case FileValidator.VALIDATE.VALID:
                     break;
-                case ModelValidation.VALIDATE.INUSE:
+                case FileValidator.VALIDATE.INUSE:
                     throw new Exception(exceptionMessage);
                 default:
-                    throw new Exception(exceptionMessage + " Attempt file opening overridden due to " + ModelValidationSettings.Description);
+                    throw new Exception(exceptionMessage + " Attempt file opening overridden due to " + AppConstants.ProductName);
             }
 
             // A meshing tolerance of about zero means "not set", so the database tolerance is used
@@ -158,11 +158,11 @@ namespace ZenviNia.GH.IFC
                 // Shortcut: a major representation with exactly one item is generated directly and
                 // moved by the placement. The main path below is used otherwise, or when that item
                 // gives no geometry.
-                IfcShapeModel sm = p.Representation.getMajor();
+                IfcShapeModel sm = p.Representation.SelectPrimaryRepresentation();
                 // Assumes getMajor returns a model when a representation exists.
                 if (sm.Items.Count == 1)
                 {
-                    IEnumerable<GeometryBase> gbs = sm.Items.First().generateGeometry(options);
+                    IEnumerable<GeometryBase> gbs = sm.Items.First().GetGeometry(options);
                     if(gbs != null && gbs.Count() > 0)
                     {
                         Transform t = p.PlacementTransform();
@@ -189,7 +189,7 @@ namespace ZenviNia.GH.IFC
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(db);
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep))
             {
-                Brep b = generateBrep();
+                Brep b = getBrep();
                 if (b != null)
                 {
                     object model = new GH_Brep(b);
@@ -199,7 +199,7 @@ namespace ZenviNia.GH.IFC
             }
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_rc_brep))
             {
-                Brep b = generateBrep();
+                Brep b = getBrep();
                 if (b != null)
                 {
                     object model = b;
@@ -209,7 +209,7 @@ namespace ZenviNia.GH.IFC
             }
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_mesh))
             {
-                Mesh b = generateMesh();
+                Mesh b = getMesh();
                 if (b != null)
                 {
                     object model = new GH_Mesh(b);
@@ -219,7 +219,7 @@ namespace ZenviNia.GH.IFC
             }
             if (typeof(T).IsAssignableFrom(GH_TypeLib.t_rc_mesh))
             {
-                Mesh b = generateMesh();
+                Mesh b = getMesh();
                 if (b != null)
                 {
                     object model = b;

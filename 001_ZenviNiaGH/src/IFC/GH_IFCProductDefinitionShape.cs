@@ -14,16 +14,16 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCProductDefinitionShape() : base() { }
         internal GH_IFCProductDefinitionShape(IfcProductDefinitionShape a) : base(a) { }
-        internal GH_IFCProductDefinitionShape(GH_IFCProductDefinitionShape a) : this(a.Value) { }
+        internal GH_IFCProductDefinitionShape(GH_IFCProductDefinitionShape a) : this((IfcProductDefinitionShape)a.Value) { }
         /// <summary>
         /// Geometry is generated with the meshing tolerance plus the database's length and angle
         /// tolerances; faceted breps above 200 faces are not turned into breps.
         /// </summary>
-        internal override void processGeometry(MeshingParameters mp, IfcProduct.GeometryCache pc)
+        internal override void bake(MeshingParameters mp, IfcProduct.GeometryCache pc)
         {
             IfcProductDefinitionShape pds = Value as IfcProductDefinitionShape;
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(mp.Tolerance, pds.Database.Tolerance, pds.Database.ToleranceAngleRadians) { MaxFacesFacetedAsBrep = 200 };
-            List<GeometryBase> temp = pds.geometries(null, options, pc);
+            List<GeometryBase> temp = pds.BuildGeometries(null, options, pc);
             processGeometry(temp, mp);
         }
         protected override BoundingBox calcBoundingBox()
@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             // Bounding box comes from the wrapped shape itself; any other value falls back to the
             // base calculation.
             if (Value is IfcProductDefinitionShape pds)
-                return pds.bbox(false, 0.001);
+                return pds.ComputeBoundingBox(false, 0.001);
             return base.calcBoundingBox();
         }
         public IfcProductRepresentationSelect IfcProductRepresentationSelect { get { return Value as IfcProductRepresentationSelect; } }

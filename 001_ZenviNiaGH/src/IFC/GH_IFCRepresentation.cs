@@ -10,10 +10,10 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCRepresentation() : base() { }
         internal GH_IFCRepresentation(IfcRepresentation<RepresentationItem> a) : base(a) { }
-        internal GH_IFCRepresentation(GH_IFCRepresentation<RepresentationItem> a) : this(a.Value) { }
+        internal GH_IFCRepresentation(GH_IFCRepresentation<RepresentationItem> a) : this((IfcRepresentation<RepresentationItem>)a.Value) { }
         /// <summary>
         /// Null when the wrapped value is not a layered item.
         /// </summary>
-        IfcLayeredItem IGH_IFCLayeredItem.Target { get { return Value as IfcLayeredItem; } }
+        IfcLayeredItem IGH_IFCLayeredItem.IfcLayeredItem { get { return Value as IfcLayeredItem; } }
     }
 }

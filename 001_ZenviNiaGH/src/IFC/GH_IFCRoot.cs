@@ -140,25 +140,25 @@ namespace ZenviNia.GH.IFC
         /// Sites are drawn before the base draw, so a project's preview shows its sites together
         /// with whatever the base class draws. Buildings in m_building are not drawn here.
         /// </summary>
-        internal override void DrawViewportMeshes(GH_PreviewMeshArgs args)
+        internal override void DrawViewportMeshesOverride(GH_PreviewMeshArgs args)
         {
             for (int i = 0; i < m_site.Count; i++)
             {
-                m_site[i].DrawViewportMeshes(args);
+                m_site[i].DrawViewportMeshesOverride(args);
             }
-            base.DrawViewportMeshes(args);
+            base.DrawViewportMeshesOverride(args);
         }
 
         /// <summary>
         /// Same order as the mesh preview: sites first, then the base wires.
         /// </summary>
-        internal override void DrawViewportWires(GH_PreviewWireArgs args)
+        internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
         {
             for (int i = 0; i < m_site.Count; i++)
             {
-                m_site[i].DrawViewportWires(args);
+                m_site[i].DrawViewportWiresOverride(args);
             }
-            base.DrawViewportWires(args);
+            base.DrawViewportWiresOverride(args);
         }
     }
     public class GH_IFCProjectLibrary : GH_IFCContext
@@ -335,11 +335,11 @@ namespace ZenviNia.GH.IFC
         /// Left empty on purpose, so a slab type draws nothing in the viewport in place of the base
         /// drawing.
         /// </summary>
-        internal override void DrawViewportMeshes(GH_PreviewMeshArgs args)
+        internal override void DrawViewportMeshesOverride(GH_PreviewMeshArgs args)
         {
         }
 
-        internal override void DrawViewportWires(GH_PreviewWireArgs args)
+        internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
         {
         }
     }
@@ -353,11 +353,11 @@ namespace ZenviNia.GH.IFC
         /// Left empty on purpose, so a wall type draws nothing in the viewport in place of the base
         /// drawing.
         /// </summary>
-        internal override void DrawViewportMeshes(GH_PreviewMeshArgs args)
+        internal override void DrawViewportMeshesOverride(GH_PreviewMeshArgs args)
         {
         }
 
-        internal override void DrawViewportWires(GH_PreviewWireArgs args)
+        internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
         {
         }
     }

@@ -54,4 +54,14 @@ namespace ZenviNia.GH.IFC
 		internal GH_IFCPresentationStyleSelect(IfcPresentationStyleSelect a) : base(a) { }
 		internal GH_IFCPresentationStyleSelect(GH_IFCPresentationStyleSelect a) : this((IfcPresentationStyleSelect)a.Value) { }
 	}
+
+	/// <summary>
+	/// An applied value: a measure with unit, a reference or a value.
+	/// </summary>
+	public class GH_IFCAppliedValueSelect : GH_Goo<IfcAppliedValueSelect>
+	{
+		public GH_IFCAppliedValueSelect() : base() { }
+		internal GH_IFCAppliedValueSelect(IfcAppliedValueSelect a) : base(a) { }
+		public override IGH_Goo Duplicate() { return new GH_IFCAppliedValueSelect(Value); }
+	}
 }

@@ -9,6 +9,6 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCShapeAspect() : base() { }
         internal GH_IFCShapeAspect(IfcShapeAspect a) : base(a) { }
-        internal GH_IFCShapeAspect(GH_IFCShapeAspect a) : this(a.Value) { }
+        internal GH_IFCShapeAspect(GH_IFCShapeAspect a) : this((IfcShapeAspect)a.Value) { }
     }
 }

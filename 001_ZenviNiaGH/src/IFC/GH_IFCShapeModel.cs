@@ -13,8 +13,8 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCShapeModel() : base() { }
         internal GH_IFCShapeModel(IfcShapeModel a) : base(a) { }
-        internal GH_IFCShapeModel(GH_IFCShapeModel a) : this(a.Value) { }
-        internal override void processGeometry(MeshingParameters mp, IfcProduct.GeometryCache pc)
+        internal GH_IFCShapeModel(GH_IFCShapeModel a) : this((IfcShapeModel)a.Value) { }
+        internal override void bake(MeshingParameters mp, IfcProduct.GeometryCache pc)
         {
             IfcShapeModel sm = Value as IfcShapeModel;
             // The count of unplaced items is collected by the call below but not used afterwards.
@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
             // Same options as for product definition shapes: meshing tolerance, database
             // tolerances, and at most 200 faces converted to a brep.
             IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(mp.Tolerance, sm.Database.Tolerance, sm.Database.ToleranceAngleRadians) { MaxFacesFacetedAsBrep = 200 };
-            List<GeometryBase> temp = sm.geometries(null, options, pc, ref unplaced);
+            List<GeometryBase> temp = sm.GetRhinoGeometry(null, options, pc, ref unplaced);
             processGeometry(temp, mp);
         }
         protected override BoundingBox calcBoundingBox()
@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
             IfcShapeModel sm = Value as IfcShapeModel;
             // Unlike the product definition shape, this casts without a type check and uses the
             // database tolerance.
-            return sm.bbox(false, sm.Database.Tolerance);
+            return sm.GetBoundingBox(false, sm.Database.Tolerance);
         }
     }
 }

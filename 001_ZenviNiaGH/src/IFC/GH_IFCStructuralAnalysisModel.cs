@@ -7,7 +7,7 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCStructuralAnalysisModel() : base() { }
         internal GH_IFCStructuralAnalysisModel(IfcStructuralAnalysisModel a) : base(a) { }
-        internal GH_IFCStructuralAnalysisModel(GH_IFCStructuralAnalysisModel a) : this(a.Value) { }
+        internal GH_IFCStructuralAnalysisModel(GH_IFCStructuralAnalysisModel a) : this((IfcStructuralAnalysisModel)a.Value) { }
         public override string ToString()
         {
             string result = base.ToString();

@@ -9,6 +9,6 @@ namespace ZenviNia.GH.IFC
     {
         public GH_IFCStyledRepresentation() : base() { }
         internal GH_IFCStyledRepresentation(IfcStyledRepresentation a) : base(a) { }
-        internal GH_IFCStyledRepresentation(GH_IFCStyledRepresentation a) : this(a.Value) { }
+        internal GH_IFCStyledRepresentation(GH_IFCStyledRepresentation a) : this((IfcStyledRepresentation)a.Value) { }
     }
 }

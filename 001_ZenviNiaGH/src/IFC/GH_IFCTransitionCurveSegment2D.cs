@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     internal GH_IFCTransitionCurveSegment2D(IfcTransitionCurveSegment2D a) : base(a)
     {
-        processGeometry(a.Curve(), MeshingParameters.Minimal);
+        processGeometry(a.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(a.Database), null), MeshingParameters.Minimal);
     }
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCCurveSegment2D(this); }
     public override IGH_Goo Duplicate() { return new GH_IFCCurveSegment2D(this); }

@@ -115,27 +115,27 @@ namespace ZenviNia.GH.IFC
         /// If the container has its own representation, only that is drawn and the contained
         /// elements are skipped. Otherwise each contained element is drawn in turn.
         /// </summary>
-        internal override void DrawPreviewMeshes(Grasshopper.Kernel.GH_PreviewMeshArgs a)
+        internal override void DrawViewportMeshesOverride(Grasshopper.Kernel.GH_PreviewMeshArgs a)
         {
             IfcSpatialStructureElement s = Value as IfcSpatialStructureElement;
             if (s != null && s.Representation != null)
             {
-                base.DrawPreviewMeshes(a);
+                base.DrawViewportMeshesOverride(a);
                 return;
             }
             for (int j = 0; j < mElements.Count; j++)
-                mElements[j].DrawPreviewMeshes(a);
+                mElements[j].DrawViewportMeshesOverride(a);
         }
-        internal override void DrawPreviewWires(Grasshopper.Kernel.GH_PreviewWireArgs a)
+        internal override void DrawViewportWiresOverride(Grasshopper.Kernel.GH_PreviewWireArgs a)
         {
             IfcSpatialStructureElement s = Value as IfcSpatialStructureElement;
             if (s != null && s.Representation != null)
             {
-                base.DrawPreviewWires(a);
+                base.DrawViewportWiresOverride(a);
                 return;
             }
             for (int j = 0; j < mElements.Count; j++)
-                mElements[j].DrawPreviewWires(a);
+                mElements[j].DrawViewportWiresOverride(a);
         }
         /// <summary>
         /// Always returns true. obj_guid holds the id from the last element baked, or Guid.Empty
@@ -188,17 +188,17 @@ namespace ZenviNia.GH.IFC
         {
             mStoreys.Remove(a);
         }
-        internal override void DrawPreviewMeshes(Grasshopper.Kernel.GH_PreviewMeshArgs a)
+        internal override void DrawViewportMeshesOverride(Grasshopper.Kernel.GH_PreviewMeshArgs a)
         {
             for (int j = 0; j < mStoreys.Count; j++)
-                mStoreys[j].DrawPreviewMeshes(a);
-            base.DrawPreviewMeshes(a);
+                mStoreys[j].DrawViewportMeshesOverride(a);
+            base.DrawViewportMeshesOverride(a);
         }
-        internal override void DrawPreviewWires(Grasshopper.Kernel.GH_PreviewWireArgs a)
+        internal override void DrawViewportWiresOverride(Grasshopper.Kernel.GH_PreviewWireArgs a)
         {
             for (int j = 0; j < mStoreys.Count; j++)
-                mStoreys[j].DrawPreviewWires(a);
-            base.DrawPreviewWires(a);
+                mStoreys[j].DrawViewportWiresOverride(a);
+            base.DrawViewportWiresOverride(a);
         }
     }
     /// <summary>
@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC
         internal GH_IFCBuildingStorey(IfcBuildingStorey a) : base(a) {
             mPlane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(0, 0, a.mElevation), Rhino.Geometry.Vector3d.ZAxis);
         }
-        internal override void DrawPreviewWires(Grasshopper.Kernel.GH_PreviewWireArgs a)
+        internal override void DrawViewportWiresOverride(Grasshopper.Kernel.GH_PreviewWireArgs a)
         {
             double d = Grasshopper.CentralSettings.PreviewPlaneRadius;
             System.Drawing.Color c = a.Color;
@@ -228,7 +228,7 @@ namespace ZenviNia.GH.IFC
             else
                 GH_Plane.DrawPlane(a.Pipeline, mPlane, d, 4, a.Color, System.Drawing.Color.DarkRed, System.Drawing.Color.DarkGreen);
             // The plane is drawn before the contained elements.
-            base.DrawPreviewWires(a);
+            base.DrawViewportWiresOverride(a);
         }
         /// <summary>
         /// The storey casts to a Grasshopper plane or a RhinoCommon plane built from mPlane. Any
@@ -273,17 +273,17 @@ namespace ZenviNia.GH.IFC
         /// <summary>
         /// Buildings are drawn first, then the site's own content.
         /// </summary>
-        internal override void DrawPreviewMeshes(Grasshopper.Kernel.GH_PreviewMeshArgs a)
+        internal override void DrawViewportMeshesOverride(Grasshopper.Kernel.GH_PreviewMeshArgs a)
         {
             for (int j = 0; j < mBuildings.Count; j++)
-                mBuildings[j].DrawPreviewMeshes(a);
-            base.DrawPreviewMeshes(a);
+                mBuildings[j].DrawViewportMeshesOverride(a);
+            base.DrawViewportMeshesOverride(a);
         }
-        internal override void DrawPreviewWires(Grasshopper.Kernel.GH_PreviewWireArgs a)
+        internal override void DrawViewportWiresOverride(Grasshopper.Kernel.GH_PreviewWireArgs a)
         {
             for (int j = 0; j < mBuildings.Count; j++)
-                mBuildings[j].DrawPreviewWires(a);
-            base.DrawPreviewWires(a);
+                mBuildings[j].DrawViewportWiresOverride(a);
+            base.DrawViewportWiresOverride(a);
         }
     }
     /// <summary>

@@ -24,10 +24,10 @@ namespace ZenviNia.GH.IFC
         {
             IfcPropertySetDefinition p = a as IfcPropertySetDefinition;
             if (p != null)
-                return GH_IFCPropertySetDefinition.FromPropertySetDefinition(p);
+                return GH_IFCPropertySetDefinition.translate(p);
             IfcPropertyTemplateDefinition t = a as IfcPropertyTemplateDefinition;
             if (t != null)
-                return GH_IFCPropertyTemplateDefinition.FromPropertyTemplateDefinition(t);
+                return GH_IFCPropertyTemplateDefinition.translate(t);
             return new GH_IFCPropertyDefinition(a);
         }
         /// <summary>

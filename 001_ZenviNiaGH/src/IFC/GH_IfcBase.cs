@@ -14,15 +14,12 @@ using System.Runtime.InteropServices;
 using Grasshopper.Kernel.Special;
 using Grasshopper;
 using Rhino;
-using Grasshopper.GUI.Ribbon;
 using Eto.Forms;
-using Grasshopper.Plugin;
 using Grasshopper.Kernel.Attributes;
 using Rhino.Collections;
 using Microsoft.VisualBasic;
 using System.ServiceModel.Syndication;
 using System.Security.AccessControl;
-using Grasshopper.Kernel.Parameters.Hints;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.IFC
@@ -77,13 +74,13 @@ namespace ZenviNia.GH.IFC
             // Every assignment is wrapped as a root item, whatever its specific relationship type.
             DA.SetDataList(3, od.HasAssignments.ToList().ConvertAll(x => new GH_IFCRoot(x)));
             if (od.Nests != null)
-                DA.SetData(4, GH_IFCObjectDefinition.cast(od.Nests.RelatingObject));
+                DA.SetData(4, GH_IFCObjectDefinition.Convert(od.Nests.RelatingObject));
             List<ZenviNia.Ifc.IfcObjectDefinition> children = new List<ZenviNia.Ifc.IfcObjectDefinition>();
             // Children from all nesting relationships are merged into one flat list.
             foreach (ZenviNia.Ifc.IfcRelNests rn in od.IsNestedBy)
                 children.AddRange(rn.RelatedObjects);
             if (children.Count > 0)
-                DA.SetDataList(5, children.ConvertAll(x => GH_IFCObjectDefinition.cast(x)));
+                DA.SetDataList(5, children.ConvertAll(x => GH_IFCObjectDefinition.Convert(x)));
             if (od.mHasContext != null)
                 DA.SetData(6, new GH_IFCContext(od.mHasContext.RelatingContext));
             // The list is reused for the decomposition children, so it has to be cleared after the
@@ -92,9 +89,9 @@ namespace ZenviNia.GH.IFC
             foreach (ZenviNia.Ifc.IfcRelAggregates rn in od.mIsDecomposedBy)
                 children.AddRange(rn.RelatedObjects);
             if (children.Count > 0)
-                DA.SetDataList(7, children.Select(x => GH_IFCObjectDefinition.cast(x)));
+                DA.SetDataList(7, children.Select(x => GH_IFCObjectDefinition.Convert(x)));
             if (od.mDecomposes != null)
-                DA.SetData(8, GH_IFCObjectDefinition.cast(od.mDecomposes.RelatingObject));
+                DA.SetData(8, GH_IFCObjectDefinition.Convert(od.mDecomposes.RelatingObject));
             // Association relationships are always output, even when the list is empty.
             DA.SetDataList(9, od.mHasAssociations.ConvertAll(x => new GH_IFCRelAssociates(x)));
         }

@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
         {
           DeviationTolerance = tol
         };
-        processGeometry(a.CurveGeometry.GetCurve(geomOpts), MeshingParameters.Minimal);
+        processGeometry(a.CurveGeometry.GetCurve(geomOpts, null), MeshingParameters.Minimal);
       }
       catch (Exception ) { return; }
     }
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
     internal GH_IFCCurveSegment2D(GH_IFCCurveSegment2D a) : this(a.Value as IfcCurveSegment2D) { }
     internal GH_IFCCurveSegment2D(IfcCurveSegment2D a) : base(a)
     {
-      processGeometry(a.Curve(), MeshingParameters.Minimal);
+      processGeometry(a.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(a.Database), null), MeshingParameters.Minimal);
     }
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCCurveSegment2D(this); }
     public override IGH_Goo Duplicate() { return new GH_IFCCurveSegment2D(this); }
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     internal GH_IFCSegment(IfcSegment a) : base(a)
     {
-      processGeometry(a.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(a.Database)), MeshingParameters.Minimal);
+      processGeometry(a.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(a.Database), null), MeshingParameters.Minimal);
     }
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCSegment(this); }
     public override IGH_Goo Duplicate() { return new GH_IFCSegment(this); }

@@ -8,7 +8,6 @@ using Rhino;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 using Rhino.Geometry.Collections;
-using Element = ZenviNia.Ifc.ProductElement;
 using Rhino.DocObjects.Tables;
 
 namespace ZenviNia.GH.IFC
@@ -22,11 +21,11 @@ namespace ZenviNia.GH.IFC
     public GH_IFCRepresentationItem() : base() { }
     internal GH_IFCRepresentationItem(IfcRepresentationItem obj) : base(obj) { }
     internal GH_IFCRepresentationItem(GH_IFCRepresentationItem o) : base(o.Value) { }
-    internal override void GetMeshes(MeshingParameters mp, IfcProduct.GeometryCache cache)
+    internal override void bake(MeshingParameters mp, IfcProduct.GeometryCache cache)
     {
       // Set before generating geometry, so the item stays valid even if generation throws and
       // yields no meshes.
-      m_valid = true;
+      mAreGeometriesValidated = true;
       try
       {
         IfcRepresentationItem iri = Value as IfcRepresentationItem;
@@ -44,13 +43,13 @@ namespace ZenviNia.GH.IFC
           Precise = precise,
           MaxFacesFacetedAsBrep = 50
         };
-        List<GeometryBase> geoms = iri.Geometry(opts, cache, ref excludedItems);
+        List<GeometryBase> geoms = iri.GenerateGeometry(opts, cache, ref excludedItems);
         processGeometry(geoms, mp);
       }
       catch (Exception ) { }
     }
     public override IGH_Goo Duplicate() { return new GH_IFCRepresentationItem(this); }
-    public override bool BakeGeometry(RhinoDoc doc, ObjectAttributes att, out Guid obj_guid) { return BakeGeometry(doc, att, Transform.Identity, out obj_guid); }
+    public override bool BakeGeometry(RhinoDoc doc, ObjectAttributes att, out Guid obj_guid) { return BakeGeometry(doc, att, Rhino.Geometry.Transform.Identity, out obj_guid); }
     public bool BakeGeometry(RhinoDoc doc, ObjectAttributes atts, Transform tr, out Guid obj_guid)
     {
       IfcRepresentationItem iri = Value as IfcRepresentationItem;
@@ -96,26 +95,26 @@ namespace ZenviNia.GH.IFC
 
       return new GH_IFCRepresentationItem(item);
     }
-    IfcLayeredItem IGH_IFCLayeredItem.Target { get { return Value as IfcLayeredItem; } }
-    internal override Brep NonNativeToBrep()
+    IfcLayeredItem IGH_IFCLayeredItem.IfcLayeredItem { get { return Value as IfcLayeredItem; } }
+    internal override Brep getBrep()
     {
       if (Value is IfcRepresentationItem value)
         return value.GetBrep(new IfcRepresentationItem.GeometryGenerateOptions(value.Database));
-      return base.NonNativeToBrep();
+      return base.getBrep();
     }
 
-    internal override Rhino.Geometry.Mesh NonNativeToMesh()
+    internal override Rhino.Geometry.Mesh getMesh()
     {
       IfcRepresentationItem iri = Value as IfcRepresentationItem;
       if (iri != null)
       {
-        Mesh m = iri.GetMesh(new IfcRepresentationItem.GeometryGenerateOptions(iri.Database));
+        Mesh m = iri.GetAdjustedMesh(new IfcRepresentationItem.GeometryGenerateOptions(iri.Database), null);
         if (m != null)
           return m;
         else
-          return iri.GetMesh(Rhino.Geometry.MeshingParameters.Default);
+          return iri.CreateMesh(Rhino.Geometry.MeshingParameters.Default);
       }
-      return base.NonNativeToMesh();
+      return base.getMesh();
     }
   }
   public class GH_IFCGeometricRepresentationItem : GH_IFCRepresentationItem

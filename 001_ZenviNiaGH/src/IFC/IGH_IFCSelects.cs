@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
 	public interface GH_IFCCsgSelect { IfcCsgSelect IfcCsgSelect { get; } }
 	public interface GH_IFCSurfaceOrFaceSurface { IfcSurfaceOrFaceSurface IfcSurfaceOrFaceSurface { get; } }
 	public interface GH_IFCColourOrFactor { IfcColourOrFactor ColourOrFactor { get; } }
-	public interface IGH_IFCLayeredItem { IfcLayeredItem Target { get; } }
+	public interface IGH_IFCLayeredItem { IfcLayeredItem IfcLayeredItem { get; } }
 	public interface IGH_IFCLibrarySelect { IfcLibrarySelect LibrarySelect { get; } }
 	public interface IGH_IFCResourceObjectSelect { IfcResourceObjectSelect ResourceObject { get; } }
 	public interface IGH_IFCClassificationSelect { IfcClassificationSelect IfcClassification { get; } }
@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
 	public interface GH_IFCDefinitionSelect { IfcDefinitionSelect IfcDefinitionSelect { get; } }
 	public interface GH_IFCProductRepresentationSelect { IfcProductRepresentationSelect IfcProductRepresentationSelect { get; } }
 	public interface IGH_IFCSpatialReferenceSelect { IfcSpatialReferenceSelect IfcSpatialReferenceSelect { get; } }
-	public interface GH_IFCAxis2Placement { }
+	public interface GH_IFCAxis2Placement { IfcAxis2Placement IfcAxis2Placement { get; } }
 	public interface GH_IFCMaterialSelect { IfcMaterialSelect IfcMaterialSelect { get; } }
 	public interface GH_IFCFillStyleSelect { IfcFillStyleSelect IfcFillStyleSelect { get; } }
 	public interface GH_IFCUnit { IfcUnit IfcUnit { get; } }

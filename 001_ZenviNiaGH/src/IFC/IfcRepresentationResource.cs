@@ -235,7 +235,7 @@ namespace ZenviNia.GH.IFC
     }
     public override IGH_Goo Duplicate() { return new GH_IFCHalfSpacedSolid(this); }
 
-    internal override void drawViewportWires(GH_PreviewWireArgs args)
+    internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
     {
       double size = CentralSettings.PreviewPlaneRadius;
       Color col = args.Color;

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
   /// Wraps a profile definition and keeps its outline curve for preview, or no curve when none can
   /// be generated.
   /// </summary>
-  public class GH_IFCProfileDef : GH_IFCGEntity, IGH_IFCResourceObject
+  public class GH_IFCProfileDef : GH_IFCGEntity, IGH_IFCResourceObjectSelect
 	{
     public GH_IFCProfileDef() : base() { }
     internal GH_IFCProfileDef(IfcProfileDef profile) : base(profile)
@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
         return new GH_IFCProfileDef(profile);
     }
 
-    internal override Brep NonNativeToBrep()
+    internal override Brep getBrep()
     {
       IfcProfileDef profile = Value as IfcProfileDef;
       IfcRepresentationItem.GeometryGenerateOptions geomOptions = new IfcRepresentationItem.GeometryGenerateOptions(profile.Database);
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
       Brep[] breps = Rhino.Geometry.Brep.CreatePlanarBreps(profile.GetCurves(geomOptions), geomOptions.Tolerance);
       return breps == null || breps.Length == 0 ? null : breps[0];
     }
-    IfcResourceObjectSelect IGH_IFCResourceObject.ResourceObject { get { return Value as IfcResourceObjectSelect; } }
+    IfcResourceObjectSelect IGH_IFCResourceObjectSelect.ResourceObject { get { return Value as IfcResourceObjectSelect; } }
   }
   public class GH_IFCOpenCrossProfileDef : GH_IFCProfileDef
   {

@@ -115,7 +115,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(GH.Kernel.IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            GH_IFCAxisPlacement goo = null;
+            GH_IFCAxis2Placement goo = null;
             if (!DA.GetData(0, ref goo))
                 return;
             double radius = 0;
@@ -169,7 +169,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(GH.Kernel.IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            GH_IFCAxisPlacement goo = null;
+            GH_IFCAxis2Placement goo = null;
             if (!DA.GetData(0, ref goo))
                 return;
             // The release check compares enum values as integers, so any release ordered before

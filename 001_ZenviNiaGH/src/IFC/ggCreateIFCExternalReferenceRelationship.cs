@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
 				// null when the wrapped value is not an IfcExternalReference.
 				if (DA.GetData(2, ref goER))
 				{
-					List<GH_IFCComponentSemantics> goResources = new List<GH_IFCComponentSemantics>();
+					List<IGH_IFCResourceObjectSelect> goResources = new List<IGH_IFCResourceObjectSelect>();
 					if (DA.GetDataList(3, goResources))
 					{
 						// Each resource wrapper is reduced to its ResourceObject, so the

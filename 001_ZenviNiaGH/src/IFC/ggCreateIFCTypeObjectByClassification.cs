@@ -99,7 +99,7 @@ namespace ZenviNia.GH.IFC
             if (!string.IsNullOrEmpty(pt))
                 ifcType.ApplicableOccurrence = pt;
 
-            GH_IFCConstituentSet oConst = null;
+            GH_IFCMaterialSelect oConst = null;
             if (DA.GetData(7, ref oConst))
             {
                 ZenviNia.Ifc.IfcMaterialSelect material = oConst.IfcMaterialSelect;

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
             if (ghdef != null)
                 db = ghdef.IfcDefinitionSelect.Database;
 
-            GH_IFCClassificationSelect ghClassification = null;
+            IGH_IFCClassificationSelect ghClassification = null;
             if (!DA.GetData(0, ref ghClassification))
                 return;
             IfcClassificationSelect classif = ghClassification.IfcClassification;
@@ -302,7 +302,7 @@ namespace ZenviNia.GH.IFC
             if (ghdef != null)
                 db = ghdef.IfcDefinitionSelect.Database;
 
-            GH_IFCClassificationSelect ghClassification = null;
+            IGH_IFCClassificationSelect ghClassification = null;
             if (!DA.GetData(0, ref ghClassification))
                 return;
             IfcClassificationSelect classif = ghClassification.IfcClassification;

@@ -83,7 +83,7 @@ public class GH_IFCPlacement : GH_IFCGeometricRepresentationItem // IfcPlacement
     {
         return new GH_IFCPlacement(this);
     }
-    internal override void drawViewportWires(GH_PreviewWireArgs args)
+    internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
     {
         if (this.mPlane.IsValid)
         {
@@ -97,7 +97,7 @@ public class GH_IFCPlacement : GH_IFCGeometricRepresentationItem // IfcPlacement
                 GH_Plane.DrawPlane(args.Pipeline, this.mPlane, radius, 4, args.Color, Color.DarkRed, Color.DarkGreen);
             // Base wires are drawn only when the plane is valid, so an item with an unset plane
             // draws nothing at all.
-            base.drawViewportWires(args);
+            base.DrawViewportWiresOverride(args);
         }
     }
     /// <summary>

@@ -358,7 +358,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            List<IIfcEntity> ents = new List<IIfcEntity>();
+            List<IBaseClassIfc> ents = new List<IBaseClassIfc>();
             string name = "";
             if (DA.GetDataList(0, ents) && DA.GetData(1, ref name))
             {
@@ -368,7 +368,7 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "No valid name input");
                 else
                 { 
-                    foreach (IIfcEntity ent in ents)
+                    foreach (IBaseClassIfc ent in ents)
                     {
                         // The name comparison ignores case. Entities that are not NamedObjectIfc
                         // are skipped.

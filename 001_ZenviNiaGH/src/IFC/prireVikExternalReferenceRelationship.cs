@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
                 // are present.
                 if (DA.GetData(2, ref element))
                 {
-                    List<GH_IFCResourceObjectSelect> relatedL = new List<GH_IFCResourceObjectSelect>();
+                    List<IGH_IFCResourceObjectSelect> relatedL = new List<IGH_IFCResourceObjectSelect>();
                     if (DA.GetDataList(3, relatedL))
                     {
                         List<int> insertedIds = new List<int>();

@@ -40,13 +40,13 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData<string>(0, ref name))
             {
                 DA.GetData<string>(1, ref cadLayerName);
-                List<GH_IFCObjectReference> refs = new List<GH_IFCObjectReference>();
+                List<IGH_IFCLayeredItem> refs = new List<IGH_IFCLayeredItem>();
                 string sID = "";
                 DA.GetData<string>(3, ref sID);
                 IfcPresentationLayerAssignment pla = new IfcPresentationLayerAssignment(belvaFenPriority.Instance.Database, name) { Identifier = sID, Description = cadLayerName };
                 // The assignment is created and output even when no items are connected, leaving
                 // AssignedItems empty.
-                if (DA.GetDataList<GH_IFCObjectReference>(2, refs))
+                if (DA.GetDataList<IGH_IFCLayeredItem>(2, refs))
                     pla.AssignedItems.AddRange(refs.Select(x => x.IfcLayeredItem));
                 
                 // Registers the assignment before it is output.

@@ -27,7 +27,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
 
-            GH_IFCSpatialReferenceSelect rel = null;
+            IGH_IFCSpatialReferenceSelect rel = null;
             // Without an input, the output stays empty.
             if (!DA.GetData(0, ref rel))
                 return;

@@ -685,6 +685,20 @@ namespace ZenviNia.Ifc
 		internal IfcAlignment2DHorizontal() : base() { }
 		internal IfcAlignment2DHorizontal(DatabaseIfc db, IfcAlignment2DHorizontal a, DuplicateOptions options) : base(db, a, options) { mStartDistAlong = a.mStartDistAlong; mSegments.AddRange(a.mSegments.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAlignment2DHorizontal(IEnumerable<IfcAlignment2DHorizontalSegment> segments) : base(segments.First().Database) { mSegments.AddRange(segments); }
+		/// <summary>
+		/// The segments' curves joined in order.
+		/// </summary>
+		internal Curve GetCurve(GeometryGenerateOptions options)
+		{
+			PolyCurve result = new PolyCurve();
+			foreach (IfcAlignment2DHorizontalSegment segment in mSegments)
+			{
+				Curve curve = segment.CurveGeometry == null ? null : segment.CurveGeometry.GetCurve(options, null);
+				if (curve != null)
+					result.Append(curve);
+			}
+			return result.SegmentCount == 0 ? null : result;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -204,6 +204,44 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>
+		/// The mesh of the product's representations in world coordinates; null when they give
+		/// not exactly one.
+		/// </summary>
+		internal Mesh GenerateMesh(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			Mesh result = mRepresentation == null ? null : mRepresentation.CreateMesh(options);
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
+		/// The geometry of the product's primary representation in world coordinates.
+		/// </summary>
+		internal List<GeometryBase> GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			if (mRepresentation == null)
+				return new List<GeometryBase>();
+			List<GeometryBase> result = mRepresentation.BuildGeometries(this, options, cache);
+			Transform transform = PlacementTransform();
+			foreach (GeometryBase geometry in result)
+				geometry?.Transform(transform);
+			return result;
+		}
+		/// <summary>
+		/// The curve of the product's Axis representation in world coordinates (for an alignment
+		/// of a release before IFC4X3, its Axis attribute); null when there is none.
+		/// </summary>
+		internal Curve generateBaseCurve3D(IfcRepresentationItem.GeometryGenerateOptions options)
+		{
+			IfcCurve axis = mRepresentation == null ? null : mRepresentation.Representations.Where(x => string.Compare(x.RepresentationIdentifier, "Axis", true) == 0).SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			if (axis == null && this is IfcLinearPositioningElement positioning)
+				axis = positioning.Axis;
+			Curve result = axis == null ? null : axis.GetCurve(options, null);
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
 		/// Moves the product into the innermost candidate that contains it (or that it intersects,
 		/// as its requirement says); a product that none takes is added to unhosted.
 		/// </summary>
@@ -544,6 +582,10 @@ namespace ZenviNia.Ifc
 			private ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>> mGeometry = new ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>>();
 			public GeometryCache() { }
 			/// <summary>
+			/// The cache shared by the Grasshopper previews.
+			/// </summary>
+			internal static GeometryCache GH = new GeometryCache();
+			/// <summary>
 			/// Null when the item's geometry was not generated yet (or gave none).
 			/// </summary>
 			internal List<GeometryBase> tryToGetGeometry(IfcRepresentationItem item)
@@ -706,6 +748,16 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
 		public IfcElementCompositionEnum CompositionType { get { return mCompositionType; } set { mCompositionType = value; } }
+		/// <summary>
+		/// The products contained in this element, by GlobalId.
+		/// </summary>
+		internal Dictionary<string, IfcProduct> imx()
+		{
+			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
+			foreach (IfcProduct product in mContainsElements.SelectMany(x => x.RelatedElements))
+				result[product.GlobalId] = product;
+			return result;
+		}
 
 		protected IfcSpatialStructureElement() : base() { }
 		protected IfcSpatialStructureElement(DatabaseIfc db) : base(db) { }
@@ -2589,6 +2641,16 @@ namespace ZenviNia.Ifc
 		internal bool mSameSense = true;
 		public string AxisTag { get { return mAxisTag; } set { mAxisTag = value ?? ""; } }
 		public IfcCurve AxisCurve { get { return mAxisCurve; } set { mAxisCurve = value; } }
+		/// <summary>
+		/// The axis curve, reversed when the axis runs against it (SameSense false).
+		/// </summary>
+		internal Curve GetCurve()
+		{
+			Curve curve = mAxisCurve == null ? null : mAxisCurve.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			if (curve != null && !mSameSense)
+				curve.Reverse();
+			return curve;
+		}
 		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
 
 		internal IfcGridAxis() : base() { }

@@ -600,6 +600,7 @@ namespace ZenviNia.Ifc
 	{
 		internal SET<IfcFaceBound> mBounds = new SET<IfcFaceBound>();
 		public SET<IfcFaceBound> Bounds { get { return mBounds; } }
+		public IfcFaceBound OuterBound { get { return mBounds.OfType<IfcFaceOuterBound>().FirstOrDefault() ?? mBounds.FirstOrDefault(); } }
 
 		internal IfcFace() : base() { }
 		internal IfcFace(DatabaseIfc db, IfcFace f, DuplicateOptions options) : base(db, f, options) { addBounds(f.mBounds.Select(x => db.Factory.Duplicate(x, options))); }
