@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
                                 // returns a general representation item, so the output wrapper is
                                 // made with Create instead of a swept-solid type.
                                 IfcGeometricRepresentationItem igri = IfcSolidModel.CreateIfcFixedReferenceSweptAreaSolid(ipd, pline, fixedref, tol);
-                                DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(igri));
+                                DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(igri));
                                 // This overload registers the single item instead of an id list.
                                 setData(igri);
                             }

@@ -41,9 +41,9 @@ namespace ZenviNia.GH.IFC
             if (e is IfcRoot ir)
                 return GH_IFCRoot.Convert(ir);
             if (e is IfcRepresentationItem iri)
-                return GH_IFCRepresentationItem.Convert(iri);
+                return GH_IFCRepresentationItem.makeGoo(iri);
             if (e is IfcObjectPlacement iop)
-                return GH_IFCObjectPlacement.Convert(iop);
+                return GH_IFCObjectPlacement.makeGoo(iop);
             if (e is IfcAddress ia)
                 return new GH_IFCAddress(ia);
             if (e is IfcGridAxis iga)
@@ -61,7 +61,7 @@ namespace ZenviNia.GH.IFC
             if (e is IfcClassification ic)
                 return new GH_IFCClassification(ic);
             if (e is IfcProfileDef pd)
-                return GH_IFCProfileDef.Convert(pd);
+                return GH_IFCProfileDef.makeGoo(pd);
             if (e is IfcPresentationStyle ips)
                 return GH_IFCPresentationStyle.Convert(ips);
             return new GH_IFCEntity(e);
@@ -90,6 +90,23 @@ namespace ZenviNia.GH.IFC
                 return GH_IFCSystem.Convert(isys);
             return null;
         }
+        /// <summary>
+        /// A value in the wrapper of its kind (simple, measure or derived measure); null for none.
+        /// </summary>
+        internal static IGH_Goo ConvertValue(IfcValue a)
+        {
+            if (a is IfcSimpleValue simple)
+                return new GH_IFCSimpleValue(simple);
+            if (a is IfcMeasureValue measure)
+                return new GH_IFCMeasureValue(measure);
+            if (a is IfcDerivedMeasureValue derived)
+                return new GH_IFCDerivedMeasureValue(derived);
+            return null;
+        }
+        /// <summary>
+        /// The plain value of an IFC value (a number, text, boolean...) in its Grasshopper goo.
+        /// </summary>
+        internal static IGH_Goo dob(object value) { return GH_Convert.ToGoo(value); }
         /// <summary>Defined in Grasshopper: <see cref="IGH_Goo"/> <see cref="M:bool CastTo(out Q target)"/></summary>
         public override bool CastTo<Q>(out Q target)
         {

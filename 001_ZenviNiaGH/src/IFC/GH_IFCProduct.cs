@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
                 case IfcGrid grid:
                     return new GH_IFCGrid(grid);
                 case IfcSpatialElement spatial:
-                    return GH_IFCSpatialElement.Convert(spatial);
+                    return GH_IFCSpatialElement.FromSpatialElement(spatial);
                 case IfcAlignment alignment:
                     return new GH_IFCAlignment(alignment);
                 case IfcLinearElement ele:
@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
                     }
                     break;
                 case IfcStructuralItem si:
-                    return GH_IFCStructuralItem.Convert(si);
+                    return GH_IFCStructuralItem.FromStructuralItem(si);
 
             }
             return new GH_IFCProduct(p);

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
             if (root is IfcObjectDefinition)
                 return GH_IFCObjectDefinition.Convert((IfcObjectDefinition)root);
             else if (root is IfcPropertyDefinition)
-                return GH_IFCPropertyDefinition.Convert((IfcPropertyDefinition)root);
+                return GH_IFCPropertyDefinition.FromPropertyDefinition((IfcPropertyDefinition)root);
             return new GH_IFCRoot(root);
         }
     }

@@ -181,14 +181,15 @@ namespace ZenviNia.GH.IFC
             IfcProduct ep = peh as IfcProduct;
             if (ep != null)
             {
-                geom = ep.GlobalGeometry(gNewOps, mCache);
+                geom = ep.GenerateGeometry(gNewOps, mCache);
             }
             else
             {
                 IfcShapeModel sm = peh as IfcShapeModel;
                 if (sm != null)
                 {
-                    geom = sm.Geometry(gNewOps, mCache);
+                    int failures = 0;
+                    geom = sm.GetRhinoGeometry(null, gNewOps, mCache, ref failures);
                 }
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IfcType not currently support " + peh);
@@ -287,7 +288,7 @@ namespace ZenviNia.GH.IFC
             gNewOps.ConnectedFaceSetsAsMesh = false;
             // Mapped representations are resolved first so that the single item check applies to
             // the representation that actually holds the shape.
-            ZenviNia.Ifc.IfcShapeModel sm = peh.Representation.mappedRepresentation();
+            ZenviNia.Ifc.IfcShapeModel sm = peh.Representation.SelectPrimaryRepresentation();
             // Exactly one representation item is required; zero or several items report an error
             // and produce no output.
             if (sm.Items.Count != 1)
@@ -320,7 +321,7 @@ namespace ZenviNia.GH.IFC
             }
             // A null cache is passed because each call builds a single solid and there is nothing
             // to share.
-            Brep b = fb.Brep(gNewOps, null);
+            Brep b = fb.getBrep(gNewOps, null);
             // No output is set when the solid cannot be built, and no message is added.
             if (b != null)
             {
@@ -386,7 +387,7 @@ namespace ZenviNia.GH.IFC
                 context.profile = new System.Text.RegularExpressions.Regex(ifcTypeFilter);
                 gNewOps.Context = context;
             }
-            List<GeometryBase> geom = peh.GlobalGeometry(gNewOps, mCache);
+            List<GeometryBase> geom = peh.GenerateGeometry(gNewOps, mCache);
             if (geom == null)
                 return;
             if (geom.Count > 0)

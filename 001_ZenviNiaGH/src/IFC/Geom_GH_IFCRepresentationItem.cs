@@ -127,9 +127,9 @@ namespace ZenviNia.GH.IFC
     internal static GH_IFCGeometricRepresentationItem makeGoo(IfcGeometricRepresentationItem item)
     {
       if (item is IfcSolidModel sm)
-        return GH_IFCSolidModel.makeGoo(sm);
+        return GH_IFCSolidModel.CastAs(sm);
       else if (item is IfcTessellatedFaceSet tfs)
-        return GH_IFCTessellatedFaceSet.makeGoo(tfs);
+        return GH_IFCTessellatedFaceSet.CastAs(tfs);
       else if (item is IfcGeometricSet gs)
         return new GH_IFCGeometricSet(gs);
       else if(item is IfcBooleanResult br)
@@ -142,7 +142,7 @@ namespace ZenviNia.GH.IFC
       else if(item is IfcSectionedSpine s)
         return new GH_IFCSectionedSpine(s);
       else if (item is IfcSurface srf)
-        return GH_IFCSurface.makeGoo(srf);
+        return GH_IFCSurface.CastAs(srf);
       else if (item is IfcCartesianPointList3D cpl)
         return new GH_IFCCartesianPointList3D(cpl);
       return new GH_IFCGeometricRepresentationItem(item);

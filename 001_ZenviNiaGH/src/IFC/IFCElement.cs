@@ -23,8 +23,8 @@ namespace ZenviNia.GH.IFC
             switch (a)
             {
                 case Ifc.IfcBuiltElement b: return GH_IFCBuildingElement.Convert(b);
-                case Ifc.IfcDistributionElement c: return GH_IFCDistributionElement.Convert(c);
-                case Ifc.IfcFeatureElementSubtraction d: return GH_IFCFeatureElementSubtraction.IConvert(d);
+                case Ifc.IfcDistributionElement c: return GH_IFCDistributionElement.FromDistributionElement(c);
+                case Ifc.IfcFeatureElementSubtraction d: return GH_IFCFeatureElementSubtraction.FromFeatureElementSubtraction(d);
                 default: return new GH_IFCElement(a);
             }
         }

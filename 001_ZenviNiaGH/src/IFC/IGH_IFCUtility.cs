@@ -268,7 +268,7 @@ namespace ZenviNia.GH.IFC
             mGeneratedObjects.AddRange(others);
             if (created != null)
             {
-                List<GH_IFCObjectDefinition> gh1 = created.ConvertAll((ZenviNia.Ifc.IfcObjectDefinition x) => GH_IFCObjectDefinition.ggNew(x));
+                List<GH_IFCObjectDefinition> gh1 = created.ConvertAll((ZenviNia.Ifc.IfcObjectDefinition x) => GH_IFCObjectDefinition.Convert(x));
                 DA.SetDataList(0, gh1);
             }
             // error is never assigned after initialisation in this method, so this message is

@@ -421,7 +421,7 @@ namespace ZenviNia.GH.IFC
             // The site adds the wrapped building through its wrapper, not through the model
             // object.
             if (ghSite != null)
-              ghSite.AddAggregated(gh_building);
+              ghSite.AddBuilding(gh_building);
             else
             {
               GH_IFCProject ghProject = ghRoot as GH_IFCProject;

@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             }
             // The door's size comes from the fields of the door type wrapper, not from the
             // geometry of the wall.
-            IfcDoorStandardCase ifcDoor = new IfcDoorStandardCase(wall, ghDoorType.Value as IfcDoorType, ghDoorType.mOverallHeight, ghDoorType.mOverallWidth, location, ids) { Guid = getGuid("") };
+            IfcDoorStandardCase ifcDoor = new IfcDoorStandardCase(wall, ghDoorType.Value as IfcDoorType, ghDoorType.m_H, ghDoorType.m_W, location, ids) { Guid = getGuid("") };
             string iName = "", iDescription = "";
             if (DA.GetData(3, ref iName))
                 ifcDoor.Name = iName;
@@ -163,8 +163,8 @@ namespace ZenviNia.GH.IFC
             // Identity fields come entirely from the params object, so an empty params input
             // leaves them at its defaults.
             GH_IFCBuildingElement ifcElevation = new GH_IFCBuildingElement(
-                new IfcDoorStandardCase(wall, ghDoorType.Value as IfcDoorType, ghDoorType.mOverallHeight, 
-                    ghDoorType.mOverallWidth, iPlacement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
+                new IfcDoorStandardCase(wall, ghDoorType.Value as IfcDoorType, ghDoorType.m_H, 
+                    ghDoorType.m_W, iPlacement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
             ghWall.mModified = false;
             mListWalls.Add(ghWall);
             setData(belvaFenPriority.Instance.Database, ids);

@@ -71,7 +71,7 @@ namespace ZenviNia.GH.IFC
             IfcWindowType windowType = ghType.Value as IfcWindowType;
             // wt is taken from mOverallHeight and ht from mOverallWidth; the fallback below fills
             // them the same way, wt from Z and ht from X.
-            double wt = ghType.mOverallHeight, ht = ghType.mOverallWidth;
+            double wt = ghType.m_H, ht = ghType.m_W;
             // A type height below the tolerance counts as unset, so the size is taken from the
             // type's representation maps when it has any.
             if (wt < wall.Database.Tolerance && windowType.RepresentationMaps.Count > 0)
@@ -164,7 +164,7 @@ namespace ZenviNia.GH.IFC
                 return;
             }
             IfcWindowType windowType = ghType.Value as IfcWindowType;
-            double wt = ghType.mOverallHeight, ht = ghType.mOverallWidth;
+            double wt = ghType.m_H, ht = ghType.m_W;
             // An unset type height falls back to the bounding box of the representation maps, in
             // the same way as the current component.
             if (wt < wall.Database.Tolerance && windowType.RepresentationMaps.Count > 0)

@@ -196,7 +196,7 @@ namespace ZenviNia.GH.IFC
             // component.
             ifc.ixg(ref pos, ref profile, bools);
             // A null output means the representation did not resolve to a single swept solid.
-            DA.SetData(0, profile == null ? null : GH_IFCSweptAreaSolid.dpb(profile));
+            DA.SetData(0, profile == null ? null : GH_IFCSweptAreaSolid.CastAs(profile));
         }
         public override Guid ComponentGuid { get { return new Guid("175b8c73-2b2f-40e2-be37-5fdbdbb564ef"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vgg; } }
@@ -246,7 +246,7 @@ namespace ZenviNia.GH.IFC
             // string.Compare with ignoreCase set to false matches case-sensitively, so "body" does
             // not select "Body". Items from every matching representation are flattened into one
             // list. No match gives an empty list.
-            DA.SetDataList(0, (prod.Value as IfcProduct).Representation.Representations.Where(a => string.Compare(a.RepresentationIdentifier, identifier, false) == 0).SelectMany(a => a.Items).Select(a => GH_IFCRepresentationItem.dor(a)));
+            DA.SetDataList(0, (prod.Value as IfcProduct).Representation.Representations.Where(a => string.Compare(a.RepresentationIdentifier, identifier, false) == 0).SelectMany(a => a.Items).Select(a => GH_IFCRepresentationItem.makeGoo(a)));
         }
         public override Guid ComponentGuid { get { return new Guid("2b79ef11-ac20-40f2-9d23-9f83d13ef74c"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vgg; } }
@@ -300,10 +300,10 @@ namespace ZenviNia.GH.IFC
             // output is set only when at least one exists.
             List<IfcPropertySetDefinition> psets = ifc.IsDefinedBy.SelectMany(a => a.RelatingPropertyDefinition).ToList();
             if (psets.Count > 0)
-                DA.SetDataList(5, psets.ConvertAll(a => GH_IFCPropertySetDefinition.dqn(a)));
+                DA.SetDataList(5, psets.ConvertAll(a => GH_IFCPropertySetDefinition.translate(a)));
             IfcObjectPlacement lp = ifc.ObjectPlacement;
             if (lp != null)
-                DA.SetData(6, GH_IFCObjectPlacement.dop(lp));
+                DA.SetData(6, GH_IFCObjectPlacement.makeGoo(lp));
             IfcProductDefinitionShape pds = ifc.Representation;
             if (pds != null)
                 DA.SetData(7, new GH_IFCProductDefinitionShape(pds));

@@ -42,8 +42,8 @@ namespace ZenviNia.GH.IFC
 				GH_IFCObjectDefinition goOD = null;
 				if (DA.GetData(1, ref goOD))
 				{
-					IfcGroup g = goG.mVal as IfcGroup;
-					IfcObjectDefinition od = goOD.mVal as IfcObjectDefinition;
+					IfcGroup g = goG.Value as IfcGroup;
+					IfcObjectDefinition od = goOD.Value as IfcObjectDefinition;
 					// The pair is recorded after adding so the group change can later be reversed.
 					g.AddRelated(od);
 					mDone.Add(new Tuple<IfcGroup, IfcObjectDefinition>(g, od));

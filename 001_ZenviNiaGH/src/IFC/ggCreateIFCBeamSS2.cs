@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
             setData(belvaFenPriority.Instance.Database, refs);
             // After the data is stored, the beam is registered as an element contained in the
             // given storey.
-            ghSpatial.AddContainedElement(ghIfcObject);
+            ghSpatial.AddElement(ghIfcObject);
 
             DA.SetData(0,ghIfcObject);
         }

@@ -191,7 +191,7 @@ namespace ZenviNia.GH.IFC
             elem.Description = elemParams.Description;
             elem.ObjectType = elemParams.ObjectType;
             elem.Tag = elemParams.Tag;
-            GH_IFCElement ghElem = GH_IFCElement.construct(elem);
+            GH_IFCElement ghElem = GH_IFCElement.Convert(elem);
             setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, ghElem);
         }
@@ -291,7 +291,7 @@ namespace ZenviNia.GH.IFC
             elem.ObjectType = gpar.Value.ObjectType;
 
             setData(belvaFenPriority.Instance.Database, entities);
-            DA.SetData(0, GH_IFCElement.construct(elem));
+            DA.SetData(0, GH_IFCElement.Convert(elem));
         }
         public override Guid ComponentGuid { get { return new Guid("{7B50FC6F-5DE7-44A7-BC70-1F7DFFBEE18D}"); } }
         protected override Bitmap Icon { get { return Resources.vge; } }

@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
 					{
 						// Each resource wrapper is reduced to its ResourceObject, so the
 						// relationship holds the IFC resources, not the Grasshopper wrappers.
-						IfcExternalReferenceRelationship rel = new IfcExternalReferenceRelationship(goER.mVal as IfcExternalReference, goResources.ConvertAll(x => x.ResourceObject)) { Name = name, Description = desc };
+						IfcExternalReferenceRelationship rel = new IfcExternalReferenceRelationship(goER.Value as IfcExternalReference, goResources.ConvertAll(x => x.ResourceObject)) { Name = name, Description = desc };
 						DA.SetData(0, new GH_IFCEntity(rel));
 						setData(rel);
 					}

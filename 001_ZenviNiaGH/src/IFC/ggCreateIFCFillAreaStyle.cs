@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             if (DA.GetDataList(1, GH_IFCFillStyleSelects))
             {
                 // Each wrapper is unwrapped to its fill style value, keeping input order.
-                IfcFillAreaStyle fas = new IfcFillAreaStyle(GH_IFCFillStyleSelects.ConvertAll((x) => x.Value)) { Name = name };
+                IfcFillAreaStyle fas = new IfcFillAreaStyle(GH_IFCFillStyleSelects.ConvertAll((x) => x.IfcFillStyleSelect)) { Name = name };
                 DA.SetData(0, new GH_IFCPresentationStyle(fas));
                 setData(fas);
             }

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 segment.Description = param.Value.Description;
                 segment.ObjectType = param.Value.ObjectType;
                 segment.Tag = param.Value.Tag;
-                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.Create(segment);
+                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                 setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, ghObj);
             }

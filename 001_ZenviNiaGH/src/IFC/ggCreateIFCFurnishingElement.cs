@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
             // database.
             setData(belvaFenPriority.Instance.Database, ids);
             // The element is also added to the host wrapper, so the host holds its contents.
-            host.Add(ifc);
+            host.AddElement(ifc);
             DA.SetData(0, ifc);
         }
 

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCElement ghEV = new GH_IFCElement(product);
             setData(belvaFenPriority.Instance.Database, ids);
             // Links the lamp into the spatial structure it was placed in.
-            ifcSpace.addElement(ghEV);
+            ifcSpace.AddElement(ghEV);
             DA.SetData(0, ghEV);
 
             return;

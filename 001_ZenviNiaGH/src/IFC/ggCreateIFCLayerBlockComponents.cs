@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
             // These are kept so ClearData can dispose them. Without this, repeated solves would
             // leave the old elements in the database.
             mPrebuilt.AddRange(objectDefinitions);
-            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.dpe(definition)));
+            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.Convert(definition)));
         }
         public override Guid ComponentGuid
         {
@@ -177,7 +177,7 @@ namespace ZenviNia.GH.IFC
             // Passes all accumulated generated objects to the factory after generation, a step the
             // newer component does not take.
             factory.nwt(mGeneratedObjects);
-            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.dpe(definition)));
+            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.Convert(definition)));
         }
 
         public override Guid ComponentGuid

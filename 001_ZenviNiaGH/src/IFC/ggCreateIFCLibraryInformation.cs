@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
                     // A publisher that is not an IfcOrganization yields null through the cast and
                     // clears Publisher.
                     if (DA.GetData(2, ref goOrg))
-                        lib.Publisher = goOrg?.mVal as IfcOrganization;
+                        lib.Publisher = goOrg?.Value as IfcOrganization;
                     if (DA.GetData(3, ref dt))
                     {
                         // The date text is parsed in STEP form; DateTime.MinValue is taken as a

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                 // A value that is not IfcLibraryInformation becomes null through the cast, leaving
                 // ReferencedLibrary empty.
                 if (DA.GetData(5, ref goLI))
-					lib.ReferencedLibrary = goLI?.mVal as IfcLibraryInformation;
+					lib.ReferencedLibrary = goLI?.Value as IfcLibraryInformation;
 				DA.SetData(0, new GH_IFCLibraryReference(lib));
 				setData(lib);
 			}

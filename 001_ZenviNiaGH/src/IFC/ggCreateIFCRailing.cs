@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(railing);
             setData(ghFile(), entities);
             // Registers the railing with the structure element it was placed in.
-            l.addElement(cp);
+            l.AddElement(cp);
 
             DA.SetData(0, cp);
         }

@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(roof);
             setData(ghFile(), entities);
             // Registers the roof with the spatial structure element it belongs to.
-            l.addElement(cp);
+            l.AddElement(cp);
 
             DA.SetData(0, cp);
         }

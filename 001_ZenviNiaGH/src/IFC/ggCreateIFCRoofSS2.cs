@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(roof);
             setData(ghFile(), entities);
             // Adds the roof to the structure element that contains it.
-            l.addElement(cp);
+            l.AddElement(cp);
 
             DA.SetData(0, cp);
         }

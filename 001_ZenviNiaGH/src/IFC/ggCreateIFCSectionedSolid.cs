@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                     // entities are collected in ints for registration.
                     IfcGeometricRepresentationItem giri = IfcSolidModel.convert(db, crossSections, db.Tolerance, ints);
                     setData(db, ints);
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.convert(giri));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(giri));
                 }
             }
             else

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                   setData(belvaFenPriority.Instance.Database, ids);
                   // Containment is recorded on the spatial structure wrapper before the element is
                   // output.
-                  ifcProduct.AddContainedElement(ghBE);
+                  ifcProduct.AddElement(ghBE);
                   DA.SetData(0, ghBE);
                }
             }

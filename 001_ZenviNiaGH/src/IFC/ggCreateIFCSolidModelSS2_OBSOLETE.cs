@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                         // setData.
                         IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, new IfcRepresentationItem.GeometryToIfcOptions(profileTol, mp, belvaFenPriority.Instance.Database) { ExtrusionFaceBased = true }, geom.ReferenceID, styleIds, mGeneratedObjects);
                         rep.mRhinoId = geom.ReferenceID;
-                        DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
+                        DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(rep));
                         setData(belvaFenPriority.Instance.Database, styleIds);
                     }
                     else

@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
                     // The result of Create is used without a null check. A null result throws and
                     // is reported by the catch below.
                     geo.mRhinoId = geom.ReferenceID;
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(geo));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(geo));
                     setData(belvaFenPriority.Instance.Database, solidDisplays);
                 }
                 else if (geom.CastTo(out Mesh mesh))

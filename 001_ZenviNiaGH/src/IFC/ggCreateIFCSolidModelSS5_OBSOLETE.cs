@@ -101,7 +101,7 @@ namespace ZenviNia.GH.IFC
                         if (geo != null)
                         {
                             geo.mRhinoId = geom.ReferenceID;
-                            DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(geo));
+                            DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(geo));
                             setData(belvaFenPriority.Instance.Database, solidDisplays);
                             return;
                         }
@@ -127,7 +127,7 @@ namespace ZenviNia.GH.IFC
                     // The result of Create is used without a null check. A null result throws here
                     // and is reported by the catch below.
                     geo.mRhinoId = geom.ReferenceID;
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(geo));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(geo));
                     setData(belvaFenPriority.Instance.Database, solidDisplays);
                 }
                 else if (geom.CastTo(out Mesh mesh))

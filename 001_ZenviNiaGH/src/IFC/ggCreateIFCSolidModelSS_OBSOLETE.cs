@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
                     BoundingBox bb1 = b.GetBoundingBox(false);
                     IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, options, geom.ReferenceID, styleIds, mGeneratedObjects);
                     rep.mRhinoId = geom.ReferenceID;
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(rep));
                     setData(belvaFenPriority.Instance.Database, styleIds);
                 }
                 else

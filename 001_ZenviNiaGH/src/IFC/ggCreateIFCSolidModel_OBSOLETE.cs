@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
                             if (eas != null)
                             {
                                 eas.mRhinoId = geom.ReferenceID;
-                                DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(eas));
+                                DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(eas));
                                 setData(db, messageGuid);
                                 return;
                             }
@@ -114,7 +114,7 @@ namespace ZenviNia.GH.IFC
                                 body.GetBoundingBox(false);
                                 IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.Create(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
                                 ifcBrep.mRhinoId = geom.ReferenceID;
-                                DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(ifcBrep));
+                                DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(ifcBrep));
                                 setData(db, messageGuid);
                             }
                         }

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
 
                     // Unlike the sanitary and waste components, this one also adds the new element
                     // to the spatial element's wrapper.
-                    ghST.Add(ghSU);
+                    ghST.AddElement(ghSU);
                     DA.SetData(0, ghSU);
                 }
             }

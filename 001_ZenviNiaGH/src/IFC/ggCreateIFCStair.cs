@@ -93,7 +93,7 @@ namespace ZenviNia.GH.IFC
                GH_IFCBuildingElement ghBE = new GH_IFCBuildingElement(ifcBeam);
                setData(belvaFenPriority.Instance.Database, ids);
                // Containment is added before output so the stair is part of its spatial structure.
-               ifcProduct.AddContainedElement(ghBE);
+               ifcProduct.AddElement(ghBE);
 
                DA.SetData(0, ghBE);
             }

@@ -72,7 +72,7 @@ namespace ZenviNia.GH.IFC
                     setData(belvaFenPriority.Instance.Database, entities);
                     // The wall is added to the host's contained elements, so the output and the
                     // host both refer to it.
-                    e.AddContainedElement(ghWall);
+                    e.AddElement(ghWall);
                     DA.SetData(0, ghWall);
                 }
             }

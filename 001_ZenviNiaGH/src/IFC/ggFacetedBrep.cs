@@ -187,7 +187,7 @@ namespace ZenviNia.GH.IFC
                     // voidindices starts empty and is filled by makeFacetedSweptDiskSolid before
                     // being passed to setData.
                     ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.Database, c, Radius, innerRadius, start, belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database.ToleranceAngleRadians, voidindices);
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.FromIFCType(ifc));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(ifc));
                     setData(belvaFenPriority.Instance.Database, voidindices);
                 }
             }
@@ -236,7 +236,7 @@ namespace ZenviNia.GH.IFC
                     if (!DA.GetData(2, ref innerRadius))
                         innerRadius = Double.NaN;
                     ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.Database, c, Radius, innerRadius, start, belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database.ToleranceAngleRadians, voidindices);
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.FromIFCType(ifc));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(ifc));
                     setData(belvaFenPriority.Instance.Database, voidindices);
                 }
             }

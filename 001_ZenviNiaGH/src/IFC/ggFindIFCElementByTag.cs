@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
             // matching element or null.
             Ifc.IfcElement e = (element.Value as Ifc.IfcProduct).findElement(s.Value);
             if(e!=null)
-                DA.SetData(0, GH_IFCElement.construct(e));
+                DA.SetData(0, GH_IFCElement.Convert(e));
         }
         protected override Bitmap Icon => Properties.Resources.IFCProduct;
         public override Guid ComponentGuid { get { return new Guid("02DFE38B-40A1-434E-B9C1-532520512C31"); } }

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(1, ref globalId))
                 return;
             // The search is delegated entirely to the spatial structure wrapper.
-            Ifc.IfcProduct p = spatialStructure.findProduct(globalId);
+            Ifc.IfcProduct p = spatialStructure.FindProduct(globalId);
             // When no product matches, output 0 is left unset rather than set to null.
             if(p!=null)
                 DA.SetData(0, new GH_IFCProduct(p));

@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                 // A missing property leaves the output unset without any message.
                 if (p == null)
                     return;
-                DA.SetData(0, GH_IFCProperty.construct(p));                    
+                DA.SetData(0, GH_IFCProperty.translate(p));                    
             }
             else
             {
@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                     Ifc.IfcProperty prop = (definition.Value as Ifc.IfcObjectDefinition).FindProperty(property);
                     if (prop == null)
                         return;
-                    DA.SetData(0, GH_IFCProperty.construct(prop));
+                    DA.SetData(0, GH_IFCProperty.translate(prop));
                 }
             }
         }

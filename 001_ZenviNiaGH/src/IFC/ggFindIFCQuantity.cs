@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                 if (pq == null)
                     return;
                 // The construct factory picks the wrapper for the concrete quantity type.
-                DA.SetData(0, GH_IFCPhysicalQuantity.construct(pq));
+                DA.SetData(0, GH_IFCPhysicalQuantity.translate(pq));
                 return;
             }
             GH_IFCElement e = goo as GH_IFCElement;
@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                 Ifc.IfcPhysicalQuantity pq = (e.Value as Ifc.IfcElement).FindQuantity(name);
                 if (pq == null)
                     return;
-                DA.SetData(0, GH_IFCPhysicalQuantity.construct(pq));
+                DA.SetData(0, GH_IFCPhysicalQuantity.translate(pq));
                 return;
             }
             GH_IFCSpatialStructureElement s = goo as GH_IFCSpatialStructureElement;
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
                 // A quantity that is not found leaves the output unset and raises no error.
                 if (pq == null)
                     return;
-                DA.SetData(0, GH_IFCPhysicalQuantity.construct(pq));
+                DA.SetData(0, GH_IFCPhysicalQuantity.translate(pq));
                 return;
             }
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IFC Definition invalid, must be of type element quantity, element or spatial structure element");

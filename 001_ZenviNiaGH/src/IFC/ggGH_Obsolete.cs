@@ -173,7 +173,7 @@ namespace ZenviNia.GH.IFC
                                 if (solid != null)
                                 {
                                     solid.mRhinoId = geom.ReferenceID;
-                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(solid));
+                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(solid));
                                     setData(belvaFenPriority.Instance.Database, colourInts);
                                     return;
                                 }
@@ -267,7 +267,7 @@ namespace ZenviNia.GH.IFC
                             finalBrep.GetBoundingBox(false);
                             IfcGeometricRepresentationItem solid = IfcSolidModel.fromBrep(belvaFenPriority.Instance.Database, finalBrep, options, colourInts, mGeneratedObjects);
                             solid.mRhinoId = geom.ReferenceID;
-                            DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(solid));
+                            DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(solid));
                             setData(belvaFenPriority.Instance.Database, colourInts);
                         }
                     }

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
             IfcElementType target =((GH_IFCElementType)goo).Value as IfcElementType;
             // The morph result is wrapped again, so downstream components receive a new
             // GH_IFCElementType rather than the input goo.
-            DA.SetData(0, GH_IFCElementType.Make(target.Morph(source)));
+            DA.SetData(0, GH_IFCElementType.Convert(target.Morph(source)));
         }
         public override Guid ComponentGuid
         {

@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
             List<IfcBuiltElement> list = element.SplitAtHeights(heights, options, null);
             if (list == null)
                 return;
-            DA.SetDataList(0, list.ConvertAll(a => GH_IFCElement.Make(a)));
+            DA.SetDataList(0, list.ConvertAll(a => GH_IFCElement.Convert(a)));
         }
         public override Guid ComponentGuid
         {

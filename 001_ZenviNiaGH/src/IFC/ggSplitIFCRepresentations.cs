@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // Each split element is wrapped separately so the output is a flat list of
             // GH_IFCElement items.
-            DA.SetDataList(0, list.ConvertAll(a => GH_IFCElement.Make(a)));
+            DA.SetDataList(0, list.ConvertAll(a => GH_IFCElement.Convert(a)));
         }
         public override Guid ComponentGuid
         {

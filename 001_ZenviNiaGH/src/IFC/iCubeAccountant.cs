@@ -225,7 +225,7 @@ namespace ZenviNia.GH.IFC
                     IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(GUID), Description = longName };
                     GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
                     // The storey is registered on the building wrapper as well as in the model.
-                    builds.addStorey(id);
+                    builds.AddStorey(id);
                     setData(storey);
                     DA.SetData(0, id);
                 }
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
                     // shifted by one because Building comes last.
                     IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(GUID), Description = longName };
 					GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
-                    builds.addStorey(id);
+                    builds.AddStorey(id);
                     setData(storey);
                     DA.SetData(0, id);
                 }
@@ -335,7 +335,7 @@ namespace ZenviNia.GH.IFC
                     // This variant has no guid input, so getGuid always receives an empty string.
                     IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(""), Description = longName };
                     GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
-                    builds.addStorey(id);
+                    builds.AddStorey(id);
                     setData(storey);
                     DA.SetData(0, id);
                 }

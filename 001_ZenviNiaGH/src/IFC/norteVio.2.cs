@@ -220,7 +220,7 @@ public class GH_IFCManifoldSolidBrep : GH_IFCSolidModel
     {
         // Marked calculated before generating, so a failure or null result is not retried on every
         // redraw.
-        this.mCalculated = true;
+        this.mAreGeometriesValidated = true;
         IfcManifoldSolidBrep brep = this.Value as IfcManifoldSolidBrep;
         // Options are built from the brep's own database so generated geometry follows that
         // model's settings and scale.
@@ -319,7 +319,7 @@ public class GH_IFCTessellatedFaceSet : GH_IFCGeometricRepresentationItem
     {
         // Set first so a null or failing generation leaves the item marked as done rather than
         // recalculated repeatedly.
-        this.mCalculated = true;
+        this.mAreGeometriesValidated = true;
         IfcTessellatedFaceSet faceSet = this.Value as IfcTessellatedFaceSet;
         var options = new IfcRepresentationItem.GeometryGenerateOptions(faceSet.Database);
         IEnumerable<GeometryBase> geometries = faceSet.GenerateGeometries(options);

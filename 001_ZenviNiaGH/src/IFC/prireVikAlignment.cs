@@ -299,7 +299,7 @@ namespace ZenviNia.GH.IFC
                 // least one of each.
                 IfcRepresentationItem rep = item.Representation.Representations.First().Items.First();
                 if (rep != null)
-                    DA.SetData(2, GH_IFCRepresentationItem.convert(rep));
+                    DA.SetData(2, GH_IFCRepresentationItem.makeGoo(rep));
             }
         }
     }

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
                     // Each nested property goes through GH_IFCProperty.Create, so it comes out in
                     // its own wrapper type. Only the dictionary values are used; the keys are
                     // dropped.
-                    DA.SetDataList(3, ddValue.HasProperties.Values.Select(p => GH_IFCProperty.Create(p)));
+                    DA.SetDataList(3, ddValue.HasProperties.Values.Select(p => GH_IFCProperty.translate(p)));
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                     DA.SetData(4, context.Phase);
                     // Each representation context is wrapped one to one, so output 5 keeps the
                     // same order and count as the context's list.
-                    DA.SetDataList(5, context.RepresentationContexts.ConvertAll(x => GH_IFCRepresentationContext.CreateInstance(x)));
+                    DA.SetDataList(5, context.RepresentationContexts.ConvertAll(x => GH_IFCRepresentationContext.Create(x)));
                     IfcUnitAssignment ua = context.UnitsInContext;
                     // Without a unit assignment output 6 stays empty rather than receiving an
                     // empty list.
@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                         // Output 6 is a list with one wrapped entity per unit, unlike the obsolete
                         // component, which outputs the assignment itself as a single item.
                         foreach (IfcUnit unit in ua.Units)
-                            units.Add(GH_IFCEntity.CreateInstance(unit));
+                            units.Add(GH_IFCEntity.Convert(unit));
                         DA.SetDataList(6, units);
                     }
                 }
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                     DA.SetData(2, context.Description);
                     DA.SetData(3, context.LongName);
                     DA.SetData(4, context.Phase);
-                    DA.SetDataList(5, context.RepresentationContexts.ConvertAll(x => GH_IFCRepresentationContext.CreateInstance(x)));
+                    DA.SetDataList(5, context.RepresentationContexts.ConvertAll(x => GH_IFCRepresentationContext.Create(x)));
                     IfcUnitAssignment ua = context.UnitsInContext;
                     if (ua != null)
                         DA.SetData(6, new GH_IFCEntity(ua));
@@ -173,7 +173,7 @@ namespace ZenviNia.GH.IFC
                     IfcSpatialElement spatialElement = project.RootElement();
                     // Output 3 is left empty when the project has no root spatial element.
                     if(spatialElement != null)
-                        DA.SetData(3, GH_IFCSpatialElement.CreateInstance(spatialElement));
+                        DA.SetData(3, GH_IFCSpatialElement.FromSpatialElement(spatialElement));
                     DA.SetData(4, new GH_String(project.LongName));
                     DA.SetData(5, new GH_String(project.Phase));
                     // Reading the project writes into the model here: when it has no
@@ -184,8 +184,8 @@ namespace ZenviNia.GH.IFC
                         project.Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model);
                     // Select is evaluated lazily by SetDataList, after the context above has been
                     // added.
-                    DA.SetDataList(6, project.RepresentationContexts.Select(x => GH_IFCRepresentationContext.CreateInstance(x)));
-                    DA.SetDataList(7, project.DeclaredTypes().ConvertAll(x=> GH_IFCTypeObject.CreateInstance(x)));
+                    DA.SetDataList(6, project.RepresentationContexts.Select(x => GH_IFCRepresentationContext.Create(x)));
+                    DA.SetDataList(7, project.DeclaredTypes().ConvertAll(x=> GH_IFCTypeObject.Convert(x)));
                 }
             }
         }
@@ -235,10 +235,10 @@ namespace ZenviNia.GH.IFC
                         
                     IfcSpatialElement spatialElement = project.RootElement();
                     if(spatialElement != null)
-                        DA.SetData(3, GH_IFCSpatialElement.CreateInstance(spatialElement));
+                        DA.SetData(3, GH_IFCSpatialElement.FromSpatialElement(spatialElement));
                     DA.SetData(4, new GH_String(project.LongName));
                     DA.SetData(5, new GH_String(project.Phase));
-                    DA.SetDataList(6, project.DeclaredTypes().ConvertAll(x=> GH_IFCTypeObject.CreateInstance(x)));
+                    DA.SetDataList(6, project.DeclaredTypes().ConvertAll(x=> GH_IFCTypeObject.Convert(x)));
                     // The transform output carries no placement data; it is always identity.
                     DA.SetData(7, new GH_Transform(Transform.Identity));
                 }

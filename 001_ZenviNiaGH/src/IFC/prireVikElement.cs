@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                         DA.SetDataList(9, new List<GH_IFCOpeningElement>() { new GH_IFCOpeningElement(element.FillsVoids.RelatingOpeningElement) });
                     // ConvertAll keeps one entry per relationship, so duplicates in the
                     // relationship list appear as duplicate outputs.
-                    DA.SetDataList(10, element.ConnectedTo.ConvertAll(x => GH_IFCElement.dps(x.RelatedElement)));
+                    DA.SetDataList(10, element.ConnectedTo.ConvertAll(x => GH_IFCElement.Convert(x.RelatedElement)));
                     // Related elements that are not products become null before conversion; what
                     // the converter returns for null is decided there.
                     DA.SetDataList(11, element.IsInterferedByElements.ConvertAll(x => GH_IFCEntity.Convert(x.RelatedElement as IfcProduct)));
@@ -93,16 +93,16 @@ namespace ZenviNia.GH.IFC
                     // than skipped.
                     DA.SetDataList(13, element.HasProjections.ConvertAll(x => new GH_IFCElement(x.RelatedFeatureElement as IfcElement)));
                     if (element.ContainedInStructure != null)
-                        DA.SetData(14, GH_IFCSpatialElement.dpx(element.ContainedInStructure.RelatingStructure));
-                    DA.SetDataList(15, element.ReferencedInStructures.ConvertAll(x => GH_IFCSpatialElement.dpx(x.RelatingStructure)));
+                        DA.SetData(14, GH_IFCSpatialElement.FromSpatialElement(element.ContainedInStructure.RelatingStructure));
+                    DA.SetDataList(15, element.ReferencedInStructures.ConvertAll(x => GH_IFCSpatialElement.FromSpatialElement(x.RelatingStructure)));
                     // These lazy Select queries run when Grasshopper enumerates them, so the
                     // relationships are read at that point, not here.
-                    DA.SetDataList(16, element.HasOpenings.Select(x => GH_IFCFeatureElementSubtraction.dpw(x.RelatedOpeningElement)));
+                    DA.SetDataList(16, element.HasOpenings.Select(x => GH_IFCFeatureElementSubtraction.FromFeatureElementSubtraction(x.RelatedOpeningElement)));
                     // Index 17 is registered for elements but receives the realization
                     // relationships themselves, not their realizing elements.
                     DA.SetDataList(17, element.IsConnectionRealization.Select(x => new GH_IFCRelationship(x)));
                     DA.SetDataList(18, element.ProvidesBoundaries.Select(x => new GH_IFCRelSpaceBoundary(x)));
-                    DA.SetDataList(19, element.ConnectedFrom.Select(x => GH_IFCElement.dps(x.RelatingElement)));
+                    DA.SetDataList(19, element.ConnectedFrom.Select(x => GH_IFCElement.Convert(x.RelatingElement)));
                     // Coverings from all covering relationships are flattened into one list, in
                     // relationship order.
                     DA.SetDataList(20, element.HasCoverings.SelectMany(x => x.RelatedCoverings).Select(x => new GH_IFCBuildingElement(x)));

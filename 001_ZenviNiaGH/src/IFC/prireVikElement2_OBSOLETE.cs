@@ -78,22 +78,22 @@ namespace ZenviNia.GH.IFC
 					}
 					// Each connection yields the element on the related side; the reverse
 					// direction comes out in ConnectedFrom using the relating side.
-					DA.SetDataList(9, element.ConnectedTo.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelConnectsElements, GH_IFCElement>(a => GH_IFCElement.dps(a.RelatedElement))));
+					DA.SetDataList(9, element.ConnectedTo.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelConnectsElements, GH_IFCElement>(a => GH_IFCElement.Convert(a.RelatedElement))));
 					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements;
 					// Relations whose related element is not a product become a conversion of
 					// null.
 					DA.SetDataList(10, interferes.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));
 					DA.SetDataList(11, element.InterferesElements.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));
 					DA.SetDataList(12, element.HasProjections.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelProjectsElement, GH_IFCElement>(a => new GH_IFCElement(a.RelatedFeatureElement))));
-					DA.SetDataList(13, element.ReferencedInStructures.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelReferencedInSpatialStructure, GH_IFCSpatialElement>(a => GH_IFCSpatialElement.dpx(a.RelatingStructure))));
+					DA.SetDataList(13, element.ReferencedInStructures.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelReferencedInSpatialStructure, GH_IFCSpatialElement>(a => GH_IFCSpatialElement.FromSpatialElement(a.RelatingStructure))));
 					// With no containment relation, this output stays empty; outputs are addressed
 					// by index, so setting it before the list outputs makes no difference.
 					if (element.ContainedInStructure != null)
-						DA.SetData(18, GH_IFCSpatialElement.dpx(element.ContainedInStructure.RelatingStructure));
-					DA.SetDataList(14, element.HasOpenings.Select(a => GH_IFCFeatureElementSubtraction.dpw(a.RelatedOpeningElement)));
+						DA.SetData(18, GH_IFCSpatialElement.FromSpatialElement(element.ContainedInStructure.RelatingStructure));
+					DA.SetDataList(14, element.HasOpenings.Select(a => GH_IFCFeatureElementSubtraction.FromFeatureElementSubtraction(a.RelatedOpeningElement)));
 					DA.SetDataList(15, element.IsConnectionRealization.Select(a => new GH_IFCRelationship(a)));
 					DA.SetDataList(16, element.ProvidesBoundaries.Select(a => new GH_IFCRelSpaceBoundary(a)));
-					DA.SetDataList(17, element.ConnectedFrom.Select(a => GH_IFCElement.dps(a.RelatingElement)));
+					DA.SetDataList(17, element.ConnectedFrom.Select(a => GH_IFCElement.Convert(a.RelatingElement)));
 					// Coverings from every covering relation are flattened into one list, so an
 					// element with two relations outputs all of their coverings together.
 					System.Collections.Generic.List<GH_IFCBuildingElement> covered = element.HasCoverings.SelectMany(a => a.RelatedCoverings).Select(a => new GH_IFCBuildingElement(a)).ToList();

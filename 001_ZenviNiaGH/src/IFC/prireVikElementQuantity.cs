@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(1, ddValue.Description);
                 // Only the values of the quantity dictionary are output, each wrapped through
                 // GH_IFCPhysicalQuantity.Create.
-                DA.SetDataList(2, ddValue.Quantities.Values.Select(p => GH_IFCPhysicalQuantity.Create(p)));
+                DA.SetDataList(2, ddValue.Quantities.Values.Select(p => GH_IFCPhysicalQuantity.translate(p)));
             }
         }
 

@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             // The property-set and owner-history outputs are each skipped when nothing is found,
             // leaving them empty instead of null.
             if (goos2.Count > 0)
-                DA.SetDataList(6, goos2.ConvertAll(x => GH_IFCPropertySetDefinition.Create(x)));
+                DA.SetDataList(6, goos2.ConvertAll(x => GH_IFCPropertySetDefinition.translate(x)));
             IfcOwnerHistory oh = product.OwnerHistory;
             if (oh != null)
                 DA.SetData(7, new GH_IFCEntity(oh));

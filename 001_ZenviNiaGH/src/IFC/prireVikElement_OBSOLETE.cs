@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
             // Each relationship list yields one output item per relation, so an element with no
             // relations gives an empty list, not a null.
             DA.SetDataList(8, from a in ifcElement.ConnectedTo
-                              select GH_IFCElement.New(a.RelatedElement));
+                              select GH_IFCElement.Convert(a.RelatedElement));
             DA.SetDataList(9, from a in ifcElement.IsInterferedByElements
                               select GH_IFCEntity.Convert(a.RelatedElement as IfcProduct));
             DA.SetDataList(10, from a in ifcElement.InterferesElements
@@ -102,18 +102,18 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(11, from a in ifcElement.HasProjections
                                select new GH_IFCElement((IfcElement)a.RelatedFeatureElement));
             DA.SetDataList(12, from a in ifcElement.ReferencedInStructures
-                               select GH_IFCSpatialElement.New(a.RelatingStructure));
+                               select GH_IFCSpatialElement.FromSpatialElement(a.RelatingStructure));
             DA.SetDataList(13, from a in ifcElement.HasOpenings
-                               select GH_IFCFeatureElementSubtraction.New(a.RelatedOpeningElement));
+                               select GH_IFCFeatureElementSubtraction.FromFeatureElementSubtraction(a.RelatedOpeningElement));
             DA.SetDataList(14, from a in ifcElement.IsConnectionRealization
                                select new GH_IFCRelationship(a));
             DA.SetDataList(15, from a in ifcElement.ProvidesBoundaries
                                select new GH_IFCRelSpaceBoundary(a));
             DA.SetDataList(16, from a in ifcElement.ConnectedFrom
-                               select GH_IFCElement.New(a.RelatingElement));
+                               select GH_IFCElement.Convert(a.RelatingElement));
             if (ifcElement.ContainedInStructure != null)
             {
-                DA.SetData(17, GH_IFCSpatialElement.New(ifcElement.ContainedInStructure.RelatingStructure));
+                DA.SetData(17, GH_IFCSpatialElement.FromSpatialElement(ifcElement.ContainedInStructure.RelatingStructure));
             }
             // Coverings are gathered across all covering relations and flattened into one list,
             // e.g. two relations with 2 and 3 coverings give 5 items; each covering is cast to a

@@ -51,11 +51,11 @@ namespace ZenviNia.GH.IFC
             DA.SetData(3, id.Precision);
             // The world coordinate system goes through GH_IFCPlacement.convert rather than a
             // direct wrapper.
-            DA.SetData(4, GH_IFCPlacement.convert(id.WorldCoordinateSystem));
+            DA.SetData(4, GH_IFCPlacement.CastAs(id.WorldCoordinateSystem));
             DA.SetData(5, new GH_IFCGeometricRepresentationItem(id.TrueNorth));
             // Each sub-context is converted one by one, so output 6 has one item per sub-context
             // and is empty when there are none.
-            DA.SetDataList(6, id.HasSubContexts.ConvertAll(a => GH_IFCRepresentationContext.convert(a)));
+            DA.SetDataList(6, id.HasSubContexts.ConvertAll(a => GH_IFCRepresentationContext.Create(a)));
             // Output 7 is set only when a coordinate operation exists; otherwise it stays empty.
             if (id.HasCoordinateOperation != null)
                 DA.SetData(7, new GH_IFCCoordinateOperation(id.HasCoordinateOperation));

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
                 // Positions and profiles are emitted as two parallel lists, so the profile at
                 // index i belongs to the position at index i.
                 DA.SetDataList(1, ics.CrossSectionPositions.Select(x=>new GH_IFCAxis2PlacementLinear(x)));
-                DA.SetDataList(2, ics.CrossSections.Select(x => GH_IFCProfileDef.dom(x)));
+                DA.SetDataList(2, ics.CrossSections.Select(x => GH_IFCProfileDef.makeGoo(x)));
                 DA.SetData(3, ics.FixedAxisVertical);
             }
         }

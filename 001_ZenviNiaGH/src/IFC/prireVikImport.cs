@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
                         materials.Add(new GH_IFCMaterial(matl));
                 DA.SetDataList(1, materials);
                 if (db.Context != null)
-                    DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Create(a)));
+                    DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
             }
         }
         public override Guid ComponentGuid

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(3, from x in space.ContainsElements from y in x.RelatedElements select GH_IFCProduct.Convert(y));
             // Referenced elements go through ConvertSelect rather than GH_IFCProduct.Convert. The
             // element type is not restricted here, so this is the more general conversion path.
-            DA.SetDataList(4, from x in space.ReferencesElements from y in x.RelatedElements select GH_IFCEntity.ConvertSelect(y));
+            DA.SetDataList(4, from x in space.ReferencesElements from y in x.RelatedElements select GH_IFCEntity.Convert(y));
             DA.SetData(5, space.LongName);
             // Enum values are written as their names as text, not as numbers.
             DA.SetData(6, space.CompositionType.ToString());
@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(1, space.Name);
             DA.SetData(2, space.Description);
             DA.SetDataList(3, from x in space.ContainsElements from y in x.RelatedElements select GH_IFCProduct.Convert(y));
-            DA.SetDataList(4, from x in space.ReferencesElements from y in x.RelatedElements select GH_IFCEntity.ConvertSelect(y));
+            DA.SetDataList(4, from x in space.ReferencesElements from y in x.RelatedElements select GH_IFCEntity.Convert(y));
             DA.SetData(5, space.LongName);
             DA.SetData(6, space.PredefinedType.ToString());
             DA.SetData(7, space.mElevationWithFlooring);

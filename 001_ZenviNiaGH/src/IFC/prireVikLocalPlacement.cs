@@ -32,10 +32,10 @@ namespace ZenviNia.GH.IFC
             // A placement without a parent is relative to the world; the first output then stays
             // empty.
             if (item.PlacementRelTo != null)
-                DA.SetData(0, GH_IFCObjectPlacement.Construct(item.PlacementRelTo));
+                DA.SetData(0, GH_IFCObjectPlacement.makeGoo(item.PlacementRelTo));
             // Construct picks the wrapper that fits the concrete placement subtype, such as 2D or
             // 3D axis placement.
-            DA.SetData(1, GH_IFCPlacement.Construct(item.RelativePlacement));
+            DA.SetData(1, GH_IFCPlacement.CastAs(item.RelativePlacement));
         }
         public override Guid ComponentGuid { get { return new Guid(awn.uzl(168685)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vet; } }

@@ -72,19 +72,19 @@ namespace ZenviNia.GH.IFC
                     // IsNestedBy may hold several relationships, and their children are flattened
                     // into one list.
                     if (rc.Nests != null)
-                        DA.SetData(4, GH_IFCObjectDefinition.ComponentPrefix(rc.Nests.RelatingObject));
-                    DA.SetDataList(5, rc.IsNestedBy.SelectMany(a => a.RelatedObjects).Select(a => GH_IFCObjectDefinition.ComponentPrefix(a)));
+                        DA.SetData(4, GH_IFCObjectDefinition.Convert(rc.Nests.RelatingObject));
+                    DA.SetDataList(5, rc.IsNestedBy.SelectMany(a => a.RelatedObjects).Select(a => GH_IFCObjectDefinition.Convert(a)));
                     // Context and decomposition are read through their fields, while Nests and
                     // Decomposes are read through properties.
                     if (rc.mHasContext != null)
                         DA.SetData(6, new GH_IFCContext(rc.mHasContext.RelatingContext));
                     // Children from all decomposing relationships are flattened into one list, in
                     // relationship order.
-                    DA.SetDataList(7, rc.mIsDecomposedBy.SelectMany(a => a.RelatedObjects).Select(a => GH_IFCObjectDefinition.ComponentPrefix(a)));
+                    DA.SetDataList(7, rc.mIsDecomposedBy.SelectMany(a => a.RelatedObjects).Select(a => GH_IFCObjectDefinition.Convert(a)));
                     // This is the same parent that prireVikDecomposes outputs, but here it is wrapped
                     // with ComponentPrefix.
                     if (rc.Decomposes != null)
-                        DA.SetData(8, GH_IFCObjectDefinition.ComponentPrefix(rc.Decomposes.RelatingObject));
+                        DA.SetData(8, GH_IFCObjectDefinition.Convert(rc.Decomposes.RelatingObject));
                     DA.SetDataList(9, rc.mHasAssociations.ConvertAll(a => new GH_IFCRelAssociates(a)));
                 }
             }

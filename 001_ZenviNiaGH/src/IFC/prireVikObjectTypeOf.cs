@@ -32,7 +32,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // Each related object is wrapped one to one and in the same order, so the output lines
             // up with RelatedObjects.
-            var goos = typeObject.Types.RelatedObjects.ConvertAll(x => GH_IFCObject.Create(x)).ToList();
+            var goos = typeObject.Types.RelatedObjects.ConvertAll(x => GH_IFCObject.Convert(x)).ToList();
             DA.SetDataList(0, goos);
         }
         public override Guid ComponentGuid { get { return new Guid("b774f628-f29d-4b46-bfcb-3bc093ce8bcd"); } }

@@ -49,12 +49,12 @@ namespace ZenviNia.GH.IFC
             // An opening that voids no element leaves output 4 empty instead of outputting a null
             // element.
             if(product.mVoidsElement != null)
-                DA.SetData(4, GH_IFCElement.Create(product.mVoidsElement.RelatingBuildingElement));
+                DA.SetData(4, GH_IFCElement.Convert(product.mVoidsElement.RelatingBuildingElement));
             // The filling list is only set when there is at least one filling, so an opening with
             // no door or window gives an empty output.
             if (product.mHasFillings.Count > 0)
             {
-                List<GH_IFCElement> goos = product.mHasFillings.Select(x => GH_IFCElement.Create(x.RelatedBuildingElement)).ToList();
+                List<GH_IFCElement> goos = product.mHasFillings.Select(x => GH_IFCElement.Convert(x.RelatedBuildingElement)).ToList();
                 DA.SetDataList(5, goos);
             }
         }

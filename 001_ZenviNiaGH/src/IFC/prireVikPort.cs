@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
                     // stays empty.
                     ZenviNia.Ifc.IfcRelConnectsPortToElement rc2 = rc.ContainedIn;
                     if (rc2 != null)
-                        DA.SetData(4, GH_IFCElement.ComponentPrefix(rc2.RelatedElement));
+                        DA.SetData(4, GH_IFCElement.Convert(rc2.RelatedElement));
                     // A connection where this port is the related side takes priority; the
                     // relating port on that side is output. Only when there is none is the
                     // outgoing connection checked, and then its related port is output. Output 5

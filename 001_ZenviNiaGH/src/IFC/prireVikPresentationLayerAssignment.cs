@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
                 // The order of these checks decides which wrapper an item receives, so reordering
                 // them changes the output type.
                 if (li is Ifc.IfcRepresentationItem ri)
-                    assgned.Add(GH_IFCRepresentationItem.convert(ri));
+                    assgned.Add(GH_IFCRepresentationItem.makeGoo(ri));
                 else if (li is Ifc.IfcShapeModel sm)
                     assgned.Add(new GH_IFCShapeModel(sm));
                 else if (li is Ifc.IfcStyledRepresentation sr)

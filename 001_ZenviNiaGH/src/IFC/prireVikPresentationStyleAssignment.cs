@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
                 // Only actual presentation styles are kept; other members of the select are
                 // skipped, so an empty list can result even when the assignment has entries.
                 if (i is IfcPresentationStyle style)
-                    entities.Add(GH_IFCPresentationStyle.Construct(style));
+                    entities.Add(GH_IFCPresentationStyle.Convert(style));
             }
             DA.SetDataList(0, entities);
         }

@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
             // Only the unit is null-checked before conversion; the bound and set point values go
             // to ConvertValue directly.
             if( p.Unit != null)
-                DA.SetData(4, GH_IFCEntity.ConvertUnit(p.Unit));
+                DA.SetData(4, GH_IFCEntity.Convert(p.Unit));
             // The set point comes last in the outputs but is converted the same way as the bounds.
             DA.SetData(5, GH_IFCEntity.ConvertValue(p.SetPointValue));
         }

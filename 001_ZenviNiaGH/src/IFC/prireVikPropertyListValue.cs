@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
             // Without a unit output 3 is left unset; the unit goes through doa rather than dob
             // because it is an entity, not a plain value.
             if (unit != null)
-                DA.SetData(3, GH_IFCEntity.doa(unit));
+                DA.SetData(3, GH_IFCEntity.Convert(unit));
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(1, psGoo.Description);
             // Only the dictionary values are used, so output follows the dictionary's enumeration
             // order, and every property goes through dqs, which picks the wrapper type.
-            DA.SetDataList(2, psGoo.HasProperties.Values.Select(x => GH_IFCProperty.dqs(x)));
+            DA.SetDataList(2, psGoo.HasProperties.Values.Select(x => GH_IFCProperty.translate(x)));
         }
 
         /// <summary>

@@ -213,7 +213,7 @@ namespace ZenviNia.GH.IFC
             // Output 3 is set only when a unit exists, unlike the obsolete readers which set null
             // explicitly.
             if (unit != null)
-                DA.SetData(3, GH_IFCEntity.doa(unit));
+                DA.SetData(3, GH_IFCEntity.Convert(unit));
         }
         
         /// <summary>
@@ -284,7 +284,7 @@ namespace ZenviNia.GH.IFC
             IfcUnit unit = psvGoo.Unit;
             // Null is set explicitly when there is no unit, so output 3 is cleared for this
             // iteration either way.
-            DA.SetData(3, (unit != null ? GH_IFCEntity.doa(unit) :null));
+            DA.SetData(3, (unit != null ? GH_IFCEntity.Convert(unit) :null));
             // Each set is wrapped in a new GH_IFCPropertySet; an empty PartOfPset gives an empty
             // list.
             DA.SetDataList(4, psvGoo.PartOfPset.Select(x => new GH_IFCPropertySet(x)));
@@ -355,7 +355,7 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(2, GH_IFCEntity.dob(psvGoo.NominalValue.Value));
             IfcUnit unit = psvGoo.Unit;
             // Sets null explicitly when no unit exists, the same as the PartOfPSets reader.
-            DA.SetData(3, (unit != null ? GH_IFCEntity.doa(unit) : null));
+            DA.SetData(3, (unit != null ? GH_IFCEntity.Convert(unit) : null));
         }
         
         /// <summary>

@@ -158,7 +158,7 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(1, materials);
             // This reads db.Context without the null check used for materials, so it depends on
             // the file yielding a context.
-            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Create(a)));
+            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
         }
         public override Guid ComponentGuid
         {

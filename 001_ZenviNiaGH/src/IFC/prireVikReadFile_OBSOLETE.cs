@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(1, materials);
             // This relies on db.Context being non-null; the materials block above guards against
             // null but this line does not.
-            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Create(a)));
+            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
         }
         public override Guid ComponentGuid
         {

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // Each item goes through GH_IFCRepresentationItem.dor instead of a fixed wrapper, so
             // the goo type can vary from item to item.
-            var ll = shape.Items.ConvertAll(x => GH_IFCRepresentationItem.dor(x));
+            var ll = shape.Items.ConvertAll(x => GH_IFCRepresentationItem.makeGoo(x));
             DA.SetDataList(0, ll);
             DA.SetData(1, new GH_IFCEntity(shape.ContextOfItems));
             // Uses the mRepresentationIdentifier field directly rather than a property.

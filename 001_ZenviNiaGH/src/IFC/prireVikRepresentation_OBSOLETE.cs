@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
             if (rep != null)
             {
                 // Items are wrapped through the same dor factory that the current component uses.
-                var ll = rep.Items.ConvertAll(x => GH_IFCRepresentationItem.dor(x));
+                var ll = rep.Items.ConvertAll(x => GH_IFCRepresentationItem.makeGoo(x));
                 DA.SetDataList(0, ll);
                 DA.SetData(1, new GH_IFCEntity(rep.ContextOfItems));
                 DA.SetData(2, new GH_String(rep.mRepresentationIdentifier));

@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                             DA.SetData(3, new GH_IFCSpatialElement(ese));
                     }
                     if (rc.RelatedBuildingElement != null)
-                        DA.SetData(4, GH_IFCElement.ComponentPrefix(rc.RelatedBuildingElement));
+                        DA.SetData(4, GH_IFCElement.Convert(rc.RelatedBuildingElement));
                     if (rc.ConnectionGeometry != null)
                         DA.SetData(5, new GH_IFCEntity(rc.ConnectionGeometry));
                     // Both boundary flags are written as their enum names, so they are set

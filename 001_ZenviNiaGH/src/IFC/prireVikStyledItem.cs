@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
             foreach(IfcStyleAssignmentSelect style in item.Styles)
             {
                 if (style is IfcPresentationStyle)
-                    entities.Add(GH_IFCPresentationStyle.Construct(style as IfcPresentationStyle));
+                    entities.Add(GH_IFCPresentationStyle.Convert(style as IfcPresentationStyle));
                 else if (style is IfcPresentationStyleAssignment)
                     entities.Add(new GH_IFCPresentationStyleAssignment(style as IfcPresentationStyleAssignment));
             }

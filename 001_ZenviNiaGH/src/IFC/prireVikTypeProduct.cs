@@ -47,11 +47,11 @@ namespace ZenviNia.GH.IFC
             // Each map and property set is wrapped one to one, so an empty collection gives an
             // empty list and never a null.
             DA.SetDataList(4, product.RepresentationMaps.Select(x => new GH_IFCRepresentationMap(x)));
-            DA.SetDataList(5, product.HasPropertySets.Select(x => GH_IFCPropertySetDefinition.Create(x)));
+            DA.SetDataList(5, product.HasPropertySets.Select(x => GH_IFCPropertySetDefinition.translate(x)));
             // MaterialSelect may hold something other than a material definition; in that case
             // output 6 stays empty rather than failing on a cast.
             if (product.MaterialSelect is IfcMaterialDefinition)
-                DA.SetData(6, GH_IFCMaterialDefinition.Create(product.MaterialSelect as IfcMaterialDefinition));
+                DA.SetData(6, GH_IFCMaterialDefinition.Convert(product.MaterialSelect as IfcMaterialDefinition));
         }
         public override Guid ComponentGuid { get { return new Guid("B2FBC552-920D-4401-8AB9-72F17473F995"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources._12_GetIfcTypeProduct; } }

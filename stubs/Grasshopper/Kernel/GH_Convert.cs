@@ -82,7 +82,7 @@ namespace Grasshopper.Kernel
 		}
 
 		/// <summary>Wraps a value in its goo type; anything without one goes into a GH_ObjectWrapper.</summary>
-		internal static IGH_Goo ToGoo(object data)
+		public static IGH_Goo ToGoo(object data)
 		{
 			if (data == null)
 				return null;
