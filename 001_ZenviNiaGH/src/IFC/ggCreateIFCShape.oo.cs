@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                                 if(gri!=null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
-                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
+                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
                                     setData(belvaFenPriority.Instance.Database, ids);
                                     return;
                                 }
@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
                             // as an exception caught below and reported as an error message.
                             IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
-                            DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
+                            DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
                             setData(belvaFenPriority.Instance.Database, ids);
                         }
                         else
@@ -316,7 +316,7 @@ namespace ZenviNia.GH.IFC
                                 if (gri != null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
-                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
+                                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
                                     setData(belvaFenPriority.Instance.Database, ids);
                                     return;
                                 }
@@ -357,7 +357,7 @@ namespace ZenviNia.GH.IFC
                             // id. The id is attached afterwards through mRhinoId.
                             IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, false, Guid.Empty, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
-                            DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
+                            DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
                             setData(belvaFenPriority.Instance.Database, ids);
                         }
                         else

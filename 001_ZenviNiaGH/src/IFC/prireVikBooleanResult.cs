@@ -42,8 +42,8 @@ namespace ZenviNia.GH.IFC
                     DA.SetData(0, br.Operator.ToString());
                     // Operands that are not geometric representation items become null through the
                     // as cast before Convert is called.
-                    DA.SetData(1, GH_IFCGeometricRepresentationItem.Convert(br.FirstOperand as IfcGeometricRepresentationItem));
-                    DA.SetData(2, GH_IFCGeometricRepresentationItem.Convert(br.SecondOperand as IfcGeometricRepresentationItem));
+                    DA.SetData(1, GH_IFCGeometricRepresentationItem.makeGoo(br.FirstOperand as IfcGeometricRepresentationItem));
+                    DA.SetData(2, GH_IFCGeometricRepresentationItem.makeGoo(br.SecondOperand as IfcGeometricRepresentationItem));
                 }
             }
 

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // Segments are converted one by one, keeping their order along the curve; an
                     // empty Segments list gives an empty output.
-                    DA.SetDataList(0, cc.Segments.Select(x => GH_IFCSegment.Convert(x)));
+                    DA.SetDataList(0, cc.Segments.Select(x => GH_IFCSegment.makeGoo(x)));
                 }
             }
         }

@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
                 if (gc != null)
                 {
                     // Segments are converted in order, so output index i matches segment i.
-                    DA.SetDataList(0, gc.Segments.Select(x => GH_IFCSegment.Convert(x)));
+                    DA.SetDataList(0, gc.Segments.Select(x => GH_IFCSegment.makeGoo(x)));
                     // Output 1 is always set, with whatever GH_IFCCurve.convert returns for
                     // BaseCurve.
                     DA.SetData(1, GH_IFCCurve.convert(gc.BaseCurve));

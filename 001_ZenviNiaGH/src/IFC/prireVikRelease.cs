@@ -312,7 +312,7 @@ namespace ZenviNia.GH.IFC
                             List<Ifc.IfcSpatialElement> nne = spatial.insertObjectsIfcProduct(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.Delegate, breakicl, tolerance, ref insertFailed);
                             // The first output lists the spatial elements returned by the
                             // insertion. Failed products go only to the second output.
-                            DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.Convert(x)));
+                            DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.FromSpatialElement(x)));
                             DA.SetDataList(1, insertFailed.Select(x => GH_IFCEntity.Convert(x)));
                         }
                     }

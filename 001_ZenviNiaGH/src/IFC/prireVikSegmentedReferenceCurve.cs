@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
                 if (sc != null)
                 {
                     // Segments are converted in order, so output index i matches segment i.
-                    DA.SetDataList(0, sc.Segments.Select(x => GH_IFCSegment.Convert(x)));
+                    DA.SetDataList(0, sc.Segments.Select(x => GH_IFCSegment.makeGoo(x)));
                     // Output 1 is always set, with whatever GH_IFCCurve.convert returns for
                     // BaseCurve.
                     DA.SetData(1, GH_IFCCurve.convert(sc.BaseCurve));

@@ -130,7 +130,7 @@ namespace ZenviNia.GH.IFC
                         if (entity is IfcProduct product)
                             extracted.Add(GH_IFCProduct.Convert(product));
                         else if(entity is IfcRepresentationItem ri)
-                            extracted.Add(GH_IFCRepresentationItem.Convert(ri));
+                            extracted.Add(GH_IFCRepresentationItem.makeGoo(ri));
                         else
                         {
                             // If Convert throws, the entity is kept in a plain GH_IFCEntity
