@@ -182,12 +182,12 @@ namespace ZenviNia.GH.IFC
             if (string.IsNullOrEmpty(db) || string.Compare(db, EncodedStrings.Get(367766), ignoreCase: true) != 0)
             { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(368460) + layerName); return; }
             ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions opt = option.Value;
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.ggProvider();
-            ZenviNia.Ifc.DatabaseIfc.ConversionSettings settings = new ZenviNia.Ifc.DatabaseIfc.ConversionSettings(opt, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            ZenviNia.Ifc.DatabaseIfc.ExportOptions settings = new ZenviNia.Ifc.DatabaseIfc.ExportOptions(opt, formatProvider);
             string error = "";
             // The output is set only on success. Any error text is reported even when the export
             // also returned true.
-            if (GGRhinoUtil.Instance.ggExportProject(version, fileName, layer, doc, settings, ref error))
+            if (GGRhinoUtil.Instance.ExportModelToFile(version, fileName, layer, doc, settings, ref error))
                 DA.SetData(0, fileName);
             if (!string.IsNullOrEmpty(error))
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, error);
@@ -254,8 +254,8 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(3, ref option))
                 return;
             ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions opt = option.Value;
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.ggProvider();
-            ZenviNia.Ifc.DatabaseIfc.ConversionSettings settings = new ZenviNia.Ifc.DatabaseIfc.ConversionSettings(opt, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            ZenviNia.Ifc.DatabaseIfc.ExportOptions settings = new ZenviNia.Ifc.DatabaseIfc.ExportOptions(opt, formatProvider);
             ZenviNia.Ifc.GenerationFactory factory = new ZenviNia.Ifc.GenerationFactory(false);
             string error = "";
             List<ZenviNia.Ifc.BaseClassIfc> others = new List<ZenviNia.Ifc.BaseClassIfc>();
@@ -264,7 +264,7 @@ namespace ZenviNia.GH.IFC
             List<ZenviNia.Ifc.IfcObjectDefinition> created = model.ggExportProducts(product, Rhino.Geometry.Plane.WorldXY, layer, split, settings, factory, others);
             // The factory is updated before others is appended, so mGeneratedObjects receives the
             // factory's objects first and then the extra ones.
-            factory.ggUpdateFactory(mGeneratedObjects);
+            factory.CollectEntities(mGeneratedObjects);
             mGeneratedObjects.AddRange(others);
             if (created != null)
             {

@@ -17,7 +17,6 @@ using Grasshopper.Documentation;
 using System.Security.Policy;
 using System.Reflection;
 using System.Drawing.Printing;
-using static ZenviNia.GH.IFC.GH_IFCGeometricSetSelect;
 using Microsoft.VisualBasic;
 
 /// <summary>
@@ -216,7 +215,7 @@ public class GH_IFCManifoldSolidBrep : GH_IFCSolidModel
     {
     }
 
-    internal override void reCalculate(MeshingParameters parameters, IfcProduct.GeometryCache cache)
+    internal override void bake(MeshingParameters parameters, IfcProduct.GeometryCache cache)
     {
         // Marked calculated before generating, so a failure or null result is not retried on every
         // redraw.
@@ -315,7 +314,7 @@ public class GH_IFCTessellatedFaceSet : GH_IFCGeometricRepresentationItem
             return new GH_IFCPolygonalFaceSet(polygonal);
         return new GH_IFCTessellatedFaceSet(faceSet);
     }
-    internal override void reCalculate(MeshingParameters parameters, IfcProduct.GeometryCache cache)
+    internal override void bake(MeshingParameters parameters, IfcProduct.GeometryCache cache)
     {
         // Set first so a null or failing generation leaves the item marked as done rather than
         // recalculated repeatedly.
