@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                 List<Brep> breps = new List<Brep>();
                 IfcSpace space = ghs.Value as IfcSpace;
                 IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(space.Database);
-                foreach (GeometryBase gbase in space.GenerateGeometry(options))
+                foreach (GeometryBase gbase in space.GenerateGeometry(options, null))
                 {
                     Brep br = gbase as Brep; 
                     if (br != null)
