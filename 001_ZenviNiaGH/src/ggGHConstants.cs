@@ -12,6 +12,9 @@ namespace ZenviNia.GH
         internal static string MainCategory = awn.uzl(29977);
         internal static string BimCategory = awn.uzl(29996);
         internal static string PluginName = awn.uzl(30015);
+        internal static string NamePrefix = nameof(NamePrefix);
+        internal static string Category = nameof(Category);
+        internal static string SubCategoryPrefix = nameof(SubCategoryPrefix);
         internal static string Text1 = awn.uzl(30150);
         internal static string Text2 = awn.uzl(28421);
         internal static string Text3 = awn.uzl(28424);

@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
             if (belvaFenPriority.Instance == null)
             {
                 string errorMsg = "";
-                Rhino.PlugIns.PlugInInfo pi = Rhino.PlugIns.PlugIn.GetPlugInInfo(ggVersionInfo.ggRhinoId);
+                Rhino.PlugIns.PlugInInfo pi = Rhino.PlugIns.PlugIn.GetPlugInInfo(AppConstants.ati);
                 if (pi == null || !pi.IsLoaded)
                 {
                     string fp = System.IO.Path.GetDirectoryName(GetType().Assembly.Location);

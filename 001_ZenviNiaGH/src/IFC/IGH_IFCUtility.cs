@@ -14,15 +14,15 @@ namespace ZenviNia.GH.IFC
         /// Hidden, so by default it is not drawn in the Rhino viewport.
         /// </summary>
         public prireVikClassName()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(378931), EncodedStrings.Get(379077), EncodedStrings.Get(379085), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(379119))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(378931), StringTable.Get(379077), StringTable.Get(379085), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(379119))
         { Hidden = true;  }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.senary;  }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(379131), EncodedStrings.Get(379020), EncodedStrings.Get(379131), GH_ParamAccess.item); }
+        { pManager.AddGenericParameter(StringTable.Get(379131), StringTable.Get(379020), StringTable.Get(379131), GH_ParamAccess.item); }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddTextParameter(EncodedStrings.Get(379046), EncodedStrings.Get(374923), EncodedStrings.Get(371460), GH_ParamAccess.item); }
+        { pManager.AddTextParameter(StringTable.Get(379046), StringTable.Get(374923), StringTable.Get(371460), GH_ParamAccess.item); }
         /// <summary>
         /// Outputs the STEP class name of a wrapped IFC entity.
         /// </summary>
@@ -40,26 +40,26 @@ namespace ZenviNia.GH.IFC
             GH_IFCEntity gh = o as GH_IFCEntity;
             if (gh != null)
             { DA.SetData(0, gh.Value.StepClassName); return; }
-            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(371482));
+            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(371482));
         }
 
 
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(371650));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(371650));
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgg;
     }
 
     public class prireVikSetByName : ggGHComp
     {
         public prireVikSetByName()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(371697), EncodedStrings.Get(371589), EncodedStrings.Get(371594), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(371625))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(371697), StringTable.Get(371589), StringTable.Get(371594), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(371625))
         { Hidden = true; }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.senary;  }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(371632), EncodedStrings.Get(371264), EncodedStrings.Get(371632), GH_ParamAccess.list); }
+        { pManager.AddGenericParameter(StringTable.Get(371632), StringTable.Get(371264), StringTable.Get(371632), GH_ParamAccess.list); }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(371278), EncodedStrings.Get(371360), EncodedStrings.Get(370052), GH_ParamAccess.list); }
+        { pManager.AddGenericParameter(StringTable.Get(371278), StringTable.Get(371360), StringTable.Get(370052), GH_ParamAccess.list); }
         /// <summary>
         /// Keeps the first entity seen for each name and drops later ones that share it. Output
         /// order follows the Dictionary's value order.
@@ -103,12 +103,12 @@ namespace ZenviNia.GH.IFC
                 // The kept entities are still output when some items failed.
                 DA.SetDataList(0, results.Values.ToList());
                 if(error)
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(369728));
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(369728));
             }
         }
 
 
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(369784));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(369784));
 
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgg;
     }
@@ -116,28 +116,28 @@ namespace ZenviNia.GH.IFC
     public class prireVikExportRhinoLayerProject : ggGHComp
     {
         public prireVikExportRhinoLayerProject()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(369705), EncodedStrings.Get(369858), EncodedStrings.Get(369867), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(369805))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(369705), StringTable.Get(369858), StringTable.Get(369867), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(369805))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(EncodedStrings.Get(369812), EncodedStrings.Get(369822), EncodedStrings.Get(369820), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(369812), StringTable.Get(369822), StringTable.Get(369820), GH_ParamAccess.item);
             string[] values = Enum.GetNames(typeof(ZenviNia.Ifc.ModelView));
             // The default of 3 is an index into the ModelView names listed in the description. It
             // must stay in step with the enum's member order, because the input is cast directly
             // to ModelView.
-            pManager.AddIntegerParameter(EncodedStrings.Get(369855), EncodedStrings.Get(370501), EncodedStrings.Get(370499) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 3);
+            pManager.AddIntegerParameter(StringTable.Get(369855), StringTable.Get(370501), StringTable.Get(370499) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 3);
             // Index 1 is the integer parameter added just above. Reordering the inputs would
             // attach the value list to the wrong parameter.
             ggGHBasic.ggExtendValueList(pManager[1] as Param_Integer, values);
-            pManager.AddTextParameter(EncodedStrings.Get(370545), EncodedStrings.Get(370447), EncodedStrings.Get(370448), GH_ParamAccess.item);
-            pManager.AddGenericParameter(EncodedStrings.Get(370487), EncodedStrings.Get(369281), EncodedStrings.Get(369295), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(370545), StringTable.Get(370447), StringTable.Get(370448), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringTable.Get(370487), StringTable.Get(369281), StringTable.Get(369295), GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(368066), EncodedStrings.Get(368077), EncodedStrings.Get(368075), GH_ParamAccess.item); }
+        { pManager.AddGenericParameter(StringTable.Get(368066), StringTable.Get(368077), StringTable.Get(368075), GH_ParamAccess.item); }
         /// <summary>
         /// Exports a whole Rhino layer as an IFC project file, with the model view chosen by input
         /// 1.
@@ -165,7 +165,7 @@ namespace ZenviNia.GH.IFC
             Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
             if (doc == null)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(368103));
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(368103));
                 return;
             }
             // FindByFullPath needs the full parent path of the layer, and -1 means no parent
@@ -173,14 +173,14 @@ namespace ZenviNia.GH.IFC
             // error.
             int iLayer = doc.Layers.FindByFullPath(layerName, -1);
             if (iLayer < 0)
-            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(368061) + layerName); return; }
+            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(368061) + layerName); return; }
             Rhino.DocObjects.Layer layer = doc.Layers[iLayer];
-            string db = layer.GetUserString(EncodedStrings.Get(367758));
+            string db = layer.GetUserString(StringTable.Get(367758));
             // Export continues only when the layer carries the expected user string, compared
             // case-insensitively. A missing or empty value is rejected in the same way as a
             // different one.
-            if (string.IsNullOrEmpty(db) || string.Compare(db, EncodedStrings.Get(367766), ignoreCase: true) != 0)
-            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(368460) + layerName); return; }
+            if (string.IsNullOrEmpty(db) || string.Compare(db, StringTable.Get(367766), ignoreCase: true) != 0)
+            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(368460) + layerName); return; }
             ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions opt = option.Value;
             IFormatProvider formatProvider = GGRhinoUtil.Instance.ggProvider();
             ZenviNia.Ifc.DatabaseIfc.ConversionSettings settings = new ZenviNia.Ifc.DatabaseIfc.ConversionSettings(opt, formatProvider);
@@ -193,7 +193,7 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, error);
         }
 
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(368493));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(368493));
 
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgc;
     }
@@ -201,20 +201,20 @@ namespace ZenviNia.GH.IFC
     public class prireVikExportRhinoLayer : ggGHComp
     {
         public prireVikExportRhinoLayer()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(329139), EncodedStrings.Get(328805), EncodedStrings.Get(328810), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(328751))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(329139), StringTable.Get(328805), StringTable.Get(328810), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(328751))
         { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(EncodedStrings.Get(328758), EncodedStrings.Get(328752), EncodedStrings.Get(328766), GH_ParamAccess.item);
-            pManager.AddGenericParameter(EncodedStrings.Get(328913), EncodedStrings.Get(328922), EncodedStrings.Get(328920), GH_ParamAccess.item);
-            pManager.AddBooleanParameter(EncodedStrings.Get(328226), EncodedStrings.Get(328235), EncodedStrings.Get(328416), GH_ParamAccess.item, false);
-            pManager.AddGenericParameter(EncodedStrings.Get(328443), EncodedStrings.Get(328323), EncodedStrings.Get(328321), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(328758), StringTable.Get(328752), StringTable.Get(328766), GH_ParamAccess.item);
+            pManager.AddGenericParameter(StringTable.Get(328913), StringTable.Get(328922), StringTable.Get(328920), GH_ParamAccess.item);
+            pManager.AddBooleanParameter(StringTable.Get(328226), StringTable.Get(328235), StringTable.Get(328416), GH_ParamAccess.item, false);
+            pManager.AddGenericParameter(StringTable.Get(328443), StringTable.Get(328323), StringTable.Get(328321), GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(328357), EncodedStrings.Get(328380), EncodedStrings.Get(328378), GH_ParamAccess.list); }
+        { pManager.AddGenericParameter(StringTable.Get(328357), StringTable.Get(328380), StringTable.Get(328378), GH_ParamAccess.list); }
 
         /// <summary>
         /// Exports the objects on a Rhino layer as IFC products in the database of the given
@@ -238,13 +238,13 @@ namespace ZenviNia.GH.IFC
             Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
             if (doc == null)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(392457));
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(392457));
                 return;
             }
             int iLayer = doc.Layers.FindByFullPath(layerName, -1);
             if (iLayer < 0)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(388868) + layerName);
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(388868) + layerName);
                 return;
             }
             Rhino.DocObjects.Layer layer = doc.Layers[iLayer];
@@ -276,7 +276,7 @@ namespace ZenviNia.GH.IFC
             if (!string.IsNullOrEmpty(error))
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, error);
         }
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(388885));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(388885));
 
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgc;
     }
@@ -284,27 +284,27 @@ namespace ZenviNia.GH.IFC
     public class prireVikMergeFiles : ggGHComp
     {
         public prireVikMergeFiles()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(389081), EncodedStrings.Get(388992), EncodedStrings.Get(387432), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(386297))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(389081), StringTable.Get(388992), StringTable.Get(387432), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(386297))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(EncodedStrings.Get(386197), EncodedStrings.Get(386206), EncodedStrings.Get(386204), GH_ParamAccess.item);
-            pManager.AddTextParameter(EncodedStrings.Get(386218), EncodedStrings.Get(386885), EncodedStrings.Get(386841), GH_ParamAccess.list);
-            pManager.AddTextParameter(EncodedStrings.Get(386624), EncodedStrings.Get(386635), EncodedStrings.Get(383237), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(386197), StringTable.Get(386206), StringTable.Get(386204), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(386218), StringTable.Get(386885), StringTable.Get(386841), GH_ParamAccess.list);
+            pManager.AddTextParameter(StringTable.Get(386624), StringTable.Get(386635), StringTable.Get(383237), GH_ParamAccess.item);
             string[] values = Enum.GetNames(typeof(ZenviNia.Ifc.DatabaseIfc.MergeNature));
             // The default of 2 is cast directly to MergeNature, so reordering that enum changes
             // which merge mode is the default.
-            pManager.AddIntegerParameter(EncodedStrings.Get(383249), EncodedStrings.Get(383256), EncodedStrings.Get(383270) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter(StringTable.Get(383249), StringTable.Get(383256), StringTable.Get(383270) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 2);
             // Index 3 must remain the merge-mode integer parameter registered on the previous
             // line.
             ggGHBasic.ggExtendValueList(pManager[3] as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(383278), EncodedStrings.Get(383295), EncodedStrings.Get(383293), GH_ParamAccess.item); }
+        { pManager.AddGenericParameter(StringTable.Get(383278), StringTable.Get(383295), StringTable.Get(383293), GH_ParamAccess.item); }
 
         /// <summary>
         /// Merges one or more IFC files into the first file and writes the result to the output
@@ -322,14 +322,14 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(0, ref fileInput1) || !DA.GetData(2, ref fileOutput))
                 return;
             if (!System.IO.File.Exists(fileInput1))
-            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(383433) + fileInput1); return; }
+            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(383433) + fileInput1); return; }
             if (!DA.GetDataList(1, nextFiles))
                 return;
             // A single missing file stops the whole merge, and only the first missing path is
             // reported.
             foreach (string fileNext in nextFiles)
                 if (!System.IO.File.Exists(fileNext))
-                { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(383433) + fileNext); return; }
+                { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(383433) + fileNext); return; }
             DA.GetData(3, ref iMerge);
             ZenviNia.Ifc.DatabaseIfc.MergeNature nature = ZenviNia.Ifc.DatabaseIfc.MergeNature.Building;
             // A cast from int to MergeNature never throws, so the Building default is always
@@ -347,7 +347,7 @@ namespace ZenviNia.GH.IFC
             model.Dispose();
         }
 
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(383483));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(383483));
 
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgc;
     }
@@ -355,23 +355,23 @@ namespace ZenviNia.GH.IFC
     public class prireVikTranslateProject : ggGHComp
     {
         public prireVikTranslateProject()
-          : base(ComponentLabels.NamePrefix + EncodedStrings.Get(383394), EncodedStrings.Get(383077), EncodedStrings.Get(383082), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + EncodedStrings.Get(383202))
+          : base(ComponentLabels.NamePrefix + StringTable.Get(383394), StringTable.Get(383077), StringTable.Get(383082), 
+                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(383202))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddTextParameter(EncodedStrings.Get(383213), EncodedStrings.Get(383220), EncodedStrings.Get(383218), GH_ParamAccess.item);
-            pManager.AddTextParameter(EncodedStrings.Get(383118), EncodedStrings.Get(383150), EncodedStrings.Get(383821), GH_ParamAccess.item);
-            pManager.AddPointParameter(EncodedStrings.Get(383842), EncodedStrings.Get(383848), EncodedStrings.Get(383862), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(383213), StringTable.Get(383220), StringTable.Get(383218), GH_ParamAccess.item);
+            pManager.AddTextParameter(StringTable.Get(383118), StringTable.Get(383150), StringTable.Get(383821), GH_ParamAccess.item);
+            pManager.AddPointParameter(StringTable.Get(383842), StringTable.Get(383848), StringTable.Get(383862), GH_ParamAccess.item);
             // The output path is optional. When it is empty, the model is written back to its own
             // file name, which overwrites the input.
             pManager[1].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
-        { pManager.AddGenericParameter(EncodedStrings.Get(383753), EncodedStrings.Get(383760), EncodedStrings.Get(383774), GH_ParamAccess.item); }
+        { pManager.AddGenericParameter(StringTable.Get(383753), StringTable.Get(383760), StringTable.Get(383774), GH_ParamAccess.item); }
 
         /// <summary>
         /// Moves a project's origin to the given point and saves the result.
@@ -385,7 +385,7 @@ namespace ZenviNia.GH.IFC
             string fileOutput = "";
             DA.GetData(1, ref fileOutput);
             if (!System.IO.File.Exists(fileInput))
-            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, EncodedStrings.Get(383786) + fileInput); return; }
+            { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, StringTable.Get(383786) + fileInput); return; }
             Rhino.Geometry.Point3d pt = new Rhino.Geometry.Point3d();
             if (!DA.GetData(2, ref pt))
                 return;
@@ -402,7 +402,7 @@ namespace ZenviNia.GH.IFC
             else if (model.WriteFile(fileOutput))
                 DA.SetData(0, fileOutput);
         }
-        public override Guid ComponentGuid => new Guid(EncodedStrings.Get(383877));
+        public override Guid ComponentGuid => new Guid(StringTable.Get(383877));
 
         protected override Bitmap Icon => ZenviNia.Properties.Resources.vgc;
     }

@@ -10,7 +10,6 @@ using Rhino.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ggRhinoIFC;
 
 namespace ZenviNia.GH.IFC
 {

@@ -19,7 +19,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeam : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeam() : base("ggCreate"+IfcIfc4.Beam,"Create"+IfcIfc4.Beam, "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName(), SubCategoryName()) { }
+        public ggCreateIFCBeam() : base("ggCreate"+IfcIfc4.Beam,"Create"+IfcIfc4.Beam, "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName.Name(), SubCategoryName.Name()) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 

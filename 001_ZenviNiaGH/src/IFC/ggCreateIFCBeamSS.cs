@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeamSS : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeamSS() : base("ggBeam - Section","Create"+IfcIfc4.Beam + " SS", "Creates \"Stick\" "+IfcIfc4.Beam + " element in ifc.", CategoryName(), SubCategoryName()) { }
+        public ggCreateIFCBeamSS() : base("ggBeam - Section","Create"+IfcIfc4.Beam + " SS", "Creates \"Stick\" "+IfcIfc4.Beam + " element in ifc.", CategoryName.Name(), SubCategoryName.Name()) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeamSS2 : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeamSS2() : base("ggCreate"+IfcIfc4.Beam + " SS2","Create"+IfcIfc4.Beam + " SS2", "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName(), SubCategoryName() + " SS2") { }
+        public ggCreateIFCBeamSS2() : base("ggCreate"+IfcIfc4.Beam + " SS2","Create"+IfcIfc4.Beam + " SS2", "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName.Name(), SubCategoryName.Name() + " SS2") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 

@@ -13,22 +13,22 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCovering : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCCovering() : base(Constant.ksGHCategoryName + ggcs(229753), ggcs(229658), ggcs(229838), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(229853)) { }
+        public ggCreateIFCCovering() : base(Constant.ksGHCategoryName + awn.uzl(229753), awn.uzl(229658), awn.uzl(229838), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + awn.uzl(229853)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(293129), ggcs(279788), ggcs(279784), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(280420), ggcs(280322), ggcs(280320), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(280525), ggcs(280541), ggcs(280525), GH_ParamAccess.item);
-            pManager.AddNumberParameter(ggcs(280539), ggcs(280546), ggcs(280544), GH_ParamAccess.item, 0);
-            pManager.AddBooleanParameter(ggcs(280560), ggcs(280463), ggcs(280560), GH_ParamAccess.item, false);
-            pManager.AddGeometryParameter(ggcs(280461), ggcs(280492), ggcs(280505), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(293129), awn.uzl(279788), awn.uzl(279784), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(280420), awn.uzl(280322), awn.uzl(280320), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(280525), awn.uzl(280541), awn.uzl(280525), GH_ParamAccess.item);
+            pManager.AddNumberParameter(awn.uzl(280539), awn.uzl(280546), awn.uzl(280544), GH_ParamAccess.item, 0);
+            pManager.AddBooleanParameter(awn.uzl(280560), awn.uzl(280463), awn.uzl(280560), GH_ParamAccess.item, false);
+            pManager.AddGeometryParameter(awn.uzl(280461), awn.uzl(280492), awn.uzl(280505), GH_ParamAccess.item);
 
             // Only the element-parameters input is optional; a missing host, type or geometry
             // makes the solve produce no output.
             pManager[1].Optional = true;
         }
-        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(ggcs(280165), ggcs(280190), ggcs(280165), GH_ParamAccess.item); }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(awn.uzl(280165), awn.uzl(280190), awn.uzl(280165), GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
                             // tolerance; otherwise an error is reported and nothing is output.
                             if (!c.IsClosed || !c.IsPlanar(dTol))
                             {
-                                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggcs(280188));
+                                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, awn.uzl(280188));
                                 return;
                             }
                             covering = new IfcCovering(product, (t as IfcCoveringType), c, m_dOffset, m_var.Value, ccO, ids) { GlobalId = gh_p.Value.GlobalId, Name = gh_p.Value.Name, Description = gh_p.Value.Description, ObjectType = gh_p.Value.ObjectType, Tag = gh_p.Value.Tag };
@@ -107,7 +107,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
         }
-        public override Guid ComponentGuid { get { return new Guid(ggcs(275879)); } }
+        public override Guid ComponentGuid { get { return new Guid(awn.uzl(275879)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcCovering; } }
     }
 }

@@ -12,20 +12,20 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCurtainWall : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCCurtainWall() : base(Constant.ksGHCategoryName + ggcs(275542), ggcs(275546), ggcs(275554), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(275494)) { }
+        public ggCreateIFCCurtainWall() : base(Constant.ksGHCategoryName + awn.uzl(275542), awn.uzl(275546), awn.uzl(275554), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + awn.uzl(275494)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(275510), ggcs(275519), ggcs(275517), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(275611), ggcs(275634), ggcs(275632), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(276230), ggcs(275229), ggcs(276230), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(275510), awn.uzl(275519), awn.uzl(275517), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(275611), awn.uzl(275634), awn.uzl(275632), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(276230), awn.uzl(275229), awn.uzl(276230), GH_ParamAccess.item);
 
             // Both the element parameters and the type are optional; only the host is required.
             pManager[1].Optional = pManager[2].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(275254), ggcs(275025), ggcs(273802), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(275254), awn.uzl(275025), awn.uzl(273802), GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(0, new GH_IFCElement(wall));
             }
         }
-        public override Guid ComponentGuid { get { return new Guid(ggcs(273629)); } }
+        public override Guid ComponentGuid { get { return new Guid(awn.uzl(273629)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcCurtainWall; } }
     }
 }

@@ -12,20 +12,20 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCurtainWallStandardCaseAC : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCCurtainWallStandardCaseAC() : base(Constant.ksGHCategoryName + ggcs(256573), ggcs(256726), ggcs(256732), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(256643)) { }
+        public ggCreateIFCCurtainWallStandardCaseAC() : base(Constant.ksGHCategoryName + awn.uzl(256573), awn.uzl(256726), awn.uzl(256732), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + awn.uzl(256643)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(256659), ggcs(256664), ggcs(256678), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(255356), ggcs(255255), ggcs(255253), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(255440), ggcs(255471), ggcs(255440), GH_ParamAccess.item);
-            pManager.AddCurveParameter(ggcs(255469), ggcs(255255), ggcs(255487), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(256659), awn.uzl(256664), awn.uzl(256678), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(255356), awn.uzl(255255), awn.uzl(255253), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(255440), awn.uzl(255471), awn.uzl(255440), GH_ParamAccess.item);
+            pManager.AddCurveParameter(awn.uzl(255469), awn.uzl(255255), awn.uzl(255487), GH_ParamAccess.item);
 
             // Host, type and curve are required; any of them missing yields no output and no
             // message.
             pManager[1].Optional = true;
         }
-        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(ggcs(255361), ggcs(255376), ggcs(255361), GH_ParamAccess.item); }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(awn.uzl(255361), awn.uzl(255376), awn.uzl(255361), GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
@@ -57,12 +57,12 @@ namespace ZenviNia.GH.IFC
                             }
                         }
                         else
-                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggcs(255390));
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, awn.uzl(255390));
                     }
                 }
             }
         }
-        public override Guid ComponentGuid { get { return new Guid(ggcs(255085)); } }
+        public override Guid ComponentGuid { get { return new Guid(awn.uzl(255085)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcCurtainWall; } }
     }
 }

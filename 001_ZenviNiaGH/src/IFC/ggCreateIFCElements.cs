@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCElementParameters : ggGHComp
     {
         public ggCreateIFCElementParameters()
-          : base("C-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC, SUBGEO) { }
+          : base("C-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
     public class ggModifyIFCElementParameters : ggGHComp
     {
         public ggModifyIFCElementParameters()
-          : base("M-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC, SUBGEO) { }
+          : base("M-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCElementByMappedPart : ggGuidCompIFC
     {
         public ggCreateIFCElementByMappedPart()
-          : base("C-ElementByMappedPart", "ElementByPart", "Create an element using a Type Product", CategoryIFC, SUBGEO) { }
+          : base("C-ElementByMappedPart", "ElementByPart", "Create an element using a Type Product", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -201,7 +201,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCCurveBasedElement : ggCreateIFCElementGeneric
     {
         public ggCreateIFCCurveBasedElement()
-          : base("C-CurveBasedElement", "CBElement", "Create an element from Curve", CategoryIFC, SUBGEO) { }
+          : base("C-CurveBasedElement", "CBElement", "Create an element from Curve", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -301,7 +301,7 @@ namespace ZenviNia.GH.IFC
     {
         private List<GH_IFCElement> ghHostElements = new List<GH_IFCElement>();
         public ggCreateIFCOpeningElementSS_OBSOLETE()
-          : base("C:OpeningElement", "OpeningElement", "Create an opening element using a solid or surface", CategoryIFC, SUBGEO)
+          : base("C:OpeningElement", "OpeningElement", "Create an opening element using a solid or surface", CategoryIFC.Category, SUBGEO)
         {
             Hidden = true;
         }

@@ -1,4 +1,3 @@
-using ggRhinoIFC;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;

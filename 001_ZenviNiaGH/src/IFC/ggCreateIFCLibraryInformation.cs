@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCLibraryInformation : ggGHComp
 	{
 		public ggCreateIFCLibraryInformation()
-		  : base(NamePrefix() + "Library Information", "LibraryInformation", "Create Library Information", CategoryName(), SubCategoryName()+"6")
+		  : base(NamePrefix() + "Library Information", "LibraryInformation", "Create Library Information", CategoryName.Name(), SubCategoryName.Name()+"6")
 		{
 		}
 

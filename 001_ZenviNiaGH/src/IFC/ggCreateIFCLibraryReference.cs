@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCLibraryReference : ggGHComp
 	{
 		public ggCreateIFCLibraryReference()
-		  : base(NamePrefix() + "Library Reference", "LibraryReference", "Create IFC Library Reference", CategoryName(), SubCategoryName()+"5")
+		  : base(NamePrefix() + "Library Reference", "LibraryReference", "Create IFC Library Reference", CategoryName.Name(), SubCategoryName.Name()+"5")
 		{
 		}
 

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCProduct_OBSOLETE : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCProduct_OBSOLETE() : base("ggCreate"+IfcIfc4.Product,"Create"+IfcIfc4.Product, "Creates " + IfcIfc4.Product + " element in ifc", CategoryName(), SubCategoryName() +" OBSOLETE") { }
+        public ggCreateIFCProduct_OBSOLETE() : base("ggCreate"+IfcIfc4.Product,"Create"+IfcIfc4.Product, "Creates " + IfcIfc4.Product + " element in ifc", CategoryName.Name(), SubCategoryName.Name() +" OBSOLETE") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -14,26 +14,26 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCRailingStandardCase : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCRailingStandardCase() : base(Constant.ksGHCategoryName + ggcs(255006), ggcs(249225), ggcs(248909), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(248936)) { }
+        public ggCreateIFCRailingStandardCase() : base(Constant.ksGHCategoryName + awn.uzl(255006), awn.uzl(249225), awn.uzl(248909), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + awn.uzl(248936)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(249028), ggcs(249042), ggcs(249608), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(249847), ggcs(249746), ggcs(249744), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(249350), ggcs(249353), ggcs(249350), GH_ParamAccess.item);
-            pManager.AddCurveParameter(ggcs(249367), ggcs(249360), ggcs(249374), GH_ParamAccess.item);
-            pManager.AddVectorParameter(ggcs(249406), ggcs(249538), ggcs(249406), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(249028), awn.uzl(249042), awn.uzl(249608), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(249847), awn.uzl(249746), awn.uzl(249744), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(249350), awn.uzl(249353), awn.uzl(249350), GH_ParamAccess.item);
+            pManager.AddCurveParameter(awn.uzl(249367), awn.uzl(249360), awn.uzl(249374), GH_ParamAccess.item);
+            pManager.AddVectorParameter(awn.uzl(249406), awn.uzl(249538), awn.uzl(249406), GH_ParamAccess.item);
             ParamIfcCardinalPointReference param = new ParamIfcCardinalPointReference();
             // The cardinal point input offers every enum name as an item and defaults to MID.
             param.setItems(Enum.GetNames(typeof(IfcCardinalPointReference)));
             param.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
-            pManager.AddParameter(param, ggcs(249536), ggcs(249573), ggcs(249536), GH_ParamAccess.item);
-            pManager.AddPlaneParameter(ggcs(249571), ggcs(249577), ggcs(249591), GH_ParamAccess.list);
+            pManager.AddParameter(param, awn.uzl(249536), awn.uzl(249573), awn.uzl(249536), GH_ParamAccess.item);
+            pManager.AddPlaneParameter(awn.uzl(249571), awn.uzl(249577), awn.uzl(249591), GH_ParamAccess.list);
             // Element parameters, the vector and the planes are optional; the cardinal point
             // always has a default value.
             pManager[1].Optional = pManager[4].Optional = pManager[6].Optional = true;
         }
-        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(ggcs(249479), ggcs(249497), ggcs(249479), GH_ParamAccess.item); }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(awn.uzl(249479), awn.uzl(249497), awn.uzl(249479), GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
         }
-        public override Guid ComponentGuid { get { return new Guid(ggcs(249516)); } }
+        public override Guid ComponentGuid { get { return new Guid(awn.uzl(249516)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcRailing; } }
     }
 }

@@ -1,4 +1,3 @@
-using ggRhinoIFC;
 using Grasshopper.Kernel;
 using ZenviNia.Ifc;
 using Rhino;

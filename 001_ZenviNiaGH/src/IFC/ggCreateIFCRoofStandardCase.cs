@@ -13,24 +13,24 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCRoofStandardCase : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCRoofStandardCase() : base(Constant.ksGHCategoryName + ggcs(248169), ggcs(248076), ggcs(248085), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + ggcs(248119)) { }
+        public ggCreateIFCRoofStandardCase() : base(Constant.ksGHCategoryName + awn.uzl(248169), awn.uzl(248076), awn.uzl(248085), Constant.ksGHCategoryName2, Constant.ksGHDescriptionPrefix + awn.uzl(248119)) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter(ggcs(248263), ggcs(243797), ggcs(243795), GH_ParamAccess.item);
-            pManager.AddGenericParameter(ggcs(243951), ggcs(243955), ggcs(243866), GH_ParamAccess.item);
-            pManager.AddNumberParameter(ggcs(244581), ggcs(244588), ggcs(244586), GH_ParamAccess.item, 0);
-            pManager.AddBooleanParameter(ggcs(244602), ggcs(244489), ggcs(244602), GH_ParamAccess.item, false);
-            pManager.AddGeometryParameter(ggcs(244503), ggcs(244518), ggcs(244725), GH_ParamAccess.item);
-            pManager.AddPlaneParameter(ggcs(244638), ggcs(244644), ggcs(236722), GH_ParamAccess.list);
-            pManager.AddTextParameter(ggcs(237396), ggcs(237393), ggcs(237396), GH_ParamAccess.item);
-            pManager.AddTextParameter(ggcs(237407), ggcs(244489), ggcs(237407), GH_ParamAccess.item);
+            pManager.AddGeometryParameter(awn.uzl(248263), awn.uzl(243797), awn.uzl(243795), GH_ParamAccess.item);
+            pManager.AddGenericParameter(awn.uzl(243951), awn.uzl(243955), awn.uzl(243866), GH_ParamAccess.item);
+            pManager.AddNumberParameter(awn.uzl(244581), awn.uzl(244588), awn.uzl(244586), GH_ParamAccess.item, 0);
+            pManager.AddBooleanParameter(awn.uzl(244602), awn.uzl(244489), awn.uzl(244602), GH_ParamAccess.item, false);
+            pManager.AddGeometryParameter(awn.uzl(244503), awn.uzl(244518), awn.uzl(244725), GH_ParamAccess.item);
+            pManager.AddPlaneParameter(awn.uzl(244638), awn.uzl(244644), awn.uzl(236722), GH_ParamAccess.list);
+            pManager.AddTextParameter(awn.uzl(237396), awn.uzl(237393), awn.uzl(237396), GH_ParamAccess.item);
+            pManager.AddTextParameter(awn.uzl(237407), awn.uzl(244489), awn.uzl(237407), GH_ParamAccess.item);
 
             // Planes, name and description are optional; type, offset, the flag, host and geometry
             // are required for output.
             pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }
-        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(ggcs(237318), ggcs(237321), ggcs(237318), GH_ParamAccess.item); }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGeometryParameter(awn.uzl(237318), awn.uzl(237321), awn.uzl(237318), GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
@@ -75,13 +75,13 @@ namespace ZenviNia.GH.IFC
                         // its own error message.
                         if (!c.IsClosed)
                         {
-                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggcs(237335));
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, awn.uzl(237335));
                             return;
                         }
                         // Planarity is measured against the database tolerance.
                         if (!c.IsPlanar(dTol))
                         {
-                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggcs(237365));
+                            AddRuntimeMessage(GH_RuntimeMessageLevel.Error, awn.uzl(237365));
                             return;
                         }
                         roof = new IfcRoof(product, (t as IfcRoofType), c, dOffset, bExtIn, pls, ccO, ids);
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
         }
-        public override Guid ComponentGuid { get { return new Guid(ggcs(237523)); } }
+        public override Guid ComponentGuid { get { return new Guid(awn.uzl(237523)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ifcRoof; } }
     }
 }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCSlabStandardCase : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCSlabStandardCase() : base("ggGH.IfcSlabStandardCase-Create", "SlabStd+", "Create Slab", CategoryName.Geometry, SubCategoryName.Element) { }
+        public ggCreateIFCSlabStandardCase() : base("ggGH.IfcSlabStandardCase-Create", "SlabStd+", "Create Slab", CategoryName.Geometry, SubCategoryName.Element()) { }
 
         public override GH_Exposure Exposure => GH_Exposure.secondary;
 
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCSlabStandardCaseSS2_OBSOLETE : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCSlabStandardCaseSS2_OBSOLETE() : base("ggGH.IfcSlabStandardCaseSS2-Create", "SlabSSv+", "Create Slab with Simple Sketches", CategoryName.Geometry, SubCategoryName.Element) { }
+        public ggCreateIFCSlabStandardCaseSS2_OBSOLETE() : base("ggGH.IfcSlabStandardCaseSS2-Create", "SlabSSv+", "Create Slab with Simple Sketches", CategoryName.Geometry, SubCategoryName.Element()) { }
 
         /// <summary>
         /// Hidden from the toolbar but still resolvable from existing definitions.
@@ -249,7 +249,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCSlabStandardCaseSS_OBSOLETE : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCSlabStandardCaseSS_OBSOLETE() : base("ggGH.IfcSlabStandardCaseSS-Create", "SlabStdS+", "Create Slab with Simple Sketches", CategoryName.Geometry, SubCategoryName.Element) { }
+        public ggCreateIFCSlabStandardCaseSS_OBSOLETE() : base("ggGH.IfcSlabStandardCaseSS-Create", "SlabStdS+", "Create Slab with Simple Sketches", CategoryName.Geometry, SubCategoryName.Element()) { }
 
         /// <summary>
         /// Hidden from the toolbar but still resolvable from existing definitions.

@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikDecomposes : prireVikImportComponent
     {
         public prireVikDecomposes()
-          : base("IfcDecomposes", "Parent Decomposes", "prireVikDecomposes\nThis component retrieves the parent of the input data", CategoryName(), SubCategoryName().Replace("0", "2"))
+          : base("IfcDecomposes", "Parent Decomposes", "prireVikDecomposes\nThis component retrieves the parent of the input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "2"))
         { }
         public override GH_Exposure Exposure => GH_Exposure.primary;
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)

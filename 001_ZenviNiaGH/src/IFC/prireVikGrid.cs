@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikGrid : prireVikImportComponent
     {
         public prireVikGrid()
-          : base("IfcGrid", "Grid", "prireVikGrid\nThis component retrieves IfcGrid from input data", CategoryName(), SubCategoryName().Replace("0", "3"))
+          : base("IfcGrid", "Grid", "prireVikGrid\nThis component retrieves IfcGrid from input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "3"))
         {
             this.Hidden = true;
         }

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikObjectDefinition : prireVikImportComponent
     {
         public prireVikObjectDefinition()
-          : base("IfcObjectDefinition", "Object Definition", "prireVikObjectDefinition\nThis component retrieves IfcObjectDefinition from input data", CategoryName(), SubCategoryName().Replace("0", "2"))
+          : base("IfcObjectDefinition", "Object Definition", "prireVikObjectDefinition\nThis component retrieves IfcObjectDefinition from input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "2"))
         {
             this.Hidden = true;
         }

@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikPort : prireVikImportComponent
     {
         public prireVikPort()
-          : base("IfcPort", "Port", "prireVikPort\nThis component retrieves IfcPort from input data", CategoryName(), SubCategoryName().Replace("0", "3"))
+          : base("IfcPort", "Port", "prireVikPort\nThis component retrieves IfcPort from input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "3"))
         {
             this.Hidden = true;
         }

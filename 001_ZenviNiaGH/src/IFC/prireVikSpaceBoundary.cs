@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikSpaceBoundary : prireVikImportComponent
     {
         public prireVikSpaceBoundary()
-          : base("IfcSpaceBoundary", "Space\nBoundary", "prireVikSpaceBoundary\nThis component retrieves IfcSpaceBoundary from input data", CategoryName(), SubCategoryName().Replace("0", "3"))
+          : base("IfcSpaceBoundary", "Space\nBoundary", "prireVikSpaceBoundary\nThis component retrieves IfcSpaceBoundary from input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "3"))
         {
             // Hidden only turns off preview drawing on the canvas; the outputs are still computed
             // and set.
