@@ -927,10 +927,6 @@ namespace ZenviNia.GH
 	{
 		internal const string property = nameof(property);
 	}
-	internal static class GH_Process
-	{
-		internal const string sTypeName = nameof(sTypeName);
-	}
 	internal static class ghn
 	{
 		internal const string ggBCF = nameof(ggBCF);
@@ -1082,6 +1078,13 @@ namespace ZenviNia.GH
 		internal const string ComponentPrefix = nameof(ComponentPrefix);
 		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 		internal const string TabName = nameof(TabName);
+	}
+	internal static class norteVio
+	{
+		internal const string _COMPONENTTAB1NAME = nameof(_COMPONENTTAB1NAME);
+		internal const string _COMPONENTTABNAME = nameof(_COMPONENTTABNAME);
+		internal const string _COMPONENTTITLE = nameof(_COMPONENTTITLE);
+		internal const string categoryIFC = nameof(categoryIFC);
 	}
 	internal static class norteVioAttributes
 	{

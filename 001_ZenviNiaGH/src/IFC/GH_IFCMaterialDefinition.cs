@@ -1,4 +1,3 @@
-using static norteVio.Properties.Resources;
 using GH_IO.Serialization;
 using Grasshopper;
 using Grasshopper.Kernel;
