@@ -11,7 +11,7 @@ namespace ZenviNia.GH.BCF
     {
         public override Guid ComponentGuid { get { return new Guid("d1ce8ffb-9a00-488d-8e43-2f29d8a91c31"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ggBCF; } }
-        public ggTransformBCFFile() : base(ComponentCategories.NamePrefix + "Document", "Transforms a BCF file by transformation matrix.", "Document", ComponentCategories.Category, ComponentCategories.SubCategory) { }
+        public ggTransformBCFFile() : base(ggGHInfo.NamePrefix + "Document", "Transforms a BCF file by transformation matrix.", "Document", ggGHInfo.Category, ggGHInfo.SubCategory) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
@@ -58,7 +58,7 @@ namespace ZenviNia.GH.BCF
     /// </summary>
     public abstract class ggWriteBCFFileBase : valroLixComp
     {
-        public ggWriteBCFFileBase() : base(ComponentCategories.NamePrefix + "Document", "File BCF", "Document", ComponentCategories.Category, ComponentCategories.SubCategory) { }
+        public ggWriteBCFFileBase() : base(ggGHInfo.NamePrefix + "Document", "File BCF", "Document", ggGHInfo.Category, ggGHInfo.SubCategory) { }
         List<Tuple<MarkUpHeader, List<SnapShot>>> watchedSnapShots = new List<Tuple<MarkUpHeader, List<SnapShot>>>();
         /// <summary>
         /// This removes only the snapshots this component added. Snapshots that were already in a

@@ -35,12 +35,6 @@ namespace ZenviNia.GH
 		internal const string RelateDefine = nameof(RelateDefine);
 		internal const string RelateStructure = nameof(RelateStructure);
 	}
-	internal static class AppData
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategory = nameof(SubCategory);
-	}
 	internal static class AssemblyInfo
 	{
 		internal const string Cat1 = nameof(Cat1);
@@ -82,12 +76,6 @@ namespace ZenviNia.GH
 		internal static string IGH() { return nameof(IGH); }
 		internal static string Name() { return nameof(CategoryName); }
 		internal static string Prefix() { return nameof(Prefix); }
-	}
-	internal static class ComponentCategories
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategory = nameof(SubCategory);
 	}
 	internal static class ComponentId
 	{
@@ -220,10 +208,6 @@ namespace ZenviNia.GH
 		internal static readonly string GuidCreateIFCSpace = LabelGuid.Of(nameof(ConstStrings) + "." + nameof(GuidCreateIFCSpace));
 		internal static readonly string GuidCreateIFCSpaceBoundary = LabelGuid.Of(nameof(ConstStrings) + "." + nameof(GuidCreateIFCSpaceBoundary));
 		internal const string NameRelSpaceBoundary = nameof(NameRelSpaceBoundary);
-	}
-	internal static class Core
-	{
-		internal const string Version = nameof(Version);
 	}
 	internal static class DiscplineSubCategoryEnum
 	{
@@ -396,12 +380,6 @@ namespace ZenviNia.GH
 		internal static string BeamStandardCase() { return nameof(BeamStandardCase); }
 		internal static string BuiltSystem() { return nameof(BuiltSystem); }
 	}
-	internal static class ggComponentInfo
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
-	}
 	internal static class ggConstants
 	{
 		internal const string Category = nameof(Category);
@@ -531,12 +509,6 @@ namespace ZenviNia.GH
 		internal const string DescriptionPrefix = nameof(DescriptionPrefix);
 		internal const string SubCategory = nameof(SubCategory);
 	}
-	internal static class ggGHLabels
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
-	}
 	internal static class ggGHMenuTab
 	{
 		internal const string ggMenuIFC = nameof(ggMenuIFC);
@@ -552,12 +524,6 @@ namespace ZenviNia.GH
 		internal const string Category = nameof(Category);
 		internal const string NamePrefix = nameof(NamePrefix);
 		internal const string SubcategoryPrefix = nameof(SubcategoryPrefix);
-	}
-	internal static class ggGHSettings
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
 	internal static class ggGHStrings
 	{
@@ -584,12 +550,6 @@ namespace ZenviNia.GH
 	internal static class ggGHSubClass
 	{
 		internal const string IfcBuildingElement = nameof(IfcBuildingElement);
-	}
-	internal static class ggGroup
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
 	internal static class ggHelperGH
 	{
@@ -622,12 +582,6 @@ namespace ZenviNia.GH
 	internal static class ggInfo
 	{
 		internal const string Project = nameof(Project);
-	}
-	internal static class ggInfoAttributes
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
 	internal static class ggLanguage
 	{
@@ -985,12 +939,6 @@ namespace ZenviNia.GH
 		internal const string Prefix = nameof(Prefix);
 		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
-	internal static class Loc
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
-	}
 	internal static class LocalisationResources
 	{
 		internal const string Category_SIG = nameof(Category_SIG);
@@ -1062,12 +1010,6 @@ namespace ZenviNia.GH
 	internal static class ModelAssets
 	{
 		internal const string _EntityCategory = nameof(_EntityCategory);
-	}
-	internal static class ModelIfc
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
 	internal static class ModelValidationSettings
 	{

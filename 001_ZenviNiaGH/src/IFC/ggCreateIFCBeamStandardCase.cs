@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeamStandardCase : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeamStandardCase() : base(ggComponentInfo.NamePrefix + "Create IfcBeamStandardCase", "IfcBeam", ggComponentInfo.Category, ggComponentInfo.Category, ggComponentInfo.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCBeamStandardCase() : base(ggGHConstants.NamePrefix + "Create IfcBeamStandardCase", "IfcBeam", ggGHConstants.Category, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure => GH_Exposure.primary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCBuiltSystem : ggGuidCompIFC
     {
         public ggCreateIFCBuiltSystem()
-          : base(ggComponentInfo.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggComponentInfo.Category, ggComponentInfo.Category, ggComponentInfo.SubCategoryPrefix + "Classification")
+          : base(ggGHConstants.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggGHConstants.Category, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Classification")
         {
         }
 

@@ -17,8 +17,8 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCoveringType : ggGuidCompIFC
     {
-	    public ggCreateIFCCoveringType() : base( string.Concat(ggGHLabels.NamePrefix, "CoveringType"), "IfcCoveringType",
-		    "Create IfcCoveringType", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "Building")) {}
+	    public ggCreateIFCCoveringType() : base( string.Concat(ggGHConstants.NamePrefix, "CoveringType"), "IfcCoveringType",
+		    "Create IfcCoveringType", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Building")) {}
 
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
        public override System.Guid ComponentGuid { get { return new System.Guid("{EDCB4FEE-B599-42BD-9437-A7A2429F3225}"); } }

@@ -12,8 +12,8 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCurtainWallCommonPset : ggGHComp
     {
-        public ggCreateIFCCurtainWallCommonPset() : base(string.Concat(ggGHLabels.NamePrefix, "CurtainWallPset"), "Pset",
-         "Create Common Curtain Wall PSet", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "Building")) { }
+        public ggCreateIFCCurtainWallCommonPset() : base(string.Concat(ggGHConstants.NamePrefix, "CurtainWallPset"), "Pset",
+         "Create Common Curtain Wall PSet", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Building")) { }
 
         public override GH_Exposure Exposure { get { return GH_Exposure.quinary | GH_Exposure.obscure; } }
        public override Guid ComponentGuid { get { return new Guid("{60c5215c-71e6-43b3-a8b1-1069f9a9e44b}"); } }

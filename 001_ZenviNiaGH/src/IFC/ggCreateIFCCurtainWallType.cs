@@ -17,8 +17,8 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCurtainWallType : ggGuidCompIFC
     {
-	    public ggCreateIFCCurtainWallType() : base( string.Concat(ggGHLabels.NamePrefix, "CurtainWallType"), "IfcCurtainWallType",
-		    "Create IfcCurtainWallType", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "Building")) {}
+	    public ggCreateIFCCurtainWallType() : base( string.Concat(ggGHConstants.NamePrefix, "CurtainWallType"), "IfcCurtainWallType",
+		    "Create IfcCurtainWallType", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Building")) {}
 
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary ; } }
        public override System.Guid ComponentGuid { get { return new System.Guid("{0FABB71C-D558-40D8-A314-DBE3ED736457}"); } }

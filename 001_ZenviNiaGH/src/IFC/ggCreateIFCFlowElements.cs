@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCFlowElements : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCFlowElements() : base(ModelIfc.NamePrefix + "IfcFlowElements", "FlowElements", "Creates IfcFlowSegments from an IfcSystem and a curve, with segmentation of curve taking account of system and element layout", ModelIfc.Category, ModelIfc.SubCategoryPrefix + "1.9   General") { }
+        public ggCreateIFCFlowElements() : base(ggGHConstants.NamePrefix + "IfcFlowElements", "FlowElements", "Creates IfcFlowSegments from an IfcSystem and a curve, with segmentation of curve taking account of system and element layout", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "1.9   General") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCPipeSegmentCommonPset : ggGHComp
     {
         public ggCreateIFCPipeSegmentCommonPset()
-            : base(ModelIfc.NamePrefix + "CommonPset", "CommonPset", "Creates Common Pset for IfcPipeSegment", ModelIfc.Category, ModelIfc.SubCategoryPrefix + "1.6   Properties")
+            : base(ggGHConstants.NamePrefix + "CommonPset", "CommonPset", "Creates Common Pset for IfcPipeSegment", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "1.6   Properties")
         { 
         }
         /// <summary>

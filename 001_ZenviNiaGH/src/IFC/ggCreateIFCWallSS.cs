@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWallSS : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWallSS() : base(ggInfoAttributes.NamePrefix + ggIdent.WallSS, ggEnumNames.wallSS, ggEnumNames.WallSSDescription, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WallSSSubCategory)
+        public ggCreateIFCWallSS() : base(ggGHConstants.NamePrefix + ggIdent.WallSS, ggEnumNames.wallSS, ggEnumNames.WallSSDescription, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WallSSSubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

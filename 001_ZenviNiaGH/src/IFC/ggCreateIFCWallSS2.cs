@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWallSS2 : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWallSS2() : base(ggInfoAttributes.NamePrefix + ggIdent.WallSS2, ggEnumNames.wallSS2, ggEnumNames.WallSS2Description, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WallSS2SubCategory)
+        public ggCreateIFCWallSS2() : base(ggGHConstants.NamePrefix + ggIdent.WallSS2, ggEnumNames.wallSS2, ggEnumNames.WallSS2Description, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WallSS2SubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWallSS3 : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWallSS3() : base(ggInfoAttributes.NamePrefix + ggIdent.WallSS3, ggEnumNames.wallSS3, ggEnumNames.WallSS3Description, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WallSS3SubCategory)
+        public ggCreateIFCWallSS3() : base(ggGHConstants.NamePrefix + ggIdent.WallSS3, ggEnumNames.wallSS3, ggEnumNames.WallSS3Description, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WallSS3SubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWindow : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWindow() : base(ggInfoAttributes.NamePrefix + ggIdent.Window, ggEnumNames.windowSS2, ggEnumNames.WindowDescription, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WindowSubCategory)
+        public ggCreateIFCWindow() : base(ggGHConstants.NamePrefix + ggIdent.Window, ggEnumNames.windowSS2, ggEnumNames.WindowDescription, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WindowSubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }

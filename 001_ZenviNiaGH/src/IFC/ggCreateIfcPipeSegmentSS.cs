@@ -19,7 +19,7 @@ namespace ZenviNia.GH.IFC
         /// Initializes a new instance of the ggCreateIFCPipeSegmentSS class.
         /// </summary>
         public ggCreateIFCPipeSegmentSS()
-          : base(ModelIfc.NamePrefix + "IfcPipeSegmentSS", "Pipe", "Creates IfcPipeSegment by specifying connection points", ModelIfc.Category, ModelIfc.SubCategoryPrefix + "1.9   General")
+          : base(ggGHConstants.NamePrefix + "IfcPipeSegmentSS", "Pipe", "Creates IfcPipeSegment by specifying connection points", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "1.9   General")
         {
         }
 

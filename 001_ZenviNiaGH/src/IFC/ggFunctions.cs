@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
     public class ggSplitDisjoint : ggGuidCompIFC
     {
         public override GH_Exposure Exposure => GH_Exposure.hidden;
-        public ggSplitDisjoint() : base(string.Concat(ggGHLabels.NamePrefix, "Split Disjoint Parts"),"Split Disjoint", "Split disjoint parts within Products to separate IfcProduct", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "0: IFC"))
+        public ggSplitDisjoint() : base(string.Concat(ggGHConstants.NamePrefix, "Split Disjoint Parts"),"Split Disjoint", "Split disjoint parts within Products to separate IfcProduct", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "0: IFC"))
         {
             Hidden = true;
         }
@@ -178,7 +178,7 @@ namespace ZenviNia.GH.IFC
     public class ggNormalizeIFC : ggGuidCompIFC
     {
         public override GH_Exposure Exposure => GH_Exposure.hidden;
-        public ggNormalizeIFC() : base(string.Concat(ggGHLabels.NamePrefix, "Normalize IFC File"), "Normalize", "Normalize IFC file", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "0: IFC"))
+        public ggNormalizeIFC() : base(string.Concat(ggGHConstants.NamePrefix, "Normalize IFC File"), "Normalize", "Normalize IFC file", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "0: IFC"))
         {
             Hidden = true;
         }
@@ -244,7 +244,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIfcClassification : ggGHComp
     {
         public override GH_Exposure Exposure => GH_Exposure.secondary;
-        public ggCreateIfcClassification() : base(string.Concat(ggGHLabels.NamePrefix, "Create IFC Classification"), "New Classificaiton", "Create an IfcClassification", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "0: IFC"))
+        public ggCreateIfcClassification() : base(string.Concat(ggGHConstants.NamePrefix, "Create IFC Classification"), "New Classificaiton", "Create an IfcClassification", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "0: IFC"))
         { }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -309,7 +309,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIfcClassificationReference : ggGHComp
     {
         public override GH_Exposure Exposure => GH_Exposure.secondary;
-        public ggCreateIfcClassificationReference() : base(string.Concat(ggGHLabels.NamePrefix, "Create IFC Classification Reference"), "New Classification Reference", "Create an IfcClassificationReference", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "0: IFC"))
+        public ggCreateIfcClassificationReference() : base(string.Concat(ggGHConstants.NamePrefix, "Create IFC Classification Reference"), "New Classification Reference", "Create an IfcClassificationReference", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "0: IFC"))
         { }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -366,7 +366,7 @@ namespace ZenviNia.GH.IFC
     public class ggUniclass2015Classification : ggGHComp
     {
         public override GH_Exposure Exposure => GH_Exposure.hidden;
-        public ggUniclass2015Classification() : base(string.Concat(ggGHLabels.NamePrefix, "Uniclass 2015 Classification"), "CU-S", "Uniclass 2015 Classifications", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "5: Classifications"))
+        public ggUniclass2015Classification() : base(string.Concat(ggGHConstants.NamePrefix, "Uniclass 2015 Classification"), "CU-S", "Uniclass 2015 Classifications", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "5: Classifications"))
         { }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

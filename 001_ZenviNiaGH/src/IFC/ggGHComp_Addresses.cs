@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
 {
     public class ggCreateIFCPerson : ggGHComp
     {
-        public ggCreateIFCPerson() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Addresses", ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")    { }
+        public ggCreateIFCPerson() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Addresses", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")    { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -80,8 +80,8 @@ namespace ZenviNia.GH.IFC
 
     public class ggCreateIFCPersonAndOrganization : ggGHComp
     {
-        public ggCreateIFCPersonAndOrganization() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Addresses",
-            ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")    { }
+        public ggCreateIFCPersonAndOrganization() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Addresses",
+            ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")    { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -118,8 +118,8 @@ namespace ZenviNia.GH.IFC
     }
     public class ggCreateIFCApplication : ggGHComp
     {
-        public ggCreateIFCApplication() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Parties",
-            ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")  {  }
+        public ggCreateIFCApplication() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Parties",
+            ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")  {  }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -152,8 +152,8 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCPostalAddress : ggGHComp
     {
         public enum AddressTypeEnum { OFFICE, SITE, HOME, DISTRIBUTIONPOINT, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCPostalAddress() : base(ggGHSettings.NamePrefix + "Project", "APsets", "Addresses"
-            , ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")  { }
+        public ggCreateIFCPostalAddress() : base(ggGHConstants.NamePrefix + "Project", "APsets", "Addresses"
+            , ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")  { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

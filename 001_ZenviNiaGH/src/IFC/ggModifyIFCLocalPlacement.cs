@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggModifyIFCLocalPlacement : ggGHComp
         {
-        public ggModifyIFCLocalPlacement() : base(string.Concat(Loc.NamePrefix, "CreateIFCLocalPlacement"), "Modifify existing or create new IFCLocalPlacement", "LocPlace", Loc.Category, string.Concat(Loc.SubCategoryPrefix, "Admin")) { }
+        public ggModifyIFCLocalPlacement() : base(string.Concat(ggGHConstants.NamePrefix, "CreateIFCLocalPlacement"), "Modifify existing or create new IFCLocalPlacement", "LocPlace", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Admin")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

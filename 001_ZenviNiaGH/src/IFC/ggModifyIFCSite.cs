@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggModifyIFCSite : ggGHComp
         {
-        public ggModifyIFCSite() : base(string.Concat(Loc.NamePrefix, "CreateIFCSite"), "Modifify existing or create new IFCSite", "Site", Loc.Category, string.Concat(Loc.SubCategoryPrefix, "Admin")) { }
+        public ggModifyIFCSite() : base(string.Concat(ggGHConstants.NamePrefix, "CreateIFCSite"), "Modifify existing or create new IFCSite", "Site", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Admin")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
     {
 
         public ggRedefineIFCRepresentationMap()
-            : base(AppData.NamePrefix + "RepresentationMap Redefine", "IFC RepresentationMap Redefine", "RepresentationMap Redefine", AppData.Category, AppData.SubCategory + "Spatial")
+            : base(ggGHInfo.NamePrefix + "RepresentationMap Redefine", "IFC RepresentationMap Redefine", "RepresentationMap Redefine", ggGHInfo.Category, ggGHInfo.SubCategory + "Spatial")
         {
         }
         public override GH_Exposure Exposure

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggTrimByPlanes : ggGHComp
         {
-        public ggTrimByPlanes() : base(string.Concat(Loc.NamePrefix, "TrimElement"), "Use Planes to TrimElement IFCElement (first input)", "TrimElement", Loc.Category, string.Concat(Loc.SubCategoryPrefix, "Tool")) {  }
+        public ggTrimByPlanes() : base(string.Concat(ggGHConstants.NamePrefix, "TrimElement"), "Use Planes to TrimElement IFCElement (first input)", "TrimElement", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Tool")) {  }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
             {
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class prireVikElementRemoveOverlaps : ggGHComp
         {
-        public prireVikElementRemoveOverlaps() : base(string.Concat(Loc.NamePrefix, "RemoveOverlaps"), "IFC Elements (i.e. Slab, Beam, Wall) whose geometry is a mesh are unioned to remove any overlaps", "RemOverlap", Loc.Category, string.Concat(Loc.SubCategoryPrefix, "Tool")) { }
+        public prireVikElementRemoveOverlaps() : base(string.Concat(ggGHConstants.NamePrefix, "RemoveOverlaps"), "IFC Elements (i.e. Slab, Beam, Wall) whose geometry is a mesh are unioned to remove any overlaps", "RemOverlap", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Tool")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
             {

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggUnassignPropertySet : ggGHComp
         {
-        public ggUnassignPropertySet() : base(string.Concat(Loc.NamePrefix, "UnassignPropertySet"), "Unassign property set from object.", "UAssignPST", Loc.Category, string.Concat(Loc.SubCategoryPrefix, "Admin")) { }
+        public ggUnassignPropertySet() : base(string.Concat(ggGHConstants.NamePrefix, "UnassignPropertySet"), "Unassign property set from object.", "UAssignPST", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Admin")) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
             {

@@ -159,7 +159,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (status == License.VALIDATE.INUSE)
                     throw new Exception(message);
-                throw new Exception(message + ID.B1 + Core.Version + ID.B2);
+                throw new Exception(message + ID.B1 + ggBasic.Version + ID.B2);
             }
             // Checked in SolveInstance as well so a missing overload is reported on the canvas
             // before anything is baked.
@@ -359,7 +359,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (status == License.VALIDATE.INUSE)
                     throw new Exception(message);
-                throw new Exception(message + ID.B1 + Core.Version + ID.B2);
+                throw new Exception(message + ID.B1 + ggBasic.Version + ID.B2);
             }
             if (typeof(Rhino.Display.RhinoPageView).GetMethod("InitializeWithNewPageDimensions", new Type[] { typeof(bool) }) == null)
             {

@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
         private DatabaseIfc model = null;
         internal bool merge = true;
         public prireVikImport()
-            : base(AppData.NamePrefix + "Read", "Reader", "Reads IFC data in STEP format", AppData.Category, AppData.SubCategory)
+            : base(ggGHInfo.NamePrefix + "Read", "Reader", "Reads IFC data in STEP format", ggGHInfo.Category, ggGHInfo.SubCategory)
         {
             Hidden = true;
         }

@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
     {
         internal bool merge = true;
         public prireVikReadFile_OBSOLETE()
-            : base(AppData.NamePrefix + "Database.Read", "ReadFile", "Reads an IFC file", AppData.Category, AppData.SubCategory)
+            : base(ggGHInfo.NamePrefix + "Database.Read", "ReadFile", "Reads an IFC file", ggGHInfo.Category, ggGHInfo.SubCategory)
         {
             Hidden = true;
         }

@@ -23,7 +23,7 @@ namespace ZenviNia.GH.IFC
     {
 
         public prireVikRecognize()
-          : base(AppData.NamePrefix + "Rocognize", "Recognize", "Recognizes an IFC object", AppData.Category, AppData.SubCategory)
+          : base(ggGHInfo.NamePrefix + "Rocognize", "Recognize", "Recognizes an IFC object", ggGHInfo.Category, ggGHInfo.SubCategory)
         {
           Hidden = true;
         }

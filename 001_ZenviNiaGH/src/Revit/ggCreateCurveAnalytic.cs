@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateCurveAnalytic : ggGHComp
     {
-        public ggCreateCurveAnalytic() : base(ggGroup.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGroup.Category, ggGroup.SubCategoryPrefix + "Assembly") { }
+        public ggCreateCurveAnalytic() : base(ggGHConstants.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Assembly") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         public override void ClearData()
         {

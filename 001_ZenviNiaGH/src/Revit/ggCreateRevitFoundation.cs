@@ -18,7 +18,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateRevitFoundation : ZenviNia.GH.IFC.ggCreateRevitElementGeneric
     {
-        public ggCreateRevitFoundation() : base(ggGroup.NamePrefix + "Create Revit Foundation", "FdnRvt", "Creates Revit Foundation element", ggGroup.Category, ggGroup.SubCategoryPrefix + "Foundation") { }
+        public ggCreateRevitFoundation() : base(ggGHConstants.NamePrefix + "Create Revit Foundation", "FdnRvt", "Creates Revit Foundation element", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Foundation") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
