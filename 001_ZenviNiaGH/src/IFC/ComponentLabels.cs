@@ -96,12 +96,6 @@ namespace ZenviNia.GH
 		internal const string SubCategory = nameof(SubCategory);
 		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
 	}
-	internal static class ComponentLabels
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubcategoryPrefix = nameof(SubcategoryPrefix);
-	}
 	internal static class ComponentNaming
 	{
 		internal const string Category = nameof(Category);
@@ -513,18 +507,6 @@ namespace ZenviNia.GH
 	{
 		internal const string ggMenuIFC = nameof(ggMenuIFC);
 	}
-	internal static class ggGHNames
-	{
-		internal const string Category = nameof(Category);
-		internal const string Prefix = nameof(Prefix);
-		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
-	}
-	internal static class ggGHNaming
-	{
-		internal const string Category = nameof(Category);
-		internal const string NamePrefix = nameof(NamePrefix);
-		internal const string SubcategoryPrefix = nameof(SubcategoryPrefix);
-	}
 	internal static class ggGHStrings
 	{
 		internal const string Category = nameof(Category);
@@ -676,10 +658,6 @@ namespace ZenviNia.GH
 	internal static class ggLibraryInfo
 	{
 		internal const string kT = nameof(kT);
-	}
-	internal static class ggMessages
-	{
-		internal static string ErrorPrefix() { return nameof(ErrorPrefix); }
 	}
 	internal static class ggMeta
 	{

@@ -14,8 +14,8 @@ namespace ZenviNia.GH.IFC
         /// Hidden, so by default it is not drawn in the Rhino viewport.
         /// </summary>
         public prireVikClassName()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(378931), StringTable.Get(379077), StringTable.Get(379085), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(379119))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(378931), StringTable.Get(379077), StringTable.Get(379085), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(379119))
         { Hidden = true;  }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.senary;  }
 
@@ -51,8 +51,8 @@ namespace ZenviNia.GH.IFC
     public class prireVikSetByName : ggGHComp
     {
         public prireVikSetByName()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(371697), StringTable.Get(371589), StringTable.Get(371594), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(371625))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(371697), StringTable.Get(371589), StringTable.Get(371594), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(371625))
         { Hidden = true; }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.senary;  }
 
@@ -116,8 +116,8 @@ namespace ZenviNia.GH.IFC
     public class prireVikExportRhinoLayerProject : ggGHComp
     {
         public prireVikExportRhinoLayerProject()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(369705), StringTable.Get(369858), StringTable.Get(369867), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(369805))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(369705), StringTable.Get(369858), StringTable.Get(369867), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(369805))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
@@ -201,8 +201,8 @@ namespace ZenviNia.GH.IFC
     public class prireVikExportRhinoLayer : ggGHComp
     {
         public prireVikExportRhinoLayer()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(329139), StringTable.Get(328805), StringTable.Get(328810), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(328751))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(329139), StringTable.Get(328805), StringTable.Get(328810), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(328751))
         { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
 
@@ -284,8 +284,8 @@ namespace ZenviNia.GH.IFC
     public class prireVikMergeFiles : ggGHComp
     {
         public prireVikMergeFiles()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(389081), StringTable.Get(388992), StringTable.Get(387432), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(386297))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(389081), StringTable.Get(388992), StringTable.Get(387432), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(386297))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }
@@ -355,8 +355,8 @@ namespace ZenviNia.GH.IFC
     public class prireVikTranslateProject : ggGHComp
     {
         public prireVikTranslateProject()
-          : base(ComponentLabels.NamePrefix + StringTable.Get(383394), StringTable.Get(383077), StringTable.Get(383082), 
-                ComponentLabels.Category, ComponentLabels.SubcategoryPrefix + StringTable.Get(383202))
+          : base(ggGHStrings.NamePrefix + StringTable.Get(383394), StringTable.Get(383077), StringTable.Get(383082), 
+                ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + StringTable.Get(383202))
         { }
 
         public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.septenary; }

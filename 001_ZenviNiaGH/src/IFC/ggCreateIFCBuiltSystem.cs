@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Any failure is reported on the component together with its stack trace instead
                 // of being thrown out of the solve.
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggMessages.ErrorPrefix() + exception5.Message + exception5.StackTrace);
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Messages.ErrorPrefix + exception5.Message + exception5.StackTrace);
             }
         }
 

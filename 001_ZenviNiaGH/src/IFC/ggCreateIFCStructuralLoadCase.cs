@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
         }
 
         /// <summary>ggCreateIFCStructuralLoadCase Constructor</summary>
-        public ggCreateIFCStructuralLoadCase() : base(ggGHNaming.NamePrefix + "StructLoadCase.StructLoadCase", "StructLoadCase", "Create IfcStructuralLoadCase", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMESTRUCTUREANALYSIS) { }
+        public ggCreateIFCStructuralLoadCase() : base(ggGHStrings.NamePrefix + "StructLoadCase.StructLoadCase", "StructLoadCase", "Create IfcStructuralLoadCase", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMESTRUCTUREANALYSIS) { }
 
         /// <summary>
         /// Gets the exposure.

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
 		}
 
 		/// <summary>ggCreateSurfaceMembParameters Constructor</summary>
-		public ggCreateSurfaceMembParameters() : base(ggGHNaming.NamePrefix + "Parameters.SurfaceMemb", "SurfaceMembParams", "Parameters to define IfcStructuralSurfaceMember", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMECONSTRUCT) { }
+		public ggCreateSurfaceMembParameters() : base(ggGHStrings.NamePrefix + "Parameters.SurfaceMemb", "SurfaceMembParams", "Parameters to define IfcStructuralSurfaceMember", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMECONSTRUCT) { }
 
 		/// <summary>
 		/// Gets the exposure.

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
     public class ggDefineSurfaceMemb : ggGuidCompIFC
     {
         /// <summary>ggDefineSurfaceMemb Constructor</summary>
-        public ggDefineSurfaceMemb() : base(ggGHNaming.NamePrefix + "StructMember.Surface", "SurfaceMemb", "Defines IfcStructuralSurfaceMember for finite element applications", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMESTRUCTURENODE) { }
+        public ggDefineSurfaceMemb() : base(ggGHStrings.NamePrefix + "StructMember.Surface", "SurfaceMemb", "Defines IfcStructuralSurfaceMember for finite element applications", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMESTRUCTURENODE) { }
 
         /// <summary>
         /// Gets the exposure.

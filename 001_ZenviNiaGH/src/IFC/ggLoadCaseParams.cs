@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
         /// Initializes a new instance of the ggLoadCaseParams class.
         /// </summary>
 		public ggLoadCaseParams()
-            : base(ggGHNames.Prefix + "LCParams", "LCParams", "LCParams", ggGHNames.Category, ggGHNames.SubCategoryPrefix + "Structure")
+            : base(Lab.Prefix + "LCParams", "LCParams", "LCParams", Lab.Category, Lab.SubCategoryPrefix + "Structure")
         {
         }
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.IFC
 
     public class ggCreateCurveMembEndParameters : ggGHComp
     {
-        public ggCreateCurveMembEndParameters() : base(ggGHNaming.NamePrefix + "Parameters.CurveMemberEnds", "CurveMemberEnds", "Parameters to analytical model StructuralCurveMember ends", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMECONSTRUCT) { }
+        public ggCreateCurveMembEndParameters() : base(ggGHStrings.NamePrefix + "Parameters.CurveMemberEnds", "CurveMemberEnds", "Parameters to analytical model StructuralCurveMember ends", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMECONSTRUCT) { }
 
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
 
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
         }
 
         /// <summary>ggCreateIFCMeshtoFiniteElem Constructor</summary>
-        public ggCreateIFCMeshtoFiniteElem() : base(ggGHNaming.NamePrefix + "IfcMeshToFiniteElement", "MeshFE", "Converts surface mesh to StructuralSurfaceMember", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMESTRUCTUREANALYSIS)
+        public ggCreateIFCMeshtoFiniteElem() : base(ggGHStrings.NamePrefix + "IfcMeshToFiniteElement", "MeshFE", "Converts surface mesh to StructuralSurfaceMember", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMESTRUCTUREANALYSIS)
         {
             // The component is hidden from the toolbar.
             Hidden = true;

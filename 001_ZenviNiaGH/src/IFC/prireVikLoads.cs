@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCStructuralLoadPoint : ggGHComp
 	{
 		public ggCreateIFCStructuralLoadPoint()
-			: base(ggGHNames.Prefix + "LoadPoint", "LoadPoint", "LoadPoint", ggGHNames.Category, ggGHNames.SubCategoryPrefix + "Structure")
+			: base(Lab.Prefix + "LoadPoint", "LoadPoint", "LoadPoint", Lab.Category, Lab.SubCategoryPrefix + "Structure")
 		{
 		}
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCStructuralLoadLinear : ggGHComp
 	{
 		public ggCreateIFCStructuralLoadLinear()
-			: base(ggGHNames.Prefix + "LoadLinear", "LoadLinear", "LoadLinear", ggGHNames.Category, ggGHNames.SubCategoryPrefix + "Structure")
+			: base(Lab.Prefix + "LoadLinear", "LoadLinear", "LoadLinear", Lab.Category, Lab.SubCategoryPrefix + "Structure")
 		{
 		}
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
