@@ -686,6 +686,14 @@ namespace ZenviNia.GH
 		internal const string ribbonPanelName = nameof(ribbonPanelName);
 		internal const string TabComp = nameof(TabComp);
 	}
+	internal static class ggRevitAssembly
+	{
+		internal const string subtab = nameof(subtab);
+	}
+	internal static class ggRevitLib
+	{
+		internal enum ElementType { GenericModel }
+	}
 	internal static class ggRevitSettings
 	{
 		internal const string SubCategoryRevitDoor = nameof(SubCategoryRevitDoor);
