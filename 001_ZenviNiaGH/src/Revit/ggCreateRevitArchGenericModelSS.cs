@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateRevitArchGenericModelSS : IFC.ggCreateRevitElementGeneric
     {
-        public ggCreateRevitArchGenericModelSS() : base(ggBasicAssembly.tab, "Revit " + ggRevitLib.ElementType.GenericModel.ToString(), "Gen. Revit", ggRevitAssembly.subtab, "Create " + ggRevitAssembly.ggRevitLib.ElementType.GenericModel.ToString() + " Element") { }
+        public ggCreateRevitArchGenericModelSS() : base(ggBasicAssembly.tab, "Revit " + ggRevitLib.ElementType.GenericModel.ToString(), "Gen. Revit", ggRevitAssembly.subtab, "Create " + ggRevitLib.ElementType.GenericModel.ToString() + " Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
