@@ -837,7 +837,8 @@ namespace ZenviNia.GH
 	}
 	internal static class ggUtils
 	{
-		internal const string UNSET = nameof(UNSET);
+		// "Not given": the model leaves an unset text attribute empty.
+		internal const string UNSET = "";
 	}
 	internal static class GH_CompRibbonTab
 	{
