@@ -628,6 +628,8 @@ internal class BcfViewpoint : ZenviNia.BCF.BcfEntity
 {
 	public override string getKW { get { return AnnotationElementName; } }
 	internal BcfVisualizationInfo Link;
+	internal string SnapshotReference = "", BimSnippetReference = "", ViewpointReference = "";
+	internal Snippet BimSnippet;
 	internal string Title = "";
 	internal string Description = "";
 	/// <summary>

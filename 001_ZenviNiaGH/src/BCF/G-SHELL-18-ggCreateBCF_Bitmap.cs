@@ -4,7 +4,7 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using ZenviNia.BCF;
 using ZenviNia.Ifc;
-using Point = ZenviNia.BCF.Point;
+using Point = ZenviNia.BCF.BcfPoint;
 
 namespace ZenviNia.GH.BCF
 {
@@ -44,8 +44,8 @@ namespace ZenviNia.GH.BCF
       {
         // Rhino point and vectors are converted to BCF types before the bitmap is built.
         Point bcfLocation = new Point(location);
-        Vector bcfNormal = new Vector(normal), bcfUp = new Vector(up);
-        Bitmap bmp = new Bitmap(s, bcfLocation, bcfNormal, bcfUp, height);
+        DoubleVector3 bcfNormal = new DoubleVector3(normal), bcfUp = new DoubleVector3(up);
+        BcfBitmap bmp = new BcfBitmap(s, bcfLocation, bcfNormal, bcfUp, height);
         DA.SetData(0, new GH_BCFBitmap(bmp));
       }
     }
@@ -92,9 +92,9 @@ namespace ZenviNia.GH.BCF
         DA.GetData(6, ref height))
       {
         Point bcfLocation = new Point(location);
-        Vector bcfNormal = new Vector(normal), bcfUp = new Vector(up);
+        DoubleVector3 bcfNormal = new DoubleVector3(normal), bcfUp = new DoubleVector3(up);
         // True selects JPG, false selects PNG.
-        Bitmap b = new Bitmap(bmp, s, jpg ? BitmapFormat.JPG : BitmapFormat.PNG, bcfLocation, bcfNormal, bcfUp, height);
+        BcfBitmap b = new BcfBitmap(bmp, s, jpg ? BitmapFormat.JPG : BitmapFormat.PNG, bcfLocation, bcfNormal, bcfUp, height);
         DA.SetData(0, new GH_BCFBitmap(b));
       }
     }

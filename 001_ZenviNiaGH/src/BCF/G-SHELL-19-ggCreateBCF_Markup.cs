@@ -30,7 +30,7 @@ namespace ZenviNia.GH.BCF
       // Without a topic there is no markup and the output stays empty.
       if (DA.GetData(1, ref topic))
       {
-        Bcf m = new Bcf(topic.Value as Topic);
+        BcfMarkUp m = new BcfMarkUp(topic.Value as BcfTopic);
         GH_BCFMarkUp ggm = new GH_BCFMarkUp(m);
         DA.SetData(0, ggm);
       }
@@ -62,8 +62,8 @@ namespace ZenviNia.GH.BCF
       GH_BCFTopic topic = null;
       if (DA.GetData(1, ref topic))
       {
-        Topic t = topic.Value as Topic;
-        Bcf m = new Bcf(t);
+        BcfTopic t = topic.Value as BcfTopic;
+        BcfMarkUp m = new BcfMarkUp(t);
         GH_BCFMarkUp ggm = new GH_BCFMarkUp(m);
         List<GH_BCFViewpoint> viewpoints = new List<GH_BCFViewpoint>();
         // Viewpoints are added to the same topic object the markup was built from, so they show up
@@ -75,45 +75,45 @@ namespace ZenviNia.GH.BCF
           if(viewpoints.Count == 1)
           {
             GH_BCFViewpoint ggViewpoint1 = viewpoints[0];
-            Viewpoint ipe1 = ggViewpoint1.Value as Viewpoint;
-            t.Viewpoints.Add(ipe1);
-            if(ggViewpoint1.BMP != null)
+            BcfViewpoint ipe1 = ggViewpoint1.Value as BcfViewpoint;
+            t.Comments.Add(ipe1);
+            if(ggViewpoint1.snapshot != null)
             {
-              t.Bitmaps.Add(ggViewpoint1.BMP);
+              t.Snapshots.Add(ggViewpoint1.snapshot);
               // An empty bitmap file name is replaced before it is copied into the viewpoint, so
               // the snapshot reference is never empty.
-              if (string.IsNullOrEmpty(ggViewpoint1.BMP.File))
-                ggViewpoint1.BMP.File = "snapshot.png";
-              ipe1.Snapshot = ggViewpoint1.BMP.File;
+              if (string.IsNullOrEmpty(ggViewpoint1.snapshot.SnapshotName))
+                ggViewpoint1.snapshot.SnapshotName = "snapshot.png";
+              ipe1.SnapshotReference = ggViewpoint1.snapshot.SnapshotName;
             }
-            if(ggViewpoint1.Snapshot != null)
+            if(ggViewpoint1.camera != null)
             {
               // The snapshot value is defaulted the same way before it becomes the viewpoint's
               // snapshot data.
-              if (string.IsNullOrEmpty(ggViewpoint1.Snapshot.Value))
-                ggViewpoint1.Snapshot.Value = "BCF_STEP1.png";
-              ipe1.SnapshotData = ggViewpoint1.Snapshot.Value;
-              ipe1.VisualizationInfo = ggViewpoint1.Snapshot;
+              if (string.IsNullOrEmpty(ggViewpoint1.camera.FileName))
+                ggViewpoint1.camera.FileName = "BCF_STEP1.png";
+              ipe1.ViewpointReference = ggViewpoint1.camera.FileName;
+              ipe1.Link = ggViewpoint1.camera;
             }
           }
           else
             foreach (GH_BCFViewpoint ggViewpoint in viewpoints)
             {
-              Viewpoint ipe = ggViewpoint.Value as Viewpoint;
-              t.Viewpoints.Add(ipe);
-              if (ggViewpoint.BMP != null)
+              BcfViewpoint ipe = ggViewpoint.Value as BcfViewpoint;
+              t.Comments.Add(ipe);
+              if (ggViewpoint.snapshot != null)
               {
-                t.Bitmaps.Add(ggViewpoint.BMP);
-                if (string.IsNullOrEmpty(ggViewpoint.BMP.File))
-                  ggViewpoint.BMP.File = "Snapshot_BCF_STEP" + ipe.Guid.ToString("#,##0") + "_1.png";
-                ipe.Snapshot = ggViewpoint.BMP.File;
+                t.Snapshots.Add(ggViewpoint.snapshot);
+                if (string.IsNullOrEmpty(ggViewpoint.snapshot.SnapshotName))
+                  ggViewpoint.snapshot.SnapshotName = "Snapshot_BCF_STEP" + ipe.Guid.ToString("N") + "_1.png";
+                ipe.SnapshotReference = ggViewpoint.snapshot.SnapshotName;
               }
-              if (ggViewpoint.Snapshot != null)
+              if (ggViewpoint.camera != null)
               {
-                if (string.IsNullOrEmpty(ggViewpoint.Snapshot.Value))
-                  ggViewpoint.Snapshot.Value = "BCF_STEP" + ipe.Guid.ToString("#,##0") + "_1.png";
-                ipe.SnapshotData = ggViewpoint.Snapshot.Value;
-                ipe.VisualizationInfo = ggViewpoint.Snapshot;
+                if (string.IsNullOrEmpty(ggViewpoint.camera.FileName))
+                  ggViewpoint.camera.FileName = "BCF_STEP" + ipe.Guid.ToString("N") + "_1.png";
+                ipe.ViewpointReference = ggViewpoint.camera.FileName;
+                ipe.Link = ggViewpoint.camera;
               }
             }
         }

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.BCF
         {
             // The element comes from a fresh, unattached XmlDocument and is used only for its
             // text; when no element is produced the keyword is shown instead.
-            System.Xml.XmlElement xml = bcfEntity.exportXML(new System.Xml.XmlDocument(), 3);
+            System.Xml.XmlElement xml = bcfEntity.ToXml(new System.Xml.XmlDocument(), 3);
             if (xml == null)
                 print = bcfEntity.getKW;
             else
@@ -122,6 +122,7 @@ namespace ZenviNia.GH.BCF
     {
         internal DefineSnapshot snapshot = null;
         internal BcfVisualizationInfo camera;
+        internal Snippet bimSnippet;
         public GH_BCFViewpoint() : base() { }
         internal GH_BCFViewpoint(BcfViewpoint viewpoing) : base(viewpoing) { }
         public GH_BCFViewpoint(GH_BCFViewpoint viewpoing) : base(viewpoing.Value) { }
@@ -163,13 +164,13 @@ namespace ZenviNia.GH.BCF
             BcfPerspectiveCamera camera = Value as BcfPerspectiveCamera;
             // Point, direction and up are converted to Rhino types and stored as three-component
             // points, since GH_IO has no vector type used here.
-            Rhino.Geometry.Point3d p = camera.viewPoint.toRhino();
+            Rhino.Geometry.Point3d p = camera.CameraViewPoint.ToPoint3d();
             writer.SetPoint3D("BCF-ViewPoint", new GH_IO.Types.GH_Point3D(p.X, p.Y, p.Z));
-            Rhino.Geometry.Vector3d v = camera.direction.toRhino();
-            Rhino.Geometry.Vector3d u = camera.up.toRhino();
+            Rhino.Geometry.Vector3d v = camera.CameraDirection.ToVector3d();
+            Rhino.Geometry.Vector3d u = camera.CameraUpVector.ToVector3d();
             writer.SetPoint3D("BCF-Direction", new GH_IO.Types.GH_Point3D(v.X, v.Y, v.Z));
             writer.SetPoint3D("BCF-Up", new GH_IO.Types.GH_Point3D(u.X, u.Y, u.Z));
-            writer.SetDouble("BCF-FieldOfView", camera.fieldOfView);
+            writer.SetDouble("BCF-FieldOfView", camera.FieldOfView);
             return true;
         }
 
@@ -185,8 +186,8 @@ namespace ZenviNia.GH.BCF
             double fieldOfView = 60;
             reader.TryGetDouble("BCF-FieldOfView", ref fieldOfView);
             // Value is replaced wholesale, so a read always yields a fresh camera instance.
-            Value = new BcfPerspectiveCamera(new BcfPoint(viewPoint.x, viewPoint.y, viewPoint.z), new BcfVector(direction.x, direction.y, direction.z),
-                    new BcfVector(up.x, up.y, up.z), fieldOfView);
+            Value = new BcfPerspectiveCamera(new BcfPoint(viewPoint.x, viewPoint.y, viewPoint.z), new DoubleVector3(direction.x, direction.y, direction.z),
+                    new DoubleVector3(up.x, up.y, up.z), fieldOfView);
             return true;
         }
     }

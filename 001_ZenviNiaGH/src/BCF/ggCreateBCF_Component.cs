@@ -54,7 +54,7 @@ namespace ZenviNia.GH.BCF
                 string os = "";
                 BcfComponent component = new BcfComponent(sid);
                 if (DA.GetData(1, ref ifcguid))
-                    component.IfcGuid = ifcguid;
+                    component.ComponentId = ifcguid;
                 if (DA.GetData(2, ref os))
                     component.OriginatingSystem = os;
                 DA.SetData(0, new GH_BCFComponent(component));
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.BCF
                     Vector3d dir = (target - universe) * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
                     // Only the eye point and direction are multiplied by the scale factor. A
                     // uniform scale changes the length of up but not its orientation.
-                    PerspectiveCamera cam = new PerspectiveCamera(new BcfPoint(universe * ZenviNia.SolviFen.GGRhino.mScaleFromCAD), new BcfDirection(dir), new BcfDirection(up), fov);
+                    BcfPerspectiveCamera cam = new BcfPerspectiveCamera(new BcfPoint(universe * ZenviNia.SolviFen.GGRhino.mScaleFromCAD), new DoubleVector3(dir), new DoubleVector3(up), fov);
                     DA.SetData(0, new GH_BCFPerspectiveCamera(cam));
                 }
             }
@@ -152,7 +152,7 @@ namespace ZenviNia.GH.BCF
                     // Eye, direction and height share the same factor, so the view volume keeps
                     // its proportions. For example, with a factor of 0.001 a height of 20000
                     // becomes 20.
-                    OrthogonalCamera cam = new OrthogonalCamera(new BcfPoint(universe * ZenviNia.SolviFen.GGRhino.mScaleFromCAD), new BcfDirection(dir), new BcfDirection(up), h * ZenviNia.SolviFen.GGRhino.mScaleFromCAD);
+                    OrthogonalCamera cam = new OrthogonalCamera(new BcfPoint(universe * ZenviNia.SolviFen.GGRhino.mScaleFromCAD), new DoubleVector3(dir), new DoubleVector3(up), h * ZenviNia.SolviFen.GGRhino.mScaleFromCAD);
                     DA.SetData(0, new GH_BCFCamera(cam));
                 }
             }
@@ -194,16 +194,16 @@ namespace ZenviNia.GH.BCF
                 if (DA.GetData(1, ref vi))
                 {
                     string desc = "";
-                    DefineSnapshot snapshot = new DefineSnapshot(vi.Value as VisualizationInfo, imagePath);
+                    DefineSnapshot snapshot = new DefineSnapshot(vi.Value as BcfVisualizationInfo, imagePath);
                     if (DA.GetData(2, ref desc))
-                        snapshot.description = desc + (desc.ToLower().EndsWith(".png") ? "" : ".png");
+                        snapshot.SnapshotName = desc + (desc.ToLower().EndsWith(".png") ? "" : ".png");
                     bool capture = false;
                     bool delete = false;
                     DA.GetData(3, ref capture);
                     DA.GetData(4, ref delete);
-                    snapshot.delete = delete;
+                    snapshot.Delete = delete;
                     if (capture)
-                        snapshot.CaptureActiveView(Rhino.RhinoDoc.ActiveDoc);
+                        snapshot.CaptureImage(Rhino.RhinoDoc.ActiveDoc);
                     DA.SetData(0, new GH_DefineSnapshot(snapshot));
                 }
             }
@@ -240,10 +240,10 @@ namespace ZenviNia.GH.BCF
                 // info is connected.
                 if (!DA.GetData(1, ref vi))
                     return;
-                DefineSnapshot snapshot = new DefineSnapshot(vi.Value as VisualizationInfo, path);
+                DefineSnapshot snapshot = new DefineSnapshot(vi.Value as BcfVisualizationInfo, path);
                 string desc = "";
                 if (DA.GetData(2, ref desc))
-                    snapshot.description = desc;
+                    snapshot.SnapshotName = desc;
                 DA.SetData(0, new GH_DefineSnapshot(snapshot));
             }
         }

@@ -51,12 +51,12 @@ namespace ZenviNia.GH.BCF
         protected override void SolveInstance(IGH_DataAccess DA)
 		{
             List<GH_BCFComponent> compnents = new List<GH_BCFComponent>();
-            BCF_Components result = new BCF_Components();
+            BcfComponents result = new BcfComponents();
             if (DA.GetDataList(0, compnents))
             {
                 // The "as" cast yields null for any wrapped value that is not a BcfComponent, and
                 // that null is added to the list.
-                result.BcfComponents.AddRange(compnents.Select(a => a.Value as BcfComponent));
+                result.ComponentList.AddRange(compnents.Select(a => a.Value as BcfComponent));
                 // Only a warning is raised; the full list above is still added. With 1500
                 // elements, all 1500 end up in the result alongside the message.
                 if (compnents.Count > 1000)
@@ -66,10 +66,10 @@ namespace ZenviNia.GH.BCF
             // An unconnected visibility input keeps hidden null and skips this line, so Visibility
             // is never replaced by null from a missing wire.
             if (DA.GetData(1, ref hidden))
-                result.Visibility = hidden.Value as BCF_ComponentVisibility;
+                result.VisibilityInfo = hidden.Value as BcfComponentVisibility;
             List<GH_BCFComponentsColoring> colorings = new List<GH_BCFComponentsColoring>();
             if (DA.GetDataList(2, colorings))
-                result.Colorings.AddRange(colorings.Select(a => a.Value as BCF_Coloring));
+                result.ColoringList.AddRange(colorings.Select(a => a.Value as BcfComponentsColoring));
             // Exactly one output item is set per solve, even when nothing was collected.
             DA.SetData(0, new GH_BCFComponents(result));
 		}
@@ -105,9 +105,9 @@ namespace ZenviNia.GH.BCF
                 // left alone.
                 if (DA.GetData(0, ref defaultVisible))
                 {
-                    BCF_ComponentVisibility result = new BCF_ComponentVisibility();
-                    result.BcfComponents.AddRange(components.Select(a => a.Value as BcfComponent));
-                    result.DefaultVisible = defaultVisible;
+                    BcfComponentVisibility result = new BcfComponentVisibility();
+                    result.ExceptionList.AddRange(components.Select(a => a.Value as BcfComponent));
+                    result.DefaultVisibility = defaultVisible;
                     DA.SetData(0, new GH_BCFComponentVisibility(result));
                     // The warning is raised after the output is set, so the output is still valid
                     // when more than 1000 elements are given.
@@ -145,11 +145,11 @@ namespace ZenviNia.GH.BCF
             {
                 if (DA.GetData(1, ref color))
                 {
-                    BCF_Coloring result = new BCF_Coloring();
-                    result.BcfComponents.AddRange(components.Select(a => a.Value as BcfComponent));
+                    BcfComponentsColoring result = new BcfComponentsColoring();
+                    result.ColoredComponents.AddRange(components.Select(a => a.Value as BcfComponent));
                     // The colour is copied from the Grasshopper wrapper as a System.Drawing.Color
                     // value.
-                    result.Color = color.Value;
+                    result.TintColor = color.Value;
                     DA.SetData(0, new GH_BCFComponentsColoring(result));
                     if (components.Count > 1000)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "ggExperimental: Setting visibility and coloring has not been developed for > 1000 components, please check");

@@ -3,6 +3,7 @@ using System.Drawing;
 using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
+using ZenviNia.BCF;
 
 namespace ZenviNia.GH.BCF
 {
@@ -38,16 +39,16 @@ namespace ZenviNia.GH.BCF
             // Without an ID, no project is produced and the output stays empty.
             if (!DA.GetData(0, ref id))
                 return;
-            BCFProject p = new BCFProject(id);
-            BCFProjectInfo pi = new BCFProjectInfo();
-            p.Info = pi;
+            BcfProjectExtension p = new BcfProjectExtension();
+            Comment pi = new Comment() { Guid = id };
+            p.Reference = pi;
             string s = "";
             // The name is left unset, not blanked, when the input is disconnected.
             if (DA.GetData(1, ref s))
-                pi.Name = s;
+                pi.Text = s;
             string xsdPath = "";
             if (DA.GetData(2, ref xsdPath))
-                pi.ExtensionSchema = xsdPath;
+                p.Text = xsdPath;
             #endregion
             DA.SetData(0, new GH_BCFProjectExtension(p));
         }

@@ -6,6 +6,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using System.IO;
+using ZenviNia.BCF;
 
 namespace ZenviNia.GH.BCF
 {
@@ -79,11 +80,11 @@ namespace ZenviNia.GH.BCF
             // no message is raised.
             if(DA.GetData(4, ref title) && DA.GetData(8, ref timestamp) && DA.GetData(9, ref creator))
             {
-                BCFTopic topic = new BCFTopic(g, title, timestamp.Value, creator);
+                BcfTopic topic = new BcfTopic(g, title, timestamp.Value, creator);
                 if (DA.GetData(1, ref refLink))
-                    topic.ReferenceLink = refLink;
+                    topic.ReferenceLinks.Add(refLink);
                 if (DA.GetData(2, ref status))
-                    topic.Status = status;
+                    topic.TopicStatus = status;
                 // The same list instance is reused for topic labels below; GetDataList clears it
                 // first, so labels do not carry over.
                 if (DA.GetDataList(3, labels))
@@ -91,17 +92,17 @@ namespace ZenviNia.GH.BCF
                 if (DA.GetData(5, ref description))
                     topic.Description = description;
                 if (DA.GetData(6, ref priority))
-                    topic.Priority = priority;
+                    topic.Priority = priority.ToString();
                 if (DA.GetDataList(7, labels))
-                    topic.TopicLabels.AddRange(labels);
+                    topic.Labels.AddRange(labels);
                 if (DA.GetData(10, ref updated))
-                    topic.Updated = updated.Value;
+                    topic.ModifiedDate = updated.Value;
                 if (DA.GetData(11, ref updater))
-                    topic.Updater = updater;
+                    topic.ModifiedAuthor = updater;
                 if (DA.GetData(12, ref due))
-                    topic.Due = due.Value;
+                    topic.DueDate = due.Value;
                 if (DA.GetData(13, ref assignee))
-                    topic.Assignee = assignee;
+                    topic.AssignedTo = assignee;
                 if (DA.GetData(14, ref stage))
                     topic.Stage = stage;
                 if (DA.GetData(15, ref topicType))
@@ -112,23 +113,23 @@ namespace ZenviNia.GH.BCF
                     bool bHasViewpoint = false;
                     foreach (GH_BCFViewpoint obj in vpObjs)
                     {
-                        BCFViewpoint vp = obj.Value as BCFViewpoint;
+                        BcfViewpoint vp = obj.Value as BcfViewpoint;
                         // int.MaxValue marks a viewpoint with no assigned index; sorting is done
                         // only if at least one real index exists.
                         if(vp.Index!=int.MaxValue)
                             bHasViewpoint = true;
-                        topic.Viewpoints.Add(vp);
+                        topic.Comments.Add(vp);
                         if(obj.snapshot!=null)
                         {
                             topic.Snapshots.Add(obj.snapshot);
                             // A snapshot without a file name gets one derived from the index
                             // padded to three digits, e.g. index 7 gives "007." plus the image
                             // suffix.
-                            if (string.IsNullOrEmpty(obj.snapshot.Reference))
-                                obj.snapshot.Reference = vp.Index.ToString("000") + "." + BCF_IMAGESUFFIX;
+                            if (string.IsNullOrEmpty(obj.snapshot.SnapshotName))
+                                obj.snapshot.SnapshotName = vp.Index.ToString("000") + "." + BCF_IMAGESUFFIX;
                             // The viewpoint's reference is set after the default so both always
                             // point to the same file name.
-                            vp.SnapshotReference = obj.snapshot.Reference;
+                            vp.SnapshotReference = obj.snapshot.SnapshotName;
                         }
                         if(obj.bimSnippet!=null)
                         {
@@ -139,7 +140,7 @@ namespace ZenviNia.GH.BCF
                         }
                     }
                     if(bHasViewpoint)
-                        topic.Viewpoints.Sort((a, b) => a.Index.CompareTo(b.Index));
+                        topic.Comments.Sort((a, b) => a.Index.CompareTo(b.Index));
                 }
                 #endregion
                 #region Solution
@@ -207,28 +208,28 @@ namespace ZenviNia.GH.BCF
             // output without title, timestamp and author.
             if (!DA.GetData(4, ref title) || !DA.GetData(8, ref timestamp) || !DA.GetData(9, ref authID))
                 return;
-            BCFTopic topic = new BCFTopic(g, title, timestamp.Value, authID);
+            BcfTopic topic = new BcfTopic(g, title, timestamp.Value, authID);
             if (DA.GetData(1, ref refLink))
-                topic.ReferenceLink = refLink;
+                topic.ReferenceLinks.Add(refLink);
             if (DA.GetData(2, ref status))
-                topic.Status = status;
+                topic.TopicStatus = status;
             if (DA.GetDataList(3, labels))
                 topic.Labels.AddRange(labels);
             if (DA.GetData(5, ref description))
                 topic.Description = description;
             if (DA.GetData(6, ref priority))
-                topic.Priority = priority;
+                topic.Priority = priority.ToString();
             if (DA.GetDataList(7, labels))
-                topic.TopicLabels.AddRange(labels);
+                topic.Labels.AddRange(labels);
             // The older Modified inputs map onto the topic's Updated and Updater fields.
             if (DA.GetData(10, ref modified))
-                topic.Updated = modified.Value;
+                topic.ModifiedDate = modified.Value;
             if (DA.GetData(11, ref modifiedAuth))
-                topic.Updater = modifiedAuth;
+                topic.ModifiedAuthor = modifiedAuth;
             if (DA.GetData(12, ref due))
-                topic.Due = due.Value;
+                topic.DueDate = due.Value;
             if (DA.GetData(13, ref assignedTo))
-                topic.Assignee = assignedTo;
+                topic.AssignedTo = assignedTo;
             if (DA.GetData(14, ref stage))
                 topic.Stage = stage;
             if (DA.GetData(15, ref topicType))

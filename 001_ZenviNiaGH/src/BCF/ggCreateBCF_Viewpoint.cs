@@ -35,30 +35,30 @@ namespace ZenviNia.GH.BCF
       // carries a non-empty identifier.
       if (guid == Guid.Empty)
         guid = getGuid("");
-      Viewpoint viewpoint = new Viewpoint();
+      BcfViewpoint viewpoint = new BcfViewpoint();
       viewpoint.Guid = guid;
       GH_BCFViewpoint ggViewpoint = new GH_BCFViewpoint(viewpoint);
 
       int i = 0;
       // The step tag is set only when supplied; otherwise the viewpoint keeps its default.
       if(DA.GetData(2, ref i))
-        viewpoint.IfcStepTag = i;
+        viewpoint.Index = i;
 
       GH_DefineSnapshot snapShot = null;
       if (DA.GetData(1, ref snapShot))
       {
         DefineSnapshot ss = snapShot.Value;
-        VisualizationInfo s = ss.Snapshot;
+        BcfVisualizationInfo s = ss.Visualization;
         // The visualization info is pointed back at this viewpoint's guid so the two stay linked;
         // a null snapshot leaves Snapshot unset.
         if(s != null)
         {
-          s.Viewpoint = viewpoint.Guid;
-          ggViewpoint.Snapshot = s;
+          s.Guid = viewpoint.Guid;
+          ggViewpoint.camera = s;
         }
         // The whole snapshot definition is kept as BMP even when it has no visualization info; the
         // markup component later uses it as a topic bitmap.
-        ggViewpoint.BMP = ss;
+        ggViewpoint.snapshot = ss;
       }
       DA.SetData(0, ggViewpoint);
     }

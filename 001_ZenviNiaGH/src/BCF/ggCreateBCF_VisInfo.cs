@@ -30,12 +30,12 @@ namespace ZenviNia.GH.BCF
     protected override void SolveInstance(IGH_DataAccess DA)
     {
       base.SolveInstance(DA);
-      VisualizationInfo visInfo = new VisualizationInfo();
+      BcfVisualizationInfo visInfo = new BcfVisualizationInfo();
 
       GH_BCFComponents ggComponents = null;
       if (DA.GetData(0, ref ggComponents))
       {
-        Components c = ggComponents.Value as Components;
+        BcfComponents c = ggComponents.Value as BcfComponents;
         // A components value of another type gives a warning and no output at all, rather than
         // output without components.
         if (c == null)
@@ -52,8 +52,8 @@ namespace ZenviNia.GH.BCF
         // Only one camera slot is filled, chosen by the runtime type; any other camera type is
         // ignored without a message.
         if (ggCamera.Value is OrthogonalCamera orthog)
-          visInfo.OrthonalCamera = orthog;
-        else if (ggCamera.Value is PerspectiveCamera persp)
+          visInfo.OrthogonalCamera = orthog;
+        else if (ggCamera.Value is BcfPerspectiveCamera persp)
           visInfo.PerspectiveCamera = persp;
       }
 
@@ -61,13 +61,13 @@ namespace ZenviNia.GH.BCF
       // Each Rhino line and plane is wrapped in its BCF clipping type; empty lists leave the
       // collections unchanged.
       if (DA.GetDataList(2, lLines))
-        visInfo.ClippingLines.AddRange(lLines.ConvertAll(x => new ClippingLine(x)));
+        visInfo.Lines.AddRange(lLines.ConvertAll(x => new BcfLine(x)));
       List<Plane> lPlanes = new List<Plane>();
       if (DA.GetDataList(3, lPlanes))
-        visInfo.ClippingPlanes.AddRange(lPlanes.ConvertAll(x => new ClippingPlane(x)));
+        visInfo.ClippingPlanes.AddRange(lPlanes.ConvertAll(x => new ViewPoint(x)));
       List <GH_BCFBitmap> lBitmaps = new List<GH_BCFBitmap> ();
       if (DA.GetDataList(4, lBitmaps))
-        visInfo.Bitmaps.AddRange(lBitmaps.ConvertAll(x => x.Value as Bitmap));
+        visInfo.Bitmaps.AddRange(lBitmaps.ConvertAll(x => x.Value as BcfBitmap));
 
       DA.SetData(0, new GH_BCFVisualizationInfo(visInfo));
     }

@@ -51,20 +51,20 @@ namespace ZenviNia.GH.BCF
             // The cast yields null for any other entity kind, and the next line would then throw,
             // so only comment goo should reach this input.
             BcfComment comment = ghComment.Value as BcfComment;
-            DA.SetData(0, new Grasshopper.Kernel.Types.GH_Time(comment.dateTime));
-            DA.SetData(1, comment.author);
-            DA.SetData(2, comment.comment);
+            DA.SetData(0, new Grasshopper.Kernel.Types.GH_Time(comment.CreationDate));
+            DA.SetData(1, comment.Title);
+            DA.SetData(2, comment.Author);
             // DateTime.MinValue marks a comment that was never modified; such comments leave
             // modDate empty instead of showing year 1.
-            if(comment.modifiedDateTime > DateTime.MinValue)
-                DA.SetData(3, new Grasshopper.Kernel.Types.GH_Time(comment.modifiedDateTime));
-            DA.SetData(4, comment.modifiedAuthor);
+            if(comment.ModifiedDate > DateTime.MinValue)
+                DA.SetData(3, new Grasshopper.Kernel.Types.GH_Time(comment.ModifiedDate));
+            DA.SetData(4, comment.Description);
             // The viewpoint is always written as text, so a missing viewpoint appears as its
             // default string form, not as empty output.
-            DA.SetData(5, comment.viewpoint.ToString());
+            DA.SetData(5, comment.ReferenceGuid.ToString());
             // An empty guid leaves the Guid output empty rather than emitting a string of zeros.
-            if(comment.guid != Guid.Empty)
-                DA.SetData(6, comment.guid.ToString());
+            if(comment.Guid != Guid.Empty)
+                DA.SetData(6, comment.Guid.ToString());
         }
     }
 }

@@ -49,11 +49,11 @@ namespace ZenviNia.GH.BCF
                 return;
             BcfMarkUp markUp = ghMarkUp.Value as BcfMarkUp; 
             // Markups without a topic leave the Topic output empty.
-            if(markUp.topic != null)
-                DA.SetData(1, new GH_BCFTopic(markUp.topic));
+            if(markUp.Topic != null)
+                DA.SetData(1, new GH_BCFTopic(markUp.Topic));
             // An empty comment list leaves the output with no items, not a list of nulls.
-            if(markUp.comments.Count > 0)
-                DA.SetDataList(2, markUp.comments.Select(x => new GH_BCFComment(x)));
+            if(markUp.Topic.DocumentReferences.Count > 0)
+                DA.SetDataList(2, markUp.Topic.DocumentReferences.Select(x => new GH_BCFComment(x)));
         }
     }
 }

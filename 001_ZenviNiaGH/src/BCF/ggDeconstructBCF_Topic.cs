@@ -72,34 +72,34 @@ namespace ZenviNia.GH.BCF
             // As with the other deconstruct components, goo of another kind casts to null and
             // fails on the first field access.
             BcfTopic topic = ghTopic.Value as BcfTopic;    
-            DA.SetData(0, topic.guid.ToString());
-            DA.SetData(1, topic.type);
-            DA.SetData(2, topic.status);
-            DA.SetDataList(3, topic.tags);
-            DA.SetData(4, topic.title);
-            DA.SetData(5, topic.priority);
-            DA.SetData(6, topic.index);
-            DA.SetDataList(7, topic.labels);
+            DA.SetData(0, topic.Guid.ToString());
+            DA.SetData(1, topic.TopicType);
+            DA.SetData(2, topic.TopicStatus);
+            DA.SetDataList(3, topic.Labels);
+            DA.SetData(4, topic.Title);
+            DA.SetData(5, topic.Priority);
+            DA.SetData(6, topic.Index);
+            DA.SetDataList(7, topic.Labels);
             // Creation date is always output, even if unset, while modified and due dates below
             // are skipped when equal to DateTime.MinValue.
-            DA.SetData(8, new Grasshopper.Kernel.Types.GH_Time(topic.creationDate));
-            DA.SetData(9, topic.creationAuthor);
+            DA.SetData(8, new Grasshopper.Kernel.Types.GH_Time(topic.CreationDate));
+            DA.SetData(9, topic.CreationAuthor);
             // DateTime.MinValue stands for an absent date; skipping it keeps year-1 values out of
             // the output.
-            if(topic.modifiedDate > DateTime.MinValue)
-                DA.SetData(10, new Grasshopper.Kernel.Types.GH_Time(topic.modifiedDate));
-            DA.SetData(11, topic.modifiedAuthor);
-            if(topic.dueDate > DateTime.MinValue)
-                DA.SetData(12, new Grasshopper.Kernel.Types.GH_Time(topic.dueDate));
-            DA.SetData(13, topic.assignedTo);
-            DA.SetData(14, topic.stage);
-            DA.SetData(15, topic.description);
+            if(topic.ModifiedDate > DateTime.MinValue)
+                DA.SetData(10, new Grasshopper.Kernel.Types.GH_Time(topic.ModifiedDate));
+            DA.SetData(11, topic.ModifiedAuthor);
+            if(topic.DueDate > DateTime.MinValue)
+                DA.SetData(12, new Grasshopper.Kernel.Types.GH_Time(topic.DueDate));
+            DA.SetData(13, topic.AssignedTo);
+            DA.SetData(14, topic.Stage);
+            DA.SetData(15, topic.Description);
             // Comments and viewpoints are only written when non-empty, leaving the outputs with no
             // items otherwise.
-            if (topic.comments.Count > 0)
-                DA.SetDataList(18, topic.comments.Select<BcfComment, GH_BCFComment>(x => new GH_BCFComment(x)));
-            if (topic.viewpoints.Count > 0)
-                DA.SetDataList(19, topic.viewpoints.Select(x => new GH_BCFViewpoint(x)));
+            if (topic.DocumentReferences.Count > 0)
+                DA.SetDataList(18, topic.DocumentReferences.Select<BcfComment, GH_BCFComment>(x => new GH_BCFComment(x)));
+            if (topic.Comments.Count > 0)
+                DA.SetDataList(19, topic.Comments.Select(x => new GH_BCFViewpoint(x)));
         }
     }
 }

@@ -50,12 +50,12 @@ namespace ZenviNia.GH.BCF
                 return;
             // Markups come from the dictionary values, so output order follows the dictionary, not
             // the order inside the file.
-            BcfFile file = BcfFile.Open(path);
-            DA.SetDataList(0, file.markUps.Values.Select(x => new GH_BCFMarkUp(x)));
+            ModelArchive file = ModelArchive.ReadArchive(path);
+            DA.SetDataList(0, file.Topics.Values.Select(x => new GH_BCFMarkUp(x)));
             // Projects without a project extension leave the Prj output empty, not null.
-            if (file.project != null)
-                DA.SetData(1, new GH_BCFProjectExtension(file.project));
-            DA.SetData(2, file.version);
+            if (file.Header != null)
+                DA.SetData(1, new GH_BCFProjectExtension(file.Header));
+            DA.SetData(2, file.FormatVersion);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using ZenviNia.BCF;
 
 namespace ZenviNia.GH.BCF
 {
@@ -42,7 +43,7 @@ namespace ZenviNia.GH.BCF
                 t[0, 3] = t[0, 3] * s;
                 t[1, 3] = t[1, 3] * s;
                 t[2, 3] = t[2, 3] * s;
-                BcfHelper.TransformFile(f, newFile, t);
+                ModelArchive.CopyWithTransform(f, newFile, t);
             }
             catch (Exception ex)
             {
@@ -59,35 +60,35 @@ namespace ZenviNia.GH.BCF
     public abstract class ggWriteBCFFileBase : valroLixComp
     {
         public ggWriteBCFFileBase() : base(ComponentCategories.NamePrefix + "Document", "File BCF", "Document", ComponentCategories.Category, ComponentCategories.SubCategory) { }
-        List<Tuple<MarkUpHeader, List<SnapShot>>> watchedSnapShots = new List<Tuple<MarkUpHeader, List<SnapShot>>>();
+        List<Tuple<BcfTopic, List<SnapShot>>> watchedSnapShots = new List<Tuple<BcfTopic, List<SnapShot>>>();
         /// <summary>
         /// This removes only the snapshots this component added. Snapshots that were already in a
         /// header stay.
         /// </summary>
         internal void clearSnapShots()
         {
-            foreach(Tuple<MarkUpHeader, List<SnapShot>> tpl in watchedSnapShots)
+            foreach(Tuple<BcfTopic, List<SnapShot>> tpl in watchedSnapShots)
                 foreach (SnapShot ss in tpl.Item2)
-                    tpl.Item1.SnapShots.Remove(ss);
+                    tpl.Item1.SnapshotImages.Remove(ss);
             watchedSnapShots.Clear();
         }
-        internal void addSnapShots(List<MarkUp> markups, Rhino.RhinoDoc doc)
+        internal void addSnapShots(List<BcfMarkUp> markups, Rhino.RhinoDoc doc)
         {
-            foreach(MarkUp markUp in markups)
+            foreach(BcfMarkUp markUp in markups)
             {
-                MarkUpHeader header = markUp.Header;
+                BcfTopic header = markUp.Topic;
                 List < SnapShot > addedSnapShots = new List < SnapShot >();
                 // A snapshot that fails to build is reported as an error, and the other snapshots
                 // are still processed. A null result is skipped.
-                foreach (ZenviNia.BCF.DefineSnapshot bcf in header.BcfSnapShots)
+                foreach (ZenviNia.BCF.DefineSnapshot bcf in header.Snapshots)
                 {
                     try
                     {
-                        SnapShot ss = bcf.Create(doc);
+                        SnapShot ss = bcf.CaptureImage(doc);
                         if (ss != null)
                         {
                             addedSnapShots.Add(ss);
-                            header.SnapShots.Add(ss);
+                            header.SnapshotImages.Add(ss);
                         }
                     }
                     catch (Exception ex)
@@ -97,7 +98,7 @@ namespace ZenviNia.GH.BCF
                 }
                 // Only headers that actually received snapshots are recorded for later removal.
                 if (addedSnapShots.Count > 0)
-                    watchedSnapShots.Add(new Tuple<MarkUpHeader, List<SnapShot>>(header, addedSnapShots));
+                    watchedSnapShots.Add(new Tuple<BcfTopic, List<SnapShot>>(header, addedSnapShots));
             }
         }
     }
@@ -127,31 +128,31 @@ namespace ZenviNia.GH.BCF
             List<GH_BCFMarkUp> wrappedMarkups = new List<GH_BCFMarkUp>();
             if (!DA.GetDataList(1, wrappedMarkups))
                 return;
-            BcfHelper bcfFile = new BcfHelper();
+            ModelArchive bcfFile = new ModelArchive();
             bool persp = false;
             DA.GetData(3, ref persp);
             // When Perspective is true the file is written as BCF 3.0; otherwise it is written as
             // 2.1.
-            bcfFile.bcfVersion = persp ? 3.0 : 2.1;
-            List<MarkUp> markUps = new List<MarkUp>();
+            bcfFile.FormatVersion = persp ? 3.0 : 2.1;
+            List<BcfMarkUp> markUps = new List<BcfMarkUp>();
             foreach (GH_BCFMarkUp wrapped in wrappedMarkups)
             {
-                MarkUp ifcMarkUp = (object)wrapped.Value as MarkUp;
+                BcfMarkUp ifcMarkUp = (object)wrapped.Value as BcfMarkUp;
                 markUps.Add(ifcMarkUp);
-                Guid guid = ifcMarkUp.Header.Guid;
+                Guid guid = ifcMarkUp.Topic.Guid;
                 // Markups are keyed by Guid, so a duplicate stops the whole write before any file
                 // is produced.
-                if (bcfFile.dictMarkUps.ContainsKey(guid))
+                if (bcfFile.Topics.ContainsKey(guid))
                 {
                     AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Tyring to add two MarkUps with same Guid: " + guid.ToString());
                     return;
                 }
-                bcfFile.dictMarkUps[guid] = ifcMarkUp;
+                bcfFile.Topics[guid] = ifcMarkUp;
             }
             // The snapshots must exist before WriteFile runs and must be cleared after it, so the
             // shared markup objects do not gather copies on each solve.
             addSnapShots(markUps, doc);
-            bcfFile.WriteFile(newFile);
+            bcfFile.WriteArchive(newFile);
             DA.SetData(0, newFile);
             clearSnapShots();
             // Once the file is written, every BCF Guid component in the document is refreshed so
@@ -160,7 +161,7 @@ namespace ZenviNia.GH.BCF
             {
                 ZenviNia.GH.ggGuidCompBCF comp = obj as ZenviNia.GH.ggGuidCompBCF;
                 if (comp != null)
-                    comp.postReadUpdate();
+                    comp.ExpireSolution(true);
             }
         }
     }

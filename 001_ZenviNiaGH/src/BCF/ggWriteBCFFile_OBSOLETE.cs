@@ -10,6 +10,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
+using ZenviNia.BCF;
 
 namespace ZenviNia.GH.BCF
 {
@@ -48,38 +49,38 @@ namespace ZenviNia.GH.BCF
             // set.
             if (!DA.GetDataList(1, itemObjs))
                 return;
-            BCFReaderWriter brw = new BCFReaderWriter();
-            List<BCFMarkup> items = new List<BCFMarkup>();
+            ModelArchive brw = new ModelArchive();
+            List<BcfMarkUp> items = new List<BcfMarkUp>();
             foreach(GH_BCFMarkUp itemObj in itemObjs)
             {
-                BCFMarkup m = itemObj.Value as BCFMarkup;
+                BcfMarkUp m = itemObj.Value as BcfMarkUp;
                 items.Add(m);
                 Guid g = m.Topic.Guid;
                 // Two markups sharing a topic Guid abort the whole write, so nothing is saved for
                 // any of them.
-                if (brw.ViewpointsDictionary.ContainsKey(g))
+                if (brw.Topics.ContainsKey(g))
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid Viewpoint input containing duplicate viewpoints, Guid = " + g.ToString());
                     return;
                 }
                 else
-                    brw.ViewpointsDictionary[g] = m;
+                    brw.Topics[g] = m;
             }
             #endregion
 
             #region Solution
-            WriteBCF(items, doc);
-            brw.SaveAs(path);
+            addSnapShots(items, doc);
+            brw.WriteArchive(path);
             DA.SetData(0, path);
             #endregion
-            Coerce();
+            clearSnapShots();
             // After saving, every ggGuidCompBCF on the canvas is re-solved so components that
             // depend on the written file pick up the new state.
             foreach(IGH_DocumentObject o in OnPingDocument().Objects)
             {
                 ggGuidCompBCF go = o as ggGuidCompBCF;
                 if (go != null)
-                    go.Solve();
+                    go.ExpireSolution(true);
             }
         }
     }

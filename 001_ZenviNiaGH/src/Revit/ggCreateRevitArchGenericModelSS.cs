@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             // Named values use the name's array position, which equals the enum value only for
             // gap-free members numbered from 0.
@@ -46,9 +46,9 @@ namespace ZenviNia.GH.Revit
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            RevitArchGenericModelCategories t = RevitArchGenericModelCategories.Generic;
+            RevitArchGenericModelCategories t = RevitArchGenericModelCategories.GenericModel;
             {
-                int tVal = (int)RevitArchGenericModelCategories.Generic;
+                int tVal = (int)RevitArchGenericModelCategories.GenericModel;
                 if (DA.GetData(0, ref tVal))
                 {
                     // Casting an int to an enum does not throw, so an out-of-range category is

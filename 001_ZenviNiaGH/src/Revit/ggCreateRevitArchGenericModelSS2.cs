@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
             // Named values are each enum name's position in the name array, so they match the
             // enum's integer values only if members run 0, 1, 2 without gaps.
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             foreach (string name in names) sc.AddNamedValue(name, Array.IndexOf(names, name));
             pManager.AddTextParameter("Name", "n", "Name", GH_ParamAccess.item, "NAME");
@@ -49,9 +49,9 @@ namespace ZenviNia.GH.Revit
             try
             {
                 base.SolveInstance(DA);
-                RevitArchGenericModelCategories t = RevitArchGenericModelCategories.Generic;
+                RevitArchGenericModelCategories t = RevitArchGenericModelCategories.GenericModel;
                 {
-                    int tVal = (int)RevitArchGenericModelCategories.Generic;
+                    int tVal = (int)RevitArchGenericModelCategories.GenericModel;
                     if (DA.GetData(0, ref tVal))
                     {
                         // Casting an int to an enum never throws in C#, so an out-of-range number

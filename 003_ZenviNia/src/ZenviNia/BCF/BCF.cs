@@ -19,7 +19,7 @@ namespace ZenviNia.BCF
     {
         #region Variables
         internal BcfVisualizationInfo Visualization;
-        internal bool CreateNewView = true;
+        internal bool CreateNewView = true, Delete = false;
         internal string ViewName = "", SnapshotName = "";
         #endregion
         #region Constructor
