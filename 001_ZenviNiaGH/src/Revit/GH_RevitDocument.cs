@@ -317,7 +317,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 // Type parameters are applied only when connected. Otherwise the slab type keeps
                 // what it was created with.
                 if (ifcPropertyHandle != null)
-                    ifcPropertyHandle.Value.populateType(slabtype);
+                    ifcPropertyHandle.Value.applyAttributes(slabtype);
                 GH_RvtSlabType ghFlrType = new GH_RvtSlabType(slabtype);
                 List<GH_RvtParameter> parameters = new List<GH_RvtParameter>();
                 // The property set is created only when the parameters input supplies a list. Its

@@ -332,7 +332,7 @@ namespace ZenviNia.GH.Revit
                         // Attributes are applied after construction so they can overwrite the
                         // name, description or tag just set.
                         if (attributes != null)
-                            attributes.Value.ApplyToObject(framing);
+                            attributes.Value.applyAttributes(framing);
 
                         List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                         // Null parameters and values that are not properties are dropped; a

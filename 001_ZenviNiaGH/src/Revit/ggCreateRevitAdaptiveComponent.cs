@@ -125,7 +125,7 @@ namespace ZenviNia.GH.Revit
 							// shape are set; the group holds the same object, so these later
 							// changes still reach it.
 							if (owner != null)
-								owner.Value.Add(ele);
+								owner.Value.applyAttributes(ele);
 							entities.Add(ele.StepId);
 							ele.Guid = getGuid("");
 							ele.Tag = tag;

@@ -90,7 +90,7 @@ namespace ZenviNia.GH.Revit
                             // step id is read into cids.
                             belvaFenPriority.Instance.Database.Context.AddDeclared(et);
                             if (att != null)
-                                att.Value.setAttributes(et);
+                                att.Value.applyAttributes(et);
                             // The type's own step id goes into cids ahead of any property set ids,
                             // so setData receives it even when no parameters are connected.
                             cids.Add(et.StepId);

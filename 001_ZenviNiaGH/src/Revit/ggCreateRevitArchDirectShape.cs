@@ -279,7 +279,7 @@ namespace ZenviNia.GH.Revit
                     if (ifcelem != null)
                     {
                         if (rObj != null)
-                            rObj.Value.addToDatabase(ifcelem);
+                            rObj.Value.applyAttributes(ifcelem);
 
                         deleteMe.Add(ifcelem.StepId);
                         ifcelem.Guid = getGuid("");

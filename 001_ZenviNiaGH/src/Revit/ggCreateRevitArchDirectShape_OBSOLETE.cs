@@ -256,7 +256,7 @@ namespace ZenviNia.GH.Revit
                     if (building != null)
                     {
                         if (attributes != null)
-                            attributes.Value.AssignGeometry(building);
+                            attributes.Value.applyAttributes(building);
                         // The element's step id joins the keys gathered during conversion so
                         // setData records everything created for this solve.
                         keys.Add(building.StepId);

@@ -136,7 +136,7 @@ namespace ZenviNia.GH.Revit
                         // The type is given to the TypeAttributes collector first and is then
                         // declared in the database context.
                         if (centraliser != null)
-                            centraliser.Value.addIfcObject(ifcTypeProduct);
+                            centraliser.Value.applyAttributes(ifcTypeProduct);
                         belvaFenPriority.Instance.Database.Context.AddDeclared(ifcTypeProduct);
                         setData(belvaFenPriority.Instance.Database, rhinoIds);
                         DA.SetData(0, new GH_RvtTypeProduct(ifcTypeProduct));

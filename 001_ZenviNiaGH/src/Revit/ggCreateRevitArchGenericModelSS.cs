@@ -95,7 +95,7 @@ namespace ZenviNia.GH.Revit
                                 // Type attributes are applied before the type is declared in the
                                 // model context.
                                 if (att != null)
-                                    att.Value.setAttributes(bep);
+                                    att.Value.applyAttributes(bep);
                                 belvaFenPriority.Instance.Database.Context.AddDeclared(bep);
                                 setData(belvaFenPriority.Instance.Database, cids);
                                 DA.SetData(0, new GH_RvtTypeProduct(bep));

@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Revit
                                     setData(belvaFenPriority.Instance.Database, cids);
                                     DA.SetData(0, new GH_RvtTypeProduct(bep));
                                     if (att != null)
-                                        att.Value.setAttributes(bep);
+                                        att.Value.applyAttributes(bep);
                                     // Returning here skips the null assignment below, which clears
                                     // the output on every path that did not produce a type.
                                     return;

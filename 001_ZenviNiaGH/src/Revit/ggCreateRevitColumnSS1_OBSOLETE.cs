@@ -58,7 +58,7 @@ namespace ZenviNia.GH.Revit
                         List<int> ids = new List<int>();
                         // The Angle input is never read here, and the column is placed with the
                         // default cardinal point.
-                        IfcColumn col = new IfcColumn(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), type.Value as IfcColumnType, axis, dir.Value, IfcCardinalPointReference.DEFAULT, null, ids){ Guid = getGuid(), Tag = name };
+                        IfcColumn col = new IfcColumn(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), type.Value as IfcColumnType, axis, dir.Value, IfcCardinalPointReference.DEFAULT, null, ids){ Guid = getGuid(""), Tag = name };
                         if (col != null)
                         {
                             GH_RvtElement element = new GH_RvtElement(col);
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Revit
                             // The host is updated only after the output is set, so an exception
                             // thrown there still goes to the catch and clears the output.
                             if (attr != null)
-                                attr.Value.updateHost(col);
+                                attr.Value.applyAttributes(col);
                             return;
                         }
                     }

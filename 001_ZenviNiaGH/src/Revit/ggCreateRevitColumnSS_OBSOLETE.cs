@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Revit
                         // Unlike the sibling component, this one anchors the profile at the MID
                         // cardinal point.
                         IfcColumn col = new IfcColumn(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), type.Value as IfcColumnType, axis, dir.Value, 
-                            IfcCardinalPointReference.MID, null, ids){ Guid = getGuid(), Tag = name };
+                            IfcCardinalPointReference.MID, null, ids){ Guid = getGuid(""), Tag = name };
                         if (col != null)
                         {
                             GH_RvtElement element = new GH_RvtElement(col);
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Revit
                             setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, element);
                             if (attr != null)
-                                attr.Value.updateHost(col);
+                                attr.Value.applyAttributes(col);
                             return;
                         }
                     }

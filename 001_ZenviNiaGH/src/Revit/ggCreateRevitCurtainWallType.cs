@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Revit
                         // Type attributes are applied after the type is declared in the context,
                         // so they modify the declared instance.
                         if(attributes != null)
-                            attributes.Value.UpdateTypeAttributes(type);
+                            attributes.Value.applyAttributes(type);
 
                         GH_RvtWallType ghtype = new GH_RvtWallType(type);
 
@@ -208,7 +208,7 @@ namespace ZenviNia.GH.Revit
                         stepIds.Add(type.StepId);
 
                         if (attributes != null)
-                            attributes.Value.UpdateTypeAttributes(type);
+                            attributes.Value.applyAttributes(type);
 
                         GH_RvtWallType ghtype = new GH_RvtWallType(type);
 

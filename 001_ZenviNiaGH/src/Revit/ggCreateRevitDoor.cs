@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Revit
                 Plane pln = new Plane(pt, ghPlane.Value.XAxis, ghPlane.Value.YAxis);
                 // Width and height come from the type wrapper, not the IFC type itself, so a door
                 // always uses the size stored when the type was created.
-                IfcDoorStandardCase door = new IfcDoorStandardCase(wall, ghType.Value as IfcDoorType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(), Tag = tag };
+                IfcDoorStandardCase door = new IfcDoorStandardCase(wall, ghType.Value as IfcDoorType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(""), Tag = tag };
                 GH_RvtElement ghResult = new GH_RvtElement(door);
                 setData(belvaFenPriority.Instance.Database, warnings);
 
@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Revit
                 // Attributes are optional. They are applied only after the door exists, because
                 // assignContext takes the finished element.
                 if (ghAttributes != null)
-                    ghAttributes.Value.assignContext(door);
+                    ghAttributes.Value.applyAttributes(door);
                 DA.SetData(0, ghResult);
             }
             catch (Exception ex)
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.Revit
                 DA.GetData(2, ref height);
                 // The type is declared in the shared project context so later window components
                 // can reference it.
-                IfcWindowType windowType = new IfcWindowType(belvaFenPriority.Instance.Database, name, IfcWindowTypeEnum.NOTDEFINED) { Guid = getGuid()};
+                IfcWindowType windowType = new IfcWindowType(belvaFenPriority.Instance.Database, name, IfcWindowTypeEnum.NOTDEFINED) { Guid = getGuid("")};
                 belvaFenPriority.Instance.Database.Context.AddDeclared(windowType);
                 // This constructor takes height before width, the reverse of the input order.
                 GH_RvtWindowType ghType = new GH_RvtWindowType(windowType, height, width);
@@ -248,7 +248,7 @@ namespace ZenviNia.GH.Revit
                 Plane pln = new Plane(pt, ghPlane.Value.XAxis, ghPlane.Value.YAxis);
                 // Width and height come from the type wrapper built by the window type component,
                 // in millimetres as entered there.
-                IfcWindowStandardCase window = new IfcWindowStandardCase(wall, ghType.Value as IfcWindowType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(), Tag = tag  };
+                IfcWindowStandardCase window = new IfcWindowStandardCase(wall, ghType.Value as IfcWindowType, ghType.width, ghType.height, pln, warnings) { Guid = getGuid(""), Tag = tag  };
                 GH_RvtElement ghResult = new GH_RvtElement(window);
                 setData(belvaFenPriority.Instance.Database, warnings);
 
@@ -264,7 +264,7 @@ namespace ZenviNia.GH.Revit
                 }
                 // Attributes are applied last so they attach to the finished window.
                 if (ghAttributes != null)
-                    ghAttributes.Value.assignContext(window);
+                    ghAttributes.Value.applyAttributes(window);
                 DA.SetData(0, ghResult);
             }
             catch (Exception ex)
@@ -314,7 +314,7 @@ namespace ZenviNia.GH.Revit
                 return;
             // The storey is always added to the project's uppermost building, with the elevation
             // value passed through as entered (default 0).
-            IfcBuildingStorey level = new IfcBuildingStorey(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), name, elevation) { Guid = getGuid() };
+            IfcBuildingStorey level = new IfcBuildingStorey(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), name, elevation) { Guid = getGuid("") };
             GH_RvtBuildingStorey ghLevel = new GH_RvtBuildingStorey(level);
             setData(level);
             DA.SetData(0, ghLevel);

@@ -137,7 +137,7 @@ namespace ZenviNia.GH.Revit
                         ids.Add(new IfcStyledItem(detail_group1, afs).StepId);
                         // The detail group is constructed from the parent annotation and takes its
                         // geometry from the styled fill area.
-                        IfcAnnotation detail_group = new IfcAnnotation(parent.Value as IfcAnnotation) { Guid = getGuid(), ObjectType = Result.IFCDETAIL_GROUP, Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(detail_group1)) };
+                        IfcAnnotation detail_group = new IfcAnnotation(parent.Value as IfcAnnotation) { Guid = getGuid(""), ObjectType = Result.IFCDETAIL_GROUP, Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(detail_group1)) };
                         ids.Add(detail_group.StepId);
                         List<GH_RvtParameter> props = new List<GH_RvtParameter>();
                         if (DA.GetDataList(3, props))

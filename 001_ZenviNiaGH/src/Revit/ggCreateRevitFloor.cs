@@ -101,7 +101,7 @@ namespace ZenviNia.GH.Revit
                                 ps.RelateObjectDefinition(e);
                             }
                             if (ghAtt != null)
-                                ghAtt.Value.Assign(e);
+                                ghAtt.Value.applyAttributes(e);
                             setData(belvaFenPriority.Instance.Database, added);
                         }
                         // Returns even when no slab came back, so a Brep input never falls through
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.Revit
                                 ps.RelateObjectDefinition(e);
                             }
                             if (ghAtt != null)
-                                ghAtt.Value.Assign(e);
+                                ghAtt.Value.applyAttributes(e);
                             DA.SetData(0, gh);
                             return;
                         }

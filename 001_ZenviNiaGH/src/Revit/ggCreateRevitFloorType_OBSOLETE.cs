@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Revit
                     ids.Add(st.StepId);
                     // Appends to the attributes object when one is connected; nothing happens
                     // otherwise.
-                    types?.Value.Append(st);
+                    types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                     // The property set is created only when at least one host parameter arrives on

@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Revit
                 // Element attributes are applied after the output is set, to the same footing
                 // instance.
                 if (null != geleA)
-                    geleA.Value.SetIfcAttributes(fdn);
+                    geleA.Value.applyAttributes(fdn);
             }
             catch (Exception ex)
             {

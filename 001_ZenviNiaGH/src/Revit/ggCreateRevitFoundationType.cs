@@ -104,7 +104,7 @@ namespace ZenviNia.GH.Revit
                                 profSet.mTaperEnd = new IfcMaterialProfileSet(profileEnd.Name, matProfEnd);
                                 ids.Add(profSet.mTaperEnd.StepId);
                             }
-                            IfcFootingType ft = new IfcFootingType(name, profSet, IfcFootingTypeEnum.NOTDEFINED){ Guid = getGuid(), Description = description, Tag = tag };
+                            IfcFootingType ft = new IfcFootingType(name, profSet, IfcFootingTypeEnum.NOTDEFINED){ Guid = getGuid(""), Description = description, Tag = tag };
                             ids.Add(ft.StepId);
                             // The type is declared in the context before properties are attached,
                             // so a property set added later is still reached through
@@ -113,7 +113,7 @@ namespace ZenviNia.GH.Revit
                             // Any host update happens before properties are read, so the host sees
                             // the type before any property set is attached.
                             if (attr != null)
-                                attr.Value.updateHost(ft);
+                                attr.Value.applyAttributes(ft);
                             List<GH_RvtParameter> properties = new List<GH_RvtParameter>();
                             if (DA.GetDataList(6, properties))
                             {

@@ -225,7 +225,7 @@ namespace ZenviNia.GH.Revit
                             // The visual element is set only when attributes are supplied; a null
                             // input leaves the attribute handling to other code.
                             if (attr != null)
-                                attr.Value.SetVisualElement(ifcMember as IfcMember);
+                                attr.Value.applyAttributes(ifcMember as IfcMember);
                         }
                         else
                             DA.SetData(0, null);

@@ -189,7 +189,7 @@ namespace ZenviNia.GH.Revit
 
                             DA.SetData(0, rm);
                             if (attr != null)
-                                attr.Value.referenceForSubD(mbr);
+                                attr.Value.applyAttributes(mbr);
                             return;
                         }
                     }

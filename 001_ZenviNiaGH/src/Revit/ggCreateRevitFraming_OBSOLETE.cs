@@ -242,7 +242,7 @@ namespace ZenviNia.GH.Revit
                             DA.SetData(0, rm);
                             // Linking attributes are applied only after the output has been set.
                             if (attr != null)
-                                attr.Value.referenceForSubD(mbr);
+                                attr.Value.applyAttributes(mbr);
                             return;
                         }
                     }

@@ -77,7 +77,7 @@ namespace ZenviNia.GH.Revit
                         IfcElement element = type.CreateElement(db.Project.UppermostBuilding(), new IfcAxis2Placement3D(db, p, generatedObjects), generatedObjects);
                         if (element != null)
                         {
-                            element.Guid = getGuid();
+                            element.Guid = getGuid("");
                             element.Tag = strTag;
 
                             List<GH_RvtParameter> properties = new List<GH_RvtParameter>();
@@ -100,7 +100,7 @@ namespace ZenviNia.GH.Revit
                             setData(belvaFenPriority.Instance.Database, generatedObjects);
                             DA.SetData(0, ghe);
                             if (attributes != null)
-                                attributes.Value.Assign(element);
+                                attributes.Value.applyAttributes(element);
                             return;
                         }
                     }

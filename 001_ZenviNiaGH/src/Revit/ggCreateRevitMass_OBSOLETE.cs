@@ -93,7 +93,7 @@ namespace ZenviNia.GH.Revit
 							if(typeMass != null)
 							{
                                 if (owner != null)
-                                    owner.Value.Add(typeMass);
+                                    owner.Value.applyAttributes(typeMass);
                                 DA.SetData(0, new GH_RvtTypeProduct(typeMass));
 								return;
 							}

@@ -95,7 +95,7 @@ namespace ZenviNia.GH.Revit
                                 ps.RelateObjectDefinition(e);
                             }
                             if (ghAtt != null)
-                                ghAtt.Value.Assign(e);
+                                ghAtt.Value.applyAttributes(e);
                             setData(belvaFenPriority.Instance.Database, added);
                         }
                         // Returns even with no slab, so Brep input never reaches the curve path.
@@ -128,7 +128,7 @@ namespace ZenviNia.GH.Revit
                                 ps.RelateObjectDefinition(e);
                             }
                             if (ghAtt != null)
-                                ghAtt.Value.Assign(e);
+                                ghAtt.Value.applyAttributes(e);
                             DA.SetData(0, gh);
                             return;
                         }

@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Revit
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
-                    types?.Value.Append(st);
+                    types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                     // A property set is attached only when host parameters are supplied.

@@ -105,7 +105,7 @@ namespace ZenviNia.GH.Revit
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends only when type attributes are connected.
-                    types?.Value.Append(st);
+                    types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                     // The property set is created only if host parameters arrive on input 6.

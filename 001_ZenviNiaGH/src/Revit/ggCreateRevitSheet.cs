@@ -44,7 +44,7 @@ namespace ZenviNia.GH.Revit
                     if (da.GetData(2, ref desc))
                     {
                         List<int> ids = new List<int>();
-                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Database) { Guid = getGuid(), Name = name, ObjectType = Result.IFCLAYOUT };
+                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Database) { Guid = getGuid(""), Name = name, ObjectType = Result.IFCLAYOUT };
                         IfcTypeObject to = null;
                         belvaFenPriority.Instance.Database.Project.AddDeclared(anno);
                         // Scans every declaration; when several type objects match, the last one

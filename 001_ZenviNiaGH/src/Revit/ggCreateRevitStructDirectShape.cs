@@ -194,7 +194,7 @@ namespace ZenviNia.GH.Revit
                         return;
                     }
                     if(att!=null)
-                        att.Value.Set(element);
+                        att.Value.applyAttributes(element);
                     // The element's own step id is recorded in story so setData includes it along
                     // with the geometry created above.
                     story.Add(element.StepId);

@@ -68,7 +68,7 @@ namespace ZenviNia.GH.Revit
                         List<int> ids = new List<int>();
                         // The viewport is constructed from the view annotation, so it takes that
                         // annotation as its source.
-                        IfcAnnotation vp = new IfcAnnotation(view) { Guid = getGuid(), Name = name, ObjectType = Result.IFCVIEWPORT };
+                        IfcAnnotation vp = new IfcAnnotation(view) { Guid = getGuid(""), Name = name, ObjectType = Result.IFCVIEWPORT };
                         // The sheet is assigned to the viewport so that the one-viewport check
                         // above finds it on a later solve.
                         ids.Add(new IfcRelAssignsToProduct(sheet, vp).StepId);

@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Revit
                             crv = joined[0];
                             // The fitted plane is used only to orient the curve. The planarity
                             // check that decides the wall follows below.
-                            Plane plane = PlaneUtility.FitPlane(crv, tol);
+                            Plane plane = ZenviNia.Geometry.ArcCalculator.FitPlane(crv, tol);
                             if (!plane.IsValid)
                             {
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Plane of boundary could not be determined");
@@ -172,7 +172,7 @@ namespace ZenviNia.GH.Revit
                                 }
 
                                 if (attr != null)
-                                    attr.Value.SetAttributes(wall);
+                                    attr.Value.applyAttributes(wall);
 
                                 DA.SetData(0, ghWall);
                                 setData(belvaFenPriority.Instance.Database, newEnts);
@@ -231,7 +231,7 @@ namespace ZenviNia.GH.Revit
                                 setData(belvaFenPriority.Instance.Database, newEnts);
                                 DA.SetData(0, ghWall);
                                 if (attr != null)
-                                    attr.Value.SetAttributes(wall);
+                                    attr.Value.applyAttributes(wall);
                                 return;
                             }
                         }

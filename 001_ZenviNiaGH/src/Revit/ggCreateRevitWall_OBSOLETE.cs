@@ -120,7 +120,7 @@ namespace ZenviNia.GH.Revit
                                 }
 
                                 if (attr != null)
-                                    attr.Value.SetAttributes(wall);
+                                    attr.Value.applyAttributes(wall);
 
                                 DA.SetData(0, ghWall);
                                 setData(belvaFenPriority.Instance.Database, newEnts);
@@ -181,7 +181,7 @@ namespace ZenviNia.GH.Revit
                                 setData(belvaFenPriority.Instance.Database, newEnts);
                                 DA.SetData(0, ghWall);
                                 if (attr != null)
-                                    attr.Value.SetAttributes(wall);
+                                    attr.Value.applyAttributes(wall);
                                 return;
                             }
                         }

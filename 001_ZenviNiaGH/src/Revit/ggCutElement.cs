@@ -184,11 +184,11 @@ namespace ZenviNia.GH.Revit
             {
               // The key is passed as an empty string, so ElementType is always left empty for
               // types built by this component.
-              IfcTypeProduct type = convertGEometricToIfc(getGuid(), strType, strComments, "", pts, material, retVal, defs, generatedObjects, mGeneratedObjects);
+              IfcTypeProduct type = convertGEometricToIfc(getGuid(""), strType, strComments, "", pts, material, retVal, defs, generatedObjects, mGeneratedObjects);
               if (type != null)
               {
                 if (attributes != null)
-                  attributes.Value.Assign(type);
+                  attributes.Value.applyAttributes(type);
                 // The type is declared on the project context so it is written even when no
                 // instance uses it.
                 belvaFenPriority.Instance.Database.Context.AddDeclared(type);

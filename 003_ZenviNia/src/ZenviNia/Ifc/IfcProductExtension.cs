@@ -1271,7 +1271,7 @@ namespace ZenviNia.Ifc
 		/// Places the element at the plane (relative to its host) with the body, clipped by the
 		/// planes, as its shape.
 		/// </summary>
-		private void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
+		protected void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
 		{
 			IfcBooleanClippingResult clipped = null;
 			if (clippings != null)

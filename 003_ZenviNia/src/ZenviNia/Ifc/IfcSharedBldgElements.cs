@@ -363,6 +363,41 @@ namespace ZenviNia.Ifc
 				usage.Associate(this);
 			}
 		}
+		/// <summary>
+		/// A wall along an arc: its section across the arc (the layers of the type, or the width when
+		/// it has no layer set, by the height up from the arc) revolved about the arc's centre
+		/// through the arc's angle. Each plane clips the wall (the side its normal points to is
+		/// removed).
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Arc axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			IfcMaterialLayerSet layerSet = null;
+			if (type != null)
+			{
+				setRelatingType(type);
+				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+			}
+			double thickness = layerSet == null ? width : layerSet.getThickness();
+			// The arc runs anticlockwise seen from above, so the section revolves about world Z.
+			if (axis.Plane.ZAxis.Z < 0)
+				axis.Reverse();
+			Vector3d radial = axis.StartPoint - axis.Center;
+			radial.Unitize();
+			Plane pln = new Plane(axis.StartPoint, radial, axis.Plane.ZAxis);
+			IfcRectangleProfileDef profile = new IfcRectangleProfileDef(mDatabase, "", thickness, height);
+			genData.Add(profile.StepId);
+			// The section is centred halfway up the wall, on the arc; the axis of revolution is the
+			// vertical through the arc's centre.
+			IfcRevolvedAreaSolid revolved = new IfcRevolvedAreaSolid(profile, new Plane(new Point3d(0, height / 2, 0), Vector3d.XAxis, Vector3d.YAxis), new Line(new Point3d(-axis.Radius, 0, 0), new Point3d(-axis.Radius, 1, 0)), axis.Angle, genData);
+			genData.Add(revolved.StepId);
+			setLinearBody(revolved, pln, clippings, genData);
+			if (layerSet != null)
+			{
+				IfcMaterialLayerSetUsage usage = new IfcMaterialLayerSetUsage(layerSet, IfcLayerSetDirectionEnum.AXIS2, reverse ? IfcDirectionSenseEnum.NEGATIVE : IfcDirectionSenseEnum.POSITIVE, reverse ? thickness / 2 : -thickness / 2);
+				genData.Add(usage.StepId);
+				usage.Associate(this);
+			}
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
