@@ -22,7 +22,7 @@ namespace ZenviNia.GH.Revit
             if (elem == null)
                 return;
             if (mGroup != null)
-                mGroup.AddRelated(elem);
+                mGroup.AssignObject(elem);
         }
     }
     /// <summary>

@@ -44,6 +44,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class GH_RvtFraming : GH_RvtElement
     {
+        internal bool FramingVoid = true;
         public GH_RvtFraming() : base() { }
         internal GH_RvtFraming(IfcMember ifc) : base(ifc) { }
         internal GH_RvtFraming(GH_RvtFraming ifc) : this((IfcMember)ifc.Value) { }

@@ -303,7 +303,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 // the floor name.
                 IfcMaterialLayerSet model = new IfcMaterialLayerSet(ghMaterialLayers.ConvertAll(x => x.Value as IfcMaterialLayer), name);
                 
-                if(model.Thickness > ZenviNia.SolviFen.GGRhino.mScaleToCAD)
+                if(model.getThickness() > ZenviNia.SolviFen.GGRhino.mScaleToCAD)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Thickness is more than 10% of Model size");
                 // The floor function text is stored as the slab type's tag, and the type is
                 // created with the FLOOR predefined type.
@@ -312,7 +312,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 belvaFenPriority.Instance.Database.Context.AddDeclared(slabtype);
                 List<int> ids = new List<int>();
                 // The material select id is listed before the slab type's own id.
-                ids.Add(slabtype.MaterialSelect.StepId);
+                ids.Add(slabtype.MaterialSelect().StepId);
                 ids.Add(slabtype.StepId);
                 // Type parameters are applied only when connected. Otherwise the slab type keeps
                 // what it was created with.

@@ -9,7 +9,6 @@ using Rhino.Geometry;
 using System.Drawing;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
-using norteVio;
 
 namespace ZenviNia.GH.Revit
 {

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.Revit
                 }
                 else
                 {
-                    IfcFaceBasedSurfaceModel model = new IfcFaceBasedSurfaceModel(new IfcConnectedFaceSet(IfcConnectedFaceSet.ConvertBrepFaces(db, brep.Value, new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db))));
+                    IfcFaceBasedSurfaceModel model = new IfcFaceBasedSurfaceModel(new IfcConnectedFaceSet(IfcConnectedFaceSet.CreateFacesFromBrep(db, brep.Value, new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db))));
                     mGeneratedObjects.Add(model);
                     DA.SetData(0, new GH_IFCFaceBasedSurfaceModel(model));
                 }

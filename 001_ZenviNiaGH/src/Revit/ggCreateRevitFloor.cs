@@ -1,4 +1,5 @@
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
 using System;
@@ -70,11 +71,11 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref geo))
                 {
                     IfcSlabType type = (IfcSlabType)gh_type.Value;
-                    IfcMaterialLayerSet mls = type.MaterialLayerSet();
+                    IfcMaterialLayerSet mls = type.MaterialSelect() as IfcMaterialLayerSet;
                     // The offset is the negative of the layer-set thickness, so a 0.3 thick type
                     // gives dZ = -0.3; with no layer set the slab sits on the outline with no
                     // offset.
-                    double dZ = (mls == null ? 0 : -1 * mls.Thickness);
+                    double dZ = (mls == null ? 0 : -1 * mls.getThickness());
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(b.Database);
                     Brep brep = null;
                     // Brep is tried before Curve, so geometry that casts to both is always built

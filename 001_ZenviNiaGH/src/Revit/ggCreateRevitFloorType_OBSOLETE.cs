@@ -101,13 +101,13 @@ namespace ZenviNia.GH.Revit
                     IfcMaterialLayerSet els = new IfcMaterialLayerSet(layers, name);
                     // A total thickness above mScaleToCAD suggests the layers were given in
                     // different units from the document, so only a warning is raised.
-                    if (els.mTotalThickness > GGRhino.GGRhino.mScaleToCAD)
+                    if (els.getThickness() > ZenviNia.SolviFen.GGRhino.mScaleToCAD)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, Resources.WarningGlobalUnit);
                     IfcSlabType st = new IfcSlabType(name, els, IfcSlabTypeEnum.FLOOR) { Guid = getGuid(""), Tag = tag };
                     // The type must be declared in the shared building-story context before its
                     // ids are recorded, or it is not part of the exported model.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect.StepId);
+                    ids.Add(st.MaterialSelect().StepId);
                     ids.Add(st.StepId);
                     // Appends to the attributes object when one is connected; nothing happens
                     // otherwise.

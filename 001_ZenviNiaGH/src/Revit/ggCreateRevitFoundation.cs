@@ -7,7 +7,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.FileIO;
-using norteVio;
 
 using ZenviNia.Ifc;
 

@@ -184,7 +184,7 @@ namespace ZenviNia.GH.Revit
                             Line ln = new Line(cvCopy.PointAtStart, cvCopy.PointAtEnd);
                             ifcMember = new IfcMember(building, memType, ln, refVector, cp, wrkpln, rems) { Guid = getGuid("") };
                         }
-                        else if (IfcRepresentationItem.TryFit2DCurve(cvCopy, building.Database.Tolerance, out Arc arc))
+                        else if (cvCopy.TryGetArc(out Arc arc, building.Database.Tolerance))
                         {
                             ifcMember = new IfcMember(building, memType, arc, refVector, cp, wrkpln, rems) { Guid = getGuid("") };
                         }

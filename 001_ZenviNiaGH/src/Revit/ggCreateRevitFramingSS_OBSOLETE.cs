@@ -158,7 +158,7 @@ namespace ZenviNia.GH.Revit
                             // and the outer catch reports that as an error.
                             mbr = new IfcMember(building, (IfcMemberType)rmt.Value, line, vec, just, new List<Plane>(), componentsWithContraflexure) { Guid = getGuid("") };
                         }
-                        else if (crv.IsArc(building.Database.Tolerance, out Arc arc))
+                        else if (crv.TryGetArc(out Arc arc, building.Database.Tolerance))
                             mbr = new IfcMember(building, (IfcMemberType)rmt.Value, arc, vec, just, new List<Plane>(), componentsWithContraflexure) { Guid = getGuid("") };
                         else
                         {

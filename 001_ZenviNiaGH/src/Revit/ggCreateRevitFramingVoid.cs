@@ -7,8 +7,6 @@ using Rhino.Geometry;
 using Grasshopper.Kernel.Parameters;
 using System;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Geometry;
-using ZenviNia.GH.Forms;
 using ZenviNia.GH.Revit;
 
 namespace ZenviNia.GH.Revit

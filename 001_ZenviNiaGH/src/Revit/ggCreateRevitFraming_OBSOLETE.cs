@@ -210,7 +210,7 @@ namespace ZenviNia.GH.Revit
                             // set and to setData.
                             mbr = new IfcMember(building, mt, line, vec, just, planes, componentsWithContraflexure) { Guid = getGuid("") };
                         }
-                        else if (crv.IsArc(building.Database.Tolerance, out Arc arc))
+                        else if (crv.TryGetArc(out Arc arc, building.Database.Tolerance))
                             mbr = new IfcMember(building, mt, arc, vec, just, planes, componentsWithContraflexure) { Guid = getGuid("") };
                         else
                         {

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
 							typeMass.ElementType = "Conceptual Mass";
-							typeMass.MaterialSelect = material;
+							typeMass.SetMaterial(material);
 							typeMass.RepresentationMaps.Add(representationMap);
 							typeMass.HasPropertySets.AddRange(propertySets);
 

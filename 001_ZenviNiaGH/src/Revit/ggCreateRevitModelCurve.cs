@@ -60,7 +60,7 @@ namespace ZenviNia.GH.Revit
                 double tol = m.Tolerance, angleTol = m.ToleranceAngleRadians;
                 // The database tolerance is passed twice, once as tol and once read directly. Both
                 // values come from the same property.
-                IfcBoundedCurve item = IfcBoundedCurve.CreateCurve(belvaFenPriority.Instance.Database, refcrv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, angleTol), deleteMe);
+                IfcBoundedCurve item = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, refcrv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, angleTol), deleteMe);
                 IfcShapeRepresentation ifcshapeRep = new IfcShapeRepresentation(item);
                 deleteMe.Add(ifcshapeRep.StepId);
                 IfcProductDefinitionShape shape = new IfcProductDefinitionShape(ifcshapeRep);

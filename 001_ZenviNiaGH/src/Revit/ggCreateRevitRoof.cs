@@ -1,4 +1,5 @@
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
 using System;
@@ -70,9 +71,9 @@ namespace ZenviNia.GH.Revit
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, UI.Revit.BuildingBlocks.TypeError);
                         return;
                     }
-                    IfcMaterialLayerSet mls = type.MaterialLayerSet();
+                    IfcMaterialLayerSet mls = type.MaterialSelect() as IfcMaterialLayerSet;
                     // A 0.2 thick layer set gives dZ = -0.2; a type with no layer set gives 0.
-                    double dZ = (mls == null ? 0 : -1 * mls.Thickness);
+                    double dZ = (mls == null ? 0 : -1 * mls.getThickness());
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(b.Database);
                     Brep brep = null;
                     // Brep wins over Curve, so input that casts to both builds a solid slab.

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.Revit
                 // The profile input is cast to an IfcProfileDef, and the path is converted to a
                 // bounded curve using the model tolerances.
                 IfcFixedReferenceSweptAreaSolid solid = new IfcFixedReferenceSweptAreaSolid(profile.Value as IfcProfileDef, 
-                    IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.Database, directrix, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, tolerance_angle), ids), IfcDirection.ConvertVector(belvaFenPriority.Instance.Database, direction, ids), ids);
+                    IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, tolerance_angle), ids), new IfcDirection(belvaFenPriority.Instance.Database, direction, ids), ids);
 
                 setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCSweptAreaSolid(solid));

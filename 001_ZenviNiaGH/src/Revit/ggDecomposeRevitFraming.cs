@@ -54,7 +54,7 @@ namespace ZenviNia.GH.Revit
                         // The curve is stored in the member's local coordinates, so it is moved by
                         // the object placement to give world coordinates.
                         Transform transform = member.ObjectPlacement.Transform();
-                        Curve cr = crv.Curve() ;
+                        Curve cr = crv.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(crv.Database), null) ;
                         if (cr != null)
                         {
                             cr.Transform(transform);

@@ -377,6 +377,10 @@ namespace ZenviNia.Ifc
 		public IfcMaterialProfileSet ForProfileSet { get { return mForProfileSet; } set { mForProfileSet = value; } }
 		public IfcCardinalPointReference CardinalPoint { get { return mCardinalPoint; } set { mCardinalPoint = value; } }
 		public double ReferenceExtent { get { return mReferenceExtent; } set { mReferenceExtent = value; } }
+		/// <summary>
+		/// The material of the first profile of the set; null when it has none.
+		/// </summary>
+		public IfcMaterial PrimaryMaterial() { return mForProfileSet == null ? null : mForProfileSet.MaterialProfiles.Select(x => x.Material).FirstOrDefault(); }
 
 		internal IfcMaterialProfileSetUsage() : base() { }
 		internal IfcMaterialProfileSetUsage(DatabaseIfc db, IfcMaterialProfileSetUsage m, DuplicateOptions options) : base(db, m, options)

@@ -2617,6 +2617,8 @@ namespace ZenviNia.Ifc
 
 		internal IfcAnnotation() : base() { }
 		internal IfcAnnotation(DatabaseIfc db, IfcAnnotation a, DuplicateOptions options) : base(db, a, options) { mPredefinedType = a.mPredefinedType; }
+		public IfcAnnotation(DatabaseIfc db) : base(db) { }
+		public IfcAnnotation(IfcObjectDefinition host) : base(host, null, null) { }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? "" : (mPredefinedType == IfcAnnotationTypeEnum.NOTDEFINED ? ",$" : "," + GeometryStep.Enum(mPredefinedType)));
