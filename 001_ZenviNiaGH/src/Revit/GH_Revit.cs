@@ -172,6 +172,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtParameter : GH_IFCPropertySingleValue
     {
+        internal const string Name = "RvtParameter", NickName = "RvtP";
         public GH_RvtParameter() : base() { }
         internal GH_RvtParameter(IfcPropertySingleValue ifc) : base(ifc) { }
         internal GH_RvtParameter(GH_RvtParameter ifc) : this((IfcPropertySingleValue)ifc.Value) { }

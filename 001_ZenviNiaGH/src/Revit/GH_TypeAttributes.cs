@@ -36,6 +36,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class GH_TypeAttributes : GH_Goo<TypeAttributes>
     {
+        internal const string Name = "TypeAttributes", NickName = "TA", Description = "TypeAttribute data";
         public GH_TypeAttributes() : base() {}
         /// <summary>
         /// The copy shares the same TypeAttributes instance rather than cloning it.

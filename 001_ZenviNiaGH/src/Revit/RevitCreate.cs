@@ -248,7 +248,7 @@ namespace ZenviNia.GH.Revit
                             // A profile owned by another model is duplicated into the active file
                             // so the new type does not reference entities from a different
                             // database.
-                            if (profileDef.Database.mModel != belvaFenPriority.Instance.Database.mModel)
+                            if (profileDef.Database != belvaFenPriority.Instance.Database)
                                 profileDef = belvaFenPriority.Instance.Database.Factory.Duplicate(profileDef) as IfcProfileDef;
                         }
                         else
@@ -267,7 +267,7 @@ namespace ZenviNia.GH.Revit
                         if(prop != null)
                         {
                             prop = prop.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                            profileDef = IfcProfileDef.FromProperties(belvaFenPriority.Instance.Database, "", prop, entityLabels, 1);
+                            profileDef = prop.Create(belvaFenPriority.Instance.Database, "", 1, entityLabels);
                         }
                     }
                     if (profileDef == null)
@@ -278,7 +278,7 @@ namespace ZenviNia.GH.Revit
                     }
                     // The name defaults to the profile's own name, so the name input only needs to
                     // be set to override it; an empty result is still rejected.
-                    string name = profileDef.Name, description = "", tag = "";
+                    string name = profileDef.ProfileName, description = "", tag = "";
                     DA.GetData(0, ref name);
                     if (string.IsNullOrEmpty(name))
                     {
@@ -319,8 +319,8 @@ namespace ZenviNia.GH.Revit
                         // to the main set rather than passed to the member type.
                         if (endTaper != null)
                         {
-                            IfcMaterialProfile matProfile2 = new IfcMaterialProfile(endTaper.Name, material, endTaper);
-                            matProfileSet.mTaperEnd = new IfcMaterialProfileSet(endTaper.Name, matProfile2);
+                            IfcMaterialProfile matProfile2 = new IfcMaterialProfile(endTaper.ProfileName, material, endTaper);
+                            matProfileSet.mTaperEnd = new IfcMaterialProfileSet(endTaper.ProfileName, matProfile2);
                             entityLabels.Add(matProfileSet.mTaperEnd.StepId);
                         }
 

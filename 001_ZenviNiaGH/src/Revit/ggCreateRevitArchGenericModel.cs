@@ -219,13 +219,13 @@ namespace ZenviNia.GH.Revit
                 // polyface shell that is also recorded in mGeneratedObjects.
                 if (brep.IsSolid)
                 {
-                    IfcGeometricRepresentationItem ifcItem = IfcSolidModel.convertToBestFit(belvaFenPriority.Instance.Database, brep, opts, geo.ReferenceID, rhinoIds, mGeneratedObjects);
+                    IfcGeometricRepresentationItem ifcItem = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database, brep, opts, geo.ReferenceID, rhinoIds, mGeneratedObjects);
                     ifcItem.mRhinoId = renderGuid;
                     return new List<IfcRepresentationItem> { ifcItem };
                 }
                 else
                 {
-                    IfcOpenShell ifcShell = IfcOpenShell.createPolyFaceSetMaybe(belvaFenPriority.Instance.Database, brep, opts);
+                    IfcOpenShell ifcShell = IfcOpenShell.CreateFromBrep(belvaFenPriority.Instance.Database, brep, opts);
                     mGeneratedObjects.Add(ifcShell);
                     ifcShell.mRhinoId = renderGuid;
                     return new List<IfcRepresentationItem>() { ifcShell };
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.Revit
             rhinoIds.Add(elementType.StepId);
             elementType.Guid = guid;
             elementType.Tag = tag;
-            elementType.MaterialSelect = matl;
+            elementType.SetMaterial(matl);
             elementType.RepresentationMaps.Add(representationMap);
             elementType.HasPropertySets.AddRange(properties);
             return elementType;

@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Revit
                             List<IfcProperty> pps = sps.Where(x => x != null).Select(x => x.Value).OfType<IfcProperty>().ToList();
                             if (pps.Count > 0)
                             {
-                                // cids is shared with createModel and setData so ids from this
+                                // cids is shared with createTypeElement and setData so ids from this
                                 // solve are gathered together.
                                 IfcPropertySet ps = new IfcPropertySet("Parameters", pps, cids);
                                 psets.Add(ps);
@@ -90,7 +90,7 @@ namespace ZenviNia.GH.Revit
                             IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                             // Type mark is passed as empty and material as null whatever is
                             // connected.
-                            if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, "", shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
+                            if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, "", desc, shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
                             {
                                 // Type attributes are applied before the type is declared in the
                                 // model context.

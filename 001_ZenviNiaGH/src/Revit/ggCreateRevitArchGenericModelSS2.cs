@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Revit
                                 IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                                 // Only an IfcTypeProduct result is declared and output; any other
                                 // result falls through to a null output.
-                                if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, typ, shape, material, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
+                                if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, typ, desc, shape, material, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
                                 {
                                     // The type is declared in the model context before type
                                     // attributes are applied, unlike the SS variant, which applies

@@ -33,13 +33,13 @@ namespace ZenviNia.GH.Revit
             {
                 List<int> ids = new List<int>();
                 double tolerance = belvaFenPriority.Instance.Database.Tolerance;
-                Plane p1 = profile0.getPlane(tolerance);
+                Plane p1 = ZenviNia.Geometry.ArcCalculator.getPlane(profile0, tolerance);
                 if (!p1.IsValid)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Profile0 must be planar");
                     return;
                 }
-                Plane p2 = profile1.getPlane(tolerance);
+                Plane p2 = ZenviNia.Geometry.ArcCalculator.getPlane(profile1, tolerance);
                 if(!p2.IsValid)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Profile1 must be planar");
@@ -61,14 +61,14 @@ namespace ZenviNia.GH.Revit
                 Curve profileDef3 = profile0.DuplicateCurve();
                 profileDef3.Transform(Transform.ChangeBasis(Plane.WorldXY, p1));
                 IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
-                IfcProfileDef profileDef1 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
+                IfcProfileDef profileDef1 = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
 
                 // The second profile is mapped into a plane shifted along Z by the depth, with the
                 // first plane's axes, so both profiles share one orientation.
                 p2 = new Plane(p1.Origin + p1.ZAxis * Math.Abs(origin.Z), p1.XAxis, p1.YAxis);
                 profileDef3 = profile1.DuplicateCurve();
                 profileDef3.Transform(Transform.ChangeBasis(Plane.WorldXY, p2));
-                IfcProfileDef profileDef2 = IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
+                IfcProfileDef profileDef2 = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", profileDef3, options, ids);
 
                 // The depth is the absolute offset between the planes, matching the shift applied
                 // to p2.

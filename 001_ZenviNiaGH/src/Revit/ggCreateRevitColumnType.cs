@@ -79,7 +79,7 @@ namespace ZenviNia.GH.Revit
                             // Parsed section properties are in SI units and are scaled into the
                             // writer's units before building the profile.
                             bp = bp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                            uniformProfile = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, "", bp, entities, 1);
+                            uniformProfile = bp.Create(belvaFenPriority.Instance.Database, "", 1, entities);
                         }
                     }
                 }
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.Revit
                 }
                 // The profile name is the default type name, replaced when the name input is
                 // connected.
-                string strName = uniformProfile.Name, des = "", tag = "";
+                string strName = uniformProfile.ProfileName, des = "", tag = "";
                 DA.GetData(0, ref strName);
                 if (string.IsNullOrEmpty(strName))
                 {
@@ -115,10 +115,10 @@ namespace ZenviNia.GH.Revit
                     entities.Add(mps.StepId);
                     if(taperEndProfile!=null)
                     {
-                        IfcMaterialProfile mpt = new IfcMaterialProfile(taperEndProfile.Name,ghMaterial.Value as IfcMaterial, taperEndProfile);
+                        IfcMaterialProfile mpt = new IfcMaterialProfile(taperEndProfile.ProfileName,ghMaterial.Value as IfcMaterial, taperEndProfile);
                         // The taper end gets its own profile set attached to the main set rather
                         // than a second entry in it.
-                        mps.mTaperEnd = new IfcMaterialProfileSet(taperEndProfile.Name, mpt);
+                        mps.mTaperEnd = new IfcMaterialProfileSet(taperEndProfile.ProfileName, mpt);
                         entities.Add(mps.mTaperEnd.StepId);
                     }
                     IfcColumnType ct = new ZenviNia.Ifc.IfcColumnType(strName, mps, IfcColumnTypeEnum.COLUMN) { Guid = getGuid(""), Description = des, Tag = tag };

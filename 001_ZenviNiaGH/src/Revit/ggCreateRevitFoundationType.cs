@@ -68,12 +68,12 @@ namespace ZenviNia.GH.Revit
                             // Parsed values are divided by ScaleSI to convert them into model
                             // units; for example, with ScaleSI of 1000 a width of 300 becomes 0.3.
                             sProps = sProps.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                            profile = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, "", sProps, ids);
+                            profile = sProps.Create(belvaFenPriority.Instance.Database, "", 1, ids);
                         }
                     }
                     if (profile != null)
                     {
-                        string name = profile.Name;
+                        string name = profile.ProfileName;
                         string description = "";
                         string tag = "";
                         // This keeps profile.Name when the Name input is empty, so the error below
@@ -100,8 +100,8 @@ namespace ZenviNia.GH.Revit
                             // end profile, and its set is hung off the main set.
                             if(profileEnd != null)
                             {
-                                IfcMaterialProfile matProfEnd = new IfcMaterialProfile(profileEnd.Name, mat.Value as IfcMaterial, profileEnd);
-                                profSet.mTaperEnd = new IfcMaterialProfileSet(profileEnd.Name, matProfEnd);
+                                IfcMaterialProfile matProfEnd = new IfcMaterialProfile(profileEnd.ProfileName, mat.Value as IfcMaterial, profileEnd);
+                                profSet.mTaperEnd = new IfcMaterialProfileSet(profileEnd.ProfileName, matProfEnd);
                                 ids.Add(profSet.mTaperEnd.StepId);
                             }
                             IfcFootingType ft = new IfcFootingType(name, profSet, IfcFootingTypeEnum.NOTDEFINED){ Guid = getGuid(""), Description = description, Tag = tag };

@@ -86,9 +86,9 @@ namespace ZenviNia.GH.Revit
 						try
 						{
 							Guid guid = getGuid("");
-							// makeShape takes guid by ref, so the value put on the type below is
-							// whatever makeShape left in it.
-							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
+							// createIfcRepresentationMap takes guid by ref, so the value put on the type below is
+							// whatever createIfcRepresentationMap left in it.
+							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.createIfcRepresentationMap(geometry, ref guid, opt, entities, mGeneratedObjects);
 
 							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			

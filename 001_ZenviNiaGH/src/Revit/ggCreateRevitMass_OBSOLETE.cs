@@ -75,9 +75,9 @@ namespace ZenviNia.GH.Revit
 							// Geometry is always converted with default options built from the
 							// model tolerance.
 							IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
-							// makeShape takes guid by ref, so the type gets whatever guid
+							// createIfcRepresentationMap takes guid by ref, so the type gets whatever guid
 							// makeShape leaves in it.
-							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
+							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.createIfcRepresentationMap(geometry, ref guid, opt, entities, mGeneratedObjects);
 
 							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			

@@ -57,7 +57,7 @@ namespace ZenviNia.GH.Revit
           opts.ExtrusionFaceBased = true; opts.ForceVertical = false;
           // The converted items are also recorded in mGeneratedObjects, the component's own list
           // of generated objects.
-          List<IfcRepresentationItem> lstfrs = ggCreateRevitArchGenericModel.convertGHtoIfcSolid(geomGoo, ref guid, opts, generatedObjects, mGeneratedObjects);
+          List<IfcRepresentationItem> lstfrs = ggCreateRevitArchGenericModel.createIfcRepresentationItem(geomGoo, ref guid, opts, generatedObjects, mGeneratedObjects);
           if (lstfrs == null)
           {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Failed to convert provided Geometry into IfcRepresentationItem");
@@ -242,7 +242,7 @@ namespace ZenviNia.GH.Revit
       // Copied because the converter may replace the guid, and the type must receive the final
       // value.
       Guid guidOut = guid;
-      IfcRepresentationMap irm = ggCreateRevitArchGenericModel.convertGHtoIfc(pts, ref guidOut, opts, generatedObjects, lstAlternates);
+      IfcRepresentationMap irm = ggCreateRevitArchGenericModel.createIfcRepresentationMap(pts, ref guidOut, opts, generatedObjects, lstAlternates);
       IfcElementType elm = null;
       switch (modelCategory)
       {

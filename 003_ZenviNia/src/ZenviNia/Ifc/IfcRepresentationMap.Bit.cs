@@ -173,6 +173,18 @@ namespace ZenviNia.Ifc
             MappingOrigin = item.Database.Factory.XYPlanePlacement;
             MappedRepresentation = new IfcShapeRepresentation(item);
         }
+        /// <summary>
+        /// A map at the XY plane placement of one shape representation holding all the items;
+        /// statements receives the representation's and the map's StepIds.
+        /// </summary>
+        internal static IfcRepresentationMap createShapeRepresentation(IEnumerable<IfcRepresentationItem> items, List<int> statements)
+        {
+            IfcShapeRepresentation representation = new IfcShapeRepresentation(items);
+            statements.Add(representation.StepId);
+            IfcRepresentationMap map = new IfcRepresentationMap(representation.Database.Factory.XYPlanePlacement, representation);
+            statements.Add(map.StepId);
+            return map;
+        }
         public IfcRepresentationMap(IfcGeometricRepresentationContext context, IfcTopologicalRepresentationItem item) : base(item.Database)
         {
             MappingOrigin = item.Database.Factory.XYPlanePlacement;
