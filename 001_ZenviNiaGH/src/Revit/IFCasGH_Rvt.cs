@@ -265,8 +265,8 @@ namespace ZenviNia.GH.Revit
                     Brep geom_ = b.DuplicateBrep();
                     // V supplies both the extrusion direction and the depth, taken from its
                     // length.
-                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.Database, geom_, V, ids, belvaFenPriority.Instance.Database.Tolerance);
-                    // FromBrep returns null when the face cannot be turned into a profile. In that
+                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.CreateFromBrepEdges(belvaFenPriority.Instance.Database, geom_, V, ids, belvaFenPriority.Instance.Database.Tolerance);
+                    // CreateFromBrepEdges returns null when the face cannot be turned into a profile. In that
                     // case only an error is shown and no ids are recorded.
                     if (item == null)
                         base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
@@ -288,7 +288,7 @@ namespace ZenviNia.GH.Revit
                         Curve curve_ = curve.DuplicateCurve();
                         // The name is passed as an empty string; the curve overload takes a name
                         // where the Brep overload does not.
-                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.Database, curve_, V, "", ids, belvaFenPriority.Instance.Database.Tolerance);
+                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.CreateFromCurveProfile(belvaFenPriority.Instance.Database, curve_, V, "", ids, belvaFenPriority.Instance.Database.Tolerance);
                         if (item == null)
                             base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                         else
@@ -347,7 +347,7 @@ namespace ZenviNia.GH.Revit
             Grasshopper.Kernel.Types.IGH_Goo geom = null;
             double depth = 0;
             // The depth is a plain number rather than a vector, so the direction is left to the
-            // FromBrep and FromCurve overloads that take a double.
+            // ExtrudeBrep and CreateFromCurve, which take a depth.
             if (DA.GetData(1, ref depth) && DA.GetData(0, ref geom))
             {
                 List<int> ids = new List<int>();
@@ -358,7 +358,7 @@ namespace ZenviNia.GH.Revit
                     // The input is duplicated so that any changes made while converting do not
                     // affect the geometry held by the upstream parameter.
                     Brep geom_ = b.DuplicateBrep();
-                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromBrep(belvaFenPriority.Instance.Database, geom_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
+                    IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.ExtrudeBrep(belvaFenPriority.Instance.Database, geom_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
                     if (item == null)
                         base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                     else
@@ -375,7 +375,7 @@ namespace ZenviNia.GH.Revit
                         // The input is duplicated so that any changes made while converting do not
                         // affect the geometry held by the upstream parameter.
                         Curve curve_ = curve.DuplicateCurve();
-                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.FromCurve(belvaFenPriority.Instance.Database, curve_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
+                        IfcExtrudedAreaSolid item = IfcExtrudedAreaSolid.CreateFromCurve(belvaFenPriority.Instance.Database, curve_, depth, ids, belvaFenPriority.Instance.Database.Tolerance);
                         if (item == null)
                             base.AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, "Failed to process profile");
                         else

@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Revit
 						// first match decides which element class is created.
 						if (pltype != null)
 						{
-							ele = new IfcPlate(building);
+							ele = new IfcPlate(building, null, null);
 							ele.setRelatingType(pltype);
 						}
 						else
@@ -104,7 +104,7 @@ namespace ZenviNia.GH.Revit
 							IfcBuildingElementProxyType bt = typeP as IfcBuildingElementProxyType;
 							if(bt != null)
 							{
-								ele = new IfcBuildingElementProxy(building);
+								ele = new IfcBuildingElementProxy(building, null, null);
 								ele.setRelatingType(bt);
 							}
 							else
@@ -112,7 +112,7 @@ namespace ZenviNia.GH.Revit
 								IfcFurnitureType ft = typeP as IfcFurnitureType;
 								if (ft != null)
 								{
-									ele = new IfcFurniture(building);
+									ele = new IfcFurniture(building, null, null);
 									ele.setRelatingType(ft);
 								}
 								else

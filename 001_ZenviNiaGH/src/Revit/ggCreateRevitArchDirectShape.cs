@@ -116,7 +116,7 @@ namespace ZenviNia.GH.Revit
                             bool isSolid = brep.IsSolid;
                             brep = brep.DuplicateBrep();
                             if (isSolid)
-                                item = IfcSolidModel.Create(m, brep, options, goo3.ReferenceID, deleteMe, mGeneratedObjects);
+                                item = IfcSolidModel.ConvertBrepWithGuid(m, brep, options, goo3.ReferenceID, deleteMe, mGeneratedObjects);
                             else
                             {
                                 // A single planar face becomes a curve-bounded plane. If the face
@@ -129,12 +129,12 @@ namespace ZenviNia.GH.Revit
                                     if (bf.TryGetPlane(out p, belvaFenPriority.Instance.Database.Tolerance))
                                     {
                                         IfcRepresentationItem.ConvertCurveOptions options2 = new IfcRepresentationItem.ConvertCurveOptions(m);
-                                        item = IfcCurveBoundedPlane.Create(m, bf, options2, deleteMe);
+                                        item = IfcCurveBoundedPlane.construct(m, bf, options2, deleteMe);
                                     }
                                 }
                                 if (item == null)
                                 {
-                                    IfcFaceBasedSurfaceModel sb = new IfcFaceBasedSurfaceModel(new IfcConnectedFaceSet(new IfcOpenShell(IfcConnectedFaceSet.Create(m, brep, options))));
+                                    IfcFaceBasedSurfaceModel sb = new IfcFaceBasedSurfaceModel(new IfcConnectedFaceSet(new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(m, brep, options))));
                                     mGeneratedObjects.Add(sb);
                                     // The Rhino brep is kept on the surface model alongside its
                                     // IFC faces.
@@ -152,7 +152,7 @@ namespace ZenviNia.GH.Revit
                                 // Otherwise, or if that returns null, a connected face set is
                                 // built.
                                 if (m.Release > ReleaseVersion.IFC2x3)
-                                    item = IfcTessellatedFaceSet.Create(m, mesh, options, deleteMe);
+                                    item = IfcTessellatedFaceSet.convertToIfc(m, mesh, options, deleteMe);
                                 if (item == null)
                                 {
                                     item = new IfcConnectedFaceSet(m, mesh, options);

@@ -11,7 +11,6 @@ using Rhino.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
 using ZenviNia.SolviFen;
-using ZenviNia.GH.Fam;
 
 namespace ZenviNia.GH.Revit
 {
@@ -40,7 +39,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Type Name", "TN", "Optional Name for Element Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Element", "E", "Optional Element", GH_ParamAccess.list);
             pManager.AddGenericParameter("Shared Parameters", "SP", "Shared Parameters", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance Tolerance for Geometry to IfcRepresentation conversion", GH_ParamAccess.item, 0.001 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance Tolerance for Geometry to IfcRepresentation conversion", GH_ParamAccess.item, 0.001 * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
             // Inputs 2 to 6 (material, tag, type name, element, shared parameters) may be left
             // empty; the category, body and tolerance inputs above them keep their registration
             // order, so these indices must change if inputs are reordered.
@@ -82,7 +81,7 @@ namespace ZenviNia.GH.Revit
                 DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // IFC2x3 gets a non-zero default meshing tolerance, 0.001 scaled to CAD units;
                 // later releases default to 0 unless the Tolerance input supplies a value.
-                double tolerance = (belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 ? 0.001 * GGRhino.GGRhino.mScaleToCAD : 0);
+                double tolerance = (belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 ? 0.001 * ZenviNia.SolviFen.GGRhino.mScaleToCAD : 0);
                 double epsilon = db.Tolerance;
                 DA.GetData(7, ref tolerance);
                 if (DA.GetData(1, ref gb))
@@ -126,7 +125,7 @@ namespace ZenviNia.GH.Revit
                             IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(epsilon,
                                  mp, db) { ExtrusionFaceBased = true };
                             if (solid)
-                                bodyRep = IfcSolidModel.Create(db, b, options, gb.ReferenceID, keys, mGeneratedObjects);
+                                bodyRep = IfcSolidModel.ConvertBrepWithGuid(db, b, options, gb.ReferenceID, keys, mGeneratedObjects);
                             else
                             {
                                 // Only a single planar face can become a curve-bounded plane;
@@ -139,7 +138,7 @@ namespace ZenviNia.GH.Revit
                                     if(f.TryGetPlane(out plane, belvaFenPriority.Instance.Database.Tolerance))
                                     {
                                         IfcRepresentationItem.ConvertCurveOptions cco = new IfcRepresentationItem.ConvertCurveOptions(db); 
-                                        bodyRep = IfcCurveBoundedPlane.Convert(db, f, cco, keys);
+                                        bodyRep = IfcCurveBoundedPlane.construct(db, f, cco, keys);
                                     }
 
                                 }
@@ -147,7 +146,7 @@ namespace ZenviNia.GH.Revit
                                 // database tolerance, or when the plane conversion returns null.
                                 if(bodyRep == null)
                                 {
-                                    IfcFaceBasedSurfaceModel fbsm = new IfcFaceBasedSurfaceModel(new IfcOpenShell(IfcConnectedFaceSet.Convert(db, b, options)));
+                                    IfcFaceBasedSurfaceModel fbsm = new IfcFaceBasedSurfaceModel(new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(db, b, options)));
                                     mGeneratedObjects.Add(fbsm);
                                     fbsm.mBrep = b;
                                     bodyRep = fbsm;
@@ -164,7 +163,7 @@ namespace ZenviNia.GH.Revit
                                 // Tessellated face sets exist only after IFC2x3, so IFC2x3 meshes
                                 // always use a connected face set.
                                 if (db.Release > ReleaseVersion.IFC2x3)
-                                    bodyRep = IfcTessellatedFaceSet.Create(db, m, options, keys);
+                                    bodyRep = IfcTessellatedFaceSet.convertToIfc(db, m, options, keys);
                                 if (bodyRep == null)
                                 {
                                     bodyRep = new IfcConnectedFaceSet(db, m, options);

@@ -166,15 +166,15 @@ namespace ZenviNia.GH.Revit
                             IfcPropertySet ifcP = new IfcPropertySet(belvaFenPriority.Instance.Database, "Revit_CreatePlanView");
                             ids.Add(ifcP.StepId);
                             IfcPropertySingleValue ip;
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewDiscipline", discipline.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewDiscipline", new IfcLabel(discipline.ToString()));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewType", viewType.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewType", new IfcLabel(viewType.ToString()));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             // The scale is only written when the Scale input was read; it defaults
                             // to 100.
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewScale", scale);
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewScale", new IfcReal(scale));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             ifcP.RelateObjectDefinition(annot);
@@ -184,7 +184,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTemplate))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "TITLE_BLOCK", strTemplate);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "TITLE_BLOCK", new IfcLabel(strTemplate));
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }
@@ -193,7 +193,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTitle))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "VIEW_TITLE", strTitle);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "VIEW_TITLE", new IfcLabel(strTitle));
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }

@@ -12,7 +12,6 @@ using Rhino;
 
 using System.Drawing.Drawing2D;
 using GH_IO.Serialization;
-using Grasshopper.Kernel.Parameters.Hints;
 
 namespace ZenviNia.GH.Revit
 {
@@ -99,7 +98,7 @@ namespace ZenviNia.GH.Revit
                             // The input curve is duplicated before conversion, so the caller's
                             // geometry is never handed to the converter.
                             Curve c2 = c.DuplicateCurve();
-                            detail_group1 = new IfcAnnotationFillArea(IfcBoundedCurve.convert(ann.Database, c2, cco, ids));
+                            detail_group1 = new IfcAnnotationFillArea(IfcBoundedCurve.convertToIFCCurve(ann.Database, c2, cco, ids));
                         }
                         else
                         {
@@ -118,14 +117,14 @@ namespace ZenviNia.GH.Revit
 
                                 // The outer boundary is converted as a bounded curve, while the
                                 // inner loops below use the general curve conversion.
-                                IfcCurve rci = IfcBoundedCurve.convert(ann.Database, c1[0], cco, ids);
+                                IfcCurve rci = IfcBoundedCurve.convertToIFCCurve(ann.Database, c1[0], cco, ids);
                                 if (c1.Count == 1)
                                     detail_group1 = new IfcAnnotationFillArea(rci);
                                 else
                                 {
                                     List<IfcCurve> other = new List<IfcCurve>();
                                     foreach (Curve c2 in c1.Skip(1))
-                                        other.Add(IfcCurve.convert(ann.Database, c2, cco, ids));
+                                        other.Add(IfcBoundedCurve.convertToIFCCurve(ann.Database, c2, cco, ids));
                                     detail_group1 = new IfcAnnotationFillArea(rci, other);
                                 }
                             }

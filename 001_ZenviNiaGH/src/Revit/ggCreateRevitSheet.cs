@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Revit
                         {
                             IfcPropertySet id = new IfcPropertySet(belvaFenPriority.Instance.Database, Result.PsetShared);
                             ids.Add(id.StepId);
-                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCDESCRIPTION, desc);
+                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCDESCRIPTION, new IfcLabel(desc));
                             ids.Add(desc2.StepId);
                             id.AddProperty(desc2);
                             id.RelateObjectDefinition(anno);

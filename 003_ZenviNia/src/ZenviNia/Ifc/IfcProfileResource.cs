@@ -507,6 +507,7 @@ namespace ZenviNia.Ifc
 		internal IfcRectangleHollowProfileDef() : base() { }
 		internal IfcRectangleHollowProfileDef(DatabaseIfc db, IfcRectangleHollowProfileDef p, DuplicateOptions options) : base(db, p, options) { mWallThickness = p.mWallThickness; mInnerFilletRadius = p.mInnerFilletRadius; mOuterFilletRadius = p.mOuterFilletRadius; }
 		public IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness) : base(db, name, xDim, yDim) { mWallThickness = wallThickness; }
+		internal IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness, List<int> addedEntities) : base(db, name, xDim, yDim, addedEntities) { mWallThickness = wallThickness; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			List<Curve> result = base.getProfileCurves(options, cache);
@@ -1240,6 +1241,7 @@ namespace ZenviNia.Ifc
 		public double Width { get { return mWidth; } set { mWidth = value; } }
 		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
 		public double Girth { get { return mGirth; } set { mGirth = value; } }
+		public double InternalFilletRadius { get { return mInternalFilletRadius; } set { mInternalFilletRadius = value; } }
 
 		internal IfcCShapeProfileDef() : base() { }
 		internal IfcCShapeProfileDef(DatabaseIfc db, IfcCShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
