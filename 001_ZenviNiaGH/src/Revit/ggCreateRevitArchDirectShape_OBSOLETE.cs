@@ -189,7 +189,7 @@ namespace ZenviNia.GH.Revit
                     IfcMaterial material = null;
                     // The shape is built before the category is known, so every branch below
                     // shares the same product definition and key list.
-                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.New(bodyRep, keys);
+                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.Create(bodyRep, keys);
 
                     if (DA.GetData(2, ref grMaterial))
                         material = grMaterial.Value as IfcMaterial;

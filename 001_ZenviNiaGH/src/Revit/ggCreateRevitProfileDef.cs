@@ -59,7 +59,7 @@ namespace ZenviNia.GH.Revit
                     // Both geometry paths duplicate the input before conversion, so the geometry
                     // stored in the Grasshopper parameter is never handed to the conversion.
                     Curve curve = crv.DuplicateCurve();
-                    IfcProfileDef prDef = IfcProfileDef.createProfileDef(belvaFenPriority.Instance.Database, title, curve, cco, entities);
+                    IfcProfileDef prDef = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, title, curve, cco, entities);
                     if (prDef != null)
                         return prDef;
                 }
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
                 // was also empty.
                 if (title == "")
                     title = sip.ToString();
-                IfcProfileDef prDef = IfcProfileDef.create(belvaFenPriority.Instance.Database, title, sip, entities, 1);
+                IfcProfileDef prDef = sip.Create(belvaFenPriority.Instance.Database, title, 1, entities);
                 if (prDef != null)
                     return prDef;
             }
@@ -150,7 +150,7 @@ namespace ZenviNia.GH.Revit
                     // entity and not coincident within the database tolerance. Identical or
                     // coincident input gives a plain untapered profile, so feeding the same curve
                     // to both ends never yields a degenerate taper.
-                    if(profileEnd.StepId != profileStart.StepId && !profileStart.isCoincident(profileEnd, profileStart.Database.Tolerance))
+                    if(profileEnd.StepId != profileStart.StepId && !profileStart.IsEquivalentTo(profileEnd, profileStart.Database.Tolerance))
                     {
                         GH_RvtProfileDef grp = new GH_RvtProfileDef(profileStart);
                         grp.mEndTaper = profileEnd;

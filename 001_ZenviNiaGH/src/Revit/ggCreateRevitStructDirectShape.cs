@@ -96,7 +96,7 @@ namespace ZenviNia.GH.Revit
                             bool isSolid = brep.IsSolid;
                             brep = brep.DuplicateBrep();
                             if (isSolid)
-                                item = IfcSolidModel.CreateSolidModel(model, brep, options, goo.ReferenceID, story, mGeneratedObjects);
+                                item = IfcSolidModel.ConvertBrepWithGuid(model, brep, options, goo.ReferenceID, story, mGeneratedObjects);
                             else
                             {
                                 // A single planar face becomes a curve-bounded plane; if the face
@@ -109,12 +109,12 @@ namespace ZenviNia.GH.Revit
                                     if (bf.TryGetPlane(out pln, belvaFenPriority.Instance.Database.Tolerance))
                                     {
                                         IfcRepresentationItem.ConvertCurveOptions cco = new IfcRepresentationItem.ConvertCurveOptions(model);
-                                        item = IfcCurveBoundedPlane.Create(model, bf, cco, story);
+                                        item = IfcCurveBoundedPlane.construct(model, bf, cco, story);
                                     }
                                 }
                                 if (item == null)
                                 {
-                                    IfcFaceBasedSurfaceModel fss = new IfcFaceBasedSurfaceModel(new IfcOpenShell(IfcConnectedFaceSet.SurfaceToIfc(model, brep, options)));
+                                    IfcFaceBasedSurfaceModel fss = new IfcFaceBasedSurfaceModel(new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(model, brep, options)));
                                     // The surface model is added to the generated objects
                                     // explicitly, alongside whatever the conversion records in
                                     // story.
@@ -130,7 +130,7 @@ namespace ZenviNia.GH.Revit
                             // for IFC2x3, or when creation returns null, a connected face set is
                             // used instead.
                             if ((int)model.Release > (int)ReleaseVersion.IFC2x3)
-                                item = IfcTessellatedFaceSet.Create(model, mesh, options, story);
+                                item = IfcTessellatedFaceSet.convertToIfc(model, mesh, options, story);
                             if (item == null)
                             {
                                 item = new IfcConnectedFaceSet(model, mesh, options);
@@ -287,7 +287,7 @@ namespace ZenviNia.GH.Revit
                         // into the catch below.
                         if (crv.GetLength() < tol)
                             throw new Exception("Closed Grid Axis");
-                        IfcGridAxis axis = new IfcGridAxis(name, IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), story), true);
+                        IfcGridAxis axis = new IfcGridAxis(name, IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, crv, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), story), true);
                         story.Add(axis.StepId);
                         // Names that parse as integers, such as "1" or "12", go to the U axes; any
                         // other name, such as "A", goes to the V axes.

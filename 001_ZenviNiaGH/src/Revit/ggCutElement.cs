@@ -76,7 +76,7 @@ namespace ZenviNia.GH.Revit
           // taken as already positioned, with no local offset.
           IfcLocalPlacement localPlacement = new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.XYPlanePlacement);
           // If the input is not an IfcElement, the cast gives null as the host.
-          IfcOpeningElement opening = new IfcOpeningElement(data.Value as IfcElement, localPlacement, IfcProductDefinitionShape.getSingleItem(lstfrs[0], generatedObjects));
+          IfcOpeningElement opening = new IfcOpeningElement(data.Value as IfcElement, localPlacement, IfcProductDefinitionShape.Create(lstfrs[0], generatedObjects));
           // The opening is created after conversion, so its step id goes into the list last.
           generatedObjects.Add(opening.StepId);
           DA.SetData(0, new GH_IFCOpeningElement(opening));
@@ -273,7 +273,7 @@ namespace ZenviNia.GH.Revit
       generatedObjects.Add(elm.StepId);
       elm.Guid = guidOut;
       elm.ElementType = key;
-      elm.MaterialSelect = material;
+      elm.SetMaterial(material);
       // irm is added without a null check, so a failed conversion leaves a null entry among the
       // maps.
       elm.RepresentationMaps.Add(irm);

@@ -105,8 +105,8 @@ namespace ZenviNia.GH.Revit
                     curve0.Transform(Transform.ChangeBasis(Plane.WorldXY, p1));
                     curve1.Transform(Transform.ChangeBasis(Plane.WorldXY, p2));
 
-                    IfcProfileDef profile0 = IfcProfileDef.ConvertCurve(db, "", curve0, options, ids);
-                    IfcProfileDef profile1 = IfcProfileDef.ConvertCurve(db, "", curve1, options, ids);
+                    IfcProfileDef profile0 = IfcProfileDef.Convert(db, "", curve0, options, ids);
+                    IfcProfileDef profile1 = IfcProfileDef.Convert(db, "", curve1, options, ids);
 
                     IfcRevolvedAreaSolidTapered solid = new IfcRevolvedAreaSolidTapered(profile0, new IfcAxis2Placement3D(db, p1, ids), new IfcAxis1Placement(new IfcCartesianPoint(db, new Point2d(0, -arc.Radius), ids),
                         new IfcDirection(db, new Vector2d(1, 0), ids)), arc.Angle, profile1);
@@ -121,7 +121,7 @@ namespace ZenviNia.GH.Revit
 
                 // Any other centre line becomes a single continuous segment of a composite curve,
                 // which is the spine.
-                IfcBoundedCurve ifcCurve = IfcBoundedCurve.ConvertCurve(belvaFenPriority.Instance.Database, cl, options, ids);
+                IfcBoundedCurve ifcCurve = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, cl, options, ids);
                 if(ifcCurve == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cannot be converted to IFC boundary curve");
@@ -134,8 +134,8 @@ namespace ZenviNia.GH.Revit
                 curve1.Transform(Transform.ChangeBasis(Plane.WorldXY, p2));
                 // Profiles and placements are paired by index: the first at the start, the second
                 // at the end.
-                List<IfcProfileDef> listProfiles = new List<IfcProfileDef>() { IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", curve0, options, ids),
-                    IfcProfileDef.ConvertCurve(belvaFenPriority.Instance.Database, "", curve1, options, ids)};
+                List<IfcProfileDef> listProfiles = new List<IfcProfileDef>() { IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", curve0, options, ids),
+                    IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "", curve1, options, ids)};
                 List<IfcAxis2Placement3D> listPlacements = new List<IfcAxis2Placement3D>() { new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, p1, ids),
                     new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, p2, ids)};
 

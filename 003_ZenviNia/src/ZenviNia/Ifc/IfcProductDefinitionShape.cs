@@ -70,6 +70,18 @@ namespace ZenviNia.Ifc
         internal IfcProductDefinitionShape(DatabaseIfc m, IfcProductDefinitionShape p, DuplicateOptions options) : base(m, p, options) { }
         internal IfcProductDefinitionShape CreateCopy() { return new IfcProductDefinitionShape(this); }
         /// <summary>
+        /// The shape of one item: a shape representation of the item in its context; genData receives
+        /// the representation's and the shape's StepIds.
+        /// </summary>
+        internal static IfcProductDefinitionShape Create(IfcRepresentationItem item, List<int> genData)
+        {
+            IfcShapeRepresentation representation = new IfcShapeRepresentation(item);
+            genData.Add(representation.StepId);
+            IfcProductDefinitionShape shape = new IfcProductDefinitionShape(representation);
+            genData.Add(shape.StepId);
+            return shape;
+        }
+        /// <summary>
         /// The shape of one body representation of the solid; the representation and the shape
         /// are added to addedEntities.
         /// </summary>
