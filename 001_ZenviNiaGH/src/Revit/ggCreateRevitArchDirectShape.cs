@@ -134,7 +134,7 @@ namespace ZenviNia.GH.Revit
                                 }
                                 if (item == null)
                                 {
-                                    IfcFaceBasedSurfaceModel sb = new IfcFaceBasedSurfaceModel(new IfcConnectedFaceSet(new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(m, brep, options))));
+                                    IfcFaceBasedSurfaceModel sb = new IfcFaceBasedSurfaceModel(new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(m, brep, options)));
                                     mGeneratedObjects.Add(sb);
                                     // The Rhino brep is kept on the surface model alongside its
                                     // IFC faces.

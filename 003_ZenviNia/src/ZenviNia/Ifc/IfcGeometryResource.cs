@@ -1576,6 +1576,7 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolyCurve() : base() { }
 		internal IfcIndexedPolyCurve(DatabaseIfc db, IfcIndexedPolyCurve c, DuplicateOptions options) : base(db, c, options) { mPoints = db.Factory.Duplicate(c.mPoints, options); mSegments.AddRange(c.mSegments); mSelfIntersect = c.mSelfIntersect; }
 		public IfcIndexedPolyCurve(IfcCartesianPointList points) : base(points.Database) { mPoints = points; }
+		internal IfcIndexedPolyCurve(IfcCartesianPointList points, List<int> addedEntities) : this(points) { addedEntities.Add(StepId); }
 		public IfcIndexedPolyCurve(IfcCartesianPointList points, IEnumerable<IfcSegmentIndexSelect> segments) : base(points.Database) { mPoints = points; mSegments.AddRange(segments); }
 		/// <summary>
 		/// Without segments the points are joined in order; an arc index gives the arc through
