@@ -970,6 +970,27 @@ namespace ZenviNia.Ifc
 		public LIST<IfcRepresentationMap> RepresentationMaps { get { return mRepresentationMaps; } }
 		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
 		public SET<IfcRelAssignsToProduct> ReferencedBy { get { return mReferencedBy; } }
+		/// <summary>
+		/// An element of this type in the host at the placement: of the element class named as this
+		/// class less "Type" (a building element proxy where there is none), its shape the type's
+		/// representation maps, mapped.
+		/// </summary>
+		internal IfcElement CreateElement(IfcObjectDefinition host, IfcAxis2Placement3D placement, List<int> genData)
+		{
+			IfcShapeRepresentation representation = new IfcShapeRepresentation(mRepresentationMaps.Select(x => new IfcMappedItem(x, genData)).ToList());
+			genData.Add(representation.StepId);
+			IfcProductDefinitionShape shape = new IfcProductDefinitionShape(representation);
+			genData.Add(shape.StepId);
+			IfcLocalPlacement localPlacement = new IfcLocalPlacement(placement, genData);
+			string name = GetType().Name;
+			Type elementType = name.EndsWith("Type") ? STEPEntity.FindType(name.Substring(0, name.Length - 4), typeof(IfcElement).Namespace) : null;
+			System.Reflection.ConstructorInfo constructor = elementType == null || elementType.IsAbstract || !typeof(IfcElement).IsAssignableFrom(elementType) ? null :
+				elementType.GetConstructor(new Type[] { typeof(IfcObjectDefinition), typeof(IfcObjectPlacement), typeof(IfcProductDefinitionShape) });
+			IfcElement element = constructor == null ? new IfcBuildingElementProxy(host, localPlacement, shape) : (IfcElement)constructor.Invoke(new object[] { host, localPlacement, shape });
+			genData.Add(element.StepId);
+			element.setRelatingType(this);
+			return element;
+		}
 
 		internal IfcTypeProduct() : base() { }
 		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
