@@ -273,7 +273,7 @@ namespace ZenviNia.GH.Revit
                         // ignored.
                         IfcGrid grid = grids.Count == 0 ? null : grids[0];
                         if (grid == null)
-                            grid = new IfcGrid(building, building.CreatePlacement(Plane.WorldXY, story), new List<IfcGridAxis>(), new List<IfcGridAxis>(), new List<IfcGridAxis>(), new List<int>()) { Guid = getGuid("") };
+                            grid = new IfcGrid(building, building.RelativePlacement(Plane.WorldXY, story), new List<IfcGridAxis>(), new List<IfcGridAxis>(), new List<IfcGridAxis>(), new List<int>()) { Guid = getGuid("") };
                         int i = 0;
                         // The curve is duplicated before projecting so the input curve is not
                         // flattened in place.
