@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCElementParameters : ggGHComp
     {
         public ggCreateIFCElementParameters()
-          : base("C-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC, SUBGEO) { }
+          : base("C-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
     public class ggModifyIFCElementParameters : ggGHComp
     {
         public ggModifyIFCElementParameters()
-          : base("M-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC, SUBGEO) { }
+          : base("M-ElementParams", "ElementParams", "Create IFC element parameters", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCElementByMappedPart : ggGuidCompIFC
     {
         public ggCreateIFCElementByMappedPart()
-          : base("C-ElementByMappedPart", "ElementByPart", "Create an element using a Type Product", CategoryIFC, SUBGEO) { }
+          : base("C-ElementByMappedPart", "ElementByPart", "Create an element using a Type Product", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -191,7 +191,7 @@ namespace ZenviNia.GH.IFC
             elem.Description = elemParams.Description;
             elem.ObjectType = elemParams.ObjectType;
             elem.Tag = elemParams.Tag;
-            GH_IFCElement ghElem = GH_IFCElement.construct(elem);
+            GH_IFCElement ghElem = GH_IFCElement.Convert(elem);
             setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, ghElem);
         }
@@ -201,7 +201,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCCurveBasedElement : ggCreateIFCElementGeneric
     {
         public ggCreateIFCCurveBasedElement()
-          : base("C-CurveBasedElement", "CBElement", "Create an element from Curve", CategoryIFC, SUBGEO) { }
+          : base("C-CurveBasedElement", "CBElement", "Create an element from Curve", CategoryIFC.Category, SUBGEO) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -291,7 +291,7 @@ namespace ZenviNia.GH.IFC
             elem.ObjectType = gpar.Value.ObjectType;
 
             setData(belvaFenPriority.Instance.Database, entities);
-            DA.SetData(0, GH_IFCElement.construct(elem));
+            DA.SetData(0, GH_IFCElement.Convert(elem));
         }
         public override Guid ComponentGuid { get { return new Guid("{7B50FC6F-5DE7-44A7-BC70-1F7DFFBEE18D}"); } }
         protected override Bitmap Icon { get { return Resources.vge; } }
@@ -301,7 +301,7 @@ namespace ZenviNia.GH.IFC
     {
         private List<GH_IFCElement> ghHostElements = new List<GH_IFCElement>();
         public ggCreateIFCOpeningElementSS_OBSOLETE()
-          : base("C:OpeningElement", "OpeningElement", "Create an opening element using a solid or surface", CategoryIFC, SUBGEO)
+          : base("C:OpeningElement", "OpeningElement", "Create an opening element using a solid or surface", CategoryIFC.Category, SUBGEO)
         {
             Hidden = true;
         }
