@@ -300,6 +300,28 @@ namespace ZenviNia.Ifc
 			return extrusion;
 		}
 		/// <summary>
+		/// The wall's location in plan: x and y of its placement's origin and the angle of its X axis,
+		/// assumed (from the placement) when the wall has no axis representation. Null when the wall
+		/// has no placement or its X axis is not level within the tolerance.
+		/// </summary>
+		internal IfcObjectPlacement GetLocation(ref double x, ref double y, ref double angle, ref bool assumed, double tol)
+		{
+			if (ObjectPlacement == null)
+				return null;
+			Transform transform = ObjectPlacement.Transform();
+			Point3d origin = Point3d.Origin;
+			origin.Transform(transform);
+			Vector3d xAxis = Vector3d.XAxis;
+			xAxis.Transform(transform);
+			if (Math.Abs(xAxis.Z) > tol)
+				return null;
+			x = origin.X;
+			y = origin.Y;
+			angle = Math.Atan2(xAxis.Y, xAxis.X);
+			assumed = Representation == null || !Representation.Representations.Any(r => string.Compare(r.RepresentationIdentifier, "Axis", true) == 0);
+			return ObjectPlacement;
+		}
+		/// <summary>
 		/// A wall from its planar outline (a closed curve in a vertical plane): the outline extruded
 		/// by the thickness of the type's layers, moved by the offset along its normal, on the side
 		/// of the normal unless reversed.
