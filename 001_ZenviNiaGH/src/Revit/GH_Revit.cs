@@ -44,6 +44,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class GH_RvtFraming : GH_RvtElement
     {
+        internal bool FramingVoid = true;
         public GH_RvtFraming() : base() { }
         internal GH_RvtFraming(IfcMember ifc) : base(ifc) { }
         internal GH_RvtFraming(GH_RvtFraming ifc) : this((IfcMember)ifc.Value) { }
@@ -171,6 +172,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtParameter : GH_IFCPropertySingleValue
     {
+        internal const string Name = "RvtParameter", NickName = "RvtP";
         public GH_RvtParameter() : base() { }
         internal GH_RvtParameter(IfcPropertySingleValue ifc) : base(ifc) { }
         internal GH_RvtParameter(GH_RvtParameter ifc) : this((IfcPropertySingleValue)ifc.Value) { }

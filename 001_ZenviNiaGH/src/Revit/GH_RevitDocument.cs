@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Revit
             // The integer input is bound to the enum names, so index 0 is the first name returned
             // by GetNames.
             pManager.AddIntegerParameter("Function", "Function", "Material Layer Function: " + ggGHBasic.getEnumList(names), GH_ParamAccess.item, 0);
-            (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer).FromEnum(names);
+            (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValues(names);
             pManager.AddBooleanParameter("Is Structural", "Struct", "Is Structural", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Is Statistical", "Stat", "Is Statistical", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Is Variable", "Var", "Is Variable", GH_ParamAccess.item, frefTemp);
@@ -303,7 +303,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 // the floor name.
                 IfcMaterialLayerSet model = new IfcMaterialLayerSet(ghMaterialLayers.ConvertAll(x => x.Value as IfcMaterialLayer), name);
                 
-                if(model.Thickness > ZenviNia.SolviFen.GGRhino.mScaleToCAD)
+                if(model.getThickness() > ZenviNia.SolviFen.GGRhino.mScaleToCAD)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Thickness is more than 10% of Model size");
                 // The floor function text is stored as the slab type's tag, and the type is
                 // created with the FLOOR predefined type.
@@ -312,12 +312,12 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 belvaFenPriority.Instance.Database.Context.AddDeclared(slabtype);
                 List<int> ids = new List<int>();
                 // The material select id is listed before the slab type's own id.
-                ids.Add(slabtype.MaterialSelect.StepId);
+                ids.Add(slabtype.MaterialSelect().StepId);
                 ids.Add(slabtype.StepId);
                 // Type parameters are applied only when connected. Otherwise the slab type keeps
                 // what it was created with.
                 if (ifcPropertyHandle != null)
-                    ifcPropertyHandle.Value.populateType(slabtype);
+                    ifcPropertyHandle.Value.applyAttributes(slabtype);
                 GH_RvtSlabType ghFlrType = new GH_RvtSlabType(slabtype);
                 List<GH_RvtParameter> parameters = new List<GH_RvtParameter>();
                 // The property set is created only when the parameters input supplies a list. Its

@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             // Named values use the name's array position, which equals the enum value only for
             // gap-free members numbered from 0.
@@ -46,9 +46,9 @@ namespace ZenviNia.GH.Revit
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            RevitArchGenericModelCategories t = RevitArchGenericModelCategories.Generic;
+            RevitArchGenericModelCategories t = RevitArchGenericModelCategories.GenericModel;
             {
-                int tVal = (int)RevitArchGenericModelCategories.Generic;
+                int tVal = (int)RevitArchGenericModelCategories.GenericModel;
                 if (DA.GetData(0, ref tVal))
                 {
                     // Casting an int to an enum does not throw, so an out-of-range category is
@@ -78,7 +78,7 @@ namespace ZenviNia.GH.Revit
                             List<IfcProperty> pps = sps.Where(x => x != null).Select(x => x.Value).OfType<IfcProperty>().ToList();
                             if (pps.Count > 0)
                             {
-                                // cids is shared with createModel and setData so ids from this
+                                // cids is shared with createTypeElement and setData so ids from this
                                 // solve are gathered together.
                                 IfcPropertySet ps = new IfcPropertySet("Parameters", pps, cids);
                                 psets.Add(ps);
@@ -90,12 +90,12 @@ namespace ZenviNia.GH.Revit
                             IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                             // Type mark is passed as empty and material as null whatever is
                             // connected.
-                            if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, "", shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
+                            if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, "", desc, shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
                             {
                                 // Type attributes are applied before the type is declared in the
                                 // model context.
                                 if (att != null)
-                                    att.Value.setAttributes(bep);
+                                    att.Value.applyAttributes(bep);
                                 belvaFenPriority.Instance.Database.Context.AddDeclared(bep);
                                 setData(belvaFenPriority.Instance.Database, cids);
                                 DA.SetData(0, new GH_RvtTypeProduct(bep));

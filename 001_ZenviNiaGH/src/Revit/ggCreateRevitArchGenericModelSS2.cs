@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
             // Named values are each enum name's position in the name array, so they match the
             // enum's integer values only if members run 0, 1, 2 without gaps.
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             foreach (string name in names) sc.AddNamedValue(name, Array.IndexOf(names, name));
             pManager.AddTextParameter("Name", "n", "Name", GH_ParamAccess.item, "NAME");
@@ -49,9 +49,9 @@ namespace ZenviNia.GH.Revit
             try
             {
                 base.SolveInstance(DA);
-                RevitArchGenericModelCategories t = RevitArchGenericModelCategories.Generic;
+                RevitArchGenericModelCategories t = RevitArchGenericModelCategories.GenericModel;
                 {
-                    int tVal = (int)RevitArchGenericModelCategories.Generic;
+                    int tVal = (int)RevitArchGenericModelCategories.GenericModel;
                     if (DA.GetData(0, ref tVal))
                     {
                         // Casting an int to an enum never throws in C#, so an out-of-range number
@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Revit
                                 IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
                                 // Only an IfcTypeProduct result is declared and output; any other
                                 // result falls through to a null output.
-                                if (ggCreateRevitArchGenericModel.createModel(getGuid(""), name, desc, typ, shape, material, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
+                                if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, typ, desc, shape, material, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
                                 {
                                     // The type is declared in the model context before type
                                     // attributes are applied, unlike the SS variant, which applies
@@ -111,7 +111,7 @@ namespace ZenviNia.GH.Revit
                                     setData(belvaFenPriority.Instance.Database, cids);
                                     DA.SetData(0, new GH_RvtTypeProduct(bep));
                                     if (att != null)
-                                        att.Value.setAttributes(bep);
+                                        att.Value.applyAttributes(bep);
                                     // Returning here skips the null assignment below, which clears
                                     // the output on every path that did not produce a type.
                                     return;

@@ -184,7 +184,7 @@ namespace ZenviNia.GH.Revit
                             Line ln = new Line(cvCopy.PointAtStart, cvCopy.PointAtEnd);
                             ifcMember = new IfcMember(building, memType, ln, refVector, cp, wrkpln, rems) { Guid = getGuid("") };
                         }
-                        else if (IfcRepresentationItem.TryFit2DCurve(cvCopy, building.Database.Tolerance, out Arc arc))
+                        else if (cvCopy.TryGetArc(out Arc arc, building.Database.Tolerance))
                         {
                             ifcMember = new IfcMember(building, memType, arc, refVector, cp, wrkpln, rems) { Guid = getGuid("") };
                         }
@@ -225,7 +225,7 @@ namespace ZenviNia.GH.Revit
                             // The visual element is set only when attributes are supplied; a null
                             // input leaves the attribute handling to other code.
                             if (attr != null)
-                                attr.Value.SetVisualElement(ifcMember as IfcMember);
+                                attr.Value.applyAttributes(ifcMember as IfcMember);
                         }
                         else
                             DA.SetData(0, null);

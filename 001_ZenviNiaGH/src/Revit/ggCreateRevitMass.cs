@@ -86,16 +86,16 @@ namespace ZenviNia.GH.Revit
 						try
 						{
 							Guid guid = getGuid("");
-							// makeShape takes guid by ref, so the value put on the type below is
-							// whatever makeShape left in it.
-							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
+							// createIfcRepresentationMap takes guid by ref, so the value put on the type below is
+							// whatever createIfcRepresentationMap left in it.
+							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.createIfcRepresentationMap(geometry, ref guid, opt, entities, mGeneratedObjects);
 
 							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
 							typeMass.ElementType = "Conceptual Mass";
-							typeMass.MaterialSelect = material;
+							typeMass.SetMaterial(material);
 							typeMass.RepresentationMaps.Add(representationMap);
 							typeMass.HasPropertySets.AddRange(propertySets);
 
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.Revit
 							if(typeMass != null)
 							{
                                 if (owner != null)
-                                    owner.Value.Add(typeMass);
+                                    owner.Value.applyAttributes(typeMass);
                                 DA.SetData(0, new GH_RvtTypeProduct(typeMass));
 								return;
 							}

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.Revit
                     if (da.GetData(2, ref desc))
                     {
                         List<int> ids = new List<int>();
-                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Database) { Guid = getGuid(), Name = name, ObjectType = Result.IFCLAYOUT };
+                        IfcAnnotation anno = new IfcAnnotation(belvaFenPriority.Instance.Database) { Guid = getGuid(""), Name = name, ObjectType = Result.IFCLAYOUT };
                         IfcTypeObject to = null;
                         belvaFenPriority.Instance.Database.Project.AddDeclared(anno);
                         // Scans every declaration; when several type objects match, the last one
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.Revit
                         {
                             IfcPropertySet id = new IfcPropertySet(belvaFenPriority.Instance.Database, Result.PsetShared);
                             ids.Add(id.StepId);
-                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCDESCRIPTION, desc);
+                            IfcPropertySingleValue desc2 = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, Result.IFCDESCRIPTION, new IfcLabel(desc));
                             ids.Add(desc2.StepId);
                             id.AddProperty(desc2);
                             id.RelateObjectDefinition(anno);

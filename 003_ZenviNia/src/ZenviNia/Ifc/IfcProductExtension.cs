@@ -1297,7 +1297,7 @@ namespace ZenviNia.Ifc
 			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
 			if (profileSet == null)
 				throw new Exception("No material profile set for type: " + type.Name);
-			IfcMaterialProfileSetUsage usage = new IfcMaterialProfileSetUsage(profileSet, ip);
+			IfcMaterialProfileSetUsage usage = profileSet.mTaperEnd == null ? new IfcMaterialProfileSetUsage(profileSet, ip) : new IfcMaterialProfileSetUsageTapering(profileSet, ip, profileSet.mTaperEnd, ip);
 			genData.Add(usage.StepId);
 			usage.Associate(this);
 			return profileSet.MaterialProfiles.First().Profile;
@@ -1324,7 +1324,7 @@ namespace ZenviNia.Ifc
 		/// Places the element at the plane (relative to its host) with the body, clipped by the
 		/// planes, as its shape.
 		/// </summary>
-		private void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
+		protected void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
 		{
 			IfcBooleanClippingResult clipped = null;
 			if (clippings != null)
@@ -2616,6 +2616,25 @@ namespace ZenviNia.Ifc
 			mWAxes.AddRange(g.mWAxes.Select(x => db.Factory.Duplicate(x, options)));
 			mPredefinedType = g.mPredefinedType;
 		}
+		/// <summary>
+		/// The grid of the axes in its host (standing alone without one); without a placement it
+		/// is placed at its host's origin. The grid's instance number is added to ids.
+		/// </summary>
+		public IfcGrid(IfcObjectDefinition host, IfcObjectPlacement placement, IEnumerable<IfcGridAxis> uAxes, IEnumerable<IfcGridAxis> vAxes, IEnumerable<IfcGridAxis> wAxes, List<int> ids)
+			: base(host == null ? uAxes.First().Database : host.Database)
+		{
+			mUAxes.AddRange(uAxes);
+			mVAxes.AddRange(vAxes);
+			mWAxes.AddRange(wAxes);
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else if (host != null)
+				host.AddAggregated(this);
+			if (placement == null)
+				placement = host is IfcProduct hostProduct && hostProduct.ObjectPlacement != null ? new IfcLocalPlacement(hostProduct.ObjectPlacement, mDatabase.Factory.XYPlanePlacement) : new IfcLocalPlacement(mDatabase.Factory.XYPlanePlacement);
+			ObjectPlacement = placement;
+			ids.Add(StepId);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mUAxes) + "," + GeometryStep.Links(mVAxes) + "," + (mWAxes.Count == 0 ? "$" : GeometryStep.Links(mWAxes)) +
@@ -2680,6 +2699,8 @@ namespace ZenviNia.Ifc
 
 		internal IfcAnnotation() : base() { }
 		internal IfcAnnotation(DatabaseIfc db, IfcAnnotation a, DuplicateOptions options) : base(db, a, options) { mPredefinedType = a.mPredefinedType; }
+		public IfcAnnotation(DatabaseIfc db) : base(db) { }
+		public IfcAnnotation(IfcObjectDefinition host) : base(host, null, null) { }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? "" : (mPredefinedType == IfcAnnotationTypeEnum.NOTDEFINED ? ",$" : "," + GeometryStep.Enum(mPredefinedType)));
