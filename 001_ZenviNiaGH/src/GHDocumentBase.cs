@@ -209,7 +209,7 @@ namespace ZenviNia.GH
             }
             if (ifc2x3Data.ContainsKey(documentID))
             {
-                belvaFenPriority.Instance.Ifc2x3Database = ifc2x3Data[documentID].boj;
+                belvaFenPriority.Instance.Database = ifc2x3Data[documentID].boj;
                 // When the IFC2x3 data already exists, this returns early and catalogue profiles
                 // are not refreshed.
                 return;
@@ -220,10 +220,10 @@ namespace ZenviNia.GH
                 if (settings != null)
                     viewTarget = settings.vDev9Settings.modelView;
                 at data = new at(target.RuntimeID, viewTarget);
-                belvaFenPriority.Instance.Ifc2x3Database = data.boj;
+                belvaFenPriority.Instance.Database = data.boj;
                 if (settings != null)
                 {
-                    belvaFenPriority.Instance.Ifc2x3Database.Factory.Options.AngleUnitsInRadians = settings.vDev9Settings.angleUnitsInRadians;
+                    belvaFenPriority.Instance.Database.Factory.Options.AngleUnitsInRadians = settings.vDev9Settings.angleUnitsInRadians;
                 }
                 ifc2x3Data.Add(documentID, data);
             }
@@ -245,8 +245,8 @@ namespace ZenviNia.GH
         public void OnDocumentRemoved(Grasshopper.Kernel.GH_DocumentServer sender, GH_Document doc)
         {
             documentClosed = true;
-            if (belvaFenPriority.Instance.Ifc2x3Database != null)
-                belvaFenPriority.Instance.Ifc2x3Database.Dispose();
+            if (belvaFenPriority.Instance.Database != null)
+                belvaFenPriority.Instance.Database.Dispose();
             if (belvaFenPriority.Instance.Ifc4Database != null)
                 belvaFenPriority.Instance.Ifc4Database.Dispose();
             if (ifc2x3Data.ContainsKey(doc.RuntimeID))
@@ -286,11 +286,11 @@ namespace ZenviNia.GH
                     }
 
                     if (ifc2x3Data.ContainsKey(documentID))
-                        belvaFenPriority.Instance.Ifc2x3Database = ifc2x3Data[documentID].boj;
+                        belvaFenPriority.Instance.Database = ifc2x3Data[documentID].boj;
                     else
                     {
                         at data = new at(documentID, settings == null ? ModelView.Ifc2x3Coordination : settings.vDev9Settings.modelView);
-                        belvaFenPriority.Instance.Ifc2x3Database = data.boj;
+                        belvaFenPriority.Instance.Database = data.boj;
                         ifc2x3Data.Add(documentID, data);
                     }
 

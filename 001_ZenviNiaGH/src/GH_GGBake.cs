@@ -71,7 +71,7 @@ namespace ZenviNia.GH
 					{
 						continue;
 					}
-					List<string> globalIds = ggGuidCompIFC2.boh();
+					List<string> globalIds = ggGuidCompIFC2.ggResults();
 					if (!(ggGuidCompIFC2 is IFC.ggCreateRevitElementGeneric))
 					{
 						continue;
@@ -95,7 +95,7 @@ namespace ZenviNia.GH
 					{
 						continue;
 					}
-					List<string> globalIds = ggGuidCompIFC3.boh();
+					List<string> globalIds = ggGuidCompIFC3.ggResults();
 					if (!(ggGuidCompIFC3 is IFC.ggCreateIFCElementGeneric))
 					{
 						continue;

@@ -32,7 +32,7 @@ namespace ZenviNia.GH
 				GH_Document document = base.OnPingDocument();
 				// Settings are fetched before the dialog opens, so cancelling still leaves a
 				// settings object on the document.
-				GH_GGBake.BakeFile(saveFileDialog.FileName, verbose: true, belvaFenPriority.Instance.Database, true, document, ggGHSettingsDocObject2.bol.boo);
+				GH_GGBake.BakeFile(saveFileDialog.FileName, verbose: true, belvaFenPriority.Instance.Database, true, document, ggGHSettingsDocObject2.vDev9Settings.identifyObsolete);
 			}
 		}
 
@@ -50,9 +50,9 @@ namespace ZenviNia.GH
 			{
 				Menu_AppendItem(toolStripMenuItem.DropDown, names[i], clickHandler, enabled: true, num == i);
 			}
-			Menu_AppendItem(menu, awn.uzl(26421), SetIdentifyObsolete, enabled: true, ggGHSettingsDocObject2.bol.boo);
+			Menu_AppendItem(menu, awn.uzl(26421), SetIdentifyObsolete, enabled: true, ggGHSettingsDocObject2.vDev9Settings.identifyObsolete);
 			Menu_AppendItem(menu, awn.uzl(26562), SetOwnerHistory, enabled: true, belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
-			Menu_AppendItem(menu, awn.uzl(26583), SetRadians, enabled: true, ggGHSettingsDocObject2.bol.bon);
+			Menu_AppendItem(menu, awn.uzl(26583), SetRadians, enabled: true, ggGHSettingsDocObject2.vDev9Settings.angleUnitsInRadians);
 			ToolStripMenuItem toolStripMenuItem2 = Menu_AppendItem(menu, awn.uzl(26584));
 			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26604), FormatSTEP, enabled: true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.STEP);
 			Menu_AppendItem(toolStripMenuItem2.DropDown, awn.uzl(26547), FormatXML, enabled: true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.XML);
@@ -75,12 +75,12 @@ namespace ZenviNia.GH
 			// the menu and what is parsed here.
 			if (Enum.TryParse<ModelView>((sender as ToolStripMenuItem).Text, out var result))
 			{
-				ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
-				bol.boq = result;
+				ggGHSettingsDocObject.ggGHNewObjectSettings bol = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings;
+				bol.modelView = result;
 				belvaFenPriority.Instance.Database.mModelView = result;
 				// The release is derived from the view first; the setting below can only lift
 				// Ifc4X3NotAssigned to IFC4X3, never change other views.
-				belvaFenPriority.Instance.Database.Release = DatabaseIfc.jbd(result);
+				belvaFenPriority.Instance.Database.Release = DatabaseIfc.translateMV(result);
 				if (result == ModelView.Ifc4X3NotAssigned && GGRhinoUtil.Instance.GetSetting(awn.uzl(19133), false))
 				{
 					belvaFenPriority.Instance.Database.Release = ReleaseVersion.IFC4X3;
@@ -97,8 +97,8 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// The document setting and the factory option are toggled together so the saved file
 			// and the live export agree.
-			settings.bol.bon = !settings.bol.bon;
-			belvaFenPriority.Instance.Database.Factory.Options.AngleUnitsInRadians = settings.bol.bon;
+			settings.vDev9Settings.angleUnitsInRadians = !settings.vDev9Settings.angleUnitsInRadians;
+			belvaFenPriority.Instance.Database.Factory.Options.AngleUnitsInRadians = settings.vDev9Settings.angleUnitsInRadians;
 			Instances.ActiveCanvas.Document.ExpireSolution();
 			Instances.ActiveCanvas.Document.ScheduleSolution(1);
 		}
@@ -119,7 +119,7 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.bon = !value;
+				ggGHSettingsDocObject2.vDev9Settings.angleUnitsInRadians = !value;
 			}
 			if (reader.TryGetBoolean(awn.uzl(17774), ref value))
 			{
@@ -127,7 +127,7 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.bon = value;
+				ggGHSettingsDocObject2.vDev9Settings.angleUnitsInRadians = value;
 			}
 			if (reader.TryGetBoolean(awn.uzl(17782), ref value))
 			{
@@ -136,7 +136,7 @@ namespace ZenviNia.GH
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
 				// A true value maps to view 1 and false to view 3.
-				ggGHSettingsDocObject2.bol.boq = (ModelView)(value ? 1 : 3);
+				ggGHSettingsDocObject2.vDev9Settings.modelView = (ModelView)(value ? 1 : 3);
 			}
 			if (reader.TryGetBoolean(awn.uzl(17777), ref value))
 			{
@@ -144,7 +144,7 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.boq = (ModelView)(value ? 1 : 3);
+				ggGHSettingsDocObject2.vDev9Settings.modelView = (ModelView)(value ? 1 : 3);
 			}
 			if (reader.TryGetBoolean(awn.uzl(17666), ref value))
 			{
@@ -152,7 +152,7 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.boo = value;
+				ggGHSettingsDocObject2.vDev9Settings.identifyObsolete = value;
 			}
 			bool flag = false;
 			// The release and the stored enum are combined only if at least one of them parsed; a
@@ -170,12 +170,12 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.bor = Format;
+				ggGHSettingsDocObject2.vDev9Settings.Format = Format;
 			}
 			// Settings are created lazily, so reading a file with none of these keys adds no
 			// settings object.
-			ggGHSettingsDocObject.au.av result = default(ggGHSettingsDocObject.au.av);
-			if (reader.TryGetString(awn.uzl(17697), ref text) && Enum.TryParse<ggGHSettingsDocObject.au.av>(text, out result))
+			ggGHSettingsDocObject.ggGHNewObjectSettings.ggEnumGenerateOwnerHistory result = default(ggGHSettingsDocObject.ggGHNewObjectSettings.ggEnumGenerateOwnerHistory);
+			if (reader.TryGetString(awn.uzl(17697), ref text) && Enum.TryParse<ggGHSettingsDocObject.ggGHNewObjectSettings.ggEnumGenerateOwnerHistory>(text, out result))
 			{
 				flag = true;
 			}
@@ -185,7 +185,7 @@ namespace ZenviNia.GH
 				{
 					ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
 				}
-				ggGHSettingsDocObject2.bol.boq = ggGHSettingsDocObject.au.boz(Release, result);
+				ggGHSettingsDocObject2.vDev9Settings.modelView = ggGHSettingsDocObject.ggGHNewObjectSettings.translateVersion(Release, result);
 			}
 			return base.Read(reader);
 		}
@@ -200,37 +200,37 @@ namespace ZenviNia.GH
 		protected void SetIdentifyObsolete(object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject ggGHSettingsDocObject2 = ggGHSettingsDocObject.EnsureSettings(this);
-			ggGHSettingsDocObject2.bol.boo = !ggGHSettingsDocObject2.bol.boo;
+			ggGHSettingsDocObject2.vDev9Settings.identifyObsolete = !ggGHSettingsDocObject2.vDev9Settings.identifyObsolete;
 		}
 
 		protected void SetOwnerHistory(object sender, EventArgs e)
 		{
 			// The factory option is flipped and the same new value is stored on the document
 			// settings.
-			ggGHSettingsDocObject.EnsureSettings(this).bol.bop = (belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
+			ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.generateOwnerHistory = (belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
 		}
 
 		protected void FormatSTEP(object sender, EventArgs e)
 		{
-			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
+			ggGHSettingsDocObject.ggGHNewObjectSettings bol = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings;
 			// Each format handler writes the format both to the shared database and to the
 			// document settings.
 			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP);
-			bol.bor = format;
+			bol.Format = format;
 		}
 
 		protected void FormatXML(object sender, EventArgs e)
 		{
-			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
+			ggGHSettingsDocObject.ggGHNewObjectSettings bol = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings;
 			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML);
-			bol.bor = format;
+			bol.Format = format;
 		}
 
 		protected void FormatJSON(object sender, EventArgs e)
 		{
-			ggGHSettingsDocObject.au bol = ggGHSettingsDocObject.EnsureSettings(this).bol;
+			ggGHSettingsDocObject.ggGHNewObjectSettings bol = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings;
 			FormatIfcSerialization format = (belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON);
-			bol.bor = format;
+			bol.Format = format;
 		}
 	}
 }

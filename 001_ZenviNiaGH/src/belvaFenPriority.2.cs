@@ -73,9 +73,9 @@ namespace ZenviNia.GH
 		}
 		
 		internal List<int> vRemoved = new List<int>();
-		internal override void PerformBake()
+		internal override void BakeToFile()
 		{
-			if (!belvaFenPriority.Instance.SafeMode)
+			if (!belvaFenPriority.Instance.InHostProcess)
 			{
 				System.Windows.Forms.MessageBox.Show("This operation is not permitted in the current mode", "Not permitted", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 				return;
@@ -165,7 +165,7 @@ namespace ZenviNia.GH
 
 		protected void BakeClicked(Object sender, EventArgs e)
 		{
-			PerformBake();
+			BakeToFile();
 		}
 	}
 
@@ -177,7 +177,7 @@ namespace ZenviNia.GH
 			get { return new Guid("df6f880e-7543-40c7-a23e-ca0622dc125e"); }
 		}
 
-		internal override void PerformBake()
+		internal override void BakeToFile()
 		{
 			// An empty or null path means nothing was chosen, and nothing is written.
 			string directory = UtilityIFC.SeekSavePath();
@@ -186,7 +186,7 @@ namespace ZenviNia.GH
 				// EnsureSettings is called before reading mIdentifyObsolete, so the settings
 				// object exists on first use.
 				ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-				GH_GGBake.BakeWork(directory, true, belvaFenPriority.Instance.Database, true, OnPingDocument(), settings.mSettings.mIdentifyObsolete);
+				GH_GGBake.BakeFile(directory, true, belvaFenPriority.Instance.Database, true, OnPingDocument(), settings.vDev9Settings.identifyObsolete);
 			}
 		}
 
@@ -195,23 +195,23 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			bool b = false;
 			if (reader.TryGetBoolean("SchemaIfc4", ref b))
-				settings.mSettings.mUse2X3 = !b;
+				settings.vDev9Settings.modelView = (ModelView)(!b ? 1 : 3);
 			// This is read after "SchemaIfc4", so when a file holds both keys, "SchemaIfc2X3"
-			// decides mUse2X3.
+			// decides the model view.
 			if (reader.TryGetBoolean("SchemaIfc2X3", ref b))
-				settings.mSettings.mUse2X3 = b;
+				settings.vDev9Settings.modelView = (ModelView)(b ? 1 : 3);
 			// b is reset so a missing "3dView" key is not mistaken for the value read before it.
 			b = false;
 			if (reader.TryGetBoolean("3dView", ref b))
-				settings.mSettings.mModelView = b ? ModelView.Ifc4DesignTransfer : ModelView.Ifc2x3Coordination;
+				settings.vDev9Settings.modelView = b ? ModelView.Ifc4DesignTransfer : ModelView.Ifc2x3Coordination;
 			if (reader.TryGetBoolean("IdentifyObsolete", ref b))
-				settings.mSettings.mIdentifyObsolete = b;
+				settings.vDev9Settings.identifyObsolete = b;
 			string format = "";
 			FormatIfcSerialization f = FormatIfcSerialization.STEP;
 			// The stored format changes only when the key exists and names a valid
 			// FormatIfcSerialization value. Otherwise the current setting stays.
 			if (reader.TryGetString("Format", ref format) && Enum.TryParse<FormatIfcSerialization>(format, out f))
-				settings.mSettings.mFormat = f;
+				settings.vDev9Settings.Format = f;
 			return base.Read(reader);
 		}
 
@@ -225,7 +225,7 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			Menu_AppendItem(menu, "IFC 4", SetSchema, true, belvaFenPriority.Instance.Database.mRelease != ReleaseVersion.IFC2x3);
 
-			Menu_AppendItem(menu, "Identify Obsolete", SetIdentifyObsolete, true, settings.mSettings.mIdentifyObsolete);
+			Menu_AppendItem(menu, "Identify Obsolete", SetIdentifyObsolete, true, settings.vDev9Settings.identifyObsolete);
 			Menu_AppendItem(menu, "Write Owner History", SetOwnerHistory, true, belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory);
 			System.Windows.Forms.ToolStripMenuItem item = Menu_AppendItem(menu, "Format");
 			Menu_AppendItem(item.DropDown, "STEP .ifc", FormatSTEP, true, belvaFenPriority.Instance.Database.Format == FormatIfcSerialization.STEP);
@@ -240,14 +240,14 @@ namespace ZenviNia.GH
 		protected void SetIdentifyObsolete(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			settings.mSettings.mIdentifyObsolete = !settings.mSettings.mIdentifyObsolete;
+			settings.vDev9Settings.identifyObsolete = !settings.vDev9Settings.identifyObsolete;
 		}
 		protected void SetOwnerHistory(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// The database option and the document settings get the same toggled value, keeping
 			// the menu check state and the saved settings in step.
-			belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = settings.mSettings.mOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory;
+			belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory = settings.vDev9Settings.generateOwnerHistory = !belvaFenPriority.Instance.Database.Factory.Options.GenerateOwnerHistory;
 		}
 
 		protected void SetSchema(Object sender, EventArgs e)
@@ -256,11 +256,11 @@ namespace ZenviNia.GH
 			// This toggles on the current release. IFC2x3 switches to Ifc4Reference, and any other
 			// release switches to Ifc2x3Coordination.
 			ModelView SCHEMA_ID = belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 ? ModelView.Ifc4Reference : ModelView.Ifc2x3Coordination;
-			settings.mSettings.mModelView = SCHEMA_ID;
+			settings.vDev9Settings.modelView = SCHEMA_ID;
 			belvaFenPriority.Instance.Database.ModelView = SCHEMA_ID;
 			// The release is derived from the chosen model view, so the view has to be assigned
 			// first.
-			belvaFenPriority.Instance.Database.Release = DatabaseIfc.ReleaseFromModelView(SCHEMA_ID);
+			belvaFenPriority.Instance.Database.Release = DatabaseIfc.translateMV(SCHEMA_ID);
 			belvaFenPriority.Instance.Database.mModelView = belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3 ? ModelView.Ifc2x3NotAssigned : ModelView.Ifc4NotAssigned;
 			// Expiring alone does not recompute. ScheduleSolution queues a new solution 1 ms later
 			// so outputs reflect the new schema.
@@ -272,22 +272,22 @@ namespace ZenviNia.GH
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
 			// The format is set on both the shared database and the document settings so later
 			// bakes and the menu agree.
-			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP;
+			settings.vDev9Settings.Format = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.STEP;
 		}
 		protected void FormatXML(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML;
+			settings.vDev9Settings.Format = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.XML;
 		}
 		protected void FormatJSON(Object sender, EventArgs e)
 		{
 			ggGHSettingsDocObject settings = ggGHSettingsDocObject.EnsureSettings(this);
-			settings.mSettings.mFormat = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON;
+			settings.vDev9Settings.Format = belvaFenPriority.Instance.Database.Format = FormatIfcSerialization.JSON;
 		}
 
 		protected void BakeClicked(Object sender, EventArgs e)
 		{
-			PerformBake();
+			BakeToFile();
 		}
 	}
 }

@@ -19,7 +19,35 @@ namespace ZenviNia.GH
         internal bool InHostProcess = false;
         internal bool Loaded = false;
         private static belvaFenPriority instance;
-        internal DatabaseIfc Ifc2x3Database, Ifc4Database;
+        internal DatabaseIfc Database, Ifc4Database;
+
+        // The tab, the panel and the name prefix the components file themselves under, read under
+        // the names their constructors use: each is ggGHInfo's. The panels and suffixes of a few
+        // components are hidden strings that stand for their own names.
+        internal static string Category => ggGHInfo.Category;
+        internal static string Name => ggGHInfo.Category;
+        internal static string ASSEMBLY => ggGHInfo.Category;
+        internal static string GgCategory_IFC => ggGHInfo.Category;
+        internal static string ggGHSubCategorStructural => ggGHInfo.Category;
+        internal string CategoryName => ggGHInfo.Category;
+        internal string mCategory2 => ggGHInfo.Category;
+        internal string ModuleId => ggGHInfo.Category;
+        internal string ModuleIdIFC4_3 => ggGHInfo.Category;
+        internal string Description => ggGHInfo.Category;
+        internal static string SubCategory => ggGHInfo.SubCategory;
+        internal static string Subcategory1 => ggGHInfo.SubCategory;
+        internal static string ggGHSubCategoryPrefix => ggGHInfo.SubCategory;
+        internal string ModuleName => ggGHInfo.SubCategory;
+        internal string Path => ggGHInfo.SubCategory;
+        internal static string ggGHCategoryName => ggGHInfo.NamePrefix;
+        internal string MakeName(string id) { return ggGHInfo.NamePrefix + id; }
+        internal string name(int id) { return awn.uzl(id); }
+        internal static string GgSubCategory_IFC_BRIDGE => nameof(GgSubCategory_IFC_BRIDGE);
+        internal static string GgSubCategory_IFC_DISTRIBUTION => nameof(GgSubCategory_IFC_DISTRIBUTION);
+        internal static string GgSubCategory_IFC_FAKECOLUMN => nameof(GgSubCategory_IFC_FAKECOLUMN);
+        internal static string IFCSUB5 => nameof(IFCSUB5);
+        internal static string ssSuffix => nameof(ssSuffix);
+        internal static string GH_ASSEMBLY_SEVEN => nameof(GH_ASSEMBLY_SEVEN);
 
         public static belvaFenPriority Instance
         {
@@ -40,7 +68,7 @@ namespace ZenviNia.GH
         public belvaFenPriority()
         {
             Instance = this;
-            Ifc2x3Database = new DatabaseIfc(false, ModelView.Ifc2x3Coordination);
+            Database = new DatabaseIfc(false, ModelView.Ifc2x3Coordination);
             Ifc4Database = new DatabaseIfc(false, ModelView.Ifc4NotAssigned);
             string error = "";
             bool authenticated = false;

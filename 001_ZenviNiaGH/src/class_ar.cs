@@ -73,6 +73,14 @@ namespace ZenviNia.GH
         public ggGuidCompIFC(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory)
         {
         }
+        /// <summary>
+        /// The pool of the GlobalID Pool component: this many ids of the active file are made up front.
+        /// </summary>
+        internal void SetPoolSize(int size)
+        {
+            while (ifcFile.uids.Count < size)
+                ifcFile.uids.Add(ParserIfc.EncodeGuid(Guid.NewGuid()));
+        }
     }
     public abstract class ggGuidCompBCF : ggGuidComp
     {

@@ -15,6 +15,10 @@ namespace ZenviNia.GH
     {
         protected DatabaseIfc mModel = null; protected List<BaseClassIfc> mGeneratedObjects = new List<BaseClassIfc>();
         protected List<int> mExistData = new List<int>();
+        /// <summary>
+        /// The tolerance a component falls back to when no Rhino document gives one.
+        /// </summary>
+        internal const double tol = 0.0001;
 
         public ggGHComp() : base("GG Comp", "GGC", "Zenvinia component", "ZenviNia", "ZenviNia") { }
 
@@ -110,8 +114,8 @@ namespace ZenviNia.GH
                     ggGHSettingsDocObject gghsdo = ggGHSettingsDocObject.FindSettings(doc);
                     // With no settings object in the document, an empty component list is passed
                     // to the prompt.
-                    string comps = (gghsdo == null ? "" : gghsdo.mAttributes.mIgnoreConversionComponents);
-                    bool foundInputComp = mIgnoreComps.IgnorePrompt(true, comps);
+                    string comps = (gghsdo == null ? "" : gghsdo.SignatureMode);
+                    bool foundInputComp = mIgnoreComps.VerifyDocument(true, comps);
                     mIgnoreComps = null;
                     if (foundInputComp)
                     {

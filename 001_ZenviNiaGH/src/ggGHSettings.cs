@@ -54,6 +54,7 @@ namespace ZenviNia.GH
             private Rhino.UnitSystem mRhinoUnitSystem;
             internal bool angleUnitsInRadians = true;
             internal bool generateOwnerHistory = true;
+            internal bool identifyObsolete = false;
             internal bool wcsAtInsertionPoint = true;
             internal ModelView modelView = ModelView.Ifc2x3Coordination;
             internal string Application = "";
@@ -69,7 +70,7 @@ namespace ZenviNia.GH
             {
                 // true updates the shared Ifc2x3 model and false the Ifc4x3 one. A model that does
                 // not exist yet is skipped.
-                DatabaseIfc m = b ? belvaFenPriority.Instance.Ifc2x3Database : belvaFenPriority.Instance.Ifc4Database;
+                DatabaseIfc m = b ? belvaFenPriority.Instance.Database : belvaFenPriority.Instance.Ifc4Database;
                 if (m != null)
                 {
                     m.Factory.Options.AngleUnitsInRadians = angleUnitsInRadians;
@@ -166,6 +167,10 @@ namespace ZenviNia.GH
         #endregion
         #region Fields
         internal ggGHNewObjectSettings vBeforeSettings = new ggGHNewObjectSettings(false), vDev9Settings = new ggGHNewObjectSettings(true);
+        /// <summary>
+        /// The signature mode a loaded document is verified with.
+        /// </summary>
+        internal string SignatureMode = "";
         #endregion
         #region Constructors
         public ggGHSettingsDocObject() : base("ggSettings", "ggSettings", "ggSettings", string.Empty, string.Empty)

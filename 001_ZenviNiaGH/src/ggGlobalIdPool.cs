@@ -59,7 +59,7 @@ namespace ZenviNia.GH
                     if (size < 0)
                     { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Size cannot be negative.  Size set to 0"); return; }
                     // Cleared while solving. ClearData sets it again to the owning document.
-                    belvaFenPriority.Instance.Tracker.PoolDocument = null;
+                    belvaFenPriority.Instance.DocumentHandler.pendingDocument = null;
                     GH_Document doc = OnPingDocument();
                     foreach (IGH_DocumentObject ob in doc.Objects)
                     {
@@ -99,7 +99,7 @@ namespace ZenviNia.GH
         public override void ClearData()
         {
             base.ClearData();
-            belvaFenPriority.Instance.Tracker.PoolDocument = OnPingDocument();
+            belvaFenPriority.Instance.DocumentHandler.pendingDocument = OnPingDocument();
         }
     }
 }

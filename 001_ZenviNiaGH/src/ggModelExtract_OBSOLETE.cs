@@ -17,7 +17,7 @@ namespace ZenviNia.GH
         public override Guid ComponentGuid { get { return new Guid("{14250FA2-5193-4B1E-89B1-880A5BAD3E9F}"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vga; } }
         public ggModelExtract_OBSOLETE()
-          : base(ggGHComp.CategoryStructure + " Model Extract", "Model Extract", "AIDRaw Assembly priority file extraction.")
+          : base(ggGHInfo.NamePrefix + " Model Extract", "Model Extract", "AIDRaw Assembly priority file extraction.")
         {
             // Hidden is set both here and through Exposure, so the component stays off the toolbar
             // and its preview is suppressed.
@@ -43,7 +43,7 @@ namespace ZenviNia.GH
                 if (!bGet) return;
                 // The value is read from the shared singleton at solve time, so toggling the input
                 // refreshes it.
-                DA.SetData(0, belvaFenPriority.Instance.AIDRaw.ToString());
+                DA.SetData(0, ggGHInfo.AssemblyDetails.ToString());
             }
             catch (Exception ex) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception in Component:\n" + ex.Message + ex.StackTrace); }
         }

@@ -496,7 +496,7 @@ namespace ZenviNia.GH
                         GH_Document newDoc = doc;
                         belvaFenPriority.Instance.DocumentHandler.InitializeDocument(newDoc);
                         ggGHSettingsDocObject gd = ggGHSettingsDocObject.FindSettings(doc);
-                        string mode = gd == null ? "" : gd.Options.SignatureMode;
+                        string mode = gd == null ? "" : gd.SignatureMode;
                         VerifyDocument(true, mode);
                     }
                     break;

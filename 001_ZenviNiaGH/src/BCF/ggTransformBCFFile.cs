@@ -7,7 +7,7 @@ namespace ZenviNia.GH.BCF
     /// <summary>
     /// A hidden component that rewrites a BCF file's viewpoints through a transformation matrix.
     /// </summary>
-    public class ggTransformBCFFile : valroLixComp
+    public class ggTransformBCFFile : ggGHComp
     {
         public override Guid ComponentGuid { get { return new Guid("d1ce8ffb-9a00-488d-8e43-2f29d8a91c31"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.ggBCF; } }
@@ -56,7 +56,7 @@ namespace ZenviNia.GH.BCF
     /// This base class adds snapshots to markup headers just before writing and removes them again
     /// afterwards, so the markups that were passed in stay unchanged.
     /// </summary>
-    public abstract class ggWriteBCFFileBase : valroLixComp
+    public abstract class ggWriteBCFFileBase : ggGHComp
     {
         public ggWriteBCFFileBase() : base(ComponentCategories.NamePrefix + "Document", "File BCF", "Document", ComponentCategories.Category, ComponentCategories.SubCategory) { }
         List<Tuple<MarkUpHeader, List<SnapShot>>> watchedSnapShots = new List<Tuple<MarkUpHeader, List<SnapShot>>>();
@@ -160,7 +160,7 @@ namespace ZenviNia.GH.BCF
             {
                 ZenviNia.GH.ggGuidCompBCF comp = obj as ZenviNia.GH.ggGuidCompBCF;
                 if (comp != null)
-                    comp.postReadUpdate();
+                    comp.ExpireSolution(true);
             }
         }
     }

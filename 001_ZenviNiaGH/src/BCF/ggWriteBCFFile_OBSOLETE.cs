@@ -79,7 +79,7 @@ namespace ZenviNia.GH.BCF
             {
                 ggGuidCompBCF go = o as ggGuidCompBCF;
                 if (go != null)
-                    go.Solve();
+                    go.ExpireSolution(true);
             }
         }
     }

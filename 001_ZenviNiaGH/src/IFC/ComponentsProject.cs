@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
 				// With Units true, the library gets units derived from the document length
 				// setting. With Units false, it is built without them.
 				if (useUnits)
-					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				else
 					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
 				DA.GetData(2, ref sDescr);
 				DA.GetData(3, ref sLongName);
 				DA.GetData(4, ref sPhase);
-				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
 				DA.SetData(0, new GH_IFCProjectLibrary(prjLib));
 			}
@@ -244,7 +244,7 @@ namespace ZenviNia.GH.IFC
 					// unit, convLength stays null and area and volume fall back to SI below.
 					if (lengthUnit == null && convLength == null)
 					{
-						IfcUnitAssignment.Length prjLength = ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit();
+						IfcUnitAssignment.Length prjLength = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength();
 						IfcUnit unit = project.Factory.LengthUnit(prjLength);
 						loUnits.Insert(0, unit);
 						convLength = unit as IfcConversionBasedUnit;
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
 			
 			// A null or empty unit list skips the custom assignment and lets the project build its
 			// own units from the document length setting.
-			IfcUnitAssignment.Length lengthM = ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit();
+			IfcUnitAssignment.Length lengthM = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength();
 			return new IfcProject(project, name, lengthM);
 		}
 	}

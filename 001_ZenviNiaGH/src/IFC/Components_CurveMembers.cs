@@ -10,7 +10,7 @@ using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.IFC
 {
-    public class ggCreateIFCBoundaryNodeConditionStiffness : valroLixComp
+    public class ggCreateIFCBoundaryNodeConditionStiffness : ggGHComp
     {
         public ggCreateIFCBoundaryNodeConditionStiffness() : base(valroLixVersion.sv + Versions.comp, "CreateBoundaryNodeStiffness", "Bndry Node", valroLixVersion.structuralCategory, valroLixVersion.descriptionPrefix + "Create IfcBoundaryNodeCondition based on linear and rotational stiffnesses.  For linear and angular stiffness input either an infinite value or boolean to indicate free or fixed") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
         }
     }
 
-    public class ggCreateCurveMemb : valroLixComp
+    public class ggCreateCurveMemb : ggGHComp
     {
         public ggCreateCurveMemb() : base(valroLixVersion.sv + Versions.comp, "Curve Memb", "Curve Memb", valroLixVersion.structuralCategory, valroLixVersion.descriptionPrefix + "Create IfcStructuralCurveMemberVarying based on curve representation and IfcStructuralCurveMemberVaryingParams")
         {
@@ -229,7 +229,7 @@ namespace ZenviNia.GH.IFC
         }
     }
 
-    public class ggCreateCurveMembParameters : valroLixComp
+    public class ggCreateCurveMembParameters : ggGHComp
     {
         public ggCreateCurveMembParameters() : base(valroLixVersion.sv + Versions.comp, "Create Curve Memb Params", "Curve Params", valroLixVersion.structuralCategory, valroLixVersion.descriptionPrefix + "Create GH_IFCCurveMembParams") { }
 
@@ -261,8 +261,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddIntegerParameter("XAxisVertex2", "X1", "0-Based coordinate list index for the XAxisVertex", GH_ParamAccess.item, 1);
             pManager.AddIntegerParameter("YAxisVertex", "Y", "0-Based coordinate list index for the YAxisVertex", GH_ParamAccess.item, 1);
             // The tolerance default is read from the active Rhino document when the input is
-            // registered. With no document open, it falls back to valroLixComp.tol.
-            pManager.AddNumberParameter("Tolerance", "Tolerance", "Coordinates are tested into the same location if the differene is less than this value.", GH_ParamAccess.item, RhinoDoc.ActiveDoc == null ? valroLixComp.tol : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
+            // registered. With no document open, it falls back to ggGHComp.tol.
+            pManager.AddNumberParameter("Tolerance", "Tolerance", "Coordinates are tested into the same location if the differene is less than this value.", GH_ParamAccess.item, RhinoDoc.ActiveDoc == null ? ggGHComp.tol : RhinoDoc.ActiveDoc.ModelAbsoluteTolerance);
 
             pManager.AddGeometryParameter("Points", "Coordinates", "Coordinates for the IfcCartesianPointList3D", GH_ParamAccess.list);
             // Start, End and Points are optional. Without them, the ends use default

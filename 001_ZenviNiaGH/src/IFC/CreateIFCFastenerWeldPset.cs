@@ -175,7 +175,7 @@ namespace ZenviNia.GH.IFC
       // The default area unit is chosen once, when the inputs are registered. Inch, foot and yard
       // models get in2, and everything else, including having no active document (treated as
       // meters), gets mm2.
-      Units.Area unitArea = (unitGeometry == Rhino.UnitSystem.Inches || unitGeometry == Rhino.UnitSystem.Feet || unitGeometry == Rhino.UnitSystem.Yards) ? Units.Area.in2 : Units.Area.mm2;
+      Units.Area unitArea = (unitGeometry == Rhino.UnitSystem.Inches || unitGeometry == Rhino.UnitSystem.Feet || unitGeometry == Rhino.UnitSystem.Yards) ? Units.Area.inch2 : Units.Area.mm2;
       pManager.AddIntegerParameter("CrossSectionAreaUnit", "areaUnit", "Units of the cross section area. " + ggGHBasic.listOptions(unitNames), GH_ParamAccess.item, (int)unitArea);
       // The value list pairs each name with its position in the enum. Reordering Units.Area would
       // change what stored integers mean.

@@ -7,7 +7,7 @@ using System.Drawing;
 namespace ZenviNia.GH.IFC
 {
     #region CreateIFCRightCircularCylinder
-    public class ggCreateIFCRightCircularCylinder : valroLixComp
+    public class ggCreateIFCRightCircularCylinder : ggGHComp
     {
         public ggCreateIFCRightCircularCylinder() : base(valroLixEntity.GeometryShape, "IfcRightCircularCylinder", "IfcRCylinder", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
     #endregion
 
     #region CreateIFCSectionedSpine3
-    public class ggCreateIFCSectionedSpine3 : valroLixComp
+    public class ggCreateIFCSectionedSpine3 : ggGHComp
     {
         public ggCreateIFCSectionedSpine3() : base(valroLixEntity.GeometryShape, "IfcSectionedSpine", "IfcB3Curve", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }

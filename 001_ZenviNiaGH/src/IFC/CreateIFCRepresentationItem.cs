@@ -11,7 +11,7 @@ using ZenviNia.Geometry;
 namespace ZenviNia.GH.IFC
 {
     #region CreateIFCSectionedSolidHorizontal
-    public class ggCreateIFCSectionedSolidHorizontal : valroLixComp
+    public class ggCreateIFCSectionedSolidHorizontal : ggGHComp
     {
         public ggCreateIFCSectionedSolidHorizontal() : base(valroLixEntity.GeometryShape, "IfcSectionedSolidHorizontal", "SectionedSolidHorizontal", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
     #endregion
 
     #region CreateIFCSectionedSolidHorizontal_OBSOLETE
-    public class ggCreateIFCSectionedSolidHorizontal_OBSOLETE : valroLixComp
+    public class ggCreateIFCSectionedSolidHorizontal_OBSOLETE : ggGHComp
     {
         public ggCreateIFCSectionedSolidHorizontal_OBSOLETE() : base(valroLixEntity.GeometryShape, "IfcSectionedSolidHorizontal*", "SectionedSolidHorizontal*", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }

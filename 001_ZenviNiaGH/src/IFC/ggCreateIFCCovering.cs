@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                             if (covering != null)
                             {
                                 GH_IFCBuildingElement gh_ref = new GH_IFCBuildingElement(covering);
-                                setData(belvaFenPriority.Instance.Tracker, ids);
+                                setData(belvaFenPriority.Instance.Database, ids);
                                 DA.SetData(0, (GH_IFCBuildingElement)gh_ref);
                             }
                             // The Brep branch publishes its own result and returns, so the output
@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                         if (covering != null)
                         {
                             GH_IFCBuildingElement gh_c = new GH_IFCBuildingElement(covering);
-                            setData(belvaFenPriority.Instance.Tracker, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, gh_c);
                         }
                     }

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
                 // untyped otherwise.
                 if (t != null)
                     wall.setRelatingType(t.Value as IfcCurtainWallType);
-                setData(belvaFenPriority.Instance.Tracker, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, new GH_IFCElement(wall));
             }
         }

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                             if (c != null)
                             {
                                 GH_IFCBuildingElement gh_ref = new GH_IFCBuildingElement(c);
-                                setData(belvaFenPriority.Instance.Tracker, ids);
+                                setData(belvaFenPriority.Instance.Database, ids);
                                 DA.SetData(0, (GH_IFCBuildingElement)gh_ref);
                             }
                         }

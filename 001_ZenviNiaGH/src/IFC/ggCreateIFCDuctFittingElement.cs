@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCDuctFittingElement : ggGuidCompIFC
     {
-        public ggCreateIFCDuctFittingElement() : base(belvaFenPriority.Instance.dpn + ".UI.IFC.Product", "IfcDuctFitting", "Creates 'IfcDuctFitting' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_ELEMENT)
+        public ggCreateIFCDuctFittingElement() : base(belvaFenPriority.Instance.Database + ".UI.IFC.Product", "IfcDuctFitting", "Creates 'IfcDuctFitting' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_ELEMENT)
         {
             Hidden = true;
         }
@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
             { Guid = getGuid(""), Name = name.Value, PredefinedType = preDefinedType };
             ids.Add(new_element.StepId);
             GH_IFCElement gh_element = new GH_IFCElement(new_element);
-            setData(belvaFenPriority.Instance.dpn, ids);
+            setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, gh_element);
         }
         public override Guid ComponentGuid { get { return new Guid("{ec59c038-e8b6-4c57-9a85-65dc644fa33a}"); } }

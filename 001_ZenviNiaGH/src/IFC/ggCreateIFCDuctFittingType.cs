@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCDuctFittingType : ggGuidCompIFC
     {
-        public ggCreateIFCDuctFittingType() : base(belvaFenPriority.Instance.dpn + ".UI.IFC.Product", "IfcDuctFittingType", "Creates 'IfcDuctFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE)
+        public ggCreateIFCDuctFittingType() : base(belvaFenPriority.Instance.Database + ".UI.IFC.Product", "IfcDuctFittingType", "Creates 'IfcDuctFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE)
         {
             Hidden = true;
         }
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref description);
                 DA.GetData(6, ref tag);
                 DA.GetData(7, ref eltype);
-                IfcDuctFittingType product = new(belvaFenPriority.Instance.dpn, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
+                IfcDuctFittingType product = new(belvaFenPriority.Instance.Database, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
                 // The profile becomes the type's only representation map, so the type always
                 // carries the shape it was given.
                 product.RepresentationMaps.Add((IfcRepresentationMap)ifc_profile.Value);

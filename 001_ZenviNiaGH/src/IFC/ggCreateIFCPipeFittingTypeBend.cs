@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCPipeFittingTypeBend : ggGuidCompIFC
     {
-        public ggCreateIFCPipeFittingTypeBend() : base(belvaFenPriority.Instance.dpn + ".UI.IFC.Product", "IfcPipeFittingType\nBend", "Creates 'IfcPipeFittingType' object of type bend.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
+        public ggCreateIFCPipeFittingTypeBend() : base(belvaFenPriority.Instance.Database + ".UI.IFC.Product", "IfcPipeFittingType\nBend", "Creates 'IfcPipeFittingType' object of type bend.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
         {
             Hidden = true;
         }
@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(6, ref tag);
                 // This constructor overload takes the diameter and angle values directly, instead
                 // of a type enum, and passes them to the library unchanged.
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, gh_Diameter.Value, gh_BendAngle.Value)
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, gh_Diameter.Value, gh_BendAngle.Value)
                 { Guid = getGuid(name), Description = description, Tag = tag, MaterialSelect = material };
                 // Registration happens only after all properties are set in the initializer.
                 setData(product);

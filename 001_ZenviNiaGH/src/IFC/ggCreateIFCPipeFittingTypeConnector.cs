@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCPipeFittingTypeConnector : ggGuidCompIFC
     {
-        public ggCreateIFCPipeFittingTypeConnector() : base(belvaFenPriority.Instance.dpn + ".UI.IFC.Product", "IfcPipeFittingType \nConnector", "Creates 'IfcPipeFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
+        public ggCreateIFCPipeFittingTypeConnector() : base(belvaFenPriority.Instance.Database + ".UI.IFC.Product", "IfcPipeFittingType \nConnector", "Creates 'IfcPipeFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
         {
             Hidden = true;
         }
@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(3, ref description);
                 DA.GetData(4, ref tag);
                 // The CONNECTOR kind is fixed here, so this component has no enum input to parse.
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, IfcPipeFittingTypeEnum.CONNECTOR)
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, IfcPipeFittingTypeEnum.CONNECTOR)
                 { Guid = getGuid(name), Description = description, Tag = tag, MaterialSelect = material };
                 setData(product);
 

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCPipeFittingTypeSS : ggGuidCompIFC
     {
-        public ggCreateIFCPipeFittingTypeSS() : base(belvaFenPriority.Instance.dpn + ".UI.IFC.Product", "IfcPipeFittingType", "Creates 'IfcPipeFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
+        public ggCreateIFCPipeFittingTypeSS() : base(belvaFenPriority.Instance.Database + ".UI.IFC.Product", "IfcPipeFittingType", "Creates 'IfcPipeFittingType' object.", ggRhinoIFC.CATEGORY_SCHEMA_PRODUCT, ggRhinoIFC.SUBCATEGORY_TYPE_PRODUCT)
         {
             Hidden = true;
         }
@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref description);
                 DA.GetData(6, ref tag);
                 DA.GetData(7, ref eltype);
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
                 // The given map is added as the single representation map of the new type.
                 product.RepresentationMaps.Add((IfcRepresentationMap)ifc_profile.Value);
                 setData(product);

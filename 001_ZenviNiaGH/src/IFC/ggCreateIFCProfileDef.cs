@@ -9,7 +9,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that turns an IFC bounded curve, a section-property string, a Rhino
     /// curve or a Brep into a profile definition.
     /// </summary>
-    public class ggCreateIFCProfileDef : valroLixComp
+    public class ggCreateIFCProfileDef : ggGHComp
     {
         public ggCreateIFCProfileDef() : base(ao.bla + awn.uzl(305664), awn.uzl(302248), awn.uzl(302256), ao.bkx, ao.blc + awn.uzl(302923)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quinary; } }

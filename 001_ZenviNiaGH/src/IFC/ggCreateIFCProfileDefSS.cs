@@ -9,7 +9,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that builds a profile from JSON, section-property text, a curve or a
     /// Brep, with an insertion-point input.
     /// </summary>
-    public class ggCreateIFCProfileDefSS : valroLixComp
+    public class ggCreateIFCProfileDefSS : ggGHComp
     {
         public ggCreateIFCProfileDefSS() : base(ao.bla + awn.uzl(213340), awn.uzl(213344), awn.uzl(213352), ao.bkx, ao.blc + awn.uzl(213251)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that builds a rectangle profile definition from a width and an
     /// optional height, placement and area/curve type.
     /// </summary>
-    public class ggCreateIFCRectProfile : valroLixComp
+    public class ggCreateIFCRectProfile : ggGHComp
     {
         public ggCreateIFCRectProfile() : base(ao.bla + awn.uzl(314761), awn.uzl(314815), awn.uzl(314442), ao.bkx, ao.blc + awn.uzl(314479)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }

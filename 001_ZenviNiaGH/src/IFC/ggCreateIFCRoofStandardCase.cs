@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                         if (DA.GetData(7, ref gstrDesc))
                             roof.Description = gstrDesc;
                         GH_IFCRoof gh_ref = new GH_IFCRoof(roof);
-                        setData(belvaFenPriority.Instance.Tracker, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, (GH_IFCRoof)gh_ref);
                     }
                 }

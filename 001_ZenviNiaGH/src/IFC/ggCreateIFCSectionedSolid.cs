@@ -10,7 +10,7 @@ using ZenviNia.Geometry;
 namespace ZenviNia.GH.IFC
 {
     #region CreateIFCSectionedSolid
-    public class ggCreateIFCSectionedSolid : valroLixComp
+    public class ggCreateIFCSectionedSolid : ggGHComp
     {
         public ggCreateIFCSectionedSolid() : base(valroLixEntity.GeometryShape, "IfcSectionedSolid", "SectionedSolid", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }

@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that applies surface styles to a representation item or product, or
     /// creates an unattached styled item when no geometry is given.
     /// </summary>
-    public class ggCreateIFCStyledItem : valroLixComp
+    public class ggCreateIFCStyledItem : ggGHComp
     {
         public ggCreateIFCStyledItem() : base(ggConstants.PluginName + "_create_styled_item", "IfcStyledItem", "Create IfcStyledItem", ggConstants.PluginName, ggConstants.SubMenu_IFCStyling + "/Create") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }

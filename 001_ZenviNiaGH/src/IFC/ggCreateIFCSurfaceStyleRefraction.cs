@@ -9,7 +9,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that builds a refraction style from an optional refraction index and
     /// dispersion factor.
     /// </summary>
-    public class ggCreateIFCSurfaceStyleRefraction : valroLixComp
+    public class ggCreateIFCSurfaceStyleRefraction : ggGHComp
     {
         public ggCreateIFCSurfaceStyleRefraction() : base(ggConstants.PluginName + "_material_create_style_refraction", "IfcSurfaceStyleRefraction", "Create IfcSurfaceStyleRefraction", ggConstants.PluginName, ggConstants.SubMenu_IFCStyling + "/Material/Style") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }

@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that builds a surface shading entity from a colour, upgrading it to a
     /// full rendering style when any optional rendering input is given.
     /// </summary>
-    public class ggCreateIFCSurfaceStyleRendering : valroLixComp
+    public class ggCreateIFCSurfaceStyleRendering : ggGHComp
     {
         public ggCreateIFCSurfaceStyleRendering() : base(ggConstants.PluginName + "_material_create_style_rendering", "IfcSurfaceStyleRendering", "Create IfcSurfaceStyleRendering", ggConstants.PluginName, ggConstants.SubMenu_IFCStyling + "/Material/Style") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }

@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
     /// and flange thickness, with optional fillet, edge radius, slope, area/curve type and
     /// placement plane.
     /// </summary>
-    public class ggCreateIFCUProfileDef : valroLixComp
+    public class ggCreateIFCUProfileDef : ggGHComp
     {
         public ggCreateIFCUProfileDef() : base(ao.bla + awn.uzl(322263), awn.uzl(322190), awn.uzl(322196), ao.bkx, ao.blc + awn.uzl(320805)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quinary; } }

@@ -93,9 +93,9 @@ namespace ZenviNia.GH.IFC
 							catch (Exception) { }
 
 							double forceFactor = 1, momentFactor = 1;
-							// Newton-millimetre needs no conversion, so the factor stays 1 and the
+							// Newtons and newton-millimetres need no conversion, so the factor stays 1 and the
 							// library lookup is skipped.
-							if (forceUnit != Units.Force.NewtonMillimetre)
+							if (forceUnit != Units.Force.N)
 								forceFactor = Units.getForceUnitFactor(forceUnit);
 							if (momentUnit != Units.Moment.NewtonMillimetre)
 								momentFactor = Units.getMomentUnitFactor(momentUnit);

@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// <summary>
     /// Hidden Grasshopper component that groups items under a named presentation layer assignment.
     /// </summary>
-    public class prireVikPresentationLayer : valroLixComp
+    public class prireVikPresentationLayer : ggGHComp
     {
         public prireVikPresentationLayer() : base(ggConstants.PluginName + "_presentation_layer", "IfcPresentationLayer", "Create IfcPresentationLayerAssignment for layered geometry (CAD Layering), Typically Used by IfcMap", ggConstants.PluginName, ggConstants.SubMenu_IFCStyling + "/Create") { Hidden = true; }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
