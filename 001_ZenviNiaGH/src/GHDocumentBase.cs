@@ -94,8 +94,8 @@ namespace ZenviNia.GH
                         else if (ghObject is IFC.GH_IFCCatalogueProfile)
                         {
                             IFC.GH_IFCCatalogueProfile profile = ghObject as IFC.GH_IFCCatalogueProfile;
-                            if (profile.das == null)
-                                profile.dax();
+                            if (profile.mProfileDef == null)
+                                profile.GetProfileDef();
                         }
                     }
                 }
@@ -232,7 +232,7 @@ namespace ZenviNia.GH
                 IFC.GH_IFCCatalogueProfile profile = ghObject as IFC.GH_IFCCatalogueProfile;
                 if (profile != null && !profile.Locked)
                 {
-                    profile.dax();
+                    profile.GetProfileDef();
                     profile.ExpireSolution(true);
                 }
             }

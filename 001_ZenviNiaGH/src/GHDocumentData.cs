@@ -14,4 +14,17 @@ namespace ZenviNia.GH
 			boj = new DatabaseIfc(false, view);
 		}
 	}
+	/// <summary>
+	/// The role of the owning user that the bake parameter's role items set, as its text.
+	/// </summary>
+	internal static class j
+	{
+		internal static class axf
+		{
+			internal static class axg
+			{
+				internal static string OwnerRole = "";
+			}
+		}
+	}
 }

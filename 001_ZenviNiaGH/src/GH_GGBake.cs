@@ -80,7 +80,7 @@ namespace ZenviNia.GH
 					IfcOwnerHistory ifcOwnerHistory = database.Factory.OwnerHistory(IfcChangeActionEnum.DELETED);
 					foreach (string item in globalIds)
 					{
-						IfcBuildingElementProxy ifcBuildingElementProxy = new IfcBuildingElementProxy(ifcSpatialElement);
+						IfcBuildingElementProxy ifcBuildingElementProxy = new IfcBuildingElementProxy(ifcSpatialElement, null, null);
 						list.Add(ifcBuildingElementProxy.StepId);
 						ifcBuildingElementProxy.GlobalId = item;
 						ifcBuildingElementProxy.OwnerHistory = ifcOwnerHistory;
@@ -103,7 +103,7 @@ namespace ZenviNia.GH
 					IfcOwnerHistory ifcOwnerHistory = database.Factory.OwnerHistory(IfcChangeActionEnum.DELETED);
 					foreach (string item2 in globalIds)
 					{
-						new IfcBuildingElementProxy(ifcSpatialElement)
+						new IfcBuildingElementProxy(ifcSpatialElement, null, null)
 						{
 							GlobalId = item2,
 							OwnerHistory = ifcOwnerHistory
@@ -142,9 +142,9 @@ namespace ZenviNia.GH
 				// Proxies must exist before the write so they appear in the file, and are disposed
 				// afterwards so they do not stay in the live model.
 				List<int> list = (identifyObsolete ? IdentitifyObsolete(doc, project) : new List<int>());
-				if (filename.ExtensionEquals(awn.uzl(24872)))
+				if (filename.EndsWith(awn.uzl(24872)))
 				{
-					new adv(database).kdd(filename, writeOption);
+					database.kcg(filename, Rhino.RhinoDoc.ActiveDoc);
 				}
 				else
 				{
@@ -254,7 +254,7 @@ namespace ZenviNia.GH
 			// Cleanup runs only when the document closes, not on other context changes.
 			if (context == GH_DocumentContext.Close)
 			{
-				aq.bma.bmw(document);
+				GHDocumentHandler.Current.OnDocumentRemoved(null, document);
 			}
 		}
 	}

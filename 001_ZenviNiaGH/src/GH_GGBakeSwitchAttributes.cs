@@ -73,7 +73,7 @@ namespace ZenviNia.GH
         {
             if (e.Button == MouseButtons.Left)
             {
-                Owner.RemapComponent();
+                Owner.BakeToFile();
                 ExpireLayout();
                 Owner.ExpireSolution(true);
                 return GH_ObjectResponse.Handled;

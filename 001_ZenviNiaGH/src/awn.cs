@@ -20,6 +20,13 @@ namespace ZenviNia.GH
 		internal static string vcz { get { return nameof(vcz); } }
 	}
 	/// <summary>
+	/// The hidden file filter of the bake parameter's save dialog; it stands for its own name.
+	/// </summary>
+	internal static class ae
+	{
+		internal static string bak { get { return nameof(bak); } }
+	}
+	/// <summary>
 	/// Hidden strings kept under short names (the components' name prefix, category, subcategories);
 	/// each stands for its own name. item and list are the parameter accesses the components ask for.
 	/// </summary>

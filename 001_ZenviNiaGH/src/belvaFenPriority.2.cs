@@ -5,7 +5,6 @@ using ZenviNia.Ifc;
 using GH_IO.Serialization;
 using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Components;
 using Grasshopper.Kernel.Parameters;
 using Rhino;
 using Rhino.Geometry;
@@ -52,7 +51,7 @@ namespace ZenviNia.GH
 
 	public class GH_GGBakeRevitDirect : GH_GGBake
 	{
-		public GH_GGBakeRevitDirect() : base(new GH_InstanceDescription(GGPrefix + "Bake in Revit", "Bake In Revit", "Bake directly in Revit", GGNamespace, GGSubCategory)) { }
+		public GH_GGBakeRevitDirect() : base(new GH_InstanceDescription(ggHMGlobal.CategoryDETAIL + "Bake in Revit", "Bake In Revit", "Bake directly in Revit", ggHMGlobal.CategoryRvt, ggHMGlobal.SubCategoryRvt)) { }
 		public override GH_Exposure Exposure
 		{
 			get { return GH_Exposure.primary; }
@@ -171,7 +170,7 @@ namespace ZenviNia.GH
 
 	public class GH_GGBakeRevit : GH_GGBake
 	{
-		public GH_GGBakeRevit() : base(new GH_InstanceDescription(GGPrefix + "Write .ifc Revit", "Write ifc", "Write ifc file for Revit", GGNamespace, GGSubCategory)) { }
+		public GH_GGBakeRevit() : base(new GH_InstanceDescription(ggHMGlobal.CategoryDETAIL + "Write .ifc Revit", "Write ifc", "Write ifc file for Revit", ggHMGlobal.CategoryRvt, ggHMGlobal.SubCategoryRvt)) { }
 		public override Guid ComponentGuid
 		{
 			get { return new Guid("df6f880e-7543-40c7-a23e-ca0622dc125e"); }

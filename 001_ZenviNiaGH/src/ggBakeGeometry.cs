@@ -197,7 +197,7 @@ namespace ZenviNia.GH
                         GH_Document doc = OnPingDocument();
                         // A false return means there was nothing to save. The path is output only
                         // on success.
-                        if (GH_GGBake.AddGeometry(fileName, false, db, false, doc, false))
+                        if (GH_GGBake.BakeFile(fileName, false, db, false, doc, false))
                             DA.SetData(0, fileName);
                         else
                         {
@@ -247,7 +247,7 @@ namespace ZenviNia.GH
                         GH_Document doc = OnPingDocument();
                         // The return value is not checked, so the timestamped result below is
                         // reported whatever the outcome.
-                        GH_GGBake.AddGeometry(fileName, false, db, false, doc, false);
+                        GH_GGBake.BakeFile(fileName, false, db, false, doc, false);
 
                         DA.SetData(0, new GH_String(DateTime.Now.ToShortTimeString() + " :: " + fileName));
                     }
@@ -294,7 +294,7 @@ namespace ZenviNia.GH
                             path += ".rvtx";
                         ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
                         GH_Document doc = OnPingDocument();
-                        GH_GGBake.AddGeometry(path, false, db, false, doc, true);
+                        GH_GGBake.BakeFile(path, false, db, false, doc, true);
 
                         DA.SetData(0, new GH_String(DateTime.Now.ToShortTimeString() + " :: " + fileName));
                     }
@@ -322,8 +322,8 @@ namespace ZenviNia.GH
             // The dropdown labels follow the enum's declared order, so the integer picked maps
             // directly to an enum value. The default 0 matches the first name.
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.FormatIfcSerialization));
-            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ConcatenageNames(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetDropDownList(pManager[2] as Param_Integer, names);
+            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddTextParameter("Text", "T", "Text", GH_ParamAccess.item); }
 
@@ -377,8 +377,8 @@ namespace ZenviNia.GH
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.FormatIfcSerialization));
-            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ConcatenageNames(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetDropDownList(pManager[0] as Param_Integer, names);
+            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, names);
             pManager.AddBooleanParameter("Write", ggStat.stm_Write_NAME, ggStat.stm_Write_DESCRIPTION, GH_ParamAccess.item, false);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddTextParameter("Text", "T", "Text", GH_ParamAccess.item); }
@@ -430,8 +430,8 @@ namespace ZenviNia.GH
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.FormatIfcSerialization));
-            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ConcatenageNames(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetDropDownList(pManager[0] as Param_Integer, names);
+            pManager.AddIntegerParameter("Format", "F", "Ifc Serialization Format used to write" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, names);
             pManager.AddBooleanParameter("Write", ggStat.stm_Write_NAME, ggStat.stm_Write_DESCRIPTION, GH_ParamAccess.item, false);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddTextParameter("Text", "String", "Text", GH_ParamAccess.item); }

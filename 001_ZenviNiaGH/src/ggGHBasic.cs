@@ -13,6 +13,24 @@ namespace ZenviNia.GH
 {
     public static class ggGHBasic
     {
+        // The name prefix, tab and panel of the components that read them here: ggGHInfo's, and
+        // ggHMGlobal's for the Revit components.
+        internal static string IfcPrefix => ggGHInfo.NamePrefix;
+        internal static string BUILD_TAB => ggGHInfo.NamePrefix;
+        internal static string mCategory => ggGHInfo.NamePrefix;
+        internal static string subCategoryTxt => ggGHInfo.Category;
+        internal static string sstrd => ggGHInfo.Category;
+        internal static string categoryTxt => ggGHInfo.SubCategory;
+        internal static string csc => ggGHInfo.SubCategory;
+        internal static string RevitPrefix => ggHMGlobal.CategoryRvt;
+        internal static string mSubCategoryComponents => ggHMGlobal.CategoryRvt;
+        internal static string PopulateTabName => ggHMGlobal.SubCategoryRvt;
+        internal static string mRevitIcons => ggHMGlobal.SubCategoryRvt;
+        /// <summary>
+        /// A hidden string that stands for its own name.
+        /// </summary>
+        internal static string descriptionPrefix() { return nameof(descriptionPrefix); }
+
         internal static string FirstNote()
         {
             return awn.uzl(28478);
@@ -46,10 +64,36 @@ namespace ZenviNia.GH
         /// Each name maps to its position, so the order of names fixes the integer each one stands
         /// for.
         /// </summary>
-        internal static void AddNamedValues(Param_Integer param, string[] names)
+        internal static void AddNamedValues(this Param_Integer param, string[] names)
         {
             for (int i=0; i < names.Length; i++)
                 param.AddNamedValue(names[i], i);
+        }
+
+        /// <summary>
+        /// The names of the enum T, as ListPaths lists them.
+        /// </summary>
+        internal static string GetGraftEnumName<T>()
+        {
+            return ListPaths(Enum.GetNames(typeof(T)));
+        }
+        internal static void SetGraftEnum(Param_Integer param, Type enumType)
+        {
+            AddNamedValues(param, Enum.GetNames(enumType));
+        }
+        internal static void SetToolTip(IGH_Param param, string text)
+        {
+            param.Description = text;
+        }
+        /// <summary>
+        /// True when an earlier input has the name of the input at index.
+        /// </summary>
+        internal static bool IsDuplicateParameter(int index, GH_Component.GH_InputParamManager pManager)
+        {
+            for (int i = 0; i < index; i++)
+                if (pManager[i].Name == pManager[index].Name)
+                    return true;
+            return false;
         }
 
         internal static string FunctionDescription(string functionName)

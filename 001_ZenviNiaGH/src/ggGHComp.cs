@@ -185,9 +185,9 @@ namespace ZenviNia.GH
         public override void ClearData()
         {
             // The fast path runs when nothing was generated and existing entities either are
-            // absent, have no model, or the model reports IsVisible. In that last case the
+            // absent, have no model, or the model is updating in bulk. In that last case the
             // existing entities are left in place.
-            if (mGeneratedObjects.Count == 0 && (mExistData.Count == 0 || mModel == null || mModel.IsVisible()))
+            if (mGeneratedObjects.Count == 0 && (mExistData.Count == 0 || mModel == null || mModel.IsUpdating()))
             {
                 base.ClearData(); return;
             }
@@ -205,7 +205,7 @@ namespace ZenviNia.GH
                         // This detaches the entity from the objects that point to it.
                         if (bc is IfcLocalPlacement lcp)
                         {
-                            lcp.mReferencedByPlacements.Clear(); lcp.mPlacesObject.Clear(); lcp.mContainerHost = null;
+                            lcp.mReferencedByPlacements.Clear(); lcp.mPlacesObject.Clear(); lcp.mPlacementRelTo = null;
                         }
                         else if (bc is IfcProductDefinitionShape ifpds)
                             ifpds.mShapeOfProduct.Clear();

@@ -271,7 +271,7 @@ namespace ZenviNia.GH
                         lp.Add(product);
                 }
             }
-            DatabaseIfc.BakeProducts("", lp);
+            DatabaseIfc.WriteFile("", lp);
         }
         /// <summary>
         /// Trims the stored ids of the active file on each ggGuidCompIFC in the document, then

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
 			ParamIfcAlarmType pType = new ParamIfcAlarmType();
-			ggGHBasic.ConfigEnumParam(pType, Enum.GetNames(typeof(AlarmTypeEnum)));
+			ggGHBasic.AddNamedValues(pType, Enum.GetNames(typeof(AlarmTypeEnum)));
 			// Persistent default of NOTDEFINED, so input 0 still yields a value when nothing is
 			// connected.
 			pType.PersistentData.Append(new GH_Integer((int)AlarmTypeEnum.NOTDEFINED));

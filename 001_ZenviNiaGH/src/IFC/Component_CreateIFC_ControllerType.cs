@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
 			ParamIfcControllerType pType = new ParamIfcControllerType();
-			ggGHBasic.ConfigEnumParam(pType, Enum.GetNames(typeof(ControllerTypeEnum)));
+			ggGHBasic.AddNamedValues(pType, Enum.GetNames(typeof(ControllerTypeEnum)));
 			// Default value of NOTDEFINED, so the predefined type is present even when the input
 			// is not connected.
 			pType.PersistentData.Append(new GH_Integer((int)ggCreateIFCControllerType.ControllerTypeEnum.NOTDEFINED));

@@ -305,8 +305,8 @@ namespace ZenviNia.GH.IFC
 			// The integer input shows the enum names as a value list, so the list order must
 			// follow the ModelView declaration order.
 			string[] modelViewNames = Enum.GetNames(typeof(ModelView));
-			pManager.AddIntegerParameter("Model View", "View", "Model View selection scope of IFC Model (useful for settings import vs export): " + ggGHBasic.stringAlternatives(modelViewNames), Grasshopper.Kernel.GH_ParamAccess.item);
-			ggGHBasic.stringToValueList((pManager[6] as Param_Integer), modelViewNames);
+			pManager.AddIntegerParameter("Model View", "View", "Model View selection scope of IFC Model (useful for settings import vs export): " + ggGHBasic.ListPaths(modelViewNames), Grasshopper.Kernel.GH_ParamAccess.item);
+			ggGHBasic.AddNamedValues((pManager[6] as Param_Integer), modelViewNames);
 			pManager.AddGenericParameter("RootObject", "RootObject", "Define context information and units for geometric representations", Grasshopper.Kernel.GH_ParamAccess.item);
 			pManager.AddGenericParameter("Units", "Units", "IFC-compatible units to use", Grasshopper.Kernel.GH_ParamAccess.list);
 			pManager.AddGenericParameter("Declared", "Description", "Geometric Representation Contexts", Grasshopper.Kernel.GH_ParamAccess.list);

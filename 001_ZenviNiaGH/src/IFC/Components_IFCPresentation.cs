@@ -146,7 +146,7 @@ namespace ZenviNia.GH.IFC
             string[] sides = Enum.GetNames(typeof(IfcSurfaceSide));
             // The default side is BOTH, and the integer value follows the declaration order of
             // IfcSurfaceSide names shown in the description.
-            pManager.AddIntegerParameter("Side", "Sd", "Style Surface:\n" + ggGHBasic.ConstructEnumString(sides), GH_ParamAccess.item, (int)IfcSurfaceSide.BOTH);
+            pManager.AddIntegerParameter("Side", "Sd", "Style Surface:\n" + ggGHBasic.ListPaths(sides), GH_ParamAccess.item, (int)IfcSurfaceSide.BOTH);
             ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, sides);
             pManager.AddGenericParameter("ShadingStyle", "SS", "IfcSurfaceStyleShading \n\nObtained from Create IfcSurfaceStyleShading component.\nEmbedded as appropriate in surface style.", GH_ParamAccess.item);
             pManager.AddGenericParameter("LightingStyle", "LS", "IfcSurfaceStyleLighting\n\nObtained from Create IfcSurfaceStyleLighting component.\nEmbedded as appropriate in surface style.", GH_ParamAccess.item);
@@ -220,7 +220,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] sides = Enum.GetNames(typeof(IfcSurfaceSide));
-            pManager.AddIntegerParameter("Side", "Sd", "Style Surface:\n" + ggGHBasic.ConstructEnumString(sides), GH_ParamAccess.item, (int)IfcSurfaceSide.BOTH);
+            pManager.AddIntegerParameter("Side", "Sd", "Style Surface:\n" + ggGHBasic.ListPaths(sides), GH_ParamAccess.item, (int)IfcSurfaceSide.BOTH);
             ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, sides);
             pManager.AddGenericParameter("ShadingStyle", "SS", "IfcSurfaceStyleShading \n\nObtained from Create IfcSurfaceStyleShading component.\nEmbedded as appropriate in surface style.", GH_ParamAccess.item);
             pManager.AddGenericParameter("LightingStyle", "LS", "IfcSurfaceStyleLighting\n\nObtained from Create IfcSurfaceStyleLighting component.\nEmbedded as appropriate in surface style.", GH_ParamAccess.item);
@@ -313,7 +313,7 @@ namespace ZenviNia.GH.IFC
             string[] codes = Enum.GetNames(typeof(ReflectanceMethodEnum));            
             // Input codes are positions in ReflectanceMethodEnum, so 9 means NOTDEFINED;
             // reordering its members changes what existing definitions mean.
-            pManager.AddIntegerParameter("Reflectance", "rm", "Reflectance method\n" + ggGHBasic.ConstructEnumString(codes)
+            pManager.AddIntegerParameter("Reflectance", "rm", "Reflectance method\n" + ggGHBasic.ListPaths(codes)
                 , GH_ParamAccess.item, (int)ReflectanceMethodEnum.NOTDEFINED);
             ggGHBasic.AddNamedValues(pManager[9] as Param_Integer, codes);
             // Only surface colour (index 0) is required; reflectance (index 9) has a default, so

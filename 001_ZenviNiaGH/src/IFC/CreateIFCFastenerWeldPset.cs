@@ -176,16 +176,16 @@ namespace ZenviNia.GH.IFC
       // models get in2, and everything else, including having no active document (treated as
       // meters), gets mm2.
       Units.Area unitArea = (unitGeometry == Rhino.UnitSystem.Inches || unitGeometry == Rhino.UnitSystem.Feet || unitGeometry == Rhino.UnitSystem.Yards) ? Units.Area.inch2 : Units.Area.mm2;
-      pManager.AddIntegerParameter("CrossSectionAreaUnit", "areaUnit", "Units of the cross section area. " + ggGHBasic.listOptions(unitNames), GH_ParamAccess.item, (int)unitArea);
+      pManager.AddIntegerParameter("CrossSectionAreaUnit", "areaUnit", "Units of the cross section area. " + ggGHBasic.ListPaths(unitNames), GH_ParamAccess.item, (int)unitArea);
       // The value list pairs each name with its position in the enum. Reordering Units.Area would
       // change what stored integers mean.
-      ggGHBasic.setEnumValueList(pManager[3] as Param_Integer, unitNames);
+      ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, unitNames);
       unitNames = System.Enum.GetNames(typeof(ReinforcingBarTypeEnum));
-      pManager.AddIntegerParameter("ReinforcingBarType", "type", "Desctiption of the reinorcing bar type " + ggGHBasic.listOptions(unitNames), GH_ParamAccess.item, (int)ReinforcingBarTypeEnum.NOTDEFINED);
-      ggGHBasic.setEnumValueList(pManager[4] as Param_Integer, unitNames);
+      pManager.AddIntegerParameter("ReinforcingBarType", "type", "Desctiption of the reinorcing bar type " + ggGHBasic.ListPaths(unitNames), GH_ParamAccess.item, (int)ReinforcingBarTypeEnum.NOTDEFINED);
+      ggGHBasic.AddNamedValues(pManager[4] as Param_Integer, unitNames);
       unitNames = System.Enum.GetNames(typeof(ReinforcingBarSurfaceEnum));
-      pManager.AddIntegerParameter("ReinforcingBarSurface", "surface", "Surface propertey of the reinorcing bar " + ggGHBasic.listOptions(unitNames), GH_ParamAccess.item, (int)ReinforcingBarSurfaceEnum.TEXTURED);
-      ggGHBasic.setEnumValueList(pManager[5] as Param_Integer, unitNames);
+      pManager.AddIntegerParameter("ReinforcingBarSurface", "surface", "Surface propertey of the reinorcing bar " + ggGHBasic.ListPaths(unitNames), GH_ParamAccess.item, (int)ReinforcingBarSurfaceEnum.TEXTURED);
+      ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, unitNames);
       // Only the area is optional. Inputs 3 to 5 always have defaults, and diameter and material
       // are required for any output.
       pManager[2].Optional = true;

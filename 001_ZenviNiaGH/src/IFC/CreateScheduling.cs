@@ -22,8 +22,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("Process 1", "P2", "Process link to", GH_ParamAccess.item);
             pManager.AddGenericParameter("Time Lag", "TL", "Optional lag time", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(SequenceEnum));
-            pManager.AddIntegerParameter("SequenceType", "ST", "Sequence Type: " + ggGHBasic.getOptions(names), GH_ParamAccess.item, (int)SequenceEnum.FINISH_START);
-            ggGHBasic.ValueList(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("SequenceType", "ST", "Sequence Type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)SequenceEnum.FINISH_START);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only the time lag may be left unwired. The sequence type falls back to its
             // registered default.
             pManager[2].Optional = true;
@@ -149,12 +149,12 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddTextParameter("Name", "NA", "Name of time", GH_ParamAccess.item, "");
             string[] names = Enum.GetNames(typeof(DataOriginEnum));
-            pManager.AddIntegerParameter("Data Origin", "DO", "Data Origin: " + ggGHBasic.getOptions(names), GH_ParamAccess.item, (int)DataOriginEnum.NOTDEFINED);
-            ggGHBasic.ValueList(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("Data Origin", "DO", "Data Origin: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DataOriginEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddGenericParameter("Duration", "DU", "Duration", GH_ParamAccess.item);
             names = Enum.GetNames(typeof(TaskDurationEnum));
-            pManager.AddIntegerParameter("Task Duration", "NA", "Task Duration: " + ggGHBasic.getOptions(names), GH_ParamAccess.item, (int)TaskDurationEnum.NOTDEFINED);
-            ggGHBasic.ValueList(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("Task Duration", "NA", "Task Duration: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)TaskDurationEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only Name is optional here. Its default is the empty string.
             pManager[0].Optional = true;
         }
@@ -241,8 +241,8 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddTextParameter("Name", "N", "Name of time", GH_ParamAccess.item, "");
             string[] names = Enum.GetNames(typeof(DataOriginEnum));
-            pManager.AddIntegerParameter("Data Origin", "NA", "Data Origin: " + ggGHBasic.getOptions(names), GH_ParamAccess.item, (int)DataOriginEnum.NOTDEFINED);
-            ggGHBasic.ValueList(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("Data Origin", "NA", "Data Origin: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DataOriginEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddGenericParameter("Recurrence", "RE", "Recurrence Pattern", GH_ParamAccess.item);
             pManager.AddGenericParameter("StartDate", "SD", "Start Date", GH_ParamAccess.item);
             pManager.AddGenericParameter("EndDate", "ED", "End Date", GH_ParamAccess.item);
@@ -327,8 +327,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("Work Times", "WT", "Work Times", GH_ParamAccess.list);
             pManager.AddGenericParameter("Exception Times", "ET", "Exception Times Periods", GH_ParamAccess.list);
             string[] names = Enum.GetNames(typeof(WorkCalendarTypeEnum));
-            pManager.AddIntegerParameter("WorkCalendarType", "WCT", "Work Calendar Type: " + ggGHBasic.getOptions(names), GH_ParamAccess.item, (int)WorkCalendarTypeEnum.USERDEFINED);
-            ggGHBasic.ValueList(pManager[7] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("WorkCalendarType", "WCT", "Work Calendar Type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WorkCalendarTypeEnum.USERDEFINED);
+            ggGHBasic.AddNamedValues(pManager[7] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Both work-time lists and the Name, Description and Identification texts are
             // optional. The project and GUID are not.
             pManager[5].Optional = pManager[6].Optional =  true;

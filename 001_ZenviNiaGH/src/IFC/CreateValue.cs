@@ -160,7 +160,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcLogical p = new ParamIfcLogical();
             // The choices come from the enum's own names, so their order follows the enum's
             // underlying integer values.
-            ggGHBasic.SetEnum(p, Enum.GetNames(typeof(IfcLogicalEnum)));
+            ggGHBasic.AddNamedValues(p, Enum.GetNames(typeof(IfcLogicalEnum)));
             // This default keeps the input filled when nothing is connected, so SolveInstance
             // still produces a value.
             p.PersistentData.Append(new GH_Integer(2));

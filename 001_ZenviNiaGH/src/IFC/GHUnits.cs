@@ -76,17 +76,17 @@ namespace ZenviNia.GH.IFC
             string[] enumNames = Enum.GetNames(typeof(UnitEnum));
             // The default of 15 is LENGTHUNIT in UnitEnum, which agrees with the METRE fallback in
             // SolveInstance.
-            pManager.AddIntegerParameter("Unit", "Unit", "Unit" + ggGHBasic.enumNames(enumNames), GH_ParamAccess.item, 15);
-            ggGHBasic.setEnumerate(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
+            pManager.AddIntegerParameter("Unit", "Unit", "Unit" + ggGHBasic.ListPaths(enumNames), GH_ParamAccess.item, 15);
+            ggGHBasic.AddNamedValues(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
 
             enumNames = Enum.GetNames(typeof(SIPrefix));
             // The default of 16 selects SIPrefix.NONE, so an unwired prefix gives a plain unit.
-            pManager.AddIntegerParameter("Prefix", "Prfx", "Prefix" + ggGHBasic.enumNames(enumNames), GH_ParamAccess.item, 16);
-            ggGHBasic.setEnumerate(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
+            pManager.AddIntegerParameter("Prefix", "Prfx", "Prefix" + ggGHBasic.ListPaths(enumNames), GH_ParamAccess.item, 16);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
 
             enumNames = Enum.GetNames(typeof(IfcSIUnitName));
-            pManager.AddIntegerParameter("Name", "nm", "Name" + ggGHBasic.enumNames(enumNames), GH_ParamAccess.item, 15);
-            ggGHBasic.setEnumerate(pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
+            pManager.AddIntegerParameter("Name", "nm", "Name" + ggGHBasic.ListPaths(enumNames), GH_ParamAccess.item, 15);
+            ggGHBasic.AddNamedValues(pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
         }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -209,8 +209,8 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddGenericParameter("Elements", "Elms", "Elements of IfcDerivedUnitElement", GH_ParamAccess.list);
             string[] enumNames = Enum.GetNames(typeof(IfcDerivedUnitEnum));
-            pManager.AddIntegerParameter("Type", "Tp", "Type" + ggGHBasic.enumNames(enumNames), GH_ParamAccess.item);
-            ggGHBasic.setEnumerate(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
+            pManager.AddIntegerParameter("Type", "Tp", "Type" + ggGHBasic.ListPaths(enumNames), GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
             pManager.AddTextParameter("UserDefinedType", "UDT", "UserDefinedType", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
             // Only Elements is required. If Type is unwired, the enum's default member is used.
@@ -310,8 +310,8 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             string[] enumNames = Enum.GetNames(typeof(IfcConversionBasedUnit.CommonUnitName));
-            pManager.AddIntegerParameter("Unit Type", "UnitType", "Unit Type" + ggGHBasic.enumNames(enumNames), GH_ParamAccess.item, 29);
-            ggGHBasic.setEnumerate(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
+            pManager.AddIntegerParameter("Unit Type", "UnitType", "Unit Type" + ggGHBasic.ListPaths(enumNames), GH_ParamAccess.item, 29);
+            ggGHBasic.AddNamedValues(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, enumNames);
         }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)

@@ -129,10 +129,10 @@ namespace ZenviNia.GH.IFC
             // The default of 3 is an index into the ModelView names listed in the description. It
             // must stay in step with the enum's member order, because the input is cast directly
             // to ModelView.
-            pManager.AddIntegerParameter(EncodedStrings.Get(369855), EncodedStrings.Get(370501), EncodedStrings.Get(370499) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 3);
+            pManager.AddIntegerParameter(EncodedStrings.Get(369855), EncodedStrings.Get(370501), EncodedStrings.Get(370499) + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 3);
             // Index 1 is the integer parameter added just above. Reordering the inputs would
             // attach the value list to the wrong parameter.
-            ggGHBasic.ggExtendValueList(pManager[1] as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, values);
             pManager.AddTextParameter(EncodedStrings.Get(370545), EncodedStrings.Get(370447), EncodedStrings.Get(370448), GH_ParamAccess.item);
             pManager.AddGenericParameter(EncodedStrings.Get(370487), EncodedStrings.Get(369281), EncodedStrings.Get(369295), GH_ParamAccess.item);
         }
@@ -298,10 +298,10 @@ namespace ZenviNia.GH.IFC
             string[] values = Enum.GetNames(typeof(ZenviNia.Ifc.DatabaseIfc.MergeNature));
             // The default of 2 is cast directly to MergeNature, so reordering that enum changes
             // which merge mode is the default.
-            pManager.AddIntegerParameter(EncodedStrings.Get(383249), EncodedStrings.Get(383256), EncodedStrings.Get(383270) + ggGHBasic.ggArrayToString(values), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter(EncodedStrings.Get(383249), EncodedStrings.Get(383256), EncodedStrings.Get(383270) + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 2);
             // Index 3 must remain the merge-mode integer parameter registered on the previous
             // line.
-            ggGHBasic.ggExtendValueList(pManager[3] as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         { pManager.AddGenericParameter(EncodedStrings.Get(383278), EncodedStrings.Get(383295), EncodedStrings.Get(383293), GH_ParamAccess.item); }

@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
       index = pManager.AddGeometryParameter("ObjectType", "ObjectType", "(Optional) Object Type", GH_ParamAccess.item);
       index = pManager.AddTextParameter("Tag", "Tag", "(Optional) Element Identifier - e.g. Part Number or Serial Number", GH_ParamAccess.item, "NODESCRIPTION");
       ParamIfcElementCompositionEnum element = new ParamIfcElementCompositionEnum();
-      ggGHBasic.setPartialEnumParam(element, Enum.GetNames(typeof(ElementCompositionEnum)));
+      ggGHBasic.AddNamedValues(element, Enum.GetNames(typeof(ElementCompositionEnum)));
       // The stored default of 3 is position 3 in the local enum, NOTDEFINED. A building left at
       // this default is rejected when it is aggregated into another IfcBuilding.
       element.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(3));
@@ -223,7 +223,7 @@ namespace ZenviNia.GH.IFC
       index = pManager.AddTextParameter("ObjectType", "ObjectType", "(Optional) Object Type", GH_ParamAccess.item, "");
       index = pManager.AddTextParameter("GlobalId", "GlobalId", "(Optional) Unique Id, if unspecified will be generated", GH_ParamAccess.item, "");
       ParamIfcElementCompositionEnum element = new ParamIfcElementCompositionEnum();
-      ggGHBasic.setPartialEnumParam(element, Enum.GetNames(typeof(ElementCompositionEnum)));
+      ggGHBasic.AddNamedValues(element, Enum.GetNames(typeof(ElementCompositionEnum)));
       // The stored default of 1 is position 1 in the local enum, ELEMENT.
       element.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(1));
       index = pManager.AddParameter(element, "CompositionType", "CompositionType", "Composition type of building; Complex: Physical aggregate of subtypes; Element: Constructed from parts; Partial: Partial decomposition", GH_ParamAccess.item);

@@ -26,12 +26,12 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "n", "", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "d", "", GH_ParamAccess.item, "");
             ParamIfcInternalOrExternalEnum internalExternal = new ParamIfcInternalOrExternalEnum();
-            ggGHBasic.setEnumNames(internalExternal, Enum.GetNames(typeof(InternalOrExternalEnum)));
+            ggGHBasic.AddNamedValues(internalExternal, Enum.GetNames(typeof(InternalOrExternalEnum)));
             pManager.AddParameter(internalExternal, "Internal/External", "IE", "", GH_ParamAccess.item);
             pManager.AddNumberParameter("ElevationWithFlooring", "ELWF", "ElevationWithFlooring", GH_ParamAccess.item, 0);
             pManager.AddTextParameter("ObjectType", "obj", "ObjectType", GH_ParamAccess.item);
             ParamIfcElementCompositionEnum param = new ParamIfcElementCompositionEnum();
-            ggGHBasic.setEnumNames(param, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(ElementCompositionEnum)));
             param.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.ELEMENT));
             pManager.AddParameter(param, "CompositionType", "SS", "CompositionType", GH_ParamAccess.item);
             pManager.AddGenericParameter("SpatialStructure", "SS", "SpatialStructure", GH_ParamAccess.item);
@@ -150,7 +150,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "n", "IfcSpace.Name", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "d", "IfcSpace.Description", GH_ParamAccess.item);
             ParamIfcInternalOrExternalEnum internalExternal = new ParamIfcInternalOrExternalEnum();
-            ggGHBasic.setEnumNames(internalExternal, Enum.GetNames(typeof(InternalOrExternalEnum)));
+            ggGHBasic.AddNamedValues(internalExternal, Enum.GetNames(typeof(InternalOrExternalEnum)));
             pManager.AddParameter(internalExternal, "Internal/External", "I/E", "IfcSpace.InternalOrExternalCode", GH_ParamAccess.item);
             pManager.AddNumberParameter("ElevationWithFlooring", "ELWF", "ElevationWithFlooring", GH_ParamAccess.item, 0);
             pManager.AddTextParameter("ObjectType", "obj", "ObjectType", GH_ParamAccess.item);

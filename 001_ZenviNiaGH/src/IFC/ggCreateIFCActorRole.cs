@@ -34,8 +34,8 @@ namespace ZenviNia.GH.IFC
         {
             string[] options = Enum.GetNames(typeof(RoleEnum));
             // The default of 23 is the index of NOTDEFINED, the last member of RoleEnum.
-            pManager.AddIntegerParameter("Role", "Role", "Role" + ggGHBasic.ListOptions(options), GH_ParamAccess.item, 23);
-            ggGHBasic.SetIntegerDropDown(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
+            pManager.AddIntegerParameter("Role", "Role", "Role" + ggGHBasic.ListPaths(options), GH_ParamAccess.item, 23);
+            ggGHBasic.AddNamedValues(pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer, options);
             pManager.AddTextParameter("CustomRole", "CustomRole", "CustomRole", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Description", "Desc", "Description", GH_ParamAccess.item, "");
 

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddTextParameter("ObjectType", "Type", "Enumerator specific to this type of Actuatoring.", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("SpatialStructureElement", "Parent", "Spatial Structure Element that the Element belongs to, typically an IFCBuildingStorey.", GH_ParamAccess.item);
 			ParamIfcActuatorType pIfcType = new ParamIfcActuatorType();
-			ggGHBasic.ConfigEnumParam(pIfcType, Enum.GetNames(typeof(ActuatorTypeEnum)));
+			ggGHBasic.AddNamedValues(pIfcType, Enum.GetNames(typeof(ActuatorTypeEnum)));
 			pManager.AddParameter(pIfcType, "PredefinedType", "Type", "Enumerator value for PredefinedType", GH_ParamAccess.item);
 			// Inputs 1 (ObjectType) and 3 (PredefinedType) may be left empty; the item and the
 			// parent are required and stop the solve when missing.

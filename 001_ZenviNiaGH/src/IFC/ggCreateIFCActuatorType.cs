@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
     {
       ParamIfcActuatorType type = new ParamIfcActuatorType();
       string[] names = Enum.GetNames(typeof(ggCreateIFCActuatorType.ActuatorTypeEnum));
-      ggGHBasic.SetValueDictionary(type, names);
+      ggGHBasic.AddNamedValues(type, names);
       // Persistent NOTDEFINED lets the required type input supply a value without a wire.
       type.PersistentData.Append(new GH_Integer((int)ActuatorTypeEnum.NOTDEFINED));
       int index = pManager.AddParameter(type, "Predefined Type", "pt", "Predefined Type", GH_ParamAccess.item);

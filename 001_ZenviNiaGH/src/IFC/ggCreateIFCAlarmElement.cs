@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddTextParameter("ObjectType", "Type", "Enumerator specific to this type of alarming.", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("SpatialStructureElement", "Parent", "Spatial Structure Element that the Element belongs to, typically an IFCBuildingStorey.", GH_ParamAccess.item);
 			ParamIfcAlarmType pIfcType = new ParamIfcAlarmType();
-			ggGHBasic.ConfigEnumParam(pIfcType, Enum.GetNames(typeof(AlarmTypeEnum)));
+			ggGHBasic.AddNamedValues(pIfcType, Enum.GetNames(typeof(AlarmTypeEnum)));
 			pManager.AddParameter(pIfcType, "PredefinedType", "Type", "PredefinedType", GH_ParamAccess.item);
 			// ObjectType and PredefinedType are optional; the item and parent inputs are required.
 			pManager[1].Optional = pManager[3].Optional = true;

@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcBeamType pbT = new ParamIfcBeamType();
             // The names of BeamTypeEnum fill the type choices, so their order defines the index
             // mapping. Index 0 is BEAM.
-            ggGHBasic.AppendEnumerationObe(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             // The type input defaults to index 0, which is BEAM.
             pbT.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Parent Structural Building Storey", "PSBS", "(OPTIONAL) Third party method of tracking Parent Structural Building Storey", GH_ParamAccess.item);
 
             ParamIfcBeamType pbT = new ParamIfcBeamType();
-            ggGHBasic.AppendEnumerationObe(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Name", "N", "Name", GH_ParamAccess.item);
             // Inputs 1, 3 and 4 are optional. An unset type stays BEAM and an unset material stays

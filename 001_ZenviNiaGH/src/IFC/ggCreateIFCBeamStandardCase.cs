@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcCardinalPointReference));
             // The default of 5 is an index into the IfcCardinalPointReference names and is used
             // when input 4 is left empty.
-            pManager.AddIntegerParameter("CardinalPoint", "C", "CardinalPoint : " + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 5);
-            ggGHBasic.SetNamedValues(pManager[4] as Param_Integer, names);
+            pManager.AddIntegerParameter("CardinalPoint", "C", "CardinalPoint : " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 5);
+            ggGHBasic.AddNamedValues(pManager[4] as Param_Integer, names);
             pManager.AddPlaneParameter("Offset", "S", "Positional Offset added to the placement defined by Apex, Top & RefDirection", GH_ParamAccess.list);
             pManager.AddTextParameter("Tag", "T", "Tag", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "D", "Description", GH_ParamAccess.item);

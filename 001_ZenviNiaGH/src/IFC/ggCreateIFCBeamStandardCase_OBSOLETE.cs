@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcCardinalPointReference referencePoint = new ParamIfcCardinalPointReference();
             // The names of the IfcCardinalPointReference members become the choices on the
             // Reference Point input.
-            ggGHBasic.SetBooleanList(referencePoint, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(referencePoint, Enum.GetNames(typeof(IfcCardinalPointReference)));
             // MID is stored as persistent data, so an unconnected Reference Point input still
             // supplies a value.
             referencePoint.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));

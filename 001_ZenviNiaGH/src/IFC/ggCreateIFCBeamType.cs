@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcBeamType param = new ParamIfcBeamType();
-            ggGHBasic.AddEnumValues(param, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(BeamTypeEnum)));
             // Defaults the type input to index 0, which is BEAM in BeamTypeEnum.
             param.PersistentData.Append(new GH_Integer(0));
 

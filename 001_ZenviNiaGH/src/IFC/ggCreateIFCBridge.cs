@@ -34,11 +34,11 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("LongName", "LN", "IfcSpatialStructureElement", GH_ParamAccess.item);
 
             string[] values = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            index = pManager.AddIntegerParameter("CompositionType", "CT", gcn.uzl+ ggGHBasic.EnumDescription(values), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("CompositionType", "CT", gcn.uzl+ ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
 
             values = Enum.GetNames(typeof(IfcBridgeTypeEnum));
-            index = pManager.AddIntegerParameter("PredefinedType", "PD", gdc.uzl + ggGHBasic.EnumDescription(values), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("PredefinedType", "PD", gdc.uzl + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
             // Name (2), CompositionType (8) and PredefinedType (9) are not marked optional.
             IGH_Param param1 = pManager[0], param2 = pManager[1], param3 = pManager[3], param4 = pManager[4], param5 = pManager[5], param6 = pManager[6], param7 = pManager[7];

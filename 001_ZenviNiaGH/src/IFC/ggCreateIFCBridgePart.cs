@@ -39,16 +39,16 @@ namespace ZenviNia.GH.IFC
             pManager[index].Optional = true;
 
             string[] names = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            index = pManager.AddIntegerParameter("IfcElementCompositionEnum", "CT", "IfcElementCompositionEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcElementCompositionEnum", "CT", "IfcElementCompositionEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             names = Enum.GetNames(typeof(IfcBridgePartTypeEnum));
-            index = pManager.AddIntegerParameter("IfcBridgePartTypeEnum", "SE", "IfcBridgePartTypeEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcBridgePartTypeEnum", "SE", "IfcBridgePartTypeEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             names = Enum.GetNames(typeof(IfcFacilityUsageEnum));
-            index = pManager.AddIntegerParameter("IfcFacilityUsageEnum", "UT", "IfcFacilityUsageEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcFacilityUsageEnum", "UT", "IfcFacilityUsageEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

@@ -33,11 +33,11 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("LongName", "LN", "IfcSpatialStructureElement", GH_ParamAccess.item);
 
             string[] values = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            index = pManager.AddIntegerParameter("CompositionType", "CT", gct.uzl + ggGHBasic.EnumDescription(values), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("CompositionType", "CT", gct.uzl + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
 
             values = Enum.GetNames(typeof(IfcBridgeTypeEnum));
-            index = pManager.AddIntegerParameter("PredefinedType", "PD", gcu.uzl + ggGHBasic.EnumDescription(values), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("PredefinedType", "PD", gcu.uzl + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
             // Name (2), CompositionType (7) and PredefinedType (8) stay required.
             IGH_Param param1 = pManager[0], param2 = pManager[1], param3 = pManager[3], param4 = pManager[4], param5 = pManager[5], param6 = pManager[6];

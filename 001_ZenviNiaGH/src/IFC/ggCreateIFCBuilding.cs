@@ -45,8 +45,8 @@ namespace ZenviNia.GH.IFC
             string[] ValueList = Enum.GetNames(typeof(IfcElementCompositionEnum));
             // The default 0 is the first name in ValueList, so the integer maps straight onto
             // IfcElementCompositionEnum by position.
-            pManager.AddIntegerParameter("CompositionType", "ElementType", "Optional IfcElementCompositionEnum: One of " + ggGHBasic.BulletList(ValueList), GH_ParamAccess.item, 0);
-            ggGHBasic.AssignList((pManager[pManager.ParamCount - 1] as Param_Integer), ValueList);
+            pManager.AddIntegerParameter("CompositionType", "ElementType", "Optional IfcElementCompositionEnum: One of " + ggGHBasic.ListPaths(ValueList), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues((pManager[pManager.ParamCount - 1] as Param_Integer), ValueList);
 
             pManager.AddNumberParameter("RefElevation", "RE", "Optional 'RefElevation' entity attributes. In Model Units.", GH_ParamAccess.item);
             pManager.AddNumberParameter("TerrainElevation", "TE", "TerrainElevation: In Model Units.", GH_ParamAccess.item);

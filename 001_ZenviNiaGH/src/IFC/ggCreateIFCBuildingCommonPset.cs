@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
             /*11*/pManager.AddTextParameter("YearOfConstructionComments", "YearOfConstructionComments", "DATATYPE IfcLabel - Comment on the year of construction. IfcAnnotation", GH_ParamAccess.item);
             /*12*/pManager[pManager.AddTextParameter("FireProtectionClass", "FireProtectionClass", "DATATYPE IfcLabel - The fire protection class that applies to a building. A selection from a national classification scheme.", GH_ParamAccess.item)].Optional = true;
             /*13*/ParamIfcLogical a = new ParamIfcLogical();
-            ggGHBasic.SetParam(a, Enum.GetNames(typeof(IfcLogicalEnum)));
+            ggGHBasic.AddNamedValues(a, Enum.GetNames(typeof(IfcLogicalEnum)));
             // Default persistent value 2 is cast to IfcLogicalEnum in SolveInstance; the property
             // is written only when the cast result differs from UNKNOWN.
             a.PersistentData.Append(new GH_Integer(2));
@@ -48,7 +48,7 @@ namespace ZenviNia.GH.IFC
 
             /*14*/ParameterAreaUnit u = new ParameterAreaUnit();
             u.PersistentData.Append(new GH_Integer((int)Units.Area.m2));
-            ggGHBasic.SetParam(u, Enum.GetNames(typeof(Units.Area)));
+            ggGHBasic.AddNamedValues(u, Enum.GetNames(typeof(Units.Area)));
             pManager.AddParameter(u, "AreaUnit", "AreaUnit", "AreaUnit", GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -160,8 +160,8 @@ namespace ZenviNia.GH.IFC
         {
             /*0*/pManager.AddGeometryParameter("IfcColumn", "IfcColumn", "IfcColumn", GH_ParamAccess.list);
             /*1*/pManager[pManager.AddTextParameter("Reference", "Reference", "DATATYPE IfcIdentifier - Reference or identification of the object within a particular external context or system", GH_ParamAccess.item)].Optional = true;
-            /*2*/int instatus = pManager.AddIntegerParameter("Status", "Status", "DATATYPE IfcLabel - Status of the physical object as a whole, as described by one of the following indicators: " + ggGHBasic.ListHelp(Enum.GetNames(typeof(PEnum_Status))), GH_ParamAccess.item, 6);
-            ggGHBasic.SetParam(pManager[instatus] as Param_Integer, Enum.GetNames(typeof(PEnum_Status)));
+            /*2*/int instatus = pManager.AddIntegerParameter("Status", "Status", "DATATYPE IfcLabel - Status of the physical object as a whole, as described by one of the following indicators: " + ggGHBasic.ListPaths(Enum.GetNames(typeof(PEnum_Status))), GH_ParamAccess.item, 6);
+            ggGHBasic.AddNamedValues(pManager[instatus] as Param_Integer, Enum.GetNames(typeof(PEnum_Status)));
 
             /*3*/int inslope = pManager.AddAngleParameter("Shape.Slope", "Shape.Slope", "DATATYPE IfcPlaneAngleMeasure - The amount of deviation from being vertical, this might be due to linear creation of a non-vertical column, or due to deviations in execution. Measured positive from the top face of the column in the direction towards the reader of the geometric definition", GH_ParamAccess.item);
             /*4*/int inroll = pManager.AddAngleParameter("Shape.Roll", "Shape.Roll", "DATATYPE IfcPlaneAngleMeasure - The amount of roll from being vertical, this might be due to linear creation of a non-vertical column, or due to deviations in execution.Measured positive from the reference direction used in the placement to the right of the column", GH_ParamAccess.item);

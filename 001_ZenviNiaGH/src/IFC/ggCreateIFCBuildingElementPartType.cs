@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
 
             // The value names are attached after registration, and their order must match
             // BuildingElementPartTypeEnum.
-            ggGHBasic.setValues(pType, names);
+            ggGHBasic.AddNamedValues(pType, names);
             // The representation map at 1 and the GUID at 3 stay required. Element type at 6 is
             // optional and has no default.
             pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             // The names of the enum become the named values of the Type input, so their order sets
             // the integer each name maps to.
             string[] elemTypes = Enum.GetNames(typeof(BuildingElementProxyTypeEnum));
-            ggGHBasic.setNamedValues(pType, elemTypes);
+            ggGHBasic.AddNamedValues(pType, elemTypes);
             // Defaults to NOTDEFINED when nothing is connected.
             pType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)BuildingElementProxyTypeEnum.NOTDEFINED));
             pManager.AddParameter(pType, "Type", "T", "", GH_ParamAccess.item );

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("LongName", "LN", "Optional 'LongName' entity attributes.", GH_ParamAccess.item, "");
 
             ParamIfcElementCompositionEnum compositionParam = new ParamIfcElementCompositionEnum();
-            ggGHBasic.AssignList(compositionParam, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(compositionParam, Enum.GetNames(typeof(ElementCompositionEnum)));
             // The stored default is NOTDEFINED, which is value 3 in the local enum, not 0.
             compositionParam.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.NOTDEFINED));
             pManager.AddParameter(compositionParam, "CompositionType", "ElementType", "Optional IfcElementCompositionEnum: COMPLEX / ELEMENT / PARTIAL / NOTDEFINED", GH_ParamAccess.item);

@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
             int index = pManager.AddGeometryParameter("Location", "Location", "Location", GH_ParamAccess.item);
             // The integer input is shown as a pick list over the names of the local
             // BuildingSystemTypeEnum.
-            index = pManager.AddIntegerParameter("Type", "Type", "Type : " + ggGHBasic.GetPropertyList(System.Enum.GetNames(typeof(BuildingSystemTypeEnum))), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnum(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, System.Enum.GetNames(typeof(BuildingSystemTypeEnum)));
+            index = pManager.AddIntegerParameter("Type", "Type", "Type : " + ggGHBasic.ListPaths(System.Enum.GetNames(typeof(BuildingSystemTypeEnum))), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, System.Enum.GetNames(typeof(BuildingSystemTypeEnum)));
             pManager.AddTextParameter("Guid", "Guid", "Guid", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "Building System");
             pManager.AddTextParameter("Description", "Description", "Description", GH_ParamAccess.item, "");

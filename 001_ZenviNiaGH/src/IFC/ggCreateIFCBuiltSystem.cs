@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
             // input's named values must follow the enum's declaration order.
             Type type = typeof(IfcBuiltSystemTypeEnum);
             string[] names = Enum.GetNames(type);
-            pManager.AddIntegerParameter("PredefinedType", "Pre", "PredefinedType : " + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetNamedValues(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter("PredefinedType", "Pre", "PredefinedType : " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
 
             pManager.AddTextParameter("GUID", "GUID", "GUID", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "");

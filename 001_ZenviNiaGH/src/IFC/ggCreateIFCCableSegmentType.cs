@@ -31,9 +31,9 @@ namespace ZenviNia.GH.IFC
             // and is the default.
             string[] val = Enum.GetNames(typeof(CableSegmentTypeEnum));
             int iType = pManager.AddIntegerParameter("Type", "Type", "Type of Cable Segment" 
-                + ggGHBasic.concat(val), GH_ParamAccess.item, (int)CableSegmentTypeEnum.NOTDEFINED);
+                + ggGHBasic.ListPaths(val), GH_ParamAccess.item, (int)CableSegmentTypeEnum.NOTDEFINED);
             Grasshopper.Kernel.Parameters.Param_Integer pi = pManager[iType] as Grasshopper.Kernel.Parameters.Param_Integer;
-            ggGHBasic.AddPersistentValueListAt(pi, val);
+            ggGHBasic.AddNamedValues(pi, val);
 
             pManager.AddGenericParameter("Material", "Material", "Material or MaterialLayerSet to apply to all Ifc objects", GH_ParamAccess.item);
             pManager.AddTextParameter("Guid", "GUID", "GUID to apply to object.  Leave blank if new guid is desired", GH_ParamAccess.item, "");

@@ -27,8 +27,8 @@ namespace ZenviNia.GH.IFC
             string[] options = Enum.GetNames(typeof(IfcCardinalPointReference));
             // The default is MID. The list of options is written into the description so users can
             // see which integer maps to which reference point.
-            pManager.AddIntegerParameter("Reference Point", "RP", "Reference point when connecting closed profiles.  Options are: " + ggGHBasic.Listing(options), GH_ParamAccess.item, (int)IfcCardinalPointReference.MID);
-            ggGHBasic.SetBooleanList(pManager[pManager.ParamCount - 1] as Param_Integer, options);
+            pManager.AddIntegerParameter("Reference Point", "RP", "Reference point when connecting closed profiles.  Options are: " + ggGHBasic.ListPaths(options), GH_ParamAccess.item, (int)IfcCardinalPointReference.MID);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Param_Integer, options);
             pManager.AddPlaneParameter("CutPlanes", "CP", "Not yet supported", GH_ParamAccess.list);
             pManager.AddTextParameter("Name", "Na", "Optional name, if unconnected will attempt to get from ObjectPlacement.  If text parameter empty will default to component Nickname!", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "De", "Optional description, if unconnected will attempt to get from ObjectPlacement", GH_ParamAccess.item);
@@ -115,7 +115,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddLineParameter("Line", "L", "Line for Column axis", GH_ParamAccess.item);
             pManager.AddVectorParameter("Reference", "R", "Reference direction", GH_ParamAccess.item);
             ParamIfcCardinalPointReference referencePoint = new ParamIfcCardinalPointReference();
-            ggGHBasic.SetBooleanList(referencePoint, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(referencePoint, Enum.GetNames(typeof(IfcCardinalPointReference)));
             referencePoint.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(referencePoint, "Reference Point", "RP", "Reference point, used to define reference from 9 points, see prireVik.CardinalPointReference", GH_ParamAccess.item);
             pManager.AddPlaneParameter("CutPlanes", "CP", "For BeamType equalling PROFILED_YES provide list of profile", GH_ParamAccess.list);

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcColumnType param = new ParamIfcColumnType();
-            ggGHBasic.AddEnumValues(param, Enum.GetNames(typeof(ColumnTypeEnum)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(ColumnTypeEnum)));
             // Defaults the type input to index 0, which is COLUMN in ColumnTypeEnum.
             param.PersistentData.Append(new GH_Integer(0));
 

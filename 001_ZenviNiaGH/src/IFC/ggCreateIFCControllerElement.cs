@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Placement", "PL", "Placement", GH_ParamAccess.item);
             ParamIfcControllerType pIfcct = new ParamIfcControllerType();
-            ggGHBasic.setEnumerationValue(pIfcct, Enum.GetNames(typeof(ControllerTypeEnum)));
+            ggGHBasic.AddNamedValues(pIfcct, Enum.GetNames(typeof(ControllerTypeEnum)));
             pManager.AddParameter(pIfcct, "Predefined Type", "PT", "Predefined Type", GH_ParamAccess.item);
 
             // Only the name and predefined type are optional; geometry and placement must both be

@@ -43,10 +43,10 @@ namespace ZenviNia.GH.IFC
             // The same names feed both the description text and the value menu, so the integers
             // the user picks match the enum order.
             string[] enumDescs = Enum.GetNames(typeof(CostScheduleTypeEnum));
-            pManager.AddIntegerParameter("CostScheduleType", "C", "CostScheduleType" + ggGHBasic.Create(enumDescs), GH_ParamAccess.item, (int)CostScheduleTypeEnum.ESTIMATE);
+            pManager.AddIntegerParameter("CostScheduleType", "C", "CostScheduleType" + ggGHBasic.ListPaths(enumDescs), GH_ParamAccess.item, (int)CostScheduleTypeEnum.ESTIMATE);
             // Index 5 must stay the CostScheduleType input. Adding or reordering inputs above it
             // would attach the menu to the wrong parameter.
-            ggGHBasic.BakeMenu(pManager[5] as Param_Integer, enumDescs);
+            ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, enumDescs);
 
             pManager.AddGenericParameter("Parent", "P", "Optional parent schedule for current schedule.", GH_ParamAccess.list);
             pManager.AddTextParameter("Currency", "C", "Currency", GH_ParamAccess.item, "");            

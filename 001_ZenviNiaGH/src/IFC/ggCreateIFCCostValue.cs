@@ -35,10 +35,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("BasisQuantityDescription", "Q", "BasisQuantityDescription", GH_ParamAccess.item, "");
             // The menu integers follow this enum's declaration order.
             string[] enumDescs = Enum.GetNames(typeof(ArithmeticOperatorEnum));
-            pManager.AddIntegerParameter("ArithmeticOperator", "O", "ArithmeticOperator" + ggGHBasic.Create(enumDescs)
+            pManager.AddIntegerParameter("ArithmeticOperator", "O", "ArithmeticOperator" + ggGHBasic.ListPaths(enumDescs)
                 , GH_ParamAccess.item, (int)ArithmeticOperatorEnum.NONE);
             // Index 8 must remain the ArithmeticOperator input for the menu to attach correctly.
-            ggGHBasic.BakeMenu(pManager[8] as Param_Integer, enumDescs);
+            ggGHBasic.AddNamedValues(pManager[8] as Param_Integer, enumDescs);
             pManager.AddGenericParameter("Component", "Q", "Sub Cost Values. Either CostValue or CostItem", GH_ParamAccess.list);
             pManager.AddGenericParameter("Sub Items", "Q", "Optional sub items", GH_ParamAccess.list);
             // Every input except the last one, "Sub Items", is optional.

@@ -34,10 +34,10 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(CoveringTypeEnum));
-            string btype = ggGHBasic.getStringsTable(names);
+            string btype = ggGHBasic.ListPaths(names);
             pManager.AddIntegerParameter("Type", "T", "Type Id:" + btype, GH_ParamAccess.item, 7);
             Param_Integer p = pManager[0] as Param_Integer;
-            ggGHBasic.setParam(p, names);
+            ggGHBasic.AddNamedValues(p, names);
 
             pManager.AddGenericParameter("Material", "M", "Styling Options Geometry to display IfcCovering", GH_ParamAccess.item);
             pManager.AddTextParameter("GUID", "GUID", "Optional IFC Globally Unique Identifier - GUID", GH_ParamAccess.item, "");

@@ -25,9 +25,9 @@ namespace ZenviNia.GH.IFC
             // The option list comes from the nested enum, so default 4 selects NOTDEFINED in its
             // declared order.
             String[] options = Enum.GetNames(typeof(DiscreteAccessoryTypeEnum));
-            Int32 index = pManager.AddIntegerParameter("Predefined Type", "Type", "Predefined Type\n" + ggGHBasic.toText(options), GH_ParamAccess.item, 4);
+            Int32 index = pManager.AddIntegerParameter("Predefined Type", "Type", "Predefined Type\n" + ggGHBasic.ListPaths(options), GH_ParamAccess.item, 4);
             if (pManager[index] is Param_Integer ip)
-                ggGHBasic.toList(ip, options);
+                ggGHBasic.AddNamedValues(ip, options);
             pManager.AddGenericParameter("Representation Map", "Representation Map", "Representation Map", GH_ParamAccess.item);
             pManager.AddTextParameter("Global ID", "Global Id", "Global ID", GH_ParamAccess.item,"");
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);

@@ -29,14 +29,14 @@ namespace ZenviNia.GH.IFC
       string[] names = Enum.GetNames(typeof(FlowDirectionEnum));
       // Default 1 is SINK, because the value is a position in FlowDirectionEnum; reordering that
       // enum changes both the default and saved integer inputs.
-      pManager.AddIntegerParameter("FlowDirection", "fd", "FlowDirection" + ggGHBasic.GetChoices(names), GH_ParamAccess.item, 1);
-      ggGHBasic.SetValueDictionary(pManager[1] as Param_Integer, names);
+      pManager.AddIntegerParameter("FlowDirection", "fd", "FlowDirection" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 1);
+      ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
       names = Enum.GetNames(typeof(DistributionPortTypeEnum));
-      pManager.AddIntegerParameter("DistributionPortType", "dpt", "DistributionPortType" + ggGHBasic.GetChoices(names), GH_ParamAccess.item, (int)DistributionPortTypeEnum.NOTDEFINED);
-      ggGHBasic.SetValueDictionary(pManager[2] as Param_Integer, names);
+      pManager.AddIntegerParameter("DistributionPortType", "dpt", "DistributionPortType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DistributionPortTypeEnum.NOTDEFINED);
+      ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, names);
       names = Enum.GetNames(typeof(DistributionSystemEnum));
-      pManager.AddIntegerParameter("DistributionSystem", "ds", "DistributionSystem" + ggGHBasic.GetChoices(names), GH_ParamAccess.item, (int)DistributionSystemEnum.NOTDEFINED);
-      ggGHBasic.SetValueDictionary(pManager[3] as Param_Integer, names);
+      pManager.AddIntegerParameter("DistributionSystem", "ds", "DistributionSystem" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DistributionSystemEnum.NOTDEFINED);
+      ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, names);
       pManager.AddPlaneParameter("Plane", "pl", "Plane", GH_ParamAccess.item);
       pManager.AddTextParameter("GUID", "gu", "IfcGUID", GH_ParamAccess.item, "");
       pManager.AddTextParameter("Name", "na", "IfcRoot Name", GH_ParamAccess.item, _default);

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
             // ggCreateIFCDistributionPort.DistributionSystemEnum, so labels and values follow two
             // different lists.
             string[] names = Enum.GetNames(typeof(IfcDistributionSystemEnum));
-            ggGHBasic.SetDefault(sType, names);
+            ggGHBasic.AddNamedValues(sType, names);
             // Persistent value 0 is the first name of the list set just above.
             type.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(0));
 
@@ -116,7 +116,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcDistributionSystemType type = new ParamIfcDistributionSystemType();
             ParamIfcDistributionSystemType sType = type;
             string[] names = Enum.GetNames(typeof(DistributionSystemEnum));
-            ggGHBasic.SetDefault(sType, names);
+            ggGHBasic.AddNamedValues(sType, names);
             // 43 is the ordinal of NOTDEFINED in DistributionSystemEnum, the last of its 44 names.
             type.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(43));
 

@@ -48,11 +48,11 @@ namespace ZenviNia.GH.IFC
             pManager.AddTimeParameter("Valid Until", "U", "Date and time that identifies when the content of the document are expected to be updated.", GH_ParamAccess.item);
             // The integer default is the NOTDEFINED index, which is 5 here.
             string[] names = Enum.GetNames(typeof(DocumentConfidentialityEnum));
-            index = pManager.AddIntegerParameter("Confidentiality", "C", "DocumentConfidentiality: " + ggGHBasic.getEnumDescriptions(names), GH_ParamAccess.item, (int)DocumentConfidentialityEnum.NOTDEFINED);
-            ggGHBasic.setEnumSource(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("Confidentiality", "C", "DocumentConfidentiality: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DocumentConfidentialityEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
             names = Enum.GetNames(typeof(DocumentStatusEnum));
-           index = pManager.AddIntegerParameter("Status", "S", "DocumentStatus: " + ggGHBasic.getEnumDescriptions(names), GH_ParamAccess.item, (int)DocumentStatusEnum.NOTDEFINED);
-            ggGHBasic.setEnumSource(pManager[index] as Param_Integer, names);
+           index = pManager.AddIntegerParameter("Status", "S", "DocumentStatus: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)DocumentStatusEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
             // Identification and name stay required; description through the owner input, index 2
             // to 7, are optional.
             for (int a = 2; a <= 7; a++)

@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcStatus stat = new ParamIfcStatus(); 
             // The named values shown on the status input come from the Status member names, so the
             // list and the enum stay in step.
-            ggGHBasic.addNamedValues(stat, Enum.GetNames(typeof(Status)));
+            ggGHBasic.AddNamedValues(stat, Enum.GetNames(typeof(Status)));
             // The persistent value 5 is NOTKNOWN, which SolveInstance leaves out of the set, so a
             // status input left untouched adds no Status property.
             stat.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(5));

@@ -49,15 +49,15 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Description", "De", "Description of IfcDoorPanelProperties", GH_ParamAccess.item, "");
             pManager.AddNumberParameter("Depth", "De", "Area of IfcSpaceHeater", GH_ParamAccess.item);
             string[] strs = Enum.GetNames(typeof(DoorPanelOperationEnum));
-            pManager.AddIntegerParameter("OperationType", "OT", "OperationType" + ggGHBasic.stringList(strs), GH_ParamAccess.item, (int)DoorPanelOperationEnum.NOTDEFINED);
+            pManager.AddIntegerParameter("OperationType", "OT", "OperationType" + ggGHBasic.ListPaths(strs), GH_ParamAccess.item, (int)DoorPanelOperationEnum.NOTDEFINED);
             // Index 4 is the OperationType parameter registered just above. If inputs are inserted
             // earlier, this index must move with it.
-            ggGHBasic.addEditorDropDown(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, strs);
+            ggGHBasic.AddNamedValues(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, strs);
             pManager.AddNumberParameter("Width", "Wp", "PanelWidth of IfcDoorPanel, PanelWidth==0 is 1:1 (Depth defined for corresponding DoorPanelProperties otherwise becomes 1:5, etc", GH_ParamAccess.item);
             strs = Enum.GetNames(typeof(DoorPanelPositionEnum));
-            pManager.AddIntegerParameter("Position", "Op", "PanelPosition of IfcDoorPanelProperties|" + ggGHBasic.stringList(strs), GH_ParamAccess.item, (int)DoorPanelPositionEnum.NOTDEFINED);
+            pManager.AddIntegerParameter("Position", "Op", "PanelPosition of IfcDoorPanelProperties|" + ggGHBasic.ListPaths(strs), GH_ParamAccess.item, (int)DoorPanelPositionEnum.NOTDEFINED);
             // Index 6 is the Position parameter. It must stay in step with registration order.
-            ggGHBasic.addEditorDropDown(pManager[6] as Grasshopper.Kernel.Parameters.Param_Integer, strs);
+            ggGHBasic.AddNamedValues(pManager[6] as Grasshopper.Kernel.Parameters.Param_Integer, strs);
             // Name (1) has a default value and OperationType (4) has a default index, so neither
             // is marked optional. Width (5) is optional and falls through to the ratio check only
             // when supplied.

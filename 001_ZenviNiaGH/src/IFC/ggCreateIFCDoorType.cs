@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcDoorType paramIfcDoorType = new ParamIfcDoorType();
             string[] names = Enum.GetNames(typeof(DoorTypeEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorType, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorType, names);
             // The default DoorType index is DOOR (0). The hidden variant below defaults to
             // NOTDEFINED.
             paramIfcDoorType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeEnum.DOOR));
@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
 
             ParamIfcDoorTypeOperation paramIfcDoorTypeOperation = new ParamIfcDoorTypeOperation();
             names = Enum.GetNames(typeof(DoorTypeOperationEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorTypeOperation, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorTypeOperation, names);
             paramIfcDoorTypeOperation.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeOperationEnum.NOTDEFINED));
             int index = pManager.AddParameter(paramIfcDoorTypeOperation, "OperationType", "OT", "OperationType", GH_ParamAccess.item);
             
@@ -248,7 +248,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcDoorType paramIfcDoorType = new ParamIfcDoorType();
             string[] names = Enum.GetNames(typeof(DoorTypeEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorType, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorType, names);
             // The default DoorType here is NOTDEFINED (index 4), unlike the visible component's
             // DOOR.
             paramIfcDoorType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeEnum.NOTDEFINED));
@@ -256,7 +256,7 @@ namespace ZenviNia.GH.IFC
 
             ParamIfcDoorTypeOperation paramIfcDoorTypeOperation = new ParamIfcDoorTypeOperation();
             names = Enum.GetNames(typeof(DoorTypeOperationEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorTypeOperation, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorTypeOperation, names);
             paramIfcDoorTypeOperation.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeOperationEnum.NOTDEFINED));
             int index = pManager.AddParameter(paramIfcDoorTypeOperation, "OperationType", "OT", "OperationType", GH_ParamAccess.item);
 

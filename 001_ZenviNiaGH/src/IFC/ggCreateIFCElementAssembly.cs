@@ -40,10 +40,10 @@ namespace ZenviNia.GH.IFC
             string[] types = Enum.GetNames(typeof(AssemblyPlaceEnum));
             // The default is the integer value of FACTORY (1), not a name, so it depends on the
             // order of AssemblyPlaceEnum.
-            pManager.AddIntegerParameter("Place", "Ifc" + AssemblyPlaceEnum.NOTDEFINED.ToString(), "Place" + ggGHBasic.EnumOptionsDescription(types), GH_ParamAccess.item, (int)AssemblyPlaceEnum.FACTORY);
+            pManager.AddIntegerParameter("Place", "Ifc" + AssemblyPlaceEnum.NOTDEFINED.ToString(), "Place" + ggGHBasic.ListPaths(types), GH_ParamAccess.item, (int)AssemblyPlaceEnum.FACTORY);
             // pManager[3] is the Place input added just above; the options list lets the user pick
             // by name while the value stays an integer.
-            ggGHBasic.SetEnumOptions(pManager[3] as Param_Integer, types);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, types);
 
             (pManager[1] as Param_GenericObject).Optional = (pManager[2] as Param_GenericObject).Optional = true;
         }

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
             ParamLength pl = new ParamLength();
             // The unit input offers the names of Units.Length as choices and is read back as an
             // integer index into that enum.
-            ggGHBasic.setDefault(pl, Enum.GetNames(typeof(Units.Length))) ;
+            ggGHBasic.AddNamedValues(pl, Enum.GetNames(typeof(Units.Length))) ;
             pManager.AddParameter(pl, "Units", "Un", "Length units to be used", GH_ParamAccess.item) ;
             // Inputs 1 to 6 are optional. Inputs 0, 7 and 8 are not made optional in this loop.
             for (int i = 1 ; i <= 6 ; i++)

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             string[] values = Enum.GetNames(typeof(IfcElementCompositionEnum));
             // The integer input maps onto IfcElementCompositionEnum by ordinal, so 0 is the first
             // name returned by Enum.GetNames.
-            index = pManager.AddIntegerParameter("CompositionType", "CT", "IfcElementCompositionEnum("+ ggGHBasic.EnumDescription(values), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("CompositionType", "CT", "IfcElementCompositionEnum("+ ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
             // Index 2 (Name) and index 7 (CompositionType) stay required; the rest may be left
             // unconnected.

@@ -24,8 +24,8 @@ namespace ZenviNia.GH.IFC
             string[] options = Enum.GetNames(typeof(IfcFacilityPartCommonTypeEnum));
             // The integer input shows the enum names in its description and value list; default 0
             // is the first enum member.
-            pManager.AddIntegerParameter("Construction Type", "CT", "Facility Part Common Type\n" + ggGHBasic.GetEnumText(options), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnumNames(pManager[0] as Param_Integer, options);
+            pManager.AddIntegerParameter("Construction Type", "CT", "Facility Part Common Type\n" + ggGHBasic.ListPaths(options), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, options);
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -58,8 +58,8 @@ namespace ZenviNia.GH.IFC
             // Option names come from IfcRailwayPartTypeEnum at run time, so the list follows that
             // enum's members and order.
             string[] options = Enum.GetNames(typeof(IfcRailwayPartTypeEnum));
-            pManager.AddIntegerParameter("Railway Part Type", "RPT", "Railway Part Type\n" + ggGHBasic.GetEnumText(options), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnumNames(pManager[0] as Param_Integer, options);
+            pManager.AddIntegerParameter("Railway Part Type", "RPT", "Railway Part Type\n" + ggGHBasic.ListPaths(options), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, options);
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -91,9 +91,9 @@ namespace ZenviNia.GH.IFC
             string[] options = Enum.GetNames(typeof(IfcBridgePartTypeEnum));
             // Labels read "Railway Part Type" but the options are IfcBridgePartTypeEnum names; no
             // newline separates the label from the list.
-            pManager.AddIntegerParameter("Railway Part Type", "RPT", "Railway Part Type" + ggGHBasic.GetEnumText(options), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Railway Part Type", "RPT", "Railway Part Type" + ggGHBasic.ListPaths(options), GH_ParamAccess.item, 0);
 
-            ggGHBasic.SetEnumNames(pManager[0] as Param_Integer, options);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, options);
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -39,8 +39,8 @@ namespace ZenviNia.GH.IFC
             // casts the chosen integer straight back to that enum, so the order of the names must
             // match the enum's underlying values.
             string[] l = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            pManager.AddIntegerParameter("composition", "composition", "The composition of the spatial structure element is stated as one of the" + ggGHBasic.makeEnums(l), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumeration(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
+            pManager.AddIntegerParameter("composition", "composition", "The composition of the spatial structure element is stated as one of the" + ggGHBasic.ListPaths(l), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
             pManager.AddGenericParameter("level", "level", "Level to place element or None if stand alone", GH_ParamAccess.item);
 
             // If the usage enum names cannot be read, registration stops here. The "type" input is
@@ -50,8 +50,8 @@ namespace ZenviNia.GH.IFC
                 l = Enum.GetNames(typeof(IfcFacilityUsageEnum));
             }
             catch (Exception) { return; }
-            pManager.AddIntegerParameter("type", "type", "Users provide a function or primary use of the facility" + ggGHBasic.makeEnums(l), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumeration(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
+            pManager.AddIntegerParameter("type", "type", "Users provide a function or primary use of the facility" + ggGHBasic.ListPaths(l), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
 
             // The optional inputs are longName, description, representation, guid, objectType and
             // Axis. The other inputs either have defaults or are required.
@@ -224,20 +224,20 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("guid", "guid", "A GUID shall be provided for the element", GH_ParamAccess.item);
 
             string[] l = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            pManager.AddIntegerParameter("composition", "composition", "Users provide a composition type of the spatial structure element is stated as one of the" + ggGHBasic.makeEnums(l), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumeration(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
+            pManager.AddIntegerParameter("composition", "composition", "Users provide a composition type of the spatial structure element is stated as one of the" + ggGHBasic.ListPaths(l), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
             // The predefined type input offers the IfcRailwayPartTypeEnum names. It sits at index
             // 8, between composition (7) and usage (9).
             l = Enum.GetNames(typeof(IfcRailwayPartTypeEnum));
-            pManager.AddIntegerParameter("predefinedtype", "predefinedtype", "Users provide a predefined type of railway part element is stated as one of the" + ggGHBasic.makeEnums(l), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumeration(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
+            pManager.AddIntegerParameter("predefinedtype", "predefinedtype", "Users provide a predefined type of railway part element is stated as one of the" + ggGHBasic.ListPaths(l), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
             try
             {
                 l = Enum.GetNames(typeof(IfcFacilityUsageEnum));
             }
             catch (Exception) { return; }
-            pManager.AddIntegerParameter("type", "type", "Users provide a function or primary use of the facility" + ggGHBasic.makeEnums(l), GH_ParamAccess.item, 0);
-            ggGHBasic.setEnumeration(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
+            pManager.AddIntegerParameter("type", "type", "Users provide a function or primary use of the facility" + ggGHBasic.ListPaths(l), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, l);
 
             pManager[k].Optional = pManager[4].Optional = pManager[6].Optional = true;
             pManager[5].Optional = pManager[1].Optional = pManager[0].Optional =  true;

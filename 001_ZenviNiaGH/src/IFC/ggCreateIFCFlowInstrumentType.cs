@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
             // The predefined-type input is an enum parameter whose values come from the local enum
             // names.
             ParamIfcFlowInstrumentType pt = new ParamIfcFlowInstrumentType();
-            ggGHBasic.setEnumerationValue(pt, Enum.GetNames(typeof(FlowInstrumentTypeEnum)));
+            ggGHBasic.AddNamedValues(pt, Enum.GetNames(typeof(FlowInstrumentTypeEnum)));
 
             // NOTDEFINED is stored as persistent data, so the predefined type has a value even
             // when nothing is connected.

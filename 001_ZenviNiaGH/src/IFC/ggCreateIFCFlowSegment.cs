@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("IFCFlowSegmentType", "IFCFlowSegmentType", "IFC Flow Segment Type", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining Segment", GH_ParamAccess.item);
             ParamIfcCardinalPointReference pr = new ParamIfcCardinalPointReference();
-            ggGHBasic.AddPersistentValueListAt(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
             pr.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(pr, "Position", "Position", "Locational representation of segment", GH_ParamAccess.item);
 

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcFootingType mt = new ParamIfcFootingType();
-            ggGHBasic.addNamedValues(mt, Enum.GetNames(typeof(FootingTypeEnum)));
+            ggGHBasic.AddNamedValues(mt, Enum.GetNames(typeof(FootingTypeEnum)));
             mt.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)FootingTypeEnum.NOTDEFINED));
             // Input 0 gets an enum-named integer parameter whose default is NOTDEFINED.
             int index = pManager.AddParameter(mt, "FootingType", "T", "The function of the element.\r\nEnumeration defined by:FOOTING:TYPE", GH_ParamAccess.item);

@@ -22,10 +22,10 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(GeographicElementTypeEnum));
             // The default 2 is the third name of GeographicElementTypeEnum, so an unwired type
             // input means NOTDEFINED.
-            index = pManager.AddIntegerParameter("Element Type", "Type", "IfcElementType" + ggGHBasic.CamelCase(names), GH_ParamAccess.item, 2);
+            index = pManager.AddIntegerParameter("Element Type", "Type", "IfcElementType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // pManager[3] is the Element Type input added just above, so this index must track the
             // registration order.
-            ggGHBasic.SetDefault(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only the element parameters are optional; a missing host, representation or type
             // stops the solve.
             pManager[1].Optional = true;

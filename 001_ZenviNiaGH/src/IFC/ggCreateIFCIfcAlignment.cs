@@ -29,8 +29,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Guid", "GID", "Global Id, leave blank to create new guid", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "Optional Object Type", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(IfcAlignmentTypeEnum));
-            pManager.AddIntegerParameter("Type", "T", "Alignment Type: " + ggGHBasic.buildEnumList(names), GH_ParamAccess.item, 0);
-            ggGHBasic.setIntegerListAsPickList(pManager[5] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Alignment Type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, names);
             pManager.AddGenericParameter("IfcAlignmentHorizontal", "H", "Horizontal component of alignment", GH_ParamAccess.item);
             int vertical = pManager.AddGenericParameter("IfcAlignmentVertical", "V", "Vertical component of alignment", GH_ParamAccess.item);
             int cant = pManager.AddGenericParameter("Cant", "C", "Cant component of alignment", GH_ParamAccess.item);

@@ -24,8 +24,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Start Radius", "RadiusST", "Radius at the beginning of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("End Radius", "RadiusET", "Radius at the end of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentCantSegmentTypeEnum));
-            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentCantSegmentTypeEnum : " + ggGHBasic.listValidEnum(s), GH_ParamAccess.item, 0);
-            ggGHBasic.valueList(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
+            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentCantSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
             pManager.AddTextParameter("Start Tag", "StartTag", "Start Tag", GH_ParamAccess.item, "");
             pManager.AddTextParameter("End Tag", "EndTag", "End Tag", GH_ParamAccess.item, "");
 

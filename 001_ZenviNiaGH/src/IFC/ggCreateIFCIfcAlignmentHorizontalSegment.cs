@@ -36,8 +36,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcAlignmentHorizontalSegmentTypeEnum));
             // Input 6 defaults to 0, read as LINE. A value outside the enum is still cast without
             // an exception, so the catch below never stops it.
-            pManager.AddIntegerParameter(typeof(IfcAlignmentHorizontalSegmentTypeEnum).Name, "Type", "Cannot be cubic. " + ggGHBasic.EnumDescription(names), GH_ParamAccess.item, 0);
-            ggGHBasic.AddEnumValueList((pManager[6] as Param_Integer), names);
+            pManager.AddIntegerParameter(typeof(IfcAlignmentHorizontalSegmentTypeEnum).Name, "Type", "Cannot be cubic. " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues((pManager[6] as Param_Integer), names);
             pManager.AddTextParameter("Start Tag", "StartTag", "User-defined tag value that may be used to label the start point location", GH_ParamAccess.item, "");
             pManager.AddTextParameter("End Tag", "EndTag", "User-defined tag value that may be used to label the end point location", GH_ParamAccess.item, "");
             // Inputs 0 to 5 are required; if any is missing, nothing is output.

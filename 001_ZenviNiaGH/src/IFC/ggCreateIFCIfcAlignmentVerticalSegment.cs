@@ -23,8 +23,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("End Height", "End Height", "Height at the end of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("Radius", "Radius", "Radius of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentVerticalSegmentTypeEnum));
-            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentVerticalSegmentTypeEnum : " + ggGHBasic.listValidEnum(s), GH_ParamAccess.item, 0);
-            ggGHBasic.valueList(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
+            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentVerticalSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
             pManager.AddTextParameter("Start Tag", "StartTag", "Start Tag", GH_ParamAccess.item, "");
             pManager.AddTextParameter("End Tag", "EndTag", "End Tag", GH_ParamAccess.item, "");
 

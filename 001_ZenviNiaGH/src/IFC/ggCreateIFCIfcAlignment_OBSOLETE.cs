@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Guid", "GID", "Global Id, leave blank to create new guid", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "Optional Object Type", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(IfcAlignmentTypeEnum));
-            pManager.AddIntegerParameter("Type", "T", "Alignment Type: " + ggGHBasic.buildEnumList(names), GH_ParamAccess.item, 0);
-            ggGHBasic.setIntegerListAsPickList(pManager[6] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Alignment Type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, names);
             // The optional flags cover Name, Description, Guid and ObjectType; Type has a default
             // of 0, so MasterOrigin and Curve are the only required inputs.
             pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = true;

@@ -26,10 +26,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Tag", "Tag", "Tag", GH_ParamAccess.item);
             pManager.AddTextParameter("Object Type", "Type", "Object Type", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(IfcReferentTypeEnum));
-            pManager.AddIntegerParameter("Predefined Type", "Type", "Predefined Type, Range: " + ggGHBasic.Concat(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Predefined Type", "Type", "Predefined Type, Range: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             // The integer input is bounded to the count of IfcReferentTypeEnum names, so the index
             // maps directly to an enum value.
-            ggGHBasic.SetBounds(pManager[6] as Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[6] as Param_Integer, names);
             // Inputs 3, 4 and 5 are optional; the placement at index 1 is not, even though
             // SolveInstance treats it as if it were.
             pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = true;

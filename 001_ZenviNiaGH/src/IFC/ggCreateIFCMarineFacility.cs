@@ -36,14 +36,14 @@ namespace ZenviNia.GH.IFC
             string[] names = System.Enum.GetNames(tlast);
             // The composition enum is picked by its integer position in the enum, so the default
             // of 0 selects the first declared name.
-            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.Enum(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetPersistentData(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             tlast = typeof(IfcMarineFacilityTypeEnum);
             names = System.Enum.GetNames(tlast);
             // PredefinedType is also read as a plain integer cast, so reordering the enum would
             // silently change which type earlier definitions pick.
-            pManager.AddIntegerParameter("PredefinedType", "predT", "PredefinedType(Default: NOTDEFINED)." + ggGHBasic.Enum(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetPersistentData(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("PredefinedType", "predT", "PredefinedType(Default: NOTDEFINED)." + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Name (index 2) and the two enum inputs stay required; every other input may be left
             // empty.
             pManager[0].Optional = pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;

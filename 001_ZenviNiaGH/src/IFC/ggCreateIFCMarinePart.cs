@@ -22,8 +22,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcMarinePartTypeEnum));
             // The Type input is still registered so existing definitions that wire an integer into
             // it keep loading, though the value is never read.
-            pManager.AddIntegerParameter("Type", "Type", "IfcMarinePartTypeEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item,0);
-            ggGHBasic.SetEnums(pManager[0] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "Type", "IfcMarinePartTypeEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item,0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

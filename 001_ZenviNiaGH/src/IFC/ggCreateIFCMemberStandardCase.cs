@@ -27,10 +27,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining geometry. Only to be used with \"Longitudinal\" MemberType", GH_ParamAccess.item);
             pManager.AddVectorParameter("NormalArcVector", "NormalArcVector", "Normal direction to beam when curve is an arc.  Only to be used with \"Longitudinal\" MemberType", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(IfcCardinalPointReference));
-            pManager.AddIntegerParameter("IfcCardinalPointReference", "IfcCPR", "IfcCardinalPointReference, defining reference point for beam" + ggGHBasic.CreateEnum(names), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter("IfcCardinalPointReference", "IfcCPR", "IfcCardinalPointReference, defining reference point for beam" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 5);
             // Index 4 is the cardinal point input just added; the index must track its position if
             // inputs are reordered.
-            ggGHBasic.setIndex((pManager[4] as Param_Integer), names);
+            ggGHBasic.AddNamedValues((pManager[4] as Param_Integer), names);
             pManager.AddPlaneParameter("ExtrusionPlanes", "ExtrusionPlanes", "List of planes defining path that infill is extruded along", GH_ParamAccess.list);
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "Description", "Description", GH_ParamAccess.item);
@@ -182,7 +182,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcCardinalPointReference ifccpr = new ParamIfcCardinalPointReference();
             // Unlike the newer component, the cardinal point default is held as persistent data
             // set to MID rather than as a registration default.
-            ggGHBasic.setIndex(ifccpr, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(ifccpr, Enum.GetNames(typeof(IfcCardinalPointReference)));
             ifccpr.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(ifccpr, "IfcCardinalPointReference", "IfcCPR", "IfcCardinalPointReference, defining reference point for beam", GH_ParamAccess.item);
             pManager.AddPlaneParameter("ExtrusionPlanes", "ExtrusionPlanes", "List of planes defining path that infill is extruded along", GH_ParamAccess.list);

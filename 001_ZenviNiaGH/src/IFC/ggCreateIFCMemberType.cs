@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcMemberType mt = new ParamIfcMemberType();
-            ggGHBasic.addNamedValues(mt, Enum.GetNames(typeof(MemberTypeEnum)));
+            ggGHBasic.AddNamedValues(mt, Enum.GetNames(typeof(MemberTypeEnum)));
             mt.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)MemberTypeEnum.NOTDEFINED));
             pManager.AddParameter(mt, "MemberType", "T", "Function of the element. - MEMBER:TYPE", GH_ParamAccess.item);
             pManager.AddGenericParameter("ShapeSelect/RepresentationMap", "Sel/RM", "IfcShapeAspect/ProfileDef/RepresentationMap/MaterialProfileSet", GH_ParamAccess.item);

@@ -29,10 +29,10 @@ namespace ZenviNia.GH.IFC
             string[] names = System.Enum.GetNames(typeof(IfcOpeningElementTypeEnum));
             // Default 2 is an index into IfcOpeningElementTypeEnum, so reordering that enum
             // changes the default type.
-            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.GetEnumDescriptions(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // Param(4) is the PredefinedType input just added; the index must track the
             // registration order above.
-            ggGHBasic.AddEnumDescriptions(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddTextParameter("Object Type", "OT", "The ObjectType attribute is required when the PredefinedType has the value .USERDEFINED.", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Transform Shape", "TH", "If placement is local, transform shape including element placement\n" +
                                                   "If true - override global coordinates\n" +

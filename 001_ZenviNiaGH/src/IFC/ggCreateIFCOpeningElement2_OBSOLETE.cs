@@ -26,9 +26,9 @@ namespace ZenviNia.GH.IFC
 
             string[] names = System.Enum.GetNames(typeof(IfcOpeningElementTypeEnum));
             // Default 2 indexes IfcOpeningElementTypeEnum, matching the current opening component.
-            pManager.AddIntegerParameter("PredefinedType", "PDT", "PredefinedType" + ggGHBasic.GetEnumDescriptions(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("PredefinedType", "PDT", "PredefinedType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // Param(3) is PredefinedType here because the parameter bundle sits at index 1.
-            ggGHBasic.AddEnumDescriptions(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             pManager.AddBooleanParameter("Transform Shape", "IP", "If placement is local, transform shape including element placement\n" +
                                                   "If true - override global coordinates\n" +

@@ -30,8 +30,8 @@ namespace ZenviNia.GH.IFC
             // The enum names become the Type input's description and named values, so the index of
             // each enum member is the integer a user enters.
             string[] names = Enum.GetNames(typeof(OpeningElementTypeEnum));
-            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.concatenateNames(names), GH_ParamAccess.item, 0);
-            ggGHBasic.addNamedValues(pManager[3] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, names);
             // Only Param is optional; element, geometry and type must be supplied (type defaults
             // to 0, OPENING).
             pManager[1].Optional = true;

@@ -16,9 +16,9 @@ namespace ZenviNia.GH.IFC
         {
             var enums = Enum.GetNames(typeof(IfcPileTypeEnum));
 
-            pManager.AddIntegerParameter(awn.uzl(248757), awn.uzl(248388), awn.uzl(248757) + ggGHBasic.blk(enums), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter(awn.uzl(248757), awn.uzl(248388), awn.uzl(248757) + ggGHBasic.ListPaths(enums), GH_ParamAccess.item, 0);
             var param = pManager[0] as Param_Integer;
-            ggGHBasic.blm(param, enums);
+            ggGHBasic.AddNamedValues(param, enums);
 
             pManager.AddGenericParameter(awn.uzl(248386), awn.uzl(248431), awn.uzl(248386), GH_ParamAccess.item);
             pManager.AddTextParameter(awn.uzl(248429), awn.uzl(248434), awn.uzl(248432), GH_ParamAccess.item, "");

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
 
             var pileType = new ParamIfcPileType();
             var foo = pileType;
-            ggGHBasic.blm(foo, enums);
+            ggGHBasic.AddNamedValues(foo, enums);
             // The default is stored as persistent data on the custom parameter rather than passed
             // as an AddParameter default.
             pileType.PersistentData.Append(new GH_Integer((int)PileTypeEnum.NOTDEFINED));

@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddTextParameter("Name", "Na", "Name", GH_ParamAccess.item);
             ParamIfcStatus pStatus = new ParamIfcStatus();
-            ggGHBasic.setParamListEnum<Status>(pStatus, Enum.GetNames(typeof(Status)));
+            ggGHBasic.AddNamedValues(pStatus, Enum.GetNames(typeof(Status)));
             // NOTKNOWN is both the default and the value that means "omit", so choosing it never
             // adds a Status property.
             pStatus.PersistentData.Append(new GH_Integer((int)Status.NOTKNOWN));

@@ -45,8 +45,8 @@ namespace ZenviNia.GH.IFC
             pManager[index].Optional = true;
             string[] names = Enum.GetNames(typeof(PlateTypeEnum));
             // The default is NOTDEFINED, which is position 10 in the enum.
-            index = pManager.AddIntegerParameter("PlateType", "PlateType", "PlateType \n" + ggGHBasic.ConstructLookupList(names), GH_ParamAccess.item, (int)PlateTypeEnum.NOTDEFINED);
-            ggGHBasic.addLookupList(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("PlateType", "PlateType", "PlateType \n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)PlateTypeEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
             index = pManager.AddGenericParameter("Material", "Material", "Material of Element", GH_ParamAccess.item);
             pManager[index].Optional = true;
         }

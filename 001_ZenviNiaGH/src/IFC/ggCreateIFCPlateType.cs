@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
 
             var type = new ParamIfcPlateType();
             var foo = type;
-            ggGHBasic.blm(foo, enums);
+            ggGHBasic.AddNamedValues(foo, enums);
             type.PersistentData.Append(new GH_Integer((int)PlateTypeEnum.NOTDEFINED));
             pManager.AddParameter(type, awn.uzl(241879), awn.uzl(241894), awn.uzl(242514), GH_ParamAccess.item);
 

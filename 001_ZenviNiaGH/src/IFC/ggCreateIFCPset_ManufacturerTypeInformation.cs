@@ -36,10 +36,10 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(AssemblyPlace));
             // The default is NOTKNOWN, which the solve step treats as "leave unset", so an
             // unconnected input writes no assembly place.
-            pManager.AddIntegerParameter("AssemblyPlace", "ASPL", "AssemblyPlace\n" + ggGHBasic.getNamesList(names), GH_ParamAccess.item, (int)AssemblyPlace.NOTKNOWN);
+            pManager.AddIntegerParameter("AssemblyPlace", "ASPL", "AssemblyPlace\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)AssemblyPlace.NOTKNOWN);
             // Index 7 is the AssemblyPlace input just added; moving inputs above it breaks this
             // lookup and the Optional loop.
-            ggGHBasic.setNamesList(pManager[7] as Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[7] as Param_Integer, names);
             // Only the element input (index 0) is required; every property input may be left
             // empty.
             for (int i = 1; i <= 7; i++)

@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(PEnum_Status));
             // Default 6 is an index into PEnum_Status; it only works as a "no status" default if
             // it matches UNSET, which the solve step skips.
-            pManager.AddIntegerParameter("Status", "STAT", "Status\n" + ggGHBasic.getNamesList(names), GH_ParamAccess.item, 6);
-            ggGHBasic.setNamesList(pManager[2] as Param_Integer, names);
+            pManager.AddIntegerParameter("Status", "STAT", "Status\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 6);
+            ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, names);
             pManager.AddBooleanParameter("LoadBearing", "LOAD", "Is Factor Load Bearing?", GH_ParamAccess.item);
             for (int i = 1; i <= 3; i++)
                 pManager[i].Optional = true;

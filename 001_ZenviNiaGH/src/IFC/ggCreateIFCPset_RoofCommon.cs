@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(PEnum_Status));
             // Default 6 is an index into PEnum_Status, meant as the unset value that the solve
             // step skips.
-            pManager.AddIntegerParameter("Status", "STAT", "Status\n" + ggGHBasic.getNamesList(names), GH_ParamAccess.item, 6);
-            ggGHBasic.setNamesList(pManager[2] as Param_Integer, names);
+            pManager.AddIntegerParameter("Status", "STAT", "Status\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 6);
+            ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, names);
             pManager.AddTextParameter("AcousticRating", "ACR", "Acoustic Rating", GH_ParamAccess.item);
             pManager.AddTextParameter("FireRating", "FR", "Fire Rating", GH_ParamAccess.item);            
             pManager.AddNumberParameter("ThermalTransmittance", "TT", "U-Value", GH_ParamAccess.item);

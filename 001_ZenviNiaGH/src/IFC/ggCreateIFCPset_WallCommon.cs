@@ -23,11 +23,11 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(Status));
             // Default is the UNSET member, so an unconnected status input leaves the set's Status
             // untouched further down.
-            pManager.AddIntegerParameter(awn.uzl(67362), awn.uzl(67373), awn.uzl(67362) + ggGHBasic.blk(names), GH_ParamAccess.item, (int)Status.UNSET);
+            pManager.AddIntegerParameter(awn.uzl(67362), awn.uzl(67373), awn.uzl(67362) + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)Status.UNSET);
             // Index 2 holds only while the status input stays the third parameter registered;
             // reordering the inputs above breaks this cast.
             Grasshopper.Kernel.Parameters.Param_Integer statusParam = (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer);
-            ggGHBasic.blm(statusParam, names);
+            ggGHBasic.AddNamedValues(statusParam, names);
 
             pManager.AddTextParameter(awn.uzl(67371), awn.uzl(67386), awn.uzl(67384), GH_ParamAccess.item);
             pManager.AddTextParameter(awn.uzl(67106), awn.uzl(67113), awn.uzl(67127), GH_ParamAccess.item);

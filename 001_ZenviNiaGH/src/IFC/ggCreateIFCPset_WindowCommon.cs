@@ -23,10 +23,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter(awn.uzl(129475), awn.uzl(129481), awn.uzl(129532), GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(Status));
             // UNSET as default lets an unconnected status input fall through to "not set".
-            pManager.AddIntegerParameter(awn.uzl(129258), awn.uzl(122982), awn.uzl(129258) + ggGHBasic.blk(names), GH_ParamAccess.item, (int)Status.UNSET);
+            pManager.AddIntegerParameter(awn.uzl(129258), awn.uzl(122982), awn.uzl(129258) + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)Status.UNSET);
             // Relies on status being the third input registered.
             Param_Integer statusParam = pManager[2] as Param_Integer;
-            ggGHBasic.blm(statusParam, names);
+            ggGHBasic.AddNamedValues(statusParam, names);
 
             pManager.AddTextParameter(awn.uzl(122988), awn.uzl(123007), awn.uzl(123005), GH_ParamAccess.item);
             pManager.AddTextParameter(awn.uzl(122047), awn.uzl(122725), awn.uzl(122723), GH_ParamAccess.item);

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddGeometryParameter("Location", "Location", "Location of Element (Point or Plane)", GH_ParamAccess.item);
             pManager[index].Optional = true;
             ParamIfcRailingType x = new ParamIfcRailingType();
-            ggGHBasic.addLookupList(x, Enum.GetNames(typeof(RailingTypeEnum)));
+            ggGHBasic.AddNamedValues(x, Enum.GetNames(typeof(RailingTypeEnum)));
             index = pManager.AddParameter(x, "PredefinedType", "PredefinedType", "PredefinedType", GH_ParamAccess.item);
             pManager[index].Optional = true;
         }

@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             // The names of the local enum become the choices of the type input, so the value
             // picked is an index into RailingTypeEnum.
             string[] ss = Enum.GetNames(typeof(RailingTypeEnum));
-            ggGHBasic.setNamedValues(t, ss);
+            ggGHBasic.AddNamedValues(t, ss);
             t.PersistentData.Append(new GH_Integer((int)RailingTypeEnum.NOTDEFINED));
             pManager.AddParameter(t, "ContextTypes", "Tag", "Element context (owning MEP context) for which this type is defined", GH_ParamAccess.item);
             pManager.AddGenericParameter("Material", "Material", "Material", GH_ParamAccess.item);

@@ -32,8 +32,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("LongName", "LN\n_l", "LongName\n(Default:None)", GH_ParamAccess.item);
             Type tlast = typeof(IfcElementCompositionEnum);
             string[] names = System.Enum.GetNames(tlast);
-            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.Enum(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetPersistentData(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only Name (index 2) and the composition enum are required inputs.
             pManager[0].Optional = pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
         }

@@ -19,8 +19,8 @@ namespace ZenviNia.GH.IFC
             // The Type input defaults to 1, and its tooltip and named values both come from the
             // IfcRecurrenceTypeEnum names. The index returned here lets the named values attach to
             // this parameter.
-            int i = pManager.AddIntegerParameter("vBuUNPCImGEgzkpVXkJDvyihkVDYqsTNWf", "Type", "Recurrence Type" + ggGHBasic.tooltipFromNames(names), GH_ParamAccess.item, 1);
-            ggGHBasic.setNamedValues((pManager[i] as Param_Integer), names);
+            int i = pManager.AddIntegerParameter("vBuUNPCImGEgzkpVXkJDvyihkVDYqsTNWf", "Type", "Recurrence Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 1);
+            ggGHBasic.AddNamedValues((pManager[i] as Param_Integer), names);
             pManager.AddIntegerParameter("qQzwBZYgIVRcLlimdZ2UOsKyHhxlNrxhgagjrHgLNlXXkQDrHtI", "DayComponent", "Day Component", GH_ParamAccess.list);
             pManager.AddIntegerParameter("hogQaQvTNhT5rHFx3DFPGhPggqR44chztPkqsKrsYpfm7U6ghOq", "WeekdayComponent", "Weekday Component", GH_ParamAccess.list);
             pManager.AddIntegerParameter("kbqO42H7SuXxYh5hLRlXEYq5hA7grjEsgC3QMX3oWi8In0S2L0O", "MonthComponent", "Month Component", GH_ParamAccess.list);

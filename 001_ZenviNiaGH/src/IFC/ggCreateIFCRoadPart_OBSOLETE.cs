@@ -22,8 +22,8 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcRoadPartTypeEnum));
             // The Type input is kept for compatibility with saved definitions; SolveInstance never
             // reads it.
-            pManager.AddIntegerParameter("Type", "Type", "IfcRoadPartTypeEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item,0);
-            ggGHBasic.SetEnums(pManager[0] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "Type", "IfcRoadPartTypeEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item,0);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

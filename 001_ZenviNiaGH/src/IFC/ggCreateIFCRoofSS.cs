@@ -47,10 +47,10 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddGeometryParameter("Location", "Location", "Location of Element (Point or Plane)", GH_ParamAccess.item);
             pManager[index].Optional = true;
             ParamIfcRoofType x = new ParamIfcRoofType();
-            ggGHBasic.addLookupList(x, Enum.GetNames(typeof(RoofTypeEnum)));
+            ggGHBasic.AddNamedValues(x, Enum.GetNames(typeof(RoofTypeEnum)));
             index = pManager.AddParameter(x, "PredefinedType", "PredefinedType", "PredefinedType", GH_ParamAccess.item);
             pManager[index].Optional = true;
-            ggGHBasic.addLookupList(x, Enum.GetNames(typeof(RoofTypeEnum)));
+            ggGHBasic.AddNamedValues(x, Enum.GetNames(typeof(RoofTypeEnum)));
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

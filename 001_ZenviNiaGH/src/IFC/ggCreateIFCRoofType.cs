@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcRoofType t = new ParamIfcRoofType();
             string[] ss = Enum.GetNames(typeof(RoofTypeEnum));
-            ggGHBasic.setNamedValues(t, ss);
+            ggGHBasic.AddNamedValues(t, ss);
             t.PersistentData.Append(new GH_Integer((int)RoofTypeEnum.NOTDEFINED));
             pManager.AddParameter(t, "ContextTypes", "Tag", "Element context (owning MEP context) for which this type is defined", GH_ParamAccess.item);
             pManager.AddGenericParameter("Material", "Material", "Should one be used", GH_ParamAccess.item);

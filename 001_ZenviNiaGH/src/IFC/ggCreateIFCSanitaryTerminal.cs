@@ -33,11 +33,11 @@ namespace ZenviNia.GH.IFC
             string[] st = Enum.GetNames(typeof(SanitaryTerminalTypeEnum));
             // The default of 11 is the position of NOTDEFINED in SanitaryTerminalTypeEnum, so an
             // unconnected input yields NOTDEFINED.
-            int index = pManager.AddIntegerParameter("PredefinedType", "PT", "Predefined Type - " + ggGHBasic.stringList(st), GH_ParamAccess.item, 11);
+            int index = pManager.AddIntegerParameter("PredefinedType", "PT", "Predefined Type - " + ggGHBasic.ListPaths(st), GH_ParamAccess.item, 11);
             {
                 Param_Integer o = (pManager[0] as Param_Integer);
                 string[] names = st;
-                ggGHBasic.stringAttach(o, names);
+                ggGHBasic.AddNamedValues(o, names);
             }
             pManager.AddGenericParameter("IfcRepMap", "RepMap", "IfcRepresentationMap from bscRepMap or similar technique", GH_ParamAccess.item);
             pManager.AddGenericParameter("IFCMaterial", "Material", "IFCMaterial", GH_ParamAccess.item);
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to IfcSanitaryTerminal", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with IfcSanitaryTerminal", GH_ParamAccess.item);
             ParamIfcSanitaryTerminalType psplit = new ParamIfcSanitaryTerminalType();
-            ggGHBasic.stringAttach(psplit, Enum.GetNames(typeof(SanitaryTerminalTypeEnum)));
+            ggGHBasic.AddNamedValues(psplit, Enum.GetNames(typeof(SanitaryTerminalTypeEnum)));
             pManager.AddParameter(psplit, "PredefinedType", "PD", "PredefinedType", GH_ParamAccess.item);
             // Name (1) and PredefinedType (3) are optional. Geometry (0) and the spatial element
             // (2) are required before anything is built.

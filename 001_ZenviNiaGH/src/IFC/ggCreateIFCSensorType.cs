@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcSensorType pt = new ParamIfcSensorType();
-            ggGHBasic.setEnumerationValue(pt, Enum.GetNames(typeof(SensorTypeEnum)));
+            ggGHBasic.AddNamedValues(pt, Enum.GetNames(typeof(SensorTypeEnum)));
 
             // NOTDEFINED is stored as persistent data, so the predefined type has a value even
             // when nothing is connected.

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcShadingDeviceType t = new ParamIfcShadingDeviceType();
             string[] ss = Enum.GetNames(typeof(ShadingDeviceTypeEnum));
-            ggGHBasic.setNamedValues(t, ss);
+            ggGHBasic.AddNamedValues(t, ss);
             t.PersistentData.Append(new GH_Integer((int)ShadingDeviceTypeEnum.NOTDEFINED));
             pManager.AddParameter(t, "ContextTypes", "Tag", "Element context (owning MEP context) for which this type is defined", GH_ParamAccess.item);
             pManager.AddGenericParameter("RepresentationMap", "RepresentationMap", "Representation (must be of type RepresentationMap)", GH_ParamAccess.item);

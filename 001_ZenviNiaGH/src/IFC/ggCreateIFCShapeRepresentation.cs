@@ -25,8 +25,8 @@ namespace ZenviNia.GH.IFC
             string[] typeNames = Enum.GetNames(typeof(ShapeRepresentationType));
             // The type names are appended to the description and bound as value choices, so the
             // integer input lines up with the enum order.
-            pManager.AddIntegerParameter((@"\ug26f"), (@"\ug1f4"), (@"\ug1e1" + ggGHBasic.blk(typeNames)), GH_ParamAccess.item);
-            ggGHBasic.blm(pManager[1] as Param_Integer, typeNames);
+            pManager.AddIntegerParameter((@"\ug26f"), (@"\ug1f4"), (@"\ug1e1" + ggGHBasic.ListPaths(typeNames)), GH_ParamAccess.item);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, typeNames);
             pManager.AddGeometryParameter((@"\ug24d"), (@"\ug2b6"), (@"\ug2c6"), GH_ParamAccess.list);
             (pManager[0] as Param_GenericObject).Optional = (pManager[1] as Param_Integer).Optional = true;
         }

@@ -42,10 +42,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("GlobalId", "GlobalId", "IfcSimplePropertyTemplate.GlobalId", GH_ParamAccess.item, "");
 
 			string[] names = Enum.GetNames(typeof(SimplePropertyTemplateTypeEnum));
-            pManager.AddIntegerParameter("Template Type", "Type", "IfcSimplePropertyTemplate.TemplateType: " + ggGHBasic.formList(names), GH_ParamAccess.item, (int)SimplePropertyTemplateTypeEnum.P_SINGLEVALUE);
+            pManager.AddIntegerParameter("Template Type", "Type", "IfcSimplePropertyTemplate.TemplateType: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)SimplePropertyTemplateTypeEnum.P_SINGLEVALUE);
 			// Index 3 must stay the Template Type parameter; adding inputs before it shifts this
 			// index.
-			ggGHBasic.setEnumNames(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+			ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             pManager.AddTextParameter("PrimaryMeasureType", "Primary", "IfcSimplePropertyTemplate.PrimaryMeasureType", GH_ParamAccess.item, "");
             pManager.AddTextParameter("SecondaryMeasureType", "Secondary", "IfcSimplePropertyTemplate.SecondaryMeasureType", GH_ParamAccess.item, "");
@@ -55,11 +55,11 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Expression", "Expression", "IfcSimplePropertyTemplate.Expression", GH_ParamAccess.item, "");
 
 			string[] stateNames = Enum.GetNames(typeof(StateEnum));
-			pManager.AddIntegerParameter("AccessState", "Access", "IfcSimplePropertyTemplate.AccessState: " + ggGHBasic.formList(stateNames), GH_ParamAccess.item, (int)StateEnum.NOTDEFINED);
+			pManager.AddIntegerParameter("AccessState", "Access", "IfcSimplePropertyTemplate.AccessState: " + ggGHBasic.ListPaths(stateNames), GH_ParamAccess.item, (int)StateEnum.NOTDEFINED);
             
 			// Index 10 is AccessState; this index and the GetData indices in SolveInstance must
 			// move together.
-			ggGHBasic.setEnumNames(pManager[10] as Grasshopper.Kernel.Parameters.Param_Integer, stateNames);
+			ggGHBasic.AddNamedValues(pManager[10] as Grasshopper.Kernel.Parameters.Param_Integer, stateNames);
             // Inputs 0 (name), 3 (type) and 10 (access state) stay required; 3 and 10 still carry
             // defaults.
             pManager[1].Optional = pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = true;

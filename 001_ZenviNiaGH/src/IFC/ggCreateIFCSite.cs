@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
 			// name arrives; its default "SITE" normally satisfies this.
 			ippScope.Optional = ippDescription.Optional = ippLatitude.Optional = ippLongitude.Optional = ippElevation.Optional = ippGuid.Optional = true;
 			ParamIfcElementCompositionEnum ippCompositionType = new ParamIfcElementCompositionEnum();
-            ggGHBasic.SetEnumNames(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
             // Default composition is ELEMENT, stored as integer 1 because the enum below starts at
             // COMPLEX = 0.
             ippCompositionType.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.ELEMENT));
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
 			var ippGuid = pManager[6];
 			ippScope.Optional = ippDescription.Optional = ippLatitude.Optional = ippLongitude.Optional = ippElevation.Optional = ippGuid.Optional = true;
 			ParamIfcElementCompositionEnum ippCompositionType = new ParamIfcElementCompositionEnum();
-            ggGHBasic.SetEnumNames(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
             ippCompositionType.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.ELEMENT));
             pManager.AddParameter(ippCompositionType, "Composition Type", "CT", "Denotes the type of the site entity, noting whether it comprises a single element or a set of elements", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("Terrain Surface", "RT", "Representation of terrain as shape", GH_ParamAccess.item);

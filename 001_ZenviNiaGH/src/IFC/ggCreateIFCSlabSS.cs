@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
          pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
          pManager.AddGeometryParameter("Representation", "R", "IFC representation item that represents central wall geometry", GH_ParamAccess.item);
          ParamIfcSlabType pt = new ParamIfcSlabType();
-         ggGHBasic.registerEnumProperties(pt, Enum.GetNames(typeof(SlabTypeEnum)));
+         ggGHBasic.AddNamedValues(pt, Enum.GetNames(typeof(SlabTypeEnum)));
          pManager.AddParameter(pt, "Type", "T", "Type", GH_ParamAccess.item);
          // Only Name and Type are optional.
          pManager[1].Optional = pManager[3].Optional = true;

@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
             // 0 selects the first name, FLOOR, when nothing is connected.
             string[] strArray = Enum.GetNames(typeof(SlabTypeEnum));
             ParamIfcSlabType iParam1 = new ParamIfcSlabType();
-            ggGHBasic.setNamedValues(iParam1, strArray);
+            ggGHBasic.AddNamedValues(iParam1, strArray);
             iParam1.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(iParam1, "Slab Type", "SlabType", "IfcSlabType, override with User Defined enum or IfcSlabTypeEnum", GH_ParamAccess.item);
           pManager.AddGenericParameter("Material", "Mt", "Optional Material (Layer) Set", GH_ParamAccess.item);//1

@@ -32,7 +32,7 @@ namespace ZenviNia.GH.IFC
             // stored value is the enum index.
             ParameterAreaUnit param_areaUnit = new ParameterAreaUnit();
             param_areaUnit.PersistentData.Append(new GH_Integer((int)Units.Area.m2));
-            ggGHBasic.ConfigureEnumCombo(param_areaUnit, Enum.GetNames(typeof(Units.Area)));
+            ggGHBasic.AddNamedValues(param_areaUnit, Enum.GetNames(typeof(Units.Area)));
             pManager.AddParameter(param_areaUnit, "AreaUnit", "AU", "AreaUnit", GH_ParamAccess.item);
             // AreaUnit is the only input not marked optional. Its persistent default still
             // supplies a value when it is unconnected.

@@ -23,7 +23,7 @@ namespace ZenviNia.GH.IFC
             auArea.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(0));
             // The unit list shows the Units.Area names in enum order. The integer the input
             // delivers is cast straight back to that enum.
-            ggGHBasic.setList(auArea, Enum.GetNames(typeof(Units.Area)));
+            ggGHBasic.AddNamedValues(auArea, Enum.GetNames(typeof(Units.Area)));
             pManager.AddParameter(auArea, "AreaPerPerson", "AreaPerPerson", "AreaPerPerson", GH_ParamAccess.item);
             // Only the first seven inputs are optional. The area unit input at index 7 carries a
             // persistent default of 0, so it has a value even when nothing is wired in.

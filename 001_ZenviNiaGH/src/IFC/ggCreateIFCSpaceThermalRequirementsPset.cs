@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
             // indices 0 to 17 stay unchanged.
             ParameterAreaUnit auArea = new ParameterAreaUnit();
             auArea.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(0));
-            ggGHBasic.setList(auArea, Enum.GetNames(typeof(Units.Area)));
+            ggGHBasic.AddNamedValues(auArea, Enum.GetNames(typeof(Units.Area)));
             pManager.AddParameter(auArea, "UnderfloorHeatingLoopSpacing", "UnderfloorHeatingLoopSpacing", "UnderfloorHeatingLoopSpacing", GH_ParamAccess.item);
             // Indices 0 to 17 are optional. The area unit input at index 18 keeps its persistent
             // default of 0, so it always has a value.

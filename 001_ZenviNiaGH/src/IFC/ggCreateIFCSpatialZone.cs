@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddGeometryParameter("Representation", "R", "Optional Representation", GH_ParamAccess.item);
 
             string[] names = Enum.GetNames(typeof(IfcSpatialZoneTypeEnum));
-            index = pManager.AddIntegerParameter("Types", "T", "User Defined Type" + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("Types", "T", "User Defined Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             index = pManager.AddTextParameter("Override Type", "OT", "Override Type", GH_ParamAccess.item);

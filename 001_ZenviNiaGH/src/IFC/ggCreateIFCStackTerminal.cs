@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to ßeiN", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with Stack Terminal", GH_ParamAccess.item);
             ParamIfcStackTerminalType psplit = new ParamIfcStackTerminalType();
-            ggGHBasic.stringAttach(psplit, Enum.GetNames(typeof(StackTerminalTypeEnum)));
+            ggGHBasic.AddNamedValues(psplit, Enum.GetNames(typeof(StackTerminalTypeEnum)));
             pManager.AddParameter(psplit, "PredefinedType", "PD", "PredefinedType", GH_ParamAccess.item);
             // Name and PredefinedType are optional. Geometry and the spatial element are required.
             Params.Input[1].Optional = Params.Input[3].Optional = true;

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
          pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
          pManager.AddGeometryParameter("Representation", "R", "IFC representation item that represents central wall geometry", GH_ParamAccess.item);
          ParamIfcStairType pt = new ParamIfcStairType();
-         ggGHBasic.registerEnumProperties(pt, Enum.GetNames(typeof(StairTypeEnum)));
+         ggGHBasic.AddNamedValues(pt, Enum.GetNames(typeof(StairTypeEnum)));
          pManager.AddParameter(pt, "Type", "T", "Type", GH_ParamAccess.item);
          // Name and Type are optional; the spatial structure and the representation are required.
          pManager[1].Optional = pManager[3].Optional = true;

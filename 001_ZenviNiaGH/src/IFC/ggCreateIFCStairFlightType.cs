@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
             // The dropdown entries come from the local enum's names, so the integer the user picks
             // is an index into this enum's order.
             string[] names = Enum.GetNames(typeof(StairFlightTypeEnum));
-            ggGHBasic.blm(pTY, names);
+            ggGHBasic.AddNamedValues(pTY, names);
             // Defaults the kind to NOTDEFINED so input 0 has a value even when nothing is wired
             // in.
             pTY.PersistentData.Append(new GH_Integer((int)StairFlightTypeEnum.NOTDEFINED));

@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
             // The dropdown is filled from this enum's names, so each selection's integer is that
             // name's position in the enum.
             string[] names = Enum.GetNames(typeof(StairTypeEnum));
-            ggGHBasic.blm(pTY, names);
+            ggGHBasic.AddNamedValues(pTY, names);
             // NOTDEFINED is the persistent default for the kind input.
             pTY.PersistentData.Append(new GH_Integer((int)StairTypeEnum.NOTDEFINED));
             pManager.AddParameter(pTY, awn.uzl(229542), awn.uzl(229561), awn.uzl(230215), GH_ParamAccess.item);

@@ -77,18 +77,18 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("AnalyticalModel", "OS", "AnalyticalModel", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "Nam", "Name", GH_ParamAccess.item);
             // Input 2 is read but its value is not used; the action type comes from input 3.
-            pManager.AddIntegerParameter("ActionType", "AT", "ActionType Enumeration Values" + System.Environment.NewLine + ggGHBasic.EnumerationDescription(Enum.GetNames(typeof(ActionTypeEnum))), GH_ParamAccess.item, 1);
+            pManager.AddIntegerParameter("ActionType", "AT", "ActionType Enumeration Values" + System.Environment.NewLine + ggGHBasic.ListPaths(Enum.GetNames(typeof(ActionTypeEnum))), GH_ParamAccess.item, 1);
 
             ParamIfcActionTypeEnum i0 = new ParamIfcActionTypeEnum();
             ParamIfcActionTypeEnum i = i0;
             string[] names = Enum.GetNames(typeof(ActionTypeEnum));
-            ggGHBasic.SetEnumerationValues(i, names);
+            ggGHBasic.AddNamedValues(i, names);
             // Default value NOTDEFINED (4) applies when input 3 is unconnected.
             i0.PersistentData.Append(new GH_Integer((int)ActionTypeEnum.NOTDEFINED));
             pManager.AddParameter(i0, "ActionSource", "AS", "ActionSource", GH_ParamAccess.item);
 
             ParamIfcActionSourceTypeEnum j = new ParamIfcActionSourceTypeEnum();
-            ggGHBasic.SetEnumerationValues(j, Enum.GetNames(typeof(ActionSourceTypeEnum)));
+            ggGHBasic.AddNamedValues(j, Enum.GetNames(typeof(ActionSourceTypeEnum)));
             // Default value NOTDEFINED (26) applies when input 4 is unconnected.
             j.PersistentData.Append(new GH_Integer((int)ActionSourceTypeEnum.NOTDEFINED));
             pManager.AddParameter(j, "ActionSource", "AS", "ActionSource", GH_ParamAccess.item);

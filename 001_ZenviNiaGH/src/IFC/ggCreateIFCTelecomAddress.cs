@@ -23,9 +23,9 @@ namespace ZenviNia.GH.IFC
         {
             string [] strs = Enum.GetNames(typeof(AddressTypeEnum));         
             // The default of 5 is NOTDEFINED, the same value addType starts with in SolveInstance.
-            pManager.AddIntegerParameter(awn.uzl(82553), awn.uzl(82433), awn.uzl(82447) + ggGHBasic.blk(strs), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter(awn.uzl(82553), awn.uzl(82433), awn.uzl(82447) + ggGHBasic.ListPaths(strs), GH_ParamAccess.item, 5);
             if((pManager[0] as Param_Integer) != null)
-                ggGHBasic.blm((pManager[0] as Param_Integer), strs);
+                ggGHBasic.AddNamedValues((pManager[0] as Param_Integer), strs);
             pManager.AddTextParameter(awn.uzl(82473), awn.uzl(82493), awn.uzl(82572), GH_ParamAccess.item, awn.uzl(81599));
             pManager.AddTextParameter(awn.uzl(82569), awn.uzl(82590), awn.uzl(82594), GH_ParamAccess.item, null);
             pManager.AddTextParameter(awn.uzl(81013), awn.uzl(80898), awn.uzl(80912), GH_ParamAccess.list);
@@ -237,9 +237,9 @@ namespace ZenviNia.GH.IFC
             string[] strs = Enum.GetNames(typeof(SequenceEnum));
             // The default of 2 is FINISH_START, matching the fallback values set in SolveInstance,
             // so the result is the same whether or not the input is connected.
-            pManager.AddIntegerParameter(awn.uzl(114283), awn.uzl(114288), awn.uzl(114283) + ggGHBasic.blk(strs), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter(awn.uzl(114283), awn.uzl(114288), awn.uzl(114283) + ggGHBasic.ListPaths(strs), GH_ParamAccess.item, 2);
             if ((pManager[2] as Param_Integer) != null)
-                ggGHBasic.blm((pManager[2] as Param_Integer), strs);
+                ggGHBasic.AddNamedValues((pManager[2] as Param_Integer), strs);
             pManager[1].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

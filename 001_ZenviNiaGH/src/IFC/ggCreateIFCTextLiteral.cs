@@ -43,12 +43,12 @@ namespace ZenviNia.GH.IFC
 
                     // Path defaults to 1 and alignment to 4; these are integer inputs that are
                     // cast to the enums in SolveInstance.
-                    pManager.AddIntegerParameter("IfcTextPath", "Path", "Reading direction for the characters in the layed out string, value is:\n" + ggGHBasic.List(rlds), GH_ParamAccess.item, 1);
-                    ggGHBasic.AddEnumValue(pManager.Param(2) as Param_Integer, rlds);
+                    pManager.AddIntegerParameter("IfcTextPath", "Path", "Reading direction for the characters in the layed out string, value is:\n" + ggGHBasic.ListPaths(rlds), GH_ParamAccess.item, 1);
+                    ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, rlds);
                     pManager.AddNumberParameter("Height", "Height", "Height", GH_ParamAccess.item);
                     pManager.AddNumberParameter("Width", "Width", "Width", GH_ParamAccess.item);
-                    pManager.AddIntegerParameter("Alignment", "Alignment", "Alignment, value is:\n" + ggGHBasic.List(fahs), GH_ParamAccess.item, 4);
-                    ggGHBasic.AddEnumValue(pManager.Param(5) as Param_Integer, fahs);
+                    pManager.AddIntegerParameter("Alignment", "Alignment", "Alignment, value is:\n" + ggGHBasic.ListPaths(fahs), GH_ParamAccess.item, 4);
+                    ggGHBasic.AddNamedValues(pManager.Param(5) as Param_Integer, fahs);
                 }
             }
             // Height and width are optional so a plain literal can be made; SolveInstance requires

@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
       index = pManager.AddGeometryParameter("Representation Item", "ri", "Representation Item e.g. ggBrep", GH_ParamAccess.item);
       index = pManager.AddTextParameter("Predefined Type", "pt", "Predefined Type IfcTransportElementTypeEnum", GH_ParamAccess.item);
       ParamIfcTransportElementType transportElementType = new ParamIfcTransportElementType();
-      ggGHBasic.SetValueDictionary(transportElementType, Enum.GetNames(typeof(ZenviNia.GH.IFC.ggCreateIFCTransportElement.TransportElementTypeEnum)));
+      ggGHBasic.AddNamedValues(transportElementType, Enum.GetNames(typeof(ZenviNia.GH.IFC.ggCreateIFCTransportElement.TransportElementTypeEnum)));
       index = pManager.AddParameter(transportElementType, "ElementType", "et", "ElementType", GH_ParamAccess.item);
       index = pManager.AddGenericParameter("Properties", "p", "IfcPropertySet(s) to attach", GH_ParamAccess.list);
       // Inputs 0 and 1 stay required; the name, element type and property sets may be left empty.

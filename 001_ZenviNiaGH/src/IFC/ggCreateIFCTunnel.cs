@@ -32,12 +32,12 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcElementCompositionEnum));
             // Index 7. The value is cast straight to IfcElementCompositionEnum, so the integer
             // must match the declared order of the names listed here.
-            index = pManager.AddIntegerParameter("Composition Type", "ET", "Composition Type" + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("Composition Type", "ET", "Composition Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
             names = Enum.GetNames(typeof(IfcTunnelTypeEnum));
             // Index 8. It is read only when data arrives, and it is applied to PredefinedType only
             // on the IfcTunnel branch.
-            index = pManager.AddIntegerParameter("Tunnel Type", "OT", "Used to indicate the sub type of tunnel element" + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 0);
+            index = pManager.AddIntegerParameter("Tunnel Type", "OT", "Used to indicate the sub type of tunnel element" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             // Name (2) and the two integer inputs stay required. Both integers have defaults, so

@@ -25,8 +25,8 @@ namespace ZenviNia.GH.IFC
             string[] names = System.Enum.GetNames(typeof(IfcVoidingFeatureTypeEnum));
             // Default 0 is the first name in IfcVoidingFeatureTypeEnum, while the fallback below
             // is NOTDEFINED; the two agree only if NOTDEFINED is first.
-            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.GetEnumDescriptions(names), GH_ParamAccess.item, 0);
-            ggGHBasic.AddEnumDescriptions(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddTextParameter("Object Type", "OT", "Allows for custom names for all types of voids\nThe ObjectType attribute is required when the PredefinedType has the value .USERDEFINED.", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Transform Shape", "TS", "If placement is local, transform shape including element placement\n" +
                                                   "If true - override global coordinates\n" +

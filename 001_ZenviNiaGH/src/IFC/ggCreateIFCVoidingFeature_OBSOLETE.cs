@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Geometry", "G", "Geometry", GH_ParamAccess.item);            
             string[] names = Enum.GetNames(typeof(VoidingFeatureTypeEnum));
             // Default 7 is NOTDEFINED, the last of the eight enum names.
-            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.concatenateNames(names), GH_ParamAccess.item, 7);
-            ggGHBasic.addNamedValues(pManager[3] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 7);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, names);
             pManager[1].Optional = true;
         }
 

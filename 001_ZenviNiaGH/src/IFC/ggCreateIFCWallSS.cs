@@ -23,7 +23,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter(ggEnumNames.WallSSNameParam, ggEnumNames.WallSSNameNick, ggEnumNames.WallSSNameDescription, GH_ParamAccess.item);
             pManager.AddGeometryParameter(ggEnumNames.WallSSHostName, ggEnumNames.WallSSHostNick, ggEnumNames.WallSSHostDescription, GH_ParamAccess.item);
             ParamIfcWallType type = new ParamIfcWallType();
-            ggGHBasic.SetValueNames(type, Enum.GetNames(typeof(WallTypeEnum)));
+            ggGHBasic.AddNamedValues(type, Enum.GetNames(typeof(WallTypeEnum)));
             type.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(type, ggEnumNames.WallSSTypeName, ggEnumNames.WallSSTypeNick, ggEnumNames.WallSSTypeName, GH_ParamAccess.item);
             // Name and type are optional; shape and host are required.

@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
             // is STANDARD.
             ParamIfcWallType type = new ParamIfcWallType();
             string[] names = Enum.GetNames(typeof(WallTypeEnum));
-            ggGHBasic.SetValueNames(type, names);
+            ggGHBasic.AddNamedValues(type, names);
             type.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(type, ggEnumNames.WallSS2TypeName, ggEnumNames.WallSS2TypeNick, ggEnumNames.WallSS2TypeName, GH_ParamAccess.item);
 			pManager.AddGenericParameter(ggEnumNames.WallSS2MaterialName, ggEnumNames.WallSS2MaterialNick, ggEnumNames.WallSS2MaterialName, GH_ParamAccess.item);

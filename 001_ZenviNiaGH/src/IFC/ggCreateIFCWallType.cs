@@ -44,11 +44,11 @@ namespace ZenviNia.GH.IFC
             string[] nt = Enum.GetNames(typeof(WallTypeEnum));
             // The default points at NOTDEFINED, so an unconnected input yields an undefined
             // predefined type.
-            int index = pManager.AddIntegerParameter("PredefinedType", "T", "Predefined enum type - " + ggGHBasic.concatenateNames(nt), GH_ParamAccess.item, (int)WallTypeEnum.NOTDEFINED);
+            int index = pManager.AddIntegerParameter("PredefinedType", "T", "Predefined enum type - " + ggGHBasic.ListPaths(nt), GH_ParamAccess.item, (int)WallTypeEnum.NOTDEFINED);
             Grasshopper.Kernel.Parameters.Param_Integer param = pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer;
             // Relies on the predefined type being registered first, since it is fetched back as
             // pManager[0].
-            ggGHBasic.addNamedValues(param, nt);
+            ggGHBasic.AddNamedValues(param, nt);
             pManager.AddGenericParameter("MaterialSelect", "MS", "IfcMaterialLayerSet - e.g. created by component IFCMATERIALLAYERSET", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Optional Name of Type", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Description", "D", "Description", GH_ParamAccess.item);

@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcWallType mt = new ParamIfcWallType();
-            ggGHBasic.addNamedValues(mt, Enum.GetNames(typeof(WallTypeEnum)));
+            ggGHBasic.AddNamedValues(mt, Enum.GetNames(typeof(WallTypeEnum)));
             // Unlike the other wall component, the default here is STANDARD, which is also the
             // fallback in SolveInstance.
             mt.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)WallTypeEnum.STANDARD));

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to IfcWasteTerminal", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with IfcWasteTerminal", GH_ParamAccess.item);
             ParamIfcWasteTerminalType psplit = new ParamIfcWasteTerminalType();
-            ggGHBasic.stringAttach(psplit, Enum.GetNames(typeof(WasteTerminalTypeEnum)));
+            ggGHBasic.AddNamedValues(psplit, Enum.GetNames(typeof(WasteTerminalTypeEnum)));
             pManager.AddParameter(psplit, "PredefinedType", "PD", "PredefinedType", GH_ParamAccess.item);
             // Name and PredefinedType are optional. Geometry (0) and the spatial element (2) are
             // required for output.

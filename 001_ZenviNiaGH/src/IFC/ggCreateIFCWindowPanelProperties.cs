@@ -23,12 +23,12 @@ namespace ZenviNia.GH.IFC
             // The integer inputs are indexes into these local enums, whose member names must match
             // those of the model's enums so the name-based parse below succeeds.
             string[] names = Enum.GetNames(typeof(WindowPanelOperationEnum)); 
-            pManager.AddIntegerParameter("Operation", "Operation", "0: " + ggGHBasic.getEnumNames(names), GH_ParamAccess.item, (int)WindowPanelOperationEnum.NOTDEFINED);
-            ggGHBasic.checkEnumInput(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("Operation", "Operation", "0: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WindowPanelOperationEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             
             names = Enum.GetNames(typeof(WindowPanelPositionEnum));
-            pManager.AddIntegerParameter("PanelPosition", "PPostn", "0: " + ggGHBasic.getEnumNames(names), GH_ParamAccess.item, (int)WindowPanelPositionEnum.NOTDEFINED);
-            ggGHBasic.checkEnumInput(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("PanelPosition", "PPostn", "0: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WindowPanelPositionEnum.NOTDEFINED);
+            ggGHBasic.AddNamedValues(pManager[4] as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             pManager.AddNumberParameter("FrameDepth", "Depth", "Depth", GH_ParamAccess.item);
             pManager.AddNumberParameter("FrameThickness", "Thickness", "Thickness", GH_ParamAccess.item);

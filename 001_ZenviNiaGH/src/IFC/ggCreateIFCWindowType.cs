@@ -77,14 +77,14 @@ namespace ZenviNia.GH.IFC
             // The integer index of each name follows the enum declaration order, so reordering
             // WindowTypeEnum changes which value existing definitions select.
             string[] wte = Enum.GetNames(typeof(WindowTypeEnum));
-            int p = pManager.AddIntegerParameter("PredefinedType", "PT", "Predefined Type." + ggGHBasic.enumValues(wte), GH_ParamAccess.item, (int)WindowTypeEnum.WINDOW);
+            int p = pManager.AddIntegerParameter("PredefinedType", "PT", "Predefined Type." + ggGHBasic.ListPaths(wte), GH_ParamAccess.item, (int)WindowTypeEnum.WINDOW);
             if (pManager[p] is Param_Integer pi)
-                ggGHBasic.setValues(pi, wte);
+                ggGHBasic.AddNamedValues(pi, wte);
             // Partitioning defaults to NOTDEFINED, while the predefined type defaults to WINDOW.
             string[] names = Enum.GetNames(typeof(WindowTypePartitioningEnum));
-            p = pManager.AddIntegerParameter("TypePartitioning", "tp", "Type Partitioning." + ggGHBasic.enumValues(names), GH_ParamAccess.item, (int)WindowTypePartitioningEnum.NOTDEFINED);
+            p = pManager.AddIntegerParameter("TypePartitioning", "tp", "Type Partitioning." + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WindowTypePartitioningEnum.NOTDEFINED);
             if (pManager[p] is Param_Integer pi2)
-                ggGHBasic.setValues(pi2, names);
+                ggGHBasic.AddNamedValues(pi2, names);
             pManager.AddGenericParameter("IfcMaterial", "IfcMaterial", "\nType: IfcMaterial\nMaterial to colour window to entire window", GH_ParamAccess.item);
             pManager.AddGenericParameter("prireVikWindowLining", "WindowLining", "IFC Component for: IfcWindowLiningProperties", GH_ParamAccess.item);
             pManager.AddGenericParameter("prireVikWindowPanel", "WindowPanel", "IFC Component for IfcWindowPanelProperties", GH_ParamAccess.list);

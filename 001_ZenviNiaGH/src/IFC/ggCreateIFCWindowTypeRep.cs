@@ -31,9 +31,9 @@ namespace ZenviNia.GH.IFC
         {
             string[] elemTypes = Enum.GetNames(typeof(WindowTypeEnum));
             // Defaults to 0, which is WINDOW in this enum.
-            pManager.AddIntegerParameter("Type", "T", "IfcWindowType" + ggGHBasic.checkRange(elemTypes), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Type", "T", "IfcWindowType" + ggGHBasic.ListPaths(elemTypes), GH_ParamAccess.item, 0);
             Grasshopper.Kernel.Parameters.Param_Integer pType = pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer;
-            ggGHBasic.setNamedValues(pType, elemTypes);
+            ggGHBasic.AddNamedValues(pType, elemTypes);
             pManager.AddGenericParameter("Map", "M", "IfcRepresentationMap", GH_ParamAccess.item);
             pManager.AddTextParameter("GUID", "G", "IfcWindowType GlobalID, leave empty to generate", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);

@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
             // the member names here must match IfcWorkPlanTypeEnum for the conversion to take
             // effect.
             string[] names = Enum.GetNames(typeof(WorkPlanTypeEnum));
-            pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.GetCommaSeparatedNames(names), GH_ParamAccess.item, (int)WorkPlanTypeEnum.PLANNED);
+            pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WorkPlanTypeEnum.PLANNED);
             ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).FromTypeDescriptions(names);
             // Host (0), Name (2) and Predefined (11) stay required; everything else may be left
             // unconnected.

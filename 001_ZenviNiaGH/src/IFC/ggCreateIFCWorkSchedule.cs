@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("Finish Time", "F", "Finish Time", GH_ParamAccess.item);
             // Member names must match IfcWorkScheduleTypeEnum, since the conversion goes by name.
             string[] names = Enum.GetNames(typeof(WorkScheduleTypeEnum));
-            pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.GetCommaSeparatedNames(names), GH_ParamAccess.item, (int)WorkScheduleTypeEnum.PLANNED);
+            pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WorkScheduleTypeEnum.PLANNED);
             ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).FromTypeDescriptions(names);
             // Unlike the work plan, Start Time (9) is not optional here, and SolveInstance
             // requires it along with Name, Host and Predefined.

@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("End Cant Right Given", "End Cant R Given", "EndCantRightGiven\nTrue: If given, use End Cant Right\nFalse: use previous segment value", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Start Gradient", "Start Gradient", "StartGradientIsAhead", GH_ParamAccess.item, true);
             string[] names = Enum.GetNames(typeof(IfcAlignmentCantSegmentTypeEnum));
-            pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.PropertiesNames(names), GH_ParamAccess.item, 0); ggGHBasic.SetPersistentDataList(pManager.Param(7) as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0); ggGHBasic.AddNamedValues(pManager.Param(7) as Param_Integer, names);
             // Marks inputs 3, 5 and 6 as optional; input 4 stays required.
             pManager.Param(3).Optional = pManager.Param(5).Optional = pManager.Param(6).Optional = true;
         }

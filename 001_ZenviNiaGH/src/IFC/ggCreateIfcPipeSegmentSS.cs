@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("IfcPipeSegmentType", "PE", "IfcPipeSegmentType", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "C", "Centre line", GH_ParamAccess.item);
             ParamIfcCardinalPointReference p = new ParamIfcCardinalPointReference();
-            ggGHBasic.setParamListEnum<IfcCardinalPointReference>(p, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(p, Enum.GetNames(typeof(IfcCardinalPointReference)));
             // The cardinal point defaults to MID when nothing is connected, so input 4 always
             // yields a value.
             p.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));

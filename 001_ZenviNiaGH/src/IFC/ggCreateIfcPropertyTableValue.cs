@@ -27,10 +27,10 @@ namespace ZenviNia.GH.IFC
             // The enum names drive both the input's description text and its named values, so the
             // integer input lists the same names.
             string[] names = Enum.GetNames(typeof(Ifc.IfcCurveInterpolationEnum));
-            pManager.AddIntegerParameter("CurveInterpolation", "CurveInterpolation", "CurveInterpolationEnum: " + ggGHBasic.makeList(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("CurveInterpolation", "CurveInterpolation", "CurveInterpolationEnum: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             // Index 7 is the CurveInterpolation parameter registered just above; this index must
             // change if inputs are reordered.
-            ggGHBasic.addNamedValues(pManager[7] as Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[7] as Param_Integer, names);
             // Only Name (index 0) is required. CurveInterpolation has a default of 0, so it always
             // yields a value.
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcTransitionCurveType));
             // The default type index is 2, and input 6 is filled with the enum names so a list of
             // choices is offered.
-            index = pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.PropertiesNames(names), GH_ParamAccess.item, 2); ggGHBasic.SetPersistentDataList(pManager.Param(6) as Param_Integer, names);
+            index = pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2); ggGHBasic.AddNamedValues(pManager.Param(6) as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

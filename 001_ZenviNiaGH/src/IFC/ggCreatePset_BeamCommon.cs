@@ -74,8 +74,8 @@ namespace ZenviNia.GH.IFC
             // The integers offered by the Status menu follow PEnum_Status declaration order. UNSET
             // is the default.
             string[] enumDescs = Enum.GetNames(typeof(PEnum_Status));
-            pManager.AddIntegerParameter("Status", "S", "Status"+ ggGHBasic.Create(enumDescs), GH_ParamAccess.item, (int)PEnum_Status.UNSET);
-            ggGHBasic.BakeMenu(pManager[2] as Param_Integer, enumDescs);
+            pManager.AddIntegerParameter("Status", "S", "Status"+ ggGHBasic.ListPaths(enumDescs), GH_ParamAccess.item, (int)PEnum_Status.UNSET);
+            ggGHBasic.AddNamedValues(pManager[2] as Param_Integer, enumDescs);
             pManager.AddNumberParameter("Span", "S", "Span Value [IfcPositiveLengthMeasure]", GH_ParamAccess.item);
             pManager.AddAngleParameter("Slope", "S", "Slope Value [IfcPlaneAngleMeasure]", GH_ParamAccess.item);
             pManager.AddAngleParameter("Roll", "R", "Roll Value [IfcPlaneAngleMeasure]", GH_ParamAccess.item);

@@ -100,10 +100,10 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.IfcElementCompositionEnum));
             // Default 2 is an integer value of IfcElementCompositionEnum. The names list gives the
             // meaning of each value.
-            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.EnumToDesc(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // Index 5 must be the Composition input's position. Inserting or reordering inputs
             // above it would attach the enum names to the wrong parameter.
-            ggGHBasic.setEnumNames(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddGeometryParameter("Representation", "Rep", "InnerRepresentations", GH_ParamAccess.item);
             pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item);
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
@@ -253,10 +253,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
             pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item, 0);
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.IfcElementCompositionEnum));
-            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.EnumToDesc(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 
             // Index 9 must match the Composition input's position.
-            ggGHBasic.setEnumNames(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             // Indices 0, 2 and 9 are left out, so parent, name and composition are required.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = true;
@@ -369,10 +369,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
             pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item, 0.0);
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.IfcElementCompositionEnum));           
-            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.EnumToDesc(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 
             // Index 8 must match the Composition input's position.
-            ggGHBasic.setEnumNames(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             // Indices 0, 2 and 8 are left out, so parent, name and composition are required.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;

@@ -46,9 +46,9 @@ namespace ZenviNia.GH.IFC
 			string[] names = Enum.GetNames(typeof(StructuralSurfaceMemberTypeEnum));
 			// Default 2 selects SHELL in the enumeration above, so the integer values must stay in
 			// step with the enum order.
-			int i = pManager.AddIntegerParameter("Type", "T", "Type is one of " + ggGHBasic.EnumerationDescription(names), GH_ParamAccess.item, 2);
+			int i = pManager.AddIntegerParameter("Type", "T", "Type is one of " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 			Grasshopper.Kernel.Parameters.Param_Integer i0 = pManager[i] as Grasshopper.Kernel.Parameters.Param_Integer;
-			ggGHBasic.SetEnumerationValues(i0, names);
+			ggGHBasic.AddNamedValues(i0, names);
 			pManager.AddGenericParameter("BoundaryCondition", "BC", "BoundaryCondition", GH_ParamAccess.list);
 			pManager.AddBooleanParameter("IsExternal", "Xt", "If True this represents the entire element", GH_ParamAccess.item, true);
 			pManager.AddIntegerParameter("Dimensions", "#D", "Dimensions", GH_ParamAccess.item, 1);

@@ -331,7 +331,7 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(ElementAssemblyTypeEnum));
             // Default 0 is the first member of ElementAssemblyTypeEnum, ACCESSORY_ASSEMBLY. The
             // description lists the names so users can see which integer is which.
-            int index = pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.NamesDescription(names), GH_ParamAccess.item, 0);
+            int index = pManager.AddIntegerParameter("Type", "Type", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             // Only index 0 is cast here because the integer parameter was the first one
             // registered.
             Param_Integer pi = pManager[0] as Param_Integer;

@@ -188,9 +188,9 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Output", "Output", "Output file path", GH_ParamAccess.item);
             Type t = typeof(ReleaseVersion);
             string[] values = Enum.GetNames(t);
-            int index = pManager.AddIntegerParameter("Version", "Version", "Version: " + ggGHBasic.New(values), GH_ParamAccess.item, 9);
+            int index = pManager.AddIntegerParameter("Version", "Version", "Version: " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 9);
 
-            ggGHBasic.BuildEnum(pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer, values);
             pManager.AddGenericParameter("Transformation", "CoordinateOperation", "IFCCoordinateOperation to apply", GH_ParamAccess.item);
             pManager[3].Optional = true;
         }

@@ -160,7 +160,7 @@ namespace ZenviNia.GH.IFC
             var spaceTypes = Enum.GetNames(typeof(AddressTypeEnum));
             // Default 5 is the index of NOTDEFINED in AddressTypeEnum; reordering the enum changes
             // both this default and the numbered names shown to the user.
-            pManager.AddIntegerParameter("AddressType", "AT", "Address Type" + ggGHBasic.NumberedNames(spaceTypes), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter("AddressType", "AT", "Address Type" + ggGHBasic.ListPaths(spaceTypes), GH_ParamAccess.item, 5);
             Param_Integer parAddressType = pManager[0] as Param_Integer;
             ggGHBasic.AddNamedValues(parAddressType, spaceTypes);
             pManager.AddTextParameter("Description", "Desc", "Description for the role this person is playing within this postal address context", GH_ParamAccess.item, "");

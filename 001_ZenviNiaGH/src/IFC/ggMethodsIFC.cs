@@ -156,7 +156,7 @@ namespace ZenviNia.GH.IFC
             // yields the position as an integer. Reordering or inserting members of
             // AirTerminalTypeEnum therefore changes what the stored integers in existing
             // definitions mean.
-            ggGHBasic.HardCodeEnum(p0, Enum.GetNames(typeof(ggCreateIFCAirTerminalElement.AirTerminalTypeEnum)));
+            ggGHBasic.AddNamedValues(p0, Enum.GetNames(typeof(ggCreateIFCAirTerminalElement.AirTerminalTypeEnum)));
             pManager.AddParameter(p0, "PredefinedType", "PT", "IfcAirTerminalTypeEnum", GH_ParamAccess.item);
             // Index 1 is Name and index 3 is PredefinedType. Geometry and the spatial structure
             // element remain required.
@@ -255,7 +255,7 @@ namespace ZenviNia.GH.IFC
             int ip;
             ip = pManager.AddGeometryParameter("Geometry", "G", "IfcRepresentationItem", GH_ParamAccess.item);ip = pManager.AddTextParameter("Name", "N", "Externally defined name", GH_ParamAccess.item);ip = pManager.AddGeometryParameter("SpatialStructureElement", "en", "SpatialStructureElement attribution.  Also defines reference for placement of element", GH_ParamAccess.item);
             ParamIfcElectricApplianceType p0 = new ParamIfcElectricApplianceType();
-            ggGHBasic.HardCodeEnum(p0, Enum.GetNames(typeof(ggCreateIFCElectricApplianceElement.ElectricApplianceTypeEnum)));
+            ggGHBasic.AddNamedValues(p0, Enum.GetNames(typeof(ggCreateIFCElectricApplianceElement.ElectricApplianceTypeEnum)));
             pManager.AddParameter(p0, "PredefinedType", "PT", "IfcElectricApplianceTypeEnum", GH_ParamAccess.item);
             // Index 1 is Name and index 3 is PredefinedType. Geometry and the spatial structure
             // element remain required.
@@ -348,7 +348,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcFireSuppressionTerminalType pit = new ParamIfcFireSuppressionTerminalType();
-            ggGHBasic.HardCodeEnum(pit, Enum.GetNames(typeof(FireSuppressionTerminalTypeEnum)));
+            ggGHBasic.AddNamedValues(pit, Enum.GetNames(typeof(FireSuppressionTerminalTypeEnum)));
             // A persistent NOTDEFINED value gives input 0 data even when nothing is wired to it.
             // The early return in SolveInstance therefore only triggers if this value is removed.
             pit.PersistentData.Append(new GH_Integer((int)FireSuppressionTerminalTypeEnum.NOTDEFINED));

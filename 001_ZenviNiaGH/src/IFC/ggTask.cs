@@ -283,7 +283,7 @@ namespace ZenviNia.GH.IFC
             string[] arrayEnum = Enum.GetNames(typeof(TaskTypeEnum));
             // The default is the integer of NOTDEFINED, and the named values let the slider or
             // value list show names instead of raw numbers.
-            int j = pManager.AddIntegerParameter(GH_IFCTaskType.sTypeName + "Type", "En", GH_IFCTaskType.sTypeName + "Type" + ggGHBasic.ReportEnum(arrayEnum), GH_ParamAccess.item, (int)TaskTypeEnum.NOTDEFINED);
+            int j = pManager.AddIntegerParameter(GH_IFCTaskType.sTypeName + "Type", "En", GH_IFCTaskType.sTypeName + "Type" + ggGHBasic.ListPaths(arrayEnum), GH_ParamAccess.item, (int)TaskTypeEnum.NOTDEFINED);
             ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, arrayEnum);
             // The identification is written both to Identification and, through getGuid, to the
             // GlobalId. Empty input still goes through getGuid.

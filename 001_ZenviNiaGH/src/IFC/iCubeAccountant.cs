@@ -29,16 +29,16 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Representation", "Rep", "Representation item(s).  If supplied, must be contained in @Product Definition Shape.", GH_ParamAccess.item);
             pManager.AddTextParameter("Long Name", "LN", "Long Name", GH_ParamAccess.item);
 			var names = Enum.GetNames(typeof(IfcElementCompositionEnum));
-			pManager.AddIntegerParameter("Element Composition", "Cmps", "Element Composition" + ggGHBasic.spec(names), GH_ParamAccess.item, 0);
+			pManager.AddIntegerParameter("Element Composition", "Cmps", "Element Composition" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             // pManager[7] is the integer just added. The enum names are attached to it, and the
             // index must follow the registration order.
-            ggGHBasic.id(pManager[7] as Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[7] as Param_Integer, names);
             names = Enum.GetNames(typeof(IfcRoadPartTypeEnum));
-            pManager.AddIntegerParameter("Predefined Type [ents: IfcRoadPart]", "Tp", "Predefined Type [ents: IfcRoadPart]" + ggGHBasic.spec(names), GH_ParamAccess.item, 0);
-            ggGHBasic.id(pManager[8] as Param_Integer, names);
+            pManager.AddIntegerParameter("Predefined Type [ents: IfcRoadPart]", "Tp", "Predefined Type [ents: IfcRoadPart]" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[8] as Param_Integer, names);
             names = Enum.GetNames(typeof(IfcFacilityUsageEnum));
-			pManager.AddIntegerParameter("Usage Type [ents: IfcRoadPart]", "Use", "Usage Type [ents: IfcRoadPart]" + ggGHBasic.spec(names), GH_ParamAccess.item, 0);
-			ggGHBasic.id(pManager[9] as Param_Integer, names);
+			pManager.AddIntegerParameter("Usage Type [ents: IfcRoadPart]", "Use", "Usage Type [ents: IfcRoadPart]" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+			ggGHBasic.AddNamedValues(pManager[9] as Param_Integer, names);
             var p = pManager[0];
             var pp = pManager[1];
             var ppp = pManager[3];

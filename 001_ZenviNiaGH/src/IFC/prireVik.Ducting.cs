@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcDuctSegmentType param = new ParamIfcDuctSegmentType();
-            ggGHBasic.updateParams(param, Enum.GetNames(typeof(DuctSegmentTypeEnum)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(DuctSegmentTypeEnum)));
             // The default selection is NOTDEFINED, stored as its integer ordinal.
             param.PersistentData.Append(new GH_Integer((int)DuctSegmentTypeEnum.NOTDEFINED));
             int index = pManager.AddParameter(param, "Type", "T", "Type", GH_ParamAccess.item);
@@ -160,7 +160,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcPipeSegmentType param = new ParamIfcPipeSegmentType();
-            ggGHBasic.updateParams(param, Enum.GetNames(typeof(PipeSegmentTypeEnum)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(PipeSegmentTypeEnum)));
             param.PersistentData.Append(new GH_Integer((int)PipeSegmentTypeEnum.NOTDEFINED));
             int index = pManager.AddParameter(param, "Type", "T", "Type", GH_ParamAccess.item);
             index = pManager.AddGenericParameter("MaterialSelect", "MS", "MaterialSelect", GH_ParamAccess.item);
@@ -257,7 +257,7 @@ namespace ZenviNia.GH.IFC
             index = pManager.AddGenericParameter("Type", "T", "IfcDuctSegmentType", GH_ParamAccess.item);
             index = pManager.AddCurveParameter("ShapeCurve", "SC", "Representation of Ducting via curve", GH_ParamAccess.item);
             ParamIfcCardinalPointReference param = new ParamIfcCardinalPointReference();
-            ggGHBasic.updateParams(param, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(param, Enum.GetNames(typeof(IfcCardinalPointReference)));
             // MID is the default cardinal point when nothing is chosen.
             param.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             index = pManager.AddParameter(param, "PointReference", "PR", "PointReference", GH_ParamAccess.item);

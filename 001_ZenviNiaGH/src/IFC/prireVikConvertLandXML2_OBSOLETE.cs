@@ -22,9 +22,9 @@ namespace ZenviNia.GH.IFC
             // The enum names serve both as the input description hints and as the value list for
             // the integer input.
             string[] namesCurves = Enum.GetNames(typeof(Ifc.IfcTransitionCurveSegment2D.CubicParabolaNature));
-            iParam = pManager.AddIntegerParameter("Cubic Algorithm", "CubicAlgorithm", "Cubic algorithm used to determine control points of IFC curves" + ggGHBasic.getHints(namesCurves), GH_ParamAccess.item, 0);
+            iParam = pManager.AddIntegerParameter("Cubic Algorithm", "CubicAlgorithm", "Cubic algorithm used to determine control points of IFC curves" + ggGHBasic.ListPaths(namesCurves), GH_ParamAccess.item, 0);
             // Index 1 is the cubic algorithm input registered just above.
-            ggGHBasic.setItems(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, namesCurves);
+            ggGHBasic.AddNamedValues(pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer, namesCurves);
             pManager.AddNumberParameter(Strings.DeviationTolerance, Strings.DeviationToleranceAbbr, Strings.DeviationToleranceDesc, GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)

@@ -128,7 +128,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcStructuralSurfaceMemberTypeEnum enm = new ParamIfcStructuralSurfaceMemberTypeEnum();
             // Display names come from the local enum, while the parameter type is the IFC enum;
             // both must list the same names in the same order.
-            ggGHBasic.SetEnumerationValues(enm, Enum.GetNames(typeof(StructuralSurfaceMemberTypeEnum)));
+            ggGHBasic.AddNamedValues(enm, Enum.GetNames(typeof(StructuralSurfaceMemberTypeEnum)));
             pManager.AddParameter(enm, "Type", "T", "Structural Surface Member Type", GH_ParamAccess.item);
             pManager.AddNumberParameter("Thickness", "th", "Thickness", GH_ParamAccess.item);
             pManager.AddGenericParameter("Material", "M", "Material", GH_ParamAccess.item);

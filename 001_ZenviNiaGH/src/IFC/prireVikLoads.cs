@@ -35,10 +35,10 @@ namespace ZenviNia.GH.IFC
 			// The two unit parameters are added in different orders relative to
 			// AddDynamicEnumNames, so the enum names are attached before or after registration.
 			pManager.AddParameter(pfu, "Force Unit", "\u25BA F", "Force Unit", GH_ParamAccess.item);
-			ggGHBasic.AddDynamicEnumNames(pfu, Enum.GetNames(typeof(Units.Force)));
+			ggGHBasic.AddNamedValues(pfu, Enum.GetNames(typeof(Units.Force)));
 			ParameterMomentUnit pmu = new ParameterMomentUnit();
 			pmu.PersistentData.Append(new GH_Integer(2));
-			ggGHBasic.AddDynamicEnumNames(pmu, Enum.GetNames(typeof(Units.Moment)));
+			ggGHBasic.AddNamedValues(pmu, Enum.GetNames(typeof(Units.Moment)));
 			pManager.AddParameter(pmu, "MomentUnit", "\u25BA F", "MomentUnit", GH_ParamAccess.item);
 			// Only name and description are optional; a missing load case, points or force stops
 			// the solve with no output.
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddBooleanParameter("Projected", "Projected", "Projected", GH_ParamAccess.item, false);
 			ParameterForcePerLength pfpl = new ParameterForcePerLength();
 			pfpl.PersistentData.Append(new GH_Integer(1));
-			ggGHBasic.AddDynamicEnumNames(pfpl, Enum.GetNames(typeof(Units.ForcePerLength)));
+			ggGHBasic.AddNamedValues(pfpl, Enum.GetNames(typeof(Units.ForcePerLength)));
 			pManager.AddParameter(pfpl, "Units", "\u25BA F", "Units", GH_ParamAccess.item);
 			pManager[1].Optional = pManager[2].Optional = true;
 		}

@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Description", "Description", "Description of Template", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Guid", "Guid", "Guid", GH_ParamAccess.item, "");
             string[] templateTypeNames = Enum.GetNames(typeof(PropertySetTemplateTypeEnum));
-            int i = pManager.AddIntegerParameter("TemplateType", "TemplateType", "Type of Template: 0: " + ggGHBasic.IndexedList(templateTypeNames), GH_ParamAccess.item, (int)PropertySetTemplateTypeEnum.PSET_OCCURRENCEDRIVEN);
-            ggGHBasic.SetAllowableValues(pManager[i] as Grasshopper.Kernel.Parameters.Param_Integer, templateTypeNames);
+            int i = pManager.AddIntegerParameter("TemplateType", "TemplateType", "Type of Template: 0: " + ggGHBasic.ListPaths(templateTypeNames), GH_ParamAccess.item, (int)PropertySetTemplateTypeEnum.PSET_OCCURRENCEDRIVEN);
+            ggGHBasic.AddNamedValues(pManager[i] as Grasshopper.Kernel.Parameters.Param_Integer, templateTypeNames);
             pManager.AddTextParameter("ApplicableEntity", "Entity", "Entity on which template applies", GH_ParamAccess.item, "");
             pManager.AddGenericParameter("PropertyTemplates", "PropertyTemplates", "Template list defining the Properties in the PropertySet", GH_ParamAccess.list);
             // The TemplateType input has a default, so only Name and PropertyTemplates are

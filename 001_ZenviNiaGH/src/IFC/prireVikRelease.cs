@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
 			string[] values = Enum.GetNames(typeof(Ifc.ReleaseVersion));
 			// The default is the integer value of IFC4X3_RC2. The named values let the user pick a
 			// release by name, and they map back to the same integers.
-			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.createListStatement<string>(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
+			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
 			(pManager[1] as Param_Integer).AddNamedValues(values);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance", GH_ParamAccess.item);
             pManager.AddPlaneParameter("Plane", "Pln", "Plane of existing that will become the new WorldXY", GH_ParamAccess.item);
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
 		{
 			pManager.AddTextParameter("File path", "Source", "Location of source file on disk", GH_ParamAccess.item);
 			string[] values = Enum.GetNames(typeof(Ifc.ReleaseVersion));
-			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.createListStatement<string>(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
+			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
 			(pManager[1] as Param_Integer).AddNamedValues(values);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance", GH_ParamAccess.item);
             pManager.AddPlaneParameter("Plane", "Pln", "Plane of existing that will become the new WorldXY", GH_ParamAccess.item);

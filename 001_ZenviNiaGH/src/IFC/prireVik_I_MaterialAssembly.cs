@@ -99,7 +99,7 @@ namespace ZenviNia.GH.IFC
             // unit when nothing is connected.
             p.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(1));
             pManager.AddParameter(p, "Unit", "UnitStress", "Unit of stress", GH_ParamAccess.item);
-            ggGHBasic.set(p, Enum.GetNames(typeof(Units.Stress)));
+            ggGHBasic.AddNamedValues(p, Enum.GetNames(typeof(Units.Stress)));
             // This covers only the seven numeric inputs. The Unit input at index 7 stays required
             // but is filled by its persistent default.
             for (int i = 0; i < 7; i++)

@@ -152,7 +152,7 @@ namespace ZenviNia.GH.IFC {
             pManager.AddNumberParameter(global::awn.uzl(72011), global::awn.uzl(71332), global::awn.uzl(72011), Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddNumberParameter(global::awn.uzl(71330), global::awn.uzl(127523), global::awn.uzl(71330), Grasshopper.Kernel.GH_ParamAccess.item);
             ParamLength lengthParam = new ParamLength();
-            ggGHBasic.blm(lengthParam, System.Enum.GetNames(typeof(Units.Length)));
+            ggGHBasic.AddNamedValues(lengthParam, System.Enum.GetNames(typeof(Units.Length)));
             pManager.AddParameter(lengthParam, global::awn.uzl(127521), global::awn.uzl(127541), global::awn.uzl(127521), Grasshopper.Kernel.GH_ParamAccess.item);
             // Only the name and the element are required. Inputs 1 to 6 may be left empty.
             pManager[1].Optional = true;

@@ -39,7 +39,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitMaterialLayerFunction));
             // The integer input is bound to the enum names, so index 0 is the first name returned
             // by GetNames.
-            pManager.AddIntegerParameter("Function", "Function", "Material Layer Function: " + ggGHBasic.getEnumList(names), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("Function", "Function", "Material Layer Function: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer).FromEnum(names);
             pManager.AddBooleanParameter("Is Structural", "Struct", "Is Structural", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Is Statistical", "Stat", "Is Statistical", GH_ParamAccess.item, true);

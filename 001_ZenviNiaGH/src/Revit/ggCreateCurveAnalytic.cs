@@ -32,8 +32,8 @@ namespace ZenviNia.GH.Revit
             // Enum names are listed in the description and offered as a value list, so the chosen
             // integer indexes StructuralCurveMemberTypeEnum.
             string[] names = Enum.GetNames(typeof(StructuralCurveMemberTypeEnum));
-            pManager.AddIntegerParameter("Structural Curve Member Type", "CrvType", "PredefinedType [OPTIONAL] : \n" + ggGHBasic.stringListSimple(names), GH_ParamAccess.item, (int)StructuralCurveMemberTypeEnum.CABLE);
-            ggGHBasic.setIntParamList(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter("Structural Curve Member Type", "CrvType", "PredefinedType [OPTIONAL] : \n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)StructuralCurveMemberTypeEnum.CABLE);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
             pManager.AddGenericParameter("Start End Param", "StartParam", "IFCCurveMemberEndParams, Revit EndReleaseCondition [OPTIONAL]", GH_ParamAccess.item);
             pManager.AddGenericParameter("End End Param", "EndParam", "IFCCurveMemberEndParams, Revit EndReleaseCondition [OPTIONAL]", GH_ParamAccess.item);
             pManager.AddIntegerParameter("Divide Count", "DivisionCount", "Count to break curve by [1 or higher]", GH_ParamAccess.item, 1);

@@ -39,9 +39,9 @@ The entity is a sub-type of a physical or virtual IfcMember. As a structural ana
             // Default 2 selects CABLE in StructuralCurveMemberTypeEnum; the combo box lists the
             // enum names in declaration order, so reordering the enum changes what saved integers
             // mean.
-            pManager.AddIntegerParameter("StructuralCurveMemberType", "type", "StructuralCurveMemberType: " + ggGHBasic.StringFromEnum(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("StructuralCurveMemberType", "type", "StructuralCurveMemberType: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             IGH_Param p = pManager[1] as Param_Integer;
-            ggGHBasic.fillComboBox((Param_Integer)p, names);
+            ggGHBasic.AddNamedValues((Param_Integer)p, names);
             pManager.AddGenericParameter("CurveMemberExtremityStart", "Start", "BoundaryNodeCondition (Structural Connection multiplied by link length) or analytical end release condition (all to false if not set)", GH_ParamAccess.item);
             pManager.AddGenericParameter("CurveMemberExtremityEnd", "End", "BoundaryNodeCondition (Structural Connection multiplied by link length) or analytical end release condition (all to false if not set)", GH_ParamAccess.item);
             pManager[2].Optional = true;

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.Revit
                 units = Units.Length.ft;
             // The default is the enum ordinal, so the enum order must match the dropdown list
             // built from GetNames below.
-            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)units);
+            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
             // Index 2 is the Units input registered just above; registering a new input ahead of
             // it would shift this index.
             PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
@@ -146,7 +146,7 @@ namespace ZenviNia.GH.Revit
                 units = Units.Area.yd2;
             // The dropdown default follows the model unit worked out above and is stored as the
             // enum ordinal.
-            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)units);
+            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
             PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -217,7 +217,7 @@ namespace ZenviNia.GH.Revit
                 units = Units.Volume.mm3;
             else if (system == Rhino.UnitSystem.Yards)
                 units = Units.Volume.yd3;
-            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)units);
+            pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
             PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)

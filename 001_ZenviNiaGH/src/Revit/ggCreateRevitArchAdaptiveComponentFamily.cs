@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchAdaptiveCategories));
             // Named values take the array position of each enum name, which matches the integer
             // only for gap-free members numbered from 0.
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit Adaptive Element Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchAdaptiveCategories.GenericModel);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit Adaptive Element Category :\r\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)RevitArchAdaptiveCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             foreach (string name in names) sc.AddNamedValue(name, Array.IndexOf(names, name));
             pManager.AddTextParameter("Name", "name", "Revit Adaptive Element Name", GH_ParamAccess.item);

@@ -30,9 +30,9 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchCategories));
             // The default category value is 13. Valid values come from RevitArchCategories, and
             // the names are listed in the parameter description.
-            int l = pManager.AddIntegerParameter("Category", "C", "Category" + ggGHBasic.EnumValsDescription(names), GH_ParamAccess.item, 13);
+            int l = pManager.AddIntegerParameter("Category", "C", "Category" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 13);
             Grasshopper.Kernel.Parameters.Param_Integer p = pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer;
-            ggGHBasic.AddEnumVals(p, names);
+            ggGHBasic.AddNamedValues(p, names);
 
             pManager.AddGeometryParameter("Geometry", "G", "Geometry Representation, solids preferred", GH_ParamAccess.item);
             pManager.AddGenericParameter("Options", "O", "Options to Tessellate", GH_ParamAccess.item);

@@ -22,9 +22,9 @@ namespace ZenviNia.GH.Revit
             string[] typeNames = Enum.GetNames(typeof(RevitArchGenericModelCategories));
             // The default 8 is the index of GenericModel in RevitArchGenericModelCategories, so
             // reordering that enum changes the default category.
-            pManager.AddIntegerParameter("Category", "C", "Revit category " + ggGHBasic.enumDescription(typeNames), GH_ParamAccess.item, 8);
+            pManager.AddIntegerParameter("Category", "C", "Revit category " + ggGHBasic.ListPaths(typeNames), GH_ParamAccess.item, 8);
             Grasshopper.Kernel.Parameters.Param_Integer param2 = pManager[0] as Grasshopper.Kernel.Parameters.Param_Integer;
-            ggGHBasic.setupEnumPicker(param2, typeNames);
+            ggGHBasic.AddNamedValues(param2, typeNames);
 
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item, "Type");
             pManager.AddGeometryParameter("Representation", "R", "Geometry (ie the shape)", GH_ParamAccess.list);
@@ -34,10 +34,10 @@ namespace ZenviNia.GH.Revit
             pManager.AddGenericParameter("Parameters", "P", "Revit classification values and paramreters", GH_ParamAccess.list);
             pManager.AddGenericParameter("TypeAttributes", "TA", "TypeAttributes", GH_ParamAccess.item);
             typeNames = Enum.GetNames(typeof(GenericModelHost));
-            pManager.AddIntegerParameter("ModelHost", "MH", "Host " + ggGHBasic.enumDescription(typeNames), GH_ParamAccess.item, 0);
+            pManager.AddIntegerParameter("ModelHost", "MH", "Host " + ggGHBasic.ListPaths(typeNames), GH_ParamAccess.item, 0);
             // ModelHost must stay at index 8 for this lookup and for the GetData(8) call in
             // SolveInstance.
-            ggGHBasic.setupEnumPicker(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, typeNames);
+            ggGHBasic.AddNamedValues(pManager[8] as Grasshopper.Kernel.Parameters.Param_Integer, typeNames);
 
             // Inputs 3 to 7 (Material, Mark, Description, Parameters, TypeAttributes) are
             // optional; Category and ModelHost have defaults, and Name and Representation must be

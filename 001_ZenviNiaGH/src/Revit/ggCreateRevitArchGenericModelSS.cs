@@ -24,7 +24,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
             Param_Integer sc = pManager[0] as Param_Integer;
             // Named values use the name's array position, which equals the enum value only for
             // gap-free members numbered from 0.

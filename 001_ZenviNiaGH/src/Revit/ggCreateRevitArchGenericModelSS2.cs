@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchGenericModelCategories));
             // Named values are each enum name's position in the name array, so they match the
             // enum's integer values only if members run 0, 1, 2 without gaps.
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit " + ggRevitLib.ElementType.GenericModel.ToString() + " Category :\r\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)RevitArchGenericModelCategories.Generic);
             Param_Integer sc = pManager[0] as Param_Integer;
             foreach (string name in names) sc.AddNamedValue(name, Array.IndexOf(names, name));
             pManager.AddTextParameter("Name", "n", "Name", GH_ParamAccess.item, "NAME");

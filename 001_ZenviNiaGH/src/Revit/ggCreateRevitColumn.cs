@@ -27,8 +27,8 @@ namespace ZenviNia.GH.Revit
             pManager.AddVectorParameter("Rotation", "R", "Rotation", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(RvtJustification));
             // Default 4 is an index into the justification names shown in the input list.
-            pManager.AddIntegerParameter("Justification", "C",  "Justification - " + ggGHBasic.List(names), GH_ParamAccess.item, 4);
-            ggGHBasic.SetupInputList(Params.Input[4] as Param_Integer, names);
+            pManager.AddIntegerParameter("Justification", "C",  "Justification - " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 4);
+            ggGHBasic.AddNamedValues(Params.Input[4] as Param_Integer, names);
             pManager.AddGenericParameter("Level", "Lev", "Level to place element on", GH_ParamAccess.item);
             pManager.AddGenericParameter("Attributes (Instance)", "Par", "Element attributes", GH_ParamAccess.list);
             pManager.AddGenericParameter("TypeAttributes", "TA", "TypeAttribute data", GH_ParamAccess.item);

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitStructuralInstanceUsage));
             // The default of 7 is an index into the RevitStructuralInstanceUsage names, which are
             // also attached as named values.
-            int id = pManager.AddIntegerParameter("Structural framing usage", "U", "Specify structural framing usage: " + ggGHBasic.EnumerateArray(names), GH_ParamAccess.item, 7);
+            int id = pManager.AddIntegerParameter("Structural framing usage", "U", "Specify structural framing usage: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 7);
             (pManager[id] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValues(names);
             pManager.AddGenericParameter("Profile", "P", "Profile (in Revit the profile is always a Rectangle defined by Width, Depth)", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item, "");

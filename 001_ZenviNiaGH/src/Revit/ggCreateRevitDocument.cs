@@ -76,10 +76,10 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Name", "N", "Name of new plan view", GH_ParamAccess.item);
             pManager.AddTextParameter("SubType", "S", "Type of new plan view", GH_ParamAccess.item);
             string[] values = Enum.GetNames(typeof(RevitViewDiscipline));
-            pManager.AddIntegerParameter("Discipline", "D", "Discipline = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)RevitViewDiscipline.Architectural);
+            pManager.AddIntegerParameter("Discipline", "D", "Discipline = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitViewDiscipline.Architectural);
             PopulateDropdownList(pManager.Param(3) as Param_Integer, values);
             values = Enum.GetNames(typeof(RevitPlaneViewNature));
-            pManager.AddIntegerParameter("Nature", "N", "View Nature = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)RevitPlaneViewNature.General);
+            pManager.AddIntegerParameter("Nature", "N", "View Nature = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitPlaneViewNature.General);
             PopulateDropdownList(pManager.Param(4) as Param_Integer, values);
             pManager.AddNumberParameter("Scale", "S", "Scale", GH_ParamAccess.item, 100);
             pManager.AddTextParameter("Template", "T", "Template", GH_ParamAccess.item);

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             string[] members = Enum.GetNames(typeof(RevitStructuralFramingUsage));
-            pManager.AddIntegerParameter("Usage", "Usage", "Structural Framing Usage\n\n" + ggGHBasic.ToStringCSList(members), GH_ParamAccess.item, 3);
+            pManager.AddIntegerParameter("Usage", "Usage", "Structural Framing Usage\n\n" + ggGHBasic.ListPaths(members), GH_ParamAccess.item, 3);
             ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, members);
             pManager.AddGenericParameter("Member Type", "MemberType", "Framing to be correlated with a Revit Framing", GH_ParamAccess.item) ;
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "");
@@ -28,7 +28,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddVectorParameter("Reference Vector", "RefVector", "This vector, along with the curve will define a WorkingPlane", GH_ParamAccess.item) ;
 
             string[] justification = Enum.GetNames(typeof(RvtJustification)) ;
-            int index0 = pManager.AddIntegerParameter("Start", "JustStart", "Justification at Start of CenterLine\n\n" + ggGHBasic.ToStringCSList(justification), GH_ParamAccess.item, 4);
+            int index0 = pManager.AddIntegerParameter("Start", "JustStart", "Justification at Start of CenterLine\n\n" + ggGHBasic.ListPaths(justification), GH_ParamAccess.item, 4);
             ggGHBasic.AddNamedValues(pManager[index0] as Param_Integer, justification) ;
             pManager.AddGenericParameter("Profile", "Profile", "Profile Definition", GH_ParamAccess.item) ;
             pManager.AddGenericParameter("Parameter", "Parameter", "Parameter or List of Parameter to be applied", GH_ParamAccess.list) ;

@@ -37,8 +37,8 @@ namespace ZenviNia.GH.Revit
             string[] allnames = Enum.GetNames(typeof(RevitStructuralInstanceUsage));
             // The registered default is Column, but SolveInstance falls back to Rafter only when
             // no usage value can be read at all.
-            pManager.AddIntegerParameter("Structural Usage", "SU", "Structural Usage\n" + ggGHBasic.ghFormat(allnames), GH_ParamAccess.item, (int)RevitStructuralInstanceUsage.Column);
-            ggGHBasic.setNamedValues(pManager[0] as Param_Integer, allnames);
+            pManager.AddIntegerParameter("Structural Usage", "SU", "Structural Usage\n" + ggGHBasic.ListPaths(allnames), GH_ParamAccess.item, (int)RevitStructuralInstanceUsage.Column);
+            ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, allnames);
             pManager.AddGenericParameter("IfcMemberType", "PType", "IfcMemberType (optional)", GH_ParamAccess.item);//1
             pManager.AddTextParameter("Tag", "Tag", "Tag", GH_ParamAccess.item, "");
             pManager.AddCurveParameter("Axis", "Ax", "Axis", GH_ParamAccess.item);
@@ -46,8 +46,8 @@ namespace ZenviNia.GH.Revit
             allnames = Enum.GetNames(typeof(RvtJustification));
             // Default 4 is a RvtJustification index. SolveInstance shifts it by one to get an
             // IfcCardinalPointReference, so 4 becomes cardinal point 5.
-            pManager.AddIntegerParameter("Justification", "Jus", "Justification\n" + ggGHBasic.ghFormat(allnames), GH_ParamAccess.item, 4);
-            ggGHBasic.setNamedValues(pManager[5] as Param_Integer, allnames);
+            pManager.AddIntegerParameter("Justification", "Jus", "Justification\n" + ggGHBasic.ListPaths(allnames), GH_ParamAccess.item, 4);
+            ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, allnames);
             pManager.AddGenericParameter("Unused", "U", "Unused input (optional)", GH_ParamAccess.item);//6
             pManager.AddGenericParameter("RvtParameter", "RvtP", "RvtParameter (optional list)", GH_ParamAccess.list);//7
             pManager.AddGenericParameter("Attributes", "Attr", "Attributes for input or output linking", GH_ParamAccess.item);//8

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             var names = Enum.GetNames(typeof(RevitStructCategories));
-            pManager.AddIntegerParameter("Category", "Cat.", "Category\n" + ggGHBasic.FormatFromEnums(names), GH_ParamAccess.item, (int)RevitStructCategories.StructuralFraming);
+            pManager.AddIntegerParameter("Category", "Cat.", "Category\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)RevitStructCategories.StructuralFraming);
             ggGHBasic.AddNamedValues(pManager[0] as Param_Integer, names);
             pManager.AddGeometryParameter("Geometry", "G", "Input Geometry", GH_ParamAccess.item);
             pManager.AddGenericParameter("Options", "O", "Options for geometry conversion\nIf not specified default is applied", GH_ParamAccess.item);

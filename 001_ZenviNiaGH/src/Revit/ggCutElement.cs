@@ -125,10 +125,10 @@ namespace ZenviNia.GH.Revit
       string[] categories = Enum.GetNames(typeof(RevitStructGenericModelCategories));
       // The integer input defaults to Framing; setNamedValues lets the user pick a category by its
       // enum name.
-      pManager.AddIntegerParameter("Model Category", "mC", "Select the desired structural model category. Valid entries shown within component.\nEntries are:" + ggGHBasic.getCategory(categories), GH_ParamAccess.item, (int)RevitStructGenericModelCategories.Framing);
+      pManager.AddIntegerParameter("Model Category", "mC", "Select the desired structural model category. Valid entries shown within component.\nEntries are:" + ggGHBasic.ListPaths(categories), GH_ParamAccess.item, (int)RevitStructGenericModelCategories.Framing);
       Param_Integer iParam = (pManager[0] as Param_Integer);
       string[] sCategories = categories;
-      ggGHBasic.setNamedValues(iParam, sCategories);
+      ggGHBasic.AddNamedValues(iParam, sCategories);
       pManager.AddTextParameter("Type", "T", "Type: e.g. A36 I-Section", GH_ParamAccess.item, "GenericModelType");
       pManager.AddGeometryParameter("Geometry", "G", "Geometry (Point, Lines, AND Planar, Closed Curves)", GH_ParamAccess.list);
       pManager.AddGenericParameter("Material", "M", "Single Ifc Material", GH_ParamAccess.item);

@@ -266,6 +266,37 @@ namespace ZenviNia.Ifc
 			return true;
 		}
 		/// <summary>
+		/// The products, with what they hold, written to a file of their own; without a file name its
+		/// path is asked for. Gives the path written, empty when nothing was.
+		/// </summary>
+		public static string WriteFile(string fileName, List<IfcProduct> products)
+		{
+			List<IfcProduct> written = products.Where(x => x != null).ToList();
+			if (written.Count == 0)
+				return "";
+			if (string.IsNullOrEmpty(fileName))
+				fileName = UtilityIFC.SeekSavePath();
+			if (string.IsNullOrEmpty(fileName))
+				return "";
+			DatabaseIfc db = new DatabaseIfc(written[0].Database);
+			foreach (IfcProduct product in written)
+				db.Factory.Duplicate(product, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = true });
+			return db.WriteFile(fileName) ? fileName : "";
+		}
+		/// <summary>
+		/// The model as the text of a file in the format given.
+		/// </summary>
+		public string ToString(FormatIfcSerialization format)
+		{
+			if (format == FormatIfcSerialization.XML)
+				return XmlDocument().OuterXml;
+			if (format == FormatIfcSerialization.JSON)
+				return Json().ToString();
+			StringWriter writer = new StringWriter();
+			WriteSTEP(writer, mFileName);
+			return writer.ToString();
+		}
+		/// <summary>
 		/// The file written in ASCII (ISO 10303-21): the header, then every entity in instance order.
 		/// </summary>
 		internal void WriteSTEP(TextWriter writer, string fileName)
