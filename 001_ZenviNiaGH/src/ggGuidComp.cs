@@ -24,7 +24,7 @@ namespace ZenviNia.GH
 
         #endregion
         #region Methods
-        protected Guid getGuid(string id)
+        protected Guid getGuid(string id = "")
         {
             // The first call binds the id store to this instance. If InstanceGuid has changed
             // since (a copy or paste gives a new instance), every file's stored ids are dropped so

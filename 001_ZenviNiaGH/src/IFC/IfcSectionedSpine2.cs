@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
     /// Builds a sectioned spine from a list of spine curves, with options for banking and for
     /// closing gaps between the curves.
     /// </summary>
-    public class ggCreateIFCSectionedSpine2 : GH.IFC.ggGHComp
+    public class ggCreateIFCSectionedSpine2 : ggGHComp
     {
         public ggCreateIFCSectionedSpine2()
           : base(ao.bla + awn.uzl(350278), awn.uzl(350281), awn.uzl(350289), ao.bkx, ao.blc + awn.uzl(350821))
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
     /// Hidden older version: it has no gap-fill switch, always fills gaps, and does not check the
     /// curve list for null entries.
     /// </summary>
-    public class ggCreateIFCSectionedSpine2SS_OBSOLETE : GH.IFC.ggGHComp
+    public class ggCreateIFCSectionedSpine2SS_OBSOLETE : ggGHComp
     {
         public ggCreateIFCSectionedSpine2SS_OBSOLETE()
           : base(ao.bla + awn.uzl(349978), awn.uzl(350190), awn.uzl(350195), ao.bkx, ao.blc + awn.uzl(349754))

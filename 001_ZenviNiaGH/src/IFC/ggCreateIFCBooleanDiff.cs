@@ -15,13 +15,13 @@ namespace ZenviNia.GH.IFC {
         protected override System.Drawing.Bitmap Icon {  get { return Properties.Resources.ver; }  }
 
         public override Guid ComponentGuid { get { return new Guid("{0A11D35F-C3A3-4705-B495-9E9E562C5410}"); }  }
-        protected override void RegisterInputParams(ZenviNia.GH.IFC.ggGHComp.GH_InputParamManager pManager) {                                             
+        protected override void RegisterInputParams(ZenviNia.GH.ggGHComp.GH_InputParamManager pManager) {                                             
             int p = pManager.AddGeometryParameter("Operand0", "Operand0", "Operand0", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Operands", "Operands", "Subsequent Operands", GH_ParamAccess.list);
             pManager[1].Optional = true;
         }
 
-        protected override void RegisterOutputParams(ZenviNia.GH.IFC.ggGHComp.GH_OutputParamManager pManager) {
+        protected override void RegisterOutputParams(ZenviNia.GH.ggGHComp.GH_OutputParamManager pManager) {
             pManager.AddGeometryParameter("Boolean Diff", "BooleanResult", "Boolean Diff", GH_ParamAccess.item);
         }
 

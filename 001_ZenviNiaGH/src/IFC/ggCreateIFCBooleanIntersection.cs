@@ -15,13 +15,13 @@ namespace ZenviNia.GH.IFC {
         protected override System.Drawing.Bitmap Icon {  get { return Properties.Resources.ver; }  }
 
         public override Guid ComponentGuid {  get { return new Guid("{3AEB0A08-A536-4B62-9E50-9E9FBC29B590}"); }  }
-        protected override void RegisterInputParams(ZenviNia.GH.IFC.ggGHComp.GH_InputParamManager pManager) {
+        protected override void RegisterInputParams(ZenviNia.GH.ggGHComp.GH_InputParamManager pManager) {
             pManager.AddGeometryParameter("Operand0", "Operand0", "Operand0", GH_ParamAccess.item);
             // Operands is not optional here, unlike the difference component.
             pManager.AddGeometryParameter("Operands", "Operands", "Operands", GH_ParamAccess.list);
         }
 
-        protected override void RegisterOutputParams(ZenviNia.GH.IFC.ggGHComp.GH_OutputParamManager pManager) {
+        protected override void RegisterOutputParams(ZenviNia.GH.ggGHComp.GH_OutputParamManager pManager) {
             pManager.AddGeometryParameter("Boolean Intersect", "BooleanResult", "Boolean Intersect", GH_ParamAccess.item);
         }
 

@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
     /// Builds a sectioned spine from a list of profiles, one plane per profile, paired by list
     /// position.
     /// </summary>
-    public class ggCreateIFCSectionedSpine : GH.IFC.ggGHComp
+    public class ggCreateIFCSectionedSpine : ggGHComp
     {
         public ggCreateIFCSectionedSpine()
           : base(ao.bla + awn.uzl(352399), awn.uzl(352421), awn.uzl(352437), ao.bkx, ao.blc + awn.uzl(353175))

@@ -18,11 +18,11 @@ namespace ZenviNia.GH.IFC {
         protected override System.Drawing.Bitmap Icon {  get {return Properties.Resources.vet; }  }
 
         public override Guid ComponentGuid {  get { return new Guid("{3f147b86-9d2b-491a-919e-b17f7c1f8963}"); }  }
-        protected override void RegisterInputParams(ZenviNia.GH.IFC.ggGHComp.GH_InputParamManager pManager) {
+        protected override void RegisterInputParams(ZenviNia.GH.ggGHComp.GH_InputParamManager pManager) {
             pManager.AddCurveParameter("Curve", "Crv", "Curve", GH_ParamAccess.item);
             pManager.AddVectorParameter("ExtrusionVector", "Vector", "ExtrusionVector", GH_ParamAccess.item);
         }
-        protected override void RegisterOutputParams(ZenviNia.GH.IFC.ggGHComp.GH_OutputParamManager pManager) {
+        protected override void RegisterOutputParams(ZenviNia.GH.ggGHComp.GH_OutputParamManager pManager) {
             pManager.AddGeometryParameter("IFC Surface of Extrusion", "ifcSurfExt", "IFC Surface of Extrusion", GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)

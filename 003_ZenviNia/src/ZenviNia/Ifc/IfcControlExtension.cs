@@ -189,6 +189,12 @@ namespace ZenviNia.Ifc
 		public IfcDateTimeSelect ActualFinish { get { return mActualFinish; } set { mActualFinish = value; } }
 		public IfcDateTimeSelect ScheduleFinish { get { return mScheduleFinish; } set { mScheduleFinish = value; } }
 		public double ScheduleDuration { get { return mScheduleDuration; } set { mScheduleDuration = value; } }
+		public IfcDateTimeSelect EarlyStart { get { return mEarlyStart; } set { mEarlyStart = value; } }
+		public IfcDateTimeSelect EarlyFinish { get { return mEarlyFinish; } set { mEarlyFinish = value; } }
+		public IfcDateTimeSelect LateStart { get { return mLateStart; } set { mLateStart = value; } }
+		public IfcDateTimeSelect LateFinish { get { return mLateFinish; } set { mLateFinish = value; } }
+		public double ActualDuration { get { return mActualDuration; } set { mActualDuration = value; } }
+		public bool IsCritical { get { return mIsCritical == IfcLogicalEnum.TRUE; } set { mIsCritical = value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE; } }
 
 		internal IfcScheduleTimeControl() : base() { }
 		internal IfcScheduleTimeControl(DatabaseIfc db, IfcScheduleTimeControl c, DuplicateOptions options) : base(db, c, options)

@@ -167,6 +167,15 @@ namespace ZenviNia.Ifc
 		public IfcDateTime ScheduleFinish { get { return mScheduleFinish; } set { mScheduleFinish = value; } }
 		public IfcDateTime ActualStart { get { return mActualStart; } set { mActualStart = value; } }
 		public IfcDateTime ActualFinish { get { return mActualFinish; } set { mActualFinish = value; } }
+		public IfcDateTime EarlyStart { get { return mEarlyStart; } set { mEarlyStart = value; } }
+		public IfcDateTime EarlyFinish { get { return mEarlyFinish; } set { mEarlyFinish = value; } }
+		public IfcDateTime LateStart { get { return mLateStart; } set { mLateStart = value; } }
+		public IfcDateTime LateFinish { get { return mLateFinish; } set { mLateFinish = value; } }
+		public IfcDuration FreeFloat { get { return mFreeFloat; } set { mFreeFloat = value; } }
+		public IfcDuration TotalFloat { get { return mTotalFloat; } set { mTotalFloat = value; } }
+		public bool IsCritical { get { return mIsCritical == IfcLogicalEnum.TRUE; } set { mIsCritical = value ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE; } }
+		public IfcDuration ActualDuration { get { return mActualDuration; } set { mActualDuration = value; } }
+		public IfcDuration RemainingTime { get { return mRemainingTime; } set { mRemainingTime = value; } }
 
 		internal IfcTaskTime() : base() { }
 		internal IfcTaskTime(DatabaseIfc db, IfcTaskTime t, DuplicateOptions options) : base(db, t)
