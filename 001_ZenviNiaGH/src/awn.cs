@@ -8,6 +8,19 @@ internal static class awn
 {
 	internal static string uzl(int id) { return StringTable.DecodeString(id); }
 }
+/// <summary>
+/// Hidden strings kept under short names (the components' name prefix, category, subcategories);
+/// each stands for its own name. item and list are the parameter accesses the components ask for.
+/// </summary>
+internal static class ao
+{
+	internal static string bla { get { return nameof(bla); } }
+	internal static string bkx { get { return nameof(bkx); } }
+	internal static string blc { get { return nameof(blc); } }
+	internal static string ifc { get { return nameof(ifc); } }
+	internal const Grasshopper.Kernel.GH_ParamAccess item = Grasshopper.Kernel.GH_ParamAccess.item;
+	internal const Grasshopper.Kernel.GH_ParamAccess list = Grasshopper.Kernel.GH_ParamAccess.list;
+}
 
 namespace ZenviNia.GH
 {
@@ -25,19 +38,6 @@ namespace ZenviNia.GH
 	internal static class ae
 	{
 		internal static string bak { get { return nameof(bak); } }
-	}
-	/// <summary>
-	/// Hidden strings kept under short names (the components' name prefix, category, subcategories);
-	/// each stands for its own name. item and list are the parameter accesses the components ask for.
-	/// </summary>
-	internal static class ao
-	{
-		internal static string bla { get { return nameof(bla); } }
-		internal static string bkx { get { return nameof(bkx); } }
-		internal static string blc { get { return nameof(blc); } }
-		internal static string ifc { get { return nameof(ifc); } }
-		internal const Grasshopper.Kernel.GH_ParamAccess item = Grasshopper.Kernel.GH_ParamAccess.item;
-		internal const Grasshopper.Kernel.GH_ParamAccess list = Grasshopper.Kernel.GH_ParamAccess.list;
 	}
 	/// <summary>
 	/// The outcome of the assembly-signature check in belvaFenPriority: bis runs when the key does not

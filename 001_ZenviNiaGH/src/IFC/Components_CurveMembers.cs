@@ -253,7 +253,7 @@ namespace ZenviNia.GH.IFC
             // nothing is connected.
             p.PersistentData.Append(new GH_Integer((int)StructuralCurveMemberTypeEnum.NOTDEFINED));
             int index = pManager.AddParameter(p, "Type", "Type", "Type of IfcStructuralCurveMemberVarying", GH_ParamAccess.item);
-            valroLixBasic.fillList(p, names);
+            ggGHBasic.AddNamedValues(p, names);
 
             index = pManager.AddGenericParameter("Start", "Start", "Start IfcStructuralCurveMemberVarying extremityi nformation", GH_ParamAccess.item);
             pManager.AddGenericParameter("End", "End", "End IfcStructuralCurveMemberVarying extremityi nformation", GH_ParamAccess.item);

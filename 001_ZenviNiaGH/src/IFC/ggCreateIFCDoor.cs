@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCDoor : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCDoor() : base(valroLix.Properties.Resources.NamePrefix + "Door", "Door","Create IFC Door",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCDoor() : base(ZenviNia.Properties.Resources.NamePrefix + "Door", "Door","Create IFC Door",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
         /// IfcFootingTypeEnum, because the choice reaches the library enum by name, not by number.
         /// </summary>
         public enum FootingTypeEnum { CAISSON_FOUNDATION, FOOTING_BEAM, PAD_FOOTING, PILE_CAP, STRIP_FOOTING, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCFooting() : base(valroLix.Properties.Resources.NamePrefix + "Footing", "Footing","Create IFC Footing",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCFooting() : base(ZenviNia.Properties.Resources.NamePrefix + "Footing", "Footing","Create IFC Footing",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
             int name = pManager.AddTextParameter("Footing Name", "FootingName", "Custom name of Footing", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Footing", "Footing", "Representation for IfcFooting", GH_ParamAccess.item);
             ParamIfcFootingType mParamTyoe = new ParamIfcFootingType();
-            valroLixBasic.setValueList(mParamTyoe, Enum.GetNames(typeof(FootingTypeEnum)));
+            ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(FootingTypeEnum)));
             pManager.AddParameter(mParamTyoe, "FootingType", "FootingType", "FootingType", GH_ParamAccess.item);
             // The chained assignment marks both the name input and the type input, which is the
             // last one registered, as optional.

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
         /// each name is the integer the value list supplies.
         /// </summary>
         public enum MemberTypeEnum { BRACE, CHORD, COLLAR, MEMBER, MULLION, PLATE, POST, PURLIN, RAFTER, STRINGER, STRUT, STUD, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCMember() : base(valroLix.Properties.Resources.NamePrefix + "Member", "Member","Create IFC Member",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCMember() : base(ZenviNia.Properties.Resources.NamePrefix + "Member", "Member","Create IFC Member",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
             int oVar = pManager.AddGenericParameter("IfcElementParams", "EP", "IfcElementParams to assign to element", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Member", "Footing", "Representation for IfcFooting", GH_ParamAccess.item);
             ParamIfcMemberType mParamTyoe = new ParamIfcMemberType();
-            valroLixBasic.setValueList(mParamTyoe, Enum.GetNames(typeof(MemberTypeEnum)));
+            ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(MemberTypeEnum)));
             // Persistent data makes the type input fall back to NOTDEFINED when nothing is
             // connected.
             mParamTyoe.PersistentData.Append(new GH_Integer((int)MemberTypeEnum.NOTDEFINED));

@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCOpening : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCOpening() : base(valroLix.Properties.Resources.NamePrefix + "CreateIFCOpening", "Opening","Create IFC Opening",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCOpening() : base(ZenviNia.Properties.Resources.NamePrefix + "CreateIFCOpening", "Opening","Create IFC Opening",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {

@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
         /// The names must match IfcPileTypeEnum for the same name-based conversion.
         /// </summary>
         public enum PileTypeEnum { COHESION, FRICTION, SUPPORT, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCPile() : base(valroLix.Properties.Resources.NamePrefix + "Pile", "Pile","Create IFC Pile",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCPile() : base(ZenviNia.Properties.Resources.NamePrefix + "Pile", "Pile","Create IFC Pile",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -25,10 +25,10 @@ namespace ZenviNia.GH.IFC
             int elementType = pManager.AddTextParameter("Pile Type", "PileType", "Custom name of Pile", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Pile", "Pile", "Representation for IfcPile", GH_ParamAccess.item);
             ParamIfcPileType mParamTyoe = new ParamIfcPileType();
-            valroLixBasic.setValueList(mParamTyoe, Enum.GetNames(typeof(PileTypeEnum)));
+            ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(PileTypeEnum)));
             pManager.AddParameter(mParamTyoe, "PileType", "PileType", "PileType", GH_ParamAccess.item);
             ParamIfcPileConstruction mParamConstruction = new ParamIfcPileConstruction();
-            valroLixBasic.setValueList(mParamConstruction, Enum.GetNames(typeof(PileConstructionEnum)));
+            ggGHBasic.AddNamedValues(mParamConstruction, Enum.GetNames(typeof(PileConstructionEnum)));
             pManager.AddParameter(mParamConstruction, "PileConstruction", "PileType", "PileConstruction", GH_ParamAccess.item);
             // Marks the type input, the construction input and the text input as optional.
             pManager[pManager.ParamCount - 2].Optional = pManager[pManager.ParamCount - 1].Optional = pManager[elementType].Optional = true;

@@ -20,7 +20,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter(awn.uzl(213390), awn.uzl(213387), awn.uzl(213385), GH_ParamAccess.item, true);
             pManager[2].Optional = true;
             ParameterInsertPoint fSeg = new ParameterInsertPoint();
-            valroLixBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(InsertPoint)));
+            ggGHBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(InsertPoint)));
             // The insertion point defaults to the enum value with integer 6.
             fSeg.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(6));
             pManager.AddParameter(fSeg, awn.uzl(213430), awn.uzl(213427), awn.uzl(213425), GH_ParamAccess.item);

@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Cloning the settings keeps later edits to document settings from
                             // reaching this project.
-                            project = new IfcProject(spatialStructure.Value as IfcSite, name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
+                            project = new IfcProject(spatialStructure.Value as IfcSite, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength())
                             { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                             // The step id list is passed to setData to track entities made by this
                             // run.
@@ -85,7 +85,7 @@ namespace ZenviNia.GH.IFC
                         }
                         else if (spatialStructure.Value is IfcBuilding)
                         {
-                            project = new IfcProject(spatialStructure.Value as IfcBuilding, name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
+                            project = new IfcProject(spatialStructure.Value as IfcBuilding, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength())
                             { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                             created.Add(project.StepId);
                             GH_IFCProject ghproject = new GH_IFCProject(project);

@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Settings are cloned so the project gets its own copy of the document
                             // settings.
-                            project = new IfcProject(spatialStructure.Value as IfcSite, name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
+                            project = new IfcProject(spatialStructure.Value as IfcSite, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength())
                             { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                             if (rc != null)
                                 project.RepresentationContexts.Add(rc);
@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
                         }
                         else if (spatialStructure.Value is IfcBuilding)
                         {
-                            project = new IfcProject(spatialStructure.Value as IfcBuilding, name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
+                            project = new IfcProject(spatialStructure.Value as IfcBuilding, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength())
                             { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                             if (rc != null)
                                 project.RepresentationContexts.Add(rc);

@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // The length unit comes from the document settings object, which
                             // EnsureSettings supplies for this component.
-                            project = new IfcProject(site, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) ;
+                            project = new IfcProject(site, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength()) ;
                             project.Guid = getGuid(midString);
                             project.Description = description;
                             project.LongName = longName ;
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
                             IfcFacility facility = sse as IfcFacility ;
                             if (facility != null)
                             {
-                                project = new IfcProject(facility, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) ;
+                                project = new IfcProject(facility, name, ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength()) ;
                                 project.Guid = getGuid(midString);
                                 project.Description = description;
                                 project.LongName = longName ;

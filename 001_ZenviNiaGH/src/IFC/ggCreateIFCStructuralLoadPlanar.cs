@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
             // value 1 picks the second enum name.
             ParameterForceUnit fu = new ParameterForceUnit();
             fu.PersistentData.Append(new GH_Integer(1));
-            ggGHBasic.AddNamedValues(fu, System.Enum.GetNames(typeof(ZenviNia.Ifc.Units.Force)));
+            ggGHBasic.AddNamedValues(fu, System.Enum.GetNames(typeof(Units.Force)));
             pManager.AddParameter(fu, "Units", "U", "Force unit", GH_ParamAccess.item);
         }
 

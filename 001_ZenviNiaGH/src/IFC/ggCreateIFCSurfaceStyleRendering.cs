@@ -29,11 +29,11 @@ namespace ZenviNia.GH.IFC
             string[] values = Enum.GetNames(typeof(ReflectanceMethodEnum));
             // Default 9 is the index of NOTDEFINED in ReflectanceMethodEnum, so reordering that
             // enum changes the default method.
-            pManager.AddIntegerParameter("ReflectanceMethod", "RM", "ReflectanceMethod" + valroLixBasic.getItems(values), GH_ParamAccess.item, 9);
+            pManager.AddIntegerParameter("ReflectanceMethod", "RM", "ReflectanceMethod" + ggGHBasic.ListPaths(values), GH_ParamAccess.item, 9);
 
             // Index 9 must stay the ReflectanceMethod input; adding or reordering inputs above it
             // breaks this lookup and the default.
-            valroLixBasic.AddNamedValues(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager[9] as Grasshopper.Kernel.Parameters.Param_Integer, values);
             // Only the colour input (0) is required; the ReflectanceMethod input has a default
             // value instead.
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = true;

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                 // The project unit comes from the document's plan-unit setting, which
                 // EnsureSettings makes sure exists.
                 ZenviNia.Ifc.IfcProject project = new ZenviNia.Ifc.IfcProject(site, "Default IFCProject",
-                    ZenviNia.GH.ggGHSettingsDocObject.EnsureSettings(this).PlanUnits.AsIfcUnit());
+                    ZenviNia.GH.ggGHSettingsDocObject.EnsureSettings(this).vBeforeSettings.myUnitsLength());
                 ids.Add(project.StepId);
                 // The GUID text is stored as the building Description, not as its Guid.
                 ZenviNia.Ifc.IfcBuilding building = new ZenviNia.Ifc.IfcBuilding(site, pName) { Description = strGuid };

@@ -258,7 +258,7 @@ namespace ZenviNia.Properties
 		internal static Bitmap wall { get { return (Bitmap)ResourceManager.GetObject(nameof(wall), resourceCulture); } }
 	}
 	/// <summary>
-	/// The panel names the stream components read from the resources: their text is not part of this
+	/// The names and panels some components read from the resources: their text is not part of this
 	/// source, so each stands for its own name.
 	/// </summary>
 	internal partial class Resources
@@ -267,5 +267,8 @@ namespace ZenviNia.Properties
 		internal static string categoryRevit { get { return nameof(categoryRevit); } }
 		internal static string subCategory { get { return nameof(subCategory); } }
 		internal static string subCategoryRevit { get { return nameof(subCategoryRevit); } }
+		internal static string NamePrefix { get { return nameof(NamePrefix); } }
+		internal static string ShortCode { get { return nameof(ShortCode); } }
+		internal static string SubCategoryPrefix { get { return nameof(SubCategoryPrefix); } }
 	}
 }
