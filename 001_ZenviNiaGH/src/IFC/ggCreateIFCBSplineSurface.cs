@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
                     }
                     catch (Exception) { }
                 }
-                DatabaseIfc id = (belvaFenPriority.Instance as ggDatabase).Database;
+                DatabaseIfc id = belvaFenPriority.Instance.Database;
                 List<int> ids = new List<int>();
                 if (ghSurface.IsValid)
                 {

@@ -48,9 +48,9 @@ namespace ZenviNia.GH.IFC
                 // registers exactly those in the shared database.
                 List<int> ids = new List<int>();
                 Point3d origin = ptOrigin.Value;
-                IfcBoundingBox boundingBox = new IfcBoundingBox((belvaFenPriority.Instance as ggDatabase).Database, origin, ghHeight.Value, ghWidth.Value, ghDepth.Value, ids);
+                IfcBoundingBox boundingBox = new IfcBoundingBox(belvaFenPriority.Instance.Database, origin, ghHeight.Value, ghWidth.Value, ghDepth.Value, ids);
                 DA.SetData(0, new GH_IFCGeometricRepresentationItem(boundingBox));
-                setData((belvaFenPriority.Instance as ggDatabase).Database, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
 

@@ -42,15 +42,15 @@ namespace ZenviNia.GH.IFC
                 // With no usable curves, nothing is created and the output stays empty.
                 if (curves.Count > 0)
                 {
-                    IfcRepresentationItem.ConvertCurveOptions ccOps = new IfcRepresentationItem.ConvertCurveOptions((belvaFenPriority.Instance as ggDatabase).Database);
-                    IfcCurveBoundedPlane cbp = IfcCurveBoundedPlane.create((belvaFenPriority.Instance as ggDatabase).Database, curves, ccOps, ids);
+                    IfcRepresentationItem.ConvertCurveOptions ccOps = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
+                    IfcCurveBoundedPlane cbp = IfcCurveBoundedPlane.create(belvaFenPriority.Instance.Database, curves, ccOps, ids);
                     // create may return null, for example for curves it cannot bound; in that case
                     // nothing is output or registered.
                     if (cbp != null)
                     {
                         GH_IFCSurface gh = new GH_IFCSurface(cbp);
                         DA.SetData(0, gh);
-                        setData((belvaFenPriority.Instance as ggDatabase).Database, ids);
+                        setData(belvaFenPriority.Instance.Database, ids);
                     }
                 }
             }
