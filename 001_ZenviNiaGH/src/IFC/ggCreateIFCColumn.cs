@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddTextParameter("GlobalId", "G", "Global id as string guid.  If not set a new one will be generated", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("Location", "L", "Location of element", GH_ParamAccess.item);
             ParamIfcColumnType ct = new ParamIfcColumnType();
-            ct.SetPersistentValues(Enum.GetNames(typeof(ColumnTypeEnum)));
+            ct.AddNamedValues(Enum.GetNames(typeof(ColumnTypeEnum)));
             pManager.AddParameter(ct, "ColumnType", "C", "ColumnType", GH_ParamAccess.item);
 			// GlobalId and ColumnType are optional; without a ColumnType the predefined type stays
 			// NOTDEFINED.

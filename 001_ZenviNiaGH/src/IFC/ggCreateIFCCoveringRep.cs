@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("GlobalId", "G", "Global id as string guid.  If not set a new one will be generated", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Location", "L", "Location for element", GH_ParamAccess.item);
             ParamIfcCoveringType cvst = new ParamIfcCoveringType();
-            cvst.SetPersistentValues(Enum.GetNames(typeof(CoveringTypeEnum)));
+            cvst.AddNamedValues(Enum.GetNames(typeof(CoveringTypeEnum)));
             pManager.AddParameter(cvst, "CoveringType", "C", "CoveringType", GH_ParamAccess.item);
             pManager.AddGenericParameter("Material", "M", "Material", GH_ParamAccess.item);
             // GlobalId, CoveringType and Material are optional; Representation and Location must

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddVectorParameter(ggcs(249406), ggcs(249538), ggcs(249406), GH_ParamAccess.item);
             ParamIfcCardinalPointReference param = new ParamIfcCardinalPointReference();
             // The cardinal point input offers every enum name as an item and defaults to MID.
-            param.setItems(Enum.GetNames(typeof(IfcCardinalPointReference)));
+            param.AddNamedValues(Enum.GetNames(typeof(IfcCardinalPointReference)));
             param.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(param, ggcs(249536), ggcs(249573), ggcs(249536), GH_ParamAccess.item);
             pManager.AddPlaneParameter(ggcs(249571), ggcs(249577), ggcs(249591), GH_ParamAccess.list);

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Elevation w/ Flooring", "ElevFlooring", "Elevation with Flooring.  Optional", GH_ParamAccess.item, 0);
             pManager.AddTextParameter("GUID", "GUID", "Optional GUID if Space to be recreated with same GUID", GH_ParamAccess.item);
             ParamIfcElementCompositionEnum paramComposition = new ParamIfcElementCompositionEnum();
-            paramComposition.set(Enum.GetNames(typeof(ElementCompositionEnum)));
+            paramComposition.AddNamedValues(Enum.GetNames(typeof(ElementCompositionEnum)));
             // Default value 1 is ELEMENT, by the order of ElementCompositionEnum.
             paramComposition.PersistentData.Append(new GH_Integer(1));
             pManager.AddParameter(paramComposition, "CompositionType", "CompositionType", "CompositionType", GH_ParamAccess.item);

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             // effect.
             string[] names = Enum.GetNames(typeof(WorkPlanTypeEnum));
             pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WorkPlanTypeEnum.PLANNED);
-            ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).FromTypeDescriptions(names);
+            ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).AddNamedValues(names);
             // Host (0), Name (2) and Predefined (11) stay required; everything else may be left
             // unconnected.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = pManager[10].Optional = true;

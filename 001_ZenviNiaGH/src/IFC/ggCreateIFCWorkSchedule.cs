@@ -32,7 +32,7 @@ namespace ZenviNia.GH.IFC
             // Member names must match IfcWorkScheduleTypeEnum, since the conversion goes by name.
             string[] names = Enum.GetNames(typeof(WorkScheduleTypeEnum));
             pManager.AddIntegerParameter("Predefined", "PT", "Predefined type: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)WorkScheduleTypeEnum.PLANNED);
-            ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).FromTypeDescriptions(names);
+            ((pManager[11] as Grasshopper.Kernel.Parameters.Param_Integer)).AddNamedValues(names);
             // Unlike the work plan, Start Time (9) is not optional here, and SolveInstance
             // requires it along with Name, Host and Predefined.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[10].Optional = true;

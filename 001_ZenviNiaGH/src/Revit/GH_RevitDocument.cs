@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Revit
             // The integer input is bound to the enum names, so index 0 is the first name returned
             // by GetNames.
             pManager.AddIntegerParameter("Function", "Function", "Material Layer Function: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
-            (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer).FromEnum(names);
+            (pManager[2] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValues(names);
             pManager.AddBooleanParameter("Is Structural", "Struct", "Is Structural", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Is Statistical", "Stat", "Is Statistical", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Is Variable", "Var", "Is Variable", GH_ParamAccess.item, frefTemp);
