@@ -181,6 +181,10 @@ namespace ZenviNia.GH
                 mExistData.AddRange(indices);
         }
         private void setData(int index) { mExistData.Add(index); }
+        /// <summary>
+        /// The entity set last through setData, null when none was.
+        /// </summary>
+        protected BaseClassIfc getData { get { return mModel == null || mExistData.Count == 0 ? null : mModel[mExistData[mExistData.Count - 1]]; } }
 
         public override void ClearData()
         {

@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddGeometryParameter("Surface", "Surface", "Underlying Surface (Needs to be NURBS Surface)", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(ggCreateIFCBSplineSurface.BSplineSurfaceForm));
-            pManager.AddIntegerParameter("SurfaceForm", "Form", "Underlying Curve" + GetList(names), GH_ParamAccess.item, 10);
+            pManager.AddIntegerParameter("SurfaceForm", "Form", "Underlying Curve" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 10);
             foreach (string s in names)
                 (pManager[1] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValue(s, (int)Enum.Parse(typeof(ggCreateIFCBSplineSurface.BSplineSurfaceForm), s));
         }

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(IfcTransitionCode));
             // The integer input defaults to 0, and each transition name is added as a named value,
             // so users can pick by name while the stored value stays the enum's integer.
-            int id = pManager.AddIntegerParameter("Transition", "Transition", "Transition" + GetList(names), GH_ParamAccess.item, 0);
+            int id = pManager.AddIntegerParameter("Transition", "Transition", "Transition" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
             foreach (string s in names)
                 (pManager[id] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValue(s, (int)Enum.Parse(typeof(IfcTransitionCode), s));
             pManager.AddGeometryParameter("Placement", "Placement", "placement of curve in space", GH_ParamAccess.item);

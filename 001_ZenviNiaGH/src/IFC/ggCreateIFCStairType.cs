@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            if (setTypeData(DA))
+            if (validate())
             {
                 int number = 0;
                 IfcStairTypeEnum type = default(IfcStairTypeEnum);

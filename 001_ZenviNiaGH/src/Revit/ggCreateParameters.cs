@@ -40,7 +40,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
             // Index 2 is the Units input registered just above; registering a new input ahead of
             // it would shift this index.
-            PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
@@ -147,7 +147,7 @@ namespace ZenviNia.GH.Revit
             // The dropdown default follows the model unit worked out above and is stored as the
             // enum ordinal.
             pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
-            PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
@@ -218,7 +218,7 @@ namespace ZenviNia.GH.Revit
             else if (system == Rhino.UnitSystem.Yards)
                 units = Units.Volume.yd3;
             pManager.AddIntegerParameter("Units", "U", "Units = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)units);
-            PopulateDropdownList(pManager.Param(2) as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, values);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {

@@ -77,10 +77,10 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("SubType", "S", "Type of new plan view", GH_ParamAccess.item);
             string[] values = Enum.GetNames(typeof(RevitViewDiscipline));
             pManager.AddIntegerParameter("Discipline", "D", "Discipline = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitViewDiscipline.Architectural);
-            PopulateDropdownList(pManager.Param(3) as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager.Param(3) as Param_Integer, values);
             values = Enum.GetNames(typeof(RevitPlaneViewNature));
             pManager.AddIntegerParameter("Nature", "N", "View Nature = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitPlaneViewNature.General);
-            PopulateDropdownList(pManager.Param(4) as Param_Integer, values);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Param_Integer, values);
             pManager.AddNumberParameter("Scale", "S", "Scale", GH_ParamAccess.item, 100);
             pManager.AddTextParameter("Template", "T", "Template", GH_ParamAccess.item);
             pManager.AddTextParameter("Title", "T", "Title on Sheet", GH_ParamAccess.item);
