@@ -19,7 +19,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{128A4565-FC98-4747-9E52-43D9A99CD017}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_IDS() : base(ggGHComp.Category + " IDS", "Specification", "ggIDS Specification Create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_IDS() : base(ggGHInfo.NamePrefix + " IDS", "Specification", "ggIDS Specification Create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{731E44D4-FC81-4C3F-9DDA-4868E8560C61}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_Info() : base(ggGHComp.Category + " IDS", "Information", "ggIDS Info create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_Info() : base(ggGHInfo.NamePrefix + " IDS", "Information", "ggIDS Info create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -157,7 +157,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{A438EC40-5282-4945-A337-50C430204775}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_Applicability() : base(ggGHComp.Category + " IDS", "Applicability", "ggIDS Applicability create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_Applicability() : base(ggGHInfo.NamePrefix + " IDS", "Applicability", "ggIDS Applicability create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -225,7 +225,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{FD2F3B1F-8F32-42D8-AA62-477AF6F76DE1}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_ApplicabilityEntityExpanded() : base(ggGHComp.Category + " IDS", "Applicability Entity Expanded", "ggIDS Applicability Entity Expanded create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_ApplicabilityEntityExpanded() : base(ggGHInfo.NamePrefix + " IDS", "Applicability Entity Expanded", "ggIDS Applicability Entity Expanded create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -263,7 +263,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{5FCFB998-F9EF-453C-83EF-45998BA3E034}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_ApplicabilityEntitySpecific() : base(ggGHComp.Category + " IDS", "Applicability Entity Specific", "ggIDS Applicability Entity Specific create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_ApplicabilityEntitySpecific() : base(ggGHInfo.NamePrefix + " IDS", "Applicability Entity Specific", "ggIDS Applicability Entity Specific create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -318,7 +318,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{367A3715-8BB5-4A85-A2CC-70D6E6B13E6C}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_ApplicabilityEntity_OBSOLETE() : base(ggGHComp.Category + " IDS", "Applicability Entity", "ggIDS Applicability Entity create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_ApplicabilityEntity_OBSOLETE() : base(ggGHInfo.NamePrefix + " IDS", "Applicability Entity", "ggIDS Applicability Entity create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
@@ -360,7 +360,7 @@ namespace ZenviNia.GH.IDS
     {
         public override Guid ComponentGuid { get { return new Guid("{D4835AA4-3F82-4B20-8111-FF134843FB3F}"); } }
         protected override Bitmap Icon { get { return Properties.Resources.vdv; } }
-        public ggIDS_Entity() : base(ggGHComp.Category + " IDS", "Entity", "ggIDS Entity create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
+        public ggIDS_Entity() : base(ggGHInfo.NamePrefix + " IDS", "Entity", "ggIDS Entity create.", SubCategoryGGGH.I, SubCategoryValidation.Specification) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)

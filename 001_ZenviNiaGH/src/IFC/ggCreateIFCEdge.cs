@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                 IfcEdgeCurve ec = new IfcEdgeCurve(start, end, poly, true);
                 ids.Add(ec.StepId);
                 DA.SetData(0, new GH_IFCEdgeCurve(ec));
-                setData(model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
         public override Guid ComponentGuid

@@ -62,14 +62,14 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // The placement is left null when the container's placement passes same() within
             // tolerance. Otherwise an origin placement is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0))));
             IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
             roof.SetMaterial(mat);
             roof.setRelatingType(type);
             // The roof's own step id follows its shape entities in the list passed to setData.
             entities.Add(roof.StepId);
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(roof);
-            setData(ghFile(), entities);
+            setData(belvaFenPriority.Instance.Database, entities);
 
             DA.SetData(0, cp);
         }

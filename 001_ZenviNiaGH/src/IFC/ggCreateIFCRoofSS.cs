@@ -86,13 +86,13 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // No placement is created when the structure's placement passes same() within
             // tolerance. Otherwise one is created at 0,0,0.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0))));
             IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = pt };
             // The entity list gets the roof's step id after its shape entities, and setData
             // records them together.
             entities.Add(roof.StepId);
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(roof);
-            setData(ghFile(), entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             // Registers the roof with the spatial structure element it belongs to.
             l.addElement(cp);
 

@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // There is no placement when the structure's placement passes same() within tolerance.
             // Otherwise a local placement at the origin is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0))));
             // A new Guid is generated on every solve.
             IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name };
             entities.Add(roof.StepId);
@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
             if(DA.GetData(3, ref t))
                 roof.setRelatingType(t.Value as IfcRoofType);
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(roof);
-            setData(ghFile(), entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             // Adds the roof to the structure element that contains it.
             l.addElement(cp);
 

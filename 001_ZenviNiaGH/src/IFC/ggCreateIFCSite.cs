@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
                     // is attached to the model's project. Input 8 is registered as a geometry
                     // parameter but read as GH_IFCSite, so the cast must succeed for the first
                     // branch.
-                    IfcSite site = (DA.GetData(8, ref ghSite) ? new IfcSite(ghSite.Value as IfcSite, Name) : new IfcSite((IfcProject)m_model.Project, Name));
+                    IfcSite site = (DA.GetData(8, ref ghSite) ? new IfcSite(ghSite.Value as IfcSite, Name) : new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name));
                     // Step ids are collected in creation order and handed to setData, so every
                     // entity created here has to be added to indices.
                     indices.Add(site.StepId);
@@ -199,7 +199,7 @@ namespace ZenviNia.GH.IFC
 					try { et = (ElementCompositionEnum)composition; Enum.TryParse<IfcElementCompositionEnum>(et.ToString(), out ct); }
 					catch (Exception) { }
                     List<int> indices = new List<int>();
-                    IfcSite site = new IfcSite((IfcProject)m_model.Project, Name) { Guid = getGuid(guidIFC), Description = Description };
+                    IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description };
 					indices.Add(site.StepId);
 					if (DA.GetData(0, ref item))
 					{
@@ -303,7 +303,7 @@ namespace ZenviNia.GH.IFC
 					if (DA.GetData(6, ref project))
 					{
 						List<int> indices = new List<int>();
-						IfcSite site = new IfcSite((IfcProject)m_model.Project, Name) { Guid = getGuid(guidIFC), Description = Description, RefElevation = elevation };
+						IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description, RefElevation = elevation };
 						indices.Add(site.StepId);
 						// First throws if the project has no aggregation relation; the exception
 						// is reported by the catch below.

@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
                 // An invalid plane produces no output and no error message.
                 if (placement.IsValid)
                 {
-                    IfcAxis2Placement3D ap3d = new IfcAxis2Placement3D(model, placement.Value, ids);
+                    IfcAxis2Placement3D ap3d = new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, placement.Value, ids);
                     IfcTextLiteral tl = null;
                     double height = 0, width = 0;
                     // With no height, the plain literal is made and any width input is ignored.
@@ -115,14 +115,14 @@ namespace ZenviNia.GH.IFC
                         }
                         // The extent is created before the literal that refers to it, and its id
                         // goes first in ids.
-                        IfcPlanarExtent extent = new IfcPlanarExtent(model, height, width);
+                        IfcPlanarExtent extent = new IfcPlanarExtent(belvaFenPriority.Instance.Database, height, width);
                         ids.Add(extent.StepId);
                         tl = new IfcTextLiteralWithExtent(text, ap3d, path, extent, alignment);
                         ids.Add(tl.StepId);
                     }
                     GH_IFCGeometricRepresentationItem tlWrapper = new GH_IFCGeometricRepresentationItem(tl);
                     DA.SetData(0, tlWrapper);
-                    setData(model, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                     // Any other geometry must cast to Point3d; a new IfcCartesianPoint then adds
                     // its own id to ids, ahead of the vertex id.
                     if (p.CastTo(out p3d))
-                        point = new IfcCartesianPoint(model, p3d, ids);
+                        point = new IfcCartesianPoint(belvaFenPriority.Instance.Database, p3d, ids);
                     else
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Point could not be created");
@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
                 IfcVertexPoint vp = new IfcVertexPoint(point);
                 ids.Add(vp.StepId);
                 DA.SetData(0, new GH_IFCVertex(vp));
-                setData(model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
         public override Guid ComponentGuid

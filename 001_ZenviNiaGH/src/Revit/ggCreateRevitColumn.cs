@@ -72,7 +72,7 @@ namespace ZenviNia.GH.Revit
                 List<int> entities = new List<int>();
                 // The column is always placed in the uppermost building of the project, and the
                 // reference text is stored as its tag.
-                IfcColumn c = new IfcColumn(ggRevit.Scribe.Project.UppermostBuilding(), ghElementType.Value as IfcColumnType, a, vrot, ipp, null, entities) { Guid = getGuid(), Tag = reference };
+                IfcColumn c = new IfcColumn(belvaFenPriority.Instance.Database.Project.UppermostBuilding(), ghElementType.Value as IfcColumnType, a, vrot, ipp, null, entities) { Guid = getGuid(), Tag = reference };
                 if(c!=null)
                 {
                     GH_RvtElement ghColumn = new GH_RvtElement(c);
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.Revit
                     }
                     // Entities are registered before the output is set so downstream components
                     // see a complete element.
-                    setData(ggRevit.Scribe, entities);
+                    setData(belvaFenPriority.Instance.Database, entities);
 
                     DA.SetData(0, ghColumn);
 

@@ -68,8 +68,8 @@ namespace ZenviNia.GH.Revit
                         uniformProfile = gip.Value as IfcProfileDef;
                         // A profile from another model view is duplicated into the writer's
                         // database so that references stay within one model.
-                        if (uniformProfile.Database.ModelView != ggRevit.Scribe.ModelView)
-                            uniformProfile = ggRevit.Scribe.Factory.Duplicate(uniformProfile) as IfcProfileDef;
+                        if (uniformProfile.Database.ModelView != belvaFenPriority.Instance.Database.ModelView)
+                            uniformProfile = belvaFenPriority.Instance.Database.Factory.Duplicate(uniformProfile) as IfcProfileDef;
                     }
                     else
                     {
@@ -78,8 +78,8 @@ namespace ZenviNia.GH.Revit
                         {
                             // Parsed section properties are in SI units and are scaled into the
                             // writer's units before building the profile.
-                            bp = bp.scale(1 / ggRevit.Scribe.ScaleSI);
-                            uniformProfile = IfcProfileDef.ifr(ggRevit.Scribe, "", bp, entities, 1);
+                            bp = bp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
+                            uniformProfile = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, "", bp, entities, 1);
                         }
                     }
                 }
@@ -125,7 +125,7 @@ namespace ZenviNia.GH.Revit
                     entities.Add(ct.StepId);
                     // Declaring the type on the project context is required so it is written even
                     // when no instance uses it.
-                    ggRevit.Scribe.Context.AddDeclared(ct);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(ct);
                     if (ghTA != null)
                         ghTA.Value.addRevitType(ct);
 
@@ -149,7 +149,7 @@ namespace ZenviNia.GH.Revit
                             ct.HasPropertySets.Add(ps);
                         }
                     }
-                    setData(ggRevit.Scribe, entities);
+                    setData(belvaFenPriority.Instance.Database, entities);
                     DA.SetData(0, new GH_RvtColumnType(ct));
                 }
                 else

@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Revit
                 entities.Add(oe.StepId);
                 // The framing wrapper's FramingVoid flag is cleared once its opening is created.
                 ghMember.FramingVoid = false;
-                setData(ggRevit.Scribe, entities);
+                setData(belvaFenPriority.Instance.Database, entities);
                 DA.SetData(0, new GH_RvtElement(oe));
             }
             catch (Exception ex) { DA.SetData(0, null); AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in ggCreateRevitFramingVoid.SolveInstance: " + ex.Message + ex.StackTrace); }
