@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddVectorParameter(awn.uzl(249406), awn.uzl(249538), awn.uzl(249406), GH_ParamAccess.item);
             ParamIfcCardinalPointReference param = new ParamIfcCardinalPointReference();
             // The cardinal point input offers every enum name as an item and defaults to MID.
-            param.setItems(Enum.GetNames(typeof(IfcCardinalPointReference)));
+            param.AddNamedValues(Enum.GetNames(typeof(IfcCardinalPointReference)));
             param.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(param, awn.uzl(249536), awn.uzl(249573), awn.uzl(249536), GH_ParamAccess.item);
             pManager.AddPlaneParameter(awn.uzl(249571), awn.uzl(249577), awn.uzl(249591), GH_ParamAccess.list);
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                         IfcRailing railing = new IfcRailing(ifcProd, (IfcRailingType)type.Value, path, gh_v.Value, bottomX, m_plns2, ccO, ids) { GlobalId = gh_p.Value.GlobalId, Name = gh_p.Value.Name, Description = gh_p.Value.Description, Tag = gh_p.Value.Tag, ObjectType = gh_p.Value.ObjectType };
                         if (railing != null)
                         {
-                            setData(belvaFenPriority.Instance.Tracker, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_IFCBuildingElement(railing));
                         }
                     }
