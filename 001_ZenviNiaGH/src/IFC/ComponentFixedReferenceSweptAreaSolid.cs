@@ -111,9 +111,9 @@ namespace ZenviNia.GH.IFC
                             {
                                 // For longer polylines the library decides what to build and
                                 // returns a general representation item, so the output wrapper is
-                                // made with Create instead of a swept-solid type.
+                                // made with makeGoo instead of a swept-solid type.
                                 IfcGeometricRepresentationItem igri = IfcSolidModel.ConvertPolylineAlongPath(ipd, pline, fixedref, tol);
-                                DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(igri));
+                                DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(igri));
                                 // This overload registers the single item instead of an id list.
                                 setData(igri);
                             }

@@ -25,7 +25,7 @@ namespace ZenviNia.GH.IFC
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{
 			ParamIfcAlarmType pType = new ParamIfcAlarmType();
-			ggGHBasic.ConfigEnumParam(pType, Enum.GetNames(typeof(AlarmTypeEnum)));
+			ggGHBasic.AddNamedValues(pType, Enum.GetNames(typeof(AlarmTypeEnum)));
 			// Persistent default of NOTDEFINED, so input 0 still yields a value when nothing is
 			// connected.
 			pType.PersistentData.Append(new GH_Integer((int)AlarmTypeEnum.NOTDEFINED));
@@ -84,7 +84,8 @@ namespace ZenviNia.GH.IFC
 			DA.GetData(6, ref tag);
 			DA.GetData(7, ref elementType);
 			
-			IfcAlarmType at = new IfcAlarmType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = mat };
+			IfcAlarmType at = new IfcAlarmType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidin), Description = description, Tag = tag, ElementType = elementType };
+			at.SetMaterial(mat);
 			// A single representation map is attached; the type is only created once all required
 			// inputs have been read.
 			at.RepresentationMaps.Add((IfcRepresentationMap)grm.Value);

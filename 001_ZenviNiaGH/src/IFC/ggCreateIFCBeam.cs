@@ -19,7 +19,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeam : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeam() : base("ggCreate"+IfcIfc4.Beam,"Create"+IfcIfc4.Beam, "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName(), SubCategoryName()) { }
+        public ggCreateIFCBeam() : base("ggCreate"+IfcIfc4.Beam,"Create"+IfcIfc4.Beam, "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName.Name(), SubCategoryName.Name()) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 
@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcBeamType pbT = new ParamIfcBeamType();
             // The names of BeamTypeEnum fill the type choices, so their order defines the index
             // mapping. Index 0 is BEAM.
-            ggGHBasic.AppendEnumerationObe(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             // The type input defaults to index 0, which is BEAM.
             pbT.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);

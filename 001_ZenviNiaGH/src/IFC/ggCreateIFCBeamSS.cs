@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeamSS : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeamSS() : base("ggBeam - Section","Create"+IfcIfc4.Beam + " SS", "Creates \"Stick\" "+IfcIfc4.Beam + " element in ifc.", CategoryName(), SubCategoryName()) { }
+        public ggCreateIFCBeamSS() : base("ggBeam - Section","Create"+IfcIfc4.Beam + " SS", "Creates \"Stick\" "+IfcIfc4.Beam + " element in ifc.", CategoryName.Name(), SubCategoryName.Name()) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 
@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Parent Structural Building Storey", "PSBS", "(OPTIONAL) Third party method of tracking Parent Structural Building Storey", GH_ParamAccess.item);
 
             ParamIfcBeamType pbT = new ParamIfcBeamType();
-            ggGHBasic.AppendEnumerationObe(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);
             // Name and Type are optional. The axis and the storey must be connected.
             pManager[1].Optional = pManager[3].Optional = true;

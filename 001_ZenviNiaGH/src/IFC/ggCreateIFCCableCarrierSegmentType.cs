@@ -31,9 +31,9 @@ namespace ZenviNia.GH.IFC
             // and is the default.
             string[] val = Enum.GetNames(typeof(CableCarrierSegmentTypeEnum));
             int iType = pManager.AddIntegerParameter("Type", "Type", "Type of cable carrier segment" 
-                + ggGHBasic.concat(val), GH_ParamAccess.item, (int)CableCarrierSegmentTypeEnum.NOTDEFINED);
+                + ggGHBasic.ListPaths(val), GH_ParamAccess.item, (int)CableCarrierSegmentTypeEnum.NOTDEFINED);
             Grasshopper.Kernel.Parameters.Param_Integer pi = pManager[iType] as Grasshopper.Kernel.Parameters.Param_Integer;
-            ggGHBasic.AddPersistentValueListAt(pi, val);
+            ggGHBasic.AddNamedValues(pi, val);
 
             pManager.AddGenericParameter("Material", "Material", "Material or MaterialLayerSet to apply to all Ifc objects", GH_ParamAccess.item);
             pManager.AddTextParameter("Guid", "GUID", "GUID to apply to object.  Leave blank if new guid is desired", GH_ParamAccess.item, "");
@@ -111,7 +111,8 @@ namespace ZenviNia.GH.IFC
                 }
                 // The material set is assigned through MaterialSelect here, while the cable
                 // segment type takes it as a constructor argument.
-                IfcCableCarrierSegmentType segmentType = new IfcCableCarrierSegmentType(belvaFenPriority.Instance.Database, name, eType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type2, MaterialSelect = mp };
+                IfcCableCarrierSegmentType segmentType = new IfcCableCarrierSegmentType(belvaFenPriority.Instance.Database, name, eType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type2 };
+                segmentType.SetMaterial(mp);
                 ids.Add(segmentType.StepId);
                 // ids holds every entity created in this solve: the optional new profile set, then
                 // the type.

@@ -17,8 +17,8 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCurtainWallType : ggGuidCompIFC
     {
-	    public ggCreateIFCCurtainWallType() : base( string.Concat(ggGHLabels.NamePrefix, "CurtainWallType"), "IfcCurtainWallType",
-		    "Create IfcCurtainWallType", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "Building")) {}
+	    public ggCreateIFCCurtainWallType() : base( string.Concat(ggGHConstants.NamePrefix, "CurtainWallType"), "IfcCurtainWallType",
+		    "Create IfcCurtainWallType", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Building")) {}
 
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary ; } }
        public override System.Guid ComponentGuid { get { return new System.Guid("{0FABB71C-D558-40D8-A314-DBE3ED736457}"); } }
@@ -72,7 +72,8 @@ namespace ZenviNia.GH.IFC
                     {
                         GH_IFCMaterialLayerSet ghml = goo as GH_IFCMaterialLayerSet;
                         if (ghml != null)
-                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag, MaterialSelect = ghml.Value as IfcMaterialLayerSet };
+                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag };
+                            cx.SetMaterial(ghml.Value as IfcMaterialLayerSet);
                         else
                         {
                             GH_IFCMaterialLayer ghl = goo as GH_IFCMaterialLayer;
@@ -87,7 +88,8 @@ namespace ZenviNia.GH.IFC
                             // with the type.
                             IfcMaterialLayerSet ifcSet = new IfcMaterialLayerSet(ghl.Value as IfcMaterialLayer, Name) { Description = Description };
                             entities.Add(ifcSet.StepId);
-                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag, MaterialSelect = ifcSet };
+                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag };
+                            cx.SetMaterial(ifcSet);
                         }
                     }
                 }

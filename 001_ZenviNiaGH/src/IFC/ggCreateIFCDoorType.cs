@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcDoorType paramIfcDoorType = new ParamIfcDoorType();
             string[] names = Enum.GetNames(typeof(DoorTypeEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorType, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorType, names);
             // The default DoorType index is DOOR (0). The hidden variant below defaults to
             // NOTDEFINED.
             paramIfcDoorType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeEnum.DOOR));
@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
 
             ParamIfcDoorTypeOperation paramIfcDoorTypeOperation = new ParamIfcDoorTypeOperation();
             names = Enum.GetNames(typeof(DoorTypeOperationEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorTypeOperation, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorTypeOperation, names);
             paramIfcDoorTypeOperation.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeOperationEnum.NOTDEFINED));
             int index = pManager.AddParameter(paramIfcDoorTypeOperation, "OperationType", "OT", "OperationType", GH_ParamAccess.item);
             
@@ -185,9 +185,9 @@ namespace ZenviNia.GH.IFC
                 { Guid = getGuid(guid), 
                   Description = description, 
                   Tag = tag,
-                  MaterialSelect = material,
                   UserDefinedOperationType = userdefinedOperation               
                 };
+                ifcDoorType.SetMaterial(material);
                 // ElementType is assigned only for a non-empty string, so an empty input keeps the
                 // constructor's value.
                 if (DA.GetData(11, ref userdefinedType))
@@ -248,7 +248,7 @@ namespace ZenviNia.GH.IFC
         {
             ParamIfcDoorType paramIfcDoorType = new ParamIfcDoorType();
             string[] names = Enum.GetNames(typeof(DoorTypeEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorType, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorType, names);
             // The default DoorType here is NOTDEFINED (index 4), unlike the visible component's
             // DOOR.
             paramIfcDoorType.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeEnum.NOTDEFINED));
@@ -256,7 +256,7 @@ namespace ZenviNia.GH.IFC
 
             ParamIfcDoorTypeOperation paramIfcDoorTypeOperation = new ParamIfcDoorTypeOperation();
             names = Enum.GetNames(typeof(DoorTypeOperationEnum));
-            ggGHBasic.addEditorDropDown(paramIfcDoorTypeOperation, names);
+            ggGHBasic.AddNamedValues(paramIfcDoorTypeOperation, names);
             paramIfcDoorTypeOperation.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)DoorTypeOperationEnum.NOTDEFINED));
             int index = pManager.AddParameter(paramIfcDoorTypeOperation, "OperationType", "OT", "OperationType", GH_ParamAccess.item);
 
@@ -335,8 +335,8 @@ namespace ZenviNia.GH.IFC
                 IfcDoorType ifcDoorType = new IfcDoorType(belvaFenPriority.Instance.Database, name, ifcDoorTypeEnum, ifcDoorTypeOperationEnum, useDoorOperationType.Value)
                 { Guid = getGuid(guid),
                   Description = description, 
-                  Tag = tag,
-                  MaterialSelect = material};
+                  Tag = tag};
+                ifcDoorType.SetMaterial(material);
                 if (DA.GetData(9, ref elementType))
                     if (!string.IsNullOrEmpty(elementType))
                         ifcDoorType.ElementType = elementType;

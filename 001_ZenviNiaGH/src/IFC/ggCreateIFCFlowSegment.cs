@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("IFCFlowSegmentType", "IFCFlowSegmentType", "IFC Flow Segment Type", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining Segment", GH_ParamAccess.item);
             ParamIfcCardinalPointReference pr = new ParamIfcCardinalPointReference();
-            ggGHBasic.AddPersistentValueListAt(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
             pr.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(pr, "Position", "Position", "Locational representation of segment", GH_ParamAccess.item);
 
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 segment.Description = param.Value.Description;
                 segment.ObjectType = param.Value.ObjectType;
                 segment.Tag = param.Value.Tag;
-                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.Create(segment);
+                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                 setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, ghObj);
             }

@@ -4,7 +4,7 @@ using System.IO;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using static ZenviNia.GH.IFC.ggGHBasic;
+using static ZenviNia.GH.ggGHBasic;
 using static ZenviNia.Ifc.DatabaseIfc;
 using static ZenviNia.Ifc.GlobalDefines;
 
@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
             // database.
             setData(belvaFenPriority.Instance.Database, ids);
             // The element is also added to the host wrapper, so the host holds its contents.
-            host.Add(ifc);
+            host.AddElement(ifc);
             DA.SetData(0, ifc);
         }
 

@@ -40,7 +40,7 @@ namespace ZenviNia.GH.IFC
 			// name arrives; its default "SITE" normally satisfies this.
 			ippScope.Optional = ippDescription.Optional = ippLatitude.Optional = ippLongitude.Optional = ippElevation.Optional = ippGuid.Optional = true;
 			ParamIfcElementCompositionEnum ippCompositionType = new ParamIfcElementCompositionEnum();
-            ggGHBasic.SetEnumNames(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
             // Default composition is ELEMENT, stored as integer 1 because the enum below starts at
             // COMPLEX = 0.
             ippCompositionType.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.ELEMENT));
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
                     // is attached to the model's project. Input 8 is registered as a geometry
                     // parameter but read as GH_IFCSite, so the cast must succeed for the first
                     // branch.
-                    IfcSite site = (DA.GetData(8, ref ghSite) ? new IfcSite(ghSite.Value as IfcSite, Name) : new IfcSite((IfcProject)m_model.Project, Name));
+                    IfcSite site = (DA.GetData(8, ref ghSite) ? new IfcSite(ghSite.Value as IfcSite, Name) : new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name));
                     // Step ids are collected in creation order and handed to setData, so every
                     // entity created here has to be added to indices.
                     indices.Add(site.StepId);
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
 			var ippGuid = pManager[6];
 			ippScope.Optional = ippDescription.Optional = ippLatitude.Optional = ippLongitude.Optional = ippElevation.Optional = ippGuid.Optional = true;
 			ParamIfcElementCompositionEnum ippCompositionType = new ParamIfcElementCompositionEnum();
-            ggGHBasic.SetEnumNames(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
+            ggGHBasic.AddNamedValues(ippCompositionType, Enum.GetNames(typeof(ElementCompositionEnum)));
             ippCompositionType.PersistentData.Append(new GH_Integer((int)ElementCompositionEnum.ELEMENT));
             pManager.AddParameter(ippCompositionType, "Composition Type", "CT", "Denotes the type of the site entity, noting whether it comprises a single element or a set of elements", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("Terrain Surface", "RT", "Representation of terrain as shape", GH_ParamAccess.item);
@@ -199,7 +199,7 @@ namespace ZenviNia.GH.IFC
 					try { et = (ElementCompositionEnum)composition; Enum.TryParse<IfcElementCompositionEnum>(et.ToString(), out ct); }
 					catch (Exception) { }
                     List<int> indices = new List<int>();
-                    IfcSite site = new IfcSite((IfcProject)m_model.Project, Name) { Guid = getGuid(guidIFC), Description = Description };
+                    IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description };
 					indices.Add(site.StepId);
 					if (DA.GetData(0, ref item))
 					{
@@ -303,7 +303,7 @@ namespace ZenviNia.GH.IFC
 					if (DA.GetData(6, ref project))
 					{
 						List<int> indices = new List<int>();
-						IfcSite site = new IfcSite((IfcProject)m_model.Project, Name) { Guid = getGuid(guidIFC), Description = Description, RefElevation = elevation };
+						IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description, RefElevation = elevation };
 						indices.Add(site.StepId);
 						// First throws if the project has no aggregation relation; the exception
 						// is reported by the catch below.

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
 		}
 
 		/// <summary>ggCreateSurfaceMembParameters Constructor</summary>
-		public ggCreateSurfaceMembParameters() : base(ggGHNaming.NamePrefix + "Parameters.SurfaceMemb", "SurfaceMembParams", "Parameters to define IfcStructuralSurfaceMember", ggGHNaming.Category, ggGHNaming.SubcategoryPrefix + TABNAMECONSTRUCT) { }
+		public ggCreateSurfaceMembParameters() : base(ggGHStrings.NamePrefix + "Parameters.SurfaceMemb", "SurfaceMembParams", "Parameters to define IfcStructuralSurfaceMember", ggGHStrings.Category, ggGHStrings.SubcategoryPrefix + TABNAMECONSTRUCT) { }
 
 		/// <summary>
 		/// Gets the exposure.
@@ -46,9 +46,9 @@ namespace ZenviNia.GH.IFC
 			string[] names = Enum.GetNames(typeof(StructuralSurfaceMemberTypeEnum));
 			// Default 2 selects SHELL in the enumeration above, so the integer values must stay in
 			// step with the enum order.
-			int i = pManager.AddIntegerParameter("Type", "T", "Type is one of " + ggGHBasic.EnumerationDescription(names), GH_ParamAccess.item, 2);
+			int i = pManager.AddIntegerParameter("Type", "T", "Type is one of " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 			Grasshopper.Kernel.Parameters.Param_Integer i0 = pManager[i] as Grasshopper.Kernel.Parameters.Param_Integer;
-			ggGHBasic.SetEnumerationValues(i0, names);
+			ggGHBasic.AddNamedValues(i0, names);
 			pManager.AddGenericParameter("BoundaryCondition", "BC", "BoundaryCondition", GH_ParamAccess.list);
 			pManager.AddBooleanParameter("IsExternal", "Xt", "If True this represents the entire element", GH_ParamAccess.item, true);
 			pManager.AddIntegerParameter("Dimensions", "#D", "Dimensions", GH_ParamAccess.item, 1);

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
 {
     public class ggCreateIFCPerson : ggGHComp
     {
-        public ggCreateIFCPerson() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Addresses", ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")    { }
+        public ggCreateIFCPerson() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Addresses", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")    { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -80,8 +80,8 @@ namespace ZenviNia.GH.IFC
 
     public class ggCreateIFCPersonAndOrganization : ggGHComp
     {
-        public ggCreateIFCPersonAndOrganization() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Addresses",
-            ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")    { }
+        public ggCreateIFCPersonAndOrganization() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Addresses",
+            ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")    { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -118,8 +118,8 @@ namespace ZenviNia.GH.IFC
     }
     public class ggCreateIFCApplication : ggGHComp
     {
-        public ggCreateIFCApplication() : base(ggGHSettings.NamePrefix + "Project", "Addresses", "Parties",
-            ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")  {  }
+        public ggCreateIFCApplication() : base(ggGHConstants.NamePrefix + "Project", "Addresses", "Parties",
+            ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")  {  }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -152,15 +152,15 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCPostalAddress : ggGHComp
     {
         public enum AddressTypeEnum { OFFICE, SITE, HOME, DISTRIBUTIONPOINT, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCPostalAddress() : base(ggGHSettings.NamePrefix + "Project", "APsets", "Addresses"
-            , ggGHSettings.Category, ggGHSettings.SubCategoryPrefix + "_")  { }
+        public ggCreateIFCPostalAddress() : base(ggGHConstants.NamePrefix + "Project", "APsets", "Addresses"
+            , ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "_")  { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             var spaceTypes = Enum.GetNames(typeof(AddressTypeEnum));
             // Default 5 is the index of NOTDEFINED in AddressTypeEnum; reordering the enum changes
             // both this default and the numbered names shown to the user.
-            pManager.AddIntegerParameter("AddressType", "AT", "Address Type" + ggGHBasic.NumberedNames(spaceTypes), GH_ParamAccess.item, 5);
+            pManager.AddIntegerParameter("AddressType", "AT", "Address Type" + ggGHBasic.ListPaths(spaceTypes), GH_ParamAccess.item, 5);
             Param_Integer parAddressType = pManager[0] as Param_Integer;
             ggGHBasic.AddNamedValues(parAddressType, spaceTypes);
             pManager.AddTextParameter("Description", "Desc", "Description for the role this person is playing within this postal address context", GH_ParamAccess.item, "");

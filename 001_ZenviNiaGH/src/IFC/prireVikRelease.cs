@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
 			string[] values = Enum.GetNames(typeof(Ifc.ReleaseVersion));
 			// The default is the integer value of IFC4X3_RC2. The named values let the user pick a
 			// release by name, and they map back to the same integers.
-			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.createListStatement<string>(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
+			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
 			(pManager[1] as Param_Integer).AddNamedValues(values);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance", GH_ParamAccess.item);
             pManager.AddPlaneParameter("Plane", "Pln", "Plane of existing that will become the new WorldXY", GH_ParamAccess.item);
@@ -135,7 +135,7 @@ namespace ZenviNia.GH.IFC
 		{
 			pManager.AddTextParameter("File path", "Source", "Location of source file on disk", GH_ParamAccess.item);
 			string[] values = Enum.GetNames(typeof(Ifc.ReleaseVersion));
-			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.createListStatement<string>(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
+			pManager.AddIntegerParameter("Version", "Release", "Version Number: Options = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)Ifc.ReleaseVersion.IFC4X3_RC2);
 			(pManager[1] as Param_Integer).AddNamedValues(values);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance", GH_ParamAccess.item);
             pManager.AddPlaneParameter("Plane", "Pln", "Plane of existing that will become the new WorldXY", GH_ParamAccess.item);
@@ -312,7 +312,7 @@ namespace ZenviNia.GH.IFC
                             List<Ifc.IfcSpatialElement> nne = spatial.insertObjectsIfcProduct(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.Delegate, breakicl, tolerance, ref insertFailed);
                             // The first output lists the spatial elements returned by the
                             // insertion. Failed products go only to the second output.
-                            DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.Convert(x)));
+                            DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.FromSpatialElement(x)));
                             DA.SetDataList(1, insertFailed.Select(x => GH_IFCEntity.Convert(x)));
                         }
                     }

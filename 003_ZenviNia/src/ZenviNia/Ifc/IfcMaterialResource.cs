@@ -328,6 +328,11 @@ namespace ZenviNia.Ifc
 		internal string mName = "", mDescription = "";
 		internal List<IfcMaterialProfile> mMaterialProfiles = new List<IfcMaterialProfile>();
 		internal IfcCompositeProfileDef mCompositeProfile = null;
+		/// <summary>
+		/// The set at the end of a tapered member (not an attribute of the schema): an element using this
+		/// set takes a tapering usage from this set to the end set.
+		/// </summary>
+		internal IfcMaterialProfileSet mTaperEnd = null;
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public List<IfcMaterialProfile> MaterialProfiles { get { return mMaterialProfiles; } }
@@ -377,6 +382,10 @@ namespace ZenviNia.Ifc
 		public IfcMaterialProfileSet ForProfileSet { get { return mForProfileSet; } set { mForProfileSet = value; } }
 		public IfcCardinalPointReference CardinalPoint { get { return mCardinalPoint; } set { mCardinalPoint = value; } }
 		public double ReferenceExtent { get { return mReferenceExtent; } set { mReferenceExtent = value; } }
+		/// <summary>
+		/// The material of the first profile of the set; null when it has none.
+		/// </summary>
+		public IfcMaterial PrimaryMaterial() { return mForProfileSet == null ? null : mForProfileSet.MaterialProfiles.Select(x => x.Material).FirstOrDefault(); }
 
 		internal IfcMaterialProfileSetUsage() : base() { }
 		internal IfcMaterialProfileSetUsage(DatabaseIfc db, IfcMaterialProfileSetUsage m, DuplicateOptions options) : base(db, m, options)
