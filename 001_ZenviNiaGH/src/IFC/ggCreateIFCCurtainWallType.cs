@@ -72,8 +72,10 @@ namespace ZenviNia.GH.IFC
                     {
                         GH_IFCMaterialLayerSet ghml = goo as GH_IFCMaterialLayerSet;
                         if (ghml != null)
+                        {
                             cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag };
                             cx.SetMaterial(ghml.Value as IfcMaterialLayerSet);
+                        }
                         else
                         {
                             GH_IFCMaterialLayer ghl = goo as GH_IFCMaterialLayer;
