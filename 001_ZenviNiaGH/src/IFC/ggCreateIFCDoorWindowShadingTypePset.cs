@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Grasshopper.Kernel;
 using ZenviNia.Ifc;
-using ggUtil;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino;
