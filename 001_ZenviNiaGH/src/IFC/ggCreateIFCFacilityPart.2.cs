@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D objectPlacement = site.Database.Factory.XYPlanePlacement;
                     // Parent is taken from the aggregation link, so placement matches the actual
                     // containing element.
-                    parent = site.imw == null ? null : site.imw.RelatingObject as IfcSpatialStructureElement;
+                    parent = site.Decomposes == null ? null : site.Decomposes.RelatingObject as IfcSpatialStructureElement;
                     if (parent == null)
                         site.ObjectPlacement = new IfcLocalPlacement(objectPlacement);
                     else

@@ -170,7 +170,7 @@ namespace ZenviNia.GH.IFC
                     // aggregation is seen. The element is then placed relative to that host's
                     // placement, or absolutely at the XY plane when there is no host.
                     IfcAxis2Placement3D location = entity.Database.Factory.XYPlanePlacement;
-                    parent = entity.Host == null ? null : entity.Host.RelatingObject as IfcSpatialStructureElement;
+                    parent = entity.Decomposes == null ? null : entity.Decomposes.RelatingObject as IfcSpatialStructureElement;
                     if (parent == null)
                         entity.ObjectPlacement = new IfcLocalPlacement(location);
                     else
@@ -351,7 +351,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D location = entity.Database.Factory.XYPlanePlacement;
                     // Host is read after AddAggregated, so a parent that has been aggregated
                     // becomes the placement reference.
-                    parent = entity.Host == null ? null : entity.Host.RelatingObject as IfcSpatialStructureElement;
+                    parent = entity.Decomposes == null ? null : entity.Decomposes.RelatingObject as IfcSpatialStructureElement;
                     if (parent == null)
                         entity.ObjectPlacement = new IfcLocalPlacement(location);
                     else

@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(5, ref desc);
                     DA.GetData(6, ref tag);
                     DA.GetData(7, ref eType);
-                    IfcFlowInstrumentType type = new IfcFlowInstrumentType(belvaFenPriority.Instance.Database, name, ifcPT) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType, MaterialSelect = ifcMaterial };
+                    IfcFlowInstrumentType type = new IfcFlowInstrumentType(belvaFenPriority.Instance.Database, name, ifcPT) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType }; type.SetMaterial(ifcMaterial);
                     type.RepresentationMaps.Add((IfcRepresentationMap)repMap.Value);
 
                     GH_IFCTypeProduct gh1 = new GH_IFCTypeProduct(type);

@@ -63,8 +63,8 @@ namespace ZenviNia.GH.IFC
             IfcProduct product = spatial.Value as IfcProduct;
             // Same placement rule as the other elements: no own placement when the container has
             // zero translation.
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-            IfcFooting footing = new IfcFooting(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = eFooting };
+            IfcObjectPlacement oph = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcFooting footing = new IfcFooting(product, oph, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = eFooting };
             // The footing's id is appended after the shape ids that Create already added.
             lstItems.Add(footing.StepId);
             GH_IFCBuildingElement element = new GH_IFCBuildingElement(footing);

@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                         IfcRepresentationMap map = goo.Value as IfcRepresentationMap;
                         // ElementType is still empty here; the next line overwrites it when input
                         // 7 supplies a non-empty value.
-                        IfcFootingType it = new IfcFootingType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = ms };
+                        IfcFootingType it = new IfcFootingType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType }; it.SetMaterial(ms);
                         if (DA.GetData(7, ref elementType) && !String.IsNullOrEmpty(elementType))
                             it.ElementType = elementType;
                         it.RepresentationMaps.Add(map);

@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             // The shape is wrapped in a new product definition shape; its ids go into the same
             // list.
-            IfcFurnishingElement fe = new ZenviNia.Ifc.IfcFurnishingElement((IfcSpatialStructureElement)host.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
+            IfcFurnishingElement fe = new ZenviNia.Ifc.IfcFurnishingElement((IfcSpatialStructureElement)host.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
             // The element's own id is added after the shape ids, since it exists only once built.
             ids.Add(fe.StepId);
             GH_IFCElement ifc = new GH_IFCElement(fe);

@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct host = hostRef.Value as IfcProduct;
             // A host with an identity placement gives a null placement; any other host gets a
             // local placement at the origin of the base model.
-            IfcObjectPlacement plac = host.ObjectPlacement.IsIdentity(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement plac = host.ObjectPlacement.IsXYPlane(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             
             // IFC2x3 output uses a building element proxy instead, and it carries no predefined
             // type.
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             {
                 IfcBuildingElementProxy pilesegment = new IfcBuildingElementProxy(host, 
                     plac, 
-                    IfcProductDefinitionShape.FromRepresentationItem(representation.Value as IfcRepresentationItem, nextSteps)) 
+                    IfcProductDefinitionShape.CreateFromItem(representation.Value as IfcRepresentationItem, nextSteps)) 
                     { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, ObjectType=elemParams.Value.ObjectType, Tag=elemParams.Value.Tag };
                 // The new entity's step id is added after those collected from the shape, so the
                 // list ends with the element itself.
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
             }
             IfcGeographicElement ge = new IfcGeographicElement(host, 
                  plac, 
-                IfcProductDefinitionShape.FromRepresentationItem(representation.Value as IfcRepresentationItem, nextSteps)) { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, Tag=elemParams.Value.Tag, ObjectType=elemParams.Value.ObjectType, PredefinedType = pdt};
+                IfcProductDefinitionShape.CreateFromItem(representation.Value as IfcRepresentationItem, nextSteps)) { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, Tag=elemParams.Value.Tag, ObjectType=elemParams.Value.ObjectType, PredefinedType = pdt};
             nextSteps.Add(ge.StepId);
             GH_IFCElement fe = new GH_IFCElement(ge);
             setData(belvaFenPriority.Instance.Database, nextSteps);

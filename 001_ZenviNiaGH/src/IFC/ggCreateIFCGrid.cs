@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
             c.Transform(tr);
             // Unnamed U axes take letters from A onward; a given name at an index does not advance
             // the letter, so automatic labels stay consecutive.
-            uAxes.Add(new IfcGridAxis((i < uNms.Count ? uNms[i] : u++.ToString()), IfcBoundedCurve.Create(model, c, opts, styleIndex), true));
+            uAxes.Add(new IfcGridAxis((i < uNms.Count ? uNms[i] : u++.ToString()), IfcBoundedCurve.convertToIFCCurve(model, c, opts, styleIndex), true));
             if (u == 'I' || u == 'O') u++;
           }
           // Unnamed V axes are numbered from 1, counting only the unnamed ones.
@@ -141,14 +141,14 @@ namespace ZenviNia.GH.IFC
             Curve c = vCrvs[i].Value.DuplicateCurve();
             c.Transform(tp);
             c.Transform(tr);
-            vAxes.Add(new IfcGridAxis((i < vNms.Count ? vNms[i] : ii++.ToString()), IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
+            vAxes.Add(new IfcGridAxis((i < vNms.Count ? vNms[i] : ii++.ToString()), IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
           }
           for (int i = 0; i < aCrvs.Count; i++)
           {
             Curve c = aCrvs[i].Value.DuplicateCurve();
             c.Transform(tp);
             c.Transform(tr);
-            aAxes.Add(new IfcGridAxis(aNms[i], IfcBoundedCurve.Create(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
+            aAxes.Add(new IfcGridAxis(aNms[i], IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, c, opts, styleIndex), true));
           }
           IfcSpatialElement ifcSpatial = ghObj.Value as IfcSpatialElement;
           // Step ids of every axis are collected so all created entities are reported together
@@ -158,7 +158,7 @@ namespace ZenviNia.GH.IFC
           styleIndex.AddRange(aAxes.ConvertAll(a => a.StepId));
           // The grid's placement is derived from the host and the same plane used to transform the
           // curves.
-          IfcGrid grd = new IfcGrid(ifcSpatial, ifcSpatial.getObjectPlacement(pln, styleIndex), uAxes, vAxes, aAxes, styleIndex)
+          IfcGrid grd = new IfcGrid(ifcSpatial, ifcSpatial.RelativePlacement(pln, styleIndex), uAxes, vAxes, aAxes, styleIndex)
           {
             Guid = getGuid(gu),
             Name = nm,

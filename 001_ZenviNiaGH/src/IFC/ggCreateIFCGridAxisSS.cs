@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
             // Conversion uses the model's tolerances so this axis matches axes made by the other
             // components.
             double tol = db.Tolerance, angleTol = db.ToleranceAngleRadians;
-            IfcGridAxis axis = new IfcGridAxis(ghName.Value, IfcBoundedCurve.Create(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIndex), ghOrtho.Value);
+            IfcGridAxis axis = new IfcGridAxis(ghName.Value, IfcBoundedCurve.convertToIFCCurve(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIndex), ghOrtho.Value);
             // Only the axis step id is added here; style ids from the curve conversion are already
             // in the same list.
             styleIndex.Add(axis.StepId);

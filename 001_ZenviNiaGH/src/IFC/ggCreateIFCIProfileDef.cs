@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
                             // are never read.
                             if (DA.GetData(2, ref dHeight) && DA.GetData(3, ref dWebThick) && DA.GetData(4, ref dFlangeThick))
                             {
-                                IfcIShapeProfileDef islab = new IfcIShapeProfileDef(belvaFenPriority.Instance.Database, name, dWidth, dHeight, dWebThick, dFlangeThick, extraSteps) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
+                                IfcIShapeProfileDef islab = new IfcIShapeProfileDef(belvaFenPriority.Instance.Database, name, dHeight, dWidth, dWebThick, dFlangeThick, extraSteps) { ProfileType = (isParameter ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE) };
                                 // Output is set before the optional values are added; they still
                                 // show up because the same object is changed afterwards.
                                 DA.SetData(0, new GH_IFCProfileDef(islab));

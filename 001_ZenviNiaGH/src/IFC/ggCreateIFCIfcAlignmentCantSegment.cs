@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // Cant segments need an IFC4 or later schema, so older databases are rejected
                 // before any entity is made.
-                if (ghDbEnt.Value.Database.Release < DatabaseIfc.ReleaseVersion.IFC4)
+                if (ghDbEnt.Value.Database.Release < ReleaseVersion.IFC4)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Alignment Cant Segment arguemnt only supported for IFC4+");
                     return;

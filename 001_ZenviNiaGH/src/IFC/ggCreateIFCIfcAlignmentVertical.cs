@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                     // All segments are assumed to share the first segment's database; no check is
                     // made on the others.
                     DatabaseIfc db = ghSegm.First().Value.Database;
-                    if (db.Release < DatabaseIfc.ReleaseVersion.IFC4)
+                    if (db.Release < ReleaseVersion.IFC4)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Alignment Vertical Segment arguemnt only supported for IFC4+");
                         return;

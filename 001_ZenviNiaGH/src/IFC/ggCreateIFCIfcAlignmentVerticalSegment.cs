@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // Vertical segments need an IFC4 or later schema, so older databases are rejected
                 // before any entity is added.
-                if (ghDbEnt.Value.Database.Release < DatabaseIfc.ReleaseVersion.IFC4)
+                if (ghDbEnt.Value.Database.Release < ReleaseVersion.IFC4)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Alignment Vertical Segment arguemnt only supported for IFC4+");
                     return;

@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
             // The boolean input has a default of true, so a missing value is rare. The false
             // initial value only applies when GetData fails.
             bool inputFlag = false; DA.GetData(4, ref inputFlag);
-            Plane placementPlane = product.ObjectPlacement.lqt(), targetPlane = Plane.WorldXY;
+            Plane placementPlane = product.ObjectPlacement.PlacementPlane(), targetPlane = Plane.WorldXY;
             DatabaseIfc database = product.Database;
             // A target plane is accepted only when the product's own placement is the world XY
             // frame, within the database tolerance for the origin and exactly parallel for both
@@ -169,7 +169,7 @@ namespace ZenviNia.GH.IFC
                     conversionOptions.jcx[typeProduct.Name] = typeProduct;
             }
             bool inputFlag = false; DA.GetData(4, ref inputFlag);
-            Plane placementPlane = product.ObjectPlacement.lqt();
+            Plane placementPlane = product.ObjectPlacement.PlacementPlane();
             GenerationFactory factory = new GenerationFactory(false);
             List<BaseClassIfc> generated = new List<BaseClassIfc>();
             List<IfcObjectDefinition> objectDefinitions = product.Database.jcf(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);

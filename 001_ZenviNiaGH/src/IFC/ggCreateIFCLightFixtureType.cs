@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
                 catch (Exception) { }
                 // The GUID text goes to getGuid. With the input's default of an empty string, the
                 // id comes from getGuid's own handling of "".
-                IfcLightFixtureType ifcpt = new IfcLightFixtureType(belvaFenPriority.Instance.Database, name, enumType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elemType,MaterialSelect = mat };
+                IfcLightFixtureType ifcpt = new IfcLightFixtureType(belvaFenPriority.Instance.Database, name, enumType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elemType }; ifcpt.SetMaterial(mat);
                 // Exactly one representation map is attached per type.
                 ifcpt.RepresentationMaps.Add(ifcReprMap.Value as IfcRepresentationMap);
                 GH_IFCTypeProduct ghType = new GH_IFCTypeProduct(ifcpt);

@@ -126,7 +126,7 @@ namespace ZenviNia.GH.IFC
                         (host.Value as IfcSpatialStructureElement).AddAggregated(ssElement);
 
                     IfcAxis2Placement3D axis = ssElement.Database.Factory.XYPlanePlacement;
-                    IfcProduct hostproduct = ssElement.imw == null ? null : ssElement.imw.RelatingObject as IfcProduct;
+                    IfcProduct hostproduct = ssElement.Decomposes == null ? null : ssElement.Decomposes.RelatingObject as IfcProduct;
                     // Without an aggregating product the placement is absolute; otherwise it is
                     // relative to the host product's placement.
                     if (hostproduct == null)

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
 					material = ghm.Value as IfcMaterial;
 					// A material from another database is duplicated into the active one and the
 					// copy is tracked in mGeneratedObjects.
-					if (material.Database.Guid != db.Guid)
+					if (material.Database.DatabaseId != db.DatabaseId)
 					{
 						material = db.Factory.Duplicate(material) as IfcMaterial;
                         mGeneratedObjects.Add(material);
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
 					if (ghp != null)
 					{
 						profile = ghp.Value as IfcProfileDef;
-						if (profile.Database.Guid != db.Guid)
+						if (profile.Database.DatabaseId != db.DatabaseId)
 						{
 							profile = db.Factory.Duplicate(profile) as IfcProfileDef;
                             mGeneratedObjects.Add(profile);

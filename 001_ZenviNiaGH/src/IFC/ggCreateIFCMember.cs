@@ -72,9 +72,9 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(4, ref material))
                 im = (IfcMaterial)material.Value;
             IfcProduct product = spatial.Value as IfcProduct;
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // All identity fields come from the element params rather than from getGuid.
-            IfcMember member = new IfcMember(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems))
+            IfcMember member = new IfcMember(product, oph, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems))
             { GlobalId = ep.Value.GlobalId, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag, PredefinedType = eMember };
             member.SetMaterial(im);
             // The member's id follows the shape ids added by Create.

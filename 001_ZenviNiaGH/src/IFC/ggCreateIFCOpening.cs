@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData<GH_IFCRepresentationItem>(2, ref ric))
                 {
                     List<int> lstItems = new List<int>();
-                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems);
+                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems);
                     // The constructor receives NOTDEFINED, but the initializer then overrides
                     // PredefinedType with USERDEFINED.
                     IfcOpeningElement opening = new IfcOpeningElement((IfcBuilding)building.Value, pds, IfcOpeningElementTypeEnum.NOTDEFINED)

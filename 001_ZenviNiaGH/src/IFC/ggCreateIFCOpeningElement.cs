@@ -85,12 +85,12 @@ namespace ZenviNia.GH.IFC
             IfcLocalPlacement origPlacement = ifcElement.ObjectPlacement as IfcLocalPlacement;
             // A host already on the XY plane, or a shape given in host coordinates, gets a
             // placement relative to the host; otherwise the placement is built from world XY.
-            if (transformShape || (origPlacement != null && origPlacement.isXYPlane(origPlacement.Database.Tolerance)))
+            if (transformShape || (origPlacement != null && origPlacement.IsXYPlane(origPlacement.Database.Tolerance)))
                 localPlacement = new IfcLocalPlacement(origPlacement, ifcElement.Database.Factory.XYPlanePlacement);
             else
-                localPlacement = ifcElement.GetPlacement(Plane.WorldXY, ownerHistory);
+                localPlacement = ifcElement.RelativePlacement(Plane.WorldXY, ownerHistory);
 
-            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory))
+            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
             {
                 PredefinedType = ePredefined
             };

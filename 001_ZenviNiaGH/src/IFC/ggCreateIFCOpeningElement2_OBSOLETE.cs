@@ -83,14 +83,14 @@ namespace ZenviNia.GH.IFC
             IfcLocalPlacement localPlacement = null;
             IfcLocalPlacement origPlacement = ifcElement.ObjectPlacement as IfcLocalPlacement;
             // Same placement choice as the other components: host-relative or from world XY.
-            if (transformShape || (origPlacement != null && origPlacement.isXYPlane(origPlacement.Database.Tolerance)))
+            if (transformShape || (origPlacement != null && origPlacement.IsXYPlane(origPlacement.Database.Tolerance)))
                 localPlacement = new IfcLocalPlacement(origPlacement, ifcElement.Database.Factory.XYPlanePlacement);
             else
-                localPlacement = ifcElement.GetPlacement(Plane.WorldXY, ownerHistory);
+                localPlacement = ifcElement.RelativePlacement(Plane.WorldXY, ownerHistory);
 
             // Every attribute comes from the bundle, overwriting any defaults set by the
             // constructor.
-            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory))
+            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
             {
                 GlobalId = ghP.Value.GUID,
                 Name = ghP.Value.Name,

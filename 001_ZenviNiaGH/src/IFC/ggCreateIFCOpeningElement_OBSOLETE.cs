@@ -96,11 +96,11 @@ namespace ZenviNia.GH.IFC
                 // When the element's placement lies in the XY plane within model tolerance, the
                 // opening is placed relative to it; otherwise it uses the model's XY plane
                 // placement directly.
-                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.isXYPlanePlacement(ifcElement.Model.Tolerance))
-                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Model.Factory.XYPlanePlacement);
+                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.IsXYPlane(ifcElement.Database.Tolerance))
+                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Database.Factory.XYPlanePlacement);
                 else
-                    placement = new IfcLocalPlacement(ifcElement.Model.Factory.XYPlanePlacement);
-                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.constructFrom(rib, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    placement = new IfcLocalPlacement(ifcElement.Database.Factory.XYPlanePlacement);
+                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.CreateFromItem(rib, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                 // ids collects the step ids of all entities created here, including the shape
                 // items added by constructFrom, so setData can track them.
                 ids.Add(op.StepId);

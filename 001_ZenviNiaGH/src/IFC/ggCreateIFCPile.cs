@@ -80,10 +80,10 @@ namespace ZenviNia.GH.IFC
             }
             List<int> lstItems = new List<int>();
             IfcProduct product = spatial.Value as IfcProduct;
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // The construction type is written straight to the mConstructionType field alongside
             // PredefinedType.
-            IfcPile pile = new IfcPile(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = ePile, mConstructionType = ePileConstruct };
+            IfcPile pile = new IfcPile(product, oph, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems)) { Guid = getGuid(""), Name = strName.Value, PredefinedType = ePile, mConstructionType = ePileConstruct };
             lstItems.Add(pile.StepId);
             GH_IFCBuildingElement element = new GH_IFCBuildingElement(pile);
             // Here the pile is added to the container before setData, the reverse of the footing's

@@ -57,8 +57,8 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(6, ref tag);
                 // This constructor overload takes the diameter and angle values directly, instead
                 // of a type enum, and passes them to the library unchanged.
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, gh_Diameter.Value, gh_BendAngle.Value)
-                { Guid = getGuid(name), Description = description, Tag = tag, MaterialSelect = material };
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, gh_Diameter.Value, gh_BendAngle.Value)
+                { Guid = getGuid(name), Description = description, Tag = tag }; product.SetMaterial(material);
                 // Registration happens only after all properties are set in the initializer.
                 setData(product);
 

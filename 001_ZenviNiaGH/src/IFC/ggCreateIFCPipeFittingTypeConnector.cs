@@ -55,8 +55,8 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(3, ref description);
                 DA.GetData(4, ref tag);
                 // The CONNECTOR kind is fixed here, so this component has no enum input to parse.
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, IfcPipeFittingTypeEnum.CONNECTOR)
-                { Guid = getGuid(name), Description = description, Tag = tag, MaterialSelect = material };
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, IfcPipeFittingTypeEnum.CONNECTOR)
+                { Guid = getGuid(name), Description = description, Tag = tag }; product.SetMaterial(material);
                 setData(product);
 
                 // The output is wrapped as GH_IFCPipeFittingType, not as a generic type product.

@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref description);
                 DA.GetData(6, ref tag);
                 DA.GetData(7, ref eltype);
-                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.dpn, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
+                IfcPipeFittingType product = new IfcPipeFittingType(belvaFenPriority.Instance.Database, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype }; product.SetMaterial(material);
                 // The given map is added as the single representation map of the new type.
                 product.RepresentationMaps.Add((IfcRepresentationMap)ifc_profile.Value);
                 setData(product);

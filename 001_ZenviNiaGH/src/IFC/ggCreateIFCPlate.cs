@@ -90,8 +90,8 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // When the structure's placement passes same() within the model tolerance, no
             // placement is created. Otherwise a local placement at the origin (0,0,0) is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
-            IfcPlate plate = new IfcPlate(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcPlate plate = new IfcPlate(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
             plate.SetMaterial(mat);
             // The entity list holds the shape entities and then the plate itself; setData records
             // them all for the file.

@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                 
                 // The type is built from the environment and then linked to the material through
                 // MaterialSelect, rather than having the set passed to its constructor.
-                item = new IfcPlateType(belvaFenPriority.Instance.Database, profileSetName, type) { Guid = getGuid(globalId), Description = description, Tag = tag, MaterialSelect = mo};
+                item = new IfcPlateType(belvaFenPriority.Instance.Database, profileSetName, type) { Guid = getGuid(globalId), Description = description, Tag = tag }; item.SetMaterial(mo);
                 // An empty custom type name is ignored.
                 if (DA.GetData(6, ref elementType))
                     if (!string.IsNullOrEmpty(elementType))

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                             IfcRepresentationItem repItem = (rep as GH_IFCRepresentationItem).Value as IfcRepresentationItem;
                             // Items from another database are duplicated into the host's database,
                             // because entities cannot reference across databases.
-                            if (repItem.Database.guid != hostProduct.Database.guid)
+                            if (repItem.Database.DatabaseId != hostProduct.Database.DatabaseId)
                                 repItem = hostProduct.Database.Factory.Duplicate(repItem) as IfcRepresentationItem;
                             geometricRepItem = repItem as IfcGeometricRepresentationItem;
                             IfcMappedItem mappedItem = repItem as IfcMappedItem;
@@ -101,7 +101,7 @@ namespace ZenviNia.GH.IFC
                                 // Without a supplied placement, geometry is placed at world XY
                                 // relative to the host.
                                 if (placement == null)
-                                    placement = hostProduct.getIfcObjectPlacement(Plane.WorldXY, ids);
+                                    placement = hostProduct.RelativePlacement(Plane.WorldXY, ids);
                                 IfcShapeRepresentation shape = null;
                                 if (null != mappedItem)
                                     shape = new IfcShapeRepresentation(mappedItem, ShapeRepresentationType.MappedRepresentation);
@@ -137,7 +137,7 @@ namespace ZenviNia.GH.IFC
                                 // A shape from a different database is duplicated. A shape from
                                 // the same database is shared, and not added to ids as newly
                                 // created.
-                                if (productRep.Database.guid != hostProduct.Database.guid)
+                                if (productRep.Database.DatabaseId != hostProduct.Database.DatabaseId)
                                     productRep = hostProduct.Database.Factory.Duplicate(productRep) as IfcProductDefinitionShape;
                             }
                             else
@@ -179,7 +179,7 @@ namespace ZenviNia.GH.IFC
                     // The Rhino object id is reused as the IFC Guid only when it is set and not
                     // already in the database dictionary. A duplicate would otherwise give two
                     // entities the same Guid.
-                    if (null != geometricRepItem && geometricRepItem.mRhinoId != Guid.Empty && hostProduct.Database.mDictionary.ContainsKey(ParserIfc.EncodeGuid(geometricRepItem.mRhinoId)) == false)
+                    if (null != geometricRepItem && geometricRepItem.mRhinoId != Guid.Empty && hostProduct.Database[ParserIfc.EncodeGuid(geometricRepItem.mRhinoId)] == null)
                         b.Guid = geometricRepItem.mRhinoId;
                     else
                         b.Guid = getGuid("");

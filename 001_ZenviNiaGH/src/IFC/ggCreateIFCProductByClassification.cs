@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                         // Geometry needs a placement; when none is given, WorldXY is set relative
                         // to the host, and host must be non-null here.
                         if (objectPlacement == null)
-                            objectPlacement = host.setPlacement(Rhino.Geometry.Plane.WorldXY, ids);
+                            objectPlacement = host.RelativePlacement(Rhino.Geometry.Plane.WorldXY, ids);
                         ZenviNia.Ifc.IfcShapeRepresentation sr = null;
                         // A mapped item is wrapped as a mapped representation; any other geometric
                         // item is treated as a solid model.
@@ -125,7 +125,7 @@ namespace ZenviNia.GH.IFC
             product.Description = description;
             // The Rhino id of the shape becomes the IFC Guid only when it is set and its encoded
             // form is not yet in the database; otherwise the Guid input is used.
-            if (shape != null && shape.mRhinoId != Guid.Empty && !db.DictionaryObjects.ContainsKey(ZenviNia.Ifc.ParserIfc.EncodeGuid(shape.mRhinoId)))
+            if (shape != null && shape.mRhinoId != Guid.Empty && db[ZenviNia.Ifc.ParserIfc.EncodeGuid(shape.mRhinoId)] == null)
                 product.Guid = shape.mRhinoId;
             else
                 product.Guid = getGuid(guid);

@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
             {
                 // refs collects the step ids of every entity created in this solve, in creation
                 // order: the shape representation, then the definition shape, then the product.
-                placement = host.AddLocalPlacement(Plane.WorldXY, refs);
+                placement = host.RelativePlacement(Plane.WorldXY, refs);
                 IfcShapeRepresentation sr = null;
                 // A mapped item gets a mapped representation. Any other item is treated as a solid
                 // model.
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                 else
                 {
                     sr = new IfcShapeRepresentation(gri, ShapeRepresentationType.SolidModel);
-                    sr.AddMappedItem(gri);
+                    sr.setIdentifier(gri);
                 }
                 refs.Add(sr.StepId);
                 pds = new IfcProductDefinitionShape(sr);
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
             // The Rhino object id becomes the GUID only when it is set and its encoded form is not
             // already a key in the database dictionary, so no two entries share an id. In every
             // other case a fresh GUID is used.
-            if (gri != null && gri.mRhinoId != Guid.Empty && !host.mDatabase.mDictionary.ContainsKey(ParserIfc.EncodeGuid(gri.mRhinoId)))
+            if (gri != null && gri.mRhinoId != Guid.Empty && host.mDatabase[ParserIfc.EncodeGuid(gri.mRhinoId)] == null)
                 product.Guid = gri.mRhinoId;
             else
                 product.Guid = getGuid();

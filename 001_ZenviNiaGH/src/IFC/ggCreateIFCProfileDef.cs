@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
                         // The curve path has no line setting the area/curve type, unlike the other
                         // paths.
                         IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, belvaFenPriority.Instance.Database.ToleranceAngleRadians);
-                        IfcProfileDef fProfiledef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, sName, fCurve, options, linkedObjIds);
+                        IfcProfileDef fProfiledef = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, sName, fCurve, options, linkedObjIds);
                         if (fProfiledef != null)
                         {
                             DA.SetData(0, new GH_IFCProfileDef(fProfiledef));
@@ -122,7 +122,7 @@ namespace ZenviNia.GH.IFC
                             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
                             // The Z axis is passed as the projection direction; the plane it
                             // returns is not used afterwards.
-                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
+                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.create(belvaFenPriority.Instance.Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
                             if (fProfiledef != null)
                             {
                                 fProfiledef.mProfileType = type;

@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
                         Rhino.Geometry.Curve fCurve = null;
                         if (fFoo.CastTo(out fCurve))
                         {
-                            fProfile = IfcProfileDef.ift(belvaFenPriority.Instance.Database, text, fCurve, options, linkedObjIds);
+                            fProfile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, text, fCurve, options, linkedObjIds);
                             if (fProfile != null)
                             {
                                 fProfile.ProfileType = type;
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
                                 Rhino.Geometry.Plane pl;
                                 // An unset direction is passed here, unlike the Z axis the other
                                 // component uses; the output plane is not used.
-                                fProfile = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
+                                fProfile = IfcArbitraryClosedProfileDef.create(belvaFenPriority.Instance.Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
                                 if (fProfile != null)
                                 {
                                     fProfile.mProfileType = type;

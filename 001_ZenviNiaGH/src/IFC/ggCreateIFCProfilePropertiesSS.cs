@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                     // Conversion works on a duplicate, so the caller's curve is left untouched.
                     Rhino.Geometry.Curve dupCrv = crv.DuplicateCurve();
                     IfcRepresentationItem.ConvertCurveOptions opt = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, tola);
-                    IfcProfileDef profileDef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, name.Value, dupCrv, opt, indexCrv);
+                    IfcProfileDef profileDef = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, name.Value, dupCrv, opt, indexCrv);
                     if (profileDef != null)
                     {
                         DA.SetData(0, new GH_IFCProfileDef(profileDef));

@@ -75,9 +75,9 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // No placement is created when the structure's placement passes same() within
             // tolerance. Otherwise one is created at the origin.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
             // Each run assigns a new Guid, because this component has no ElemParams input.
-            IfcRailing railing = new IfcRailing(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = pt };
+            IfcRailing railing = new IfcRailing(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = pt };
             entities.Add(railing.StepId);
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(railing);
             setData(ghFile(), entities);

@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Only Material, MaterialProfile or MaterialProfileSet supported as input via Material (MaterialList not supported)");
                             return;
                         }
-                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t, MaterialSelect = materialprofile };
+                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t }; type.SetMaterial(materialprofile);
                         // An empty ObjectType leaves the type's ElementType untouched.
                         if (DA.GetData(index++, ref elementtype) && !string.IsNullOrEmpty(elementtype))
                             type.ElementType = elementtype;

@@ -126,7 +126,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D axis = ssElement.Database.Factory.XYPlanePlacement;
                     // A project host is not an IfcProduct, so a railway under a project gets an
                     // absolute placement.
-                    IfcProduct hostproduct = ssElement.imw == null ? null : ssElement.imw.RelatingObject as IfcProduct;
+                    IfcProduct hostproduct = ssElement.Decomposes == null ? null : ssElement.Decomposes.RelatingObject as IfcProduct;
                     if (hostproduct == null)
                         ssElement.ObjectPlacement = new IfcLocalPlacement(axis);
                     else

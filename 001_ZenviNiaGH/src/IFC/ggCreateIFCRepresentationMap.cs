@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
             // Several items go through convert; a single item is wrapped directly.
-            IfcRepresentationMap ifcRepMap = items.Count > 1 ? IfcRepresentationMap.convert(items, ids) : new IfcRepresentationMap(items[0], ids);
+            IfcRepresentationMap ifcRepMap = items.Count > 1 ? IfcRepresentationMap.CreateFromItems(items, ids) : new IfcRepresentationMap(items[0], ids);
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(ifcRepMap);
             setData(m, ids);
             DA.SetData(0, obj);

@@ -55,14 +55,14 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(flag);
             // convert may return null, which is reported as a conversion error below.
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.ConvertInstanceDefinitionCached(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if(antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
                 return;
             }
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             // Output 1 carries the block's Description and output 2 its Url, not its name.
             DA.SetData(1, idef.Description);
@@ -113,14 +113,14 @@ namespace ZenviNia.GH.IFC
             }
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.ConvertInstanceDefinitionCached(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if (antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
                 return;
             }
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             DA.SetData(1, idef.Description);
             DA.SetData(2, idef.Url);
@@ -172,7 +172,7 @@ namespace ZenviNia.GH.IFC
             GenerationFactory factory = new GenerationFactory(false);
             IfcRepresentationMap antity = IfcRepresentationMap.convertInstanceDefinition(belvaFenPriority.Instance.Database, blockInstance, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database), ids, mGeneratedObjects, factory);
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             // This variant outputs the definition's name, description and URL on three separate
             // outputs.

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
                 GenerationFactory factory = new GenerationFactory(false);
                 // Indices is filled during map creation and then passed to setData, so this call
                 // must come before setData.
-                GH_IFCRepresentationMap representationMap = new GH_IFCRepresentationMap(IfcRepresentationMap.mmy(belvaFenPriority.Instance.Database, options, rhinoIds, indices, mGeneratedObjects, factory));
+                GH_IFCRepresentationMap representationMap = new GH_IFCRepresentationMap(IfcRepresentationMap.ConvertObjectIds(belvaFenPriority.Instance.Database, options, rhinoIds, indices, mGeneratedObjects, factory));
                 setData(belvaFenPriority.Instance.Database, indices);
                 DA.SetData(0, representationMap);
             }

@@ -91,6 +91,43 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>
+		/// A product of the class named (any case, as IfcWall), in the host (or standing alone
+		/// without one), with the placement and shape; null when the name is no product class.
+		/// </summary>
+		public IfcProduct ConstructProduct(string className, IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation)
+		{
+			Type type = string.IsNullOrEmpty(className) ? null : BaseClassIfc.GetType(className);
+			if (type == null || type.IsAbstract || !typeof(IfcProduct).IsAssignableFrom(type))
+				return null;
+			if (host != null)
+			{
+				ConstructorInfo constructor = type.GetConstructor(new Type[] { typeof(IfcObjectDefinition), typeof(IfcObjectPlacement), typeof(IfcProductDefinitionShape) });
+				if (constructor != null)
+					return constructor.Invoke(new object[] { host, placement, representation }) as IfcProduct;
+			}
+			ConstructorInfo dbConstructor = type.GetConstructor(new Type[] { typeof(DatabaseIfc) });
+			if (dbConstructor == null)
+				return null;
+			IfcProduct product = dbConstructor.Invoke(new object[] { mDatabase }) as IfcProduct;
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(product);
+			else if (host != null)
+				host.AddAggregated(product);
+			product.ObjectPlacement = placement;
+			product.Representation = representation;
+			return product;
+		}
+		/// <summary>
+		/// A generic element (a building element proxy) of the object type named, in the host.
+		/// </summary>
+		public IfcProduct ConstructElement(string objectType, IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation)
+		{
+			IfcProduct product = ConstructProduct(typeof(IfcBuildingElementProxy).Name, host, placement, representation);
+			if (!string.IsNullOrEmpty(objectType))
+				product.ObjectType = objectType;
+			return product;
+		}
+		/// <summary>
 		/// The entity of this database that the document object stands for (the id of an object
 		/// exported as a product is its GlobalId); null when there is none.
 		/// </summary>

@@ -150,6 +150,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentVertical() : base() { }
 		internal IfcAlignmentVertical(DatabaseIfc db, IfcAlignmentVertical a, DuplicateOptions options) : base(db, a, options) { }
 		public IfcAlignmentVertical(IfcAlignment alignment) : base(alignment) { }
+		public IfcAlignmentVertical(DatabaseIfc db) : base(db) { }
 
 		/// <summary>
 		/// The gradient curve of the vertical segments over the horizontal curve; the segments and
@@ -185,6 +186,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentCant() : base() { }
 		internal IfcAlignmentCant(DatabaseIfc db, IfcAlignmentCant a, DuplicateOptions options) : base(db, a, options) { mRailHeadDistance = a.mRailHeadDistance; }
 		public IfcAlignmentCant(IfcAlignment alignment, double railHeadDistance) : base(alignment) { mRailHeadDistance = railHeadDistance; }
+		public IfcAlignmentCant(DatabaseIfc db, double railHeadDistance) : base(db) { mRailHeadDistance = railHeadDistance; }
 
 		/// <summary>
 		/// The segmented reference curve of the cant segments over the gradient curve: each cant
@@ -611,6 +613,15 @@ namespace ZenviNia.Ifc
 		internal IfcReferent() : base() { }
 		internal IfcReferent(DatabaseIfc db, IfcReferent r, DuplicateOptions options) : base(db, r, options) { mPredefinedType = r.mPredefinedType; mRestartDistance = r.mRestartDistance; }
 		public IfcReferent(DatabaseIfc db) : base(db) { }
+		/// <summary>
+		/// The referent is nested in the alignment and placed at it.
+		/// </summary>
+		public IfcReferent(IfcAlignment alignment) : base(alignment.Database)
+		{
+			alignment.AddNested(this);
+			if (alignment.ObjectPlacement != null)
+				ObjectPlacement = new IfcLocalPlacement(alignment.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

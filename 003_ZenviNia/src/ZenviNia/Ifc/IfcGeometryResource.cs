@@ -569,6 +569,17 @@ namespace ZenviNia.Ifc
 				mRefDirection = new IfcDirection(db, refDirection);
 		}
 		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
+		/// <summary>
+		/// The instance numbers of the point, the direction (where one is written) and the
+		/// placement are added to addedEntities.
+		/// </summary>
+		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, Vector2d refDirection, List<int> addedEntities) : this(db, location, refDirection)
+		{
+			addedEntities.Add(mLocation.StepId);
+			if (mRefDirection != null)
+				addedEntities.Add(mRefDirection.StepId);
+			addedEntities.Add(StepId);
+		}
 		public override Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;

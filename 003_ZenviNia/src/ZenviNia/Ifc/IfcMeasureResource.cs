@@ -101,6 +101,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcParameterValue : IfcMeasureValueBase, IfcMeasureValue, IfcCurveMeasureSelect { public IfcParameterValue(double value) : base(value) { } }
 	[Serializable] public class IfcThermodynamicTemperatureMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcThermodynamicTemperatureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMassDensityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMassDensityMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMolecularWeightMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMolecularWeightMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }

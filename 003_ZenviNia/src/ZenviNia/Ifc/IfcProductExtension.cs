@@ -2563,6 +2563,25 @@ namespace ZenviNia.Ifc
 			mWAxes.AddRange(g.mWAxes.Select(x => db.Factory.Duplicate(x, options)));
 			mPredefinedType = g.mPredefinedType;
 		}
+		/// <summary>
+		/// The grid of the axes in its host (standing alone without one); without a placement it
+		/// is placed at its host's origin. The grid's instance number is added to ids.
+		/// </summary>
+		public IfcGrid(IfcObjectDefinition host, IfcObjectPlacement placement, IEnumerable<IfcGridAxis> uAxes, IEnumerable<IfcGridAxis> vAxes, IEnumerable<IfcGridAxis> wAxes, List<int> ids)
+			: base(host == null ? uAxes.First().Database : host.Database)
+		{
+			mUAxes.AddRange(uAxes);
+			mVAxes.AddRange(vAxes);
+			mWAxes.AddRange(wAxes);
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else if (host != null)
+				host.AddAggregated(this);
+			if (placement == null)
+				placement = host is IfcProduct hostProduct && hostProduct.ObjectPlacement != null ? new IfcLocalPlacement(hostProduct.ObjectPlacement, mDatabase.Factory.XYPlanePlacement) : new IfcLocalPlacement(mDatabase.Factory.XYPlanePlacement);
+			ObjectPlacement = placement;
+			ids.Add(StepId);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mUAxes) + "," + GeometryStep.Links(mVAxes) + "," + (mWAxes.Count == 0 ? "$" : GeometryStep.Links(mWAxes)) +
