@@ -99,7 +99,7 @@ namespace ZenviNia.GH.IFC
             // IfcProductDefinitionShape.construct appends its ids to this list, and the product's
             // own StepId is added after it.
             List<int> ids = new List<int>();
-            IfcProduct product = new IfcFireSuppressionTerminal(ifcSpace.Value, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
+            IfcElement product = new IfcFireSuppressionTerminal(ifcSpace.Value as IfcObjectDefinition, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
             ids.Add(product.StepId);
             GH_IFCElement ghEV = new GH_IFCElement(product);
             // Hands the collected ids to the export model so that they are written with this

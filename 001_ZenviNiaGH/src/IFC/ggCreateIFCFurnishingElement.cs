@@ -4,9 +4,8 @@ using System.IO;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using static ZenviNia.GH.IFC.ggGHBasic;
+using static ZenviNia.GH.ggGHBasic;
 using static ZenviNia.Ifc.DatabaseIfc;
-using static ZenviNia.Ifc.GlobalDefines;
 
 using ZenviNia.Ifc;
 

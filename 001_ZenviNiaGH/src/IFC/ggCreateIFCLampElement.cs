@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
 
             // Shape ids go first and the lamp's StepId is appended last.
             List<int> ids = new List<int>();
-            IfcProduct product = new IfcLamp(ifcSpace.Value, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
+            IfcElement product = new IfcLamp(ifcSpace.Value as IfcObjectDefinition, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
             ids.Add(product.StepId);
             GH_IFCElement ghEV = new GH_IFCElement(product);
             setData(belvaFenPriority.Instance.Database, ids);

@@ -61,8 +61,8 @@ namespace ZenviNia.GH.IFC
             // If the path is not found, FindByFullPath returns RhinoMath.UnsetIntIndex and the
             // indexer is given that value. No other check guards this.
             Layer layer = doc.Layers[doc.Layers.FindByFullPath(layerPath, RhinoMath.UnsetIntIndex)];
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.axv();
-            DatabaseIfc.aaw conversionOptions = new DatabaseIfc.aaw(optionsGoo.Value, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            DatabaseIfc.ExportOptions conversionOptions = new DatabaseIfc.ExportOptions(optionsGoo.Value, formatProvider);
             List<GH_IFCTypeProduct> typeProducts = new List<GH_IFCTypeProduct>();
             if (DA.GetDataList(2, typeProducts))
             {
@@ -160,8 +160,8 @@ namespace ZenviNia.GH.IFC
             GH_GeometryToIfcOptions optionsGoo = null; if (!DA.GetData(5, ref optionsGoo)) return;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             Layer layer = doc.Layers[doc.Layers.FindByFullPath(layerPath, RhinoMath.UnsetIntIndex)];
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.axv();
-            DatabaseIfc.aaw conversionOptions = new DatabaseIfc.aaw(optionsGoo.Value, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            DatabaseIfc.ExportOptions conversionOptions = new DatabaseIfc.ExportOptions(optionsGoo.Value, formatProvider);
             List<GH_IFCTypeProduct> typeProducts = new List<GH_IFCTypeProduct>();
             if (DA.GetDataList(2, typeProducts))
             {

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                         // sentinel.
                         DateTime dtVersionDate = IfcDateTime.ParseSTEP(dt);
                         if (dtVersionDate != DateTime.MinValue)
-                            lib.VersionDate = dtVersionDate;
+                            lib.VersionDate = IfcDateTime.FormatSTEP(dtVersionDate);
                     }
                     // Optional fields are set only when an input actually supplied a value, so the
                     // library's own defaults stay otherwise.

@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
 
             // Shape ids first, then the outlet's StepId.
             List<int> ids = new List<int>();
-            IfcProduct product = new IfcOutlet(ifcSpace.Value, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
+            IfcElement product = new IfcOutlet(ifcSpace.Value as IfcObjectDefinition, null, IfcProductDefinitionShape.CreateFromItem(ifcRepr.Value as IfcRepresentationItem, ids), null) { Guid = getGuid(""), Name = name.Value, PredefinedType = enumType };
             ids.Add(product.StepId);
             GH_IFCElement ghEV = new GH_IFCElement(product);
             // Registers the collected ids with the export model.

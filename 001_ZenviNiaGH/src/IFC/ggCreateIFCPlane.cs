@@ -37,10 +37,10 @@ namespace ZenviNia.GH.IFC
                     // The plane is rebuilt from its origin and normal, so the input's in-plane X
                     // and Y axis directions are discarded and recomputed.
                     Plane pl = new Plane(origin, ghPl.Value.ZAxis);
-                    GH_IFCSurface ghS = new GH_IFCSurface(new IfcPlane((belvaFenPriority.Instance as ggDatabase).Database, pl, ids));
+                    GH_IFCSurface ghS = new GH_IFCSurface(new IfcPlane(belvaFenPriority.Instance.Database, pl, ids));
                     // Entities listed in ids are registered in the shared database before the
                     // surface is output.
-                    setData((belvaFenPriority.Instance as ggDatabase).Database, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, ghS);
                 }
             }

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
             DA.GetData(1, ref specification);
             // Input order is upper, lower, unit, set point, so the set point is read from index 5
             // and the unit from index 4.
-            IFCAnything au = null, al = null, asp = null;
+            GH_IFCValue au = null, al = null, asp = null;
             DA.GetData(2, ref au);
             DA.GetData(3, ref al);
             DA.GetData(5, ref asp);
@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
             IfcValue lower = al != null ? al.IfcValue : null;
             IfcValue setpoint = asp != null ? asp.IfcValue : null;
             IfcPropertyBoundedValue pbv = new IfcPropertyBoundedValue(belvaFenPriority.Instance.Database, name){ UpperBoundValue = upper, LowerBoundValue = lower, SetPointValue = setpoint, Specification = specification};
-            IFCUnit unit = null;
+            GH_IFCUnit unit = null;
             if(DA.GetData(4, ref unit))
                 pbv.Unit = unit.IfcUnit;
             DA.SetData(0, new GH_IFCPropertyBoundedValue(pbv));

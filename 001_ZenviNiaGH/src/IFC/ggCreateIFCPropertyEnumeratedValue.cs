@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             string name = "", specification = "";
             if (!DA.GetData(0, ref name)) return;
             DA.GetData(1, ref specification);
-            List<IFCAnything> iValues = new List<IFCAnything>();
+            List<GH_IFCValue> iValues = new List<GH_IFCValue>();
             // The return value is not checked, so an empty list still produces a property with no
             // values.
             DA.GetDataList(2, iValues);

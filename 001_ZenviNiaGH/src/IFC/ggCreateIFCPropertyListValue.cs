@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
                 string name = "", specification = "";
                 if (!DA.GetData(0, ref name)) return;
                 DA.GetData(1, ref specification);
-                List<IFCAnything> iValues = new List<IFCAnything>();
+                List<GH_IFCValue> iValues = new List<GH_IFCValue>();
                 // Unlike the enumerated component, an empty or missing value list stops the solve
                 // with no output.
                 if (!DA.GetDataList(2, iValues))
@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                 // unit leaves it unitless.
                 setData(plv);
                 DA.SetData(0, new GH_IFCPropertyListValue(plv));
-                IFCUnit unit = null;
+                GH_IFCUnit unit = null;
                 if (!DA.GetData(3, ref unit))
                     return;
                 // The unit is set on the instance already output, so downstream sees it.

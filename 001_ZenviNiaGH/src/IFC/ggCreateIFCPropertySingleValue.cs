@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                 // unit still leaves a valid unitless property.
                 setData(psv);
                 DA.SetData(0, new GH_IFCPropertySingleValue(psv));
-                IFCUnit unit = null;
+                GH_IFCUnit unit = null;
                 if (!DA.GetData(3, ref unit))
                     return;
                 // The unit is set on the same instance that was already output, so downstream sees

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
-using static ZenviNia.GH.IFC.ggGHBasic;
+using static ZenviNia.GH.ggGHBasic;
 using static ZenviNia.Ifc.DatabaseIfc;
-using static ZenviNia.Ifc.GlobalDefines;
 
 using ZenviNia.Ifc;
 using Rhino.Geometry;
@@ -124,7 +123,7 @@ namespace ZenviNia.GH.IFC
                 Enum.TryParse<IfcReinforcingBarTypeEnum>(l.ToString(), out barType);
             }
             catch (Exception) { }
-            IfcReinforcingBarSurfaceEnum barSurface = IfcReinforcingBarSurfaceEnum.NOTDEFINED;
+            IfcReinforcingBarSurfaceEnum barSurface = IfcReinforcingBarSurfaceEnum.PLAIN;
             ReinforcingBarSurfaceEnum surface = ReinforcingBarSurfaceEnum.NOTDEFINED;
             // Without a surface value the component also produces no output.
             if (!DA.GetData<int>(4, ref type))

@@ -202,6 +202,17 @@ namespace ZenviNia.Ifc
 			else if (!rel.mRelatedObjects.Contains(related))
 				rel.RelatedObjects.Add(related);
 		}
+		/// <summary>
+		/// Following the referenced sources up: the reference that the defining classification
+		/// holds directly; null when the sources end without a classification.
+		/// </summary>
+		internal IfcClassificationReference findTrace()
+		{
+			IfcClassificationReference reference = this;
+			while (reference.mReferencedSource is IfcClassificationReference parent && parent != this)
+				reference = parent;
+			return reference.mReferencedSource is IfcClassification ? reference : null;
+		}
 		public IfcClassificationReference FindItem(string name, bool recursive) { return findItem(mHasReferences, name, recursive); }
 		internal static IfcClassificationReference findItem(IEnumerable<IfcClassificationReference> references, string name, bool recursive)
 		{

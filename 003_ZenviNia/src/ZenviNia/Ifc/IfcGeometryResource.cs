@@ -2886,6 +2886,7 @@ namespace ZenviNia.Ifc
 		internal IfcPlane(DatabaseIfc db, IfcPlane p, DuplicateOptions options) : base(db, p, options) { }
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
+		internal IfcPlane(DatabaseIfc db, Plane plane, List<int> addedEntities) : base(new IfcAxis2Placement3D(db, plane, addedEntities)) { addedEntities.Add(StepId); }
 		public Plane Plane { get { return mPosition.Plane(); } }
 		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane, bb); }
 		/// <summary>

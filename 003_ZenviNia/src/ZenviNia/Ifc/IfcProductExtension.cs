@@ -1475,6 +1475,19 @@ namespace ZenviNia.Ifc
 				extrusion.Depth += scale.Numerator / scale.Denominator;
 		}
 		public IfcOpeningElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// An opening of the shape that voids no element: contained in a spatial host, else
+		/// aggregated by its host; it has no placement.
+		/// </summary>
+		public IfcOpeningElement(IfcObjectDefinition host, IfcProductDefinitionShape representation, IfcOpeningElementTypeEnum predefinedType) : base(host.Database)
+		{
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else
+				host.AddAggregated(this);
+			Representation = representation;
+			mPredefinedType = predefinedType;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

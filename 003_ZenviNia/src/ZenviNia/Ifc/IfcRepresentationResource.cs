@@ -656,6 +656,7 @@ namespace ZenviNia.Ifc
 		/// In the model context of the database.
 		/// </summary>
 		public IfcStyledRepresentation(IfcStyledItem item) : base(item.Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), new IfcStyledItem[] { item }) { }
+		public IfcStyledRepresentation(IEnumerable<IfcStyledItem> items) : base(items.First().Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), items) { }
 	}
 
 	[Serializable]

@@ -1459,7 +1459,7 @@ namespace ZenviNia.Ifc
 		internal IfcFurnishingElement() : base() { }
 		protected IfcFurnishingElement(DatabaseIfc db) : base(db) { }
 		protected IfcFurnishingElement(DatabaseIfc db, IfcFurnishingElement e, DuplicateOptions options) : base(db, e, options) { }
-		protected IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 	}
 	/// <summary>
 	/// Type of a furnishing element.

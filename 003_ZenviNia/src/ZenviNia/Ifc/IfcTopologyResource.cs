@@ -605,6 +605,30 @@ namespace ZenviNia.Ifc
 		internal IfcFace(DatabaseIfc db, IfcFace f, DuplicateOptions options) : base(db, f, options) { addBounds(f.mBounds.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcFace(IEnumerable<IfcFaceBound> bounds) : base(bounds.First().Database) { addBounds(bounds); }
 		public IfcFace(IfcFaceBound bound) : base(bound.Database) { addBounds(new IfcFaceBound[] { bound }); }
+		/// <summary>
+		/// The face bounded by the loop of edges from each vertex to the next (the last closing on
+		/// the first); the instance numbers of the edges, the loop, its bound and the face are
+		/// added to ids.
+		/// </summary>
+		public IfcFace(IEnumerable<IfcVertexPoint> vertices, List<int> ids) : base(vertices.First().Database)
+		{
+			List<IfcVertexPoint> points = vertices.ToList();
+			List<IfcOrientedEdge> edges = new List<IfcOrientedEdge>();
+			for (int i = 0; i < points.Count; i++)
+			{
+				IfcEdge edge = new IfcEdge(points[i], points[(i + 1) % points.Count]);
+				IfcOrientedEdge orientedEdge = new IfcOrientedEdge(edge);
+				ids.Add(edge.StepId);
+				ids.Add(orientedEdge.StepId);
+				edges.Add(orientedEdge);
+			}
+			IfcEdgeLoop loop = new IfcEdgeLoop(edges);
+			IfcFaceOuterBound bound = new IfcFaceOuterBound(loop);
+			addBounds(new IfcFaceBound[] { bound });
+			ids.Add(loop.StepId);
+			ids.Add(bound.StepId);
+			ids.Add(StepId);
+		}
 		internal IfcFace(IfcPolyLoop loop) : this(new IfcFaceOuterBound(loop, true)) { }
 		/// <summary>
 		/// The points of the bounds, each once within tol.
