@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
 						{
 							StructBaseProperties prop = StructBaseProperties.Parse(s);
 							if (prop != null)
-								profile = IfcProfileDef.create(db, profilename, prop, ids, GGRhino.GGRhino.mScaleToCAD);
+								profile = prop.Create(db, profilename, GGRhino.GGRhino.mScaleToCAD, ids);
 						}
 
                         double tolerance = db.Tolerance, arad = db.ToleranceAngleRadians;
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
                                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Cannot use curve with non XY plane");
                                         return;
                                     }
-                                    profile = IfcProfileDef.create(belvaFenPriority.Instance.Database, profilename, curve, c, ids);
+                                    profile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, profilename, curve, c, ids);
 								}
 								else
 								{

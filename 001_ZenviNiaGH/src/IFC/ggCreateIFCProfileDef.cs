@@ -139,7 +139,7 @@ namespace ZenviNia.GH.IFC
                     // properties' text form is used.
                     if (sName == "")
                         sName = bp.ToString();
-                    IfcProfileDef fProfiledef = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, sName, bp, linkedObjIds, 1);
+                    IfcProfileDef fProfiledef = bp.Create(belvaFenPriority.Instance.Database, sName, 1, linkedObjIds);
                     if (fProfiledef != null)
                     {
                         fProfiledef.ProfileType = type;

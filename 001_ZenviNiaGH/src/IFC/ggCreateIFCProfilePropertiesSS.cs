@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
             if (sbp == null)
                 return;
 
-            IfcProfileDef profileDef2 = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, name.Value, sbp, indexCrv, 1.0);
+            IfcProfileDef profileDef2 = sbp.Create(belvaFenPriority.Instance.Database, name.Value, 1.0, indexCrv);
             if (profileDef2 != null)
             {
                 profileDef2.ProfileType = profile;

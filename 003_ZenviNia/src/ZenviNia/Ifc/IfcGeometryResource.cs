@@ -1163,6 +1163,10 @@ namespace ZenviNia.Ifc
 				return null;
 			return c.Trim(start, end);
 		}
+		/// <summary>
+		/// The curve as Rhino geometry, at the tolerances of its database; null where it has none.
+		/// </summary>
+		public Curve Curve() { return GetCurve(new GeometryGenerateOptions(mDatabase), null); }
 	}
 	[Serializable]
 	public abstract class IfcBoundedCurve : IfcCurve

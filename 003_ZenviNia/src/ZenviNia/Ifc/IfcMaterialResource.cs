@@ -328,6 +328,11 @@ namespace ZenviNia.Ifc
 		internal string mName = "", mDescription = "";
 		internal List<IfcMaterialProfile> mMaterialProfiles = new List<IfcMaterialProfile>();
 		internal IfcCompositeProfileDef mCompositeProfile = null;
+		/// <summary>
+		/// The set at the end of a tapered member (not an attribute of the schema): an element using this
+		/// set takes a tapering usage from this set to the end set.
+		/// </summary>
+		internal IfcMaterialProfileSet mTaperEnd = null;
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public List<IfcMaterialProfile> MaterialProfiles { get { return mMaterialProfiles; } }

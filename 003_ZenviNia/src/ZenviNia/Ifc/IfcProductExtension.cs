@@ -1244,7 +1244,7 @@ namespace ZenviNia.Ifc
 			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
 			if (profileSet == null)
 				throw new Exception("No material profile set for type: " + type.Name);
-			IfcMaterialProfileSetUsage usage = new IfcMaterialProfileSetUsage(profileSet, ip);
+			IfcMaterialProfileSetUsage usage = profileSet.mTaperEnd == null ? new IfcMaterialProfileSetUsage(profileSet, ip) : new IfcMaterialProfileSetUsageTapering(profileSet, ip, profileSet.mTaperEnd, ip);
 			genData.Add(usage.StepId);
 			usage.Associate(this);
 			return profileSet.MaterialProfiles.First().Profile;
