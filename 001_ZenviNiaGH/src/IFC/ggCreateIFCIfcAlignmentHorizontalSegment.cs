@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
                     { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Not implemented in Schema"); return; }
                     // The direction vector is turned into a plan angle, so its length does not
                     // matter.
-                    double angle = IfcAlignmentHorizontalSegment.angleFromDirection(direction);
+                    double angle = IfcAlignmentHorizontalSegment.DirectionFromTangent(direction);
                     IfcCartesianPoint startpoint = new IfcCartesianPoint(db, pt.X, pt.Y);
                     // These step ids are passed to setData so the new point and segment are
                     // recorded against the database.

@@ -136,7 +136,7 @@ namespace ZenviNia.GH.IFC
                         }
 
                         Plane p = Rhino.Geometry.Plane.WorldXY;
-                        IfcAxis2Placement3D ipjOld = belvaFenPriority.Instance.Database.Factory.Axis2Placement3D ;
+                        IfcAxis2Placement3D ipjOld = belvaFenPriority.Instance.Database.Factory.XYPlanePlacement ;
                         // The factory's shared placement is reset to origin, X axis and Z axis on
                         // every solve, undoing any plane applied on an earlier solve.
                         ipjOld.Location = belvaFenPriority.Instance.Database.Factory.Origin ;
@@ -162,7 +162,7 @@ namespace ZenviNia.GH.IFC
                                 // With the toggle on, the factory's shared placement is moved, so
                                 // geometry built on it follows the plane.
                                 if (ApplyTransform)
-                                    ipjNew = irc.Database.Factory.Axis2Placement3D;
+                                    ipjNew = irc.Database.Factory.XYPlanePlacement;
                                 else
                                 {
                                     IfcGeometricRepresentationContext rc = irc;
@@ -173,12 +173,12 @@ namespace ZenviNia.GH.IFC
                                     rc.WorldCoordinateSystem = ipjTemp;
                                     ipjNew = ipjTemp;
                                 }
-                                ipjNew.Location = IfcCartesianPoint.Create(belvaFenPriority.Instance.Database, p.Origin, attributesIndex);
+                                ipjNew.Location = new IfcCartesianPoint(belvaFenPriority.Instance.Database, p.Origin, attributesIndex);
                                 ipjNew.Axis = new IfcDirection(belvaFenPriority.Instance.Database, p.ZAxis, attributesIndex);
                                 ipjNew.RefDirection = new IfcDirection(belvaFenPriority.Instance.Database, p.XAxis, attributesIndex);
                                 // The reference element is switched to local coordinates after the
                                 // new placement has been set.
-                                sse.WorkingInLocalCoordinates() ;
+                                sse.EnableLocalCoordinates() ;
                             }
                         }
                     }

@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                         IfcRailing railing = new IfcRailing(ifcProd, (IfcRailingType)type.Value, path, gh_v.Value, bottomX, m_plns2, ccO, ids) { GlobalId = gh_p.Value.GlobalId, Name = gh_p.Value.Name, Description = gh_p.Value.Description, Tag = gh_p.Value.Tag, ObjectType = gh_p.Value.ObjectType };
                         if (railing != null)
                         {
-                            setData(belvaFenPriority.Instance.Tracker, ids);
+                            setData(belvaFenPriority.Instance.Database, ids);
                             DA.SetData(0, new GH_IFCBuildingElement(railing));
                         }
                     }

@@ -100,13 +100,13 @@ namespace ZenviNia.GH.IFC
                             // surface model.
                             if (brep.IsSolid)
                             {
-                                IfcGeometricRepresentationItem solidModel = IfcSolidModel.brepToIfc(m, brep, options, Guid.Empty, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem solidModel = IfcSolidModel.ConvertBrepWithGuid(m, brep, options, Guid.Empty, ids, mGeneratedObjects);
                                 items.Add(solidModel);
                                 solidModel.mRhinoId = g;
                             }
                             else
                             {
-                                IfcShellBasedSurfaceModel ss = new IfcShellBasedSurfaceModel(IfcOpenShell.processBrep(m, brep, options));
+                                IfcShellBasedSurfaceModel ss = new IfcShellBasedSurfaceModel(IfcOpenShell.CreateFromBrep(m, brep, options));
                                 mGeneratedObjects.Add(ss);
                                 items.Add(ss);
                                 ids.Add(ss.StepId);

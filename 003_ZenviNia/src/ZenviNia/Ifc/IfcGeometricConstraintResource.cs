@@ -317,7 +317,7 @@ namespace ZenviNia.Ifc
 	public partial class FactoryIfc
 	{
 		private IfcCartesianPoint mOrigin = null;
-		private IfcDirection mZAxis = null;
+		private IfcDirection mXAxis = null, mZAxis = null;
 		private IfcAxis2Placement3D mXYPlanePlacement = null;
 		private IfcAxis2Placement2D mOrigin2dPlace = null;
 		private IfcLocalPlacement mRootPlacement = null;
@@ -326,6 +326,7 @@ namespace ZenviNia.Ifc
 		/// Shared entities, each made once per database.
 		/// </summary>
 		public IfcCartesianPoint Origin { get { if (mOrigin == null) mOrigin = new IfcCartesianPoint(mDatabase, 0, 0, 0); return mOrigin; } }
+		public IfcDirection XAxis { get { if (mXAxis == null) mXAxis = new IfcDirection(mDatabase, 1, 0, 0); return mXAxis; } }
 		public IfcDirection ZAxis { get { if (mZAxis == null) mZAxis = new IfcDirection(mDatabase, 0, 0, 1); return mZAxis; } }
 		public IfcAxis2Placement3D XYPlanePlacement { get { if (mXYPlanePlacement == null) mXYPlanePlacement = new IfcAxis2Placement3D(Origin); return mXYPlanePlacement; } }
 		public IfcAxis2Placement2D Origin2dPlace { get { if (mOrigin2dPlace == null) mOrigin2dPlace = new IfcAxis2Placement2D(new IfcCartesianPoint(mDatabase, 0, 0)); return mOrigin2dPlace; } }

@@ -623,6 +623,37 @@ namespace ZenviNia.Ifc
 		public IfcExtendedMaterialProperties(string name, IEnumerable<IfcProperty> properties, IfcMaterialDefinition material) : base(name, properties, material) { }
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcExtendedMaterialProperties" : "IfcMaterialProperties"; } }
 	}
+	/// <summary>
+	/// The general properties of a material in IFC2x3: Material, MolecularWeight, Porosity and
+	/// MassDensity (unset where NaN). IFC4 has no such entity and it is not written there.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGeneralMaterialProperties : IfcMaterialProperties
+	{
+		internal double mMolecularWeight = double.NaN, mPorosity = double.NaN, mMassDensity = double.NaN;
+		public double MolecularWeight { get { return mMolecularWeight; } set { mMolecularWeight = value; } }
+		public double Porosity { get { return mPorosity; } set { mPorosity = value; } }
+		public double MassDensity { get { return mMassDensity; } set { mMassDensity = value; } }
+		public override string StepClassName { get { return "IfcGeneralMaterialProperties"; } }
+
+		internal IfcGeneralMaterialProperties() : base() { }
+		internal IfcGeneralMaterialProperties(DatabaseIfc db, IfcGeneralMaterialProperties p, DuplicateOptions options) : base(db, p, options) { mMolecularWeight = p.mMolecularWeight; mPorosity = p.mPorosity; mMassDensity = p.mMassDensity; }
+		public IfcGeneralMaterialProperties(IfcMaterial material) : base("", new IfcProperty[0], material) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release >= ReleaseVersion.IFC4)
+				return null;
+			return IfcRelationship.writeLink(mMaterial) + "," + ParserSTEP.DoubleOptionalToString(mMolecularWeight) + "," + ParserSTEP.DoubleOptionalToString(mPorosity) + "," + ParserSTEP.DoubleOptionalToString(mMassDensity);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			Material = IfcRelationship.link<IfcMaterialDefinition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mMolecularWeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mPorosity = ParserSTEP.StripDouble(str, ref pos, len);
+			mMassDensity = ParserSTEP.StripDouble(str, ref pos, len);
+		}
+	}
 
 	#region JSON and XML
 	public partial class IfcMaterial

@@ -674,6 +674,18 @@ namespace ZenviNia.Ifc
 			return ids;
 		}
 		/// <summary>
+		/// The element's placement becomes the world origin, so that what is placed relative to it
+		/// comes out in its local coordinates.
+		/// </summary>
+		public void EnableLocalCoordinates()
+		{
+			if (mObjectPlacement is IfcLocalPlacement placement)
+			{
+				placement.PlacementRelTo = null;
+				placement.RelativePlacement = mDatabase.Factory.XYPlanePlacement;
+			}
+		}
+		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.
 		/// </summary>

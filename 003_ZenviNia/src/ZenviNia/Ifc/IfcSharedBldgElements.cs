@@ -477,6 +477,7 @@ namespace ZenviNia.Ifc
 		internal IfcRailing(DatabaseIfc db, IfcRailing e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcRailing(DatabaseIfc db) : base(db) { }
 		public IfcRailing(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcRailing(IfcObjectDefinition host, IfcRailingType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
