@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct h = cont as IfcProduct;
             IfcDistributionSystem d = cont as IfcDistributionSystem;
             if (d != null)
-                h = d.DistributionPort();
+                h = d.getIfcProduct();
 
             GH_IFCElemParams param = new GH_IFCElemParams();
             // Without placement parameters, the guid comes from getGuid with an empty string.
@@ -123,10 +123,10 @@ namespace ZenviNia.GH.IFC
                 {
                     // Unlike the arc and general-curve cases, the polyline constructor takes no
                     // cardinal point, so the Position input has no effect here.
-                    Polyline crv = new Polyline();
-                    if (cu.Value.TryGetPolyline(out crv))
+                    Polyline pline = new Polyline();
+                    if (cu.Value.TryGetPolyline(out pline))
                     {
-                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, crv, ids)
+                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, pline, ids)
                         {
                             Guid = param.Value.Guid,
                             Name = param.Value.Name,

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                                 if (text == "")
                                     text = cp.Title;
                                 cp = cp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                                fProfile = cp.__n56b1b445ab45c1c1c7dfb72f(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
+                                fProfile = cp.Create(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
                             }
                         }
                     }

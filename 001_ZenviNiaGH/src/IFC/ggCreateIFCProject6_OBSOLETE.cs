@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData(9, ref fi))
                 {
                     FileInfoIFC f = fi.Value ;
-                    IfcApplication app = f.appl ;
+                    IfcApplication app = f.Application ;
                     if (app != null)
                     {
                         model.Factory.Application = app ;
@@ -74,10 +74,10 @@ namespace ZenviNia.GH.IFC
                         if (model.Factory.mOwnerHistoryAdded != null)
                             model.Factory.mOwnerHistoryAdded.OwningApplication = app ;
                     }
-                    IfcPersonAndOrganization person = f.pandO ;
+                    IfcPersonAndOrganization person = f.Organisation ;
                     if (person != null)
                     {
-                        model.Factory.pandO =person ;
+                        model.Factory.mPersonAndOrganization =person ;
                         model.Factory.Person =person.ThePerson ;
                         model.Factory.Organization = person.TheOrganization ;
                         if (model.Factory.mOwnerHistoryAdded != null)

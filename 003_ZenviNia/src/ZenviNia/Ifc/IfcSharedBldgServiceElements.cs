@@ -128,6 +128,19 @@ namespace ZenviNia.Ifc
 		protected IfcFlowSegmentType() : base() { }
 		protected IfcFlowSegmentType(DatabaseIfc db) : base(db) { }
 		protected IfcFlowSegmentType(DatabaseIfc db, IfcFlowSegmentType t, DuplicateOptions options) : base(db, t, options) { }
+		/// <summary>
+		/// A segment of this type along the line in the host: a pipe segment (with its ports in the
+		/// system) of a pipe segment type, a duct segment of a duct segment type; null for other
+		/// kinds of type.
+		/// </summary>
+		internal IfcFlowSegment IfcFlowSegment(IfcProduct host, IfcDistributionSystem system, Line line, IfcCardinalPointReference cardinalPoint, List<int> genData)
+		{
+			if (this is IfcPipeSegmentType pipeType)
+				return new IfcPipeSegment(host, pipeType, system, line, cardinalPoint, genData);
+			if (this is IfcDuctSegmentType ductType)
+				return new IfcDuctSegment(host, ductType, line, cardinalPoint, null, genData);
+			return null;
+		}
 	}
 	/// <summary>
 	/// Flow fitting; IFC2x3 writes each kind as this class.
