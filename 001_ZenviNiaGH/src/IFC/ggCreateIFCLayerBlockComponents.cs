@@ -9,7 +9,6 @@ using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Categories;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 
@@ -176,7 +175,7 @@ namespace ZenviNia.GH.IFC
             mGeneratedObjects.AddRange(generated);
             // Passes all accumulated generated objects to the factory after generation, a step the
             // newer component does not take.
-            factory.nwt(mGeneratedObjects);
+            factory.CollectEntities(mGeneratedObjects);
             DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.dpe(definition)));
         }
 

@@ -31,9 +31,9 @@ namespace ZenviNia.GH.IFC
       if (data1 is GH_IFCCurve ghifcCurve)
       curve = ((GH_Goo<BaseClassIfc>) ghifcCurve).Value as IfcCurve;
       else if (data1 is GH_IFCAlignmentHorizontal ghifcAlignmentHorizontal)
-      curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentHorizontal).Value as IfcAlignmentHorizontal).kiv();
+      curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentHorizontal).Value as IfcAlignmentHorizontal).LayoutCurve();
       else if (data1 is GH_IFCAlignmentVertical ghifcAlignmentVertical)
-      curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentVertical).Value as IfcAlignmentVertical).kjl();
+      curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentVertical).Value as IfcAlignmentVertical).LayoutCurve();
       // Distance expressions on curves need IFC4X3_RC3 or later, so earlier releases get an error
       // naming the release in use.
       if (curve.Database.Release < ReleaseVersion.IFC4X3_RC3)

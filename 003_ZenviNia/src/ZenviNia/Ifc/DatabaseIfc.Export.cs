@@ -17,6 +17,10 @@ namespace ZenviNia.Ifc
 			/// </summary>
 			internal bool kct = false;
 			internal bool HideProxies { get; set; } = false;
+			/// <summary>
+			/// The types an element made from a block instance takes, by the name of the block.
+			/// </summary>
+			internal System.Collections.Generic.Dictionary<string, IfcTypeProduct> jcx = new System.Collections.Generic.Dictionary<string, IfcTypeProduct>();
 
 			public ExportOptions(IfcRepresentationItem.GeometryToIfcOptions geometryOptions, IFormatProvider formatProvider)
 			{

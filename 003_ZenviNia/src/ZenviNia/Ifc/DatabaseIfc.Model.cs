@@ -229,6 +229,43 @@ namespace ZenviNia.Ifc
 					kbv(host, plane, child, true, options, factory, container);
 			}
 		}
+		/// <summary>
+		/// Each block instance on the layer (and its child layers when recursive) becomes, in host,
+		/// an element of the class the layer's IFCEntity user string names (else a proxy) with the
+		/// instance's geometry in the coordinates of plane; it takes the type of its block's name.
+		/// The elements are returned; they and their placements and shapes are added to generated.
+		/// </summary>
+		internal List<IfcObjectDefinition> jcf(IfcProduct host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, List<BaseClassIfc> generated)
+		{
+			List<IfcObjectDefinition> result = new List<IfcObjectDefinition>();
+			string entity = layer.GetUserString("IFCEntity");
+			foreach (InstanceObject instance in Rhino.RhinoDoc.ActiveDoc.Objects.FindByLayer(layer).OfType<InstanceObject>())
+			{
+				List<IfcRepresentationItem> items = add(instance, plane, options.kcr, true, factory);
+				if (items.Count == 0)
+					continue;
+				IfcElement element = (string.IsNullOrEmpty(entity) ? null : Construct(entity)) as IfcElement ?? new IfcBuildingElementProxy(this);
+				if (element.Database != this)
+					AddEntity(element);
+				element.Name = instance.Attributes.Name;
+				element.Guid = instance.Id;
+				element.ObjectPlacement = placementBelow(host);
+				IfcShapeRepresentation shape = new IfcShapeRepresentation(items);
+				element.Representation = new IfcProductDefinitionShape(shape);
+				host.AddElement(element);
+				IfcTypeProduct type;
+				if (options.jcx.TryGetValue(instance.InstanceDefinition.Name, out type))
+					element.setRelatingType(type);
+				result.Add(element);
+				generated.AddRange(new BaseClassIfc[] { element, element.ObjectPlacement, shape, element.Representation });
+			}
+			if (recursive && layer.GetChildren() != null)
+			{
+				foreach (Layer child in layer.GetChildren())
+					result.AddRange(jcf(host, plane, child, true, options, factory, generated));
+			}
+			return result;
+		}
 		private IfcLocalPlacement placementBelow(IfcObjectDefinition host)
 		{
 			IfcProduct product = host as IfcProduct;
@@ -277,16 +314,27 @@ namespace ZenviNia.Ifc
 		internal List<IfcRepresentationItem> add(RhinoObject rhinoObject, Plane plane, IfcRepresentationItem.GeometryToIfcOptions options, bool styled, GenerationFactory factory)
 		{
 			List<IfcRepresentationItem> result = new List<IfcRepresentationItem>();
-			addItems(rhinoObject, Transform.ChangeBasis(Plane.WorldXY, plane), options, styled, factory, result);
+			addItems(rhinoObject, Transform.ChangeBasis(Plane.WorldXY, plane), options, styled, null, new List<int>(), null, factory, result);
 			return result;
 		}
-		private void addItems(RhinoObject rhinoObject, Transform transform, IfcRepresentationItem.GeometryToIfcOptions options, bool styled, GenerationFactory factory, List<IfcRepresentationItem> items)
+		/// <summary>
+		/// The geometry of the Rhino object as representation items in the coordinates of plane,
+		/// each of the style given (none where null); the instance numbers made are added to ids,
+		/// the entities made to generated.
+		/// </summary>
+		internal List<IfcRepresentationItem> getIFC(RhinoObject rhinoObject, Plane plane, IfcRepresentationItem.GeometryToIfcOptions options, IfcStyleAssignmentSelect style, List<int> ids, List<BaseClassIfc> generated, GenerationFactory factory)
+		{
+			List<IfcRepresentationItem> result = new List<IfcRepresentationItem>();
+			addItems(rhinoObject, Transform.ChangeBasis(Plane.WorldXY, plane), options, false, style, ids, generated, factory, result);
+			return result;
+		}
+		private void addItems(RhinoObject rhinoObject, Transform transform, IfcRepresentationItem.GeometryToIfcOptions options, bool styled, IfcStyleAssignmentSelect givenStyle, List<int> ids, List<BaseClassIfc> generated, GenerationFactory factory, List<IfcRepresentationItem> items)
 		{
 			InstanceObject instance = rhinoObject as InstanceObject;
 			if (instance != null)
 			{
 				foreach (RhinoObject o in instance.InstanceDefinition.GetObjects())
-					addItems(o, transform * instance.InstanceXform, options, styled, factory, items);
+					addItems(o, transform * instance.InstanceXform, options, styled, givenStyle, ids, generated, factory, items);
 				return;
 			}
 			if (rhinoObject.Geometry == null)
@@ -294,8 +342,8 @@ namespace ZenviNia.Ifc
 			GeometryBase geometry = rhinoObject.Geometry.Duplicate();
 			geometry.Transform(transform);
 			ObjectAttributes attributes = rhinoObject.Attributes;
-			IfcStyleAssignmentSelect style = styled ? factory.GetStyleAssignment(this, rhinoObject, attributes, rhinoObject.Document) : null;
-			IfcRepresentationItem item = IfcGeometricRepresentationItem.ConvertStyledGeometry(this, geometry, options, style, System.Guid.Empty, new List<int>(), null, factory);
+			IfcStyleAssignmentSelect style = styled ? factory.GetStyleAssignment(this, rhinoObject, attributes, rhinoObject.Document) : givenStyle;
+			IfcRepresentationItem item = IfcGeometricRepresentationItem.ConvertStyledGeometry(this, geometry, options, style, System.Guid.Empty, ids, generated, factory);
 			if (item == null)
 				return;
 			if (styled)

@@ -103,6 +103,22 @@ namespace ZenviNia.Ifc
 		{
 			product.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(curve.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Axis), curve, type));
 		}
+		/// <summary>
+		/// The curve computed for the layout: the axis curve of the alignment it is nested in (a
+		/// gradient curve for a vertical layout, the horizontal curve under it for a horizontal
+		/// one); null before the alignment's geometry is computed.
+		/// </summary>
+		internal IfcCurve LayoutCurve()
+		{
+			IfcAlignment alignment = mNests == null ? null : mNests.RelatingObject as IfcAlignment;
+			if (alignment == null || alignment.Representation == null)
+				return null;
+			IfcCurve curve = alignment.Representation.Representations.SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			IfcGradientCurve gradient = curve as IfcGradientCurve;
+			if (this is IfcAlignmentVertical)
+				return gradient;
+			return gradient == null ? curve : gradient.BaseCurve;
+		}
 		internal IEnumerable<T> designParameters<T>() where T : IfcAlignmentParameterSegment
 		{
 			return mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcAlignmentSegment>().Select(x => x.DesignParameters).OfType<T>();

@@ -370,6 +370,15 @@ namespace ZenviNia.Ifc
 		internal IfcPipeFittingType() : base() { }
 		internal IfcPipeFittingType(DatabaseIfc db, IfcPipeFittingType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcPipeFittingType(DatabaseIfc db, string name, IfcPipeFittingTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// A bend: its NominalDiameter in Pset_PipeFittingTypeCommon, its BendAngle in
+		/// Pset_PipeFittingTypeBend.
+		/// </summary>
+		public IfcPipeFittingType(DatabaseIfc db, string name, double nominalDiameter, double bendAngle) : this(db, name, IfcPipeFittingTypeEnum.BEND)
+		{
+			new IfcPropertySet(this, "Pset_PipeFittingTypeCommon", new IfcPropertySingleValue(db, "NominalDiameter", new IfcPositiveLengthMeasure(nominalDiameter)));
+			new IfcPropertySet(this, "Pset_PipeFittingTypeBend", new IfcPropertySingleValue(db, "BendAngle", new IfcPositivePlaneAngleMeasure(bendAngle)));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -90,6 +90,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcAreaMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcAreaMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositivePlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositivePlaneAngleMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPositiveRatioMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositiveRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumetricFlowRateMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcVolumetricFlowRateMeasure(double value) : base(value) { } }
