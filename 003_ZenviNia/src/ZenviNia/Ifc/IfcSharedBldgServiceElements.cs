@@ -59,6 +59,42 @@ namespace ZenviNia.Ifc
 		protected IfcDistributionFlowElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, type, l, orient, ip, clippings, genData) { }
 		protected IfcDistributionFlowElement(IfcObjectDefinition host, IfcTypeProduct type, Arc a, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, type, a, orient, ip, clippings, genData) { }
 		protected IfcDistributionFlowElement(IfcObjectDefinition host, IfcTypeProduct type, Curve c, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, c, orient, ip, clippings, options, genData) { }
+		/// <summary>
+		/// Along the polyline in the host: a pipe segment of the segment type on each of its lines
+		/// (added to flows) and, where two lines meet, a pipe fitting of the fitting type (added to
+		/// fittings), placed at the corner with its X axis along the incoming line; a fitting shows
+		/// the first representation map of its type, and that mapped item and the placement's
+		/// transform are added to fromPorts and toPorts.
+		/// </summary>
+		internal static void addFlowElements(IfcProduct host, Polyline polyline, IfcPipeSegmentType segmentType, IfcPipeFittingType fittingType, IfcDistributionSystem system, IfcCardinalPointReference cardinalPoint, List<int> genData,
+			List<IfcFlowSegment> flows, List<IfcDistributionElement> fittings, List<IfcRepresentationItem> fromPorts, List<Transform> toPorts)
+		{
+			for (int i = 0; i + 1 < polyline.Count; i++)
+			{
+				flows.Add(new IfcPipeSegment(host, segmentType, system, new Line(polyline[i], polyline[i + 1]), cardinalPoint, genData));
+				if (i == 0)
+					continue;
+				Vector3d incoming = polyline[i] - polyline[i - 1], outgoing = polyline[i + 1] - polyline[i];
+				Plane plane = new Plane(polyline[i], incoming, outgoing);
+				if (!plane.IsValid)
+					plane = new Plane(polyline[i], incoming);
+				IfcProductDefinitionShape shape = null;
+				IfcRepresentationMap map = fittingType.RepresentationMaps.FirstOrDefault();
+				if (map != null)
+				{
+					IfcMappedItem item = new IfcMappedItem(map, genData);
+					shape = new IfcProductDefinitionShape(new IfcShapeRepresentation(item));
+					genData.Add(shape.Representations.First().StepId);
+					genData.Add(shape.StepId);
+					fromPorts.Add(item);
+					toPorts.Add(Transform.PlaneToPlane(Plane.WorldXY, plane));
+				}
+				IfcPipeFitting fitting = new IfcPipeFitting(host, host.RelativePlacement(plane, genData), shape, system);
+				fitting.setRelatingType(fittingType);
+				genData.Add(fitting.StepId);
+				fittings.Add(fitting);
+			}
+		}
 	}
 	/// <summary>
 	/// Type of a flow element.
