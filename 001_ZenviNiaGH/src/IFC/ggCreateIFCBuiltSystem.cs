@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCBuiltSystem : ggGuidCompIFC
     {
         public ggCreateIFCBuiltSystem()
-          : base(ggComponentInfo.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggComponentInfo.Category, ggComponentInfo.Category, ggComponentInfo.SubCategoryPrefix + "Classification")
+          : base(ggGHConstants.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggGHConstants.Category, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Classification")
         {
         }
 
@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Any failure is reported on the component together with its stack trace instead
                 // of being thrown out of the solve.
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggMessages.ErrorPrefix() + exception5.Message + exception5.StackTrace);
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Messages.ErrorPrefix + exception5.Message + exception5.StackTrace);
             }
         }
 

@@ -17,7 +17,6 @@ using Grasshopper.Documentation;
 using System.Security.Policy;
 using System.Reflection;
 using System.Drawing.Printing;
-using static ZenviNia.GH.IFC.GH_IFCGeometricSetSelect;
 using Microsoft.VisualBasic;
 
 /// <summary>
@@ -83,7 +82,7 @@ public class GH_IFCPlacement : GH_IFCGeometricRepresentationItem // IfcPlacement
     {
         return new GH_IFCPlacement(this);
     }
-    internal override void drawViewportWires(GH_PreviewWireArgs args)
+    internal override void DrawViewportWiresOverride(GH_PreviewWireArgs args)
     {
         if (this.mPlane.IsValid)
         {
@@ -97,7 +96,7 @@ public class GH_IFCPlacement : GH_IFCGeometricRepresentationItem // IfcPlacement
                 GH_Plane.DrawPlane(args.Pipeline, this.mPlane, radius, 4, args.Color, Color.DarkRed, Color.DarkGreen);
             // Base wires are drawn only when the plane is valid, so an item with an unset plane
             // draws nothing at all.
-            base.drawViewportWires(args);
+            base.DrawViewportWiresOverride(args);
         }
     }
     /// <summary>
@@ -216,11 +215,11 @@ public class GH_IFCManifoldSolidBrep : GH_IFCSolidModel
     {
     }
 
-    internal override void reCalculate(MeshingParameters parameters, IfcProduct.GeometryCache cache)
+    internal override void bake(MeshingParameters parameters, IfcProduct.GeometryCache cache)
     {
         // Marked calculated before generating, so a failure or null result is not retried on every
         // redraw.
-        this.mCalculated = true;
+        this.mAreGeometriesValidated = true;
         IfcManifoldSolidBrep brep = this.Value as IfcManifoldSolidBrep;
         // Options are built from the brep's own database so generated geometry follows that
         // model's settings and scale.
@@ -315,11 +314,11 @@ public class GH_IFCTessellatedFaceSet : GH_IFCGeometricRepresentationItem
             return new GH_IFCPolygonalFaceSet(polygonal);
         return new GH_IFCTessellatedFaceSet(faceSet);
     }
-    internal override void reCalculate(MeshingParameters parameters, IfcProduct.GeometryCache cache)
+    internal override void bake(MeshingParameters parameters, IfcProduct.GeometryCache cache)
     {
         // Set first so a null or failing generation leaves the item marked as done rather than
         // recalculated repeatedly.
-        this.mCalculated = true;
+        this.mAreGeometriesValidated = true;
         IfcTessellatedFaceSet faceSet = this.Value as IfcTessellatedFaceSet;
         var options = new IfcRepresentationItem.GeometryGenerateOptions(faceSet.Database);
         IEnumerable<GeometryBase> geometries = faceSet.GenerateGeometries(options);

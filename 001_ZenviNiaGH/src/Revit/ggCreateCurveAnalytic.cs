@@ -9,7 +9,6 @@ using Rhino.Geometry;
 using System.Drawing;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
-using norteVio;
 
 namespace ZenviNia.GH.Revit
 {
@@ -19,7 +18,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateCurveAnalytic : ggGHComp
     {
-        public ggCreateCurveAnalytic() : base(ggGroup.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGroup.Category, ggGroup.SubCategoryPrefix + "Assembly") { }
+        public ggCreateCurveAnalytic() : base(ggGHConstants.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Assembly") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         public override void ClearData()
         {
