@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                 // the entities it creates, and setData then reads it.
                 DA.SetData(0, new GH_IFCFace(new IfcFace(gh_vertices.ConvertAll(x => (IfcVertexPoint)x.Value), ids)));
 
-                setData(model, ids);
+                setData(belvaFenPriority.Instance.Database, ids);
             }
         }
         public override Guid ComponentGuid

@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
                 // Radius starts as NaN so it never matches a real value if no input is read into
                 // it; eps is 1e-5 in model units, converted to the document tolerance.
-                double distAlong = 0, startHeight = 0, length = 0, endHeight = 0, radius = double.NaN, eps = ggRhinoUtil.ggDocumentUtils.ConvertToDocumentTol(1e-5);
+                double distAlong = 0, startHeight = 0, length = 0, endHeight = 0, radius = double.NaN, eps = GGRhinoUtil.ggDocumentUtils.ConvertToDocumentTol(1e-5);
                 GH_IFCEntity ghDbEnt = null;
                 // Any of these inputs missing ends the solve quietly, with no output and no
                 // message.

@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
 						{
 							StructBaseProperties prop = StructBaseProperties.Parse(s);
 							if (prop != null)
-								profile = prop.Create(db, profilename, GGRhino.GGRhino.mScaleToCAD, ids);
+								profile = prop.Create(db, profilename, ZenviNia.SolviFen.GGRhino.mScaleToCAD, ids);
 						}
 
                         double tolerance = db.Tolerance, arad = db.ToleranceAngleRadians;

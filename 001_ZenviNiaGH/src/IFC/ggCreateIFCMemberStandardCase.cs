@@ -132,7 +132,7 @@ namespace ZenviNia.GH.IFC
                             Line line = new Line(cv.PointAtStart, cv.PointAtEnd);
                             member = new IfcMember(host, (IfcMemberType)typ.Value, line, v, profileNormalYAxis, pln, shrs);
                         }
-                        else if (CurveHelper.tryGetArc(cv, num, out Arc arc))
+                        else if (ZenviNia.Geometry.ArcCalculator.tryGetArc(cv, num, out Arc arc))
                             member = new IfcMember(host, (IfcMemberType)typ.Value, arc, v, profileNormalYAxis, pln, shrs);
                         else
                         {
@@ -284,7 +284,7 @@ namespace ZenviNia.GH.IFC
                                 DA.SetData(0, result);
                             }
                         }
-                        else if (CurveHelper.tryGetArc(cv, num, out Arc arc))
+                        else if (ZenviNia.Geometry.ArcCalculator.tryGetArc(cv, num, out Arc arc))
                         {
                             member = new IfcMember(host, (IfcMemberType)typ.Value, arc, v, profileNormalYAxis, pln, shrs)
                             {

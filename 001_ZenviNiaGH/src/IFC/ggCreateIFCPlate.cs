@@ -90,7 +90,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // When the structure's placement passes same() within the model tolerance, no
             // placement is created. Otherwise a local placement at the origin (0,0,0) is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0))));
             IfcPlate plate = new IfcPlate(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
             plate.SetMaterial(mat);
             // The entity list holds the shape entities and then the plate itself; setData records
@@ -98,10 +98,10 @@ namespace ZenviNia.GH.IFC
             entities.Add(plate.StepId);
             plate.PredefinedType = pt;
             // In IFC2x3 the predefined type is also written into ObjectType as text.
-            if (ghFile().mRelease == ReleaseVersion.IFC2x3)
+            if (belvaFenPriority.Instance.Database.mRelease == ReleaseVersion.IFC2x3)
                 plate.mObjectType = pt.ToString();
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(plate);
-            setData(ghFile(), entities);
+            setData(belvaFenPriority.Instance.Database, entities);
 
 
             DA.SetData(0, cp);

@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                     ids.Add(pds.StepId);
                 }
             }
-            ZenviNia.Ifc.DatabaseIfc db = (host == null ? m_defaultIFC : host.Database);
+            ZenviNia.Ifc.DatabaseIfc db = (host == null ? belvaFenPriority.Instance.Database : host.Database);
             // The identification is tried first as a product type; if it names none, a generic
             // element is built and the Name input is used instead.
             ZenviNia.Ifc.IfcProduct product = db.Factory.ConstructProduct(traceCR.Identification, host, objectPlacement, pds);

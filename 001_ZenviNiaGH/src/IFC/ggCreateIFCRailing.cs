@@ -75,12 +75,12 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // No placement is created when the structure's placement passes same() within
             // tolerance. Otherwise one is created at the origin.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0))));
             // Each run assigns a new Guid, because this component has no ElemParams input.
             IfcRailing railing = new IfcRailing(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = pt };
             entities.Add(railing.StepId);
             GH_IFCBuildingElement cp = new GH_IFCBuildingElement(railing);
-            setData(ghFile(), entities);
+            setData(belvaFenPriority.Instance.Database, entities);
             // Registers the railing with the structure element it was placed in.
             l.AddElement(cp);
 

@@ -166,7 +166,7 @@ namespace ZenviNia.GH.IFC
             MeshingParameters mp = MeshingParameters.Minimal;
             // Meshing tolerance is a quarter of the CAD scale factor; example: a factor of 1000
             // gives tolerance 250 and minimum edge length 1250.
-            mp.Tolerance = .25 * GGRhino.GGRhino.mScaleFromCAD;
+            mp.Tolerance = .25 * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
             mp.MinimumEdgeLength = 5 * mp.Tolerance;
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);

@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
                 // The mesh tolerance is scaled from CAD units, and the minimum edge length is five
                 // times it. For example, with a scale of 1000 the tolerance is 25 and the edge
                 // length is 125.
-                meshingParameters.Tolerance = 0.025 * GGRhino.GGRhino.mScaleFromCAD; meshingParameters.MinimumEdgeLength = 5 * meshingParameters.Tolerance;
+                meshingParameters.Tolerance = 0.025 * ZenviNia.SolviFen.GGRhino.mScaleFromCAD; meshingParameters.MinimumEdgeLength = 5 * meshingParameters.Tolerance;
                 IfcRepresentationItem.GeometryToIfcOptions options = new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, meshingParameters, belvaFenPriority.Instance.Database);
                 GenerationFactory factory = new GenerationFactory(false);
                 // Indices is filled during map creation and then passed to setData, so this call

@@ -160,6 +160,16 @@ namespace ZenviNia
         }
         #endregion
         #region private methods
+        /// <summary>
+        /// Lengths of the active document.
+        /// </summary>
+        internal static class ggDocumentUtils
+        {
+            /// <summary>
+            /// A tolerance in metres as a length in the document's units.
+            /// </summary>
+            internal static double ConvertToDocumentTol(double metres) { return metres * SolviFen.GGRhino.mScaleToCAD; }
+        }
         internal IFormatProvider GetFormatProvider()
         {
             PersistentSettings ps = plugIn == null ? Rhino.PersistentSettings.FromPlugInId(AppConstants.ati) : plugIn.Settings;
