@@ -61,7 +61,7 @@ namespace ZenviNia.GH.IFC
                     List<int> created = new List<int>();
                     // A fresh IfcSite is made every run; the project always contains a site of its
                     // own.
-                    IfcProject project = new IfcProject(new IfcSite(), name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
+                    IfcProject project = new IfcProject(new IfcSite(belvaFenPriority.Instance.Database, ""), name, ggGHSettingsDocObject.EnsureSettings(this).ifcSettings.Clone())
                         { Guid = getGuid(text3), Description = text, LongName = text1, Phase = text2 };
                     // Record the new project's step id for setData.
                     created.Add(project.StepId);
