@@ -717,6 +717,18 @@ namespace ZenviNia.Ifc
 			return ids;
 		}
 		/// <summary>
+		/// The element's placement becomes the world origin, so that what is placed relative to it
+		/// comes out in its local coordinates.
+		/// </summary>
+		public void EnableLocalCoordinates()
+		{
+			if (mObjectPlacement is IfcLocalPlacement placement)
+			{
+				placement.PlacementRelTo = null;
+				placement.RelativePlacement = mDatabase.Factory.XYPlanePlacement;
+			}
+		}
+		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.
 		/// </summary>
@@ -1528,6 +1540,19 @@ namespace ZenviNia.Ifc
 				extrusion.Depth += scale.Numerator / scale.Denominator;
 		}
 		public IfcOpeningElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// An opening of the shape that voids no element: contained in a spatial host, else
+		/// aggregated by its host; it has no placement.
+		/// </summary>
+		public IfcOpeningElement(IfcObjectDefinition host, IfcProductDefinitionShape representation, IfcOpeningElementTypeEnum predefinedType) : base(host.Database)
+		{
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else
+				host.AddAggregated(this);
+			Representation = representation;
+			mPredefinedType = predefinedType;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
