@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -28,6 +29,26 @@ namespace ZenviNia.Tests
 			return RhinoApp.RunScript(prefix + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
 		}
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
+		static string Output(Action run)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(TextWriter.Synchronized(output));
+			try { run(); }
+			finally { Console.SetOut(console); }
+			return output.ToString();
+		}
+		static RhinoObject SelectOnly(RhinoObject o)
+		{
+			RhinoDoc.ActiveDoc.Objects.UnselectAll();
+			RhinoDoc.ActiveDoc.Objects.Select(o.Id, true);
+			return o;
+		}
+		static RhinoObject ImportedWall(string name)
+		{
+			Run("ggImportIFC", TestModel.Write(name));
+			return IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
+		}
 
 		[Fact]
 		public void LoadStopsAtTheDateCheckAndImportAtTheLicenceCheck()
@@ -187,6 +208,220 @@ namespace ZenviNia.Tests
 			Run("prireVikNamedCPlane", "Northing", "10", "Easting", "20", "Survey");
 			ConstructionPlane plane = RhinoDoc.ActiveDoc.NamedConstructionPlanes[RhinoDoc.ActiveDoc.NamedConstructionPlanes.Find("Survey")];
 			Assert.Equal(new Point3d(20, 10, 0), plane.Plane.Origin);
+		}
+
+		[Fact]
+		public void ExportSelectedAndExcludingSelectedSplitTheModel()
+		{
+			SelectOnly(ImportedWall("selection.ifc"));
+			string selected = TestModel.PathOf("selected.ifc"), rest = TestModel.PathOf("rest.ifc");
+			Run("prireVikExportSelected", selected);
+			Run("prireVikExportExcludeSelected", rest);
+			Assert.Equal(1, Walls(selected));
+			Assert.Equal(0, Walls(rest));
+			Assert.Single(new DatabaseIfc(rest).OfType<IfcBuildingStorey>());
+		}
+
+		[Fact]
+		public void ConvertIdPrintsTheGlobalIdOfTheObject()
+		{
+			RhinoDoc.ActiveDoc.Objects.UnselectAll();
+			Guid id = RhinoDoc.ActiveDoc.Objects.AddPoint(new Point3d(1, 2, 3));
+			Assert.Contains(ParserIfc.EncodeGuid(id), Output(() => Run("prireVikConvertId", id.ToString())));
+		}
+
+		[Fact]
+		public void ExtractIdsPutsTheGlobalIdsOnTheClipboard()
+		{
+			RhinoDoc.ActiveDoc.Objects.UnselectAll();
+			Guid a = RhinoDoc.ActiveDoc.Objects.AddPoint(new Point3d(0, 0, 0)), b = RhinoDoc.ActiveDoc.Objects.AddPoint(new Point3d(1, 0, 0));
+			string text = null;
+			Exception error = null;
+			// The clipboard of WinForms needs a single-threaded apartment.
+			Thread sta = new Thread(() =>
+			{
+				try { Run("prireVikExtractIDs", a.ToString(), b.ToString(), "_Enter"); text = System.Windows.Forms.Clipboard.GetText(); }
+				catch (Exception x) { error = x; }
+			});
+			sta.SetApartmentState(ApartmentState.STA);
+			sta.Start();
+			Assert.True(sta.Join(30000));
+			Assert.Null(error);
+			Assert.Equal(ParserIfc.EncodeGuid(a) + ";" + ParserIfc.EncodeGuid(b), text);
+		}
+
+		[Fact]
+		public void FileSizeSummaryPrintsTheSizesFromItsTask()
+		{
+			string path = TestModel.Write("size.ifc"), output = "";
+			StringWriter writer = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(TextWriter.Synchronized(writer));
+			try
+			{
+				Run("prireVikFileSizeSummary", path);
+				Assert.True(SpinWait.SpinUntil(() => (output = writer.ToString()).Contains("Level 1"), 20000));
+			}
+			finally { Console.SetOut(console); }
+			Assert.Contains(path + " " + (new FileInfo(path).Length / 1024.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " kB", output);
+		}
+
+		[Fact]
+		public void OptimizeWritesTheModelWhereChosen()
+		{
+			string output = TestModel.PathOf("optimized.ifc");
+			Run("prireVikOptimize", TestModel.Write("optimize.ifc"), "_Enter", output);
+			Assert.Equal(1, Walls(output));
+		}
+
+		[Fact]
+		public void OptimizeFolderStoresItsOptionsThenStopsAtTheEtoFolderScreen()
+		{
+			Exception x = Assert.ThrowsAny<Exception>(() => Run("prireVikOptimizeFolder", StringTable.DecodeString(26119), "0.01", "_Enter"));
+			Assert.Contains("SelectFolderDialog", x.ToString());
+			PersistentSettings settings = valtaFen.mPlugin.Settings.AddChild("prireVikOptimizeFolder");
+			Assert.Equal(0.01 * SolviFen.GGRhino.mScaleFromCAD, settings.GetDouble(StringTable.DecodeString(26325), 0), 9);
+		}
+
+		[Fact]
+		public void ImproveDropsTheStraightRunPointOfTheProfile()
+		{
+			string path = TestModel.Write("improve.ifc"), output = TestModel.PathOf("improved.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("IFCRECTANGLEPROFILEDEF(.AREA.,'Wall',$,5.,0.2);", "IFCARBITRARYCLOSEDPROFILEDEF(.AREA.,'Wall',#40);\r\n#40= IFCPOLYLINE((#41,#42,#43,#44,#45,#41));\r\n" +
+				"#41= IFCCARTESIANPOINT((0.,0.));\r\n#42= IFCCARTESIANPOINT((2.5,0.));\r\n#43= IFCCARTESIANPOINT((5.,0.));\r\n#44= IFCCARTESIANPOINT((5.,0.2));\r\n#45= IFCCARTESIANPOINT((0.,0.2));"));
+			Run("prireVikImprove", path, "0.001", output);
+			IfcPolyline outline = new DatabaseIfc(output).OfType<IfcPolyline>().Single();
+			Assert.Equal(5, outline.Points.Count);
+			Assert.DoesNotContain(outline.Points, x => x.Location.X == 2.5);
+		}
+
+		[Fact]
+		public void DecimateAndRemoveCoincidentFacesWriteTheFolderModels()
+		{
+			string folder = Path.Combine(TestModel.Folder, "decimate");
+			if (Directory.Exists(folder)) Directory.Delete(folder, true);
+			Directory.CreateDirectory(folder);
+			File.Copy(TestModel.Write("decimate.ifc"), Path.Combine(folder, "model.ifc"));
+			// The folder chosen on an earlier run, as the commands keep it in their settings.
+			foreach (string command in new[] { "prireVikDecimate", "prireVikRemoveCoincidentTriangulatedFaces" })
+				valtaFen.mPlugin.Settings.AddChild(command).SetString("FileSourcePath", folder);
+			Run("prireVikDecimate", "_Enter");
+			Run("prireVikRemoveCoincidentTriangulatedFaces", "_Enter");
+			Assert.Equal(1, Walls(Path.Combine(folder, "Decimated", "model.ifc")));
+			Assert.Equal(1, Walls(Path.Combine(folder, StringTable.DecodeString(99367), "model.ifc")));
+		}
+
+		[Fact]
+		public void ChangeFormatRewritesTheModelInItsFile()
+		{
+			string path = TestModel.Write("format.ifc");
+			Run("prireVikChangeFormat", path);
+			Assert.Contains("'" + typeof(DatabaseIfc).Assembly.GetName().Name + " ", File.ReadAllText(path));
+			Assert.Equal(1, Walls(path));
+		}
+
+		[Fact]
+		public void FilterBoundingBoxKeepsWhatLiesInTheBox()
+		{
+			string inside = TestModel.PathOf("boxed.ifc"), outside = TestModel.PathOf("unboxed.ifc");
+			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "-10,-10,-10", "10,10,10", inside);
+			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "20,20,20", "30,30,30", outside);
+			Assert.Equal(1, Walls(inside));
+			Assert.False(File.Exists(outside));
+		}
+
+		[Fact]
+		public void Print3dAndLandXmlImportStopAtTheEtoImportOptionsScreen()
+		{
+			int before = RhinoDoc.ActiveDoc.Objects.Count;
+			Exception x = Assert.ThrowsAny<Exception>(() => Run("prireVik3dPrint", "_Enter", TestModel.Write("print.ifc")));
+			Assert.Contains("RhinoGenerateOptionsDialog", x.ToString());
+			x = Assert.ThrowsAny<Exception>(() => Run("ggImportLandXML", LandXml()));
+			Assert.Contains("RhinoGenerateOptionsDialog", x.ToString());
+			Assert.Equal(before, RhinoDoc.ActiveDoc.Objects.Count);
+		}
+
+		[Fact]
+		public void MergeCoplanarWritesTheModelWhereChosen()
+		{
+			string output = TestModel.PathOf("coplanar.ifc");
+			Run("prireVikMergeCoPlanarFaces", TestModel.Write("coplanar-source.ifc"), output);
+			Assert.Equal(1, Walls(output));
+		}
+
+		[Fact]
+		public void DetectStructureAnalysisAddsAMemberForTheWall()
+		{
+			string output = TestModel.PathOf("analysis.ifc");
+			Run("prireVikDetectStructureAnalysis", TestModel.Write("analysis-source.ifc"), output);
+			DatabaseIfc db = new DatabaseIfc(output);
+			Assert.Single(db.OfType<IfcStructuralAnalysisModel>());
+			Assert.Equal("Wall 1", db.OfType<IfcStructuralCurveMember>().Single().Name);
+		}
+
+		static string LandXml()
+		{
+			string path = Path.Combine(TestModel.Folder, "alignment.xml");
+			File.WriteAllText(path, "<?xml version=\"1.0\"?><LandXML xmlns=\"http://www.landxml.org/schema/LandXML-1.2\" version=\"1.2\"><Units><Metric linearUnit=\"meter\" areaUnit=\"squareMeter\" volumeUnit=\"cubicMeter\" angularUnit=\"radians\" /></Units>" +
+				"<Alignments><Alignment name=\"A\" length=\"10\" staStart=\"0\"><CoordGeom><Line length=\"10\"><Start>0 0</Start><End>0 10</End></Line></CoordGeom></Alignment></Alignments></LandXML>");
+			return path;
+		}
+
+		[Fact]
+		public void ConvertFromLandXmlWritesAnIfc4x3ProjectWhereChosen()
+		{
+			// The LandXML element names are hidden strings, so nothing in the file is recognised:
+			// the project comes out without alignments.
+			string output = TestModel.PathOf("landxml.ifc");
+			Run("prireVikConvertFromLandXML", LandXml(), output);
+			DatabaseIfc db = new DatabaseIfc(output);
+			Assert.Equal(ReleaseVersion.IFC4X3_ADD2, db.Release);
+			Assert.Equal("alignment", db.Project.Name);
+		}
+
+		[Fact]
+		public void PanelsOpenTheRegisteredEtoPanels()
+		{
+			Exception x = Assert.ThrowsAny<Exception>(() => Run("prireVikTreeView"));
+			Assert.Contains("IFCTreeView..ctor", x.ToString());
+			x = Assert.ThrowsAny<Exception>(() => Run("prireVikPanelLayer"));
+			Assert.Contains("LayerIFCAttributes..ctor", x.ToString());
+		}
+
+		[Fact]
+		public void LicenceRequestUpdateAndSupportLeaveTheLicenceRefused()
+		{
+			Licensed(false);
+			Assert.Contains("did not grant", Output(() => RhinoApp.RunScript("-_prireVikZZLicenseUpdate", false)));
+			Exception x = Assert.ThrowsAny<Exception>(() => RhinoApp.RunScript("-_prireVikZZLicenseRequest", false));
+			Assert.Contains("requestLicense..ctor", x.ToString());
+			// The support mail link is a hidden string here, so no program takes it.
+			Assert.Throws<System.ComponentModel.Win32Exception>(() => RhinoApp.RunScript("-_prireVikZZSupportRequest", false));
+			Assert.Equal(FileValidator.VALIDATE.NOTLICENSED, FileValidator.Validator.Validate());
+		}
+
+		[Fact]
+		public void VersionPrintsTheAssemblyVersion()
+		{
+			Assert.Contains(" Version " + typeof(GGRhinoUtil).Assembly.GetName().Version, Output(() => Run("prireVikVersion")));
+		}
+
+		[Fact]
+		public void GlobalIdRulesOfReviseAndEnforce()
+		{
+			// Revise: the new id hashes the old one with the file name, the same on each run.
+			string revised = ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + "model");
+			Assert.Equal(revised, ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + "model"));
+			Assert.NotEqual(revised, ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + "other"));
+			Assert.Equal(revised, ParserIfc.EncodeGuid(ParserIfc.DecodeGlobalID(revised)));
+			// Enforce: of two products with one id, the second is given a new one.
+			string path = TestModel.Write("duplicate-ids.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
+			DatabaseIfc db = new DatabaseIfc(path);
+			System.Collections.Generic.HashSet<string> ids = new System.Collections.Generic.HashSet<string>();
+			foreach (IfcProduct product in db.Context.Extract<IfcProduct>())
+				product.hxs(ids, db.Context);
+			Assert.Equal(new[] { "1D1vLaVnf2owS7S7b0_h2n", ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + db.Context.GlobalId) }, db.OfType<IfcWall>().Select(x => x.GlobalId));
 		}
 	}
 }

@@ -208,7 +208,11 @@ namespace ZenviNia.Ifc
 		#endregion
 
 		#region Writing
-		public bool WriteFile() { return WriteFile(mFileName); }
+		/// <summary>
+		/// Writes to the file the model was read from or last written to; a model that has none (one
+		/// made by a conversion or a copy) is written where the save dialog chooses.
+		/// </summary>
+		public bool WriteFile() { return WriteFile(string.IsNullOrEmpty(mFileName) ? UtilityIFC.SeekSavePath() : mFileName); }
 		/// <summary>
 		/// Writes a zip archive holding the model as an .ifc file and, when the document is saved,
 		/// its .3dm file.
