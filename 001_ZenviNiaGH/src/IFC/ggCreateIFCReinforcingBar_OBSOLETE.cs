@@ -5,7 +5,6 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 using static ZenviNia.GH.ggGHBasic;
 using static ZenviNia.Ifc.DatabaseIfc;
-using static ZenviNia.Ifc.GlobalDefines;
 
 using ZenviNia.Ifc;
 using Rhino.Geometry;

@@ -572,6 +572,7 @@ namespace ZenviNia.Ifc
 		internal IfcRailing(DatabaseIfc db, IfcRailing e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcRailing(DatabaseIfc db) : base(db) { }
 		public IfcRailing(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcRailing(IfcObjectDefinition host, IfcRailingType type, Curve curve, Vector3d orient, IfcCardinalPointReference cardinalPoint, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, curve, orient, cardinalPoint, clippings, options, genData) { }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -1564,7 +1565,7 @@ namespace ZenviNia.Ifc
 		internal IfcFurnishingElement() : base() { }
 		protected IfcFurnishingElement(DatabaseIfc db) : base(db) { }
 		protected IfcFurnishingElement(DatabaseIfc db, IfcFurnishingElement e, DuplicateOptions options) : base(db, e, options) { }
-		protected IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		public IfcFurnishingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 	}
 	/// <summary>
 	/// Type of a furnishing element.
