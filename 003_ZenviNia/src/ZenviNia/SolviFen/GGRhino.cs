@@ -44,6 +44,24 @@ namespace ZenviNia.SolviFen
         }
 
         /// <summary>
+        /// The curves in order, each gap longer than the tolerance from the end of one to the start of the next
+        /// bridged by a line (and from the last back to the first when closed).
+        /// </summary>
+        public static void GapFill(List<Curve> curves, LoftType loftType, bool closed, double tolerance, out List<Curve> running)
+        {
+            running = new List<Curve>();
+            for (int i = 0; i < curves.Count; i++)
+            {
+                running.Add(curves[i]);
+                if (i + 1 == curves.Count && !closed)
+                    break;
+                Point3d end = curves[i].PointAtEnd, next = curves[(i + 1) % curves.Count].PointAtStart;
+                if (end.DistanceTo(next) > tolerance)
+                    running.Add(new LineCurve(end, next));
+            }
+        }
+
+        /// <summary>
         /// The brep swept along the rail through the shape curves, its planar ends capped when solid; the up
         /// direction, when valid, keeps the shapes upright; null when no sweep is made.
         /// </summary>
