@@ -7,15 +7,6 @@ using ZenviNia.STEP;
 
 namespace ZenviNia.Tests
 {
-	/// <summary>
-	/// The smallest IfcRoot the reader can make: no model class of the schema is needed to test the
-	/// kernel, so the reader is given this one's constructor under its entity name.
-	/// </summary>
-	public class IfcTestRoot : IfcRoot
-	{
-		public IfcTestRoot() : base() { }
-		public IfcTestRoot(DatabaseIfc db, string name) : base(db) { Name = name; }
-	}
 	public class StepKernelTests
 	{
 		[Theory]
@@ -23,11 +14,8 @@ namespace ZenviNia.Tests
 		[InlineData(".ifczip")]
 		public void WrittenModelReadsBackWithItsEntitiesAndGlobalIds(string extension)
 		{
-			STEPEntity.mConstructors["IFCTESTROOT"] = typeof(IfcTestRoot).GetConstructor(Type.EmptyTypes);
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc2x3Coordination);
-			IfcTestRoot project = new IfcTestRoot(db, "Bâtiment 'A'") { Description = "x,(y);z" };
-			IfcTestRoot owner = new IfcTestRoot(db, "owner");
-			project.mOwnerHistory = owner; // a reference to an instance written after it
+			IfcProject project = new IfcProject(db, "Bâtiment 'A'") { Description = "x,(y);z" };
 			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests" + extension);
 			Assert.True(db.WriteFile(path));
 
@@ -35,15 +23,17 @@ namespace ZenviNia.Tests
 			Assert.Empty(read.mErrors);
 			Assert.Equal(ReleaseVersion.IFC2x3, read.Release);
 			Assert.Equal(ModelView.Ifc2x3Coordination, read.ModelView);
-			Assert.Equal(db.Select(x => x.StepId + ((IfcRoot)x).GlobalId + ((IfcRoot)x).Name + ((IfcRoot)x).Description), read.Select(x => x.StepId + ((IfcRoot)x).GlobalId + ((IfcRoot)x).Name + ((IfcRoot)x).Description));
-			Assert.Same(read[owner.StepId], ((IfcRoot)read[project.StepId]).mOwnerHistory);
-			Assert.Equal(project.Guid, ((IfcRoot)read[project.StepId]).Guid);
+			Assert.Equal(db.Select(x => x.StepId + x.StepClassName), read.Select(x => x.StepId + x.StepClassName));
+			Assert.Equal(new[] { project.GlobalId, project.Name, project.Description }, new[] { read.Project.GlobalId, read.Project.Name, read.Project.Description });
+			// the owner history is a reference to an instance written after the project
+			Assert.True(project.OwnerHistory.StepId > project.StepId);
+			Assert.Same(read[project.OwnerHistory.StepId], read.Project.OwnerHistory);
 		}
 		[Fact]
 		public void WrittenFileIsIso10303_21()
 		{
-			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
-			new IfcTestRoot(db, "it's");
+			DatabaseIfc db = new DatabaseIfc(false, ReleaseVersion.IFC4);
+			new IfcWall(db) { Name = "it's" };
 			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests4.ifc");
 			db.WriteFile(path);
 			string[] lines = File.ReadAllLines(path);
@@ -51,7 +41,7 @@ namespace ZenviNia.Tests
 			Assert.Matches(@"^FILE_DESCRIPTION\(\('ViewDefinition \[NotAssigned\]'\),'2;1'\);$", lines[2]);
 			Assert.Matches(@"^FILE_NAME\('StepKernelTests4.ifc','\d{4}-\d\d-\d\dT\d\d:\d\d:\d\d',\(''\),\(''\),'[^']*','[^']*',''\);$", lines[3]);
 			Assert.Equal(new[] { "FILE_SCHEMA(('IFC4'));", "ENDSEC;", "", "DATA;" }, lines.Skip(4).Take(4));
-			Assert.Matches(@"^#1= IFCTESTROOT\('[0-9A-Za-z_$]{22}',\$,'it''s',\$\);$", lines[8]);
+			Assert.Matches(@"^#1= IFCWALL\('[0-9A-Za-z_$]{22}',\$,'it''s',\$,\$,\$,\$,\$,.NOTDEFINED.\);$", lines[8]);
 			Assert.Equal(new[] { "ENDSEC;", "", "END-ISO-10303-21;" }, lines.Skip(9));
 		}
 		[Theory]

@@ -180,7 +180,7 @@ namespace ZenviNia.Ifc
 				return values.Count < 3 ? null : new IfcCompoundPlaneAngleMeasure(values[0], values[1], values[2], values.Count > 3 ? values[3] : 0);
 			}
 			if (typeof(IfcTextValueBase).IsAssignableFrom(type))
-				return Activator.CreateInstance(type, ParserSTEP.Decode(argument.Trim('\''))) as IfcValue;
+				return Activator.CreateInstance(type, ParserSTEP.Decode(unquote(argument))) as IfcValue;
 			if (type == typeof(IfcBoolean))
 				return new IfcBoolean(string.Compare(argument, ".T.", true) == 0);
 			if (type == typeof(IfcLogical))
@@ -191,8 +191,12 @@ namespace ZenviNia.Ifc
 			if (constructor != null)
 				return constructor.Invoke(new object[] { ParserSTEP.ParseDouble(argument) }) as IfcValue;
 			constructor = type.GetConstructor(new Type[] { typeof(string) });
-			return constructor == null ? null : constructor.Invoke(new object[] { ParserSTEP.Decode(argument.Trim('\'')) }) as IfcValue;
+			return constructor == null ? null : constructor.Invoke(new object[] { ParserSTEP.Decode(unquote(argument)) }) as IfcValue;
 		}
+		/// <summary>
+		/// A STEP string without its enclosing quotes (only those: a quote inside it is doubled).
+		/// </summary>
+		private static string unquote(string str) { return str.Length > 1 && str[0] == '\'' && str[str.Length - 1] == '\'' ? str.Substring(1, str.Length - 2) : str; }
 		/// <summary>
 		/// The value of the next attribute (unset gives null).
 		/// </summary>

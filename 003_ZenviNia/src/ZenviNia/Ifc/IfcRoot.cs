@@ -36,9 +36,19 @@ namespace ZenviNia.Ifc
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 
 		protected IfcRoot() : base() { }
-		protected IfcRoot(DatabaseIfc db) : base(db) { mGlobalId = ParserIfc.EncodeGuid(Guid.NewGuid()); }
 		/// <summary>
-		/// The duplicate keeps the GlobalId: it is the same object in another model.
+		/// A new object takes the owner history of its addition where the database's factory
+		/// generates owner histories.
+		/// </summary>
+		protected IfcRoot(DatabaseIfc db) : base(db)
+		{
+			mGlobalId = ParserIfc.EncodeGuid(Guid.NewGuid());
+			if (db != null && db.Factory.Options.GenerateOwnerHistory)
+				mOwnerHistory = db.Factory.OwnerHistoryAdded;
+		}
+		/// <summary>
+		/// The duplicate keeps the GlobalId and, unless the options give another, the owner
+		/// history: it is the same object in another model.
 		/// </summary>
 		protected IfcRoot(DatabaseIfc db, IfcRoot r, DuplicateOptions options) : base(db, r)
 		{
@@ -47,6 +57,8 @@ namespace ZenviNia.Ifc
 			mDescription = r.mDescription;
 			if (options.mOwnerHistory != null)
 				mOwnerHistory = options.mOwnerHistory;
+			else if (r.mOwnerHistory != null)
+				mOwnerHistory = db.Factory.Duplicate(r.mOwnerHistory, options);
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.IDS;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	/// <summary>The rules the jobs rest on, through the model's own code.</summary>
+	public class ModelRuleTests
+	{
+		const string Text = "'Bâtiment' (ü), \\ 😀 'A'";
+		static DatabaseIfc WriteAndRead(DatabaseIfc db, string name)
+		{
+			string path = TestModel.PathOf(name);
+			Assert.True(db.WriteFile(path));
+			DatabaseIfc read = new DatabaseIfc(path);
+			Assert.Empty(read.mErrors);
+			return read;
+		}
+		static string[] Lines(DatabaseIfc db) { return db.Select(x => x.StringSTEP(db.Release)).Where(x => x != "").ToArray(); }
+
+		[Theory]
+		[InlineData(ReleaseVersion.IFC2x3)]
+		[InlineData(ReleaseVersion.IFC4)]
+		[InlineData(ReleaseVersion.IFC4X3)]
+		public void ModelReadsBackAsWrittenInEachRelease(ReleaseVersion release)
+		{
+			DatabaseIfc db = new DatabaseIfc(release);
+			IfcProject project = new IfcProject(db, Text, IfcUnitAssignment.Length.Millimetre);
+			IfcSite site = new IfcSite(project, "Site") { RefLatitude = new IfcCompoundPlaneAngleMeasure(-33.5) };
+			IfcBuildingStorey storey = new IfcBuildingStorey(new IfcBuilding(site, "Building"), "Level 1", 3000);
+			IfcWall wall = new IfcWall(db) { Name = "Wall", PredefinedType = IfcWallTypeEnum.SHEAR, ObjectPlacement = new IfcLocalPlacement(storey.ObjectPlacement, db.Factory.XYPlanePlacement) };
+			new IfcPropertySet(wall, "Pset_Test", new IfcProperty[] {
+				new IfcPropertySingleValue(db, "Label", new IfcLabel(Text)),
+				new IfcPropertySingleValue(db, "Length", new IfcLengthMeasure(2.5)),
+				new IfcPropertyListValue(db, "List", new IfcValue[] { new IfcBoolean(true), new IfcInteger(-3), new IfcReal(1.5e-7) }),
+				new IfcPropertyEnumeratedValue(db, "Enum", new IfcValue[] { new IfcLabel("B") }) { EnumerationReference = new IfcPropertyEnumeration(db, "AB", new IfcValue[] { new IfcLabel("A"), new IfcLabel("B") }) } });
+
+			DatabaseIfc read = WriteAndRead(db, release + ".ifc");
+			Assert.Equal(release, read.Release);
+			Assert.Equal(Lines(db), Lines(read));
+			Assert.Equal(Text, read.Project.Name);
+			IfcPropertySet pset = read.OfType<IfcPropertySet>().Single();
+			Assert.Equal(Text, ((IfcPropertySingleValue)pset["Label"]).NominalValue.Value);
+			Assert.IsType<IfcLengthMeasure>(((IfcPropertySingleValue)pset["Length"]).NominalValue);
+			Assert.Equal(-33.5, read.OfType<IfcSite>().Single().RefLatitude.Angle(), 9);
+			Assert.Equal(release < ReleaseVersion.IFC4 ? IfcWallTypeEnum.NOTDEFINED : IfcWallTypeEnum.SHEAR, read.OfType<IfcWall>().Single().PredefinedType);
+		}
+
+		[Fact]
+		public void Ifc4ClassIsWrittenAsItsIfc2x3Kind()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC2x3);
+			new IfcAirTerminal(db) { Name = "Grille", PredefinedType = IfcAirTerminalTypeEnum.GRILLE };
+			DatabaseIfc read = WriteAndRead(db, "ifc2x3.ifc");
+			IfcFlowTerminal terminal = read.OfType<IfcFlowTerminal>().Single();
+			Assert.Equal(typeof(IfcFlowTerminal), terminal.GetType());
+			Assert.Equal("Grille", terminal.Name);
+		}
+
+		[Fact]
+		public void GlobalIdsRoundTripAndHashStably()
+		{
+			Guid guid = Guid.NewGuid();
+			Assert.Equal(guid, ParserIfc.DecodeGlobalID(ParserIfc.EncodeGuid(guid)));
+			string hashed = ParserIfc.HashGlobalID("Site");
+			Assert.Equal(hashed, ParserIfc.HashGlobalID("Site"));
+			Assert.NotEqual(hashed, ParserIfc.HashGlobalID("Site2"));
+			Assert.Equal(hashed, ParserIfc.EncodeGuid(ParserIfc.DecodeGlobalID(hashed)));
+		}
+
+		[Fact]
+		public void UnitsReadBackGiveTheModelScale()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			db.Factory.Options.AngleUnitsInRadians = false;
+			new IfcProject(db, "Feet", IfcUnitAssignment.Length.Foot);
+			DatabaseIfc read = WriteAndRead(db, "feet.ifc");
+			Assert.Equal(0.3048, read.ScaleSI, 12);
+			Assert.Equal(Math.PI / 180, read.ScaleAngle(), 12);
+
+			read = DatabaseIfc.ParseString(File.ReadAllText(TestModel.Write("mm.ifc")).Replace("IFCSIUNIT(*,.LENGTHUNIT.,$,.METRE.)", "IFCSIUNIT(*,.LENGTHUNIT.,.MILLI.,.METRE.)"));
+			Assert.Equal(0.001, read.ScaleSI, 12);
+		}
+
+		[Fact]
+		public void PlacementChainGivesTheWorldPlane()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			Plane turned = new Plane(new Point3d(10, 0, 0), Vector3d.YAxis, -Vector3d.XAxis);
+			IfcLocalPlacement building = new IfcLocalPlacement(new IfcAxis2Placement3D(db, turned));
+			IfcLocalPlacement storey = new IfcLocalPlacement(building, new IfcAxis2Placement3D(new IfcCartesianPoint(db, 1, 0, 3)));
+			DatabaseIfc read = WriteAndRead(db, "placement.ifc");
+			foreach (IfcLocalPlacement placement in new[] { storey, (IfcLocalPlacement)read[storey.StepId] })
+			{
+				Plane plane = placement.PlacementPlane();
+				Assert.True(plane.Origin.DistanceTo(new Point3d(10, 1, 3)) < 1e-9);
+				Assert.True((plane.XAxis - Vector3d.YAxis).Length < 1e-9);
+				Assert.True((plane.YAxis + Vector3d.XAxis).Length < 1e-9);
+			}
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void DuplicateBringsWhatItHoldsOnlyDownstream(bool downstream)
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			IfcProject project = new IfcProject(db, "Project");
+			IfcBuilding building = new IfcBuilding(new IfcSite(project, "Site"), "Building");
+			IfcBuildingStorey storey = new IfcBuildingStorey(building, "Level 1", 0);
+			DatabaseIfc target = new DatabaseIfc(db);
+			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream };
+			IfcBuilding copy = target.Factory.Duplicate(building, options);
+			Assert.Same(copy, target.Factory.Duplicate(building, options));
+			Assert.Equal(building.GlobalId, copy.GlobalId);
+			Assert.Equal(downstream, target.OfType<IfcBuildingStorey>().Any(x => x.GlobalId == storey.GlobalId));
+			Assert.DoesNotContain(target.OfType<IfcSite>(), x => true);
+		}
+
+		[Fact]
+		public void LandXmlUnitsAndBasePointSetTheProject()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml("<Units><Metric linearUnit=\"kilometer\"/><Imperial linearUnit=\"USSurveyFoot\"/></Units>");
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3);
+			Assert.Equal(1000, MetricUnitSettings.Parse(doc.DocumentElement.ChildNodes[0]).CreateUnitAssignment(db).ScaleSI(IfcUnitEnum.LENGTHUNIT));
+			Assert.Equal(1200.0 / 3937, ImperialUnitSettings.Parse(doc.DocumentElement.ChildNodes[1]).CreateUnitAssignment(db).ScaleSI(IfcUnitEnum.LENGTHUNIT), 9);
+
+			string path = TestModel.PathOf("road.xml");
+			File.WriteAllText(path, "<LandXML/>");
+			List<string> messages = new List<string>();
+			IfcProject project = LandXmlDocument.LoadFromFile(path).CreateProject(new ZenviNia.LandXML.ConfigLandXMLToIfc() { BasePoint = new Point3d(100, 200, 0) }, ref messages, new List<BaseClassIfc>());
+			Assert.Equal(ParserIfc.HashGlobalID("road"), project.GlobalId);
+			IfcSite site = WriteAndRead(project.Database, "road.ifc").OfType<IfcSite>().Single();
+			Assert.Equal(ParserIfc.HashGlobalID("road.Site_"), site.GlobalId);
+			Assert.Equal(new Point3d(100, 200, 0), site.ObjectPlacement.PlacementPlane().Origin);
+		}
+
+		[Fact]
+		public void IdsApplicabilityReadsBackAsWritten()
+		{
+			Applicability applicability = new Applicability(typeof(IfcWall)) { Minimum = 1, Maximum = 3 };
+			applicability.Entity.PredefinedType = new ValueString("SHEAR");
+			applicability.Attributes.Add(new ZenviNia.IDS.Attribute() { Name = new ValueString("Name"), Value = new ValueString(Text) });
+			Applicability read = Applicability.Parse(applicability.ToXmlElement(new XmlDocument(), 1.0));
+			Assert.Equal("IFCWALL", ((ValueString)read.Entity.Name).Value);
+			Assert.Equal("SHEAR", ((ValueString)read.Entity.PredefinedType).Value);
+			Assert.Equal(Text, ((ValueString)read.Attributes.Single().Value).Value);
+			Assert.Equal(new[] { 1, 3 }, new[] { read.Minimum, read.Maximum });
+		}
+
+		[Fact]
+		public void ReadingReportsWhatItCannotRead()
+		{
+			Assert.Throws<FileNotFoundException>(() => new DatabaseIfc(TestModel.PathOf("missing.ifc")));
+			DatabaseIfc empty = DatabaseIfc.ParseString("");
+			Assert.Empty(empty);
+			Assert.Null(empty.Project);
+			DatabaseIfc db = DatabaseIfc.ParseString(File.ReadAllText(TestModel.Write("broken.ifc"))
+				.Replace("#21= IFCRECTANGLEPROFILEDEF(.AREA.,'Wall',$,5.,0.2);", "#21= IFCRECTANGLEPROFILEDEF(.AREA.,'Wall',$,five,0.2);")
+				.Replace("#33= IFCQUANTITYLENGTH", "#33= IFCNOSUCHENTITY"));
+			Assert.Equal(2, db.mErrors.Count);
+			Assert.Contains(db.mErrors, x => x.StartsWith("#21"));
+			Assert.Contains(db.mErrors, x => x.StartsWith("#33"));
+			Assert.NotNull(db.OfType<IfcWall>().Single());
+		}
+	}
+}
