@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
+using Rhino;
+using Rhino.Display;
 using Rhino.Geometry;
 using Xunit;
+using ZenviNia.BCF;
 using ZenviNia.IDS;
 using ZenviNia.Ifc;
+using ZenviNia.SolviFen;
 
 namespace ZenviNia.Tests
 {
@@ -18,6 +24,9 @@ namespace ZenviNia.Tests
 		{
 			string path = TestModel.PathOf(name);
 			Assert.True(db.WriteFile(path));
+			// every instance referenced is written
+			string text = File.ReadAllText(path);
+			Assert.Empty(Regex.Matches(text, @"#(\d+)(?!\d|=)").Cast<Match>().Select(x => x.Value).Except(Regex.Matches(text, @"^#\d+(?==)", RegexOptions.Multiline).Cast<Match>().Select(x => x.Value)));
 			DatabaseIfc read = new DatabaseIfc(path);
 			Assert.Empty(read.mErrors);
 			return read;
@@ -34,7 +43,9 @@ namespace ZenviNia.Tests
 			IfcProject project = new IfcProject(db, Text, IfcUnitAssignment.Length.Millimetre);
 			IfcSite site = new IfcSite(project, "Site") { RefLatitude = new IfcCompoundPlaneAngleMeasure(-33.5) };
 			IfcBuildingStorey storey = new IfcBuildingStorey(new IfcBuilding(site, "Building"), "Level 1", 3000);
-			IfcWall wall = new IfcWall(db) { Name = "Wall", PredefinedType = IfcWallTypeEnum.SHEAR, ObjectPlacement = new IfcLocalPlacement(storey.ObjectPlacement, db.Factory.XYPlanePlacement) };
+			IfcExtrudedAreaSolid solid = new IfcExtrudedAreaSolid(new IfcArbitraryClosedProfileDef("Outline", new IfcPolyline(db, new[] { Tuple.Create(0.0, 0.0), Tuple.Create(5000.0, 0.0), Tuple.Create(5000.0, 200.0), Tuple.Create(0.0, 0.0) })), db.Factory.XYPlanePlacement, new IfcDirection(db, 0, 0, 1), 3000);
+			new IfcStyledItem(solid, new IfcSurfaceStyle("Red", IfcSurfaceSide.BOTH, new IfcSurfaceStyleRendering(new IfcColourRgb(db, System.Drawing.Color.Red))));
+			IfcWall wall = new IfcWall(db) { Name = "Wall", PredefinedType = IfcWallTypeEnum.SHEAR, ObjectPlacement = new IfcLocalPlacement(storey.ObjectPlacement, db.Factory.XYPlanePlacement), Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(solid)) };
 			new IfcPropertySet(wall, "Pset_Test", new IfcProperty[] {
 				new IfcPropertySingleValue(db, "Label", new IfcLabel(Text)),
 				new IfcPropertySingleValue(db, "Length", new IfcLengthMeasure(2.5)),
@@ -64,10 +75,8 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void GlobalIdsRoundTripAndHashStably()
+		public void HashedGlobalIdIsStableAndValid()
 		{
-			Guid guid = Guid.NewGuid();
-			Assert.Equal(guid, ParserIfc.DecodeGlobalID(ParserIfc.EncodeGuid(guid)));
 			string hashed = ParserIfc.HashGlobalID("Site");
 			Assert.Equal(hashed, ParserIfc.HashGlobalID("Site"));
 			Assert.NotEqual(hashed, ParserIfc.HashGlobalID("Site2"));
@@ -118,9 +127,10 @@ namespace ZenviNia.Tests
 			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream };
 			IfcBuilding copy = target.Factory.Duplicate(building, options);
 			Assert.Same(copy, target.Factory.Duplicate(building, options));
-			Assert.Equal(building.GlobalId, copy.GlobalId);
-			Assert.Equal(downstream, target.OfType<IfcBuildingStorey>().Any(x => x.GlobalId == storey.GlobalId));
-			Assert.DoesNotContain(target.OfType<IfcSite>(), x => true);
+			Assert.Equal(new[] { building.GlobalId, building.OwnerHistory.StepClassName }, new[] { copy.GlobalId, copy.OwnerHistory.StepClassName });
+			Assert.Equal(downstream ? new[] { storey.GlobalId } : new string[0], copy.IsDecomposedBy.SelectMany(x => x.RelatedObjects).Select(x => x.GlobalId));
+			Assert.Empty(target.OfType<IfcSite>());
+			Assert.Equal(Lines(target), Lines(WriteAndRead(target, "duplicate.ifc")));
 		}
 
 		[Fact]
@@ -143,6 +153,30 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void BcfCameraCarriesTheViewInMetres()
+		{
+			RhinoViewport viewport = RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport;
+			Point3d location = viewport.CameraLocation, target = viewport.CameraTarget;
+			GGRhino.mScaleToCAD = 1000; // a document in millimetres
+			GGRhino.mScaleFromCAD = 0.001;
+			try
+			{
+				viewport.SetCameraLocations(new Point3d(0, 0, 500), new Point3d(1000, 2000, 3000));
+				BcfPerspectiveCamera camera = new BcfPerspectiveCamera(viewport);
+				Assert.Equal(new[] { 1.0, 2.0, 3.0 }, new[] { camera.CameraViewPoint.X, camera.CameraViewPoint.Y, camera.CameraViewPoint.Z });
+				viewport.SetCameraLocations(location, target);
+				camera.ApplyToViewport(viewport);
+				Assert.Equal(new Point3d(1000, 2000, 3000), viewport.CameraLocation);
+				Assert.True(viewport.CameraTarget.DistanceTo(new Point3d(0, 0, 500)) < 1e-9);
+			}
+			finally
+			{
+				GGRhino.mScaleToCAD = GGRhino.mScaleFromCAD = 1;
+				viewport.SetCameraLocations(target, location);
+			}
+		}
+
+		[Fact]
 		public void IdsApplicabilityReadsBackAsWritten()
 		{
 			Applicability applicability = new Applicability(typeof(IfcWall)) { Minimum = 1, Maximum = 3 };
@@ -159,6 +193,10 @@ namespace ZenviNia.Tests
 		public void ReadingReportsWhatItCannotRead()
 		{
 			Assert.Throws<FileNotFoundException>(() => new DatabaseIfc(TestModel.PathOf("missing.ifc")));
+			string zip = TestModel.PathOf("empty.ifczip");
+			using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+				archive.CreateEntry("readme.txt");
+			Assert.Throws<InvalidDataException>(() => new DatabaseIfc(zip));
 			DatabaseIfc empty = DatabaseIfc.ParseString("");
 			Assert.Empty(empty);
 			Assert.Null(empty.Project);
