@@ -64,14 +64,21 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void Ifc4ClassIsWrittenAsItsIfc2x3Kind()
+		public void Ifc4ElementDuplicatedIntoIfc2x3TakesItsIfc2x3Forms()
 		{
-			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC2x3);
-			new IfcAirTerminal(db) { Name = "Grille", PredefinedType = IfcAirTerminalTypeEnum.GRILLE };
-			DatabaseIfc read = WriteAndRead(db, "ifc2x3.ifc");
-			IfcFlowTerminal terminal = read.OfType<IfcFlowTerminal>().Single();
-			Assert.Equal(typeof(IfcFlowTerminal), terminal.GetType());
-			Assert.Equal("Grille", terminal.Name);
+			DatabaseIfc db = new DatabaseIfc(false, ReleaseVersion.IFC4);
+			IfcExtrudedAreaSolid solid = new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "Grille", 600, 600), db.Factory.XYPlanePlacement, new IfcDirection(db, 0, 0, 1), 50);
+			new IfcStyledItem(solid, new IfcSurfaceStyle("Grey", IfcSurfaceSide.BOTH, new IfcSurfaceStyleRendering(new IfcColourRgb(db, System.Drawing.Color.Gray))));
+			IfcAirTerminal terminal = new IfcAirTerminal(db) { Name = "Grille", PredefinedType = IfcAirTerminalTypeEnum.GRILLE, Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(solid)) };
+			DatabaseIfc ifc2x3 = new DatabaseIfc(ModelView.Ifc2x3Coordination);
+			ifc2x3.Factory.Duplicate(terminal, new DuplicateOptions(db.Tolerance));
+
+			DatabaseIfc read = WriteAndRead(ifc2x3, "ifc2x3.ifc");
+			IfcFlowTerminal flowTerminal = read.OfType<IfcFlowTerminal>().Single();
+			Assert.Equal(typeof(IfcFlowTerminal), flowTerminal.GetType());
+			Assert.Equal(terminal.GlobalId, flowTerminal.GlobalId);
+			Assert.NotNull(flowTerminal.OwnerHistory); // required by IFC2x3
+			Assert.IsType<IfcPresentationStyleAssignment>(read.OfType<IfcStyledItem>().Single().Styles.Single());
 		}
 
 		[Fact]

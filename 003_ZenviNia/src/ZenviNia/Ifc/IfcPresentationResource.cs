@@ -74,7 +74,7 @@ namespace ZenviNia.Ifc
 		internal IfcStyledItem() : base() { }
 		internal IfcStyledItem(DatabaseIfc db, IfcStyledItem i, DuplicateOptions options) : base(db, i, options)
 		{
-			mStyles.AddRange(i.mStyles.Select(x => db.Factory.Duplicate(x, options)));
+			addStyles(i.mStyles.Select(x => db.Factory.Duplicate(x, options)), null);
 			mName = i.mName;
 		}
 		public IfcStyledItem(IfcStyleAssignmentSelect style) : this(new IfcStyleAssignmentSelect[] { style }, null) { }

@@ -48,7 +48,8 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// The duplicate keeps the GlobalId and, unless the options give another, the owner
-		/// history: it is the same object in another model.
+		/// history (without one, it takes the factory's as a new object does): it is the same
+		/// object in another model.
 		/// </summary>
 		protected IfcRoot(DatabaseIfc db, IfcRoot r, DuplicateOptions options) : base(db, r)
 		{
@@ -59,6 +60,8 @@ namespace ZenviNia.Ifc
 				mOwnerHistory = options.mOwnerHistory;
 			else if (r.mOwnerHistory != null)
 				mOwnerHistory = db.Factory.Duplicate(r.mOwnerHistory, options);
+			else if (db.Factory.Options.GenerateOwnerHistory)
+				mOwnerHistory = db.Factory.OwnerHistoryAdded;
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
