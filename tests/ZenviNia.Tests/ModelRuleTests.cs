@@ -130,11 +130,13 @@ namespace ZenviNia.Tests
 			IfcProject project = new IfcProject(db, "Project");
 			IfcBuilding building = new IfcBuilding(new IfcSite(project, "Site"), "Building");
 			IfcBuildingStorey storey = new IfcBuildingStorey(building, "Level 1", 0);
+			building.OwnerHistory = db.Factory.OwnerHistory(IfcChangeActionEnum.MODIFIED);
 			DatabaseIfc target = new DatabaseIfc(db);
 			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream };
 			IfcBuilding copy = target.Factory.Duplicate(building, options);
 			Assert.Same(copy, target.Factory.Duplicate(building, options));
-			Assert.Equal(new[] { building.GlobalId, building.OwnerHistory.StepClassName }, new[] { copy.GlobalId, copy.OwnerHistory.StepClassName });
+			Assert.Equal(building.GlobalId, copy.GlobalId);
+			Assert.Equal(IfcChangeActionEnum.MODIFIED, copy.OwnerHistory.ChangeAction);
 			Assert.Equal(downstream ? new[] { storey.GlobalId } : new string[0], copy.IsDecomposedBy.SelectMany(x => x.RelatedObjects).Select(x => x.GlobalId));
 			Assert.Empty(target.OfType<IfcSite>());
 			Assert.Equal(Lines(target), Lines(WriteAndRead(target, "duplicate.ifc")));
@@ -184,7 +186,7 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void IdsApplicabilityReadsBackAsWritten()
+		public void IdsApplicabilityAndInformationReadBackAsWritten()
 		{
 			Applicability applicability = new Applicability(typeof(IfcWall)) { Minimum = 1, Maximum = 3 };
 			applicability.Entity.PredefinedType = new ValueString("SHEAR");
@@ -194,6 +196,10 @@ namespace ZenviNia.Tests
 			Assert.Equal("SHEAR", ((ValueString)read.Entity.PredefinedType).Value);
 			Assert.Equal(Text, ((ValueString)read.Attributes.Single().Value).Value);
 			Assert.Equal(new[] { 1, 3 }, new[] { read.Minimum, read.Maximum });
+
+			IDSInformation info = IDSInformation.Parse(new IDSInformation() { Title = Text, Date = new DateTime(2024, 5, 1) }.ToXmlElement(new XmlDocument()));
+			Assert.Equal(Text, info.Title);
+			Assert.Equal(new DateTime(2024, 5, 1), info.Date);
 		}
 
 		[Fact]
@@ -209,10 +215,9 @@ namespace ZenviNia.Tests
 			Assert.Null(empty.Project);
 			DatabaseIfc db = DatabaseIfc.ParseString(File.ReadAllText(TestModel.Write("broken.ifc"))
 				.Replace("#21= IFCRECTANGLEPROFILEDEF(.AREA.,'Wall',$,5.,0.2);", "#21= IFCRECTANGLEPROFILEDEF(.AREA.,'Wall',$,five,0.2);")
-				.Replace("#33= IFCQUANTITYLENGTH", "#33= IFCNOSUCHENTITY"));
-			Assert.Equal(2, db.mErrors.Count);
-			Assert.Contains(db.mErrors, x => x.StartsWith("#21"));
-			Assert.Contains(db.mErrors, x => x.StartsWith("#33"));
+				.Replace("#33= IFCQUANTITYLENGTH", "#33= IFCNOSUCHENTITY")
+				.Replace("ENDSEC;\nEND", "#36=(IFCNAMEDUNIT(*,.LENGTHUNIT.)IFCSIUNIT(.MILLI.,.METRE.));ENDSEC;\nEND"));
+			Assert.Equal(new[] { "#21", "#33", "#36" }, db.mErrors.Select(x => x.Substring(0, 3)).OrderBy(x => x));
 			Assert.NotNull(db.OfType<IfcWall>().Single());
 		}
 	}
