@@ -121,25 +121,31 @@ namespace ZenviNia.Tests
 			}
 		}
 
-		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void DuplicateBringsWhatItHoldsOnlyDownstream(bool downstream)
+		[Fact]
+		public void DuplicateBringsWhatItHoldsOnlyDownstreamAndItsHostsOnlyWithThem()
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
 			IfcProject project = new IfcProject(db, "Project");
 			IfcBuilding building = new IfcBuilding(new IfcSite(project, "Site"), "Building");
 			IfcBuildingStorey storey = new IfcBuildingStorey(building, "Level 1", 0);
 			building.OwnerHistory = db.Factory.OwnerHistory(IfcChangeActionEnum.MODIFIED);
-			DatabaseIfc target = new DatabaseIfc(db);
-			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream };
-			IfcBuilding copy = target.Factory.Duplicate(building, options);
-			Assert.Same(copy, target.Factory.Duplicate(building, options));
-			Assert.Equal(building.GlobalId, copy.GlobalId);
-			Assert.Equal(IfcChangeActionEnum.MODIFIED, copy.OwnerHistory.ChangeAction);
-			Assert.Equal(downstream ? new[] { storey.GlobalId } : new string[0], copy.IsDecomposedBy.SelectMany(x => x.RelatedObjects).Select(x => x.GlobalId));
-			Assert.Empty(target.OfType<IfcSite>());
-			Assert.Equal(Lines(target), Lines(WriteAndRead(target, "duplicate.ifc")));
+			foreach (bool downstream in new[] { false, true })
+			{
+				DatabaseIfc target = new DatabaseIfc(db);
+				IfcBuilding copy = target.Factory.Duplicate(building, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream });
+				Assert.Same(copy, target.Factory.Duplicate(building));
+				Assert.Equal(building.GlobalId, copy.GlobalId);
+				Assert.Equal(IfcChangeActionEnum.MODIFIED, copy.OwnerHistory.ChangeAction);
+				Assert.Equal(downstream ? new[] { storey.GlobalId } : new string[0], copy.IsDecomposedBy.SelectMany(x => x.RelatedObjects).Select(x => x.GlobalId));
+				Assert.Empty(target.OfType<IfcSite>());
+				Assert.Equal(Lines(target), Lines(WriteAndRead(target, "duplicate.ifc")));
+			}
+			DatabaseIfc withHost = new DatabaseIfc(db);
+			List<string> hosts = new List<string>();
+			for (IfcObjectDefinition o = withHost.Factory.Duplicate(storey, new DuplicateOptions(db.Tolerance) { DuplicateHost = true }); o.Decomposes != null; o = o.Decomposes.RelatingObject)
+				hosts.Add(o.Decomposes.RelatingObject.Name);
+			Assert.Equal(new[] { "Building", "Site", "Project" }, hosts);
+			Assert.Equal(project.GlobalId, WriteAndRead(withHost, "host.ifc").Project.GlobalId);
 		}
 
 		[Fact]
