@@ -82,12 +82,15 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void HashedGlobalIdIsStableAndValid()
+		public void ForcedDuplicateTakesAGlobalIdHashedStablyOrANewOne()
 		{
-			string hashed = ParserIfc.HashGlobalID("Site");
-			Assert.Equal(hashed, ParserIfc.HashGlobalID("Site"));
-			Assert.NotEqual(hashed, ParserIfc.HashGlobalID("Site2"));
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			IfcBuildingElementProxy proxy = new IfcBuildingElementProxy(db);
+			Func<string, string> copy = suffix => ((IfcRoot)db.Factory.ForcedDuplicate(proxy, new DuplicateOptions(db.Tolerance), suffix)).GlobalId;
+			string hashed = copy("-1");
+			Assert.Equal(hashed, copy("-1"));
 			Assert.Equal(hashed, ParserIfc.EncodeGuid(ParserIfc.DecodeGlobalID(hashed)));
+			Assert.Equal(4, new[] { proxy.GlobalId, hashed, copy("-2"), copy("") }.Distinct().Count());
 		}
 
 		[Fact]
