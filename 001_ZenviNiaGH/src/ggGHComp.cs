@@ -15,6 +15,10 @@ namespace ZenviNia.GH
     {
         protected DatabaseIfc mModel = null; protected List<BaseClassIfc> mGeneratedObjects = new List<BaseClassIfc>();
         protected List<int> mExistData = new List<int>();
+        /// <summary>
+        /// The tolerance a component falls back to when no Rhino document gives one.
+        /// </summary>
+        internal const double tol = 0.0001;
 
         public ggGHComp() : base("GG Comp", "GGC", "Zenvinia component", "ZenviNia", "ZenviNia") { }
 
@@ -110,8 +114,8 @@ namespace ZenviNia.GH
                     ggGHSettingsDocObject gghsdo = ggGHSettingsDocObject.FindSettings(doc);
                     // With no settings object in the document, an empty component list is passed
                     // to the prompt.
-                    string comps = (gghsdo == null ? "" : gghsdo.mAttributes.mIgnoreConversionComponents);
-                    bool foundInputComp = mIgnoreComps.IgnorePrompt(true, comps);
+                    string comps = (gghsdo == null ? "" : gghsdo.SignatureMode);
+                    bool foundInputComp = mIgnoreComps.VerifyDocument(true, comps);
                     mIgnoreComps = null;
                     if (foundInputComp)
                     {
@@ -177,13 +181,17 @@ namespace ZenviNia.GH
                 mExistData.AddRange(indices);
         }
         private void setData(int index) { mExistData.Add(index); }
+        /// <summary>
+        /// The entity set last through setData, null when none was.
+        /// </summary>
+        protected BaseClassIfc getData { get { return mModel == null || mExistData.Count == 0 ? null : mModel[mExistData[mExistData.Count - 1]]; } }
 
         public override void ClearData()
         {
             // The fast path runs when nothing was generated and existing entities either are
-            // absent, have no model, or the model reports IsVisible. In that last case the
+            // absent, have no model, or the model is updating in bulk. In that last case the
             // existing entities are left in place.
-            if (mGeneratedObjects.Count == 0 && (mExistData.Count == 0 || mModel == null || mModel.IsVisible()))
+            if (mGeneratedObjects.Count == 0 && (mExistData.Count == 0 || mModel == null || mModel.IsUpdating()))
             {
                 base.ClearData(); return;
             }
@@ -201,7 +209,7 @@ namespace ZenviNia.GH
                         // This detaches the entity from the objects that point to it.
                         if (bc is IfcLocalPlacement lcp)
                         {
-                            lcp.mReferencedByPlacements.Clear(); lcp.mPlacesObject.Clear(); lcp.mContainerHost = null;
+                            lcp.mReferencedByPlacements.Clear(); lcp.mPlacesObject.Clear(); lcp.mPlacementRelTo = null;
                         }
                         else if (bc is IfcProductDefinitionShape ifpds)
                             ifpds.mShapeOfProduct.Clear();

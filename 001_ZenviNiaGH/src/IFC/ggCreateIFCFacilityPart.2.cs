@@ -1,4 +1,3 @@
-using ggGHMem;
 using System;
 using System.Collections.Generic;
 
@@ -38,16 +37,16 @@ namespace ZenviNia.GH.IFC
             pManager[index].Optional = true;
 
             string[] names = Enum.GetNames(typeof(IfcElementCompositionEnum));
-            index = pManager.AddIntegerParameter("IfcElementCompositionEnum", "CT", "IfcElementCompositionEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcElementCompositionEnum", "CT", "IfcElementCompositionEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             names = Enum.GetNames(typeof(IfcFacilityPartCommonTypeEnum));
-            index = pManager.AddIntegerParameter("IfcFacilityPartCommonTypeEnum", "PT", "IfcFacilityPartCommonTypeEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcFacilityPartCommonTypeEnum", "PT", "IfcFacilityPartCommonTypeEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
 
             names = Enum.GetNames(typeof(IfcFacilityUsageEnum));
-            index = pManager.AddIntegerParameter("IfcFacilityUsageEnum", "UT", "IfcFacilityUsageEnum" + ggGHBasic.GetEnums(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetEnums(pManager[index] as Param_Integer, names);
+            index = pManager.AddIntegerParameter("IfcFacilityUsageEnum", "UT", "IfcFacilityUsageEnum" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, names);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
@@ -143,7 +142,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D objectPlacement = site.Database.Factory.XYPlanePlacement;
                     // Parent is taken from the aggregation link, so placement matches the actual
                     // containing element.
-                    parent = site.imw == null ? null : site.imw.RelatingObject as IfcSpatialStructureElement;
+                    parent = site.Decomposes == null ? null : site.Decomposes.RelatingObject as IfcSpatialStructureElement;
                     if (parent == null)
                         site.ObjectPlacement = new IfcLocalPlacement(objectPlacement);
                     else

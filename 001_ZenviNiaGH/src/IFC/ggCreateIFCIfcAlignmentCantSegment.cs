@@ -24,8 +24,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Start Radius", "RadiusST", "Radius at the beginning of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("End Radius", "RadiusET", "Radius at the end of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentCantSegmentTypeEnum));
-            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentCantSegmentTypeEnum : " + ggGHBasic.listValidEnum(s), GH_ParamAccess.item, 0);
-            ggGHBasic.valueList(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
+            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentCantSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
             pManager.AddTextParameter("Start Tag", "StartTag", "Start Tag", GH_ParamAccess.item, "");
             pManager.AddTextParameter("End Tag", "EndTag", "End Tag", GH_ParamAccess.item, "");
 
@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // Cant segments need an IFC4 or later schema, so older databases are rejected
                 // before any entity is made.
-                if (ghDbEnt.Value.Database.Release < DatabaseIfc.ReleaseVersion.IFC4)
+                if (ghDbEnt.Value.Database.Release < ReleaseVersion.IFC4)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Alignment Cant Segment arguemnt only supported for IFC4+");
                     return;

@@ -23,8 +23,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("End Height", "End Height", "Height at the end of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("Radius", "Radius", "Radius of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentVerticalSegmentTypeEnum));
-            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentVerticalSegmentTypeEnum : " + ggGHBasic.listValidEnum(s), GH_ParamAccess.item, 0);
-            ggGHBasic.valueList(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
+            pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentVerticalSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
             pManager.AddTextParameter("Start Tag", "StartTag", "Start Tag", GH_ParamAccess.item, "");
             pManager.AddTextParameter("End Tag", "EndTag", "End Tag", GH_ParamAccess.item, "");
 
@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
                 // Radius starts as NaN so it never matches a real value if no input is read into
                 // it; eps is 1e-5 in model units, converted to the document tolerance.
-                double distAlong = 0, startHeight = 0, length = 0, endHeight = 0, radius = double.NaN, eps = ggRhinoUtil.ggDocumentUtils.ConvertToDocumentTol(1e-5);
+                double distAlong = 0, startHeight = 0, length = 0, endHeight = 0, radius = double.NaN, eps = GGRhinoUtil.ggDocumentUtils.ConvertToDocumentTol(1e-5);
                 GH_IFCEntity ghDbEnt = null;
                 // Any of these inputs missing ends the solve quietly, with no output and no
                 // message.
@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                     return;
                 // Vertical segments need an IFC4 or later schema, so older databases are rejected
                 // before any entity is added.
-                if (ghDbEnt.Value.Database.Release < DatabaseIfc.ReleaseVersion.IFC4)
+                if (ghDbEnt.Value.Database.Release < ReleaseVersion.IFC4)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Alignment Vertical Segment arguemnt only supported for IFC4+");
                     return;

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
         /// each name is the integer the value list supplies.
         /// </summary>
         public enum MemberTypeEnum { BRACE, CHORD, COLLAR, MEMBER, MULLION, PLATE, POST, PURLIN, RAFTER, STRINGER, STRUT, STUD, USERDEFINED, NOTDEFINED }
-        public ggCreateIFCMember() : base(valroLix.Properties.Resources.NamePrefix + "Member", "Member","Create IFC Member",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCMember() : base(ZenviNia.Properties.Resources.NamePrefix + "Member", "Member","Create IFC Member",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
             int oVar = pManager.AddGenericParameter("IfcElementParams", "EP", "IfcElementParams to assign to element", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Member", "Footing", "Representation for IfcFooting", GH_ParamAccess.item);
             ParamIfcMemberType mParamTyoe = new ParamIfcMemberType();
-            valroLixBasic.setValueList(mParamTyoe, Enum.GetNames(typeof(MemberTypeEnum)));
+            ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(MemberTypeEnum)));
             // Persistent data makes the type input fall back to NOTDEFINED when nothing is
             // connected.
             mParamTyoe.PersistentData.Append(new GH_Integer((int)MemberTypeEnum.NOTDEFINED));
@@ -72,9 +72,9 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(4, ref material))
                 im = (IfcMaterial)material.Value;
             IfcProduct product = spatial.Value as IfcProduct;
-            IfcObjectPlacement oph = product.ObjectPlacement.HasZeroTranslation(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement oph = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             // All identity fields come from the element params rather than from getGuid.
-            IfcMember member = new IfcMember(product, oph, IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems))
+            IfcMember member = new IfcMember(product, oph, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems))
             { GlobalId = ep.Value.GlobalId, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag, PredefinedType = eMember };
             member.SetMaterial(im);
             // The member's id follows the shape ids added by Create.

@@ -29,10 +29,10 @@ namespace ZenviNia.GH.IFC
             string[] names = System.Enum.GetNames(typeof(IfcOpeningElementTypeEnum));
             // Default 2 is an index into IfcOpeningElementTypeEnum, so reordering that enum
             // changes the default type.
-            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.GetEnumDescriptions(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("PredefinedType", "PDT", "Predefined Type of Element\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // Param(4) is the PredefinedType input just added; the index must track the
             // registration order above.
-            ggGHBasic.AddEnumDescriptions(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddTextParameter("Object Type", "OT", "The ObjectType attribute is required when the PredefinedType has the value .USERDEFINED.", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Transform Shape", "TH", "If placement is local, transform shape including element placement\n" +
                                                   "If true - override global coordinates\n" +
@@ -85,12 +85,12 @@ namespace ZenviNia.GH.IFC
             IfcLocalPlacement origPlacement = ifcElement.ObjectPlacement as IfcLocalPlacement;
             // A host already on the XY plane, or a shape given in host coordinates, gets a
             // placement relative to the host; otherwise the placement is built from world XY.
-            if (transformShape || (origPlacement != null && origPlacement.isXYPlane(origPlacement.Database.Tolerance)))
+            if (transformShape || (origPlacement != null && origPlacement.IsXYPlane(origPlacement.Database.Tolerance)))
                 localPlacement = new IfcLocalPlacement(origPlacement, ifcElement.Database.Factory.XYPlanePlacement);
             else
-                localPlacement = ifcElement.GetPlacement(Plane.WorldXY, ownerHistory);
+                localPlacement = ifcElement.RelativePlacement(Plane.WorldXY, ownerHistory);
 
-            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory))
+            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
             {
                 PredefinedType = ePredefined
             };

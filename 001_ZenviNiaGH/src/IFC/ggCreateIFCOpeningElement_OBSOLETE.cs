@@ -30,8 +30,8 @@ namespace ZenviNia.GH.IFC
             // The enum names become the Type input's description and named values, so the index of
             // each enum member is the integer a user enters.
             string[] names = Enum.GetNames(typeof(OpeningElementTypeEnum));
-            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.concatenateNames(names), GH_ParamAccess.item, 0);
-            ggGHBasic.addNamedValues(pManager[3] as Param_Integer, names);
+            pManager.AddIntegerParameter("Type", "T", "Type" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[3] as Param_Integer, names);
             // Only Param is optional; element, geometry and type must be supplied (type defaults
             // to 0, OPENING).
             pManager[1].Optional = true;
@@ -96,11 +96,11 @@ namespace ZenviNia.GH.IFC
                 // When the element's placement lies in the XY plane within model tolerance, the
                 // opening is placed relative to it; otherwise it uses the model's XY plane
                 // placement directly.
-                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.isXYPlanePlacement(ifcElement.Model.Tolerance))
-                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Model.Factory.XYPlanePlacement);
+                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.IsXYPlane(ifcElement.Database.Tolerance))
+                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Database.Factory.XYPlanePlacement);
                 else
-                    placement = new IfcLocalPlacement(ifcElement.Model.Factory.XYPlanePlacement);
-                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.constructFrom(rib, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    placement = new IfcLocalPlacement(ifcElement.Database.Factory.XYPlanePlacement);
+                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.CreateFromItem(rib, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                 // ids collects the step ids of all entities created here, including the shape
                 // items added by constructFrom, so setData can track them.
                 ids.Add(op.StepId);

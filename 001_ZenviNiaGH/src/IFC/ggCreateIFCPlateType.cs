@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
 
             var type = new ParamIfcPlateType();
             var foo = type;
-            ggGHBasic.blm(foo, enums);
+            ggGHBasic.AddNamedValues(foo, enums);
             type.PersistentData.Append(new GH_Integer((int)PlateTypeEnum.NOTDEFINED));
             pManager.AddParameter(type, awn.uzl(241879), awn.uzl(241894), awn.uzl(242514), GH_ParamAccess.item);
 
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                 
                 // The type is built from the environment and then linked to the material through
                 // MaterialSelect, rather than having the set passed to its constructor.
-                item = new IfcPlateType(belvaFenPriority.Instance.Database, profileSetName, type) { Guid = getGuid(globalId), Description = description, Tag = tag, MaterialSelect = mo};
+                item = new IfcPlateType(belvaFenPriority.Instance.Database, profileSetName, type) { Guid = getGuid(globalId), Description = description, Tag = tag }; item.SetMaterial(mo);
                 // An empty custom type name is ignored.
                 if (DA.GetData(6, ref elementType))
                     if (!string.IsNullOrEmpty(elementType))

@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                         // Geometry needs a placement; when none is given, WorldXY is set relative
                         // to the host, and host must be non-null here.
                         if (objectPlacement == null)
-                            objectPlacement = host.setPlacement(Rhino.Geometry.Plane.WorldXY, ids);
+                            objectPlacement = host.RelativePlacement(Rhino.Geometry.Plane.WorldXY, ids);
                         ZenviNia.Ifc.IfcShapeRepresentation sr = null;
                         // A mapped item is wrapped as a mapped representation; any other geometric
                         // item is treated as a solid model.
@@ -106,7 +106,7 @@ namespace ZenviNia.GH.IFC
                     ids.Add(pds.StepId);
                 }
             }
-            ZenviNia.Ifc.DatabaseIfc db = (host == null ? m_defaultIFC : host.Database);
+            ZenviNia.Ifc.DatabaseIfc db = (host == null ? belvaFenPriority.Instance.Database : host.Database);
             // The identification is tried first as a product type; if it names none, a generic
             // element is built and the Name input is used instead.
             ZenviNia.Ifc.IfcProduct product = db.Factory.ConstructProduct(traceCR.Identification, host, objectPlacement, pds);
@@ -125,7 +125,7 @@ namespace ZenviNia.GH.IFC
             product.Description = description;
             // The Rhino id of the shape becomes the IFC Guid only when it is set and its encoded
             // form is not yet in the database; otherwise the Guid input is used.
-            if (shape != null && shape.mRhinoId != Guid.Empty && !db.DictionaryObjects.ContainsKey(ZenviNia.Ifc.ParserIfc.EncodeGuid(shape.mRhinoId)))
+            if (shape != null && shape.mRhinoId != Guid.Empty && db[ZenviNia.Ifc.ParserIfc.EncodeGuid(shape.mRhinoId)] == null)
                 product.Guid = shape.mRhinoId;
             else
                 product.Guid = getGuid(guid);

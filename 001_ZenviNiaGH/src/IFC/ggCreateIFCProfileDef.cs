@@ -9,7 +9,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that turns an IFC bounded curve, a section-property string, a Rhino
     /// curve or a Brep into a profile definition.
     /// </summary>
-    public class ggCreateIFCProfileDef : valroLixComp
+    public class ggCreateIFCProfileDef : ggGHComp
     {
         public ggCreateIFCProfileDef() : base(ao.bla + awn.uzl(305664), awn.uzl(302248), awn.uzl(302256), ao.bkx, ao.blc + awn.uzl(302923)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.quinary; } }
@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
                         // The curve path has no line setting the area/curve type, unlike the other
                         // paths.
                         IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, belvaFenPriority.Instance.Database.ToleranceAngleRadians);
-                        IfcProfileDef fProfiledef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, sName, fCurve, options, linkedObjIds);
+                        IfcProfileDef fProfiledef = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, sName, fCurve, options, linkedObjIds);
                         if (fProfiledef != null)
                         {
                             DA.SetData(0, new GH_IFCProfileDef(fProfiledef));
@@ -122,7 +122,7 @@ namespace ZenviNia.GH.IFC
                             IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
                             // The Z axis is passed as the projection direction; the plane it
                             // returns is not used afterwards.
-                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
+                            IfcProfileDef fProfiledef = IfcArbitraryClosedProfileDef.create(belvaFenPriority.Instance.Database, sName, fBrep, options, Rhino.Geometry.Vector3d.ZAxis, linkedObjIds, out pl);
                             if (fProfiledef != null)
                             {
                                 fProfiledef.mProfileType = type;
@@ -139,7 +139,7 @@ namespace ZenviNia.GH.IFC
                     // properties' text form is used.
                     if (sName == "")
                         sName = bp.ToString();
-                    IfcProfileDef fProfiledef = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, sName, bp, linkedObjIds, 1);
+                    IfcProfileDef fProfiledef = bp.Create(belvaFenPriority.Instance.Database, sName, 1, linkedObjIds);
                     if (fProfiledef != null)
                     {
                         fProfiledef.ProfileType = type;

@@ -32,8 +32,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("LongName", "LN\n_l", "LongName\n(Default:None)", GH_ParamAccess.item);
             Type tlast = typeof(IfcElementCompositionEnum);
             string[] names = System.Enum.GetNames(tlast);
-            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.Enum(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetPersistentData(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            pManager.AddIntegerParameter("ElementCompositionEnum", "ecE", "CompositionType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[pManager.ParamCount - 1] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only Name (index 2) and the composition enum are required inputs.
             pManager[0].Optional = pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
         }
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D axis = ssElement.Database.Factory.XYPlanePlacement;
                     // A project host is not an IfcProduct, so a railway under a project gets an
                     // absolute placement.
-                    IfcProduct hostproduct = ssElement.imw == null ? null : ssElement.imw.RelatingObject as IfcProduct;
+                    IfcProduct hostproduct = ssElement.Decomposes == null ? null : ssElement.Decomposes.RelatingObject as IfcProduct;
                     if (hostproduct == null)
                         ssElement.ObjectPlacement = new IfcLocalPlacement(axis);
                     else

@@ -55,14 +55,14 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(flag);
             // convert may return null, which is reported as a conversion error below.
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.ConvertInstanceDefinitionCached(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if(antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
                 return;
             }
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             // Output 1 carries the block's Description and output 2 its Url, not its name.
             DA.SetData(1, idef.Description);
@@ -113,14 +113,14 @@ namespace ZenviNia.GH.IFC
             }
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);
-            IfcRepresentationMap antity = IfcRepresentationMap.convert(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
+            IfcRepresentationMap antity = IfcRepresentationMap.ConvertInstanceDefinitionCached(belvaFenPriority.Instance.Database, idef, options.Value, doc, ids, mGeneratedObjects, factory);
             if (antity == null)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggLanguage.IFCErrorConvertRepMap + guid);
                 return;
             }
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             DA.SetData(1, idef.Description);
             DA.SetData(2, idef.Url);
@@ -166,13 +166,13 @@ namespace ZenviNia.GH.IFC
             MeshingParameters mp = MeshingParameters.Minimal;
             // Meshing tolerance is a quarter of the CAD scale factor; example: a factor of 1000
             // gives tolerance 250 and minimum edge length 1250.
-            mp.Tolerance = .25 * GGRhino.GGRhino.mScaleFromCAD;
+            mp.Tolerance = .25 * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
             mp.MinimumEdgeLength = 5 * mp.Tolerance;
             List<int> ids = new List<int>();
             GenerationFactory factory = new GenerationFactory(false);
             IfcRepresentationMap antity = IfcRepresentationMap.convertInstanceDefinition(belvaFenPriority.Instance.Database, blockInstance, new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database), ids, mGeneratedObjects, factory);
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
-            setData(antity.mDB, ids);
+            setData(antity.Database, ids);
             DA.SetData(0, obj);
             // This variant outputs the definition's name, description and URL on three separate
             // outputs.

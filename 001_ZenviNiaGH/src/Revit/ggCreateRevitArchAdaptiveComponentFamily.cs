@@ -26,7 +26,7 @@ namespace ZenviNia.GH.Revit
             string[] names = Enum.GetNames(typeof(RevitArchAdaptiveCategories));
             // Named values take the array position of each enum name, which matches the integer
             // only for gap-free members numbered from 0.
-            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit Adaptive Element Category :\r\n" + ggGHBasic.print(names), GH_ParamAccess.item, (int)RevitArchAdaptiveCategories.GenericModel);
+            int ii = pManager.AddIntegerParameter("Category", "cat", "Revit Adaptive Element Category :\r\n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)RevitArchAdaptiveCategories.GenericModel);
             Param_Integer sc = pManager[0] as Param_Integer;
             foreach (string name in names) sc.AddNamedValue(name, Array.IndexOf(names, name));
             pManager.AddTextParameter("Name", "name", "Revit Adaptive Element Name", GH_ParamAccess.item);
@@ -90,7 +90,7 @@ namespace ZenviNia.GH.Revit
                             // step id is read into cids.
                             belvaFenPriority.Instance.Database.Context.AddDeclared(et);
                             if (att != null)
-                                att.Value.setAttributes(et);
+                                att.Value.applyAttributes(et);
                             // The type's own step id goes into cids ahead of any property set ids,
                             // so setData receives it even when no parameters are connected.
                             cids.Add(et.StepId);

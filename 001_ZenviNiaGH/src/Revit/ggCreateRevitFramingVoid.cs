@@ -7,8 +7,6 @@ using Rhino.Geometry;
 using Grasshopper.Kernel.Parameters;
 using System;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Geometry;
-using ZenviNia.GH.Forms;
 using ZenviNia.GH.Revit;
 
 namespace ZenviNia.GH.Revit
@@ -78,7 +76,7 @@ namespace ZenviNia.GH.Revit
                 entities.Add(axis.StepId);
                 IfcLocalPlacement place = new IfcLocalPlacement(m.ObjectPlacement, axis);
                 entities.Add(place.StepId);
-                ZenviNia.Ifc.IfcOpeningElement oe = new IfcOpeningElement(m, place, new IfcProductDefinitionShape(new IfcShapeRepresentation(eas))) { Guid = getGuid() };
+                ZenviNia.Ifc.IfcOpeningElement oe = new IfcOpeningElement(m, place, new IfcProductDefinitionShape(new IfcShapeRepresentation(eas))) { Guid = getGuid("") };
                 entities.Add(oe.StepId);
                 // The framing wrapper's FramingVoid flag is cleared once its opening is created.
                 ghMember.FramingVoid = false;

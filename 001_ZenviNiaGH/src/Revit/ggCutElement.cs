@@ -57,7 +57,7 @@ namespace ZenviNia.GH.Revit
           opts.ExtrusionFaceBased = true; opts.ForceVertical = false;
           // The converted items are also recorded in mGeneratedObjects, the component's own list
           // of generated objects.
-          List<IfcRepresentationItem> lstfrs = ggCreateRevitArchGenericModel.convertGHtoIfcSolid(geomGoo, ref guid, opts, generatedObjects, mGeneratedObjects);
+          List<IfcRepresentationItem> lstfrs = ggCreateRevitArchGenericModel.createIfcRepresentationItem(geomGoo, ref guid, opts, generatedObjects, mGeneratedObjects);
           if (lstfrs == null)
           {
               AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Failed to convert provided Geometry into IfcRepresentationItem");
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.Revit
           // taken as already positioned, with no local offset.
           IfcLocalPlacement localPlacement = new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.XYPlanePlacement);
           // If the input is not an IfcElement, the cast gives null as the host.
-          IfcOpeningElement opening = new IfcOpeningElement(data.Value as IfcElement, localPlacement, IfcProductDefinitionShape.getSingleItem(lstfrs[0], generatedObjects));
+          IfcOpeningElement opening = new IfcOpeningElement(data.Value as IfcElement, localPlacement, IfcProductDefinitionShape.Create(lstfrs[0], generatedObjects));
           // The opening is created after conversion, so its step id goes into the list last.
           generatedObjects.Add(opening.StepId);
           DA.SetData(0, new GH_IFCOpeningElement(opening));
@@ -125,10 +125,10 @@ namespace ZenviNia.GH.Revit
       string[] categories = Enum.GetNames(typeof(RevitStructGenericModelCategories));
       // The integer input defaults to Framing; setNamedValues lets the user pick a category by its
       // enum name.
-      pManager.AddIntegerParameter("Model Category", "mC", "Select the desired structural model category. Valid entries shown within component.\nEntries are:" + ggGHBasic.getCategory(categories), GH_ParamAccess.item, (int)RevitStructGenericModelCategories.Framing);
+      pManager.AddIntegerParameter("Model Category", "mC", "Select the desired structural model category. Valid entries shown within component.\nEntries are:" + ggGHBasic.ListPaths(categories), GH_ParamAccess.item, (int)RevitStructGenericModelCategories.Framing);
       Param_Integer iParam = (pManager[0] as Param_Integer);
       string[] sCategories = categories;
-      ggGHBasic.setNamedValues(iParam, sCategories);
+      ggGHBasic.AddNamedValues(iParam, sCategories);
       pManager.AddTextParameter("Type", "T", "Type: e.g. A36 I-Section", GH_ParamAccess.item, "GenericModelType");
       pManager.AddGeometryParameter("Geometry", "G", "Geometry (Point, Lines, AND Planar, Closed Curves)", GH_ParamAccess.list);
       pManager.AddGenericParameter("Material", "M", "Single Ifc Material", GH_ParamAccess.item);
@@ -184,11 +184,11 @@ namespace ZenviNia.GH.Revit
             {
               // The key is passed as an empty string, so ElementType is always left empty for
               // types built by this component.
-              IfcTypeProduct type = convertGEometricToIfc(getGuid(), strType, strComments, "", pts, material, retVal, defs, generatedObjects, mGeneratedObjects);
+              IfcTypeProduct type = convertGEometricToIfc(getGuid(""), strType, strComments, "", pts, material, retVal, defs, generatedObjects, mGeneratedObjects);
               if (type != null)
               {
                 if (attributes != null)
-                  attributes.Value.Assign(type);
+                  attributes.Value.applyAttributes(type);
                 // The type is declared on the project context so it is written even when no
                 // instance uses it.
                 belvaFenPriority.Instance.Database.Context.AddDeclared(type);
@@ -242,7 +242,7 @@ namespace ZenviNia.GH.Revit
       // Copied because the converter may replace the guid, and the type must receive the final
       // value.
       Guid guidOut = guid;
-      IfcRepresentationMap irm = ggCreateRevitArchGenericModel.convertGHtoIfc(pts, ref guidOut, opts, generatedObjects, lstAlternates);
+      IfcRepresentationMap irm = ggCreateRevitArchGenericModel.createIfcRepresentationMap(pts, ref guidOut, opts, generatedObjects, lstAlternates);
       IfcElementType elm = null;
       switch (modelCategory)
       {
@@ -273,7 +273,7 @@ namespace ZenviNia.GH.Revit
       generatedObjects.Add(elm.StepId);
       elm.Guid = guidOut;
       elm.ElementType = key;
-      elm.MaterialSelect = material;
+      elm.SetMaterial(material);
       // irm is added without a null check, so a failed conversion leaves a null entry among the
       // maps.
       elm.RepresentationMaps.Add(irm);

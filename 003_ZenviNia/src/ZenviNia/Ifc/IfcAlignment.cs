@@ -103,6 +103,22 @@ namespace ZenviNia.Ifc
 		{
 			product.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(curve.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Axis), curve, type));
 		}
+		/// <summary>
+		/// The curve computed for the layout: the axis curve of the alignment it is nested in (a
+		/// gradient curve for a vertical layout, the horizontal curve under it for a horizontal
+		/// one); null before the alignment's geometry is computed.
+		/// </summary>
+		internal IfcCurve LayoutCurve()
+		{
+			IfcAlignment alignment = mNests == null ? null : mNests.RelatingObject as IfcAlignment;
+			if (alignment == null || alignment.Representation == null)
+				return null;
+			IfcCurve curve = alignment.Representation.Representations.SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			IfcGradientCurve gradient = curve as IfcGradientCurve;
+			if (this is IfcAlignmentVertical)
+				return gradient;
+			return gradient == null ? curve : gradient.BaseCurve;
+		}
 		internal IEnumerable<T> designParameters<T>() where T : IfcAlignmentParameterSegment
 		{
 			return mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcAlignmentSegment>().Select(x => x.DesignParameters).OfType<T>();
@@ -150,6 +166,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentVertical() : base() { }
 		internal IfcAlignmentVertical(DatabaseIfc db, IfcAlignmentVertical a, DuplicateOptions options) : base(db, a, options) { }
 		public IfcAlignmentVertical(IfcAlignment alignment) : base(alignment) { }
+		public IfcAlignmentVertical(DatabaseIfc db) : base(db) { }
 
 		/// <summary>
 		/// The gradient curve of the vertical segments over the horizontal curve; the segments and
@@ -185,6 +202,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentCant() : base() { }
 		internal IfcAlignmentCant(DatabaseIfc db, IfcAlignmentCant a, DuplicateOptions options) : base(db, a, options) { mRailHeadDistance = a.mRailHeadDistance; }
 		public IfcAlignmentCant(IfcAlignment alignment, double railHeadDistance) : base(alignment) { mRailHeadDistance = railHeadDistance; }
+		public IfcAlignmentCant(DatabaseIfc db, double railHeadDistance) : base(db) { mRailHeadDistance = railHeadDistance; }
 
 		/// <summary>
 		/// The segmented reference curve of the cant segments over the gradient curve: each cant
@@ -611,6 +629,15 @@ namespace ZenviNia.Ifc
 		internal IfcReferent() : base() { }
 		internal IfcReferent(DatabaseIfc db, IfcReferent r, DuplicateOptions options) : base(db, r, options) { mPredefinedType = r.mPredefinedType; mRestartDistance = r.mRestartDistance; }
 		public IfcReferent(DatabaseIfc db) : base(db) { }
+		/// <summary>
+		/// The referent is nested in the alignment and placed at it.
+		/// </summary>
+		public IfcReferent(IfcAlignment alignment) : base(alignment.Database)
+		{
+			alignment.AddNested(this);
+			if (alignment.ObjectPlacement != null)
+				ObjectPlacement = new IfcLocalPlacement(alignment.ObjectPlacement, mDatabase.Factory.XYPlanePlacement);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -656,11 +683,11 @@ namespace ZenviNia.Ifc
 		{
 			IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(mDatabase) { DeviationTolerance = tolerance };
 			List<Curve> curves = mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, null)).Where(x => x != null).ToList();
-			return Curve.JoinCurves(curves, joinTolerance).ToList();
+			return Rhino.Geometry.Curve.JoinCurves(curves, joinTolerance).ToList();
 		}
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			Curve[] joined = Curve.JoinCurves(mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, cache)).Where(x => x != null), mDatabase.Tolerance);
+			Curve[] joined = Rhino.Geometry.Curve.JoinCurves(mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, cache)).Where(x => x != null), mDatabase.Tolerance);
 			return joined.Length == 0 ? null : joined[0];
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)

@@ -328,6 +328,11 @@ namespace ZenviNia.Ifc
 		internal string mName = "", mDescription = "";
 		internal List<IfcMaterialProfile> mMaterialProfiles = new List<IfcMaterialProfile>();
 		internal IfcCompositeProfileDef mCompositeProfile = null;
+		/// <summary>
+		/// The set at the end of a tapered member (not an attribute of the schema): an element using this
+		/// set takes a tapering usage from this set to the end set.
+		/// </summary>
+		internal IfcMaterialProfileSet mTaperEnd = null;
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public List<IfcMaterialProfile> MaterialProfiles { get { return mMaterialProfiles; } }
@@ -377,6 +382,10 @@ namespace ZenviNia.Ifc
 		public IfcMaterialProfileSet ForProfileSet { get { return mForProfileSet; } set { mForProfileSet = value; } }
 		public IfcCardinalPointReference CardinalPoint { get { return mCardinalPoint; } set { mCardinalPoint = value; } }
 		public double ReferenceExtent { get { return mReferenceExtent; } set { mReferenceExtent = value; } }
+		/// <summary>
+		/// The material of the first profile of the set; null when it has none.
+		/// </summary>
+		public IfcMaterial PrimaryMaterial() { return mForProfileSet == null ? null : mForProfileSet.MaterialProfiles.Select(x => x.Material).FirstOrDefault(); }
 
 		internal IfcMaterialProfileSetUsage() : base() { }
 		internal IfcMaterialProfileSetUsage(DatabaseIfc db, IfcMaterialProfileSetUsage m, DuplicateOptions options) : base(db, m, options)
@@ -617,6 +626,37 @@ namespace ZenviNia.Ifc
 		internal IfcExtendedMaterialProperties(DatabaseIfc db, IfcExtendedMaterialProperties p, DuplicateOptions options) : base(db, p, options) { }
 		public IfcExtendedMaterialProperties(string name, IEnumerable<IfcProperty> properties, IfcMaterialDefinition material) : base(name, properties, material) { }
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4 ? "IfcExtendedMaterialProperties" : "IfcMaterialProperties"; } }
+	}
+	/// <summary>
+	/// The general properties of a material in IFC2x3: Material, MolecularWeight, Porosity and
+	/// MassDensity (unset where NaN). IFC4 has no such entity and it is not written there.
+	/// </summary>
+	[Serializable]
+	public partial class IfcGeneralMaterialProperties : IfcMaterialProperties
+	{
+		internal double mMolecularWeight = double.NaN, mPorosity = double.NaN, mMassDensity = double.NaN;
+		public double MolecularWeight { get { return mMolecularWeight; } set { mMolecularWeight = value; } }
+		public double Porosity { get { return mPorosity; } set { mPorosity = value; } }
+		public double MassDensity { get { return mMassDensity; } set { mMassDensity = value; } }
+		public override string StepClassName { get { return "IfcGeneralMaterialProperties"; } }
+
+		internal IfcGeneralMaterialProperties() : base() { }
+		internal IfcGeneralMaterialProperties(DatabaseIfc db, IfcGeneralMaterialProperties p, DuplicateOptions options) : base(db, p, options) { mMolecularWeight = p.mMolecularWeight; mPorosity = p.mPorosity; mMassDensity = p.mMassDensity; }
+		public IfcGeneralMaterialProperties(IfcMaterial material) : base("", new IfcProperty[0], material) { }
+
+		protected override string BuildStringSTEP(ReleaseVersion release)
+		{
+			if (release >= ReleaseVersion.IFC4)
+				return null;
+			return IfcRelationship.writeLink(mMaterial) + "," + ParserSTEP.DoubleOptionalToString(mMolecularWeight) + "," + ParserSTEP.DoubleOptionalToString(mPorosity) + "," + ParserSTEP.DoubleOptionalToString(mMassDensity);
+		}
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			Material = IfcRelationship.link<IfcMaterialDefinition>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
+			mMolecularWeight = ParserSTEP.StripDouble(str, ref pos, len);
+			mPorosity = ParserSTEP.StripDouble(str, ref pos, len);
+			mMassDensity = ParserSTEP.StripDouble(str, ref pos, len);
+		}
 	}
 
 	#region JSON and XML

@@ -90,6 +90,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcAreaMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcAreaMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositivePlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositivePlaneAngleMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPositiveRatioMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositiveRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumetricFlowRateMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcVolumetricFlowRateMeasure(double value) : base(value) { } }
@@ -101,6 +102,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcParameterValue : IfcMeasureValueBase, IfcMeasureValue, IfcCurveMeasureSelect { public IfcParameterValue(double value) : base(value) { } }
 	[Serializable] public class IfcThermodynamicTemperatureMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcThermodynamicTemperatureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMassDensityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMassDensityMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMolecularWeightMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMolecularWeightMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }
@@ -527,7 +530,7 @@ namespace ZenviNia.Ifc
 	}
 	public partial class FactoryIfc
 	{
-		private IfcSIUnit mSILength = null;
+		private IfcSIUnit mSILength = null, mSIArea = null, mSIVolume = null;
 		private Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit> mConversionUnits = new Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit>();
 		// The SI value of one of each common unit, in the order of CommonUnitName.
 		private static readonly double[] mCommonUnitFactors = { 0.0254, 0.3048, 0.9144, 1609.344, 0.00064516, 0.09290304, 0.83612736, 4046.8564224, 2589988.110336,
@@ -537,6 +540,11 @@ namespace ZenviNia.Ifc
 		/// The metre, made once.
 		/// </summary>
 		public IfcSIUnit SILength { get { if (mSILength == null) mSILength = new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); return mSILength; } }
+		/// <summary>
+		/// The square metre and the cubic metre, each made once.
+		/// </summary>
+		public IfcSIUnit SIArea { get { if (mSIArea == null) mSIArea = new IfcSIUnit(mDatabase, IfcUnitEnum.AREAUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE); return mSIArea; } }
+		public IfcSIUnit SIVolume { get { if (mSIVolume == null) mSIVolume = new IfcSIUnit(mDatabase, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE); return mSIVolume; } }
 		/// <summary>
 		/// The length unit: the metre with its prefix, or the inch, foot or US survey foot converted
 		/// from the metre.

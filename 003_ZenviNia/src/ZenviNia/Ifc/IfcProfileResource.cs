@@ -507,6 +507,7 @@ namespace ZenviNia.Ifc
 		internal IfcRectangleHollowProfileDef() : base() { }
 		internal IfcRectangleHollowProfileDef(DatabaseIfc db, IfcRectangleHollowProfileDef p, DuplicateOptions options) : base(db, p, options) { mWallThickness = p.mWallThickness; mInnerFilletRadius = p.mInnerFilletRadius; mOuterFilletRadius = p.mOuterFilletRadius; }
 		public IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness) : base(db, name, xDim, yDim) { mWallThickness = wallThickness; }
+		internal IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness, List<int> addedEntities) : base(db, name, xDim, yDim, addedEntities) { mWallThickness = wallThickness; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			List<Curve> result = base.getProfileCurves(options, cache);
@@ -572,6 +573,7 @@ namespace ZenviNia.Ifc
 		internal IfcRoundedRectangleProfileDef() : base() { }
 		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, IfcRoundedRectangleProfileDef p, DuplicateOptions options) : base(db, p, options) { mRoundingRadius = p.mRoundingRadius; }
 		public IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius) : base(db, name, xDim, yDim) { mRoundingRadius = roundingRadius; }
+		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius, List<int> addedEntities) : base(db, name, xDim, yDim, addedEntities) { mRoundingRadius = roundingRadius; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -633,6 +635,13 @@ namespace ZenviNia.Ifc
 			mWebThickness = webThickness;
 			mFlangeThickness = flangeThickness;
 			mFilletRadius = filletRadius;
+		}
+		internal IfcIShapeProfileDef(DatabaseIfc db, string name, double overallDepth, double overallWidth, double webThickness, double flangeThickness, List<int> addedEntities) : base(db, name, addedEntities)
+		{
+			mOverallDepth = overallDepth;
+			mOverallWidth = overallWidth;
+			mWebThickness = webThickness;
+			mFlangeThickness = flangeThickness;
 		}
 		/// <summary>
 		/// The outline without fillets.
@@ -1116,6 +1125,11 @@ namespace ZenviNia.Ifc
 		public double FlangeWidth { get { return mFlangeWidth; } set { mFlangeWidth = value; } }
 		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
 		public double FlangeThickness { get { return mFlangeThickness; } set { mFlangeThickness = value; } }
+		public double FilletRadius { get { return mFilletRadius; } set { mFilletRadius = value; } }
+		public double FlangeEdgeRadius { get { return mFlangeEdgeRadius; } set { mFlangeEdgeRadius = value; } }
+		public double WebEdgeRadius { get { return mWebEdgeRadius; } set { mWebEdgeRadius = value; } }
+		public double WebSlope { get { return mWebSlope; } set { mWebSlope = value; } }
+		public double FlangeSlope { get { return mFlangeSlope; } set { mFlangeSlope = value; } }
 
 		internal IfcTShapeProfileDef() : base() { }
 		internal IfcTShapeProfileDef(DatabaseIfc db, IfcTShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
@@ -1124,6 +1138,7 @@ namespace ZenviNia.Ifc
 			mFlangeEdgeRadius = p.mFlangeEdgeRadius; mWebEdgeRadius = p.mWebEdgeRadius; mWebSlope = p.mWebSlope; mFlangeSlope = p.mFlangeSlope; mCentreOfGravityInY = p.mCentreOfGravityInY;
 		}
 		public IfcTShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		internal IfcTShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness, List<int> addedEntities) : base(db, name, addedEntities) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness / 2, f = mFlangeThickness;
@@ -1240,6 +1255,7 @@ namespace ZenviNia.Ifc
 		public double Width { get { return mWidth; } set { mWidth = value; } }
 		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
 		public double Girth { get { return mGirth; } set { mGirth = value; } }
+		public double InternalFilletRadius { get { return mInternalFilletRadius; } set { mInternalFilletRadius = value; } }
 
 		internal IfcCShapeProfileDef() : base() { }
 		internal IfcCShapeProfileDef(DatabaseIfc db, IfcCShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
