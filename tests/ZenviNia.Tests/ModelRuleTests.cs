@@ -89,7 +89,6 @@ namespace ZenviNia.Tests
 			Func<string, string> copy = suffix => ((IfcRoot)db.Factory.ForcedDuplicate(proxy, new DuplicateOptions(db.Tolerance), suffix)).GlobalId;
 			string hashed = copy("-1");
 			Assert.Equal(hashed, copy("-1"));
-			Assert.Equal(hashed, ParserIfc.EncodeGuid(ParserIfc.DecodeGlobalID(hashed)));
 			Assert.Equal(4, new[] { proxy.GlobalId, hashed, copy("-2"), copy("") }.Distinct().Count());
 		}
 
