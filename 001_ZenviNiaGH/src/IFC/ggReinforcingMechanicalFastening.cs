@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
                     // raised only when the model's release is IFC2x3 or earlier.
                     if (DA.GetData(3, ref diameter))
                         rbType.BarLength = diameter;
-                    else if (rbType.Model.Release <= ReleaseVersion.IFC2x3)
+                    else if (rbType.Database.Release <= ReleaseVersion.IFC2x3)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Bar Length not set as Ifc2x3 requires Total Cross Sectional Area or Nominal Diameter");
 
                     // An unconnected Ribs input leaves BarSurface untouched. True maps to TEXTURED

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                         }
                     // ToList takes a snapshot because removing the object from a relationship may
                     // change IsDefinedBy during the loop.
-                    foreach (IfcRelDefinesByProperties r in obj.IsDefinedBy.ToList())
+                    foreach (IfcRelDefinesByProperties r in (obj as IfcObject)?.IsDefinedBy.ToList() ?? new List<IfcRelDefinesByProperties>())
                         {
                         // A relationship with a single property set is not edited; the object is
                         // detached from it, so other objects sharing it keep that set.

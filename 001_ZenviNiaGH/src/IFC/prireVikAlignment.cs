@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
                 return;
             // mModel is set from the input before any output is written, so the base class works
             // against the model that owns this object.
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignment item = goo.Value as IfcAlignment;
             if(item != null)
@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignment goo = null;
             if (!DA.GetData<GH_IFCAlignment>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignment item = goo.Value as IfcAlignment;
             if (item != null)
@@ -162,7 +162,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignment goo = null;
             if (!DA.GetData<GH_IFCAlignment>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignment item = goo.Value as IfcAlignment;
             if (item != null)
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentCurve goo = null;
             if (!DA.GetData<GH_IFCAlignmentCurve>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentCurve item = goo.Value as IfcAlignmentCurve;
             if (item == null)
@@ -242,7 +242,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentCurve goo = null;
             if (!DA.GetData<GH_IFCAlignmentCurve>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentCurve item = goo.Value as IfcAlignmentCurve;
             if (item == null)
@@ -276,7 +276,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentHorizontal goo = null;
             if (!DA.GetData<GH_IFCAlignmentHorizontal>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentHorizontal item = goo.Value as IfcAlignmentHorizontal;
             if (item == null)
@@ -332,7 +332,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentHorizontalSegment goo = null;
             if (!DA.GetData<GH_IFCAlignmentHorizontalSegment>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
             IfcAlignmentHorizontalSegment item = goo.Value as IfcAlignmentHorizontalSegment;
             if (item == null)
                 return;

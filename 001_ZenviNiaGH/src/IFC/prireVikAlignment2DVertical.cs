@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentVertical goo = null;
             if (!DA.GetData<GH_IFCAlignmentVertical>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentVertical item = goo.Value as IfcAlignmentVertical;
             if (item == null)
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentVerticalSegment goo = null;
             if (!DA.GetData<GH_IFCAlignmentVerticalSegment>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentVerticalSegment item = goo.Value as IfcAlignmentVerticalSegment;
             if (item == null)

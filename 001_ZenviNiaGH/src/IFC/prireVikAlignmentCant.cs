@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentCant goo = null;
             if (!DA.GetData<GH_IFCAlignmentCant>(0, ref goo))
                 return;
-            mModel = goo.Value.mModel;
+            mModel = goo.Value.mDatabase;
 
             IfcAlignmentCant item = goo.Value as IfcAlignmentCant;
             if (item == null)

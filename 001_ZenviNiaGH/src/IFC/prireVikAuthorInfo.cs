@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
             var m = pao.Database;
             m.Factory.Person = pao.ThePerson;
             m.Factory.Organization = pao.TheOrganization;
-            m.Factory.m_AuthorisedPerson = pao;
+            m.Factory.mPersonAndOrganization = pao;
             var pa = m.Factory.OwnerHistoryAdded;
             // When no owner history exists yet, only the factory defaults are updated.
             if (pa == null)

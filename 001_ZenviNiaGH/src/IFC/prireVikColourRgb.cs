@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
                 if (irgb != null)
                 {
                     DA.SetData(0, irgb.Name);
-                    DA.SetData(1, irgb.Color());
+                    DA.SetData(1, irgb.Colour);
                 }
             }
         }

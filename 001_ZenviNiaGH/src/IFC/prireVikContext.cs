@@ -284,7 +284,7 @@ namespace ZenviNia.GH.IFC
                     DA.SetData(0, project.Name);
                     // Site and building outputs are set only when found; the building is the
                     // uppermost one in the project.
-                    IfcSite site = project.lyi();
+                    IfcSite site = project.UppermostSite();
                     if(site != null)
                         DA.SetData(1, new GH_IFCSite(site));
                     IfcBuilding building = project.UppermostBuilding();

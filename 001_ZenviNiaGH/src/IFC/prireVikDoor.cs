@@ -69,8 +69,8 @@ namespace ZenviNia.GH.IFC
             DA.SetData(7, new GH_String(door.mOperationType.ToString()));
             // The opening output stays empty unless the door fills a void; when it does, a
             // one-item list holds the opening.
-            if (null != door.mFillsVoids)
-                DA.SetDataList(8, new List<GH_IFCOpeningElement>() { new GH_IFCOpeningElement(door.mFillsVoids.RelatingOpeningElement) as GH_IFCOpeningElement });
+            if (door.mFillsVoids.Count > 0)
+                DA.SetDataList(8, new List<GH_IFCOpeningElement>() { new GH_IFCOpeningElement(door.mFillsVoids.First().RelatingOpeningElement) as GH_IFCOpeningElement });
         }
         /// <summary>Reimplements base class property, simply returns new Guid</summary>
         public override System.Guid ComponentGuid

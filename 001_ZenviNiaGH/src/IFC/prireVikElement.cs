@@ -80,8 +80,8 @@ namespace ZenviNia.GH.IFC
                         DA.SetData(8, GH_IFCEntity.Convert(matsel as BaseClassIfc));
                     // An element fills at most one opening, so this list output holds zero or one
                     // item.
-                    if (element.FillsVoids != null)
-                        DA.SetDataList(9, new List<GH_IFCOpeningElement>() { new GH_IFCOpeningElement(element.FillsVoids.RelatingOpeningElement) });
+                    if (element.FillsVoids.Count > 0)
+                        DA.SetDataList(9, new List<GH_IFCOpeningElement>() { new GH_IFCOpeningElement(element.FillsVoids.First().RelatingOpeningElement) });
                     // ConvertAll keeps one entry per relationship, so duplicates in the
                     // relationship list appear as duplicate outputs.
                     DA.SetDataList(10, element.ConnectedTo.ConvertAll(x => GH_IFCElement.dps(x.RelatedElement)));

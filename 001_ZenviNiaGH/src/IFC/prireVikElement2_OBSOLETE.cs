@@ -72,9 +72,9 @@ namespace ZenviNia.GH.IFC
 					// The stored field is tested but the property is read, and the result is
 					// always a list of exactly one opening, since an element fills at most one
 					// void here.
-					if (element.mFillsVoids != null)
+					if (element.mFillsVoids.Count > 0)
 					{
-						DA.SetDataList(8, new System.Collections.Generic.List<GH_IFCOpeningElement> { new GH_IFCOpeningElement(element.FillsVoids.RelatingOpeningElement) });
+						DA.SetDataList(8, new System.Collections.Generic.List<GH_IFCOpeningElement> { new GH_IFCOpeningElement(element.FillsVoids.First().RelatingOpeningElement) });
 					}
 					// Each connection yields the element on the related side; the reverse
 					// direction comes out in ConnectedFrom using the relating side.

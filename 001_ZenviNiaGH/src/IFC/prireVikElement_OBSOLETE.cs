@@ -83,10 +83,10 @@ namespace ZenviNia.GH.IFC
             DA.SetData(6, new GH_String(ifcElement.Tag));
             // The test is on the field while the value is read through the property; an element
             // fills at most one void, so this list never holds more than one opening.
-            if (ifcElement.mFillsVoids != null)
+            if (ifcElement.mFillsVoids.Count > 0)
             {
                 List<GH_IFCOpeningElement> list = new List<GH_IFCOpeningElement>();
-                list.Add(new GH_IFCOpeningElement(ifcElement.FillsVoids.RelatingOpeningElement));
+                list.Add(new GH_IFCOpeningElement(ifcElement.FillsVoids.First().RelatingOpeningElement));
                 DA.SetDataList(7, list);
             }
             // Each relationship list yields one output item per relation, so an element with no

@@ -39,10 +39,10 @@ namespace ZenviNia.GH.IFC
             // A scale of 1 about the origin is the identity transform, so the plane comes out in
             // the solid's own coordinates with no outer placement applied. Generation options are
             // built from the solid's own database so its settings drive the conversion.
-            DA.SetData(1, new GH_Plane(item.__ne7f768df8fcf6314906b7528(Transform.Scale(Point3d.Origin, 1), new IfcRepresentationItem.GeometryGenerateOptions(item.Database), null)));
+            DA.SetData(1, new GH_Plane(item.GetSweptPlane(Transform.Scale(Point3d.Origin, 1), new IfcRepresentationItem.GeometryGenerateOptions(item.Database), null)));
             // The axis is passed as a line, so it carries both the extrusion direction and its
             // length.
-            DA.SetData(2, new GH_Line(item.GetAxis()));
+            DA.SetData(2, new GH_Line(item.GetAxisLine()));
         }
         public override Guid ComponentGuid { get { return new Guid(awn.uzl(165724)); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vet; } }

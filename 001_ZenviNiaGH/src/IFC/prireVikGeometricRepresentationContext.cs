@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             
             // Stores the context's model in mModel, which the base component can use after this
             // solve.
-            mModel = id.Model;
+            mModel = id.Database;
             DA.SetData(0, id.ContextIdentifier);
             DA.SetData(1, id.ContextType);
             DA.SetData(2, id.CoordinateSpaceDimension);

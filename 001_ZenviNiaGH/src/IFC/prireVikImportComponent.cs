@@ -31,12 +31,12 @@ namespace ZenviNia.GH.IFC
             List<IfcBooleanOperand> additionalApertures = new List<IfcBooleanOperand>();
             // This call may replace plane and fill solid and additionalApertures; a null bounded
             // curve means the swept solid, if any, is used instead.
-            IfcBoundedCurve bCurve = element.ixg(ref plane, ref solid, additionalApertures);
+            IfcBoundedCurve bCurve = element.extractProfile(ref plane, ref solid, additionalApertures);
             Rhino.Geometry.Curve curve = null;
             if(bCurve == null)
             {
                 if(solid != null)
-                    curve = solid.__n2498be2d378c521162be5bd4(transform, new IfcRepresentationItem.GeometryGenerateOptions(solid.Database), null);
+                    curve = solid.GetCurveWorker(transform, new IfcRepresentationItem.GeometryGenerateOptions(solid.Database), null);
             }
             else
             { 

@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
             IfcMaterialLayerSet im = (IfcMaterialLayerSet)m.Value;
             if (im == null)
                 return;
-            DA.SetData(0, im.Name);
+            DA.SetData(0, im.LayerSetName);
             DA.SetData(1, im.Description);
             // Layers keep the list order of MaterialLayers. Each is wrapped for the MaterialLayer
             // component, and an empty set gives an empty list.

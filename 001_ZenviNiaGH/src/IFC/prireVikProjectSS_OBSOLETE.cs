@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(0, p.Name);
             // The site output stays empty when the project has no site, while the other outputs
             // are still set.
-            ZenviNia.Ifc.IfcSite s = p.getIfcSite();
+            ZenviNia.Ifc.IfcSite s = p.UppermostSite();
             if(s!=null)
                 DA.SetData(1, new GH_IFCSite(s));
             // Description and GlobalId are wrapped as GH_String, whereas Name is passed as a raw

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(1, ddValue.Description);
                 // Only the raw number of the measure is sent out; its unit is reported on its own
                 // output.
-                DA.SetData(2, ddValue.MeasureValue.Value);
+                DA.SetData(2, ddValue.mValue);
                 IfcUnit unit = ddValue.Unit;
                 // The unit is wrapped as a generic IFC entity, so a unit of any kind can pass
                 // through. A missing unit gives a null output.

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
                 // library is never adjusted.
                 if (bAdjustToRootElement)
                 {
-                    Ifc.IfcSpatialStructureElement root = project.RootElement();
+                    Ifc.IfcSpatialElement root = project.RootElement();
                     if(root != null)
                         root.EnableLocalCoordinates();
                 }

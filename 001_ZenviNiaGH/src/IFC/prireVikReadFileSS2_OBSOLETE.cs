@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(2, ref local);
                 if(local)
                 {
-                    IfcSpatialStructureElement ss = p.RootElement();
+                    IfcSpatialElement ss = p.RootElement();
                     if (ss != null)
                         ss.EnableLocalCoordinates();
                 }

@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(2, ref bAdjustToRootElement);
                 if (bAdjustToRootElement)
                 {
-                    Ifc.IfcSpatialStructureElement root = myProject.RootElement();
+                    Ifc.IfcSpatialElement root = myProject.RootElement();
                     if (root != null)
                         root.EnableLocalCoordinates();
                 }

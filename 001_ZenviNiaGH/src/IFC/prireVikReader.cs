@@ -164,7 +164,7 @@ namespace ZenviNia.GH.IFC
                     Proj = (IfcGeometricProjectionEnum)i;
                 }
                 catch (Exception) { }
-                IfcGeometricRepresentationSubContext ircs = new IfcGeometricRepresentationSubContext(irc, Proj);
+                IfcGeometricRepresentationSubContext ircs = new IfcGeometricRepresentationSubContext(irc, si.ToString(), Proj);
                 // The sub-context takes its ContextType from the parent, so both report the same
                 // kind of geometry.
                 ircs.mContextType = irc.ContextType;
@@ -257,7 +257,7 @@ namespace ZenviNia.GH.IFC
             if (Related.Count > 0)
             {
                 foreach (GH_IFCObjectDefinition ghod in Related)
-                    sys.AddRelated(ghod.Value as IfcObjectDefinition);
+                    sys.AssignObject(ghod.Value as IfcObjectDefinition);
             }
             setData(sys);
             DA.SetData(0, new GH_IFCGroup(sys));

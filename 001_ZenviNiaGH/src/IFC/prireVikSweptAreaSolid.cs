@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                         DA.SetData(0, new GH_IFCProfileDef(pd));
                     // The solid is generated with an identity transform, so it stays in the
                     // entity's own coordinates and no placement is applied here.
-                    DA.SetData(1, sas.Geometry(Transform.Identity, new IfcRepresentationItem.GeometryGenerateOptions(sas.Database)));
+                    DA.SetData(1, sas.GetBrepGeometry(new IfcRepresentationItem.GeometryGenerateOptions(sas.Database), null));
                 }
             }
         }

@@ -41,9 +41,9 @@ namespace ZenviNia.GH.IFC
                     // Only when both parameters are NaN is the whole directrix taken; if either
                     // one is set, the trimmed overload is called with both values, NaN included.
                     if (double.IsNaN(sds.StartParam) && double.IsNaN(sds.EndParam))
-                        DA.SetData(1, sds.Directrix.Geometry(opt));
+                        DA.SetData(1, sds.Directrix.GetCurve(opt, null));
                     else
-                        DA.SetData(1, sds.Directrix.Geometry(sds.StartParam, sds.EndParam, opt));
+                        DA.SetData(1, sds.Directrix.GetCurve(sds.StartParam, sds.EndParam, opt, null));
                 }
             }
 

@@ -32,9 +32,9 @@ namespace ZenviNia.GH.IFC
             // Each call gets an empty element dictionary, so no elements are shared between
             // separate outputs.
             if (j is GH_IFCGEntity)
-                DA.SetData(0, ((GH_IFCGEntity)j).Value.GetXML(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml);
+                DA.SetData(0, ((GH_IFCGEntity)j).Value.toXmlElement(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml);
             else if (j is GH_IFCEntity)
-                DA.SetData(0, ((GH_IFCEntity)j).Value.GetXML(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml);
+                DA.SetData(0, ((GH_IFCEntity)j).Value.toXmlElement(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml);
             else
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input must be Ifc Entity or DatabaseIfc");
         }

@@ -147,11 +147,11 @@ namespace ZenviNia.GH.IFC
                     DA.SetData(5, new GH_Number(window.mOverallHeight));
                     DA.SetData(6, new GH_Number(window.mOverallWidth));
                     DA.SetData(7, new GH_String(window.mPartitioningType.ToString()));
-                    // The null test is made on the field mFillsVoids, but the value is read
+                    // The test is made on the field mFillsVoids, but the value is read
                     // through the FillsVoids property. The output is a one-item list because the
                     // parameter is registered with item access.
-                    if (window.mFillsVoids != null)
-                        DA.SetDataList(8, new List<GH_IFCOpeningElement>() {new GH_IFCOpeningElement(window.FillsVoids.RelatingOpeningElement) });
+                    if (window.mFillsVoids.Count > 0)
+                        DA.SetDataList(8, new List<GH_IFCOpeningElement>() {new GH_IFCOpeningElement(window.FillsVoids.First().RelatingOpeningElement) });
                 }
             }
         }

@@ -7,7 +7,7 @@ namespace ZenviNia.Ifc
 	{
 		private IfcPerson mPerson = null;
 		private IfcOrganization mOrganization = null;
-		private IfcPersonAndOrganization mPersonAndOrganization = null;
+		internal IfcPersonAndOrganization mPersonAndOrganization = null;
 		private IfcApplication mApplication = null;
 		internal IfcOwnerHistory mOwnerHistoryAdded = null;
 		private Dictionary<IfcChangeActionEnum, IfcOwnerHistory> mOwnerHistories = new Dictionary<IfcChangeActionEnum, IfcOwnerHistory>();

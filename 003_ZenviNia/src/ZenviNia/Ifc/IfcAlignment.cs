@@ -656,11 +656,11 @@ namespace ZenviNia.Ifc
 		{
 			IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(mDatabase) { DeviationTolerance = tolerance };
 			List<Curve> curves = mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, null)).Where(x => x != null).ToList();
-			return Curve.JoinCurves(curves, joinTolerance).ToList();
+			return Rhino.Geometry.Curve.JoinCurves(curves, joinTolerance).ToList();
 		}
 		internal override Curve GetCurve(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			Curve[] joined = Curve.JoinCurves(mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, cache)).Where(x => x != null), mDatabase.Tolerance);
+			Curve[] joined = Rhino.Geometry.Curve.JoinCurves(mHorizontal.Segments.Select(x => x.CurveGeometry.GetCurve(options, cache)).Where(x => x != null), mDatabase.Tolerance);
 			return joined.Length == 0 ? null : joined[0];
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)

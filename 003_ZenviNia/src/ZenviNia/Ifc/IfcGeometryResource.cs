@@ -1152,6 +1152,10 @@ namespace ZenviNia.Ifc
 				return null;
 			return c.Trim(start, end);
 		}
+		/// <summary>
+		/// The curve as Rhino geometry, at the tolerances of its database; null where it has none.
+		/// </summary>
+		public Curve Curve() { return GetCurve(new GeometryGenerateOptions(mDatabase), null); }
 	}
 	[Serializable]
 	public abstract class IfcBoundedCurve : IfcCurve
@@ -2324,6 +2328,20 @@ namespace ZenviNia.Ifc
 			mCurveForm = c.mCurveForm;
 			mClosedCurve = c.mClosedCurve;
 			mSelfIntersect = c.mSelfIntersect;
+		}
+		/// <summary>
+		/// The point at the distance along the curve (generated to the tolerance) and the unit
+		/// tangent there; Point3d.Unset where the distance is not on the curve.
+		/// </summary>
+		public Point3d PointAt(double distance, double tolerance, out Vector3d tangent)
+		{
+			tangent = Vector3d.Unset;
+			Curve curve = GetCurve(new GeometryGenerateOptions(tolerance, tolerance, mDatabase.ToleranceAngleRadians), null);
+			double t;
+			if (curve == null || !curve.LengthParameter(distance, out t))
+				return Point3d.Unset;
+			tangent = curve.TangentAt(t);
+			return curve.PointAt(t);
 		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -3524,6 +3542,7 @@ namespace ZenviNia.Ifc
 		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions { get { return mCrossSectionPositions; } }
 		public LIST<IfcPointByDistanceExpression> CrossSectionPositions_OBSOLETE { get { return mCrossSectionPositions_OBSOLETE; } }
 		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
+		public bool FixedAxisVertical { get { return mFixedAxisVertical; } set { mFixedAxisVertical = value; } }
 		internal IfcSectionedSurface() : base() { }
 		internal IfcSectionedSurface(DatabaseIfc db, IfcSectionedSurface s, DuplicateOptions options) : base(db, s, options)
 		{

@@ -2045,6 +2045,8 @@ namespace ZenviNia.Ifc
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material) : base((material as BaseClassIfc).Database) { RelatingMaterial = material; }
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IfcDefinitionSelect related) : this(material) { mRelatedObjects.Add(related); }
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IEnumerable<IfcDefinitionSelect> related) : this(material) { mRelatedObjects.AddRange(related); }
+		// WHERE rules AllowedElements and NoVoidElement: elements (not openings), element types, structural members and ports
+		public static bool valid(IfcDefinitionSelect related) { return (related is IfcElement && !(related is IfcFeatureElementSubtraction)) || related is IfcElementType || related is IfcStructuralMember || related is IfcPort; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -674,6 +674,18 @@ namespace ZenviNia.Ifc
 			return ids;
 		}
 		/// <summary>
+		/// The element's placement becomes the world origin, so that what is placed relative to it
+		/// comes out in its local coordinates.
+		/// </summary>
+		public void EnableLocalCoordinates()
+		{
+			if (mObjectPlacement is IfcLocalPlacement placement)
+			{
+				placement.PlacementRelTo = null;
+				placement.RelativePlacement = mDatabase.Factory.XYPlanePlacement;
+			}
+		}
+		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.
 		/// </summary>
@@ -1147,6 +1159,17 @@ namespace ZenviNia.Ifc
 		}
 		protected IfcElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		protected IfcElement(IfcObjectPlacement placement) : base(placement) { }
+		/// <summary>
+		/// The axis guessed from the body: the representative line of its single item, in the
+		/// coordinates of the placement; Line.Unset without one.
+		/// </summary>
+		internal Line ReverseEngineerAxis()
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null || body.Items.Count != 1)
+				return Line.Unset;
+			return body.Items.First().GetRepresentativeLine();
+		}
 
 		#region Linear elements
 		/// <summary>

@@ -31,6 +31,10 @@ namespace ZenviNia.Ifc
 		public SET<IfcStructuralLoadGroup> LoadedBy { get { return mLoadedBy; } }
 		public SET<IfcStructuralResultGroup> HasResults { get { return mHasResults; } }
 		public IfcObjectPlacement SharedPlacement { get { return mSharedPlacement; } set { mSharedPlacement = value; } }
+		/// <summary>
+		/// The members and connections assigned to the model (as a group).
+		/// </summary>
+		public IEnumerable<IfcStructuralItem> StructuralItems { get { return mIsGroupedBy.SelectMany(x => x.RelatedObjects).OfType<IfcStructuralItem>(); } }
 
 		internal IfcStructuralAnalysisModel() : base() { }
 		internal IfcStructuralAnalysisModel(DatabaseIfc db, IfcStructuralAnalysisModel m, DuplicateOptions options) : base(db, m, options)
