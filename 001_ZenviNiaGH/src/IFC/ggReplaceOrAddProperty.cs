@@ -44,8 +44,8 @@ namespace ZenviNia.GH.IFC
             IfcProperty other = p.Value as IfcProperty;
             // A property from another database is duplicated into the set's database first, using
             // that database's tolerance, so the set only refers to local entities.
-            if (other.Database.Id != possessor.Database.Id)
-                other = possessor.Database.Factory.DuplicateProperty(other, new DuplicateOptions(possessor.Database.Tolerance));
+            if (other.Database.DatabaseId != possessor.Database.DatabaseId)
+                other = possessor.Database.Factory.Duplicate(other, new DuplicateOptions(possessor.Database.Tolerance));
             possessor.ReplaceOrAddProperty(other);
             // The input goo is output unchanged because the set was changed in place.
             DA.SetData(0, goo);

@@ -46,8 +46,8 @@ namespace ZenviNia.GH.IFC
             IfcProperty other = p.Value as IfcProperty;
             // Properties from a different database are copied into the target database before
             // being attached, since the set must reference entities of its own model.
-            if (other.Database.Id != possessor.Database.Id)
-                other = possessor.Database.Factory.DuplicateProperty(other, new DuplicateOptions(possessor.Database.Tolerance));
+            if (other.Database.DatabaseId != possessor.Database.DatabaseId)
+                other = possessor.Database.Factory.Duplicate(other, new DuplicateOptions(possessor.Database.Tolerance));
             // The set is changed in place; without an output, downstream components must read the
             // property set from elsewhere.
             possessor.ReplaceOrAddProperty(other);

@@ -140,7 +140,7 @@ namespace ZenviNia.GH.IFC
                     {
                         GH_ProcessPrecedes rs = follows[i] as GH_ProcessPrecedes;
                         if (rs != null)
-                            lines.Add(new IfcRelSequence(rs.Value.mAfter, task) { TimeLag = rs.Value.mLag, mSequenceType = rs.Value.mType }.StepId);
+                            lines.Add(new IfcRelSequence(rs.Value.theProcess, task) { TimeLag = rs.Value.theLagTime, mSequenceType = rs.Value.theSequence }.StepId);
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input is neither Process Nor Process Sequence");
                     }
@@ -255,7 +255,7 @@ namespace ZenviNia.GH.IFC
                     {
                         GH_ProcessPrecedes rs = follows[i] as GH_ProcessPrecedes;
                         if (rs != null)
-                            lines.Add(new IfcRelSequence(rs.Value.mAfter, task) { TimeLag = rs.Value.mLag, mSequenceType = rs.Value.mType }.StepId);
+                            lines.Add(new IfcRelSequence(rs.Value.theProcess, task) { TimeLag = rs.Value.theLagTime, mSequenceType = rs.Value.theSequence }.StepId);
                         else
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input is neither Process nor Process Sequence");
                     }

@@ -38,17 +38,9 @@ namespace ZenviNia.GH.IFC
             if (ics == null)
                 return;
             DA.SetData(0, new GH_IFCPlacement(ics.Placement));
-            // The start may be either measure type, and both carry Measure. Any other type leaves
-            // the output unset.
-            if (ics.SegmentStart is IfcLengthMeasure length)
-                DA.SetData(1, length.Measure);
-            else if (ics.SegmentStart is IfcNonNegativeLengthMeasure nnm)
-                DA.SetData(1, nnm.Measure);
-            // Same two-way unwrap as the start parameter. An unmatched type leaves Length empty.
-            if (ics.SegmentLength is IfcLengthMeasure length1)
-                DA.SetData(2, length1.Measure);
-            else if (ics.SegmentLength is IfcNonNegativeLengthMeasure nnm1)
-                DA.SetData(2, nnm1.Measure);
+            // The start and the length are held by the model as plain length values.
+            DA.SetData(1, ics.SegmentStart);
+            DA.SetData(2, ics.SegmentLength);
             DA.SetData(3, GH_IFCCurve.convert(ics.ParentCurve));
         }
 

@@ -34,9 +34,8 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(0, ref goo))
             {
                 IfcPointByDistanceExpression ipbde = goo.Value as IfcPointByDistanceExpression;
-                // DistanceAlong is read through IfcMeasureValue. A value that is not a measure
-                // makes the cast null and this line throws.
-                DA.SetData(0, (ipbde.DistanceAlong as IfcMeasureValue).Measure);
+                // DistanceAlong is held by the model as a plain length value.
+                DA.SetData(0, ipbde.DistanceAlong);
                 // NaN marks an absent offset here. Skipping SetData leaves the output empty
                 // instead of passing NaN downstream.
                 if (!double.IsNaN(ipbde.OffsetLateral))

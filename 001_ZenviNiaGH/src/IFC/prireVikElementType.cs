@@ -71,7 +71,7 @@ namespace ZenviNia.GH.IFC
             }
             // The raw predefined-type value is passed on without mapping USERDEFINED to the object
             // type, unlike the opening-element component.
-            DA.SetData(5, product.mPredefinedType);
+            DA.SetData(5, product.GetPredefinedType(false));
             var goos2 = product.Extract<IfcPropertySetDefinition>();
             // The property-set and owner-history outputs are each skipped when nothing is found,
             // leaving them empty instead of null.

@@ -63,12 +63,12 @@ namespace ZenviNia.GH.IFC
                     // relating port on that side is output. Only when there is none is the
                     // outgoing connection checked, and then its related port is output. Output 5
                     // therefore holds at most one port, even when both connections exist.
-                    ZenviNia.Ifc.IfcRelConnectsPorts rcp = rc.ConnectedFrom;
+                    ZenviNia.Ifc.IfcRelConnectsPorts rcp = rc.ConnectedFrom.FirstOrDefault();
                     if (rcp != null)
                         DA.SetData(5, new GH_IFCPort(rcp.RelatingPort));
                     else
                     {
-                        rcp = rc.ConnectedTo;
+                        rcp = rc.ConnectedTo.FirstOrDefault();
                         if (rcp != null)
                             DA.SetData(5, new GH_IFCPort(rcp.RelatedPort));
                     }

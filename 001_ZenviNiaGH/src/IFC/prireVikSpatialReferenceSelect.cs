@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
             // output then stays empty.
             ZenviNia.Ifc.IfcSpatialReferenceSelect ss = rel.IfcSpatialReferenceSelect;
             if(ss != null)
-                DA.SetDataList(0, (ss is IfcGroup g ? g.ReferencedInStructures : (ss as IfcProduct)?.ReferencedInStructures)?.Select(a => GH_IFCSpatialElement.convert(a.RelatingStructure)));
+                DA.SetDataList(0, (ss is ZenviNia.Ifc.IfcGroup g ? g.ReferencedInStructures : (ss as ZenviNia.Ifc.IfcProduct)?.ReferencedInStructures)?.Select(a => GH_IFCSpatialElement.convert(a.RelatingStructure)));
         }
 
         /// <summary>

@@ -66,6 +66,14 @@ namespace ZenviNia.Ifc
 		internal IfcAlignment(DatabaseIfc db, IfcAlignment a, DuplicateOptions options) : base(db, a, options) { mPredefinedType = a.mPredefinedType; }
 		public IfcAlignment(IfcObjectDefinition host) : base(host, null) { }
 		public IfcAlignment(IfcObjectDefinition host, IfcCurve axis) : base(host, axis) { }
+		/// <summary>
+		/// The length of the alignment: that of its horizontal layout; 0 without one.
+		/// </summary>
+		public double Align()
+		{
+			IfcAlignmentHorizontal horizontal = this.Extract<IfcAlignmentHorizontal>().FirstOrDefault();
+			return horizontal == null ? 0 : horizontal.ComputeLength();
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -217,6 +217,28 @@ namespace ZenviNia.Ifc
         protected IfcBuiltElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, type, l, orient, ip, clippings, genData) { }
         protected IfcBuiltElement(IfcObjectDefinition host, IfcTypeProduct type, Arc a, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, type, a, orient, ip, clippings, genData) { }
         protected IfcBuiltElement(IfcObjectDefinition host, IfcTypeProduct type, Curve c, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, type, c, orient, ip, clippings, options, genData) { }
+        /// <summary>
+        /// The extrusion of a profile that makes the body (the first operand where it is clipped)
+        /// and the outline of its top face in world coordinates; null without one.
+        /// </summary>
+        internal Curve topOutline(double tol, out IfcExtrudedAreaSolid extrusion)
+        {
+            extrusion = null;
+            IfcShapeModel body = Representation == null ? null : Representation.bodyShape();
+            if (body == null || body.Items.Count != 1)
+                return null;
+            IfcRepresentationItem item = body.Items.First();
+            extrusion = item as IfcExtrudedAreaSolid ?? (item as IfcBooleanResult)?.FindSweptAreaSolid(new List<IfcBooleanOperand>()) as IfcExtrudedAreaSolid;
+            if (extrusion == null || extrusion.SweptArea == null)
+                return null;
+            Curve curve = extrusion.SweptArea.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, Database.ToleranceAngleRadians), null);
+            if (curve == null)
+                return null;
+            // The top is the end of an upward extrusion, else the profile itself.
+            Vector3d vector = extrusion.GetExtrusionVector();
+            curve.Transform(PlacementTransform() * extrusion.getTransform() * Transform.Translation(vector.Z > 0 ? vector : Vector3d.Zero));
+            return curve;
+        }
         protected IfcProfileDef getAreaProfile(DatabaseIfc db, string name, Brep face, double offset, string nature, IfcRepresentationItem.ConvertCurveOptions options, Vector3d guidance, List<int> genData, ref Plane pln)
         {
             // Area profiles need a brep made of a single planar face.

@@ -1824,6 +1824,10 @@ namespace ZenviNia.Ifc
 		internal SET<IfcRelAssignsToControl> mControls = new SET<IfcRelAssignsToControl>();
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public SET<IfcRelAssignsToControl> Controls { get { return mControls; } }
+		/// <summary>
+		/// The object is controlled by this control (through a control assignment).
+		/// </summary>
+		public void Assign(IfcObjectDefinition related) { new IfcRelAssignsToControl(this, related); }
 
 		protected IfcControl() : base() { }
 		protected IfcControl(DatabaseIfc db) : base(db) { }

@@ -332,6 +332,10 @@ namespace ZenviNia.Ifc
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public List<IfcMaterialProfile> MaterialProfiles { get { return mMaterialProfiles; } }
 		public IfcCompositeProfileDef CompositeProfile { get { return mCompositeProfile; } set { mCompositeProfile = value; } }
+		/// <summary>
+		/// The first profile of the set.
+		/// </summary>
+		internal IfcMaterialProfile MaterialProfile() { return mMaterialProfiles.FirstOrDefault(); }
 
 		internal IfcMaterialProfileSet() : base() { }
 		internal IfcMaterialProfileSet(DatabaseIfc db, IfcMaterialProfileSet m, DuplicateOptions options) : base(db, m, options)

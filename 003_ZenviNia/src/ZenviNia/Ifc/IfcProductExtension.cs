@@ -161,6 +161,26 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Transform PlacementTransform() { return mObjectPlacement == null ? Transform.Identity : mObjectPlacement.Transform(); }
 		/// <summary>
+		/// The product's representation in the context becomes one of the item alone; its other
+		/// representations are kept only with keepOthers. A product without a shape takes one.
+		/// </summary>
+		public void SubstituteRepresentation(IfcGeometricRepresentationContext context, IfcRepresentationItem item, bool keepOthers)
+		{
+			IfcShapeRepresentation representation = new IfcShapeRepresentation(context, item);
+			if (mRepresentation == null)
+			{
+				Representation = new IfcProductDefinitionShape(representation);
+				return;
+			}
+			foreach (IfcShapeModel model in mRepresentation.Representations.ToList())
+			{
+				if (!keepOthers || model.ContextOfItems == context)
+					mRepresentation.Representations.Remove(model);
+			}
+			mRepresentation.Representations.Add(representation);
+		}
+		public void SubstituteBodyRepresentation(IfcGeometricRepresentationItem item, bool keepOthers) { SubstituteRepresentation(mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item, keepOthers); }
+		/// <summary>
 		/// A placement of the world plane relative to this product's placement.
 		/// </summary>
 		internal IfcLocalPlacement RelativePlacement(Plane plane, List<int> genData)
@@ -1170,6 +1190,27 @@ namespace ZenviNia.Ifc
 				return Line.Unset;
 			return body.Items.First().GetRepresentativeLine();
 		}
+		/// <summary>
+		/// An element whose body has several items is split: it keeps the first and a copy, placed
+		/// and contained as it is, takes each other item as its body; null with nothing to split.
+		/// </summary>
+		public List<IfcElement> SplitRepresentations(DuplicateOptions options)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null || body.Items.Count < 2)
+				return null;
+			List<IfcElement> result = new List<IfcElement>() { this };
+			foreach (IfcRepresentationItem item in body.Items.Skip(1).ToList())
+			{
+				body.Items.Remove(item);
+				IfcElement element = mDatabase.Factory.ForcedDuplicate(this, options, "") as IfcElement;
+				element.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(body.ContextOfItems as IfcGeometricRepresentationContext, item));
+				if (mContainedInStructure != null)
+					mContainedInStructure.RelatingStructure.AddElement(element);
+				result.Add(element);
+			}
+			return result;
+		}
 
 		#region Linear elements
 		/// <summary>
@@ -1412,6 +1453,18 @@ namespace ZenviNia.Ifc
 		protected IfcElementType() : base() { }
 		protected IfcElementType(DatabaseIfc db) : base(db) { }
 		protected IfcElementType(DatabaseIfc db, IfcElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
+		/// <summary>
+		/// The materials associated with the type itself.
+		/// </summary>
+		internal List<IfcMaterial> Materials() { return mHasAssociations.OfType<IfcRelAssociatesMaterial>().Select(x => x.RelatingMaterial).OfType<IfcMaterial>().ToList(); }
+		/// <summary>
+		/// The profile set (or that of the profile set usage) associated with the type; null without one.
+		/// </summary>
+		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
+		/// <summary>
+		/// The layer set (or that of the layer set usage) associated with the type; null without one.
+		/// </summary>
+		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
 		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>

@@ -94,6 +94,10 @@ namespace ZenviNia.Ifc
             MappedRepresentation = representation;
         }
         #endregion
+        /// <summary>
+        /// The map's representation becomes one of the items, in the context of the one replaced.
+        /// </summary>
+        public void RedefineGeometry(List<IfcRepresentationItem> items) { MappedRepresentation = new IfcShapeRepresentation(mMappedRepresentation.ContextOfItems as IfcGeometricRepresentationContext, items); }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
             base.setJSON(obj, host, options);

@@ -279,6 +279,48 @@ namespace ZenviNia.Ifc
 		public IfcWall(DatabaseIfc db) : base(db) { }
 		public IfcWall(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
+		/// The outline of the top of a wall extruded from a profile, in world coordinates, its
+		/// elevation, and the least and greatest thickness across the axis (the X axis of the
+		/// profile) at the profile's vertices, unified where they agree; null for any other shape.
+		/// </summary>
+		public Curve GetTopOutline(ref double minThickness, ref double maxThickness, ref double elevation, ref bool unifiedThickness, double tol)
+		{
+			IfcExtrudedAreaSolid extrusion;
+			Curve outline = topOutline(tol, out extrusion);
+			if (outline == null)
+				return null;
+			elevation = outline.GetBoundingBox(true).Max.Z;
+			Curve profile = extrusion.SweptArea.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(tol, tol, mDatabase.ToleranceAngleRadians), null);
+			Polyline polyline;
+			if (!profile.TryGetPolyline(out polyline))
+			{
+				BoundingBox box = profile.GetBoundingBox(true);
+				polyline = new Polyline(new Point3d[] { box.Min, new Point3d(box.Min.X, box.Max.Y, 0) });
+			}
+			List<double> thicknesses = new List<double>();
+			foreach (Point3d p in polyline)
+			{
+				List<double> ys = new List<double>();
+				for (int i = 1; i < polyline.Count; i++)
+				{
+					Point3d a = polyline[i - 1], b = polyline[i];
+					if (Math.Abs(b.X - a.X) < tol)
+					{
+						if (Math.Abs(a.X - p.X) < tol)
+							ys.AddRange(new double[] { a.Y, b.Y });
+					}
+					else if ((p.X - a.X) * (p.X - b.X) <= 0)
+						ys.Add(a.Y + (b.Y - a.Y) * (p.X - a.X) / (b.X - a.X));
+				}
+				if (ys.Count > 0)
+					thicknesses.Add(ys.Max() - ys.Min());
+			}
+			minThickness = thicknesses.Min();
+			maxThickness = thicknesses.Max();
+			unifiedThickness = maxThickness - minThickness < tol;
+			return outline;
+		}
+		/// <summary>
 		/// For a wall extruded from a rectangle: its width (the rectangle across the axis), its
 		/// height (the depth of the extrusion) and the offset of the rectangle's centre from the
 		/// axis. Null for any other shape.
@@ -401,6 +443,18 @@ namespace ZenviNia.Ifc
 
 		internal IfcSlab() : base() { }
 		internal IfcSlab(DatabaseIfc db, IfcSlab e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		/// <summary>
+		/// The outline of the top of a slab extruded from a profile, in world coordinates, and the
+		/// depth of the extrusion; null for any other shape.
+		/// </summary>
+		public Curve GetTopPerimeter(ref double depth, double tol)
+		{
+			IfcExtrudedAreaSolid extrusion;
+			Curve outline = topOutline(tol, out extrusion);
+			if (outline != null)
+				depth = extrusion.Depth;
+			return outline;
+		}
 		/// <summary>
 		/// Extrusions thinner than the minimum thickness of the scale (Numerator / Denominator) are
 		/// moved back along their direction by what they grow when the scale is applied, so the slab
