@@ -194,10 +194,8 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(8, ref elementType);
                     // The guid text goes through getGuid, as in the rebar component. Description,
                     // Tag and ElementType are set after construction from the input strings.
-                    IfcMechanicalFastenerType fastenerType = new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, name, 
-                        diameter.Value, length.Value, enumType, lStepIds) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elementType };
-                    fastenerType.SetMaterial(materialSelect);
-                    GH_IFCMechanicalFastenerType ghType = new GH_IFCMechanicalFastenerType(fastenerType);
+                    GH_IFCMechanicalFastenerType ghType = new GH_IFCMechanicalFastenerType(new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, name, 
+                        diameter.Value, length.Value, enumType, lStepIds) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = materialSelect });
                     setData(belvaFenPriority.Instance.Database, lStepIds);
                     DA.SetData(0, ghType);
                 }

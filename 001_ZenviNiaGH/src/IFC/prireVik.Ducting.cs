@@ -110,8 +110,7 @@ namespace ZenviNia.GH.IFC
                 return;
             }
             IfcDuctSegmentType ductType = new IfcDuctSegmentType(belvaFenPriority.Instance.Database, input1, enumType)
-            { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4 };
-            ductType.SetMaterial(mps);
+            { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4, MaterialSelect = mps };
             entities.Add(ductType.StepId);
             // Records the new step ids against the shared model so this component's entities can
             // be tracked between solutions.
@@ -227,8 +226,7 @@ namespace ZenviNia.GH.IFC
                 return;
             }
             IfcPipeSegmentType ductType = new IfcPipeSegmentType(belvaFenPriority.Instance.Database, input1, enumType)
-            { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4 };
-            ductType.SetMaterial(mps);
+            { Guid = getGuid(input0), Description = input2, Tag = input3, ElementType = input4, MaterialSelect = mps };
             entities.Add(ductType.StepId);
             setData(belvaFenPriority.Instance.Database, entities);
             DA.SetData(0, new GH_IFCPipeSegmentType(ductType));

@@ -523,7 +523,7 @@ namespace ZenviNia.Ifc
 	}
 	public partial class FactoryIfc
 	{
-		private IfcSIUnit mSILength = null;
+		private IfcSIUnit mSILength = null, mSIArea = null, mSIVolume = null;
 		private Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit> mConversionUnits = new Dictionary<IfcConversionBasedUnit.CommonUnitName, IfcConversionBasedUnit>();
 		// The SI value of one of each common unit, in the order of CommonUnitName.
 		private static readonly double[] mCommonUnitFactors = { 0.0254, 0.3048, 0.9144, 1609.344, 0.00064516, 0.09290304, 0.83612736, 4046.8564224, 2589988.110336,
@@ -533,6 +533,14 @@ namespace ZenviNia.Ifc
 		/// The metre, made once.
 		/// </summary>
 		public IfcSIUnit SILength { get { if (mSILength == null) mSILength = new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); return mSILength; } }
+		/// <summary>
+		/// The square metre, made once.
+		/// </summary>
+		public IfcSIUnit SIArea { get { if (mSIArea == null) mSIArea = new IfcSIUnit(mDatabase, IfcUnitEnum.AREAUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE); return mSIArea; } }
+		/// <summary>
+		/// The cubic metre, made once.
+		/// </summary>
+		public IfcSIUnit SIVolume { get { if (mSIVolume == null) mSIVolume = new IfcSIUnit(mDatabase, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE); return mSIVolume; } }
 		/// <summary>
 		/// The length unit: the metre with its prefix, or the inch, foot or US survey foot converted
 		/// from the metre.

@@ -366,7 +366,7 @@ namespace ZenviNia.Ifc
 			if (type != null)
 			{
 				setRelatingType(type);
-				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
 			}
 			double thickness = layerSet == null ? width : layerSet.getThickness();
 			Vector3d x = axis.Direction;
