@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
                             IfcLinearElement element = (goop0 as GH_Goo<BaseClassIfc>).Value as IfcLinearElement;
                             // Scale converts model units to SI and then to CAD units; for example,
                             // with ScaleSI 0.001 and mScaleToCAD 1000 the factor is 1.
-                            double scaleCAD = element.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = element.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             Plane p = element.PlaneAt(distance, element.Database.Tolerance);
                             // Only the origin is scaled; the axes are direction vectors and stay
                             // as they are.
@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                         else if ((goop0 as GH_IFCAlignment) != null)
                         {
                             IfcAlignment align = (goop0 as GH_Goo<BaseClassIfc>).Value as IfcAlignment;
-                            double scaleCAD = align.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = align.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             // Members are tried in the order cant, then vertical, then horizontal,
                             // so the most detailed layout present defines the plane.
                             IfcLinearElement element = align.Extract<IfcAlignmentCant>().FirstOrDefault();

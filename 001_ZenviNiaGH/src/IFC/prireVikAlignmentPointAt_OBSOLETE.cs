@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
                             // The horizontal branch takes its point from the plane origin and
                             // drops Z, so the output always lies at Z = 0.
                             Plane pl = horiz.PlaneAt(distance, horiz.Database.Tolerance);
-                            double scaleCAD = horiz.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = horiz.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             DA.SetData(0, new Point3d(pl.OriginX * scaleCAD, pl.OriginY * scaleCAD, 0));
                         }
                         else if ((goop0 as GH_IFCAlignmentHorizontalSegment) != null)
@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
                             IfcAlignmentHorizontalSegment disjoint = (goop0 as GH_Goo<BaseClassIfc>).Value as IfcAlignmentHorizontalSegment;
                             // A segment is evaluated by PointAt without a tolerance argument.
                             Point2d p = disjoint.PointAt(distance);
-                            double scaleCAD = disjoint.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = disjoint.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             // Scaling the Point2d gives a 2D value handed straight to a point
                             // output, unlike the other branches, which build a Point3d.
                             DA.SetData(0, p * scaleCAD);
@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
                         else if ((goop0 as GH_IFCAlignmentCurve) != null)
                         {
                             IfcAlignmentCurve cont = (goop0 as GH_Goo<BaseClassIfc>).Value as IfcAlignmentCurve;
-                            double scaleCAD = cont.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = cont.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             // Only the alignment curve gives a full 3D point, and it uses the
                             // database tolerance instead of the document tolerance.
                             Point3d pl = cont.PointAt(distance, cont.Database.Tolerance);
@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
                             // The legacy 2D types pass the document tolerance twice, once for each
                             // tolerance argument.
                             Point2d pl = horiz.PointAt(distance, tol, tol);
-                            double scaleCAD = horiz.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = horiz.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             DA.SetData(0, new Point3d(pl.X * scaleCAD, pl.Y * scaleCAD, 0));
                         }
                         else if ((goop0 as GH_IFCAlignment2DHorizontalSegment) != null)
@@ -83,14 +83,14 @@ namespace ZenviNia.GH.IFC
                             // A segment is evaluated through its CurveGeometry, so the distance is
                             // measured along that geometry.
                             Point2d p = disjoint.CurveGeometry.PointAt(distance, tol, tol);
-                            double scaleCAD = disjoint.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = disjoint.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             DA.SetData(0, new Point3d(p.X * scaleCAD, p.Y * scaleCAD, 0));
                         }
                         else if ((goop0 as GH_IFCCurveSegment2D) != null)
                         {
                             IfcCurveSegment2D curve = (goop0 as GH_Goo<BaseClassIfc>).Value as IfcCurveSegment2D;
                             Point2d p = curve.PointAt(distance, tol, tol);
-                            double scaleCAD = curve.Database.ScaleSI * GGRhino.GGRhino.mScaleToCAD;
+                            double scaleCAD = curve.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD;
                             DA.SetData(0, new Point3d(p.X * scaleCAD, p.Y * scaleCAD, 0));
                         }
                         else

@@ -53,10 +53,10 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(3, new GH_IFCBeamType((IfcBeamType)ifcBeam.IsTypedBy.RelatingType));
             }
             DA.SetData(4, new GH_String(ifcBeam.PredefinedType.ToString()));
-            // The plane starts unset and is filled by GetCurve alongside the curve; its Y axis
+            // The plane starts unset and is filled by cnd alongside the curve; its Y axis
             // becomes the lateral axis output.
             Plane plane = Plane.Unset;
-            Curve curve = GetCurve(ifcBeam, ref plane);
+            Curve curve = cnd(ifcBeam, ref plane);
             if (curve == null)
             {
                 base.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No curve defined");
@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(6, new GH_Vector(plane.YAxis));
             // Material is set only once a curve exists, so a beam without an axis also reports no
             // material.
-            DA.SetData(7, GH_IFCMaterial.New(ifcBeam.MaterialSelect()));
+            DA.SetData(7, GH_IFCMaterial.New(ifcBeam.MaterialSelect));
         }
 
         public override Guid ComponentGuid { get { return new Guid("0B156C82-4415-4561-9A1D-E3AD94219B6D"); } }

@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
             // Definitions come in CAD units while the model measures in its own SI scale. The
             // ratio brings the definitions into model units; for example, CAD in millimetres
             // against a model in metres gives a scale other than 1.
-            double scale = GGRhino.GGRhino.mScaleFromCAD / od.Database.ScaleSI;
+            double scale = SolviFen.GGRhino.mScaleFromCAD / od.Database.ScaleSI;
             List<DispatchDefinition> dds = ghdds.ConvertAll(x => x.Value);
             // Rescaling is skipped when the ratio lies within 0.001 of 1, which avoids rebuilding
             // every definition when the units already agree.
@@ -87,7 +87,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddGeometryParameter("Geometry", "G", "Geometry to dispatch for\nSupports Breps, IfcSpaces, IfcRepresentationItems and Boxes\nIfcSpaces used for containment.  Boxes used for Intersect", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Tolerance", "T", "Tolerance", GH_ParamAccess.item, 0.001 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("Tolerance", "T", "Tolerance", GH_ParamAccess.item, 0.001 * SolviFen.GGRhino.mScaleToCAD);
             pManager.AddGenericParameter("IntersectTest", "I", "(optional) Custom test to determine if an Element should be used for an Intersect or HalfSpace operation", GH_ParamAccess.item);
             pManager.AddGenericParameter("ExcludeTest", "X", "(optional) Custom test to determine if an Element should be eclusdec from operation", GH_ParamAccess.item);
             pManager[2].Optional = pManager[3].Optional = true;

@@ -68,11 +68,11 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "File does not exist: "+xmlFile);
                     return;
                 }
-                LandXMLDocument doc = LandXMLDocument.Read(xmlFile);
+                LandXmlDocument doc = LandXmlDocument.LoadFromFile(xmlFile);
                 List<string> messages = new List<string>();
                 // Factor from the file's length unit to SI metres; e.g. a file in millimetres
                 // gives 0.001, so a deviation of 5 becomes 0.005 m.
-                double fileToModelFactor = IfcUnitAssignment.SiFactorLength(doc.LengthUnits);
+                double fileToModelFactor = IfcUnitAssignment.SiFactorLength(doc.GetLengthUnit());
 
                 GH_IFCProject parentProject = null;
                 GH_IFCSpatialStructureElement parent = null;
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                         p = parent.Value as IfcSpatialStructureElement;
                     // objs collects every created entity and messages gathers conversion notes,
                     // which this component never shows.
-                    doc.CreateIFC(parentProject.Value as IfcProject, p, config, objs,ref messages);
+                    doc.ApplyCoordinateSystem(parentProject.Value as IfcProject, p, config, objs,ref messages);
                     // All created objects are kept on the component, not only the alignments that
                     // are output.
                     mGeneratedObjects.AddRange(objs);

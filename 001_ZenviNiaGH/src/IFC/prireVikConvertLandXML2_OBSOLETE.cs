@@ -42,9 +42,9 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Strings.LandXMLInvalidFilePathDesc + sFilePath);
                     return;
                 }
-                LandXMLDocument xmlDoc = LandXMLDocument.Load(sFilePath);
+                LandXmlDocument xmlDoc = LandXmlDocument.LoadFromFile(sFilePath);
                 List<string> meWarnings = new List<string>();
-                double dScaleFactor = Ifc.IfcUnitAssignment.getScale(xmlDoc.getUnits());
+                double dScaleFactor = Ifc.IfcUnitAssignment.SiFactorLength(xmlDoc.GetLengthUnit());
                 Ifc.IfcTransitionCurveSegment2D.CubicParabolaNature n = Ifc.IfcTransitionCurveSegment2D.CubicParabolaNature.CubicSpiral;
                 int index = 0;
                 // The integer is cast straight to the enum; no range check is made on it.
@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                     // Tolerance in file units is scaled to metres.
                     config.DeviationToleranceInMetres = deviation * dScaleFactor;
                     List<BaseClassIfc> newObjects = new List<BaseClassIfc>();
-                    ZenviNia.Ifc.IfcProject project = xmlDoc.ToIfc(config, ref meWarnings, newObjects);
+                    ZenviNia.Ifc.IfcProject project = xmlDoc.CreateProject(config, ref meWarnings, newObjects);
                     mGeneratedObjects.AddRange(newObjects);
                     // Set after conversion, so it applies to the database from then on and not to
                     // the conversion that has just run.

@@ -36,9 +36,9 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Strings.LandXMLInvalidFilePathDesc + sFilePath);
                     return;
                 }
-                LandXMLDocument xmlDoc = LandXMLDocument.Load(sFilePath);
+                LandXmlDocument xmlDoc = LandXmlDocument.LoadFromFile(sFilePath);
                 List<string> meWarnings = new List<string>();
-                double dScaleFactor = Ifc.IfcUnitAssignment.getScale(xmlDoc.getUnits());
+                double dScaleFactor = Ifc.IfcUnitAssignment.SiFactorLength(xmlDoc.GetLengthUnit());
                 double deviation = 0;
                 // Without a tolerance nothing is converted, even when the file path is valid.
                 if (DA.GetData<double>(1, ref deviation))
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                     List<BaseClassIfc> newObjects = new List<BaseClassIfc>();
                     // No existing project is passed, so every solve creates a fresh project with
                     // new objects.
-                    ZenviNia.Ifc.IfcProject project = xmlDoc.ToIfc(config, ref meWarnings, newObjects);
+                    ZenviNia.Ifc.IfcProject project = xmlDoc.CreateProject(config, ref meWarnings, newObjects);
                     // Each run's objects are tracked so repeated solves can still release them.
                     mGeneratedObjects.AddRange(newObjects);
 

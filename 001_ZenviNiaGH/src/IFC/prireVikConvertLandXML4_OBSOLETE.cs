@@ -38,9 +38,9 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Strings.LandXMLInvalidFilePathDesc + sFilePath);
                     return;
                 }
-                LandXMLDocument xmlDoc = LandXMLDocument.Load(sFilePath);
+                LandXmlDocument xmlDoc = LandXmlDocument.LoadFromFile(sFilePath);
                 List<string> meWarnings = new List<string>();
-                double dScaleFactor = Ifc.IfcUnitAssignment.getScale(xmlDoc.getUnits());
+                double dScaleFactor = Ifc.IfcUnitAssignment.SiFactorLength(xmlDoc.GetLengthUnit());
                 double deviation = 0;
                 GH_IFCSpatialStructureElement goo = null;
                 // Both the spatial structure and the tolerance must be supplied or nothing is
@@ -61,7 +61,7 @@ namespace ZenviNia.GH.IFC
                     List<BaseClassIfc> newObjects = new List<BaseClassIfc>();
                     // The owner's database supplies the project, so the new objects join the same
                     // model as the owner.
-                    xmlDoc.ToIfc(owner.Database.Project, owner, config, newObjects, ref meWarnings);
+                    xmlDoc.ApplyCoordinateSystem(owner.Database.Project, owner, config, newObjects, ref meWarnings);
                     // Tracked so the generated objects can be released with the component's data.
                     mGeneratedObjects.AddRange(newObjects);
                     // The input goo is passed back out; the new objects were added to it in place.

@@ -45,11 +45,11 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Strings.LandXMLInvalidFilePathDesc + sFilePath);
                     return;
                 }
-                LandXMLDocument xmlDoc = LandXMLDocument.Load(sFilePath);
+                LandXmlDocument xmlDoc = LandXmlDocument.LoadFromFile(sFilePath);
                 List<string> meWarnings = new List<string>();
                 // Scale from the file's units to metres, so the tolerance input is read in the
                 // file's units.
-                double dScaleFactor = Ifc.IfcUnitAssignment.getScale(xmlDoc.getUnits());
+                double dScaleFactor = Ifc.IfcUnitAssignment.SiFactorLength(xmlDoc.GetLengthUnit());
                 double deviation = 0;
                 GH_IFCProject projectGoo = null;
                 GH_IFCSpatialStructureElement spatialGoo = null;
@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
                     // A missing spatial input passes null, so the conversion decides where new
                     // objects go.
                     ZenviNia.Ifc.IfcSpatialStructureElement facility = spatialGoo == null ? null : spatialGoo.Value as IfcSpatialStructureElement;
-                    xmlDoc.ToIfc(projectGoo.Value as IfcProject, facility, config, newObjects, ref meWarnings);
+                    xmlDoc.ApplyCoordinateSystem(projectGoo.Value as IfcProject, facility, config, newObjects, ref meWarnings);
                     // New objects are tracked on the component so they can be released when its
                     // data is cleared.
                     mGeneratedObjects.AddRange(newObjects);

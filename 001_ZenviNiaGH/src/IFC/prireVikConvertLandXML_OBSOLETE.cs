@@ -36,17 +36,17 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid file path: " + sFilePath);
                     return;
                 }
-                LandXMLDocument xmlDoc = LandXMLDocument.Load(sFilePath);
+                LandXmlDocument xmlDoc = LandXmlDocument.LoadFromFile(sFilePath);
                 List<string> meWarnings = new List<string>();
                 // The result is discarded; units play no part in the tolerance here.
-                xmlDoc.getUnits();
+                xmlDoc.GetLengthUnit();
                 ZenviNia.LandXML.ConfigLandXMLToIfc config = new ZenviNia.LandXML.ConfigLandXMLToIfc();
                 // Model tolerance is multiplied by the CAD scale to get metres; this needs an
                 // active Rhino document.
                 config.DeviationToleranceInMetres = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
                 List<BaseClassIfc> newObjects = new List<BaseClassIfc>();
                 // A new project is created on every solve.
-                ZenviNia.Ifc.IfcProject project = xmlDoc.ToIfc(config, ref meWarnings, newObjects);
+                ZenviNia.Ifc.IfcProject project = xmlDoc.CreateProject(config, ref meWarnings, newObjects);
                 // Tracked for release when the component's data is cleared.
                 mGeneratedObjects.AddRange(newObjects);
 

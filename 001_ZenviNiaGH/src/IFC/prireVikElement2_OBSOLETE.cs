@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
 					if (representation != null)
 						DA.SetData(5, new GH_IFCProductDefinitionShape(representation));
 					DA.SetData(6, new Grasshopper.Kernel.Types.GH_String(element.Tag));
-					ZenviNia.Ifc.IfcMaterialSelect materialSelect = element.MaterialSelect();
+					ZenviNia.Ifc.IfcMaterialSelect materialSelect = element.MaterialSelect;
 					if (materialSelect != null)
 					{
 						DA.SetData(7, GH_IFCEntity.Convert(materialSelect as ZenviNia.Ifc.BaseClassIfc));
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
 					// Each connection yields the element on the related side; the reverse
 					// direction comes out in ConnectedFrom using the relating side.
 					DA.SetDataList(9, element.ConnectedTo.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelConnectsElements, GH_IFCElement>(a => GH_IFCElement.dps(a.RelatedElement))));
-					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements;
+					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements.ToList();
 					// Relations whose related element is not a product become a conversion of
 					// null.
 					DA.SetDataList(10, interferes.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));

@@ -149,7 +149,7 @@ namespace ZenviNia.GH.IFC
                 }
                 // Both branches commit after collecting every record, so forward references
                 // resolve.
-                new CommitEntityGraph(db).Commit(lines);
+                db.ReadSTEP(string.Join("\n", lines));
 
                 IfcContext context = db.Context;
                 if (context is IfcProject p)

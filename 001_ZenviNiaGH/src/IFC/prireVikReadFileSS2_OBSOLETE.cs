@@ -127,7 +127,7 @@ namespace ZenviNia.GH.IFC
                 sr.Close();
                 // Entities are committed only after every line has been read and offset, so
                 // references to entities declared later in the file still resolve.
-                new CommitEntityGraph(belvaFenPriority.Instance.Database).Commit(lines);
+                belvaFenPriority.Instance.Database.ReadSTEP(string.Join("\n", lines));
                 db = belvaFenPriority.Instance.Database;
             }
             else

@@ -91,16 +91,16 @@ namespace ZenviNia.GH.IFC
                                 break;
                             line = line + moreLine.Trim();
                         }
-                        line = ZenviNia.STEP.ParserSTEP.CorrectLine(line, linecounter);
+                        line = ZenviNia.STEP.ParserSTEP.OffsetIndices(line, linecounter);
                         lines.Add(line);
-                        int myId = Utilities.stepID(line);
+                        int myId = ZenviNia.STEP.StepLineIndex.Parse(line);
                         if (myId > 0)
                             setData(belvaFenPriority.Instance.Database, myId);
                         line = sr.ReadLine();
                     }
                 }
                 sr.Close();
-                belvaFenPriority.Instance.Database.IfcHeader.Adjust(lines);
+                belvaFenPriority.Instance.Database.ReadSTEP(string.Join("\n", lines));
                 dBase = belvaFenPriority.Instance.Database;
             }
             else

@@ -59,17 +59,17 @@ namespace ZenviNia.GH.IFC
                                 i = i + 1;
                             }
                         }
-                        // Only the update path renumbers lines through CorrectLine; the other path
+                        // Only the update path renumbers lines through OffsetIndices; the other path
                         // keeps them as given.
-                        line = ZenviNia.STEP.ParserSTEP.CorrectLine(line, linecounter);
+                        line = ZenviNia.STEP.ParserSTEP.OffsetIndices(line, linecounter);
                         lines.Add(line);
-                        int myId = ZenviNia.Utilities.stepID(line);
+                        int myId = ZenviNia.STEP.StepLineIndex.Parse(line);
                         if (myId > 0)
                             setData(belvaFenPriority.Instance.Database, myId);
                     }
                     // In update mode the lines are merged into the shared database, and its
                     // context becomes the output.
-                    belvaFenPriority.Instance.Database.IfcHeader.Adjust(lines);
+                    belvaFenPriority.Instance.Database.ReadSTEP(string.Join("\n", lines));
                     myModel = belvaFenPriority.Instance.Database.Context;
                 }
                 else
@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
                         // read.
                         try
                         {
-                            int myId = ZenviNia.Utilities.stepID(line);
+                            int myId = ZenviNia.STEP.StepLineIndex.Parse(line);
                             if (myId > 0)
                                 setData(belvaFenPriority.Instance.Database, myId);
                         }
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
                     // Without update, a fresh database is built, so the shared one is not changed
                     // apart from the setData calls above.
                     Ifc.DatabaseIfc myDB = new Ifc.DatabaseIfc();
-                    myDB.IfcHeader.Adjust(lines);
+                    myDB.ReadSTEP(string.Join("\n", lines));
                     myModel = myDB.Context;
                 }
                 if (myModel != null)

@@ -124,7 +124,7 @@ namespace ZenviNia.GH.IFC
                 sr.Close();
                 // The whole batch is committed at once so that forward references within the file
                 // can resolve.
-                new CommitEntityGraph(belvaFenPriority.Instance.Database).Commit(lines);
+                belvaFenPriority.Instance.Database.ReadSTEP(string.Join("\n", lines));
                 db = belvaFenPriority.Instance.Database;
             }
             else

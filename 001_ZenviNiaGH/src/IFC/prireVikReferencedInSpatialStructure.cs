@@ -34,12 +34,12 @@ namespace ZenviNia.GH.IFC
                 // Without a spatial structure input the component stays silent and sets no output.
                 if (DA.GetData(0, ref hp))
                 {
-                    List<prireVik> items = new List<prireVik>();
+                    List<IGH_IFCSpatialReferenceSelect> items = new List<IGH_IFCSpatialReferenceSelect>();
                     // An empty or missing element list also ends the solve without output.
                     if (!DA.GetDataList(1, items)) { return; }
                    IfcRelReferencedInSpatialStructure rel = new IfcRelReferencedInSpatialStructure(hp.Value as IfcSpatialElement);
                     // Each input is converted through its spatial reference form, so every item
-                    // must be a prireVik; a null item throws and is reported as an error.
+                    // must be a spatial reference select; a null item throws and is reported as an error.
                     rel.RelatedElements.AddRange(items.ConvertAll((x) => x.IfcSpatialReferenceSelect));
                     // Here the relation itself is handed to setData, unlike the step-id lists used
                     // by the association components.

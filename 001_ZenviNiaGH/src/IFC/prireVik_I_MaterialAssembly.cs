@@ -220,7 +220,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // This check applies only to releases before IFC4. It reports an error but
                     // still builds the layer.
-                    if (db.Release < DatabaseIfc.ReleaseVersion.IFC4 && thickness < db.Tolerance)
+                    if (db.Release < ReleaseVersion.IFC4 && thickness < db.Tolerance)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Thickness < Tolerance, please check units");
                     bool bIsVentilated = false;
                     DA.GetData(2, ref bIsVentilated);

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC {
                     // A property set from a different database is duplicated into the element's
                     // database. propertySet is replaced by that copy for the rest of the loop, and
                     // the copy is the one recorded.
-                    if (propertySet.Database.vur != objectDefinition.Database.vur)
+                    if (propertySet.Database.DatabaseId != objectDefinition.Database.DatabaseId)
                         propertySet = objectDefinition.Database.Factory.Duplicate<ZenviNia.Ifc.IfcPropertySetDefinition>(propertySet);
                     bool alreadyAssigned = false;
                     ZenviNia.Ifc.IfcObject ifcObject = objectDefinition as ZenviNia.Ifc.IfcObject;
@@ -217,28 +217,28 @@ namespace ZenviNia.GH.IFC {
                             // unit. Area and volume are measured against areaUnit and volumeUnit,
                             // which at this point still hold the SI units from the factory, so
                             // each assignment has to come after its measure is built.
-                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.Database.Factory.SILength);
+                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcLengthMeasure(lengthFactor), belvaFenPriority.Instance.Database.Factory.SILength);
                             // Every entity created here has its StepId collected. setData later
                             // receives the whole list together with the property set.
                             stepIds.Add(measure.StepId);
                             lengthUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, global::awn.uzl(148666), measure);
-                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(areaFactor, areaUnit);
+                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcAreaMeasure(areaFactor), areaUnit);
                             stepIds.Add(measure.StepId);
                             areaUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, global::awn.uzl(149337), measure);
-                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(volumeFactor, volumeUnit);
+                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcVolumeMeasure(volumeFactor), volumeUnit);
                             stepIds.Add(measure.StepId);
                             volumeUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, global::awn.uzl(149443), measure);
                         } else if (unit == Units.Length.ft) {
                             lengthFactor = 0.3048;
                             areaFactor = 0.092903;
                             volumeFactor = 0.028317;
-                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(lengthFactor, belvaFenPriority.Instance.Database.Factory.SILength);
+                            ZenviNia.Ifc.IfcMeasureWithUnit measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcLengthMeasure(lengthFactor), belvaFenPriority.Instance.Database.Factory.SILength);
                             stepIds.Add(measure.StepId);
                             lengthUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, global::awn.uzl(149464), measure);
-                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(areaFactor, areaUnit);
+                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcAreaMeasure(areaFactor), areaUnit);
                             stepIds.Add(measure.StepId);
                             areaUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, global::awn.uzl(149417), measure);
-                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(volumeFactor, volumeUnit);
+                            measure = new ZenviNia.Ifc.IfcMeasureWithUnit(new ZenviNia.Ifc.IfcVolumeMeasure(volumeFactor), volumeUnit);
                             stepIds.Add(measure.StepId);
                             volumeUnit = new ZenviNia.Ifc.IfcConversionBasedUnit(ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, global::awn.uzl(149001), measure);
                         }

@@ -353,4 +353,20 @@ namespace ZenviNia.STEP
 			return sb.ToString();
 		}
 	}
+	/// <summary>
+	/// The instance number of a line of a STEP file.
+	/// </summary>
+	public static class StepLineIndex
+	{
+		/// <summary>
+		/// The number of #number=NAME(...); 0 where the line is no instance.
+		/// </summary>
+		public static int Parse(string line)
+		{
+			int number;
+			string name, arguments;
+			ParserSTEP.splitLine(line, out number, out name, out arguments);
+			return number;
+		}
+	}
 }
