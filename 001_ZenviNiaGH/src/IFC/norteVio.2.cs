@@ -13,7 +13,6 @@ using System.Drawing.Drawing2D;
 using Rhino.Geometry;
 using ZenviNia.SolviFen;
 using Rhino;
-using Grasshopper.Documentation;
 using System.Security.Policy;
 using System.Reflection;
 using System.Drawing.Printing;
@@ -225,16 +224,16 @@ public class GH_IFCManifoldSolidBrep : GH_IFCSolidModel
         // Options are built from the brep's own database so generated geometry follows that
         // model's settings and scale.
         var options = new IfcRepresentationItem.GeometryGenerateOptions(brep.Database);
-        IEnumerable<GeometryBase> geometries = brep.GenerateGeometries(options);
+        IEnumerable<GeometryBase> geometries = brep.EnumerateGeometry(options);
         // Generic generation is tried first; the faceted shell and advanced brep paths are
         // fallbacks used only when it returns null, and any other brep type then yields no
         // geometry.
         if (geometries != null)
             processGeometry(geometries, parameters);
         else if (brep is IfcFacetedBrep facetedBrep)
-            processGeometry(facetedBrep.Outer.GenerateShellGeometry(options));
+            processGeometry(facetedBrep.Outer.CreateMesh(options));
         else if (brep is IfcAdvancedBrep advancedBrep)
-            processGeometry(advancedBrep.GenerateBrepGeometry(parameters));
+            processGeometry(advancedBrep.CreateMesh(parameters));
     }
 
     /// <summary>
@@ -282,7 +281,7 @@ public class GH_IFCTessellatedFaceSet : GH_IFCGeometricRepresentationItem
     {
         // Builds the mesh with options from the item's database; the second argument is passed as
         // null.
-        return (this.Value as IfcTessellatedFaceSet).GenerateMesh(new IfcRepresentationItem.GeometryGenerateOptions((this.Value.Database)), null);
+        return (this.Value as IfcTessellatedFaceSet).GetAdjustedMesh(new IfcRepresentationItem.GeometryGenerateOptions((this.Value.Database)), null);
     }
     public override string ToString()
     {
@@ -322,12 +321,12 @@ public class GH_IFCTessellatedFaceSet : GH_IFCGeometricRepresentationItem
         this.mCalculated = true;
         IfcTessellatedFaceSet faceSet = this.Value as IfcTessellatedFaceSet;
         var options = new IfcRepresentationItem.GeometryGenerateOptions(faceSet.Database);
-        IEnumerable<GeometryBase> geometries = faceSet.GenerateGeometries(options);
+        IEnumerable<GeometryBase> geometries = faceSet.EnumerateGeometry(options);
         if (geometries != null)
             processGeometry(geometries, parameters);
         // The mesh is processed in addition to any generated geometries, so both results can be
         // added for one face set.
-        Mesh mesh = faceSet.GenerateMesh(options, null);
+        Mesh mesh = faceSet.GetAdjustedMesh(options, null);
         if (mesh != null)
             processGeometry(mesh);
     }
@@ -580,7 +579,7 @@ public class GH_IFCVertex : GH_IFCTopologicalRepresentationItem
         // The location is scaled by the model's SI factor and then by the CAD scale, so the point
         // is in document units; e.g. a location of 1000 with ScaleSI 0.001 and a CAD scale of 1
         // gives 1.
-        Point3d point = vertex.Database.ScaleSI * SolviFen.SolviFen.mScaleToCAD * vertex.Location;
+        Point3d point = vertex.Database.ScaleSI * SolviFen.GGRhino.mScaleToCAD * vertex.Location;
         if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_point))
         {
             target = (T)(object)new GH_Point(point);
@@ -703,13 +702,13 @@ public class GH_IFCRepresentationMap : GH_IFCGEntity, GH_IFCProductRepresentatio
     }
 
     /// <summary>
-    /// Generates the map's geometry with the application scale and coarse, minimal meshing for
-    /// preview.
+    /// Generates the map's geometry (scaled to the document as it is processed) with coarse,
+    /// minimal meshing for preview.
     /// </summary>
     internal virtual void calculateGeometry()
     {
         IfcRepresentationMap representationMap = this.Value as IfcRepresentationMap;
-        List<GeometryBase> geometries = representationMap.GenerateGeometries(new IfcRepresentationItem.GeometryGenerateOptions(representationMap.Database), App.mScale);
+        List<GeometryBase> geometries = representationMap.GetGeometries(new IfcRepresentationItem.GeometryGenerateOptions(representationMap.Database), null);
         processGeometry(geometries, MeshingParameters.Minimal);
     }
     public override IGH_GeometricGoo DuplicateGeometry()

@@ -499,7 +499,7 @@ namespace ZenviNia.GH.IFC
         public void AddSheetObjects(RhinoPageView view)
         {
             foreach (SheetObject so in SheetObjects)
-                so.AddToPageView(view);
+                so.BakeGeometry(view);
         }
     }
     /// <summary>
@@ -521,7 +521,7 @@ namespace ZenviNia.GH.IFC
         public void AddToPageView(RhinoPageView pageView)
         {
             foreach (SheetObject so in SheetObjects)
-                so.AddToPageView(pageView);
+                so.BakeGeometry(pageView);
         }
     }
 }

@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC
                                 // and the opening is at (12,0,0) with no rotation, the opening's
                                 // local plane has its origin at (2,0,0).
                                 plane.RemapToPlaneSpace(planeO.Origin, out ptSpace);    plane.RemapToPlaneSpace(planeO.Origin+planeO.XAxis, out ptXSpace); plane.RemapToPlaneSpace(planeO.Origin+planeO.YAxis, out ptYSpace);
-                                product.Representation.AbsorbElement(p.Representation, new Plane(ptSpace, ptXSpace, ptYSpace));
+                                product.Representation.MergeRepresentations(p.Representation, new Plane(ptSpace, ptXSpace, ptYSpace));
                             }
                             // After its geometry has been merged into the host representation, or
                             // when it has none, the product itself is removed. It is disposed even
@@ -338,14 +338,14 @@ namespace ZenviNia.GH.IFC
                 {
                     // Only the representation items are moved, and the placement stays unchanged.
                     // One options object is shared by every item of every shape model.
-                    IfcRepresentationItem.TransformOptions options = new IfcRepresentationItem.TransformOptions(gh_x.Value);
+                    IfcRepresentationItem.PointTransformer options = new IfcRepresentationItem.PointTransformer(gh_x.Value);
                     IfcProduct product = gh_product.Value as IfcProduct;    IfcProductDefinitionShape rep = product.Representation;
                     // A product with no representation is silently skipped.
                     if (rep != null)
                     {
                         foreach (IfcShapeModel sm in rep.Representations)
                             foreach (IfcRepresentationItem item in sm.Items)
-                                item.Transform(options);
+                                item.TransformGeometry(options);
                     }
                 }
             }

@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                 List<Brep> breps = new List<Brep>();
                 IfcSpace space = ghs.Value as IfcSpace;
                 IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(space.Database);
-                foreach (GeometryBase gbase in space.GenerateGeometry(options))
+                foreach (GeometryBase gbase in space.GenerateGeometry(options, null))
                 {
                     Brep br = gbase as Brep; 
                     if (br != null)
@@ -322,7 +322,7 @@ namespace ZenviNia.GH.IFC
                     for (int j = i+1; j < prods.Count; j++)
                     {
                         BaseClassIfc p1 = prods[j];
-                        if(p0.IsDuplicate(p1, tol))
+                        if(p0.IsEquivalentTo(p1, tol))
                         {
                             // Entries are added from ents rather than prods so the outputs keep
                             // the original goo wrappers. The indices match because the conversion
@@ -358,7 +358,7 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            List<IIfcEntity> ents = new List<IIfcEntity>();
+            List<IBaseClassIfc> ents = new List<IBaseClassIfc>();
             string name = "";
             if (DA.GetDataList(0, ents) && DA.GetData(1, ref name))
             {
@@ -368,7 +368,7 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "No valid name input");
                 else
                 { 
-                    foreach (IIfcEntity ent in ents)
+                    foreach (IBaseClassIfc ent in ents)
                     {
                         // The name comparison ignores case. Entities that are not NamedObjectIfc
                         // are skipped.

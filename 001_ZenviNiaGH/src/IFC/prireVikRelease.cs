@@ -61,14 +61,14 @@ namespace ZenviNia.GH.IFC
                             // plane. The root placement is then set to that same plane, so
                             // geometry and placement are changed together and must stay in this
                             // order on one root element.
-                            Ifc.IfcRepresentationItem.Transformer transformer = new Ifc.IfcRepresentationItem.Transformer(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pln));
+                            Ifc.IfcRepresentationItem.PointTransformer transformer = new Ifc.IfcRepresentationItem.PointTransformer(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pln));
                             // Only products extracted below the root spatial element are rebased.
                             // Products with no representation are skipped, because there is no
                             // geometry to move.
                             foreach (Ifc.IfcProduct prod in spatial.Extract<Ifc.IfcProduct>())
                                 if (prod.Representation != null)
                                     foreach (Ifc.IfcRepresentationItem item in prod.Representation.Representations.SelectMany(x => x.Items))
-                                        item.transFormBrep(transformer);
+                                        item.TransformGeometry(transformer);
                             (spatial.ObjectPlacement as Ifc.IfcLocalPlacement).RelativePlacement = new Ifc.IfcAxis2Placement3D(db, pln);
                         }
 
@@ -170,11 +170,11 @@ namespace ZenviNia.GH.IFC
                         if (DA.GetData(3, ref pln))
                         {
                             Ifc.IfcSpatialElement spatial = db.Project.RootElement();
-                            Ifc.IfcRepresentationItem.Transformer transformer = new Ifc.IfcRepresentationItem.Transformer(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pln));
+                            Ifc.IfcRepresentationItem.PointTransformer transformer = new Ifc.IfcRepresentationItem.PointTransformer(Rhino.Geometry.Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, pln));
                             foreach (Ifc.IfcProduct prod in spatial.Extract<Ifc.IfcProduct>())
                                 if (prod.Representation != null)
                                     foreach (Ifc.IfcRepresentationItem item in prod.Representation.Representations.SelectMany(x => x.Items))
-                                        item.transFormBrep(transformer);
+                                        item.TransformGeometry(transformer);
                             (spatial.ObjectPlacement as Ifc.IfcLocalPlacement).RelativePlacement = new Ifc.IfcAxis2Placement3D(db, pln);
                         }
 
@@ -303,13 +303,13 @@ namespace ZenviNia.GH.IFC
                             if (!DA.GetData(4, ref tolerance))
                                 tolerance = Rhino.RhinoDoc.ActiveDoc.ModelAbsoluteTolerance;
                             // The spatial input is cast to IfcSpatialElement, and that element is
-                            // the one insertObjectsIfcProduct is called on.
+                            // the one DetectSpatialHosts is called on.
                             Ifc.IfcSpatialElement spatial = spatialGH.Value as Ifc.IfcSpatialElement;
                             List<Ifc.IfcProduct> insertFailed = new List<Ifc.IfcProduct>();
                             // Each element value is cast to IfcSpatialElement before the call.
                             // insertFailed starts empty and collects the products for which no
                             // required host was detected.
-                            List<Ifc.IfcSpatialElement> nne = spatial.insertObjectsIfcProduct(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.Delegate, breakicl, tolerance, ref insertFailed);
+                            List<Ifc.IfcSpatialElement> nne = spatial.DetectSpatialHosts(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.Delegate, breakicl, tolerance, ref insertFailed);
                             // The first output lists the spatial elements returned by the
                             // insertion. Failed products go only to the second output.
                             DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.Convert(x)));

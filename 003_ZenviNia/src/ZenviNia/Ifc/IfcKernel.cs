@@ -782,6 +782,22 @@ namespace ZenviNia.Ifc
 		internal IfcProject() : base() { }
 		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
+		/// The project, with all below it, duplicated into a new database of the model view; where
+		/// remap is given, it names each element duplicated.
+		/// </summary>
+		internal BaseClassIfc duplicate(ModelView view, DuplicateOptions options, Func<IfcElement, string> remap)
+		{
+			DatabaseIfc db = new DatabaseIfc(view);
+			options.DuplicateDownstream = true;
+			IfcProject project = db.Factory.Duplicate(this, options);
+			if (remap != null)
+			{
+				foreach (IfcElement element in project.Extract<IfcElement>())
+					element.Name = remap(element);
+			}
+			return project;
+		}
+		/// <summary>
 		/// A project in a database becomes that database's project; it is declared with the units
 		/// of the database and a model context.
 		/// </summary>

@@ -1660,6 +1660,14 @@ namespace ZenviNia.Ifc
 			else if (!mIsGroupedBy.First().mRelatedObjects.Contains(o))
 				mIsGroupedBy.First().RelatedObjects.Add(o);
 		}
+		/// <summary>
+		/// The objects join the group, as AssignObject.
+		/// </summary>
+		public void AddRelated(IEnumerable<IfcObjectDefinition> related)
+		{
+			foreach (IfcObjectDefinition o in related)
+				AssignObject(o);
+		}
 	}
 
 	[Serializable]
