@@ -102,8 +102,8 @@ namespace ZenviNia.GH.IFC
                 foreach (IfcProduct ifd in eles.Select(x => x.Value))
                     {
                     Elements.Add(ifd);
-                    IfcDatabase db = ifd.Database;
-                    IfcShapeModel rep = ifd.Representation.IFCShapeModels();
+                    DatabaseIfc db = ifd.Database;
+                    IfcShapeModel rep = ifd.Representation.SelectPrimaryRepresentation();
                     // Any product with zero or several representation items stops the whole run
                     // before anything is changed.
                     if(rep.Items.Count != 1)
@@ -118,7 +118,7 @@ namespace ZenviNia.GH.IFC
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Expect IfcProduct to only have one IfcTriangulatedFaceSet" + ifd.ToString());
                         return;
                         }
-                    Mesh m = tfs.IFCMesh();
+                    Mesh m = tfs.getMesh();
                     if(m.IsValid == false)
                         {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IfcProduct's mesh is not valid " + ifd.ToString());
@@ -182,7 +182,7 @@ namespace ZenviNia.GH.IFC
                         // The old face set is disposed before the new one is added so the
                         // representation holds exactly one item, as the check above requires.
                         rep.Items.First().Dispose(true);
-                        IfcTriangulatedFaceSet tfs = IfcTriangulatedFaceSet.IFCTesselation(rep.Database, m, new List<int>());
+                        IfcTessellatedFaceSet tfs = IfcTessellatedFaceSet.convertToIfc(rep.Database, m, new IfcRepresentationItem.GeometryToIfcOptions(rep.Database.Tolerance, rep.Database), new List<int>());
                         rep.Items.Add(tfs);
                         }
                     }

@@ -115,6 +115,39 @@ namespace ZenviNia.Ifc
 		{
 			return mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<IfcAlignmentSegment>().Select(x => x.DesignParameters).OfType<T>();
 		}
+		/// <summary>
+		/// The plane at the distance along the horizontal layout (this one, or that of the alignment
+		/// this layout is nested in), its X axis along the tangent and Y to the left; a vertical or
+		/// cant layout raises it to the height of the vertical layout, the X axis rising with the
+		/// gradient. Plane.Unset beyond the layout.
+		/// </summary>
+		public Plane PlaneAt(double distance, double tolerance)
+		{
+			IfcAlignment alignment = mNests == null ? null : mNests.RelatingObject as IfcAlignment;
+			IfcAlignmentHorizontal horizontal = this as IfcAlignmentHorizontal ?? alignment?.Extract<IfcAlignmentHorizontal>().FirstOrDefault();
+			if (horizontal == null)
+				return Plane.Unset;
+			double start = 0;
+			foreach (IfcAlignmentHorizontalSegment segment in horizontal.HorizontalSegments)
+			{
+				if (distance > start + segment.SegmentLength + tolerance)
+				{
+					start += segment.SegmentLength;
+					continue;
+				}
+				Plane plane = segment.PlaneAtLength(distance - start, tolerance);
+				IfcAlignmentVertical vertical = this is IfcAlignmentHorizontal ? null : this as IfcAlignmentVertical ?? alignment?.Extract<IfcAlignmentVertical>().FirstOrDefault();
+				IfcAlignmentVerticalSegment spanning = vertical?.VerticalSegments.FirstOrDefault(x => distance >= x.StartDistAlong - tolerance && distance <= x.StartDistAlong + x.HorizontalLength + tolerance);
+				if (spanning == null)
+					return plane;
+				double gradient;
+				Point3d origin = plane.Origin;
+				origin.Z = spanning.HeightAt(distance, out gradient);
+				Vector3d x = plane.XAxis + new Vector3d(0, 0, gradient);
+				return new Plane(origin, x, plane.YAxis);
+			}
+			return Plane.Unset;
+		}
 	}
 	[Serializable]
 	public partial class IfcAlignmentHorizontal : IfcLinearElement

@@ -993,6 +993,7 @@ namespace ZenviNia.Ifc
 			}
 			return mesh;
 		}
+		internal Mesh getMesh() { return getMeshWorker(null, null); }
 		/// <summary>
 		/// One planar brep per face, from the closed loop of its points; a face that makes none is skipped.
 		/// </summary>

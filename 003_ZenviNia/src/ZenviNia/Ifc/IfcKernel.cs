@@ -283,6 +283,37 @@ namespace ZenviNia.Ifc
 		{
 			new IfcRelAssociatesMaterial(material, this);
 		}
+		/// <summary>
+		/// The body of each product of this object (itself and what decomposes it) is clipped by
+		/// the planes (as half spaces, in the coordinates of its placement): each takes away what
+		/// lies on the side its normal points to. Null where there is no body to clip, else this
+		/// object.
+		/// </summary>
+		internal IfcObjectDefinition trimByHalfSpaces(List<Plane> planes, double tol)
+		{
+			bool trimmed = false;
+			foreach (IfcProduct product in Extract<IfcProduct>())
+			{
+				IfcShapeModel body = product.Representation == null ? null : product.Representation.bodyShape();
+				Transform inverse;
+				if (body == null || !product.PlacementTransform().TryGetInverse(out inverse))
+					continue;
+				foreach (IfcBooleanOperand item in body.Items.OfType<IfcBooleanOperand>().ToList())
+				{
+					IfcBooleanOperand operand = item;
+					foreach (Plane plane in planes)
+					{
+						Plane local = plane;
+						local.Transform(inverse);
+						operand = new IfcBooleanClippingResult(operand, new IfcHalfSpaceSolid(mDatabase, local, false));
+					}
+					body.Items.Remove(item as IfcRepresentationItem);
+					body.Items.Add(operand as IfcRepresentationItem);
+					trimmed = true;
+				}
+			}
+			return trimmed ? this : null;
+		}
 
 		#region Rhino generation
 		/// <summary>
