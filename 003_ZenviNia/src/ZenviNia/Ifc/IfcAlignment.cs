@@ -382,6 +382,10 @@ namespace ZenviNia.Ifc
 		/// on a line); the points of a transition are integrated until they hold within the
 		/// tolerance.
 		/// </summary>
+		/// <summary>
+		/// The point at the length along the segment.
+		/// </summary>
+		public Point2d PointAt(double length) { Point3d point = PlaneAtLength(length, mDatabase.Tolerance).Origin; return new Point2d(point.X, point.Y); }
 		public Plane PlaneAtLength(double length, double tolerance)
 		{
 			Plane start = Plane();
@@ -689,6 +693,46 @@ namespace ZenviNia.Ifc
 		}
 		public IfcAlignmentCurve(IfcAlignment2DHorizontal horizontal) : base(horizontal.Database) { mHorizontal = horizontal; }
 		public IfcAlignmentCurve(IfcAlignment2DHorizontal horizontal, IfcAlignment2DVertical vertical) : this(horizontal) { mVertical = vertical; }
+		/// <summary>
+		/// The length of the horizontal alignment, the sum of its segment lengths; the tolerance
+		/// (the database's where NaN) is that of the evaluation.
+		/// </summary>
+		public double Length(double tolerance) { return mHorizontal.Segments.Sum(x => x.CurveGeometry.SegmentLength); }
+		/// <summary>
+		/// The length along the alignment in space: over each vertical segment, the sum of the chords
+		/// of its profile at steps no longer than the tolerance allows (the database's where NaN);
+		/// the horizontal length without a vertical alignment.
+		/// </summary>
+		public double Length3D(double tolerance)
+		{
+			if (mVertical == null)
+				return Length(tolerance);
+			double tol = double.IsNaN(tolerance) ? mDatabase.Tolerance : tolerance, length = 0;
+			foreach (IfcAlignment2DVerticalSegment segment in mVertical.Segments)
+			{
+				int steps = Math.Max(1, Math.Min(10000, (int)Math.Ceiling(Math.Sqrt(segment.HorizontalLength / Math.Max(tol, 1e-9)))));
+				double dx = segment.HorizontalLength / steps, h = segment.HeightAt(segment.StartDistAlong);
+				for (int i = 1; i <= steps; i++)
+				{
+					double next = segment.HeightAt(segment.StartDistAlong + i * dx);
+					length += Math.Sqrt(dx * dx + (next - h) * (next - h));
+					h = next;
+				}
+			}
+			return length;
+		}
+		/// <summary>
+		/// The point at the distance along the horizontal alignment, at the height of the vertical
+		/// segment that spans it (0 without one).
+		/// </summary>
+		public Point3d PointAt(double distance, double tolerance)
+		{
+			Point2d point = mHorizontal.PointAt(distance, tolerance, tolerance);
+			if (!point.IsValid)
+				return Point3d.Unset;
+			IfcAlignment2DVerticalSegment segment = mVertical?.Segments.FirstOrDefault(x => distance >= x.StartDistAlong - tolerance && distance <= x.StartDistAlong + x.HorizontalLength + tolerance);
+			return new Point3d(point.X, point.Y, segment == null ? 0 : segment.HeightAt(distance));
+		}
 
 		/// <summary>
 		/// The curves of the horizontal segments, joined where they meet within the tolerance.
@@ -726,6 +770,22 @@ namespace ZenviNia.Ifc
 		internal IfcAlignment2DHorizontal() : base() { }
 		internal IfcAlignment2DHorizontal(DatabaseIfc db, IfcAlignment2DHorizontal a, DuplicateOptions options) : base(db, a, options) { mStartDistAlong = a.mStartDistAlong; mSegments.AddRange(a.mSegments.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAlignment2DHorizontal(IEnumerable<IfcAlignment2DHorizontalSegment> segments) : base(segments.First().Database) { mSegments.AddRange(segments); }
+		/// <summary>
+		/// The point at the distance along the alignment (from StartDistAlong where it is set), on
+		/// the segment that spans it; Point2d.Unset beyond the last.
+		/// </summary>
+		public Point2d PointAt(double distance, double tolerance, double deviationTolerance)
+		{
+			double start = double.IsNaN(mStartDistAlong) ? 0 : mStartDistAlong;
+			foreach (IfcAlignment2DHorizontalSegment segment in mSegments)
+			{
+				IfcCurveSegment2D curve = segment.CurveGeometry;
+				if (distance <= start + curve.SegmentLength + tolerance)
+					return curve.PointAt(distance - start, tolerance, deviationTolerance);
+				start += curve.SegmentLength;
+			}
+			return Point2d.Unset;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -812,6 +872,24 @@ namespace ZenviNia.Ifc
 		public double HorizontalLength { get { return mHorizontalLength; } set { mHorizontalLength = value; } }
 		public double StartHeight { get { return mStartHeight; } set { mStartHeight = value; } }
 		public double StartGradient { get { return mStartGradient; } set { mStartGradient = value; } }
+		/// <summary>
+		/// The height at the distance along the alignment: on a straight grade; a circular arc
+		/// (crest where convex, its centre below) or a parabola (of constant R, height x²/2R off the
+		/// grade) bend from the start gradient.
+		/// </summary>
+		internal double HeightAt(double distAlong)
+		{
+			double x = distAlong - mStartDistAlong;
+			if (this is IfcAlignment2DVerSegCircularArc arc)
+			{
+				double angle = Math.Atan(mStartGradient), sign = arc.mIsConvex ? 1 : -1;
+				double xc = sign * arc.mRadius * Math.Sin(angle), hc = mStartHeight - sign * arc.mRadius * Math.Cos(angle);
+				return hc + sign * Math.Sqrt(Math.Max(0, arc.mRadius * arc.mRadius - (x - xc) * (x - xc)));
+			}
+			if (this is IfcAlignment2DVerSegParabolicArc parabola && Math.Abs(parabola.mParabolaConstant) > 0)
+				return mStartHeight + mStartGradient * x + (parabola.mIsConvex ? -1 : 1) * x * x / (2 * parabola.mParabolaConstant);
+			return mStartHeight + mStartGradient * x;
+		}
 
 		protected IfcAlignment2DVerticalSegment() : base() { }
 		protected IfcAlignment2DVerticalSegment(DatabaseIfc db, IfcAlignment2DVerticalSegment s, DuplicateOptions options) : base(db, s, options)

@@ -3655,6 +3655,19 @@ namespace ZenviNia.Ifc
 		protected IfcCurveSegment2D() : base() { }
 		protected IfcCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint.Database) { mStartPoint = startPoint; mStartDirection = startDirection; mSegmentLength = segmentLength; }
 		protected IfcCurveSegment2D(DatabaseIfc db, IfcCurveSegment2D s, DuplicateOptions options) : base(db, s, options) { mStartPoint = db.Factory.Duplicate(s.mStartPoint, options); mStartDirection = s.mStartDirection; mSegmentLength = s.mSegmentLength; }
+		/// <summary>
+		/// The point at the distance along the segment, generated to the tolerances; Point2d.Unset
+		/// beyond it.
+		/// </summary>
+		public Point2d PointAt(double distance, double tolerance, double deviationTolerance)
+		{
+			Curve curve = GetCurve(new GeometryGenerateOptions(deviationTolerance, tolerance, mDatabase.ToleranceAngleRadians), null);
+			double t;
+			if (curve == null || !curve.LengthParameter(distance, out t))
+				return Point2d.Unset;
+			Point3d point = curve.PointAt(t);
+			return new Point2d(point.X, point.Y);
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
