@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
                 IfcAxis2Placement axis = null;
                 // An axis value is reused as is and adds nothing to the id list; only a plane
                 // creates a new axis entity.
-                if (_placement is ggAxis axisKV)
+                if (_placement is GH_IFCAxis2Placement axisKV)
                     axis = axisKV.IfcAxis2Placement;
                 else
                 {
