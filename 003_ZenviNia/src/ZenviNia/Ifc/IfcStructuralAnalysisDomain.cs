@@ -49,6 +49,42 @@ namespace ZenviNia.Ifc
 		}
 		public IfcStructuralAnalysisModel(IfcSpatialElement building, string name, IfcAnalysisModelTypeEnum type) : base(building, name) { mPredefinedType = type; }
 		/// <summary>
+		/// Each face of the mesh becomes a surface member of the model, of the type, thickness and
+		/// material, named name: a face surface on the plane through the face's corners, in the
+		/// reference context; corners within tol share their point. The ids of the members are
+		/// added to ids. IFC gives a structural member no tag, and the counts are not used.
+		/// </summary>
+		public List<IfcStructuralSurfaceMember> AddStructuralSurfaceMemb(string name, string tag, Mesh mesh, IfcStructuralSurfaceMemberTypeEnum type, double thickness, IfcMaterial material, double tol, int uCount, int vCount, List<int> ids)
+		{
+			IfcGeometricRepresentationSubContext context = mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
+			List<IfcCartesianPoint> made = new List<IfcCartesianPoint>();
+			List<IfcStructuralSurfaceMember> result = new List<IfcStructuralSurfaceMember>();
+			foreach (MeshFace face in mesh.Faces)
+			{
+				int[] corners = face.IsQuad ? new int[] { face.A, face.B, face.C, face.D } : new int[] { face.A, face.B, face.C };
+				List<Point3d> points = corners.Select(x => (Point3d)mesh.Vertices[x]).ToList();
+				Plane plane = new Plane(points[0], points[1], points[2]);
+				if (!plane.IsValid)
+					continue;
+				List<IfcCartesianPoint> loop = new List<IfcCartesianPoint>();
+				foreach (Point3d point in points)
+				{
+					IfcCartesianPoint cp = made.FirstOrDefault(x => x.Location.DistanceTo(point) < tol);
+					if (cp == null)
+						made.Add(cp = new IfcCartesianPoint(mDatabase, point));
+					loop.Add(cp);
+				}
+				IfcFaceSurface surface = new IfcFaceSurface(new IfcFaceOuterBound(new IfcPolyLoop(loop)), new IfcPlane(mDatabase, plane), true);
+				IfcStructuralSurfaceMember member = new IfcStructuralSurfaceMember(this, type, thickness) { Name = name };
+				member.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, surface));
+				if (material != null)
+					member.SetMaterial(material);
+				ids.Add(member.StepId);
+				result.Add(member);
+			}
+			return result;
+		}
+		/// <summary>
 		/// Draws the members and connections of the model in the document.
 		/// </summary>
 		internal void ShowAnalysisModel()
