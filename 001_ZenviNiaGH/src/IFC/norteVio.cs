@@ -9,7 +9,6 @@ using System.IO.Ports;
 using System.IO.Compression;
 using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Expressions;
 using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
@@ -231,7 +230,7 @@ namespace ZenviNia.GH.IFC
                     doc.Views.RedrawEnabled = true;
                     return;
                 }
-                List <SolviFenScope> scope = new List<SolviFenScope>();
+                List <A3_DetView> scope = new List<A3_DetView>();
                 
                 foreach (GH_TaskContainer task in tvm.Tasks)
                 {
@@ -257,9 +256,9 @@ namespace ZenviNia.GH.IFC
                         doc.Objects.AddTextDot(td, oa);
                     }
                     // One scope per task, built before any sheet exists, so index i in the sheet
-                    // loop matches both tvm.Tasks[i] and scope[i]; ApplyVisibility relies on that
+                    // loop matches both tvm.Tasks[i] and scope[i]; setupMessageDisplay relies on that
                     // alignment.
-                    scope.Add(new SolviFenScope(task.Task, doc, tvm.NameAsObject, layers.Values));
+                    scope.Add(new A3_DetView(task.Task, doc, tvm.NameAsObject, layers.Values));
                 }
                 try
                 {
@@ -315,7 +314,7 @@ namespace ZenviNia.GH.IFC
                                 foreach (Rhino.DocObjects.DetailViewObject dv in detailsViews)
                                 {
                                     if (string.Compare(dv.Name, st.ViewPortName, true) == 0)
-                                        st.ApplyVisibility(dv, scope, i);
+                                        st.setupMessageDisplay(dv, scope, i);
                                 }
                             }
                         }
@@ -328,8 +327,8 @@ namespace ZenviNia.GH.IFC
                 // Every scope is restored after all sheets are built, including when a task
                 // throws, so restoration always follows the catch rather than living inside the
                 // try.
-                foreach (SolviFenScope sc in scope)
-                    sc.Restore();
+                foreach (A3_DetView sc in scope)
+                    sc.clearObjectAttributesOverrides();
                 doc.Views.RedrawEnabled = true;
             }
         }
@@ -434,7 +433,7 @@ namespace ZenviNia.GH.IFC
             // onto it before any sheet is cloned, so lays[i] belongs to parts[i].
             foreach (GH_PartContainer pc in parts)
             {
-                Layer l = SolviFen.SolviFen.CreateLayer(doc, pc.Name, template, Color.Empty);
+                Layer l = SolviFen.GGRhino.CreateLayer(doc, pc.Name, template, Color.Empty);
                 lays.Add(l);
                 ObjectAttributes oa = doc.CreateDefaultAttributes();
                 oa.LayerIndex = l.Index;
