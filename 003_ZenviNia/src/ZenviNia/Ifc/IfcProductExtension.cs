@@ -676,6 +676,33 @@ namespace ZenviNia.Ifc
 			return defaultValue;
 		}
 	}
+	/// <summary>
+	/// Moving a product (an extension, as the name Transform stands for the transform type inside
+	/// the product classes).
+	/// </summary>
+	public static class IfcProductTransform
+	{
+		/// <summary>
+		/// The product's placement is moved by the transform, within what it is placed relative to,
+		/// so what is placed relative to the product (its contents and hosted elements) moves with
+		/// it. The new placement is written as it comes (tol and angTol are not needed for it).
+		/// </summary>
+		public static void Transform(this IfcProduct product, Transform transform, double tol, double angTol)
+		{
+			IfcLocalPlacement placement = product.ObjectPlacement as IfcLocalPlacement;
+			Plane plane = product.ObjectPlacement == null ? Plane.WorldXY : product.ObjectPlacement.PlacementPlane();
+			plane.Transform(transform);
+			Transform inverse = Rhino.Geometry.Transform.Identity;
+			if (placement != null && placement.PlacementRelTo != null)
+				placement.PlacementRelTo.Transform().TryGetInverse(out inverse);
+			plane.Transform(inverse);
+			IfcAxis2Placement3D axis = new IfcAxis2Placement3D(product.Database, plane);
+			if (placement == null)
+				product.ObjectPlacement = new IfcLocalPlacement(axis);
+			else
+				placement.RelativePlacement = axis;
+		}
+	}
 
 	public abstract partial class IfcSpatialElement
 	{
