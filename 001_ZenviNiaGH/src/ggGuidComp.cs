@@ -24,7 +24,7 @@ namespace ZenviNia.GH
 
         #endregion
         #region Methods
-        protected Guid getGuid(string id)
+        protected Guid getGuid(string id = "")
         {
             // The first call binds the id store to this instance. If InstanceGuid has changed
             // since (a copy or paste gives a new instance), every file's stored ids are dropped so
@@ -271,7 +271,7 @@ namespace ZenviNia.GH
                         lp.Add(product);
                 }
             }
-            DatabaseIfc.BakeProducts("", lp);
+            DatabaseIfc.WriteFile("", lp);
         }
         /// <summary>
         /// Trims the stored ids of the active file on each ggGuidCompIFC in the document, then

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
 				// With Units true, the library gets units derived from the document length
 				// setting. With Units false, it is built without them.
 				if (useUnits)
-					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				else
 					prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
 				DA.GetData(2, ref sDescr);
 				DA.GetData(3, ref sLongName);
 				DA.GetData(4, ref sPhase);
-				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
+				IfcProjectLibrary prjLib = new IfcProjectLibrary(belvaFenPriority.Instance.Database, name, ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength()) { Guid = getGuid(guid), Description = sDescr, LongName = sLongName, Phase = sPhase };
 				setData(prjLib);
 				DA.SetData(0, new GH_IFCProjectLibrary(prjLib));
 			}
@@ -167,7 +167,7 @@ namespace ZenviNia.GH.IFC
             if (belvaFenPriority.Instance == null)
             {
                 string errorMsg = "";
-                Rhino.PlugIns.PlugInInfo pi = Rhino.PlugIns.PlugIn.GetPlugInInfo(ggVersionInfo.ggRhinoId);
+                Rhino.PlugIns.PlugInInfo pi = Rhino.PlugIns.PlugIn.GetPlugInInfo(AppConstants.ati);
                 if (pi == null || !pi.IsLoaded)
                 {
                     string fp = System.IO.Path.GetDirectoryName(GetType().Assembly.Location);
@@ -244,7 +244,7 @@ namespace ZenviNia.GH.IFC
 					// unit, convLength stays null and area and volume fall back to SI below.
 					if (lengthUnit == null && convLength == null)
 					{
-						IfcUnitAssignment.Length prjLength = ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit();
+						IfcUnitAssignment.Length prjLength = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength();
 						IfcUnit unit = project.Factory.LengthUnit(prjLength);
 						loUnits.Insert(0, unit);
 						convLength = unit as IfcConversionBasedUnit;
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
 			
 			// A null or empty unit list skips the custom assignment and lets the project build its
 			// own units from the document length setting.
-			IfcUnitAssignment.Length lengthM = ggGHSettingsDocObject.EnsureSettings(this).Settings.LengthUnit();
+			IfcUnitAssignment.Length lengthM = ggGHSettingsDocObject.EnsureSettings(this).vDev9Settings.myUnitsLength();
 			return new IfcProject(project, name, lengthM);
 		}
 	}
@@ -305,8 +305,8 @@ namespace ZenviNia.GH.IFC
 			// The integer input shows the enum names as a value list, so the list order must
 			// follow the ModelView declaration order.
 			string[] modelViewNames = Enum.GetNames(typeof(ModelView));
-			pManager.AddIntegerParameter("Model View", "View", "Model View selection scope of IFC Model (useful for settings import vs export): " + ggGHBasic.stringAlternatives(modelViewNames), Grasshopper.Kernel.GH_ParamAccess.item);
-			ggGHBasic.stringToValueList((pManager[6] as Param_Integer), modelViewNames);
+			pManager.AddIntegerParameter("Model View", "View", "Model View selection scope of IFC Model (useful for settings import vs export): " + ggGHBasic.ListPaths(modelViewNames), Grasshopper.Kernel.GH_ParamAccess.item);
+			ggGHBasic.AddNamedValues((pManager[6] as Param_Integer), modelViewNames);
 			pManager.AddGenericParameter("RootObject", "RootObject", "Define context information and units for geometric representations", Grasshopper.Kernel.GH_ParamAccess.item);
 			pManager.AddGenericParameter("Units", "Units", "IFC-compatible units to use", Grasshopper.Kernel.GH_ParamAccess.list);
 			pManager.AddGenericParameter("Declared", "Description", "Geometric Representation Contexts", Grasshopper.Kernel.GH_ParamAccess.list);

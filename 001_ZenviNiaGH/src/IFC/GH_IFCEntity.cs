@@ -41,9 +41,9 @@ namespace ZenviNia.GH.IFC
             if (e is IfcRoot ir)
                 return GH_IFCRoot.Convert(ir);
             if (e is IfcRepresentationItem iri)
-                return GH_IFCRepresentationItem.Convert(iri);
+                return GH_IFCRepresentationItem.makeGoo(iri);
             if (e is IfcObjectPlacement iop)
-                return GH_IFCObjectPlacement.Convert(iop);
+                return GH_IFCObjectPlacement.makeGoo(iop);
             if (e is IfcAddress ia)
                 return new GH_IFCAddress(ia);
             if (e is IfcGridAxis iga)
@@ -61,7 +61,7 @@ namespace ZenviNia.GH.IFC
             if (e is IfcClassification ic)
                 return new GH_IFCClassification(ic);
             if (e is IfcProfileDef pd)
-                return GH_IFCProfileDef.Convert(pd);
+                return GH_IFCProfileDef.makeGoo(pd);
             if (e is IfcPresentationStyle ips)
                 return GH_IFCPresentationStyle.Convert(ips);
             return new GH_IFCEntity(e);
@@ -90,6 +90,23 @@ namespace ZenviNia.GH.IFC
                 return GH_IFCSystem.Convert(isys);
             return null;
         }
+        /// <summary>
+        /// A value in the wrapper of its kind (simple, measure or derived measure); null for none.
+        /// </summary>
+        internal static IGH_Goo ConvertValue(IfcValue a)
+        {
+            if (a is IfcSimpleValue simple)
+                return new GH_IFCSimpleValue(simple);
+            if (a is IfcMeasureValue measure)
+                return new GH_IFCMeasureValue(measure);
+            if (a is IfcDerivedMeasureValue derived)
+                return new GH_IFCDerivedMeasureValue(derived);
+            return null;
+        }
+        /// <summary>
+        /// The plain value of an IFC value (a number, text, boolean...) in its Grasshopper goo.
+        /// </summary>
+        internal static IGH_Goo dob(object value) { return GH_Convert.ToGoo(value); }
         /// <summary>Defined in Grasshopper: <see cref="IGH_Goo"/> <see cref="M:bool CastTo(out Q target)"/></summary>
         public override bool CastTo<Q>(out Q target)
         {
@@ -123,7 +140,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)placement.mTransform;
+                    target = (Q)(object)placement.m_transform;
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -138,7 +155,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)new GH_Transform(placement.mTransform);
+                    target = (Q)(object)new GH_Transform(placement.m_transform);
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -151,7 +168,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)new GH_Plane(placement.mPlane);
+                    target = (Q)(object)new GH_Plane(placement.m_plane.Value);
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -180,7 +197,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (this is GH_IFCObjectPlacement placement)
                 {
-                    target = (Q)(object)placement.mPlane;
+                    target = (Q)(object)placement.m_plane.Value;
                     return true;
                 }
                 if (this is GH_IFCCartesianTransformationOperator transformationOperator)
@@ -209,7 +226,7 @@ namespace ZenviNia.GH.IFC
                     IfcFaceBound bound = face.OuterBound;
                     if (bound != null)
                     {
-                        Curve curve = bound.Bound.Curve(bound.Database.Tolerance);
+                        Curve curve = bound.Bound.GetCurve(bound.Database.Tolerance);
                         if (curve != null)
                         {
                             target = (Q)(object)new GH_Curve(curve);
@@ -274,6 +291,11 @@ namespace ZenviNia.GH.IFC
                     }
                 }
             }
+            if (Value is Q entity)
+            {
+                target = entity;
+                return true;
+            }
             // Returning false with a default value tells Grasshopper that the conversion is not
             // supported.
             target = default(Q);
@@ -306,16 +328,16 @@ namespace ZenviNia.GH.IFC
             if (ifcEntity == null)
                 return null;
             if (ifcEntity is IfcSpatialElement)
-                return ifcEntity.StringSTEP();
+                return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
             if(ifcEntity.Database != null)
             {
                 if(ifcEntity.Database.Format == FormatIfcSerialization.JSON)
                     return ifcEntity.getJson(null, new BaseClassIfc.SetJsonOptions()).ToString();
                 if(ifcEntity.Database.Format == FormatIfcSerialization.XML)
-                    return ifcEntity.getXml(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml;
+                    return ifcEntity.toXmlElement(new XmlDocument(), "", null, new Dictionary<string, XmlElement>()).OuterXml;
             }
             // Reached for STEP databases, for entities with no database, and for any other format.
-            return ifcEntity.StringSTEP();
+            return ifcEntity.StringSTEP(ifcEntity.Database == null ? ReleaseVersion.IFC4X3 : ifcEntity.Database.Release);
         }
 
         /// <summary>Defined in Grasshopper: <see cref="IGH_Goo"/> <see cref="M:IGH_GeometricGoo DuplicateGeometry()"/></summary>

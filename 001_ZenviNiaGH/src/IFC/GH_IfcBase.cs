@@ -14,15 +14,12 @@ using System.Runtime.InteropServices;
 using Grasshopper.Kernel.Special;
 using Grasshopper;
 using Rhino;
-using Grasshopper.GUI.Ribbon;
 using Eto.Forms;
-using Grasshopper.Plugin;
 using Grasshopper.Kernel.Attributes;
 using Rhino.Collections;
 using Microsoft.VisualBasic;
 using System.ServiceModel.Syndication;
 using System.Security.AccessControl;
-using Grasshopper.Kernel.Parameters.Hints;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.IFC
@@ -77,13 +74,13 @@ namespace ZenviNia.GH.IFC
             // Every assignment is wrapped as a root item, whatever its specific relationship type.
             DA.SetDataList(3, od.HasAssignments.ToList().ConvertAll(x => new GH_IFCRoot(x)));
             if (od.Nests != null)
-                DA.SetData(4, GH_IFCObjectDefinition.cast(od.Nests.RelatingObject));
+                DA.SetData(4, GH_IFCObjectDefinition.Convert(od.Nests.RelatingObject));
             List<ZenviNia.Ifc.IfcObjectDefinition> children = new List<ZenviNia.Ifc.IfcObjectDefinition>();
             // Children from all nesting relationships are merged into one flat list.
             foreach (ZenviNia.Ifc.IfcRelNests rn in od.IsNestedBy)
                 children.AddRange(rn.RelatedObjects);
             if (children.Count > 0)
-                DA.SetDataList(5, children.ConvertAll(x => GH_IFCObjectDefinition.cast(x)));
+                DA.SetDataList(5, children.ConvertAll(x => GH_IFCObjectDefinition.Convert(x)));
             if (od.mHasContext != null)
                 DA.SetData(6, new GH_IFCContext(od.mHasContext.RelatingContext));
             // The list is reused for the decomposition children, so it has to be cleared after the
@@ -92,9 +89,9 @@ namespace ZenviNia.GH.IFC
             foreach (ZenviNia.Ifc.IfcRelAggregates rn in od.mIsDecomposedBy)
                 children.AddRange(rn.RelatedObjects);
             if (children.Count > 0)
-                DA.SetDataList(7, children.Select(x => GH_IFCObjectDefinition.cast(x)));
+                DA.SetDataList(7, children.Select(x => GH_IFCObjectDefinition.Convert(x)));
             if (od.mDecomposes != null)
-                DA.SetData(8, GH_IFCObjectDefinition.cast(od.mDecomposes.RelatingObject));
+                DA.SetData(8, GH_IFCObjectDefinition.Convert(od.mDecomposes.RelatingObject));
             // Association relationships are always output, even when the list is empty.
             DA.SetDataList(9, od.mHasAssociations.ConvertAll(x => new GH_IFCRelAssociates(x)));
         }
@@ -184,14 +181,15 @@ namespace ZenviNia.GH.IFC
             IfcProduct ep = peh as IfcProduct;
             if (ep != null)
             {
-                geom = ep.GlobalGeometry(gNewOps, mCache);
+                geom = ep.GenerateGeometry(gNewOps, mCache);
             }
             else
             {
                 IfcShapeModel sm = peh as IfcShapeModel;
                 if (sm != null)
                 {
-                    geom = sm.Geometry(gNewOps, mCache);
+                    int failures = 0;
+                    geom = sm.GetRhinoGeometry(null, gNewOps, mCache, ref failures);
                 }
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IfcType not currently support " + peh);
@@ -290,7 +288,7 @@ namespace ZenviNia.GH.IFC
             gNewOps.ConnectedFaceSetsAsMesh = false;
             // Mapped representations are resolved first so that the single item check applies to
             // the representation that actually holds the shape.
-            ZenviNia.Ifc.IfcShapeModel sm = peh.Representation.mappedRepresentation();
+            ZenviNia.Ifc.IfcShapeModel sm = peh.Representation.SelectPrimaryRepresentation();
             // Exactly one representation item is required; zero or several items report an error
             // and produce no output.
             if (sm.Items.Count != 1)
@@ -323,7 +321,7 @@ namespace ZenviNia.GH.IFC
             }
             // A null cache is passed because each call builds a single solid and there is nothing
             // to share.
-            Brep b = fb.Brep(gNewOps, null);
+            Brep b = fb.getBrep(gNewOps, null);
             // No output is set when the solid cannot be built, and no message is added.
             if (b != null)
             {
@@ -389,7 +387,7 @@ namespace ZenviNia.GH.IFC
                 context.profile = new System.Text.RegularExpressions.Regex(ifcTypeFilter);
                 gNewOps.Context = context;
             }
-            List<GeometryBase> geom = peh.GlobalGeometry(gNewOps, mCache);
+            List<GeometryBase> geom = peh.GenerateGeometry(gNewOps, mCache);
             if (geom == null)
                 return;
             if (geom.Count > 0)

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCBeamSS2 : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCBeamSS2() : base("ggCreate"+IfcIfc4.Beam + " SS2","Create"+IfcIfc4.Beam + " SS2", "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName(), SubCategoryName() + " SS2") { }
+        public ggCreateIFCBeamSS2() : base("ggCreate"+IfcIfc4.Beam + " SS2","Create"+IfcIfc4.Beam + " SS2", "Creates " + IfcIfc4.Beam + " element in ifc", CategoryName.Name(), SubCategoryName.Name() + " SS2") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         public enum BeamTypeEnum { BEAM, HOLLOWCORE, JOIST, LINTEL, SPANDREL, T_BEAM, USERDEFINED, NOTDEFINED };
 
@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Parent Structural Building Storey", "PSBS", "(OPTIONAL) Third party method of tracking Parent Structural Building Storey", GH_ParamAccess.item);
 
             ParamIfcBeamType pbT = new ParamIfcBeamType();
-            ggGHBasic.AppendEnumerationObe(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
+            ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Name", "N", "Name", GH_ParamAccess.item);
             // Inputs 1, 3 and 4 are optional. An unset type stays BEAM and an unset material stays
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
             setData(belvaFenPriority.Instance.Database, refs);
             // After the data is stored, the beam is registered as an element contained in the
             // given storey.
-            ghSpatial.AddContainedElement(ghIfcObject);
+            ghSpatial.AddElement(ghIfcObject);
 
             DA.SetData(0,ghIfcObject);
         }

@@ -17,8 +17,8 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCCoveringType : ggGuidCompIFC
     {
-	    public ggCreateIFCCoveringType() : base( string.Concat(ggGHLabels.NamePrefix, "CoveringType"), "IfcCoveringType",
-		    "Create IfcCoveringType", ggGHLabels.Category, string.Concat(ggGHLabels.SubCategoryPrefix, "Building")) {}
+	    public ggCreateIFCCoveringType() : base( string.Concat(ggGHConstants.NamePrefix, "CoveringType"), "IfcCoveringType",
+		    "Create IfcCoveringType", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "Building")) {}
 
         public override GH_Exposure Exposure { get { return GH_Exposure.primary; } }
        public override System.Guid ComponentGuid { get { return new System.Guid("{EDCB4FEE-B599-42BD-9437-A7A2429F3225}"); } }
@@ -34,10 +34,10 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             string[] names = Enum.GetNames(typeof(CoveringTypeEnum));
-            string btype = ggGHBasic.getStringsTable(names);
+            string btype = ggGHBasic.ListPaths(names);
             pManager.AddIntegerParameter("Type", "T", "Type Id:" + btype, GH_ParamAccess.item, 7);
             Param_Integer p = pManager[0] as Param_Integer;
-            ggGHBasic.setParam(p, names);
+            ggGHBasic.AddNamedValues(p, names);
 
             pManager.AddGenericParameter("Material", "M", "Styling Options Geometry to display IfcCovering", GH_ParamAccess.item);
             pManager.AddTextParameter("GUID", "GUID", "Optional IFC Globally Unique Identifier - GUID", GH_ParamAccess.item, "");

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCExternalReferenceRelationship : ggGHComp
 	{
 		public ggCreateIFCExternalReferenceRelationship()
-		  : base(NamePrefix() + "External Reference Relationship", "ExternalReferenceRelationship", "Create IFC External Reference Relationship", CategoryName(), SubCategoryName()+"6")
+		  : base(NamePrefix() + "External Reference Relationship", "ExternalReferenceRelationship", "Create IFC External Reference Relationship", CategoryName.Name(), SubCategoryName.Name()+"6")
 		{
 		}
 
@@ -53,12 +53,12 @@ namespace ZenviNia.GH.IFC
 				// null when the wrapped value is not an IfcExternalReference.
 				if (DA.GetData(2, ref goER))
 				{
-					List<GH_IFCComponentSemantics> goResources = new List<GH_IFCComponentSemantics>();
+					List<IGH_IFCResourceObjectSelect> goResources = new List<IGH_IFCResourceObjectSelect>();
 					if (DA.GetDataList(3, goResources))
 					{
 						// Each resource wrapper is reduced to its ResourceObject, so the
 						// relationship holds the IFC resources, not the Grasshopper wrappers.
-						IfcExternalReferenceRelationship rel = new IfcExternalReferenceRelationship(goER.mVal as IfcExternalReference, goResources.ConvertAll(x => x.ResourceObject)) { Name = name, Description = desc };
+						IfcExternalReferenceRelationship rel = new IfcExternalReferenceRelationship(goER.Value as IfcExternalReference, goResources.ConvertAll(x => x.ResourceObject)) { Name = name, Description = desc };
 						DA.SetData(0, new GH_IFCEntity(rel));
 						setData(rel);
 					}

@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
             // The predefined-type input is an enum parameter whose values come from the local enum
             // names.
             ParamIfcFlowInstrumentType pt = new ParamIfcFlowInstrumentType();
-            ggGHBasic.setEnumerationValue(pt, Enum.GetNames(typeof(FlowInstrumentTypeEnum)));
+            ggGHBasic.AddNamedValues(pt, Enum.GetNames(typeof(FlowInstrumentTypeEnum)));
 
             // NOTDEFINED is stored as persistent data, so the predefined type has a value even
             // when nothing is connected.
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(5, ref desc);
                     DA.GetData(6, ref tag);
                     DA.GetData(7, ref eType);
-                    IfcFlowInstrumentType type = new IfcFlowInstrumentType(belvaFenPriority.Instance.Database, name, ifcPT) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType, MaterialSelect = ifcMaterial };
+                    IfcFlowInstrumentType type = new IfcFlowInstrumentType(belvaFenPriority.Instance.Database, name, ifcPT) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType }; type.SetMaterial(ifcMaterial);
                     type.RepresentationMaps.Add((IfcRepresentationMap)repMap.Value);
 
                     GH_IFCTypeProduct gh1 = new GH_IFCTypeProduct(type);

@@ -4,9 +4,8 @@ using System.IO;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
-using static ZenviNia.GH.IFC.ggGHBasic;
+using static ZenviNia.GH.ggGHBasic;
 using static ZenviNia.Ifc.DatabaseIfc;
-using static ZenviNia.Ifc.GlobalDefines;
 
 using ZenviNia.Ifc;
 
@@ -59,7 +58,7 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             // The shape is wrapped in a new product definition shape; its ids go into the same
             // list.
-            IfcFurnishingElement fe = new ZenviNia.Ifc.IfcFurnishingElement((IfcSpatialStructureElement)host.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
+            IfcFurnishingElement fe = new ZenviNia.Ifc.IfcFurnishingElement((IfcSpatialStructureElement)host.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
             // The element's own id is added after the shape ids, since it exists only once built.
             ids.Add(fe.StepId);
             GH_IFCElement ifc = new GH_IFCElement(fe);
@@ -67,7 +66,7 @@ namespace ZenviNia.GH.IFC
             // database.
             setData(belvaFenPriority.Instance.Database, ids);
             // The element is also added to the host wrapper, so the host holds its contents.
-            host.Add(ifc);
+            host.AddElement(ifc);
             DA.SetData(0, ifc);
         }
 

@@ -26,9 +26,9 @@ namespace ZenviNia.GH.IFC
 
             string[] names = System.Enum.GetNames(typeof(IfcOpeningElementTypeEnum));
             // Default 2 indexes IfcOpeningElementTypeEnum, matching the current opening component.
-            pManager.AddIntegerParameter("PredefinedType", "PDT", "PredefinedType" + ggGHBasic.GetEnumDescriptions(names), GH_ParamAccess.item, 2);
+            pManager.AddIntegerParameter("PredefinedType", "PDT", "PredefinedType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // Param(3) is PredefinedType here because the parameter bundle sits at index 1.
-            ggGHBasic.AddEnumDescriptions(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager.Param(3) as Grasshopper.Kernel.Parameters.Param_Integer, names);
 
             pManager.AddBooleanParameter("Transform Shape", "IP", "If placement is local, transform shape including element placement\n" +
                                                   "If true - override global coordinates\n" +
@@ -83,14 +83,14 @@ namespace ZenviNia.GH.IFC
             IfcLocalPlacement localPlacement = null;
             IfcLocalPlacement origPlacement = ifcElement.ObjectPlacement as IfcLocalPlacement;
             // Same placement choice as the other components: host-relative or from world XY.
-            if (transformShape || (origPlacement != null && origPlacement.isXYPlane(origPlacement.Database.Tolerance)))
+            if (transformShape || (origPlacement != null && origPlacement.IsXYPlane(origPlacement.Database.Tolerance)))
                 localPlacement = new IfcLocalPlacement(origPlacement, ifcElement.Database.Factory.XYPlanePlacement);
             else
-                localPlacement = ifcElement.GetPlacement(Plane.WorldXY, ownerHistory);
+                localPlacement = ifcElement.RelativePlacement(Plane.WorldXY, ownerHistory);
 
             // Every attribute comes from the bundle, overwriting any defaults set by the
             // constructor.
-            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory))
+            IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
             {
                 GlobalId = ghP.Value.GUID,
                 Name = ghP.Value.Name,

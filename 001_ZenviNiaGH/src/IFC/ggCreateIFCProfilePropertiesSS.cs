@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                     // Conversion works on a duplicate, so the caller's curve is left untouched.
                     Rhino.Geometry.Curve dupCrv = crv.DuplicateCurve();
                     IfcRepresentationItem.ConvertCurveOptions opt = new IfcRepresentationItem.ConvertCurveOptions(tol, tol, tola);
-                    IfcProfileDef profileDef = IfcProfileDef.ift(belvaFenPriority.Instance.Database, name.Value, dupCrv, opt, indexCrv);
+                    IfcProfileDef profileDef = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, name.Value, dupCrv, opt, indexCrv);
                     if (profileDef != null)
                     {
                         DA.SetData(0, new GH_IFCProfileDef(profileDef));
@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
             if (sbp == null)
                 return;
 
-            IfcProfileDef profileDef2 = IfcProfileDef.ifr(belvaFenPriority.Instance.Database, name.Value, sbp, indexCrv, 1.0);
+            IfcProfileDef profileDef2 = sbp.Create(belvaFenPriority.Instance.Database, name.Value, 1.0, indexCrv);
             if (profileDef2 != null)
             {
                 profileDef2.ProfileType = profile;

@@ -100,13 +100,13 @@ namespace ZenviNia.GH.IFC
                             // surface model.
                             if (brep.IsSolid)
                             {
-                                IfcGeometricRepresentationItem solidModel = IfcSolidModel.brepToIfc(m, brep, options, Guid.Empty, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem solidModel = IfcSolidModel.ConvertBrepWithGuid(m, brep, options, Guid.Empty, ids, mGeneratedObjects);
                                 items.Add(solidModel);
                                 solidModel.mRhinoId = g;
                             }
                             else
                             {
-                                IfcShellBasedSurfaceModel ss = new IfcShellBasedSurfaceModel(IfcOpenShell.processBrep(m, brep, options));
+                                IfcShellBasedSurfaceModel ss = new IfcShellBasedSurfaceModel(IfcOpenShell.CreateFromBrep(m, brep, options));
                                 mGeneratedObjects.Add(ss);
                                 items.Add(ss);
                                 ids.Add(ss.StepId);
@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
             // Several items go through convert; a single item is wrapped directly.
-            IfcRepresentationMap ifcRepMap = items.Count > 1 ? IfcRepresentationMap.convert(items, ids) : new IfcRepresentationMap(items[0], ids);
+            IfcRepresentationMap ifcRepMap = items.Count > 1 ? IfcRepresentationMap.CreateFromItems(items, ids) : new IfcRepresentationMap(items[0], ids);
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(ifcRepMap);
             setData(m, ids);
             DA.SetData(0, obj);

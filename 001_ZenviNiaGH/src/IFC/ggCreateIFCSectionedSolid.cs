@@ -10,7 +10,7 @@ using ZenviNia.Geometry;
 namespace ZenviNia.GH.IFC
 {
     #region CreateIFCSectionedSolid
-    public class ggCreateIFCSectionedSolid : valroLixComp
+    public class ggCreateIFCSectionedSolid : ggGHComp
     {
         public ggCreateIFCSectionedSolid() : base(valroLixEntity.GeometryShape, "IfcSectionedSolid", "SectionedSolid", valroLixEntity.Category, valroLixEntity.Tab2) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                     // entities are collected in ints for registration.
                     IfcGeometricRepresentationItem giri = IfcSolidModel.convert(db, crossSections, db.Tolerance, ints);
                     setData(db, ints);
-                    DA.SetData(0, GH_IFCGeometricRepresentationItem.convert(giri));
+                    DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(giri));
                 }
             }
             else

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWallSS : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWallSS() : base(ggInfoAttributes.NamePrefix + ggIdent.WallSS, ggEnumNames.wallSS, ggEnumNames.WallSSDescription, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WallSSSubCategory)
+        public ggCreateIFCWallSS() : base(ggGHConstants.NamePrefix + ggIdent.WallSS, ggEnumNames.wallSS, ggEnumNames.WallSSDescription, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WallSSSubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -23,7 +23,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter(ggEnumNames.WallSSNameParam, ggEnumNames.WallSSNameNick, ggEnumNames.WallSSNameDescription, GH_ParamAccess.item);
             pManager.AddGeometryParameter(ggEnumNames.WallSSHostName, ggEnumNames.WallSSHostNick, ggEnumNames.WallSSHostDescription, GH_ParamAccess.item);
             ParamIfcWallType type = new ParamIfcWallType();
-            ggGHBasic.SetValueNames(type, Enum.GetNames(typeof(WallTypeEnum)));
+            ggGHBasic.AddNamedValues(type, Enum.GetNames(typeof(WallTypeEnum)));
             type.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(type, ggEnumNames.WallSSTypeName, ggEnumNames.WallSSTypeNick, ggEnumNames.WallSSTypeName, GH_ParamAccess.item);
             // Name and type are optional; shape and host are required.
@@ -72,7 +72,7 @@ namespace ZenviNia.GH.IFC
                     setData(belvaFenPriority.Instance.Database, entities);
                     // The wall is added to the host's contained elements, so the output and the
                     // host both refer to it.
-                    e.AddContainedElement(ghWall);
+                    e.AddElement(ghWall);
                     DA.SetData(0, ghWall);
                 }
             }

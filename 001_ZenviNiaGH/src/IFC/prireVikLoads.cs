@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCStructuralLoadPoint : ggGHComp
 	{
 		public ggCreateIFCStructuralLoadPoint()
-			: base(ggGHNames.Prefix + "LoadPoint", "LoadPoint", "LoadPoint", ggGHNames.Category, ggGHNames.SubCategoryPrefix + "Structure")
+			: base(Lab.Prefix + "LoadPoint", "LoadPoint", "LoadPoint", Lab.Category, Lab.SubCategoryPrefix + "Structure")
 		{
 		}
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
@@ -35,10 +35,10 @@ namespace ZenviNia.GH.IFC
 			// The two unit parameters are added in different orders relative to
 			// AddDynamicEnumNames, so the enum names are attached before or after registration.
 			pManager.AddParameter(pfu, "Force Unit", "\u25BA F", "Force Unit", GH_ParamAccess.item);
-			ggGHBasic.AddDynamicEnumNames(pfu, Enum.GetNames(typeof(Units.Force)));
+			ggGHBasic.AddNamedValues(pfu, Enum.GetNames(typeof(Units.Force)));
 			ParameterMomentUnit pmu = new ParameterMomentUnit();
 			pmu.PersistentData.Append(new GH_Integer(2));
-			ggGHBasic.AddDynamicEnumNames(pmu, Enum.GetNames(typeof(Units.Moment)));
+			ggGHBasic.AddNamedValues(pmu, Enum.GetNames(typeof(Units.Moment)));
 			pManager.AddParameter(pmu, "MomentUnit", "\u25BA F", "MomentUnit", GH_ParamAccess.item);
 			// Only name and description are optional; a missing load case, points or force stops
 			// the solve with no output.
@@ -93,9 +93,9 @@ namespace ZenviNia.GH.IFC
 							catch (Exception) { }
 
 							double forceFactor = 1, momentFactor = 1;
-							// Newton-millimetre needs no conversion, so the factor stays 1 and the
+							// Newtons and newton-millimetres need no conversion, so the factor stays 1 and the
 							// library lookup is skipped.
-							if (forceUnit != Units.Force.NewtonMillimetre)
+							if (forceUnit != Units.Force.N)
 								forceFactor = Units.getForceUnitFactor(forceUnit);
 							if (momentUnit != Units.Moment.NewtonMillimetre)
 								momentFactor = Units.getMomentUnitFactor(momentUnit);
@@ -143,7 +143,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCStructuralLoadLinear : ggGHComp
 	{
 		public ggCreateIFCStructuralLoadLinear()
-			: base(ggGHNames.Prefix + "LoadLinear", "LoadLinear", "LoadLinear", ggGHNames.Category, ggGHNames.SubCategoryPrefix + "Structure")
+			: base(Lab.Prefix + "LoadLinear", "LoadLinear", "LoadLinear", Lab.Category, Lab.SubCategoryPrefix + "Structure")
 		{
 		}
 		public override GH_Exposure Exposure { get { return GH_Exposure.septenary; } }
@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddBooleanParameter("Projected", "Projected", "Projected", GH_ParamAccess.item, false);
 			ParameterForcePerLength pfpl = new ParameterForcePerLength();
 			pfpl.PersistentData.Append(new GH_Integer(1));
-			ggGHBasic.AddDynamicEnumNames(pfpl, Enum.GetNames(typeof(Units.ForcePerLength)));
+			ggGHBasic.AddNamedValues(pfpl, Enum.GetNames(typeof(Units.ForcePerLength)));
 			pManager.AddParameter(pfpl, "Units", "\u25BA F", "Units", GH_ParamAccess.item);
 			pManager[1].Optional = pManager[2].Optional = true;
 		}

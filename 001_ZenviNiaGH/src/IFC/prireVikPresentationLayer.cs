@@ -11,7 +11,7 @@ namespace ZenviNia.GH.IFC
     /// <summary>
     /// Hidden Grasshopper component that groups items under a named presentation layer assignment.
     /// </summary>
-    public class prireVikPresentationLayer : valroLixComp
+    public class prireVikPresentationLayer : ggGHComp
     {
         public prireVikPresentationLayer() : base(ggConstants.PluginName + "_presentation_layer", "IfcPresentationLayer", "Create IfcPresentationLayerAssignment for layered geometry (CAD Layering), Typically Used by IfcMap", ggConstants.PluginName, ggConstants.SubMenu_IFCStyling + "/Create") { Hidden = true; }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
@@ -40,13 +40,13 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData<string>(0, ref name))
             {
                 DA.GetData<string>(1, ref cadLayerName);
-                List<GH_IFCObjectReference> refs = new List<GH_IFCObjectReference>();
+                List<IGH_IFCLayeredItem> refs = new List<IGH_IFCLayeredItem>();
                 string sID = "";
                 DA.GetData<string>(3, ref sID);
                 IfcPresentationLayerAssignment pla = new IfcPresentationLayerAssignment(belvaFenPriority.Instance.Database, name) { Identifier = sID, Description = cadLayerName };
                 // The assignment is created and output even when no items are connected, leaving
                 // AssignedItems empty.
-                if (DA.GetDataList<GH_IFCObjectReference>(2, refs))
+                if (DA.GetDataList<IGH_IFCLayeredItem>(2, refs))
                     pla.AssignedItems.AddRange(refs.Select(x => x.IfcLayeredItem));
                 
                 // Registers the assignment before it is output.

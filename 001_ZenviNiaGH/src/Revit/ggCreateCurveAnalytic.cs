@@ -9,7 +9,6 @@ using Rhino.Geometry;
 using System.Drawing;
 using ZenviNia.Ifc;
 using ZenviNia.GH.IFC;
-using norteVio;
 
 namespace ZenviNia.GH.Revit
 {
@@ -19,7 +18,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateCurveAnalytic : ggGHComp
     {
-        public ggCreateCurveAnalytic() : base(ggGroup.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGroup.Category, ggGroup.SubCategoryPrefix + "Assembly") { }
+        public ggCreateCurveAnalytic() : base(ggGHConstants.NamePrefix + "Create Curve Analytic", "IFCSTRUCTBF", "Create Structural Curve Member, buttom flanged", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Assembly") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         public override void ClearData()
         {
@@ -32,8 +31,8 @@ namespace ZenviNia.GH.Revit
             // Enum names are listed in the description and offered as a value list, so the chosen
             // integer indexes StructuralCurveMemberTypeEnum.
             string[] names = Enum.GetNames(typeof(StructuralCurveMemberTypeEnum));
-            pManager.AddIntegerParameter("Structural Curve Member Type", "CrvType", "PredefinedType [OPTIONAL] : \n" + ggGHBasic.stringListSimple(names), GH_ParamAccess.item, (int)StructuralCurveMemberTypeEnum.CABLE);
-            ggGHBasic.setIntParamList(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter("Structural Curve Member Type", "CrvType", "PredefinedType [OPTIONAL] : \n" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, (int)StructuralCurveMemberTypeEnum.CABLE);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
             pManager.AddGenericParameter("Start End Param", "StartParam", "IFCCurveMemberEndParams, Revit EndReleaseCondition [OPTIONAL]", GH_ParamAccess.item);
             pManager.AddGenericParameter("End End Param", "EndParam", "IFCCurveMemberEndParams, Revit EndReleaseCondition [OPTIONAL]", GH_ParamAccess.item);
             pManager.AddIntegerParameter("Divide Count", "DivisionCount", "Count to break curve by [1 or higher]", GH_ParamAccess.item, 1);

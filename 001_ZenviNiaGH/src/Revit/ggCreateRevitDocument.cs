@@ -76,11 +76,11 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Name", "N", "Name of new plan view", GH_ParamAccess.item);
             pManager.AddTextParameter("SubType", "S", "Type of new plan view", GH_ParamAccess.item);
             string[] values = Enum.GetNames(typeof(RevitViewDiscipline));
-            pManager.AddIntegerParameter("Discipline", "D", "Discipline = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)RevitViewDiscipline.Architectural);
-            PopulateDropdownList(pManager.Param(3) as Param_Integer, values);
+            pManager.AddIntegerParameter("Discipline", "D", "Discipline = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitViewDiscipline.Architectural);
+            ggGHBasic.AddNamedValues(pManager.Param(3) as Param_Integer, values);
             values = Enum.GetNames(typeof(RevitPlaneViewNature));
-            pManager.AddIntegerParameter("Nature", "N", "View Nature = " + ggGHBasic.stringHelper(values), GH_ParamAccess.item, (int)RevitPlaneViewNature.General);
-            PopulateDropdownList(pManager.Param(4) as Param_Integer, values);
+            pManager.AddIntegerParameter("Nature", "N", "View Nature = " + ggGHBasic.ListPaths(values), GH_ParamAccess.item, (int)RevitPlaneViewNature.General);
+            ggGHBasic.AddNamedValues(pManager.Param(4) as Param_Integer, values);
             pManager.AddNumberParameter("Scale", "S", "Scale", GH_ParamAccess.item, 100);
             pManager.AddTextParameter("Template", "T", "Template", GH_ParamAccess.item);
             pManager.AddTextParameter("Title", "T", "Title on Sheet", GH_ParamAccess.item);
@@ -166,15 +166,15 @@ namespace ZenviNia.GH.Revit
                             IfcPropertySet ifcP = new IfcPropertySet(belvaFenPriority.Instance.Database, "Revit_CreatePlanView");
                             ids.Add(ifcP.StepId);
                             IfcPropertySingleValue ip;
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewDiscipline", discipline.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewDiscipline", new IfcLabel(discipline.ToString()));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewType", viewType.ToString());
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewType", new IfcLabel(viewType.ToString()));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             // The scale is only written when the Scale input was read; it defaults
                             // to 100.
-                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewScale", scale);
+                            ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ViewScale", new IfcReal(scale));
                             ids.Add(ip.StepId);
                             ifcP.AddProperty(ip);
                             ifcP.RelateObjectDefinition(annot);
@@ -184,7 +184,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTemplate))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "TITLE_BLOCK", strTemplate);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "TITLE_BLOCK", new IfcLabel(strTemplate));
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }
@@ -193,7 +193,7 @@ namespace ZenviNia.GH.Revit
                             {
                                 if (!string.IsNullOrEmpty(strTitle))
                                 {
-                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "VIEW_TITLE", strTitle);
+                                    ip = new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "VIEW_TITLE", new IfcLabel(strTitle));
                                     ifcP.AddProperty(ip);
                                     ids.Add(ip.StepId);
                                 }

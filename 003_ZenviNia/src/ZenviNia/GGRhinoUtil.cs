@@ -160,6 +160,16 @@ namespace ZenviNia
         }
         #endregion
         #region private methods
+        /// <summary>
+        /// Lengths of the active document.
+        /// </summary>
+        internal static class ggDocumentUtils
+        {
+            /// <summary>
+            /// A tolerance in metres as a length in the document's units.
+            /// </summary>
+            internal static double ConvertToDocumentTol(double metres) { return metres * SolviFen.GGRhino.mScaleToCAD; }
+        }
         internal IFormatProvider GetFormatProvider()
         {
             PersistentSettings ps = plugIn == null ? Rhino.PersistentSettings.FromPlugInId(AppConstants.ati) : plugIn.Settings;
@@ -784,16 +794,16 @@ namespace ZenviNia
                 fileDialog.Filter = filter;
                 if (!fileDialog.ShowSaveDialog())
                     return false;
-                filePath = Path.GetFileNameWithoutExtension(fileDialog.FileName);
+                filePath = fileDialog.FileName;
             }
             if (string.IsNullOrEmpty(folderPath))
-                folderPath = Path.Combine(Path.GetDirectoryName(filePath), filePath);
+                folderPath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath));
             if (!Directory.Exists(folderPath))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19156) + folderPath);
                 return false;
             }
-            string archivePath = ModelArchive.CompressFolder(filePath, folderPath);
+            string archivePath = ModelArchive.CompressFolder(folderPath, filePath);
             if (string.IsNullOrEmpty(archivePath))
             {
                 ggBasic.printMessage(StringTable.DecodeString(18951) + folderPath);

@@ -90,6 +90,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcAreaMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcAreaMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumeMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcVolumeMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPlaneAngleMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcPositivePlaneAngleMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositivePlaneAngleMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRatioMeasure : IfcMeasureValueBase, IfcMeasureValue, IfcSizeSelect { public IfcRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPositiveRatioMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcPositiveRatioMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcVolumetricFlowRateMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcVolumetricFlowRateMeasure(double value) : base(value) { } }
@@ -101,6 +102,8 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcParameterValue : IfcMeasureValueBase, IfcMeasureValue, IfcCurveMeasureSelect { public IfcParameterValue(double value) : base(value) { } }
 	[Serializable] public class IfcThermodynamicTemperatureMeasure : IfcMeasureValueBase, IfcMeasureValue { public IfcThermodynamicTemperatureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcThermalTransmittanceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalTransmittanceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMassDensityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMassDensityMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcMolecularWeightMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMolecularWeightMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcModulusOfElasticityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcModulusOfElasticityMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
@@ -535,12 +538,9 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcSIUnit SILength { get { if (mSILength == null) mSILength = new IfcSIUnit(mDatabase, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.NONE, IfcSIUnitName.METRE); return mSILength; } }
 		/// <summary>
-		/// The square metre, made once.
+		/// The square metre and the cubic metre, each made once.
 		/// </summary>
 		public IfcSIUnit SIArea { get { if (mSIArea == null) mSIArea = new IfcSIUnit(mDatabase, IfcUnitEnum.AREAUNIT, IfcSIPrefix.NONE, IfcSIUnitName.SQUARE_METRE); return mSIArea; } }
-		/// <summary>
-		/// The cubic metre, made once.
-		/// </summary>
 		public IfcSIUnit SIVolume { get { if (mSIVolume == null) mSIVolume = new IfcSIUnit(mDatabase, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.CUBIC_METRE); return mSIVolume; } }
 		/// <summary>
 		/// The length unit: the metre with its prefix, or the inch, foot or US survey foot converted

@@ -224,6 +224,44 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>
+		/// The mesh of the product's representations in world coordinates; null when they give
+		/// not exactly one.
+		/// </summary>
+		internal Mesh GenerateMesh(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			Mesh result = mRepresentation == null ? null : mRepresentation.CreateMesh(options);
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
+		/// The geometry of the product's primary representation in world coordinates.
+		/// </summary>
+		internal List<GeometryBase> GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, GeometryCache cache)
+		{
+			if (mRepresentation == null)
+				return new List<GeometryBase>();
+			List<GeometryBase> result = mRepresentation.BuildGeometries(this, options, cache);
+			Transform transform = PlacementTransform();
+			foreach (GeometryBase geometry in result)
+				geometry?.Transform(transform);
+			return result;
+		}
+		/// <summary>
+		/// The curve of the product's Axis representation in world coordinates (for an alignment
+		/// of a release before IFC4X3, its Axis attribute); null when there is none.
+		/// </summary>
+		internal Curve generateBaseCurve3D(IfcRepresentationItem.GeometryGenerateOptions options)
+		{
+			IfcCurve axis = mRepresentation == null ? null : mRepresentation.Representations.Where(x => string.Compare(x.RepresentationIdentifier, "Axis", true) == 0).SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			if (axis == null && this is IfcLinearPositioningElement positioning)
+				axis = positioning.Axis;
+			Curve result = axis == null ? null : axis.GetCurve(options, null);
+			if (result != null)
+				result.Transform(PlacementTransform());
+			return result;
+		}
+		/// <summary>
 		/// Moves the product into the innermost candidate that contains it (or that it intersects,
 		/// as its requirement says); a product that none takes is added to unhosted.
 		/// </summary>
@@ -564,6 +602,10 @@ namespace ZenviNia.Ifc
 			private ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>> mGeometry = new ConcurrentDictionary<IfcRepresentationItem, List<GeometryBase>>();
 			public GeometryCache() { }
 			/// <summary>
+			/// The cache shared by the Grasshopper previews.
+			/// </summary>
+			internal static GeometryCache GH = new GeometryCache();
+			/// <summary>
 			/// Null when the item's geometry was not generated yet (or gave none).
 			/// </summary>
 			internal List<GeometryBase> tryToGetGeometry(IfcRepresentationItem item)
@@ -626,7 +668,7 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// Bakes the product in the document, on the layer: its shape placed by its placement,
-		/// named after it, then the products aggregated below it. count is raised for each product
+		/// named after it and with its GlobalId as the object id, then the products aggregated below it. count is raised for each product
 		/// baked with a shape.
 		/// </summary>
 		internal virtual List<Guid> BakeGeometry(IfcObjectDefinition.RhinoFactory factory, Layer layer, TransformAndScale wm, IfcObjectDefinition.RhinoGenerateOptions options, ref int count)
@@ -634,6 +676,7 @@ namespace ZenviNia.Ifc
 			List<Guid> ids = new List<Guid>();
 			ObjectAttributes attributes = wm.mAttributes == null ? new ObjectAttributes() : wm.mAttributes.Duplicate();
 			attributes.Name = Name;
+			attributes.ObjectId = Guid;
 			if (layer != null)
 				attributes.LayerIndex = layer.Index;
 			if (mRepresentation != null)
@@ -765,6 +808,16 @@ namespace ZenviNia.Ifc
 	{
 		internal IfcElementCompositionEnum mCompositionType = IfcElementCompositionEnum.ELEMENT;
 		public IfcElementCompositionEnum CompositionType { get { return mCompositionType; } set { mCompositionType = value; } }
+		/// <summary>
+		/// The products contained in this element, by GlobalId.
+		/// </summary>
+		internal Dictionary<string, IfcProduct> imx()
+		{
+			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
+			foreach (IfcProduct product in mContainsElements.SelectMany(x => x.RelatedElements))
+				result[product.GlobalId] = product;
+			return result;
+		}
 
 		protected IfcSpatialStructureElement() : base() { }
 		protected IfcSpatialStructureElement(DatabaseIfc db) : base(db) { }
@@ -1332,10 +1385,10 @@ namespace ZenviNia.Ifc
 		private IfcProfileDef linearProfile(IfcTypeProduct type, IfcCardinalPointReference ip, List<int> genData)
 		{
 			setRelatingType(type);
-			IfcMaterialProfileSet profileSet = type.MaterialSelect as IfcMaterialProfileSet;
+			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
 			if (profileSet == null)
 				throw new Exception("No material profile set for type: " + type.Name);
-			IfcMaterialProfileSetUsage usage = new IfcMaterialProfileSetUsage(profileSet, ip);
+			IfcMaterialProfileSetUsage usage = profileSet.mTaperEnd == null ? new IfcMaterialProfileSetUsage(profileSet, ip) : new IfcMaterialProfileSetUsageTapering(profileSet, ip, profileSet.mTaperEnd, ip);
 			genData.Add(usage.StepId);
 			usage.Associate(this);
 			return profileSet.MaterialProfiles.First().Profile;
@@ -1362,7 +1415,7 @@ namespace ZenviNia.Ifc
 		/// Places the element at the plane (relative to its host) with the body, clipped by the
 		/// planes, as its shape.
 		/// </summary>
-		private void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
+		protected void setLinearBody(IfcSweptAreaSolid body, Plane pln, List<Plane> clippings, List<int> genData)
 		{
 			IfcBooleanClippingResult clipped = null;
 			if (clippings != null)
@@ -1407,7 +1460,7 @@ namespace ZenviNia.Ifc
 		protected IfcOpeningElement fillOpening(IfcElement host, Plane location, double width, double height, List<int> genData)
 		{
 			double thickness = 0;
-			IfcMaterialSelect material = host.MaterialSelect;
+			IfcMaterialSelect material = host.MaterialSelect();
 			if (material is IfcMaterialLayerSetUsage usage)
 				thickness = usage.ForLayerSet.getThickness();
 			else if (material is IfcMaterialLayerSet layerSet)
@@ -1487,11 +1540,11 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The profile set (or that of the profile set usage) associated with the type; null without one.
 		/// </summary>
-		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect; return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
+		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
 		/// <summary>
 		/// The layer set (or that of the layer set usage) associated with the type; null without one.
 		/// </summary>
-		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect; return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
+		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
 		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>
@@ -1578,6 +1631,19 @@ namespace ZenviNia.Ifc
 				extrusion.Depth += scale.Numerator / scale.Denominator;
 		}
 		public IfcOpeningElement(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// An opening of the shape that voids no element: contained in a spatial host, else
+		/// aggregated by its host; it has no placement.
+		/// </summary>
+		public IfcOpeningElement(IfcObjectDefinition host, IfcProductDefinitionShape representation, IfcOpeningElementTypeEnum predefinedType) : base(host.Database)
+		{
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else
+				host.AddAggregated(this);
+			Representation = representation;
+			mPredefinedType = predefinedType;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -2674,6 +2740,25 @@ namespace ZenviNia.Ifc
 			mWAxes.AddRange(g.mWAxes.Select(x => db.Factory.Duplicate(x, options)));
 			mPredefinedType = g.mPredefinedType;
 		}
+		/// <summary>
+		/// The grid of the axes in its host (standing alone without one); without a placement it
+		/// is placed at its host's origin. The grid's instance number is added to ids.
+		/// </summary>
+		public IfcGrid(IfcObjectDefinition host, IfcObjectPlacement placement, IEnumerable<IfcGridAxis> uAxes, IEnumerable<IfcGridAxis> vAxes, IEnumerable<IfcGridAxis> wAxes, List<int> ids)
+			: base(host == null ? uAxes.First().Database : host.Database)
+		{
+			mUAxes.AddRange(uAxes);
+			mVAxes.AddRange(vAxes);
+			mWAxes.AddRange(wAxes);
+			if (host is IfcSpatialElement spatial)
+				spatial.AddElement(this);
+			else if (host != null)
+				host.AddAggregated(this);
+			if (placement == null)
+				placement = host is IfcProduct hostProduct && hostProduct.ObjectPlacement != null ? new IfcLocalPlacement(hostProduct.ObjectPlacement, mDatabase.Factory.XYPlanePlacement) : new IfcLocalPlacement(mDatabase.Factory.XYPlanePlacement);
+			ObjectPlacement = placement;
+			ids.Add(StepId);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + "," + GeometryStep.Links(mUAxes) + "," + GeometryStep.Links(mVAxes) + "," + (mWAxes.Count == 0 ? "$" : GeometryStep.Links(mWAxes)) +
@@ -2700,6 +2785,16 @@ namespace ZenviNia.Ifc
 		internal bool mSameSense = true;
 		public string AxisTag { get { return mAxisTag; } set { mAxisTag = value ?? ""; } }
 		public IfcCurve AxisCurve { get { return mAxisCurve; } set { mAxisCurve = value; } }
+		/// <summary>
+		/// The axis curve, reversed when the axis runs against it (SameSense false).
+		/// </summary>
+		internal Curve GetCurve()
+		{
+			Curve curve = mAxisCurve == null ? null : mAxisCurve.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			if (curve != null && !mSameSense)
+				curve.Reverse();
+			return curve;
+		}
 		public bool SameSense { get { return mSameSense; } set { mSameSense = value; } }
 
 		internal IfcGridAxis() : base() { }
@@ -2728,6 +2823,8 @@ namespace ZenviNia.Ifc
 
 		internal IfcAnnotation() : base() { }
 		internal IfcAnnotation(DatabaseIfc db, IfcAnnotation a, DuplicateOptions options) : base(db, a, options) { mPredefinedType = a.mPredefinedType; }
+		public IfcAnnotation(DatabaseIfc db) : base(db) { }
+		public IfcAnnotation(IfcObjectDefinition host) : base(host, null, null) { }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? "" : (mPredefinedType == IfcAnnotationTypeEnum.NOTDEFINED ? ",$" : "," + GeometryStep.Enum(mPredefinedType)));
