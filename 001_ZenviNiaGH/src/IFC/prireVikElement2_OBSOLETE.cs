@@ -72,14 +72,14 @@ namespace ZenviNia.GH.IFC
 					// The stored field is tested but the property is read, and the result is
 					// always a list of exactly one opening, since an element fills at most one
 					// void here.
-					if (element.mFillsVoids != null)
+					if (element.mFillsVoids.Count > 0)
 					{
-						DA.SetDataList(8, new System.Collections.Generic.List<GH_IFCOpeningElement> { new GH_IFCOpeningElement(element.FillsVoids.RelatingOpeningElement) });
+						DA.SetDataList(8, new System.Collections.Generic.List<GH_IFCOpeningElement> { new GH_IFCOpeningElement(element.FillsVoids.First().RelatingOpeningElement) });
 					}
 					// Each connection yields the element on the related side; the reverse
 					// direction comes out in ConnectedFrom using the relating side.
 					DA.SetDataList(9, element.ConnectedTo.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelConnectsElements, GH_IFCElement>(a => GH_IFCElement.Convert(a.RelatedElement))));
-					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements;
+					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements.ToList();
 					// Relations whose related element is not a product become a conversion of
 					// null.
 					DA.SetDataList(10, interferes.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));

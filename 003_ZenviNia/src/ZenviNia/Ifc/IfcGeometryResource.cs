@@ -2385,6 +2385,20 @@ namespace ZenviNia.Ifc
 			mClosedCurve = c.mClosedCurve;
 			mSelfIntersect = c.mSelfIntersect;
 		}
+		/// <summary>
+		/// The point at the distance along the curve (generated to the tolerance) and the unit
+		/// tangent there; Point3d.Unset where the distance is not on the curve.
+		/// </summary>
+		public Point3d PointAt(double distance, double tolerance, out Vector3d tangent)
+		{
+			tangent = Vector3d.Unset;
+			Curve curve = GetCurve(new GeometryGenerateOptions(tolerance, tolerance, mDatabase.ToleranceAngleRadians), null);
+			double t;
+			if (curve == null || !curve.LengthParameter(distance, out t))
+				return Point3d.Unset;
+			tangent = curve.TangentAt(t);
+			return curve.PointAt(t);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -3642,6 +3656,7 @@ namespace ZenviNia.Ifc
 		public LIST<IfcAxis2PlacementLinear> CrossSectionPositions { get { return mCrossSectionPositions; } }
 		public LIST<IfcPointByDistanceExpression> CrossSectionPositions_OBSOLETE { get { return mCrossSectionPositions_OBSOLETE; } }
 		public LIST<IfcProfileDef> CrossSections { get { return mCrossSections; } }
+		public bool FixedAxisVertical { get { return mFixedAxisVertical; } set { mFixedAxisVertical = value; } }
 		internal IfcSectionedSurface() : base() { }
 		internal IfcSectionedSurface(DatabaseIfc db, IfcSectionedSurface s, DuplicateOptions options) : base(db, s, options)
 		{
@@ -3754,6 +3769,19 @@ namespace ZenviNia.Ifc
 		protected IfcCurveSegment2D() : base() { }
 		protected IfcCurveSegment2D(IfcCartesianPoint startPoint, double startDirection, double segmentLength) : base(startPoint.Database) { mStartPoint = startPoint; mStartDirection = startDirection; mSegmentLength = segmentLength; }
 		protected IfcCurveSegment2D(DatabaseIfc db, IfcCurveSegment2D s, DuplicateOptions options) : base(db, s, options) { mStartPoint = db.Factory.Duplicate(s.mStartPoint, options); mStartDirection = s.mStartDirection; mSegmentLength = s.mSegmentLength; }
+		/// <summary>
+		/// The point at the distance along the segment, generated to the tolerances; Point2d.Unset
+		/// beyond it.
+		/// </summary>
+		public Point2d PointAt(double distance, double tolerance, double deviationTolerance)
+		{
+			Curve curve = GetCurve(new GeometryGenerateOptions(deviationTolerance, tolerance, mDatabase.ToleranceAngleRadians), null);
+			double t;
+			if (curve == null || !curve.LengthParameter(distance, out t))
+				return Point2d.Unset;
+			Point3d point = curve.PointAt(t);
+			return new Point2d(point.X, point.Y);
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{

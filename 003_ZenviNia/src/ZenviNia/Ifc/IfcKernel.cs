@@ -279,6 +279,37 @@ namespace ZenviNia.Ifc
 		{
 			new IfcRelAssociatesMaterial(material, this);
 		}
+		/// <summary>
+		/// The body of each product of this object (itself and what decomposes it) is clipped by
+		/// the planes (as half spaces, in the coordinates of its placement): each takes away what
+		/// lies on the side its normal points to. Null where there is no body to clip, else this
+		/// object.
+		/// </summary>
+		internal IfcObjectDefinition trimByHalfSpaces(List<Plane> planes, double tol)
+		{
+			bool trimmed = false;
+			foreach (IfcProduct product in Extract<IfcProduct>())
+			{
+				IfcShapeModel body = product.Representation == null ? null : product.Representation.bodyShape();
+				Transform inverse;
+				if (body == null || !product.PlacementTransform().TryGetInverse(out inverse))
+					continue;
+				foreach (IfcBooleanOperand item in body.Items.OfType<IfcBooleanOperand>().ToList())
+				{
+					IfcBooleanOperand operand = item;
+					foreach (Plane plane in planes)
+					{
+						Plane local = plane;
+						local.Transform(inverse);
+						operand = new IfcBooleanClippingResult(operand, new IfcHalfSpaceSolid(mDatabase, local, false));
+					}
+					body.Items.Remove(item as IfcRepresentationItem);
+					body.Items.Add(operand as IfcRepresentationItem);
+					trimmed = true;
+				}
+			}
+			return trimmed ? this : null;
+		}
 
 		#region Rhino generation
 		/// <summary>
@@ -786,6 +817,22 @@ namespace ZenviNia.Ifc
 			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
 				result[product.GlobalId] = product;
 			return result;
+		}
+		/// <summary>
+		/// The project, with all below it, duplicated into a new database of the model view; where
+		/// remap is given, it names each element duplicated.
+		/// </summary>
+		internal BaseClassIfc duplicate(ModelView view, DuplicateOptions options, Func<IfcElement, string> remap)
+		{
+			DatabaseIfc db = new DatabaseIfc(view);
+			options.DuplicateDownstream = true;
+			IfcProject project = db.Factory.Duplicate(this, options);
+			if (remap != null)
+			{
+				foreach (IfcElement element in project.Extract<IfcElement>())
+					element.Name = remap(element);
+			}
+			return project;
 		}
 		/// <summary>
 		/// A project in a database becomes that database's project; it is declared with the units
@@ -1902,6 +1949,10 @@ namespace ZenviNia.Ifc
 		internal SET<IfcRelAssignsToControl> mControls = new SET<IfcRelAssignsToControl>();
 		public string Identification { get { return mIdentification; } set { mIdentification = value ?? ""; } }
 		public SET<IfcRelAssignsToControl> Controls { get { return mControls; } }
+		/// <summary>
+		/// The object is controlled by this control (through a control assignment).
+		/// </summary>
+		public void Assign(IfcObjectDefinition related) { new IfcRelAssignsToControl(this, related); }
 
 		protected IfcControl() : base() { }
 		protected IfcControl(DatabaseIfc db) : base(db) { }
@@ -2123,6 +2174,8 @@ namespace ZenviNia.Ifc
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material) : base((material as BaseClassIfc).Database) { RelatingMaterial = material; }
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IfcDefinitionSelect related) : this(material) { mRelatedObjects.Add(related); }
 		public IfcRelAssociatesMaterial(IfcMaterialSelect material, IEnumerable<IfcDefinitionSelect> related) : this(material) { mRelatedObjects.AddRange(related); }
+		// WHERE rules AllowedElements and NoVoidElement: elements (not openings), element types, structural members and ports
+		public static bool valid(IfcDefinitionSelect related) { return (related is IfcElement && !(related is IfcFeatureElementSubtraction)) || related is IfcElementType || related is IfcStructuralMember || related is IfcPort; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

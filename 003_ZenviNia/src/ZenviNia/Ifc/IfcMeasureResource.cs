@@ -106,6 +106,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcMassDensityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMassDensityMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcMolecularWeightMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcMolecularWeightMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcModulusOfElasticityMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcModulusOfElasticityMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcLinearStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcLinearStiffnessMeasure(double value) : base(value) { } }

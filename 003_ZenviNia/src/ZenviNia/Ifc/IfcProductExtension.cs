@@ -161,6 +161,26 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public Transform PlacementTransform() { return mObjectPlacement == null ? Transform.Identity : mObjectPlacement.Transform(); }
 		/// <summary>
+		/// The product's representation in the context becomes one of the item alone; its other
+		/// representations are kept only with keepOthers. A product without a shape takes one.
+		/// </summary>
+		public void SubstituteRepresentation(IfcGeometricRepresentationContext context, IfcRepresentationItem item, bool keepOthers)
+		{
+			IfcShapeRepresentation representation = new IfcShapeRepresentation(context, item);
+			if (mRepresentation == null)
+			{
+				Representation = new IfcProductDefinitionShape(representation);
+				return;
+			}
+			foreach (IfcShapeModel model in mRepresentation.Representations.ToList())
+			{
+				if (!keepOthers || model.ContextOfItems == context)
+					mRepresentation.Representations.Remove(model);
+			}
+			mRepresentation.Representations.Add(representation);
+		}
+		public void SubstituteBodyRepresentation(IfcGeometricRepresentationItem item, bool keepOthers) { SubstituteRepresentation(mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item, keepOthers); }
+		/// <summary>
 		/// A placement of the world plane relative to this product's placement.
 		/// </summary>
 		internal IfcLocalPlacement RelativePlacement(Plane plane, List<int> genData)
@@ -699,6 +719,33 @@ namespace ZenviNia.Ifc
 			return defaultValue;
 		}
 	}
+	/// <summary>
+	/// Moving a product (an extension, as the name Transform stands for the transform type inside
+	/// the product classes).
+	/// </summary>
+	public static class IfcProductTransform
+	{
+		/// <summary>
+		/// The product's placement is moved by the transform, within what it is placed relative to,
+		/// so what is placed relative to the product (its contents and hosted elements) moves with
+		/// it. The new placement is written as it comes (tol and angTol are not needed for it).
+		/// </summary>
+		public static void Transform(this IfcProduct product, Transform transform, double tol, double angTol)
+		{
+			IfcLocalPlacement placement = product.ObjectPlacement as IfcLocalPlacement;
+			Plane plane = product.ObjectPlacement == null ? Plane.WorldXY : product.ObjectPlacement.PlacementPlane();
+			plane.Transform(transform);
+			Transform inverse = Rhino.Geometry.Transform.Identity;
+			if (placement != null && placement.PlacementRelTo != null)
+				placement.PlacementRelTo.Transform().TryGetInverse(out inverse);
+			plane.Transform(inverse);
+			IfcAxis2Placement3D axis = new IfcAxis2Placement3D(product.Database, plane);
+			if (placement == null)
+				product.ObjectPlacement = new IfcLocalPlacement(axis);
+			else
+				placement.RelativePlacement = axis;
+		}
+	}
 
 	public abstract partial class IfcSpatialElement
 	{
@@ -1213,6 +1260,38 @@ namespace ZenviNia.Ifc
 		}
 		protected IfcElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		protected IfcElement(IfcObjectPlacement placement) : base(placement) { }
+		/// <summary>
+		/// The axis guessed from the body: the representative line of its single item, in the
+		/// coordinates of the placement; Line.Unset without one.
+		/// </summary>
+		internal Line ReverseEngineerAxis()
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null || body.Items.Count != 1)
+				return Line.Unset;
+			return body.Items.First().GetRepresentativeLine();
+		}
+		/// <summary>
+		/// An element whose body has several items is split: it keeps the first and a copy, placed
+		/// and contained as it is, takes each other item as its body; null with nothing to split.
+		/// </summary>
+		public List<IfcElement> SplitRepresentations(DuplicateOptions options)
+		{
+			IfcShapeModel body = mRepresentation == null ? null : mRepresentation.bodyShape();
+			if (body == null || body.Items.Count < 2)
+				return null;
+			List<IfcElement> result = new List<IfcElement>() { this };
+			foreach (IfcRepresentationItem item in body.Items.Skip(1).ToList())
+			{
+				body.Items.Remove(item);
+				IfcElement element = mDatabase.Factory.ForcedDuplicate(this, options, "") as IfcElement;
+				element.Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(body.ContextOfItems as IfcGeometricRepresentationContext, item));
+				if (mContainedInStructure != null)
+					mContainedInStructure.RelatingStructure.AddElement(element);
+				result.Add(element);
+			}
+			return result;
+		}
 
 		#region Linear elements
 		/// <summary>
@@ -1468,6 +1547,18 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect() as IfcMaterialLayerSet; }
 		/// <summary>
+		/// The materials associated with the type itself.
+		/// </summary>
+		internal List<IfcMaterial> Materials() { return mHasAssociations.OfType<IfcRelAssociatesMaterial>().Select(x => x.RelatingMaterial).OfType<IfcMaterial>().ToList(); }
+		/// <summary>
+		/// The profile set (or that of the profile set usage) associated with the type; null without one.
+		/// </summary>
+		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
+		/// <summary>
+		/// The layer set (or that of the layer set usage) associated with the type; null without one.
+		/// </summary>
+		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
+		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -1674,6 +1765,14 @@ namespace ZenviNia.Ifc
 				new IfcRelAssignsToGroup(o, this);
 			else if (!mIsGroupedBy.First().mRelatedObjects.Contains(o))
 				mIsGroupedBy.First().RelatedObjects.Add(o);
+		}
+		/// <summary>
+		/// The objects join the group, as AssignObject.
+		/// </summary>
+		public void AddRelated(IEnumerable<IfcObjectDefinition> related)
+		{
+			foreach (IfcObjectDefinition o in related)
+				AssignObject(o);
 		}
 	}
 
