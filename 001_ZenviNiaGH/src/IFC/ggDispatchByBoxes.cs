@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                 // reaches only the box definitions.
                 DispatchManager dm = new DispatchManager(od.Database.Tolerance)
                 {
-                    isAggregate = aggregate
+                    BreakDownAggregatedElements = aggregate
                 };
                 dm.DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate;
 
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
 				
                 // Only the origin is scaled; axis directions are unit vectors and need no scaling.
                 List<Plane> planes2 = planes.ConvertAll(new Converter<Plane, Plane>(a => new Plane(a.Origin * scale, a.XAxis, a.YAxis)));
-                var dispatched = dm.Dispatch(od, dispatches, planes2);
+                var dispatched = dm.DispatchObject(od, dispatches, planes2);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // Branch i of the output tree holds the products of dispatch group i, under the

@@ -67,11 +67,11 @@ namespace ZenviNia.GH.IFC
 				// the boxes.
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
-					isAggregate = aggregate,
+					BreakDownAggregatedElements = aggregate,
 					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
 				};
 				// Planes are also passed unscaled.
-				var dispatched = dm.Dispatch(od, dispatches, planes);
+				var dispatched = dm.DispatchObject(od, dispatches, planes);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // One output branch per dispatch group, indexed below the input path.

@@ -63,11 +63,11 @@ namespace ZenviNia.GH.IFC
 				// The manager tolerance comes from the model, independent of the input tolerance.
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
-					isAggregate = aggregate,
+					BreakDownAggregatedElements = aggregate,
 					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
 				};
 				// The same planes are passed both as dispatch definitions and as the plane list.
-				var dispatched = dm.Dispatch(od, dispatches, planes);
+				var dispatched = dm.DispatchObject(od, dispatches, planes);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // Branch i holds the products of dispatch group i, under the input path of the

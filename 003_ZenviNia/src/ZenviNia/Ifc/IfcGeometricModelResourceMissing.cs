@@ -328,6 +328,10 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrep(DatabaseIfc db, IfcFacetedBrep b, DuplicateOptions options) : base(db, b, options) { }
 		public IfcFacetedBrep(IfcClosedShell shell) : base(shell) { }
 		internal IfcFacetedBrep(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : base(new IfcClosedShell(db, mesh, options)) { }
+		/// <summary>
+		/// Whether every face of the outer shell has a single bound, as a tessellated face set needs.
+		/// </summary>
+		internal bool isSingleFaceOuter() { return mOuter != null && mOuter.CfsFaces.All(x => x.Bounds.Count == 1); }
 	}
 	[Serializable]
 	public class IfcFacetedBrepWithVoids : IfcFacetedBrep
@@ -993,6 +997,7 @@ namespace ZenviNia.Ifc
 			}
 			return mesh;
 		}
+		internal Mesh getMesh() { return getMeshWorker(null, null); }
 		/// <summary>
 		/// One planar brep per face, from the closed loop of its points; a face that makes none is skipped.
 		/// </summary>

@@ -473,6 +473,19 @@ namespace ZenviNia.Ifc
             }
         }
         /// <summary>
+        /// Removes every representation but the primary one, as they no longer fit a primary
+        /// shape that is being changed.
+        /// </summary>
+        internal void removeRepresentations()
+        {
+            IfcShapeModel primary = SelectPrimaryRepresentation();
+            foreach (IfcShapeModel rep in Representations.ToList())
+            {
+                if (rep != primary)
+                    Representations.Remove(rep);
+            }
+        }
+        /// <summary>
         /// Only the primary representation is used. Null means there is none.
         /// </summary>
         internal Brep BuildBrep(IfcProduct p, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache globals)

@@ -1371,6 +1371,99 @@ namespace ZenviNia.Ifc
 					return voids;
 			return new IfcRelVoidsElement(this, opening);
 		}
+		/// <summary>
+		/// An element whose primary shape holds several items is broken down into one element for
+		/// each item: this element keeps the first item, forced duplicates take the others. Null
+		/// when the shape holds a single item.
+		/// </summary>
+		internal List<IfcElement> breakDownElement(DuplicateOptions options)
+		{
+			IfcShapeRepresentation rep = Representation == null ? null : Representation.SelectPrimaryRepresentation() as IfcShapeRepresentation;
+			if (rep == null || rep.Items.Count < 2)
+				return null;
+			return takePieces(rep, rep.Items.ToList(), options);
+		}
+		/// <summary>
+		/// This element keeps the first item as the only item of rep; each other item goes to a
+		/// forced duplicate of this element, numbered by the suffix.
+		/// </summary>
+		private List<IfcElement> takePieces(IfcShapeRepresentation rep, List<IfcRepresentationItem> items, DuplicateOptions options)
+		{
+			List<IfcElement> result = new List<IfcElement>() { this };
+			for (int i = 1; i < items.Count; i++)
+			{
+				IfcElement element = mDatabase.Factory.ForcedDuplicate(this, options, i.ToString()) as IfcElement;
+				IfcShapeRepresentation copy = mDatabase.Factory.ForcedDuplicate(rep, options, "") as IfcShapeRepresentation;
+				copy.Items.Clear();
+				copy.Items.Add(items[i]);
+				element.Representation = new IfcProductDefinitionShape(copy);
+				result.Add(element);
+			}
+			rep.Items.Clear();
+			rep.Items.Add(items[0]);
+			return result;
+		}
+		/// <summary>
+		/// A piece of a swept element no longer runs along its axis: a material profile set usage
+		/// gives way to its profile set, a layer set usage to its layer set.
+		/// </summary>
+		internal void decomposeSwept()
+		{
+			IfcMaterialSelect material = MaterialSelect();
+			if (material is IfcMaterialProfileSetUsage profileUsage && profileUsage.ForProfileSet != null)
+				SetMaterial(profileUsage.ForProfileSet);
+			else if (material is IfcMaterialLayerSetUsage layerUsage && layerUsage.ForLayerSet != null)
+				SetMaterial(layerUsage.ForLayerSet);
+		}
+		/// <summary>
+		/// The element cut into pieces by the planes (in world coordinates) that cross bb, its box
+		/// in world coordinates: this element keeps the first piece, forced duplicates take the
+		/// others. Null when the primary shape is not a single item or no plane cuts it.
+		/// </summary>
+		internal List<IfcElement> splitByPlane(List<Plane> planes, BoundingBox bb, IfcRepresentationItem.ConvertCurveOptions options)
+		{
+			IfcShapeRepresentation rep = Representation == null ? null : Representation.SelectPrimaryRepresentation() as IfcShapeRepresentation;
+			if (rep == null || rep.Items.Count != 1)
+				return null;
+			double tol = options.Tolerance;
+			Brep brep = rep.Items[0].getBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), new GeometryCache());
+			if (brep == null)
+				return null;
+			Transform toLocal = Transform.ChangeBasis(Plane.WorldXY, ObjectPlacement.PlacementPlane());
+			List<Brep> pieces = new List<Brep>() { brep };
+			foreach (Plane plane in planes)
+			{
+				Point3d[] corners = bb.GetCorners();
+				if (corners.All(x => plane.DistanceTo(x) > -tol) || corners.All(x => plane.DistanceTo(x) < tol))
+					continue;
+				Plane local = plane, flipped = plane;
+				local.Transform(toLocal);
+				flipped.Transform(toLocal);
+				flipped.Flip();
+				List<Brep> cut = new List<Brep>();
+				foreach (Brep piece in pieces)
+				{
+					Brep[] above = piece.Trim(flipped, tol), below = piece.Trim(local, tol);
+					if (above == null || below == null || above.Length == 0 || below.Length == 0)
+						cut.Add(piece);
+					else
+						cut.AddRange(above.Concat(below).Select(x => x.CapPlanarHoles(tol) ?? x));
+				}
+				pieces = cut;
+			}
+			if (pieces.Count < 2)
+				return null;
+			IfcRepresentationItem.GeometryToIfcOptions toIfc = new IfcRepresentationItem.GeometryToIfcOptions(tol, mDatabase);
+			List<IfcRepresentationItem> items = new List<IfcRepresentationItem>();
+			foreach (Brep piece in pieces)
+			{
+				IfcGeometricRepresentationItem item = IfcSolidModel.ConvertBrepCore(mDatabase, piece, toIfc, false, Guid.Empty, new List<int>(), null);
+				if (item == null)
+					return null;
+				items.Add(item);
+			}
+			return takePieces(rep, items, new DuplicateOptions(mDatabase.Tolerance));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + IfcTypeProcess.optionalString(mTag); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)

@@ -7,6 +7,7 @@ using Rhino.Geometry.Collections;
 using Rhino.Geometry.Intersect;
 using Rhino.Runtime;
 using ZenviNia.Geometry;
+using ZenviNia.Ifc.Utilities.Dispatch;
 
 namespace ZenviNia.Ifc.Utilities
 {
@@ -37,13 +38,18 @@ namespace ZenviNia.Ifc.Utilities
         /// </summary>
         public bool DispatchSpaces = true;
         /// <summary>
+        /// When false, no element is broken down into the parts of its shape.
+        /// </summary>
+        public bool BreakDownAggregatedElements = false;
+        /// <summary>
         /// Elements for which this returns true may be cut into pieces along zone boundaries. When
         /// null, no element is ever split.
         /// </summary>
         public Func<IfcElement, bool> DelegateEvaluateIsElementToSplit;
         /// <summary>
-        /// When null, every element with a representation is offered to breakDownElement. A
-        /// non-null delegate restricts breakdown to elements it accepts.
+        /// When null and BreakDownAggregatedElements is set, every element with a representation
+        /// is offered to breakDownElement. A non-null delegate restricts breakdown to elements it
+        /// accepts.
         /// </summary>
         public Func<IfcElement, bool> DelegateEvaluateIsElementToBreakDown;
         /// <summary>
@@ -159,7 +165,7 @@ namespace ZenviNia.Ifc.Utilities
                     DuplicateOptions dupOpts = new DuplicateOptions(distTol) { CommonPropertySets = false, DuplicatePresentationStyling = false };
                     if (el != null)
                     {
-                        bool breakdown = (DelegateEvaluateIsElementToBreakDown == null || DelegateEvaluateIsElementToBreakDown(el));
+                        bool breakdown = BreakDownAggregatedElements && (DelegateEvaluateIsElementToBreakDown == null || DelegateEvaluateIsElementToBreakDown(el));
                         if (breakdown)
                         {
                             // The delegate allowed breakdown here. A non-empty result replaces the
@@ -177,7 +183,7 @@ namespace ZenviNia.Ifc.Utilities
                     }
                     if (el != null && DelegateEvaluateIsElementToSplit != null && DelegateEvaluateIsElementToSplit(el))
                     {
-                        IfcShapeRepresentation rep = el.Representation.pickBestRepresentation() as IfcShapeRepresentation;
+                        IfcShapeRepresentation rep = el.Representation.SelectPrimaryRepresentation() as IfcShapeRepresentation;
                         // Splitting is only attempted when the chosen representation holds exactly
                         // one item. Otherwise the element is dispatched whole.
                         if (rep.Items.Count == 1)
@@ -204,7 +210,7 @@ namespace ZenviNia.Ifc.Utilities
                             }
                             List<IfcGeometricRepresentationItem> splitItems = new List<IfcGeometricRepresentationItem>();
                             IfcStyledItem styleItem = item.StyledByItem;
-                            Plane elevationPlane = el.ObjectPlacement.findPlane();
+                            Plane elevationPlane = el.ObjectPlacement.PlacementPlane();
                             // Maps world coordinates into the element placement frame. It is used
                             // later to bring opening boxes into the same frame as the split
                             // pieces.
@@ -215,7 +221,7 @@ namespace ZenviNia.Ifc.Utilities
                                 IfcExtrudedAreaSolid slabExtrusion = item as IfcExtrudedAreaSolid;
                                 if (slabExtrusion != null)
                                 {
-                                    Plane slabPlane = slabExtrusion.findPlane();
+                                    Plane slabPlane = slabExtrusion.getPlane();
                                     Vector3d dir = elevationPlane.Normal;
                                     // The planar profile split is only done when the placement
                                     // normal, the extrusion plane normal and the extrusion
@@ -230,7 +236,7 @@ namespace ZenviNia.Ifc.Utilities
                                             dir = slabExtrusion.ExtrudedDirection.Vector3d;
                                             if (dir.IsParallelTo(Vector3d.ZAxis) != 0)
                                             {
-                                                List<Curve> boundary = slabExtrusion.SweptArea.extractCurves(gg, gc);
+                                                List<Curve> boundary = slabExtrusion.SweptArea.GetCurves(gg, gc);
                                                 Vector3d move = slabExtrusion.ExtrudedDirection.Vector3d * slabExtrusion.Depth;
                                                 // For an upward extrusion the cutting plane is moved
                                                 // to the top face. For example, depth 0.3 along +Z
@@ -321,13 +327,13 @@ namespace ZenviNia.Ifc.Utilities
                                                     // existing extrusion in place. Every further piece
                                                     // gets a duplicate extrusion with its own profile
                                                     // and copies the style when there is one.
-                                                    slabExtrusion.SweptArea = IfcArbitraryClosedProfileDef.CreateFromBrep(db, "", brep, curveOpts, Vector3d.ZAxis, new List<int>(), out fuckit);
+                                                    slabExtrusion.SweptArea = IfcArbitraryClosedProfileDef.create(db, "", brep, curveOpts, Vector3d.ZAxis, new List<int>(), out fuckit);
                                                     BoundingBox test = brep.GetBoundingBox(false);
                                                     
                                                     splitItems.Add(slabExtrusion);
                                                     foreach (Brep split in splittingBreps.Skip(1))
                                                     {
-                                                        IfcProfileDef profile = IfcArbitraryClosedProfileDef.CreateFromBrep(db, "", split, curveOpts, Vector3d.ZAxis, new List<int>(), out fuckit);
+                                                        IfcProfileDef profile = IfcArbitraryClosedProfileDef.create(db, "", split, curveOpts, Vector3d.ZAxis, new List<int>(), out fuckit);
                                                         IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(db, slabExtrusion, dupOpts);
                                                         if (styleItem != null)
                                                             new IfcStyledItem(extrusion, styleItem.Styles); ;
@@ -350,7 +356,7 @@ namespace ZenviNia.Ifc.Utilities
                                 if (extrusion != null)
                                 {
                                     BoundingBox extrBB = item.GetBoundingBox(true);
-                                    Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.findPlane());
+                                    Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.PlacementPlane());
                                     // The item box is in local coordinates. It is moved to world
                                     // coordinates only for the zone overlap tests, while the zone
                                     // Breps go the other way through tToLocal.
@@ -431,7 +437,7 @@ namespace ZenviNia.Ifc.Utilities
                                         else
                                         {
                                             BoundingBox extrBB = item.GetBoundingBox(true);
-                                            Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.findPlane());
+                                            Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.PlacementPlane());
                                             extrBB.Transform(el.ObjectPlacement.Transform());
                                             Brep solid = faceBrep.getBrep(gg, gc);
                                             if (solid != null)
@@ -493,7 +499,7 @@ namespace ZenviNia.Ifc.Utilities
                                     Mesh msh = tfs2.getMesh();
                                     if (msh != null && msh.IsValid)
                                     {
-                                        Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.findPlane());
+                                        Transform tToLocal = Transform.ChangeBasis(Plane.WorldXY, el.ObjectPlacement.PlacementPlane());
                                         BoundingBox extrBB = msh.GetBoundingBox(true);
                                         extrBB.Transform(el.ObjectPlacement.Transform());
                                         List<Mesh> bbs = new List<Mesh>();
@@ -547,7 +553,7 @@ namespace ZenviNia.Ifc.Utilities
                                                     IfcRepresentationItem.GeometryToIfcOptions opts = new IfcRepresentationItem.GeometryToIfcOptions(tol, db);
                                                     foreach(Mesh m in splitPieces)
                                                     {
-                                                        IfcTessellatedFaceSet tfs = IfcTessellatedFaceSet.Create(db, m, opts, new List<int>());
+                                                        IfcTessellatedFaceSet tfs = IfcTessellatedFaceSet.convertToIfc(db, m, opts, new List<int>());
                                                         if (tfs == null)
                                                         {
                                                             splitItems.Clear();
@@ -807,16 +813,16 @@ namespace ZenviNia.Ifc.Utilities
             double tol = gg.Tolerance;
             if (prod.Representation == null)
                 return null;
-            IfcShapeRepresentation rep = prod.Representation.pickBestRepresentation() as IfcShapeRepresentation;
+            IfcShapeRepresentation rep = prod.Representation.SelectPrimaryRepresentation() as IfcShapeRepresentation;
             if (rep.Items.Count == 1)
             {
-                Plane plane = prod.ObjectPlacement.findPlane();
+                Plane plane = prod.ObjectPlacement.PlacementPlane();
                 Transform tToLocal = Transform.ChangeBasis(plane, Plane.WorldXY);
                 IfcRepresentationItem item = rep.Items.First();
                 IfcExtrudedAreaSolid extrusion = item as IfcExtrudedAreaSolid;
                 if (extrusion != null)
                 {
-                    Plane slabPlane = extrusion.findPlane();
+                    Plane slabPlane = extrusion.getPlane();
                     Vector3d dir = plane.Normal;
                     if (dir.IsParallelTo(Vector3d.ZAxis) != 0)
                     {
@@ -832,7 +838,7 @@ namespace ZenviNia.Ifc.Utilities
                                 Vector3d move = extrusion.ExtrudedDirection.Vector3d * extrusion.Depth;
                                 if (move.Z > tol)
                                     slabPlane = new Plane(slabPlane.Origin + move, slabPlane.XAxis, slabPlane.YAxis);
-                                List<Curve> crvs = extrusion.SweptArea.extractCurves(gg, gc);
+                                List<Curve> crvs = extrusion.SweptArea.GetCurves(gg, gc);
                                 tToLocal = Transform.ChangeBasis(plane, Plane.WorldXY) * Transform.ChangeBasis(slabPlane, Plane.WorldXY);
                                 List<Point3d> all = new List<Point3d>();
                                 foreach (Curve bc in crvs)
@@ -851,7 +857,7 @@ namespace ZenviNia.Ifc.Utilities
                     // Non-vertical slabs use the first profile polyline at the base and again
                     // moved by Depth along the extrusion direction. A null direction defaults to
                     // Z.
-                    List<Polyline> profileCrv = extrusion.SweptArea.getRhinoPolylines(gg, gc);
+                    List<Polyline> profileCrv = extrusion.SweptArea.GetPolylines(gg, gc);
                     if (profileCrv != null && profileCrv.Count > 0)
                     {
                         Polyline poly = profileCrv[0];
