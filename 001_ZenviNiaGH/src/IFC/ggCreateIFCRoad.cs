@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
                         (host.Value as IfcSpatialStructureElement).AddAggregated(ssElement);
 
                     IfcAxis2Placement3D axis = ssElement.Database.Factory.XYPlanePlacement;
-                    IfcProduct hostproduct = ssElement.imw == null ? null : ssElement.imw.RelatingObject as IfcProduct;
+                    IfcProduct hostproduct = ssElement.Decomposes == null ? null : ssElement.Decomposes.RelatingObject as IfcProduct;
                     // Without a host product the road is placed absolutely at the XY plane
                     // placement.
                     if (hostproduct == null)

@@ -62,8 +62,8 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // The placement is left null when the container's placement passes same() within
             // tolerance. Otherwise an origin placement is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
-            IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = p.Value.mGuid, Name = p.Value.mName, Description = p.Value.mDescription, ObjectType = p.Value.mObjectType, Tag = p.Value.mTag };
             roof.SetMaterial(mat);
             roof.setRelatingType(type);
             // The roof's own step id follows its shape entities in the list passed to setData.

@@ -50,9 +50,9 @@ namespace ZenviNia.GH.IFC
             IfcProduct loc = l.Value as IfcProduct;
             // There is no placement when the structure's placement passes same() within tolerance.
             // Otherwise a local placement at the origin is created.
-            IfcObjectPlacement placement = (loc.ObjectPlacement.same(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
+            IfcObjectPlacement placement = (loc.ObjectPlacement.IsXYPlane(loc.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(ghFile(), 0, 0, 0))));
             // A new Guid is generated on every solve.
-            IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.fromRepresentationItems(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name };
+            IfcRoof roof = new IfcRoof(loc, placement, IfcProductDefinitionShape.CreateFromItem(r.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name };
             entities.Add(roof.StepId);
             // The relating type is set only when a roof type is connected.
             if(DA.GetData(3, ref t))

@@ -182,7 +182,7 @@ namespace ZenviNia.GH.IFC
                     List<int> ids = new List<int>();
                     // The element is tied to the spatial element passed in. A fresh GUID comes
                     // from getGuid with an empty string.
-                    IfcSanitaryTerminal stu = new IfcSanitaryTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.FromRepresentationItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = ghName.Value, PredefinedType = pdIfc };
+                    IfcSanitaryTerminal stu = new IfcSanitaryTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = ghName.Value, PredefinedType = pdIfc };
                     // The terminal's id can only be appended after construction, because StepId
                     // exists only once the object does.
                     ids.Add(stu.StepId);

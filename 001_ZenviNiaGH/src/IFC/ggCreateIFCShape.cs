@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
                 IfcRepresentationItem.GeometryToIfcOptions iO = gHo.Value;
                 // Options follow the target database's model view, so the same input can give
                 // different items for different releases.
-                iO.SetSettingsByModelView(db.ModelView);
+                iO.ApplyModelView(db.ModelView);
                 if (DA.GetData<Grasshopper.Kernel.Types.IGH_GeometricGoo>(0, ref gg))
                 {
                     if (gg != null && gg.IsValid)
@@ -86,10 +86,10 @@ namespace ZenviNia.GH.IFC
                             RhinoObject ro = Rhino.RhinoDoc.ActiveDoc?.Objects.Find(gg.ReferenceID);
                             if (ro != null && ro.Geometry is Extrusion)
                             {
-                                IfcGeometricRepresentationItem ir = IfcExtrudedAreaSolid.Convert(belvaFenPriority.Instance.Database, (Extrusion)ro.Geometry, iO, gg.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem ir = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, (Extrusion)ro.Geometry, iO, gg.ReferenceID, ids, mGeneratedObjects);
                                 if (ir != null)
                                 {
-                                    ir.RhinoId = gg.ReferenceID;
+                                    ir.mRhinoId = gg.ReferenceID;
                                     DA.SetData(0, new GH_IFCGeometricRepresentationItem(ir));
                                     setData(belvaFenPriority.Instance.Database, ids);
                                     // If the extrusion conversion returns null, execution falls
@@ -126,13 +126,13 @@ namespace ZenviNia.GH.IFC
                                             // kept vertex map onto it; for example two copies of
                                             // one corner at a distance below tolerance give a
                                             // single vertex.
-                                            TreeNode<int, PointLocation> tn = octree.findClosestPoint(p);
+                                            TreeNode<int, PointLocation> tn = octree.Find(p);
                                             if (tn != null)
-                                                dict[i] = tn.mValue;
+                                                dict[i] = tn.Index;
                                             else
                                             {
                                                 int n = mo.Vertices.Count;
-                                                octree.add(n, p);
+                                                octree.Add(n, p);
                                                 dict[i] = n;
                                                 mo.Vertices.Add(p);
                                             }
@@ -157,7 +157,7 @@ namespace ZenviNia.GH.IFC
                                             // model; the unwelded mesh is used for both.
                                             if (db.Release > ReleaseVersion.IFC2x3)
                                             {
-                                                IfcTessellatedFaceSet itfs = IfcTessellatedFaceSet.Construct(db, m, iO, ids);
+                                                IfcTessellatedFaceSet itfs = IfcTessellatedFaceSet.convertToIfc(db, m, iO, ids);
                                                 if (itfs != null)
                                                 {
                                                     DA.SetData(0, new GH_IFCTessellatedFaceSet(itfs));
@@ -176,7 +176,7 @@ namespace ZenviNia.GH.IFC
                                     Mesh closed = m.DuplicateMesh();
                                     if (db.Release > ReleaseVersion.IFC2x3)
                                     {
-                                        IfcTessellatedFaceSet itfs = IfcTessellatedFaceSet.Construct(db, closed, iO, ids);
+                                        IfcTessellatedFaceSet itfs = IfcTessellatedFaceSet.convertToIfc(db, closed, iO, ids);
                                         if (itfs != null)
                                         {
                                             DA.SetData(0, new GH_IFCTessellatedFaceSet(itfs));
@@ -188,7 +188,7 @@ namespace ZenviNia.GH.IFC
                                     // IFC2x3 or earlier, or when building the tessellated face set
                                     // returns null.
                                     IfcFacetedBrep ifb = new IfcFacetedBrep(belvaFenPriority.Instance.Database, closed, iO);
-                                    ifb.RhinoId = gg.ReferenceID;
+                                    ifb.mRhinoId = gg.ReferenceID;
                                     mGeneratedObjects.Add(ifb);
                                     DA.SetData(0, new GH_IFCFacetedBrep(ifb));
                                     setData(belvaFenPriority.Instance.Database, ids);
@@ -220,7 +220,7 @@ namespace ZenviNia.GH.IFC
                                         }
                                         if (!planar)
                                         {
-                                            List<IfcFace> lf = IfcConnectedFaceSet.Convert(db, brep, iO);
+                                            List<IfcFace> lf = IfcConnectedFaceSet.CreateFacesFromBrep(db, brep, iO);
                                             if (lf != null)
                                             {
                                                 IfcFaceBasedSurfaceModel fbsm = new IfcFaceBasedSurfaceModel(new IfcOpenShell(lf));
@@ -232,10 +232,10 @@ namespace ZenviNia.GH.IFC
                                         }
                                     }
 
-                                    ConnectedFaceSet cfs = IfcConnectedFaceSet.Construct(brep, iO);
+                                    BrepFaceMapper cfs = IfcConnectedFaceSet.BuildMeshData(brep, iO);
                                     if (cfs != null)
                                     {
-                                        IfcPolygonalFaceSet ipfs = cfs.Construct(db, ids);
+                                        IfcPolygonalFaceSet ipfs = cfs.ToIfcPolygonalFaceSet(db, ids);
                                         if (ipfs != null)
                                         {
                                             DA.SetData(0, new GH_IFCTessellatedFaceSet(ipfs));
@@ -251,7 +251,7 @@ namespace ZenviNia.GH.IFC
                                 if (db.Release > ReleaseVersion.IFC2x3)
                                     dbIfc = new DatabaseIfc(ModelView.Ifc2x3Coordination);
                                 IfcShellBasedSurfaceModel mb = null;
-                                List<IfcFace> faces = IfcConnectedFaceSet.Convert(dbIfc, brep, iO);
+                                List<IfcFace> faces = IfcConnectedFaceSet.CreateFacesFromBrep(dbIfc, brep, iO);
                                 if (faces != null && faces.Count > 0)
                                 {
                                     if (db.Release <= ReleaseVersion.IFC2x3)
@@ -263,7 +263,7 @@ namespace ZenviNia.GH.IFC
                                         setData(db, ids);
                                         return;
                                     }
-                                    IfcTessellatedFaceSet tfs = IfcRepresentationItem.ConvertToTessellation(db, faces, IfcLogicalEnum.TRUE, iO.Tolerance);
+                                    IfcTessellatedFaceSet tfs = IfcRepresentationItem.CreateTessellatedFaceSet(db, faces, IfcLogicalEnum.TRUE, iO.Tolerance);
                                     mGeneratedObjects.Add(tfs);
                                     DA.SetData(0, new GH_IFCTessellatedFaceSet(tfs));
                                     setData(db, ids);
@@ -274,8 +274,8 @@ namespace ZenviNia.GH.IFC
                             // faces; a duplicate is converted so the input brep is untouched.
                             Brep b = brep.DuplicateBrep();
                             BoundingBox bBox = b.GetBoundingBox(false);
-                            IfcGeometricRepresentationItem geom = IfcSolidModel.FromGeometry(belvaFenPriority.Instance.Database, b, iO, ids, mGeneratedObjects);
-                            geom.RhinoId = gg.ReferenceID;
+                            IfcGeometricRepresentationItem geom = IfcSolidModel.ConvertBrep(belvaFenPriority.Instance.Database, b, iO, ids, mGeneratedObjects);
+                            geom.mRhinoId = gg.ReferenceID;
                             DA.SetData(0, new GH_IFCGeometricRepresentationItem(geom));
                             setData(belvaFenPriority.Instance.Database, ids);
                             return;

@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
                             Extrusion extrusion = ro.Geometry as Extrusion;
                             if(extrusion!=null)
                             {
-                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
                                 if(gri!=null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
                             // Brep is meshed into a shell-based surface model.
                             if (!brep.IsSolid)
                             {
-                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.solid(brep, options) != null)
+                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
                                 {
                                     IfcPolygonalFaceSet pfs = IfcPolygonalFaceSet.convert(db, brep, ids);
                                     if (pfs != null)
@@ -130,7 +130,7 @@ namespace ZenviNia.GH.IFC
                                 // The meshing tolerance default is 0.001 scaled by mScaleToCAD,
                                 // but input 1 (design) replaces it whenever present. It is always
                                 // present here because the outer branch required it.
-                                double tolerance = 0.001 * GGRhino.GGRhino.mScaleToCAD;
+                                double tolerance = 0.001 * SolviFen.GGRhino.mScaleToCAD;
                                 DA.GetData(1, ref tolerance);
                                 MeshingParameters mp = MeshingParameters.Minimal;
                                 mp.Tolerance = tolerance;
@@ -149,7 +149,7 @@ namespace ZenviNia.GH.IFC
                             BoundingBox bb = brep2.GetBoundingBox(false);
                             // The result is dereferenced with no null check. A null return ends up
                             // as an exception caught below and reported as an error message.
-                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem gri = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
                             setData(belvaFenPriority.Instance.Database, ids);
@@ -174,13 +174,13 @@ namespace ZenviNia.GH.IFC
                                         // near returns an existing node within tolerance, or null.
                                         // Only the first vertex of each cluster is added to
                                         // welded, so indexes in welded are dense, 0..n-1.
-                                        Geometry.TreeNode<int, Geometry.PointLocation> tn = octree.near(p0);
+                                        Geometry.TreeNode<int, Geometry.PointLocation> tn = octree.Find(p0);
                                         if (tn != null)
-                                            map[a] = tn.mIndex;
+                                            map[a] = tn.Index;
                                         else
                                         {
                                             int j = welded.Vertices.Count;
-                                            octree.add(j, p0);
+                                            octree.Add(j, p0);
                                             // map covers every source vertex index, so the face
                                             // loop below can look up A, B, C and D without a
                                             // missing key.
@@ -208,7 +208,7 @@ namespace ZenviNia.GH.IFC
                                         // The welded copy is discarded.
                                         if (db.mRelease > DB.ReleaseVersion.IFC2X3)
                                         {
-                                            IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convert(db, mesh, options, ids);
+                                            IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convertToIfc(db, mesh, options, ids);
                                             if (tfc != null)
                                             {
                                                 DA.SetData(0, new GH_IFCTessellatedFaceSet(tfc));
@@ -312,7 +312,7 @@ namespace ZenviNia.GH.IFC
                             Extrusion extrusion = ro.Geometry as Extrusion;
                             if (extrusion != null)
                             {
-                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.convert(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
                                 if (gri != null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
@@ -330,7 +330,7 @@ namespace ZenviNia.GH.IFC
                         {
                             if (!brep.IsSolid)
                             {
-                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.solid(brep, options) != null)
+                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
                                 {
                                     IfcPolygonalFaceSet pfs = IfcPolygonalFaceSet.convert(db, brep, ids);
                                     if (pfs != null)
@@ -340,7 +340,7 @@ namespace ZenviNia.GH.IFC
                                         return;
                                     }
                                 }
-                                double tolerance = 0.001 * GGRhino.GGRhino.mScaleToCAD;
+                                double tolerance = 0.001 * SolviFen.GGRhino.mScaleToCAD;
                                 DA.GetData(1, ref tolerance);
                                 MeshingParameters mp = MeshingParameters.Minimal;
                                 mp.Tolerance = tolerance;
@@ -355,7 +355,7 @@ namespace ZenviNia.GH.IFC
                             BoundingBox bb = brep2.GetBoundingBox(false);
                             // This overload passes false and Guid.Empty instead of the reference
                             // id. The id is attached afterwards through mRhinoId.
-                            IfcGeometricRepresentationItem gri = IfcSolidModel.convert(belvaFenPriority.Instance.Database, brep2, options, false, Guid.Empty, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem gri = IfcSolidModel.ConvertBrepCore(belvaFenPriority.Instance.Database, brep2, options, false, Guid.Empty, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Convert(gri));
                             setData(belvaFenPriority.Instance.Database, ids);
@@ -374,13 +374,13 @@ namespace ZenviNia.GH.IFC
                                     {
                                         Point3f pt = mesh.Vertices[a];
                                         Point3d p0 = new Point3d(pt.X, pt.Y, pt.Z);
-                                        Geometry.TreeNode<int, Geometry.PointLocation> tn = octree.near(p0);
+                                        Geometry.TreeNode<int, Geometry.PointLocation> tn = octree.Find(p0);
                                         if (tn != null)
-                                            map[a] = tn.mIndex;
+                                            map[a] = tn.Index;
                                         else
                                         {
                                             int j = welded.Vertices.Count;
-                                            octree.add(j, p0);
+                                            octree.Add(j, p0);
                                             map[a] = j;
                                             welded.Vertices.Add(p0);
                                         }
@@ -399,7 +399,7 @@ namespace ZenviNia.GH.IFC
                                     {
                                         if (db.mRelease > DB.ReleaseVersion.IFC2X3)
                                         {
-                                            IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convert(db, mesh, options, ids);
+                                            IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convertToIfc(db, mesh, options, ids);
                                             if (tfc != null)
                                             {
                                                 DA.SetData(0, new GH_IFCTessellatedFaceSet(tfc));
@@ -469,10 +469,10 @@ namespace ZenviNia.GH.IFC
                 // solid returns null when the Brep cannot be expressed as a connected face set. In
                 // that case, or when pfs is null, or when the rebuilt Brep is invalid, the output
                 // is left empty with no message.
-                IfcConnectedFaceSet cfs = IfcConnectedFaceSet.solid(brep, gti);
+                ZenviNia.Geometry.BrepFaceMapper cfs = IfcConnectedFaceSet.BuildMeshData(brep, gti);
                 if (cfs != null)
                 {
-                    IfcPolygonalFaceSet pfs = cfs.convert(db, null);
+                    IfcPolygonalFaceSet pfs = cfs.ToIfcPolygonalFaceSet(db, new List<int>());
                     if(pfs != null)
                     {
                         Brep b = pfs.getBrep(new IfcRepresentationItem.GeometryGenerateOptions(gti, true), null);

@@ -38,7 +38,7 @@ namespace ZenviNia.GH.IFC
             {
                 // The first item seeds the representation, so the list must have at least one
                 // element; the remaining items are appended after it, keeping input order.
-                IfcShapeRepresentation rep = IfcShapeRepresentation.mry(((GH_IFCRepresentationItem)reps[0]).Value as IfcRepresentationItem);
+                IfcShapeRepresentation rep = IfcShapeRepresentation.constructBody(((GH_IFCRepresentationItem)reps[0]).Value as IfcRepresentationItem);
                 foreach (GH_IFCRepresentationItem item in reps.Skip(1))
                     rep.Items.Add(item.Value as IfcRepresentationItem);
                 GH_IFCShapeModel ghr = new GH_IFCShapeModel(rep);
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                 // and may add to it before the mapped item's id is appended.
                 List<int> pids = new List<int>();
                 plane.Origin = plane.Origin;
-                IfcMappedItem mi = new IfcMappedItem(map.Value as IfcRepresentationMap, new IfcCartesianTransformationOperator3D(belvaFenPriority.Instance.Database, plane, pids));
+                IfcMappedItem mi = new IfcMappedItem(map.Value as IfcRepresentationMap, IfcCartesianTransformationOperator3D.construct(belvaFenPriority.Instance.Database, Transform.PlaneToPlane(Plane.WorldXY, plane), pids));
                 // The mapped item's id goes last, after any ids added while the operator was
                 // built.
                 pids.Add(mi.StepId);

@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
             }
             // Without a sub-context, the first item decides how the representation is created, and
             // the remaining items are appended in input order.
-            IfcShapeRepresentation representation = IfcShapeRepresentation.mry(items[0]);
+            IfcShapeRepresentation representation = IfcShapeRepresentation.constructBody(items[0]);
             foreach (IfcRepresentationItem item in items.Skip(1))
                 representation.Items.Add(item);
             GH_IFCShapeModel representationModel = new GH_IFCShapeModel(representation);

@@ -43,15 +43,15 @@ namespace ZenviNia.GH.IFC
                     MeshingParameters mp = MeshingParameters.Minimal;
                     // Meshing tolerance is 0.025 scaled from CAD units, and the minimum edge is
                     // five times it.
-                    mp.Tolerance = 0.025 * GGRhino.GGRhino.mScaleFromCAD;
+                    mp.Tolerance = 0.025 * SolviFen.GGRhino.mScaleFromCAD;
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
                     IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database);
                     if (option.GenerateAdvancedBreps)
                     {
                         if (solid)
-                            shell = new IfcClosedShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Database, dupBrep, option));
+                            shell = new IfcClosedShell(IfcConnectedFaceSet.CreateFacesFromBrep(belvaFenPriority.Instance.Database, dupBrep, option));
                         else
-                            shell = new IfcOpenShell(IfcConnectedFaceSet.createFaces(belvaFenPriority.Instance.Database, dupBrep, option));
+                            shell = new IfcOpenShell(IfcConnectedFaceSet.CreateFacesFromBrep(belvaFenPriority.Instance.Database, dupBrep, option));
                     }
                     else
                     {
@@ -63,9 +63,9 @@ namespace ZenviNia.GH.IFC
                         option.MeshingParameters.Tolerance = dupBrep.GetBoundingBox(false).Diagonal.Length / 500;
                         option.MeshingParameters.MinimumEdgeLength = 5 * option.MeshingParameters.Tolerance;
                         if (solid)
-                            shell = IfcClosedShell.Create(belvaFenPriority.Instance.Database, dupBrep, option);
+                            shell = IfcClosedShell.CreateFromBrep(belvaFenPriority.Instance.Database, dupBrep, option);
                         else
-                            shell = IfcOpenShell.Create(belvaFenPriority.Instance.Database, dupBrep, option);
+                            shell = IfcOpenShell.CreateFromBrep(belvaFenPriority.Instance.Database, dupBrep, option);
                     }
                 }
                 else

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                     IfcRepresentationItem.GeometryToIfcOptions option = new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db);
                     // Coplanar mesh faces are kept as separate faces rather than merged.
                     option.MergeMeshCoPlanarFaces = false;
-                    System.Collections.Generic.List<IfcFace> cfSet = IfcConnectedFaceSet.extractFaces(db, ghMesh.Value, option);
+                    System.Collections.Generic.List<IfcFace> cfSet = IfcFace.FacesOfMesh(db, ghMesh.Value);
                     IfcShell shell = null;
                     // A closed mesh yields a closed shell; an open one yields an open shell.
                     if (ghMesh.Value.IsClosed)
@@ -82,9 +82,9 @@ namespace ZenviNia.GH.IFC
                     IfcShell shell = null;
                     // Only a solid Brep becomes a closed shell.
                     if (brep.IsSolid)
-                        shell = IfcClosedShell.Create(belvaFenPriority.Instance.Database, brep, option);
+                        shell = IfcClosedShell.CreateFromBrep(belvaFenPriority.Instance.Database, brep, option);
                     else
-                        shell = IfcOpenShell.Create(belvaFenPriority.Instance.Database, brep, option);
+                        shell = IfcOpenShell.CreateFromBrep(belvaFenPriority.Instance.Database, brep, option);
                     IfcShellBasedSurfaceModel faceBasedSurfaceModel = new IfcShellBasedSurfaceModel(shell);
                     mGeneratedObjects.Add(faceBasedSurfaceModel);
                     faceBasedSurfaceModel.mRhinoId = geo.ReferenceID;

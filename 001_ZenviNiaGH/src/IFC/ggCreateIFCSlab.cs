@@ -78,10 +78,10 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // A global host placement gives the slab no placement of its own; otherwise it gets
                // a local placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // The shape is created before the element, and Create fills ids, so the
                // representation's step ids come first and the slab's own id is appended after it.
-               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
+               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
                {
                   Guid = getGuid(""),
                   Name = name.Value,

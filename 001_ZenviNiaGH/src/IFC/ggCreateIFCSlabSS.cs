@@ -69,8 +69,8 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // No placement of its own when the host placement is global; otherwise a local
                // placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
+               IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
                {
                   Guid = getGuid(""),
                   Name = name.Value,

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     if (ro != null && ro.Geometry is Extrusion)
                     {
                         Extrusion ex = ro.Geometry as Extrusion;
-                        IfcGeometricRepresentationItem eas = IfcExtrudedAreaSolid.FromExtrusion(belvaFenPriority.Instance.Database as DatabaseIfc, ex, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
+                        IfcGeometricRepresentationItem eas = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database as DatabaseIfc, ex, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
                         // A null result means the extrusion could not be expressed that way, so
                         // control falls through to the general Brep path below.
                         if (eas != null)
@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                             // input is never modified.
                             Brep body = b.DuplicateBrep();
                             body.GetBoundingBox(false);
-                            IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.Create(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
+                            IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
                             ifcBrep.mRhinoId = geom.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(ifcBrep));
                             setData(db, messageGuid);
@@ -103,9 +103,9 @@ namespace ZenviNia.GH.IFC
                                 Point3d ptD = new Point3d(pt.X, pt.Y, pt.Z); ;
                                 // A vertex that falls in an existing octree node reuses that
                                 // node's index, so coincident points collapse to one vertex.
-                                Geometry.TreeNode<int, Geometry.PointLocation> tn = no.GetContainingNode(ptD);
+                                Geometry.TreeNode<int, Geometry.PointLocation> tn = no.Find(ptD);
                                 if (tn != null)
-                                    vertexLookup[i] = tn.mItem;
+                                    vertexLookup[i] = tn.Index;
                                 else
                                 {
                                     // The new vertex index equals the current count, which keeps

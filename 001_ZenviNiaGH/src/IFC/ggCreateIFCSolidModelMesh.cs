@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                                 // Conversion works on a copy so the incoming Brep stays untouched.
                                 Brep body = b.DuplicateBrep();
                                 body.GetBoundingBox(false);
-                                IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.Create(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
+                                IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
                                 ifcBrep.mRhinoId = geom.ReferenceID;
                                 DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(ifcBrep));
                                 setData(db, messageGuid);
@@ -107,9 +107,9 @@ namespace ZenviNia.GH.IFC
                                 {
                                     Point3f pt = mesh.Vertices[i];
                                     Point3d ptD = new Point3d(pt.X, pt.Y, pt.Z); ;
-                                    Geometry.TreeNode<int, Geometry.PointLocation> tn = no.GetContainingNode(ptD);
+                                    Geometry.TreeNode<int, Geometry.PointLocation> tn = no.Find(ptD);
                                     if (tn != null)
-                                        vertexLookup[i] = tn.mItem;
+                                        vertexLookup[i] = tn.Index;
                                     else
                                     {
                                         // Using the current vertex count as the index keeps octree

@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
 						mp.JaggedSeams = false;
                         // Convert fills styleIds and mGeneratedObjects. styleIds is then handed to
                         // setData.
-                        IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, new IfcRepresentationItem.GeometryToIfcOptions(profileTol, mp, belvaFenPriority.Instance.Database) { ExtrusionFaceBased = true }, geom.ReferenceID, styleIds, mGeneratedObjects);
+                        IfcGeometricRepresentationItem rep = IfcSolidModel.ConvertBrepWithGuid(db, b, new IfcRepresentationItem.GeometryToIfcOptions(profileTol, mp, belvaFenPriority.Instance.Database) { ExtrusionFaceBased = true }, geom.ReferenceID, styleIds, mGeneratedObjects);
                         rep.mRhinoId = geom.ReferenceID;
                         DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
                         setData(belvaFenPriority.Instance.Database, styleIds);

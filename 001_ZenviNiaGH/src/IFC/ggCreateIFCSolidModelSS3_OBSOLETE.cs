@@ -90,7 +90,7 @@ namespace ZenviNia.GH.IFC
                     b.GetBoundingBox(false);
                     // Only the brep path uses TOL and the meshing parameters.
                     IfcRepresentationItem.GeometryToIfcOptions opts = new IfcRepresentationItem.GeometryToIfcOptions(tol, mp, db) { ExtrusionFaceBased = true };
-                    IfcGeometricRepresentationItem geo = IfcSolidModel.Create(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
+                    IfcGeometricRepresentationItem geo = IfcSolidModel.ConvertBrepWithGuid(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
                     // The result of Create is used without a null check. A null result throws and
                     // is reported by the catch below.
                     geo.mRhinoId = geom.ReferenceID;
@@ -111,10 +111,10 @@ namespace ZenviNia.GH.IFC
                         {
                             Point3f pti=  mesh.Vertices[i];
                             Point3d pt = new Point3d(pti.X, pti.Y, pti.Z);
-                            var node = tree.Search(pt);
+                            var node = tree.Find(pt);
                             if (node != null)
                             {
-                                map[i] = node.mItem;
+                                map[i] = node.Index;
                             }
                             else
                             {

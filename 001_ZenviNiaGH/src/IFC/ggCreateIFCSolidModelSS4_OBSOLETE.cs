@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                     // passed to it.
                     Brep b = br.DuplicateBrep();
                     b.GetBoundingBox(false);                    
-                    IfcGeometricRepresentationItem geo = IfcSolidModel.Create(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
+                    IfcGeometricRepresentationItem geo = IfcSolidModel.ConvertBrepWithGuid(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
                     // The result of Create is used without a null check. A null result throws and
                     // is reported by the catch below.
                     geo.mRhinoId = geom.ReferenceID;
@@ -114,9 +114,9 @@ namespace ZenviNia.GH.IFC
                         {
                             Point3f pti=  mesh.Vertices[i];
                             Point3d pt = new Point3d(pti.X, pti.Y, pti.Z);
-                            var node = tree.Search(pt);
+                            var node = tree.Find(pt);
                             if (node != null)
-                                map[i] = node.mItem;
+                                map[i] = node.Index;
                             else
                             {
                                 int index = m.Vertices.Count;

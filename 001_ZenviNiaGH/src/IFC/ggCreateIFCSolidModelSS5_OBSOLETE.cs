@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                     Extrusion extr = ro.Geometry as Extrusion;
                     if (extr != null)
                     {
-                        IfcGeometricRepresentationItem geo = IfcExtrudedAreaSolid.Create(belvaFenPriority.Instance.Database, extr, new IfcRepresentationItem.GeometryToIfcOptions(tol, belvaFenPriority.Instance.Database), geom.ReferenceID, solidDisplays, mGeneratedObjects);
+                        IfcGeometricRepresentationItem geo = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extr, new IfcRepresentationItem.GeometryToIfcOptions(tol, belvaFenPriority.Instance.Database), geom.ReferenceID, solidDisplays, mGeneratedObjects);
                         if (geo != null)
                         {
                             geo.mRhinoId = geom.ReferenceID;
@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IFC
                     // passed to it.
                     Brep b = br.DuplicateBrep();
                     b.GetBoundingBox(false);                    
-                    IfcGeometricRepresentationItem geo = IfcSolidModel.Create(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
+                    IfcGeometricRepresentationItem geo = IfcSolidModel.ConvertBrepWithGuid(db, b, opts, geom.ReferenceID, solidDisplays, mGeneratedObjects);
                     // The result of Create is used without a null check. A null result throws here
                     // and is reported by the catch below.
                     geo.mRhinoId = geom.ReferenceID;
@@ -148,9 +148,9 @@ namespace ZenviNia.GH.IFC
                             // The octree and the new mesh take double-precision points, so each
                             // vertex is widened from Point3f.
                             Point3d pt = new Point3d(pti.X, pti.Y, pti.Z);
-                            var node = tree.Search(pt);
+                            var node = tree.Find(pt);
                             if (node != null)
-                                map[i] = node.mItem;
+                                map[i] = node.Index;
                             else
                             {
                                 int index = m.Vertices.Count;

@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
                     // The duplicate is converted, so the input Brep is left unchanged.
                     Brep b = brep.DuplicateBrep();
                     BoundingBox bb1 = b.GetBoundingBox(false);
-                    IfcGeometricRepresentationItem rep = IfcSolidModel.Convert(db, b, options, geom.ReferenceID, styleIds, mGeneratedObjects);
+                    IfcGeometricRepresentationItem rep = IfcSolidModel.ConvertBrepWithGuid(db, b, options, geom.ReferenceID, styleIds, mGeneratedObjects);
                     rep.mRhinoId = geom.ReferenceID;
                     DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(rep));
                     setData(belvaFenPriority.Instance.Database, styleIds);

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                             Extrusion ex = ro.Geometry as Extrusion;
                             // The extrusion path builds fresh options from the length input only,
                             // so tolerance, face-based and the other inputs do not apply to it.
-                            IfcGeometricRepresentationItem eas = IfcExtrudedAreaSolid.FromExtrusion(belvaFenPriority.Instance.Database as DatabaseIfc, ex, new GeometryToIfcOptions(length, belvaFenPriority.Instance.Database as DatabaseIfc), geom.ReferenceID, messageGuid, mGeneratedObjects);
+                            IfcGeometricRepresentationItem eas = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database as DatabaseIfc, ex, new GeometryToIfcOptions(length, belvaFenPriority.Instance.Database as DatabaseIfc), geom.ReferenceID, messageGuid, mGeneratedObjects);
                             if (eas != null)
                             {
                                 eas.mRhinoId = geom.ReferenceID;
@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
                             {
                                 Brep body = b.DuplicateBrep();
                                 body.GetBoundingBox(false);
-                                IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.Create(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
+                                IfcGeometricRepresentationItem ifcBrep = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database as DatabaseIfc, body, conversionOptions, geom.ReferenceID, messageGuid, mGeneratedObjects);
                                 ifcBrep.mRhinoId = geom.ReferenceID;
                                 DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(ifcBrep));
                                 setData(db, messageGuid);
@@ -131,11 +131,11 @@ namespace ZenviNia.GH.IFC
                                 {
                                     Point3f pt = mesh.Vertices[i];
                                     Point3d ptD = new Point3d(pt.X, pt.Y, pt.Z);
-                                    Geometry.TreeNode<int, Geometry.PointLocation> tn = no.GetContainingNode(ptD);
+                                    Geometry.TreeNode<int, Geometry.PointLocation> tn = no.Find(ptD);
                                     // Coincident vertices map to the index already stored in the
                                     // octree node.
                                     if (tn != null)
-                                        vertexLookup[i] = tn.mItem;
+                                        vertexLookup[i] = tn.Index;
                                     else
                                     {
                                         // Index equals the vertex count so the lookup and the

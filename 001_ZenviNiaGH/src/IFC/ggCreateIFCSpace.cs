@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
                 if (pl != null)
                     space.ObjectPlacement = pl.Value as IfcObjectPlacement;
                 if (rep != null)
-                    space.Representation = IfcProductDefinitionShape.constructFromRepresentation(rep, allocationsWithRepresentation);
+                    space.Representation = IfcProductDefinitionShape.CreateFromItem(rep, allocationsWithRepresentation);
                 // The space's own step id is added last, after any representation ids.
                 allocationsWithRepresentation.Add(space.StepId);
                 GH_IFCSpace site = new GH_IFCSpace(space);

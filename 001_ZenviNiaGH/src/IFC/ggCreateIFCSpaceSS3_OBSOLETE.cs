@@ -128,7 +128,7 @@ namespace ZenviNia.GH.IFC
                 }
                 // No placement is applied in this component; only the representation is optional.
                 if (rep != null)
-                    space.Representation = IfcProductDefinitionShape.constructFromRepresentation(rep, allocationsWithRepresentation);
+                    space.Representation = IfcProductDefinitionShape.CreateFromItem(rep, allocationsWithRepresentation);
                 allocationsWithRepresentation.Add(space.StepId);
                 GH_IFCSpace site = new GH_IFCSpace(space);
                 setData(belvaFenPriority.Instance.Database, allocationsWithRepresentation);

@@ -103,7 +103,7 @@ namespace ZenviNia.GH.IFC
                         IfcRepresentationItem ifcRepresentation = ghir.Value as IfcRepresentationItem;
                         // A representation from another database is duplicated into this model
                         // first, because entities cannot reference across databases.
-                        if (ifcRepresentation.Database.Id != model.Id)
+                        if (ifcRepresentation.Database.DatabaseId != model.DatabaseId)
                             ifcRepresentation = model.Factory.Duplicate(ifcRepresentation);
                         IfcGeometricRepresentationItem igri = ifcRepresentation as IfcGeometricRepresentationItem;
                         IfcMappedItem imi = ifcRepresentation as IfcMappedItem;
@@ -139,7 +139,7 @@ namespace ZenviNia.GH.IFC
                         // A shape needs a placement. When none was given, one is created at world
                         // XY relative to the parent, and its ids are added to items.
                         if (sele.ObjectPlacement == null)
-                            sele.ObjectPlacement = ifcParent.CreatePlacement(Plane.WorldXY, items);
+                            sele.ObjectPlacement = ifcParent.RelativePlacement(Plane.WorldXY, items);
                         sele.Representation = shape;
                     }
                 }

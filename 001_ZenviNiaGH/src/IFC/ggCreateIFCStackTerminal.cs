@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                     }
                     // This list gathers the shape's step ids first, then the terminal's id.
                     List<int> ids = new List<int>();
-                    IfcStackTerminal stu = new IfcStackTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.FromRepresentationItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = ghName.Value, PredefinedType = pdIfc };
+                    IfcStackTerminal stu = new IfcStackTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = ghName.Value, PredefinedType = pdIfc };
                     // The StepId is available only after construction, so it is appended last.
                     ids.Add(stu.StepId);
                     

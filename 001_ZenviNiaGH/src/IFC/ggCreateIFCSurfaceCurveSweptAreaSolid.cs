@@ -71,7 +71,7 @@ namespace ZenviNia.GH.IFC
                             // The position is always WorldXY. The directrix is converted here in
                             // the same call that builds the solid, and its new ids are added to
                             // the same list.
-                            IfcSurfaceCurveSweptAreaSolid scsas = new IfcSurfaceCurveSweptAreaSolid(ipd, Rhino.Geometry.Plane.WorldXY, IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids), (gsurf.Value as IfcSurface), ids);
+                            IfcSurfaceCurveSweptAreaSolid scsas = new IfcSurfaceCurveSweptAreaSolid(ipd, Rhino.Geometry.Plane.WorldXY, IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, directrix2, new IfcRepresentationItem.ConvertCurveOptions(tol, belvaFenPriority.Instance.Database.Tolerance, atol), ids), (gsurf.Value as IfcSurface), ids);
                             // All ids collected by the conversion and the constructor are
                             // registered with the model before the output is set.
                             setData(belvaFenPriority.Instance.Database, ids);

@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC {
                         v = pt - Point3d.Origin;
                     }
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(md);
-                    IfcProfileDef profile = IfcProfileDef.ift(md, "Profile", crvPlanar, opts, idOffset);
+                    IfcProfileDef profile = IfcProfileDef.Convert(md, "Profile", crvPlanar, opts, idOffset);
                     // A null profile skips the output, but setData still runs with the ids already
                     // created.
                     if (profile != null) {

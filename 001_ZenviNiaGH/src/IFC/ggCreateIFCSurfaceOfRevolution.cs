@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC {
                     crvPlanar.Transform(Transform.ChangeBasis(Plane.WorldXY, plane));
                     List<int> idOffset = new List<int>();
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
-                    IfcProfileDef profile = IfcProfileDef.ift(belvaFenPriority.Instance.Database, "Profile", crvPlanar, opts, idOffset);
+                    IfcProfileDef profile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "Profile", crvPlanar, opts, idOffset);
                     profile.ProfileType = IfcProfileTypeEnum.CURVE;
                     GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfRevolution(profile, plane, new IfcAxis1Placement(belvaFenPriority.Instance.Database, Point3d.Origin, Vector3d.YAxis, idOffset), idOffset));
                     DA.SetData(0, ghSurf);

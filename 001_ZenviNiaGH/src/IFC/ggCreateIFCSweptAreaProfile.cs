@@ -145,7 +145,7 @@ namespace ZenviNia.GH.IFC
         // becomes the reference surface of the sweep.
         if (!curve3.TryGetPlane(out planeOut, tolerance))
         return;
-        IfcCurve p = IfcBoundedCurve.jmg(belvaFenPriority.Instance.Database, curve3, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, toleranceAngleRadians), stepIDs);
+        IfcCurve p = IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, curve3, new IfcRepresentationItem.ConvertCurveOptions(tolerance, belvaFenPriority.Instance.Database.Tolerance, toleranceAngleRadians), stepIDs);
         IfcSurfaceCurveSweptAreaSolid curveSweptAreaSolid = new IfcSurfaceCurveSweptAreaSolid(ifcProfileDef, Plane.WorldXY, p, (IfcSurface) new IfcPlane(belvaFenPriority.Instance.Database, planeOut, stepIDs), stepIDs);
         if (curveSweptAreaSolid == null)
           return;

@@ -99,7 +99,7 @@ namespace ZenviNia.GH.IFC
                     }
                     // A reference from another database is duplicated into the target database
                     // before it is associated.
-                    if (ccr.Database.Id != db.Id)
+                    if (ccr.Database.DatabaseId != db.DatabaseId)
                         cr = db.Factory.Duplicate<IfcClassificationReference>(cr);
                     // The association runs after hosting so the system is already placed when the
                     // classification attaches.

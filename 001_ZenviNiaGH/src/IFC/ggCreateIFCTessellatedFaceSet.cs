@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
       // IFC2x3 lacks tessellated face sets, so that release always goes to the shell fallback.
       if (database.mRelease > ReleaseVersion.IFC2x3)
       {
-        IfcTessellatedFaceSet ifcTessellatedFaceSet = IfcTessellatedFaceSet.nfo(database, gh.Value, ifcOptions2, stepIDs);
+        IfcTessellatedFaceSet ifcTessellatedFaceSet = IfcTessellatedFaceSet.convertToIfc(database, gh.Value, ifcOptions2, stepIDs);
         if (ifcTessellatedFaceSet != null)
         {DA.SetData(0, (object) new GH_IFCTessellatedFaceSet(ifcTessellatedFaceSet));setData(belvaFenPriority.Instance.Database, stepIDs);return;}
       }
@@ -70,12 +70,12 @@ namespace ZenviNia.GH.IFC
           // The active Rhino document's absolute tolerance is preferred; the database tolerance is
           // used when no document is open.
           ifcOptions3.DeviationTolerance = activeDoc != null ? activeDoc.ModelAbsoluteTolerance : database.Tolerance;
-          Brep b2 = IfcRepresentationItem.igm(b1, ifcOptions3);
+          Brep b2 = IfcRepresentationItem.SplitKinkyFacesWithinLimit(b1, ifcOptions3);
           // A polygonal face set is tried only when the prepared brep also converts to a connected
           // face set.
-          if (IfcConnectedFaceSet.hto(b2, ifcOptions3) != null)
+          if (IfcConnectedFaceSet.BuildMeshData(b2, ifcOptions3) != null)
           {
-            IfcPolygonalFaceSet polygonalFaceSet = IfcPolygonalFaceSet.idf(database, b2, stepIDs);
+            IfcPolygonalFaceSet polygonalFaceSet = IfcPolygonalFaceSet.convert(database, b2, stepIDs);
             if (polygonalFaceSet != null)
             {DA.SetData(0, (object) new GH_IFCTessellatedFaceSet((IfcTessellatedFaceSet) polygonalFaceSet));setData(database, stepIDs);return;}
           }

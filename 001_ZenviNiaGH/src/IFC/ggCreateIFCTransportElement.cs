@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
           catch (Exception) { }
         
         List<int> ids = new List<int>();
-        IfcTransportElement te = new IfcTransportElement((IfcSpatialStructureElement)space.Value, null, IfcProductDefinitionShape.Create((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
+        IfcTransportElement te = new IfcTransportElement((IfcSpatialStructureElement)space.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ri.Value, ids)) { Guid = getGuid(""), Name = name.Value };
         ids.Add(te.StepId);
         GH_IFCElement gte = new GH_IFCElement(te);
 

@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
                     IfcAxis2Placement3D placement = parent.Database.Factory.XYPlanePlacement;
                     // The placement is nested in the host's placement when the object is
                     // aggregated, and absolute otherwise.
-                    IfcProduct ifcHost = (parent.IfcDecomposes == null ? null : parent.IfcDecomposes.RelatingObject as IfcProduct);
+                    IfcProduct ifcHost = (parent.Decomposes == null ? null : parent.Decomposes.RelatingObject as IfcProduct);
                     if (ifcHost == null)
                         parent.ObjectPlacement = new IfcLocalPlacement(placement);
                     else

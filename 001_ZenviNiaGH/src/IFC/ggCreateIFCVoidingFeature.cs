@@ -72,10 +72,10 @@ namespace ZenviNia.GH.IFC
             IfcLocalPlacement origPlacement = ifcElement.ObjectPlacement as IfcLocalPlacement;
             // Shared placement rule: host-relative when transforming or the host lies in the XY
             // plane, otherwise built from world XY.
-            if (transformShape || (origPlacement != null && origPlacement.isXYPlane(origPlacement.Database.Tolerance)))
+            if (transformShape || (origPlacement != null && origPlacement.IsXYPlane(origPlacement.Database.Tolerance)))
                 localPlacement = new IfcLocalPlacement(origPlacement, ifcElement.Database.Factory.XYPlanePlacement);
             else
-                localPlacement = ifcElement.GetPlacement(Plane.WorldXY, ownerHistory);
+                localPlacement = ifcElement.RelativePlacement(Plane.WorldXY, ownerHistory);
 
             string Nm = "";
             string Description = "";
@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
             if (ifcElement.Database.Release < ReleaseVersion.IFC4)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "IfcVoidingFeature not valid in release prior to IFC4");
-                IfcOpeningElement openingElement = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory));
+                IfcOpeningElement openingElement = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory));
                 // An explicit Object Type wins; otherwise a concrete type name such as its enum
                 // name is stored, while NOTDEFINED and USERDEFINED leave ObjectType unset.
                 if (DA.GetData(5, ref objType))
@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
             }
             else
             {
-                IfcVoidingFeature voidElement = new IfcVoidingFeature(ifcElement, localPlacement, IfcProductDefinitionShape.Create(ifcShape, ownerHistory))
+                IfcVoidingFeature voidElement = new IfcVoidingFeature(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
                 {
                     PredefinedType = ePredefined
                 };

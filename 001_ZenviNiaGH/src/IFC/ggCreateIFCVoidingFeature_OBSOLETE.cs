@@ -73,17 +73,17 @@ namespace ZenviNia.GH.IFC
                 IfcLocalPlacement placement = null;
                 // Unlike the opening component, a non-XY host placement gets a new WorldXY
                 // placement added through the element, and its entities go into ids.
-                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.isXYPlanePlacement(elemPlacement.Database.Tolerance))
-                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Model.Factory.XYPlanePlacement);
+                if (ifcElement.ObjectPlacement is IfcLocalPlacement elemPlacement && elemPlacement.IsXYPlane(elemPlacement.Database.Tolerance))
+                    placement = new IfcLocalPlacement(elemPlacement, ifcElement.Database.Factory.XYPlanePlacement);
                 else
-                    placement = ifcElement.addObjectPlacement(Rhino.Geometry.Plane.WorldXY, ids);
+                    placement = ifcElement.RelativePlacement(Rhino.Geometry.Plane.WorldXY, ids);
                 // IfcVoidingFeature only exists from IFC4; older releases fall back to an
                 // IfcOpeningElement with the type written into ObjectType.
                 if (belvaFenPriority.Instance.Database.mRelease < ReleaseVersion.IFC4)
                 {
                     if (string.IsNullOrEmpty(param.Value.mObjectType))
                         param.Value.mObjectType = ifcEnum.ToString();
-                    IfcOpeningElement op = new IfcOpeningElement(element.Value as IfcElement, placement, IfcProductDefinitionShape.constructFrom(rep.Value as IfcRepresentationItem, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    IfcOpeningElement op = new IfcOpeningElement(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                     // The output is rewrapped as GH_IFCOpeningElement so the Fills component,
                     // which reads that wrapper type, accepts it.
                     element = new GH_IFCOpeningElement(op);                        
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
                 }
                 else
                 {
-                    subtraction = new IfcVoidingFeature(element.Value as IfcElement, placement, IfcProductDefinitionShape.constructFrom(rep.Value as IfcRepresentationItem, ids)) { PredefinedType = ifcEnum, GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    subtraction = new IfcVoidingFeature(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { PredefinedType = ifcEnum, GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                     // For IFC4 the voiding feature is output in a plain element wrapper, with its
                     // predefined type set directly.
                     element = new GH_IFCElement(subtraction);

@@ -58,10 +58,10 @@ namespace ZenviNia.GH.IFC
                IfcProduct product = ifcProduct.Value as IfcProduct;
                // A global host placement gives the wall no placement of its own; otherwise it gets
                // a local placement at the origin.
-               IfcObjectPlacement op = product.ObjectPlacement.IsGlobal(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+               IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // GlobalId, Name, Description, ObjectType and Tag are all copied from the element
                // parameters.
-               IfcWall ifcWall = new IfcWall(product, op, IfcProductDefinitionShape.Create(ifcProfile.Value, ids))
+               IfcWall ifcWall = new IfcWall(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
                {
                   GlobalId = elemType.Value.GlobalId,
                   Name = elemType.Value.Name,

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
                         catch (Exception) { }
                     }
                     List<int> entities = new List<int>();
-                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.FromRepresentationItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = wallTypeEnum };
+                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.CreateFromItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = wallTypeEnum };
                     // The wall id joins the shape entity ids before setData receives them.
                     entities.Add(wall.StepId);
                     GH_IFCBuildingElement ghWall = new GH_IFCBuildingElement(wall);

@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
                     // A host placement on the XY plane within tolerance gives a null placement;
                     // otherwise the wall sits at the origin.
                     IfcObjectPlacement placement = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.FromRepresentationItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = wallTypeEnum };
+                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.CreateFromItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value, PredefinedType = wallTypeEnum };
                     wall.SetMaterial(mat);
                     // The wall id joins the shape entity ids so setData receives every entity
                     // created here.

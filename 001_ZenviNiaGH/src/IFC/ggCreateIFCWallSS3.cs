@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     // A host placement already on the XY plane (within the model tolerance) gives
                     // a null placement; otherwise the wall is placed at the origin.
                     IfcObjectPlacement placement = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.FromRepresentationItem(ghRepItem.Value as IfcRepresentationItem, entities)) { GlobalId = ghEParams.Value.GlobalId, Name = ghEParams.Value.Name, Description = ghEParams.Value.Description, ObjectType = ghEParams.Value.ObjectType, Tag = ghEParams.Value.Tag };
+                    IfcWall wall = new IfcWall(product, placement, IfcProductDefinitionShape.CreateFromItem(ghRepItem.Value as IfcRepresentationItem, entities)) { GlobalId = ghEParams.Value.GlobalId, Name = ghEParams.Value.Name, Description = ghEParams.Value.Description, ObjectType = ghEParams.Value.ObjectType, Tag = ghEParams.Value.Tag };
                     // Entity ids gathered by the shape conversion plus the wall itself are handed
                     // to setData, so the wall id must be added before that call.
                     entities.Add(wall.StepId);

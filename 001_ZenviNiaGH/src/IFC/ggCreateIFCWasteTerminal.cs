@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
                     // Step ids produced while building the shape are collected here, with the
                     // terminal's id added after.
                     List<int> ids = new List<int>();
-                    IfcWasteTerminal stu = new IfcWasteTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.FromRepresentationItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = name, PredefinedType = pdIfc };
+                    IfcWasteTerminal stu = new IfcWasteTerminal((IfcSpatialStructureElement)ghST.Value, null, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ghRepItem.Value, ids), null) { Guid = getGuid(""), Name = name, PredefinedType = pdIfc };
                     // StepId exists only once the terminal is constructed, hence the append after
                     // creation.
                     ids.Add(stu.StepId);

@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                     // host.
                     if (hole != null)
                     {
-                        IfcRelVoidsElement rve = hole.VoidsElement;
+                        IfcRelVoidsElement rve = hole.VoidsElements;
                         if (rve != null)
                         {
                             IfcRelContainedInSpatialStructure ss = rve.RelatingBuildingElement.ContainedInStructure;
@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
                     // Placement is tested on the chosen host: on the XY plane within tolerance
                     // gives null, otherwise the origin.
                     IfcObjectPlacement placement = prod.ObjectPlacement.IsXYPlane(prod.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-                    IfcWindow window = new IfcWindow(prod, placement, IfcProductDefinitionShape.FromRepresentationItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value };
+                    IfcWindow window = new IfcWindow(prod, placement, IfcProductDefinitionShape.CreateFromItem(sld.Value as IfcRepresentationItem, entities)) { Guid = getGuid(""), Name = name.Value };
                     // Only an opening host gets a fills relation, and its id is passed to setData
                     // with the rest.
                     if (hole != null)

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
             // is left unchanged.
             Ifc.IfcProduct p = product.Value as Ifc.IfcProduct;
             if(p!=null)
-                p.OwnerHistory = p.Model.Factory.OwnerHistory(Ifc.IfcChangeActionEnum.DELETED);
+                p.OwnerHistory = p.Database.Factory.OwnerHistory(Ifc.IfcChangeActionEnum.DELETED);
         }
         public override Guid ComponentGuid { get { return new Guid("DD59A6DA-780A-46BC-B3DF-4433757CDCB8"); } }
 

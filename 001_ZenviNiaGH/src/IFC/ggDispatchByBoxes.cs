@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(6, ref delegateEvaluate);
                 // Factor from document units to model units, applied to boxes, their tolerance and
                 // plane origins so every test runs in model units.
-                double scale = od.Database.ScaleSI / GGRhino.GGRhino.mScaleFromCAD;
+                double scale = od.Database.ScaleSI / SolviFen.GGRhino.mScaleFromCAD;
                 List<DispatchDefinition> dispatches = new List<DispatchDefinition>();
                 foreach (Box b in boxes)
                 {

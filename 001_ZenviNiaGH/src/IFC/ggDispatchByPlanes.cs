@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddPlaneParameter(global::awn.uzl(385704), global::awn.uzl(385713), global::awn.uzl(385727), GH_ParamAccess.list);
             // Default tolerance is 0.001 converted to document units, while the fallback in the
             // solve step is a bare 0.001.
-            pManager.AddNumberParameter(global::awn.uzl(384336), global::awn.uzl(384358), global::awn.uzl(384385), GH_ParamAccess.item, 0.001 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter(global::awn.uzl(384336), global::awn.uzl(384358), global::awn.uzl(384385), GH_ParamAccess.item, 0.001 * SolviFen.GGRhino.mScaleToCAD);
             pManager.AddBooleanParameter(global::awn.uzl(384942), global::awn.uzl(382509), global::awn.uzl(381280), GH_ParamAccess.item, false);
             pManager.AddGenericParameter(global::awn.uzl(381188), global::awn.uzl(381197), global::awn.uzl(381195), GH_ParamAccess.item);
             // Only the element test is optional; plane input must be connected.

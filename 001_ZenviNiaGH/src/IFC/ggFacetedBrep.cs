@@ -30,7 +30,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("[Optional] Voids", "V", "[Optional] List of IfcClosedShell representing voids in the brep", GH_ParamAccess.list);
             // The default tolerance is 0.025 scaled by GGRhino.mScaleToCAD. For example, a scale
             // of 1 gives 0.025.
-            pManager.AddNumberParameter("[Optional] Tolerance", "T", "[Optional] Tolerance.  Default value is 1% [mm] of model tolerance", GH_ParamAccess.item, 0.025 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter("[Optional] Tolerance", "T", "[Optional] Tolerance.  Default value is 1% [mm] of model tolerance", GH_ParamAccess.item, 0.025 * SolviFen.GGRhino.mScaleToCAD);
             // Inputs 1 and 2 (voids and tolerance) are optional, so a solid is still produced when
             // only the geometry is wired.
             for (int i = 1; i <= 2; i++)
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                     // The minimum edge length is tied to the tolerance. For example, a tolerance
                     // of 0.025 gives a minimum edge length of 0.125.
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcClosedShell ics = IfcClosedShell.construct(m, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(m.Tolerance, mp, m));
+                    IfcClosedShell ics = IfcClosedShell.CreateFromBrep(m, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(m.Tolerance, mp, m));
                     List<GH_IFCClosedShell> voids = new List<GH_IFCClosedShell>();
                     // GetDataList returns false when nothing is wired to the voids input, and that
                     // case falls through to a plain IfcFacetedBrep.
@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
                     // mScaleToCAD.
                     mp.Tolerance = 0.025 * ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
                     mp.MinimumEdgeLength = 5 * mp.Tolerance;
-                    IfcClosedShell ics = IfcClosedShell.construct(belvaFenPriority.Instance.Database, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database));
+                    IfcClosedShell ics = IfcClosedShell.CreateFromBrep(belvaFenPriority.Instance.Database, br, new ZenviNia.Ifc.IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, mp, belvaFenPriority.Instance.Database));
                     List<GH_IFCClosedShell> voids = new List<GH_IFCClosedShell>();
                     if (DA.GetDataList(1, voids))
                     {

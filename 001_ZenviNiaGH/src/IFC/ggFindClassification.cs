@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             // A reference found in another database is duplicated into the elements' database
             // before it is linked. Without elements, the reference is output as found, whatever
             // database it is in.
-            if (ifcDefinitions.Count > 0 && db != null && found.Database.Guid != db.Guid)
+            if (ifcDefinitions.Count > 0 && db != null && found.Database.DatabaseId != db.DatabaseId)
                 found = db.Factory.Duplicate(found, new DuplicateOptions(db.Tolerance) { DuplicateHost = true }) as IfcClassificationReference;
             DA.SetData(0, new GH_IFCClassificationReference(found));
             // Some references have only a description, so that is shown when the name is null or
@@ -316,7 +316,7 @@ namespace ZenviNia.GH.IFC
                 this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Could not find classification item " + name);
                 return;
             }
-            if (ifcDefinitions.Count > 0 && db != null && found.Database.Guid != db.Guid)
+            if (ifcDefinitions.Count > 0 && db != null && found.Database.DatabaseId != db.DatabaseId)
                 found = db.Factory.Duplicate(found, new DuplicateOptions(db.Tolerance) { DuplicateHost = true }) as IfcClassificationReference;
             DA.SetData(0, new GH_IFCClassificationReference(found));
             if (ifcDefinitions.Count <= 0)

@@ -52,13 +52,13 @@ namespace ZenviNia.GH.IFC
                 // The change of basis maps world coordinates into the plane's frame. Every item of
                 // every product is transformed before the root placement is set to the plane, so
                 // the geometry ends up where it was, relative to the new placement.
-                IfcRepresentationItem.Transformation t = new IfcRepresentationItem.Transformation(Transform.ChangeBasis(Plane.WorldXY, plane));
+                IfcRepresentationItem.PointTransformer t = new IfcRepresentationItem.PointTransformer(Transform.ChangeBasis(Plane.WorldXY, plane));
                 foreach (IfcProduct product in products)
                 {
                     if (product.Representation != null)
                     {
                         foreach (IfcRepresentationItem item in product.Representation.Representations.SelectMany(x => x.Items))
-                            item.transform(t);
+                            item.TransformGeometry(t);
                     }
                 }
                 (root.ObjectPlacement as IfcLocalPlacement).RelativePlacement = new IfcAxis2Placement3D(project.Database, plane);
@@ -69,7 +69,7 @@ namespace ZenviNia.GH.IFC
             {
                 if (product.Representation != null)
                 {
-                    IfcShapeModel model = product.Representation.BodyRepresentation();
+                    IfcShapeModel model = product.Representation.bodyShape();
                     IfcRepresentationItem.GeometryGenerateOptions options = new IfcRepresentationItem.GeometryGenerateOptions(product.Database);
                     // Faceted breps with more than 100 faces are generated differently from
                     // smaller ones. This limit decides how large faceted items come back.
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                         {
                             IfcGeometricRepresentationItem igri = item as IfcGeometricRepresentationItem;
                             List<IfcRepresentationItem> dependent = new List<IfcRepresentationItem>();
-                            List<GeometryBase> geometries = igri.Brep(options, cache, ref dependent);
+                            List<GeometryBase> geometries = igri.GenerateGeometry(options, cache, ref dependent);
                             // Only a single resulting geometry is examined further. A single
                             // non-mesh geometry, or a mesh with one piece, adds nothing to items.
                             if (geometries.Count == 1)
@@ -111,7 +111,7 @@ namespace ZenviNia.GH.IFC
                                             // leaving products processed so far already altered.
                                             if(mMesh.IsClosed)
                                             {
-                                                IEnumerable<IfcGeometricRepresentationItem> solids = IfcSolidModel.CreateFromMesh(project.Database, mMesh, opts, true);
+                                                IEnumerable<IfcGeometricRepresentationItem> solids = IfcSolidModel.ConvertMesh(project.Database, mMesh, opts, true);
                                                 if (solids != null && solids.Count()>0)
                                                 {
                                                     items.AddRange(solids);

@@ -197,7 +197,7 @@ namespace ZenviNia.GH.IFC
                 double tol = pd.Database.Tolerance, angleTol = pd.Database.ToleranceAngleRadians;
                 // The same styleIds list is passed to both the curve conversion and the solid, so
                 // setData receives ids from both.
-                GH_IFCSweptAreaSolid sa = new GH_IFCSweptAreaSolid(new IfcSurfaceCurveSweptAreaSolid(pd, gp.Value, IfcBoundedCurve.Convert(belvaFenPriority.Instance.Database, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIds), (IfcSurface)gs.Value, styleIds));
+                GH_IFCSweptAreaSolid sa = new GH_IFCSweptAreaSolid(new IfcSurfaceCurveSweptAreaSolid(pd, gp.Value, IfcBoundedCurve.convertToIFCCurve(belvaFenPriority.Instance.Database, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), styleIds), (IfcSurface)gs.Value, styleIds));
                 setData(belvaFenPriority.Instance.Database, styleIds);
                 DA.SetData(0, sa);
             }

@@ -169,7 +169,7 @@ namespace ZenviNia.GH.IFC
                         {
                             if (ro.Geometry is Extrusion extrusion)
                             {
-                                IfcGeometricRepresentationItem solid = IfcExtrudedAreaSolid.fromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, belvaFenPriority.Instance.Database), geom.ReferenceID, colourInts, mGeneratedObjects);
+                                IfcGeometricRepresentationItem solid = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, belvaFenPriority.Instance.Database), geom.ReferenceID, colourInts, mGeneratedObjects);
                                 if (solid != null)
                                 {
                                     solid.mRhinoId = geom.ReferenceID;
@@ -209,7 +209,7 @@ namespace ZenviNia.GH.IFC
                                         }
                                         if (!planar)
                                         {
-                                            List<IfcFace> faces = IfcConnectedFaceSet.computeAdvancedFaces(db, brep, options);
+                                            List<IfcFace> faces = IfcConnectedFaceSet.CreateFacesFromBrep(db, brep, options);
                                             if (faces != null)
                                             {
                                                 IfcFaceBasedSurfaceModel fbsm = new IfcFaceBasedSurfaceModel(new IfcOpenShell(faces));
@@ -221,11 +221,11 @@ namespace ZenviNia.GH.IFC
                                         }
                                     }
                                     // Reached when advanced faces are off, when all faces are
-                                    // planar, or when computeAdvancedFaces returned null.
-                                    PolygonalFaces cfs = IfcConnectedFaceSet.computePolygonalFaces(brep, options);
+                                    // planar, or when CreateFacesFromBrep returned null.
+                                    BrepFaceMapper cfs = IfcConnectedFaceSet.BuildMeshData(brep, options);
                                 if (cfs != null)
                                 {
-                                    IfcPolygonalFaceSet pfs = cfs.toPolygonalFaceSet(db, colourInts);
+                                    IfcPolygonalFaceSet pfs = cfs.ToIfcPolygonalFaceSet(db, colourInts);
                                     if (pfs != null)
                                     {
                                         DA.SetData(0, new GH_IFCTessellatedFaceSet(pfs));
@@ -242,7 +242,7 @@ namespace ZenviNia.GH.IFC
                                 // Meshing tolerance defaults to 0.001 in CAD units scaled by
                                 // mScaleToCAD (for example a scale of 1000 gives 1.0). Input 1
                                 // overrides it when present.
-                                double maximumTolerance = 0.001 * GGRhino.GGRhino.mScaleToCAD;
+                                double maximumTolerance = 0.001 * SolviFen.GGRhino.mScaleToCAD;
                                 DA.GetData(1, ref maximumTolerance);
                                 MeshingParameters mp = MeshingParameters.Minimal;
                                 mp.Tolerance = maximumTolerance;
@@ -265,7 +265,7 @@ namespace ZenviNia.GH.IFC
                             // geometry held by the input parameter.
                             Brep finalBrep = brep.DuplicateBrep();
                             finalBrep.GetBoundingBox(false);
-                            IfcGeometricRepresentationItem solid = IfcSolidModel.fromBrep(belvaFenPriority.Instance.Database, finalBrep, options, colourInts, mGeneratedObjects);
+                            IfcGeometricRepresentationItem solid = IfcSolidModel.ConvertBrep(belvaFenPriority.Instance.Database, finalBrep, options, colourInts, mGeneratedObjects);
                             solid.mRhinoId = geom.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.Create(solid));
                             setData(belvaFenPriority.Instance.Database, colourInts);
@@ -289,13 +289,13 @@ namespace ZenviNia.GH.IFC
                                 {
                                     Point3f p = m.Vertices[i];
                                     Point3d rmv = new Point3d(p.X, p.Y, p.Z);
-                                    TreeNode<int, PointLocation> node = nree.findExisting(rmv);
+                                    TreeNode<int, PointLocation> node = nree.Find(rmv);
                                     if (node != null)
-                                        dictionaryRMI[i] = node.mValue;
+                                        dictionaryRMI[i] = node.Index;
                                     else
                                     {
                                         int index = tempMesh.Vertices.Count;
-                                        nree.addPoint(index, rmv);
+                                        nree.Add(index, rmv);
                                         dictionaryRMI[i] = index;
                                         tempMesh.Vertices.Add(rmv);
                                     }
@@ -322,7 +322,7 @@ namespace ZenviNia.GH.IFC
                                     // fromMesh returns null.
                                     if (db.mRelease > IfcFileSchema.IFC2X3)
                                     {
-                                        IfcTessellatedFaceSet fs = IfcTessellatedFaceSet.fromMesh(db, m, options, colourInts);
+                                        IfcTessellatedFaceSet fs = IfcTessellatedFaceSet.convertToIfc(db, m, options, colourInts);
                                         if (fs != null)
                                         {
                                             DA.SetData(0, new GH_IFCTessellatedFaceSet(fs));

@@ -379,7 +379,7 @@ namespace ZenviNia.GH.IFC
                                                             double t = 0;
                                                             foreach (Mesh mm in nm.SplitDisjointPieces())
                                                             {
-                                                                IfcTessellatedFaceSet nGeo2 = IfcTessellatedFaceSet.Create(db, mm, toifco, new List<int>());
+                                                                IfcTessellatedFaceSet nGeo2 = IfcTessellatedFaceSet.convertToIfc(db, mm, toifco, new List<int>());
                                                                 // The range is reset for each piece; the range
                                                                 // gathered during remapping covered all pieces of
                                                                 // this zone together.
@@ -468,7 +468,7 @@ namespace ZenviNia.GH.IFC
                                                                 double t = 0;
                                                                 foreach (Mesh mm in nm.SplitDisjointPieces())
                                                                 {
-                                                                    IfcTessellatedFaceSet nGeo2 = IfcTessellatedFaceSet.Create(db, mm, toifco, new List<int>());
+                                                                    IfcTessellatedFaceSet nGeo2 = IfcTessellatedFaceSet.convertToIfc(db, mm, toifco, new List<int>());
                                                                     minT = double.MaxValue;
                                                                     maxT = double.MinValue;
                                                                     foreach (Point3d pt in mm.Vertices.ToPoint3dArray())

@@ -202,7 +202,7 @@ namespace ZenviNia.GH.IFC
                     List<int> intIds = new List<int>();
                     // The product shape is created before the element, so its step ids enter
                     // intIds ahead of the element's own id.
-                    IfcAirTerminal dfp = new IfcAirTerminal(spatialStructureElement.Value as IfcSpatialStructureElement, null, IfcProductDefinitionShape.Create(g.Value as IfcRepresentationItem, intIds), null)
+                    IfcAirTerminal dfp = new IfcAirTerminal(spatialStructureElement.Value as IfcSpatialStructureElement, null, IfcProductDefinitionShape.CreateFromItem(g.Value as IfcRepresentationItem, intIds), null)
                     { Guid = getGuid(""), Name = gName.Value, PredefinedType = predefinedType };
                     // The element's own step id is appended last, after the ids of its shape.
                     intIds.Add(dfp.StepId);
@@ -296,7 +296,7 @@ namespace ZenviNia.GH.IFC
                     List<int> intIds = new List<int>();
                     // The product shape is created before the element, so its step ids enter
                     // intIds ahead of the element's own id.
-                    IfcElectricAppliance dfp = new IfcElectricAppliance((spatialStructureElement.Value as IfcSpatialStructureElement), null, IfcProductDefinitionShape.Create(g.Value as IfcRepresentationItem, intIds), null)
+                    IfcElectricAppliance dfp = new IfcElectricAppliance((spatialStructureElement.Value as IfcSpatialStructureElement), null, IfcProductDefinitionShape.CreateFromItem(g.Value as IfcRepresentationItem, intIds), null)
                     { Guid = getGuid(""), Name = gName, PredefinedType = predefinedType };
                     // The element's own step id is appended last, after the ids of its shape.
                     intIds.Add(dfp.StepId);

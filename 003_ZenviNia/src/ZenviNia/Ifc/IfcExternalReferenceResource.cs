@@ -110,6 +110,14 @@ namespace ZenviNia.Ifc
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public string Specification { get { return mSpecification; } set { mSpecification = value == null ? "" : value; } }
+		/// <summary>
+		/// The edition date (an IfcDate from IFC4); DateTime.MinValue when unset.
+		/// </summary>
+		public DateTime EditionDate
+		{
+			get { DateTime date; return DateTime.TryParse(mEditionDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : DateTime.MinValue; }
+			set { mEditionDate = value == DateTime.MinValue ? "" : new IfcDate(value).ValueString; }
+		}
 		public SET<IfcClassificationReference> HasReferences { get { return mHasReferences; } }
 		public SET<IfcRelAssociatesClassification> ClassificationForObjects { get { return mClassificationForObjects; } }
 		internal string mName = "";
@@ -201,6 +209,17 @@ namespace ZenviNia.Ifc
 				new IfcRelAssociatesClassification(this, related);
 			else if (!rel.mRelatedObjects.Contains(related))
 				rel.RelatedObjects.Add(related);
+		}
+		/// <summary>
+		/// Following the referenced sources up: the reference that the defining classification
+		/// holds directly; null when the sources end without a classification.
+		/// </summary>
+		internal IfcClassificationReference findTrace()
+		{
+			IfcClassificationReference reference = this;
+			while (reference.mReferencedSource is IfcClassificationReference parent && parent != this)
+				reference = parent;
+			return reference.mReferencedSource is IfcClassification ? reference : null;
 		}
 		public IfcClassificationReference FindItem(string name, bool recursive) { return findItem(mHasReferences, name, recursive); }
 		internal static IfcClassificationReference findItem(IEnumerable<IfcClassificationReference> references, string name, bool recursive)

@@ -1124,6 +1124,15 @@ namespace ZenviNia.Ifc
 		internal IfcPolygonalFaceSet(DatabaseIfc db, IfcPolygonalFaceSet s, DuplicateOptions options) : base(db, s, options) { mFaces.AddRange(s.mFaces.Select(x => db.Factory.Duplicate(x, options))); mPnIndex.AddRange(s.mPnIndex); }
 		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
+		/// <summary>
+		/// The faces of a brep as a polygonal face set, at the tolerances of the database; null
+		/// where they can't be meshed.
+		/// </summary>
+		internal static IfcPolygonalFaceSet convert(DatabaseIfc db, Brep brep, List<int> addedEntities)
+		{
+			ZenviNia.Geometry.BrepFaceMapper faces = IfcConnectedFaceSet.BuildMeshData(brep, new GeometryToIfcOptions(db.Tolerance, db));
+			return faces == null ? null : faces.ToIfcPolygonalFaceSet(db, addedEntities);
+		}
 		protected override void initialize()
 		{
 			base.initialize();

@@ -569,6 +569,17 @@ namespace ZenviNia.Ifc
 				mRefDirection = new IfcDirection(db, refDirection);
 		}
 		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, List<int> addedEntities) : base(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
+		/// <summary>
+		/// The instance numbers of the point, the direction (where one is written) and the
+		/// placement are added to addedEntities.
+		/// </summary>
+		internal IfcAxis2Placement2D(DatabaseIfc db, Point2d location, Vector2d refDirection, List<int> addedEntities) : this(db, location, refDirection)
+		{
+			addedEntities.Add(mLocation.StepId);
+			if (mRefDirection != null)
+				addedEntities.Add(mRefDirection.StepId);
+			addedEntities.Add(StepId);
+		}
 		public override Plane Plane()
 		{
 			Vector3d x = mRefDirection == null ? Vector3d.XAxis : mRefDirection.Vector3d;
@@ -2875,6 +2886,7 @@ namespace ZenviNia.Ifc
 		internal IfcPlane(DatabaseIfc db, IfcPlane p, DuplicateOptions options) : base(db, p, options) { }
 		public IfcPlane(IfcAxis2Placement3D position) : base(position) { }
 		public IfcPlane(DatabaseIfc db, Plane plane) : base(new IfcAxis2Placement3D(db, plane)) { }
+		internal IfcPlane(DatabaseIfc db, Plane plane, List<int> addedEntities) : base(new IfcAxis2Placement3D(db, plane, addedEntities)) { addedEntities.Add(StepId); }
 		public Plane Plane { get { return mPosition.Plane(); } }
 		internal override Surface GetSurface(BoundingBox bb, GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return ConvertPlane(Plane, bb); }
 		/// <summary>

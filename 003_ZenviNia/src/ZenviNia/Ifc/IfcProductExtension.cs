@@ -674,6 +674,18 @@ namespace ZenviNia.Ifc
 			return ids;
 		}
 		/// <summary>
+		/// The element's placement becomes the world origin, so that what is placed relative to it
+		/// comes out in its local coordinates.
+		/// </summary>
+		public void EnableLocalCoordinates()
+		{
+			if (mObjectPlacement is IfcLocalPlacement placement)
+			{
+				placement.PlacementRelTo = null;
+				placement.RelativePlacement = mDatabase.Factory.XYPlanePlacement;
+			}
+		}
+		/// <summary>
 		/// Elements are contained, spatial elements aggregated. All contained products share the
 		/// first containment relationship.
 		/// </summary>
@@ -1409,7 +1421,8 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal void decomposeSwept()
 		{
-			IfcMaterialSelect material = MaterialSelect();
+			IfcRelAssociatesMaterial association = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault();
+			IfcMaterialSelect material = association == null ? null : association.RelatingMaterial;
 			if (material is IfcMaterialProfileSetUsage profileUsage && profileUsage.ForProfileSet != null)
 				SetMaterial(profileUsage.ForProfileSet);
 			else if (material is IfcMaterialLayerSetUsage layerUsage && layerUsage.ForLayerSet != null)

@@ -507,6 +507,7 @@ namespace ZenviNia.Ifc
 		internal IfcRectangleHollowProfileDef() : base() { }
 		internal IfcRectangleHollowProfileDef(DatabaseIfc db, IfcRectangleHollowProfileDef p, DuplicateOptions options) : base(db, p, options) { mWallThickness = p.mWallThickness; mInnerFilletRadius = p.mInnerFilletRadius; mOuterFilletRadius = p.mOuterFilletRadius; }
 		public IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness) : base(db, name, xDim, yDim) { mWallThickness = wallThickness; }
+		internal IfcRectangleHollowProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double wallThickness, List<int> addedEntities) : base(db, name, xDim, yDim, addedEntities) { mWallThickness = wallThickness; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			List<Curve> result = base.getProfileCurves(options, cache);
@@ -572,6 +573,7 @@ namespace ZenviNia.Ifc
 		internal IfcRoundedRectangleProfileDef() : base() { }
 		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, IfcRoundedRectangleProfileDef p, DuplicateOptions options) : base(db, p, options) { mRoundingRadius = p.mRoundingRadius; }
 		public IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius) : base(db, name, xDim, yDim) { mRoundingRadius = roundingRadius; }
+		internal IfcRoundedRectangleProfileDef(DatabaseIfc db, string name, double xDim, double yDim, double roundingRadius, List<int> addedEntities) : base(db, name, xDim, yDim, addedEntities) { mRoundingRadius = roundingRadius; }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -633,6 +635,13 @@ namespace ZenviNia.Ifc
 			mWebThickness = webThickness;
 			mFlangeThickness = flangeThickness;
 			mFilletRadius = filletRadius;
+		}
+		internal IfcIShapeProfileDef(DatabaseIfc db, string name, double overallDepth, double overallWidth, double webThickness, double flangeThickness, List<int> addedEntities) : base(db, name, addedEntities)
+		{
+			mOverallDepth = overallDepth;
+			mOverallWidth = overallWidth;
+			mWebThickness = webThickness;
+			mFlangeThickness = flangeThickness;
 		}
 		/// <summary>
 		/// The outline without fillets.

@@ -106,6 +106,7 @@ namespace ZenviNia.Ifc
 		}
 		public IfcPropertySingleValue(DatabaseIfc db, string name, IfcValue value) : base(db, name) { mNominalValue = value; }
 		public IfcPropertySingleValue(DatabaseIfc db, string name, IfcValue value, IfcUnit unit) : this(db, name, value) { mUnit = unit; }
+		public IfcPropertySingleValue(DatabaseIfc db, string name, IfcValue value, List<int> ids) : this(db, name, value) { ids.Add(StepId); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

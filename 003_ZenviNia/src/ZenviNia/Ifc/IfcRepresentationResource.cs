@@ -535,10 +535,15 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public IfcShapeRepresentation(IfcRepresentationItem item) : this(item.Database.Factory.SubContext(SubContextOf(item)), item) { }
 		public IfcShapeRepresentation(IEnumerable<IfcRepresentationItem> items) : this(items.First().Database.Factory.SubContext(SubContextOf(items.First())), items) { }
+		public IfcShapeRepresentation(IfcRepresentationItem item, ShapeRepresentationType type) : this(item.Database.Factory.SubContext(SubContextOf(item)), item, type) { }
 		/// <summary>
 		/// The body representation of the item, in the Body subcontext.
 		/// </summary>
 		internal static IfcShapeRepresentation constructBody(IfcRepresentationItem item) { return new IfcShapeRepresentation(item.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), item); }
+		/// <summary>
+		/// The identifier of the subcontext that suits the item.
+		/// </summary>
+		internal void setIdentifier(IfcRepresentationItem item) { mRepresentationIdentifier = mDatabase.Factory.SubContext(SubContextOf(item)).mContextIdentifier; }
 		/// <summary>
 		/// A representation that holds no mapped item (any more) takes the type of the item put
 		/// in it.
@@ -651,6 +656,7 @@ namespace ZenviNia.Ifc
 		/// In the model context of the database.
 		/// </summary>
 		public IfcStyledRepresentation(IfcStyledItem item) : base(item.Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), new IfcStyledItem[] { item }) { }
+		public IfcStyledRepresentation(IEnumerable<IfcStyledItem> items) : base(items.First().Database.Factory.GeometricRepresentationContext(IfcGeometricRepresentationContext.GeometricContextIdentifier.Model), items) { }
 	}
 
 	[Serializable]
