@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
 					// than creating an empty shape.
 					if (items.Count > 0)
 					{
-						IfcShapeRepresentation shape = new IfcShapeRepresentation((IfcGeometricRepresentationContext)site.mPhysicalModel.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), items, ShapeRepresentationType.SolidModel);
+						IfcShapeRepresentation shape = new IfcShapeRepresentation((IfcGeometricRepresentationContext)site.Database.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), items, ShapeRepresentationType.SolidModel);
 						indices.Add(shape.StepId); 
 						site.Representation = new IfcProductDefinitionShape(shape);
                         indices.Add(site.Representation.StepId);
@@ -203,9 +203,7 @@ namespace ZenviNia.GH.IFC
 					indices.Add(site.StepId);
 					if (DA.GetData(0, ref item))
 					{
-						IfcShapeRepresentation shape = IfcShapeRepresentation.faster(item.Value as IfcRepresentationItem);
-						// faster may return null for an item it cannot wrap; the site is then
-						// emitted without a representation.
+						IfcShapeRepresentation shape = IfcShapeRepresentation.constructBody(item.Value as IfcRepresentationItem);
 						if (shape != null)
 						{
 							indices.Add(shape.StepId);

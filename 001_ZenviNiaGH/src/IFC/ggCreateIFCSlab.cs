@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
                IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // The shape is created before the element, and Create fills ids, so the
                // representation's step ids come first and the slab's own id is appended after it.
-               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
+               IfcSlab ifcBeam = new IfcSlab(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value as IfcRepresentationItem, ids))
                {
                   Guid = getGuid(""),
                   Name = name.Value,

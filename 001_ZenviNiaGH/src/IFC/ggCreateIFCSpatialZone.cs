@@ -119,7 +119,7 @@ namespace ZenviNia.GH.IFC
                                 shapeRepresentation = new IfcShapeRepresentation(igri, ShapeRepresentationType.SolidModel);
                                 // A context is assigned only for the solid model branch. The
                                 // mapped branch relies on the map's own representation.
-                                shapeRepresentation.AssignContext(igri);
+                                shapeRepresentation.setIdentifier(igri);
                             }
                             items.Add(shapeRepresentation.StepId);
                             shape = new IfcProductDefinitionShape(shapeRepresentation);

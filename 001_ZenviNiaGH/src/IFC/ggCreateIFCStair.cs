@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                // A global host placement leaves the stair without a placement of its own;
                // otherwise it gets a local placement at the origin.
                IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
-               IfcStair ifcBeam = new IfcStair(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
+               IfcStair ifcBeam = new IfcStair(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value as IfcRepresentationItem, ids))
                {
                   Guid = getGuid(""),
                   Name = name.Value,

@@ -97,7 +97,7 @@ namespace ZenviNia.GH.IFC
                 if (product != null)
                 {
                     // The product may return null, in which case nothing is output.
-                    IfcStyledItem isi = product.CreateStyledItem(assignments, usedIds);
+                    IfcStyledItem isi = product.Representation?.ApplyStyles(assignments, usedIds);
                     if (isi != null)
                     {
                         isi.Name = name;

@@ -134,7 +134,7 @@ namespace ZenviNia.GH.IFC
         if (ifcRevolvedAreaSolid == null)
           return;
         GH_IFCSweptAreaSolid y = new GH_IFCSweptAreaSolid((IfcSweptAreaSolid) ifcRevolvedAreaSolid);
-        setData(ifcProfileDef.jwv, stepIDs);
+        setData(ifcProfileDef.Database, stepIDs);
         DA.SetData(0, (object) y);
       }
       else

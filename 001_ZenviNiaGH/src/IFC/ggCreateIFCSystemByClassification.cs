@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                 IfcClassificationReference cr = refr.Value as IfcClassificationReference;
                 // The concept reference carries the Identification used as the class name; a
                 // nested reference without one cannot produce a system.
-                IfcClassificationReference ccr = cr.getClassificationConcept();
+                IfcClassificationReference ccr = cr.findTrace();
                 if (ccr == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Classification Reference passed was nested with no classification");
                 else
@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
 
                     DA.SetData(0, new GH_IFCSystem(sys));
                     foreach (GH_IFCObjectDefinition owh in more)
-                        sys.AddRelated(owh.Value as IfcObjectDefinition);
+                        sys.AssignObject(owh.Value as IfcObjectDefinition);
                 }
             }
         }

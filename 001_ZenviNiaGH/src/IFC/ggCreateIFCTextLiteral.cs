@@ -93,8 +93,7 @@ namespace ZenviNia.GH.IFC
                     if (!DA.GetData(3, ref height))
                     {
                         tl = new IfcTextLiteral(text, ap3d, path);
-                        // This branch records Index while the extent branch records StepId.
-                        ids.Add(tl.Index);
+                        ids.Add(tl.StepId);
                     }
                     else
                     {

@@ -61,7 +61,7 @@ namespace ZenviNia.GH.IFC
                IfcObjectPlacement op = product.ObjectPlacement.IsXYPlane(product.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
                // GlobalId, Name, Description, ObjectType and Tag are all copied from the element
                // parameters.
-               IfcWall ifcWall = new IfcWall(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value, ids))
+               IfcWall ifcWall = new IfcWall(product, op, IfcProductDefinitionShape.CreateFromItem(ifcProfile.Value as IfcRepresentationItem, ids))
                {
                   GlobalId = elemType.Value.GlobalId,
                   Name = elemType.Value.Name,

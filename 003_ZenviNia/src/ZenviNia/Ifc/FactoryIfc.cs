@@ -100,6 +100,20 @@ namespace ZenviNia.Ifc
 			return mDatabase.OfType<IfcRoot>().FirstOrDefault(x => string.Compare(x.GlobalId, globalId) == 0);
 		}
 		/// <summary>
+		/// A new entity of the IFC class named (in any case) in this database, an IfcRoot with a new
+		/// GlobalId; null when there is no such concrete class.
+		/// </summary>
+		public BaseClassIfc Construct(string className)
+		{
+			BaseClassIfc result = DatabaseIfc.Construct(className);
+			if (result == null)
+				return null;
+			mDatabase.AddEntity(result);
+			if (result is IfcRoot root)
+				root.GlobalId = ParserIfc.EncodeGuid(Guid.NewGuid());
+			return result;
+		}
+		/// <summary>
 		/// Calls the class's copy constructor, (DatabaseIfc, the class, DuplicateOptions) or
 		/// (DatabaseIfc, the class).
 		/// </summary>

@@ -245,6 +245,7 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceCurveSweptAreaSolid() : base() { }
 		internal IfcSurfaceCurveSweptAreaSolid(DatabaseIfc db, IfcSurfaceCurveSweptAreaSolid s, DuplicateOptions options) : base(db, s, options) { mReferenceSurface = db.Factory.Duplicate(s.mReferenceSurface, options); }
 		public IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, IfcCurve directrix, IfcSurface referenceSurface) : base(sweptArea, directrix) { mReferenceSurface = referenceSurface; }
+		internal IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, Plane position, IfcCurve directrix, IfcSurface referenceSurface, List<int> addedEntities) : base(sweptArea, position, directrix, addedEntities) { mReferenceSurface = referenceSurface; addedEntities.Add(StepId); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -664,6 +665,7 @@ namespace ZenviNia.Ifc
 		internal IfcSphere() : base() { }
 		internal IfcSphere(DatabaseIfc db, IfcSphere s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphere(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		internal IfcSphere(DatabaseIfc db, Point3d location, double radius, List<int> addedEntities) : this(new IfcAxis2Placement3D(new IfcCartesianPoint(db, location, addedEntities)), radius) { addedEntities.Add(mPosition.StepId); addedEntities.Add(StepId); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);

@@ -1686,6 +1686,10 @@ namespace ZenviNia.Ifc
 			mSenseAgreement = c.mSenseAgreement;
 			mMasterRepresentation = c.mMasterRepresentation;
 		}
+		/// <summary>
+		/// A curve whose basis and trims are set after construction.
+		/// </summary>
+		public IfcTrimmedCurve(DatabaseIfc db) : base(db) { }
 		public IfcTrimmedCurve(IfcCurve basis, IfcTrimmingSelect trim1, IfcTrimmingSelect trim2, bool senseAgreement, IfcTrimmingPreference master) : base(basis.Database)
 		{
 			mBasisCurve = basis;
@@ -3102,6 +3106,10 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceOfLinearExtrusion() : base() { }
 		internal IfcSurfaceOfLinearExtrusion(DatabaseIfc db, IfcSurfaceOfLinearExtrusion s, DuplicateOptions options) : base(db, s, options) { mExtrudedDirection = db.Factory.Duplicate(s.mExtrudedDirection, options); mDepth = s.mDepth; }
 		public IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, IfcAxis2Placement3D position, IfcDirection direction, double depth) : base(sweptCurve, position) { mExtrudedDirection = direction; mDepth = depth; }
+		/// <summary>
+		/// The profile extruded along the vector (in the coordinates of the position plane) by its length.
+		/// </summary>
+		internal IfcSurfaceOfLinearExtrusion(IfcProfileDef sweptCurve, Plane position, Vector3d extrusion, List<int> addedEntities) : this(sweptCurve, new IfcAxis2Placement3D(sweptCurve.Database, position, addedEntities), new IfcDirection(sweptCurve.Database, extrusion, addedEntities), extrusion.Length) { addedEntities.Add(StepId); }
 		/// <summary>
 		/// Extruded along the z axis of the position.
 		/// </summary>

@@ -9,6 +9,10 @@ namespace ZenviNia.Ifc
 {
 	public enum IfcTextPath { LEFT, RIGHT, UP, DOWN };
 	/// <summary>
+	/// The values an IfcBoxAlignment label may take, in the schema's order; written in lower case with hyphens.
+	/// </summary>
+	public enum IfcBoxAlignment { TOP_LEFT, TOP_MIDDLE, TOP_RIGHT, MIDDLE_LEFT, CENTER, MIDDLE_RIGHT, BOTTOM_LEFT, BOTTOM_MIDDLE, BOTTOM_RIGHT };
+	/// <summary>
 	/// A text placed in a model, written along its path.
 	/// </summary>
 	[Serializable]
@@ -49,6 +53,7 @@ namespace ZenviNia.Ifc
 		internal IfcTextLiteralWithExtent() : base() { }
 		internal IfcTextLiteralWithExtent(DatabaseIfc db, IfcTextLiteralWithExtent l, DuplicateOptions options) : base(db, l, options) { mExtent = db.Factory.Duplicate(l.mExtent, options); mBoxAlignment = l.mBoxAlignment; }
 		public IfcTextLiteralWithExtent(string text, IfcAxis2Placement placement, IfcTextPath path, IfcPlanarExtent extent, string boxAlignment) : base(text, placement, path) { mExtent = extent; BoxAlignment = boxAlignment; }
+		public IfcTextLiteralWithExtent(string text, IfcAxis2Placement placement, IfcTextPath path, IfcPlanarExtent extent, IfcBoxAlignment boxAlignment) : this(text, placement, path, extent, boxAlignment.ToString().ToLower().Replace('_', '-')) { }
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + ",#" + mExtent.StepId + ",'" + ParserSTEP.Encode(mBoxAlignment) + "'"; }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{

@@ -1804,6 +1804,15 @@ namespace ZenviNia.Ifc
 
 		internal IfcZone() : base() { }
 		internal IfcZone(DatabaseIfc db, IfcZone z, DuplicateOptions options) : base(db, z, options) { mLongName = z.mLongName; }
+		/// <summary>
+		/// A zone servicing the spatial element, grouping the spaces given.
+		/// </summary>
+		public IfcZone(IfcSpatialElement e, string name, IEnumerable<IfcSpace> spaces) : base(e, name)
+		{
+			List<IfcSpace> zoned = spaces.Where(x => x != null).ToList();
+			if (zoned.Count > 0)
+				new IfcRelAssignsToGroup(zoned, this);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

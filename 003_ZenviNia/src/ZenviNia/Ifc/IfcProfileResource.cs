@@ -1025,6 +1025,10 @@ namespace ZenviNia.Ifc
 			mCentreOfGravityInX = p.mCentreOfGravityInX;
 		}
 		public IfcUShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		internal IfcUShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness, double filletRadius, double edgeRadius, double flangeSlope, List<int> addedEntities) : base(db, name, addedEntities)
+		{
+			mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; mFilletRadius = filletRadius; mEdgeRadius = edgeRadius; mFlangeSlope = flangeSlope;
+		}
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness, f = mFlangeThickness;
@@ -1125,6 +1129,11 @@ namespace ZenviNia.Ifc
 		public double FlangeWidth { get { return mFlangeWidth; } set { mFlangeWidth = value; } }
 		public double WebThickness { get { return mWebThickness; } set { mWebThickness = value; } }
 		public double FlangeThickness { get { return mFlangeThickness; } set { mFlangeThickness = value; } }
+		public double FilletRadius { get { return mFilletRadius; } set { mFilletRadius = value; } }
+		public double FlangeEdgeRadius { get { return mFlangeEdgeRadius; } set { mFlangeEdgeRadius = value; } }
+		public double WebEdgeRadius { get { return mWebEdgeRadius; } set { mWebEdgeRadius = value; } }
+		public double WebSlope { get { return mWebSlope; } set { mWebSlope = value; } }
+		public double FlangeSlope { get { return mFlangeSlope; } set { mFlangeSlope = value; } }
 
 		internal IfcTShapeProfileDef() : base() { }
 		internal IfcTShapeProfileDef(DatabaseIfc db, IfcTShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
@@ -1133,6 +1142,7 @@ namespace ZenviNia.Ifc
 			mFlangeEdgeRadius = p.mFlangeEdgeRadius; mWebEdgeRadius = p.mWebEdgeRadius; mWebSlope = p.mWebSlope; mFlangeSlope = p.mFlangeSlope; mCentreOfGravityInY = p.mCentreOfGravityInY;
 		}
 		public IfcTShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		internal IfcTShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness, List<int> addedEntities) : base(db, name, addedEntities) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness / 2, f = mFlangeThickness;

@@ -721,6 +721,7 @@ namespace ZenviNia.Ifc
 			mOperationType = p.mOperationType; mPanelPosition = p.mPanelPosition; mFrameDepth = p.mFrameDepth; mFrameThickness = p.mFrameThickness;
 		}
 		public IfcWindowPanelProperties(DatabaseIfc db) : base(db, "") { }
+		public IfcWindowPanelProperties(DatabaseIfc db, IfcWindowPanelOperationEnum operationType, IfcWindowPanelPositionEnum panelPosition) : base(db, "") { mOperationType = operationType; mPanelPosition = panelPosition; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
