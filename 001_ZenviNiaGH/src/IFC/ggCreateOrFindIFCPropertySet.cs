@@ -111,7 +111,7 @@ namespace ZenviNia.GH.IFC
                                 IfcPropertySingleValue sv = prop as IfcPropertySingleValue;
                                 if (sv != null && sv.NominalValue == null)
                                     this.AddRuntimeMessage(GH_RuntimeMessageLevel.Remark, "Property has no value, adding to PropertySet anyway: " + sv.ToString());
-                                IfcProperty propR = ps.Database.Factory.DuplicateProperty(prop, new DuplicateOptions(ps.Database.Tolerance));
+                                IfcProperty propR = ps.Database.Factory.Duplicate(prop, new DuplicateOptions(ps.Database.Tolerance));
                                 ps[prop.Name] = propR;
                             }
                             else

@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
                 {
                     IfcPropertySingleValue psv = pset.FindProperty(propertyName) as IfcPropertySingleValue;
                     if (psv != null)
-                        psv.Unit = db.Factory.SIUnit(IfcUnitEnum.PLANEANGLEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN);
+                        psv.Unit = new IfcSIUnit(db, IfcUnitEnum.PLANEANGLEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN);
                 }
             }
             else if (!db.Factory.Options.AngleUnitsInRadians)

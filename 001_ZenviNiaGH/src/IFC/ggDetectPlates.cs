@@ -5,7 +5,7 @@ using ZenviNia.Ifc;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
-    /// Hidden component with no outputs; it only runs init on the built element for its side
+    /// Hidden component with no outputs; it only runs ConvertToPlates on the built element for its side
     /// effects.
     /// </summary>
     public class ggDetectPlates : ggGHComp
@@ -26,9 +26,9 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             GH_IFCBuildingElement temp = null;
             // The cast assumes the wrapped value is an IfcBuiltElement; any other value gives null
-            // and init throws.
+            // and ConvertToPlates throws.
             if(DA.GetData(0, ref temp))
-                (temp.Value as IfcBuiltElement).init();
+                (temp.Value as IfcBuiltElement).ConvertToPlates();
         }
         public override Guid ComponentGuid => new Guid("{D959199C-59C5-4855-926B-4B9EBAC1C8BA}");
 

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 // one is given.
                 DatabaseIfc db = belvaFenPriority.Instance.Database;
                 if (DA.GetData(0, ref inputAPP))
-                    mFileInfo.mApplication = inputAPP.Value as IfcApplication;
+                    mFileInfo.Application = inputAPP.Value as IfcApplication;
                 GH_IFCPersonAndOrganization inputPao = null;
                 if (DA.GetData(1, ref inputPao))
                 {
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                     // Ownership settings go to the database the owner entity belongs to, which
                     // need not be the shared one.
                     db = pao.Database;
-                    db.Factory.mPAO = pao;
+                    db.Factory.mPersonAndOrganization = pao;
                     db.Factory.Person = pao.ThePerson;
                     db.Factory.Organization = pao.TheOrganization;
                     // An owner history already created is updated too, so later entities using it

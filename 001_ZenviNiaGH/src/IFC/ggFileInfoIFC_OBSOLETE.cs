@@ -40,14 +40,14 @@ namespace ZenviNia.GH.IFC
                 // Replaced by the owner's database below whenever an owner is supplied.
                 DatabaseIfc db = belvaFenPriority.Instance.Database;
                 if(DA.GetData(0,ref inputAPP))
-                    mFileInfo.mApplication = inputAPP.Value as IfcApplication;
+                    mFileInfo.Application = inputAPP.Value as IfcApplication;
                 GH_IFCPersonAndOrganization inputPao = null;
                 if (DA.GetData(1, ref inputPao))
                 {
                     IfcPersonAndOrganization pao = inputPao.Value as IfcPersonAndOrganization;
                     // The factory settings apply to the owner's own database.
                     db = pao.Database;
-                    db.Factory.mPAO = pao;
+                    db.Factory.mPersonAndOrganization = pao;
                     db.Factory.Person = pao.ThePerson;
                     db.Factory.Organization = pao.TheOrganization;
                     // Reassign the owner on any already-created owner history so it matches the

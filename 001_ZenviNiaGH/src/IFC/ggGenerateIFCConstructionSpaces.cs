@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
                     {
                         IfcRepresentationItem.GeometryGenerateOptions opt = new IfcRepresentationItem.GeometryGenerateOptions(cv.Database);
                         opt.DeviationTolerance = tol;
-                        curve = cv.Entities(opt);
+                        curve = cv.GetCurve(opt, null);
                         double ht = 0;
                         if (cv.Placement is IfcAxis2PlacementLinear axis2d)
                         {
@@ -236,7 +236,7 @@ namespace ZenviNia.GH.IFC
                                 if (d(elem))
                                 {
                                     List<IfcElement> duplicates = new List<IfcElement>();
-                                    List<IfcElement> elems = elem.nestedIn(options);
+                                    List<IfcElement> elems = elem.breakDownElement(options);
                                     // An element with no nested parts is split as itself.
                                     if (elems == null || elems.Count < 1)
                                         elems = new List<IfcElement>() { elem };
@@ -254,7 +254,7 @@ namespace ZenviNia.GH.IFC
                                             // geometry of each part is therefore measured and
                                             // rebuilt from the parent's first body item.
                                             Transform xform = elem.ObjectPlacement.Transform();
-                                            IfcShapeModel shape = elem.Representation.bodyModel();
+                                            IfcShapeModel shape = elem.Representation.bodyShape();
                                             IfcRepresentationItem ri = shape.Items.First();
                                             if (ri is IfcTessellatedFaceSet ifctfs)
                                             {
@@ -369,7 +369,7 @@ namespace ZenviNia.GH.IFC
                                                         }
                                                         
                                                         IfcPolygonalFaceSet nGeo = new IfcPolygonalFaceSet(new IfcCartesianPointList3D(db, nptsOrig), nfaces);
-                                                        Mesh nm = nGeo.toMesh(MeshingParameters.Default);
+                                                        Mesh nm = nGeo.getMesh();
                                                         // A zone's faces can form several disconnected
                                                         // pieces. Each piece becomes its own element with
                                                         // its own parameter range, so its Length1/Length2
@@ -462,7 +462,7 @@ namespace ZenviNia.GH.IFC
                                                         }
                                                         {
                                                             IfcTriangulatedFaceSet nGeo = new IfcTriangulatedFaceSet(new IfcCartesianPointList3D(db, nptsOrig), nfaces);
-                                                            Mesh nm = nGeo.toMesh(MeshingParameters.Default);
+                                                            Mesh nm = nGeo.getMesh();
                                                             if (nm.DisjointMeshCount > 1)
                                                             {
                                                                 double t = 0;
@@ -556,8 +556,8 @@ namespace ZenviNia.GH.IFC
             IfcShapeRepresentation isr = new IfcShapeRepresentation(nGeo);
             // The new representation joins the original's layer assignment so layer-based
             // filtering still picks up the pieces.
-            if (shape.LayerAssignment != null)
-                shape.LayerAssignment.AssignedItems.Add(isr);
+            if (shape.mLayerAssignment != null)
+                shape.mLayerAssignment.AssignedItems.Add(isr);
             elemD.Representation = new IfcProductDefinitionShape(isr);
             duplicates.Add(elemD);
         }

@@ -485,6 +485,20 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
+		/// <summary>
+		/// The quantity of the name in the quantity sets that define this object; null when there is
+		/// none.
+		/// </summary>
+		public IfcPhysicalQuantity FindQuantity(string name)
+		{
+			foreach (IfcElementQuantity quantities in propertySets().OfType<IfcElementQuantity>())
+			{
+				IfcPhysicalQuantity quantity = quantities[name];
+				if (quantity != null)
+					return quantity;
+			}
+			return null;
+		}
 		internal virtual IEnumerable<IfcPropertySetDefinition> propertySets() { return new List<IfcPropertySetDefinition>(); }
 		/// <summary>
 		/// The products directly below this object: aggregated and nested, and those contained in

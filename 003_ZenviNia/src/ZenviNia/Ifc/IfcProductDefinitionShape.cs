@@ -485,6 +485,11 @@ namespace ZenviNia.Ifc
                     Representations.Remove(rep);
             }
         }
+        internal void ClearShapeRepresentations()
+        {
+            foreach (IfcShapeModel rep in Representations.ToList())
+                Representations.Remove(rep);
+        }
         /// <summary>
         /// Only the primary representation is used. Null means there is none.
         /// </summary>

@@ -175,6 +175,21 @@ namespace ZenviNia.Ifc
 			return new IfcLocalPlacement(mObjectPlacement, new IfcAxis2Placement3D(mDatabase, local, genData), genData);
 		}
 		/// <summary>
+		/// The element of the tag, this product or one below it; null when there is none.
+		/// </summary>
+		internal IfcElement findElement(string tag)
+		{
+			if (this is IfcElement element && element.Tag == tag)
+				return element;
+			foreach (IfcProduct product in DecomposedIfcProducts())
+			{
+				IfcElement found = product.findElement(tag);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+		/// <summary>
 		/// The solid of the product's body in world coordinates: its items' solids joined; null
 		/// without a body or when they do not join into one.
 		/// </summary>
@@ -1427,6 +1442,14 @@ namespace ZenviNia.Ifc
 				SetMaterial(profileUsage.ForProfileSet);
 			else if (material is IfcMaterialLayerSetUsage layerUsage && layerUsage.ForLayerSet != null)
 				SetMaterial(layerUsage.ForLayerSet);
+		}
+		/// <summary>
+		/// The element is voided by none of its openings any more.
+		/// </summary>
+		internal void RemoveOpenings()
+		{
+			foreach (IfcRelVoidsElement voids in mHasOpenings.ToList())
+				voids.Dispose(false);
 		}
 		/// <summary>
 		/// The element cut into pieces by the planes (in world coordinates) that cross bb, its box

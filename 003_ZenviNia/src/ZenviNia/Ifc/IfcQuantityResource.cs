@@ -20,6 +20,10 @@ namespace ZenviNia.Ifc
 		internal Dictionary<string, IfcPhysicalQuantity> mQuantities = new Dictionary<string, IfcPhysicalQuantity>();
 		public string MethodOfMeasurement { get { return mMethodOfMeasurement; } set { mMethodOfMeasurement = value == null ? "" : value; } }
 		public Dictionary<string, IfcPhysicalQuantity> Quantities { get { return mQuantities; } }
+		/// <summary>
+		/// The quantity of the name; null when there is none.
+		/// </summary>
+		public IfcPhysicalQuantity this[string name] { get { IfcPhysicalQuantity quantity; return mQuantities.TryGetValue(name, out quantity) ? quantity : null; } }
 
 		internal IfcElementQuantity() : base() { }
 		internal IfcElementQuantity(DatabaseIfc db, IfcElementQuantity q, DuplicateOptions options) : base(db, q, options)
