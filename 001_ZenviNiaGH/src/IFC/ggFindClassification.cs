@@ -479,7 +479,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Only classifications that received a duplicate during this solve have a mapping
                 // entry. Only positive indices are collected.
-                int ind = belvaFenPriority.Instance.Database.Factory.mDuplicateMapping.FindDuplicateIndex(classif);
+                int ind = belvaFenPriority.Instance.Database.Factory.mDuplicateMapping.FindMapped(classif);
                 if (ind > 0)
                     mClassifications.Add(belvaFenPriority.Instance.Database[ind] as IfcClassification);
             }

@@ -1,6 +1,5 @@
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using System;

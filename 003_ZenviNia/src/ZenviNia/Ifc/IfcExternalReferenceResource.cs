@@ -236,6 +236,17 @@ namespace ZenviNia.Ifc
 			}
 			return result;
 		}
+		/// <summary>
+		/// A menu item of the reference (its identification and name) that holds the reference in
+		/// its Tag, with an item for each reference below it.
+		/// </summary>
+		internal System.Windows.Forms.ToolStripMenuItem CreateMenuItem(EventHandler click)
+		{
+			System.Windows.Forms.ToolStripMenuItem item = new System.Windows.Forms.ToolStripMenuItem((mIdentification + " " + mName).Trim(), null, click) { Tag = this };
+			foreach (IfcClassificationReference reference in mHasReferences)
+				item.DropDownItems.Add(reference.CreateMenuItem(click));
+			return item;
+		}
 
 		/// <summary>
 		/// IFC2x3 refers to a classification only.

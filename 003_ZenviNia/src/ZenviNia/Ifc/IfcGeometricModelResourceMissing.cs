@@ -342,6 +342,7 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrepWithVoids() : base() { }
 		internal IfcFacetedBrepWithVoids(DatabaseIfc db, IfcFacetedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcFacetedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		internal IfcFacetedBrepWithVoids(DatabaseIfc db, Mesh mesh, IEnumerable<IfcClosedShell> voids, GeometryToIfcOptions options) : this(new IfcClosedShell(db, mesh, options), voids) { }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
