@@ -20,10 +20,12 @@ namespace ZenviNia.Tests
 			PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id);
 		}
 		static void Licensed(bool valid) { FileValidator.Validator.SetStatusForTest(valid ? FileValidator.VALIDATE.VALID : FileValidator.VALIDATE.NOTLICENSED); }
-		static bool Run(params string[] words)
+		static bool Run(params string[] words) { return Script("-_", words); }
+		static bool RunInteractive(params string[] words) { return Script("_", words); }
+		static bool Script(string prefix, string[] words)
 		{
 			Licensed(true);
-			return RhinoApp.RunScript("-_" + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
+			return RhinoApp.RunScript(prefix + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
 		}
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 
@@ -62,7 +64,7 @@ namespace ZenviNia.Tests
 			Run("prireVikExport", output, "_Enter");
 			DatabaseIfc db = new DatabaseIfc(Path.ChangeExtension(output, null) + StringTable.DecodeString(15972));
 			Assert.Equal(project.Name, db.Project.Name);
-			Assert.NotEmpty(db.OfType<IfcProduct>().Where(x => x.Representation != null));
+			Assert.Contains(db.OfType<IfcProduct>(), x => x.Representation != null);
 		}
 
 		[Fact]
@@ -90,6 +92,101 @@ namespace ZenviNia.Tests
 			Run("prireVikFilterExclude", TestModel.Write("filter.ifc"), "IfcWall", excluded);
 			Assert.Equal(1, Walls(included));
 			Assert.Equal(0, Walls(excluded));
+		}
+
+		[Fact]
+		public void FindIdSelectsTheImportedProduct()
+		{
+			Run("ggImportIFC", TestModel.Write("find.ifc"));
+			Assert.True(Run("prireVikFindId", "1D1vLaVnf2owS7S7b0_h2n"));
+			Assert.Contains(RhinoDoc.ActiveDoc.Objects.GetSelectedObjects(false, false), x => x.Name == "Wall 1");
+		}
+
+		[Fact]
+		public void DiffPutsTheChangedWallOnTheModifiedLayer()
+		{
+			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
+			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
+			Assert.Single(RhinoDoc.ActiveDoc.Objects.FindByLayer(modified));
+		}
+
+		[Fact]
+		public void ChangeLengthUnitsScalesTheModel()
+		{
+			string path = TestModel.Write("units.ifc");
+			Run("prireVikChangeLengthUnits", path, StringTable.DecodeString(16977), "Millimetre", "_Enter");
+			DatabaseIfc db = new DatabaseIfc(path);
+			Assert.Equal(0.001, db.ScaleSI, 9);
+			Assert.Equal(3000, db.OfType<IfcExtrudedAreaSolid>().Single().Depth, 6);
+		}
+
+		[Fact]
+		public void LoadMakesTheFileTheActiveModel()
+		{
+			Run("prireVikLoad", TestModel.Write("load.ifc"));
+			Assert.Equal("Project", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
+		}
+
+		[Fact]
+		public void BcfZipAndUnzipRoundTheFolder()
+		{
+			string folder = Path.Combine(TestModel.Folder, "issues");
+			Directory.CreateDirectory(Path.Combine(folder, "topic"));
+			File.WriteAllText(Path.Combine(folder, "topic", "markup.bcf"), "<Markup />");
+			string archive = TestModel.PathOf("issues.bcfzip");
+			Assert.True(RunInteractive("ggBcfZip", archive));
+			Directory.Delete(folder, true);
+			Assert.True(Run("ggBcfUnzip", StringTable.DecodeString(18837) + "=" + TestModel.Folder, archive));
+			Assert.Equal("<Markup />", File.ReadAllText(Path.Combine(folder, "topic", "markup.bcf")));
+			Assert.True(Run("ggBcfOpen", archive));
+		}
+
+		[Fact]
+		public void TasksAreGeneratedRenamedAndModified()
+		{
+			Run("prireVikGenerateTasks", StringTable.DecodeString(5660), "3", "_Enter");
+			Assert.Equal(3, SolviFen.Ifc.CommandGenerateTasks.Tasks.Count);
+			IfcTask parent = new IfcTask(SolviFen.Ifc.CommandGenerateTasks.DatabaseIfc);
+			SolviFen.Ifc.CommandGenerateTasks.Tasks.ForEach(x => parent.AddNested(x));
+			SolviFen.Ifc.CommandRenameNestedTasks.TaskParent = parent;
+			Run("prireVikRenameNestedTasks", "Stage");
+			Assert.Equal(new[] { "Stage01", "Stage02", "Stage03" }, SolviFen.Ifc.CommandGenerateTasks.Tasks.Select(x => x.Name));
+			SolviFen.Ifc.CommandModifyIfcRoot.Object = parent;
+			Run("prireVikModifyRoot", StringTable.DecodeString(7321), "Works", "_Enter");
+			Assert.Equal("Works", parent.Name);
+		}
+
+		[Fact]
+		public void TasksBySelectionTakeTheSelectedProducts()
+		{
+			Run("ggImportIFC", TestModel.Write("tasks.ifc"));
+			SolviFen.Ifc.CommandGenerateTasksBySelection.DatabaseIfc = GGRhinoUtil.Instance.ActiveDatabase;
+			Guid wall = RhinoDoc.ActiveDoc.Objects.First(x => x.Name == "Wall 1").Id;
+			Run("prireVikGenerateTasksBySelection", wall.ToString(), "_Enter", "15957");
+			Assert.NotEmpty(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+		}
+
+		[Fact]
+		public void ContourByPropertyAndQuantityColourTheProduct()
+		{
+			Run("ggImportIFC", TestModel.Write("contour.ifc"));
+			DatabaseIfc db = GGRhinoUtil.Instance.ActiveDatabase;
+			ggContourByProperty.Property = db.OfType<IfcPropertySingleValue>().Single();
+			Run("prireVikContourByProperty");
+			Rhino.DocObjects.RhinoObject wall = IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
+			Assert.Equal(ObjectColorSource.ColorFromObject, wall.Attributes.ColorSource);
+			wall.Attributes.ColorSource = ObjectColorSource.ColorFromLayer;
+			ggContourByQuantity.Quantity = db.OfType<IfcQuantityLength>().Single();
+			Run(ggContourByQuantity.EnglishName);
+			Assert.Equal(ObjectColorSource.ColorFromObject, IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n").Attributes.ColorSource);
+		}
+
+		[Fact]
+		public void NamedCPlaneIsAddedAtTheSurveyPoint()
+		{
+			Run("prireVikNamedCPlane", "Northing", "10", "Easting", "20", "Survey");
+			ConstructionPlane plane = RhinoDoc.ActiveDoc.NamedConstructionPlanes[RhinoDoc.ActiveDoc.NamedConstructionPlanes.Find("Survey")];
+			Assert.Equal(new Point3d(20, 10, 0), plane.Plane.Origin);
 		}
 	}
 }

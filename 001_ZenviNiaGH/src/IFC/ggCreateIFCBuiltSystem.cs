@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCBuiltSystem : ggGuidCompIFC
     {
         public ggCreateIFCBuiltSystem()
-          : base(ggComponentInfo.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggComponentInfo.Category, ggComponentInfo.Category, ggComponentInfo.SubCategoryPrefix + "Classification")
+          : base(ggGHConstants.NamePrefix + "Create IFCBuiltSystem", "BuiltSystem", ggGHConstants.Category, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Classification")
         {
         }
 
@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
             // input's named values must follow the enum's declaration order.
             Type type = typeof(IfcBuiltSystemTypeEnum);
             string[] names = Enum.GetNames(type);
-            pManager.AddIntegerParameter("PredefinedType", "Pre", "PredefinedType : " + ggGHBasic.EnumOptions(names), GH_ParamAccess.item, 0);
-            ggGHBasic.SetNamedValues(pManager[1] as Param_Integer, names);
+            pManager.AddIntegerParameter("PredefinedType", "Pre", "PredefinedType : " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
+            ggGHBasic.AddNamedValues(pManager[1] as Param_Integer, names);
 
             pManager.AddTextParameter("GUID", "GUID", "GUID", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "");
@@ -104,7 +104,7 @@ namespace ZenviNia.GH.IFC
             {
                 // Any failure is reported on the component together with its stack trace instead
                 // of being thrown out of the solve.
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ggMessages.ErrorPrefix() + exception5.Message + exception5.StackTrace);
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, Messages.ErrorPrefix + exception5.Message + exception5.StackTrace);
             }
         }
 

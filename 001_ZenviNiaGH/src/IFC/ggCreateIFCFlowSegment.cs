@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("IFCFlowSegmentType", "IFCFlowSegmentType", "IFC Flow Segment Type", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining Segment", GH_ParamAccess.item);
             ParamIfcCardinalPointReference pr = new ParamIfcCardinalPointReference();
-            ggGHBasic.AddPersistentValueListAt(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
+            ggGHBasic.AddNamedValues(pr, Enum.GetNames(typeof(IfcCardinalPointReference)));
             pr.PersistentData.Append(new GH_Integer((int)IfcCardinalPointReference.MID));
             pManager.AddParameter(pr, "Position", "Position", "Locational representation of segment", GH_ParamAccess.item);
 
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct h = cont as IfcProduct;
             IfcDistributionSystem d = cont as IfcDistributionSystem;
             if (d != null)
-                h = d.DistributionPort();
+                h = d.getIfcProduct();
 
             GH_IFCElemParams param = new GH_IFCElemParams();
             // Without placement parameters, the guid comes from getGuid with an empty string.
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 segment.Description = param.Value.Description;
                 segment.ObjectType = param.Value.ObjectType;
                 segment.Tag = param.Value.Tag;
-                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.Create(segment);
+                GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                 setData(belvaFenPriority.Instance.Database, ids);
                 DA.SetData(0, ghObj);
             }
@@ -123,10 +123,10 @@ namespace ZenviNia.GH.IFC
                 {
                     // Unlike the arc and general-curve cases, the polyline constructor takes no
                     // cardinal point, so the Position input has no effect here.
-                    Polyline crv = new Polyline();
-                    if (cu.Value.TryGetPolyline(out crv))
+                    Polyline pline = new Polyline();
+                    if (cu.Value.TryGetPolyline(out pline))
                     {
-                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, crv, ids)
+                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, pline, ids)
                         {
                             Guid = param.Value.Guid,
                             Name = param.Value.Name,

@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcFootingType mt = new ParamIfcFootingType();
-            ggGHBasic.addNamedValues(mt, Enum.GetNames(typeof(FootingTypeEnum)));
+            ggGHBasic.AddNamedValues(mt, Enum.GetNames(typeof(FootingTypeEnum)));
             mt.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer((int)FootingTypeEnum.NOTDEFINED));
             // Input 0 gets an enum-named integer parameter whose default is NOTDEFINED.
             int index = pManager.AddParameter(mt, "FootingType", "T", "The function of the element.\r\nEnumeration defined by:FOOTING:TYPE", GH_ParamAccess.item);
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                         IfcRepresentationMap map = goo.Value as IfcRepresentationMap;
                         // ElementType is still empty here; the next line overwrites it when input
                         // 7 supplies a non-empty value.
-                        IfcFootingType it = new IfcFootingType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType, MaterialSelect = ms };
+                        IfcFootingType it = new IfcFootingType(belvaFenPriority.Instance.Database, name, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag, ElementType = elementType }; it.SetMaterial(ms);
                         if (DA.GetData(7, ref elementType) && !String.IsNullOrEmpty(elementType))
                             it.ElementType = elementType;
                         it.RepresentationMaps.Add(map);

@@ -22,10 +22,10 @@ namespace ZenviNia.GH.IFC
             string[] names = Enum.GetNames(typeof(GeographicElementTypeEnum));
             // The default 2 is the third name of GeographicElementTypeEnum, so an unwired type
             // input means NOTDEFINED.
-            index = pManager.AddIntegerParameter("Element Type", "Type", "IfcElementType" + ggGHBasic.CamelCase(names), GH_ParamAccess.item, 2);
+            index = pManager.AddIntegerParameter("Element Type", "Type", "IfcElementType" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
             // pManager[3] is the Element Type input added just above, so this index must track the
             // registration order.
-            ggGHBasic.SetDefault(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
+            ggGHBasic.AddNamedValues(pManager[3] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             // Only the element parameters are optional; a missing host, representation or type
             // stops the solve.
             pManager[1].Optional = true;
@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
             IfcProduct host = hostRef.Value as IfcProduct;
             // A host with an identity placement gives a null placement; any other host gets a
             // local placement at the origin of the base model.
-            IfcObjectPlacement plac = host.ObjectPlacement.IsIdentity(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
+            IfcObjectPlacement plac = host.ObjectPlacement.IsXYPlane(host.Database.Tolerance) ? null : new IfcLocalPlacement(new IfcAxis2Placement3D(new IfcCartesianPoint(belvaFenPriority.Instance.Database, 0, 0, 0)));
             
             // IFC2x3 output uses a building element proxy instead, and it carries no predefined
             // type.
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             {
                 IfcBuildingElementProxy pilesegment = new IfcBuildingElementProxy(host, 
                     plac, 
-                    IfcProductDefinitionShape.FromRepresentationItem(representation.Value as IfcRepresentationItem, nextSteps)) 
+                    IfcProductDefinitionShape.CreateFromItem(representation.Value as IfcRepresentationItem, nextSteps)) 
                     { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, ObjectType=elemParams.Value.ObjectType, Tag=elemParams.Value.Tag };
                 // The new entity's step id is added after those collected from the shape, so the
                 // list ends with the element itself.
@@ -89,7 +89,7 @@ namespace ZenviNia.GH.IFC
             }
             IfcGeographicElement ge = new IfcGeographicElement(host, 
                  plac, 
-                IfcProductDefinitionShape.FromRepresentationItem(representation.Value as IfcRepresentationItem, nextSteps)) { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, Tag=elemParams.Value.Tag, ObjectType=elemParams.Value.ObjectType, PredefinedType = pdt};
+                IfcProductDefinitionShape.CreateFromItem(representation.Value as IfcRepresentationItem, nextSteps)) { GlobalId=elemParams.Value.GlobalId, Name=elemParams.Value.Name, Description=elemParams.Value.Description, Tag=elemParams.Value.Tag, ObjectType=elemParams.Value.ObjectType, PredefinedType = pdt};
             nextSteps.Add(ge.StepId);
             GH_IFCElement fe = new GH_IFCElement(ge);
             setData(belvaFenPriority.Instance.Database, nextSteps);

@@ -9,7 +9,6 @@ using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Categories;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 
@@ -61,8 +60,8 @@ namespace ZenviNia.GH.IFC
             // If the path is not found, FindByFullPath returns RhinoMath.UnsetIntIndex and the
             // indexer is given that value. No other check guards this.
             Layer layer = doc.Layers[doc.Layers.FindByFullPath(layerPath, RhinoMath.UnsetIntIndex)];
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.axv();
-            DatabaseIfc.aaw conversionOptions = new DatabaseIfc.aaw(optionsGoo.Value, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            DatabaseIfc.ExportOptions conversionOptions = new DatabaseIfc.ExportOptions(optionsGoo.Value, formatProvider);
             List<GH_IFCTypeProduct> typeProducts = new List<GH_IFCTypeProduct>();
             if (DA.GetDataList(2, typeProducts))
             {
@@ -74,7 +73,7 @@ namespace ZenviNia.GH.IFC
             // The boolean input has a default of true, so a missing value is rare. The false
             // initial value only applies when GetData fails.
             bool inputFlag = false; DA.GetData(4, ref inputFlag);
-            Plane placementPlane = product.ObjectPlacement.lqt(), targetPlane = Plane.WorldXY;
+            Plane placementPlane = product.ObjectPlacement.PlacementPlane(), targetPlane = Plane.WorldXY;
             DatabaseIfc database = product.Database;
             // A target plane is accepted only when the product's own placement is the world XY
             // frame, within the database tolerance for the origin and exactly parallel for both
@@ -100,7 +99,7 @@ namespace ZenviNia.GH.IFC
             // These are kept so ClearData can dispose them. Without this, repeated solves would
             // leave the old elements in the database.
             mPrebuilt.AddRange(objectDefinitions);
-            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.dpe(definition)));
+            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.Convert(definition)));
         }
         public override Guid ComponentGuid
         {
@@ -160,8 +159,8 @@ namespace ZenviNia.GH.IFC
             GH_GeometryToIfcOptions optionsGoo = null; if (!DA.GetData(5, ref optionsGoo)) return;
             RhinoDoc doc = RhinoDoc.ActiveDoc;
             Layer layer = doc.Layers[doc.Layers.FindByFullPath(layerPath, RhinoMath.UnsetIntIndex)];
-            IFormatProvider formatProvider = GGRhinoUtil.Instance.axv();
-            DatabaseIfc.aaw conversionOptions = new DatabaseIfc.aaw(optionsGoo.Value, formatProvider);
+            IFormatProvider formatProvider = GGRhinoUtil.Instance.GetFormatProvider();
+            DatabaseIfc.ExportOptions conversionOptions = new DatabaseIfc.ExportOptions(optionsGoo.Value, formatProvider);
             List<GH_IFCTypeProduct> typeProducts = new List<GH_IFCTypeProduct>();
             if (DA.GetDataList(2, typeProducts))
             {
@@ -169,15 +168,15 @@ namespace ZenviNia.GH.IFC
                     conversionOptions.jcx[typeProduct.Name] = typeProduct;
             }
             bool inputFlag = false; DA.GetData(4, ref inputFlag);
-            Plane placementPlane = product.ObjectPlacement.lqt();
+            Plane placementPlane = product.ObjectPlacement.PlacementPlane();
             GenerationFactory factory = new GenerationFactory(false);
             List<BaseClassIfc> generated = new List<BaseClassIfc>();
             List<IfcObjectDefinition> objectDefinitions = product.Database.jcf(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);
             mGeneratedObjects.AddRange(generated);
             // Passes all accumulated generated objects to the factory after generation, a step the
             // newer component does not take.
-            factory.nwt(mGeneratedObjects);
-            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.dpe(definition)));
+            factory.CollectEntities(mGeneratedObjects);
+            DA.SetDataList(0, objectDefinitions.ConvertAll<GH_IFCObjectDefinition>((definition) => GH_IFCObjectDefinition.Convert(definition)));
         }
 
         public override Guid ComponentGuid

@@ -60,7 +60,7 @@ namespace ZenviNia.GH.IFC
 					material = ghm.Value as IfcMaterial;
 					// A material from another database is duplicated into the active one and the
 					// copy is tracked in mGeneratedObjects.
-					if (material.Database.Guid != db.Guid)
+					if (material.Database.DatabaseId != db.DatabaseId)
 					{
 						material = db.Factory.Duplicate(material) as IfcMaterial;
                         mGeneratedObjects.Add(material);
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
 					if (ghp != null)
 					{
 						profile = ghp.Value as IfcProfileDef;
-						if (profile.Database.Guid != db.Guid)
+						if (profile.Database.DatabaseId != db.DatabaseId)
 						{
 							profile = db.Factory.Duplicate(profile) as IfcProfileDef;
                             mGeneratedObjects.Add(profile);
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
 						{
 							StructBaseProperties prop = StructBaseProperties.Parse(s);
 							if (prop != null)
-								profile = IfcProfileDef.create(db, profilename, prop, ids, GGRhino.GGRhino.mScaleToCAD);
+								profile = prop.Create(db, profilename, ZenviNia.SolviFen.GGRhino.mScaleToCAD, ids);
 						}
 
                         double tolerance = db.Tolerance, arad = db.ToleranceAngleRadians;
@@ -144,7 +144,7 @@ namespace ZenviNia.GH.IFC
                                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Cannot use curve with non XY plane");
                                         return;
                                     }
-                                    profile = IfcProfileDef.create(belvaFenPriority.Instance.Database, profilename, curve, c, ids);
+                                    profile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, profilename, curve, c, ids);
 								}
 								else
 								{

@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCOpening : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCOpening() : base(valroLix.Properties.Resources.NamePrefix + "CreateIFCOpening", "Opening","Create IFC Opening",valroLix.Properties.Resources.ShortCode, valroLix.Properties.Resources.SubCategoryPrefix + "Element") { }
+        public ggCreateIFCOpening() : base(ZenviNia.Properties.Resources.NamePrefix + "CreateIFCOpening", "Opening","Create IFC Opening",ZenviNia.Properties.Resources.ShortCode, ZenviNia.Properties.Resources.SubCategoryPrefix + "Element") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData<GH_IFCRepresentationItem>(2, ref ric))
                 {
                     List<int> lstItems = new List<int>();
-                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.Create((IfcRepresentationItem)ric.Value, lstItems);
+                    IfcProductDefinitionShape pds = IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems);
                     // The constructor receives NOTDEFINED, but the initializer then overrides
                     // PredefinedType with USERDEFINED.
                     IfcOpeningElement opening = new IfcOpeningElement((IfcBuilding)building.Value, pds, IfcOpeningElementTypeEnum.NOTDEFINED)

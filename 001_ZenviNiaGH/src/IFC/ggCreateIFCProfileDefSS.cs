@@ -9,7 +9,7 @@ namespace ZenviNia.GH.IFC
     /// Grasshopper component that builds a profile from JSON, section-property text, a curve or a
     /// Brep, with an insertion-point input.
     /// </summary>
-    public class ggCreateIFCProfileDefSS : valroLixComp
+    public class ggCreateIFCProfileDefSS : ggGHComp
     {
         public ggCreateIFCProfileDefSS() : base(ao.bla + awn.uzl(213340), awn.uzl(213344), awn.uzl(213352), ao.bkx, ao.blc + awn.uzl(213251)) { }
         public override Grasshopper.Kernel.GH_Exposure Exposure { get { return Grasshopper.Kernel.GH_Exposure.hidden; } }
@@ -20,7 +20,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter(awn.uzl(213390), awn.uzl(213387), awn.uzl(213385), GH_ParamAccess.item, true);
             pManager[2].Optional = true;
             ParameterInsertPoint fSeg = new ParameterInsertPoint();
-            valroLixBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(InsertPoint)));
+            ggGHBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(InsertPoint)));
             // The insertion point defaults to the enum value with integer 6.
             fSeg.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(6));
             pManager.AddParameter(fSeg, awn.uzl(213430), awn.uzl(213427), awn.uzl(213425), GH_ParamAccess.item);
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                                 if (text == "")
                                     text = cp.Title;
                                 cp = cp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                                fProfile = cp.__n56b1b445ab45c1c1c7dfb72f(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
+                                fProfile = cp.Create(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
                             }
                         }
                     }
@@ -112,7 +112,7 @@ namespace ZenviNia.GH.IFC
                         Rhino.Geometry.Curve fCurve = null;
                         if (fFoo.CastTo(out fCurve))
                         {
-                            fProfile = IfcProfileDef.ift(belvaFenPriority.Instance.Database, text, fCurve, options, linkedObjIds);
+                            fProfile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, text, fCurve, options, linkedObjIds);
                             if (fProfile != null)
                             {
                                 fProfile.ProfileType = type;
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
                                 Rhino.Geometry.Plane pl;
                                 // An unset direction is passed here, unlike the Z axis the other
                                 // component uses; the output plane is not used.
-                                fProfile = IfcArbitraryClosedProfileDef.jvd(belvaFenPriority.Instance.Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
+                                fProfile = IfcArbitraryClosedProfileDef.create(belvaFenPriority.Instance.Database, text, fBrep, options, Rhino.Geometry.Vector3d.Unset, linkedObjIds, out pl);
                                 if (fProfile != null)
                                 {
                                     fProfile.mProfileType = type;

@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             // The names of the local enum become the choices of the type input, so the value
             // picked is an index into RailingTypeEnum.
             string[] ss = Enum.GetNames(typeof(RailingTypeEnum));
-            ggGHBasic.setNamedValues(t, ss);
+            ggGHBasic.AddNamedValues(t, ss);
             t.PersistentData.Append(new GH_Integer((int)RailingTypeEnum.NOTDEFINED));
             pManager.AddParameter(t, "ContextTypes", "Tag", "Element context (owning MEP context) for which this type is defined", GH_ParamAccess.item);
             pManager.AddGenericParameter("Material", "Material", "Material", GH_ParamAccess.item);
@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Only Material, MaterialProfile or MaterialProfileSet supported as input via Material (MaterialList not supported)");
                             return;
                         }
-                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t, MaterialSelect = materialprofile };
+                        IfcRailingType type = new IfcRailingType(belvaFenPriority.Instance.Database, name, e) { Guid = getGuid(n), Description = des, Tag = t }; type.SetMaterial(materialprofile);
                         // An empty ObjectType leaves the type's ElementType untouched.
                         if (DA.GetData(index++, ref elementtype) && !string.IsNullOrEmpty(elementtype))
                             type.ElementType = elementtype;

@@ -43,12 +43,12 @@ namespace ZenviNia.GH.IFC
 
                     // Path defaults to 1 and alignment to 4; these are integer inputs that are
                     // cast to the enums in SolveInstance.
-                    pManager.AddIntegerParameter("IfcTextPath", "Path", "Reading direction for the characters in the layed out string, value is:\n" + ggGHBasic.List(rlds), GH_ParamAccess.item, 1);
-                    ggGHBasic.AddEnumValue(pManager.Param(2) as Param_Integer, rlds);
+                    pManager.AddIntegerParameter("IfcTextPath", "Path", "Reading direction for the characters in the layed out string, value is:\n" + ggGHBasic.ListPaths(rlds), GH_ParamAccess.item, 1);
+                    ggGHBasic.AddNamedValues(pManager.Param(2) as Param_Integer, rlds);
                     pManager.AddNumberParameter("Height", "Height", "Height", GH_ParamAccess.item);
                     pManager.AddNumberParameter("Width", "Width", "Width", GH_ParamAccess.item);
-                    pManager.AddIntegerParameter("Alignment", "Alignment", "Alignment, value is:\n" + ggGHBasic.List(fahs), GH_ParamAccess.item, 4);
-                    ggGHBasic.AddEnumValue(pManager.Param(5) as Param_Integer, fahs);
+                    pManager.AddIntegerParameter("Alignment", "Alignment", "Alignment, value is:\n" + ggGHBasic.ListPaths(fahs), GH_ParamAccess.item, 4);
+                    ggGHBasic.AddNamedValues(pManager.Param(5) as Param_Integer, fahs);
                 }
             }
             // Height and width are optional so a plain literal can be made; SolveInstance requires
@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
                 // An invalid plane produces no output and no error message.
                 if (placement.IsValid)
                 {
-                    IfcAxis2Placement3D ap3d = new IfcAxis2Placement3D(model, placement.Value, ids);
+                    IfcAxis2Placement3D ap3d = new IfcAxis2Placement3D(belvaFenPriority.Instance.Database, placement.Value, ids);
                     IfcTextLiteral tl = null;
                     double height = 0, width = 0;
                     // With no height, the plain literal is made and any width input is ignored.
@@ -114,14 +114,14 @@ namespace ZenviNia.GH.IFC
                         }
                         // The extent is created before the literal that refers to it, and its id
                         // goes first in ids.
-                        IfcPlanarExtent extent = new IfcPlanarExtent(model, height, width);
+                        IfcPlanarExtent extent = new IfcPlanarExtent(belvaFenPriority.Instance.Database, height, width);
                         ids.Add(extent.StepId);
                         tl = new IfcTextLiteralWithExtent(text, ap3d, path, extent, alignment);
                         ids.Add(tl.StepId);
                     }
                     GH_IFCGeometricRepresentationItem tlWrapper = new GH_IFCGeometricRepresentationItem(tl);
                     DA.SetData(0, tlWrapper);
-                    setData(model, ids);
+                    setData(belvaFenPriority.Instance.Database, ids);
                 }
             }
         }

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
 	/// </summary>
 	public class ggCreateIFCWallSS2 : ggCreateIFCElementGeneric
     {
-        public ggCreateIFCWallSS2() : base(ggInfoAttributes.NamePrefix + ggIdent.WallSS2, ggEnumNames.wallSS2, ggEnumNames.WallSS2Description, ggInfoAttributes.Category, ggInfoAttributes.SubCategoryPrefix + ggEnumNames.WallSS2SubCategory)
+        public ggCreateIFCWallSS2() : base(ggGHConstants.NamePrefix + ggIdent.WallSS2, ggEnumNames.wallSS2, ggEnumNames.WallSS2Description, ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + ggEnumNames.WallSS2SubCategory)
         {
         }
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
             // is STANDARD.
             ParamIfcWallType type = new ParamIfcWallType();
             string[] names = Enum.GetNames(typeof(WallTypeEnum));
-            ggGHBasic.SetValueNames(type, names);
+            ggGHBasic.AddNamedValues(type, names);
             type.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(type, ggEnumNames.WallSS2TypeName, ggEnumNames.WallSS2TypeNick, ggEnumNames.WallSS2TypeName, GH_ParamAccess.item);
 			pManager.AddGenericParameter(ggEnumNames.WallSS2MaterialName, ggEnumNames.WallSS2MaterialNick, ggEnumNames.WallSS2MaterialName, GH_ParamAccess.item);

@@ -18,7 +18,7 @@ namespace ZenviNia.GH.IFC
     public class prireVikSpaceBoundary : prireVikImportComponent
     {
         public prireVikSpaceBoundary()
-          : base("IfcSpaceBoundary", "Space\nBoundary", "prireVikSpaceBoundary\nThis component retrieves IfcSpaceBoundary from input data", CategoryName(), SubCategoryName().Replace("0", "3"))
+          : base("IfcSpaceBoundary", "Space\nBoundary", "prireVikSpaceBoundary\nThis component retrieves IfcSpaceBoundary from input data", CategoryName.Name(), SubCategoryName.Name().Replace("0", "3"))
         {
             // Hidden only turns off preview drawing on the canvas; the outputs are still computed
             // and set.
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                             DA.SetData(3, new GH_IFCSpatialElement(ese));
                     }
                     if (rc.RelatedBuildingElement != null)
-                        DA.SetData(4, GH_IFCElement.ComponentPrefix(rc.RelatedBuildingElement));
+                        DA.SetData(4, GH_IFCElement.Convert(rc.RelatedBuildingElement));
                     if (rc.ConnectionGeometry != null)
                         DA.SetData(5, new GH_IFCEntity(rc.ConnectionGeometry));
                     // Both boundary flags are written as their enum names, so they are set

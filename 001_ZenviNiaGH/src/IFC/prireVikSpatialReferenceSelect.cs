@@ -27,7 +27,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
 
-            GH_IFCSpatialReferenceSelect rel = null;
+            IGH_IFCSpatialReferenceSelect rel = null;
             // Without an input, the output stays empty.
             if (!DA.GetData(0, ref rel))
                 return;
@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
             // output then stays empty.
             ZenviNia.Ifc.IfcSpatialReferenceSelect ss = rel.IfcSpatialReferenceSelect;
             if(ss != null)
-                DA.SetDataList(0, ss.ReferencedInStructures.Select(a => GH_IFCSpatialElement.convert(a.RelatingStructure)));
+                DA.SetDataList(0, ss.ReferencedInStructures.Select(a => GH_IFCSpatialElement.FromSpatialElement(a.RelatingStructure)));
         }
 
         /// <summary>

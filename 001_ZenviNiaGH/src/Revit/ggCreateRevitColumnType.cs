@@ -68,8 +68,8 @@ namespace ZenviNia.GH.Revit
                         uniformProfile = gip.Value as IfcProfileDef;
                         // A profile from another model view is duplicated into the writer's
                         // database so that references stay within one model.
-                        if (uniformProfile.Database.ModelView != ggRevit.Scribe.ModelView)
-                            uniformProfile = ggRevit.Scribe.Factory.Duplicate(uniformProfile) as IfcProfileDef;
+                        if (uniformProfile.Database.ModelView != belvaFenPriority.Instance.Database.ModelView)
+                            uniformProfile = belvaFenPriority.Instance.Database.Factory.Duplicate(uniformProfile) as IfcProfileDef;
                     }
                     else
                     {
@@ -78,8 +78,8 @@ namespace ZenviNia.GH.Revit
                         {
                             // Parsed section properties are in SI units and are scaled into the
                             // writer's units before building the profile.
-                            bp = bp.scale(1 / ggRevit.Scribe.ScaleSI);
-                            uniformProfile = IfcProfileDef.ifr(ggRevit.Scribe, "", bp, entities, 1);
+                            bp = bp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
+                            uniformProfile = bp.Create(belvaFenPriority.Instance.Database, "", 1, entities);
                         }
                     }
                 }
@@ -92,7 +92,7 @@ namespace ZenviNia.GH.Revit
                 }
                 // The profile name is the default type name, replaced when the name input is
                 // connected.
-                string strName = uniformProfile.Name, des = "", tag = "";
+                string strName = uniformProfile.ProfileName, des = "", tag = "";
                 DA.GetData(0, ref strName);
                 if (string.IsNullOrEmpty(strName))
                 {
@@ -115,19 +115,19 @@ namespace ZenviNia.GH.Revit
                     entities.Add(mps.StepId);
                     if(taperEndProfile!=null)
                     {
-                        IfcMaterialProfile mpt = new IfcMaterialProfile(taperEndProfile.Name,ghMaterial.Value as IfcMaterial, taperEndProfile);
+                        IfcMaterialProfile mpt = new IfcMaterialProfile(taperEndProfile.ProfileName,ghMaterial.Value as IfcMaterial, taperEndProfile);
                         // The taper end gets its own profile set attached to the main set rather
                         // than a second entry in it.
-                        mps.mTaperEnd = new IfcMaterialProfileSet(taperEndProfile.Name, mpt);
+                        mps.mTaperEnd = new IfcMaterialProfileSet(taperEndProfile.ProfileName, mpt);
                         entities.Add(mps.mTaperEnd.StepId);
                     }
-                    IfcColumnType ct = new ZenviNia.Ifc.IfcColumnType(strName, mps, IfcColumnTypeEnum.COLUMN) { Guid = getGuid(), Description = des, Tag = tag };
+                    IfcColumnType ct = new ZenviNia.Ifc.IfcColumnType(strName, mps, IfcColumnTypeEnum.COLUMN) { Guid = getGuid(""), Description = des, Tag = tag };
                     entities.Add(ct.StepId);
                     // Declaring the type on the project context is required so it is written even
                     // when no instance uses it.
-                    ggRevit.Scribe.Context.AddDeclared(ct);
+                    belvaFenPriority.Instance.Database.Context.AddDeclared(ct);
                     if (ghTA != null)
-                        ghTA.Value.addRevitType(ct);
+                        ghTA.Value.applyAttributes(ct);
 
                     // A property set is only written when load-bearing is explicitly false, as
                     // true is treated as the default.
@@ -149,7 +149,7 @@ namespace ZenviNia.GH.Revit
                             ct.HasPropertySets.Add(ps);
                         }
                     }
-                    setData(ggRevit.Scribe, entities);
+                    setData(belvaFenPriority.Instance.Database, entities);
                     DA.SetData(0, new GH_RvtColumnType(ct));
                 }
                 else

@@ -7,7 +7,6 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.FileIO;
-using norteVio;
 
 using ZenviNia.Ifc;
 
@@ -19,7 +18,7 @@ namespace ZenviNia.GH.Revit
     /// </summary>
     public class ggCreateRevitFoundation : ZenviNia.GH.IFC.ggCreateRevitElementGeneric
     {
-        public ggCreateRevitFoundation() : base(ggGroup.NamePrefix + "Create Revit Foundation", "FdnRvt", "Creates Revit Foundation element", ggGroup.Category, ggGroup.SubCategoryPrefix + "Foundation") { }
+        public ggCreateRevitFoundation() : base(ggGHConstants.NamePrefix + "Create Revit Foundation", "FdnRvt", "Creates Revit Foundation element", ggGHConstants.Category, ggGHConstants.SubCategoryPrefix + "Foundation") { }
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -102,7 +101,7 @@ namespace ZenviNia.GH.Revit
                 // Element attributes are applied after the output is set, to the same footing
                 // instance.
                 if (null != geleA)
-                    geleA.Value.SetIfcAttributes(fdn);
+                    geleA.Value.applyAttributes(fdn);
             }
             catch (Exception ex)
             {

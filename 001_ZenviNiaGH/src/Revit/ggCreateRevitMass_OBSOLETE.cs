@@ -75,16 +75,16 @@ namespace ZenviNia.GH.Revit
 							// Geometry is always converted with default options built from the
 							// model tolerance.
 							IfcRepresentationItem.GeometryToIfcOptions opt = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
-							// makeShape takes guid by ref, so the type gets whatever guid
+							// createIfcRepresentationMap takes guid by ref, so the type gets whatever guid
 							// makeShape leaves in it.
-							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.makeShape(geometry, ref guid, opt, entities, mGeneratedObjects);
+							IfcRepresentationMap representationMap = ggCreateRevitArchGenericModel.createIfcRepresentationMap(geometry, ref guid, opt, entities, mGeneratedObjects);
 
 							IfcBuildingElementProxyType typeMass = new IfcBuildingElementProxyType(belvaFenPriority.Instance.Database, name, IfcBuildingElementProxyTypeEnum.USERDEFINED);
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
 							typeMass.ElementType = "Conceptual Mass";
-							typeMass.MaterialSelect = material;
+							typeMass.SetMaterial(material);
 							typeMass.RepresentationMaps.Add(representationMap);
 							typeMass.HasPropertySets.AddRange(propertySets);
 
@@ -93,7 +93,7 @@ namespace ZenviNia.GH.Revit
 							if(typeMass != null)
 							{
                                 if (owner != null)
-                                    owner.Value.Add(typeMass);
+                                    owner.Value.applyAttributes(typeMass);
                                 DA.SetData(0, new GH_RvtTypeProduct(typeMass));
 								return;
 							}

@@ -67,9 +67,9 @@ namespace ZenviNia.GH.Revit
                     // The type is declared in the shared building-story context before its ids are
                     // recorded.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect.StepId);
+                    ids.Add(st.MaterialSelect().StepId);
                     ids.Add(st.StepId);
-                    types?.Value.Append(st);
+                    types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                     // A property set is attached only when host parameters are supplied.

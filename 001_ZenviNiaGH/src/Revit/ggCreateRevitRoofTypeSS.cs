@@ -102,10 +102,10 @@ namespace ZenviNia.GH.Revit
                     // The type is declared in the shared building-story context before its ids are
                     // stored.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect.StepId);
+                    ids.Add(st.MaterialSelect().StepId);
                     ids.Add(st.StepId);
                     // Appends only when type attributes are connected.
-                    types?.Value.Append(st);
+                    types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();
                     // The property set is created only if host parameters arrive on input 6.

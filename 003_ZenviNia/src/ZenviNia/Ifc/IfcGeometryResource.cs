@@ -1163,6 +1163,10 @@ namespace ZenviNia.Ifc
 				return null;
 			return c.Trim(start, end);
 		}
+		/// <summary>
+		/// The curve as Rhino geometry, at the tolerances of its database; null where it has none.
+		/// </summary>
+		public Curve Curve() { return GetCurve(new GeometryGenerateOptions(mDatabase), null); }
 	}
 	[Serializable]
 	public abstract class IfcBoundedCurve : IfcCurve
@@ -1587,6 +1591,7 @@ namespace ZenviNia.Ifc
 		internal IfcIndexedPolyCurve() : base() { }
 		internal IfcIndexedPolyCurve(DatabaseIfc db, IfcIndexedPolyCurve c, DuplicateOptions options) : base(db, c, options) { mPoints = db.Factory.Duplicate(c.mPoints, options); mSegments.AddRange(c.mSegments); mSelfIntersect = c.mSelfIntersect; }
 		public IfcIndexedPolyCurve(IfcCartesianPointList points) : base(points.Database) { mPoints = points; }
+		internal IfcIndexedPolyCurve(IfcCartesianPointList points, List<int> addedEntities) : this(points) { addedEntities.Add(StepId); }
 		public IfcIndexedPolyCurve(IfcCartesianPointList points, IEnumerable<IfcSegmentIndexSelect> segments) : base(points.Database) { mPoints = points; mSegments.AddRange(segments); }
 		/// <summary>
 		/// Without segments the points are joined in order; an arc index gives the arc through

@@ -1259,6 +1259,7 @@ namespace ZenviNia.Ifc
 		public double Width { get { return mWidth; } set { mWidth = value; } }
 		public double WallThickness { get { return mWallThickness; } set { mWallThickness = value; } }
 		public double Girth { get { return mGirth; } set { mGirth = value; } }
+		public double InternalFilletRadius { get { return mInternalFilletRadius; } set { mInternalFilletRadius = value; } }
 
 		internal IfcCShapeProfileDef() : base() { }
 		internal IfcCShapeProfileDef(DatabaseIfc db, IfcCShapeProfileDef p, DuplicateOptions options) : base(db, p, options)
