@@ -1,4 +1,3 @@
-using ggGHMem;
 using System;
 
 using ZenviNia.Ifc;

@@ -1,6 +1,7 @@
 using System;
 using ZenviNia.Ifc;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 
 namespace ZenviNia.GH.IFC

@@ -1,6 +1,7 @@
 using System;
 using Rhino.Geometry;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.IFC

@@ -56,7 +56,7 @@ namespace ZenviNia.GH.IFC
                     IfcStyleAssignmentSelect assign = a;
                     // Styles from a database of a different schema version are duplicated into the
                     // target's database before assignment.
-                    if (a.Database.mVersion != bc.Database.mVersion)
+                    if (a.Database.mRelease != bc.Database.mRelease)
                         assign = bc.Database.Factory.Duplicate<IfcStyleAssignmentSelect>(a);
                     assignments.Add(assign);
                 }

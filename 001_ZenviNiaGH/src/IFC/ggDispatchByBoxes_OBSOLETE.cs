@@ -8,7 +8,6 @@ using Rhino.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities.Dispatch;
-using msg;
 using ZenviNia.SolviFen;
 using ZenviNia.Ifc.Utilities;
 

@@ -9,7 +9,6 @@ using ZenviNia.Ifc;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities.Dispatch;
 using ZenviNia.SolviFen;
-using msg;
 using ZenviNia.Ifc.Utilities;
 
 namespace ZenviNia.GH.IFC

@@ -15,11 +15,11 @@ using Rhino.Commands;
 
 using ZenviNia.Ifc;
 using ZenviNia.GH.Structure;
-using ao = Grasshopper.Kernel.GH_ParamAccess;
 using comp = System.ValueTuple<int, System.Type, string, string, Grasshopper.Kernel.GH_ParamAccess, int, object, System.ValueTuple<object>>;
 
 namespace ZenviNia.GH.IFC
 {
+    using ao = Grasshopper.Kernel.GH_ParamAccess;
     public class ggDetectIfcFilter : ggGHComp
     {
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.vdx; } }

@@ -113,7 +113,7 @@ namespace ZenviNia.GH.IFC
 				Rhino.Geometry.Brep brep = null;
 				// The profile is turned into curves first, then into a planar surface, so the
 				// Profile output can show a face rather than loose edges.
-				List<Rhino.Geometry.Curve> edges = profile.ProfileCurves(new IfcRepresentationItem.GeometryGenerateOptions(profile.Database), null);
+				List<Rhino.Geometry.Curve> edges = profile.GetCurves(new IfcRepresentationItem.GeometryGenerateOptions(profile.Database), null);
 				if (edges != null && edges.Count > 0)
 				{
 					// CreatePlanarBreps may return null or several breps; only the first is kept.

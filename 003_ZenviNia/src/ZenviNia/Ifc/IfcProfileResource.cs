@@ -1490,7 +1490,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// From the offset point, each width is walked at its slope (radians from the horizontal).
 		/// </summary>
-		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal List<Point3d> ProfilePoints()
 		{
 			Point3d p = mOffsetPoint == null ? Point3d.Origin : mOffsetPoint.Location;
 			List<Point3d> points = new List<Point3d>() { p };
@@ -1500,8 +1500,9 @@ namespace ZenviNia.Ifc
 				p = new Point3d(p.X + dx, p.Y + dx * Math.Tan(mSlopes[i]), 0);
 				points.Add(p);
 			}
-			return new List<Curve>() { new PolylineCurve(points) };
+			return points;
 		}
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>() { new PolylineCurve(ProfilePoints()) }; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
