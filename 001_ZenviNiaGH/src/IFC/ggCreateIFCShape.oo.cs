@@ -117,7 +117,7 @@ namespace ZenviNia.GH.IFC
                             // Brep is meshed into a shell-based surface model.
                             if (!brep.IsSolid)
                             {
-                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
+                                if (db.Release > ReleaseVersion.IFC2x3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
                                 {
                                     IfcPolygonalFaceSet pfs = IfcPolygonalFaceSet.convert(db, brep, ids);
                                     if (pfs != null)
@@ -206,7 +206,7 @@ namespace ZenviNia.GH.IFC
                                         // tessellated face set is tried on the unwelded mesh.
                                         // Otherwise, or if it returns null, an open shell is used.
                                         // The welded copy is discarded.
-                                        if (db.mRelease > DB.ReleaseVersion.IFC2X3)
+                                        if (db.mRelease > ReleaseVersion.IFC2x3)
                                         {
                                             IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convertToIfc(db, mesh, options, ids);
                                             if (tfc != null)
@@ -330,7 +330,7 @@ namespace ZenviNia.GH.IFC
                         {
                             if (!brep.IsSolid)
                             {
-                                if (db.Release > ReleaseVersion.IFC2X3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
+                                if (db.Release > ReleaseVersion.IFC2x3 && IfcConnectedFaceSet.BuildMeshData(brep, options) != null)
                                 {
                                     IfcPolygonalFaceSet pfs = IfcPolygonalFaceSet.convert(db, brep, ids);
                                     if (pfs != null)
@@ -397,7 +397,7 @@ namespace ZenviNia.GH.IFC
                                         mesh = welded;
                                     else
                                     {
-                                        if (db.mRelease > DB.ReleaseVersion.IFC2X3)
+                                        if (db.mRelease > ReleaseVersion.IFC2x3)
                                         {
                                             IfcTessellatedFaceSet tfc = IfcTessellatedFaceSet.convertToIfc(db, mesh, options, ids);
                                             if (tfc != null)

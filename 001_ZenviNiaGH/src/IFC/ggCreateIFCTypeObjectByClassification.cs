@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
             // predef always ends in "TYPE" by here, so this branch always runs.
             if (!string.IsNullOrEmpty(predef))
                 predef = predef + ".NOTDEFINED." + extra;
-            ZenviNia.Ifc.DatabaseIfc db = m_defaultIFC;
+            ZenviNia.Ifc.DatabaseIfc db = belvaFenPriority.Instance.Database;
             ZenviNia.Ifc.IfcTypeProduct ifcType = null;
   
 

@@ -6,7 +6,6 @@ using Rhino.Geometry;
 
 using ZenviNia.Ifc;
 using ZenviNia.Geometry;
-using msg;
 
 namespace ZenviNia.GH.IFC
 {

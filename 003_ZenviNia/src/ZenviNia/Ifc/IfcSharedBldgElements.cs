@@ -1389,6 +1389,19 @@ namespace ZenviNia.Ifc
 		internal IfcWindowType() : base() { }
 		internal IfcWindowType(DatabaseIfc db, IfcWindowType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcWindowType(DatabaseIfc db, string name, IfcWindowTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// The base quantities of the type (Qto_WindowBaseQuantities: Width, Height, Area and
+		/// Perimeter), defining it; the ids of the new entities are added to entities.
+		/// </summary>
+		internal IfcElementQuantity CreateQuantities(double width, double height, double area, double perimeter, List<int> entities)
+		{
+			List<IfcPhysicalQuantity> quantities = new List<IfcPhysicalQuantity>() { new IfcQuantityLength(mDatabase, "Width", width), new IfcQuantityLength(mDatabase, "Height", height), new IfcQuantityArea(mDatabase, "Area", area), new IfcQuantityLength(mDatabase, "Perimeter", perimeter) };
+			IfcElementQuantity elementQuantity = new IfcElementQuantity("Qto_WindowBaseQuantities", quantities);
+			AddPropertySet(elementQuantity);
+			entities.AddRange(quantities.Select(x => x.StepId));
+			entities.Add(elementQuantity.StepId);
+			return elementQuantity;
+		}
 
 		internal IfcWindowTypePartitioningEnum mPartitioningType = IfcWindowTypePartitioningEnum.NOTDEFINED;
 		internal bool mParameterTakesPrecedence = false;
