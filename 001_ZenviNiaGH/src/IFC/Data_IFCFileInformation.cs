@@ -16,6 +16,8 @@ namespace ZenviNia.GH.IFC
         internal string UnitsTypeName = "";
         internal bool ExportGeometry = true; 
         internal bool ExportProperties = true;
+        internal string authorization = "", mDescriptionPrefix = "";
+        internal bool WriteComments = false, WriteFullPath = false, mUseFileSchema = false;
         public FileInfoIFC() { }
 
         /// <summary>
@@ -24,7 +26,7 @@ namespace ZenviNia.GH.IFC
         /// </summary>
         public override string ToString()
         {
-            return (Application == null ? "" : Application.Name + ",") + (Organisation == null ? "" : Organisation.Name + ",") + (string.IsNullOrEmpty(UnitsTypeName) ? "" : UnitsTypeName);
+            return (Application == null ? "" : Application.ApplicationFullName + ",") + (Organisation == null ? "" : Organisation.TheOrganization.Name + ",") + (string.IsNullOrEmpty(UnitsTypeName) ? "" : UnitsTypeName);
         }
     }
 

@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                 // With no ElementData connected, a fresh GlobalID is generated so the element
                 // still gets an identifier.
                 if (!set)
-                    data.Value.GlobalID = getGuid("");
+                    data.Value.Guid = getGuid("");
                 GH_IFCMaterial mat = null;
                 GH_IFCRepresentationItem rep = null;
                 IfcMaterial material = DA.GetData(3, ref mat) ? mat.Value as IfcMaterial : null;
@@ -56,15 +56,15 @@ namespace ZenviNia.GH.IFC
                     IfcProduct host2 = host.Value as IfcProduct;
                     // Placement stays null when the host has no placement or one within the
                     // database tolerance of zero; otherwise a new placement at the origin is made.
-                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsEffectively0(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
+                    IfcObjectPlacement place = host2.ObjectPlacement == null || host2.ObjectPlacement.IsXYPlane(host2.Database.Tolerance) ? null : new IfcLocalPlacement(belvaFenPriority.Instance.Database.Factory.RootPlacement, new IfcAxis2Placement3D(host2.Database, Point3d.Origin, nested));
 
-                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.Create(rep.Value, nested))
+                    IfcBuildingElementProxy bldProx = new IfcBuildingElementProxy(host2, place, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, nested))
                     {
-                        GlobalId = data.Value.globalId,
-                        Name = data.Value.name,
-                        Description = data.Value.description,
-                        ObjectType = data.Value.objectType,
-                        Tag = data.Value.tag
+                        GlobalId = data.Value.GlobalId,
+                        Name = data.Value.Name,
+                        Description = data.Value.Description,
+                        ObjectType = data.Value.ObjectType,
+                        Tag = data.Value.Tag
                     };
                     bldProx.SetMaterial(material);
                     // The element's own step id is appended after the shape ids, so setData

@@ -69,14 +69,16 @@ namespace ZenviNia.GH.IFC
                         try { gtte = (IfcGasTerminalTypeEnum)Enum.Parse(typeof(IfcGasTerminalTypeEnum), eType); eType = ""; } catch (Exception) { }
                         // Material is never read from an input here, so MaterialSelect is always
                         // null.
-                        tp = new IfcGasTerminalType(belvaFenPriority.Instance.Database, name, gtte) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType, MaterialSelect = material };
+                        tp = new IfcGasTerminalType(belvaFenPriority.Instance.Database, name, gtte) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType };
+                        tp.SetMaterial(material);
                         tp.RepresentationMaps.Add((IfcRepresentationMap)repMap.Value);
                     }
                     else
                     {
                         // This branch never parses the element type text: any non-empty text gives
                         // USERDEFINED and is kept as ElementType.
-                        tp = new IfcBurnerType(belvaFenPriority.Instance.Database, name, (string.IsNullOrEmpty(eType) ? IfcBurnerTypeEnum.NOTDEFINED : IfcBurnerTypeEnum.USERDEFINED)) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType, MaterialSelect = material };
+                        tp = new IfcBurnerType(belvaFenPriority.Instance.Database, name, (string.IsNullOrEmpty(eType) ? IfcBurnerTypeEnum.NOTDEFINED : IfcBurnerTypeEnum.USERDEFINED)) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = eType };
+                        tp.SetMaterial(material);
                         tp.RepresentationMaps.Add((IfcRepresentationMap)repMap.Value);
                     }
                     // The step ids collected here are handed to setData for the new entity.

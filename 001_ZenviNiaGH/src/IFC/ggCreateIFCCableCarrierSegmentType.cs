@@ -111,7 +111,8 @@ namespace ZenviNia.GH.IFC
                 }
                 // The material set is assigned through MaterialSelect here, while the cable
                 // segment type takes it as a constructor argument.
-                IfcCableCarrierSegmentType segmentType = new IfcCableCarrierSegmentType(belvaFenPriority.Instance.Database, name, eType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type2, MaterialSelect = mp };
+                IfcCableCarrierSegmentType segmentType = new IfcCableCarrierSegmentType(belvaFenPriority.Instance.Database, name, eType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type2 };
+                segmentType.SetMaterial(mp);
                 ids.Add(segmentType.StepId);
                 // ids holds every entity created in this solve: the optional new profile set, then
                 // the type.

@@ -100,7 +100,8 @@ namespace ZenviNia.GH.IFC
                     // ElementType is initialised from the still-empty local and then overwritten
                     // only by a non-empty input 6. The type lives in the layer set's database, not
                     // necessarily the shared one.
-                    IfcCoveringType ict2 = new IfcCoveringType(ifcSet.Database, Name, ict) { Guid = getGuid(globalId), Description = Description, Tag = Tag, ElementType = elementType, MaterialSelect = ifcSet };
+                    IfcCoveringType ict2 = new IfcCoveringType(ifcSet.Database, Name, ict) { Guid = getGuid(globalId), Description = Description, Tag = Tag, ElementType = elementType };
+                    ict2.SetMaterial(ifcSet);
                     if(DA.GetData(6, ref elementType) && !string.IsNullOrEmpty(elementType))
                         ict2.ElementType = elementType;
 

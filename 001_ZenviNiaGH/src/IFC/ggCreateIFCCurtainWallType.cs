@@ -72,7 +72,10 @@ namespace ZenviNia.GH.IFC
                     {
                         GH_IFCMaterialLayerSet ghml = goo as GH_IFCMaterialLayerSet;
                         if (ghml != null)
-                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag, MaterialSelect = ghml.Value as IfcMaterialLayerSet };
+                        {
+                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag };
+                            cx.SetMaterial(ghml.Value as IfcMaterialLayerSet);
+                        }
                         else
                         {
                             GH_IFCMaterialLayer ghl = goo as GH_IFCMaterialLayer;
@@ -87,7 +90,8 @@ namespace ZenviNia.GH.IFC
                             // with the type.
                             IfcMaterialLayerSet ifcSet = new IfcMaterialLayerSet(ghl.Value as IfcMaterialLayer, Name) { Description = Description };
                             entities.Add(ifcSet.StepId);
-                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag, MaterialSelect = ifcSet };
+                            cx = new IfcCurtainWallType(belvaFenPriority.Instance.Database, Name, ct) { Guid = getGuid(globalId), Description = Description, Tag = Tag };
+                            cx.SetMaterial(ifcSet);
                         }
                     }
                 }

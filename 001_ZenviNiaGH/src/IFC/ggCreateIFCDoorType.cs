@@ -185,9 +185,9 @@ namespace ZenviNia.GH.IFC
                 { Guid = getGuid(guid), 
                   Description = description, 
                   Tag = tag,
-                  MaterialSelect = material,
                   UserDefinedOperationType = userdefinedOperation               
                 };
+                ifcDoorType.SetMaterial(material);
                 // ElementType is assigned only for a non-empty string, so an empty input keeps the
                 // constructor's value.
                 if (DA.GetData(11, ref userdefinedType))
@@ -335,8 +335,8 @@ namespace ZenviNia.GH.IFC
                 IfcDoorType ifcDoorType = new IfcDoorType(belvaFenPriority.Instance.Database, name, ifcDoorTypeEnum, ifcDoorTypeOperationEnum, useDoorOperationType.Value)
                 { Guid = getGuid(guid),
                   Description = description, 
-                  Tag = tag,
-                  MaterialSelect = material};
+                  Tag = tag};
+                ifcDoorType.SetMaterial(material);
                 if (DA.GetData(9, ref elementType))
                     if (!string.IsNullOrEmpty(elementType))
                         ifcDoorType.ElementType = elementType;

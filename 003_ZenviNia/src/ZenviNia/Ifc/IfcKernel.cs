@@ -792,6 +792,16 @@ namespace ZenviNia.Ifc
 		internal IfcProject() : base() { }
 		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
+		/// The products of the project's model by their GlobalId.
+		/// </summary>
+		internal Dictionary<string, IfcProduct> AllObjectDictionary()
+		{
+			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
+			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
+				result[product.GlobalId] = product;
+			return result;
+		}
+		/// <summary>
 		/// A project in a database becomes that database's project; it is declared with the units
 		/// of the database and a model context.
 		/// </summary>
@@ -1008,6 +1018,41 @@ namespace ZenviNia.Ifc
 
 		internal IfcTypeProduct() : base() { }
 		public IfcTypeProduct(DatabaseIfc db) : base(db) { }
+		/// <summary>
+		/// An occurrence of the type: an element of the class the type is named for (a building
+		/// element proxy where there is none) in the host, placed relative to it, its shape the
+		/// type's representation maps mapped in place. The instance numbers created are added to ids.
+		/// </summary>
+		internal IfcElement CreateElement(IfcProduct host, IfcAxis2Placement3D placement, List<int> ids)
+		{
+			IfcLocalPlacement localPlacement = host.ObjectPlacement == null ? new IfcLocalPlacement(placement, ids) : new IfcLocalPlacement(host.ObjectPlacement, placement, ids);
+			List<IfcShapeModel> representations = new List<IfcShapeModel>();
+			foreach (IfcRepresentationMap map in mRepresentationMaps)
+			{
+				IfcShapeRepresentation representation = new IfcShapeRepresentation(new IfcMappedItem(map, ids));
+				ids.Add(representation.StepId);
+				representations.Add(representation);
+			}
+			IfcProductDefinitionShape shape = new IfcProductDefinitionShape(representations);
+			ids.Add(shape.StepId);
+			return construct(host, localPlacement, shape, ids);
+		}
+		/// <summary>
+		/// An element of the class the type is named for (a building element proxy where there is
+		/// none) in the host, of the type, with the placement and shape; its instance number is
+		/// added to ids.
+		/// </summary>
+		internal IfcElement construct(IfcProduct host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, List<int> ids)
+		{
+			string className = StepClassName;
+			className = className.EndsWith("Type") ? className.Substring(0, className.Length - 4) : (className.EndsWith("Style") ? className.Substring(0, className.Length - 5) : className);
+			IfcElement element = mDatabase.Factory.ConstructProduct(className, host, placement, representation) as IfcElement;
+			if (element == null)
+				element = new IfcBuildingElementProxy(host, placement, representation);
+			element.setRelatingType(this);
+			ids.Add(element.StepId);
+			return element;
+		}
 		/// <summary>
 		/// A type made from text naming its class and kind, e.g. "IfcWallType.NOTDEFINED.SOLIDWALL":
 		/// the class named (in any case) with the last part as its predefined type, or USERDEFINED
@@ -1833,6 +1878,18 @@ namespace ZenviNia.Ifc
 		protected IfcProcess() : base() { }
 		protected IfcProcess(DatabaseIfc db) : base(db) { }
 		protected IfcProcess(DatabaseIfc db, IfcProcess p, DuplicateOptions options) : base(db, p, options) { mIdentification = p.mIdentification; mLongDescription = p.mLongDescription; }
+		/// <summary>
+		/// This process is nested in the parent, directly or through other processes.
+		/// </summary>
+		internal bool IsChildOf(IfcProcess parent)
+		{
+			for (IfcObjectDefinition o = mNests == null ? null : mNests.RelatingObject; o != null; o = o.mNests == null ? null : o.mNests.RelatingObject)
+			{
+				if (o == parent)
+					return true;
+			}
+			return false;
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4)

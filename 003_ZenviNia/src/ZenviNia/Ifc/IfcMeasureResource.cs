@@ -52,6 +52,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcLabel : IfcTextValueBase { public IfcLabel(string value) : base(value) { } }
 	[Serializable] public class IfcText : IfcTextValueBase { public IfcText(string value) : base(value) { } }
 	[Serializable] public class IfcIdentifier : IfcTextValueBase { public IfcIdentifier(string value) : base(value) { } }
+	[Serializable] public class IfcURIReference : IfcTextValueBase { public IfcURIReference(string value) : base(value) { } }
 	[Serializable]
 	public class IfcBoolean : IfcSimpleValue
 	{
@@ -107,6 +108,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcPressureMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPressureMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcRotationalStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcRotationalStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcForceMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcForceMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcLinearStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcLinearStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcEnergyMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcEnergyMeasure(double value) : base(value) { } }
 
 	/// <summary>
@@ -183,7 +185,7 @@ namespace ZenviNia.Ifc
 				return values.Count < 3 ? null : new IfcCompoundPlaneAngleMeasure(values[0], values[1], values[2], values.Count > 3 ? values[3] : 0);
 			}
 			if (typeof(IfcTextValueBase).IsAssignableFrom(type))
-				return Activator.CreateInstance(type, ParserSTEP.Decode(argument.Trim('\''))) as IfcValue;
+				return Activator.CreateInstance(type, ParserSTEP.Decode(unquote(argument))) as IfcValue;
 			if (type == typeof(IfcBoolean))
 				return new IfcBoolean(string.Compare(argument, ".T.", true) == 0);
 			if (type == typeof(IfcLogical))
@@ -194,8 +196,12 @@ namespace ZenviNia.Ifc
 			if (constructor != null)
 				return constructor.Invoke(new object[] { ParserSTEP.ParseDouble(argument) }) as IfcValue;
 			constructor = type.GetConstructor(new Type[] { typeof(string) });
-			return constructor == null ? null : constructor.Invoke(new object[] { ParserSTEP.Decode(argument.Trim('\'')) }) as IfcValue;
+			return constructor == null ? null : constructor.Invoke(new object[] { ParserSTEP.Decode(unquote(argument)) }) as IfcValue;
 		}
+		/// <summary>
+		/// A STEP string without its enclosing quotes (only those: a quote inside it is doubled).
+		/// </summary>
+		private static string unquote(string str) { return str.Length > 1 && str[0] == '\'' && str[str.Length - 1] == '\'' ? str.Substring(1, str.Length - 2) : str; }
 		/// <summary>
 		/// The value of the next attribute (unset gives null).
 		/// </summary>
@@ -412,6 +418,18 @@ namespace ZenviNia.Ifc
 		internal IfcSIUnitName mName = IfcSIUnitName.METRE;
 		public IfcSIPrefix Prefix { get { return mPrefix; } set { mPrefix = value; } }
 		public IfcSIUnitName Name { get { return mName; } set { mName = value; } }
+		// The unit type of the dimensions of each unit name, in the order of IfcSIUnitName.
+		private static readonly IfcUnitEnum[] mNameUnitTypes = { IfcUnitEnum.ELECTRICCURRENTUNIT, IfcUnitEnum.RADIOACTIVITYUNIT, IfcUnitEnum.LUMINOUSINTENSITYUNIT, IfcUnitEnum.ELECTRICCHARGEUNIT,
+			IfcUnitEnum.VOLUMEUNIT, IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcUnitEnum.ELECTRICCAPACITANCEUNIT, IfcUnitEnum.MASSUNIT, IfcUnitEnum.ABSORBEDDOSEUNIT, IfcUnitEnum.INDUCTANCEUNIT,
+			IfcUnitEnum.FREQUENCYUNIT, IfcUnitEnum.ENERGYUNIT, IfcUnitEnum.THERMODYNAMICTEMPERATUREUNIT, IfcUnitEnum.LUMINOUSFLUXUNIT, IfcUnitEnum.ILLUMINANCEUNIT, IfcUnitEnum.LENGTHUNIT,
+			IfcUnitEnum.AMOUNTOFSUBSTANCEUNIT, IfcUnitEnum.FORCEUNIT, IfcUnitEnum.ELECTRICRESISTANCEUNIT, IfcUnitEnum.PRESSUREUNIT, IfcUnitEnum.PLANEANGLEUNIT, IfcUnitEnum.TIMEUNIT,
+			IfcUnitEnum.ELECTRICCONDUCTANCEUNIT, IfcUnitEnum.DOSEEQUIVALENTUNIT, IfcUnitEnum.AREAUNIT, IfcUnitEnum.SOLIDANGLEUNIT, IfcUnitEnum.MAGNETICFLUXDENSITYUNIT, IfcUnitEnum.ELECTRICVOLTAGEUNIT,
+			IfcUnitEnum.POWERUNIT, IfcUnitEnum.MAGNETICFLUXUNIT };
+		/// <summary>
+		/// The dimensions of the unit name agree with the unit type (the schema's rule for named
+		/// units).
+		/// </summary>
+		internal bool isValid() { return mNameUnitTypes[(int)mName] == mUnitType; }
 		/// <summary>
 		/// The SI value of one of this unit (the prefix applied per dimension for area and volume;
 		/// the gram is a thousandth of the SI kilogram).

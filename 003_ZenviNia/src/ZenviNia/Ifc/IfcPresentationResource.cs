@@ -48,7 +48,11 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The style context that geometry generation options carry.
 		/// </summary>
-		internal class StyleSettings { }
+		/// <summary>
+		/// Which representation geometry is generated from: the one whose identifier or type
+		/// matches the pattern.
+		/// </summary>
+		internal class StyleSettings { internal System.Text.RegularExpressions.Regex Pattern = null; }
 		internal IfcRepresentationItem mItem = null;
 		internal List<IfcStyleAssignmentSelect> mStyles = new List<IfcStyleAssignmentSelect>();
 		internal string mName = "";
@@ -74,7 +78,7 @@ namespace ZenviNia.Ifc
 		internal IfcStyledItem() : base() { }
 		internal IfcStyledItem(DatabaseIfc db, IfcStyledItem i, DuplicateOptions options) : base(db, i, options)
 		{
-			mStyles.AddRange(i.mStyles.Select(x => db.Factory.Duplicate(x, options)));
+			addStyles(i.mStyles.Select(x => db.Factory.Duplicate(x, options)), null);
 			mName = i.mName;
 		}
 		public IfcStyledItem(IfcStyleAssignmentSelect style) : this(new IfcStyleAssignmentSelect[] { style }, null) { }

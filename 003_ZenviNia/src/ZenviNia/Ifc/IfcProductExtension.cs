@@ -894,6 +894,7 @@ namespace ZenviNia.Ifc
 				BuildingAddress = db.Factory.Duplicate(b.mBuildingAddress, options);
 		}
 		public IfcBuilding(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcBuilding(IfcPostalAddress address, string name) : this(address.Database, name) { mBuildingAddress = address; }
 		public IfcBuilding(IfcSpatialElement host, string name) : base(host, name) { }
 		public IfcBuilding(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuilding(host, Name); }
@@ -1259,6 +1260,14 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, null, null)
 		{
+			createPart(host, type, l, orient, ip, clippings, genData);
+		}
+		/// <summary>
+		/// The element (in the host) made linear along the line: the profile of the type extruded
+		/// from the line's start, placed as by the constructor along a line.
+		/// </summary>
+		internal void createPart(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData)
+		{
 			IfcProfileDef profile = linearProfile(type, ip, genData);
 			Plane pln = linearPlane(l.From, l.Direction, orient);
 			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, l.Length, genData);
@@ -1571,6 +1580,10 @@ namespace ZenviNia.Ifc
 		protected IfcElementType() : base() { }
 		protected IfcElementType(DatabaseIfc db) : base(db) { }
 		protected IfcElementType(DatabaseIfc db, IfcElementType t, DuplicateOptions options) : base(db, t, options) { mElementType = t.mElementType; }
+		/// <summary>
+		/// The layer set of the type's material; null when its material is no layer set.
+		/// </summary>
+		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect() as IfcMaterialLayerSet; }
 		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>
