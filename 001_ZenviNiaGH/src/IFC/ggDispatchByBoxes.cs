@@ -8,7 +8,6 @@ using Rhino.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities.Dispatch;
-using msg;
 using ZenviNia.SolviFen;
 using ZenviNia.Ifc.Utilities;
 using Rhino.FileIO;
@@ -65,7 +64,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(6, ref delegateEvaluate);
                 // Factor from document units to model units, applied to boxes, their tolerance and
                 // plane origins so every test runs in model units.
-                double scale = od.Database.ScaleSI / GGRhino.GGRhino.mScaleFromCAD;
+                double scale = od.Database.ScaleSI / SolviFen.GGRhino.mScaleFromCAD;
                 List<DispatchDefinition> dispatches = new List<DispatchDefinition>();
                 foreach (Box b in boxes)
                 {
@@ -81,7 +80,7 @@ namespace ZenviNia.GH.IFC
                 // reaches only the box definitions.
                 DispatchManager dm = new DispatchManager(od.Database.Tolerance)
                 {
-                    isAggregate = aggregate
+                    BreakDownAggregatedElements = aggregate
                 };
                 dm.DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate;
 
@@ -92,7 +91,7 @@ namespace ZenviNia.GH.IFC
 				
                 // Only the origin is scaled; axis directions are unit vectors and need no scaling.
                 List<Plane> planes2 = planes.ConvertAll(new Converter<Plane, Plane>(a => new Plane(a.Origin * scale, a.XAxis, a.YAxis)));
-                var dispatched = dm.Dispatch(od, dispatches, planes2);
+                var dispatched = dm.DispatchObject(od, dispatches, planes2);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // Branch i of the output tree holds the products of dispatch group i, under the

@@ -8,7 +8,6 @@ using Rhino.Geometry;
 using ZenviNia.Ifc;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities.Dispatch;
-using msg;
 using ZenviNia.SolviFen;
 using ZenviNia.Ifc.Utilities;
 
@@ -67,11 +66,11 @@ namespace ZenviNia.GH.IFC
 				// the boxes.
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
-					isAggregate = aggregate,
+					BreakDownAggregatedElements = aggregate,
 					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
 				};
 				// Planes are also passed unscaled.
-				var dispatched = dm.Dispatch(od, dispatches, planes);
+				var dispatched = dm.DispatchObject(od, dispatches, planes);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // One output branch per dispatch group, indexed below the input path.

@@ -9,7 +9,6 @@ using ZenviNia.Ifc;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities.Dispatch;
 using ZenviNia.SolviFen;
-using msg;
 using ZenviNia.Ifc.Utilities;
 
 namespace ZenviNia.GH.IFC
@@ -29,7 +28,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddPlaneParameter(global::awn.uzl(385704), global::awn.uzl(385713), global::awn.uzl(385727), GH_ParamAccess.list);
             // Default tolerance is 0.001 converted to document units, while the fallback in the
             // solve step is a bare 0.001.
-            pManager.AddNumberParameter(global::awn.uzl(384336), global::awn.uzl(384358), global::awn.uzl(384385), GH_ParamAccess.item, 0.001 * GGRhino.GGRhino.mScaleToCAD);
+            pManager.AddNumberParameter(global::awn.uzl(384336), global::awn.uzl(384358), global::awn.uzl(384385), GH_ParamAccess.item, 0.001 * SolviFen.GGRhino.mScaleToCAD);
             pManager.AddBooleanParameter(global::awn.uzl(384942), global::awn.uzl(382509), global::awn.uzl(381280), GH_ParamAccess.item, false);
             pManager.AddGenericParameter(global::awn.uzl(381188), global::awn.uzl(381197), global::awn.uzl(381195), GH_ParamAccess.item);
             // Only the element test is optional; plane input must be connected.
@@ -63,11 +62,11 @@ namespace ZenviNia.GH.IFC
 				// The manager tolerance comes from the model, independent of the input tolerance.
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
-					isAggregate = aggregate,
+					BreakDownAggregatedElements = aggregate,
 					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
 				};
 				// The same planes are passed both as dispatch definitions and as the plane list.
-				var dispatched = dm.Dispatch(od, dispatches, planes);
+				var dispatched = dm.DispatchObject(od, dispatches, planes);
                 var path = DA.ParameterTargetPath(0);
                 Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct> tree = new Grasshopper.Kernel.Data.GH_Structure<GH_IFCProduct>();
                 // Branch i holds the products of dispatch group i, under the input path of the

@@ -1029,6 +1029,10 @@ namespace ZenviNia.Ifc
 			mCentreOfGravityInX = p.mCentreOfGravityInX;
 		}
 		public IfcUShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness) : base(db, name) { mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; }
+		internal IfcUShapeProfileDef(DatabaseIfc db, string name, double depth, double flangeWidth, double webThickness, double flangeThickness, double filletRadius, double edgeRadius, double flangeSlope, List<int> addedEntities) : base(db, name, addedEntities)
+		{
+			mDepth = depth; mFlangeWidth = flangeWidth; mWebThickness = webThickness; mFlangeThickness = flangeThickness; mFilletRadius = filletRadius; mEdgeRadius = edgeRadius; mFlangeSlope = flangeSlope;
+		}
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			double w = mFlangeWidth / 2, d = mDepth / 2, t = mWebThickness, f = mFlangeThickness;
@@ -1491,7 +1495,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// From the offset point, each width is walked at its slope (radians from the horizontal).
 		/// </summary>
-		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		internal List<Point3d> ProfilePoints()
 		{
 			Point3d p = mOffsetPoint == null ? Point3d.Origin : mOffsetPoint.Location;
 			List<Point3d> points = new List<Point3d>() { p };
@@ -1501,8 +1505,9 @@ namespace ZenviNia.Ifc
 				p = new Point3d(p.X + dx, p.Y + dx * Math.Tan(mSlopes[i]), 0);
 				points.Add(p);
 			}
-			return new List<Curve>() { new PolylineCurve(points) };
+			return points;
 		}
+		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return new List<Curve>() { new PolylineCurve(ProfilePoints()) }; }
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
