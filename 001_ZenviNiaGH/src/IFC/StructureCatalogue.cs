@@ -118,12 +118,12 @@ namespace ZenviNia.GH.IFC
 			}
 			mSourceModel = GetModel();
 			// The scale passes the catalogue dimensions into the units of the Rhino model.
-			double num = GGRhino.GGRhino.mScaleToCAD;
+			double num = GGRhino.mScaleToCAD;
 			try
 			{
 				// A failure while building leaves mProfileDef null. The parameter then outputs
 				// nothing instead of throwing during the solve.
-				mProfileDef = CreateProfileDef(IfcProfileDef.FromSectionProperties(mSourceModel, this.mStrSection, structBaseProperties, mDependInstances, num));
+				mProfileDef = CreateProfileDef(structBaseProperties.Create(mSourceModel, this.mStrSection, num, mDependInstances));
 			}
 			catch
 			{

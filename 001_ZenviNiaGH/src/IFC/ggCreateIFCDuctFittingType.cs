@@ -81,7 +81,8 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref description);
                 DA.GetData(6, ref tag);
                 DA.GetData(7, ref eltype);
-                IfcDuctFittingType product = new(belvaFenPriority.Instance.Database, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype, MaterialSelect = material };
+                IfcDuctFittingType product = new(belvaFenPriority.Instance.Database, typename, ifctype) { Guid = getGuid(name), Tag = tag, Description = description, ElementType = eltype };
+                product.SetMaterial(material);
                 // The profile becomes the type's only representation map, so the type always
                 // carries the shape it was given.
                 product.RepresentationMaps.Add((IfcRepresentationMap)ifc_profile.Value);

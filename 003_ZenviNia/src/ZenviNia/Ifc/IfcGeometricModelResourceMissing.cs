@@ -372,6 +372,7 @@ namespace ZenviNia.Ifc
 		internal IfcAdvancedBrepWithVoids() : base() { }
 		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, IfcAdvancedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAdvancedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		internal IfcAdvancedBrepWithVoids(DatabaseIfc db, Brep brep, IEnumerable<IfcClosedShell> voids, GeometryToIfcOptions options) : this(IfcClosedShell.CreateFromBrep(db, brep, options), voids) { }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -453,6 +454,10 @@ namespace ZenviNia.Ifc
 		internal IfcHalfSpaceSolid() : base() { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, IfcHalfSpaceSolid s, DuplicateOptions options) : base(db, s, options) { mBaseSurface = db.Factory.Duplicate(s.mBaseSurface, options); mAgreementFlag = s.mAgreementFlag; }
 		public IfcHalfSpaceSolid(IfcSurface baseSurface, bool agreementFlag) : base(baseSurface.Database) { mBaseSurface = baseSurface; mAgreementFlag = agreementFlag; }
+		/// <summary>
+		/// The plane of the base surface; Plane.Unset when the base surface is no plane.
+		/// </summary>
+		internal Plane getSurface() { IfcPlane plane = mBaseSurface as IfcPlane; return plane == null ? Plane.Unset : plane.Plane; }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag) : this(new IfcPlane(db, plane), agreementFlag) { }
 		internal IfcHalfSpaceSolid(DatabaseIfc db, Plane plane, bool agreementFlag, List<int> addedEntities) : this(new IfcPlane(new IfcAxis2Placement3D(db, plane, addedEntities)), agreementFlag)
 		{
@@ -751,6 +756,7 @@ namespace ZenviNia.Ifc
 		internal IfcBoundingBox(DatabaseIfc db, IfcBoundingBox b, DuplicateOptions options) : base(db, b, options) { mCorner = db.Factory.Duplicate(b.mCorner, options); mXDim = b.mXDim; mYDim = b.mYDim; mZDim = b.mZDim; }
 		public IfcBoundingBox(IfcCartesianPoint corner, double xDim, double yDim, double zDim) : base(corner.Database) { mCorner = corner; mXDim = xDim; mYDim = yDim; mZDim = zDim; }
 		public IfcBoundingBox(DatabaseIfc db, BoundingBox bb) : this(new IfcCartesianPoint(db, bb.Min), bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y, bb.Max.Z - bb.Min.Z) { }
+		internal IfcBoundingBox(DatabaseIfc db, Point3d corner, double xDim, double yDim, double zDim, List<int> addedEntities) : this(new IfcCartesianPoint(db, corner, addedEntities), xDim, yDim, zDim) { addedEntities.Add(StepId); }
 		public override BoundingBox GetBoundingBox(bool accurate, double tol)
 		{
 			Point3d corner = mCorner.Location;

@@ -138,6 +138,10 @@ namespace ZenviNia.Ifc
 		protected IfcPoint() : base() { }
 		protected IfcPoint(DatabaseIfc db) : base(db) { }
 		protected IfcPoint(DatabaseIfc db, IfcPoint p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// Where the point lies; Point3d.Unset where that can not be found.
+		/// </summary>
+		public virtual Point3d Location { get { return Point3d.Unset; } }
 	}
 	[Serializable]
 	public class IfcCartesianPoint : IfcPoint
@@ -146,7 +150,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A two dimensional point lies at z 0.
 		/// </summary>
-		public Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
+		public override Point3d Location { get { return Is2D ? new Point3d(mLocation.X, mLocation.Y, 0) : mLocation; } }
 		public Point3d Location3D { get { return Location; } set { mLocation = value; } }
 		/// <summary>
 		/// Moves the point by the transform (a two dimensional point stays in its plane).
@@ -629,6 +633,7 @@ namespace ZenviNia.Ifc
 				mRefDirection = db.Factory.Duplicate(p.mRefDirection, options);
 		}
 		public IfcAxis2Placement3D(IfcCartesianPoint location) : base(location) { }
+		internal IfcAxis2Placement3D(DatabaseIfc db, Point3d location, List<int> addedEntities) : this(new IfcCartesianPoint(db, location, addedEntities)) { addedEntities.Add(StepId); }
 		public IfcAxis2Placement3D(IfcCartesianPoint location, IfcDirection axis, IfcDirection refDirection) : base(location) { mAxis = axis; mRefDirection = refDirection; }
 		/// <summary>
 		/// Axis and reference direction are left unset where they are the defaults (z and x).
@@ -864,6 +869,20 @@ namespace ZenviNia.Ifc
 		internal IfcCartesianTransformationOperator2D() : base() { }
 		internal IfcCartesianTransformationOperator2D(DatabaseIfc db, IfcCartesianTransformationOperator2D o, DuplicateOptions options) : base(db, o, options) { }
 		public IfcCartesianTransformationOperator2D(IfcCartesianPoint localOrigin) : base(localOrigin) { }
+		/// <summary>
+		/// The mirror in the line (in the xy plane), without scale.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator2D NoScale(DatabaseIfc db, Line line, List<int> addedEntities)
+		{
+			Vector2d d = new Vector2d(line.Direction.X, line.Direction.Y), n = new Vector2d(-d.Y, d.X);
+			n.Unitize();
+			double offset = 2 * (line.From.X * n.X + line.From.Y * n.Y);
+			IfcCartesianTransformationOperator2D result = new IfcCartesianTransformationOperator2D(new IfcCartesianPoint(db, new Point2d(offset * n.X, offset * n.Y), addedEntities));
+			result.mAxis1 = new IfcDirection(db, new Vector2d(1 - 2 * n.X * n.X, -2 * n.X * n.Y), addedEntities);
+			result.mAxis2 = new IfcDirection(db, new Vector2d(-2 * n.X * n.Y, 1 - 2 * n.Y * n.Y), addedEntities);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
 	}
 	[Serializable]
 	public class IfcCartesianTransformationOperator2DnonUniform : IfcCartesianTransformationOperator2D
@@ -946,6 +965,28 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(result.StepId);
 			return result;
 		}
+		/// <summary>
+		/// The mirror in the plane.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D XY(DatabaseIfc db, Plane plane, List<int> addedEntities)
+		{
+			Vector3d n = plane.ZAxis;
+			n.Unitize();
+			double offset = 2 * (new Vector3d(plane.Origin) * n);
+			Transform t = Rhino.Geometry.Transform.Identity;
+			t.M00 = 1 - 2 * n.X * n.X; t.M01 = -2 * n.X * n.Y; t.M02 = -2 * n.X * n.Z; t.M03 = offset * n.X;
+			t.M10 = -2 * n.Y * n.X; t.M11 = 1 - 2 * n.Y * n.Y; t.M12 = -2 * n.Y * n.Z; t.M13 = offset * n.Y;
+			t.M20 = -2 * n.Z * n.X; t.M21 = -2 * n.Z * n.Y; t.M22 = 1 - 2 * n.Z * n.Z; t.M23 = offset * n.Z;
+			return construct(db, t, addedEntities);
+		}
+		/// <summary>
+		/// The rotation by the angle (radians) about the normal of the plane at its origin.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D XY(DatabaseIfc db, Plane plane, double angle, List<int> addedEntities) { return construct(db, Rhino.Geometry.Transform.Rotation(angle, plane.ZAxis, plane.Origin), addedEntities); }
+		/// <summary>
+		/// The transform of the source plane onto the target plane.
+		/// </summary>
+		internal static IfcCartesianTransformationOperator3D ZXPlanes(DatabaseIfc db, Plane source, Plane target, List<int> addedEntities) { return construct(db, Rhino.Geometry.Transform.PlaneToPlane(source, target), addedEntities); }
 		public override Transform Transform()
 		{
 			Vector3d x = mAxis1 == null ? Vector3d.XAxis : mAxis1.Vector3d, y = mAxis2 == null ? Vector3d.YAxis : mAxis2.Vector3d, z = mAxis3 == null ? Vector3d.ZAxis : mAxis3.Vector3d;
@@ -1535,8 +1576,10 @@ namespace ZenviNia.Ifc
 		internal IfcPolyline() : base() { }
 		internal IfcPolyline(DatabaseIfc db, IfcPolyline p, DuplicateOptions options) : base(db, p, options) { mPoints.AddRange(p.mPoints.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcPolyline(IEnumerable<IfcCartesianPoint> points) : base(points.First().Database) { mPoints.AddRange(points); }
+		public IfcPolyline(IfcCartesianPoint start, IfcCartesianPoint end) : base(start.Database) { mPoints.Add(start); mPoints.Add(end); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Point3d> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x))); }
 		public IfcPolyline(DatabaseIfc db, IEnumerable<Tuple<double, double>> points) : base(db) { mPoints.AddRange(points.Select(x => new IfcCartesianPoint(db, x.Item1, x.Item2))); }
+		internal IfcPolyline(DatabaseIfc db, Line line, List<int> addedEntities) : this(db, new Polyline(new Point3d[] { line.From, line.To }), addedEntities) { }
 		internal IfcPolyline(DatabaseIfc db, Polyline polyline, List<int> addedEntities) : base(db)
 		{
 			mPoints.AddRange(polyline.Select(x => new IfcCartesianPoint(db, x, addedEntities)));
@@ -1951,6 +1994,7 @@ namespace ZenviNia.Ifc
 			mSegmentLength = segmentLength;
 			mParentCurve = parentCurve;
 		}
+		public IfcCurveSegment(IfcTransitionCode transition, IfcPlacement placement, IfcCurveMeasureSelect segmentStart, IfcCurveMeasureSelect segmentLength, IfcCurve parentCurve) : this(transition, placement, segmentStart.Measure, segmentLength.Measure, parentCurve) { }
 		/// <summary>
 		/// The part of the parent curve moved from its start onto the placement.
 		/// </summary>
@@ -2589,6 +2633,7 @@ namespace ZenviNia.Ifc
 		/// The plane at the distance along the basis curve, moved by the lateral offset (to the
 		/// left in plan) and the vertical offset: x along the curve, z up.
 		/// </summary>
+		public override Point3d Location { get { return mBasisCurve == null ? Point3d.Unset : GetPlane(new GeometryGenerateOptions(mDatabase), null).Origin; } }
 		internal Plane GetPlane(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
 			Curve curve = mBasisCurve.GetCurve(options, cache);
@@ -2676,6 +2721,28 @@ namespace ZenviNia.Ifc
 				mAlongHorizontal = ParserSTEP.StripBool(str, ref pos, len);
 			else
 				mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+		}
+	}
+	/// <summary>
+	/// A point at a parameter of a curve.
+	/// </summary>
+	[Serializable]
+	public class IfcPointOnCurve : IfcPoint
+	{
+		internal IfcCurve mBasisCurve = null;
+		internal double mPointParameter = 0;
+		public IfcCurve BasisCurve { get { return mBasisCurve; } set { mBasisCurve = value; } }
+		public double PointParameter { get { return mPointParameter; } set { mPointParameter = value; } }
+
+		internal IfcPointOnCurve() : base() { }
+		internal IfcPointOnCurve(DatabaseIfc db, IfcPointOnCurve p, DuplicateOptions options) : base(db, p, options) { mBasisCurve = db.Factory.Duplicate(p.mBasisCurve, options); mPointParameter = p.mPointParameter; }
+		public IfcPointOnCurve(IfcCurve basisCurve, double pointParameter) : base(basisCurve.Database) { mBasisCurve = basisCurve; mPointParameter = pointParameter; }
+		public override Point3d Location { get { Curve curve = mBasisCurve == null ? null : mBasisCurve.Curve(); return curve == null ? Point3d.Unset : curve.PointAt(mPointParameter); } }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return "#" + mBasisCurve.StepId + "," + ParserSTEP.DoubleToString(mPointParameter); }
+		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
+		{
+			mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+			mPointParameter = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 	}
 	[Serializable]
@@ -2798,27 +2865,13 @@ namespace ZenviNia.Ifc
 			NurbsSurface nurbs = surface.ToNurbsSurface();
 			if (nurbs == null)
 				return null;
-			List<List<IfcCartesianPoint>> controlPoints = new List<List<IfcCartesianPoint>>();
-			for (int u = 0; u < nurbs.Points.CountU; u++)
-			{
-				List<IfcCartesianPoint> row = new List<IfcCartesianPoint>();
-				for (int v = 0; v < nurbs.Points.CountV; v++)
-					row.Add(new IfcCartesianPoint(db, nurbs.Points.GetControlPoint(u, v).Location));
-				controlPoints.Add(row);
-			}
-			List<double> uKnots, vKnots;
-			List<int> uMultiplicities, vMultiplicities;
-			knotsOf(nurbs.KnotsU, out uKnots, out uMultiplicities);
-			knotsOf(nurbs.KnotsV, out vKnots, out vMultiplicities);
-			IfcBSplineSurfaceWithKnots bspline = new IfcBSplineSurfaceWithKnots(db, nurbs.OrderU - 1, nurbs.OrderV - 1, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, IfcKnotType.UNSPECIFIED);
-			addedEntities.Add(bspline.StepId);
-			return bspline;
+			return new IfcBSplineSurfaceWithKnots(db, nurbs, addedEntities);
 		}
 		/// <summary>
 		/// The distinct knots of a Rhino knot vector with their multiplicities, an end knot more at
 		/// each end as IFC counts them.
 		/// </summary>
-		private static void knotsOf(Rhino.Geometry.Collections.NurbsSurfaceKnotList list, out List<double> knots, out List<int> multiplicities)
+		internal static void knotsOf(Rhino.Geometry.Collections.NurbsSurfaceKnotList list, out List<double> knots, out List<int> multiplicities)
 		{
 			knots = new List<double>();
 			multiplicities = new List<int>();
@@ -3252,6 +3305,35 @@ namespace ZenviNia.Ifc
 			addedEntities.Add(result.StepId);
 			return result;
 		}
+		/// <summary>
+		/// The plane of the first (outer) curve bounded by the curves, the others inner, drawn in
+		/// the plane's own coordinates; null when the first curve is not planar or a curve does
+		/// not convert.
+		/// </summary>
+		internal static IfcCurveBoundedPlane create(DatabaseIfc db, List<Curve> curves, ConvertCurveOptions options, List<int> addedEntities)
+		{
+			Plane plane;
+			if (curves.Count == 0 || !curves[0].TryGetPlane(out plane, options.Tolerance))
+				return null;
+			Transform toPlane = Transform.ChangeBasis(Plane.WorldXY, plane);
+			List<IfcCurve> boundaries = new List<IfcCurve>();
+			foreach (Curve curve in curves)
+			{
+				Curve local = curve.DuplicateCurve();
+				local.Transform(toPlane);
+				IfcCurve boundary = IfcBoundedCurve.convertToIFCCurve(db, local, options, addedEntities);
+				if (boundary == null)
+					return null;
+				boundaries.Add(boundary);
+			}
+			IfcPlane basis = new IfcPlane(db, plane);
+			addedEntities.Add(basis.StepId);
+			IfcCurveBoundedPlane result = new IfcCurveBoundedPlane(basis, boundaries[0]);
+			foreach (IfcCurve inner in boundaries.Skip(1))
+				result.mInnerBoundaries.Add(inner);
+			addedEntities.Add(result.StepId);
+			return result;
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -3433,6 +3515,17 @@ namespace ZenviNia.Ifc
 			mVKnots.AddRange(vKnots);
 			mKnotSpec = knotSpec;
 		}
+		/// <summary>
+		/// The B-spline surface of the NURBS surface (its weights left out); the instance numbers of
+		/// the control points and the surface are added to addedEntities.
+		/// </summary>
+		internal IfcBSplineSurfaceWithKnots(DatabaseIfc db, NurbsSurface nurbs, List<int> addedEntities)
+			: base(db, nurbs.OrderU - 1, nurbs.OrderV - 1, Enumerable.Range(0, nurbs.Points.CountU).Select(u => Enumerable.Range(0, nurbs.Points.CountV).Select(v => new IfcCartesianPoint(db, nurbs.Points.GetControlPoint(u, v).Location, addedEntities)).ToList()).ToList())
+		{
+			IfcSurface.knotsOf(nurbs.KnotsU, out mUKnots, out mUMultiplicities);
+			IfcSurface.knotsOf(nurbs.KnotsV, out mVKnots, out mVMultiplicities);
+			addedEntities.Add(StepId);
+		}
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -3502,6 +3595,14 @@ namespace ZenviNia.Ifc
 		public List<List<double>> WeightsData { get { return mWeightsData; } }
 		internal IfcRationalBSplineSurfaceWithKnots() : base() { }
 		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, IfcRationalBSplineSurfaceWithKnots s, DuplicateOptions options) : base(db, s, options) { mWeightsData.AddRange(s.mWeightsData.Select(x => x.ToList())); }
+		/// <summary>
+		/// The rational B-spline surface of the NURBS surface with its weights.
+		/// </summary>
+		internal IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, NurbsSurface nurbs, List<int> addedEntities) : base(db, nurbs, addedEntities)
+		{
+			for (int u = 0; u < nurbs.Points.CountU; u++)
+				mWeightsData.Add(Enumerable.Range(0, nurbs.Points.CountV).Select(v => nurbs.Points.GetControlPoint(u, v).Weight).ToList());
+		}
 		public IfcRationalBSplineSurfaceWithKnots(DatabaseIfc db, int uDegree, int vDegree, IEnumerable<IEnumerable<IfcCartesianPoint>> controlPoints, IEnumerable<int> uMultiplicities, IEnumerable<int> vMultiplicities, IEnumerable<double> uKnots, IEnumerable<double> vKnots, IfcKnotType knotSpec, IEnumerable<IEnumerable<double>> weights)
 			: base(db, uDegree, vDegree, controlPoints, uMultiplicities, vMultiplicities, uKnots, vKnots, knotSpec) { mWeightsData.AddRange(weights.Select(x => x.ToList())); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)

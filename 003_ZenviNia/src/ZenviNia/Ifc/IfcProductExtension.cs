@@ -926,6 +926,7 @@ namespace ZenviNia.Ifc
 				BuildingAddress = db.Factory.Duplicate(b.mBuildingAddress, options);
 		}
 		public IfcBuilding(DatabaseIfc db, string name) : base(db.Factory.RootPlacement) { Name = name; }
+		public IfcBuilding(IfcPostalAddress address, string name) : this(address.Database, name) { mBuildingAddress = address; }
 		public IfcBuilding(IfcSpatialElement host, string name) : base(host, name) { }
 		public IfcBuilding(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcBuilding(host, Name); }
@@ -1323,6 +1324,14 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		protected IfcElement(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData) : base(host, null, null)
 		{
+			createPart(host, type, l, orient, ip, clippings, genData);
+		}
+		/// <summary>
+		/// The element (in the host) made linear along the line: the profile of the type extruded
+		/// from the line's start, placed as by the constructor along a line.
+		/// </summary>
+		internal void createPart(IfcObjectDefinition host, IfcTypeProduct type, Line l, Vector3d orient, IfcCardinalPointReference ip, List<Plane> clippings, List<int> genData)
+		{
 			IfcProfileDef profile = linearProfile(type, ip, genData);
 			Plane pln = linearPlane(l.From, l.Direction, orient);
 			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, Plane.WorldXY, l.Length, genData);
@@ -1545,6 +1554,10 @@ namespace ZenviNia.Ifc
 		/// The layer set (or that of the layer set usage) associated with the type; null without one.
 		/// </summary>
 		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
+		/// <summary>
+		/// The layer set of the type's material; null when its material is no layer set.
+		/// </summary>
+		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect() as IfcMaterialLayerSet; }
 		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>
