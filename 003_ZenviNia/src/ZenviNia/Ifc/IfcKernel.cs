@@ -301,7 +301,12 @@ namespace ZenviNia.Ifc
 					{
 						Plane local = plane;
 						local.Transform(inverse);
-						operand = new IfcBooleanClippingResult(operand, new IfcHalfSpaceSolid(mDatabase, local, false));
+						IfcHalfSpaceSolid halfSpace = new IfcHalfSpaceSolid(mDatabase, local, false);
+						// A clipping result takes a swept solid or a clipping result as its first operand.
+						if (operand is IfcSweptAreaSolid || operand is IfcSweptDiskSolid || operand is IfcBooleanClippingResult)
+							operand = new IfcBooleanClippingResult(operand, halfSpace);
+						else
+							operand = new IfcBooleanResult(IfcBooleanOperator.DIFFERENCE, operand, halfSpace);
 					}
 					body.Items.Remove(item as IfcRepresentationItem);
 					body.Items.Add(operand as IfcRepresentationItem);

@@ -353,9 +353,12 @@ namespace ZenviNia.Ifc
 				if (ys.Count > 0)
 					thicknesses.Add(ys.Max() - ys.Min());
 			}
-			minThickness = thicknesses.Min();
-			maxThickness = thicknesses.Max();
-			unifiedThickness = maxThickness - minThickness < tol;
+			if (thicknesses.Count > 0)
+			{
+				minThickness = thicknesses.Min();
+				maxThickness = thicknesses.Max();
+				unifiedThickness = maxThickness - minThickness < tol;
+			}
 			return outline;
 		}
 		/// <summary>
