@@ -110,6 +110,14 @@ namespace ZenviNia.Ifc
 		public string Name { get { return mName; } set { mName = value == null ? "" : value; } }
 		public string Description { get { return mDescription; } set { mDescription = value == null ? "" : value; } }
 		public string Specification { get { return mSpecification; } set { mSpecification = value == null ? "" : value; } }
+		/// <summary>
+		/// The edition date (an IfcDate from IFC4); DateTime.MinValue when unset.
+		/// </summary>
+		public DateTime EditionDate
+		{
+			get { DateTime date; return DateTime.TryParse(mEditionDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date) ? date : DateTime.MinValue; }
+			set { mEditionDate = value == DateTime.MinValue ? "" : new IfcDate(value).ValueString; }
+		}
 		public SET<IfcClassificationReference> HasReferences { get { return mHasReferences; } }
 		public SET<IfcRelAssociatesClassification> ClassificationForObjects { get { return mClassificationForObjects; } }
 		internal string mName = "";
@@ -227,6 +235,17 @@ namespace ZenviNia.Ifc
 				}
 			}
 			return result;
+		}
+		/// <summary>
+		/// A menu item of the reference (its identification and name) that holds the reference in
+		/// its Tag, with an item for each reference below it.
+		/// </summary>
+		internal System.Windows.Forms.ToolStripMenuItem CreateMenuItem(EventHandler click)
+		{
+			System.Windows.Forms.ToolStripMenuItem item = new System.Windows.Forms.ToolStripMenuItem((mIdentification + " " + mName).Trim(), null, click) { Tag = this };
+			foreach (IfcClassificationReference reference in mHasReferences)
+				item.DropDownItems.Add(reference.CreateMenuItem(click));
+			return item;
 		}
 
 		/// <summary>

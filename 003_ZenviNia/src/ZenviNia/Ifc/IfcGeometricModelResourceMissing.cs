@@ -245,6 +245,7 @@ namespace ZenviNia.Ifc
 		internal IfcSurfaceCurveSweptAreaSolid() : base() { }
 		internal IfcSurfaceCurveSweptAreaSolid(DatabaseIfc db, IfcSurfaceCurveSweptAreaSolid s, DuplicateOptions options) : base(db, s, options) { mReferenceSurface = db.Factory.Duplicate(s.mReferenceSurface, options); }
 		public IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, IfcCurve directrix, IfcSurface referenceSurface) : base(sweptArea, directrix) { mReferenceSurface = referenceSurface; }
+		internal IfcSurfaceCurveSweptAreaSolid(IfcProfileDef sweptArea, Plane position, IfcCurve directrix, IfcSurface referenceSurface, List<int> addedEntities) : base(sweptArea, position, directrix, addedEntities) { mReferenceSurface = referenceSurface; addedEntities.Add(StepId); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -328,6 +329,10 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrep(DatabaseIfc db, IfcFacetedBrep b, DuplicateOptions options) : base(db, b, options) { }
 		public IfcFacetedBrep(IfcClosedShell shell) : base(shell) { }
 		internal IfcFacetedBrep(DatabaseIfc db, Mesh mesh, GeometryToIfcOptions options) : base(new IfcClosedShell(db, mesh, options)) { }
+		/// <summary>
+		/// Whether every face of the outer shell has a single bound, as a tessellated face set needs.
+		/// </summary>
+		internal bool isSingleFaceOuter() { return mOuter != null && mOuter.CfsFaces.All(x => x.Bounds.Count == 1); }
 	}
 	[Serializable]
 	public class IfcFacetedBrepWithVoids : IfcFacetedBrep
@@ -337,6 +342,7 @@ namespace ZenviNia.Ifc
 		internal IfcFacetedBrepWithVoids() : base() { }
 		internal IfcFacetedBrepWithVoids(DatabaseIfc db, IfcFacetedBrepWithVoids b, DuplicateOptions options) : base(db, b, options) { mVoids.AddRange(b.mVoids.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcFacetedBrepWithVoids(IfcClosedShell shell, IEnumerable<IfcClosedShell> voids) : base(shell) { mVoids.AddRange(voids); }
+		internal IfcFacetedBrepWithVoids(DatabaseIfc db, Mesh mesh, IEnumerable<IfcClosedShell> voids, GeometryToIfcOptions options) : this(new IfcClosedShell(db, mesh, options), voids) { }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -665,6 +671,7 @@ namespace ZenviNia.Ifc
 		internal IfcSphere() : base() { }
 		internal IfcSphere(DatabaseIfc db, IfcSphere s, DuplicateOptions options) : base(db, s, options) { mRadius = s.mRadius; }
 		public IfcSphere(IfcAxis2Placement3D position, double radius) : base(position) { mRadius = radius; }
+		internal IfcSphere(DatabaseIfc db, Point3d location, double radius, List<int> addedEntities) : this(new IfcAxis2Placement3D(new IfcCartesianPoint(db, location, addedEntities)), radius) { addedEntities.Add(mPosition.StepId); addedEntities.Add(StepId); }
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
 			base.setJSON(obj, host, options);
@@ -1126,6 +1133,15 @@ namespace ZenviNia.Ifc
 		internal IfcPolygonalFaceSet(DatabaseIfc db, IfcPolygonalFaceSet s, DuplicateOptions options) : base(db, s, options) { mFaces.AddRange(s.mFaces.Select(x => db.Factory.Duplicate(x, options))); mPnIndex.AddRange(s.mPnIndex); }
 		public IfcPolygonalFaceSet(IfcCartesianPointList3D coordinates, IEnumerable<IfcIndexedPolygonalFace> faces) : base(coordinates) { mFaces.AddRange(faces); }
 		internal override IEnumerable<List<int>> FaceIndices() { return mFaces.Select(x => x.mCoordIndex); }
+		/// <summary>
+		/// The faces of a brep as a polygonal face set, at the tolerances of the database; null
+		/// where they can't be meshed.
+		/// </summary>
+		internal static IfcPolygonalFaceSet convert(DatabaseIfc db, Brep brep, List<int> addedEntities)
+		{
+			ZenviNia.Geometry.BrepFaceMapper faces = IfcConnectedFaceSet.BuildMeshData(brep, new GeometryToIfcOptions(db.Tolerance, db));
+			return faces == null ? null : faces.ToIfcPolygonalFaceSet(db, addedEntities);
+		}
 		protected override void initialize()
 		{
 			base.initialize();

@@ -521,6 +521,20 @@ namespace ZenviNia.Ifc
 			}
 			return null;
 		}
+		/// <summary>
+		/// The quantity of the name in the quantity sets that define this object; null when there is
+		/// none.
+		/// </summary>
+		public IfcPhysicalQuantity FindQuantity(string name)
+		{
+			foreach (IfcElementQuantity quantities in propertySets().OfType<IfcElementQuantity>())
+			{
+				IfcPhysicalQuantity quantity = quantities[name];
+				if (quantity != null)
+					return quantity;
+			}
+			return null;
+		}
 		internal virtual IEnumerable<IfcPropertySetDefinition> propertySets() { return new List<IfcPropertySetDefinition>(); }
 		/// <summary>
 		/// The products directly below this object: aggregated and nested, and those contained in
@@ -814,6 +828,16 @@ namespace ZenviNia.Ifc
 		internal IfcProject() : base() { }
 		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
 		/// <summary>
+		/// The products of the project's model by their GlobalId.
+		/// </summary>
+		internal Dictionary<string, IfcProduct> AllObjectDictionary()
+		{
+			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
+			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
+				result[product.GlobalId] = product;
+			return result;
+		}
+		/// <summary>
 		/// The project, with all below it, duplicated into a new database of the model view; where
 		/// remap is given, it names each element duplicated.
 		/// </summary>
@@ -828,16 +852,6 @@ namespace ZenviNia.Ifc
 					element.Name = remap(element);
 			}
 			return project;
-		}
-		/// <summary>
-		/// The products of the project's model by their GlobalId.
-		/// </summary>
-		internal Dictionary<string, IfcProduct> AllObjectDictionary()
-		{
-			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
-			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
-				result[product.GlobalId] = product;
-			return result;
 		}
 		/// <summary>
 		/// A project in a database becomes that database's project; it is declared with the units
