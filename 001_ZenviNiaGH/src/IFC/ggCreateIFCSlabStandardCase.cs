@@ -178,7 +178,7 @@ namespace ZenviNia.GH.IFC
             // Without a Parameters input, default parameters are used and only the GlobalId is
             // filled with a new GUID. Name, description, object type and tag keep their defaults.
             if (!DA.GetData(1, ref elemParams))
-                elemParams.Value.GlobalId = getGuid("");
+                elemParams.Value.Guid = getGuid("");
             GH_IFCProduct host = null;
             if (!DA.GetData(0, ref host))
                 return;
@@ -288,7 +288,7 @@ namespace ZenviNia.GH.IFC
             Grasshopper.Kernel.Types.GH_Boolean isRoofGoo = new Grasshopper.Kernel.Types.GH_Boolean(false);
             DA.GetData(4, ref isRoofGoo);
             if (!DA.GetData(1, ref elemParams))
-                elemParams.Value.GlobalId = getGuid("");
+                elemParams.Value.Guid = getGuid("");
             GH_IFCProduct host = null;
             if (!DA.GetData(0, ref host))
                 return;

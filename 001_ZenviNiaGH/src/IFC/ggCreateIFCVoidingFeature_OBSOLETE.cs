@@ -52,8 +52,8 @@ namespace ZenviNia.GH.IFC
                 usedElements.Add(element);
                 element.doDeconstruct = false;
                 GH_IFCElemParams param = new GH_IFCElemParams();
-                if (!DA.GetData<GH_IFCElemParams>(1, ref param) || string.IsNullOrEmpty(param.Value.GUID))
-                    param.Value.GUID = getGuid("");
+                if (!DA.GetData<GH_IFCElemParams>(1, ref param) || string.IsNullOrEmpty(param.Value.GlobalId))
+                    param.Value.Guid = getGuid("");
                 int typeInt = 0;
                 IfcVoidingFeatureTypeEnum ifcEnum = IfcVoidingFeatureTypeEnum.NOTDEFINED;
                 VoidingFeatureTypeEnum userEnum = VoidingFeatureTypeEnum.NOTDEFINED;
@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
                 {
                     if (string.IsNullOrEmpty(param.Value.mObjectType))
                         param.Value.mObjectType = ifcEnum.ToString();
-                    IfcOpeningElement op = new IfcOpeningElement(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    IfcOpeningElement op = new IfcOpeningElement(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { GlobalId = param.Value.GlobalId, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                     // The output is rewrapped as GH_IFCOpeningElement so the Fills component,
                     // which reads that wrapper type, accepts it.
                     element = new GH_IFCOpeningElement(op);                        
@@ -91,7 +91,7 @@ namespace ZenviNia.GH.IFC
                 }
                 else
                 {
-                    subtraction = new IfcVoidingFeature(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { PredefinedType = ifcEnum, GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                    subtraction = new IfcVoidingFeature(element.Value as IfcElement, placement, IfcProductDefinitionShape.CreateFromItem(rep.Value as IfcRepresentationItem, ids)) { PredefinedType = ifcEnum, GlobalId = param.Value.GlobalId, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                     // For IFC4 the voiding feature is output in a plain element wrapper, with its
                     // predefined type set directly.
                     element = new GH_IFCElement(subtraction);

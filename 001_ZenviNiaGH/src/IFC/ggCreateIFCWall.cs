@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
             // every wall still receives an id.
             bool paramsValid = DA.GetData(1, ref elemType);
             if (!paramsValid)
-               elemType.Value.GlobalId = getGuid("");
+               elemType.Value.Guid = getGuid("");
 
             GH_IFCProduct ifcProduct = null;
             if (DA.GetData(0, ref ifcProduct))

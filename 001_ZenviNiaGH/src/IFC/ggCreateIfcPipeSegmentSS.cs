@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
             // Without a parameters input, a fresh guid is generated so every solve still gets an
             // identity.
             if(!DA.GetData(1, ref ep))
-                ep.Value.guid = getGuid("A");
+                ep.Value.Guid = getGuid("A");
 
             GH_IFCPipeSegmentType hPE = null;
             if (!DA.GetData(2, ref hPE))
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
                 // Only the end points are kept; any interior control points of a curve within
                 // tolerance of straight are discarded.
                 Rhino.Geometry.Line ln = new Rhino.Geometry.Line(hCurve.Value.PointAtStart, hCurve.Value.PointAtEnd);
-                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, ln, tr, uOps) { Guid = ep.Value.guid, Name = ep.Value.name, Description = ep.Value.description, ObjectType = ep.Value.objectType, Tag = ep.Value.tag };
+                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, ln, tr, uOps) { Guid = ep.Value.Guid, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag };
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
@@ -116,7 +116,7 @@ namespace ZenviNia.GH.IFC
             Rhino.Geometry.Arc arc = Rhino.Geometry.Arc.Unset;
             if (hCurve.Value.TryGetArc(out arc, dL))
             {
-                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, arc, tr, uOps) { Guid = ep.Value.guid, Name = ep.Value.name, Description = ep.Value.description, ObjectType = ep.Value.objectType, Tag = ep.Value.tag };
+                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, arc, tr, uOps) { Guid = ep.Value.Guid, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag };
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
             // input.
             if (hCurve.Value.TryGetPolyline(out pl))
             {
-                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, pl, uOps) { Guid = ep.Value.guid, Name = ep.Value.name, Description = ep.Value.description, ObjectType = ep.Value.objectType, Tag = ep.Value.tag };
+                IfcPipeSegment seg = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, pl, uOps) { Guid = ep.Value.Guid, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag };
                 if (seg == null)
                     return;
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(seg);
@@ -140,7 +140,7 @@ namespace ZenviNia.GH.IFC
             // Any other curve is duplicated before being handed to the segment, so later changes
             // to the input geometry are not shared with it.
             Curve c = hCurve.Value.DuplicateCurve();
-            IfcPipeSegment b = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, c, tr, uOps) { Guid = ep.Value.guid, Name = ep.Value.name, Description = ep.Value.description, ObjectType = ep.Value.objectType, Tag = ep.Value.tag };
+            IfcPipeSegment b = new IfcPipeSegment(result, hPE.Value as IfcPipeSegmentType, ps, c, tr, uOps) { Guid = ep.Value.Guid, Name = ep.Value.Name, Description = ep.Value.Description, ObjectType = ep.Value.ObjectType, Tag = ep.Value.Tag };
             if (b != null)
             {
                 GH_IFCPipeSegment res = new GH_IFCPipeSegment(b);
