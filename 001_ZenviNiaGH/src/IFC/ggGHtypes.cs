@@ -65,16 +65,16 @@ namespace ZenviNia.GH.IFC
     }
     /// <summary>
     /// Settings for one structural load case. Every string starts empty rather than null, and the
-    /// pressure origin starts at the zero vector.
+    /// self weight vector starts at the zero vector.
     /// </summary>
     public class LoadCaseParams
     {
-        internal string name = ""; internal string description = "";
-        internal string grav = ""; internal string quake = ""; 
-        internal Rhino.Geometry.Vector3d pressureOrigin = new Rhino.Geometry.Vector3d(0, 0, 0);
+        internal string Purpose = ""; internal string GlobalId = "";
+        internal string ObjectType = ""; internal string Description = ""; 
+        internal Rhino.Geometry.Vector3d SelfWeightVector = new Rhino.Geometry.Vector3d(0, 0, 0);
         internal LoadCaseParams() {}
         internal LoadCaseParams(string n, string d, string gv, string qk, Rhino.Geometry.Vector3d po)
-        { name = n; description = d; grav = gv; quake = qk; pressureOrigin = po; }
+        { Purpose = n; GlobalId = d; ObjectType = gv; Description = qk; SelfWeightVector = po; }
     }
     /// <summary>
     /// Like the member settings wrappers, this accepts no casts, is always valid and stores nothing

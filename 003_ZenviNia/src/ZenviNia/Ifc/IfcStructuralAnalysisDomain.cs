@@ -457,6 +457,14 @@ namespace ZenviNia.Ifc
 	{
 		internal List<double> mSelfWeightCoefficients = new List<double>();
 		public List<double> SelfWeightCoefficients { get { return mSelfWeightCoefficients; } }
+		/// <summary>
+		/// The self weight coefficients as a vector; the zero vector leaves them unset.
+		/// </summary>
+		public Vector3d SelfWeightVector
+		{
+			get { return mSelfWeightCoefficients.Count == 3 ? new Vector3d(mSelfWeightCoefficients[0], mSelfWeightCoefficients[1], mSelfWeightCoefficients[2]) : Vector3d.Zero; }
+			set { mSelfWeightCoefficients.Clear(); if (!value.IsZero) mSelfWeightCoefficients.AddRange(new double[] { value.X, value.Y, value.Z }); }
+		}
 
 		internal IfcStructuralLoadCase() : base() { }
 		internal IfcStructuralLoadCase(DatabaseIfc db, IfcStructuralLoadCase c, DuplicateOptions options) : base(db, c, options) { mSelfWeightCoefficients.AddRange(c.mSelfWeightCoefficients); }
