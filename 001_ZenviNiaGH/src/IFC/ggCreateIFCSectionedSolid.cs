@@ -42,8 +42,8 @@ namespace ZenviNia.GH.IFC
                 DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // The spine must lie in one plane, and that plane must not equal world XY within
                 // tolerance.
-                Plane pl2 = Spine.IsPlanar(pl, db.Tolerance);
-                if (!pl2.IsValid || BasicOpenNurbs.Equals(pl2, Plane.WorldXY, db.Tolerance))
+                Plane pl2 = ArcCalculator.GetPlane(pl, db.Tolerance);
+                if (!pl2.IsValid || BasicOpenNurbs.IsEqual(pl2, Plane.WorldXY, db.Tolerance))
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Spine must be orthogonal polyline not in XY");
                     return;
@@ -59,7 +59,7 @@ namespace ZenviNia.GH.IFC
                 List<Plane> positions = new List<Plane>();
                 if(DA.GetDataList(1,positions))
                 {
-                    List<IfcSolidModel.CrossSection> crossSections = new List<IfcSolidModel.CrossSection>();
+                    List<IfcSolidModel.ProfileLoops> crossSections = new List<IfcSolidModel.ProfileLoops>();
                     foreach(Plane pln in positions)
                     {
                         // Drops the repeated closing point, so a closed square of 5 points becomes
@@ -69,13 +69,13 @@ namespace ZenviNia.GH.IFC
                         // its coordinates are read as local to that plane.
                         Transform t = Transform.ChangeBasis(pln, Plane.WorldXY);
                         cross.Transform(t);
-                        IfcSolidModel.CrossSection cs = new IfcSolidModel.CrossSection(cross);
+                        IfcSolidModel.ProfileLoops cs = new IfcSolidModel.ProfileLoops(cross);
                         crossSections.Add(cs);
                     }
                     List<int> ints = new List<int>();
                     // Cross sections keep the order of the input planes; the ids of created
                     // entities are collected in ints for registration.
-                    IfcGeometricRepresentationItem giri = IfcSolidModel.convert(db, crossSections, db.Tolerance, ints);
+                    IfcGeometricRepresentationItem giri = IfcSolidModel.CreatePolyhedronFromLoops(db, crossSections, db.Tolerance, ints);
                     setData(db, ints);
                     DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(giri));
                 }
