@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(6, new GH_Vector(plane.YAxis));
             // Material is set only once a curve exists, so a beam without an axis also reports no
             // material.
-            DA.SetData(7, GH_IFCMaterial.Convert(ifcBeam.MaterialSelect()));
+            DA.SetData(7, GH_IFCMaterial.Convert(ifcBeam.MaterialSelect));
         }
 
         public override Guid ComponentGuid { get { return new Guid("0B156C82-4415-4561-9A1D-E3AD94219B6D"); } }

@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
             // Direction comes from the placement plane's Y axis, matching the member and curve
             // element components.
             DA.SetData(6, new GH_Vector(placement.YAxis));
-            DA.SetData(7, GH_IFCMaterial.Convert(col.MaterialSelect()));
+            DA.SetData(7, GH_IFCMaterial.Convert(col.MaterialSelect));
         }
         /// <summary>Reimplements base class property, simply returns new Guid</summary>
         public override System.Guid ComponentGuid

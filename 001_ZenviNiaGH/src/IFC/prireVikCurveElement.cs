@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
             // Y axis of the placement plane is reported as the direction; there is no predefined
             // type output, so indices run one lower than for members.
             DA.SetData(5, new GH_Vector(pln.YAxis));
-            DA.SetData(6, GH_IFCMaterial.Convert(element.MaterialSelect()));
+            DA.SetData(6, GH_IFCMaterial.Convert(element.MaterialSelect));
         }
         /// <summary>Reimplements base class property, simply returns new Guid</summary>
         public override System.Guid ComponentGuid

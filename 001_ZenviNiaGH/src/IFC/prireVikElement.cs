@@ -73,7 +73,7 @@ namespace ZenviNia.GH.IFC
                     // Tag is always wrapped, even when empty or null, unlike the optional outputs
                     // above.
                     DA.SetData(7, new Grasshopper.Kernel.Types.GH_String(element.Tag));
-                    IfcMaterialSelect matsel = element.MaterialSelect();
+                    IfcMaterialSelect matsel = element.MaterialSelect;
                     // The material is passed through the generic converter as a base entity, so
                     // the wrapper type depends on its concrete class.
                     if (matsel != null)

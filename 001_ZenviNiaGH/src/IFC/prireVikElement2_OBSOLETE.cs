@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
 					if (representation != null)
 						DA.SetData(5, new GH_IFCProductDefinitionShape(representation));
 					DA.SetData(6, new Grasshopper.Kernel.Types.GH_String(element.Tag));
-					ZenviNia.Ifc.IfcMaterialSelect materialSelect = element.MaterialSelect();
+					ZenviNia.Ifc.IfcMaterialSelect materialSelect = element.MaterialSelect;
 					if (materialSelect != null)
 					{
 						DA.SetData(7, GH_IFCEntity.Convert(materialSelect as ZenviNia.Ifc.BaseClassIfc));

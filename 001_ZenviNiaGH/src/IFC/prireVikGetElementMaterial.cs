@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
             IfcElement ifcElement = (IfcElement)ghElement.Value;
             if (ifcElement == null)
                 return;
-            IfcMaterial ifcMaterial = ifcElement.MaterialSelect() as IfcMaterial;
+            IfcMaterial ifcMaterial = ifcElement.MaterialSelect as IfcMaterial;
             // A null material sets an empty output instead of a wrapper around null.
             DA.SetData(0, (ifcMaterial == null) ? null : new GH_IFCMaterial(ifcMaterial));
         }

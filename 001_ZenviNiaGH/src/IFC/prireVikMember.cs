@@ -78,7 +78,7 @@ namespace ZenviNia.GH.IFC
             }
             // The plane's Y axis, not its Z axis, is published as the extrusion direction.
             DA.SetData(6, new GH_Vector(placement.YAxis));
-            DA.SetData(7, GH_IFCMaterial.Convert(member.MaterialSelect()));
+            DA.SetData(7, GH_IFCMaterial.Convert(member.MaterialSelect));
         }
         /// <summary>Reimplements base class property, simply returns new Guid</summary>
         public override System.Guid ComponentGuid

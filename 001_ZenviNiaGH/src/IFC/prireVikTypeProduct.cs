@@ -50,8 +50,8 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(5, product.HasPropertySets.Select(x => GH_IFCPropertySetDefinition.translate(x)));
             // MaterialSelect may hold something other than a material definition; in that case
             // output 6 stays empty rather than failing on a cast.
-            if (product.MaterialSelect() is IfcMaterialDefinition)
-                DA.SetData(6, GH_IFCMaterialDefinition.Convert(product.MaterialSelect() as IfcMaterialDefinition));
+            if (product.MaterialSelect is IfcMaterialDefinition)
+                DA.SetData(6, GH_IFCMaterialDefinition.Convert(product.MaterialSelect as IfcMaterialDefinition));
         }
         public override Guid ComponentGuid { get { return new Guid("B2FBC552-920D-4401-8AB9-72F17473F995"); } }
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources._12_GetIfcTypeProduct; } }

@@ -312,7 +312,7 @@ AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error in creating element: " + 
                 belvaFenPriority.Instance.Database.Context.AddDeclared(slabtype);
                 List<int> ids = new List<int>();
                 // The material select id is listed before the slab type's own id.
-                ids.Add(slabtype.MaterialSelect().StepId);
+                ids.Add(slabtype.MaterialSelect.StepId);
                 ids.Add(slabtype.StepId);
                 // Type parameters are applied only when connected. Otherwise the slab type keeps
                 // what it was created with.

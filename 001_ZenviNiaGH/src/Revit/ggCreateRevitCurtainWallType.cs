@@ -70,7 +70,7 @@ namespace ZenviNia.GH.Revit
                         belvaFenPriority.Instance.Database.Context.AddDeclared(type);
                         // The step ids gathered here are passed to setData so the component's
                         // created entities can be tracked; the layer set comes before the type.
-                        stepIds.Add(type.MaterialSelect().StepId);
+                        stepIds.Add(type.MaterialSelect.StepId);
                         stepIds.Add(type.StepId);
 
                         GH_TypeAttributes attributes = null;
@@ -204,7 +204,7 @@ namespace ZenviNia.GH.Revit
                         List<int> stepIds = layers.ConvertAll(m => m.StepId);
                         IfcWallType type = new IfcWallType(name, new IfcMaterialLayerSet(layers, name), IfcWallTypeEnum.NOTDEFINED) { Guid = getGuid(""), Tag = tag };
                         belvaFenPriority.Instance.Database.Context.AddDeclared(type);
-                        stepIds.Add(type.MaterialSelect().StepId);
+                        stepIds.Add(type.MaterialSelect.StepId);
                         stepIds.Add(type.StepId);
 
                         if (attributes != null)

@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref geo))
                 {
                     IfcSlabType type = (IfcSlabType)gh_type.Value;
-                    IfcMaterialLayerSet mls = type.MaterialSelect() as IfcMaterialLayerSet;
+                    IfcMaterialLayerSet mls = type.MaterialSelect as IfcMaterialLayerSet;
                     // The offset is the negative of the layer-set thickness, so a 0.3 thick type
                     // gives dZ = -0.3; with no layer set the slab sits on the outline with no
                     // offset.

@@ -107,7 +107,7 @@ namespace ZenviNia.GH.Revit
                     // The type must be declared in the shared building-story context before its
                     // ids are recorded, or it is not part of the exported model.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect().StepId);
+                    ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends to the attributes object when one is connected; nothing happens
                     // otherwise.

@@ -71,7 +71,7 @@ namespace ZenviNia.GH.Revit
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, UI.Revit.BuildingBlocks.TypeError);
                         return;
                     }
-                    IfcMaterialLayerSet mls = type.MaterialSelect() as IfcMaterialLayerSet;
+                    IfcMaterialLayerSet mls = type.MaterialSelect as IfcMaterialLayerSet;
                     // A 0.2 thick layer set gives dZ = -0.2; a type with no layer set gives 0.
                     double dZ = (mls == null ? 0 : -1 * mls.getThickness());
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(b.Database);

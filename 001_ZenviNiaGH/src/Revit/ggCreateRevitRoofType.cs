@@ -67,7 +67,7 @@ namespace ZenviNia.GH.Revit
                     // The type is declared in the shared building-story context before its ids are
                     // recorded.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect().StepId);
+                    ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);

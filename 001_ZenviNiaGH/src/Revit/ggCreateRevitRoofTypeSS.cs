@@ -102,7 +102,7 @@ namespace ZenviNia.GH.Revit
                     // The type is declared in the shared building-story context before its ids are
                     // stored.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect().StepId);
+                    ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends only when type attributes are connected.
                     types?.Value.applyAttributes(st);

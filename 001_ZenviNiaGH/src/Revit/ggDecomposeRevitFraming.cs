@@ -63,7 +63,7 @@ namespace ZenviNia.GH.Revit
                     }
                     // Justification and material are available only when the material is a
                     // profile-set usage; for any other material, outputs 5 and 6 stay empty.
-                    if (member.MaterialSelect() is IfcMaterialProfileSetUsage mpsu)
+                    if (member.MaterialSelect is IfcMaterialProfileSetUsage mpsu)
                     {
                         // This returns the cardinal point name as stored, not the integer index
                         // used by the create component's Start input.

@@ -186,7 +186,7 @@ namespace ZenviNia.Ifc
                 // The representation is cleared only after every item has been approximated. A
                 // thrown exception therefore leaves the element as it was.
                 Representation = null;
-                IfcMaterial im = MaterialSelect() as IfcMaterial;
+                IfcMaterial im = MaterialSelect as IfcMaterial;
                 for (int i = 0; i < gris.Count; i++)
                 {
                     Plane pln = Plane.WorldXY;

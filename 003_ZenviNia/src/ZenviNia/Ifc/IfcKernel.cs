@@ -270,10 +270,10 @@ namespace ZenviNia.Ifc
 			if (material != null)
 				new IfcRelAssociatesMaterial(material, this);
 		}
-		public IfcMaterialSelect MaterialSelect()
+		public IfcMaterialSelect MaterialSelect
 		{
-			IfcRelAssociatesMaterial rel = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault();
-			return rel == null ? null : rel.RelatingMaterial;
+			get { IfcRelAssociatesMaterial rel = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault(); return rel == null ? null : rel.RelatingMaterial; }
+			set { SetMaterial(value); }
 		}
 		public void AddMaterial(IfcMaterialSelect material)
 		{

@@ -285,11 +285,11 @@ namespace ZenviNia.Ifc
             if (products.Count > 0)
             {
                 IfcProduct product = products.First();
-                material = product.MaterialSelect() as IfcMaterial;
+                material = product.MaterialSelect as IfcMaterial;
                 typeProduct = product.RelatingType() as IfcTypeProduct;
                 for (int icc = 1; icc < products.Count; icc++)
                 {
-                    if (products[icc].MaterialSelect() != material)
+                    if (products[icc].MaterialSelect != material)
                         material = null;
                     if (products[icc].RelatingType() != typeProduct)
                         typeProduct = null;

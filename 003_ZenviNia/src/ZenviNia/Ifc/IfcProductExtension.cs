@@ -1409,7 +1409,7 @@ namespace ZenviNia.Ifc
 		private IfcProfileDef linearProfile(IfcTypeProduct type, IfcCardinalPointReference ip, List<int> genData)
 		{
 			setRelatingType(type);
-			IfcMaterialProfileSet profileSet = type.MaterialSelect() as IfcMaterialProfileSet;
+			IfcMaterialProfileSet profileSet = type.MaterialSelect as IfcMaterialProfileSet;
 			if (profileSet == null)
 				throw new Exception("No material profile set for type: " + type.Name);
 			IfcMaterialProfileSetUsage usage = profileSet.mTaperEnd == null ? new IfcMaterialProfileSetUsage(profileSet, ip) : new IfcMaterialProfileSetUsageTapering(profileSet, ip, profileSet.mTaperEnd, ip);
@@ -1484,7 +1484,7 @@ namespace ZenviNia.Ifc
 		protected IfcOpeningElement fillOpening(IfcElement host, Plane location, double width, double height, List<int> genData)
 		{
 			double thickness = 0;
-			IfcMaterialSelect material = host.MaterialSelect();
+			IfcMaterialSelect material = host.MaterialSelect;
 			if (material is IfcMaterialLayerSetUsage usage)
 				thickness = usage.ForLayerSet.getThickness();
 			else if (material is IfcMaterialLayerSet layerSet)
@@ -1662,7 +1662,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The layer set of the type's material; null when its material is no layer set.
 		/// </summary>
-		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect() as IfcMaterialLayerSet; }
+		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect as IfcMaterialLayerSet; }
 		/// <summary>
 		/// The materials associated with the type itself.
 		/// </summary>
@@ -1670,11 +1670,11 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The profile set (or that of the profile set usage) associated with the type; null without one.
 		/// </summary>
-		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
+		internal IfcMaterialProfileSet getMaterialProfileSet() { IfcMaterialSelect material = MaterialSelect; return material as IfcMaterialProfileSet ?? (material as IfcMaterialProfileSetUsage)?.ForProfileSet; }
 		/// <summary>
 		/// The layer set (or that of the layer set usage) associated with the type; null without one.
 		/// </summary>
-		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect(); return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
+		public IfcMaterialLayerSet MaterialLayerSet() { IfcMaterialSelect material = MaterialSelect; return material as IfcMaterialLayerSet ?? (material as IfcMaterialLayerSetUsage)?.ForLayerSet; }
 		/// <summary>
 		/// IFC2x3 door and window styles have no ElementType.
 		/// </summary>

@@ -429,7 +429,7 @@ namespace ZenviNia.Ifc
 			if (type != null)
 			{
 				setRelatingType(type);
-				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
 			}
 			double thickness = layerSet == null ? width : layerSet.getThickness();
 			Vector3d x = axis.Direction;
@@ -480,7 +480,7 @@ namespace ZenviNia.Ifc
 			if (type != null)
 			{
 				setRelatingType(type);
-				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
 			}
 			double thickness = layerSet == null ? width : layerSet.getThickness();
 			// The arc runs anticlockwise seen from above, so the section revolves about world Z.
