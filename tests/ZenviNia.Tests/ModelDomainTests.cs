@@ -84,6 +84,21 @@ namespace ZenviNia.Tests
 			List<Point3d>[] after = CurvePoints(read.OfType<IfcAlignment>().Single());
 			for (int i = 0; i < 2; i++)
 				Assert.True(before[i].Zip(after[i], (a, b) => a.DistanceTo(b)).Max() < db.Tolerance); // lengths are written to the tolerance
+
+			// the same layout in the IFC4X1 form the conversion writes for earlier releases: an alignment curve of 2D segments
+			DatabaseIfc db4x1 = new DatabaseIfc(ModelView.Ifc4X1NotAssigned);
+			IfcAlignment2DHorizontal horizontal2D = new IfcAlignment2DHorizontal(new IfcCurveSegment2D[] {
+				new IfcLineSegment2D(new IfcCartesianPoint(db4x1, 0, 0), 0, 100),
+				new IfcTransitionCurveSegment2D(new IfcCartesianPoint(db4x1, 100, 0), 0, L, double.NaN, R, true, true, IfcTransitionCurveType.CLOTHOIDCURVE),
+				new IfcCircularArcSegment2D(new IfcCartesianPoint(db4x1, clothoidEnd.X, clothoidEnd.Y), arcDirection, arcLength, R, true) }
+				.Select(x => new IfcAlignment2DHorizontalSegment(x) { TangentialContinuity = x.StartDirection != 0 }).ToList());
+			new IfcAlignment(new IfcProject(db4x1, "Road"), new IfcAlignmentCurve(horizontal2D)) { Name = "Axis" }; // not in a site: its containment line holds a hidden string
+			Func<DatabaseIfc, List<Point3d>> points2D = d => Enumerable.Range(0, 25).Select(i => ((IfcAlignmentCurve)d.OfType<IfcAlignment>().Single().Axis).PointAt(i * 10, 1e-6)).ToList();
+			List<Point3d> curve4x1 = points2D(db4x1);
+			Assert.True(before[0].Zip(curve4x1, (a, b) => a.DistanceTo(b)).Max() < 1e-3);
+			read = WriteAndRead(db4x1, "alignment4x1.ifc", out written, out rewritten);
+			Assert.Equal(written, rewritten);
+			Assert.True(curve4x1.Zip(points2D(read), (a, b) => a.DistanceTo(b)).Max() < db.Tolerance);
 		}
 
 		[Theory]
