@@ -52,11 +52,17 @@ namespace ZenviNia.Tests
 			// a clothoid of length L from a straight to radius R (A² = RL), by its series
 			double L = 60, R = 200, A2 = R * L;
 			Point3d clothoidEnd = new Point3d(100 + L - Math.Pow(L, 5) / (40 * A2 * A2) + Math.Pow(L, 9) / (3456 * Math.Pow(A2, 4)), Math.Pow(L, 3) / (6 * A2) - Math.Pow(L, 7) / (336 * Math.Pow(A2, 3)) + Math.Pow(L, 11) / (42240 * Math.Pow(A2, 5)), 0);
-			double arcDirection = L / (2 * R), arcLength = 80;
+			double arcDirection = L / (2 * R), arcLength = 80, endDirection = arcDirection + arcLength / R;
+			Point3d arcCentre = new Point3d(clothoidEnd.X - R * Math.Sin(arcDirection), clothoidEnd.Y + R * Math.Cos(arcDirection), 0);
+			Point3d arcEnd = arcCentre + R * new Vector3d(Math.Sin(endDirection), -Math.Cos(endDirection), 0);
+			// back out to a straight: the same clothoid run backwards, mirrored
+			double outDirection = endDirection + L / (2 * R), cx = clothoidEnd.X - 100, cy = -clothoidEnd.Y;
+			Point3d end = arcEnd + new Vector3d(cx * Math.Cos(outDirection) - cy * Math.Sin(outDirection), cx * Math.Sin(outDirection) + cy * Math.Cos(outDirection), 0);
 			IfcAlignmentHorizontalSegment[] segments = {
 				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 0, 0), 0, 0, 0, 100, IfcAlignmentHorizontalSegmentTypeEnum.LINE),
 				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 100, 0), 0, 0, R, L, IfcAlignmentHorizontalSegmentTypeEnum.CLOTHOID),
-				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, clothoidEnd.X, clothoidEnd.Y), arcDirection, R, R, arcLength, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC) };
+				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, clothoidEnd.X, clothoidEnd.Y), arcDirection, R, R, arcLength, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC),
+				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, arcEnd.X, arcEnd.Y), endDirection, R, 0, L, IfcAlignmentHorizontalSegmentTypeEnum.CLOTHOID) };
 			double station = 0;
 			foreach (IfcAlignmentHorizontalSegment segment in segments)
 			{
@@ -66,16 +72,14 @@ namespace ZenviNia.Tests
 				new IfcAlignmentSegment(horizontal, segment);
 			}
 			// the zero-length closing segment, as the LandXML conversion ends a layout
-			Point3d arcCentre = new Point3d(clothoidEnd.X - R * Math.Sin(arcDirection), clothoidEnd.Y + R * Math.Cos(arcDirection), 0);
-			double endDirection = arcDirection + arcLength / R;
-			Point3d arcEnd = arcCentre + R * new Vector3d(Math.Sin(endDirection), -Math.Cos(endDirection), 0);
-			new IfcAlignmentSegment(horizontal, new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, arcEnd.X, arcEnd.Y), endDirection, R, R, 0, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC) { StartTag = station.ToString(), EndTag = station.ToString() });
+			new IfcAlignmentSegment(horizontal, new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, end.X, end.Y), outDirection, 0, 0, 0, IfcAlignmentHorizontalSegmentTypeEnum.LINE) { StartTag = station.ToString(), EndTag = station.ToString() });
 			horizontal.ComputeHorizontalGeometry(alignment);
 
 			List<Point3d>[] before = CurvePoints(alignment);
-			Assert.Equal(25, before[0].Count);
+			Assert.Equal(31, before[0].Count);
 			Assert.True(before[0][16].DistanceTo(clothoidEnd) < 1e-6); // the clothoid ends where its series puts it
 			Assert.True(before[0][24].DistanceTo(arcEnd) < 1e-6);
+			Assert.True(before[0][30].DistanceTo(end) < 1e-6);
 			Assert.True(before[0].Zip(before[1], (a, b) => a.DistanceTo(b)).Max() < 1e-3); // its curve runs through the same points
 
 			string written, rewritten;
@@ -90,10 +94,11 @@ namespace ZenviNia.Tests
 			IfcAlignment2DHorizontal horizontal2D = new IfcAlignment2DHorizontal(new IfcCurveSegment2D[] {
 				new IfcLineSegment2D(new IfcCartesianPoint(db4x1, 0, 0), 0, 100),
 				new IfcTransitionCurveSegment2D(new IfcCartesianPoint(db4x1, 100, 0), 0, L, double.NaN, R, true, true, IfcTransitionCurveType.CLOTHOIDCURVE),
-				new IfcCircularArcSegment2D(new IfcCartesianPoint(db4x1, clothoidEnd.X, clothoidEnd.Y), arcDirection, arcLength, R, true) }
+				new IfcCircularArcSegment2D(new IfcCartesianPoint(db4x1, clothoidEnd.X, clothoidEnd.Y), arcDirection, arcLength, R, true),
+				new IfcTransitionCurveSegment2D(new IfcCartesianPoint(db4x1, arcEnd.X, arcEnd.Y), endDirection, L, R, double.NaN, true, true, IfcTransitionCurveType.CLOTHOIDCURVE) }
 				.Select(x => new IfcAlignment2DHorizontalSegment(x) { TangentialContinuity = x.StartDirection != 0 }).ToList());
 			new IfcAlignment(new IfcProject(db4x1, "Road"), new IfcAlignmentCurve(horizontal2D)) { Name = "Axis" }; // not in a site: its containment line holds a hidden string
-			Func<DatabaseIfc, List<Point3d>> points2D = d => Enumerable.Range(0, 25).Select(i => ((IfcAlignmentCurve)d.OfType<IfcAlignment>().Single().Axis).PointAt(i * 10, 1e-6)).ToList();
+			Func<DatabaseIfc, List<Point3d>> points2D = d => Enumerable.Range(0, 31).Select(i => ((IfcAlignmentCurve)d.OfType<IfcAlignment>().Single().Axis).PointAt(i * 10, 1e-6)).ToList();
 			List<Point3d> curve4x1 = points2D(db4x1);
 			Assert.True(before[0].Zip(curve4x1, (a, b) => a.DistanceTo(b)).Max() < 1e-3);
 			read = WriteAndRead(db4x1, "alignment4x1.ifc", out written, out rewritten);
