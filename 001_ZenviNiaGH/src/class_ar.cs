@@ -73,6 +73,22 @@ namespace ZenviNia.GH
         public ggGuidCompIFC(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory)
         {
         }
+        public ggGuidCompIFC(string sName, int iAbbreviation, int iDescription, string sCategory, string sSubCategory) : this(sName, GetDescriptor(iAbbreviation), GetDescriptor(iDescription), sCategory, sSubCategory) { }
+        /// <summary>
+        /// The categories and parameter labels of the IFC components read by their bare name: each stands
+        /// for its own name.
+        /// </summary>
+        protected const string _default = nameof(_default);
+        protected const string ifc = nameof(ifc);
+        protected const string IFC4 = nameof(IFC4);
+        protected const string Internal_External = nameof(Internal_External);
+        protected const string Internal_ExternalDesc = nameof(Internal_ExternalDesc);
+        protected const string ParamsName = nameof(ParamsName);
+        protected const string Physical_Virtual = nameof(Physical_Virtual);
+        protected const string Physical_VirtualDesc = nameof(Physical_VirtualDesc);
+        protected const string subFolderGeometry = nameof(subFolderGeometry);
+        protected const string subIfcSpatial = nameof(subIfcSpatial);
+        protected const string SurfaceParamsName = nameof(SurfaceParamsName);
         /// <summary>
         /// The pool of the GlobalID Pool component: this many ids of the active file are made up front.
         /// </summary>
@@ -87,5 +103,11 @@ namespace ZenviNia.GH
         public ggGuidCompBCF(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory)
         {
         }
+        /// <summary>
+        /// The file types of a topic's files that the BCF format holds: snapshots are PNG images, a BIM
+        /// snippet is an IFC file.
+        /// </summary>
+        protected const string BCF_IMAGESUFFIX = "png";
+        protected const string BCF_SNIPPETSUFFIX = "ifc";
     }
 }

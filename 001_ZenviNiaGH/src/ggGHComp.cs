@@ -19,12 +19,52 @@ namespace ZenviNia.GH
         /// The tolerance a component falls back to when no Rhino document gives one.
         /// </summary>
         internal const double tol = 0.0001;
+        /// <summary>
+        /// The names, categories and labels the components read by their bare name. Their text is not part
+        /// of this source, so each stands for its own name.
+        /// </summary>
+        protected const string BuildingComponentCategory = nameof(BuildingComponentCategory);
+        protected const string CategoryCreate = nameof(CategoryCreate);
+        protected const string COMPONENT_PREFIX = nameof(COMPONENT_PREFIX);
+        protected const string ComponentVersion = nameof(ComponentVersion);
+        protected const string DebugCategory = nameof(DebugCategory);
+        protected const string GroupBrandName = nameof(GroupBrandName);
+        protected const string GroupSubName = nameof(GroupSubName);
+        protected const string ifcbla = nameof(ifcbla);
+        protected const string LocalName = nameof(LocalName);
+        protected const string mCategory1Revit = nameof(mCategory1Revit);
+        protected const string mCategory2Solid = nameof(mCategory2Solid);
+        protected const string Name_Parameter = nameof(Name_Parameter);
+        protected const string SCCName = nameof(SCCName);
+        protected const string SUBCATEGORY_BUILDINGCODECHECKING = nameof(SUBCATEGORY_BUILDINGCODECHECKING);
+        protected const string SUBCATEGORY_PLANNING_RESPONSE = nameof(SUBCATEGORY_PLANNING_RESPONSE);
+        protected const string SubCategoryConvert = nameof(SubCategoryConvert);
+        protected const string SubCategoryGeometry = nameof(SubCategoryGeometry);
+        protected const string SubCategoryIfc4Structural = nameof(SubCategoryIfc4Structural);
+        protected const string SubCategoryRevitAnalytical = nameof(SubCategoryRevitAnalytical);
+        protected const string SubCategoryRevitLabel = nameof(SubCategoryRevitLabel);
+        protected const string SubCategoryRevitValues = nameof(SubCategoryRevitValues);
+        protected const string SUBGEO = nameof(SUBGEO);
+        protected const string TABNAMECONSTRUCT = nameof(TABNAMECONSTRUCT);
+        protected const string TABNAMESTRUCTUREANALYSIS = nameof(TABNAMESTRUCTUREANALYSIS);
+        protected const string TABNAMESTRUCTURENODE = nameof(TABNAMESTRUCTURENODE);
+        /// <summary>
+        /// The descriptor texts are not part of this source: a descriptor stands for its id as decimal text.
+        /// </summary>
+        protected static string GetDescriptor(int id) { return id.ToString(); }
+        /// <summary>
+        /// A component solves on the thread that calls it, so no call needs to be handed over: the
+        /// delegate runs at once.
+        /// </summary>
+        protected bool InvokeRequired => false;
+        protected object Invoke(Delegate method, params object[] args) { return method.DynamicInvoke(args); }
 
         public ggGHComp() : base("GG Comp", "GGC", "Zenvinia component", "ZenviNia", "ZenviNia") { }
 
         public ggGHComp(GH_InstanceDescription description) : base(description.Name, description.NickName, description.Description, description.Category, description.SubCategory) { }
 
         public ggGHComp(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory) { }
+        public ggGHComp(string sName, int iAbbreviation, int iDescription, string sCategory, string sSubCategory) : this(sName, GetDescriptor(iAbbreviation), GetDescriptor(iDescription), sCategory, sSubCategory) { }
 
         public override void AppendAdditionalMenuItems(ToolStripDropDown menu)
         {

@@ -13,6 +13,24 @@ namespace ZenviNia.GH
 				return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(name))).ToString();
 		}
 	}
+	internal static class ID
+	{
+		internal const string B1 = nameof(B1);
+		internal const string B2 = nameof(B2);
+		internal const string COMPONENT_CATEGORY = nameof(COMPONENT_CATEGORY);
+		internal const string COMPONENT_NAME = nameof(COMPONENT_NAME);
+		internal const string COMPONENTFOLDER_PREFIX = nameof(COMPONENTFOLDER_PREFIX);
+		internal static readonly string COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASE = LabelGuid.Of(nameof(ID) + "." + nameof(COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASE));
+		internal static readonly string COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASET = LabelGuid.Of(nameof(ID) + "." + nameof(COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASET));
+		internal static readonly string COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASETHG = LabelGuid.Of(nameof(ID) + "." + nameof(COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASETHG));
+		internal static readonly string COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASETHING = LabelGuid.Of(nameof(ID) + "." + nameof(COMPONENT_IFCBUILDELE_ELEMENT_STANDARDCASETHING));
+		internal static readonly string GUID_COMPONENT_PAGE_CREATEPAGEVIEWPARTS = LabelGuid.Of(nameof(ID) + "." + nameof(GUID_COMPONENT_PAGE_CREATEPAGEVIEWPARTS));
+		internal static readonly string GUID_COMPONENT_PAGE_CREATEPAGEVIEWS = LabelGuid.Of(nameof(ID) + "." + nameof(GUID_COMPONENT_PAGE_CREATEPAGEVIEWS));
+		internal static readonly string GUID_COMPONENT_PAGE_STAGEDISPLAY = LabelGuid.Of(nameof(ID) + "." + nameof(GUID_COMPONENT_PAGE_STAGEDISPLAY));
+		internal static readonly string GUID_COMPONENT_PAGE_STAGEVIEWPORT = LabelGuid.Of(nameof(ID) + "." + nameof(GUID_COMPONENT_PAGE_STAGEVIEWPORT));
+		internal const string WARNING_PAGEVIEWMANIPULATION = nameof(WARNING_PAGEVIEWMANIPULATION);
+		internal const string WARNING_PAGEVIEWNOTFOUND = nameof(WARNING_PAGEVIEWNOTFOUND);
+	}
 	internal static class ggDBHifc
 	{
 		internal enum ComponentKey { SITE, SITEB, SITEB_SS, FACILITY_PART_COMMON, RAILWAY_PART, BRIDGE_PART }
@@ -1326,6 +1344,32 @@ namespace ZenviNia.GH.IFC
 		internal const string what = nameof(what);
 		internal const string wht = nameof(wht);
 		internal const string x = nameof(x);
+	}
+	internal static class prireVik
+	{
+		internal const string _ribbon = nameof(_ribbon);
+		internal const string ComponentGuid = nameof(ComponentGuid);
+		internal const string ComponentPrefix = nameof(ComponentPrefix);
+		internal const string IFCTab = nameof(IFCTab);
+		internal const string ModelIfc = nameof(ModelIfc);
+		internal const string ModelSetup = nameof(ModelSetup);
+		internal const string PlumbingTubCategory = nameof(PlumbingTubCategory);
+		internal const string SubCategoryPrefix = nameof(SubCategoryPrefix);
+		internal const string subPanelExample = nameof(subPanelExample);
+		internal const string subPanelGeometricModel = nameof(subPanelGeometricModel);
+		internal static class MODEL
+		{
+			internal const string ELEMENT_ATTRIBUTES = nameof(ELEMENT_ATTRIBUTES);
+		}
+	}
+}
+namespace ZenviNia.GH.Revit
+{
+	internal static class Utilities
+	{
+		internal const string AssemblyPriority_Name = nameof(AssemblyPriority_Name);
+		internal const string Category_Revit_Layouts = nameof(Category_Revit_Layouts);
+		internal const string SUBEX = nameof(SUBEX);
 	}
 }
 namespace ZenviNia.Forms

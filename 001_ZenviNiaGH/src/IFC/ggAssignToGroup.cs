@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
 		/// </summary>
 		List<Tuple<IfcGroup, IfcObjectDefinition>> mDone = new List<Tuple<IfcGroup, IfcObjectDefinition>>();
 		public ggAssignToGroup()
-		  : base(NamePrefix() + "Group", "Register", "Group", CategoryName.Name(), SubCategoryName.Name())
+		  : base(ggGHInfo.NamePrefix + "Group", "Register", "Group", CategoryName.Name(), SubCategoryName.Name())
 		{
             base.Hidden = true;
         }

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCDocumentReference : ggGHComp
 	{
 		public ggCreateIFCDocumentReference()
-		  : base(NamePrefix() + "Document Reference", "DocumentReference", "Create IFC Document Reference", CategoryName.Name(), SubCategoryName.Name()+"5")
+		  : base(ggGHInfo.NamePrefix + "Document Reference", "DocumentReference", "Create IFC Document Reference", CategoryName.Name(), SubCategoryName.Name()+"5")
 		{
 		}
 

@@ -15,5 +15,16 @@ namespace ZenviNia.GH.IFC
     public abstract class ggCreateIFCElementGeneric : ggGuidCompIFC
     {
         public ggCreateIFCElementGeneric(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory) {}
+        /// <summary>
+        /// The categories of the element components read by their bare name: each stands for its own name.
+        /// </summary>
+        protected const string careGGHL = nameof(careGGHL);
+        protected const string careIFCProduct = nameof(careIFCProduct);
+        protected const string IfcKey = nameof(IfcKey);
+        protected const string SUBCAT_ELEM = nameof(SUBCAT_ELEM);
+        /// <summary>
+        /// The version a component was made for, as its numbers joined by dots.
+        /// </summary>
+        protected static string GetIfcVersion(int major, int minor, int addendum, int corrigendum) { return string.Join(".", major, minor, addendum, corrigendum); }
     }
 }

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCExternalReferenceRelationship : ggGHComp
 	{
 		public ggCreateIFCExternalReferenceRelationship()
-		  : base(NamePrefix() + "External Reference Relationship", "ExternalReferenceRelationship", "Create IFC External Reference Relationship", CategoryName.Name(), SubCategoryName.Name()+"6")
+		  : base(ggGHInfo.NamePrefix + "External Reference Relationship", "ExternalReferenceRelationship", "Create IFC External Reference Relationship", CategoryName.Name(), SubCategoryName.Name()+"6")
 		{
 		}
 

@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCLibraryInformation : ggGHComp
 	{
 		public ggCreateIFCLibraryInformation()
-		  : base(NamePrefix() + "Library Information", "LibraryInformation", "Create Library Information", CategoryName.Name(), SubCategoryName.Name()+"6")
+		  : base(ggGHInfo.NamePrefix + "Library Information", "LibraryInformation", "Create Library Information", CategoryName.Name(), SubCategoryName.Name()+"6")
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace ZenviNia.GH.IFC
 	public class ggCreateIFCLibraryReference : ggGHComp
 	{
 		public ggCreateIFCLibraryReference()
-		  : base(NamePrefix() + "Library Reference", "LibraryReference", "Create IFC Library Reference", CategoryName.Name(), SubCategoryName.Name()+"5")
+		  : base(ggGHInfo.NamePrefix + "Library Reference", "LibraryReference", "Create IFC Library Reference", CategoryName.Name(), SubCategoryName.Name()+"5")
 		{
 		}
 

@@ -17,6 +17,18 @@ namespace ZenviNia.GH.IFC
     public class ggCreateRevitElementGeneric : ggGuidCompIFC
     {
         public ggCreateRevitElementGeneric(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory) { }
+        /// <summary>
+        /// The priority prefix goes before the component's name, so the Revit components sort by it.
+        /// </summary>
+        public ggCreateRevitElementGeneric(string sPriority, string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : this(sPriority + sName, sAbbreviation, sDescription, sCategory, sSubCategory) { }
+        /// <summary>
+        /// The priorities and categories of the Revit components read by their bare name: each stands for its
+        /// own name.
+        /// </summary>
+        protected const string PriorityAR = nameof(PriorityAR);
+        protected const string PriorityAU = nameof(PriorityAU);
+        protected const string SubCategoryRAC = nameof(SubCategoryRAC);
+        protected const string SubCategoryRAS = nameof(SubCategoryRAS);
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         /// <summary>
         /// Adds nothing of its own; all of its behaviour comes from ggGuidCompIFC.SolveInstance.

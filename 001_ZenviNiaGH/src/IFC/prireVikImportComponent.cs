@@ -16,6 +16,19 @@ namespace ZenviNia.GH.IFC
     public abstract class prireVikImportComponent : ggGHComp
     {
         public prireVikImportComponent(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory) { }
+        /// <summary>
+        /// The categories and parameter descriptions of the import components read by their bare name: each
+        /// stands for its own name.
+        /// </summary>
+        protected const string ComponentFolder = nameof(ComponentFolder);
+        protected const string ExposureCategory = nameof(ExposureCategory);
+        protected const string ExposureSubCategory = nameof(ExposureSubCategory);
+        protected const string HasCoveringsDoc = nameof(HasCoveringsDoc);
+        protected const string HasOpeningDoc = nameof(HasOpeningDoc);
+        /// <summary>
+        /// Whether the component was placed on the canvas: a component that exists has been inserted.
+        /// </summary>
+        protected bool insertSucceeded = true;
         protected override void SolveInstance(IGH_DataAccess DA){SolveInstanceIFCImport(DA);}
         /// <summary>
         /// Derives an axis curve for an element and sets plane to the world XY plane moved by the

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIfcGeometricRepresentationContext : ggGHComp
     {
-        public ggCreateIfcGeometricRepresentationContext() : base(NamePrefix + "Default Model", "Repr-context", "Create default Geometric Representation Context", LocalName, ComponentVersion) { }
+        public ggCreateIfcGeometricRepresentationContext() : base(ggGHInfo.NamePrefix + "Default Model", "Repr-context", "Create default Geometric Representation Context", LocalName, ComponentVersion) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIfcGeometricRepresentationSubContext : ggGHComp
     {
-        public ggCreateIfcGeometricRepresentationSubContext() : base(NamePrefix + "Initialize sub context", "Repr-sub-context", "Create Geometric Representation Sub Context", LocalName, ComponentVersion) { }
+        public ggCreateIfcGeometricRepresentationSubContext() : base(ggGHInfo.NamePrefix + "Initialize sub context", "Repr-sub-context", "Create Geometric Representation Sub Context", LocalName, ComponentVersion) { }
         public override GH_Exposure Exposure { get { return GH_Exposure.senary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
@@ -192,7 +192,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCSystem : ggGuidCompIFC
     {
-        public ggCreateIFCSystem() : base(NamePrefix + "Create System", "Create System", "Create a System", LocalName, ComponentVersion)
+        public ggCreateIFCSystem() : base(ggGHInfo.NamePrefix + "Create System", "Create System", "Create a System", LocalName, ComponentVersion)
         {
             Hidden = true;
         }
@@ -271,7 +271,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class ggCreateIFCGroup : ggGuidCompIFC
     {
-        public ggCreateIFCGroup() : base(NamePrefix + "Create Group", "Group", "Create a Group", LocalName, ComponentVersion)
+        public ggCreateIFCGroup() : base(ggGHInfo.NamePrefix + "Create Group", "Group", "Create a Group", LocalName, ComponentVersion)
         {
             Hidden = true;
         }
@@ -328,7 +328,7 @@ namespace ZenviNia.GH.IFC
     /// </summary>
     public class prireVikAssignToGroup : ggGuidCompIFC
     {
-        public prireVikAssignToGroup() : base(NamePrefix + "Assign to group", "To Group", "Assign to a group", LocalName, ComponentVersion)
+        public prireVikAssignToGroup() : base(ggGHInfo.NamePrefix + "Assign to group", "To Group", "Assign to a group", LocalName, ComponentVersion)
         {
             Hidden = true;
         }

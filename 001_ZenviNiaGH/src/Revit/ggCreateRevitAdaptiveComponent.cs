@@ -19,7 +19,7 @@ namespace ZenviNia.GH.Revit
 	/// </summary>
 	public class ggCreateRevitAdaptiveComponent : ggCreateRevitElementGeneric
 	{
-		public ggCreateRevitAdaptiveComponent() : base(PriorityAU + AssemblyInfoZenviNia.ggiVersion, "Create Adaptive Component", "ggAdaptive", "Create Revit Adaptive Component", CategoryRvt, SubCategoryRAS) { Hidden = true; }
+		public ggCreateRevitAdaptiveComponent() : base(PriorityAU + AssemblyInfoZenviNia.ggiVersion, "Create Adaptive Component", "ggAdaptive", "Create Revit Adaptive Component", ggHMGlobal.CategoryRvt, SubCategoryRAS) { Hidden = true; }
 		public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
 		protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

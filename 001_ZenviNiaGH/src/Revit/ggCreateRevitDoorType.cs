@@ -15,7 +15,7 @@ namespace ZenviNia.GH.Revit
 		public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
 		public override Guid ComponentGuid { get { return new Guid("2AFF2838-4949-45C0-96DA-40CFB8C9C57F"); } }
 		
-		public ggCreateRevitDoorType() : base(SubCategoryRevit, "Type", "DT", ggRevitSettings.SubCategoryRevitDoor, "")
+		public ggCreateRevitDoorType() : base(ggHIFCAssembly.SubCategoryRevit, "Type", "DT", ggRevitSettings.SubCategoryRevitDoor, "")
 		{ }
 
 		protected override void RegisterInputParams(GH_InputParamManager pManager)

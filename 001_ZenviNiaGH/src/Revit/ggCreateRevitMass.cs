@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Revit
 	/// </summary>
 	public class ggCreateRevitMass : ggCreateRevitElementGeneric
 	{
-		public ggCreateRevitMass() : base(PriorityAR + AssemblyInfoZenviNia.ggiVersion, "Create Mass", "ggRvtProxy", "Create Generic Mass for Revit", CategoryRvt, SubCategoryRAC)	{ }
+		public ggCreateRevitMass() : base(PriorityAR + AssemblyInfoZenviNia.ggiVersion, "Create Mass", "ggRvtProxy", "Create Generic Mass for Revit", ggHMGlobal.CategoryRvt, SubCategoryRAC)	{ }
 		public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

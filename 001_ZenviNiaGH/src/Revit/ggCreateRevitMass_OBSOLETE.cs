@@ -17,7 +17,7 @@ namespace ZenviNia.GH.Revit
 	/// </summary>
 	public class ggCreateRevitMass_OBSOLETE : ggCreateRevitElementGeneric
 	{
-		public ggCreateRevitMass_OBSOLETE() : base(PriorityAR + AssemblyInfoZenviNia.ggiVersion, "Create Mass", "ggRvtProxy", "Create Generic Mass for Revit", CategoryRvt, SubCategoryRAC)	{ }
+		public ggCreateRevitMass_OBSOLETE() : base(PriorityAR + AssemblyInfoZenviNia.ggiVersion, "Create Mass", "ggRvtProxy", "Create Generic Mass for Revit", ggHMGlobal.CategoryRvt, SubCategoryRAC)	{ }
 		public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
 		{

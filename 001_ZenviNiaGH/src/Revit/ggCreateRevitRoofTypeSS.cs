@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using ZenviNia.Ifc;
+using ZenviNia.Properties;
 using System.Drawing;
 using System.Linq;
 using Grasshopper;

@@ -270,5 +270,42 @@ namespace ZenviNia.Properties
 		internal static string NamePrefix { get { return nameof(NamePrefix); } }
 		internal static string ShortCode { get { return nameof(ShortCode); } }
 		internal static string SubCategoryPrefix { get { return nameof(SubCategoryPrefix); } }
+		internal static string CompositeType { get { return nameof(CompositeType); } }
+		internal static string CompositeTypeObj { get { return nameof(CompositeTypeObj); } }
+		internal static string CreateFloorType { get { return nameof(CreateFloorType); } }
+		internal static string CreateRoofType { get { return nameof(CreateRoofType); } }
+		internal static string CreateRoofTypeSS { get { return nameof(CreateRoofTypeSS); } }
+		internal static string ECLNN { get { return nameof(ECLNN); } }
+		internal static string Error { get { return nameof(Error); } }
+		internal static string ExteriorCoreLayers { get { return nameof(ExteriorCoreLayers); } }
+		internal static string HostParameter { get { return nameof(HostParameter); } }
+		internal static string ICLNN { get { return nameof(ICLNN); } }
+		internal static string InteriorCoreLayers { get { return nameof(InteriorCoreLayers); } }
+		internal static string InvalidLayerSet { get { return nameof(InvalidLayerSet); } }
+		internal static string IsExternal { get { return nameof(IsExternal); } }
+		internal static string LS { get { return nameof(LS); } }
+		internal static string LSTT { get { return nameof(LSTT); } }
+		internal static string LayerSet { get { return nameof(LayerSet); } }
+		internal static string Name { get { return nameof(Name); } }
+		internal static string OBSOLETE { get { return nameof(OBSOLETE); } }
+		internal static string Parameter { get { return nameof(Parameter); } }
+		internal static string SCLNN { get { return nameof(SCLNN); } }
+		internal static string StructuralCoreLayers { get { return nameof(StructuralCoreLayers); } }
+		internal static string TTAttributes { get { return nameof(TTAttributes); } }
+		internal static string TTECL { get { return nameof(TTECL); } }
+		internal static string TTGuid { get { return nameof(TTGuid); } }
+		internal static string TTHostParam { get { return nameof(TTHostParam); } }
+		internal static string TTICL { get { return nameof(TTICL); } }
+		internal static string TTIsExternal { get { return nameof(TTIsExternal); } }
+		internal static string TTRvtCompType { get { return nameof(TTRvtCompType); } }
+		internal static string TTSCL { get { return nameof(TTSCL); } }
+		internal static string Tag { get { return nameof(Tag); } }
+		internal static string TypeAttributes { get { return nameof(TypeAttributes); } }
+		internal static string WarningGlobalUnit { get { return nameof(WarningGlobalUnit); } }
+		internal static string qsType { get { return nameof(qsType); } }
+		internal static string ttName { get { return nameof(ttName); } }
+		internal static string ttOmniClass { get { return nameof(ttOmniClass); } }
+		internal static string xyHP { get { return nameof(xyHP); } }
+		internal static string xyTypeAttributes { get { return nameof(xyTypeAttributes); } }
 	}
 }
