@@ -151,12 +151,12 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             string message = "";
-            License.VALIDATE status = License.Instance.Validate(ref message);
+            VALIDATE status = belvaFenPriority.Instance.Validate(ref message);
             // An in-use licence is reported by its own message alone; any other failure appends
             // the version text.
-            if (status != License.VALIDATE.VALID)
+            if (status != VALIDATE.VALID)
             {
-                if (status == License.VALIDATE.INUSE)
+                if (status == VALIDATE.INUSE)
                     throw new Exception(message);
                 throw new Exception(message + ID.B1 + ggBasic.Version + ID.B2);
             }
@@ -353,10 +353,10 @@ namespace ZenviNia.GH.IFC
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             string message = "";
-            License.VALIDATE status = License.Instance.Validate(ref message);
-            if (status != License.VALIDATE.VALID)
+            VALIDATE status = belvaFenPriority.Instance.Validate(ref message);
+            if (status != VALIDATE.VALID)
             {
-                if (status == License.VALIDATE.INUSE)
+                if (status == VALIDATE.INUSE)
                     throw new Exception(message);
                 throw new Exception(message + ID.B1 + ggBasic.Version + ID.B2);
             }

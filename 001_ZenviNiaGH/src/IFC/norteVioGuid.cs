@@ -80,9 +80,9 @@ namespace ZenviNia.GH.IFC
         {
             {
                 string message = "";
-                var msgLvl = ggLicense.Instance.Validate(ref message);
+                var msgLvl = belvaFenPriority.Instance.Validate(ref message);
                 // The trial warning is only reported here; the count is not capped in this method.
-                if (msgLvl != ggLicense.VALIDATE.PASS)
+                if (msgLvl != VALIDATE.VALID)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, message + "Limited to " + ggGrasshopperUtil.TRIALLIMIT.ToString() + " items in trial version");
 
                 GH_Integer inum = null;
@@ -151,8 +151,8 @@ namespace ZenviNia.GH.IFC
         {
             {
                 string message = "";
-                var msgLvl = ggLicense.Instance.Validate(ref message);
-                if (msgLvl != ggLicense.VALIDATE.PASS)
+                var msgLvl = belvaFenPriority.Instance.Validate(ref message);
+                if (msgLvl != VALIDATE.VALID)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, message + "Limited to " + ggGrasshopperUtil.TRIALLIMIT.ToString() + " items in trial version");
 
                 string name = "";

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
@@ -8,6 +10,20 @@ using GH_IO.Serialization;
 
 namespace ZenviNia.GH.IFC
 {
+    /// <summary>
+    /// The French names of the import components' subcategories are shown without their accents.
+    /// </summary>
+    internal static class ggLocalisation
+    {
+        internal static string RemoveAccents(string text)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in text.Normalize(NormalizationForm.FormD))
+                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                    sb.Append(c);
+            return sb.ToString().Normalize(NormalizationForm.FormC);
+        }
+    }
     /// <summary>
     /// Base for the project and context import components. SolveInstance forwards to
     /// SolveInstanceIFCImport, so each subclass that overrides SolveInstance calls
