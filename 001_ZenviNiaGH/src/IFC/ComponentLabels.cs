@@ -556,6 +556,11 @@ namespace ZenviNia.GH
 		internal const string kTabIFC = nameof(kTabIFC);
 		internal const string kVersion = nameof(kVersion);
 	}
+	internal static class ggGHPanel
+	{
+		internal const string category = nameof(category);
+		internal const string subCategoryIO = nameof(subCategoryIO);
+	}
 	internal static class ggHIfc
 	{
 		internal const string CAT1 = nameof(CAT1);
