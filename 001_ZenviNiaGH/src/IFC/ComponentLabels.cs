@@ -1228,6 +1228,13 @@ namespace ZenviNia.GH
 	{
 		internal const string comp = nameof(comp);
 	}
+	internal static class ThisAssembly
+	{
+		internal static class Documentation
+		{
+			internal static string Summary(Type type) { return type.Name; }
+		}
+	}
 	internal static class XMLmenus
 	{
 		internal const string _NAME_ABSTRACTBASE = nameof(_NAME_ABSTRACTBASE);
