@@ -84,6 +84,8 @@ namespace Grasshopper.Kernel
 				m_document.NewSolution(false);
 		}
 		public virtual void ExpirePreview(bool redraw) { }
+		/// <summary>The undo history belongs to the canvas: no record is kept here.</summary>
+		public Guid RecordUndoEvent(string name) { return Guid.Empty; }
 		public virtual void AddedToDocument(GH_Document document) { }
 		public virtual void DocumentContextChanged(GH_Document document, GH_DocumentContext context) { }
 
