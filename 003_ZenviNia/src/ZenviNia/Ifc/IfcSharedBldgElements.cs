@@ -353,9 +353,12 @@ namespace ZenviNia.Ifc
 				if (ys.Count > 0)
 					thicknesses.Add(ys.Max() - ys.Min());
 			}
-			minThickness = thicknesses.Min();
-			maxThickness = thicknesses.Max();
-			unifiedThickness = maxThickness - minThickness < tol;
+			if (thicknesses.Count > 0)
+			{
+				minThickness = thicknesses.Min();
+				maxThickness = thicknesses.Max();
+				unifiedThickness = maxThickness - minThickness < tol;
+			}
 			return outline;
 		}
 		/// <summary>
@@ -426,7 +429,7 @@ namespace ZenviNia.Ifc
 			if (type != null)
 			{
 				setRelatingType(type);
-				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
 			}
 			double thickness = layerSet == null ? width : layerSet.getThickness();
 			Vector3d x = axis.Direction;
@@ -477,7 +480,7 @@ namespace ZenviNia.Ifc
 			if (type != null)
 			{
 				setRelatingType(type);
-				layerSet = type.MaterialSelect() as IfcMaterialLayerSet;
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
 			}
 			double thickness = layerSet == null ? width : layerSet.getThickness();
 			// The arc runs anticlockwise seen from above, so the section revolves about world Z.
