@@ -160,20 +160,20 @@ namespace ZenviNia.GH.IFC
             string filter = "", layerFilter = "";
             DA.GetData(7, ref filter);
             DA.GetData(8, ref layerFilter);
-            ZenviNia.Ifc.IfcStyledItem.Context ctxt = new ZenviNia.Ifc.IfcStyledItem.Context();
+            ZenviNia.Ifc.IfcStyledItem.StyleSettings ctxt = new ZenviNia.Ifc.IfcStyledItem.StyleSettings();
             // An empty or missing filter leaves the options without a context, so no filtering is
             // applied.
             if (!string.IsNullOrEmpty(filter))
             {
                 // The regular expression is built from user text and throws if the pattern is
                 // invalid.
-                ctxt.profile = new System.Text.RegularExpressions.Regex(filter);
-                gNewOps.Context = ctxt;
+                ctxt.Pattern = new System.Text.RegularExpressions.Regex(filter);
+                gNewOps.StyleContext = ctxt;
             }
             if (!string.IsNullOrEmpty(layerFilter))
             {
-                ctxt.profile = new System.Text.RegularExpressions.Regex(layerFilter);
-                gNewOps.Context = ctxt;
+                ctxt.Pattern = new System.Text.RegularExpressions.Regex(layerFilter);
+                gNewOps.StyleContext = ctxt;
             }
             List<GeometryBase> geom = null;
             // Products use their global geometry, placed by their own placement; shape models are
@@ -376,16 +376,16 @@ namespace ZenviNia.GH.IFC
             DA.GetData(4, ref ifcTypeFilter);
             // When both filters are given, the later one replaces the earlier one in the same
             // context.
-            ZenviNia.Ifc.IfcStyledItem.Context context = new ZenviNia.Ifc.IfcStyledItem.Context();
+            ZenviNia.Ifc.IfcStyledItem.StyleSettings context = new ZenviNia.Ifc.IfcStyledItem.StyleSettings();
             if (!string.IsNullOrEmpty(filter))
             {
-                context.profile = new System.Text.RegularExpressions.Regex(filter);
-                gNewOps.Context = context;
+                context.Pattern = new System.Text.RegularExpressions.Regex(filter);
+                gNewOps.StyleContext = context;
             }
             if (!string.IsNullOrEmpty(ifcTypeFilter))
             {
-                context.profile = new System.Text.RegularExpressions.Regex(ifcTypeFilter);
-                gNewOps.Context = context;
+                context.Pattern = new System.Text.RegularExpressions.Regex(ifcTypeFilter);
+                gNewOps.StyleContext = context;
             }
             List<GeometryBase> geom = peh.GenerateGeometry(gNewOps, mCache);
             if (geom == null)

@@ -196,7 +196,7 @@ namespace ZenviNia.GH.Revit
                 {
                     _ = ro.Geometry.Duplicate();
                     GenerationFactory factory = new GenerationFactory(false);
-                    List<IfcRepresentationItem> items = belvaFenPriority.Instance.Database.insertRhinoObject(ro, Plane.WorldXY, opts, null, rhinoIds, mGeneratedObjects, factory);
+                    List<IfcRepresentationItem> items = belvaFenPriority.Instance.Database.getIFC(ro, Plane.WorldXY, opts, null, rhinoIds, mGeneratedObjects, factory);
                     if (items != null)
                     {
                         // Only a single returned item takes the Rhino object id; with several

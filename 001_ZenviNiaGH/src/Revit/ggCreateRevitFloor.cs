@@ -10,6 +10,7 @@ using Rhino.Geometry;
 
 namespace ZenviNia.GH.Revit
 {
+    using UI = RevitLabels;
     /// <summary>
     /// Grasshopper component that builds a slab from a slab type and either a Brep or a closed
     /// planar curve, then adds it to the uppermost building of the shared model.

@@ -183,12 +183,12 @@ namespace ZenviNia.GH.Revit
         /// Wraps catalogue results in the Revit-specific goo type so downstream Revit components
         /// accept them.
         /// </summary>
-        internal override GH_IFCProfileDef createProfileGoo(IfcProfileDef gIFCProfileDef) => new GH_RvtProfileDef(gIFCProfileDef);
+        internal override GH_IFCProfileDef CreateProfileDef(IfcProfileDef gIFCProfileDef) => new GH_RvtProfileDef(gIFCProfileDef);
         /// <summary>
         /// Catalogue profiles are created in the same shared database as the other components in
         /// this file.
         /// </summary>
-        internal override ZenviNia.Ifc.DatabaseIfc getDatabase() => belvaFenPriority.Instance.Database;
+        internal override ZenviNia.Ifc.DatabaseIfc GetModel() => belvaFenPriority.Instance.Database;
         public override void AddedToDocument(GH_Document document)
         {
             // The schema version is checked before the base class handles the component being

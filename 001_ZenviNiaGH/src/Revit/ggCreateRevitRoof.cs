@@ -10,6 +10,7 @@ using Rhino.Geometry;
 
 namespace ZenviNia.GH.Revit
 {
+    using UI = RevitLabels;
     /// <summary>
     /// Same as the floor component, but accepts only slab types whose predefined type is ROOF.
     /// </summary>

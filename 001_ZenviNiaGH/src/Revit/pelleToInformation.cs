@@ -1,4 +1,5 @@
 using ZenviNia.Ifc;
+using ZenviNia.GH.IFC;
 using Grasshopper.Kernel;
 using System;
 using System.Drawing;

@@ -42,7 +42,7 @@ namespace ZenviNia.Ifc
             if (string.IsNullOrEmpty(otherPath))
                 return false;
             DatabaseIfc db = new DatabaseIfc(path);
-            merge(db, new DatabaseIfc(otherPath));
+            merge(db, new DatabaseIfc(otherPath), DatabaseIfc.MergeNature.Project);
             string savePath = SeekSavePath();
             return !string.IsNullOrEmpty(savePath) && db.WriteFile(savePath);
         }
@@ -65,14 +65,25 @@ namespace ZenviNia.Ifc
             System.Collections.Generic.HashSet<string> kept = new System.Collections.Generic.HashSet<string>(revision.OfType<IfcProduct>().Select(x => x.GlobalId));
             foreach (IfcProduct product in revised.OfType<IfcProduct>().ToList())
                 product.OwnerHistory = revised.Factory.OwnerHistory(kept.Contains(product.GlobalId) ? IfcChangeActionEnum.NOCHANGE : IfcChangeActionEnum.DELETED);
-            merge(revised, revision);
+            merge(revised, revision, DatabaseIfc.MergeNature.Project);
             return true;
+        }
+        /// <summary>
+        /// The models of the files, in order, merged into model, their spatial elements joined to
+        /// model's own down to the level of nature.
+        /// </summary>
+        public static void MergeAdditionalModels(DatabaseIfc model, System.Collections.Generic.List<string> paths, DatabaseIfc.MergeNature nature)
+        {
+            foreach (string path in paths)
+                merge(model, new DatabaseIfc(path), nature);
         }
         /// <summary>
         /// Each spatial element of source merges into the one of its GlobalId in target, made below
         /// its host's match when there is none; the products they contain end contained there.
+        /// A site, building or storey at or above the level of nature that has no match by GlobalId
+        /// merges into the first of its class below its host's match (a storey, the one of its name).
         /// </summary>
-        private static void merge(DatabaseIfc target, DatabaseIfc source)
+        private static void merge(DatabaseIfc target, DatabaseIfc source, DatabaseIfc.MergeNature nature)
         {
             FactoryIfc.DuplicateMapping mapping = target.Factory.mDuplicateMapping;
             mapping.AddMapping(source.Context, target.Context.StepId);
@@ -80,10 +91,14 @@ namespace ZenviNia.Ifc
             foreach (IfcSpatialElement spatial in spatials)
             {
                 IfcSpatialElement existing = target.OfType<IfcSpatialElement>().FirstOrDefault(x => x.GlobalId == spatial.GlobalId);
+                IfcObjectDefinition host = spatial.Decomposes == null ? null : target[mapping.FindMapped(spatial.Decomposes.RelatingObject)] as IfcObjectDefinition;
+                DatabaseIfc.MergeNature level = spatial is IfcSite ? DatabaseIfc.MergeNature.Site : spatial is IfcBuilding ? DatabaseIfc.MergeNature.Building : DatabaseIfc.MergeNature.Storey;
+                if (existing == null && host != null && (spatial is IfcSite || spatial is IfcBuilding || spatial is IfcBuildingStorey) && level <= nature)
+                    existing = host.IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcSpatialElement>().FirstOrDefault(x => x.GetType() == spatial.GetType() && (!(spatial is IfcBuildingStorey) || x.Name == spatial.Name));
                 if (existing == null)
                 {
                     existing = target.Factory.Duplicate(spatial, new DuplicateOptions(target.Tolerance));
-                    IfcObjectDefinition host = spatial.Decomposes == null ? null : target[mapping.FindMapped(spatial.Decomposes.RelatingObject)] as IfcObjectDefinition;
+                    host = spatial.Decomposes == null ? null : target[mapping.FindMapped(spatial.Decomposes.RelatingObject)] as IfcObjectDefinition;
                     if (host != null)
                         host.AddAggregated(existing);
                 }

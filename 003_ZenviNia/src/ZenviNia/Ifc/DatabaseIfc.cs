@@ -79,6 +79,12 @@ namespace ZenviNia.Ifc
 		private SerializationOptions mSerializationOptions = new SerializationOptions();
 		public SerializationOptions SerializationOptions { get { return mSerializationOptions; } }
 		/// <summary>
+		/// The spatial level down to which the spatial elements of a merged model join the first
+		/// model's own: at and above it, one not found by GlobalId joins the first of its class
+		/// below the same host (a storey, the one of its name); below it, it is added.
+		/// </summary>
+		public enum MergeNature { Project, Site, Building, Storey }
+		/// <summary>
 		/// The authorization of the file header.
 		/// </summary>
 		public string Authorization { get { return mAuthorization; } set { mAuthorization = value; } }

@@ -833,6 +833,25 @@ namespace ZenviNia.Ifc
 			return result;
 		}
 		/// <summary>
+		/// The products the project aggregates (its sites and the like), with all placed relative to
+		/// them, moved by the vector from the origin to point.
+		/// </summary>
+		internal void ggTranslate(Point3d point)
+		{
+			HashSet<IfcLocalPlacement> moved = new HashSet<IfcLocalPlacement>();
+			foreach (IfcProduct product in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+			{
+				IfcLocalPlacement placement = product.ObjectPlacement as IfcLocalPlacement;
+				if (placement == null)
+					product.ObjectPlacement = placement = new IfcLocalPlacement(mDatabase.Factory.XYPlanePlacement);
+				if (!moved.Add(placement))
+					continue;
+				Plane plane = placement.RelativePlacement.Plane();
+				plane.Translate(new Vector3d(point));
+				placement.RelativePlacement = new IfcAxis2Placement3D(mDatabase, plane);
+			}
+		}
+		/// <summary>
 		/// The project, with all below it, duplicated into a new database of the model view; where
 		/// remap is given, it names each element duplicated.
 		/// </summary>
