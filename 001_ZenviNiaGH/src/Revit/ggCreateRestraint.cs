@@ -58,7 +58,7 @@ Revit has bugs (as known in summer 2023) in the IFC implementation which will le
                     // The connection is placed at the point using the database tolerance for
                     // matching nodes, and warnings are collected as integer codes for setData to
                     // report.
-                    GH_IFCStructuralPointConnection gh =  new GH_IFCStructuralPointConnection(sm.CreateStructuralPointConnection(p, bc, bc.Database.Tolerance, 0, null, warnings));
+                    GH_IFCStructuralPointConnection gh =  new GH_IFCStructuralPointConnection(sm.CreatePointConnection(p, bc, bc.Database.Tolerance, 0, null, warnings));
                     setData(belvaFenPriority.Instance.Database, warnings);
                     DA.SetData(0, gh);
                 }

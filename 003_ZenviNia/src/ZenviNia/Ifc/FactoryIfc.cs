@@ -54,6 +54,18 @@ namespace ZenviNia.Ifc
 		internal DuplicateMapping mDuplicateMapping = new DuplicateMapping();
 
 		internal FactoryIfc(DatabaseIfc db) { mDatabase = db; }
+		/// <summary>
+		/// The node condition of the database that is rigid exactly in the directions given,
+		/// else a new one: with fixity, a true flag is a fixed direction; without, a released one.
+		/// </summary>
+		internal IfcBoundaryNodeCondition FindOrCreateBoundaryNodeCondition(bool fixity, bool x, bool y, bool z, bool rx, bool ry, bool rz)
+		{
+			bool[] flags = new bool[] { x, y, z, rx, ry, rz }.Select(f => f == fixity).ToArray();
+			Func<IfcTranslationalStiffnessSelect, bool, bool> same = (s, f) => s != null && double.IsNaN(s.mStiffness) && s.mRigid == f;
+			IfcBoundaryNodeCondition found = mDatabase.OfType<IfcBoundaryNodeCondition>().FirstOrDefault(c => same(c.mTranslationalStiffnessX, flags[0]) && same(c.mTranslationalStiffnessY, flags[1]) && same(c.mTranslationalStiffnessZ, flags[2]) &&
+				same(c.mRotationalStiffnessX, flags[3]) && same(c.mRotationalStiffnessY, flags[4]) && same(c.mRotationalStiffnessZ, flags[5]));
+			return found ?? new IfcBoundaryNodeCondition(mDatabase, null, flags[0], flags[1], flags[2], flags[3], flags[4], flags[5]);
+		}
 
 		public T Duplicate<T>(T entity) where T : IBaseClassIfc
 		{

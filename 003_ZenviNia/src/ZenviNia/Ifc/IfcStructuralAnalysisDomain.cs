@@ -35,6 +35,36 @@ namespace ZenviNia.Ifc
 		/// The members and connections assigned to the model (as a group).
 		/// </summary>
 		public IEnumerable<IfcStructuralItem> StructuralItems { get { return mIsGroupedBy.SelectMany(x => x.RelatedObjects).OfType<IfcStructuralItem>(); } }
+		/// <summary>
+		/// The point connection of the model at point (within tolerance), else a new one with a
+		/// vertex there (in the coordinates of the shared placement), taking condition and the
+		/// condition's coordinate system where given; the ids of new entities are added to ids.
+		/// The vertex index is not used.
+		/// </summary>
+		internal IfcStructuralPointConnection CreatePointConnection(Point3d point, IfcBoundaryNodeCondition condition, double tolerance, int vertexIndex, IfcAxis2Placement3D coordinateSystem, List<int> ids)
+		{
+			Point3d local = point;
+			if (mSharedPlacement != null)
+			{
+				Transform toShared;
+				if (mSharedPlacement.Transform().TryGetInverse(out toShared))
+					local.Transform(toShared);
+			}
+			IfcStructuralPointConnection connection = StructuralItems.OfType<IfcStructuralPointConnection>().FirstOrDefault(x => x.Representation != null &&
+				x.Representation.Representations.SelectMany(r => r.Items).OfType<IfcVertexPoint>().Any(v => v.Location.DistanceTo(local) < tolerance));
+			if (connection == null)
+			{
+				connection = new IfcStructuralPointConnection(this, condition);
+				IfcVertexPoint vertex = new IfcVertexPoint(new IfcCartesianPoint(mDatabase, local));
+				connection.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference), vertex));
+				ids.AddRange(new int[] { connection.StepId, vertex.StepId, vertex.VertexGeometry.StepId, connection.Representation.StepId });
+			}
+			else if (condition != null)
+				connection.AppliedCondition = condition;
+			if (coordinateSystem != null)
+				connection.ConditionCoordinateSystem = coordinateSystem;
+			return connection;
+		}
 
 		internal IfcStructuralAnalysisModel() : base() { }
 		internal IfcStructuralAnalysisModel(DatabaseIfc db, IfcStructuralAnalysisModel m, DuplicateOptions options) : base(db, m, options)
