@@ -1287,6 +1287,105 @@ namespace ZenviNia.Ifc
 			return body.Items.First().GetRepresentativeLine();
 		}
 		/// <summary>
+		/// The analysis curve members of the element, assigned to it in its analysis model (the
+		/// model of its structure): along each curve, else the polyline through the points, else
+		/// the element's axis, each piece divided in divisions of equal length. Unless the
+		/// connection geometry is 0, member ends meet point connections that ends within the
+		/// tolerance share; the first and last end of each piece take the start and end attributes.
+		/// The ids of the new entities are added to ids.
+		/// </summary>
+		internal List<IfcStructuralCurveMember> GenerateStructuralCurveMembers(IfcStructuralCurveMember.GenerateParameters parameters, int divisions, List<Point3d> points, List<Curve> curves, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, List<int> ids)
+		{
+			List<IfcStructuralCurveMember> result = new List<IfcStructuralCurveMember>();
+			List<Curve> pieces = new List<Curve>(curves);
+			if (pieces.Count == 0)
+				pieces.AddRange(Enumerable.Range(1, Math.Max(0, points.Count - 1)).Select(i => new LineCurve(points[i - 1], points[i])));
+			if (pieces.Count == 0)
+			{
+				IfcBuiltElement built = this as IfcBuiltElement;
+				IfcStructuralMember.StructuralAnalysisMemberVariables variables = built == null ? null : built.GetStructuralModel(options, cache);
+				Line axis = variables != null ? variables.LocalAxis : ReverseEngineerAxis();
+				if (variables == null && axis.IsValid && mObjectPlacement != null)
+					axis.Transform(mObjectPlacement.Transform());
+				if (axis.IsValid && axis.Length > mDatabase.Tolerance)
+					pieces.Add(new LineCurve(axis));
+			}
+			if (pieces.Count == 0)
+				return result;
+			IfcStructuralAnalysisModel model = mContainedInStructure != null ? mContainedInStructure.GetOrCreateStructAnalysisModel() : CreateOrFindStructAnalysisModel();
+			if (model == null)
+				model = mDatabase.Project.RootElement().CreateOrFindStructAnalysisModel();
+			double tolerance = parameters.Tolerance > 0 ? parameters.Tolerance : mDatabase.Tolerance;
+			int count = Math.Max(1, divisions);
+			// The members are placed at the model's shared placement, the pieces are in world coordinates.
+			Transform toShared = Transform.Identity;
+			if (model.SharedPlacement != null)
+				model.SharedPlacement.Transform().TryGetInverse(out toShared);
+			List<int> before = new List<int>(mDatabase.Select(x => x.StepId));
+			IfcGeometricRepresentationSubContext context = mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
+			foreach (Curve piece in pieces)
+			{
+				List<Point3d> nodes = Enumerable.Range(0, count + 1).Select(i => toShared * piece.PointAtNormalizedLength(i / (double)count)).ToList();
+				for (int i = 0; i < count; i++)
+				{
+					Vector3d direction = nodes[i + 1] - nodes[i];
+					direction.Unitize();
+					IfcDirection axis = Math.Abs(direction.Z) > 0.999 ? new IfcDirection(mDatabase, 1, 0, 0) : new IfcDirection(mDatabase, 0, 0, 1);
+					IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, parameters.CurveType, axis) { Name = Name };
+					IfcVertexPoint start = vertexAt(model, nodes[i], tolerance), end = vertexAt(model, nodes[i + 1], tolerance);
+					member.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, new IfcEdge(start, end)));
+					new IfcRelAssignsToProduct(member, this);
+					if (parameters.ConnectionGeometry != 0)
+					{
+						connect(model, member, start, i == 0 ? parameters.StartAttributes : null);
+						connect(model, member, end, i == count - 1 ? parameters.EndAttributes : null);
+					}
+					result.Add(member);
+				}
+			}
+			HashSet<int> existing = new HashSet<int>(before);
+			ids.AddRange(mDatabase.Select(x => x.StepId).Where(x => !existing.Contains(x)));
+			return result;
+		}
+		/// <summary>
+		/// The vertex of the model's point connection at point (within tolerance), else a new one.
+		/// </summary>
+		private IfcVertexPoint vertexAt(IfcStructuralAnalysisModel model, Point3d point, double tolerance)
+		{
+			IfcVertexPoint vertex = model.StructuralItems.OfType<IfcStructuralPointConnection>().Where(x => x.Representation != null).SelectMany(x => x.Representation.Representations.SelectMany(r => r.Items).OfType<IfcVertexPoint>()).FirstOrDefault(v => v.Location.DistanceTo(point) < tolerance);
+			return vertex ?? new IfcVertexPoint(new IfcCartesianPoint(mDatabase, point));
+		}
+		/// <summary>
+		/// The member connected at the vertex to the point connection of the vertex (made when
+		/// new), with the attributes of that end where given.
+		/// </summary>
+		private void connect(IfcStructuralAnalysisModel model, IfcStructuralCurveMember member, IfcVertexPoint vertex, IfcStructuralCurveMember.ExtremityAttributes attributes)
+		{
+			IfcStructuralPointConnection connection = model.StructuralItems.OfType<IfcStructuralPointConnection>().FirstOrDefault(x => x.Representation != null && x.Representation.Representations.SelectMany(r => r.Items).Contains(vertex));
+			if (connection == null)
+			{
+				connection = new IfcStructuralPointConnection(model, null);
+				connection.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference), vertex));
+			}
+			IfcRelConnectsStructuralMember relation = new IfcRelConnectsStructuralMember(member, connection);
+			if (attributes != null)
+			{
+				relation.mAppliedCondition = attributes.BoundaryCondition;
+				relation.mAdditionalConditions = attributes.StructuralConnectionCondition;
+				relation.mSupportedLength = attributes.SupportedLength;
+				relation.mConditionCoordinateSystem = attributes.ExtremityLocation;
+			}
+		}
+		/// <summary>
+		/// The curve members of the analytical attributes' type along the curves or points (else
+		/// the element's axis), one per piece, with the start and end attributes.
+		/// </summary>
+		internal List<IfcStructuralCurveMember> CreateStructuralCurveMembers(IfcStructuralCurveMember.AnalyticalAttributes attributes, int update, List<Point3d> points, List<Curve> curves, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, List<int> ids)
+		{
+			IfcStructuralCurveMember.GenerateParameters parameters = new IfcStructuralCurveMember.GenerateParameters() { CurveType = attributes.PredefinedType, StartAttributes = attributes.Start, EndAttributes = attributes.End };
+			return GenerateStructuralCurveMembers(parameters, 1, points, curves, options, cache, ids);
+		}
+		/// <summary>
 		/// An element whose body has several items is split: it keeps the first and a copy, placed
 		/// and contained as it is, takes each other item as its body; null with nothing to split.
 		/// </summary>

@@ -216,6 +216,29 @@ namespace ZenviNia.Ifc
 			public IfcAxis2Placement3D ExtremityLocation = null;
 			public ExtremityAttributes() { }
 		}
+		/// <summary>
+		/// How the curve members of an element are generated: their type, the distance within which
+		/// ends share a connection (0 for the model's), the connection geometry (0 none: no
+		/// connections), the curve intersection count and the attributes of the first and last end.
+		/// </summary>
+		public class GenerateParameters
+		{
+			public IfcStructuralCurveMemberTypeEnum CurveType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public double Tolerance = 0;
+			public int ConnectionGeometry = 1, CurveIntersect = 1;
+			public ExtremityAttributes StartAttributes = null, EndAttributes = null;
+		}
+		/// <summary>
+		/// The attributes of the analytical member of a Revit element: its type, area, the Revit
+		/// ids of its material and type, and its start and end attributes.
+		/// </summary>
+		public class AnalyticalAttributes
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public double Area = 0;
+			public int MaterialId = 0, TypeId = 0;
+			public ExtremityAttributes Start = null, End = null;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
