@@ -82,7 +82,7 @@ namespace ZenviNia.GH.Revit
                 Plane pln = new Plane(pt, ghPlane.Value.XAxis, ghPlane.Value.YAxis);
                 // Width and height come from the type wrapper, not the IFC type itself, so a door
                 // always uses the size stored when the type was created.
-                IfcDoorStandardCase door = new IfcDoorStandardCase(wall, ghType.Value as IfcDoorType, ghType.mAssemblyWidth, ghType.mAssemblyHeight, pln, warnings) { Guid = getGuid(""), Tag = tag };
+                IfcDoorStandardCase door = new IfcDoorStandardCase(wall, ghType.Value as IfcDoorType, ghType.mAssemblyHeight, ghType.mAssemblyWidth, pln, warnings) { Guid = getGuid(""), Tag = tag };
                 GH_RvtElement ghResult = new GH_RvtElement(door);
                 setData(belvaFenPriority.Instance.Database, warnings);
 
@@ -165,8 +165,7 @@ namespace ZenviNia.GH.Revit
                 // can reference it.
                 IfcWindowType windowType = new IfcWindowType(belvaFenPriority.Instance.Database, name, IfcWindowTypeEnum.NOTDEFINED) { Guid = getGuid("")};
                 belvaFenPriority.Instance.Database.Context.AddDeclared(windowType);
-                // This constructor takes height before width, the reverse of the input order.
-                GH_RvtWindowType ghType = new GH_RvtWindowType(windowType, height, width);
+                GH_RvtWindowType ghType = new GH_RvtWindowType(windowType, width, height);
                 DA.SetData(0, ghType);
                 setData(windowType);
             }
@@ -248,7 +247,7 @@ namespace ZenviNia.GH.Revit
                 Plane pln = new Plane(pt, ghPlane.Value.XAxis, ghPlane.Value.YAxis);
                 // Width and height come from the type wrapper built by the window type component,
                 // in millimetres as entered there.
-                IfcWindowStandardCase window = new IfcWindowStandardCase(wall, ghType.Value as IfcWindowType, ghType.mAssemblyWidth, ghType.mAssemblyHeight, pln, warnings) { Guid = getGuid(""), Tag = tag  };
+                IfcWindowStandardCase window = new IfcWindowStandardCase(wall, ghType.Value as IfcWindowType, ghType.mAssemblyHeight, ghType.mAssemblyWidth, pln, warnings) { Guid = getGuid(""), Tag = tag  };
                 GH_RvtElement ghResult = new GH_RvtElement(window);
                 setData(belvaFenPriority.Instance.Database, warnings);
 
