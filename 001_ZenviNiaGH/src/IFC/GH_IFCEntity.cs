@@ -21,6 +21,10 @@ namespace ZenviNia.GH.IFC
         /// <summary>
         /// Default constructor with no defined BaseClassIfc
         /// </summary>
+        /// <summary>
+        /// The name and nickname of a parameter that carries IFC entities.
+        /// </summary>
+        internal const string Name = "IfcEntity", Nickname = "Entity";
         public GH_IFCEntity() : base() { }
         internal GH_IFCEntity(GH_IFCEntity a) : base(a.Value) { }
         internal GH_IFCEntity(BaseClassIfc a) : base(a) { }

@@ -535,6 +535,7 @@ namespace ZenviNia.GH.IFC
     }
     public class GH_IFCGroup : GH_IFCObject
     {
+        internal new const string Name = "IfcGroup", Nickname = "Group";
         public GH_IFCGroup() { }
         public GH_IFCGroup(IfcGroup r)
           : base(r)

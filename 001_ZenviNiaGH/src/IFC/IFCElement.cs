@@ -12,6 +12,10 @@ namespace ZenviNia.GH.IFC
         public GH_IFCElement() { }
         internal GH_IFCElement(GH_IFCElement a) : base((Ifc.IfcElement)a.Value) { }
         internal GH_IFCElement(Ifc.IfcElement a) : base(a) { }
+        /// <summary>
+        /// The host flag the hosting components (openings, doors, windows) clear on the elements they used.
+        /// </summary>
+        internal bool Used = false;
 
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCDoorStandardCase : ggCreateIFCElementGeneric
     {
         /// <summary>
-        /// Every wall this component has used, so ClearData can reset its mModified flag on the
+        /// Every wall this component has used, so ClearData can reset its Used flag on the
         /// next solution.
         /// </summary>
         private List<GH_IFCWall> mListWalls = new List<GH_IFCWall>();
@@ -38,13 +38,13 @@ namespace ZenviNia.GH.IFC
             pManager.AddGeometryParameter("Building Element", "ELEM", "Building Element", GH_ParamAccess.item);
         }
         /// <summary>
-        /// Before new data is computed, every wall used earlier has mModified cleared.
+        /// Before new data is computed, every wall used earlier has Used cleared.
         /// </summary>
         public override void ClearData()
         {
             base.ClearData();
             foreach (GH_IFCWall iW in mListWalls)
-                iW.mModified = false;
+                iW.Used = false;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -85,7 +85,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCBuildingElement ifcElevation = new GH_IFCBuildingElement(ifcDoor);
             // The wall is marked unmodified and recorded so ClearData can reset it again on the
             // next solution.
-            ghWall.mModified = false;
+            ghWall.Used = false;
             mListWalls.Add(ghWall);
             setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
@@ -128,7 +128,7 @@ namespace ZenviNia.GH.IFC
         {
             base.ClearData();
             foreach (GH_IFCWall iW in mListWalls)
-                iW.mModified = false;
+                iW.Used = false;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -165,7 +165,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCBuildingElement ifcElevation = new GH_IFCBuildingElement(
                 new IfcDoorStandardCase(wall, ghDoorType.Value as IfcDoorType, ghDoorType.m_H, 
                     ghDoorType.m_W, iPlacement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
-            ghWall.mModified = false;
+            ghWall.Used = false;
             mListWalls.Add(ghWall);
             setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);

@@ -3,7 +3,6 @@ using Grasshopper.Kernel.Types;
 using ZenviNia.Ifc;
 using Rhino.Geometry;
 using Rhino.DocObjects.Tables;
-using Grasshopper.Kernel.Geometry;
 using Rhino.Geometry.Collections;
 
 namespace ZenviNia.GH.IFC
@@ -18,7 +17,7 @@ namespace ZenviNia.GH.IFC
     /// A unit scale about the origin is an identity transform, so a default-constructed placement
     /// moves nothing.
     /// </summary>
-    internal Transform m_transform = Transform.Scale(Point3d.Origin, 1);
+    internal Transform m_transform = Rhino.Geometry.Transform.Scale(Point3d.Origin, 1);
     public GH_IFCObjectPlacement() : base() {  }
     internal GH_IFCObjectPlacement(IfcObjectPlacement p) : base(p)
     {

@@ -210,7 +210,7 @@ namespace ZenviNia.GH.IFC
       return BoundingBox.Empty;
     }
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCHalfSpacedSolid(this); }
-    public override BoundingBox Boundingbox { get { return GetBoundingBox(Transform.Identity); } }
+    public override BoundingBox Boundingbox { get { return GetBoundingBox(Rhino.Geometry.Transform.Identity); } }
 
     /// <summary>
     /// Both plane casts succeed even when the location is unset, and in that case they return

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.IFC
     public class ggCreateIFCWindowStandardCase : ggCreateIFCElementGeneric
     {
         /// <summary>
-        /// Walls used by this component, kept so ClearData can reset their mModified flag.
+        /// Walls used by this component, kept so ClearData can reset their Used flag.
         /// </summary>
         private List<GH_IFCWall> mListWalls = new List<GH_IFCWall>();
         public ggCreateIFCWindowStandardCase() : base(string.Concat(ggGHConstants.NamePrefix, "Window Standard Case"), "IfcWindow", "IfcWindow Description", ggGHConstants.Category, string.Concat(ggGHConstants.SubCategoryPrefix, "prireVikWindowStandardCase")) { }
@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
         {
             base.ClearData();
             foreach (GH_IFCWall iW in mListWalls)
-                iW.mModified = false;
+                iW.Used = false;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -96,7 +96,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(0, ifcElevation);
             // The wall is marked unmodified only after the output is set, and is then recorded for
             // ClearData.
-            ghWall.mModified = false;
+            ghWall.Used = false;
             mListWalls.Add(ghWall);
         }
         public override Guid ComponentGuid { get { return new Guid("{FCAB952F-329B-44A3-983C-66121D025CF6}"); } }
@@ -133,7 +133,7 @@ namespace ZenviNia.GH.IFC
         {
             base.ClearData();
             foreach (GH_IFCWall iW in mListWalls)
-                iW.mModified = false;
+                iW.Used = false;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -180,7 +180,7 @@ namespace ZenviNia.GH.IFC
                 new IfcWindowStandardCase(wall, windowType, wt, ht, placement, ids) { GlobalId = ggParam.Value.GlobalId, Name = ggParam.Value.Name, Description = ggParam.Value.Description, Tag = ggParam.Value.Tag, ObjectType = ggParam.Value.ObjectType });
             setData(belvaFenPriority.Instance.Database, ids);
             DA.SetData(0, ifcElevation);
-            ghWall.mModified = false;
+            ghWall.Used = false;
             mListWalls.Add(ghWall);
         }
         public override Guid ComponentGuid { get { return new Guid("{7678EAC5-5897-419F-A119-FBA44574B50D}"); } }

@@ -18,10 +18,10 @@ namespace ZenviNia.GH.IFC
     {
       Curve cr = profile.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(profile.Database), null);
       if (cr != null)
-        m_Curves.Add(cr);
+        mCurves.Add(cr);
       // Marked valid even when no curve was produced, so a profile without an outline still counts
       // as a usable value.
-      m_valid = true;
+      mAreGeometriesValidated = true;
     }
     internal GH_IFCProfileDef(GH_IFCProfileDef profile) : this(profile.Value as IfcProfileDef) { }
     /// <summary>

@@ -54,7 +54,7 @@ namespace ZenviNia.GH.IFC
                     // flattened into one list; the order follows the relations, then the objects
                     // within each.
                     DA.SetDataList(4, spatialElement.IsDecomposedBy.SelectMany(a => a.RelatedObjects).Select(a => GH_IFCEntity.Convert(a)));
-                    DA.SetDataList(5, spatialElement.ContainsElements.SelectMany(a => a.RelatedElements).Select(a => GH_IFCEntity.Convert(a)));
+                    DA.SetDataList(5, spatialElement.ContainsElements.SelectMany(a => a.RelatedElements).Select(a => GH_IFCRoot.Convert(a)));
                     // One system per serviced-by relation; GH_IFCSystem.Convert receives the
                     // relating system, not the relation itself.
                     DA.SetDataList(6, spatialElement.ServicedBySystems.Select(a => GH_IFCSystem.Convert(a.RelatingSystem)));

@@ -86,7 +86,7 @@ namespace ZenviNia.GH.IFC
                             // tangent direction there.
                             Plane plane = last.PlaneAtLength(last.SegmentLength, db.Tolerance);
                             IfcCartesianPoint point = new IfcCartesianPoint(db, plane.OriginX, plane.OriginY);
-                            double direction = IfcAlignmentHorizontalSegment.getDirection(plane.XAxis);
+                            double direction = IfcAlignmentHorizontalSegment.DirectionFromTangent(plane.XAxis);
                             entities.Add(point.StepId);
                             // The terminator's type follows how the last segment ends. It is an
                             // arc after an arc, or after a clothoid ending at a nonzero radius;

@@ -328,10 +328,10 @@ namespace ZenviNia.GH.IFC
             GH_IFCElement ghLocal = null;
             if (!DA.GetData<GH_IFCElement>(1, ref ghLocal))
                 return;
-            // Each host is remembered so ClearData can reset its objectCreated flag later.
+            // Each host is remembered so ClearData can reset its Used flag later.
             ghHostElements.Add(ghLocal);
-            // The host's objectCreated flag is cleared at once.
-            ghLocal.objectCreated = false;
+            // The host's Used flag is cleared at once.
+            ghLocal.Used = false;
             // Name defaults to an empty string when input 2 is not connected.
             GH_String name = new GH_String("");
             DA.GetData<GH_String>(2, ref name);
@@ -347,14 +347,14 @@ namespace ZenviNia.GH.IFC
             DA.SetData(0, ghOpeningElement);
         }
         /// <summary>
-        /// Resets objectCreated on every host collected since the last clear, then empties the list
+        /// Resets Used on every host collected since the last clear, then empties the list
         /// so later solves start fresh.
         /// </summary>
         public override void ClearData()
         {
             base.ClearData();
             for (int i = 0; i < ghHostElements.Count; i++)
-                ghHostElements[i].objectCreated = false;
+                ghHostElements[i].Used = false;
             ghHostElements.Clear();
         }
         public override Guid ComponentGuid { get { return new Guid("02302c9e-dff1-4d9d-8233-96de88eedb19"); } }

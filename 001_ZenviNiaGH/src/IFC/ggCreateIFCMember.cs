@@ -49,7 +49,7 @@ namespace ZenviNia.GH.IFC
             // so the other copied fields keep whatever the new object holds.
             GH_IFCElemParams ep = new GH_IFCElemParams();
             if (!DA.GetData<GH_IFCElemParams>(1, ref ep))
-                ep.Value.GlobalId = getGuid("");
+                ep.Value.Guid = getGuid("");
             if (!DA.GetData<GH_IFCRepresentationItem>(2, ref ric))
                 return;
             IfcMemberTypeEnum eMember = IfcMemberTypeEnum.NOTDEFINED;

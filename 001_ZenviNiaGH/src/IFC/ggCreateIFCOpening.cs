@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
             {
                 GH_IFCElemParams ep = new GH_IFCElemParams();
                 if (!DA.GetData<GH_IFCElemParams>(1, ref ep))
-                    ep.Value.GlobalId = getGuid("");
+                    ep.Value.Guid = getGuid("");
                 // A USERDEFINED predefined type is set below, and the IFC schema expects
                 // ObjectType to name it in that case. "Custom Object" fills it when none is given.
                 if (string.IsNullOrEmpty(ep.Value.ObjectType))

@@ -49,8 +49,8 @@ namespace ZenviNia.GH.IFC
                 return;
             GH_IFCElemParams ghP = new GH_IFCElemParams();
             // An empty bundle or one with no id gets a new one, so GlobalId is never left empty.
-            if (!DA.GetData(1, ref ghP) || string.IsNullOrEmpty(ghP.Value.GUID))
-                ghP.Value.GUID = getGuid("");
+            if (!DA.GetData(1, ref ghP) || string.IsNullOrEmpty(ghP.Value.GlobalId))
+                ghP.Value.Guid = getGuid("");
             GH_IFCRepresentationItem ghShape = null;
             if (!DA.GetData(2, ref ghShape))
                 return;
@@ -67,8 +67,8 @@ namespace ZenviNia.GH.IFC
             List<int> ownerHistory = new List<int>();
             // For IFC2x3 with no object type given, the predefined type name is written into
             // ObjectType.
-            if (belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 && string.IsNullOrEmpty(ghP.Value.Object))
-                ghP.Value.Object = ePredefined.ToString();
+            if (belvaFenPriority.Instance.Database.Release == ReleaseVersion.IFC2x3 && string.IsNullOrEmpty(ghP.Value.ObjectType))
+                ghP.Value.ObjectType = ePredefined.ToString();
 
             IfcRepresentationItem ifcShape = ghShape.Value as IfcRepresentationItem;
             IfcElement ifcElement = ghElement.Value as IfcElement;
@@ -92,10 +92,10 @@ namespace ZenviNia.GH.IFC
             // constructor.
             IfcOpeningElement element = new IfcOpeningElement(ifcElement, localPlacement, IfcProductDefinitionShape.CreateFromItem(ifcShape, ownerHistory))
             {
-                GlobalId = ghP.Value.GUID,
+                GlobalId = ghP.Value.GlobalId,
                 Name = ghP.Value.Name,
                 Description = ghP.Value.Description,
-                ObjectType = ghP.Value.Object,
+                ObjectType = ghP.Value.ObjectType,
                 Tag = ghP.Value.Tag
             };
 

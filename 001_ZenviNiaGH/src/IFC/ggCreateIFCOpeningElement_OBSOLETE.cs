@@ -56,8 +56,8 @@ namespace ZenviNia.GH.IFC
                 GH_IFCElemParams param = new GH_IFCElemParams();
                 // A fresh GUID is assigned when no parameters are given or their GUID is empty, so
                 // each opening gets a GlobalId.
-                if (!DA.GetData<GH_IFCElemParams>(1, ref param) || string.IsNullOrEmpty(param.Value.GUID))
-                    param.Value.GUID = getGuid("");
+                if (!DA.GetData<GH_IFCElemParams>(1, ref param) || string.IsNullOrEmpty(param.Value.GlobalId))
+                    param.Value.Guid = getGuid("");
                 int typeInt = 0;
                 IfcOpeningElementTypeEnum openEnum = IfcOpeningElementTypeEnum.OPENING;
                 OpeningElementTypeEnum userEnum = OpeningElementTypeEnum.OPENING;
@@ -79,7 +79,7 @@ namespace ZenviNia.GH.IFC
 
                 IfcRepresentationItem rib = rep.Value as IfcRepresentationItem;
                 IfcElement ifcElement = element.Value as IfcElement;                    
-                // Recorded so ClearData can reset doDeconstruct on every element this component
+                // Recorded so ClearData can reset Used on every element this component
                 // consumed.
                 usedElements.Add(element);
                 Rhino.Geometry.BoundingBox bbRep = rib.GetBoundingBox(false);
@@ -100,7 +100,7 @@ namespace ZenviNia.GH.IFC
                     placement = new IfcLocalPlacement(elemPlacement, ifcElement.Database.Factory.XYPlanePlacement);
                 else
                     placement = new IfcLocalPlacement(ifcElement.Database.Factory.XYPlanePlacement);
-                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.CreateFromItem(rib, ids)) { GlobalId = param.Value.GUID, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
+                IfcOpeningElement op = new IfcOpeningElement(ifcElement, placement, IfcProductDefinitionShape.CreateFromItem(rib, ids)) { GlobalId = param.Value.GlobalId, Name = param.Value.mName, Description = param.Value.mDescription, ObjectType = param.Value.mObjectType, Tag = param.Value.mTag };
                 // ids collects the step ids of all entities created here, including the shape
                 // items added by constructFrom, so setData can track them.
                 ids.Add(op.StepId);
@@ -110,13 +110,13 @@ namespace ZenviNia.GH.IFC
             }
         }
         /// <summary>
-        /// Resets doDeconstruct on every element used since the last solve, then forgets them.
+        /// Resets Used on every element used since the last solve, then forgets them.
         /// </summary>
         public override void ClearData()
         {            
             base.ClearData();
             for (int i = 0; i < usedElements.Count; i++)
-                usedElements[i].doDeconstruct = false;
+                usedElements[i].Used = false;
             usedElements.Clear();
         }
         List<GH_IFCElement> usedElements = new List<GH_IFCElement>();

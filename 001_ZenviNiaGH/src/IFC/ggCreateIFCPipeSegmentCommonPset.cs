@@ -7,14 +7,6 @@ using ZenviNia.Ifc;
 
 namespace ZenviNia.GH.IFC
 {
-    public class ParamIfcPipeSegmentType : ggEnumParam<ggCreateIFCPipeSegmentType.PipeSegmentTypeEnum>
-    { 
-        public ParamIfcPipeSegmentType() { }
-        public override System.Guid ComponentGuid
-        {
-            get { return new Guid("ad86d6ad-5621-40a8-8ba2-aa4a6da1277d"); }
-        }
-    }
     /// <summary>
     /// Builds a Pset_PipeSegmentCommon property set from whichever optional inputs are supplied.
     /// </summary>

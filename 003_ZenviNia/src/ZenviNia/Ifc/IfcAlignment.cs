@@ -173,6 +173,7 @@ namespace ZenviNia.Ifc
 		internal IfcAlignmentHorizontal() : base() { }
 		internal IfcAlignmentHorizontal(DatabaseIfc db, IfcAlignmentHorizontal a, DuplicateOptions options) : base(db, a, options) { }
 		public IfcAlignmentHorizontal(IfcAlignment alignment) : base(alignment) { }
+		public IfcAlignmentHorizontal(DatabaseIfc db) : base(db) { }
 
 		/// <summary>
 		/// The length of the layout: the sum of its segment lengths.
