@@ -180,6 +180,37 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal double ComputeLength() { return HorizontalSegments.Sum(x => x.SegmentLength); }
 		/// <summary>
+		/// Nests in the layout a segment for each part of the curve, in plan, in the curve's order:
+		/// a line for a linear part, a circular arc (radius positive turning left) for an arc. The
+		/// ids of the new entities are added to ids; a part that is neither, within the tolerance,
+		/// throws.
+		/// </summary>
+		internal List<IfcAlignmentSegment> createIncline(Curve curve, double tolerance, List<int> ids)
+		{
+			List<IfcAlignmentSegment> result = new List<IfcAlignmentSegment>();
+			foreach (Curve part in curve.DuplicateSegments())
+			{
+				Point3d start = part.PointAtStart;
+				IfcCartesianPoint point = new IfcCartesianPoint(mDatabase, start.X, start.Y);
+				double direction = IfcAlignmentHorizontalSegment.DirectionFromTangent(part.TangentAtStart);
+				IfcAlignmentHorizontalSegment segment = null;
+				Arc arc;
+				if (part.IsLinear(tolerance))
+					segment = new IfcAlignmentHorizontalSegment(point, direction, 0, 0, part.GetLength(), IfcAlignmentHorizontalSegmentTypeEnum.LINE);
+				else if (part.TryGetArc(out arc, tolerance))
+				{
+					double radius = arc.Plane.ZAxis.Z < 0 ? -arc.Radius : arc.Radius;
+					segment = new IfcAlignmentHorizontalSegment(point, direction, radius, radius, arc.Length, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC);
+				}
+				else
+					throw new ArgumentException("Curve part is neither a line nor an arc");
+				IfcAlignmentSegment alignmentSegment = new IfcAlignmentSegment(this, segment);
+				ids.AddRange(new int[] { point.StepId, segment.StepId, alignmentSegment.StepId });
+				result.Add(alignmentSegment);
+			}
+			return result;
+		}
+		/// <summary>
 		/// The composite curve of the horizontal segments, each ended by the one that follows;
 		/// the segments and the alignment take their curves as their axis.
 		/// </summary>

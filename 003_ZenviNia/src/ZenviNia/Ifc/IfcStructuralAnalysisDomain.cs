@@ -108,7 +108,29 @@ namespace ZenviNia.Ifc
 		{
 			internal double ScaleSI = 1;
 			public bool AnalysisMembersOnly = true;
+			public DetectOptions mDetect = null;
 			public ConvertFromIfcOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// The tolerances of detection: within NodeSeekTolerance the ends of members share a node
+		/// (0: 1mm). The flex and opening tolerances and the projection planes concern walls and
+		/// slabs, which detection does not turn into members.
+		/// </summary>
+		public class DetectOptions
+		{
+			internal double ScaleSI = 1;
+			public double NodeSeekTolerance = 0, FlexTolerance = 0, OpeningThresholdTolerance = 0;
+			public List<ProjectionPlaneCurve> ProjectionPlanes = new List<ProjectionPlaneCurve>();
+			public DetectOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// A plane onto which walls are projected to find where they meet, within the tolerance.
+		/// </summary>
+		public class ProjectionPlaneCurve
+		{
+			internal Plane Plane = Plane.Unset;
+			internal double Tolerance = 0;
+			public ProjectionPlaneCurve(Plane plane, double tolerance) { Plane = plane; Tolerance = tolerance; }
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -550,7 +572,7 @@ namespace ZenviNia.Ifc
 		/// The analysis model of the building, with a curve member along the axis of each of its
 		/// elements that has one (only beams, columns and members with AnalysisMembersOnly), each
 		/// assigned to its element and connected at its ends to point connections that coincident
-		/// ends share.
+		/// ends share (within the node seek tolerance of the detect options, if any).
 		/// </summary>
 		internal IfcStructuralAnalysisModel detectStructureAnalysis(IfcStructuralAnalysisModel.ConvertFromIfcOptions options)
 		{
@@ -560,6 +582,7 @@ namespace ZenviNia.Ifc
 			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
 			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
 			List<Point3d> points = new List<Point3d>();
+			double tol = options.mDetect == null ? db.Tolerance : (options.mDetect.NodeSeekTolerance > 0 ? options.mDetect.NodeSeekTolerance : 0.001 / options.mDetect.ScaleSI);
 			// Axes are found in world coordinates; the items are placed at the model's shared placement.
 			Transform toShared = Transform.Identity;
 			if (model.SharedPlacement != null)
@@ -579,7 +602,7 @@ namespace ZenviNia.Ifc
 				new IfcRelAssignsToProduct(member, element);
 				foreach (Point3d point in new Point3d[] { axis.From, axis.To })
 				{
-					int index = points.FindIndex(x => x.DistanceTo(point) < db.Tolerance);
+					int index = points.FindIndex(x => x.DistanceTo(point) < tol);
 					if (index < 0)
 					{
 						IfcStructuralPointConnection connection = new IfcStructuralPointConnection(model, null);
