@@ -1,42 +1,43 @@
 namespace ZenviNia.Ifc
 {
     /// <summary>
-    /// Settings for a structural curve member; the subdivision counts default to 1, and each
-    /// extremity defaults to a new instance when null is passed.
+    /// Settings for structural curve members: their type, end attributes, the indices of the
+    /// coordinates giving their axes (default 1), the tolerance within which ends share a node,
+    /// the coordinates and curves; each extremity defaults to a new instance when null is passed.
     /// </summary>
     public class StructuralCurveMemberParams
     {
-        internal IfcStructuralCurveMemberTypeEnum MemberType;
-        internal double Rotation;
-        internal IfcStructuralCurveMember.ExtremityAttributes StartExtremity = new IfcStructuralCurveMember.ExtremityAttributes();
-        internal IfcStructuralCurveMember.ExtremityAttributes EndExtremity = new IfcStructuralCurveMember.ExtremityAttributes();
-        internal int SubdivisionsX = 1;
-        internal int SubdivisionsY = 1;
-        internal int SubdivisionsZ = 1;
-        internal System.Collections.Generic.List<Rhino.Geometry.Point3d> Points = new System.Collections.Generic.List<Rhino.Geometry.Point3d>();
+        internal IfcStructuralCurveMemberTypeEnum PredefinedType;
+        internal double Tolerance;
+        internal IfcStructuralCurveMember.ExtremityAttributes StartAttributes = new IfcStructuralCurveMember.ExtremityAttributes();
+        internal IfcStructuralCurveMember.ExtremityAttributes EndAttributes = new IfcStructuralCurveMember.ExtremityAttributes();
+        internal int XAxisVertex2 = 1;
+        internal int YAxisVertex = 1;
+        internal int XAxisVertex1 = 1;
+        internal System.Collections.Generic.List<Rhino.Geometry.Point3d> Coordinates = new System.Collections.Generic.List<Rhino.Geometry.Point3d>();
         internal System.Collections.Generic.List<Rhino.Geometry.Curve> Curves = new System.Collections.Generic.List<Rhino.Geometry.Curve>();
 
         internal StructuralCurveMemberParams()
         {
         }
 
-        internal StructuralCurveMemberParams(IfcStructuralCurveMemberTypeEnum memberType, IfcStructuralCurveMember.ExtremityAttributes startExtremity, IfcStructuralCurveMember.ExtremityAttributes endExtremity, int subdivisionsX, int subdivisionsY, int subdivisionsZ, double rotation, System.Collections.Generic.List<Rhino.Geometry.Point3d> points, System.Collections.Generic.List<Rhino.Geometry.Curve> curves)
+        internal StructuralCurveMemberParams(IfcStructuralCurveMemberTypeEnum memberType, IfcStructuralCurveMember.ExtremityAttributes startExtremity, IfcStructuralCurveMember.ExtremityAttributes endExtremity, int xAxisVertex2, int yAxisVertex, int xAxisVertex1, double tolerance, System.Collections.Generic.List<Rhino.Geometry.Point3d> coordinates, System.Collections.Generic.List<Rhino.Geometry.Curve> curves)
         {
-            MemberType = memberType;
+            PredefinedType = memberType;
             if (startExtremity != null)
             {
-                StartExtremity = startExtremity;
+                StartAttributes = startExtremity;
             }
             if (endExtremity != null)
             {
-                EndExtremity = endExtremity;
+                EndAttributes = endExtremity;
             }
-            SubdivisionsX = subdivisionsX;
-            SubdivisionsY = subdivisionsY;
-            SubdivisionsZ = subdivisionsZ;
-            Rotation = rotation;
+            XAxisVertex2 = xAxisVertex2;
+            YAxisVertex = yAxisVertex;
+            XAxisVertex1 = xAxisVertex1;
+            Tolerance = tolerance;
             // The point and curve lists are copied, so they must not be null.
-            Points.AddRange(points);
+            Coordinates.AddRange(coordinates);
             Curves.AddRange(curves);
         }
     }

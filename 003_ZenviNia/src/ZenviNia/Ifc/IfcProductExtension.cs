@@ -1287,6 +1287,79 @@ namespace ZenviNia.Ifc
 			return body.Items.First().GetRepresentativeLine();
 		}
 		/// <summary>
+		/// Curve members of the analysis model (the one given, else that of the element's host)
+		/// assigned to the element: one along each curve, or, without curves, one between each two
+		/// consecutive coordinates. Ends within the tolerance share a point connection, joined to
+		/// each member with the start or end attributes. The members' Axis (local Z) is the cross
+		/// product of the X axis, from the coordinate at XAxisVertex1 to that at XAxisVertex2, and the
+		/// direction to the coordinate at YAxisVertex; world Z without these. The ids of the new
+		/// entities are added to ids.
+		/// </summary>
+		public List<IfcStructuralCurveMember> GenerateStructuralCurveMembers(IfcStructuralCurveMember.CurveMemberOptions options, double tolerance, List<Point3d> coordinates, List<Curve> curves, IfcRepresentationItem.GeometryGenerateOptions generateOptions, IfcStructuralAnalysisModel model, List<int> ids)
+		{
+			DatabaseIfc db = mDatabase;
+			if (model == null)
+			{
+				IfcProduct host = getHost();
+				model = host == null ? CreateOrFindStructAnalysisModel() : host.CreateOrFindStructAnalysisModel();
+			}
+			List<IfcStructuralCurveMember> result = new List<IfcStructuralCurveMember>();
+			if (model == null)
+				return result;
+			List<Curve> spans = curves.Count > 0 ? curves : Enumerable.Range(1, Math.Max(0, coordinates.Count - 1)).Select(x => (Curve)new LineCurve(coordinates[x - 1], coordinates[x])).ToList();
+			Vector3d axis = Vector3d.ZAxis;
+			int count = coordinates.Count;
+			if (options.XAxisVertex1 >= 0 && options.XAxisVertex1 < count && options.XAxisVertex2 >= 0 && options.XAxisVertex2 < count && options.YAxisVertex >= 0 && options.YAxisVertex < count)
+			{
+				Vector3d z = Vector3d.CrossProduct(coordinates[options.XAxisVertex2] - coordinates[options.XAxisVertex1], coordinates[options.YAxisVertex] - coordinates[options.XAxisVertex1]);
+				if (z.Unitize())
+					axis = z;
+			}
+			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
+			Transform toShared = Transform.Identity;
+			if (model.SharedPlacement != null)
+				model.SharedPlacement.Transform().TryGetInverse(out toShared);
+			List<Point3d> nodes = new List<Point3d>();
+			List<IfcVertexPoint> vertices = new List<IfcVertexPoint>();
+			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
+			Func<Point3d, int> node = point =>
+			{
+				int index = nodes.FindIndex(x => x.DistanceTo(point) < tolerance);
+				if (index >= 0)
+					return index;
+				IfcVertexPoint vertex = new IfcVertexPoint(db, point);
+				IfcStructuralPointConnection connection = new IfcStructuralPointConnection(model, null);
+				connection.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, vertex));
+				ids.AddRange(new int[] { vertex.StepId, connection.StepId });
+				nodes.Add(point);
+				vertices.Add(vertex);
+				connections.Add(connection);
+				return nodes.Count - 1;
+			};
+			foreach (Curve span in spans)
+			{
+				Curve curve = span.DuplicateCurve();
+				curve.Transform(toShared);
+				int start = node(curve.PointAtStart), end = node(curve.PointAtEnd);
+				IfcEdge edge = curve.IsLinear(tolerance) ? new IfcEdge(vertices[start], vertices[end]) : new IfcEdgeCurve(vertices[start], vertices[end], IfcBoundedCurve.convertToIFCCurve(db, curve, new IfcRepresentationItem.ConvertCurveOptions(db), ids), true);
+				IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, options.PredefinedType, new IfcDirection(db, axis)) { Name = Name };
+				member.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(context, edge));
+				IfcRelAssignsToProduct assigns = new IfcRelAssignsToProduct(member, this);
+				ids.AddRange(new int[] { edge.StepId, member.StepId, assigns.StepId });
+				foreach (Tuple<int, IfcStructuralCurveMember.ExtremityAttributes> extremity in new Tuple<int, IfcStructuralCurveMember.ExtremityAttributes>[] { Tuple.Create(start, options.StartAttributes), Tuple.Create(end, options.EndAttributes) })
+				{
+					IfcStructuralCurveMember.ExtremityAttributes attributes = extremity.Item2 ?? new IfcStructuralCurveMember.ExtremityAttributes();
+					IfcRelConnectsStructuralMember connects = new IfcRelConnectsStructuralMember(member, connections[extremity.Item1]) { AppliedCondition = attributes.BoundaryCondition };
+					connects.mAdditionalConditions = attributes.StructuralConnectionCondition;
+					connects.mSupportedLength = attributes.SupportedLength;
+					connects.mConditionCoordinateSystem = attributes.ExtremityLocation;
+					ids.Add(connects.StepId);
+				}
+				result.Add(member);
+			}
+			return result;
+		}
+		/// <summary>
 		/// An element whose body has several items is split: it keeps the first and a copy, placed
 		/// and contained as it is, takes each other item as its body; null with nothing to split.
 		/// </summary>

@@ -208,6 +208,16 @@ namespace ZenviNia.Ifc
 			public IfcAxis2Placement3D ExtremityLocation = null;
 			public ExtremityAttributes() { }
 		}
+		/// <summary>
+		/// How generated curve members are made: their type, the indices of the coordinates giving
+		/// their local axes, and the attributes of their start and end connections.
+		/// </summary>
+		public class CurveMemberOptions
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public int YAxisVertex = 1, XAxisVertex1 = 1, XAxisVertex2 = 1;
+			public ExtremityAttributes StartAttributes = new ExtremityAttributes(), EndAttributes = new ExtremityAttributes();
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
