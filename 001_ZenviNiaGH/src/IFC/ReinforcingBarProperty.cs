@@ -28,6 +28,16 @@ namespace ZenviNia.GH.IFC
             barRole = role;
             barSurface = surface;
         }
+        /// <summary>
+        /// The bar's attributes as its IfcReinforcingBar takes them: the diameter of the profile,
+        /// the cross section area (the value held as circumference), no bar length, the role of the
+        /// same name as the type.
+        /// </summary>
+        internal double NominalDiameter { get { return crossSection.Radius * 2; } }
+        internal double CrossSectionArea { get { return circumference; } }
+        internal double BarLength { get { return double.NaN; } }
+        internal IfcReinforcingBarRoleEnum BarRole { get { IfcReinforcingBarRoleEnum role; return System.Enum.TryParse(barRole.ToString(), out role) ? role : IfcReinforcingBarRoleEnum.USERDEFINED; } }
+        internal IfcReinforcingBarSurfaceEnum BarSurface { get { return barSurface; } }
     }
     /// <summary>
     /// Grasshopper wrapper for a bar property. It never casts from anything, and reading and

@@ -19,8 +19,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter(awn.uzl(213274), awn.uzl(213287), awn.uzl(213501), GH_ParamAccess.item);
             pManager.AddBooleanParameter(awn.uzl(213390), awn.uzl(213387), awn.uzl(213385), GH_ParamAccess.item, true);
             pManager[2].Optional = true;
-            ParameterInsertPoint fSeg = new ParameterInsertPoint();
-            ggGHBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(InsertPoint)));
+            ParamIfcCardinalPointReference fSeg = new ParamIfcCardinalPointReference();
+            ggGHBasic.AddNamedValues(fSeg, Enum.GetNames(typeof(IfcCardinalPointReference)));
             // The insertion point defaults to the enum value with integer 6.
             fSeg.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(6));
             pManager.AddParameter(fSeg, awn.uzl(213430), awn.uzl(213427), awn.uzl(213425), GH_ParamAccess.item);
@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
                     Grasshopper.Kernel.Types.GH_Boolean bCreateProfileType = new Grasshopper.Kernel.Types.GH_Boolean(true);
                     DA.GetData(2, ref bCreateProfileType);
                     IfcProfileTypeEnum type = bCreateProfileType.Value ? IfcProfileTypeEnum.AREA : IfcProfileTypeEnum.CURVE;
-                    InsertPoint fInsert = InsertPoint.MID;
+                    IfcCardinalPointReference fInsert = IfcCardinalPointReference.MID;
                     int i = 0;
                     if (DA.GetData(3, ref i))
                     {
@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                         {
                             // Casting an int to an enum never throws, so an out-of-range number
                             // yields an undefined value that lands in the warning case below.
-                            fInsert = (InsertPoint)i;
+                            fInsert = (IfcCardinalPointReference)i;
                         }
                         catch (Exception) { }
                     }
@@ -96,9 +96,9 @@ namespace ZenviNia.GH.IFC
                     // never applied to the profile in any case.
                     switch (fInsert)
                     {
-                        case InsertPoint.DEFAULT:
+                        case IfcCardinalPointReference.DEFAULT:
                             break;
-                        case InsertPoint.MID:
+                        case IfcCardinalPointReference.MID:
                             break;
                         default:
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, awn.uzl(213080));

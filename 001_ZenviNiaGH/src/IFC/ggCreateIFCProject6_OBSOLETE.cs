@@ -84,8 +84,8 @@ namespace ZenviNia.GH.IFC
                             model.Factory.mOwnerHistoryAdded.OwningUser = person ;
                     }
                     // An empty authorization string leaves the model's current value untouched.
-                    if (!String.IsNullOrEmpty(f.auth))
-                        model.Authorization = f.auth ;
+                    if (!String.IsNullOrEmpty(f.authorization))
+                        model.Authorization = f.authorization ;
                 }
 
                 String name = "" , description = "", address = "", longName = "", phase = "", midString = "";

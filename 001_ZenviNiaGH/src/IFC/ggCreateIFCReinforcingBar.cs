@@ -66,7 +66,7 @@ namespace ZenviNia.GH.IFC
             IfcPresentationLayerAssignment layer = null;
             if (DA.GetData(5, ref gh_layer))
                 layer = gh_layer.Value as IfcPresentationLayerAssignment;
-            GH_RenderMaterial material = null;
+            GH_IFCStyle material = null;
             IfcStyleAssignmentSelect styler = null;
             if (DA.GetData(4, ref material))
                 styler = material.IfcStyleAssignment;
