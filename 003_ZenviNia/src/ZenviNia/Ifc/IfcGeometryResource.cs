@@ -1218,7 +1218,9 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A Rhino curve as a bounded curve: a polyline, a trimmed circle for an arc, a composite
 		/// curve of the segments of a polycurve, a B-spline curve from IFC4 (before, a polyline
-		/// through points on it). The ids of the new entities are added to addedEntities.
+		/// through points on it); with treatAs2D in two dimensional coordinates (the arc a trimmed
+		/// circle in plan, running against its sense when it turns clockwise). The ids of the new
+		/// entities are added to addedEntities.
 		/// </summary>
 		internal static IfcBoundedCurve convertToIFCCurve(DatabaseIfc db, Curve curve, ConvertCurveOptions options, List<int> addedEntities)
 		{
@@ -1247,9 +1249,21 @@ namespace ZenviNia.Ifc
 				return composite;
 			}
 			if (curve.TryGetPolyline(out polyline))
-				return new IfcPolyline(db, polyline, addedEntities);
+				return flatten(new IfcPolyline(db, polyline, addedEntities), options);
 			if (curve.TryGetArc(out arc, options.Tolerance))
 			{
+				if (options.treatAs2D)
+				{
+					bool sense = arc.Plane.ZAxis.Z > 0;
+					double angleScale = db.ScaleAngle() <= 0 ? 1 : db.ScaleAngle();
+					IfcCircle circle2D = new IfcCircle(new IfcAxis2Placement2D(db, new Point2d(arc.Center.X, arc.Center.Y), new Vector2d(arc.Plane.XAxis.X, arc.Plane.XAxis.Y)), arc.Radius);
+					IfcTrimmingSelect start = new IfcTrimmingSelect((sense ? arc.StartAngle : 2 * Math.PI - arc.StartAngle) / angleScale, new IfcCartesianPoint(db, arc.StartPoint.X, arc.StartPoint.Y));
+					IfcTrimmingSelect end = new IfcTrimmingSelect((sense ? arc.AngleDomain.Max : 2 * Math.PI - arc.AngleDomain.Max) / angleScale, new IfcCartesianPoint(db, arc.EndPoint.X, arc.EndPoint.Y));
+					IfcTrimmedCurve trimmed2D = new IfcTrimmedCurve(circle2D, start, end, sense, IfcTrimmingPreference.PARAMETER);
+					IfcAxis2Placement2D position2D = circle2D.Position as IfcAxis2Placement2D;
+					addedEntities.AddRange(new BaseClassIfc[] { position2D.Location, position2D.RefDirection, position2D, circle2D, start.CartesianPoint, end.CartesianPoint, trimmed2D }.Where(x => x != null).Select(x => x.StepId));
+					return trimmed2D;
+				}
 				IfcTrimmedCurve trimmed = new IfcTrimmedCurve(db, arc, true);
 				IfcCircle circle = trimmed.BasisCurve as IfcCircle;
 				IfcAxis2Placement3D position = circle.Position as IfcAxis2Placement3D;
@@ -1281,13 +1295,24 @@ namespace ZenviNia.Ifc
 					new IfcBSplineCurveWithKnots(nurbs.Degree, points, multiplicities, knots, IfcKnotType.UNSPECIFIED);
 				bspline.ClosedCurve = curve.IsClosed ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE;
 				addedEntities.Add(bspline.StepId);
+				if (options.treatAs2D)
+					points.ForEach(x => x.mLocation.Z = double.NaN);
 				return bspline;
 			}
 			int count = 64;
 			List<Point3d> samples = new List<Point3d>();
 			for (int i = 0; i <= count; i++)
 				samples.Add(curve.PointAt(curve.Domain.ParameterAt((double)i / count)));
-			return new IfcPolyline(db, new Polyline(samples), addedEntities);
+			return flatten(new IfcPolyline(db, new Polyline(samples), addedEntities), options);
+		}
+		private static IfcPolyline flatten(IfcPolyline polyline, ConvertCurveOptions options)
+		{
+			if (options.treatAs2D)
+			{
+				foreach (IfcCartesianPoint point in polyline.mPoints)
+					point.mLocation.Z = double.NaN;
+			}
+			return polyline;
 		}
 	}
 	[Serializable]

@@ -467,6 +467,10 @@ namespace ZenviNia.Ifc
 			#region Fields
 			private bool mKeepBounded = false, mKeepOriginal = false, mMaintainSense = false;
 			private bool mAllowReversal = true;
+			/// <summary>
+			/// The curve lies in the XY plane: it is written with two dimensional coordinates.
+			/// </summary>
+			internal bool treatAs2D = false;
 			#endregion
 			#region Constructor
 			internal ConvertCurveOptions(DatabaseIfc db) : base(db.Tolerance, db.Tolerance, db.ToleranceAngleRadians) { }
@@ -480,10 +484,11 @@ namespace ZenviNia.Ifc
 					KeepOriginal = temp.KeepOriginal;
 					AllowReversal = temp.AllowReversal;
 					MaintainSense = temp.MaintainSense;
+					treatAs2D = temp.treatAs2D;
 				}
 			}
 
-			internal override GeometryOptions CloneOptions() { return new ConvertCurveOptions(this) { KeepBounded = KeepBounded, KeepOriginal = KeepOriginal, AllowReversal = AllowReversal, MaintainSense = MaintainSense, MaxArcRadius = MaxArcRadius }; }
+			internal override GeometryOptions CloneOptions() { return new ConvertCurveOptions(this) { KeepBounded = KeepBounded, KeepOriginal = KeepOriginal, AllowReversal = AllowReversal, MaintainSense = MaintainSense, MaxArcRadius = MaxArcRadius, treatAs2D = treatAs2D }; }
 			#endregion
 			internal bool KeepBounded { get { return mKeepBounded; } set { mKeepBounded = value; } }
 			internal bool KeepOriginal { get { return mKeepOriginal; } set { mKeepOriginal = value; } }
