@@ -138,7 +138,29 @@ namespace ZenviNia.Ifc
 		{
 			internal double ScaleSI = 1;
 			public bool AnalysisMembersOnly = true;
+			public DetectOptions mDetect = null;
 			public ConvertFromIfcOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// The tolerances of detection: within NodeSeekTolerance the ends of members share a node
+		/// (0: 1mm). The flex and opening tolerances and the projection planes concern walls and
+		/// slabs, which detection does not turn into members.
+		/// </summary>
+		public class DetectOptions
+		{
+			internal double ScaleSI = 1;
+			public double NodeSeekTolerance = 0, FlexTolerance = 0, OpeningThresholdTolerance = 0;
+			public List<ProjectionPlaneCurve> ProjectionPlanes = new List<ProjectionPlaneCurve>();
+			public DetectOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// A plane onto which walls are projected to find where they meet, within the tolerance.
+		/// </summary>
+		public class ProjectionPlaneCurve
+		{
+			internal Plane Plane = Plane.Unset;
+			internal double Tolerance = 0;
+			public ProjectionPlaneCurve(Plane plane, double tolerance) { Plane = plane; Tolerance = tolerance; }
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -238,6 +260,16 @@ namespace ZenviNia.Ifc
 			public double Area = 0;
 			public int MaterialId = 0, TypeId = 0;
 			public ExtremityAttributes Start = null, End = null;
+		}
+		/// <summary>
+		/// How generated curve members are made: their type, the indices of the coordinates giving
+		/// their local axes, and the attributes of their start and end connections.
+		/// </summary>
+		public class CurveMemberOptions
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public int YAxisVertex = 1, XAxisVertex1 = 1, XAxisVertex2 = 1;
+			public ExtremityAttributes StartAttributes = new ExtremityAttributes(), EndAttributes = new ExtremityAttributes();
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -611,7 +643,7 @@ namespace ZenviNia.Ifc
 		/// The analysis model of the building, with a curve member along the axis of each of its
 		/// elements that has one (only beams, columns and members with AnalysisMembersOnly), each
 		/// assigned to its element and connected at its ends to point connections that coincident
-		/// ends share.
+		/// ends share (within the node seek tolerance of the detect options, if any).
 		/// </summary>
 		internal IfcStructuralAnalysisModel detectStructureAnalysis(IfcStructuralAnalysisModel.ConvertFromIfcOptions options)
 		{
@@ -621,6 +653,7 @@ namespace ZenviNia.Ifc
 			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
 			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
 			List<Point3d> points = new List<Point3d>();
+			double tol = options.mDetect == null ? db.Tolerance : (options.mDetect.NodeSeekTolerance > 0 ? options.mDetect.NodeSeekTolerance : 0.001 / options.mDetect.ScaleSI);
 			// Axes are found in world coordinates; the items are placed at the model's shared placement.
 			Transform toShared = Transform.Identity;
 			if (model.SharedPlacement != null)
@@ -640,7 +673,7 @@ namespace ZenviNia.Ifc
 				new IfcRelAssignsToProduct(member, element);
 				foreach (Point3d point in new Point3d[] { axis.From, axis.To })
 				{
-					int index = points.FindIndex(x => x.DistanceTo(point) < db.Tolerance);
+					int index = points.FindIndex(x => x.DistanceTo(point) < tol);
 					if (index < 0)
 					{
 						IfcStructuralPointConnection connection = new IfcStructuralPointConnection(model, null);
