@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
 		{
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc2x3Coordination);
 			IfcProject project = new IfcProject(db, "Bâtiment 'A'") { Description = "x,(y);z" };
-			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests" + extension);
+			string path = Path.Combine(TestModel.Folder, "StepKernelTests" + extension);
 			Assert.True(db.WriteFile(path));
 
 			DatabaseIfc read = new DatabaseIfc(path);
@@ -34,7 +34,7 @@ namespace ZenviNia.Tests
 		{
 			DatabaseIfc db = new DatabaseIfc(false, ReleaseVersion.IFC4);
 			new IfcWall(db) { Name = "it's" };
-			string path = Path.Combine(Path.GetTempPath(), "StepKernelTests4.ifc");
+			string path = Path.Combine(TestModel.Folder, "StepKernelTests4.ifc");
 			db.WriteFile(path);
 			string[] lines = File.ReadAllLines(path);
 			Assert.Equal(new[] { "ISO-10303-21;", "HEADER;" }, lines.Take(2));

@@ -12,7 +12,7 @@ namespace ZenviNia.Tests
 		public void CatalogueExportWritesEachRegionAndFindsSpecifications()
 		{
 			string folder = ZenviNia.SectionCatalogue.StructCatalogueCollection.CatalogueFolder;
-			string output = Path.Combine(Path.GetTempPath(), "catalogue-export-test");
+			string output = Path.Combine(TestModel.Folder, "catalogue-export-test");
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, "test-region.xml"), "<Region Title=\"EU\"><Collection Title=\"IPE\"><Section Title=\"IPE 200\" Shape=\"I\" Depth=\"0.2\" Width=\"0.1\" WebThickness=\"0.0056\" FlangeThickness=\"0.0085\" FilletRadius=\"0.012\" /></Collection></Region>");
 			try

@@ -6,7 +6,7 @@ namespace ZenviNia.Tests
 	/// quantity) written as a file.</summary>
 	static class TestModel
 	{
-		internal static readonly string Folder = Path.Combine(Path.GetTempPath(), "zenvinia-tests");
+		internal static readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "zenvinia-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id)).FullName;
 		const string Step = @"ISO-10303-21;
 HEADER;
 FILE_DESCRIPTION(('ViewDefinition [NotAssigned]'),'2;1');
