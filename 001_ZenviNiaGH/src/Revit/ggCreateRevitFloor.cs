@@ -10,6 +10,7 @@ using Rhino.Geometry;
 
 namespace ZenviNia.GH.Revit
 {
+    using UI = RevitLabels;
     /// <summary>
     /// Grasshopper component that builds a slab from a slab type and either a Brep or a closed
     /// planar curve, then adds it to the uppermost building of the shared model.
@@ -71,7 +72,7 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetData(1, ref geo))
                 {
                     IfcSlabType type = (IfcSlabType)gh_type.Value;
-                    IfcMaterialLayerSet mls = type.MaterialSelect() as IfcMaterialLayerSet;
+                    IfcMaterialLayerSet mls = type.MaterialSelect as IfcMaterialLayerSet;
                     // The offset is the negative of the layer-set thickness, so a 0.3 thick type
                     // gives dZ = -0.3; with no layer set the slab sits on the outline with no
                     // offset.

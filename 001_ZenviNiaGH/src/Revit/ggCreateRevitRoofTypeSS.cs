@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;
 using ZenviNia.Ifc;
+using ZenviNia.Properties;
 using System.Drawing;
 using System.Linq;
 using Grasshopper;
@@ -102,7 +103,7 @@ namespace ZenviNia.GH.Revit
                     // The type is declared in the shared building-story context before its ids are
                     // stored.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
-                    ids.Add(st.MaterialSelect().StepId);
+                    ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
                     // Appends only when type attributes are connected.
                     types?.Value.applyAttributes(st);

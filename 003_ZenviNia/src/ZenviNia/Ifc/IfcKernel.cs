@@ -270,10 +270,10 @@ namespace ZenviNia.Ifc
 			if (material != null)
 				new IfcRelAssociatesMaterial(material, this);
 		}
-		public IfcMaterialSelect MaterialSelect()
+		public IfcMaterialSelect MaterialSelect
 		{
-			IfcRelAssociatesMaterial rel = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault();
-			return rel == null ? null : rel.RelatingMaterial;
+			get { IfcRelAssociatesMaterial rel = mHasAssociations.OfType<IfcRelAssociatesMaterial>().FirstOrDefault(); return rel == null ? null : rel.RelatingMaterial; }
+			set { SetMaterial(value); }
 		}
 		public void AddMaterial(IfcMaterialSelect material)
 		{
@@ -301,7 +301,12 @@ namespace ZenviNia.Ifc
 					{
 						Plane local = plane;
 						local.Transform(inverse);
-						operand = new IfcBooleanClippingResult(operand, new IfcHalfSpaceSolid(mDatabase, local, false));
+						IfcHalfSpaceSolid halfSpace = new IfcHalfSpaceSolid(mDatabase, local, false);
+						// A clipping result takes a swept solid or a clipping result as its first operand.
+						if (operand is IfcSweptAreaSolid || operand is IfcSweptDiskSolid || operand is IfcBooleanClippingResult)
+							operand = new IfcBooleanClippingResult(operand, halfSpace);
+						else
+							operand = new IfcBooleanResult(IfcBooleanOperator.DIFFERENCE, operand, halfSpace);
 					}
 					body.Items.Remove(item as IfcRepresentationItem);
 					body.Items.Add(operand as IfcRepresentationItem);
@@ -831,6 +836,25 @@ namespace ZenviNia.Ifc
 			foreach (IfcProduct product in mDatabase.OfType<IfcProduct>())
 				result[product.GlobalId] = product;
 			return result;
+		}
+		/// <summary>
+		/// The products the project aggregates (its sites and the like), with all placed relative to
+		/// them, moved by the vector from the origin to point.
+		/// </summary>
+		internal void ggTranslate(Point3d point)
+		{
+			HashSet<IfcLocalPlacement> moved = new HashSet<IfcLocalPlacement>();
+			foreach (IfcProduct product in IsDecomposedBy.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+			{
+				IfcLocalPlacement placement = product.ObjectPlacement as IfcLocalPlacement;
+				if (placement == null)
+					product.ObjectPlacement = placement = new IfcLocalPlacement(mDatabase.Factory.XYPlanePlacement);
+				if (!moved.Add(placement))
+					continue;
+				Plane plane = placement.RelativePlacement.Plane();
+				plane.Translate(new Vector3d(point));
+				placement.RelativePlacement = new IfcAxis2Placement3D(mDatabase, plane);
+			}
 		}
 		/// <summary>
 		/// The project, with all below it, duplicated into a new database of the model view; where
