@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Rhino;
@@ -79,6 +80,37 @@ namespace ZenviNia.Tests
 			Assert.Equal(terminal.GlobalId, flowTerminal.GlobalId);
 			Assert.NotNull(flowTerminal.OwnerHistory); // required by IFC2x3
 			Assert.IsType<IfcPresentationStyleAssignment>(read.OfType<IfcStyledItem>().Single().Styles.Single());
+		}
+
+		// IFC2x3's instantiable elements (its schema), and the element classes here that IFC4 lacks
+		const string Ifc2x3Elements = "IfcBeam IfcBuildingElementPart IfcReinforcingBar IfcReinforcingMesh IfcTendon IfcTendonAnchor IfcBuildingElementProxy IfcColumn IfcCovering IfcCurtainWall IfcDoor IfcFooting IfcMember IfcPile IfcPlate IfcRailing IfcRamp IfcRampFlight IfcRoof IfcSlab IfcStair IfcStairFlight IfcWall IfcWallStandardCase IfcWindow IfcDistributionElement IfcDistributionControlElement IfcDistributionFlowElement IfcDistributionChamberElement IfcEnergyConversionDevice IfcFlowController IfcElectricDistributionPoint IfcFlowFitting IfcFlowMovingDevice IfcFlowSegment IfcFlowStorageDevice IfcFlowTerminal IfcFlowTreatmentDevice IfcElectricalElement IfcElementAssembly IfcDiscreteAccessory IfcFastener IfcMechanicalFastener IfcEquipmentElement IfcProjectionElement IfcEdgeFeature IfcChamferEdgeFeature IfcRoundedEdgeFeature IfcOpeningElement IfcFurnishingElement IfcTransportElement IfcVirtualElement";
+		const string NotInIfc4 = "IfcBuiltElement IfcElectricalElement IfcEquipmentElement IfcGeomodel IfcEarthworksCut";
+		[Theory]
+		[InlineData(ReleaseVersion.IFC2x3)]
+		[InlineData(ReleaseVersion.IFC4)]
+		public void ElementOfEachKindReadsBackAsItsKindOrTheNearestTheReleaseHas(ReleaseVersion release)
+		{
+			Func<Type, bool> inRelease = x => release < ReleaseVersion.IFC4 ? Ifc2x3Elements.Split(' ').Contains(x.Name) : !x.IsAbstract && !NotInIfc4.Split(' ').Contains(x.Name);
+			DatabaseIfc db = new DatabaseIfc(release);
+			IfcBuildingElementProxy host = new IfcBuildingElementProxy(db); // features void it
+			Dictionary<string, string> expected = new Dictionary<string, string>();
+			BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (Type kind in typeof(IfcElement).Assembly.GetTypes().Where(x => typeof(IfcElement).IsAssignableFrom(x) && !x.IsAbstract))
+			{
+				ConstructorInfo constructor = kind.GetConstructor(flags, null, new[] { typeof(DatabaseIfc) }, null);
+				IfcElement element = (IfcElement)(constructor != null ? constructor.Invoke(new object[] { db }) : kind.GetConstructor(flags, null, new[] { typeof(IfcElement), typeof(IfcObjectPlacement), typeof(IfcProductDefinitionShape) }, null).Invoke(new object[] { host, new IfcLocalPlacement(db.Factory.XYPlanePlacement), null }));
+				PropertyInfo predefined = kind.GetProperty("PredefinedType");
+				if (predefined != null && predefined.PropertyType.IsEnum)
+					predefined.SetValue(element, Enum.GetValues(predefined.PropertyType).GetValue(0));
+				Type nearest = kind;
+				while (nearest != typeof(IfcElement) && !inRelease(nearest))
+					nearest = nearest.BaseType;
+				expected[element.GlobalId] = nearest != typeof(IfcElement) ? nearest.Name : typeof(IfcFeatureElementSubtraction).IsAssignableFrom(kind) ? "IfcOpeningElement" : "IfcBuildingElementProxy";
+			}
+			Assert.True(expected.Count > 70);
+			DatabaseIfc read = WriteAndRead(db, "kinds" + release + ".ifc");
+			Assert.Equal(expected.OrderBy(x => x.Key), read.OfType<IfcElement>().Where(x => x != read[host.StepId]).ToDictionary(x => x.GlobalId, x => x.GetType().Name).OrderBy(x => x.Key));
+			Assert.Equal(Lines(db), Lines(read));
 		}
 
 		[Fact]

@@ -24,6 +24,9 @@ namespace ZenviNia.Ifc
         public IfcBuiltElement(IfcObjectDefinition host, IfcObjectPlacement p, IfcProductDefinitionShape r) : base(host, p, r) { }
         public IfcBuiltElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, double length) : base(host, profile, placement, length) { }
         public IfcBuiltElement(IfcProduct host, IfcMaterialProfileSetUsage profile, IfcAxis2Placement3D placement, Tuple<double, double> arcOrigin, double arcAngle) : base(host, profile, placement, arcOrigin, arcAngle) { }
+        // Before IFC4X3 the built element is abstract (IfcBuildingElement): one of no subtype is written as a proxy.
+        public override string StepClassName { get { return GetType() == typeof(IfcBuiltElement) && mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? "IfcBuildingElementProxy" : base.StepClassName; } }
+        protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (GetType() != typeof(IfcBuiltElement) || release >= ReleaseVersion.IFC4X3 ? "" : (release < ReleaseVersion.IFC4 ? ",$" : ",.NOTDEFINED.")); }
         internal void ApplyNominatedProfile(IfcRepresentationItem.GeometryOptimizeOptions options, IfcProduct.GeometryCache cache)
         {
             // Only linear member classes are swapped for catalogue profiles. Any other element is

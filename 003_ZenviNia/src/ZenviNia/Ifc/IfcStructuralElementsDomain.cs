@@ -321,9 +321,9 @@ namespace ZenviNia.Ifc
 		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3 ? "IfcBuildingElementProxy" : base.StepClassName; } }
 		/// <summary>
 		/// Before IFC4X3 a geotechnical element is written as a proxy, with its composition
-		/// (IFC2x3) or kind (IFC4) unset.
+		/// (IFC2x3) unset or its kind (IFC4) NOTDEFINED.
 		/// </summary>
-		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? ",$" : ""); }
+		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4X3 ? (release < ReleaseVersion.IFC4 ? ",$" : ",.NOTDEFINED.") : ""); }
 	}
 	/// <summary>
 	/// IFC4X3 assembly of geotechnical elements.
