@@ -113,6 +113,43 @@ namespace ZenviNia.Tests
 			Assert.Equal(Lines(db), Lines(read));
 		}
 
+		[Theory]
+		[InlineData(ReleaseVersion.IFC2x3)]
+		[InlineData(ReleaseVersion.IFC4)]
+		public void ElementWithPropertiesQuantitiesLayersStyleAndClassificationReadsBackEqual(ReleaseVersion release)
+		{
+			DatabaseIfc db = new DatabaseIfc(release);
+			IfcExtrudedAreaSolid solid = new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "Slab", 1000, 500), db.Factory.XYPlanePlacement, new IfcDirection(db, 0, 0, 1), 200);
+			IfcColourRgb colour = new IfcColourRgb(db, System.Drawing.Color.Teal);
+			new IfcStyledItem(solid, new IfcSurfaceStyle("Glass", IfcSurfaceSide.POSITIVE, new IfcSurfaceStyleShading(colour) { Transparency = 0.5 }, new IfcSurfaceStyleLighting(colour, colour, colour, colour), new IfcSurfaceStyleRefraction(db), null, null));
+			IfcSlab slab = new IfcSlab(db) { Name = "Slab", Representation = new IfcProductDefinitionShape(new IfcShapeRepresentation(solid)) };
+			IfcMaterial concrete = new IfcMaterial(db, "Concrete");
+			slab.MaterialSelect = new IfcMaterialLayerSetUsage(new IfcMaterialLayerSet(new[] { new IfcMaterialLayer(concrete, 150, "Core"), new IfcMaterialLayer(new IfcMaterial(db, "Screed"), 50, "Finish") }, "Slab 200"), IfcLayerSetDirectionEnum.AXIS3, IfcDirectionSenseEnum.POSITIVE, 0);
+			new IfcClassificationReference(new IfcClassification(db, "Uniclass") { Source = "NBS", Edition = "2015" }) { Identification = "Pr_20_85", Name = "Slabs", Location = "https://example.org/Pr_20_85" }.Associate(slab);
+
+			// a single value of each kind of value the schema has in this release, and each kind of property
+			string[] notIfcValue = { "IfcURIReference", "IfcSpecularExponent", "IfcSpecularRoughness" }, ifc4Only = { "IfcNonNegativeLengthMeasure", "IfcDate", "IfcDateTime", "IfcTime", "IfcDuration" };
+			object[] arguments = { new DateTime(2024, 5, 1, 13, 45, 30), 0.25, -3, true, Text };
+			Func<Type, IfcValue> value = x => x == typeof(IfcDuration) ? new IfcDuration("P1Y2M3DT4H5M6S") : (IfcValue)arguments.Where(a => x.GetConstructor(new[] { a.GetType() }) != null).Select(a => x.GetConstructor(new[] { a.GetType() }).Invoke(new[] { a })).First();
+			List<IfcProperty> properties = typeof(IfcValue).Assembly.GetTypes().Where(x => typeof(IfcValue).IsAssignableFrom(x) && x.IsClass && !x.IsAbstract && !notIfcValue.Contains(x.Name) && (release >= ReleaseVersion.IFC4 || !ifc4Only.Contains(x.Name)))
+				.Select(x => (IfcProperty)new IfcPropertySingleValue(db, x.Name, value(x))).ToList();
+			Assert.True(properties.Count > 30);
+			IfcSIUnit pascal = new IfcSIUnit(db, IfcUnitEnum.PRESSUREUNIT, IfcSIPrefix.KILO, IfcSIUnitName.PASCAL);
+			properties.Add(new IfcPropertyBoundedValue(db, "Bounded") { UpperBoundValue = new IfcPressureMeasure(30), LowerBoundValue = new IfcPressureMeasure(-5), SetPointValue = new IfcPressureMeasure(20), Unit = pascal });
+			properties.Add(new IfcPropertyTableValue(db, "Table") { Expression = "y = 2x", DefiningUnit = pascal, CurveInterpolation = IfcCurveInterpolationEnum.LINEAR });
+			((IfcPropertyTableValue)properties.Last()).DefiningValues.AddRange(new[] { new IfcPressureMeasure(1), new IfcPressureMeasure(2) });
+			((IfcPropertyTableValue)properties.Last()).DefinedValues.AddRange(new[] { new IfcReal(2), new IfcReal(4) });
+			properties.Add(new IfcPropertyReferenceValue(db, "Reference", concrete) { UsageName = "Core" });
+			properties.Add(new IfcPropertyListValue(db, "List", new IfcValue[] { new IfcLabel("A"), new IfcLabel("B") }));
+			properties.Add(new IfcPropertyEnumeratedValue(db, "Enumerated", new IfcValue[] { new IfcLabel("B") }) { EnumerationReference = new IfcPropertyEnumeration(db, "AB", new IfcValue[] { new IfcLabel("A"), new IfcLabel("B") }) { Unit = pascal } });
+			new IfcPropertySet(slab, "Pset_Kinds", properties);
+			new IfcElementQuantity("Qto_Kinds", typeof(IfcPhysicalQuantity).Assembly.GetTypes().Where(x => typeof(IfcPhysicalSimpleQuantity).IsAssignableFrom(x) && !x.IsAbstract)
+				.Select(x => (IfcPhysicalQuantity)Activator.CreateInstance(x, db, x.Name, 2.5)).ToList()).RelateObjectDefinition(slab);
+
+			DatabaseIfc read = WriteAndRead(db, "kinds" + release + ".ifc");
+			Assert.Equal(Lines(db), Lines(read));
+		}
+
 		[Fact]
 		public void ForcedDuplicateTakesAGlobalIdHashedStablyOrANewOne()
 		{

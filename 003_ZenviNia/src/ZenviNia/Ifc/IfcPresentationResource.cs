@@ -497,7 +497,8 @@ namespace ZenviNia.Ifc
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
 			mSurfaceColour = IfcRelationship.link<IfcColourRgb>(dictionary, ParserSTEP.StripLink(str, ref pos, len));
-			mTransparency = ParserSTEP.StripDouble(str, ref pos, len);
+			if (release >= ReleaseVersion.IFC4)
+				mTransparency = ParserSTEP.StripDouble(str, ref pos, len);
 		}
 		internal override bool IsEquivalentTo(BaseClassIfc other, double tol)
 		{

@@ -47,9 +47,11 @@ namespace ZenviNia.Ifc
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (mQuantities.Count == 0)
+			// IfcQuantityNumber came with IFC4X3: earlier releases leave it out.
+			List<IfcPhysicalQuantity> quantities = mQuantities.Values.Where(x => release >= ReleaseVersion.IFC4X3 || !(x is IfcQuantityNumber)).ToList();
+			if (quantities.Count == 0)
 				return null;
-			return base.BuildStringSTEP(release) + "," + (string.IsNullOrEmpty(mMethodOfMeasurement) ? "$" : "'" + ParserSTEP.Encode(mMethodOfMeasurement) + "'") + "," + IfcRelationship.writeSet(mQuantities.Values);
+			return base.BuildStringSTEP(release) + "," + (string.IsNullOrEmpty(mMethodOfMeasurement) ? "$" : "'" + ParserSTEP.Encode(mMethodOfMeasurement) + "'") + "," + IfcRelationship.writeSet(quantities);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
