@@ -101,14 +101,14 @@ namespace ZenviNia.Tests
 				IfcElement element = (IfcElement)(constructor != null ? constructor.Invoke(new object[] { db }) : kind.GetConstructor(flags, null, new[] { typeof(IfcElement), typeof(IfcObjectPlacement), typeof(IfcProductDefinitionShape) }, null).Invoke(new object[] { host, new IfcLocalPlacement(db.Factory.XYPlanePlacement), null }));
 				PropertyInfo predefined = kind.GetProperty("PredefinedType");
 				if (predefined != null && predefined.PropertyType.IsEnum)
-					predefined.SetValue(element, Enum.GetValues(predefined.PropertyType).GetValue(0));
+					predefined.SetValue(element, Enum.GetValues(predefined.PropertyType).Cast<object>().Last()); // not NOTDEFINED
 				Type nearest = kind;
 				while (nearest != typeof(IfcElement) && !inRelease(nearest))
 					nearest = nearest.BaseType;
 				expected[element.GlobalId] = nearest != typeof(IfcElement) ? nearest.Name : typeof(IfcFeatureElementSubtraction).IsAssignableFrom(kind) ? "IfcOpeningElement" : "IfcBuildingElementProxy";
 			}
 			Assert.True(expected.Count > 70);
-			DatabaseIfc read = WriteAndRead(db, "kinds" + release + ".ifc");
+			DatabaseIfc read = WriteAndRead(db, "elements" + release + ".ifc");
 			Assert.Equal(expected.OrderBy(x => x.Key), read.OfType<IfcElement>().Where(x => x != read[host.StepId]).ToDictionary(x => x.GlobalId, x => x.GetType().Name).OrderBy(x => x.Key));
 			Assert.Equal(Lines(db), Lines(read));
 		}
