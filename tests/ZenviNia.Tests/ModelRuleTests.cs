@@ -108,6 +108,11 @@ namespace ZenviNia.Tests
 				expected[element.GlobalId] = nearest != typeof(IfcElement) ? nearest.Name : typeof(IfcFeatureElementSubtraction).IsAssignableFrom(kind) ? "IfcOpeningElement" : "IfcBuildingElementProxy";
 			}
 			Assert.True(expected.Count > 70);
+			// and a type of each kind, whose STEP lines below read back as written
+			foreach (ConstructorInfo constructor in typeof(IfcElementType).Assembly.GetTypes().Where(x => typeof(IfcElementType).IsAssignableFrom(x) && !x.IsAbstract)
+				.SelectMany(x => x.GetConstructors().Where(c => c.GetParameters().Length == 3 && c.GetParameters()[0].ParameterType == typeof(DatabaseIfc) && c.GetParameters()[1].ParameterType == typeof(string) && c.GetParameters()[2].ParameterType.IsEnum)))
+				constructor.Invoke(new object[] { db, constructor.DeclaringType.Name, Enum.GetValues(constructor.GetParameters()[2].ParameterType).Cast<object>().Last() });
+			Assert.True(db.OfType<IfcElementType>().Count() > 50);
 			DatabaseIfc read = WriteAndRead(db, "elements" + release + ".ifc");
 			Assert.Equal(expected.OrderBy(x => x.Key), read.OfType<IfcElement>().Where(x => x != read[host.StepId]).ToDictionary(x => x.GlobalId, x => x.GetType().Name).OrderBy(x => x.Key));
 			Assert.Equal(Lines(db), Lines(read));
