@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
@@ -9,6 +11,20 @@ using GH_IO.Serialization;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
+    /// The French names of the import components' subcategories are shown without their accents.
+    /// </summary>
+    internal static class ggLocalisation
+    {
+        internal static string RemoveAccents(string text)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in text.Normalize(NormalizationForm.FormD))
+                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                    sb.Append(c);
+            return sb.ToString().Normalize(NormalizationForm.FormC);
+        }
+    }
+    /// <summary>
     /// Base for the project and context import components. SolveInstance forwards to
     /// SolveInstanceIFCImport, so each subclass that overrides SolveInstance calls
     /// base.SolveInstance first to keep that shared step.
@@ -16,6 +32,19 @@ namespace ZenviNia.GH.IFC
     public abstract class prireVikImportComponent : ggGHComp
     {
         public prireVikImportComponent(string sName, string sAbbreviation, string sDescription, string sCategory, string sSubCategory) : base(sName, sAbbreviation, sDescription, sCategory, sSubCategory) { }
+        /// <summary>
+        /// The categories and parameter descriptions of the import components read by their bare name: each
+        /// stands for its own name.
+        /// </summary>
+        protected const string ComponentFolder = nameof(ComponentFolder);
+        protected const string ExposureCategory = nameof(ExposureCategory);
+        protected const string ExposureSubCategory = nameof(ExposureSubCategory);
+        protected const string HasCoveringsDoc = nameof(HasCoveringsDoc);
+        protected const string HasOpeningDoc = nameof(HasOpeningDoc);
+        /// <summary>
+        /// Whether the component was placed on the canvas: a component that exists has been inserted.
+        /// </summary>
+        protected bool insertSucceeded = true;
         protected override void SolveInstance(IGH_DataAccess DA){SolveInstanceIFCImport(DA);}
         /// <summary>
         /// Derives an axis curve for an element and sets plane to the world XY plane moved by the
