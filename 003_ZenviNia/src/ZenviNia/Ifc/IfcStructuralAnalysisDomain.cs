@@ -35,6 +35,36 @@ namespace ZenviNia.Ifc
 		/// The members and connections assigned to the model (as a group).
 		/// </summary>
 		public IEnumerable<IfcStructuralItem> StructuralItems { get { return mIsGroupedBy.SelectMany(x => x.RelatedObjects).OfType<IfcStructuralItem>(); } }
+		/// <summary>
+		/// The point connection of the model at point (within tolerance), else a new one with a
+		/// vertex there (in the coordinates of the shared placement), taking condition and the
+		/// condition's coordinate system where given; the ids of new entities are added to ids.
+		/// The vertex index is not used.
+		/// </summary>
+		internal IfcStructuralPointConnection CreatePointConnection(Point3d point, IfcBoundaryNodeCondition condition, double tolerance, int vertexIndex, IfcAxis2Placement3D coordinateSystem, List<int> ids)
+		{
+			Point3d local = point;
+			if (mSharedPlacement != null)
+			{
+				Transform toShared;
+				if (mSharedPlacement.Transform().TryGetInverse(out toShared))
+					local.Transform(toShared);
+			}
+			IfcStructuralPointConnection connection = StructuralItems.OfType<IfcStructuralPointConnection>().FirstOrDefault(x => x.Representation != null &&
+				x.Representation.Representations.SelectMany(r => r.Items).OfType<IfcVertexPoint>().Any(v => v.Location.DistanceTo(local) < tolerance));
+			if (connection == null)
+			{
+				connection = new IfcStructuralPointConnection(this, condition);
+				IfcVertexPoint vertex = new IfcVertexPoint(new IfcCartesianPoint(mDatabase, local));
+				connection.Representation = new IfcProductDefinitionShape(new IfcTopologyRepresentation(mDatabase.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference), vertex));
+				ids.AddRange(new int[] { connection.StepId, vertex.StepId, vertex.VertexGeometry.StepId, connection.Representation.StepId });
+			}
+			else if (condition != null)
+				connection.AppliedCondition = condition;
+			if (coordinateSystem != null)
+				connection.ConditionCoordinateSystem = coordinateSystem;
+			return connection;
+		}
 
 		internal IfcStructuralAnalysisModel() : base() { }
 		internal IfcStructuralAnalysisModel(DatabaseIfc db, IfcStructuralAnalysisModel m, DuplicateOptions options) : base(db, m, options)
@@ -108,7 +138,29 @@ namespace ZenviNia.Ifc
 		{
 			internal double ScaleSI = 1;
 			public bool AnalysisMembersOnly = true;
+			public DetectOptions mDetect = null;
 			public ConvertFromIfcOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// The tolerances of detection: within NodeSeekTolerance the ends of members share a node
+		/// (0: 1mm). The flex and opening tolerances and the projection planes concern walls and
+		/// slabs, which detection does not turn into members.
+		/// </summary>
+		public class DetectOptions
+		{
+			internal double ScaleSI = 1;
+			public double NodeSeekTolerance = 0, FlexTolerance = 0, OpeningThresholdTolerance = 0;
+			public List<ProjectionPlaneCurve> ProjectionPlanes = new List<ProjectionPlaneCurve>();
+			public DetectOptions(double scaleSI) { ScaleSI = scaleSI; }
+		}
+		/// <summary>
+		/// A plane onto which walls are projected to find where they meet, within the tolerance.
+		/// </summary>
+		public class ProjectionPlaneCurve
+		{
+			internal Plane Plane = Plane.Unset;
+			internal double Tolerance = 0;
+			public ProjectionPlaneCurve(Plane plane, double tolerance) { Plane = plane; Tolerance = tolerance; }
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -185,6 +237,39 @@ namespace ZenviNia.Ifc
 			public double SupportedLength = double.NaN;
 			public IfcAxis2Placement3D ExtremityLocation = null;
 			public ExtremityAttributes() { }
+		}
+		/// <summary>
+		/// How generated curve members are made: their type, the indices of the coordinates giving
+		/// their local axes, and the attributes of their start and end connections.
+		/// </summary>
+		public class CurveMemberOptions
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public int YAxisVertex = 1, XAxisVertex1 = 1, XAxisVertex2 = 1;
+			public ExtremityAttributes StartAttributes = new ExtremityAttributes(), EndAttributes = new ExtremityAttributes();
+		}
+		/// <summary>
+		/// How the curve members of an element are generated: their type, the distance within which
+		/// ends share a connection (0 for the model's), the connection geometry (0 none: no
+		/// connections), the curve intersection count and the attributes of the first and last end.
+		/// </summary>
+		public class GenerateParameters
+		{
+			public IfcStructuralCurveMemberTypeEnum CurveType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public double Tolerance = 0;
+			public int ConnectionGeometry = 1, CurveIntersect = 1;
+			public ExtremityAttributes StartAttributes = null, EndAttributes = null;
+		}
+		/// <summary>
+		/// The attributes of the analytical member of a Revit element: its type, area, the Revit
+		/// ids of its material and type, and its start and end attributes.
+		/// </summary>
+		public class AnalyticalAttributes
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public double Area = 0;
+			public int MaterialId = 0, TypeId = 0;
+			public ExtremityAttributes Start = null, End = null;
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -558,7 +643,7 @@ namespace ZenviNia.Ifc
 		/// The analysis model of the building, with a curve member along the axis of each of its
 		/// elements that has one (only beams, columns and members with AnalysisMembersOnly), each
 		/// assigned to its element and connected at its ends to point connections that coincident
-		/// ends share.
+		/// ends share (within the node seek tolerance of the detect options, if any).
 		/// </summary>
 		internal IfcStructuralAnalysisModel detectStructureAnalysis(IfcStructuralAnalysisModel.ConvertFromIfcOptions options)
 		{
@@ -568,6 +653,7 @@ namespace ZenviNia.Ifc
 			IfcGeometricRepresentationSubContext context = db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Reference);
 			List<IfcStructuralPointConnection> connections = new List<IfcStructuralPointConnection>();
 			List<Point3d> points = new List<Point3d>();
+			double tol = options.mDetect == null ? db.Tolerance : (options.mDetect.NodeSeekTolerance > 0 ? options.mDetect.NodeSeekTolerance : 0.001 / options.mDetect.ScaleSI);
 			// Axes are found in world coordinates; the items are placed at the model's shared placement.
 			Transform toShared = Transform.Identity;
 			if (model.SharedPlacement != null)
@@ -587,7 +673,7 @@ namespace ZenviNia.Ifc
 				new IfcRelAssignsToProduct(member, element);
 				foreach (Point3d point in new Point3d[] { axis.From, axis.To })
 				{
-					int index = points.FindIndex(x => x.DistanceTo(point) < db.Tolerance);
+					int index = points.FindIndex(x => x.DistanceTo(point) < tol);
 					if (index < 0)
 					{
 						IfcStructuralPointConnection connection = new IfcStructuralPointConnection(model, null);
