@@ -41,7 +41,8 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void ProfileFromACurve()
 		{
-			IfcProfileDef profile = Ifc<IfcProfileDef>(Profile("Beam"));
+			var profile = Ifc<IfcArbitraryClosedProfileDef>(Profile("Beam"));
+			Assert.Equal(new[] { 0, 0.4 }, ((IfcPolyline)profile.OuterCurve).Points.Select(x => x.CoordinateX).Distinct());
 			Assert.Equal("Beam", profile.ProfileName);
 			Assert.Equal(IfcProfileTypeEnum.AREA, profile.ProfileType);
 		}
@@ -59,14 +60,15 @@ namespace ZenviNia.Tests
 			var sweep = Ifc<IfcFixedReferenceSweptAreaSolid>(Run(new ggCreateIFCFixedReferenceSweptAreaSolid(), Profile("S"), path, Vector3d.ZAxis));
 			Assert.Equal("S", sweep.SweptArea.ProfileName);
 			Assert.Equal(new double[] { 0, 0, 1 }, new double[] { sweep.FixedReference.DirectionRatioX, sweep.FixedReference.DirectionRatioY, sweep.FixedReference.DirectionRatioZ });
-			Assert.NotNull(sweep.Directrix);
+			Assert.Equal(3, ((IfcPolyline)sweep.Directrix).Points.Count);
 		}
 		[Fact]
-		public void AdvancedBrepFromABoxBrep()
+		public void FacetedBrepFromABoxBrep()
 		{
 			Brep box = Brep.CreateFromBox(new Box(new BoundingBox(new Point3d(0, 0, 0), new Point3d(1, 2, 3))));
-			var brep = Ifc<IfcAdvancedBrep>(Run(new ggCreateIFCAdvancedBrep(), box));
+			var brep = Ifc<IfcFacetedBrep>(Run(new ggCreateIFCSolidModelMesh(), box));
 			Assert.Equal(6, brep.Outer.CfsFaces.Count);
+			Assert.All(brep.Outer.CfsFaces, face => Assert.Equal(4, ((IfcPolyLoop)face.Bounds.Single().Bound).Polygon.Count));
 		}
 		[Fact]
 		public void TriangulatedFaceSetFromAMesh()
@@ -96,6 +98,72 @@ namespace ZenviNia.Tests
 			var item = Ifc<IfcMappedItem>(Run(new ggCreateIFCMappedItem(), map, new Plane(new Point3d(5, 0, 0), Vector3d.ZAxis)));
 			Assert.Same(Ifc<IfcRepresentationMap>(map), item.MappingSource);
 			Assert.Equal(5, item.MappingTarget.LocalOrigin.CoordinateX, 6);
+		}
+		[Fact]
+		public void PropertySingleValueInAPropertySet()
+		{
+			object property = Run(new ggCreateIFCPropertySingleValue(), "Load", null, Run(new ggCreateIFCReal(), 5.5));
+			var pset = Ifc<IfcPropertySet>(Run(new ggCreateIFCPropertySet(), "Pset_Test", null, null, property));
+			var value = (IfcPropertySingleValue)pset.HasProperties["Load"];
+			Assert.Equal("Pset_Test", pset.Name);
+			Assert.Equal(5.5, ((IfcReal)value.NominalValue).Measure);
+		}
+		[Fact]
+		public void VolumeQuantityInAnElementQuantity()
+		{
+			object quantity = Run(new ggCreateIFCPhysicalQuantity(), "NetVolume", null, null, Run(new ggCreateIFCVolumeMeasure(), 1.5));
+			var set = Ifc<IfcElementQuantity>(Run(new ggCreateIFCElementQuantity(), "Qto_Test", null, null, quantity));
+			var volume = (IfcQuantityVolume)set.Quantities["NetVolume"];
+			Assert.Equal("Qto_Test", set.Name);
+			Assert.Equal(1.5, volume.VolumeValue);
+		}
+		[Fact]
+		public void MaterialLayerSetOfMaterialLayers()
+		{
+			object concrete = Run(new ggCreateIFCMaterial(), "Concrete"), insulation = Run(new ggCreateIFCMaterial(), "Insulation");
+			object[] layers = { Run(new ggCreateIFCMaterialLayer(), concrete, 0.2), Run(new ggCreateIFCMaterialLayer(), insulation, 0.1) };
+			var component = new ggCreateIFCMaterialLayerSet();
+			new Grasshopper.Kernel.GH_Document().AddObject(component, false);
+			component.Params.Input[0].AddVolatileDataList(new Grasshopper.Kernel.Data.GH_Path(0), layers);
+			component.Params.Input[1].AddVolatileData(new Grasshopper.Kernel.Data.GH_Path(0), 0, "Wall");
+			component.OnPingDocument().NewSolution(false);
+			var set = Ifc<IfcMaterialLayerSet>(component.Params.Output[0].VolatileData.AllData(true).Cast<object>().First());
+			Assert.Equal(new[] { "Concrete", "Insulation" }, set.MaterialLayers.Select(x => x.Material.Name));
+			Assert.Equal(0.3, set.TotalThickness, 6);
+		}
+		[Fact]
+		public void SurfaceStyleOnAStyledItem()
+		{
+			object rendering = Run(new ggCreateIFCSurfaceStyleRendering(), System.Drawing.Color.Red);
+			object style = Run(new ggCreateIFCSurfaceStyle(), "Red", null, null, rendering);
+			var styled = Ifc<IfcStyledItem>(Run(new ggCreateIFCStyledItem(), Extrusion(1), style, "Styled"));
+			var surface = (IfcSurfaceStyle)styled.Styles.Single();
+			Assert.Equal("Red", surface.Name);
+			Assert.Equal(1, ((IfcSurfaceStyleShading)surface.Styles.Single()).SurfaceColour.Red, 6);
+			Assert.Same(styled, ((IfcRepresentationItem)styled.Item).StyledByItem);
+		}
+		[Fact]
+		public void ClassificationReferenceFoundInAFileAndAssociated()
+		{
+			string path = System.IO.Path.Combine(TestModel.Folder, "classification.ifc");
+			System.IO.File.WriteAllText(path, "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION((''),'2;1');\nFILE_NAME('','',(''),(''),'','','');\nFILE_SCHEMA(('IFC4'));\nENDSEC;\nDATA;\n" +
+				"#1= IFCPROJECT('0MAi9baYr5GuSHZnOElhbh',$,'Project',$,$,$,$,$,$);\n#2= IFCCLASSIFICATION('NBS',$,$,'Uniclass',$,$,$);\n#3= IFCCLASSIFICATIONREFERENCE($,'EF','Elements',#2,$,$);\n" +
+				"#4= IFCCLASSIFICATIONREFERENCE($,'EF_25','Walls',#3,$,$);\n#5= IFCRELASSOCIATESCLASSIFICATION('1YL0GxM9zEU88CZphCpaC1',$,$,$,(#1),#2);\nENDSEC;\nEND-ISO-10303-21;\n");
+			object classification = Run(new ggReadClassification(), path);
+			Assert.Equal("Uniclass", Ifc<IfcClassification>(classification).Name);
+			object pset = Run(new ggCreateIFCPropertySet(), "Pset_Classified", null, null, Run(new ggCreateIFCPropertySingleValue(), "A", null, Run(new ggCreateIFCReal(), 1.0)));
+			var found = Ifc<IfcClassificationReference>(Run(new ggFindClassification(), classification, "EF_25", null, pset));
+			Assert.Equal("Walls", found.Name);
+			Assert.Same(Ifc<IfcPropertySet>(pset), found.ClassificationRefForObjects.Single().RelatedObjects.Single());
+		}
+		[Fact]
+		public void LibraryReferenceToLibraryInformation()
+		{
+			object library = Run(new ggCreateIFCLibraryInformation(), "Catalogue", "2.1");
+			var reference = Ifc<IfcLibraryReference>(Run(new ggCreateIFCLibraryReference(), "https://example.org/lib", "C-12", "Brick", null, null, library));
+			Assert.Equal("Brick", reference.Name);
+			Assert.Equal("Catalogue", reference.ReferencedLibrary.Name);
+			Assert.Equal("2.1", reference.ReferencedLibrary.Version);
 		}
 	}
 }

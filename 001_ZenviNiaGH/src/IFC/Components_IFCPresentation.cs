@@ -189,7 +189,7 @@ namespace ZenviNia.GH.IFC
                 // type becomes null through the "as" cast instead of throwing.
                 IfcSurfaceStyle surfaceStyle = new IfcSurfaceStyle(styleName, side, GH_shadingStyle == null ? null : GH_shadingStyle.Value as IfcSurfaceStyleShading, null
                     , GH_refractionStyle == null ? null : GH_refractionStyle.Value as IfcSurfaceStyleRefraction, null, null);
-                DA.SetData(0, new GH_IFCPresentationStyle(surfaceStyle));
+                DA.SetData(0, GH_IFCPresentationStyle.Convert(surfaceStyle));
                 setData(surfaceStyle);
             }
             else
@@ -248,7 +248,7 @@ namespace ZenviNia.GH.IFC
                     // The style name is always empty in this component, since it has no name
                     // input.
                     IfcSurfaceStyle surfaceStyle = new IfcSurfaceStyle("", side, GH_shadingStyle == null ? null : GH_shadingStyle.Value as IfcSurfaceStyleShading, null, null, null, null);
-                    DA.SetData(0, new GH_IFCPresentationStyle(surfaceStyle));
+                    DA.SetData(0, GH_IFCPresentationStyle.Convert(surfaceStyle));
                     setData(surfaceStyle);
                 }
                 else
