@@ -127,9 +127,11 @@ namespace ZenviNia.Tests
 			component.Params.Input[0].AddVolatileDataList(new Grasshopper.Kernel.Data.GH_Path(0), layers);
 			component.Params.Input[1].AddVolatileData(new Grasshopper.Kernel.Data.GH_Path(0), 0, "Wall");
 			component.OnPingDocument().NewSolution(false);
-			var set = Ifc<IfcMaterialLayerSet>(component.Params.Output[0].VolatileData.AllData(true).Cast<object>().First());
+			object setGoo = component.Params.Output[0].VolatileData.AllData(true).Cast<object>().First();
+			var set = Ifc<IfcMaterialLayerSet>(setGoo);
 			Assert.Equal(new[] { "Concrete", "Insulation" }, set.MaterialLayers.Select(x => x.Material.Name));
 			Assert.Equal(0.3, set.TotalThickness, 6);
+			Assert.Same(set, Ifc<IfcWallType>(Run(new ggCreateIFCWallType(), null, setGoo, "Cavity wall", "Brick and block")).MaterialSelect);
 		}
 		[Fact]
 		public void SurfaceStyleOnAStyledItem()
