@@ -10,13 +10,18 @@ namespace ZenviNia.Tests
 	/// <summary>The Grasshopper plug-in's geometry, property, material, style and reference components solved behind the licence check.</summary>
 	public class GhGeometryTests : System.IDisposable
 	{
-		/// <summary>Each test solves in the IFC4 schema, as chosen on the plug-in's menu; the default (IFC2x3) is put back after.</summary>
+		/// <summary>Each test solves in the IFC4 schema, as chosen on the plug-in's menu; the default (IFC2x3) is put back after,
+		/// and the section catalogue (loaded once, when the profile component looks its input up) is left unloaded again.</summary>
 		public GhGeometryTests()
 		{
 			GhHarness.Load(true);
 			belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC4A1;
 		}
-		public void Dispose() { belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC2x3; }
+		public void Dispose()
+		{
+			belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC2x3;
+			ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();
+		}
 		static PolylineCurve Rectangle(double x, double y)
 		{
 			return new PolylineCurve(new Point3d[] { new Point3d(0, 0, 0), new Point3d(x, 0, 0), new Point3d(x, y, 0), new Point3d(0, y, 0), new Point3d(0, 0, 0) });
