@@ -1,0 +1,176 @@
+using System.Linq;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.GH;
+using ZenviNia.GH.IFC;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	/// <summary>The Grasshopper plug-in's geometry, property, material, style and reference components solved behind the licence check.</summary>
+	public class GhGeometryTests : System.IDisposable
+	{
+		/// <summary>Each test solves in the IFC4 schema, as chosen on the plug-in's menu; the default (IFC2x3) is put back after,
+		/// and the section catalogue (loaded once, when the profile component looks its input up) is left unloaded again.</summary>
+		public GhGeometryTests()
+		{
+			GhHarness.Load(true);
+			belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC4A1;
+		}
+		public void Dispose()
+		{
+			belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC2x3;
+			ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();
+		}
+		static PolylineCurve Rectangle(double x, double y)
+		{
+			return new PolylineCurve(new Point3d[] { new Point3d(0, 0, 0), new Point3d(x, 0, 0), new Point3d(x, y, 0), new Point3d(0, y, 0), new Point3d(0, 0, 0) });
+		}
+		static object Run(Grasshopper.Kernel.GH_Component component, params object[] inputs)
+		{
+			GhHarness.Solve(component, inputs);
+			Assert.Equal(new string[0], GhHarness.Errors(component).Concat(component.RuntimeMessages(Grasshopper.Kernel.GH_RuntimeMessageLevel.Warning)));
+			return component.Params.Output[0].VolatileData.AllData(true).Cast<object>().FirstOrDefault();
+		}
+		/// <summary>The IFC object held by a goo.</summary>
+		static T Ifc<T>(object goo) { return (T)goo.GetType().GetProperty("Value").GetValue(goo); }
+		static object Profile(string name)
+		{
+			return Run(new ggCreateIFCProfileDef(), Rectangle(0.4, 0.2), name);
+		}
+		static object Extrusion(double depth)
+		{
+			return Run(new ggCreateIFCExtrudedArea(), Profile("P"), Plane.WorldXY, depth);
+		}
+
+		[Fact]
+		public void ProfileFromACurve()
+		{
+			var profile = Ifc<IfcArbitraryClosedProfileDef>(Profile("Beam"));
+			Assert.Equal(new[] { 0, 0.4 }, ((IfcPolyline)profile.OuterCurve).Points.Select(x => x.CoordinateX).Distinct());
+			Assert.Equal("Beam", profile.ProfileName);
+			Assert.Equal(IfcProfileTypeEnum.AREA, profile.ProfileType);
+		}
+		[Fact]
+		public void ExtrudedAreaSolidFromAProfile()
+		{
+			IfcExtrudedAreaSolid solid = Ifc<IfcExtrudedAreaSolid>(Extrusion(3));
+			Assert.Equal(3, solid.Depth, 6);
+			Assert.Equal("P", solid.SweptArea.ProfileName);
+		}
+		[Fact]
+		public void FixedReferenceSweepAlongACurve()
+		{
+			Curve path = new PolylineCurve(new Point3d[] { new Point3d(0, 0, 0), new Point3d(5, 0, 0), new Point3d(5, 5, 0) });
+			var sweep = Ifc<IfcFixedReferenceSweptAreaSolid>(Run(new ggCreateIFCFixedReferenceSweptAreaSolid(), Profile("S"), path, Vector3d.ZAxis));
+			Assert.Equal("S", sweep.SweptArea.ProfileName);
+			Assert.Equal(new double[] { 0, 0, 1 }, new double[] { sweep.FixedReference.DirectionRatioX, sweep.FixedReference.DirectionRatioY, sweep.FixedReference.DirectionRatioZ });
+			Assert.Equal(3, ((IfcPolyline)sweep.Directrix).Points.Count);
+		}
+		[Fact]
+		public void FacetedBrepFromABoxBrep()
+		{
+			Brep box = Brep.CreateFromBox(new Box(new BoundingBox(new Point3d(0, 0, 0), new Point3d(1, 2, 3))));
+			var brep = Ifc<IfcFacetedBrep>(Run(new ggCreateIFCSolidModelMesh(), box));
+			Assert.Equal(6, brep.Outer.CfsFaces.Count);
+			Assert.All(brep.Outer.CfsFaces, face => Assert.Equal(4, ((IfcPolyLoop)face.Bounds.Single().Bound).Polygon.Count));
+		}
+		[Fact]
+		public void TriangulatedFaceSetFromAMesh()
+		{
+			Mesh mesh = new Mesh();
+			mesh.Vertices.Add(0, 0, 0); mesh.Vertices.Add(1, 0, 0); mesh.Vertices.Add(0, 1, 0); mesh.Vertices.Add(0, 0, 1);
+			mesh.Faces.AddFace(0, 2, 1); mesh.Faces.AddFace(0, 1, 3); mesh.Faces.AddFace(0, 3, 2); mesh.Faces.AddFace(1, 2, 3);
+			var faces = Ifc<IfcTriangulatedFaceSet>(Run(new ggCreateIFCTessellatedFaceSet(), mesh));
+			Assert.Equal(4, faces.CoordIndex.Count);
+			Assert.Equal(4, faces.Coordinates.CoordList.Count);
+		}
+		[Fact]
+		public void BooleanDifferenceOfTwoSolids()
+		{
+			object first = Extrusion(3), second = Extrusion(1);
+			var result = Ifc<IfcBooleanResult>(Run(new ggCreateIFCBooleanDiff(), first, second));
+			Assert.Equal(IfcBooleanOperator.DIFFERENCE, result.Operator);
+			Assert.Same(Ifc<IfcExtrudedAreaSolid>(first), result.FirstOperand);
+			Assert.Same(Ifc<IfcExtrudedAreaSolid>(second), result.SecondOperand);
+		}
+		[Fact]
+		public void MappedItemOfARepresentationMap()
+		{
+			object solid = Extrusion(2);
+			object map = Run(new ggCreateIFCRepresentationMap(), solid);
+			Assert.Same(Ifc<IfcExtrudedAreaSolid>(solid), Ifc<IfcRepresentationMap>(map).MappedRepresentation.Items.Single());
+			var item = Ifc<IfcMappedItem>(Run(new ggCreateIFCMappedItem(), map, new Plane(new Point3d(5, 0, 0), Vector3d.ZAxis)));
+			Assert.Same(Ifc<IfcRepresentationMap>(map), item.MappingSource);
+			Assert.Equal(5, item.MappingTarget.LocalOrigin.CoordinateX, 6);
+		}
+		[Fact]
+		public void PropertySingleValueInAPropertySet()
+		{
+			object property = Run(new ggCreateIFCPropertySingleValue(), "Load", null, Run(new ggCreateIFCReal(), 5.5));
+			var pset = Ifc<IfcPropertySet>(Run(new ggCreateIFCPropertySet(), "Pset_Test", null, null, property));
+			var value = (IfcPropertySingleValue)pset.HasProperties["Load"];
+			Assert.Equal("Pset_Test", pset.Name);
+			Assert.Equal(5.5, ((IfcReal)value.NominalValue).Measure);
+		}
+		[Fact]
+		public void VolumeQuantityInAnElementQuantity()
+		{
+			object quantity = Run(new ggCreateIFCPhysicalQuantity(), "NetVolume", null, null, Run(new ggCreateIFCVolumeMeasure(), 1.5));
+			var set = Ifc<IfcElementQuantity>(Run(new ggCreateIFCElementQuantity(), "Qto_Test", null, null, quantity));
+			var volume = (IfcQuantityVolume)set.Quantities["NetVolume"];
+			Assert.Equal("Qto_Test", set.Name);
+			Assert.Equal(1.5, volume.VolumeValue);
+		}
+		[Fact]
+		public void MaterialLayerSetOfMaterialLayers()
+		{
+			object concrete = Run(new ggCreateIFCMaterial(), "Concrete"), insulation = Run(new ggCreateIFCMaterial(), "Insulation");
+			object[] layers = { Run(new ggCreateIFCMaterialLayer(), concrete, 0.2), Run(new ggCreateIFCMaterialLayer(), insulation, 0.1) };
+			var component = new ggCreateIFCMaterialLayerSet();
+			new Grasshopper.Kernel.GH_Document().AddObject(component, false);
+			component.Params.Input[0].AddVolatileDataList(new Grasshopper.Kernel.Data.GH_Path(0), layers);
+			component.Params.Input[1].AddVolatileData(new Grasshopper.Kernel.Data.GH_Path(0), 0, "Wall");
+			component.OnPingDocument().NewSolution(false);
+			object setGoo = component.Params.Output[0].VolatileData.AllData(true).Cast<object>().First();
+			var set = Ifc<IfcMaterialLayerSet>(setGoo);
+			Assert.Equal(new[] { "Concrete", "Insulation" }, set.MaterialLayers.Select(x => x.Material.Name));
+			Assert.Equal(0.3, set.TotalThickness, 6);
+			Assert.Same(set, Ifc<IfcWallType>(Run(new ggCreateIFCWallType(), null, setGoo, "Cavity wall", "Brick and block")).MaterialSelect);
+		}
+		[Fact]
+		public void SurfaceStyleOnAStyledItem()
+		{
+			object rendering = Run(new ggCreateIFCSurfaceStyleRendering(), System.Drawing.Color.Red);
+			object style = Run(new ggCreateIFCSurfaceStyle(), "Red", null, null, rendering);
+			var styled = Ifc<IfcStyledItem>(Run(new ggCreateIFCStyledItem(), Extrusion(1), style, "Styled"));
+			var surface = (IfcSurfaceStyle)styled.Styles.Single();
+			Assert.Equal("Red", surface.Name);
+			Assert.Equal(1, ((IfcSurfaceStyleShading)surface.Styles.Single()).SurfaceColour.Red, 6);
+			Assert.Same(styled, ((IfcRepresentationItem)styled.Item).StyledByItem);
+		}
+		[Fact]
+		public void ClassificationReferenceFoundInAFileAndAssociated()
+		{
+			string path = System.IO.Path.Combine(TestModel.Folder, "classification.ifc");
+			System.IO.File.WriteAllText(path, "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION((''),'2;1');\nFILE_NAME('','',(''),(''),'','','');\nFILE_SCHEMA(('IFC4'));\nENDSEC;\nDATA;\n" +
+				"#1= IFCPROJECT('0MAi9baYr5GuSHZnOElhbh',$,'Project',$,$,$,$,$,$);\n#2= IFCCLASSIFICATION('NBS',$,$,'Uniclass',$,$,$);\n#3= IFCCLASSIFICATIONREFERENCE($,'EF','Elements',#2,$,$);\n" +
+				"#4= IFCCLASSIFICATIONREFERENCE($,'EF_25','Walls',#3,$,$);\n#5= IFCRELASSOCIATESCLASSIFICATION('1YL0GxM9zEU88CZphCpaC1',$,$,$,(#1),#2);\nENDSEC;\nEND-ISO-10303-21;\n");
+			object classification = Run(new ggReadClassification(), path);
+			Assert.Equal("Uniclass", Ifc<IfcClassification>(classification).Name);
+			object pset = Run(new ggCreateIFCPropertySet(), "Pset_Classified", null, null, Run(new ggCreateIFCPropertySingleValue(), "A", null, Run(new ggCreateIFCReal(), 1.0)));
+			var found = Ifc<IfcClassificationReference>(Run(new ggFindClassification(), classification, "EF_25", null, pset));
+			Assert.Equal("Walls", found.Name);
+			Assert.Same(Ifc<IfcPropertySet>(pset), found.ClassificationRefForObjects.Single().RelatedObjects.Single());
+		}
+		[Fact]
+		public void LibraryReferenceToLibraryInformation()
+		{
+			object library = Run(new ggCreateIFCLibraryInformation(), "Catalogue", "2.1");
+			var reference = Ifc<IfcLibraryReference>(Run(new ggCreateIFCLibraryReference(), "https://example.org/lib", "C-12", "Brick", null, null, library));
+			Assert.Equal("Brick", reference.Name);
+			Assert.Equal("Catalogue", reference.ReferencedLibrary.Name);
+			Assert.Equal("2.1", reference.ReferencedLibrary.Version);
+		}
+	}
+}
