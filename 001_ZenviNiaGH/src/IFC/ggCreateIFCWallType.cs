@@ -80,11 +80,9 @@ namespace ZenviNia.GH.IFC
                 IGH_Goo goo = null;
                 string guidStr = "", name = ""; string description = "", tag = "";
                 string elementType = "";
-                // Input 3 is the Type text, but it is read into name, and input 2 (Name) becomes
-                // the guid string below.
-                if (DA.GetData(3, ref name))
+                if (DA.GetData(2, ref name))
                 {
-                    DA.GetData(4, ref description);
+                    DA.GetData(3, ref description);
                     if (DA.GetData(1, ref goo)) {
                         IfcMaterialLayerSet ims = null;
                         List<int> identifiers = new List<int>();
@@ -104,10 +102,10 @@ namespace ZenviNia.GH.IFC
                             // entities are registered with setData.
                             identifiers.Add(ims.StepId);
                         }
-                        DA.GetData(2, ref guidStr); DA.GetData(5, ref tag);
+                        DA.GetData(5, ref tag);
                         List<GH_IFCPropertySet> properties = new List<GH_IFCPropertySet>();
                         DA.GetDataList(7, properties);
-                        // Description is read from input 4 (Type); input 5 (Tag) supplies the tag.
+                        // Input 5 (Tag) supplies the tag.
                         IfcWallType it = new IfcWallType(name, ims, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag };
                         if (DA.GetData(6, ref elementType) && !String.IsNullOrEmpty(elementType))
                             it.ElementType = elementType;
