@@ -239,6 +239,16 @@ namespace ZenviNia.Ifc
 			public ExtremityAttributes() { }
 		}
 		/// <summary>
+		/// How generated curve members are made: their type, the indices of the coordinates giving
+		/// their local axes, and the attributes of their start and end connections.
+		/// </summary>
+		public class CurveMemberOptions
+		{
+			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
+			public int YAxisVertex = 1, XAxisVertex1 = 1, XAxisVertex2 = 1;
+			public ExtremityAttributes StartAttributes = new ExtremityAttributes(), EndAttributes = new ExtremityAttributes();
+		}
+		/// <summary>
 		/// How the curve members of an element are generated: their type, the distance within which
 		/// ends share a connection (0 for the model's), the connection geometry (0 none: no
 		/// connections), the curve intersection count and the attributes of the first and last end.
@@ -260,16 +270,6 @@ namespace ZenviNia.Ifc
 			public double Area = 0;
 			public int MaterialId = 0, TypeId = 0;
 			public ExtremityAttributes Start = null, End = null;
-		}
-		/// <summary>
-		/// How generated curve members are made: their type, the indices of the coordinates giving
-		/// their local axes, and the attributes of their start and end connections.
-		/// </summary>
-		public class CurveMemberOptions
-		{
-			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
-			public int YAxisVertex = 1, XAxisVertex1 = 1, XAxisVertex2 = 1;
-			public ExtremityAttributes StartAttributes = new ExtremityAttributes(), EndAttributes = new ExtremityAttributes();
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
