@@ -54,7 +54,7 @@ namespace Grasshopper.Kernel
 		}
 
 		public virtual bool IsBakeCapable { get { return true; } }
-		public virtual void BakeGeometry(RhinoDoc doc, List<Guid> obj_ids) { BakeGeometry(doc, null, obj_ids); }
+		public virtual void BakeGeometry(RhinoDoc doc, List<Guid> obj_ids) { BakeGeometry(doc, doc.CreateDefaultAttributes(), obj_ids); }
 		/// <summary>Bakes each output item that knows how to bake itself.</summary>
 		public virtual void BakeGeometry(RhinoDoc doc, ObjectAttributes att, List<Guid> obj_ids)
 		{
