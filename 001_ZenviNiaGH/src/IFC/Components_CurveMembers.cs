@@ -45,6 +45,7 @@ namespace ZenviNia.GH.IFC
             {
                 // An unconnected Name falls back to a fixed default, so every boundary node
                 // condition always has a name.
+                string _name = "";
                 if (!DA.GetData(0, ref _name))
                     _name = "Boundary Node Spring";
                 GH_Boolean xFixed = new GH_Boolean(), yFixed = new GH_Boolean(), zFixed = new GH_Boolean(), rxFixed = new GH_Boolean(), ryFixed = new GH_Boolean(), rzFixed = new GH_Boolean();

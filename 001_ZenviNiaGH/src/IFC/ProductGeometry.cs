@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                
                 rio.StyleContext = style;
             }
-            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, cru);
+            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, mCache);
             
             // A null or empty result leaves the output unset rather than writing an empty list.
             if (geometry != null && geometry.Count > 0)
@@ -134,7 +134,7 @@ namespace ZenviNia.GH.IFC
                 return;
             IfcProduct ifc = prod.Value as IfcProduct;
             IfcRepresentationItem.GeometryGenerateOptions rio = new IfcRepresentationItem.GeometryGenerateOptions(ifc.Database);
-            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, cru);
+            List<GeometryBase> geometry = ifc.GenerateGeometry(rio, mCache);
             // Nothing is written when generation yields null or no items.
             if (geometry != null && geometry.Count > 0)
             {

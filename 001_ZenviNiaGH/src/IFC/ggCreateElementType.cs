@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
             menu.Items.Add(new ToolStripMenuItem("IfcGloballyUniqueId (guid)", null, onClickEvent));
             menu.Items.Add(new ToolStripSeparator());
             // The same handler serves both levels of the generated enum menu.
-            menu.Items.Add(ggUtil.Util.buildStepEnumMenu(typeof(T), onClickEvent, onClickEvent));
+            menu.Items.Add(ContextMenuStripExtensions.Constructor(typeof(T), onClickEvent, onClickEvent));
             base.AppendAdditionalMenuItems(menu);
         }
 
@@ -161,7 +161,7 @@ namespace ZenviNia.GH.IFC
             ToolStripMenuItem tsFilePath = new ToolStripMenuItem("Empty\tSave\n", null, onClickEvent);
             menu.Items.Add(tsFilePath);
             menu.Items.Add(new ToolStripSeparator());
-            menu.Items.Add(ggUtil.Util.buildStepEnumMenu(typeof(IfcElement), onClickEvent, onClickEvent));
+            menu.Items.Add(ContextMenuStripExtensions.Constructor(typeof(IfcElement), onClickEvent, onClickEvent));
         }
 
         /// <summary>

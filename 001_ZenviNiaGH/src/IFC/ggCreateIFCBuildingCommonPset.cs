@@ -228,14 +228,14 @@ namespace ZenviNia.GH.IFC
                         if (DA.GetData(3, ref slope))
                         {
                             p.Slope = slope;
-                            // Assigning Slope first and then calling checkDegrees lets it register
+                            // Assigning Slope first and then calling setAngleUnits lets it register
                             // the angle unit on the set when the input was in degrees.
-                            checkDegrees(degrees1, p, "RADIAN");
+                            setAngleUnits(degrees1, p, "Slope");
                         }
                         if (DA.GetData(4, ref roll))
                         {
                             p.Roll = roll;
-                            checkDegrees(degrees2, p, "PLANEANGLEUNIT");
+                            setAngleUnits(degrees2, p, "Roll");
                         }
                         bool isExternal = false, loadBearing = false;
                         if (DA.GetData(5, ref isExternal))

@@ -5,6 +5,7 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
+using ZenviNia.Geometry;
 using ZenviNia.Ifc;
 namespace ZenviNia.GH.IFC
 {
@@ -84,7 +85,7 @@ namespace ZenviNia.GH.IFC
       double parameter1 = domain1.Min;
       Point3d pt2 = pointD1;
       double angle1 = angle;
-      Plane input = py.ekr(parameter1, pt2, angle1, line);
+      Plane input = ArcCalculator.SweepFrame(parameter1, pt2, angle1, line);
       // Rebuilding the plane from the Y and Z axes of the frame makes the frame's Y the new X, so
       // the profile lies across the sweep direction.
       Plane from = new Plane(input.Origin, input.YAxis, input.ZAxis);
@@ -98,7 +99,7 @@ namespace ZenviNia.GH.IFC
       else
       {
       Arc arc = Arc.Unset;
-      if (py.eiq(((GH_Goo<Curve>) curve).Value, tolerance, out arc))
+      if (ArcCalculator.tryGetArc(((GH_Goo<Curve>) curve).Value, tolerance, out arc))
       {
         ArcCurve curve2 = new ArcCurve(arc);
         // Without a direction point, the arc uses a point one unit off its start, along tangent
@@ -117,7 +118,7 @@ namespace ZenviNia.GH.IFC
         Point3d pt = pointD1;
         double angle2 = angle;
         ArcCurve line = curve2;
-        Plane input = py.ekr(parameter2, pt, angle2, line);
+        Plane input = ArcCalculator.SweepFrame(parameter2, pt, angle2, line);
         Plane toPlane = new Plane(input.Origin, input.YAxis, input.ZAxis);
         // The arc is moved into the coordinates of the profile placement, so the revolution axis
         // is expressed relative to that placement.

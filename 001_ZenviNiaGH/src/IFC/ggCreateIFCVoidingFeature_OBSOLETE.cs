@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
                 // The host element is tracked and marked not to deconstruct before anything else,
                 // so ClearData can restore it even if later steps throw.
                 usedElements.Add(element);
-                element.doDeconstruct = false;
+                element.Used = false;
                 GH_IFCElemParams param = new GH_IFCElemParams();
                 if (!DA.GetData<GH_IFCElemParams>(1, ref param) || string.IsNullOrEmpty(param.Value.GlobalId))
                     param.Value.Guid = getGuid("");
@@ -107,7 +107,7 @@ namespace ZenviNia.GH.IFC
         {            
             base.ClearData();
             for (int i = 0; i < usedElements.Count; i++)
-                usedElements[i].doDeconstruct = false;
+                usedElements[i].Used = false;
             usedElements.Clear();
         }
         List<GH_IFCElement> usedElements = new List<GH_IFCElement>();

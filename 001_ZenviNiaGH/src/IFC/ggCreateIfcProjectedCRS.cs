@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
             string vd = "";
             string mp = "";
             string mz = "";
-            LengthUnit mu = null;
+            GH_IFCUnit mu = null;
             string name = "";
             if (DA.GetData(0, ref name))
             {

@@ -192,7 +192,7 @@ namespace ZenviNia.GH.IFC
                         // or the release is IFC2X3.
                         if (!brep.IsSolid)
                         {
-                            if (db.Release > IfcFileSchema.IFC2X3)
+                            if (db.Release > ReleaseVersion.IFC2x3)
                             {
                                     if (options.GenerateAdvancedBreps)
                                     {
@@ -320,7 +320,7 @@ namespace ZenviNia.GH.IFC
                                     // Tessellated face sets are only tried after IFC2X3; the
                                     // open-shell model is the fallback for that release or when
                                     // fromMesh returns null.
-                                    if (db.mRelease > IfcFileSchema.IFC2X3)
+                                    if (db.mRelease > ReleaseVersion.IFC2x3)
                                     {
                                         IfcTessellatedFaceSet fs = IfcTessellatedFaceSet.convertToIfc(db, m, options, colourInts);
                                         if (fs != null)

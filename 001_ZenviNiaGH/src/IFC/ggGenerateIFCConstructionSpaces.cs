@@ -12,7 +12,7 @@ namespace ZenviNia.GH.IFC
     public class ggGenerateIFCConstructionSpaces : ggGuidCompIFC
     {
         public ggGenerateIFCConstructionSpaces()
-          : base("GenerateIFCConstructionSpaces", "IFCConstructionSpaces", "Generates Construction Spaces", ModelView.General, "01 Revit")
+          : base("GenerateIFCConstructionSpaces", "IFCConstructionSpaces", "Generates Construction Spaces", Strings.General_Category, "01 Revit")
         {
             Hidden = true;
         }
@@ -83,8 +83,8 @@ namespace ZenviNia.GH.IFC
                             // The segment's distance along its alignment is the start offset added
                             // to every length quantity for this zone. It is 0 when the placement
                             // is not linear or the measure is absent.
-                            if (axis2d.Location.DistanceAlong is IfcNonNegativeLengthMeasure nnlm)
-                                ht = nnlm.Measure;
+                            if (axis2d.Location.DistanceAlong is double nnlm)
+                                ht = nnlm;
                         }
                         mTolerances.Add(ht);
                         mCurves.Add(curve);
@@ -230,7 +230,7 @@ namespace ZenviNia.GH.IFC
                         // face, and the rest are copied whole.
                         if (DA.GetData(4, ref gghb))
                         {
-                            Func<IfcElement, bool> d = gghb.Value;
+                            Func<IfcElement, bool> d = gghb.m_function;
                             foreach (IfcElement elem in elements)
                             {
                                 if (d(elem))

@@ -39,7 +39,7 @@ namespace ZenviNia.GH.IFC
 
                     List<int> joinWith = new List<int>();
                     // The library enters through its LibrarySelect form rather than its raw value.
-                    IfcRelAssociatesLibrary rel = new IfcRelAssociatesLibrary(library.LibrarySelect);
+                    IfcRelAssociatesLibrary rel = new IfcRelAssociatesLibrary(((IGH_IFCLibrarySelect)library).LibrarySelect);
                     // Only the relation's step id is joined; the library and objects are expected
                     // to be joined by their own components.
                     joinWith.Add(rel.StepId);

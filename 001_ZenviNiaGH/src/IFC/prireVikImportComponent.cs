@@ -45,6 +45,10 @@ namespace ZenviNia.GH.IFC
         /// Whether the component was placed on the canvas: a component that exists has been inserted.
         /// </summary>
         protected bool insertSucceeded = true;
+        /// <summary>
+        /// The id of an import component that gives none of its own (the alignment cant).
+        /// </summary>
+        public override System.Guid ComponentGuid { get { return new System.Guid("1B96D82A-0E14-46D6-A98D-5F8C81996F7A"); } }
         protected override void SolveInstance(IGH_DataAccess DA){SolveInstanceIFCImport(DA);}
         /// <summary>
         /// Derives an axis curve for an element and sets plane to the world XY plane moved by the

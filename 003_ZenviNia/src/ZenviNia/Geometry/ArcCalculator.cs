@@ -61,6 +61,28 @@ namespace ZenviNia.Geometry
 			return curve != null && curve.TryGetArc(out arc, tolerance);
 		}
 		/// <summary>
+		/// The frame of a sweep at parameter t of the curve: X along the tangent, Z towards the point
+		/// (the curve's perpendicular frame where the point is unset or on the tangent), then turned
+		/// by the angle (radians) about the tangent.
+		/// </summary>
+		public static Plane SweepFrame(double t, Point3d point, double angle, Curve curve)
+		{
+			Point3d origin = curve.PointAt(t);
+			Vector3d tangent = curve.TangentAt(t);
+			Vector3d z = point.IsValid ? point - origin : Vector3d.Unset;
+			if (z.IsValid)
+				z -= (z * tangent) * tangent;
+			if (!z.Unitize())
+			{
+				Plane frame;
+				curve.PerpendicularFrameAt(t, out frame);
+				z = frame.YAxis;
+			}
+			Plane plane = new Plane(origin, tangent, Vector3d.CrossProduct(z, tangent));
+			plane.Rotate(angle, tangent, origin);
+			return plane;
+		}
+		/// <summary>
 		/// The arc through the ends and middle of the curve, when every point of the curve lies on
 		/// it within the deviation tolerance.
 		/// </summary>
