@@ -108,7 +108,6 @@ namespace ZenviNia.Ifc
 		public IfcPipeSegment(DatabaseIfc db) : base(db) { }
 		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		public IfcPipeSegment(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation, IfcDistributionSystem system) : base(host, placement, representation, system) { }
-		internal IfcDistributionPort mSinkPort = null, mSourcePort = null;
 		/// <summary>
 		/// Along a line, an arc, a curve or a polyline in the system: the profile of the type swept
 		/// along it, with a sink port at its start and a source port at its end.
@@ -370,6 +369,31 @@ namespace ZenviNia.Ifc
 		internal IfcPipeFittingType() : base() { }
 		internal IfcPipeFittingType(DatabaseIfc db, IfcPipeFittingType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
 		public IfcPipeFittingType(DatabaseIfc db, string name, IfcPipeFittingTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
+		/// <summary>
+		/// An occurrence of the type between the two ports: a pipe fitting in the host of the first
+		/// port's element, placed where that port is, in the system, with a port connected to each.
+		/// </summary>
+		internal IfcPipeFitting Replicate(IfcDistributionPort sinkPort, IfcDistributionPort sourcePort, IfcDistributionSystem system, List<int> genData)
+		{
+			IfcProduct element = sinkPort.mContainedIn != null ? sinkPort.mContainedIn.mRelatedElement : (sinkPort.mNests == null ? null : sinkPort.mNests.RelatingObject as IfcProduct);
+			IfcProduct host = element == null ? null : element.getHost();
+			IfcProductDefinitionShape shape = null;
+			IfcRepresentationMap map = RepresentationMaps.FirstOrDefault();
+			if (map != null)
+			{
+				shape = new IfcProductDefinitionShape(new IfcShapeRepresentation(new IfcMappedItem(map, genData)));
+				genData.Add(shape.Representations.First().StepId);
+				genData.Add(shape.StepId);
+			}
+			IfcPipeFitting fitting = host == null ? new IfcPipeFitting(mDatabase) { ObjectPlacement = sinkPort.ObjectPlacement, Representation = shape } : new IfcPipeFitting(host, sinkPort.ObjectPlacement, shape, system);
+			if (host == null && system != null)
+				system.AssignObject(fitting);
+			fitting.setRelatingType(this);
+			genData.Add(fitting.StepId);
+			new IfcDistributionPort(fitting, sinkPort, genData);
+			new IfcDistributionPort(fitting, sourcePort, genData);
+			return fitting;
+		}
 		/// <summary>
 		/// A bend: its NominalDiameter in Pset_PipeFittingTypeCommon, its BendAngle in
 		/// Pset_PipeFittingTypeBend.

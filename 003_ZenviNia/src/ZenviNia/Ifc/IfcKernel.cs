@@ -66,6 +66,10 @@ namespace ZenviNia.Ifc
 		internal SET<IfcRelAssociates> mHasAssociations = new SET<IfcRelAssociates>();
 
 		public SET<IfcRelAssigns> HasAssignments { get { return mHasAssignments; } }
+		/// <summary>
+		/// The systems the object is assigned to, in the order of its assignments.
+		/// </summary>
+		internal IEnumerable<IfcSystem> AssignedSystems() { return mHasAssignments.OfType<IfcRelAssignsToGroup>().Select(x => x.RelatingGroup).OfType<IfcSystem>(); }
 		public IfcRelNests Nests { get { return mNests; } set { if (mNests != null) mNests.mRelatedObjects.Remove(this); mNests = value; if (value != null && !value.mRelatedObjects.Contains(this)) value.mRelatedObjects.Add(this); } }
 		public SET<IfcRelNests> IsNestedBy { get { return mIsNestedBy; } }
 		public IfcRelDeclares HasContext { get { return mHasContext; } }

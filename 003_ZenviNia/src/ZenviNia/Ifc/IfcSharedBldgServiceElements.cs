@@ -51,6 +51,7 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public partial class IfcDistributionFlowElement : IfcDistributionElement
 	{
+		internal IfcDistributionPort mSinkPort = null, mSourcePort = null;
 		internal IfcDistributionFlowElement() : base() { }
 		protected IfcDistributionFlowElement(DatabaseIfc db) : base(db) { }
 		protected IfcDistributionFlowElement(DatabaseIfc db, IfcDistributionFlowElement e, DuplicateOptions options) : base(db, e, options) { }
