@@ -563,6 +563,7 @@ namespace ZenviNia.GH.IFC {
         #region Casting
         internal GH_IFCTaskTime(IfcTaskTime a) : base(a) { }
         internal GH_IFCTaskTime(GH_IFCTaskTime a) : this(a.Value as IfcTaskTime) { }
+        internal const string sTypeName = nameof(IfcTaskTime);
         #endregion
     }
     public class GH_IFCWorkTime : GH_IFCEntity {

@@ -53,7 +53,8 @@ namespace ZenviNia.GH.IFC
         }
         public override bool IsValid { get { return true; } }
         public override string TypeDescription { get { return "IFC Process Precedes"; } }
-        public override string TypeName { get { return "Process Precedes"; } }
+        internal const string sTypeName = "Process Precedes";
+        public override string TypeName { get { return sTypeName; } }
         
         public override bool Read(GH_IO.Serialization.GH_IReader reader) { return true; }
         public override bool Write(GH_IO.Serialization.GH_IWriter writer) { return true; }

@@ -178,6 +178,10 @@ namespace ZenviNia.GH.IFC
         internal GH_IFCTaskType(GH_IFCTaskType c)
           : this((IfcTaskType)c.Value)
         { }
+        internal const string sTypeName = nameof(IfcTaskType);
+        // The abbreviation and description texts are not part of this source: each stands for its own name.
+        internal const string sTypeAbbreviation = nameof(sTypeAbbreviation);
+        internal const string sTypeDescription = nameof(sTypeDescription);
     }
 
     public class GH_IFCTypeObject : GH_IFCObjectDefinition
@@ -500,6 +504,7 @@ namespace ZenviNia.GH.IFC
           : base(c)
         { }
         internal GH_IFCScheduleTimeControl(GH_IFCScheduleTimeControl c) : this((IfcScheduleTimeControl)c.Value) { }
+        internal const string sTypeName = nameof(IfcScheduleTimeControl);
     }
     public class GH_IFCWorkControl : GH_IFCControl
     {
@@ -516,6 +521,9 @@ namespace ZenviNia.GH.IFC
           : base(c)
         { }
         internal GH_IFCWorkCalendar(GH_IFCWorkCalendar c) : this((IfcWorkCalendar)c.Value) { }
+        internal const string sTypeName = nameof(IfcWorkCalendar);
+        // The abbreviation text is not part of this source: it stands for its own name.
+        internal const string sTypeNameAbbrev = nameof(sTypeNameAbbrev);
     }
     public class GH_IFCWorkPlan : GH_IFCWorkControl
     {

@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Milestone", "Mi", "Milestone", GH_ParamAccess.item, false);
             pManager.AddIntegerParameter("Priority", "Pr", "Priority", GH_ParamAccess.item, 0);
             pManager.AddGenericParameter("Task Time", GH_IFCTaskTime.sTypeName + "/" + GH_IFCScheduleTimeControl.sTypeName + "(obsolete)", GH_IFCTaskTime.sTypeName + "/" + GH_IFCScheduleTimeControl.sTypeName + "(obsolete)", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Process", "P", GH_Process.sTypeName + "/" + GH_ProcessPrecedes.sTypeName, GH_ParamAccess.list);
+            pManager.AddGenericParameter("Process", "P", GH_IFCProcess.sTypeName + "/" + GH_ProcessPrecedes.sTypeName, GH_ParamAccess.list);
             pManager.AddGenericParameter(GH_IFCWorkCalendar.sTypeName, GH_IFCWorkCalendar.sTypeNameAbbrev, GH_IFCWorkCalendar.sTypeName, GH_ParamAccess.item);
             // Parent and name stay required, so a task always has a container and a name. A later
             // identification input (index 3) overrides the task Identification, while the one at
@@ -174,7 +174,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Milestone", "Mi", "Milestone", GH_ParamAccess.item, false);
             pManager.AddIntegerParameter("Priority", "Pr", "Priority", GH_ParamAccess.item, 0);
             pManager.AddGenericParameter("Task Time", GH_IFCTaskTime.sTypeName + "/" + GH_IFCScheduleTimeControl.sTypeName + "(obsolete)", GH_IFCTaskTime.sTypeName + "/" + GH_IFCScheduleTimeControl.sTypeName + "(obsolete)", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Process", "P", GH_Process.sTypeName + "/" + GH_ProcessPrecedes.sTypeName, GH_ParamAccess.list);
+            pManager.AddGenericParameter("Process", "P", GH_IFCProcess.sTypeName + "/" + GH_ProcessPrecedes.sTypeName, GH_ParamAccess.list);
             pManager.AddGenericParameter(GH_IFCWorkCalendar.sTypeName, GH_IFCWorkCalendar.sTypeNameAbbrev, GH_IFCWorkCalendar.sTypeName, GH_ParamAccess.item);
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional =  pManager[9].Optional = pManager[10].Optional = true;
         }

@@ -13,7 +13,7 @@ namespace ZenviNia.GH.Revit
 {
     public class ggCreateRevitProfileDef : ggGHComp
     {
-        public ggCreateRevitProfileDef() : base(BuildingComponentCategory + "IFCProfileDef", "IFCProfileDef", "Builds Revit Profile", DebugCategory, SubCategory) { }
+        public ggCreateRevitProfileDef() : base(BuildingComponentCategory + "IFCProfileDef", "IFCProfileDef", "Builds Revit Profile", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace ZenviNia.GH.Revit
     }
     public class ggCreateRevitProfileTaperDef : ggGHComp
     {
-        public ggCreateRevitProfileTaperDef() : base(BuildingComponentCategory + "IFCProfileTaperDef", "IFCProfileTaperDef", "Builds Revit Profile With End Taper", DebugCategory, SubCategory) { }
+        public ggCreateRevitProfileTaperDef() : base(BuildingComponentCategory + "IFCProfileTaperDef", "IFCProfileTaperDef", "Builds Revit Profile With End Taper", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void SolveInstance(IGH_DataAccess DA)
         {
@@ -178,7 +178,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtCatalogueProfile : GH_IFCCatalogueProfile
     {
-        public GH_RvtCatalogueProfile() : base(new GH_InstanceDescription(BuildingComponentCategory + "CatalogueProfile", "CatalogueProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, SubCategory)) { }
+        public GH_RvtCatalogueProfile() : base(new GH_InstanceDescription(BuildingComponentCategory + "CatalogueProfile", "CatalogueProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory)) { }
         /// <summary>
         /// Wraps catalogue results in the Revit-specific goo type so downstream Revit components
         /// accept them.
@@ -201,7 +201,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtCircProfile : ggGHComp
     {
-        public GH_RvtCircProfile() : base(BuildingComponentCategory + "CircularProfile", "CircularProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, SubCategory) { }
+        public GH_RvtCircProfile() : base(BuildingComponentCategory + "CircularProfile", "CircularProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -246,7 +246,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtRectProfile : ggGHComp
     {
-        public GH_RvtRectProfile() : base(BuildingComponentCategory + "RectProfile", "RectProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, SubCategory) { }
+        public GH_RvtRectProfile() : base(BuildingComponentCategory + "RectProfile", "RectProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -314,7 +314,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtIProfileDef : ggGHComp
     {
-        public GH_RvtIProfileDef() : base(BuildingComponentCategory + "I SectionDef", "I SectionDef", "Creates IfcProfile using SectionProperties type strings", DebugCategory, SubCategory) { }
+        public GH_RvtIProfileDef() : base(BuildingComponentCategory + "I SectionDef", "I SectionDef", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
@@ -365,7 +365,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtTProfileDef : ggGHComp
     {
-        public GH_RvtTProfileDef() : base(BuildingComponentCategory + "T SectionDef", "T SectionDef", "Creates IfcProfile using SectionProperties type strings", DebugCategory, SubCategory) { }
+        public GH_RvtTProfileDef() : base(BuildingComponentCategory + "T SectionDef", "T SectionDef", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory) { }
         public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
