@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
 				// Only the type, external flag, thickness, boundary condition and analytical model
 				// are taken from the parameters; the member is built against the element's own
 				// database.
-				IfcStructuralSurfaceMember surface = e.AddStructuralSurfaceMemb(smParams.Type, smParams.IsExternal, smParams.Thickness, smParams.BoundaryCondition, smParams.Analytical, new IfcRepresentationItem.GeometryGenerateOptions(e.Database), null, warnings);
+				IfcStructuralSurfaceMember surface = e.AddStructuralSurfaceMemb(smParams.MemberType, smParams.IsActive, smParams.Thickness, smParams.FaceCondition, smParams.Analytical, new IfcRepresentationItem.GeometryGenerateOptions(e.Database), null, warnings);
                 // Output 0 stays empty when no member could be created, but warnings are still
                 // reported below.
                 if (surface != null)

@@ -48,10 +48,10 @@ namespace ZenviNia.GH.IFC
           // Three routes are tried in order: a direct cast to an entity, a cast to a container,
           // and parsing the value's text as a container.
           BaseClassIfc bici = null;
-          if(!ifc.CastTo<BaseClassIfc>(ref bici))
+          if(!ifc.CastTo<BaseClassIfc>(out bici))
           {
             ContainerIFC co = null;
-            if(ifc.CastTo(ref co))
+            if(ifc.CastTo(out co))
               bici = co.PayLoad;
           }
           // The text fallback covers values that reach the component only as their string form.
