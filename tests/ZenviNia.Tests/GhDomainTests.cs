@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Linq;
+using Grasshopper.Kernel.Types;
+using Rhino.Geometry;
+using Xunit;
+using ZenviNia.BCF;
+using ZenviNia.GH;
+using ZenviNia.GH.IFC;
+using ZenviNia.GH.Revit;
+using ZenviNia.IDS;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	/// <summary>The Grasshopper plug-in's structural, alignment, scheduling, BCF, Revit and IDS components solved through the Grasshopper stand-in.</summary>
+	public class GhDomainTests
+	{
+		[Fact]
+		public void StructuralLoadCaseOfAnAnalysisModelActsOnARestraintPoint()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = belvaFenPriority.Instance.Database;
+			IfcBuilding building = new IfcBuilding(db, "B");
+			(db.Project ?? new IfcProject(db, "P")).AddAggregated(building);
+			IfcStructuralAnalysisModel model = (IfcStructuralAnalysisModel)GhHarness.Out(GhHarness.Solve(new ggCreateIFCStructuralAnalysisModel(), "Frame", null, null, new GH_IFCBuilding(building)), 0);
+			IfcStructuralLoadCase loadCase = (IfcStructuralLoadCase)GhHarness.Out(GhHarness.Solve(new ggCreateIFCStructuralLoadCase(), new GH_IFCStructuralAnalysisModel(model), "Dead", null, 0, 0), 0);
+			IfcStructuralPointConnection support = (IfcStructuralPointConnection)GhHarness.Out(GhHarness.Solve(new ggCreateRestraint(), new Point3d(1, 2, 0), true, true, true), 0);
+			IfcStructuralPointAction action = (IfcStructuralPointAction)GhHarness.Out(GhHarness.Solve(new ggCreateIFCStructuralLoadPoint(), new GH_IFCStructuralLoadCase(loadCase), "P1", null, new GH_IFCStructuralPointConnection(support), new Vector3d(0, 0, -10)), 0);
+			Assert.Equal(new object[] { "Frame", IfcActionTypeEnum.PERMANENT_G, IfcActionSourceTypeEnum.DEAD_LOAD_G }, new object[] { model.Name, loadCase.ActionType, loadCase.ActionSource });
+			Assert.Contains(loadCase, model.LoadedBy);
+			Assert.True(support.AppliedCondition is IfcBoundaryNodeCondition);
+			Assert.Same(support, action.mAssignedToStructuralItem.RelatingElement);
+			Assert.Equal(-10000, ((IfcStructuralLoadSingleForce)action.AppliedLoad).Force.Z, 6);
+		}
+	}
+}
