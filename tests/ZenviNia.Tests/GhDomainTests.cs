@@ -33,5 +33,20 @@ namespace ZenviNia.Tests
 			Assert.Same(support, action.mAssignedToStructuralItem.RelatingElement);
 			Assert.Equal(-10000, ((IfcStructuralLoadSingleForce)action.AppliedLoad).Force.Z, 6);
 		}
+		[Fact]
+		public void WorkPlanIsDeclaredOnItsProjectAndASequenceLinksTwoTasks()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			IfcProject project = new IfcProject(db, "P");
+			IfcWorkPlan plan = (IfcWorkPlan)GhHarness.Out(GhHarness.Solve(new ggCreateIFCWorkPlan(), new GH_IFCProject(project), null, "Plan"), 0);
+			Assert.Equal("Plan", plan.Name);
+			Assert.Contains(plan, project.Declares.SelectMany(x => x.RelatedDefinitions));
+			IfcTask dig = new IfcTask(db) { Name = "Dig" }, pour = new IfcTask(db) { Name = "Pour" };
+			IfcRelSequence sequence = (IfcRelSequence)GhHarness.Out(GhHarness.Solve(new ggCreateIFCRelSequence(), new GH_IFCTask(dig), new GH_IFCTask(pour), null, 0), 0);
+			Assert.Equal(new object[] { dig, pour, IfcSequenceEnum.START_START }, new object[] { sequence.RelatingProcess, sequence.RelatedProcess, sequence.SequenceType });
+			Assert.Contains(sequence, dig.IsPredecessorTo);
+			Assert.Contains(sequence, pour.IsSuccessorFrom);
+		}
 	}
 }
