@@ -48,5 +48,20 @@ namespace ZenviNia.Tests
 			Assert.Contains(sequence, dig.IsPredecessorTo);
 			Assert.Contains(sequence, pour.IsSuccessorFrom);
 		}
+		[Fact]
+		public void AlignmentOnASiteNestsItsHorizontalLayoutOfSegmentsAndTakesItsCurve()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcSite site = new IfcSite(new IfcProject(db, "P"), "S");
+			IfcAlignmentHorizontalSegment segment = (IfcAlignmentHorizontalSegment)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignmentHorizontalSegment(), new GH_IFCSite(site), new Point3d(10, 5, 0), new Vector3d(0, 2, 0), 0.0, 100.0, 0.0, (int)IfcAlignmentHorizontalSegmentTypeEnum.LINE), 0);
+			IfcAlignmentHorizontal horizontal = new IfcAlignmentHorizontal(db);
+			new IfcAlignmentSegment(horizontal, segment);
+			IfcAlignment alignment = (IfcAlignment)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignment(), new GH_IFCSite(site), "Axis", null, null, null, null, new GH_IFCAlignmentHorizontal(horizontal)), 0);
+			Assert.Equal(new object[] { "Axis", Math.PI / 2, 100.0, 100.0 }, new object[] { alignment.Name, segment.StartDirection, segment.SegmentLength, alignment.Align() });
+			Assert.Same(alignment, horizontal.Nests.RelatingObject);
+			IfcCompositeCurve curve = (IfcCompositeCurve)alignment.Representation.Representations[0].Items[0];
+			Assert.Single(curve.Segments);
+		}
 	}
 }

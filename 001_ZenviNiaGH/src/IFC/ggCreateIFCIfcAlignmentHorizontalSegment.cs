@@ -79,7 +79,9 @@ namespace ZenviNia.GH.IFC
                     // recorded against the database.
                     List<int> ids = new List<int>();
                     ids.Add(startpoint.StepId);
-                    IfcAlignmentHorizontalSegment seg = new IfcAlignmentHorizontalSegment(startpoint, angle, start, length, radius, type);
+                    // The segment takes its start and end radius, then its length; an IFC4X3 segment
+                    // holds no distance along, which its place in the layout gives.
+                    IfcAlignmentHorizontalSegment seg = new IfcAlignmentHorizontalSegment(startpoint, angle, radius, radius, length, type);
                     ids.Add(seg.StepId);
                     string tag = "";
                     // An empty tag leaves the segment's tag unset. The same variable is reused for

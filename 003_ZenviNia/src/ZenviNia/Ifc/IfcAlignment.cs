@@ -74,6 +74,16 @@ namespace ZenviNia.Ifc
 			IfcAlignmentHorizontal horizontal = this.Extract<IfcAlignmentHorizontal>().FirstOrDefault();
 			return horizontal == null ? 0 : horizontal.ComputeLength();
 		}
+		/// <summary>
+		/// With what its nested layouts hold: an alignment nests, not aggregates, them.
+		/// </summary>
+		protected override List<T> Extract<T>(Type type)
+		{
+			List<T> result = base.Extract<T>(type);
+			foreach (IfcObjectDefinition o in mIsNestedBy.SelectMany(x => x.RelatedObjects))
+				result.AddRange(o.Extract<T>());
+			return result;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
