@@ -252,7 +252,7 @@ internal class ModelArchive
                 string fileRef = dir + "/" + doc.Name;
                 doc.WritePng(archive, fileRef);
             }
-            using (Stream stream = archive.CreateEntry(dir + "/topic.bcf").Open())
+            using (Stream stream = archive.CreateEntry(dir + "/markup.bcf").Open())
             {
                 XmlWriter writer = XmlWriter.Create(stream, settings);
                 mf.WriteXml(writer, FormatVersion);

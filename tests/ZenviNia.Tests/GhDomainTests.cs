@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.BCF;
 using ZenviNia.GH;
+using ZenviNia.GH.BCF;
 using ZenviNia.GH.IFC;
 using ZenviNia.GH.Revit;
 using ZenviNia.IDS;
@@ -62,6 +64,24 @@ namespace ZenviNia.Tests
 			Assert.Same(alignment, horizontal.Nests.RelatingObject);
 			IfcCompositeCurve curve = (IfcCompositeCurve)alignment.Representation.Representations[0].Items[0];
 			Assert.Single(curve.Segments);
+		}
+		[Fact]
+		public void BcfTopicDeconstructsWhileItsXmlOfHiddenNamesStopsCreateWriteAndRead()
+		{
+			GhHarness.Load(true);
+			ggCreateBCF_Topic create = GhHarness.Solve(new ggCreateBCF_Topic(), null, null, null, null, "Clash", null, null, null, null, "ann@site");
+			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(create, 0), GhHarness.Errors(create).Any() });
+			BcfTopic topic = new BcfTopic(Guid.NewGuid(), "Clash", DateTime.Now, "ann@site") { TopicStatus = "Open" };
+			ggDeconstructBCF_Topic parts = GhHarness.Solve(new ggDeconstructBCF_Topic(), new GH_BCFTopic { Value = topic });
+			Assert.Equal(new object[] { topic.Guid.ToString(), "Open", "Clash", "ann@site" }, new[] { 0, 2, 4, 9 }.Select(i => GhHarness.Out(parts, i)).ToArray());
+			string file = Path.Combine(TestModel.Folder, "issues.bcf");
+			ggWriteBCFFile write = GhHarness.Solve(new ggWriteBCFFile(), file, new GH_BCFMarkUp { Value = new BcfMarkUp(topic) });
+			Assert.Equal(new object[] { null, true, true }, new object[] { GhHarness.Out(write, 0), GhHarness.Errors(write).Any(), File.Exists(file) });
+			string made = Path.Combine(TestModel.Folder, "made.bcf");
+			using (ZipArchive zip = ZipFile.Open(made, ZipArchiveMode.Create))
+				zip.CreateEntry(topic.Guid + "/");
+			ggReadBCFFile read = GhHarness.Solve(new ggReadBCFFile(), made);
+			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(read, 0), GhHarness.Errors(read).Any() });
 		}
 	}
 }
