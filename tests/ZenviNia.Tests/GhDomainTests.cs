@@ -83,5 +83,19 @@ namespace ZenviNia.Tests
 			ggReadBCFFile read = GhHarness.Solve(new ggReadBCFFile(), made);
 			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(read, 0), GhHarness.Errors(read).Any() });
 		}
+		[Fact]
+		public void RevitColumnTypeIsAnIfcColumnTypeOfItsProfileInItsMaterial()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = belvaFenPriority.Instance.Database;
+			IfcProject project = db.Project ?? new IfcProject(db, "P");
+			object profile = GhHarness.Solve(new ggCreateIFCRectProfile(), "R300", null, null, 300.0).Params.Output[0].VolatileData.AllData(true).Cast<object>().First();
+			IfcMaterial steel = (IfcMaterial)GhHarness.Out(GhHarness.Solve(new ggCreateIFCMaterial(), "Steel"), 0);
+			IfcColumnType type = (IfcColumnType)GhHarness.Out(GhHarness.Solve(new ggCreateRevitColumnType(), "C1", profile, new GH_RvtMaterial(steel), null, null, false), 0);
+			IfcMaterialProfile layer = ((IfcMaterialProfileSet)type.MaterialSelect).MaterialProfiles.Single();
+			Assert.Equal(new object[] { "C1", IfcColumnTypeEnum.COLUMN, steel, 300.0, 300.0 }, new object[] { type.Name, type.PredefinedType, layer.Material, ((IfcRectangleProfileDef)layer.Profile).XDim, ((IfcRectangleProfileDef)layer.Profile).YDim });
+			Assert.False(type.HasPropertySets.OfType<Pset_ColumnCommon>().Single().LoadBearing);
+			Assert.Contains(type, project.Declares.SelectMany(x => x.RelatedDefinitions));
+		}
 	}
 }
