@@ -8,6 +8,7 @@ using Xunit;
 using ZenviNia.BCF;
 using ZenviNia.GH;
 using ZenviNia.GH.BCF;
+using ZenviNia.GH.IDS;
 using ZenviNia.GH.IFC;
 using ZenviNia.GH.Revit;
 using ZenviNia.IDS;
@@ -96,6 +97,20 @@ namespace ZenviNia.Tests
 			Assert.Equal(new object[] { "C1", IfcColumnTypeEnum.COLUMN, steel, 300.0, 300.0 }, new object[] { type.Name, type.PredefinedType, layer.Material, ((IfcRectangleProfileDef)layer.Profile).XDim, ((IfcRectangleProfileDef)layer.Profile).YDim });
 			Assert.False(type.HasPropertySets.OfType<Pset_ColumnCommon>().Single().LoadBearing);
 			Assert.Contains(type, project.Declares.SelectMany(x => x.RelatedDefinitions));
+		}
+		[Fact]
+		public void IdsApplicabilityOfAnEntityIsSavedInASpecificationElementOfHiddenNamesThatDoesNotReadBack()
+		{
+			GhHarness.Load(true);
+			Entity entity = (Entity)GhHarness.Out(GhHarness.Solve(new ggIDS_Entity(), "IfcWall", "Shear"), 0);
+			Applicability applicability = (Applicability)GhHarness.Out(GhHarness.Solve(new ggIDS_Applicability(), new GH_IDSEntity(entity), null, null, null, null, null, 1), 0);
+			IDSInformation info = (IDSInformation)GhHarness.Out(GhHarness.Solve(new ggIDS_Info(), "Walls", null, null, null, null, null, "Checks"), 0);
+			Assert.Equal(new object[] { "IFCWALL", "SHEAR", entity, 1, "Walls", "Checks" }, new object[] { ((ValueString)entity.Name).Value, ((ValueString)entity.PredefinedType).Value, applicability.Entity, applicability.Minimum, info.Title, info.Purpose });
+			string file = Path.Combine(TestModel.Folder, "walls.ids");
+			ggIDS_IDS save = GhHarness.Solve(new ggIDS_IDS(), file, new GH_IDSInfo(info), new GH_IDSSpecification(new Specification(applicability, "Walls")));
+			Assert.Equal(file, GhHarness.Out(save, 0));
+			Assert.Equal(new[] { true, true }, new[] { "<title>Walls</title>", "<simpleValue>IFCWALL</simpleValue>" }.Select(File.ReadAllText(file).Contains));
+			Assert.Throws<System.Xml.XmlException>(() => new System.Xml.XmlDocument().Load(file));
 		}
 	}
 }
