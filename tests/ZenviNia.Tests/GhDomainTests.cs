@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
 using ZenviNia.BCF;
