@@ -75,7 +75,7 @@ namespace ZenviNia.Ifc
 			return horizontal == null ? 0 : horizontal.ComputeLength();
 		}
 		/// <summary>
-		/// With what its nested layouts hold: an alignment nests, not aggregates, them.
+		/// With what the layouts nested in the alignment hold (IFC4X3 nests them, it does not aggregate them).
 		/// </summary>
 		protected override List<T> Extract<T>(Type type)
 		{
