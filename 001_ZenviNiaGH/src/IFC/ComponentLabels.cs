@@ -1393,3 +1393,108 @@ namespace ZenviNia.Forms
 		internal const string Product = nameof(Product);
 	}
 }
+internal static class strings
+{
+	internal const string cbu = nameof(cbu);
+	internal const string cnq = nameof(cnq);
+	internal const string cnr = nameof(cnr);
+	internal static class cd
+	{
+		internal const string crl = nameof(crl);
+	}
+	internal static class cs
+	{
+		internal const string bhn = nameof(bhn);
+		internal const string bqf = nameof(bqf);
+		internal const string bqg = nameof(bqg);
+		internal const string bqh = nameof(bqh);
+		internal const string bqi = nameof(bqi);
+		internal const string bqj = nameof(bqj);
+		internal const string cbt = nameof(cbt);
+		internal static readonly string cnj = ZenviNia.GH.LabelGuid.Of(nameof(strings) + "." + nameof(cs) + "." + nameof(cnj));
+		internal const string cnr = nameof(cnr);
+		internal const string cop = nameof(cop);
+		internal const string copx = nameof(copx);
+		internal const string crk = nameof(crk);
+		internal const string cvi = nameof(cvi);
+		internal const string cvj = nameof(cvj);
+		internal const string cvk = nameof(cvk);
+		internal const string cvl = nameof(cvl);
+		internal const string cvn = nameof(cvn);
+		internal const string cvo = nameof(cvo);
+		internal const string cvp = nameof(cvp);
+		internal const string cvr = nameof(cvr);
+		internal const string cvs = nameof(cvs);
+		internal const string cvt = nameof(cvt);
+		internal const string cvu = nameof(cvu);
+		internal const string cvv = nameof(cvv);
+		internal const string cvw = nameof(cvw);
+		internal const string cvx = nameof(cvx);
+		internal const string cvy = nameof(cvy);
+		internal const string cvz = nameof(cvz);
+		internal const string cwa = nameof(cwa);
+		internal const string cwb = nameof(cwb);
+		internal const string cwe = nameof(cwe);
+		internal const string cwf = nameof(cwf);
+		internal const string cwg = nameof(cwg);
+		internal const string dff = nameof(dff);
+		internal const string dfg = nameof(dfg);
+		internal const string dfh = nameof(dfh);
+		internal const string dfm = nameof(dfm);
+		internal const string dfo = nameof(dfo);
+		internal static readonly string dgk = ZenviNia.GH.LabelGuid.Of(nameof(strings) + "." + nameof(cs) + "." + nameof(dgk));
+		internal const string dgl = nameof(dgl);
+		internal const string dgn = nameof(dgn);
+		internal const string dgp = nameof(dgp);
+		internal const string dhc = nameof(dhc);
+		internal const string dhe = nameof(dhe);
+		internal const string dhf = nameof(dhf);
+		internal const string dhg = nameof(dhg);
+		internal const string dto = nameof(dto);
+		internal const string dtu = nameof(dtu);
+		internal const string dtv = nameof(dtv);
+		internal static readonly string dzq = ZenviNia.GH.LabelGuid.Of(nameof(strings) + "." + nameof(cs) + "." + nameof(dzq));
+		internal const string dzt = nameof(dzt);
+		internal const string dzu = nameof(dzu);
+		internal const string dzv = nameof(dzv);
+		internal const string dzw = nameof(dzw);
+		internal const string gdd = nameof(gdd);
+		internal const string gde = nameof(gde);
+		internal static readonly string gdf = ZenviNia.GH.LabelGuid.Of(nameof(strings) + "." + nameof(cs) + "." + nameof(gdf));
+		internal const string gdj = nameof(gdj);
+		internal const string hth = nameof(hth);
+		internal const string hto = nameof(hto);
+		internal const string htp = nameof(htp);
+		internal const string htq = nameof(htq);
+		internal const string htr = nameof(htr);
+		internal const string jan = nameof(jan);
+		internal const string lms = nameof(lms);
+		internal const string myu = nameof(myu);
+		internal const string myv = nameof(myv);
+		internal const string myw = nameof(myw);
+		internal const string myx = nameof(myx);
+		internal const string tba = nameof(tba);
+		internal const string tbg = nameof(tbg);
+		internal const string tbh = nameof(tbh);
+		internal const string tbi = nameof(tbi);
+		internal const string tbj = nameof(tbj);
+		internal const string tbk = nameof(tbk);
+		internal const string tbl = nameof(tbl);
+		internal const string tbq = nameof(tbq);
+		internal const string tbs = nameof(tbs);
+		internal const string tbw = nameof(tbw);
+		internal const string tbx = nameof(tbx);
+		internal const string tby = nameof(tby);
+		internal const string tbz = nameof(tbz);
+		internal const string tcd = nameof(tcd);
+		internal const string tjl = nameof(tjl);
+		internal const string tjp = nameof(tjp);
+		internal const string tjq = nameof(tjq);
+		internal const string tjr = nameof(tjr);
+		internal static readonly string tkk = ZenviNia.GH.LabelGuid.Of(nameof(strings) + "." + nameof(cs) + "." + nameof(tkk));
+		internal const string tkl = nameof(tkl);
+		internal const string tko = nameof(tko);
+		internal const string vbo = nameof(vbo);
+		internal const string vgc = nameof(vgc);
+	}
+}

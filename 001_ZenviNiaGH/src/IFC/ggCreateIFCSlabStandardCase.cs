@@ -70,7 +70,7 @@ namespace ZenviNia.GH.IFC
 
             // A direct cast, so the Type input must carry a slab type.
             ZenviNia.Ifc.IfcSlabType ifcType = (ZenviNia.Ifc.IfcSlabType)typeGoo.Value;
-            ZenviNia.Ifc.IfcMaterialLayerSet matLayerSet = ifcType.Material;
+            ZenviNia.Ifc.IfcMaterialLayerSet matLayerSet = ifcType.MaterialLayerSet();
             // Depth is the offset minus the type's total layer thickness. For example, offset 0
             // with layers totalling 0.25 gives -0.25, and offset 0.1 gives -0.15. With no material
             // layer set, depth equals the offset.
@@ -200,7 +200,7 @@ namespace ZenviNia.GH.IFC
                 return;
 
             ZenviNia.Ifc.IfcSlabType ifcType = (ZenviNia.Ifc.IfcSlabType)typeGoo.Value;
-            ZenviNia.Ifc.IfcMaterialLayerSet matLayerSet = ifcType.Material;
+            ZenviNia.Ifc.IfcMaterialLayerSet matLayerSet = ifcType.MaterialLayerSet();
             double depth = offset - (matLayerSet == null ? 0 : matLayerSet.TotalThickness);
             Rhino.Geometry.Brep brep = null;
             if (goo.CastTo(out brep))

@@ -27,7 +27,7 @@ namespace ZenviNia.GH.IFC
             }
         }
         public ggCreateIfcAlignment2DHorizontalSegment_OBSOLETE()
-            : base(ZenviNia.Ifc.Version.CURRENT + "\tx_2D Horizontal Segment", "2D Horiz Segment", "2D Horizontal Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+            : base(Versioning.ggPrefix + "\tx_2D Horizontal Segment", "2D Horiz Segment", "2D Horizontal Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             }
         }
         public ggCreateIfcAlignment2DHorizontal_OBSOLETE()
-            : base(ZenviNia.Ifc.Version.CURRENT + "\tx_2D Horizontal", "2D Horizontal", "2D Horizontal", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+            : base(Versioning.ggPrefix + "\tx_2D Horizontal", "2D Horizontal", "2D Horizontal", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;

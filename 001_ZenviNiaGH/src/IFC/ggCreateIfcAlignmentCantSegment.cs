@@ -28,7 +28,7 @@ namespace ZenviNia.GH.IFC
         }
 
         public ggCreateIfcAlignmentCantSegment()
-          : base(ZenviNia.Ifc.Version.CURRENT + "\tx_Cant Segment", "Cant Segment", "Cant Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+          : base(Versioning.ggPrefix + "\tx_Cant Segment", "Cant Segment", "Cant Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.secondary;
@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
         }
 
         public ggAlignmentCantSegmentNonProjectedPlane()
-          : base(ZenviNia.Ifc.Version.CURRENT + "\txAlignmentCantSegmentNonProjectedPlane", "NonProjectedCantPln", "NonProjectedCantPln", prireVik.ModelIfc, prireVik.subPanelExample)
+          : base(Versioning.ggPrefix + "\txAlignmentCantSegmentNonProjectedPlane", "NonProjectedCantPln", "NonProjectedCantPln", prireVik.ModelIfc, prireVik.subPanelExample)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;

@@ -27,7 +27,7 @@ namespace ZenviNia.GH.IFC
             }
         }
         public ggCreateIfcCircularArcSegment2D_OBSOLETE()
-            : base(ZenviNia.Ifc.Version.CURRENT + "\tx_Circular Arc Segment 2D", "Circular Arc Segment 2D", "Circular Arc Segment 2D", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+            : base(Versioning.ggPrefix + "\tx_Circular Arc Segment 2D", "Circular Arc Segment 2D", "Circular Arc Segment 2D", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;

@@ -28,7 +28,7 @@ namespace ZenviNia.GH.IFC
             }
         }
         public ggCreateIfcLineSegment2D_OBSOLETE()
-            : base(ZenviNia.Ifc.Version.CURRENT + "\tx_Line 2D Segment", "Line 2D Segment", "Line 2D Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+            : base(Versioning.ggPrefix + "\tx_Line 2D Segment", "Line 2D Segment", "Line 2D Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;

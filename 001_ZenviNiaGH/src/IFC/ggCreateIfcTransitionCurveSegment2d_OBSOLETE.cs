@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
         }
 
         public ggCreateIfcTransitionCurveSegment2D_OBSOLETE()
-            : base(ZenviNia.Ifc.Version.CURRENT + "\tx_TransitionCurve Segment 2D", "Transition Segment", "Transition Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
+            : base(Versioning.ggPrefix + "\tx_TransitionCurve Segment 2D", "Transition Segment", "Transition Segment", prireVik.ModelIfc, prireVik.subPanelGeometricModel)
         {
         }
         public override GH_Exposure Exposure => GH_Exposure.hidden;

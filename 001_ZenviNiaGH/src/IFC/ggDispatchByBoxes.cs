@@ -82,7 +82,7 @@ namespace ZenviNia.GH.IFC
                 {
                     BreakDownAggregatedElements = aggregate
                 };
-                dm.DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate;
+                dm.DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.m_function;
 
                 // When recursive, every aggregated sub element is dispatched too, since the test
                 // accepts all elements.

@@ -67,7 +67,7 @@ namespace ZenviNia.GH.IFC
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
 					BreakDownAggregatedElements = aggregate,
-					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
+					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.m_function
 				};
 				// Planes are also passed unscaled.
 				var dispatched = dm.DispatchObject(od, dispatches, planes);

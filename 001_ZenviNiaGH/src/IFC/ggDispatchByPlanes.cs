@@ -63,7 +63,7 @@ namespace ZenviNia.GH.IFC
 				DispatchManager dm = new DispatchManager(od.Database.Tolerance)
 				{
 					BreakDownAggregatedElements = aggregate,
-					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.Delegate
+					DelegateEvaluateIsElementToSplit = delegateEvaluate == null ? null : delegateEvaluate.m_function
 				};
 				// The same planes are passed both as dispatch definitions and as the plane list.
 				var dispatched = dm.DispatchObject(od, dispatches, planes);

@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // The returned strings come straight from the object definition and are
                     // written as a flat list, although the output is declared as a tree.
-                    List<string> ss = od.DispatchElements(valueDelegate.Delegate, dispatchDelegate.Delegate);
+                    List<string> ss = od.DispatchElements(valueDelegate.m_function, dispatchDelegate.m_function);
                     DA.SetDataList(0, ss);
                 }
             }

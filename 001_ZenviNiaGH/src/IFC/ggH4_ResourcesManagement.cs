@@ -282,7 +282,7 @@ namespace ZenviNia.GH.IFC
 				IfcProductDefinitionShape ipds = pds;
 				// ShapeOfProduct can hold several entity kinds, so each item is wrapped by the
 				// generic converter rather than by one fixed wrapper type.
-				DA.SetDataList(3, from x in ipds.ShapeOfProduct select GH_IFCEntity.Convert(x));
+				DA.SetDataList(3, from x in ipds.ShapeOfProduct select GH_IFCEntity.Convert((BaseClassIfc)x));
 				DA.SetDataList(4, from x in ipds.HasShapeAspects select new GH_IFCGEntity( x));
 				}
 		}

@@ -8,6 +8,7 @@ using Rhino.Geometry;
 using Rhino.Geometry.Collections;
 using ZenviNia.Geometry;
 using ZenviNia.Ifc.Utilities;
+using ZenviNia.Ifc.Utilities.Dispatch;
 using Grasshopper.Kernel.Types;
 using Microsoft.VisualBasic;
 
@@ -67,7 +68,7 @@ namespace ZenviNia.GH.IFC
                 dds = dds.ConvertAll(x => x.Scale(scale));
             // The result holds one list of products per definition, in the same order as the
             // dispatch definitions passed in. Each list becomes its own branch below.
-            List<List<IfcProduct>> results = DM.Dispatch(od, dds, new List<Plane>());
+            List<List<IfcProduct>> results = DM.DispatchObject(od, dds, new List<Plane>());
             // Branches hang off the path of the first input, so each input item keeps its own
             // subtree and index i marks the definition.
             Grasshopper.Kernel.Data.GH_Path pth = DA.ParameterTargetPath(0);
@@ -139,7 +140,7 @@ namespace ZenviNia.GH.IFC
                     dd = new DispatchBrep(breps, tol) { Name = string.IsNullOrEmpty(space.Name) ? space.LongName : space.Name };
             }
             else if (gref.CastTo(out box))
-                dd = new DispatchBox(box, tol);
+                dd = new DispatchByBox(box, tol);
             else if (gref.CastTo(out brep))
                 dd = new DispatchBrep(brep, tol);
             else if (gref.CastTo(out pln))
@@ -149,9 +150,9 @@ namespace ZenviNia.GH.IFC
             // input has data.
             GH_IFCDelegate<IfcElement, bool> tst = null;
             if (DA.GetData(2, ref tst))
-                dd.DelegateAcceptElementAsIntersect = tst.Value;
+                dd.DelegateAcceptElementAsIntersect = tst.m_function;
             if (DA.GetData(3, ref tst))
-                dd.DelegateIsExcludedElement = tst.Value;
+                dd.DelegateIsExcludedElement = tst.m_function;
 
             // When no branch matched, dd is still null at this point and that null gets wrapped in
             // the output.
@@ -189,16 +190,16 @@ namespace ZenviNia.GH.IFC
                 ghop.BreakDown = breakDown;
             GH_IFCDelegate<IfcElement, bool> tst = null;
             if (DA.GetData(1, ref tst))
-                ghop.SplitElement = tst.Value;
+                ghop.SplitElement = tst.m_function;
             if (DA.GetData(2, ref tst))
-                ghop.BreakDownElement = tst.Value;
+                ghop.BreakDownElement = tst.m_function;
             if (DA.GetData(3, ref tst))
-                ghop.BreakDownSubElement = tst.Value;
+                ghop.BreakDownSubElement = tst.m_function;
             GH_IFCDelegate<IfcProduct, bool> tst2 = null;
             // The bounding-box test is typed on IfcProduct, unlike the other tests, which work on
             // IfcElement.
             if (DA.GetData(4, ref tst2))
-                ghop.BoundingBox = tst2.Value;
+                ghop.BoundingBox = tst2.m_function;
             DA.SetData(0, new GH_OptionsDispatch(ghop));
         }
         public override Guid ComponentGuid => new Guid("dfc9f66d-67c8-4a2b-bbd8-c7ffe9b7b1fd");
@@ -234,11 +235,11 @@ namespace ZenviNia.GH.IFC
                 ghop.BreakDown = breakDown;
             GH_IFCDelegate<IfcElement, bool> tst = null;
             if (DA.GetData(1, ref tst))
-                ghop.SplitElement = tst.Value;
+                ghop.SplitElement = tst.m_function;
             if (DA.GetData(2, ref tst))
-                ghop.BreakDownElement = tst.Value;
+                ghop.BreakDownElement = tst.m_function;
             if (DA.GetData(3, ref tst))
-                ghop.BreakDownSubElement = tst.Value;
+                ghop.BreakDownSubElement = tst.m_function;
             DA.SetData(0, new GH_OptionsDispatch(ghop));
         }
         public override Guid ComponentGuid => new Guid("4e8b2c71-9a3d-4f06-b5e2-7c1d0a96f3b8");

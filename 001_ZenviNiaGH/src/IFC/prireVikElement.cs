@@ -87,8 +87,8 @@ namespace ZenviNia.GH.IFC
                     DA.SetDataList(10, element.ConnectedTo.ConvertAll(x => GH_IFCElement.Convert(x.RelatedElement)));
                     // Related elements that are not products become null before conversion; what
                     // the converter returns for null is decided there.
-                    DA.SetDataList(11, element.IsInterferedByElements.ConvertAll(x => GH_IFCEntity.Convert(x.RelatedElement as IfcProduct)));
-                    DA.SetDataList(12, element.InterferesElements.ConvertAll(x => GH_IFCEntity.Convert(x.RelatedElement as IfcProduct)));
+                    DA.SetDataList(11, element.IsInterferedByElements.ConvertAll(x => GH_IFCEntity.Convert((BaseClassIfc)(x.RelatedElement as IfcProduct))));
+                    DA.SetDataList(12, element.InterferesElements.ConvertAll(x => GH_IFCEntity.Convert((BaseClassIfc)(x.RelatedElement as IfcProduct))));
                     // Feature elements that are not IfcElement are wrapped as null values rather
                     // than skipped.
                     DA.SetDataList(13, element.HasProjections.ConvertAll(x => new GH_IFCElement(x.RelatedFeatureElement as IfcElement)));

@@ -82,8 +82,8 @@ namespace ZenviNia.GH.IFC
 					System.Collections.Generic.List<ZenviNia.Ifc.IfcRelInterferesElements> interferes = element.IsInterferedByElements.ToList();
 					// Relations whose related element is not a product become a conversion of
 					// null.
-					DA.SetDataList(10, interferes.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));
-					DA.SetDataList(11, element.InterferesElements.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert(a.RelatedElement as ZenviNia.Ifc.IfcProduct))));
+					DA.SetDataList(10, interferes.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert((ZenviNia.Ifc.BaseClassIfc)(a.RelatedElement as ZenviNia.Ifc.IfcProduct)))));
+					DA.SetDataList(11, element.InterferesElements.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelInterferesElements, GH_IFCEntity>(a => GH_IFCEntity.Convert((ZenviNia.Ifc.BaseClassIfc)(a.RelatedElement as ZenviNia.Ifc.IfcProduct)))));
 					DA.SetDataList(12, element.HasProjections.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelProjectsElement, GH_IFCElement>(a => new GH_IFCElement(a.RelatedFeatureElement))));
 					DA.SetDataList(13, element.ReferencedInStructures.ConvertAll(new System.Converter<ZenviNia.Ifc.IfcRelReferencedInSpatialStructure, GH_IFCSpatialElement>(a => GH_IFCSpatialElement.FromSpatialElement(a.RelatingStructure))));
 					// With no containment relation, this output stays empty; outputs are addressed

@@ -94,9 +94,9 @@ namespace ZenviNia.GH.IFC
             DA.SetDataList(8, from a in ifcElement.ConnectedTo
                               select GH_IFCElement.Convert(a.RelatedElement));
             DA.SetDataList(9, from a in ifcElement.IsInterferedByElements
-                              select GH_IFCEntity.Convert(a.RelatedElement as IfcProduct));
+                              select GH_IFCEntity.Convert((BaseClassIfc)(a.RelatedElement as IfcProduct)));
             DA.SetDataList(10, from a in ifcElement.InterferesElements
-                               select GH_IFCEntity.Convert(a.RelatedElement as IfcProduct));
+                               select GH_IFCEntity.Convert((BaseClassIfc)(a.RelatedElement as IfcProduct)));
             // Every feature element is cast to an element here, so a feature that is not an
             // element throws.
             DA.SetDataList(11, from a in ifcElement.HasProjections

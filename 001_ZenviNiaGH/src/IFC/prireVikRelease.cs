@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                         Func<Ifc.IfcElement, string> remap = null;
                         GH_IFCDelegate<Ifc.IfcElement, string> remapper = null;
                         if (DA.GetData(4, ref remapper))
-                            remap = remapper.Delegate;
+                            remap = remapper.m_function;
 
                         Ifc.DuplicateOptions options = new Ifc.DuplicateOptions(tolerance);
                         // Releases not listed below, including the default IFC4X3_RC2, fall
@@ -238,7 +238,7 @@ namespace ZenviNia.GH.IFC
                 if(DA.GetData(1, ref ifcFilter))
                 {
                     string desc = ifcFilter.Description;
-                    filter = ifcFilter.Delegate;               
+                    filter = ifcFilter.m_function;               
                 }
                 else
                     filter = e => e.ContainsElements.Count > 0;
@@ -309,11 +309,11 @@ namespace ZenviNia.GH.IFC
                             // Each element value is cast to IfcSpatialElement before the call.
                             // insertFailed starts empty and collects the products for which no
                             // required host was detected.
-                            List<Ifc.IfcSpatialElement> nne = spatial.DetectSpatialHosts(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.Delegate, breakicl, tolerance, ref insertFailed);
+                            List<Ifc.IfcSpatialElement> nne = spatial.DetectSpatialHosts(elementsGH.Select(x => x.Value as Ifc.IfcSpatialElement), insertDelegate.m_function, breakicl, tolerance, ref insertFailed);
                             // The first output lists the spatial elements returned by the
                             // insertion. Failed products go only to the second output.
                             DA.SetDataList(0, nne.Select(x => GH_IFCSpatialElement.FromSpatialElement(x)));
-                            DA.SetDataList(1, insertFailed.Select(x => GH_IFCEntity.Convert(x)));
+                            DA.SetDataList(1, insertFailed.Select(x => GH_IFCEntity.Convert((Ifc.BaseClassIfc)x)));
                         }
                     }
                 }

@@ -197,7 +197,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCDelegate<IfcElement, bool> filterElement = null;
             if(!DA.GetData(1, ref filterElement))
                 return;
-            Func<IfcElement, bool> fFilter = filterElement.Value;
+            Func<IfcElement, bool> fFilter = filterElement.m_function;
             List<GH_IFCElement> accepted = new List<GH_IFCElement>();
             List<GH_IFCElement> rejected = new List<GH_IFCElement>();
             foreach (GH_IFCElement geIFC in elements)

@@ -503,6 +503,39 @@ namespace ZenviNia.Ifc
 				usage.Associate(this);
 			}
 		}
+		/// <summary>
+		/// A wall along a curve in plan: its section (the layers of the type, or the width when it
+		/// has no layer set, by the height up from the curve) swept along the curve, kept upright.
+		/// Each plane clips the wall (the side its normal points to is removed).
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Curve axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			DatabaseIfc db = mDatabase;
+			IfcMaterialLayerSet layerSet = null;
+			if (type != null)
+			{
+				setRelatingType(type);
+				layerSet = type.MaterialSelect as IfcMaterialLayerSet;
+			}
+			double thickness = layerSet == null ? width : layerSet.getThickness();
+			Plane pln = new Plane(axis.PointAtStart, Vector3d.XAxis, Vector3d.YAxis);
+			Curve local = axis.DuplicateCurve();
+			local.Transform(Transform.ChangeBasis(Plane.WorldXY, pln));
+			IfcBoundedCurve directrix = IfcBoundedCurve.convertToIFCCurve(db, local, new IfcRepresentationItem.ConvertCurveOptions(db), genData) as IfcBoundedCurve;
+			// The section's X runs up (the fixed reference), its Y across the curve; it is centred
+			// halfway up the wall, on the curve.
+			IfcRectangleProfileDef profile = new IfcRectangleProfileDef(db, "", height, thickness) { Position = new IfcAxis2Placement2D(db, new Point2d(height / 2, 0), Vector2d.XAxis) };
+			genData.Add(profile.StepId);
+			IfcFixedReferenceSweptAreaSolid swept = new IfcFixedReferenceSweptAreaSolid(profile, directrix, Vector3d.ZAxis, genData);
+			genData.Add(swept.StepId);
+			setLinearBody(swept, pln, clippings, genData);
+			if (layerSet != null)
+			{
+				IfcMaterialLayerSetUsage usage = new IfcMaterialLayerSetUsage(layerSet, IfcLayerSetDirectionEnum.AXIS2, reverse ? IfcDirectionSenseEnum.NEGATIVE : IfcDirectionSenseEnum.POSITIVE, reverse ? thickness / 2 : -thickness / 2);
+				genData.Add(usage.StepId);
+				usage.Associate(this);
+			}
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
