@@ -287,14 +287,7 @@ namespace ZenviNia.Ifc
 			List<IfcSegment> curveSegments = new List<IfcSegment>();
 			foreach (IfcAlignmentCantSegment segment in CantSegments)
 			{
-				double start = (segment.StartCantLeft + segment.StartCantRight) / 2;
-				double end = (double.IsNaN(segment.EndCantLeft) ? segment.StartCantLeft : segment.EndCantLeft) / 2 + (double.IsNaN(segment.EndCantRight) ? segment.StartCantRight : segment.EndCantRight) / 2;
-				Vector2d direction = new Vector2d(segment.HorizontalLength, end - start);
-				double length = direction.Length;
-				direction.Unitize();
-				IfcAxis2Placement2D placement = new IfcAxis2Placement2D(mDatabase, new Point2d(segment.StartDistAlong, start), direction);
-				IfcLine line = new IfcLine(new IfcCartesianPoint(mDatabase, 0, 0), new IfcVector(new IfcDirection(mDatabase, 1, 0), 1));
-				IfcCurveSegment curveSegment = new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, placement, 0, length, line);
+				IfcCurveSegment curveSegment = segment.generateCurveSegment(IfcTransitionCode.CONTINUOUS);
 				IfcLinearElement.setAxis(segment.mDesignerOf, curveSegment, ShapeRepresentationType.Segment);
 				curveSegments.Add(curveSegment);
 			}
@@ -672,6 +665,22 @@ namespace ZenviNia.Ifc
 			mEndCantRight = endCantRight;
 			mPredefinedType = predefinedType;
 		}
+		/// <summary>
+		/// The curve segment of this segment in the distance-cant plane: a line from its mean start
+		/// cant to its mean end cant over its length.
+		/// </summary>
+		internal IfcCurveSegment generateCurveSegment(IfcTransitionCode transition)
+		{
+			DatabaseIfc db = mDatabase;
+			double start = (mStartCantLeft + mStartCantRight) / 2;
+			double end = (double.IsNaN(mEndCantLeft) ? mStartCantLeft : mEndCantLeft) / 2 + (double.IsNaN(mEndCantRight) ? mStartCantRight : mEndCantRight) / 2;
+			Vector2d direction = new Vector2d(mHorizontalLength, end - start);
+			double length = direction.Length;
+			direction.Unitize();
+			IfcAxis2Placement2D placement = new IfcAxis2Placement2D(db, new Point2d(mStartDistAlong, start), direction);
+			IfcLine line = new IfcLine(new IfcCartesianPoint(db, 0, 0), new IfcVector(new IfcDirection(db, 1, 0), 1));
+			return new IfcCurveSegment(transition, placement, 0, length, line);
+		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			string str = base.BuildStringSTEP(release);
@@ -829,6 +838,33 @@ namespace ZenviNia.Ifc
 		internal IfcAlignment2DHorizontal() : base() { }
 		internal IfcAlignment2DHorizontal(DatabaseIfc db, IfcAlignment2DHorizontal a, DuplicateOptions options) : base(db, a, options) { mStartDistAlong = a.mStartDistAlong; mSegments.AddRange(a.mSegments.Select(x => db.Factory.Duplicate(x, options))); }
 		public IfcAlignment2DHorizontal(IEnumerable<IfcAlignment2DHorizontalSegment> segments) : base(segments.First().Database) { mSegments.AddRange(segments); }
+		/// <summary>
+		/// A segment for each part of the curve, in plan, in the curve's order: a line segment for a
+		/// linear part, a circular arc segment for an arc. The ids of the new entities are added to
+		/// ids; a part that is neither, within the database's tolerance, throws.
+		/// </summary>
+		public IfcAlignment2DHorizontal(DatabaseIfc db, Curve curve, List<int> ids) : base(db)
+		{
+			double tolerance = db.Tolerance;
+			foreach (Curve part in curve.DuplicateSegments())
+			{
+				Point3d start = part.PointAtStart;
+				IfcCartesianPoint point = new IfcCartesianPoint(db, start.X, start.Y);
+				double direction = IfcAlignmentHorizontalSegment.DirectionFromTangent(part.TangentAtStart);
+				IfcCurveSegment2D segment = null;
+				Arc arc;
+				if (part.IsLinear(tolerance))
+					segment = new IfcLineSegment2D(point, direction, part.GetLength());
+				else if (part.TryGetArc(out arc, tolerance))
+					segment = new IfcCircularArcSegment2D(point, direction, arc.Length, arc.Radius, arc.Plane.ZAxis.Z > 0);
+				else
+					throw new ArgumentException("Curve part is neither a line nor an arc");
+				IfcAlignment2DHorizontalSegment horizontalSegment = new IfcAlignment2DHorizontalSegment(segment);
+				ids.AddRange(new int[] { point.StepId, segment.StepId, horizontalSegment.StepId });
+				mSegments.Add(horizontalSegment);
+			}
+			ids.Add(StepId);
+		}
 		/// <summary>
 		/// The point at the distance along the alignment (from StartDistAlong where it is set), on
 		/// the segment that spans it; Point2d.Unset beyond the last.
