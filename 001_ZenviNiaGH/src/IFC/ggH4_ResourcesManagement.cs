@@ -52,21 +52,21 @@ namespace ZenviNia.GH.IFC
 				DA.SetDataList(1, from x in wc.Controls from y in x.RelatedObjects select GH_IFCObjectDefinition.Convert(y));
 				// Unset dates are held as DateTime.MinValue, so that value is skipped and the
 				// output stays empty rather than showing year 1.
-				if (wc.mCreationDate != System.DateTime.MinValue)
-					DA.SetData(2, new GH_Time(wc.mCreationDate));
+				if (IfcDateTime.ToDateTime(wc.mCreationDate) != System.DateTime.MinValue)
+					DA.SetData(2, new GH_Time(IfcDateTime.ToDateTime(wc.mCreationDate)));
 				DA.SetDataList(3, from x in wc.Creators select new GH_IFCPerson(x));
 				DA.SetData(4, wc.Purpose);
-				// Duration, total float and the user-defined type use ggUtils.UNSET to mean "not
+				// Duration and total float are null, the user-defined type ggUtils.UNSET, when "not
 				// given"; only real values reach the outputs.
-				if (wc.mDuration != ggUtils.UNSET)
-					DA.SetData(5, wc.mDuration);
-				if (wc.mTotalFloat != ggUtils.UNSET)
-					DA.SetData(6, wc.mTotalFloat);
-				if (wc.mStartTime != System.DateTime.MinValue)
-					DA.SetData(7, new GH_Time(wc.mStartTime));
-				if (wc.mFinishTime != System.DateTime.MinValue)
-					DA.SetData(8, new GH_Time(wc.mFinishTime));
-				if (wc.mWorkControlType != IfcWorkControlTypeEnum.UNSET)
+				if (wc.mDuration != null)
+					DA.SetData(5, wc.mDuration.ValueString);
+				if (wc.mTotalFloat != null)
+					DA.SetData(6, wc.mTotalFloat.ValueString);
+				if (IfcDateTime.ToDateTime(wc.mStartTime) != System.DateTime.MinValue)
+					DA.SetData(7, new GH_Time(IfcDateTime.ToDateTime(wc.mStartTime)));
+				if (IfcDateTime.ToDateTime(wc.mFinishTime) != System.DateTime.MinValue)
+					DA.SetData(8, new GH_Time(IfcDateTime.ToDateTime(wc.mFinishTime)));
+				if (wc.mWorkControlType != IfcWorkControlTypeEnum.NOTDEFINED)
 					DA.SetData(9, wc.mWorkControlType.ToString());
 				if (wc.mUserDefinedControlType != ggUtils.UNSET)
 					DA.SetData(10, wc.mUserDefinedControlType);

@@ -418,6 +418,20 @@ namespace ZenviNia.Ifc
 		public IfcDateTime(string dateTime) : base(dateTime) { }
 		public static string FormatSTEP(DateTime dateTime) { return dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture); }
 		public static DateTime ParseSTEP(string str) { return DateTime.Parse(str.Trim('\''), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal); }
+		/// <summary>
+		/// The date and time the select holds (a date alone at midnight); DateTime.MinValue for none.
+		/// </summary>
+		public static DateTime ToDateTime(IfcDateTimeSelect select)
+		{
+			if (select is IfcDateTime text)
+				return ParseSTEP(text.ValueString);
+			IfcCalendarDate date = select as IfcCalendarDate ?? (select as IfcDateAndTime)?.mDateComponent;
+			if (date == null)
+				return DateTime.MinValue;
+			IfcLocalTime time = (select as IfcDateAndTime)?.mTimeComponent;
+			DateTime result = new DateTime(date.mYearComponent, date.mMonthComponent, date.mDayComponent);
+			return time == null ? result : result.AddHours(time.mHourComponent).AddMinutes(time.mMinuteComponent).AddSeconds(time.mSecondComponent);
+		}
 	}
 	/// <summary>
 	/// A time of day as text hh:mm:ss (IFC4).
