@@ -115,6 +115,30 @@ namespace ZenviNia.Ifc
 			db.Factory.Duplicate(this, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = !single });
 			return db.WriteFile(path);
 		}
+		/// <summary>
+		/// The elements below the definition that dispatch accepts, each copied (with its hosts) into
+		/// a new database for the key that value gives it: the models as STEP text, one for each key
+		/// in the order the keys first come.
+		/// </summary>
+		internal List<string> DispatchElements(Func<IfcElement, string> value, Func<IfcElement, bool> dispatch)
+		{
+			Dictionary<string, DatabaseIfc> models = new Dictionary<string, DatabaseIfc>();
+			List<string> keys = new List<string>();
+			foreach (IfcElement element in Extract<IfcElement>())
+			{
+				if (!dispatch(element))
+					continue;
+				string key = value(element);
+				if (!models.TryGetValue(key, out DatabaseIfc db))
+				{
+					db = new DatabaseIfc(mDatabase);
+					models.Add(key, db);
+					keys.Add(key);
+				}
+				db.Factory.Duplicate(element, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = false });
+			}
+			return keys.ConvertAll(x => models[x].ToString(FormatIfcSerialization.STEP));
+		}
 
 		protected IfcObjectDefinition() : base() { }
 		protected IfcObjectDefinition(DatabaseIfc db) : base(db) { }
