@@ -138,6 +138,17 @@ namespace ZenviNia.Ifc
 				rel.RelatedObjects.Add(related);
 		}
 		public IfcClassificationReference FindItem(string name, bool recursive) { return IfcClassificationReference.findItem(mHasReferences, name, recursive); }
+		/// <summary>
+		/// The Uniclass 2015 classification with its tables, read from Uniclass2015.ifc beside this
+		/// assembly (none ships with it); null when there is no such file or classification.
+		/// </summary>
+		public static IfcClassification Uniclass2015()
+		{
+			string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(IfcClassification).Assembly.Location), "Uniclass2015.ifc");
+			if (!System.IO.File.Exists(path))
+				return null;
+			return new DatabaseIfc(path).OfType<IfcClassification>().FirstOrDefault(x => x.Name.StartsWith("Uniclass", StringComparison.OrdinalIgnoreCase));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -924,6 +924,21 @@ namespace ZenviNia.Ifc
 		}
 		public IfcLShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double thickness) : base(db, name) { mDepth = depth; mWidth = width; mThickness = thickness; }
 		/// <summary>
+		/// Both legs of an L shape have the one Thickness (in every release); a flange thickness
+		/// is taken only when it is 0 (not given) or the same. A radius of 0 (a sharp edge) is
+		/// left unset.
+		/// </summary>
+		internal IfcLShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double thickness, double flangeThickness, double filletRadius, double edgeRadius, List<int> addedEntities) : base(db, name, addedEntities)
+		{
+			if (flangeThickness > 0 && Math.Abs(flangeThickness - thickness) > db.Tolerance)
+				throw new ArgumentException("IfcLShapeProfileDef has one Thickness for both legs: flange thickness " + flangeThickness + " differs from " + thickness);
+			mDepth = depth; mWidth = width; mThickness = thickness;
+			if (filletRadius > 0)
+				mFilletRadius = filletRadius;
+			if (edgeRadius > 0)
+				mEdgeRadius = edgeRadius;
+		}
+		/// <summary>
 		/// The outline without fillets, centred on its bounding box.
 		/// </summary>
 		protected override List<Curve> getProfileCurves(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)

@@ -781,6 +781,23 @@ namespace ZenviNia.Ifc
 		internal IfcRoof(DatabaseIfc db, IfcRoof e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
 		public IfcRoof(DatabaseIfc db) : base(db) { }
 		public IfcRoof(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
+		/// <summary>
+		/// From a planar boundary (a closed curve or a face), moved by the offset along its normal: the
+		/// boundary extruded by the thickness of the type's layer set, on the side of the normal when
+		/// positive.
+		/// </summary>
+		public IfcRoof(IfcProduct host, IfcRoofType type, Curve boundary, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Roof", options, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
+		public IfcRoof(IfcProduct host, IfcRoofType type, Brep face, double offset, bool positive, List<Plane> clippings, IfcRepresentationItem.ConvertCurveOptions options, List<int> genData) : base(host, null, null)
+		{
+			Plane pln = Plane.Unset;
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, face, offset, "Roof", options, Vector3d.ZAxis, genData, ref pln);
+			setStandardCase(profile, type, 0, positive, pln, clippings, genData);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

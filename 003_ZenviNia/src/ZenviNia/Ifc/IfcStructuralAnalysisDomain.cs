@@ -336,6 +336,10 @@ namespace ZenviNia.Ifc
 		internal IfcStructuralPointConnection() : base() { }
 		internal IfcStructuralPointConnection(DatabaseIfc db, IfcStructuralPointConnection c, DuplicateOptions options) : base(db, c, options) { if (c.mConditionCoordinateSystem != null) mConditionCoordinateSystem = db.Factory.Duplicate(c.mConditionCoordinateSystem, options); }
 		public IfcStructuralPointConnection(IfcStructuralAnalysisModel model, IfcBoundaryCondition condition) : base(model) { mAppliedCondition = condition; }
+		/// <summary>
+		/// How many components hold the connection from their last solution (not written to file).
+		/// </summary>
+		internal int ReferenceCount { get; set; }
 
 		protected override string BuildStringSTEP(ReleaseVersion release) { return base.BuildStringSTEP(release) + (release < ReleaseVersion.IFC4 ? "" : "," + GeometryStep.Link(mConditionCoordinateSystem)); }
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
