@@ -386,7 +386,7 @@ namespace ZenviNia.GH.IFC
                     // The type name is passed to Convert as given. The output wraps the result of
                     // Convert, which can be a different instance from the input.
                     IfcElement elementOut = element.Convert(inValue);
-                    DA.SetData(0, GH_IFCEntity.Convert(elementOut));
+                    DA.SetData(0, GH_IFCEntity.Convert((BaseClassIfc)elementOut));
                 }
 
             }

@@ -1248,6 +1248,10 @@ namespace ZenviNia.Ifc
 		internal SET<IfcRelConnectsPortToElement> mHasPorts = new SET<IfcRelConnectsPortToElement>();
 
 		public string Tag { get { return mTag; } set { mTag = value ?? ""; } }
+		/// <summary>
+		/// The element as one of the element class named (as IfcBeam), in its place.
+		/// </summary>
+		internal IfcElement Convert(string className) { return changeClass<IfcElement>(className); }
 		public SET<IfcRelFillsElement> FillsVoids { get { return mFillsVoids; } }
 		public SET<IfcRelConnectsElements> ConnectedTo { get { return mConnectedTo; } }
 		public SET<IfcRelInterferesElements> IsInterferedByElements { get { return mIsInterferedByElements; } }
@@ -1790,6 +1794,10 @@ namespace ZenviNia.Ifc
 		/// The layer set of the type's material; null when its material is no layer set.
 		/// </summary>
 		internal IfcMaterialLayerSet getMaterialLayerSet() { return MaterialSelect as IfcMaterialLayerSet; }
+		/// <summary>
+		/// The type as one of the element type class named (as IfcBeamType), in its place.
+		/// </summary>
+		internal IfcElementType Morph(string className) { return changeClass<IfcElementType>(className); }
 		/// <summary>
 		/// The materials associated with the type itself.
 		/// </summary>

@@ -63,6 +63,28 @@ namespace ZenviNia.Ifc
 			else if (db.Factory.Options.GenerateOwnerHistory)
 				mOwnerHistory = db.Factory.OwnerHistoryAdded;
 		}
+		/// <summary>
+		/// An entity of the class named (in any case, as IfcWall) in this one's place: it takes its
+		/// instance number in the database (so what refers to this one refers to it in a file written
+		/// after) and the attributes and relationships of the classes the two share. Null when the
+		/// name is no concrete class of the kind T.
+		/// </summary>
+		internal T changeClass<T>(string className) where T : IfcRoot
+		{
+			T result = string.IsNullOrEmpty(className) ? null : DatabaseIfc.Construct(className) as T;
+			if (result == null)
+				return null;
+			Type common = GetType();
+			while (!common.IsAssignableFrom(result.GetType()))
+				common = common.BaseType;
+			for (Type type = common; type != typeof(BaseClassIfc); type = type.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					field.SetValue(result, field.GetValue(this));
+			}
+			ReplaceDatabase(result);
+			return result;
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{

@@ -22,6 +22,20 @@ namespace ZenviNia.Ifc
         {
             return ConvertBrepChecked(db, brep, options, genData, generated);
         }
+        /// <summary>
+        /// A tube: a disk of the radius (holed by the inner radius unless it is NaN) swept along the
+        /// curve converted within the tolerances, from the start parameter of the directrix on. The
+        /// ids of the new entities are added to ids; null when the curve can't be converted.
+        /// </summary>
+        internal static IfcGeometricRepresentationItem makeFacetedSweptDiskSolid(DatabaseIfc db, Curve curve, double radius, double innerRadius, double start, double tol, double angTol, List<int> ids)
+        {
+            IfcBoundedCurve directrix = IfcBoundedCurve.convertToIFCCurve(db, curve, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angTol), ids);
+            if (directrix == null)
+                return null;
+            IfcSweptDiskSolid solid = new IfcSweptDiskSolid(directrix, radius, innerRadius) { StartParam = start };
+            ids.Add(solid.StepId);
+            return solid;
+        }
         internal static IfcGeometricRepresentationItem ConvertBrepChecked(DatabaseIfc m_DB, Brep brep, GeometryToIfcOptions options,
                                                                             List<int> genData, List<BaseClassIfc> generated)
         {
