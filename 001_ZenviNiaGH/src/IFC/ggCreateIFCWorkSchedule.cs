@@ -86,38 +86,37 @@ namespace ZenviNia.GH.IFC
                         ws.Creators.AddRange(ids.Select(x => x.Value as IfcPerson)); 
                     if (DA.GetData(6, ref Purpose))
                         ws.Purpose = Purpose;
-                    // Releases older than IFC4 store duration, float and times in the older form:
-                    // durations through CreateDuration and times as date-time select entities.
-                    // IFC4 and later take a string or DateTime directly.
+                    // Releases older than IFC4 store times as date-time entities, IFC4 and later as
+                    // text; duration and float are an IfcDuration in either.
                     bool IFC2x3 = ws.Database.Release < ReleaseVersion.IFC4;
                     if (DA.GetData(7, ref paramDuration))
                     {
-                        // In this branch the Value must be an IfcDuration, or the "as" cast yields
-                        // null before CreateDuration is called.
+                        // The Value must be an IfcDuration, or the "as" cast leaves the duration
+                        // unset.
                         if (IFC2x3)
-                            ws.mSSDuration = (paramDuration.Value as IfcDuration).CreateDuration();
+                            ws.mDuration = paramDuration.Value as IfcDuration;
                         else
-                            ws.mDuration = paramDuration.Value.ToString();
+                            ws.mDuration = paramDuration.Value as IfcDuration;
                     }
                     if (DA.GetData(8, ref totalfloat))
                     {
                         if (IFC2x3)
-                            ws.mSSTotalFloat = (totalfloat.Value as IfcDuration).CreateDuration();
+                            ws.mTotalFloat = totalfloat.Value as IfcDuration;
                         else
-                            ws.mTotalFloat = totalfloat.Value.ToString();
+                            ws.mTotalFloat = totalfloat.Value as IfcDuration;
                     }
                     if(IFC2x3)
-                        ws.mSSStartTime = IfcDateTime.CreateDateTimeSelect(mDB, start.Value, ixLines);
+                        ws.mStartTime = IfcDateTime.CreateDateTimeSelect(mDB, start.Value, ixLines);
                     else
-                        ws.mStartTime = start.Value;
+                        ws.mStartTime = new IfcDateTime(start.Value);
                     // Unlike Start, Finish is written only when the input actually arrives;
                     // otherwise the finish time is left unset.
                     if (DA.GetData(10, ref finish))
                     {
                         if (IFC2x3)
-                            ws.mSSFinishTime = IfcDateTime.CreateDateTimeSelect(mDB, finish.Value, ixLines);
+                            ws.mFinishTime = IfcDateTime.CreateDateTimeSelect(mDB, finish.Value, ixLines);
                         else                              
-                            ws.mFinishTime = finish.Value;
+                            ws.mFinishTime = new IfcDateTime(finish.Value);
                     }
                     // The host is tested as a Grasshopper wrapper type, so a raw IFC entity
                     // wrapped in a plain GH_IFCGEntity falls through to the error branch.
