@@ -928,10 +928,9 @@ namespace ZenviNia.Ifc
 		/// is taken only when it is 0 (not given) or the same. A radius of 0 (a sharp edge) is
 		/// left unset.
 		/// </summary>
-		internal IfcLShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double thickness, double flangeThickness, double filletRadius, double edgeRadius, List<int> addedEntities) : base(db, name, addedEntities)
+		internal IfcLShapeProfileDef(DatabaseIfc db, string name, double depth, double width, double thickness, double flangeThickness, double filletRadius, double edgeRadius, List<int> addedEntities)
+			: base(db, flangeThickness > 0 && Math.Abs(flangeThickness - thickness) > db.Tolerance ? throw new ArgumentException("IfcLShapeProfileDef has one Thickness for both legs: flange thickness " + flangeThickness + " differs from " + thickness) : name, addedEntities)
 		{
-			if (flangeThickness > 0 && Math.Abs(flangeThickness - thickness) > db.Tolerance)
-				throw new ArgumentException("IfcLShapeProfileDef has one Thickness for both legs: flange thickness " + flangeThickness + " differs from " + thickness);
 			mDepth = depth; mWidth = width; mThickness = thickness;
 			if (filletRadius > 0)
 				mFilletRadius = filletRadius;
