@@ -16,8 +16,6 @@ using Rhino.DocObjects;
 using Rhino.Display;
 using Rhino.UI;
 using Rhino.UI.Controls;
-using ggGlobal;
-using ggGHwpf;
 using ZenviNia.Ifc;
 using ZenviNia.SolviFen;
 

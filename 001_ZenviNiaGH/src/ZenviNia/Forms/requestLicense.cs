@@ -23,14 +23,14 @@ namespace ZenviNia.Forms
 
         public requestLicense()
         {
-            if (!GGUtil.Instance.IsLined())
+            if (!System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
                 return;
 
             InitializeComponent();
 
             if (GGRhinoUtil.Instance.IsRunningOnOSX())
                 infoLabel.Text = "Unable to get client name in OSX. Please click the link above";
-            client = keyText.Text = GGUtil.GetClient(DalmeLio.Brand, DalmeLio.App);
+            client = keyText.Text = FileValidator.ayx(DalmeLio.Brand, DalmeLio.App);
         }
 
         private void RequestLicense_Load(object sender, EventArgs e)
@@ -49,7 +49,7 @@ namespace ZenviNia.Forms
                 Process p = new Process();
                 string url = "mailto:info@vendor.example?subject=gdalmeLio%20license%20request";
                 if (string.IsNullOrEmpty(client))
-                    client = keyText.Text = GGUtil.GetClient(DalmeLio.Brand, DalmeLio.App);
+                    client = keyText.Text = FileValidator.ayx(DalmeLio.Brand, DalmeLio.App);
                 url = url + "&body=%0AClient%20" + client;
 
                 p.StartInfo.FileName = url;
@@ -62,11 +62,11 @@ namespace ZenviNia.Forms
         }
         private void RetrieveButton_Click(object sender, EventArgs e)
         {
-            GGUtil.Instance.GetLicense();
+            FileValidator.Validator.azx();
         }
         private void TestButton_Click(object sender, EventArgs e)
         {
-            GGUtil.Instance.TestLicense();
+            FileValidator.Validator.Validate();
         }
         private void CloseButton_Click(object sender, EventArgs e)
         {
