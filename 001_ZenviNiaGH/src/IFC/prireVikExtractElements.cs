@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Rhino.Geometry;
 using ZenviNia.Ifc;
+using Utilities = ZenviNia.Ifc.Utilities;
 using System.Drawing;
 using Grasshopper;
 using Grasshopper.Kernel.Special;
@@ -88,7 +89,7 @@ namespace ZenviNia.GH.IFC
                 options.RecurseSubElements = DoExtract;
 
                 // Every filter is wrapped with an empty name, so only its delegate is used.
-                List<Utilities.FilterDelegate<IfcElement>> LLFunctions = functions.ConvertAll(x => new Utilities.FilterDelegate<IfcElement>("", x.Value));
+                List<Utilities.FilterDelegate<IfcElement>> LLFunctions = functions.ConvertAll(x => new Utilities.FilterDelegate<IfcElement>("", x.m_function));
 
                 GH_IFCProduct gh_product = null;
                 if (!DA.GetData(0, ref gh_product))
