@@ -149,6 +149,23 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void TreeViewShowsProjectBuildingStoreyAndWall()
+		{
+			Licensed(true);
+			Assert.True(GGRhinoUtil.Instance.LoadIFC(TestModel.Write("tree.ifc")));
+			ZenviNia.Forms.TreeNodeBaseIfc Child(ZenviNia.Forms.TreeNodeBaseIfc node, string name)
+			{
+				// Count is what the grid reads to expand a node; group nodes are looked through.
+				if (node == null || node.Count == 0)
+					return null;
+				return node.Children.OfType<ZenviNia.Forms.TreeNodeBaseIfc>().Select(x => x.DataItem is IfcRoot r && r.Name == name ? x : x.DataItem is TreeGroup ? Child(x, name) : null).FirstOrDefault(x => x != null);
+			}
+			ZenviNia.Forms.TreeNodeBaseIfc project = GGRhinoUtil.Instance.ActiveDatabase.Context.RequestRootNode(null, false, "");
+			Assert.Equal("Project", ((IfcRoot)project.DataItem).Name);
+			Assert.NotNull(Child(Child(Child(project, "Building"), "Level 1"), "Wall 1"));
+		}
+
+		[Fact]
 		public void BcfZipAndUnzipRoundTheFolder()
 		{
 			string folder = Path.Combine(TestModel.Folder, "issues");

@@ -79,14 +79,16 @@ namespace ZenviNia.Ifc
 		public SET<IfcRelAssociates> HasAssociations { get { return mHasAssociations; } }
 		public override ZenviNia.Forms.TreeNodeBaseIfc RequestRootNode(ZenviNia.Forms.TreeNodeBaseIfc node, bool expand, string prefix)
 		{
-			return base.RequestRootNode(node, expand || mIsNestedBy.Count > 0, prefix);
+			return base.RequestRootNode(node, expand || mIsNestedBy.Count > 0 || mIsDecomposedBy.Count > 0, prefix);
 		}
 		/// <summary>
-		/// The objects nested in this one are shown under a node of their own.
+		/// The objects this one is decomposed into are shown under it, the objects nested in it under
+		/// a node of their own.
 		/// </summary>
 		public override void RequestNodes(Eto.Forms.TreeGridView treeView, ZenviNia.Forms.TreeNodeBaseIfc node)
 		{
 			base.RequestNodes(treeView, node);
+			addNodes(mIsDecomposedBy.SelectMany(x => x.RelatedObjects), "", node);
 			List<BaseClassIfc> nested = mIsNestedBy.SelectMany(x => x.RelatedObjects).OfType<BaseClassIfc>().ToList();
 			if (nested.Count > 0)
 				addGroupNode(new NestedReference(nested), node);
