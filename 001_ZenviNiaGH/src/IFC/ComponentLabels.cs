@@ -389,8 +389,8 @@ namespace ZenviNia.GH
 	}
 	internal static class ggComponentGuids
 	{
-		internal static string BeamStandardCase() { return nameof(BeamStandardCase); }
-		internal static string BuiltSystem() { return nameof(BuiltSystem); }
+		internal static string BeamStandardCase() { return LabelGuid.Of(nameof(ggComponentGuids) + "." + nameof(BeamStandardCase)); }
+		internal static string BuiltSystem() { return LabelGuid.Of(nameof(ggComponentGuids) + "." + nameof(BuiltSystem)); }
 	}
 	internal static class ggConstants
 	{
@@ -1259,11 +1259,11 @@ namespace ZenviNia.GH.IFC
 		internal const string bs = nameof(bs);
 		internal const string bt = nameof(bt);
 		internal const string bu = nameof(bu);
-		internal const string c_Ccpsv = nameof(c_Ccpsv);
-		internal const string c_Cpbv = nameof(c_Cpbv);
-		internal const string c_Icpev = nameof(c_Icpev);
-		internal const string c_Icplv = nameof(c_Icplv);
-		internal const string c_Mpsv = nameof(c_Mpsv);
+		internal static readonly string c_Ccpsv = LabelGuid.Of(nameof(Environment) + "." + nameof(c_Ccpsv));
+		internal static readonly string c_Cpbv = LabelGuid.Of(nameof(Environment) + "." + nameof(c_Cpbv));
+		internal static readonly string c_Icpev = LabelGuid.Of(nameof(Environment) + "." + nameof(c_Icpev));
+		internal static readonly string c_Icplv = LabelGuid.Of(nameof(Environment) + "." + nameof(c_Icplv));
+		internal static readonly string c_Mpsv = LabelGuid.Of(nameof(Environment) + "." + nameof(c_Mpsv));
 		internal const string cy = nameof(cy);
 		internal const string cz = nameof(cz);
 		internal const string da = nameof(da);

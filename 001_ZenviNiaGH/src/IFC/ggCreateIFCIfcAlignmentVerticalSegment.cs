@@ -22,6 +22,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddNumberParameter("Length", "Length", "Length of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("End Height", "End Height", "Height at the end of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("Radius", "Radius", "Radius of the segment", GH_ParamAccess.item);
+            pManager.AddNumberParameter("End Radius", "End Radius", "Radius at the end of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentVerticalSegmentTypeEnum));
             pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentVerticalSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);

@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
 
         public override Guid ComponentGuid
         {
-            get { return new Guid("al41345AD7-6977-412A-9B1E-06E658EA08A5"); }
+            get { return new Guid("41345AD7-6977-412A-9B1E-06E658EA08A5"); }
         }
 
         protected override System.Drawing.Bitmap Icon

@@ -92,7 +92,7 @@ namespace ZenviNia.GH.IFC
                 }
             }
         }
-        public override Guid ComponentGuid => new Guid("31aefb02-7d78-4da8-bfdd-97fcd2adattempt9fe1");
+        public override Guid ComponentGuid => new Guid("31aefb02-7d78-4da8-bfdd-97fcd2ad9fe1");
         protected override System.Drawing.Bitmap Icon => Properties.Resources.vfk;
 
         /// <summary>
