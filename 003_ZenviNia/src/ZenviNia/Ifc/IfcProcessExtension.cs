@@ -58,6 +58,16 @@ namespace ZenviNia.Ifc
 				lines.Add(mIsTypedBy.StepId);
 			}
 		}
+		/// <summary>
+		/// The document objects of the products the task operates on (baked with their GlobalId as
+		/// object id) are shown in the active document.
+		/// </summary>
+		internal void OccurrenceObjectVisualisation()
+		{
+			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
+			foreach (IfcProduct product in mOperatesOn.SelectMany(x => x.RelatedObjects).OfType<IfcProduct>())
+				doc.Objects.Show(product.Guid, true);
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
