@@ -43,9 +43,9 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData(2, ref ghType))
                 return;
             IfcRoofType type = ghType.Value as IfcRoofType;
-            // The type is initialized before its database is read, so tolerances come from the
-            // type's own database.
-            type.Initialize();
+            // The type's material layer set is read before its database is read, so tolerances
+            // come from the type's own database.
+            type.getMaterialLayerSet();
             DatabaseIfc db = type.Database;
             double dTolerance = db.Tolerance, dTolAngle = db.ToleranceAngleRadians;
             double t0 = 0;

@@ -178,6 +178,7 @@ namespace ZenviNia.GH.Revit
     }
     public class GH_RvtCatalogueProfile : GH_IFCCatalogueProfile
     {
+        private const string BuildingComponentCategory = nameof(BuildingComponentCategory), DebugCategory = nameof(DebugCategory);
         public GH_RvtCatalogueProfile() : base(new GH_InstanceDescription(BuildingComponentCategory + "CatalogueProfile", "CatalogueProfile", "Creates IfcProfile using SectionProperties type strings", DebugCategory, belvaFenInfo.SubCategory)) { }
         /// <summary>
         /// Wraps catalogue results in the Revit-specific goo type so downstream Revit components

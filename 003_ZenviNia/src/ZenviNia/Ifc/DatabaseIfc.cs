@@ -47,6 +47,7 @@ namespace ZenviNia.Ifc
 		internal int mDuplicateDepth = 0;
 		internal const string mDefaultXmlNamespace = "http://www.buildingsmart-tech.org/ifcXML/IFC4/final";
 		internal string mXmlNamespace = mDefaultXmlNamespace;
+		internal IfcTransitionCurveSegment2D.CubicParabolaNature mCubicParobolaNature = IfcTransitionCurveSegment2D.CubicParabolaNature.CubicSpiral;
 
 		public Guid DatabaseId { get { return mDatabaseId; } }
 		public ReleaseVersion Release { get { return mRelease; } set { mRelease = value; } }

@@ -139,7 +139,40 @@ namespace ZenviNia.Ifc
 			internal double ScaleSI = 1;
 			public bool AnalysisMembersOnly = true;
 			public DetectOptions mDetect = null;
+			public ClassFilter mFilter = null;
 			public ConvertFromIfcOptions(double scaleSI) { ScaleSI = scaleSI; }
+			/// <summary>
+			/// The elements that are converted: those of the class the approval filter names (any class when it
+			/// names none) and, for each list that is not empty, with a predefined type, a group, a type name
+			/// and an applicable occurrence of that type in the list.
+			/// </summary>
+			public class ClassFilter
+			{
+				internal ApplicableFilter mApproval = null;
+				internal List<string> mActivityTypes = new List<string>(), mGroupNames = new List<string>(), mAssemblyNames = new List<string>(), mApplicableTypes = new List<string>();
+				public ClassFilter() { }
+				public ClassFilter(ApplicableFilter approval, List<string> activityTypes, List<string> groupNames, List<string> assemblyNames, List<string> applicableTypes)
+				{
+					mApproval = approval;
+					mActivityTypes = activityTypes;
+					mGroupNames = groupNames;
+					mAssemblyNames = assemblyNames;
+					mApplicableTypes = applicableTypes;
+				}
+				internal bool Keeps(IfcElement element)
+				{
+					if (mApproval != null && !string.IsNullOrEmpty(mApproval.Name) && string.Compare(mApproval.Name, element.StepClassName, true) != 0)
+						return false;
+					if (mActivityTypes.Count > 0 && !mActivityTypes.Contains(element.GetPredefinedType(true)))
+						return false;
+					if (mGroupNames.Count > 0 && !element.HasAssignments.OfType<IfcRelAssignsToGroup>().Any(x => x.RelatingGroup != null && mGroupNames.Contains(x.RelatingGroup.Name)))
+						return false;
+					IfcTypeObject type = element.RelatingType();
+					if (mAssemblyNames.Count > 0 && (type == null || !mAssemblyNames.Contains(type.Name)))
+						return false;
+					return mApplicableTypes.Count == 0 || (type != null && mApplicableTypes.Contains(type.ApplicableOccurrence));
+				}
+			}
 		}
 		/// <summary>
 		/// The tolerances of detection: within NodeSeekTolerance the ends of members share a node
@@ -645,7 +678,7 @@ namespace ZenviNia.Ifc
 	{
 		/// <summary>
 		/// The analysis model of the building, with a curve member along the axis of each of its
-		/// elements that has one (only beams, columns and members with AnalysisMembersOnly), each
+		/// elements that has one (only beams, columns and members with AnalysisMembersOnly, only those the filter keeps), each
 		/// assigned to its element and connected at its ends to point connections that coincident
 		/// ends share (within the node seek tolerance of the detect options, if any).
 		/// </summary>
@@ -665,6 +698,8 @@ namespace ZenviNia.Ifc
 			foreach (IfcBuiltElement element in Extract<IfcBuiltElement>())
 			{
 				if (options.AnalysisMembersOnly && !(element is IfcBeam || element is IfcColumn || element is IfcMember))
+					continue;
+				if (options.mFilter != null && !options.mFilter.Keeps(element))
 					continue;
 				IfcStructuralMember.StructuralAnalysisMemberVariables variables = element.GetStructuralModel(generate, null);
 				if (variables == null || !variables.LocalAxis.IsValid || variables.LocalAxis.Length < db.Tolerance)
