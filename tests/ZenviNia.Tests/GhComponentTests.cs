@@ -116,8 +116,8 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
-					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					if (value is Type kind && (value = ByType(kind)) == null)
+						return "no result of " + kind.Name + " (yet) for " + param.Name;
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)

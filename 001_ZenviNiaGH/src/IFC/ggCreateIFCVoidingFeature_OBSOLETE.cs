@@ -155,7 +155,7 @@ namespace ZenviNia.GH.IFC
                     IfcElement elem = ifcElement.Value as IfcElement;
                     // An element already linked to a void is rejected, so each element fills at
                     // most one opening through this component.
-                    if(elem.FillsVoids != null)
+                    if(elem.FillsVoids.Count > 0)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Element already fills voids: " + elem.ToString());
                         return;
