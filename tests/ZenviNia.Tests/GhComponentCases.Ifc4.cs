@@ -1,12 +1,35 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using Rhino.Geometry;
+using ZenviNia.GH;
+using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.Tests
 {
 	public partial class GhComponentTests
 	{
+		/// <summary>An input made in the active database when the component is solved.</summary>
+		static Func<object> InPlace(Func<DatabaseIfc, object> make) { return () => make(belvaFenPriority.Instance.Database); }
+		static Func<object> ClassificationReference(string identification) { return InPlace(db => new GH_IFCClassificationReference(new IfcClassificationReference(new IfcClassification(db, "IFC")) { Identification = identification })); }
+		static Func<object> RepresentationMap() { return InPlace(db => new GH_IFCRepresentationMap(new IfcRepresentationMap(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>())))); }
+		static Func<object> Task() { return InPlace(db => new GH_IFCTask(new IfcTask(db) { Name = "T" })); }
 		static readonly Case[] s_ifc4 = {
+			Inputs("ggCreateIFCMappedItem", RepresentationMap()),
+			Inputs("ggCreateIFCMappedItemCTO", RepresentationMap()),
+			Inputs("ggCreateIFCProcessPrecedence", Task()),
+			Inputs("ggCreateIFCRelAssignsToProcess", Task(), typeof(IfcWall)),
+			Inputs("ggCreateIFCStairFlightType", null, RepresentationMap(), null, null, "A"),
+			Inputs("ggCreateIFCStairType", null, RepresentationMap(), null, null, "A"),
+			Inputs("ggCreateIFCStyledItem", null, InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
+			Inputs("ggCreateIFCSystemByClassification", null, ClassificationReference("IfcDistributionSystem")),
+			Inputs("ggCreateIFCTypeObjectByClassification", ClassificationReference("IfcWall")),
+			Inputs("ggCreateIFCWallStandardCase", typeof(IfcBuildingStorey), typeof(IfcWallType)),
+			Inputs("ggCreateIFCWallStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, typeof(IfcWallType)),
+			Inputs("ggCreateIFCWallType", null, typeof(IfcMaterialLayer)),
+			Inputs("ggCreateIFCWallTypeSS", null, typeof(IfcMaterialLayer)),
+			Inputs("ggCreateIFCWindowTypeRep", null, RepresentationMap()),
 			Inputs("ggCreateIFCShape_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCShape2_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCSlabType", null, typeof(IfcMaterialLayer)),

@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Func is made when solved), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
@@ -116,6 +116,8 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
+					if (value is Func<object> make)
+						value = make();
 					if (value is Type kind && (value = ByType(kind)) == null)
 						return "no result of " + kind.Name + " (yet) for " + param.Name;
 					else if (value == null && chosen.ContainsKey(i))

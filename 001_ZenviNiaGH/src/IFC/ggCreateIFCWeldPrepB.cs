@@ -43,7 +43,7 @@ namespace ZenviNia.GH.IFC
             // Nothing is output when no planes arrive.
             if (DA.GetDataList(1, planes))
             {
-                Plane plExtrude = exa.Position.Plane();
+                Plane plExtrude = exa.Position == null ? Plane.WorldXY : exa.Position.Plane();
                 bool flip = true;
                 // Input 2 here is the AgreeWithNormal parameter, yet it is read into flip and
                 // drives the top-face choice.

@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
                 bool agreeWithNormal = true;
                 DA.GetData(2, ref agreeWithNormal);
 
-                Plane plExtrude = exa.Position.Plane();
+                Plane plExtrude = exa.Position == null ? Plane.WorldXY : exa.Position.Plane();
                 // Moves the reference to mid-depth so the lower and upper bevels are measured from
                 // the centre. For Depth 20 this is 10 above the base.
                 plExtrude =new Plane(plExtrude.Origin + plExtrude.Normal*exa.Depth/2, plExtrude.XAxis, plExtrude.YAxis);

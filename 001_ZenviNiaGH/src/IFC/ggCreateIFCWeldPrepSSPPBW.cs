@@ -46,7 +46,7 @@ namespace ZenviNia.GH.IFC
 
                 // The extrusion position plane is the bottom face of the solid; the heel and bevel
                 // are measured from it.
-                Plane plExtrude = exa.Position.Plane();
+                Plane plExtrude = exa.Position == null ? Plane.WorldXY : exa.Position.Plane();
                 bool flip = true;
                 DA.GetData(3, ref flip);
                 // With flip set, the reference moves to the top face (origin raised by Depth) and
