@@ -15,7 +15,21 @@ namespace ZenviNia.Tests
 		static Func<object> ClassificationReference(string identification) { return InPlace(db => new GH_IFCClassificationReference(new IfcClassificationReference(new IfcClassification(db, "IFC")) { Identification = identification })); }
 		static Func<object> RepresentationMap() { return InPlace(db => new GH_IFCRepresentationMap(new IfcRepresentationMap(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>())))); }
 		static Func<object> Task() { return InPlace(db => new GH_IFCTask(new IfcTask(db) { Name = "T" })); }
+		static Func<object> PipeSegmentType()
+		{
+			return InPlace(db =>
+			{
+				IfcPipeSegmentType type = new IfcPipeSegmentType(db, "P", IfcPipeSegmentTypeEnum.RIGIDSEGMENT);
+				type.SetMaterial(new IfcMaterialProfileSet("P", new IfcMaterialProfile("P", new IfcMaterial(db, "Steel"), new IfcCircleHollowProfileDef(db, "P", 0.05, 0.005))));
+				return new GH_IFCPipeSegmentType(type);
+			});
+		}
 		static readonly Case[] s_ifc4 = {
+			Cannot("ggDeleteIFCProduct", "it has no output: its result is the product's owner history set to DELETED (or the product disposed)"),
+			Inputs("ggDimensionStyle", "Default"),
+			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
+			Inputs("ggCreateIfcTransitionCurveSegment2D_OBSOLETE", null, null, null, null, null, null, (int)IfcTransitionCurveType.CLOTHOIDCURVE),
+			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCMappedItem", RepresentationMap()),
 			Inputs("ggCreateIFCMappedItemCTO", RepresentationMap()),
 			Inputs("ggCreateIFCProcessPrecedence", Task()),
@@ -25,8 +39,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCStyledItem", null, InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
 			Inputs("ggCreateIFCSystemByClassification", null, ClassificationReference("IfcDistributionSystem")),
 			Inputs("ggCreateIFCTypeObjectByClassification", ClassificationReference("IfcWall")),
-			Inputs("ggCreateIFCWallStandardCase", typeof(IfcBuildingStorey), typeof(IfcWallType)),
-			Inputs("ggCreateIFCWallStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, typeof(IfcWallType)),
+			Inputs("ggCreateIFCWallStandardCase", typeof(IfcBuildingStorey), typeof(IfcWallType), 3.0, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), 0.2),
+			Inputs("ggCreateIFCWallStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, typeof(IfcWallType), 3.0, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), 0.2),
 			Inputs("ggCreateIFCWallType", null, typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCWallTypeSS", null, typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCWindowTypeRep", null, RepresentationMap()),
