@@ -64,12 +64,13 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralSurfaceMember)),
 			Inputs("ggCreateIFCSurfaceOfRevolution", new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 0, 1) }), new Line(Point3d.Origin, new Point3d(0, 0, 5))),
 			Inputs("ggCreateIFCSurfaceStyleRefraction", 1.5, 60.0),
+			Inputs("ggCreateIFCTessellatedFaceSet", Tetrahedron()),
 			Inputs("ggCreateIFCTrimmedCurve", null, 0.0, 2.0),
 			Inputs("ggCreateIFCWallSS3", typeof(IfcBuildingStorey), null, null, typeof(IfcExtrudedAreaSolid)),
 			Inputs("ggCreateIFCWindowMaterialProperties", typeof(IfcMaterial), typeof(IfcMaterial)),
 			Inputs("ggCreateIFCWorkPlan", typeof(IfcProject)),
 			Inputs("ggCreateIFCWorkSchedule", typeof(IfcProject), null, null, null, null, null, null, null, null, new DateTime(2024, 1, 2)),
-			Inputs("ggFacetedBrep", Brep.CreateFromBox(UnitBox())),
+			Inputs("ggFacetedBrep", Brep.CreateFromBox(UnitBox()), 0.001),
 		};
 	}
 }

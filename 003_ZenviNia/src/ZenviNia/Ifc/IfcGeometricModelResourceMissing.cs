@@ -1008,6 +1008,22 @@ namespace ZenviNia.Ifc
 		}
 		internal Mesh getMesh() { return getMeshWorker(null, null); }
 		/// <summary>
+		/// The planar faces joined on their shared edges; null unless they join into one brep.
+		/// </summary>
+		internal override Brep getBrep(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Point3d> points = mCoordinates.Points();
+			List<Brep> faces = new List<Brep>();
+			foreach (List<int> face in FaceIndices())
+			{
+				Brep[] planar = Brep.CreatePlanarBreps(new PolylineCurve(face.Concat(new int[] { face[0] }).Select(x => points[x - 1])), mDatabase.Tolerance);
+				if (planar != null)
+					faces.AddRange(planar);
+			}
+			Brep[] joined = faces.Count == 0 ? null : Brep.JoinBreps(faces, mDatabase.Tolerance);
+			return joined != null && joined.Length == 1 ? joined[0] : null;
+		}
+		/// <summary>
 		/// One planar brep per face, from the closed loop of its points; a face that makes none is skipped.
 		/// </summary>
 		internal List<Brep> GenerateGeometry(double tolerance)
