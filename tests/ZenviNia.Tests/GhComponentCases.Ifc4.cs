@@ -26,6 +26,7 @@ namespace ZenviNia.Tests
 		}
 		static readonly Case[] s_ifc4 = {
 			Cannot("ggDeleteIFCProduct", "it has no output: its result is the product's owner history set to DELETED (or the product disposed)"),
+			Cannot("ggDetectPlates", "it has no output: it turns the element's body into plates in place"),
 			Inputs("ggDimensionStyle", "Default"),
 			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
 			Inputs("ggCreateIfcTransitionCurveSegment2D_OBSOLETE", null, null, null, null, null, null, (int)IfcTransitionCurveType.CLOTHOIDCURVE),
@@ -61,7 +62,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCSpaceCommonPset", "S01", false, 20.0, 18.0, true, true),
 			Inputs("ggCreateIFCSpaceOccupancyRequirementsPset", "Office", 4, 4, 2.0, 0.5, 8.0, false),
 			Inputs("ggCreateIFCSpaceThermalRequirementsPset", 24.0, 20.0),
-			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralSurfaceMember)),
+			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, InPlace(db => new GH_IFCStructuralSurfaceMember(new IfcStructuralSurfaceMember(new IfcStructuralAnalysisModel(new IfcSite(db, "S"), "M", IfcAnalysisModelTypeEnum.LOADING_3D), IfcStructuralSurfaceMemberTypeEnum.SHELL, 0.2)))),
 			Inputs("ggCreateIFCSurfaceOfRevolution", new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 0, 1) }), new Line(Point3d.Origin, new Point3d(0, 0, 5))),
 			Inputs("ggCreateIFCSurfaceStyleRefraction", 1.5, 60.0),
 			Inputs("ggCreateIFCTessellatedFaceSet", Tetrahedron()),
