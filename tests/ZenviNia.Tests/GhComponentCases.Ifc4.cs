@@ -25,6 +25,7 @@ namespace ZenviNia.Tests
 			});
 		}
 		static readonly Case[] s_ifc4 = {
+			Inputs("ggAlignmentCantSegmentNonProjectedPlane", null, 0.5),
 			Cannot("ggDeleteIFCProduct", "it has no output: its result is the product's owner history set to DELETED (or the product disposed)"),
 			Cannot("ggDetectPlates", "it has no output: it turns the element's body into plates in place"),
 			Inputs("ggDimensionStyle", "Default"),

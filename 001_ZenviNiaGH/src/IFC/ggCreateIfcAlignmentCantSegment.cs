@@ -124,17 +124,18 @@ namespace ZenviNia.GH.IFC
             GH_IFCAlignmentCantSegment t = null;
             if (DA.GetData(0, ref t))
             {
-                // The fraction is required for any output, but it is not passed on to the curve
-                // segment generation below.
+                // The fraction is required for any output: the plane is the segment's curve
+                // frame at that fraction of its length.
                 if (DA.GetData(1, ref fraction))
                 {
                     // If the input holds something other than a cant segment, the "as" cast gives
                     // null and the next call throws.
                     IfcAlignmentCantSegment seg = t.Value as IfcAlignmentCantSegment;
-                    // generateCurveSegment is given 0 as its argument and its result is not used;
-                    // the output carries the segment itself, not a plane.
-                    seg.generateCurveSegment(0);
-                    DA.SetData(0, new GH_IFCAlignmentCantSegment(seg));
+                    Curve curve = seg.generateCurveSegment(0).GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(seg.Database), null);
+                    double parameter;
+                    Plane plane;
+                    if (curve != null && curve.NormalizedLengthParameter(fraction, out parameter) && curve.PerpendicularFrameAt(parameter, out plane))
+                        DA.SetData(0, plane);
                 }
             }
         }
