@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Type an earlier result of that class or goo; a Func made when solved), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
@@ -100,7 +100,7 @@ namespace ZenviNia.Tests
 			return m_results.FirstOrDefault(g => Lineage(g.GetType()).Any(t => t.Name == gooName))
 				?? m_results.FirstOrDefault(g => Lineage(Value(g).GetType()).Any(t => string.Equals(t.Name, wrapped, StringComparison.OrdinalIgnoreCase)));
 		}
-		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g))); }
+		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g)) || type.IsInstanceOfType(g)); }
 
 		/// <summary>Solves the component; null when it gave a result, else what it ended in. A cast it refuses names the goo it wants, and the input is given again.</summary>
 		string Solve(Type type, Case given)
@@ -116,8 +116,14 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
-					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					if (value is Func<object> make)
+						value = make();
+					else if (value is Type kind)
+					{
+						value = ByType(kind);
+						if (value == null)
+							return "no result of " + kind.Name + " yet for " + param.Name;
+					}
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
