@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using Rhino.Geometry;
 using ZenviNia.GH;
+using ZenviNia.GH.IDS;
 using ZenviNia.GH.IFC;
 using ZenviNia.GH.Revit;
+using ZenviNia.IDS;
 using ZenviNia.Ifc;
 
 namespace ZenviNia.Tests
@@ -11,7 +14,11 @@ namespace ZenviNia.Tests
 	{
 		/// <summary>A material of the Revit project, as a Revit-side component hands it over.</summary>
 		static readonly Func<object> s_rvtMaterial = () => new GH_RvtMaterial(new IfcMaterial(belvaFenPriority.Instance.Database, "Concrete"));
+		/// <summary>An annotation of the kind (ObjectType) a Revit view component checks for.</summary>
+		static Func<object> Annotation(string objectType) { return () => new GH_IFCAnnotation(new IfcAnnotation(belvaFenPriority.Instance.Database) { ObjectType = objectType }); }
 		static LineCurve Axis(double z) { return new LineCurve(new Point3d(0, 0, z), new Point3d(6, 0, z)); }
+		static PolylineCurve Outline(double z) { return new PolylineCurve(new[] { new Point3d(0, 0, z), new Point3d(4, 0, z), new Point3d(4, 2, z), new Point3d(0, 2, z), new Point3d(0, 0, z) }); }
+		static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-gh-" + name); }
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
 			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), s_rvtMaterial),
@@ -25,14 +32,34 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),
-			Inputs("ggCreateRevitInstance", typeof(GH_RvtTypeProduct)),
+			Inputs("ggCreateRevitArchGenericModel", (int)RevitArchGenericModelCategories.Furniture, null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitInstance", (object)new[] { typeof(GH_RvtTypeProduct), typeof(IfcFurnitureType) }),
+			Inputs("ggCreateRevitAdaptiveComponent", new[] { typeof(GH_RvtTypeProduct), typeof(IfcBuildingElementProxyType) }, new Point3d(1, 1, 0)),
 			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
 			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
 			Inputs("ggCreateRevitArchDirectShape_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
-			Inputs("ggCreateRevitArchGenericModel", null, null, Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateRevitStructGenericModel", null, null, Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateRevitMass", null, Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateRevitMass_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitLoft", (object)new object[] { Outline(0), Outline(3) }),
+			Inputs("ggCreateRevitCut", new[] { typeof(GH_IFCRepresentationItem), typeof(IfcExtrudedAreaSolid) }, null, new Plane(new Point3d(0, 0, 0.5), Vector3d.ZAxis)),
+			Inputs("ggCutElement", typeof(GH_RvtWall), Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitViewPort", Annotation("Layout.SHEET"), Annotation(ZenviNia.GH.Result.IFCVIEW)),
+			Inputs("ggCreateRevitFilledRegion", null, Annotation(ZenviNia.GH.Result.IFCVIEWPORT)),
+			Inputs("ggCreateBoundaryNodeConditionSS", "Fixed"),
+			Inputs("ggCreateEndRelease", "Pinned"),
+			Inputs("ggCreateCurveAnalytic", typeof(GH_RvtElement), null, null, null, null, null, null, null, Axis(3)),
+			Inputs("ggCreateCurveAnalytic_OBSOLETE", typeof(GH_RvtElement), null, null, null, null, null, null, null, Axis(3)),
+			Inputs("ggSpecificBake", typeof(IfcWall), TempFile("specific.ifc"), true),
+			Inputs("ggStreamBake", TempFile("stream.ifc"), true),
+			Inputs("ggDuplicateBake", typeof(IfcProject), TempFile("duplicate.ifc"), true),
+			Inputs("ggIDS_Applicability", typeof(GH_IDSEntity)),
+			Inputs("ggIDS_ApplicabilityEntityExpanded", "IfcWall"),
+			Inputs("ggIDS_IDS", TempFile("walls.ids"), typeof(GH_IDSInfo), (Func<object>)(() => new GH_IDSSpecification(new Specification(new Applicability(typeof(IfcWall)), "Walls")))),
+			Inputs("ggCreateBCF_Bitmap", new System.Drawing.Bitmap(4, 4), "snapshot.png", false),
+			Cannot("ggSetHost", "no output: it assigns the element to its host in the model"),
+			Cannot("ggGlobalIdPool", "no output: it sets the GlobalId pool size of the document's components"),
+			Cannot("ggTransformBCFFile", "no output: it rewrites a BCF file's viewpoints, whose XML names are hidden strings"),
 		};
 	}
 }

@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Type an earlier result of that class or goo; a Func made when solved), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Type (or Type[]) an earlier result of that class or goo (of all); a Func made when solved), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
@@ -100,7 +100,7 @@ namespace ZenviNia.Tests
 			return m_results.FirstOrDefault(g => Lineage(g.GetType()).Any(t => t.Name == gooName))
 				?? m_results.FirstOrDefault(g => Lineage(Value(g).GetType()).Any(t => string.Equals(t.Name, wrapped, StringComparison.OrdinalIgnoreCase)));
 		}
-		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g)) || type.IsInstanceOfType(g)); }
+		object ByType(Type[] kinds) { return m_results.FirstOrDefault(g => kinds.All(k => k.IsInstanceOfType(Value(g)) || k.IsInstanceOfType(g))); }
 
 		/// <summary>Solves the component; null when it gave a result, else what it ended in. A cast it refuses names the goo it wants, and the input is given again.</summary>
 		string Solve(Type type, Case given)
@@ -118,11 +118,12 @@ namespace ZenviNia.Tests
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
 					if (value is Func<object> make)
 						value = make();
-					else if (value is Type kind)
+					else if (value is Type || value is Type[])
 					{
-						value = ByType(kind);
+						Type[] kinds = value as Type[] ?? new[] { (Type)value };
+						value = ByType(kinds);
 						if (value == null)
-							return "no result of " + kind.Name + " yet for " + param.Name;
+							return "no result of " + string.Join(", ", kinds.Select(k => k.Name)) + " yet for " + param.Name;
 					}
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
