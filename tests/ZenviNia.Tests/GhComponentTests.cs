@@ -16,16 +16,21 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Type is an earlier result of that class or goo; a ResultOf the first result of the component named; a Func is made when solving; an object[] is a list of these), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
 			internal object[] Inputs = new object[0];
 			internal ReleaseVersion Release = ReleaseVersion.IFC4A1;
+			internal bool OwnDatabase;
 		}
 		internal static Case Inputs(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs }; }
 		internal static Case Inputs(ReleaseVersion release, string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, Release = release }; }
+		/// <summary>Solved in a database of its own (as a definition's one project is), its results kept from the others.</summary>
+		internal static Case InOwnDatabase(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, OwnDatabase = true }; }
 		internal static Case Cannot(string component, string reason) { return new Case { Component = component, CannotHere = reason }; }
+		/// <summary>An input given the first result of the component named (as a wire from it).</summary>
+		internal sealed class ResultOf { internal string Component; internal ResultOf(string component) { Component = component; } }
 
 		public GhComponentTests()
 		{
@@ -75,6 +80,7 @@ namespace ZenviNia.Tests
 
 		/// <summary>The results of the components solved so far, one of each kind of goo and value.</summary>
 		readonly List<object> m_results = new List<object>();
+		readonly Dictionary<string, object> m_resultOf = new Dictionary<string, object>();
 		static object Value(object goo) { return goo?.GetType().GetProperty("Value")?.GetValue(goo); }
 		static IEnumerable<Type> Lineage(Type type) { for (; type != null && type != typeof(object); type = type.BaseType) yield return type; }
 		static string Letters(string name) { return new string((name ?? "").Where(char.IsLetter).ToArray()).ToLowerInvariant(); }
@@ -100,8 +106,19 @@ namespace ZenviNia.Tests
 			return m_results.FirstOrDefault(g => Lineage(g.GetType()).Any(t => t.Name == gooName))
 				?? m_results.FirstOrDefault(g => Lineage(Value(g).GetType()).Any(t => string.Equals(t.Name, wrapped, StringComparison.OrdinalIgnoreCase)));
 		}
-		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g))); }
+		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(g) || type.IsInstanceOfType(Value(g))); }
 
+		/// <summary>A given input as the component gets it: a Func made, a Type or ResultOf the earlier result (or "no result of ..." when there is none yet).</summary>
+		object Given(object value)
+		{
+			if (value is Func<object> make)
+				return make();
+			if (value is Type kind)
+				return ByType(kind) ?? "no result of " + kind.Name + " yet";
+			if (value is ResultOf from)
+				return m_resultOf.TryGetValue(from.Component, out object result) ? result : "no result of " + from.Component + " yet";
+			return value;
+		}
 		/// <summary>Solves the component; null when it gave a result, else what it ended in. A cast it refuses names the goo it wants, and the input is given again.</summary>
 		string Solve(Type type, Case given)
 		{
@@ -116,8 +133,12 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
-					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					if (value is object[] list)
+						value = list.Select(Given).ToArray();
+					else if (value != null)
+						value = Given(value);
+					if (value is string missing && missing.StartsWith("no result of "))
+						return missing + " for " + param.Name;
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
@@ -127,10 +148,12 @@ namespace ZenviNia.Tests
 				GhHarness.Solve(component, inputs);
 				string[] errors = GhHarness.Errors(component);
 				List<object> results = component.Params.Output.SelectMany(o => o.VolatileData.AllData(true).Cast<object>()).Where(x => x != null).ToList();
-				if (errors.Length == 0 && results.Count > 0)
+				if (errors.Length == 0 && (results.Count > 0 || component.Params.Output.Count == 0))
 				{
+					if (results.Count > 0)
+						m_resultOf[type.Name] = results[0];
 					foreach (object goo in results)
-						if (Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))
+						if (given?.OwnDatabase != true && Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))
 							m_results.Add(goo);
 					return null;
 				}
@@ -160,7 +183,13 @@ namespace ZenviNia.Tests
 				{
 					cases.TryGetValue(type.Name, out Case given);
 					if (given?.CannotHere == null)
+					{
+						DatabaseIfc shared = belvaFenPriority.Instance.Database;
+						if (given?.OwnDatabase == true)
+							belvaFenPriority.Instance.Database = new DatabaseIfc(false, shared.ModelView);
 						outcomes[type.Name] = Solve(type, given);
+						belvaFenPriority.Instance.Database = shared;
+					}
 				}
 			List<string> failures = components.Where(t => !cases.ContainsKey(t.Name) || cases[t.Name].CannotHere == null).Where(t => outcomes[t.Name] != null).Select(t => t.Name + ": " + outcomes[t.Name]).ToList();
 			Assert.True(failures.Count == 0, failures.Count + " components:\n" + string.Join("\n", failures));
