@@ -16,15 +16,18 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made; a Func is made when solving; an object[] is a list), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
 			internal object[] Inputs = new object[0];
 			internal ReleaseVersion Release = ReleaseVersion.IFC4A1;
+			internal bool OwnDatabase;
 		}
 		internal static Case Inputs(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs }; }
 		internal static Case Inputs(ReleaseVersion release, string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, Release = release }; }
+		/// <summary>Solved in a database of its own (as a definition's one project is), its results kept from the others.</summary>
+		internal static Case InOwnDatabase(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, OwnDatabase = true }; }
 		internal static Case Cannot(string component, string reason) { return new Case { Component = component, CannotHere = reason }; }
 
 		public GhComponentTests()
@@ -116,8 +119,10 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
-					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					if (value is Func<object> make)
+						value = make();
+					if (value is Type kind && (value = ByType(kind)) == null)
+						return "no result of " + kind.Name + " for " + param.Name;
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
@@ -130,7 +135,7 @@ namespace ZenviNia.Tests
 				if (errors.Length == 0 && results.Count > 0)
 				{
 					foreach (object goo in results)
-						if (Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))
+						if (given?.OwnDatabase != true && Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))
 							m_results.Add(goo);
 					return null;
 				}
@@ -160,7 +165,13 @@ namespace ZenviNia.Tests
 				{
 					cases.TryGetValue(type.Name, out Case given);
 					if (given?.CannotHere == null)
+					{
+						DatabaseIfc shared = belvaFenPriority.Instance.Database;
+						if (given?.OwnDatabase == true)
+							belvaFenPriority.Instance.Database = new DatabaseIfc(false, shared.ModelView);
 						outcomes[type.Name] = Solve(type, given);
+						belvaFenPriority.Instance.Database = shared;
+					}
 				}
 			List<string> failures = components.Where(t => !cases.ContainsKey(t.Name) || cases[t.Name].CannotHere == null).Where(t => outcomes[t.Name] != null).Select(t => t.Name + ": " + outcomes[t.Name]).ToList();
 			Assert.True(failures.Count == 0, failures.Count + " components:\n" + string.Join("\n", failures));
