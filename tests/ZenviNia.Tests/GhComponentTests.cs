@@ -121,8 +121,12 @@ namespace ZenviNia.Tests
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
 					if (value is Func<object> make)
 						value = make();
-					if (value is Type kind && (value = ByType(kind)) == null)
-						return "no result of " + kind.Name + " for " + param.Name;
+					else if (value is Type kind)
+					{
+						value = ByType(kind);
+						if (value == null)
+							return "no result of " + kind.Name + " yet for " + param.Name;
+					}
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
