@@ -22,6 +22,7 @@ namespace ZenviNia.Tests
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
 			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))),
 			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
@@ -68,7 +69,7 @@ namespace ZenviNia.Tests
 			Cannot("ggWriteBCFFile", "needs BCF markups (none can be made here), and BCF XML names are hidden strings"),
 			Cannot("ggWriteBCFFile_OBSOLETE", "needs BCF markups (none can be made here), and BCF XML names are hidden strings"),
 			Cannot("ggReadBCFFile", "each topic read is wrapped in a goo whose display text writes BCF XML: Guid format a hidden string (FormatException)"),
-			Cannot("ggExtractId", "its SolveInstance reads the element and writes no output (a hidden placeholder in the first commit)"),
+			Cannot("ggExtractId", "a hidden placeholder: its SolveInstance reads the element and, as its first-commit comment says, writes no output"),
 			Inputs("ggSetHost", new ResultOf("ggCreateRevitWall"), new ResultOf("ggCreateRevitDoor")),
 			Inputs("ggGlobalIdPool", 10),
 			Cannot("ggTransformBCFFile", "rewriting a BCF file's viewpoints writes BCF XML, whose element names are hidden strings (Invalid name character)"),
