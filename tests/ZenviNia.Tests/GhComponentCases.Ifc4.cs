@@ -11,41 +11,52 @@ namespace ZenviNia.Tests
 	public partial class GhComponentTests
 	{
 		/// <summary>An input made in the active database when the component is solved.</summary>
-		static Func<object> InPlace(Func<DatabaseIfc, object> make) { return () => make(belvaFenPriority.Instance.Database); }
-		static Func<object> ClassificationReference(string identification) { return InPlace(db => new GH_IFCClassificationReference(new IfcClassificationReference(new IfcClassification(db, "IFC")) { Identification = identification })); }
-		static Func<object> RepresentationMap() { return InPlace(db => new GH_IFCRepresentationMap(new IfcRepresentationMap(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>())))); }
-		static Func<object> Task() { return InPlace(db => new GH_IFCTask(new IfcTask(db) { Name = "T" })); }
-		static Func<object> PipeSegmentType()
+		static Func<object> Ifc4InPlace(Func<DatabaseIfc, object> make) { return () => make(belvaFenPriority.Instance.Database); }
+		static Func<object> Ifc4ClassificationReference(string identification) { return Ifc4InPlace(db => new GH_IFCClassificationReference(new IfcClassificationReference(new IfcClassification(db, "IFC")) { Identification = identification })); }
+		static Func<object> Ifc4RepresentationMap() { return Ifc4InPlace(db => new GH_IFCRepresentationMap(new IfcRepresentationMap(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>())))); }
+		static Func<object> Ifc4Task() { return Ifc4InPlace(db => new GH_IFCTask(new IfcTask(db) { Name = "T" })); }
+		static Func<object> Ifc4PipeSegmentType()
 		{
-			return InPlace(db =>
+			return Ifc4InPlace(db =>
 			{
 				IfcPipeSegmentType type = new IfcPipeSegmentType(db, "P", IfcPipeSegmentTypeEnum.RIGIDSEGMENT);
 				type.SetMaterial(new IfcMaterialProfileSet("P", new IfcMaterialProfile("P", new IfcMaterial(db, "Steel"), new IfcCircleHollowProfileDef(db, "P", 0.05, 0.005))));
 				return new GH_IFCPipeSegmentType(type);
 			});
 		}
+		/// <summary>A proxy whose body maps two 1 x 1 x 0.02 plates.</summary>
+		static Func<object> Ifc4Plates()
+		{
+			return Ifc4InPlace(db =>
+			{
+				List<int> ids = new List<int>();
+				IfcRepresentationItem[] plates = { new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "P", 1, 1), Plane.WorldXY, 0.02, ids), new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "P", 1, 1), new Plane(new Point3d(0, 0, 1), Vector3d.ZAxis), 0.02, ids) };
+				IfcMappedItem item = new IfcMappedItem(IfcRepresentationMap.createShapeRepresentation(plates, ids), IfcCartesianTransformationOperator3D.construct(db, Transform.Identity, ids));
+				return new GH_IFCBuildingElement(new IfcBuildingElementProxy(new IfcSite(db, "S"), null, IfcProductDefinitionShape.CreateFromItem(item, ids)));
+			});
+		}
 		static readonly Case[] s_ifc4 = {
 			Inputs("ggAlignmentCantSegmentNonProjectedPlane", null, 0.5),
-			Cannot("ggDeleteIFCProduct", "it has no output: its result is the product's owner history set to DELETED (or the product disposed)"),
-			Cannot("ggDetectPlates", "it has no output: it turns the element's body into plates in place"),
+			Inputs("ggDeleteIFCProduct", Ifc4Plates()),
+			Inputs("ggDetectPlates", Ifc4Plates()),
 			Inputs("ggDimensionStyle", "Default"),
 			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
 			Inputs("ggCreateIfcTransitionCurveSegment2D_OBSOLETE", null, null, null, null, null, null, (int)IfcTransitionCurveType.CLOTHOIDCURVE),
-			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
-			Inputs("ggCreateIFCMappedItem", RepresentationMap()),
-			Inputs("ggCreateIFCMappedItemCTO", RepresentationMap()),
-			Inputs("ggCreateIFCProcessPrecedence", Task()),
-			Inputs("ggCreateIFCRelAssignsToProcess", Task(), typeof(IfcWall)),
-			Inputs("ggCreateIFCStairFlightType", null, RepresentationMap(), null, null, "A"),
-			Inputs("ggCreateIFCStairType", null, RepresentationMap(), null, null, "A"),
-			Inputs("ggCreateIFCStyledItem", null, InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
-			Inputs("ggCreateIFCSystemByClassification", null, ClassificationReference("IfcDistributionSystem")),
-			Inputs("ggCreateIFCTypeObjectByClassification", ClassificationReference("IfcWall")),
+			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, Ifc4PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCMappedItem", Ifc4RepresentationMap()),
+			Inputs("ggCreateIFCMappedItemCTO", Ifc4RepresentationMap()),
+			Inputs("ggCreateIFCProcessPrecedence", Ifc4Task()),
+			Inputs("ggCreateIFCRelAssignsToProcess", Ifc4Task(), typeof(IfcWall)),
+			Inputs("ggCreateIFCStairFlightType", null, Ifc4RepresentationMap(), null, null, "A"),
+			Inputs("ggCreateIFCStairType", null, Ifc4RepresentationMap(), null, null, "A"),
+			Inputs("ggCreateIFCStyledItem", null, Ifc4InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
+			Inputs("ggCreateIFCSystemByClassification", null, Ifc4ClassificationReference("IfcDistributionSystem")),
+			Inputs("ggCreateIFCTypeObjectByClassification", Ifc4ClassificationReference("IfcWall")),
 			Inputs("ggCreateIFCWallStandardCase", typeof(IfcBuildingStorey), typeof(IfcWallType), 3.0, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), 0.2),
 			Inputs("ggCreateIFCWallStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, typeof(IfcWallType), 3.0, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), 0.2),
 			Inputs("ggCreateIFCWallType", null, typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCWallTypeSS", null, typeof(IfcMaterialLayer)),
-			Inputs("ggCreateIFCWindowTypeRep", null, RepresentationMap()),
+			Inputs("ggCreateIFCWindowTypeRep", null, Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCShape_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCShape2_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCSlabType", null, typeof(IfcMaterialLayer)),
@@ -63,7 +74,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCSpaceCommonPset", "S01", false, 20.0, 18.0, true, true),
 			Inputs("ggCreateIFCSpaceOccupancyRequirementsPset", "Office", 4, 4, 2.0, 0.5, 8.0, false),
 			Inputs("ggCreateIFCSpaceThermalRequirementsPset", 24.0, 20.0),
-			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, InPlace(db => new GH_IFCStructuralSurfaceMember(new IfcStructuralSurfaceMember(new IfcStructuralAnalysisModel(new IfcSite(db, "S"), "M", IfcAnalysisModelTypeEnum.LOADING_3D), IfcStructuralSurfaceMemberTypeEnum.SHELL, 0.2)))),
+			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, Ifc4InPlace(db => new GH_IFCStructuralSurfaceMember(new IfcStructuralSurfaceMember(new IfcStructuralAnalysisModel(new IfcSite(db, "S"), "M", IfcAnalysisModelTypeEnum.LOADING_3D), IfcStructuralSurfaceMemberTypeEnum.SHELL, 0.2)))),
 			Inputs("ggCreateIFCSurfaceOfRevolution", new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 0, 1) }), new Line(Point3d.Origin, new Point3d(0, 0, 5))),
 			Inputs("ggCreateIFCSurfaceStyleRefraction", 1.5, 60.0),
 			Inputs("ggCreateIFCTessellatedFaceSet", Tetrahedron()),
