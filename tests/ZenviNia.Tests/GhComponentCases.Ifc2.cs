@@ -1,0 +1,46 @@
+using Rhino.Geometry;
+using ZenviNia.GH.IFC;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	public partial class GhComponentTests
+	{
+		static readonly Case[] s_ifc2 = {
+			Cannot("ggCreateIFCBridgePart_OBSOLETE", "deprecated stub: its code only reports the deprecation"),
+			Cannot("ggCreateIFCFacilityPartCommon", "deprecated stub: its code only reports the deprecation"),
+			Cannot("ggCreateIFCRailwayPart_OBSOLETE", "deprecated stub: its code only reports the deprecation"),
+			Cannot("ggCreateIFCMarinePart", "its code only reports that the entity is not in the schema"),
+			Inputs("ggCreateIFCConnectionSurfaceGeometry", typeof(IfcFaceBasedSurfaceModel)),
+			Inputs("ggCreateIFCCostSchedule", null, null, null, null, null, null, null, "2024-01-02"),
+			Inputs("ggCreateIFCCovering", null, null, typeof(IfcCoveringType)),
+			Inputs("ggCreateIFCCoveringType", null, typeof(IfcMaterialLayerSet)),
+			Inputs("ggCreateIFCCsgSolid", typeof(IfcBooleanResult)),
+			Inputs("ggCreateIFCCurtainWallType", typeof(IfcMaterialLayerSet)),
+			Inputs("ggCreateIFCCurtainWallCommonPset", "Reflective", "A", "2HR", true, "A", 1.5, true),
+			Inputs("ggCreateIFCCurveBasedElement", null, null, typeof(GH_IFCBeamType)),
+			Inputs("ggCreateIFCCurveSegment", null, null, typeof(IfcLengthMeasure), typeof(IfcLengthMeasure)),
+			Inputs("ggCreateIFCDiscreteAccessoryType", null, null, null, "A"),
+			Inputs("ggCreateIFCDistributionPort", typeof(GH_IFCDistributionElement)),
+			Inputs("ggCreateIFCDoorCommonPset", "A"),
+			Inputs("ggCreateIFCDoorWindowShadingTypePset", 0.5),
+			Inputs("ggCreateIFCEdge", typeof(IfcVertexPoint), typeof(IfcVertexPoint)),
+			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5),
+			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, null, null, 1.5, null, null, null, null, typeof(IfcElement)),
+			Inputs("ggCreateIFCExternalReferenceRelationship", null, null, null, typeof(IfcMaterial)),
+			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "A", "ANSI31"),
+			Inputs("ggCreateIFCFillAreaStyle", null, typeof(IfcExternallyDefinedHatchStyle)),
+			Inputs("ggCreateIFCFlowSegment", typeof(IfcBuildingStorey), null, typeof(IfcFlowSegmentType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCFlowElements", typeof(IfcBuildingStorey), new PolylineCurve(new[] { Point3d.Origin, new Point3d(5, 0, 0), new Point3d(5, 5, 0) }), typeof(IfcPipeSegmentType), typeof(IfcPipeFittingType)),
+			Inputs("ggCreateIFCGeometricSet", typeof(IfcCurve)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontalSegment"),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVertical", null, null, null, null, typeof(IfcAlignmentVerticalSegment)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVerticalSegment", null, null, null, null, null, null, null, 2),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcReferent", typeof(IfcAlignment)),
+			Inputs("ggCreateIFCMaterialCommonPset", null, 0.018),
+			Inputs("ggCreateIFCMaterialDefinitionRepresentation", null, null, null, typeof(IfcStyledItem)),
+			Inputs("ggCreateIFCMaterialLayerSet", typeof(IfcMaterialLayer)),
+			Inputs("ggCreateIFCOpeningElementSS_OBSOLETE", typeof(IfcExtrudedAreaSolid)),
+		};
+	}
+}
