@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
@@ -24,7 +26,9 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCDistributionPort", typeof(GH_IFCDistributionElement)),
 			Inputs("ggCreateIFCDoorCommonPset", "A"),
 			Inputs("ggCreateIFCDoorWindowShadingTypePset", 0.5),
-			Inputs("ggCreateIFCEdge", typeof(IfcVertexPoint), typeof(IfcVertexPoint)),
+			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
+			Inputs("ggCreateIFCElementByMappedPart", null, typeof(IfcColumnType)),
+			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
 			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5),
 			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, null, null, 1.5, null, null, null, null, typeof(IfcElement)),
 			Inputs("ggCreateIFCExternalReferenceRelationship", null, null, null, typeof(IfcMaterial)),
@@ -42,5 +46,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCMaterialLayerSet", typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCOpeningElementSS_OBSOLETE", typeof(IfcExtrudedAreaSolid)),
 		};
+		/// <summary>A vertex as the vertex component makes it from a point.</summary>
+		static object Ifc2Vertex(double x, double y) { return GhHarness.Solve(new ggCreateIFCVertexPoint(), new Point3d(x, y, 0)).Params.Output[0].VolatileData.AllData(true).Cast<object>().First(); }
 	}
 }

@@ -16,7 +16,7 @@ namespace ZenviNia.Tests
 	/// a component's IFC inputs are the results of the components solved before it.</summary>
 	public partial class GhComponentTests : IDisposable
 	{
-		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made), or why it can't give its result here.</summary>
+		/// <summary>Inputs a component takes where the made ones don't fit it (index-aligned; null leaves the input to be made, a Type takes an earlier result of that class or goo class, a Func is called when solving, an object[] is given as a list), or why it can't give its result here.</summary>
 		internal sealed class Case
 		{
 			internal string Component, CannotHere;
@@ -116,6 +116,8 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
+					if (value is Func<object> make)
+						value = make();
 					if (value is Type kind)
 					{
 						if ((value = ByType(kind)) == null)
