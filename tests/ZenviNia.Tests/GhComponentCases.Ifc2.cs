@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Rhino;
+using Rhino.DocObjects;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
@@ -25,12 +27,15 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCDiscreteAccessoryType", null, null, null, "A"),
 			Inputs("ggCreateIFCDistributionPort", typeof(GH_IFCDistributionElement)),
 			Inputs("ggCreateIFCDoorCommonPset", "A"),
+			Inputs("ggCreateIFCDoorTypeSS", null, null, null, null, null, null, "A"),
 			Inputs("ggCreateIFCDoorWindowShadingTypePset", 0.5),
 			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
 			Inputs("ggCreateIFCElementByMappedPart", null, typeof(IfcColumnType)),
 			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
 			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5),
 			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, null, null, 1.5, null, null, null, null, typeof(IfcElement)),
+			Inputs("ggCreateIFCElementsByLayerBlocks", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
+			Inputs("ggCreateIFCElementsByLayerBlocks_OBSOLETE", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
 			Inputs("ggCreateIFCExternalReferenceRelationship", null, null, null, typeof(IfcMaterial)),
 			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "A", "ANSI31"),
 			Inputs("ggCreateIFCFillAreaStyle", null, typeof(IfcExternallyDefinedHatchStyle)),
@@ -45,8 +50,22 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCMaterialDefinitionRepresentation", null, null, null, typeof(IfcStyledItem)),
 			Inputs("ggCreateIFCMaterialLayerSet", typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCOpeningElementSS_OBSOLETE", typeof(IfcExtrudedAreaSolid)),
+			Inputs("ggCreateIFCPlateStandardCaseCL_OBSOLETE", null, null, null, Rectangle()),
+			Inputs("ggCreateIFCPlateStandardCase_OBSOLETE", null, null, null, null, null, Rectangle()),
 		};
 		/// <summary>A vertex as the vertex component makes it from a point.</summary>
 		static object Ifc2Vertex(double x, double y) { return GhHarness.Solve(new ggCreateIFCVertexPoint(), new Point3d(x, y, 0)).Params.Output[0].VolatileData.AllData(true).Cast<object>().First(); }
+		/// <summary>A layer of the active document holding an instance of a block.</summary>
+		static object Ifc2BlockLayer()
+		{
+			RhinoDoc doc = RhinoDoc.ActiveDoc;
+			if (doc.Layers.FindByFullPath("Blocks", -1) < 0)
+			{
+				int layer = doc.Layers.Add(new Layer { Name = "Blocks" });
+				int block = doc.InstanceDefinitions.Add("Block", "", Point3d.Origin, new GeometryBase[] { Tetrahedron() }, null);
+				doc.Objects.AddInstanceObject(block, Transform.Translation(2, 0, 0), new ObjectAttributes { LayerIndex = layer });
+			}
+			return "Blocks";
+		}
 	}
 }
