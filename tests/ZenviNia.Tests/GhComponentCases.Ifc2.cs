@@ -33,7 +33,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
 			Inputs("ggCreateIFCElementByMappedPart", null, new ResultOf("ggCreateIFCDoorTypeSS")),
 			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
-			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5),
+			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5, null, null, null, typeof(IfcElement)),
 			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, null, null, 1.5, null, null, null, null, typeof(IfcElement)),
 			Inputs("ggCreateIFCElementsByLayerBlocks", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
 			Inputs("ggCreateIFCElementsByLayerBlocks_OBSOLETE", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
