@@ -1012,14 +1012,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal override Brep getBrep(GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
 		{
-			List<Point3d> points = mCoordinates.Points();
-			List<Brep> faces = new List<Brep>();
-			foreach (List<int> face in FaceIndices())
-			{
-				Brep[] planar = Brep.CreatePlanarBreps(new PolylineCurve(face.Concat(new int[] { face[0] }).Select(x => points[x - 1])), mDatabase.Tolerance);
-				if (planar != null)
-					faces.AddRange(planar);
-			}
+			List<Brep> faces = GenerateGeometry(mDatabase.Tolerance);
 			Brep[] joined = faces.Count == 0 ? null : Brep.JoinBreps(faces, mDatabase.Tolerance);
 			return joined != null && joined.Length == 1 ? joined[0] : null;
 		}
