@@ -1345,7 +1345,8 @@ namespace ZenviNia.Ifc
 			return base.DisposeWorker(children);
 		}
 		public IfcRelAggregates(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
-		public IfcRelAggregates(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
+		// The relating object is never one of its own parts (IFC rule NoSelfReference), as in AddAggregated.
+		public IfcRelAggregates(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects.Where(x => x != relatingObject)); }
 
 		protected override void initialize()
 		{
@@ -1430,7 +1431,7 @@ namespace ZenviNia.Ifc
 			return base.DisposeWorker(children);
 		}
 		public IfcRelNests(IfcObjectDefinition relatingObject, IfcObjectDefinition relatedObject) : this(relatingObject) { mRelatedObjects.Add(relatedObject); }
-		public IfcRelNests(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects); }
+		public IfcRelNests(IfcObjectDefinition relatingObject, IEnumerable<IfcObjectDefinition> relatedObjects) : this(relatingObject) { mRelatedObjects.AddRange(relatedObjects.Where(x => x != relatingObject)); }
 
 		protected override void initialize()
 		{
