@@ -43,9 +43,9 @@ namespace ZenviNia.GH.IFC
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Unexpected type for input Entity");
                 return;
             }
-            // Reads index 2, the options input, into ghEntity; the options are then read from
-            // index 1, the owner input.
-            if (!DA.GetData(2, ref ghEntity))
+            // Reads index 1, the owner input, into ghEntity; the options are then read from
+            // index 2.
+            if (!DA.GetData(1, ref ghEntity))
                 return;
             Ifc.BaseClassIfc ghEntityOwner = null;
             if(ghEntity is GH_IFCEntity)
@@ -58,9 +58,9 @@ namespace ZenviNia.GH.IFC
                 return;
             }
             GH_OptionsDuplicate ghOptions = null;
-            if (!DA.GetData(1, ref ghOptions))
+            if (!DA.GetData(2, ref ghOptions))
                 return;
-            // The factory duplicates the object read from index 2. Convert may give null, and then
+            // The factory duplicates the object read from index 1. Convert may give null, and then
             // no output is set.
             GH_IFCEntity ghDup = GH_IFCEntity.Convert(db.Factory.Duplicate(ghEntityOwner, ghOptions.Value));
             if (ghDup == null)
