@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
             GH_IFCProductRepresentationSelect repGoo = null;
             if (DA.GetData(4, ref repGoo))
                 obj.PartOfProductDefinitionShape = repGoo.IfcProductRepresentationSelect;
-            GH_IFCGEntity gzm = new GH_IFCGEntity(obj);
+            GH_IFCGEntity gzm = new GH_IFCShapeAspect(obj);
             // Registers the aspect with the base component before it is output.
             setData(obj);
             DA.SetData(0, gzm);

@@ -84,8 +84,8 @@ namespace ZenviNia.GH.IFC
             // keeps none.
             if (DA.GetData(3, ref geom))
                 boundary.ConnectionGeometry = geom.Value as IfcConnectionGeometry;
-            GH_IFCRelationship rel = new GH_IFCRelationship(boundary);
-            // The boundary object is handed to setData, while the output carries its relationship
+            GH_IFCEntity rel = new GH_IFCRelSpaceBoundary(boundary);
+            // The boundary object is handed to setData, while the output carries its space boundary
             // wrapper.
             setData(boundary);
             DA.SetData(0, rel);
