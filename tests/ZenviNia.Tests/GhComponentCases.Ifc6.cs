@@ -9,6 +9,9 @@ namespace ZenviNia.Tests
 {
 	public partial class GhComponentTests
 	{
+		static DatabaseIfc Db => belvaFenPriority.Instance.Database;
+		static IfcMaterialLayerSet LayerSet() { return new IfcMaterialLayerSet(new IfcMaterialLayer(new IfcMaterial(Db, "Brick"), 0.2, "Core"), "Wall 200"); }
+		static IfcMaterialProfileSet ProfileSet() { return new IfcMaterialProfileSet("Beam", new IfcMaterialProfile("Steel", new IfcMaterial(Db, "S355"), new IfcRectangleProfileDef(Db, "R", 0.3, 0.2))); }
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
@@ -31,9 +34,24 @@ namespace ZenviNia.Tests
 			Inputs("prireVikElementQuantity", typeof(GH_IFCElementQuantity)),
 			Inputs("prireVikReferencedInSpatialStructure", typeof(IfcBuildingStorey), typeof(GH_IFCSystem)),
 			Inputs("prireVikSpatialReferenceSelect", typeof(GH_IFCSystem)),
-			Inputs("prireVikGetElementMaterial", (Func<object>)(() => GH_IFCElement.Convert(belvaFenPriority.Instance.Database.OfType<IfcElement>().FirstOrDefault(x => x.MaterialSelect is IfcMaterial)))),
-			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(belvaFenPriority.Instance.Database.OfType<IfcRepresentationItem>().FirstOrDefault(x => x.LayerAssignment != null || x.StyledByItem != null)))),
-			Inputs("prireVikPlaneAt", (Func<object>)(() => GhHarness.Solve(new ggCreateIFCFixedReferenceSweptAreaSolid(), GH_IFCProfileDef.makeGoo(new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "R", 0.3, 0.2)), NurbsCurve.Create(false, 3, new[] { new Point3d(0, 0, 0), new Point3d(2, 1, 0), new Point3d(4, -1, 0), new Point3d(6, 0, 0) }), Vector3d.ZAxis).Params.Output[0].VolatileData.AllData(true).Cast<object>().First()), 1.0),
+			Inputs("prireVikGetElementMaterial", (Func<object>)(() => GH_IFCElement.Convert(new IfcBuildingElementProxy(Db) { Name = "Block", MaterialSelect = new IfcMaterial(Db, "Concrete") }))),
+			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(Db.OfType<IfcRepresentationItem>().FirstOrDefault(x => x.StyledByItem != null) ?? Db.OfType<IfcRepresentationItem>().FirstOrDefault(x => x.LayerAssignment != null)))),
+			Inputs("prireVikPlaneAt", (Func<object>)(() => GhHarness.Solve(new ggCreateIFCFixedReferenceSweptAreaSolid(), GH_IFCProfileDef.makeGoo(new IfcRectangleProfileDef(Db, "R", 0.3, 0.2)), NurbsCurve.Create(false, 3, new[] { new Point3d(0, 0, 0), new Point3d(2, 1, 0), new Point3d(4, -1, 0), new Point3d(6, 0, 0) }), Vector3d.ZAxis).Params.Output[0].VolatileData.AllData(true).Cast<object>().First()), 1.0),
+			Inputs("prireVikMaterialLayerSet", (Func<object>)(() => GH_IFCMaterial.Convert(LayerSet()))),
+			Inputs("prireVikMaterialLayerSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialLayerSetUsage(LayerSet(), IfcLayerSetDirectionEnum.AXIS2, IfcDirectionSenseEnum.POSITIVE, -0.1)))),
+			Inputs("prireVikMaterialList", (Func<object>)(() => GH_IFCMaterial.Convert(new IfcMaterialList(new[] { new IfcMaterial(Db, "Glass"), new IfcMaterial(Db, "Aluminium") })))),
+			Inputs("prireVikMaterialProfileSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsage(ProfileSet(), IfcCardinalPointReference.MID)))),
+			Inputs("prireVikMaterialProfileSetUsageTapering", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsageTapering(ProfileSet(), IfcCardinalPointReference.MID, ProfileSet(), IfcCardinalPointReference.TOPMID)))),
+			Inputs("prireVikGeometricSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcGeometricSet(new IfcGeometricSetSelect[] { new IfcCartesianPoint(Db, new Point3d(1, 2, 0)), new IfcCartesianPoint(Db, new Point3d(3, 2, 0)) })))),
+			Inputs("prireVikPolygonalFaceSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Db, 1, 3, 2), new IfcIndexedPolygonalFace(Db, 1, 2, 4), new IfcIndexedPolygonalFace(Db, 1, 4, 3), new IfcIndexedPolygonalFace(Db, 2, 3, 4) })))),
+			Inputs("prireVikMappedItem", (Func<object>)(() => Db.OfType<IfcMappedItem>().Select(GH_IFCRepresentationItem.makeGoo).FirstOrDefault())),
+			Inputs("prireVikStructuralLoadGroup", typeof(IfcStructuralLoadCase)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikGradientCurve", (Func<object>)(() => Db.OfType<IfcGradientCurve>().Select(GH_IFCCurve.convert).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikSegmentedReferenceCurve", (Func<object>)(() => Db.OfType<IfcSegmentedReferenceCurve>().Select(GH_IFCCurve.convert).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikOffsetCurveByDistances", (Func<object>)(() => Db.OfType<IfcOffsetCurveByDistances>().Select(GH_IFCCurve.convert).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikIfcSectionedSurface", (Func<object>)(() => Db.OfType<IfcSectionedSurface>().Select(GH_IFCSurface.CastAs).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => Db.OfType<IfcReferent>().Select(x => new GH_IFCReferent(x)).FirstOrDefault())),
+			Inputs("prireVikPort", (Func<object>)(() => Db.OfType<IfcPort>().Select(x => new GH_IFCPort(x)).FirstOrDefault())),
 			Inputs("prireVikDuplicate", typeof(IfcWall), typeof(IfcWall), typeof(DuplicateOptions)),
 		};
 	}

@@ -131,19 +131,19 @@ namespace ZenviNia.GH.IFC
     }
     public override IGH_Goo Duplicate() { return new GH_IFCBoundedCurve(this); }
     /// <summary>
-    /// Order matters only if these types overlap; the first match wins and anything else falls back
-    /// to the generic bounded wrapper.
+    /// The first match wins (gradient and segmented reference curves are composite curves, so they
+    /// come first); anything else falls back to the generic bounded wrapper.
     /// </summary>
     public static GH_IFCBoundedCurve convert(IfcBoundedCurve item)
     {
       if (item is IfcAlignmentCurve ac)
         return new GH_IFCAlignmentCurve(ac);
-      if (item is IfcCompositeCurve cc)
-        return new GH_IFCCompositeCurve(cc);
       if (item is IfcGradientCurve gc)
         return new GH_IFCGradientCurve(gc);
       if (item is IfcSegmentedReferenceCurve c)
         return new GH_IFCSegmentedReferenceCurve(c);
+      if (item is IfcCompositeCurve cc)
+        return new GH_IFCCompositeCurve(cc);
       return new GH_IFCBoundedCurve(item);
     }
   }
