@@ -12,6 +12,9 @@ namespace ZenviNia.Tests
 		static DatabaseIfc Db => belvaFenPriority.Instance.Database;
 		static IfcMaterialLayerSet LayerSet() { return new IfcMaterialLayerSet(new IfcMaterialLayer(new IfcMaterial(Db, "Brick"), 0.2, "Core"), "Wall 200"); }
 		static IfcMaterialProfileSet ProfileSet() { return new IfcMaterialProfileSet("Beam", new IfcMaterialProfile("Steel", new IfcMaterial(Db, "S355"), new IfcRectangleProfileDef(Db, "R", 0.3, 0.2))); }
+		static IfcPolyline Path() { return new IfcPolyline(Db, new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0) }); }
+		static IfcCurveSegment Segment() { return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(Db, Point2d.Origin, Vector2d.XAxis), 0, 10, Path()); }
+		static IfcPointByDistanceExpression[] Along(IfcCurve path) { return new[] { new IfcPointByDistanceExpression(0, path), new IfcPointByDistanceExpression(10, path) }; }
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
@@ -46,12 +49,12 @@ namespace ZenviNia.Tests
 			Inputs("prireVikPolygonalFaceSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Db, 1, 3, 2), new IfcIndexedPolygonalFace(Db, 1, 2, 4), new IfcIndexedPolygonalFace(Db, 1, 4, 3), new IfcIndexedPolygonalFace(Db, 2, 3, 4) })))),
 			Inputs("prireVikMappedItem", (Func<object>)(() => Db.OfType<IfcMappedItem>().Select(GH_IFCRepresentationItem.makeGoo).FirstOrDefault())),
 			Inputs("prireVikStructuralLoadGroup", typeof(IfcStructuralLoadCase)),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikGradientCurve", (Func<object>)(() => Db.OfType<IfcGradientCurve>().Select(GH_IFCCurve.convert).FirstOrDefault())),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikSegmentedReferenceCurve", (Func<object>)(() => Db.OfType<IfcSegmentedReferenceCurve>().Select(GH_IFCCurve.convert).FirstOrDefault())),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikOffsetCurveByDistances", (Func<object>)(() => Db.OfType<IfcOffsetCurveByDistances>().Select(GH_IFCCurve.convert).FirstOrDefault())),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikIfcSectionedSurface", (Func<object>)(() => Db.OfType<IfcSectionedSurface>().Select(GH_IFCSurface.CastAs).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikGradientCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcGradientCurve(Path(), new IfcSegment[] { Segment() })))),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikSegmentedReferenceCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcSegmentedReferenceCurve(Path(), new IfcSegment[] { Segment() })))),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikOffsetCurveByDistances", (Func<object>)(() => { IfcPolyline path = Path(); return GH_IFCCurve.convert(new IfcOffsetCurveByDistances(path, Along(path))); })),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikIfcSectionedSurface", (Func<object>)(() => { IfcPolyline path = Path(); return GH_IFCSurface.CastAs(new IfcSectionedSurface(path, Along(path), new IfcProfileDef[] { new IfcRectangleProfileDef(Db, "Deck", 8, 0.3), new IfcRectangleProfileDef(Db, "Deck", 8, 0.3) }, true)); })),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => Db.OfType<IfcReferent>().Select(x => new GH_IFCReferent(x)).FirstOrDefault())),
-			Inputs("prireVikPort", (Func<object>)(() => Db.OfType<IfcPort>().Select(x => new GH_IFCPort(x)).FirstOrDefault())),
+			Inputs("prireVikPort", (Func<object>)(() => new GH_IFCPort(new IfcDistributionPort(IfcFlowDirectionEnum.SOURCE, IfcDistributionPortTypeEnum.PIPE, IfcDistributionSystemEnum.DOMESTICCOLDWATER, new IfcPipeSegment(Db) { Name = "Pipe" }, new IfcAxis2Placement3D(Db, Plane.WorldXY), new System.Collections.Generic.List<int>()) { Name = "Outlet" }))),
 			Inputs("prireVikDuplicate", typeof(IfcWall), typeof(IfcWall), typeof(DuplicateOptions)),
 		};
 	}
