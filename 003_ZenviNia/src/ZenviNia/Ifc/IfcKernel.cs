@@ -2231,8 +2231,10 @@ namespace ZenviNia.Ifc
 			set
 			{
 				if (mRelatingMaterial is IfcMaterialDefinition oldDefinition) oldDefinition.mAssociatedTo.Remove(this);
+				else if (mRelatingMaterial is IfcMaterialUsageDefinition oldUsage) oldUsage.mAssociatedTo.Remove(this);
 				mRelatingMaterial = value;
 				if (value is IfcMaterialDefinition definition && !definition.mAssociatedTo.Contains(this)) definition.mAssociatedTo.Add(this);
+				else if (value is IfcMaterialUsageDefinition usage && !usage.mAssociatedTo.Contains(this)) usage.mAssociatedTo.Add(this);
 			}
 		}
 

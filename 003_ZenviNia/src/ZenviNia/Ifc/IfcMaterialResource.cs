@@ -212,11 +212,26 @@ namespace ZenviNia.Ifc
 	/// The usage of a material definition by an occurrence (IFC4; IFC2x3 has the usages only).
 	/// </summary>
 	[Serializable]
-	public abstract partial class IfcMaterialUsageDefinition : IfcMaterialDefinition
+	public abstract partial class IfcMaterialUsageDefinition : BaseClassIfc, IfcMaterialSelect
 	{
+		internal SET<IfcRelAssociatesMaterial> mAssociatedTo = new SET<IfcRelAssociatesMaterial>();
+		public SET<IfcRelAssociatesMaterial> AssociatedTo { get { return mAssociatedTo; } }
+
 		protected IfcMaterialUsageDefinition() : base() { }
 		protected IfcMaterialUsageDefinition(DatabaseIfc db) : base(db) { }
-		protected IfcMaterialUsageDefinition(DatabaseIfc db, IfcMaterialUsageDefinition m, DuplicateOptions options) : base(db, m, options) { }
+		protected IfcMaterialUsageDefinition(DatabaseIfc db, IfcMaterialUsageDefinition m, DuplicateOptions options) : base(db, m) { }
+
+		/// <summary>
+		/// The object takes this usage, through the first relationship that associates it.
+		/// </summary>
+		public void Associate(IfcDefinitionSelect related)
+		{
+			IfcRelAssociatesMaterial rel = mAssociatedTo.FirstOrDefault();
+			if (rel == null)
+				new IfcRelAssociatesMaterial(this, related);
+			else if (!rel.mRelatedObjects.Contains(related))
+				rel.RelatedObjects.Add(related);
+		}
 	}
 
 	[Serializable]
