@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using Rhino.Geometry;
+using ZenviNia.GH;
+using ZenviNia.GH.IDS;
+using ZenviNia.GH.IFC;
+using ZenviNia.GH.Revit;
+using ZenviNia.IDS;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	public partial class GhComponentTests
+	{
+		/// <summary>A material of the Revit project, as a Revit-side component hands it over.</summary>
+		static readonly Func<object> s_rvtMaterial = () => new GH_RvtMaterial(new IfcMaterial(belvaFenPriority.Instance.Database, "Concrete"));
+		/// <summary>An annotation of the kind (ObjectType) a Revit view component checks for.</summary>
+		static Func<object> Annotation(string objectType) { return () => new GH_IFCAnnotation(new IfcAnnotation(belvaFenPriority.Instance.Database) { ObjectType = objectType }); }
+		static LineCurve Axis(double z) { return new LineCurve(new Point3d(0, 0, z), new Point3d(6, 0, z)); }
+		static PolylineCurve Outline(double z) { return new PolylineCurve(new[] { new Point3d(0, 0, z), new Point3d(4, 0, z), new Point3d(4, 2, z), new Point3d(0, 2, z), new Point3d(0, 0, z) }); }
+		static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-gh-" + name); }
+		static readonly Case[] s_other = {
+			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
+			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))),
+			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
+			Inputs("ggCreateRevitFraming_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
+			Inputs("ggCreateRevitFramingSS_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
+			Inputs("ggCreateRevitWall", null, 3.0, false, Axis(0), 0.0),
+			Inputs("ggCreateRevitWall_OBSOLETE", null, 3.0, false, Axis(0), 0.0),
+			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer)),
+			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
+			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),
+			Inputs("ggCreateRevitArchGenericModel", (int)RevitArchGenericModelCategories.Furniture, null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitInstance", new ResultOf("ggCreateRevitArchGenericModel")),
+			Inputs("ggCreateRevitAdaptiveComponent", new ResultOf("ggCreateRevitArchAdaptiveComponentFamily"), new Point3d(1, 1, 0)),
+			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
+			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
+			Inputs("ggCreateRevitArchDirectShape_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitStructGenericModel", null, null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitMass", null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitMass_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitLoft", (object)new object[] { Outline(0), Outline(3) }),
+			Inputs("ggCreateRevitCut", new ResultOf("ggCreateRevitExtrusion"), null, new Plane(new Point3d(0, 0, 0.5), Vector3d.ZAxis)),
+			Inputs("ggCutElement", new ResultOf("ggCreateRevitWall"), Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitViewPort", Annotation("Layout.SHEET"), Annotation(ZenviNia.GH.Result.IFCVIEW)),
+			Inputs("ggCreateRevitFilledRegion", null, Annotation(ZenviNia.GH.Result.IFCVIEWPORT)),
+			Inputs("ggCreateBoundaryNodeConditionSS", "Fixed"),
+			Inputs("ggCreateEndRelease", "Pinned"),
+			Inputs("ggCreateCurveAnalytic", new ResultOf("ggCreateRevitColumn")),
+			Inputs("ggCreateCurveAnalytic_OBSOLETE", new ResultOf("ggCreateRevitColumn")),
+			Inputs("ggSpecificBake", typeof(IfcWall), TempFile("specific.ifc"), true),
+			Inputs("ggStreamBake", TempFile("stream.ifc"), true),
+			Inputs("ggDuplicateBake", typeof(IfcProject), TempFile("duplicate.ifc"), true),
+			Inputs("ggIDS_Applicability", typeof(GH_IDSEntity)),
+			Inputs("ggIDS_ApplicabilityEntityExpanded", "IfcWall"),
+			Inputs("ggIDS_IDS", TempFile("walls.ids"), typeof(GH_IDSInfo), (Func<object>)(() => new GH_IDSSpecification(new Specification(new Applicability(typeof(IfcWall)), "Walls")))),
+			Inputs("ggCreateBCF_Bitmap", new System.Drawing.Bitmap(4, 4), "snapshot.png", false),
+			Cannot("ggCreateBCF_Topic", "a BCF item's display text writes its XML: the topic's Guid format is a hidden string (FormatException)"),
+			Cannot("ggCreateBCF_Topic_OBSOLETE", "a BCF item's display text writes its XML: the topic's Guid format is a hidden string (FormatException)"),
+			Cannot("ggCreateBCF_Viewpoint", "a BCF item's display text writes its XML: the comment's Guid format is a hidden string (FormatException)"),
+			Cannot("ggCreateBCF_Markup", "needs a BCF topic, which can't be made here (its Guid format is a hidden string)"),
+			Cannot("ggCreateBCF_Markup_OBSOLETE", "needs a BCF topic, which can't be made here (its Guid format is a hidden string)"),
+			Cannot("ggDeconstructBCF_Topic", "needs a BCF topic, which can't be made here (its Guid format is a hidden string)"),
+			Cannot("ggDeconstructBCF_Markup", "needs a BCF markup, which can't be made here (its topic's Guid format is a hidden string)"),
+			Cannot("ggDeconstructBCF_Comment", "needs a BCF comment, which only the BCF markup/topic deconstructors give (they need a topic: Guid format a hidden string)"),
+			Cannot("ggWriteBCFFile", "needs BCF markups (none can be made here), and BCF XML names are hidden strings"),
+			Cannot("ggWriteBCFFile_OBSOLETE", "needs BCF markups (none can be made here), and BCF XML names are hidden strings"),
+			Cannot("ggReadBCFFile", "each topic read is wrapped in a goo whose display text writes BCF XML: Guid format a hidden string (FormatException)"),
+			Cannot("ggExtractId", "a hidden placeholder: its SolveInstance reads the element and, as its first-commit comment says, writes no output"),
+			Inputs("ggSetHost", new ResultOf("ggCreateRevitWall"), new ResultOf("ggCreateRevitDoor")),
+			Inputs("ggGlobalIdPool", 10),
+			Cannot("ggTransformBCFFile", "rewriting a BCF file's viewpoints writes BCF XML, whose element names are hidden strings (Invalid name character)"),
+		};
+	}
+}
