@@ -215,7 +215,6 @@ namespace ZenviNia.Ifc
 	public abstract partial class IfcMaterialUsageDefinition : BaseClassIfc, IfcMaterialSelect
 	{
 		internal SET<IfcRelAssociatesMaterial> mAssociatedTo = new SET<IfcRelAssociatesMaterial>();
-		public SET<IfcRelAssociatesMaterial> AssociatedTo { get { return mAssociatedTo; } }
 
 		protected IfcMaterialUsageDefinition() : base() { }
 		protected IfcMaterialUsageDefinition(DatabaseIfc db) : base(db) { }
