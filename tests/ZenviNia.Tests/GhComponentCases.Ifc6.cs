@@ -15,6 +15,7 @@ namespace ZenviNia.Tests
 		static IfcPolyline Ifc6Path() { return new IfcPolyline(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0) }); }
 		static IfcCurveSegment Ifc6Segment() { return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(Ifc6Db, Point2d.Origin, Vector2d.XAxis), 0, 10, Ifc6Path()); }
 		static IfcPointByDistanceExpression[] Ifc6Along(IfcCurve path) { return new[] { new IfcPointByDistanceExpression(0, path), new IfcPointByDistanceExpression(10, path) }; }
+		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
@@ -38,7 +39,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikReferencedInSpatialStructure", typeof(IfcBuildingStorey), typeof(GH_IFCSystem)),
 			Inputs("prireVikSpatialReferenceSelect", typeof(GH_IFCSystem)),
 			Inputs("prireVikGetElementMaterial", (Func<object>)(() => GH_IFCElement.Convert(new IfcBuildingElementProxy(Ifc6Db) { Name = "Block", MaterialSelect = new IfcMaterial(Ifc6Db, "Concrete") }))),
-			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(Ifc6Db.OfType<IfcRepresentationItem>().FirstOrDefault(x => x.StyledByItem != null) ?? Ifc6Db.OfType<IfcRepresentationItem>().FirstOrDefault(x => x.LayerAssignment != null)))),
+			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcStyledItem(Ifc6FaceSet(), new IfcSurfaceStyle("Red", IfcSurfaceSide.BOTH, new IfcSurfaceStyleShading(new IfcColourRgb(Ifc6Db, System.Drawing.Color.Red)))).Item))),
 			Inputs("prireVikPlaneAt", (Func<object>)(() => GhHarness.Solve(new ggCreateIFCFixedReferenceSweptAreaSolid(), GH_IFCProfileDef.makeGoo(new IfcRectangleProfileDef(Ifc6Db, "R", 0.3, 0.2)), NurbsCurve.Create(false, 3, new[] { new Point3d(0, 0, 0), new Point3d(2, 1, 0), new Point3d(4, -1, 0), new Point3d(6, 0, 0) }), Vector3d.ZAxis).Params.Output[0].VolatileData.AllData(true).Cast<object>().First()), 1.0),
 			Inputs("prireVikMaterialLayerSet", (Func<object>)(() => GH_IFCMaterial.Convert(Ifc6LayerSet()))),
 			Inputs("prireVikMaterialLayerSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialLayerSetUsage(Ifc6LayerSet(), IfcLayerSetDirectionEnum.AXIS2, IfcDirectionSenseEnum.POSITIVE, -0.1)))),
@@ -46,14 +47,14 @@ namespace ZenviNia.Tests
 			Inputs("prireVikMaterialProfileSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsage(Ifc6ProfileSet(), IfcCardinalPointReference.MID)))),
 			Inputs("prireVikMaterialProfileSetUsageTapering", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsageTapering(Ifc6ProfileSet(), IfcCardinalPointReference.MID, Ifc6ProfileSet(), IfcCardinalPointReference.TOPMID)))),
 			Inputs("prireVikGeometricSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcGeometricSet(new IfcGeometricSetSelect[] { new IfcCartesianPoint(Ifc6Db, new Point3d(1, 2, 0)), new IfcCartesianPoint(Ifc6Db, new Point3d(3, 2, 0)) })))),
-			Inputs("prireVikPolygonalFaceSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) })))),
-			Inputs("prireVikMappedItem", (Func<object>)(() => Ifc6Db.OfType<IfcMappedItem>().Select(GH_IFCRepresentationItem.makeGoo).FirstOrDefault())),
+			Inputs("prireVikPolygonalFaceSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(Ifc6FaceSet()))),
+			Inputs("prireVikMappedItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcMappedItem(new IfcRepresentationMap(Ifc6FaceSet()), new IfcCartesianTransformationOperator3D(Ifc6Db))))),
 			Inputs("prireVikStructuralLoadGroup", typeof(IfcStructuralLoadCase)),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikGradientCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcGradientCurve(Ifc6Path(), new IfcSegment[] { Ifc6Segment() })))),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikSegmentedReferenceCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcSegmentedReferenceCurve(Ifc6Path(), new IfcSegment[] { Ifc6Segment() })))),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikOffsetCurveByDistances", (Func<object>)(() => { IfcPolyline path = Ifc6Path(); return GH_IFCCurve.convert(new IfcOffsetCurveByDistances(path, Ifc6Along(path))); })),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikIfcSectionedSurface", (Func<object>)(() => { IfcPolyline path = Ifc6Path(); return GH_IFCSurface.CastAs(new IfcSectionedSurface(path, Ifc6Along(path), new IfcProfileDef[] { new IfcRectangleProfileDef(Ifc6Db, "Deck", 8, 0.3), new IfcRectangleProfileDef(Ifc6Db, "Deck", 8, 0.3) }, true)); })),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => Ifc6Db.OfType<IfcReferent>().Select(x => new GH_IFCReferent(x)).FirstOrDefault())),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => new GH_IFCReferent(new IfcReferent(Ifc6Db) { Name = "KM 0+100" }))),
 			Inputs("prireVikPort", (Func<object>)(() => new GH_IFCPort(new IfcDistributionPort(IfcFlowDirectionEnum.SOURCE, IfcDistributionPortTypeEnum.PIPE, IfcDistributionSystemEnum.DOMESTICCOLDWATER, new IfcPipeSegment(Ifc6Db) { Name = "Pipe" }, new IfcAxis2Placement3D(Ifc6Db, Plane.WorldXY), new System.Collections.Generic.List<int>()) { Name = "Outlet" }))),
 			Inputs("prireVikObjectTypeOf", (Func<object>)(() => Ifc6Db.OfType<IfcTypeObject>().Where(x => x.Types != null && x.Types.RelatedObjects.Count > 0).Select(GH_IFCEntity.Convert).FirstOrDefault())),
 			Inputs("prireVikDuplicate", typeof(IfcWall), typeof(IfcWall), typeof(DuplicateOptions)),
