@@ -91,9 +91,11 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void MergeWritesBothModelsIntoOne()
 		{
-			string output = TestModel.PathOf("merged.ifc");
-			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), TestModel.Write("merge-b.ifc"), output);
-			Assert.Equal(1, Walls(output));
+			string output = TestModel.PathOf("merged.ifc"), other = TestModel.Write("merge-b.ifc", "Wall 2");
+			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n"));
+			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), other, output);
+			Assert.Equal(2, Walls(output));
+			Assert.Single(new DatabaseIfc(output).OfType<IfcBuildingStorey>());
 		}
 
 		[Fact]
@@ -144,8 +146,10 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void LoadMakesTheFileTheActiveModel()
 		{
-			Run("prireVikLoad", TestModel.Write("load.ifc"));
-			Assert.Equal("Project", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
+			string path = TestModel.Write("load.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("'Project'", "'Loaded'"));
+			Run("prireVikLoad", path);
+			Assert.Equal("Loaded", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
 		}
 
 		[Fact]
