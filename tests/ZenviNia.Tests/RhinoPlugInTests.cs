@@ -130,7 +130,7 @@ namespace ZenviNia.Tests
 		{
 			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
 			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
-			Assert.Single(RhinoDoc.ActiveDoc.Objects.FindByLayer(modified));
+			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), RhinoDoc.ActiveDoc.Objects.FindByLayer(modified).Single().Attributes.ObjectColor.ToArgb());
 		}
 
 		[Fact]
@@ -217,6 +217,7 @@ namespace ZenviNia.Tests
 			Run("prireVikContourByProperty");
 			Rhino.DocObjects.RhinoObject wall = IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
 			Assert.Equal(ObjectColorSource.ColorFromObject, wall.Attributes.ColorSource);
+			Assert.Equal(System.Drawing.Color.Blue.ToArgb(), wall.Attributes.ObjectColor.ToArgb()); // a single value is the low end of the range
 			wall.Attributes.ColorSource = ObjectColorSource.ColorFromLayer;
 			ggContourByQuantity.Quantity = db.OfType<IfcQuantityLength>().Single();
 			Run(ggContourByQuantity.EnglishName);
