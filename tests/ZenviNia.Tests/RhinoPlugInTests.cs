@@ -201,11 +201,11 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void TasksBySelectionTakeTheSelectedProducts()
 		{
-			Run("ggImportIFC", TestModel.Write("tasks.ifc"));
+			Guid wall = ImportedWall("tasks.ifc").Id;
 			SolviFen.Ifc.CommandGenerateTasksBySelection.DatabaseIfc = GGRhinoUtil.Instance.ActiveDatabase;
-			Guid wall = RhinoDoc.ActiveDoc.Objects.First(x => x.Name == "Wall 1").Id;
 			Run("prireVikGenerateTasksBySelection", wall.ToString(), "_Enter", "15957");
-			Assert.NotEmpty(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+			IfcTask task = Assert.Single(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+			Assert.Contains(GGRhinoUtil.Instance.ActiveDatabase.OfType<IfcWall>().Single().ReferencedBy, x => x.RelatedObjects.Contains(task));
 		}
 
 		[Fact]

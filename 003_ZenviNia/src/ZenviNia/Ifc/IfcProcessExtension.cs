@@ -42,9 +42,21 @@ namespace ZenviNia.Ifc
 		}
 		public IfcTask(DatabaseIfc db) : base(db) { }
 		/// <summary>
-		/// A task nested in the task it is part of.
+		/// A copy of the task in its database, with its attribute values and a GlobalId of its own.
 		/// </summary>
-		public IfcTask(IfcTask parent) : base(parent.Database) { parent.AddNested(this); }
+		public IfcTask(IfcTask t) : base(t.Database)
+		{
+			mName = t.mName;
+			mDescription = t.mDescription;
+			mObjectType = t.mObjectType;
+			mIdentification = t.mIdentification;
+			mLongDescription = t.mLongDescription;
+			mStatus = t.mStatus;
+			mWorkMethod = t.mWorkMethod;
+			mIsMilestone = t.mIsMilestone;
+			mPriority = t.mPriority;
+			mPredefinedType = t.mPredefinedType;
+		}
 		/// <summary>
 		/// A named task of a type (if any); the ids of the new entities are added to lines.
 		/// </summary>
