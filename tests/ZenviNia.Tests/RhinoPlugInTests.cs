@@ -74,6 +74,20 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void FileImportReadsTheModelThenStopsAtTheEtoImportOptionsScreen()
+		{
+			// Rhino's File > Import calls the plug-in's ReadFile, which always shows the import options.
+			Licensed(true);
+			int before = RhinoDoc.ActiveDoc.Objects.Count;
+			string path = TestModel.Write("file-import.ifc");
+			System.Reflection.MethodInfo readFile = typeof(valtaFen).GetMethod("ReadFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			string output = Output(() => Assert.False((bool)readFile.Invoke(valtaFen.mPlugin, new object[] { path, 0, RhinoDoc.ActiveDoc, new Rhino.FileIO.FileReadOptions() })));
+			Assert.Contains("RhinoGenerateOptionsDialog..ctor", output);
+			Assert.Equal(path, GGRhinoUtil.Instance.ActiveDatabase.FileName);
+			Assert.Equal(before, RhinoDoc.ActiveDoc.Objects.Count);
+		}
+
+		[Fact]
 		public void ExportWritesTheObjectsOfTheProjectLayer()
 		{
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
