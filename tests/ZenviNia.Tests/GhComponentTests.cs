@@ -26,6 +26,8 @@ namespace ZenviNia.Tests
 		internal static Case Inputs(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs }; }
 		internal static Case Inputs(ReleaseVersion release, string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, Release = release }; }
 		internal static Case Cannot(string component, string reason) { return new Case { Component = component, CannotHere = reason }; }
+		/// <summary>An input given the first result of the component named (as a wire from it).</summary>
+		internal sealed class ResultOf { internal string Component; internal ResultOf(string component) { Component = component; } }
 
 		public GhComponentTests()
 		{
@@ -75,6 +77,7 @@ namespace ZenviNia.Tests
 
 		/// <summary>The results of the components solved so far, one of each kind of goo and value.</summary>
 		readonly List<object> m_results = new List<object>();
+		readonly Dictionary<string, object> m_resultOf = new Dictionary<string, object>();
 		static object Value(object goo) { return goo?.GetType().GetProperty("Value")?.GetValue(goo); }
 		static IEnumerable<Type> Lineage(Type type) { for (; type != null && type != typeof(object); type = type.BaseType) yield return type; }
 		static string Letters(string name) { return new string((name ?? "").Where(char.IsLetter).ToArray()).ToLowerInvariant(); }
@@ -100,7 +103,7 @@ namespace ZenviNia.Tests
 			return m_results.FirstOrDefault(g => Lineage(g.GetType()).Any(t => t.Name == gooName))
 				?? m_results.FirstOrDefault(g => Lineage(Value(g).GetType()).Any(t => string.Equals(t.Name, wrapped, StringComparison.OrdinalIgnoreCase)));
 		}
-		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g))); }
+		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(g) || type.IsInstanceOfType(Value(g))); }
 
 		/// <summary>Solves the component; null when it gave a result, else what it ended in. A cast it refuses names the goo it wants, and the input is given again.</summary>
 		string Solve(Type type, Case given)
@@ -116,8 +119,19 @@ namespace ZenviNia.Tests
 				{
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
-					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					if (value is ResultOf from)
+					{
+						if (!m_resultOf.TryGetValue(from.Component, out value))
+							return "no result of " + from.Component + " for " + param.Name + " yet";
+					}
+					else if (value is Type kind)
+					{
+						value = ByType(kind);
+						if (value == null)
+							return "no result of " + kind.Name + " for " + param.Name + " yet";
+					}
+					else if (value is object[] list)
+						value = list.Select(x => x is Type t ? ByType(t) : x).ToArray();
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
@@ -127,8 +141,10 @@ namespace ZenviNia.Tests
 				GhHarness.Solve(component, inputs);
 				string[] errors = GhHarness.Errors(component);
 				List<object> results = component.Params.Output.SelectMany(o => o.VolatileData.AllData(true).Cast<object>()).Where(x => x != null).ToList();
-				if (errors.Length == 0 && results.Count > 0)
+				if (errors.Length == 0 && (results.Count > 0 || component.Params.Output.Count == 0))
 				{
+					if (results.Count > 0)
+						m_resultOf[type.Name] = results[0];
 					foreach (object goo in results)
 						if (Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))
 							m_results.Add(goo);

@@ -19,13 +19,15 @@ namespace ZenviNia.Tests
 			}
 			belvaFenPriority.Instance.SetStatusForTest(licensed ? VALIDATE.VALID : VALIDATE.NOTLICENSED);
 		}
-		/// <summary>Solves the component in a document of its own, each input given as the host sets data (null leaves it).</summary>
+		/// <summary>Solves the component in a document of its own, each input given as the host sets data (an array as a list, null leaves it).</summary>
 		internal static T Solve<T>(T component, params object[] inputs) where T : GH_Component
 		{
 			GH_Document doc = new GH_Document();
 			doc.AddObject(component, false);
 			for (int i = 0; i < inputs.Length; i++)
-				if (inputs[i] != null)
+				if (inputs[i] is object[] list)
+					component.Params.Input[i].AddVolatileDataList(new GH_Path(0), list);
+				else if (inputs[i] != null)
 					component.Params.Input[i].AddVolatileData(new GH_Path(0), 0, inputs[i]);
 			doc.NewSolution(false);
 			return component;

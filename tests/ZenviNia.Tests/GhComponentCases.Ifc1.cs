@@ -1,0 +1,47 @@
+using System;
+using Rhino.Geometry;
+using ZenviNia.GH.IFC;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	public partial class GhComponentTests
+	{
+		static PolylineCurve Section(Point3d a, Point3d b, Point3d c, Point3d d) { return new PolylineCurve(new[] { a, b, c, d, a }); }
+		static readonly Case[] s_ifc1 = {
+			Inputs("ggAssembleTask", new ResultOf("ggCreateIFCTask")),
+			Inputs("ggCompareIFCProducts", typeof(IfcProject), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "B"))),
+			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
+			Inputs("ggCreateIFCBeam", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
+			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
+			Inputs("ggCreateIFCBeamStandardCase", typeof(IfcBuildingStorey), typeof(IfcBeamType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCBeamStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, typeof(IfcBeamType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCBooleanUnion", new object[] { new object[] { typeof(IfcExtrudedAreaSolid), typeof(IfcCsgSolid) } }),
+			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
+			Inputs("ggCreateIFCBuildingCommonPset", "A"),
+			Inputs("ggCreateIFCBuildingSS2_OBSOLETE", null, null, null, new ResultOf("ggCreateIFCSite")),
+			Inputs("ggCreateIFCCableCarrierSegmentType", null, typeof(IfcMaterialProfileSet)),
+			Inputs("ggCreateIFCCableSegmentType", null, typeof(IfcMaterialProfileSet)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
+			Inputs("ggCreateIFCColumnStandardCase", typeof(IfcBuildingStorey), new ResultOf("ggCreateIFCColumnType")),
+			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, new ResultOf("ggCreateIFCColumnType")),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { typeof(IfcCurveSegment) } }),
+			Inputs("ggCreateIFCDoorStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCDoorType")),
+			Inputs("ggCreateIFCDoorStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCDoorType")),
+			Inputs("ggCreateIFCFastenerWeldPset", "A"),
+			Inputs("ggCreateIFCLine", typeof(IfcCartesianPoint), typeof(IfcDirection)),
+			Inputs("ggCreateIFCLine_OBSOLETE", typeof(IfcCartesianPoint), typeof(IfcCartesianPoint)),
+			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), typeof(IfcSIUnit)),
+			Inputs("ggCreateIFCRelSequence", new ResultOf("ggCreateIFCTask"), new ResultOf("ggCreateIFCTaskSS_OBSOLETE")),
+			Inputs("ggCreateIFCSectionedSpine2", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) } }, true, false),
+			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
+			Inputs("ggCreateIFCSIUnit", 15, 16, 15),
+			Inputs("ggCreateIFCStructuralAnalysisModel", null, null, null, typeof(GH_IFCBuilding)),
+			Inputs("ggCreateIFCSurfaceStyle", null, null, null, typeof(IfcSurfaceStyleShading)),
+			Inputs("ggCreateIFCSurfaceStyleSS_OBSOLETE", null, typeof(IfcSurfaceStyleShading)),
+			Inputs("ggCreateIFCTimePeriod", new DateTime(2024, 1, 2), new DateTime(2024, 3, 1)),
+			Inputs("ggCreateIFCWindowStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCWindowType")),
+			Inputs("ggCreateIFCWindowStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCWindowType")),
+		};
+	}
+}
