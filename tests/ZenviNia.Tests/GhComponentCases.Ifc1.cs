@@ -8,9 +8,17 @@ namespace ZenviNia.Tests
 	public partial class GhComponentTests
 	{
 		static PolylineCurve Section(Point3d a, Point3d b, Point3d c, Point3d d) { return new PolylineCurve(new[] { a, b, c, d, a }); }
+		/// <summary>A model before: a project with one proxy that has a representation.</summary>
+		static GH_IFCProject ProjectOfAProxy()
+		{
+			IfcSite site = new IfcSite(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "Before");
+			IfcProject project = new IfcProject(site, "Before", IfcUnitAssignment.Length.Metre);
+			new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(new IfcCartesianPoint(site.Database, 0, 0, 0))));
+			return new GH_IFCProject(project);
+		}
 		static readonly Case[] s_ifc1 = {
 			Inputs("ggAssembleTask", new ResultOf("ggCreateIFCTask")),
-			Inputs("ggCompareIFCProducts", typeof(IfcProject), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "B"))),
+			InOwnModel("ggCompareIFCProducts", ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After"))),
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
 			Inputs("ggCreateIFCBeam", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
 			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
@@ -32,14 +40,18 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCLine", typeof(IfcCartesianPoint), typeof(IfcDirection)),
 			Inputs("ggCreateIFCLine_OBSOLETE", typeof(IfcCartesianPoint), typeof(IfcCartesianPoint)),
 			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), typeof(IfcSIUnit)),
+			InOwnModel("ggCreateIFCProject"),
+			InOwnModel("ggCreateIFCProjectLibrary"),
+			InOwnModel("ggCreateIFCProjectLibrary_OBSOLETE"),
 			Inputs("ggCreateIFCRelSequence", new ResultOf("ggCreateIFCTask"), new ResultOf("ggCreateIFCTaskSS_OBSOLETE")),
-			Inputs("ggCreateIFCSectionedSpine2", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) } }, true, false),
+			Inputs("ggCreateIFCSectionedSpine2", new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) }, true, false),
 			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
 			Inputs("ggCreateIFCSIUnit", 15, 16, 15),
 			Inputs("ggCreateIFCStructuralAnalysisModel", null, null, null, typeof(GH_IFCBuilding)),
 			Inputs("ggCreateIFCSurfaceStyle", null, null, null, typeof(IfcSurfaceStyleShading)),
 			Inputs("ggCreateIFCSurfaceStyleSS_OBSOLETE", null, typeof(IfcSurfaceStyleShading)),
 			Inputs("ggCreateIFCTimePeriod", new DateTime(2024, 1, 2), new DateTime(2024, 3, 1)),
+			Inputs("ggCreateIFCTypeProduct", null, null, "A"),
 			Inputs("ggCreateIFCWindowStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCWindowType")),
 			Inputs("ggCreateIFCWindowStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCWindowType")),
 		};

@@ -22,10 +22,13 @@ namespace ZenviNia.Tests
 			internal string Component, CannotHere;
 			internal object[] Inputs = new object[0];
 			internal ReleaseVersion Release = ReleaseVersion.IFC4A1;
+			internal bool OwnModel;
 		}
 		internal static Case Inputs(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs }; }
 		internal static Case Inputs(ReleaseVersion release, string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, Release = release }; }
 		internal static Case Cannot(string component, string reason) { return new Case { Component = component, CannotHere = reason }; }
+		/// <summary>Solved in a model of its own, as a component of a new Grasshopper document (one project to a model); its results feed no other.</summary>
+		internal static Case InOwnModel(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, OwnModel = true }; }
 		/// <summary>An input given the first result of the component named (as a wire from it).</summary>
 		internal sealed class ResultOf { internal string Component; internal ResultOf(string component) { Component = component; } }
 
@@ -113,6 +116,9 @@ namespace ZenviNia.Tests
 			for (int attempt = 0; attempt < 5; attempt++)
 			{
 				GH_Component component = (GH_Component)Activator.CreateInstance(type);
+				DatabaseIfc shared = belvaFenPriority.Instance.Database;
+				if (given != null && given.OwnModel)
+					belvaFenPriority.Instance.Database = new DatabaseIfc(false, ModelView.Ifc4NotAssigned);
 				belvaFenPriority.Instance.Database.mRelease = given?.Release ?? ReleaseVersion.IFC4A1;
 				object[] inputs = new object[component.Params.Input.Count];
 				for (int i = 0; i < inputs.Length; i++)
@@ -139,10 +145,13 @@ namespace ZenviNia.Tests
 					inputs[i] = value;
 				}
 				GhHarness.Solve(component, inputs);
+				belvaFenPriority.Instance.Database = shared;
 				string[] errors = GhHarness.Errors(component);
 				List<object> results = component.Params.Output.SelectMany(o => o.VolatileData.AllData(true).Cast<object>()).Where(x => x != null).ToList();
 				if (errors.Length == 0 && (results.Count > 0 || component.Params.Output.Count == 0))
 				{
+					if (given != null && given.OwnModel)
+						return null;
 					if (results.Count > 0)
 						m_resultOf[type.Name] = results[0];
 					foreach (object goo in results)
