@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using Rhino;
+using Rhino.DocObjects;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
@@ -15,6 +18,25 @@ namespace ZenviNia.Tests
 			IfcProject project = new IfcProject(site, "Before", IfcUnitAssignment.Length.Metre);
 			new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(new IfcCartesianPoint(site.Database, 0, 0, 0))));
 			return new GH_IFCProject(project);
+		}
+		static readonly DatabaseIfc s_library = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
+		/// <summary>A temporary file path.</summary>
+		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
+		/// <summary>The before model written to an IFC file.</summary>
+		static string IfcFile(string name)
+		{
+			string path = TempPath(name);
+			ProjectOfAProxy().Value.Database.WriteFile(path);
+			return path;
+		}
+		/// <summary>A layer of the Rhino document with an instance of a block on it.</summary>
+		static string LayerWithBlock()
+		{
+			RhinoDoc doc = RhinoDoc.ActiveDoc;
+			int layer = doc.Layers.Add("Ifc1 Blocks", System.Drawing.Color.Black);
+			int block = doc.InstanceDefinitions.Add("Ifc1 Block", "", Point3d.Origin, new GeometryBase[] { Tetrahedron() }, null);
+			doc.Objects.AddInstanceObject(block, Transform.Translation(2, 0, 0), new ObjectAttributes { LayerIndex = layer });
+			return "Ifc1 Blocks";
 		}
 		static readonly Case[] s_ifc1 = {
 			Inputs("ggAssembleTask", new ResultOf("ggCreateIFCTask")),
@@ -54,6 +76,17 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCTypeProduct", null, null, "A"),
 			Inputs("ggCreateIFCWindowStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCWindowType")),
 			Inputs("ggCreateIFCWindowStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCWindowType")),
+			Inputs("prireVikClassName", typeof(IfcWall)),
+			Inputs("prireVikExportRhinoLayer", LayerWithBlock(), typeof(IfcBuildingStorey)),
+			Cannot("prireVikExportRhinoLayerProject", "the host layer is known by a user string whose key and value are hidden strings (real text needed)"),
+			Inputs("prireVikMergeFiles", IfcFile("merge1.ifc"), new object[] { IfcFile("merge2.ifc") }, TempPath("merged.ifc")),
+			Inputs("prireVikProductDetectSweep", typeof(IfcBeam)),
+			Inputs("prireVikProductGeometry", typeof(IfcBeam), 0.001, 0.001, 0.0017),
+			Inputs("prireVikProductManifoldSolid", typeof(IfcBeam), 0.001, 0.001, 0.0017),
+			Inputs("prireVikProductRepresentationByIdentifier", "Body", typeof(IfcBeam)),
+			InOwnModel("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_library) { Name = "Type" }) }),
+			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), typeof(IfcBeam) } }),
+			Inputs("prireVikTranslateProject", IfcFile("translate.ifc"), TempPath("translated.ifc"), new Point3d(10, 0, 0)),
 		};
 	}
 }
