@@ -19,7 +19,7 @@ namespace ZenviNia.Tests
 			new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(new IfcCartesianPoint(site.Database, 0, 0, 0))));
 			return new GH_IFCProject(project);
 		}
-		static readonly DatabaseIfc s_library = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
+		static readonly DatabaseIfc s_library = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_alignment = new DatabaseIfc(false, ReleaseVersion.IFC4X1);
 		/// <summary>A temporary file path.</summary>
 		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
 		/// <summary>The before model written to an IFC file.</summary>
@@ -76,6 +76,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCTypeProduct", null, null, "A"),
 			Inputs("ggCreateIFCWindowStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCWindowType")),
 			Inputs("ggCreateIFCWindowStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCWindowType")),
+			Inputs("prireVikAlignment2DVertical_OBSOLETE", new GH_IFCAlignment2DVertical(new IfcAlignment2DVertical(new IfcAlignment2DVerticalSegment[] { new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01) }))),
+			Inputs("prireVikAlignment2DVerticalSegment_OBSOLETE", new GH_IFCAlignment2DVerticalSegment(new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01))),
 			Inputs("prireVikClassName", typeof(IfcWall)),
 			Inputs("prireVikExportRhinoLayer", LayerWithBlock(), typeof(IfcBuildingStorey)),
 			Cannot("prireVikExportRhinoLayerProject", "the host layer is known by a user string whose key and value are hidden strings (real text needed)"),
@@ -86,6 +88,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikProductRepresentationByIdentifier", "Body", typeof(IfcBeam)),
 			InOwnModel("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_library) { Name = "Type" }) }),
 			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), typeof(IfcBeam) } }),
+			Inputs("prireVikTransitionCurveSegment2D_OBSOLETE", new GH_IFCTransitionCurveSegment2D(new IfcTransitionCurveSegment2D(new IfcCartesianPoint(s_alignment, 0, 0), 0, 50, double.PositiveInfinity, 200, true, true, IfcTransitionCurveType.CLOTHOIDCURVE))),
 			Inputs("prireVikTranslateProject", IfcFile("translate.ifc"), TempPath("translated.ifc"), new Point3d(10, 0, 0)),
 		};
 	}
