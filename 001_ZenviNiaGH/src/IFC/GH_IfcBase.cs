@@ -360,7 +360,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            base.SolveInstance(DA);
+            SolveInstanceIFCImport(DA);
             GH_IFCProduct goo = null;
             if (!DA.GetData(0, ref goo))
                 return;

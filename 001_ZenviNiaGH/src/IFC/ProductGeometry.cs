@@ -45,7 +45,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            base.SolveInstance(DA);
+            SolveInstanceIFCImport(DA);
             GH_IFCProduct prod = null;
             if (!DA.GetData(0, ref prod))
                 return;
@@ -126,7 +126,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            base.SolveInstance(DA);
+            SolveInstanceIFCImport(DA);
             GH_IFCProduct prod = null;
             if (!DA.GetData(0, ref prod))
                 return;

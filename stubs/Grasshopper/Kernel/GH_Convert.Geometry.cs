@@ -16,6 +16,7 @@ namespace Grasshopper.Kernel
 			gooTypes.Add(typeof(Line), () => new GH_Line());
 			gooTypes.Add(typeof(Curve), () => new GH_Curve());
 			gooTypes.Add(typeof(Brep), () => new GH_Brep());
+			gooTypes.Add(typeof(Extrusion), () => new GH_Brep());
 			gooTypes.Add(typeof(Mesh), () => new GH_Mesh());
 			gooTypes.Add(typeof(Box), () => new GH_Box());
 			gooTypes.Add(typeof(Interval), () => new GH_Interval());
