@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Rhino;
 using Rhino.DocObjects;
@@ -20,6 +21,12 @@ namespace ZenviNia.Tests
 			return new GH_IFCProject(project);
 		}
 		static readonly DatabaseIfc s_library = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_alignment = new DatabaseIfc(false, ReleaseVersion.IFC4X1);
+		static readonly DatabaseIfc s_openings = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_schedule = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
+		/// <summary>A straight wall 6 long, 0.2 thick and 3 high on a site, in a model of its own.</summary>
+		static GH_IFCWall Wall() { return new GH_IFCWall(new IfcWall(new IfcSite(s_openings, "Site"), null, new Line(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())); }
+		static GH_IFCDoorType DoorType() { return new GH_IFCDoorType(new IfcDoorType(s_openings, "Door", IfcDoorTypeEnum.DOOR), 0.9, 2.1); }
+		static GH_IFCWindowType WindowType() { return new GH_IFCWindowType(new IfcWindowType(s_openings, "Window", IfcWindowTypeEnum.WINDOW), 1.2, 1.0); }
+		static readonly Plane s_inWall = new Plane(new Point3d(2, 0, 0), Vector3d.XAxis, Vector3d.ZAxis);
 		/// <summary>A temporary file path.</summary>
 		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
 		/// <summary>The before model written to an IFC file.</summary>
@@ -39,7 +46,7 @@ namespace ZenviNia.Tests
 			return "Ifc1 Blocks";
 		}
 		static readonly Case[] s_ifc1 = {
-			Inputs("ggAssembleTask", new ResultOf("ggCreateIFCTask")),
+			InOwnModel("ggAssembleTask", new GH_IFCTask(new IfcTask(s_schedule) { Name = "Excavate" })),
 			InOwnModel("ggCompareIFCProducts", ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After"))),
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
 			Inputs("ggCreateIFCBeam", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
@@ -56,8 +63,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCColumnStandardCase", typeof(IfcBuildingStorey), new ResultOf("ggCreateIFCColumnType")),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, new ResultOf("ggCreateIFCColumnType")),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { typeof(IfcCurveSegment) } }),
-			Inputs("ggCreateIFCDoorStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCDoorType")),
-			Inputs("ggCreateIFCDoorStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCDoorType")),
+			InOwnModel("ggCreateIFCDoorStandardCase", Wall(), DoorType(), s_inWall),
+			InOwnModel("ggCreateIFCDoorStandardCase_OBSOLETE", Wall(), null, DoorType(), s_inWall),
 			Inputs("ggCreateIFCFastenerWeldPset", "A"),
 			Inputs("ggCreateIFCLine", typeof(IfcCartesianPoint), typeof(IfcDirection)),
 			Inputs("ggCreateIFCLine_OBSOLETE", typeof(IfcCartesianPoint), typeof(IfcCartesianPoint)),
@@ -65,7 +72,7 @@ namespace ZenviNia.Tests
 			InOwnModel("ggCreateIFCProject"),
 			InOwnModel("ggCreateIFCProjectLibrary"),
 			InOwnModel("ggCreateIFCProjectLibrary_OBSOLETE"),
-			Inputs("ggCreateIFCRelSequence", new ResultOf("ggCreateIFCTask"), new ResultOf("ggCreateIFCTaskSS_OBSOLETE")),
+			InOwnModel("ggCreateIFCRelSequence", new GH_IFCTask(new IfcTask(s_schedule) { Name = "Excavate" }), new GH_IFCTask(new IfcTask(s_schedule) { Name = "Pour" })),
 			Inputs("ggCreateIFCSectionedSpine2", new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) }, true, false),
 			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
 			Inputs("ggCreateIFCSIUnit", 15, 16, 15),
@@ -74,8 +81,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCSurfaceStyleSS_OBSOLETE", null, typeof(IfcSurfaceStyleShading)),
 			Inputs("ggCreateIFCTimePeriod", new DateTime(2024, 1, 2), new DateTime(2024, 3, 1)),
 			Inputs("ggCreateIFCTypeProduct", null, null, "A"),
-			Inputs("ggCreateIFCWindowStandardCase", new ResultOf("ggCreateIFCWallStandardCase"), new ResultOf("ggCreateIFCWindowType")),
-			Inputs("ggCreateIFCWindowStandardCase_OBSOLETE", new ResultOf("ggCreateIFCWallStandardCase"), null, new ResultOf("ggCreateIFCWindowType")),
+			InOwnModel("ggCreateIFCWindowStandardCase", Wall(), WindowType(), s_inWall),
+			InOwnModel("ggCreateIFCWindowStandardCase_OBSOLETE", Wall(), null, WindowType(), s_inWall),
 			Inputs("prireVikAlignment2DVertical_OBSOLETE", new GH_IFCAlignment2DVertical(new IfcAlignment2DVertical(new IfcAlignment2DVerticalSegment[] { new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01) }))),
 			Inputs("prireVikAlignment2DVerticalSegment_OBSOLETE", new GH_IFCAlignment2DVerticalSegment(new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01))),
 			Inputs("prireVikClassName", typeof(IfcWall)),
