@@ -27,6 +27,9 @@ namespace ZenviNia.Tests
 		static GH_IFCDoorType DoorType() { return new GH_IFCDoorType(new IfcDoorType(s_openings, "Door", IfcDoorTypeEnum.DOOR), 0.9, 2.1); }
 		static GH_IFCWindowType WindowType() { return new GH_IFCWindowType(new IfcWindowType(s_openings, "Window", IfcWindowTypeEnum.WINDOW), 1.2, 1.0); }
 		static readonly Plane s_inWall = new Plane(new Point3d(2, 0, 0), Vector3d.XAxis, Vector3d.ZAxis);
+		static readonly DatabaseIfc s_curves = new DatabaseIfc(false, ReleaseVersion.IFC4X3_ADD2);
+		/// <summary>A straight curve segment 10 long starting at x.</summary>
+		static GH_IFCSegment Segment(double x) { return new GH_IFCSegment(new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(s_curves, new Point2d(x, 0), Vector2d.XAxis), 0, 10, new IfcPolyline(new IfcCartesianPoint(s_curves, 0, 0), new IfcCartesianPoint(s_curves, 10, 0)))); }
 		/// <summary>A temporary file path.</summary>
 		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
 		/// <summary>The before model written to an IFC file.</summary>
@@ -62,10 +65,12 @@ namespace ZenviNia.Tests
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
 			Inputs("ggCreateIFCColumnStandardCase", typeof(IfcBuildingStorey), new ResultOf("ggCreateIFCColumnType")),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, new ResultOf("ggCreateIFCColumnType")),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { typeof(IfcCurveSegment) } }),
+			InOwnModel("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Segment(0), Segment(10) } }),
 			InOwnModel("ggCreateIFCDoorStandardCase", Wall(), DoorType(), s_inWall),
 			InOwnModel("ggCreateIFCDoorStandardCase_OBSOLETE", Wall(), null, DoorType(), s_inWall),
 			Inputs("ggCreateIFCFastenerWeldPset", "A"),
+			InOwnModel("ggCreateIFCIndexedColourMap", new GH_IFCTessellatedFaceSet(new IfcTriangulatedFaceSet(new IfcCartesianPointList3D(s_openings, new[] { Point3d.Origin, new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { Tuple.Create(1, 3, 2), Tuple.Create(1, 2, 4), Tuple.Create(1, 4, 3), Tuple.Create(2, 3, 4) })),
+				null, new GH_IFCColourRgbList(new IfcColourRgbList(s_openings, new[] { System.Drawing.Color.Red, System.Drawing.Color.Blue })), new object[] { 1, 1, 2, 2 }),
 			Inputs("ggCreateIFCLine", typeof(IfcCartesianPoint), typeof(IfcDirection)),
 			Inputs("ggCreateIFCLine_OBSOLETE", typeof(IfcCartesianPoint), typeof(IfcCartesianPoint)),
 			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), typeof(IfcSIUnit)),
