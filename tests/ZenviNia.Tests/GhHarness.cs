@@ -19,7 +19,7 @@ namespace ZenviNia.Tests
 			}
 			belvaFenPriority.Instance.SetStatusForTest(licensed ? VALIDATE.VALID : VALIDATE.NOTLICENSED);
 		}
-		/// <summary>Solves the component in a document of its own, each input given as the host sets data (an array as a list, null leaves it).</summary>
+		/// <summary>Solves the component in a document of its own, each input given as the host sets data (null leaves it).</summary>
 		internal static T Solve<T>(T component, params object[] inputs) where T : GH_Component
 		{
 			GH_Document doc = new GH_Document();
