@@ -30,6 +30,13 @@ namespace ZenviNia.Tests
 		static readonly DatabaseIfc s_curves = new DatabaseIfc(false, ReleaseVersion.IFC4X3_ADD2);
 		/// <summary>A straight curve segment 10 long starting at x.</summary>
 		static GH_IFCSegment Segment(double x) { return new GH_IFCSegment(new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(s_curves, new Point2d(x, 0), Vector2d.XAxis), 0, 10, new IfcPolyline(new IfcCartesianPoint(s_curves, 0, 0), new IfcCartesianPoint(s_curves, 10, 0)))); }
+		/// <summary>A proxy whose body is a faceted brep (a tetrahedron), in a model of its own.</summary>
+		static GH_IFCProduct ProxyOfAFacetedBrep()
+		{
+			IfcSite site = new IfcSite(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "Site");
+			IfcFacetedBrep brep = new IfcFacetedBrep(site.Database, Tetrahedron(), new IfcRepresentationItem.GeometryToIfcOptions(0.001, site.Database));
+			return new GH_IFCProduct(new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(brep))));
+		}
 		/// <summary>A temporary file path.</summary>
 		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
 		/// <summary>The before model written to an IFC file.</summary>
@@ -99,7 +106,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikProductGeometry_OBSOLETE", typeof(IfcBeam)),
 			Inputs("prireVikProductGeometry1_OBSOLETE", typeof(IfcBeam)),
 			Inputs("prireVikProductGeometry2_OBSOLETE", typeof(IfcBeam), 0.001, 0.0017),
-			Cannot("prireVikProductManifoldSolid", "its result is a faceted brep's faces joined into a Rhino brep: geometry kernel, the stand-in gives the failure value"),
+			InOwnDatabase("prireVikProductManifoldSolid", ProxyOfAFacetedBrep(), 0.001, 0.001, 0.0017),
 			Inputs("prireVikProductRepresentationByIdentifier", "Body", typeof(IfcBeam)),
 			InOwnDatabase("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_library) { Name = "Type" }) }),
 			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), typeof(IfcBeam) } }),

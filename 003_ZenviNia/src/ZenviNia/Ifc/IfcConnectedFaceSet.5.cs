@@ -11,6 +11,8 @@ namespace ZenviNia.Ifc
 {
     public partial class IfcConnectedFaceSet : IfcTopologicalRepresentationItem
     {
+        /// <summary>The brep of the face set (see BuildBrep).</summary>
+        internal override Brep getBrep(GeometryGenerateOptions options, IfcProduct.GeometryCache cache) { return BuildBrep(options, false, cache); }
         /// <summary>
         /// Builds one Brep for the face set, trying in order: a cached result, the topological
         /// build, then joining the individual faces. Results are stored in the cache, when one is

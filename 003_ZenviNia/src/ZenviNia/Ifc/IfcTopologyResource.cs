@@ -632,6 +632,22 @@ namespace ZenviNia.Ifc
 		}
 		internal IfcFace(IfcPolyLoop loop) : this(new IfcFaceOuterBound(loop, true)) { }
 		/// <summary>
+		/// The planar brep of the face: the outer bound with the others as holes; null when a
+		/// bound is not planar.
+		/// </summary>
+		internal override Brep getBrep(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache)
+		{
+			List<Curve> loops = new List<Curve>();
+			foreach (IfcFaceBound bound in mBounds.Where(x => x.Bound != null))
+			{
+				List<Point3d> points = bound.Bound.Points();
+				if (points.Count > 2)
+					loops.Add(new PolylineCurve(points.Concat(new Point3d[] { points[0] })));
+			}
+			Brep[] breps = loops.Count == 0 ? null : Brep.CreatePlanarBreps(loops, options.Tolerance);
+			return breps == null || breps.Length == 0 ? null : breps[0];
+		}
+		/// <summary>
 		/// The points of the bounds, each once within tol.
 		/// </summary>
 		internal List<Point3d> GetUniqueVertices(double tol)
