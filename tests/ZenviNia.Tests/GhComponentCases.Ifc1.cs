@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -11,43 +10,43 @@ namespace ZenviNia.Tests
 {
 	public partial class GhComponentTests
 	{
-		static PolylineCurve Section(Point3d a, Point3d b, Point3d c, Point3d d) { return new PolylineCurve(new[] { a, b, c, d, a }); }
+		static PolylineCurve Ifc1Section(Point3d a, Point3d b, Point3d c, Point3d d) { return new PolylineCurve(new[] { a, b, c, d, a }); }
 		/// <summary>A model before: a project with one proxy that has a representation.</summary>
-		static GH_IFCProject ProjectOfAProxy()
+		static GH_IFCProject Ifc1ProjectOfAProxy()
 		{
 			IfcSite site = new IfcSite(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "Before");
 			IfcProject project = new IfcProject(site, "Before", IfcUnitAssignment.Length.Metre);
 			new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(new IfcCartesianPoint(site.Database, 0, 0, 0))));
 			return new GH_IFCProject(project);
 		}
-		static readonly DatabaseIfc s_library = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_alignment = new DatabaseIfc(false, ReleaseVersion.IFC4X1);
-		static readonly DatabaseIfc s_openings = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_schedule = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
+		static readonly DatabaseIfc s_ifc1Library = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_ifc1Alignment = new DatabaseIfc(false, ReleaseVersion.IFC4X1);
+		static readonly DatabaseIfc s_ifc1Openings = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_ifc1Schedule = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
 		/// <summary>A straight wall 6 long, 0.2 thick and 3 high on a site, in a model of its own.</summary>
-		static GH_IFCWall Wall() { return new GH_IFCWall(new IfcWall(new IfcSite(s_openings, "Site"), null, new Line(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())); }
-		static GH_IFCDoorType DoorType() { return new GH_IFCDoorType(new IfcDoorType(s_openings, "Door", IfcDoorTypeEnum.DOOR), 0.9, 2.1); }
-		static GH_IFCWindowType WindowType() { return new GH_IFCWindowType(new IfcWindowType(s_openings, "Window", IfcWindowTypeEnum.WINDOW), 1.2, 1.0); }
-		static readonly Plane s_inWall = new Plane(new Point3d(2, 0, 0), Vector3d.XAxis, Vector3d.ZAxis);
-		static readonly DatabaseIfc s_curves = new DatabaseIfc(false, ReleaseVersion.IFC4X3_ADD2);
+		static GH_IFCWall Ifc1Wall() { return new GH_IFCWall(new IfcWall(new IfcSite(s_ifc1Openings, "Site"), null, new Line(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())); }
+		static GH_IFCDoorType Ifc1DoorType() { return new GH_IFCDoorType(new IfcDoorType(s_ifc1Openings, "Door", IfcDoorTypeEnum.DOOR), 0.9, 2.1); }
+		static GH_IFCWindowType Ifc1WindowType() { return new GH_IFCWindowType(new IfcWindowType(s_ifc1Openings, "Window", IfcWindowTypeEnum.WINDOW), 1.2, 1.0); }
+		static readonly Plane s_ifc1InWall = new Plane(new Point3d(2, 0, 0), Vector3d.XAxis, Vector3d.ZAxis);
+		static readonly DatabaseIfc s_ifc1Curves = new DatabaseIfc(false, ReleaseVersion.IFC4X3_ADD2);
 		/// <summary>A straight curve segment 10 long starting at x.</summary>
-		static GH_IFCSegment Segment(double x) { return new GH_IFCSegment(new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(s_curves, new Point2d(x, 0), Vector2d.XAxis), 0, 10, new IfcPolyline(new IfcCartesianPoint(s_curves, 0, 0), new IfcCartesianPoint(s_curves, 10, 0)))); }
+		static GH_IFCSegment Ifc1Segment(double x) { return new GH_IFCSegment(new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(s_ifc1Curves, new Point2d(x, 0), Vector2d.XAxis), 0, 10, new IfcPolyline(new IfcCartesianPoint(s_ifc1Curves, 0, 0), new IfcCartesianPoint(s_ifc1Curves, 10, 0)))); }
 		/// <summary>A proxy whose body is a faceted brep (a tetrahedron), in a model of its own.</summary>
-		static GH_IFCProduct ProxyOfAFacetedBrep()
+		static GH_IFCProduct Ifc1ProxyOfAFacetedBrep()
 		{
 			IfcSite site = new IfcSite(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "Site");
 			IfcFacetedBrep brep = new IfcFacetedBrep(site.Database, Tetrahedron(), new IfcRepresentationItem.GeometryToIfcOptions(0.001, site.Database));
 			return new GH_IFCProduct(new IfcBuildingElementProxy(site, null, new IfcProductDefinitionShape(new IfcShapeRepresentation(brep))));
 		}
 		/// <summary>A temporary file path.</summary>
-		static string TempPath(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-ifc1-" + name); }
+		static string Ifc1TempPath(string name) { return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "zenvinia-ifc1-" + name); }
 		/// <summary>The before model written to an IFC file.</summary>
-		static string IfcFile(string name)
+		static string Ifc1File(string name)
 		{
-			string path = TempPath(name);
-			ProjectOfAProxy().Value.Database.WriteFile(path);
+			string path = Ifc1TempPath(name);
+			Ifc1ProjectOfAProxy().Value.Database.WriteFile(path);
 			return path;
 		}
 		/// <summary>A layer of the Rhino document with an instance of a block on it.</summary>
-		static string LayerWithBlock()
+		static string Ifc1LayerWithBlock()
 		{
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
 			int layer = doc.Layers.Add("Ifc1 Blocks", System.Drawing.Color.Black);
@@ -56,8 +55,8 @@ namespace ZenviNia.Tests
 			return "Ifc1 Blocks";
 		}
 		static readonly Case[] s_ifc1 = {
-			InOwnDatabase("ggAssembleTask", new GH_IFCTask(new IfcTask(s_schedule) { Name = "Excavate" })),
-			InOwnDatabase("ggCompareIFCProducts", ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After"))),
+			InOwnDatabase("ggAssembleTask", new GH_IFCTask(new IfcTask(s_ifc1Schedule) { Name = "Excavate" })),
+			InOwnDatabase("ggCompareIFCProducts", Ifc1ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After"))),
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
 			Inputs("ggCreateIFCBeam", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCExtrudedArea")),
 			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
@@ -72,46 +71,46 @@ namespace ZenviNia.Tests
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
 			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType")),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType")),
-			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Segment(0), Segment(10) } }),
-			InOwnDatabase("ggCreateIFCDoorStandardCase", Wall(), DoorType(), s_inWall),
-			InOwnDatabase("ggCreateIFCDoorStandardCase_OBSOLETE", Wall(), null, DoorType(), s_inWall),
+			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Ifc1Segment(0), Ifc1Segment(10) } }),
+			InOwnDatabase("ggCreateIFCDoorStandardCase", Ifc1Wall(), Ifc1DoorType(), s_ifc1InWall),
+			InOwnDatabase("ggCreateIFCDoorStandardCase_OBSOLETE", Ifc1Wall(), null, Ifc1DoorType(), s_ifc1InWall),
 			Inputs("ggCreateIFCFastenerWeldPset", "A"),
-			InOwnDatabase("ggCreateIFCIndexedColourMap", new GH_IFCTessellatedFaceSet(new IfcTriangulatedFaceSet(new IfcCartesianPointList3D(s_openings, new[] { Point3d.Origin, new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { Tuple.Create(1, 3, 2), Tuple.Create(1, 2, 4), Tuple.Create(1, 4, 3), Tuple.Create(2, 3, 4) })),
-				null, new GH_IFCColourRgbList(new IfcColourRgbList(s_openings, new[] { System.Drawing.Color.Red, System.Drawing.Color.Blue })), new object[] { 1, 1, 2, 2 }),
+			InOwnDatabase("ggCreateIFCIndexedColourMap", new GH_IFCTessellatedFaceSet(new IfcTriangulatedFaceSet(new IfcCartesianPointList3D(s_ifc1Openings, new[] { Point3d.Origin, new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { Tuple.Create(1, 3, 2), Tuple.Create(1, 2, 4), Tuple.Create(1, 4, 3), Tuple.Create(2, 3, 4) })),
+				null, new GH_IFCColourRgbList(new IfcColourRgbList(s_ifc1Openings, new[] { System.Drawing.Color.Red, System.Drawing.Color.Blue })), new object[] { 1, 1, 2, 2 }),
 			Inputs("ggCreateIFCLine", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCDirection")),
 			Inputs("ggCreateIFCLine_OBSOLETE", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCPoint")),
 			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), new ResultOf("ggCreateIFCSIUnit")),
 			InOwnDatabase("ggCreateIFCProject"),
 			InOwnDatabase("ggCreateIFCProjectLibrary"),
 			InOwnDatabase("ggCreateIFCProjectLibrary_OBSOLETE"),
-			InOwnDatabase("ggCreateIFCRelSequence", new GH_IFCTask(new IfcTask(s_schedule) { Name = "Excavate" }), new GH_IFCTask(new IfcTask(s_schedule) { Name = "Pour" })),
-			Inputs("ggCreateIFCSectionedSpine2", new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) }, true, false),
-			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
+			InOwnDatabase("ggCreateIFCRelSequence", new GH_IFCTask(new IfcTask(s_ifc1Schedule) { Name = "Excavate" }), new GH_IFCTask(new IfcTask(s_ifc1Schedule) { Name = "Pour" })),
+			Inputs("ggCreateIFCSectionedSpine2", new object[] { Ifc1Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Ifc1Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) }, true, false),
+			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Ifc1Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Ifc1Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
 			Inputs("ggCreateIFCSIUnit", 15, 16, 15),
 			Inputs("ggCreateIFCStructuralAnalysisModel", null, null, null, new ResultOf("ggCreateIFCBuilding")),
 			Inputs("ggCreateIFCSurfaceStyle", null, null, null, new ResultOf("ggCreateIFCSurfaceStyleRendering")),
 			Inputs("ggCreateIFCSurfaceStyleSS_OBSOLETE", null, new ResultOf("ggCreateIFCSurfaceStyleRendering")),
 			Inputs("ggCreateIFCTimePeriod", new DateTime(2024, 1, 2), new DateTime(2024, 3, 1)),
 			Inputs("ggCreateIFCTypeProduct", null, null, "A"),
-			InOwnDatabase("ggCreateIFCWindowStandardCase", Wall(), WindowType(), s_inWall),
-			InOwnDatabase("ggCreateIFCWindowStandardCase_OBSOLETE", Wall(), null, WindowType(), s_inWall),
-			Inputs("prireVikAlignment2DVertical_OBSOLETE", new GH_IFCAlignment2DVertical(new IfcAlignment2DVertical(new IfcAlignment2DVerticalSegment[] { new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01) }))),
-			Inputs("prireVikAlignment2DVerticalSegment_OBSOLETE", new GH_IFCAlignment2DVerticalSegment(new IfcAlignment2DVerSegLine(s_alignment, 0, 100, 5, 0.01))),
+			InOwnDatabase("ggCreateIFCWindowStandardCase", Ifc1Wall(), Ifc1WindowType(), s_ifc1InWall),
+			InOwnDatabase("ggCreateIFCWindowStandardCase_OBSOLETE", Ifc1Wall(), null, Ifc1WindowType(), s_ifc1InWall),
+			Inputs("prireVikAlignment2DVertical_OBSOLETE", new GH_IFCAlignment2DVertical(new IfcAlignment2DVertical(new IfcAlignment2DVerticalSegment[] { new IfcAlignment2DVerSegLine(s_ifc1Alignment, 0, 100, 5, 0.01) }))),
+			Inputs("prireVikAlignment2DVerticalSegment_OBSOLETE", new GH_IFCAlignment2DVerticalSegment(new IfcAlignment2DVerSegLine(s_ifc1Alignment, 0, 100, 5, 0.01))),
 			Inputs("prireVikClassName", typeof(IfcWall)),
-			Inputs("prireVikExportRhinoLayer", LayerWithBlock(), new ResultOf("ggCreateIFCBuildingStorey")),
+			Inputs("prireVikExportRhinoLayer", Ifc1LayerWithBlock(), new ResultOf("ggCreateIFCBuildingStorey")),
 			Cannot("prireVikExportRhinoLayerProject", "the host layer is known by a user string whose key and value are hidden strings (real text needed)"),
-			Inputs("prireVikMergeFiles", IfcFile("merge1.ifc"), new object[] { IfcFile("merge2.ifc") }, TempPath("merged.ifc")),
+			Inputs("prireVikMergeFiles", Ifc1File("merge1.ifc"), new object[] { Ifc1File("merge2.ifc") }, Ifc1TempPath("merged.ifc")),
 			Inputs("prireVikProductDetectSweep", new ResultOf("ggCreateIFCBeam")),
 			Inputs("prireVikProductGeometry", new ResultOf("ggCreateIFCBeam"), 0.001, 0.001, 0.0017),
 			Inputs("prireVikProductGeometry_OBSOLETE", new ResultOf("ggCreateIFCBeam")),
 			Inputs("prireVikProductGeometry1_OBSOLETE", new ResultOf("ggCreateIFCBeam")),
 			Inputs("prireVikProductGeometry2_OBSOLETE", new ResultOf("ggCreateIFCBeam"), 0.001, 0.0017),
-			InOwnDatabase("prireVikProductManifoldSolid", ProxyOfAFacetedBrep(), 0.001, 0.001, 0.0017),
+			InOwnDatabase("prireVikProductManifoldSolid", Ifc1ProxyOfAFacetedBrep(), 0.001, 0.001, 0.0017),
 			Inputs("prireVikProductRepresentationByIdentifier", "Body", new ResultOf("ggCreateIFCBeam")),
-			InOwnDatabase("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_library) { Name = "Type" }) }),
+			InOwnDatabase("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_ifc1Library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_ifc1Library) { Name = "Type" }) }),
 			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), new ResultOf("ggCreateIFCBeam") } }),
-			Inputs("prireVikTransitionCurveSegment2D_OBSOLETE", new GH_IFCTransitionCurveSegment2D(new IfcTransitionCurveSegment2D(new IfcCartesianPoint(s_alignment, 0, 0), 0, 50, double.PositiveInfinity, 200, true, true, IfcTransitionCurveType.CLOTHOIDCURVE))),
-			Inputs("prireVikTranslateProject", IfcFile("translate.ifc"), TempPath("translated.ifc"), new Point3d(10, 0, 0)),
+			Inputs("prireVikTransitionCurveSegment2D_OBSOLETE", new GH_IFCTransitionCurveSegment2D(new IfcTransitionCurveSegment2D(new IfcCartesianPoint(s_ifc1Alignment, 0, 0), 0, 50, double.PositiveInfinity, 200, true, true, IfcTransitionCurveType.CLOTHOIDCURVE))),
+			Inputs("prireVikTranslateProject", Ifc1File("translate.ifc"), Ifc1TempPath("translated.ifc"), new Point3d(10, 0, 0)),
 		};
 	}
 }
