@@ -117,7 +117,10 @@ namespace ZenviNia.Tests
 					IGH_Param param = component.Params.Input[i];
 					object value = given != null && i < given.Inputs.Length ? given.Inputs[i] : null;
 					if (value is Type kind)
-						value = ByType(kind) ?? throw new InvalidOperationException(type.Name + ": no result of " + kind.Name + " for " + param.Name);
+					{
+						if ((value = ByType(kind)) == null)
+							return "no result of " + kind.Name + " (yet) for " + param.Name;
+					}
 					else if (value == null && chosen.ContainsKey(i))
 						value = chosen[i];
 					else if (value == null && !param.Optional)
@@ -127,7 +130,7 @@ namespace ZenviNia.Tests
 				GhHarness.Solve(component, inputs);
 				string[] errors = GhHarness.Errors(component);
 				List<object> results = component.Params.Output.SelectMany(o => o.VolatileData.AllData(true).Cast<object>()).Where(x => x != null).ToList();
-				if (errors.Length == 0 && results.Count > 0)
+				if (errors.Length == 0 && (results.Count > 0 || component.Params.Output.Count == 0))
 				{
 					foreach (object goo in results)
 						if (Value(goo) != null && !m_results.Any(g => g.GetType() == goo.GetType() && Value(g).GetType() == Value(goo).GetType()))

@@ -166,12 +166,8 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(1, ref diameter);
                     DA.GetData(2, ref length);
                     DA.GetData(6, ref description);
-                    GH_IFCMaterial ghMat = null;
-                    IfcMaterialSelect materialSelect = null;
-                    // Only a material wrapper is read here. Its value is cast with `as`, so
-                    // another kind of material gives a null MaterialSelect.
-                    if (DA.GetData(3, ref ghMat))
-                        materialSelect = ghMat.Value as IfcMaterialSelect;
+                    // The material is a layer set, or a layer that is made into one below.
+                    DA.GetData(3, ref ghProp);
 
                     // Step ids of entities created for this fastener are collected here and later
                     // handed to setData together.
@@ -196,7 +192,7 @@ namespace ZenviNia.GH.IFC
                     // Tag and ElementType are set after construction from the input strings.
                     IfcMechanicalFastenerType fastenerType = new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, name, 
                         diameter.Value, length.Value, enumType, lStepIds) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = elementType };
-                    fastenerType.SetMaterial(materialSelect);
+                    fastenerType.SetMaterial(ifcMLS);
                     GH_IFCMechanicalFastenerType ghType = new GH_IFCMechanicalFastenerType(fastenerType);
                     setData(belvaFenPriority.Instance.Database, lStepIds);
                     DA.SetData(0, ghType);
