@@ -100,7 +100,7 @@ namespace ZenviNia.Tests
 			return m_results.FirstOrDefault(g => Lineage(g.GetType()).Any(t => t.Name == gooName))
 				?? m_results.FirstOrDefault(g => Lineage(Value(g).GetType()).Any(t => string.Equals(t.Name, wrapped, StringComparison.OrdinalIgnoreCase)));
 		}
-		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g))); }
+		object ByType(Type type) { return m_results.FirstOrDefault(g => type.IsInstanceOfType(Value(g)) || type.IsInstanceOfType(g)); }
 
 		/// <summary>Solves the component; null when it gave a result, else what it ended in. A cast it refuses names the goo it wants, and the input is given again.</summary>
 		string Solve(Type type, Case given)

@@ -237,6 +237,7 @@ namespace ZenviNia.GH.IFC
             ZenviNia.Ifc.DatabaseIfc s = new ZenviNia.Ifc.DatabaseIfc(model) { Release = version };
             s.WriteFile(outputPath);
             s.Dispose();
+            DA.SetData(0, outputPath);
         }
         public override Guid ComponentGuid => new Guid("A7A593E7-5EBD-4910-9AE7-F0C417488AD1");
         protected override System.Drawing.Bitmap Icon => Properties.Resources.ComponentIcon;
