@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
@@ -40,16 +41,25 @@ namespace ZenviNia.Tests
 			Inputs("ggReplaceStyleItemRepresentation", typeof(IfcStyledItem), typeof(IfcSurfaceStyle), "A"),
 			Inputs("ggSplitHeightsIFC", typeof(IfcBuildingElementProxy), 0.5, 0.001),
 			Inputs("ggSubstituteIFCRepresentation", typeof(IfcBuildingElementProxy), typeof(IfcExtrudedAreaSolid)),
-			Inputs("ggTrimByPlanes", typeof(IfcWall), new Plane(new Point3d(0, 0, 0.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
-			Inputs("ggModifyIFCElement", typeof(IfcBeam), "1D1vLaVnf2owS7S7b0_h2n", null, null, null, null, "T1"),
+			Inputs("ggTrimByPlanes", new GH_IFCElement(Model("trim.ifc").Project.Extract<IfcWall>()[0]), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
+			Inputs("ggSplitIFCRepresentations", MeshProduct(2)),
+			Inputs("ggModifyIFCElement", typeof(IfcBeam), null, null, null, null, null, "T1"),
 			Inputs("ggFindIFCElementByTag", typeof(IfcBeam), "T1"),
-			Inputs("ggFindIFCProduct", typeof(IfcBuildingStorey), "1D1vLaVnf2owS7S7b0_h2n"),
+			Inputs("ggFindIFCProduct", new GH_IFCBuildingStorey(Model("find.ifc").Project.Extract<IfcBuildingStorey>()[0]), "1D1vLaVnf2owS7S7b0_h2n"),
 			Inputs("ggConnectDistribution", typeof(GH_IFCPipeSegment), typeof(GH_IFCPipeSegment)),
 			Inputs("ggCreateIFCFittingElement", null, typeof(IfcPipeFittingType), typeof(GH_IFCPipeSegment), typeof(GH_IFCPipeSegment)),
 			Inputs("prireVikDatabase", typeof(IfcSite)),
 			Inputs("prireVikAssignMaterial", typeof(IfcMaterial), typeof(IfcColumn)),
 			Inputs("prireVikAssociateMaterial", typeof(IfcMaterial), typeof(IfcWall)),
-			Inputs("ggSplitDisjoint", typeof(IfcProject)),
+			Inputs("ggSplitDisjoint", new GH_IFCProject(Model("disjoint.ifc").Project)),
+			Inputs("ggFindIFCDuplicates", Twice(new GH_IFCEntity(Model("duplicates.ifc").Project.Extract<IfcWall>()[0])), 0.001),
+			Inputs("prireVikElementRemoveOverlaps", new object[] { MeshProduct(1) }, 0.001),
+			Inputs("ggCreateIFCShape3_OBSOLETE", Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false),
+			Inputs("prireVikCartesianPointList3D", new GH_IFCCartesianPointList3D(new IfcCartesianPointList3D(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(1, 0, 0) }))),
+			Inputs("prireVikComplexProperty", new GH_IFCComplexProperty(ComplexProperty())),
+			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Line5()) }))),
+			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(CurveSegment())),
+			Inputs("prireVikOpenCrossProfileDef", new GH_IFCOpenCrossProfileDef(OpenCrossProfile())),
 			Cannot("ggCreatePageViews", "Rhino page views: a host-only action"),
 			Cannot("ggCreatePageViewsParts", "Rhino page views: a host-only action"),
 			Cannot("prireVikConvertCSV", "the CSV alignment reader refuses here"),
@@ -64,6 +74,36 @@ namespace ZenviNia.Tests
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};
+		/// <summary>The test model read back from its file.</summary>
+		static DatabaseIfc Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
+		static object[] Twice(object item) { return new[] { item, item }; }
+		/// <summary>A proxy whose body is the tetrahedron as triangulated face sets, one for each piece.</summary>
+		static GH_IFCElement MeshProduct(int pieces)
+		{
+			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+			List<IfcRepresentationItem> body = new List<IfcRepresentationItem>();
+			for (int i = 0; i < pieces; i++)
+				body.Add(IfcTessellatedFaceSet.convertToIfc(db, Tetrahedron(), new IfcRepresentationItem.GeometryToIfcOptions(db.Tolerance, db), new List<int>()));
+			IfcShapeRepresentation shape = new IfcShapeRepresentation(db.Factory.SubContext(IfcGeometricRepresentationSubContext.SubContextIdentifier.Body), body);
+			return new GH_IFCElement(new IfcBuildingElementProxy(new IfcBuilding(db, "B"), null, new IfcProductDefinitionShape(shape)));
+		}
+		/// <summary>Entities as read from an IFC4X3 file: a straight polyline 5 long, a curve segment along one, a complex property, an open cross profile.</summary>
+		static IfcPolyline Line5() { return new IfcPolyline(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(5, 0, 0) }); }
+		static IfcCurveSegment CurveSegment()
+		{
+			IfcPolyline line = Line5();
+			return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(line.Database, Point2d.Origin, Vector2d.XAxis), 0, 5, line);
+		}
+		static IfcComplexProperty ComplexProperty()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			return new IfcComplexProperty(db, "Loads", "Usage", new IfcProperty[] { new IfcPropertySingleValue(db, "Load", new IfcReal(5)) });
+		}
+		static IfcOpenCrossProfileDef OpenCrossProfile()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			return new IfcOpenCrossProfileDef(db, "Ditch", true, new[] { 1.0, 2.0 }, new[] { 0.1, -0.1 }, new IfcCartesianPoint(db, 0, 0));
+		}
 		/// <summary>A file whose project is classified by a classification with the item A1.</summary>
 		static string ClassifiedModel()
 		{
