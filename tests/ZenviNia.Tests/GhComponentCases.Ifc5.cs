@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
@@ -19,8 +20,6 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCReinforcingBarType", null, null, null, null, null, null, null, "A"),
 			Inputs("ggCreateIFCSlabCommonPset", "A"),
 			Inputs("ggCreateIFCWallCommonPset", "A"),
-			Inputs("ggCreateIFCTask", typeof(IfcWorkControl)),
-			Inputs("ggCreateIFCTaskSS_OBSOLETE", typeof(IfcWorkControl)),
 			Inputs("ggCreateIfcClassificationReference", "", "A1", "A1", typeof(IfcClassification)),
 			Inputs("ggDispatchDefinition", UnitBox()),
 			Inputs("ggDispatchByDefinitions", typeof(IfcWall), typeof(ZenviNia.Ifc.Utilities.Dispatch.DispatchDefinition)),
@@ -38,7 +37,6 @@ namespace ZenviNia.Tests
 			Inputs("ggModifyIFCStyling", typeof(IfcExtrudedAreaSolid), typeof(IfcCurveStyle), "A"),
 			Inputs("ggMorphElementType", typeof(IfcBuildingElementProxyType), "IfcWallType"),
 			Inputs("ggNormalizeIFC", TestModel.Write("normalize.ifc"), TestModel.PathOf("normalized.ifc")),
-			Inputs("ggReplaceStyleItemRepresentation", typeof(IfcStyledItem), typeof(IfcSurfaceStyle), "A"),
 			Inputs("ggSplitHeightsIFC", typeof(IfcBuildingElementProxy), 0.5, 0.001),
 			Inputs("ggSubstituteIFCRepresentation", typeof(IfcBuildingElementProxy), typeof(IfcExtrudedAreaSolid)),
 			Inputs("ggTrimByPlanes", new GH_IFCElement(Model("trim.ifc").Project.Extract<IfcWall>()[0]), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
@@ -60,6 +58,22 @@ namespace ZenviNia.Tests
 			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Line5()) }))),
 			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(CurveSegment())),
 			Inputs("prireVikOpenCrossProfileDef", new GH_IFCOpenCrossProfileDef(OpenCrossProfile())),
+			Inputs("ggCreateIFCTask", WorkPlan()),
+			Inputs("ggCreateIFCTaskSS_OBSOLETE", WorkPlan()),
+			Inputs("prireVikWorkControl", WorkPlan()),
+			Inputs("ggReplaceStyleItemRepresentation", StyledItemAndStyle()),
+			Inputs("ggCreateIFCFireSuppressionTerminalType", null, typeof(IfcRepresentationMap)),
+			Inputs("ggCreateIFCFurnitureType", null, typeof(IfcRepresentationMap), null, null, "A"),
+			Inputs("ggCreateIFCGeographicElementType", typeof(IfcRepresentationMap)),
+			Inputs("ggCreateIFCGeographicElementTypeSS", null, typeof(IfcRepresentationMap), null, "A"),
+			Inputs("ggRedefineIFCRepresentationMap", typeof(IfcRepresentationMap), typeof(IfcExtrudedAreaSolid)),
+			Inputs("prireVikAlignmentHorizontal", new GH_IFCAlignmentHorizontal(Alignment().Extract<IfcAlignmentHorizontal>()[0])),
+			Inputs("prireVikAlignmentHorizontalSegment", new GH_IFCAlignmentHorizontalSegment(Alignment().Extract<IfcAlignmentHorizontal>()[0].HorizontalSegments.First())),
+			Inputs("prireVikAlignmentVertical", new GH_IFCAlignmentVertical(Alignment().Extract<IfcAlignmentVertical>()[0])),
+			Inputs("prireVikAlignmentVerticalSegment", new GH_IFCAlignmentVerticalSegment(Alignment().Extract<IfcAlignmentVertical>()[0].VerticalSegments.First())),
+			Inputs("prireVikAlignmentPlaneAt", new GH_IFCAlignment(Alignment()), 50.0),
+			Inputs("prireVikAlignmentPointAt_OBSOLETE", typeof(IfcAlignment2DHorizontal)),
+			Inputs("prireVikAlignmentCurve_OBSOLETE", new GH_IFCAlignmentCurve(AlignmentCurve())),
 			Cannot("ggCreatePageViews", "Rhino page views: a host-only action"),
 			Cannot("ggCreatePageViewsParts", "Rhino page views: a host-only action"),
 			Cannot("prireVikConvertCSV", "the CSV alignment reader refuses here"),
@@ -103,6 +117,30 @@ namespace ZenviNia.Tests
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
 			return new IfcOpenCrossProfileDef(db, "Ditch", true, new[] { 1.0, 2.0 }, new[] { 0.1, -0.1 }, new IfcCartesianPoint(db, 0, 0));
+		}
+		/// <summary>An alignment as read from an IFC4X3 file: a straight horizontal and a level vertical, 100 long.</summary>
+		static IfcAlignment Alignment()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcAlignment alignment = new IfcAlignment(new IfcSite(db, "S"));
+			new IfcAlignmentSegment(new IfcAlignmentHorizontal(alignment), new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 0, 0), 0, 0, 0, 100, IfcAlignmentHorizontalSegmentTypeEnum.LINE));
+			new IfcAlignmentSegment(new IfcAlignmentVertical(alignment), new IfcAlignmentVerticalSegment(db, 0, 100, 0, 0));
+			return alignment;
+		}
+		/// <summary>An alignment curve as read from an IFC4X1 file: a straight horizontal and a level vertical, 100 long.</summary>
+		static IfcAlignmentCurve AlignmentCurve()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X1);
+			IfcAlignment2DHorizontal horizontal = new IfcAlignment2DHorizontal(new[] { new IfcAlignment2DHorizontalSegment(new IfcLineSegment2D(new IfcCartesianPoint(db, 0, 0), 0, 100)) });
+			return new IfcAlignmentCurve(horizontal, new IfcAlignment2DVertical(new[] { new IfcAlignment2DVerSegLine(db, 0, 100, 0, 0) }));
+		}
+		static GH_IFCWorkPlan WorkPlan() { return new GH_IFCWorkPlan(new IfcWorkPlan(new DatabaseIfc(ModelView.Ifc4NotAssigned)) { Name = "Plan" }); }
+		/// <summary>A styled item of a red surface style, a blue surface style to replace it, and a name.</summary>
+		static object[] StyledItemAndStyle()
+		{
+			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+			IfcStyledItem item = new IfcStyledItem(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, System.Drawing.Color.Red))));
+			return new object[] { new GH_IFCStyledItem(item), new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, System.Drawing.Color.Blue)))), "A" };
 		}
 		/// <summary>A file whose project is classified by a classification with the item A1.</summary>
 		static string ClassifiedModel()
