@@ -28,18 +28,18 @@ namespace ZenviNia.Tests
 			Inputs("ggFindClassificationReference_OBSOLETE", null, "A1"),
 			Inputs("ggDuplicateProject", typeof(IfcProject), typeof(DuplicateOptions)),
 			Inputs("ggFindIFCEntity", typeof(IfcSite), "A"),
-			Inputs("ggFindIFCProperty", typeof(IfcPropertySet), "A"),
-			Inputs("ggFindIFCPropertyTextValue", typeof(IfcPropertySet), "A"),
-			Inputs("ggFindIFCQuantity", typeof(GH_IFCElementQuantity), "A"),
+			Inputs("ggFindIFCProperty", ModelWall("property.ifc"), "Load"),
+			Inputs("ggFindIFCPropertyTextValue", ModelWall("property.ifc"), "Load"),
+			Inputs("ggFindIFCQuantity", ModelWall("quantity.ifc"), "Length"),
 			Inputs("ggIFCIProfileDef", typeof(IfcIShapeProfileDef)),
 			Inputs("ggReadClassification", ClassifiedModel()),
 			Inputs("ggImportClassification_OBSOLETE", ClassifiedModel(), "A1"),
 			Inputs("ggModifyIFCStyling", typeof(IfcExtrudedAreaSolid), typeof(IfcCurveStyle), "A"),
 			Inputs("ggMorphElementType", typeof(IfcBuildingElementProxyType), "IfcWallType"),
 			Inputs("ggNormalizeIFC", TestModel.Write("normalize.ifc"), TestModel.PathOf("normalized.ifc")),
-			Inputs("ggSplitHeightsIFC", typeof(IfcBuildingElementProxy), 0.5, 0.001),
+			Inputs("ggSplitHeightsIFC", ModelWall("heights.ifc"), 1.0, 0.001),
 			Inputs("ggSubstituteIFCRepresentation", typeof(IfcBuildingElementProxy), typeof(IfcExtrudedAreaSolid)),
-			Inputs("ggTrimByPlanes", new GH_IFCElement(Model("trim.ifc").Project.Extract<IfcWall>()[0]), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
+			Inputs("ggTrimByPlanes", ModelWall("trim.ifc"), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
 			Inputs("ggSplitIFCRepresentations", MeshProduct(2)),
 			Inputs("ggModifyIFCElement", typeof(IfcBeam), null, null, null, null, null, "T1"),
 			Inputs("ggFindIFCElementByTag", typeof(IfcBeam), "T1"),
@@ -50,7 +50,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikAssignMaterial", typeof(IfcMaterial), typeof(IfcColumn)),
 			Inputs("prireVikAssociateMaterial", typeof(IfcMaterial), typeof(IfcWall)),
 			Inputs("ggSplitDisjoint", new GH_IFCProject(Model("disjoint.ifc").Project)),
-			Inputs("ggFindIFCDuplicates", Twice(new GH_IFCEntity(Model("duplicates.ifc").Project.Extract<IfcWall>()[0])), 0.001),
+			Inputs("ggFindIFCDuplicates", Twice(ModelWall("duplicates.ifc")), 0.001),
 			Inputs("prireVikElementRemoveOverlaps", new object[] { MeshProduct(1) }, 0.001),
 			Inputs("ggCreateIFCShape3_OBSOLETE", Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false),
 			Inputs("prireVikCartesianPointList3D", new GH_IFCCartesianPointList3D(new IfcCartesianPointList3D(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(1, 0, 0) }))),
@@ -74,6 +74,11 @@ namespace ZenviNia.Tests
 			Inputs("prireVikAlignmentPlaneAt", new GH_IFCAlignment(Alignment()), 50.0),
 			Inputs("prireVikAlignmentPointAt_OBSOLETE", typeof(IfcAlignment2DHorizontal)),
 			Inputs("prireVikAlignmentCurve_OBSOLETE", new GH_IFCAlignmentCurve(AlignmentCurve())),
+			Inputs("ggChangeHost_OBSOLETE", typeof(IfcBuildingStorey), typeof(IfcColumn)),
+			Inputs("ggRemoveRepresentation", ModelWall("representation.ifc")),
+			Inputs("ggUnassignPropertySet", ModelWall("unassign.ifc"), "Pset_Test"),
+			Inputs("ggTransformElement", ModelWall("transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
+			Inputs("ggTransformRepresentation", ModelWall("transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
 			Cannot("ggCreatePageViews", "Rhino page views: a host-only action"),
 			Cannot("ggCreatePageViewsParts", "Rhino page views: a host-only action"),
 			Cannot("prireVikConvertCSV", "the CSV alignment reader refuses here"),
@@ -90,6 +95,8 @@ namespace ZenviNia.Tests
 		};
 		/// <summary>The test model read back from its file.</summary>
 		static DatabaseIfc Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
+		/// <summary>The wall of the test model (with its property Load and quantity Length) read back from its file.</summary>
+		static GH_IFCElement ModelWall(string name) { return new GH_IFCElement(Model(name).Project.Extract<IfcWall>()[0]); }
 		static object[] Twice(object item) { return new[] { item, item }; }
 		/// <summary>A proxy whose body is the tetrahedron as triangulated face sets, one for each piece.</summary>
 		static GH_IFCElement MeshProduct(int pieces)

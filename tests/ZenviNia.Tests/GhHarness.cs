@@ -25,7 +25,9 @@ namespace ZenviNia.Tests
 			GH_Document doc = new GH_Document();
 			doc.AddObject(component, false);
 			for (int i = 0; i < inputs.Length; i++)
-				if (inputs[i] != null)
+				if (inputs[i] is object[] list)
+					component.Params.Input[i].AddVolatileDataList(new GH_Path(0), list);
+				else if (inputs[i] != null)
 					component.Params.Input[i].AddVolatileData(new GH_Path(0), 0, inputs[i]);
 			doc.NewSolution(false);
 			return component;
