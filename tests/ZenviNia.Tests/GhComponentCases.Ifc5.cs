@@ -3,6 +3,7 @@ using System.Linq;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
+using ZenviNia.Ifc.Utilities.Dispatch;
 
 namespace ZenviNia.Tests
 {
@@ -14,7 +15,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCDuctSegmentType", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCPipeSegmentType", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCElementAssemblyType", null, null, "A"),
-			Inputs("ggCreateIFCFacetedBrep", Rhino.Geometry.Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateIFCFacetedBrep", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCMechanicalFastenerBoltPset", 0.02),
 			Inputs("ggCreateIFCMechanicalFastenerType", null, 0.02, 0.1, typeof(IfcMaterialLayer), null, "A"),
 			Inputs("ggCreateIFCReinforcingBarType", null, null, null, null, null, null, null, "A"),
@@ -22,7 +23,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCWallCommonPset", "A"),
 			Inputs("ggCreateIfcClassificationReference", "", "A1", "A1", typeof(IfcClassification)),
 			Inputs("ggDispatchDefinition", UnitBox()),
-			Inputs("ggDispatchByDefinitions", typeof(IfcWall), typeof(ZenviNia.Ifc.Utilities.Dispatch.DispatchDefinition)),
+			Inputs("ggDispatchByDefinitions", typeof(IfcWall), typeof(DispatchDefinition)),
 			Inputs("ggFindClassification", null, "A1"),
 			Inputs("ggFindClassification_OBSOLETE", null, "A1"),
 			Inputs("ggFindClassificationReference_OBSOLETE", null, "A1"),
@@ -66,7 +67,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCFurnitureType", null, typeof(IfcRepresentationMap), null, null, "A"),
 			Inputs("ggCreateIFCGeographicElementType", typeof(IfcRepresentationMap)),
 			Inputs("ggCreateIFCGeographicElementTypeSS", null, typeof(IfcRepresentationMap), null, "A"),
-			Inputs("ggRedefineIFCRepresentationMap", typeof(IfcRepresentationMap), typeof(IfcExtrudedAreaSolid)),
+			Inputs("ggRedefineIFCRepresentationMap", MapAndItem()),
 			Inputs("prireVikAlignmentHorizontal", new GH_IFCAlignmentHorizontal(Alignment().Extract<IfcAlignmentHorizontal>()[0])),
 			Inputs("prireVikAlignmentHorizontalSegment", new GH_IFCAlignmentHorizontalSegment(Alignment().Extract<IfcAlignmentHorizontal>()[0].HorizontalSegments.First())),
 			Inputs("prireVikAlignmentVertical", new GH_IFCAlignmentVertical(Alignment().Extract<IfcAlignmentVertical>()[0])),
@@ -140,6 +141,13 @@ namespace ZenviNia.Tests
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X1);
 			IfcAlignment2DHorizontal horizontal = new IfcAlignment2DHorizontal(new[] { new IfcAlignment2DHorizontalSegment(new IfcLineSegment2D(new IfcCartesianPoint(db, 0, 0), 0, 100)) });
 			return new IfcAlignmentCurve(horizontal, new IfcAlignment2DVertical(new[] { new IfcAlignment2DVerSegLine(db, 0, 100, 0, 0) }));
+		}
+		/// <summary>A representation map of a polyline, and another polyline of its model to redefine it with.</summary>
+		static object[] MapAndItem()
+		{
+			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
+			IfcRepresentationMap map = new IfcRepresentationMap(new IfcPolyline(db, new[] { Point3d.Origin, new Point3d(5, 0, 0) }));
+			return new object[] { new GH_IFCRepresentationMap(map), new GH_IFCRepresentationItem(new IfcPolyline(db, new[] { Point3d.Origin, new Point3d(0, 5, 0) })) };
 		}
 		static GH_IFCWorkPlan WorkPlan() { return new GH_IFCWorkPlan(new IfcWorkPlan(new DatabaseIfc(ModelView.Ifc4NotAssigned)) { Name = "Plan" }); }
 		/// <summary>A styled item of a red surface style, a blue surface style to replace it, and a name.</summary>
