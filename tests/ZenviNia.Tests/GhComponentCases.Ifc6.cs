@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using ZenviNia.GH;
+using Rhino.Geometry;
+using ZenviNia.GH.IFC;
+using ZenviNia.Ifc;
+
+namespace ZenviNia.Tests
+{
+	public partial class GhComponentTests
+	{
+		static DatabaseIfc Ifc6Db => belvaFenPriority.Instance.Database;
+		static IfcMaterialLayerSet Ifc6LayerSet() { return new IfcMaterialLayerSet(new IfcMaterialLayer(new IfcMaterial(Ifc6Db, "Brick"), 0.2, "Core"), "Wall 200"); }
+		static IfcMaterialProfileSet Ifc6ProfileSet() { return new IfcMaterialProfileSet("Beam", new IfcMaterialProfile("Steel", new IfcMaterial(Ifc6Db, "S355"), new IfcRectangleProfileDef(Ifc6Db, "R", 0.3, 0.2))); }
+		static IfcPolyline Ifc6Path() { return new IfcPolyline(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0) }); }
+		static IfcCurveSegment Ifc6Segment() { return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(Ifc6Db, Point2d.Origin, Vector2d.XAxis), 0, 10, Ifc6Path()); }
+		static IfcPointByDistanceExpression[] Ifc6Along(IfcCurve path) { return new[] { new IfcPointByDistanceExpression(0, path), new IfcPointByDistanceExpression(10, path) }; }
+		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
+		static readonly Case[] s_ifc6 = {
+			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
+			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
+			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, null, typeof(IfcProduct)),
+			Inputs("ggCreateIFCStructuralLoadLinear", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralCurveMember), new Vector3d(0, 0, -5)),
+			Inputs("ggCreateIFCStructuralLoadPoint", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralPointConnection), new Vector3d(0, 0, -5)),
+			Inputs("ggDelta", typeof(IfcProject), (Func<object>)(() => new GH_IFCProject(new DatabaseIfc(TestModel.Write("delta.ifc")).Context as IfcProject))),
+			Inputs("prireVikDispatch", typeof(IfcWall), new GH_IFCDelegate<IfcElement, bool>("walls", x => x is IfcWall)),
+			Inputs("prireVikExtract", typeof(IfcProject), "IfcProduct"),
+			Inputs("prireVikExternalReferenceRelationship", null, null, typeof(IfcExternalReference), typeof(IfcMaterial)),
+			Inputs("prireVikParseJSON", "{\"type\":\"IfcMaterial\",\"Name\":\"Steel\"}"),
+			Inputs("prireVikReadFile", TestModel.Write("component.ifc")),
+			Inputs("prireVikToJSON", typeof(IfcMaterial)),
+			Inputs("prireVikToJSON_OBSOLETE", typeof(IfcMaterial)),
+			Inputs("prireVikToXML", typeof(IfcMaterial)),
+			Inputs("prireVikExtractElements", typeof(IfcBuildingStorey), new object[] { new GH_IFCDelegate<IfcElement, bool>("walls", x => x is IfcWall) }),
+			Inputs("prireVikInsertSpatial", typeof(IfcBuilding), new object[] { typeof(IfcSpace) }, new GH_IFCDelegate<IfcProduct, IfcSpatialElement.SpatialHostDetectRequirement>("contained", x => IfcSpatialElement.SpatialHostDetectRequirement.Contained), false),
+			Inputs("prireVikProductAttributes", (Func<object>)(() => Rhino.RhinoDoc.ActiveDoc.Objects.AddPoint(Point3d.Origin, new Rhino.DocObjects.ObjectAttributes { Name = "Column C1" }))),
+			Inputs("prireVikStructuralAnalysisModelSS", typeof(IfcStructuralAnalysisModel)),
+			Inputs("prireVikElementQuantity", typeof(GH_IFCElementQuantity)),
+			Inputs("prireVikReferencedInSpatialStructure", typeof(IfcBuildingStorey), typeof(GH_IFCSystem)),
+			Inputs("prireVikSpatialReferenceSelect", typeof(GH_IFCSystem)),
+			Inputs("prireVikGetElementMaterial", (Func<object>)(() => GH_IFCElement.Convert(new IfcBuildingElementProxy(Ifc6Db) { Name = "Block", MaterialSelect = new IfcMaterial(Ifc6Db, "Concrete") }))),
+			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcStyledItem(Ifc6FaceSet(), new IfcSurfaceStyle("Red", IfcSurfaceSide.BOTH, new IfcSurfaceStyleShading(new IfcColourRgb(Ifc6Db, System.Drawing.Color.Red)))).Item))),
+			Inputs("prireVikPlaneAt", (Func<object>)(() => GhHarness.Solve(new ggCreateIFCFixedReferenceSweptAreaSolid(), GH_IFCProfileDef.makeGoo(new IfcRectangleProfileDef(Ifc6Db, "R", 0.3, 0.2)), NurbsCurve.Create(false, 3, new[] { new Point3d(0, 0, 0), new Point3d(2, 1, 0), new Point3d(4, -1, 0), new Point3d(6, 0, 0) }), Vector3d.ZAxis).Params.Output[0].VolatileData.AllData(true).Cast<object>().First()), 1.0),
+			Inputs("prireVikMaterialLayerSet", (Func<object>)(() => GH_IFCMaterial.Convert(Ifc6LayerSet()))),
+			Inputs("prireVikMaterialLayerSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialLayerSetUsage(Ifc6LayerSet(), IfcLayerSetDirectionEnum.AXIS2, IfcDirectionSenseEnum.POSITIVE, -0.1)))),
+			Inputs("prireVikMaterialList", (Func<object>)(() => GH_IFCMaterial.Convert(new IfcMaterialList(new[] { new IfcMaterial(Ifc6Db, "Glass"), new IfcMaterial(Ifc6Db, "Aluminium") })))),
+			Inputs("prireVikMaterialProfileSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsage(Ifc6ProfileSet(), IfcCardinalPointReference.MID)))),
+			Inputs("prireVikMaterialProfileSetUsageTapering", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsageTapering(Ifc6ProfileSet(), IfcCardinalPointReference.MID, Ifc6ProfileSet(), IfcCardinalPointReference.TOPMID)))),
+			Inputs("prireVikGeometricSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcGeometricSet(new IfcGeometricSetSelect[] { new IfcCartesianPoint(Ifc6Db, new Point3d(1, 2, 0)), new IfcCartesianPoint(Ifc6Db, new Point3d(3, 2, 0)) })))),
+			Inputs("prireVikPolygonalFaceSet", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(Ifc6FaceSet()))),
+			Inputs("prireVikMappedItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcMappedItem(new IfcRepresentationMap(Ifc6FaceSet()), new IfcCartesianTransformationOperator3D(Ifc6Db))))),
+			Inputs("prireVikStructuralLoadGroup", typeof(IfcStructuralLoadCase)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikGradientCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcGradientCurve(Ifc6Path(), new IfcSegment[] { Ifc6Segment() })))),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikSegmentedReferenceCurve", (Func<object>)(() => GH_IFCCurve.convert(new IfcSegmentedReferenceCurve(Ifc6Path(), new IfcSegment[] { Ifc6Segment() })))),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikOffsetCurveByDistances", (Func<object>)(() => { IfcPolyline path = Ifc6Path(); return GH_IFCCurve.convert(new IfcOffsetCurveByDistances(path, Ifc6Along(path))); })),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikIfcSectionedSurface", (Func<object>)(() => { IfcPolyline path = Ifc6Path(); return GH_IFCSurface.CastAs(new IfcSectionedSurface(path, Ifc6Along(path), new IfcProfileDef[] { new IfcRectangleProfileDef(Ifc6Db, "Deck", 8, 0.3), new IfcRectangleProfileDef(Ifc6Db, "Deck", 8, 0.3) }, true)); })),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => new GH_IFCReferent(new IfcReferent(Ifc6Db) { Name = "KM 0+100" }))),
+			Inputs("prireVikPort", (Func<object>)(() => new GH_IFCPort(new IfcDistributionPort(IfcFlowDirectionEnum.SOURCE, IfcDistributionPortTypeEnum.PIPE, IfcDistributionSystemEnum.DOMESTICCOLDWATER, new IfcPipeSegment(Ifc6Db) { Name = "Pipe" }, new IfcAxis2Placement3D(Ifc6Db, Plane.WorldXY), new System.Collections.Generic.List<int>()) { Name = "Outlet" }))),
+			Inputs("prireVikObjectTypeOf", (Func<object>)(() => Ifc6Db.OfType<IfcTypeObject>().Where(x => x.Types != null && x.Types.RelatedObjects.Count > 0).Select(GH_IFCEntity.Convert).FirstOrDefault())),
+			Inputs("prireVikDuplicate", typeof(IfcWall), typeof(IfcWall), typeof(DuplicateOptions)),
+		};
+	}
+}
