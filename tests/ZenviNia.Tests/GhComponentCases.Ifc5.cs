@@ -29,57 +29,58 @@ namespace ZenviNia.Tests
 			Inputs("ggFindClassificationReference_OBSOLETE", null, "A1"),
 			Inputs("ggDuplicateProject", typeof(IfcProject), typeof(DuplicateOptions)),
 			Inputs("ggFindIFCEntity", typeof(IfcSite), "A"),
-			Inputs("ggFindIFCProperty", ModelWall("property.ifc"), "Load"),
-			Inputs("ggFindIFCPropertyTextValue", ModelWall("property.ifc"), "Load"),
-			Inputs("ggFindIFCQuantity", ModelWall("quantity.ifc"), "Length"),
+			Inputs("ggFindIFCProperty", Ifc5Wall("ifc5-property.ifc"), "Load"),
+			Inputs("ggFindIFCPropertyTextValue", Ifc5Wall("ifc5-property.ifc"), "Load"),
+			Inputs("ggFindIFCQuantity", Ifc5Wall("ifc5-quantity.ifc"), "Length"),
 			Inputs("ggIFCIProfileDef", typeof(IfcIShapeProfileDef)),
-			Inputs("ggReadClassification", ClassifiedModel()),
-			Inputs("ggImportClassification_OBSOLETE", ClassifiedModel(), "A1"),
+			Inputs("ggReadClassification", Ifc5ClassifiedModel()),
+			Inputs("ggImportClassification_OBSOLETE", Ifc5ClassifiedModel(), "A1"),
 			Inputs("ggModifyIFCStyling", typeof(IfcExtrudedAreaSolid), typeof(IfcCurveStyle), "A"),
 			Inputs("ggMorphElementType", typeof(IfcBuildingElementProxyType), "IfcWallType"),
-			Inputs("ggNormalizeIFC", TestModel.Write("normalize.ifc"), TestModel.PathOf("normalized.ifc")),
-			Inputs("ggSplitHeightsIFC", ModelWall("heights.ifc"), 1.0, 0.001),
+			Inputs("ggNormalizeIFC", TestModel.Write("ifc5-normalize.ifc"), TestModel.PathOf("ifc5-normalized.ifc")),
+			Inputs("ggSplitHeightsIFC", Ifc5Wall("ifc5-heights.ifc"), 1.0, 0.001),
 			Inputs("ggSubstituteIFCRepresentation", typeof(IfcBuildingElementProxy), typeof(IfcExtrudedAreaSolid)),
-			Inputs("ggTrimByPlanes", ModelWall("trim.ifc"), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("trimmed.ifc")),
-			Inputs("ggSplitIFCRepresentations", MeshProduct(2)),
+			Inputs("ggTrimByPlanes", Ifc5Wall("ifc5-trim.ifc"), new Plane(new Point3d(0, 0, 1.5), Vector3d.ZAxis), TestModel.PathOf("ifc5-trimmed.ifc")),
+			Inputs("ggSplitIFCRepresentations", Ifc5MeshProduct(2)),
 			Inputs("ggModifyIFCElement", typeof(IfcBeam), null, null, null, null, null, "T1"),
 			Inputs("ggFindIFCElementByTag", typeof(IfcBeam), "T1"),
-			Inputs("ggFindIFCProduct", new GH_IFCBuildingStorey(Model("find.ifc").Project.Extract<IfcBuildingStorey>()[0]), "1D1vLaVnf2owS7S7b0_h2n"),
+			Inputs("ggFindIFCProduct", new GH_IFCBuildingStorey(Ifc5Model("ifc5-find.ifc").Project.Extract<IfcBuildingStorey>()[0]), "1D1vLaVnf2owS7S7b0_h2n"),
 			Inputs("ggConnectDistribution", typeof(GH_IFCPipeSegment), new ResultOf("ggCreateIFCPipeSegmentSS")),
 			Inputs("ggCreateIFCFittingElement", null, typeof(IfcPipeFittingType), typeof(GH_IFCPipeSegment), new ResultOf("ggCreateIFCPipeSegmentSS")),
 			Inputs("prireVikDatabase", typeof(IfcSite)),
+			Inputs("prireVikDecomposes", typeof(IfcBuildingStorey)),
 			Inputs("prireVikAssignMaterial", typeof(IfcMaterial), typeof(IfcColumn)),
 			Inputs("prireVikAssociateMaterial", typeof(IfcMaterial), typeof(IfcWall)),
-			Inputs("ggSplitDisjoint", new GH_IFCProject(Model("disjoint.ifc").Project)),
-			Inputs("ggFindIFCDuplicates", Twice(ModelWall("duplicates.ifc")), 0.001),
-			Inputs("prireVikElementRemoveOverlaps", new object[] { MeshProduct(1) }, 0.001),
+			Inputs("ggSplitDisjoint", new GH_IFCProject(Ifc5Model("ifc5-disjoint.ifc").Project)),
+			Inputs("ggFindIFCDuplicates", Ifc5Twice(Ifc5Wall("ifc5-duplicates.ifc")), 0.001),
+			Inputs("prireVikElementRemoveOverlaps", new object[] { Ifc5MeshProduct(1) }, 0.001),
 			Inputs("ggCreateIFCShape3_OBSOLETE", Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false),
 			Inputs("prireVikCartesianPointList3D", new GH_IFCCartesianPointList3D(new IfcCartesianPointList3D(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(1, 0, 0) }))),
-			Inputs("prireVikComplexProperty", new GH_IFCComplexProperty(ComplexProperty())),
-			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Line5()) }))),
-			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(CurveSegment())),
-			Inputs("prireVikOpenCrossProfileDef", new GH_IFCOpenCrossProfileDef(OpenCrossProfile())),
-			Inputs("ggCreateIFCTask", WorkPlan()),
-			Inputs("ggCreateIFCTaskSS_OBSOLETE", WorkPlan()),
-			Inputs("prireVikWorkControl", WorkPlan()),
-			Inputs("ggReplaceStyleItemRepresentation", StyledItemAndStyle()),
+			Inputs("prireVikComplexProperty", new GH_IFCComplexProperty(Ifc5ComplexProperty())),
+			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Ifc5Line()) }))),
+			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(Ifc5CurveSegment())),
+			Inputs("prireVikOpenCrossProfileDef", new GH_IFCOpenCrossProfileDef(Ifc5OpenCrossProfile())),
+			Inputs("ggCreateIFCTask", Ifc5WorkPlan()),
+			Inputs("ggCreateIFCTaskSS_OBSOLETE", Ifc5WorkPlan()),
+			Inputs("prireVikWorkControl", Ifc5WorkPlan()),
+			Inputs("ggReplaceStyleItemRepresentation", Ifc5StyledItemAndStyle()),
 			Inputs("ggCreateIFCFireSuppressionTerminalType", null, typeof(IfcRepresentationMap)),
 			Inputs("ggCreateIFCFurnitureType", null, typeof(IfcRepresentationMap), null, null, "A"),
 			Inputs("ggCreateIFCGeographicElementType", typeof(IfcRepresentationMap)),
 			Inputs("ggCreateIFCGeographicElementTypeSS", null, typeof(IfcRepresentationMap), null, "A"),
-			Inputs("ggRedefineIFCRepresentationMap", MapAndItem()),
-			Inputs("prireVikAlignmentHorizontal", new GH_IFCAlignmentHorizontal(Alignment().Extract<IfcAlignmentHorizontal>()[0])),
-			Inputs("prireVikAlignmentHorizontalSegment", new GH_IFCAlignmentHorizontalSegment(Alignment().Extract<IfcAlignmentHorizontal>()[0].HorizontalSegments.First())),
-			Inputs("prireVikAlignmentVertical", new GH_IFCAlignmentVertical(Alignment().Extract<IfcAlignmentVertical>()[0])),
-			Inputs("prireVikAlignmentVerticalSegment", new GH_IFCAlignmentVerticalSegment(Alignment().Extract<IfcAlignmentVertical>()[0].VerticalSegments.First())),
-			Inputs("prireVikAlignmentPlaneAt", new GH_IFCAlignment(Alignment()), 50.0),
+			Inputs("ggRedefineIFCRepresentationMap", Ifc5MapAndItem()),
+			Inputs("prireVikAlignmentHorizontal", new GH_IFCAlignmentHorizontal(Ifc5Alignment().Extract<IfcAlignmentHorizontal>()[0])),
+			Inputs("prireVikAlignmentHorizontalSegment", new GH_IFCAlignmentHorizontalSegment(Ifc5Alignment().Extract<IfcAlignmentHorizontal>()[0].HorizontalSegments.First())),
+			Inputs("prireVikAlignmentVertical", new GH_IFCAlignmentVertical(Ifc5Alignment().Extract<IfcAlignmentVertical>()[0])),
+			Inputs("prireVikAlignmentVerticalSegment", new GH_IFCAlignmentVerticalSegment(Ifc5Alignment().Extract<IfcAlignmentVertical>()[0].VerticalSegments.First())),
+			Inputs("prireVikAlignmentPlaneAt", new GH_IFCAlignment(Ifc5Alignment()), 50.0),
 			Inputs("prireVikAlignmentPointAt_OBSOLETE", typeof(IfcAlignment2DHorizontal)),
-			Inputs("prireVikAlignmentCurve_OBSOLETE", new GH_IFCAlignmentCurve(AlignmentCurve())),
+			Inputs("prireVikAlignmentCurve_OBSOLETE", new GH_IFCAlignmentCurve(Ifc5AlignmentCurve())),
 			Inputs("ggChangeHost_OBSOLETE", typeof(IfcBuildingStorey), typeof(IfcColumn)),
-			Inputs("ggRemoveRepresentation", ModelWall("representation.ifc")),
-			Inputs("ggUnassignPropertySet", ModelWall("unassign.ifc"), "Pset_Test"),
-			Inputs("ggTransformElement", ModelWall("transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
-			Inputs("ggTransformRepresentation", ModelWall("transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
+			Inputs("ggRemoveRepresentation", Ifc5Wall("ifc5-representation.ifc")),
+			Inputs("ggUnassignPropertySet", Ifc5Wall("ifc5-unassign.ifc"), "Pset_Test"),
+			Inputs("ggTransformElement", Ifc5Wall("ifc5-transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
+			Inputs("ggTransformRepresentation", Ifc5Wall("ifc5-transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
 			Cannot("ggCreatePageViews", "Rhino page views: a host-only action"),
 			Cannot("ggCreatePageViewsParts", "Rhino page views: a host-only action"),
 			Cannot("prireVikConvertCSV", "the CSV alignment reader refuses here"),
@@ -95,12 +96,12 @@ namespace ZenviNia.Tests
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};
 		/// <summary>The test model read back from its file.</summary>
-		static DatabaseIfc Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
+		static DatabaseIfc Ifc5Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
 		/// <summary>The wall of the test model (with its property Load and quantity Length) read back from its file.</summary>
-		static GH_IFCElement ModelWall(string name) { return new GH_IFCElement(Model(name).Project.Extract<IfcWall>()[0]); }
-		static object[] Twice(object item) { return new[] { item, item }; }
+		static GH_IFCElement Ifc5Wall(string name) { return new GH_IFCElement(Ifc5Model(name).Project.Extract<IfcWall>()[0]); }
+		static object[] Ifc5Twice(object item) { return new[] { item, item }; }
 		/// <summary>A proxy whose body is the tetrahedron as triangulated face sets, one for each piece.</summary>
-		static GH_IFCElement MeshProduct(int pieces)
+		static GH_IFCElement Ifc5MeshProduct(int pieces)
 		{
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
 			List<IfcRepresentationItem> body = new List<IfcRepresentationItem>();
@@ -110,24 +111,24 @@ namespace ZenviNia.Tests
 			return new GH_IFCElement(new IfcBuildingElementProxy(new IfcBuilding(db, "B"), null, new IfcProductDefinitionShape(shape)));
 		}
 		/// <summary>Entities as read from an IFC4X3 file: a straight polyline 5 long, a curve segment along one, a complex property, an open cross profile.</summary>
-		static IfcPolyline Line5() { return new IfcPolyline(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(5, 0, 0) }); }
-		static IfcCurveSegment CurveSegment()
+		static IfcPolyline Ifc5Line() { return new IfcPolyline(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(5, 0, 0) }); }
+		static IfcCurveSegment Ifc5CurveSegment()
 		{
-			IfcPolyline line = Line5();
+			IfcPolyline line = Ifc5Line();
 			return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(line.Database, Point2d.Origin, Vector2d.XAxis), 0, 5, line);
 		}
-		static IfcComplexProperty ComplexProperty()
+		static IfcComplexProperty Ifc5ComplexProperty()
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
 			return new IfcComplexProperty(db, "Loads", "Usage", new IfcProperty[] { new IfcPropertySingleValue(db, "Load", new IfcReal(5)) });
 		}
-		static IfcOpenCrossProfileDef OpenCrossProfile()
+		static IfcOpenCrossProfileDef Ifc5OpenCrossProfile()
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
 			return new IfcOpenCrossProfileDef(db, "Ditch", true, new[] { 1.0, 2.0 }, new[] { 0.1, -0.1 }, new IfcCartesianPoint(db, 0, 0));
 		}
 		/// <summary>An alignment as read from an IFC4X3 file: a straight horizontal and a level vertical, 100 long.</summary>
-		static IfcAlignment Alignment()
+		static IfcAlignment Ifc5Alignment()
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
 			IfcAlignment alignment = new IfcAlignment(new IfcSite(db, "S"));
@@ -136,35 +137,35 @@ namespace ZenviNia.Tests
 			return alignment;
 		}
 		/// <summary>An alignment curve as read from an IFC4X1 file: a straight horizontal and a level vertical, 100 long.</summary>
-		static IfcAlignmentCurve AlignmentCurve()
+		static IfcAlignmentCurve Ifc5AlignmentCurve()
 		{
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X1);
 			IfcAlignment2DHorizontal horizontal = new IfcAlignment2DHorizontal(new[] { new IfcAlignment2DHorizontalSegment(new IfcLineSegment2D(new IfcCartesianPoint(db, 0, 0), 0, 100)) });
 			return new IfcAlignmentCurve(horizontal, new IfcAlignment2DVertical(new[] { new IfcAlignment2DVerSegLine(db, 0, 100, 0, 0) }));
 		}
 		/// <summary>A representation map of a polyline, and another polyline of its model to redefine it with.</summary>
-		static object[] MapAndItem()
+		static object[] Ifc5MapAndItem()
 		{
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
 			IfcRepresentationMap map = new IfcRepresentationMap(new IfcPolyline(db, new[] { Point3d.Origin, new Point3d(5, 0, 0) }));
 			return new object[] { new GH_IFCRepresentationMap(map), new GH_IFCRepresentationItem(new IfcPolyline(db, new[] { Point3d.Origin, new Point3d(0, 5, 0) })) };
 		}
-		static GH_IFCWorkPlan WorkPlan() { return new GH_IFCWorkPlan(new IfcWorkPlan(new DatabaseIfc(ModelView.Ifc4NotAssigned)) { Name = "Plan" }); }
+		static GH_IFCWorkPlan Ifc5WorkPlan() { return new GH_IFCWorkPlan(new IfcWorkPlan(new DatabaseIfc(ModelView.Ifc4NotAssigned)) { Name = "Plan" }); }
 		/// <summary>A styled item of a red surface style, a blue surface style to replace it, and a name.</summary>
-		static object[] StyledItemAndStyle()
+		static object[] Ifc5StyledItemAndStyle()
 		{
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
 			IfcStyledItem item = new IfcStyledItem(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, System.Drawing.Color.Red))));
 			return new object[] { new GH_IFCStyledItem(item), new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, System.Drawing.Color.Blue)))), "A" };
 		}
 		/// <summary>A file whose project is classified by a classification with the item A1.</summary>
-		static string ClassifiedModel()
+		static string Ifc5ClassifiedModel()
 		{
 			DatabaseIfc db = new DatabaseIfc(ModelView.Ifc4NotAssigned);
 			IfcClassification classification = new IfcClassification(db, "C");
 			new IfcClassificationReference(classification) { Identification = "A1", Name = "A1" };
 			new IfcRelAssociatesClassification(classification, new IfcProject(db, "P"));
-			string path = TestModel.PathOf("classified.ifc");
+			string path = TestModel.PathOf("ifc5-classified.ifc");
 			db.WriteFile(path);
 			return path;
 		}
