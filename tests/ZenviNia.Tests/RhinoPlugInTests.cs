@@ -74,6 +74,20 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void FileImportReadsTheModelThenStopsAtTheEtoImportOptionsScreen()
+		{
+			// Rhino's File > Import calls the plug-in's ReadFile, which always shows the import options.
+			Licensed(true);
+			int before = RhinoDoc.ActiveDoc.Objects.Count;
+			string path = TestModel.Write("file-import.ifc");
+			System.Reflection.MethodInfo readFile = typeof(valtaFen).GetMethod("ReadFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			string output = Output(() => Assert.False((bool)readFile.Invoke(valtaFen.mPlugin, new object[] { path, 0, RhinoDoc.ActiveDoc, new Rhino.FileIO.FileReadOptions() })));
+			Assert.Contains("RhinoGenerateOptionsDialog..ctor", output);
+			Assert.Equal(path, GGRhinoUtil.Instance.ActiveDatabase.FileName);
+			Assert.Equal(before, RhinoDoc.ActiveDoc.Objects.Count);
+		}
+
+		[Fact]
 		public void ExportWritesTheObjectsOfTheProjectLayer()
 		{
 			RhinoDoc doc = RhinoDoc.ActiveDoc;
@@ -91,9 +105,11 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void MergeWritesBothModelsIntoOne()
 		{
-			string output = TestModel.PathOf("merged.ifc");
-			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), TestModel.Write("merge-b.ifc"), output);
-			Assert.Equal(1, Walls(output));
+			string output = TestModel.PathOf("merged.ifc"), other = TestModel.Write("merge-b.ifc", "Wall 2");
+			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n"));
+			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), other, output);
+			Assert.Equal(2, Walls(output));
+			Assert.Single(new DatabaseIfc(output).OfType<IfcBuildingStorey>());
 		}
 
 		[Fact]
@@ -128,7 +144,7 @@ namespace ZenviNia.Tests
 		{
 			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
 			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
-			Assert.Single(RhinoDoc.ActiveDoc.Objects.FindByLayer(modified));
+			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), RhinoDoc.ActiveDoc.Objects.FindByLayer(modified).Single().Attributes.ObjectColor.ToArgb());
 		}
 
 		[Fact]
@@ -144,8 +160,10 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void LoadMakesTheFileTheActiveModel()
 		{
-			Run("prireVikLoad", TestModel.Write("load.ifc"));
-			Assert.Equal("Project", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
+			string path = TestModel.Write("load.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("'Project'", "'Loaded'"));
+			Run("prireVikLoad", path);
+			Assert.Equal("Loaded", GGRhinoUtil.Instance.ActiveDatabase.Project.Name);
 		}
 
 		[Fact]
@@ -197,11 +215,11 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void TasksBySelectionTakeTheSelectedProducts()
 		{
-			Run("ggImportIFC", TestModel.Write("tasks.ifc"));
+			Guid wall = ImportedWall("tasks.ifc").Id;
 			SolviFen.Ifc.CommandGenerateTasksBySelection.DatabaseIfc = GGRhinoUtil.Instance.ActiveDatabase;
-			Guid wall = RhinoDoc.ActiveDoc.Objects.First(x => x.Name == "Wall 1").Id;
 			Run("prireVikGenerateTasksBySelection", wall.ToString(), "_Enter", "15957");
-			Assert.NotEmpty(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+			IfcTask task = Assert.Single(SolviFen.Ifc.CommandGenerateTasksBySelection.Tasks);
+			Assert.Contains(GGRhinoUtil.Instance.ActiveDatabase.OfType<IfcWall>().Single().ReferencedBy, x => x.RelatedObjects.Contains(task));
 		}
 
 		[Fact]
@@ -213,6 +231,7 @@ namespace ZenviNia.Tests
 			Run("prireVikContourByProperty");
 			Rhino.DocObjects.RhinoObject wall = IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
 			Assert.Equal(ObjectColorSource.ColorFromObject, wall.Attributes.ColorSource);
+			Assert.Equal(System.Drawing.Color.Blue.ToArgb(), wall.Attributes.ObjectColor.ToArgb()); // a single value is the low end of the range
 			wall.Attributes.ColorSource = ObjectColorSource.ColorFromLayer;
 			ggContourByQuantity.Quantity = db.OfType<IfcQuantityLength>().Single();
 			Run(ggContourByQuantity.EnglishName);
