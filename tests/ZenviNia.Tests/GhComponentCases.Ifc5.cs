@@ -91,12 +91,19 @@ namespace ZenviNia.Tests
 			Cannot("prireVikConvertLandXML3_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML4_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML5_OBSOLETE", "LandXML element names are hidden strings"),
-			Cannot("ggGenerateIFCConstructionSpaces", "writes its zone files beside the saved Grasshopper document, a host file"),
+			Inputs("ggGenerateIFCConstructionSpaces", new object[] { (System.Func<object>)(() => new GH_IFCSpatialElement(Ifc5Zone())) }, TestModel.Write("ifc5-spaces.ifc"), null, "Zone"),
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};
 		/// <summary>The test model read back from its file.</summary>
 		static DatabaseIfc Ifc5Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
+		/// <summary>A zone along a curve segment, with the property set its drawn layer names.</summary>
+		static IfcSpatialZone Ifc5Zone()
+		{
+			IfcSpatialZone zone = new IfcSpatialZone(new IfcBuilding(Ifc6Db, "Zoned"), "Zone", null, new IfcProductDefinitionShape(new IfcShapeRepresentation(Ifc6Segment())));
+			new IfcPropertySet(zone, "Zone", new IfcPropertySingleValue(Ifc6Db, "Layer", new IfcLabel("Zone")));
+			return zone;
+		}
 		/// <summary>The wall of the test model (with its property Load and quantity Length) read back from its file.</summary>
 		static GH_IFCElement Ifc5Wall(string name) { return new GH_IFCElement(Ifc5Model(name).Project.Extract<IfcWall>()[0]); }
 		static object[] Ifc5Twice(object item) { return new[] { item, item }; }

@@ -32,13 +32,17 @@ namespace ZenviNia.Tests
 		/// <summary>An input given the first result of the component named (as a wire from it).</summary>
 		internal sealed class ResultOf { internal string Component; internal ResultOf(string component) { Component = component; } }
 
+		/// <summary>Files that components write under a made name land in the tests' own folder.</summary>
+		readonly string m_directory = Environment.CurrentDirectory;
 		public GhComponentTests()
 		{
+			Environment.CurrentDirectory = TestModel.Folder;
 			GhHarness.Load(true);
 			FileValidator.Validator.SetStatusForTest(FileValidator.VALIDATE.VALID);
 		}
 		public void Dispose()
 		{
+			Environment.CurrentDirectory = m_directory;
 			FileValidator.Validator.SetStatusForTest(FileValidator.VALIDATE.NOTLICENSED);
 			belvaFenPriority.Instance.Database.mRelease = ReleaseVersion.IFC2x3;
 			ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();

@@ -19,10 +19,10 @@ namespace ZenviNia.Tests
 			}
 			belvaFenPriority.Instance.SetStatusForTest(licensed ? VALIDATE.VALID : VALIDATE.NOTLICENSED);
 		}
-		/// <summary>Solves the component in a document of its own, each input given as the host sets data (null leaves it).</summary>
+		/// <summary>Solves the component in a document of its own (saved in the tests' folder), each input given as the host sets data (null leaves it).</summary>
 		internal static T Solve<T>(T component, params object[] inputs) where T : GH_Component
 		{
-			GH_Document doc = new GH_Document();
+			GH_Document doc = new GH_Document { FilePath = System.IO.Path.Combine(TestModel.Folder, "definition.gh") };
 			doc.AddObject(component, false);
 			for (int i = 0; i < inputs.Length; i++)
 				if (inputs[i] is object[] list)
