@@ -28,6 +28,30 @@ namespace ZenviNia.Tests
 			Licensed(true);
 			return RhinoApp.RunScript(prefix + words[0] + string.Concat(words.Skip(1).Select(w => " \"" + w + "\"")), false);
 		}
+		/// <summary>Runs the command while a WinForms timer accepts its folder dialog with OK, as a user
+		/// taking the folder the dialog offers.</summary>
+		static bool RunAcceptingFolder(params string[] words)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+			int ticks = 0;
+			// A form that OK doesn't close within five seconds is closed (a cancel), so no run hangs.
+			timer.Tick += (s, e) =>
+			{
+				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray())
+					if (form.AcceptButton != null && ticks < 50) form.AcceptButton.PerformClick(); else form.Close();
+				ticks++;
+			};
+			timer.Start();
+			try { return Run(words); }
+			finally { timer.Dispose(); }
+		}
+		static string DuplicateIds(string name)
+		{
+			string path = TestModel.Write(name);
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
+			return path;
+		}
+		static string[] RootIds(string path) { return new DatabaseIfc(path).OfType<IfcRoot>().Select(x => x.GlobalId).OrderBy(x => x, StringComparer.Ordinal).ToArray(); }
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 		static string Output(Action run)
 		{
@@ -451,13 +475,54 @@ namespace ZenviNia.Tests
 			Assert.NotEqual(revised, ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + "other"));
 			Assert.Equal(revised, ParserIfc.EncodeGuid(ParserIfc.DecodeGlobalID(revised)));
 			// Enforce: of two products with one id, the second is given a new one.
-			string path = TestModel.Write("duplicate-ids.ifc");
-			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
-			DatabaseIfc db = new DatabaseIfc(path);
+			DatabaseIfc db = new DatabaseIfc(DuplicateIds("duplicate-ids.ifc"));
 			System.Collections.Generic.HashSet<string> ids = new System.Collections.Generic.HashSet<string>();
 			foreach (IfcProduct product in db.Context.Extract<IfcProduct>())
 				product.hxs(ids, db.Context);
 			Assert.Equal(new[] { "1D1vLaVnf2owS7S7b0_h2n", ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + db.Context.GlobalId) }, db.OfType<IfcWall>().Select(x => x.GlobalId));
+		}
+
+		[Fact]
+		public void ReviseEnforceAndRandomGlobalIdsWriteIntoTheOfferedFolder()
+		{
+			// The folder dialog offers the input's folder, so each output replaces its input.
+			string[] ids = RootIds(TestModel.Write("revise.ifc"));
+			for (int run = 0; run < 2; run++)
+			{
+				string revised = TestModel.Write("revise.ifc");
+				Assert.True(RunAcceptingFolder("prireVikReviseGlobalIds", revised));
+				Assert.Equal(ids.Select(x => ParserIfc.HashGlobalID(x + "revise")).OrderBy(x => x, StringComparer.Ordinal), RootIds(revised));
+			}
+			string duplicates = DuplicateIds("enforce.ifc");
+			Assert.True(RunAcceptingFolder("prireVikEnforceUniqueGlobalIds", duplicates));
+			Assert.Equal(2, new DatabaseIfc(duplicates).OfType<IfcWall>().Select(x => x.GlobalId).Distinct().Count());
+			string random = TestModel.Write("random.ifc");
+			Assert.True(RunAcceptingFolder("prireVikRandomGlobalIds", random));
+			Assert.Empty(RootIds(random).Intersect(ids));
+		}
+
+		[Fact]
+		public void CatalogueExportWritesTheRegionsIntoTheOfferedFolder()
+		{
+			// The offered folder is a hidden string, so it is taken as a folder name in the current folder.
+			string region = Path.Combine(ZenviNia.SectionCatalogue.StructCatalogueCollection.CatalogueFolder, "command-region.xml"), current = Environment.CurrentDirectory;
+			Directory.CreateDirectory(Path.GetDirectoryName(region));
+			File.WriteAllText(region, "<Region Title=\"US\"><Collection Title=\"W\"><Section Title=\"W 8x10\" Shape=\"I\" Depth=\"0.2\" Width=\"0.1\" WebThickness=\"0.004\" FlangeThickness=\"0.005\" FilletRadius=\"0.01\" /></Collection></Region>");
+			try
+			{
+				ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();
+				Environment.CurrentDirectory = TestModel.Folder;
+				Assert.True(RunAcceptingFolder("ggExportCat"));
+				System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+				doc.Load(Path.Combine(TestModel.Folder, StringTable.DecodeString(20665), "US.xml"));
+				Assert.Equal("W 8x10", doc.SelectSingleNode("/Region/Collection/Section/@Title").Value);
+			}
+			finally
+			{
+				Environment.CurrentDirectory = current;
+				File.Delete(region);
+				ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();
+			}
 		}
 	}
 }
