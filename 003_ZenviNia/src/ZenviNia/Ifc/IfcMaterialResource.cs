@@ -40,11 +40,16 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The object takes this material, through the first relationship that associates it.
 		/// </summary>
-		public void Associate(IfcDefinitionSelect related)
+		public void Associate(IfcDefinitionSelect related) { Associate(this, mAssociatedTo, related); }
+		/// <summary>
+		/// The object takes the material (a definition or a usage), through the first of its
+		/// relationships, or a new one.
+		/// </summary>
+		internal static void Associate(IfcMaterialSelect material, SET<IfcRelAssociatesMaterial> associatedTo, IfcDefinitionSelect related)
 		{
-			IfcRelAssociatesMaterial rel = mAssociatedTo.FirstOrDefault();
+			IfcRelAssociatesMaterial rel = associatedTo.FirstOrDefault();
 			if (rel == null)
-				new IfcRelAssociatesMaterial(this, related);
+				new IfcRelAssociatesMaterial(material, related);
 			else if (!rel.mRelatedObjects.Contains(related))
 				rel.RelatedObjects.Add(related);
 		}
@@ -223,14 +228,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The object takes this usage, through the first relationship that associates it.
 		/// </summary>
-		public void Associate(IfcDefinitionSelect related)
-		{
-			IfcRelAssociatesMaterial rel = mAssociatedTo.FirstOrDefault();
-			if (rel == null)
-				new IfcRelAssociatesMaterial(this, related);
-			else if (!rel.mRelatedObjects.Contains(related))
-				rel.RelatedObjects.Add(related);
-		}
+		public void Associate(IfcDefinitionSelect related) { IfcMaterialDefinition.Associate(this, mAssociatedTo, related); }
 	}
 
 	[Serializable]
