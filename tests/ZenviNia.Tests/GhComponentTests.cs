@@ -23,6 +23,9 @@ namespace ZenviNia.Tests
 			internal object[] Inputs = new object[0];
 			internal ReleaseVersion Release = ReleaseVersion.IFC4A1;
 			internal bool OwnDatabase;
+			/// <summary>What the solved component must show: each value lands where its label names it.</summary>
+			internal Func<GH_Component, bool> Check;
+			internal Case Then(Func<GH_Component, bool> check) { Check = check; return this; }
 		}
 		internal static Case Inputs(string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs }; }
 		internal static Case Inputs(ReleaseVersion release, string component, params object[] inputs) { return new Case { Component = component, Inputs = inputs, Release = release }; }
@@ -154,6 +157,8 @@ namespace ZenviNia.Tests
 				List<object> results = component.Params.Output.SelectMany(o => o.VolatileData.AllData(true).Cast<object>()).Where(x => x != null).ToList();
 				if (errors.Length == 0 && (results.Count > 0 || component.Params.Output.Count == 0))
 				{
+					if (given?.Check != null && !given.Check(component))
+						return "its inputs don't land where their labels name them";
 					if (results.Count > 0)
 						m_resultOf[type.Name] = results[0];
 					foreach (object goo in results)
