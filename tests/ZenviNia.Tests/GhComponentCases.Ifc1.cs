@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Grasshopper.Kernel;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -54,24 +56,63 @@ namespace ZenviNia.Tests
 			doc.Objects.AddInstanceObject(block, Transform.Translation(2, 0, 0), new ObjectAttributes { LayerIndex = layer });
 			return "Ifc1 Blocks";
 		}
+		/// <summary>The first item given to the input labelled so, or shown by the output labelled so, unwrapped from its goo (null when no parameter is labelled so).</summary>
+		static object Ifc1In(GH_Component c, string label) { return Ifc1First(c.Params.Input.FirstOrDefault(p => p.Name == label)); }
+		static object Ifc1Out(GH_Component c, string label) { return Ifc1First(c.Params.Output.FirstOrDefault(p => p.Name == label)); }
+		static object Ifc1First(IGH_Param param)
+		{
+			object item = param?.VolatileData.AllData(true).Cast<object>().FirstOrDefault();
+			return item?.GetType().GetProperty("Value")?.GetValue(item) ?? item;
+		}
+		static readonly string s_ifc1GlobalId = ParserIfc.EncodeGuid(new Guid("6f1c5e2a-3b4d-4e5f-8a9b-0c1d2e3f4a5b"));
+		/// <summary>A proxy named, described and typed apart, placed on its site.</summary>
+		static GH_IFCProduct Ifc1NamedProxy()
+		{
+			IfcSite site = new IfcSite(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "Site");
+			return new GH_IFCProduct(new IfcBuildingElementProxy(site, new IfcLocalPlacement(site.ObjectPlacement, site.Database.Factory.XYPlanePlacement), null) { Name = "Column C1", Description = "Precast", ObjectType = "Pier" });
+		}
+		static bool Ifc1ProductOutputs(GH_Component c, string placement) { return (string)Ifc1Out(c, "Name") == "Column C1" && (string)Ifc1Out(c, "Description") == "Precast" && (string)Ifc1Out(c, "ObjectType") == "Pier" && Ifc1Out(c, placement) is IfcObjectPlacement; }
 		static readonly Case[] s_ifc1 = {
 			InOwnDatabase("ggAssembleTask", new GH_IFCTask(new IfcTask(s_ifc1Schedule) { Name = "Excavate" })),
-			InOwnDatabase("ggCompareIFCProducts", Ifc1ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After"))),
+			InOwnDatabase("ggCompareIFCProducts", Ifc1ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After")))
+				.Then(c => Ifc1Out(c, "DeletedProduct") is IfcBuildingElementProxy && Ifc1Out(c, "NewProduct") == null),
+			Inputs("ggCreateBCF_DefineSnapshot", null, null, null, true, false).Then(c => ((ZenviNia.BCF.DefineSnapshot)GhHarness.Out(c, 0)).Delete),
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
-			Inputs("ggCreateIFCBeam", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCExtrudedArea")),
+			Inputs("ggCreateIFCBeam", new ResultOf("ggCreateIFCExtrudedArea"), new GH_IFCElemParams(new ElementParams { Name = "Beam B1" }), new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
+				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.Name == (Ifc1In(c, "ElementData") as ElementParams)?.Name && b.ContainedInStructure.RelatingStructure == Ifc1In(c, "Location") && b.MaterialSelect == Ifc1In(c, "Material")),
 			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
+			Inputs("ggCreateIFCBeamSS2", new ResultOf("ggCreateIFCExtrudedArea"), "Beam B2", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
+				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.MaterialSelect == Ifc1In(c, "Material")),
 			Inputs("ggCreateIFCBeamStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCBeamStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCBeamType", null, new object[] { new ResultOf("ggCreateIFCMaterialProfileSet"), new ResultOf("ggCreateIFCRepresentationMap") }, null, "Beam type", null, null, "Glulam")
+				.Then(c => c.Params.Output[0].VolatileData.AllData(true).Cast<GH_IFCBeamType>().Count(t => ((IfcBeamType)t.Value).ElementType == (string)Ifc1In(c, "Element Type")) == 2),
+			Inputs("ggCreateIFCBoltXY", Plane.WorldXY, new object[] { Point3d.Origin, new Point3d(0.1, 0, 0) }, new ResultOf("ggCreateIFCBoltProperty"), new ResultOf("ggCreateIFCBeam"))
+				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastener f && f.ConnectedFrom.Any(r => r.RelatingElement == Ifc1In(c, "Element"))),
 			Inputs("ggCreateIFCBooleanUnion", new object[] { new object[] { new ResultOf("ggCreateIFCExtrudedArea"), new ResultOf("ggCreateIFCCsgSolid") } }),
+			Inputs("ggCreateIFCBridge", null, s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"), (Func<object>)(() => new GH_IFCLocalPlacement(new IfcLocalPlacement(ZenviNia.GH.belvaFenPriority.Instance.Database.Factory.XYPlanePlacement))))
+				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")
+					&& b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
+			Inputs("ggCreateIFCBridge_OBSOLETE", null, s_ifc1GlobalId, "River bridge", "Over the river")
+				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")),
 			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
 			Inputs("ggCreateIFCBuildingCommonPset", "A"),
+			Inputs("ggCreateIFCBuildingElementPartType", null, new ResultOf("ggCreateIFCRepresentationMap"), "Insulation board", s_ifc1GlobalId)
+				.Then(c => GhHarness.Out(c, 0) is IfcBuildingElementPartType t && t.Name == (string)Ifc1In(c, "Name") && t.GlobalId == (string)Ifc1In(c, "GUID")),
+			Inputs("ggCreateIFCBuildingElementProxy", new ResultOf("ggCreateIFCExtrudedArea"), null, new ResultOf("ggCreateIFCBuildingStorey"))
+				.Then(c => GhHarness.Out(c, 0) is IfcBuildingElementProxy p && p.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBuildingSS2_OBSOLETE", null, null, null, new ResultOf("ggCreateIFCSite")),
+			Inputs("ggCreateIFCBuildingSystem", new ResultOf("ggCreateIFCBuildingStorey"), null, null, null, null, null, "Ductwork")
+				.Then(c => GhHarness.Out(c, 0) is IfcBuiltSystem s && s.ObjectType == (string)Ifc1In(c, "ObjectType")),
 			Inputs("ggCreateIFCCableCarrierSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
 			Inputs("ggCreateIFCCableSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
-			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType")),
+			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType"))
+				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType")),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType")),
 			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Ifc1Segment(0), Ifc1Segment(10) } }),
+			Inputs("ggCreateIFCCostValue", "Labour", "Night work", null, null, null, null, "NetVolume", "Concrete volume")
+				.Then(c => GhHarness.Out(c, 0) is IfcCostValue v && v.Category == (string)Ifc1In(c, "CategoryString") && v.Condition == (string)Ifc1In(c, "Condition") && v.Name == (string)Ifc1In(c, "BasisQuantityName") && v.Description == (string)Ifc1In(c, "BasisQuantityDescription")),
 			InOwnDatabase("ggCreateIFCDoorStandardCase", Ifc1Wall(), Ifc1DoorType(), s_ifc1InWall),
 			InOwnDatabase("ggCreateIFCDoorStandardCase_OBSOLETE", Ifc1Wall(), null, Ifc1DoorType(), s_ifc1InWall),
 			Inputs("ggCreateIFCFastenerWeldPset", "A"),
@@ -87,7 +128,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCSectionedSpine2", new object[] { Ifc1Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Ifc1Section(new Point3d(0, 0, 5), new Point3d(4, 0, 5), new Point3d(4, 2, 5), new Point3d(0, 2, 5)) }, true, false),
 			Inputs("ggCreateIFCSectionedSpine2SS_OBSOLETE", new object[] { new object[] { Ifc1Section(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0)), Ifc1Section(Point3d.Origin, new Point3d(0, 0, 3), new Point3d(0, 2, 3), new Point3d(0, 2, 0)) } }),
 			Inputs("ggCreateIFCSIUnit", 15, 16, 15),
-			Inputs("ggCreateIFCStructuralAnalysisModel", null, null, null, new ResultOf("ggCreateIFCBuilding")),
+			Inputs("ggCreateIFCStructuralAnalysisModel", null, "Frame analysis", "LOADING_3D", new ResultOf("ggCreateIFCBuilding"))
+				.Then(c => GhHarness.Out(c, 0) is IfcStructuralAnalysisModel m && m.Description == (string)Ifc1In(c, "Description")),
 			Inputs("ggCreateIFCSurfaceStyle", null, null, null, new ResultOf("ggCreateIFCSurfaceStyleRendering")),
 			Inputs("ggCreateIFCSurfaceStyleSS_OBSOLETE", null, new ResultOf("ggCreateIFCSurfaceStyleRendering")),
 			Inputs("ggCreateIFCTimePeriod", new DateTime(2024, 1, 2), new DateTime(2024, 3, 1)),
@@ -100,6 +142,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikExportRhinoLayer", Ifc1LayerWithBlock(), new ResultOf("ggCreateIFCBuildingStorey")),
 			Cannot("prireVikExportRhinoLayerProject", "the host layer is known by a user string whose key and value are hidden strings (real text needed)"),
 			Inputs("prireVikMergeFiles", Ifc1File("merge1.ifc"), new object[] { Ifc1File("merge2.ifc") }, Ifc1TempPath("merged.ifc")),
+			Inputs("prireVikProduct", Ifc1NamedProxy()).Then(c => Ifc1ProductOutputs(c, "Object Placement")),
 			Inputs("prireVikProductDetectSweep", new ResultOf("ggCreateIFCBeam")),
 			Inputs("prireVikProductGeometry", new ResultOf("ggCreateIFCBeam"), 0.001, 0.001, 0.0017),
 			Inputs("prireVikProductGeometry_OBSOLETE", new ResultOf("ggCreateIFCBeam")),
@@ -107,6 +150,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikProductGeometry2_OBSOLETE", new ResultOf("ggCreateIFCBeam"), 0.001, 0.0017),
 			InOwnDatabase("prireVikProductManifoldSolid", Ifc1ProxyOfAFacetedBrep(), 0.001, 0.001, 0.0017),
 			Inputs("prireVikProductRepresentationByIdentifier", "Body", new ResultOf("ggCreateIFCBeam")),
+			Inputs("prireVikProductSS2", Ifc1NamedProxy()).Then(c => Ifc1ProductOutputs(c, "ObjectPlacement")),
 			InOwnDatabase("prireVikRelDeclares", null, null, new GH_IFCContext(new IfcProjectLibrary(s_ifc1Library, "Library")), new object[] { new GH_IFCTypeProduct(new IfcTypeProduct(s_ifc1Library) { Name = "Type" }) }),
 			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), new ResultOf("ggCreateIFCBeam") } }),
 			Inputs("prireVikTransitionCurveSegment2D_OBSOLETE", new GH_IFCTransitionCurveSegment2D(new IfcTransitionCurveSegment2D(new IfcCartesianPoint(s_ifc1Alignment, 0, 0), 0, 50, double.PositiveInfinity, 200, true, true, IfcTransitionCurveType.CLOTHOIDCURVE))),

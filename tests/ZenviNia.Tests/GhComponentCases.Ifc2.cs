@@ -16,7 +16,8 @@ namespace ZenviNia.Tests
 			Cannot("ggCreateIFCRailwayPart_OBSOLETE", "deprecated stub: its code only reports the deprecation"),
 			Cannot("ggCreateIFCMarinePart", "its code only reports that the entity is not in the schema"),
 			Inputs("ggCreateIFCConnectionSurfaceGeometry", typeof(IfcFaceBasedSurfaceModel)),
-			Inputs("ggCreateIFCCostSchedule", null, null, null, null, null, null, null, "2024-01-02"), // input 7 is read as the schedule time
+			Inputs("ggCreateIFCCostSchedule", null, s_ifc1GlobalId, "Tender 2024", "Priced tender", null, null, "Issued", new DateTime(2024, 1, 2))
+				.Then(c => GhHarness.Out(c, 0) is IfcCostSchedule s && s.GlobalId == (string)Ifc1In(c, "GUID") && s.Name == (string)Ifc1In(c, "Name") && s.Description == (string)Ifc1In(c, "Description") && s.Status == (string)Ifc1In(c, "Status")),
 			Inputs("ggCreateIFCCovering", null, null, typeof(IfcCoveringType)),
 			Inputs("ggCreateIFCCoveringType", null, typeof(IfcMaterialLayerSet)),
 			Inputs("ggCreateIFCCsgSolid", typeof(IfcBooleanResult)),

@@ -199,8 +199,8 @@ namespace ZenviNia.GH.BCF
                         snapshot.SnapshotName = desc + (desc.ToLower().EndsWith(".png") ? "" : ".png");
                     bool capture = false;
                     bool delete = false;
-                    DA.GetData(3, ref capture);
-                    DA.GetData(4, ref delete);
+                    DA.GetData(3, ref delete);
+                    DA.GetData(4, ref capture);
                     snapshot.Delete = delete;
                     if (capture)
                         snapshot.CaptureImage(Rhino.RhinoDoc.ActiveDoc);

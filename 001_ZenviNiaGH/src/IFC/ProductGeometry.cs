@@ -269,12 +269,12 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
             int index = pManager.AddTextParameter("IfcGlobalId", "Id", "The GUID for the IFC Product", GH_ParamAccess.item);
-            index = pManager.AddTextParameter("ObjectType", "Type", "The IFC Product Type", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "The Name of the IFC Product", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Description", "Description", "The Description of the IFC Product", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Object Placement", "Object Placement", "Object Placement of the Product", GH_ParamAccess.item);
+            index = pManager.AddTextParameter("ObjectType", "Type", "The IFC Product Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Type", "Type", "The IFC Type Product which defines the Product", GH_ParamAccess.list);
             pManager.AddGeometryParameter("Property Set", "Type", "Property Sets for Product", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Object Placement", "Object Placement", "Object Placement of the Product", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcProductDefinitionShape", "ProductDefinitionShape", "The IfcProductDefinitionShape", GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -339,11 +339,11 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
             int index = pManager.AddTextParameter("GUID", "GUID", "The GUID for the IFC Product", GH_ParamAccess.item);
-            index = pManager.AddTextParameter("ObjectType", "Type", "The IFC Product Type", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "The Name of the IFC Product", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "Description", "The Description of the IFC Product", GH_ParamAccess.item);
-            pManager.AddGenericParameter("ObjectPlacement", "Object Placement", "Object Placement of the Product", GH_ParamAccess.item);
+            index = pManager.AddTextParameter("ObjectType", "Type", "The IFC Product Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Type", "Type", "The IFC Type Product which defines the Product", GH_ParamAccess.item);
+            pManager.AddGenericParameter("ObjectPlacement", "Object Placement", "Object Placement of the Product", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcProductDefinitionShape", "Product Definition Shape", "The IfcProductDefinitionShape", GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)

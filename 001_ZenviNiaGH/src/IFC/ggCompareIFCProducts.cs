@@ -59,8 +59,8 @@ namespace ZenviNia.GH.IFC
                 if (ip2.Representation != null && !dict1.ContainsKey(ip2.GlobalId))
                     np.Add(new GH_IFCProduct(ip2));
             }
-            DA.SetDataList(0, np);
-            DA.SetDataList(1, p);
+            DA.SetDataList(0, p);
+            DA.SetDataList(1, np);
         }
         public override Guid ComponentGuid => new Guid("1A844311-2FDB-43DE-A037-88A84399AB2B");
     }

@@ -246,8 +246,8 @@ namespace ZenviNia.GH.IFC
             // Only Name is required. The building input is optional, so the model may be created
             // with no building.
             int index = pManager.AddTextParameter("Name", "n", "IfcStructureAnalysisModel.Name", GH_ParamAccess.item);
-            pManager.AddTextParameter("predefinedType", "pT", "IfcSwitchingDevice.PreDefinedType", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("Description", "d", "Description", GH_ParamAccess.item);
+            pManager.AddTextParameter("Description", "d", "Description", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("predefinedType", "pT", "IfcSwitchingDevice.PreDefinedType", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Building", "building", "Building", GH_ParamAccess.item);
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = true;
         }

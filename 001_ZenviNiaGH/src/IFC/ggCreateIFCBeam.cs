@@ -14,7 +14,7 @@ using ZenviNia.Ifc;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
-    /// Beam component: takes a shape, optional element parameters, an axis, a predefined-type index
+    /// Beam component: takes a shape, optional element parameters, a host, a predefined-type index
     /// and a material, and outputs one beam.
     /// </summary>
     public class ggCreateIFCBeam : ggCreateIFCElementGeneric
@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddGeometryParameter("Shape", "S", "Shape of beam", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Type", "T", "(Optional) " + IfcIfc4.Beam + " element type", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Axis", "A", "Axis defining beam member", GH_ParamAccess.item);
+            pManager.AddGenericParameter("ElementData", "E", "Additional info for element; SHIFT to omit", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Location", "L", "Location of element", GH_ParamAccess.item);
             ParamIfcBeamType pbT = new ParamIfcBeamType();
             // The names of BeamTypeEnum fill the type choices, so their order defines the index
             // mapping. Index 0 is BEAM.
@@ -35,7 +35,7 @@ namespace ZenviNia.GH.IFC
             // The type input defaults to index 0, which is BEAM.
             pbT.PersistentData.Append(new GH_Integer(0));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Name", "N", "Name", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Material", "M", "Material", GH_ParamAccess.item);
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
 
@@ -50,7 +50,7 @@ namespace ZenviNia.GH.IFC
 
             GH_IFCRepresentationItem ghRep = null;
             GH_IFCProduct ghProduct = null;
-            if (!DA.GetData<GH_IFCProduct>(0, ref ghProduct))
+            if (!DA.GetData<GH_IFCProduct>(2, ref ghProduct))
                 return;
             GH_IFCElemParams elemParams = new GH_IFCElemParams();
             // When no element parameters are connected, their defaults are kept and only a fresh
@@ -58,7 +58,7 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData<GH_IFCElemParams>(1, ref elemParams))
                 elemParams.Value.Guid = getGuid();
 
-            if (!DA.GetData<GH_IFCRepresentationItem>(2, ref ghRep))
+            if (!DA.GetData<GH_IFCRepresentationItem>(0, ref ghRep))
                 return;
             IfcBeamTypeEnum bT = IfcBeamTypeEnum.BEAM;
             BeamTypeEnum bET = BeamTypeEnum.BEAM;

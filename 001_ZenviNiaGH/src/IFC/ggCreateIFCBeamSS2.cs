@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             ParamIfcBeamType pbT = new ParamIfcBeamType();
             ggGHBasic.AddNamedValues(pbT, Enum.GetNames(typeof(BeamTypeEnum)));
             pManager.AddParameter(pbT, "Type", "T", "Type", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Name", "N", "Name", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Material", "M", "Material", GH_ParamAccess.item);
             // Inputs 1, 3 and 4 are optional. An unset type stays BEAM and an unset material stays
             // null.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = true;

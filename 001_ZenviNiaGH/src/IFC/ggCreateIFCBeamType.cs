@@ -96,10 +96,11 @@ namespace ZenviNia.GH.IFC
                 if (mpset == null)
                 {
                     GH_IFCRepresentationMap grm = goo as GH_IFCRepresentationMap;
-                    // A representation map skips the material set entirely and returns early, and
-                    // type is still empty here because element type is read only further down.
+                    // A representation map skips the material set entirely and returns early, so
+                    // element type is read here as well.
                     if(grm != null)
                     {
+                        DA.GetData(index, ref type);
                         IfcBeamType bt = new IfcBeamType(belvaFenPriority.Instance.Database, name, pst) { Guid = getGuid(guid), Description = desc, Tag = tag, ElementType = type };
                         bt.RepresentationMaps.Add(grm.Value as IfcRepresentationMap);
                         ids.Add(bt.StepId);

@@ -25,9 +25,9 @@ namespace ZenviNia.GH.IFC
             pManager.AddPlaneParameter("Plane", "Location plane for bolt placement in 2D.", "Plane", GH_ParamAccess.item);
             pManager.AddPointParameter("Point", "Position of the bolt in 2D.", "Point", GH_ParamAccess.list);
             pManager.AddGenericParameter("Type", "Discrete Accessory Type defining bolt properties.", "Type", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Representation", "Representation of the bolt.", "Representation", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Axis", "Axis of the bolt.", "Axis", GH_ParamAccess.list);
-            pManager.AddGenericParameter("Element", "Ifc Element to be fastened.", "Element", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Element", "Ifc Element to be fastened.", "Element", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Connected Elements", "Ifc Elements connected to the fastened element through the bolt.", "Connected Elements", GH_ParamAccess.list);
+            pManager.AddGenericParameter("Representation", "Representation of the bolt.", "Representation", GH_ParamAccess.item);
             // Inputs 4 and 5 are optional; the orientation flag defaults to true, so it is also
             // never required.
             pManager[4].Optional = pManager[5].Optional = true;

@@ -18,16 +18,16 @@ namespace ZenviNia.GH.IFC
         public override GH_Exposure Exposure { get { return GH_Exposure.tertiary; } }
 
         /// <summary>
-        /// SolveInstance reads inputs by position, so keep this order. Index 5 is the placement, 6
-        /// is the representation, 7 is LongName, 8 is the composition and 9 is the predefined type.
+        /// SolveInstance reads inputs by position, so keep this order. Index 5 is the representation,
+        /// 6 is the placement, 7 is LongName, 8 is the composition and 9 is the predefined type.
         /// </summary>
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int index;
             pManager.AddGeometryParameter("ObjectPlacement", "OP", "IfcObjectPlacement", GH_ParamAccess.item);
-            index = pManager.AddTextParameter("Name", "N", "IfcElement.Name", GH_ParamAccess.item, "");
-            index = pManager.AddTextParameter("Description", "D", "IfcElement.Description", GH_ParamAccess.item, gdf.uzl);
-            pManager.AddTextParameter("GlobalId", "GUID", "IfcElement.GUID", GH_ParamAccess.item);
+            index = pManager.AddTextParameter("GlobalId", "GUID", "IfcElement.GUID", GH_ParamAccess.item, "");
+            index = pManager.AddTextParameter("Name", "N", "IfcElement.Name", GH_ParamAccess.item, gdf.uzl);
+            pManager.AddTextParameter("Description", "D", "IfcElement.Description", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "IfcElement.ObjectType", GH_ParamAccess.item, "");
             pManager.AddGenericParameter("Representation", "R", "IfcElement.Representation", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Placement", "LP", "Object Placement", GH_ParamAccess.item);
@@ -111,7 +111,7 @@ namespace ZenviNia.GH.IFC
                     GH_IFCObjectPlacement gpo = null;
                     // A supplied placement is used as it is and is not added to ids. Only a
                     // placement created here is recorded.
-                    if (DA.GetData(5, ref gpo))
+                    if (DA.GetData(6, ref gpo))
                     {
                         bridge.ObjectPlacement = (gpo.Value as IfcObjectPlacement);
                     }
@@ -129,7 +129,7 @@ namespace ZenviNia.GH.IFC
                     }
 
                     IGH_Goo iggInput = null;
-                    DA.GetData(6, ref iggInput);
+                    DA.GetData(5, ref iggInput);
                     if(iggInput != null)
                     {
                         IfcRepresentationItem iriInput = null;

@@ -25,9 +25,9 @@ namespace ZenviNia.GH.IFC
         {
             int index;
             pManager.AddGeometryParameter("ObjectPlacement", "OP", "IfcObjectPlacement", GH_ParamAccess.item);
-            index = pManager.AddTextParameter("Name", "N", "IfcElement.Name", GH_ParamAccess.item, "");
-            index = pManager.AddTextParameter("Description", "D", "IfcElement.Description", GH_ParamAccess.item,gcs.uzl);
-            pManager.AddTextParameter("GlobalId", "GUID", "IfcElement.GUID", GH_ParamAccess.item);
+            index = pManager.AddTextParameter("GlobalId", "GUID", "IfcElement.GUID", GH_ParamAccess.item, "");
+            index = pManager.AddTextParameter("Name", "N", "IfcElement.Name", GH_ParamAccess.item,gcs.uzl);
+            pManager.AddTextParameter("Description", "D", "IfcElement.Description", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "IfcElement.ObjectType", GH_ParamAccess.item, "");
             pManager.AddGeometryParameter("Representation", "R", "IfcElement.Representation", GH_ParamAccess.item);
             pManager.AddTextParameter("LongName", "LN", "IfcSpatialStructureElement", GH_ParamAccess.item);

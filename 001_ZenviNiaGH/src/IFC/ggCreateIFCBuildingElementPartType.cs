@@ -116,9 +116,7 @@ namespace ZenviNia.GH.IFC
             // With 'as', a wrapped value of another type yields null, which is still added to
             // RepresentationMaps below.
             IfcRepresentationMap rm4 = rm.Value as IfcRepresentationMap;
-            // The Guid property is overwritten from the name via getGuid, after ghGuid has been
-            // passed to the constructor.
-            IfcBuildingElementPartType partTypeEntity = new IfcBuildingElementPartType(belvaFenPriority.Instance.Database, ghGuid, ifcBEPET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag };
+            IfcBuildingElementPartType partTypeEntity = new IfcBuildingElementPartType(belvaFenPriority.Instance.Database, ghName, ifcBEPET) { Guid = getGuid(ghGuid), Description = ghDescription, Tag = ghTag };
             if (DA.GetData<string>(6, ref ghElementType) && !string.IsNullOrEmpty(ghElementType))
                 partTypeEntity.ElementType = ghElementType;
             partTypeEntity.RepresentationMaps.Add(rm4);

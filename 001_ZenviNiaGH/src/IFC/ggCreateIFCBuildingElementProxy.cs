@@ -36,9 +36,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             GH_IFCProduct host = null;
-            // Input 0 is read as the host product even though it is registered as Representation,
-            // and input 2 is read as the representation.
-            if (DA.GetData(0, ref host))
+            if (DA.GetData(2, ref host))
             {
                 GH_IFCElemParams data = new GH_IFCElemParams();
                 bool set = DA.GetData(1, ref data);
@@ -49,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCMaterial mat = null;
                 GH_IFCRepresentationItem rep = null;
                 IfcMaterial material = DA.GetData(3, ref mat) ? mat.Value as IfcMaterial : null;
-                if (DA.GetData(2, ref rep))
+                if (DA.GetData(0, ref rep))
                 {
                     List<int> nested = new List<int>();
 

@@ -35,8 +35,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Description", "Description", "Description", GH_ParamAccess.item, "");
             pManager.AddTextParameter("LongName", "LongName", "LongName", GH_ParamAccess.item, "");
             pManager.AddTextParameter("ObjectType", "ObjectType", "ObjectType", GH_ParamAccess.item, "");
-            // Inputs 6 and 7 both end up as candidates for ObjectType. Only input 7 is written to
-            // the entity, so input 6 is read but never used.
+            // Inputs 6 and 7 both give the ObjectType; input 7 wins when both are set.
             pManager.AddTextParameter("Object Type", "ObjType", "Object type of the system", GH_ParamAccess.item, "");
             Grasshopper.Kernel.IGH_Param n0 = pManager[0], n1 = pManager[1], n2 = pManager[2], n3 = pManager[3], n4 = pManager[4], n5 = pManager[5], n6 = pManager[6], n7 = pManager[7];
             n2.Optional = n3.Optional = n4.Optional = n5.Optional = n6.Optional = n7.Optional = true;
@@ -84,7 +83,7 @@ namespace ZenviNia.GH.IFC
                         { }
                         // An empty Guid string is passed to getGuid as it is; the value that
                         // results is decided by getGuid.
-                        IfcBuiltSystem ew = new IfcBuiltSystem((IfcSpatialElement)se.Value, n, predefinedType) { Guid = getGuid( g), Description = d, ObjectType=ot, mLongName=ll };
+                        IfcBuiltSystem ew = new IfcBuiltSystem((IfcSpatialElement)se.Value, n, predefinedType) { Guid = getGuid( g), Description = d, ObjectType = string.IsNullOrEmpty(ot) ? ty : ot, mLongName=ll };
                         DA.SetData(0, new GH_IFCGroup(ew));
                         setData(ew);
                     }

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddGeometryParameter("Object Placement", "OP", "Object Placement, may be defined as Plane or Geometry (Curve, BRep, Mesh, Point3d)", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Parameters", "P", "Object common parameters.  Connect any object of class GH_IFCElementParams", GH_ParamAccess.item);
+            pManager.AddGenericParameter("ColumnType", "CT", "Associated ColumnType.  Connect any object of class GH_IFCColumnType", GH_ParamAccess.item);
             pManager.AddLineParameter("Line", "L", "Line for Column axis", GH_ParamAccess.item);
             pManager.AddVectorParameter("Reference", "R", "Reference direction", GH_ParamAccess.item);
             string[] options = Enum.GetNames(typeof(IfcCardinalPointReference));
@@ -47,8 +47,6 @@ namespace ZenviNia.GH.IFC
             GH_IFCProduct product = null;
             if (!DA2.GetData(0, ref product))
                 return;
-            // Input 1 is registered as "Parameters", but its value is read as an IfcColumnType and
-            // cast for the constructor.
             GH_IFCColumnType gt = null;
             if (!DA2.GetData(1, ref gt))
                 return;

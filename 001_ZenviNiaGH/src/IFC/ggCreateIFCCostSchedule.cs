@@ -35,9 +35,9 @@ namespace ZenviNia.GH.IFC
         {
             #region Component Inputs  
             pManager.AddGenericParameter("Project", "P", "IFC Project to assign component to", GH_ParamAccess.item);
-            pManager.AddTextParameter("Name", "N", "Optional Name for Object.", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("Description", "D", "Optional Description for Object.", GH_ParamAccess.item, "");            
-            pManager.AddTextParameter("Tag", "T", "Optional Tag for Object.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("GUID", "G", "Optional GUID for Object.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Name", "N", "Name for Object.", GH_ParamAccess.item, "");            
+            pManager.AddTextParameter("Description", "D", "Optional Description for Object.", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Identification", "I", "Identification", GH_ParamAccess.item, "");
 
             // The same names feed both the description text and the value menu, so the integers
@@ -48,8 +48,8 @@ namespace ZenviNia.GH.IFC
             // would attach the menu to the wrong parameter.
             ggGHBasic.AddNamedValues(pManager[5] as Param_Integer, enumDescs);
 
-            pManager.AddGenericParameter("Parent", "P", "Optional parent schedule for current schedule.", GH_ParamAccess.list);
-            pManager.AddTextParameter("Currency", "C", "Currency", GH_ParamAccess.item, "");            
+            pManager.AddTextParameter("Status", "S", "Optional Status of the schedule.", GH_ParamAccess.item, "");
+            pManager.AddTimeParameter("SubmittedOn", "T", "Optional time the schedule was submitted.", GH_ParamAccess.item);
             pManager.AddGenericParameter("Sub Groups", "C", "Sub Groups", GH_ParamAccess.item);
             // Inputs 0, 2 and 8 stay required. Grasshopper will not solve the component until they
             // have data.

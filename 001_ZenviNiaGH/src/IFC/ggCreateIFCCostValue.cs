@@ -59,17 +59,17 @@ namespace ZenviNia.GH.IFC
             GH_Time ghTimeApplicable = new GH_Time(DateTime.MinValue), ghTimeFixed = new GH_Time(DateTime.MinValue);                
             int intArithmeticOperator = 0;
             List<GH_IFCCostValue> lstGHCostValues = new List<GH_IFCCostValue>();
-            DA.GetData(0, ref strName);
+            DA.GetData(0, ref strCategory);
             // The value at index 1 is the only one that ends the solve when missing. The output
             // then stays empty.
-            if (!DA.GetData(1, ref strDescription))
+            if (!DA.GetData(1, ref strCondition))
                 return;
             DA.GetData(2, ref goo);
             DA.GetData(3, ref ghUnitBasis);
             DA.GetData(4, ref ghTimeApplicable);
             DA.GetData(5, ref ghTimeFixed);
-            DA.GetData(6, ref strCategory);
-            DA.GetData(7, ref strCondition);
+            DA.GetData(6, ref strName);
+            DA.GetData(7, ref strDescription);
             ArithmeticOperatorEnum eArithmeticOperator = ArithmeticOperatorEnum.NONE;
             // NONE is kept when no operator is given or the name lookup fails.
             IfcArithmeticOperatorEnum enumArithmetic = IfcArithmeticOperatorEnum.NONE;
