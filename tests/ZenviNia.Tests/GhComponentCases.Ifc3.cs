@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Grasshopper.Kernel;
 using Rhino;
 using Rhino.Geometry;
 using ZenviNia.GH;
@@ -19,6 +21,14 @@ namespace ZenviNia.Tests
 		static object BlockInstance() { return RhinoDoc.ActiveDoc.Objects.AddInstanceObject(RhinoDoc.ActiveDoc.InstanceDefinitions.Find(Block()).Index, Transform.Identity); }
 		static object Site() { return new GH_IFCSite(new IfcSite(belvaFenPriority.Instance.Database, "A")); }
 		static object Options() { return new GH_GeometryToIfcOptions(new IfcRepresentationItem.GeometryToIfcOptions(0.001, belvaFenPriority.Instance.Database)); }
+		/// <summary>The first item given to the input of that label, unwrapped from its goo; null when no input has that label.</summary>
+		static object Ifc3In(GH_Component c, string label)
+		{
+			object item = c.Params.Input.FirstOrDefault(p => p.Name == label)?.VolatileData.AllData(true).Cast<object>().FirstOrDefault();
+			return item?.GetType().GetProperty("Value")?.GetValue(item) ?? item;
+		}
+		static bool Ifc3Shapes(object product, object item) { return product is IfcProduct p && p.Representation != null && p.Representation.Representations.SelectMany(r => r.Items).Any(i => Equals(i, item)); }
+		static bool Ifc3SiteLands(GH_Component c) { return GhHarness.Out(c, 0) is IfcSite s && Equals(s.RefElevation, Ifc3In(c, "Elevation")) && Equals(s.RefLatitude?.Angle(), Ifc3In(c, "Latitude")); }
 		static readonly Case[] s_ifc3 = {
 			Inputs("ggCreateIFCMember", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
 			Inputs("ggCreateIFCMemberStandardCase", typeof(IfcBuildingStorey), null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
@@ -52,18 +62,41 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCRailingType", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCRectProfile", null, null, null, 2.0),
 			Inputs("ggCreateIFCRepresentationMap", Tetrahedron()),
-			Inputs("ggCreateIFCRepresentationMapFromBlock", (Func<object>)Block, (Func<object>)Options),
-			Inputs("ggCreateIFCRepresentationMapFromBlock2_OBSOLETE", (Func<object>)Block, (Func<object>)Options),
+			Inputs("ggCreateIFCRepresentationMapFromBlock", (Func<object>)Block, (Func<object>)Options).Then(c => Equals(GhHarness.Out(c, 1), Block())),
+			Inputs("ggCreateIFCRepresentationMapFromBlock2_OBSOLETE", (Func<object>)Block, (Func<object>)Options).Then(c => Equals(GhHarness.Out(c, 1), Block())),
 			Inputs("ggCreateIFCRepresentationMapFromBlock_OBSOLETE", (Func<object>)BlockInstance),
 			Inputs("ggCreateIFCRepresentationMapRhinoIds", (Func<object>)(() => RhinoDoc.ActiveDoc.Objects.AddMesh(Tetrahedron()))),
 			Cannot("ggCreateIFCRoadPart_OBSOLETE", "retired: answers on every solve that IfcRoadPart is no IFC entity"),
-			Inputs("ggCreateIFCRoof", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
+			Inputs("ggCreateIFCRoof", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Location")) && Ifc3Shapes(p, Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCRoofSS", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)),
 			Inputs("ggCreateIFCRoofSS2", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)),
 			Inputs("ggCreateIFCRoofType", null, typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCSectionedSpine", (Func<object>)(() => new object[] { new GH_IFCProfileDef(new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "A", 1, 1)), new GH_IFCProfileDef(new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "B", 1, 1)) }), new object[] { Plane.WorldXY, new Plane(new Point3d(0, 0, 5), Vector3d.ZAxis) }),
 			Inputs("ggCreateIFCShadingDeviceType", null, null, null, null, "A"),
 			Inputs("ggCreateIFCShape", Tetrahedron(), (Func<object>)Options),
+			Inputs("ggCreateIFCSite", null, null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
+			Inputs("ggCreateIFCSiteSS3_OBSOLETE", null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
+			Inputs("ggCreateIFCSiteSS1_OBSOLETE", null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
+			Inputs("ggCreateIFCSpace", typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Parent"))),
+			Inputs("ggCreateIFCStructuralLoadCase", null, "Wind", null, (int)IfcActionTypeEnum.EXTRAORDINARY_A).Then(c => GhHarness.Out(c, 0) is IfcStructuralLoadCase l && c.Params.Input[3].Name == "ActionType" && l.ActionType == IfcActionTypeEnum.EXTRAORDINARY_A),
+			Inputs("ggCreateIFCTextLiteral", null, null, null, 2.0, 5.0).Then(c => GhHarness.Out(c, 0) is IfcTextLiteralWithExtent t && Equals(t.Extent.SizeInX, Ifc3In(c, "Width")) && Equals(t.Extent.SizeInY, Ifc3In(c, "Height"))),
+			Inputs("ggCreateIFCTransportElement", typeof(IfcBuildingStorey), typeof(IfcExtrudedAreaSolid), "Lift A").Then(c => GhHarness.Out(c, 0) is IfcTransportElement t && Equals(t.Name, Ifc3In(c, "Name"))),
+			Inputs("ggCreateIFCWindowType", null, null, null, null, null, null, null, "Window A").Then(c => GhHarness.Out(c, 0) is IfcWindowType t && Equals(t.Name, Ifc3In(c, "Name"))),
+			Inputs("ggCreateIFCPropertyTableValue", "Rate", "Per hour").Then(c => GhHarness.Out(c, 0) is IfcProperty p && Equals(p.Specification, Ifc3In(c, "Description"))),
+			Inputs("ggCreateIFCFacetedSweptDiskSolid", null, 0.5, 0.2).Then(c => GhHarness.Out(c, 0) is IfcSweptDiskSolid s && Equals(s.InnerRadius, Ifc3In(c, "[Optional] Inner Radius"))),
+			Inputs("ggCreateIfcAlignmentCantSegment", 10.0, 20.0, 0.03, null, 0.07).Then(c => GhHarness.Out(c, 0) is IfcAlignmentCantSegment s && Equals(s.EndCantLeft, Ifc3In(c, "End Cant Left")) && s.StartCantRight == 0),
+			Inputs("ggCreateIFCWeldPrepB", typeof(IfcExtrudedAreaSolid), new object[] { Plane.WorldYZ }, null, 0.1, 0.2, 0.0, 0.3, 0.5).Then(c => GhHarness.Out(c, 1) is IfcHalfSpaceSolid),
+			Inputs("ggCreateIFCReinforcingBarPropertySS_OBSOLETE", 0.02, 0.0004).Then(c => GhHarness.Out(c, 0) is IFCReinforcingBarProperty p && Equals(p.CrossSectionArea, Ifc3In(c, "NominalCrossSectionArea"))),
+			Inputs("ggCreateIFCReinforcingBar", null, typeof(IFCReinforcingBarProperty), null, typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "IFCProduct"))),
+			Inputs("ggCreateIFCRoad", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
+			Inputs("ggCreateIFCRailway", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
+			Inputs("ggCreateIFCTunnel", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
+			Inputs("ggCreateIFCSimplePropertyTemplate", null, null, null, null, null, null, Ifc4InPlace(db => new GH_IFCEntity(new IfcPropertyEnumeration(db, "Colours", new IfcValue[] { new IfcLabel("Red") })))).Then(c => GhHarness.Out(c, 0) is IfcSimplePropertyTemplate t && t.Enumerators != null && Equals(t.Enumerators, Ifc3In(c, "Enumerators"))),
+			Inputs("ggCreateSurfaceMembParameters", null, typeof(IfcBoundaryNodeCondition)).Then(c => GhHarness.Out(c, 0) is StructuralSurfaceMemberParams p && p.Edges.Count == 1 && Equals(p.Edges[0].BoundaryCondition, Ifc3In(c, "BoundaryCondition"))),
+			Inputs("ggCreateIFCSanitaryTerminalElement", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "IFCRepresentationItem"))),
+			Inputs("ggCreateIFCStackTerminalElement", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "IFCRepresentationItem"))),
+			Inputs("ggCreateIFCWasteTerminalElement", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "IFCRepresentationItem"))),
+			Inputs("prireVikAssociateClassification", new object[] { Ifc4ClassificationReference("A1"), typeof(IfcClassification) }, typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcRelAssociatesClassification r && Equals(r.RelatingClassification, Ifc3In(c, "Classification Reference"))),
 		};
 	}
 }

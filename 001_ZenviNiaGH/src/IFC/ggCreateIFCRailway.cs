@@ -52,7 +52,6 @@ namespace ZenviNia.GH.IFC
                 {
                     GH_IFCObjectDefinition hostElement = null; //Host
                     IGH_Goo geom = null;
-                    // The representation input is converted but never attached to the railway.
                     DA.GetData(5, ref geom);
 
                     List<int> stepIds = new List<int>();
@@ -117,6 +116,8 @@ namespace ZenviNia.GH.IFC
                     ssElement.CompositionType = ec;
 
                     stepIds.Add(ssElement.StepId);
+                    if (item != null)
+                        ssElement.Representation = IfcProductDefinitionShape.CreateFromItem(item, stepIds);
                     DA.SetData(0, new GH_IFCSpatialStructureElement(ssElement));
                     // Aggregating first sets imw, which the placement below needs in order to find
                     // its parent.

@@ -28,10 +28,10 @@ namespace ZenviNia.GH.IFC
             pManager.AddCurveParameter("Curves", "Curves", "Curves", GH_ParamAccess.list);
             pManager.AddGenericParameter("IfcReinforcingBarPropertySS_OBSOLETE", "IfcReinforcingBarPropertySS_OBSOLETE", "IfcReinforcingBarPropertySS_OBSOLETE", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Representation", "Representation", "Representation", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("IFCProduct", "IFCProduct", "IFCProduct", GH_ParamAccess.item);
             pManager.AddGenericParameter("Shader", "Shader", "Shader", GH_ParamAccess.item);
             pManager.AddGenericParameter("IFCPresentationLayerAssignment", "IFCPresentationLayerAssignment", "IFCPresentationLayerAssignment", GH_ParamAccess.item);
-            // Curves, property and the Representation product are required; name, shader and layer
+            // Curves, property and the host product are required; name, shader and layer
             // are optional.
             pManager[2].Optional = pManager[4].Optional = pManager[5].Optional = true;
         }

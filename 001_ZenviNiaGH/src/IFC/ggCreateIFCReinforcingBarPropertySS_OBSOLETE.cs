@@ -53,11 +53,11 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddNumberParameter("NominalDiameter", "NominalDiameter", "NominalDiameter", GH_ParamAccess.item);
-            pManager.AddNumberParameter("SteelGrade", "SteelGrade", "SteelGrade", GH_ParamAccess.item);
+            pManager.AddNumberParameter("NominalCrossSectionArea", "NominalCrossSectionArea", "NominalCrossSectionArea", GH_ParamAccess.item);
             ParameterAreaUnit u = new ParameterAreaUnit();
             u.PersistentData.Append(new GH_Integer((int)Units.Area.m2));
             u.AddNamedValues(Enum.GetNames(typeof(Units.Area)));
-            pManager.AddParameter(u, "NominalCrossSectionArea", "NominalCrossSectionArea", "NominalCrossSectionArea", GH_ParamAccess.item);
+            pManager.AddParameter(u, "AreaUnit", "AU", "AreaUnit", GH_ParamAccess.item);
             ParamIfcReinforcingBarRole pBarRole = new ParamIfcReinforcingBarRole();
             pBarRole.AddNamedValues(Enum.GetNames(typeof(ReinforcingBarTypeEnum)));
             pBarRole.PersistentData.Append(new GH_Integer((int)ReinforcingBarTypeEnum.NOTDEFINED));
@@ -136,7 +136,7 @@ namespace ZenviNia.GH.IFC
             catch (Exception) { }
 
             List<int> ids = new List<int>();
-            // The steel grade input is read nowhere, and bar length is passed as null.
+            // No material is passed (null).
             IFCReinforcingBarProperty irbp = new IFCReinforcingBarProperty(belvaFenPriority.Instance.Database, diameter, null, csectionValue, barType, barSurface, ids);
             DA.SetData(0, new GH_IFCReinforcingBarProperty(irbp));
         }

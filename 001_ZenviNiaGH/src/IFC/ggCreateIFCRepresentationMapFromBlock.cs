@@ -10,7 +10,7 @@ namespace ZenviNia.GH.IFC
 {
     /// <summary>
     /// Converts a Rhino block definition, found by id text, into a representation map and outputs
-    /// the block's description and URL.
+    /// the block's name and description.
     /// </summary>
     public class ggCreateIFCRepresentationMapFromBlock : ggGHComp
     { 
@@ -64,9 +64,8 @@ namespace ZenviNia.GH.IFC
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
             setData(antity.Database, ids);
             DA.SetData(0, obj);
-            // Output 1 carries the block's Description and output 2 its Url, not its name.
-            DA.SetData(1, idef.Description);
-            DA.SetData(2, idef.Url);
+            DA.SetData(1, idef.Name);
+            DA.SetData(2, idef.Description);
         }
         public override Guid ComponentGuid { get { return new Guid("D32BC1EC-9B1A-4e6d-9003-971949BBB8FB"); } }
 
@@ -122,8 +121,8 @@ namespace ZenviNia.GH.IFC
             GH_IFCRepresentationMap obj = new GH_IFCRepresentationMap(antity);
             setData(antity.Database, ids);
             DA.SetData(0, obj);
-            DA.SetData(1, idef.Description);
-            DA.SetData(2, idef.Url);
+            DA.SetData(1, idef.Name);
+            DA.SetData(2, idef.Description);
         }
         public override Guid ComponentGuid { get { return new Guid("9D6D48F7-8723-49f5-899B-0EF03CED0F38"); } }
 

@@ -50,7 +50,6 @@ namespace ZenviNia.GH.IFC
                 do
                 {
                     IGH_Goo geom = null;
-                    // The representation input is converted but never attached to the road.
                     DA.GetData(5, ref geom);
 
                     List<int> stepIds = new List<int>();
@@ -104,6 +103,8 @@ namespace ZenviNia.GH.IFC
                     ssElement.CompositionType = ec;
 
                     stepIds.Add(ssElement.StepId);
+                    if (item != null)
+                        ssElement.Representation = IfcProductDefinitionShape.CreateFromItem(item, stepIds);
                     DA.SetData(0, new GH_IFCSpatialStructureElement(ssElement));
                     // Aggregating before placement lets imw resolve the host product.
                     if (host != null)

@@ -38,16 +38,16 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             GH_IFCRepresentationItem r = null;
-            // Geometry is read from input 2 and the containing product from input 0; both are
-            // required or nothing is output.
-            if (!DA.GetData(2, ref r))
+            // The geometry (input 0) and the containing product (input 2) are both required or
+            // nothing is output.
+            if (!DA.GetData(0, ref r))
                 return;
             GH_IFCElemParams p = new GH_IFCElemParams();
             // Without ElemParams, only a new Guid is set on the roof.
             if (!DA.GetData(1, ref p))
                 p.Value.mGuid = getGuid("");
             GH_IFCProduct l = null;
-            if (!DA.GetData(0, ref l))
+            if (!DA.GetData(2, ref l))
                 return;
             GH_IFCRoofType t = null;
             IfcRoofType type = null;

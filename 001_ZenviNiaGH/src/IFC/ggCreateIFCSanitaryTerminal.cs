@@ -131,7 +131,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int index = pManager.AddGeometryParameter("Plane", "Pl", "Base plane to define location and orientation", GH_ParamAccess.item);
+            int index = pManager.AddGeometryParameter("IFCRepresentationItem", "Item", "Representation of element shape.", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to IfcSanitaryTerminal", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with IfcSanitaryTerminal", GH_ParamAccess.item);
             ParamIfcSanitaryTerminalType psplit = new ParamIfcSanitaryTerminalType();
@@ -151,8 +151,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             GH_IFCRepresentationItem ghRepItem = null;
-            // Input 0 is read as a representation item, not as a Rhino plane. Without it, the
-            // component produces no output.
+            // Without the representation item (input 0), the component produces no output.
             if (DA.GetData(0, ref ghRepItem))
             {
                 // Starts as an empty string, so an unconnected Name still gives a non-null Name

@@ -105,7 +105,7 @@ namespace ZenviNia.GH.IFC
 
                 IfcNamedUnit primaryUnit = null, secondaryUnit = null;
                 GH_IFCNamedUnit ghUnitPrimary = null, ghUnitSecondary = null;
-                // Input 6 (Enumerators) is registered but never read here.
+                GH_IFCEntity ghEnumerators = null;
                 if (DA.GetData(7, ref ghUnitPrimary))
                     primaryUnit = ghUnitPrimary.Value as IfcNamedUnit;
                 if (DA.GetData(8, ref ghUnitSecondary))
@@ -128,6 +128,8 @@ namespace ZenviNia.GH.IFC
                 // getGuid and setData come from ggGuidCompIFC. An empty GlobalId is passed on to
                 // getGuid unchanged.
                 IfcSimplePropertyTemplate ghdb = new IfcSimplePropertyTemplate(belvaFenPriority.Instance.Database, name) { Guid = getGuid(globalId), Description = description, TemplateType = templateType, PrimaryMeasureType = primary, SecondaryMeasureType = secondary, PrimaryUnit = primaryUnit, SecondaryUnit = secondaryUnit, Expression = expression, AccessState = accessState };
+                if (DA.GetData(6, ref ghEnumerators))
+                    ghdb.Enumerators = ghEnumerators.Value as IfcPropertyEnumeration;
                 setData(ghdb);
                 
                 DA.SetData(0, new GH_IFCSimplePropertyTemplate(ghdb));

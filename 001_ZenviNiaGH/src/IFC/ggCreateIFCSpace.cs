@@ -37,12 +37,12 @@ namespace ZenviNia.GH.IFC
         /// <param name="pManager">Parameter</param>
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter("IPlacement", "Placement", "IfcObjectPlacement.\nUse create component for more options.", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Parent", "Parent", "IfcSite or IfcBuilding or IfcBuildingStorey or IfcSpace", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "N", GH_ParamAccess.item, "");
             pManager.AddTextParameter("LongName", "LN", "LN", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Description", "D", "D", GH_ParamAccess.item, "");
             pManager.AddGenericParameter("SpaceType", "SpaceType", "SpaceType", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Parent", "Parent", "IfcSite or IfcBuilding or IfcBuildingStorey or IfcSpace", GH_ParamAccess.item);
+            pManager.AddGenericParameter("IPlacement", "Placement", "IfcObjectPlacement.\nUse create component for more options.", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Representation", "Representation", "MappedItem or ShapeRepresentation or GeometricCurveSet", GH_ParamAccess.item);
             pManager.AddNumberParameter("Elevation w/ Flooring", "ElevFlooring", "Elevation with Flooring.  Optional", GH_ParamAccess.item, 0);
             pManager.AddTextParameter("GUID", "GUID", "Optional GUID if Space to be recreated with same GUID", GH_ParamAccess.item);
@@ -52,7 +52,7 @@ namespace ZenviNia.GH.IFC
             // COMPLEX, ELEMENT, PARTIAL, NOTDEFINED for stored integers to keep their meaning.
             paramComposition.PersistentData.Append(new GH_Integer(1));
             pManager.AddParameter(paramComposition, "CompositionType", "N", "CompositionType", GH_ParamAccess.item);
-            // Placement (0), space type (4) and composition (9) stay required; composition always
+            // Parent (0), space type (4) and composition (9) stay required; composition always
             // has its persistent default, so in practice 0 and 4 gate the solve.
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = true;
         }
@@ -109,8 +109,7 @@ namespace ZenviNia.GH.IFC
                 Enum.TryParse(compositionType.ToString(), out composition);
             }
             catch (Exception) { }
-            // The value read from input 0 (labelled as placement) is what is used as the parent,
-            // and pl comes from input 5 (labelled Parent); with input 0 empty, nothing is output.
+            // With no parent (input 0), nothing is output.
             if (DA.GetData(0, ref gSite))
             {
                 List<int> allocationsWithRepresentation = new List<int>();

@@ -52,8 +52,8 @@ namespace ZenviNia.GH.IFC
             GH_Number ghPA_NPA = null, ghPA_GPA = null;
             DA.GetData(0, ref ghRef);
             DA.GetData(1, ref ghExt);
-            DA.GetData(2, ref ghPA_NPA);
-            DA.GetData(3, ref ghPA_GPA);
+            DA.GetData(3, ref ghPA_NPA);
+            DA.GetData(2, ref ghPA_GPA);
             DA.GetData(4, ref ghPA);
             DA.GetData(5, ref ghHA);
             Units.Area au = Units.Area.m2;

@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int index = pManager.AddGeometryParameter("Plane", "Pl", "Base plane to define location and orientation", GH_ParamAccess.item);
+            int index = pManager.AddGeometryParameter("IFCRepresentationItem", "Item", "Representation of element shape.", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to ßeiN", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with Stack Terminal", GH_ParamAccess.item);
             ParamIfcStackTerminalType psplit = new ParamIfcStackTerminalType();
@@ -56,8 +56,7 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             GH_IFCRepresentationItem ghRepItem = null;
-            // Input 0 is read as a representation item, not as a plane. If it is absent, no output
-            // is produced.
+            // If the representation item (input 0) is absent, no output is produced.
             if (DA.GetData(0, ref ghRepItem))
             {
                 // Defaults to an empty string so that Name is never null when the input is

@@ -85,7 +85,7 @@ namespace ZenviNia.GH.IFC
             ggGHBasic.AddNamedValues(i, names);
             // Default value NOTDEFINED (4) applies when input 3 is unconnected.
             i0.PersistentData.Append(new GH_Integer((int)ActionTypeEnum.NOTDEFINED));
-            pManager.AddParameter(i0, "ActionSource", "AS", "ActionSource", GH_ParamAccess.item);
+            pManager.AddParameter(i0, "ActionType", "AT", "ActionType", GH_ParamAccess.item);
 
             ParamIfcActionSourceTypeEnum j = new ParamIfcActionSourceTypeEnum();
             ggGHBasic.AddNamedValues(j, Enum.GetNames(typeof(ActionSourceTypeEnum)));

@@ -114,7 +114,7 @@ namespace ZenviNia.GH.IFC
                         }
                         // The extent is created before the literal that refers to it, and its id
                         // goes first in ids.
-                        IfcPlanarExtent extent = new IfcPlanarExtent(belvaFenPriority.Instance.Database, height, width);
+                        IfcPlanarExtent extent = new IfcPlanarExtent(belvaFenPriority.Instance.Database, width, height);
                         ids.Add(extent.StepId);
                         tl = new IfcTextLiteralWithExtent(text, ap3d, path, extent, alignment);
                         ids.Add(tl.StepId);

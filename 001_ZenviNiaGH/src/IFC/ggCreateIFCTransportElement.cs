@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
     {
       int index = pManager.AddGeometryParameter("SpatialElement", "sp", "Spatial element to associate e.g. IfcSpace", GH_ParamAccess.item);
       index = pManager.AddGeometryParameter("Representation Item", "ri", "Representation Item e.g. ggBrep", GH_ParamAccess.item);
-      index = pManager.AddTextParameter("Predefined Type", "pt", "Predefined Type IfcTransportElementTypeEnum", GH_ParamAccess.item);
+      index = pManager.AddTextParameter("Name", "n", "Name of the transport element", GH_ParamAccess.item);
       ParamIfcTransportElementType transportElementType = new ParamIfcTransportElementType();
       ggGHBasic.AddNamedValues(transportElementType, Enum.GetNames(typeof(ZenviNia.GH.IFC.ggCreateIFCTransportElement.TransportElementTypeEnum)));
       index = pManager.AddParameter(transportElementType, "ElementType", "et", "ElementType", GH_ParamAccess.item);

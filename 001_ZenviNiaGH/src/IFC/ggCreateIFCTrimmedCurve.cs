@@ -20,7 +20,7 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddGeometryParameter("BasisCurve", "Basis", "", GH_ParamAccess.item);
             pManager.AddGenericParameter("Trim1", "Trim1", "", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Parameter1", "Param1", "", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Trim2", "Trim2", "", GH_ParamAccess.item);
             pManager.AddBooleanParameter("SenseAgreement", "Sense", "Sense of the curve", GH_ParamAccess.item, true);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)

@@ -51,19 +51,18 @@ namespace ZenviNia.GH.IFC
             {
                 base.SolveInstance(DA);
                 IGH_Goo ghRepresentation = null;
-                // The representation is inspected here but never attached to the tunnel. Only the
-                // warning for unsupported goo types has any visible effect.
                 DA.GetData(5, ref ghRepresentation);
                 List<int> relatedItems = new List<int>();
+                IfcRepresentationItem ifcRepresentation = null;
                 if (ghRepresentation != null)
                 {
                     if (ghRepresentation is GH_IFCRepresentationItem ghir)
                     {
-                        IfcRepresentationItem ifcRepresentation = (IfcRepresentationItem)ghir.Value;
+                        ifcRepresentation = (IfcRepresentationItem)ghir.Value;
                     }
                     else if (ghRepresentation is GH_IFCRepresentationMap ghirm)
                     {
-                        IfcMappedItem imi = new IfcMappedItem((IfcRepresentationMap)ghirm.Value, relatedItems);
+                        ifcRepresentation = new IfcMappedItem((IfcRepresentationMap)ghirm.Value, relatedItems);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Not all Types are supported.");
@@ -121,6 +120,8 @@ namespace ZenviNia.GH.IFC
                     parent.LongName = longName;
                     parent.CompositionType = compositionType;
                     relatedItems.Add(parent.StepId);
+                    if (ifcRepresentation != null)
+                        parent.Representation = IfcProductDefinitionShape.CreateFromItem(ifcRepresentation, relatedItems);
 
                     // The output is set before aggregation and placement. The goo wraps the same
                     // instance, so those later changes still reach it.

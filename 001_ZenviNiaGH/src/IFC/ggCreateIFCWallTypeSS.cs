@@ -76,10 +76,8 @@ namespace ZenviNia.GH.IFC
                 } catch (Exception) { }
                 IGH_Goo goo = null;
                 string guidStr = "", name = "", description = "", tag = "", elementType = "";
-                // Index 3 holds the Type text; it supplies the name, and index 2 (Name) is treated
-                // as the guid string.
-                if (DA.GetData(3, ref name)) {
-                    DA.GetData(4, ref description);
+                if (DA.GetData(2, ref name)) {
+                    DA.GetData(3, ref description);
                     if (DA.GetData(1, ref goo)) {
                         IfcMaterialLayerSet ims = null;
                         List<int> identifiers = new List<int>();
@@ -96,7 +94,6 @@ namespace ZenviNia.GH.IFC
                             ims = new IfcMaterialLayerSet((IfcMaterialLayer)layer.Value, name) { Description = description };
                             identifiers.Add(ims.StepId);
                         }
-                        DA.GetData(2, ref guidStr);
                         DA.GetData(5, ref tag);
                         IfcWallType it = new IfcWallType(name, ims, predefinedType) { Guid = getGuid(guidStr), Description = description, Tag = tag};
                         if (DA.GetData(6, ref elementType) && !String.IsNullOrEmpty(elementType))

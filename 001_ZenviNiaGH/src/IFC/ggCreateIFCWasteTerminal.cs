@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int index = pManager.AddGeometryParameter("Plane", "Pl", "Plane", GH_ParamAccess.item);
+            int index = pManager.AddGeometryParameter("IFCRepresentationItem", "Item", "Representation of element shape.", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "Name to assign to IfcWasteTerminal", GH_ParamAccess.item);
             pManager.AddGeometryParameter("IfcSpatialStructureElement", "SE", "IfcSpatialStructureElement to be associated with IfcWasteTerminal", GH_ParamAccess.item);
             ParamIfcWasteTerminalType psplit = new ParamIfcWasteTerminalType();
@@ -57,8 +57,6 @@ namespace ZenviNia.GH.IFC
         {
             base.SolveInstance(DA);
             GH_IFCRepresentationItem ghRepItem = null;
-            // Input 0 is read as a representation item even though it is registered as a geometry
-            // "Plane".
             if (DA.GetData(0, ref ghRepItem))
             {
                 // The name is read as a plain string and starts empty, so an unconnected Name

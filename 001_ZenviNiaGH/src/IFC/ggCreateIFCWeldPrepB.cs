@@ -63,9 +63,9 @@ namespace ZenviNia.GH.IFC
 
                 double tol = exa.Database.Tolerance;
                 double depth = 0, a = 0;
-                // Inputs 4 and 5 are read as depth and angle; inputs 6 and 7 are never read.
+                // Inputs 5 and 6 (the heel plane's depth and distance) are never read.
                 DA.GetData(4, ref depth);
-                DA.GetData(5, ref a);
+                DA.GetData(7, ref a);
                 // The reference face is offset only once, before the loop, so every plane shares
                 // the same bevel reference.
                 if (depth > tol && Math.Abs(a) > tol)

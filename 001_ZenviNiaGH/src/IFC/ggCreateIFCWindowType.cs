@@ -184,9 +184,7 @@ namespace ZenviNia.GH.IFC
                 return;
             DA.GetData<string>(9, ref ghDescription);
             DA.GetData<string>(10, ref ghTag);
-            // The Guid property is set from getGuid(ghName) in the initializer, after the
-            // constructor has already received ghGuid.
-            IfcWindowType ifcWindowType = new IfcWindowType(belvaFenPriority.Instance.Database, ghGuid, ifcET) { Guid = getGuid(ghName), Description = ghDescription, Tag = ghTag, MaterialSelect = material };
+            IfcWindowType ifcWindowType = new IfcWindowType(belvaFenPriority.Instance.Database, ghName, ifcET) { Guid = getGuid(ghGuid), Description = ghDescription, Tag = ghTag, MaterialSelect = material };
             // An empty element type string leaves the entity's own default untouched.
             if (DA.GetData<string>(11, ref ghElementType) && !string.IsNullOrEmpty(ghElementType))
                 ifcWindowType.ElementType = ghElementType;

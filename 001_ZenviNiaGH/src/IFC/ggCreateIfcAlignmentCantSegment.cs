@@ -68,15 +68,16 @@ namespace ZenviNia.GH.IFC
             // The end cants start as NaN and are assigned to the segment only when their inputs
             // deliver a value.
             double startDist = 0, length = 0, startCantLeft = 0, startCantRight = 0, endCantLeft = double.NaN, endCantRight = double.NaN;
-            // The fourth constructor value is read from input 4, not from a separate right-cant
-            // input.
-            if (DA.GetData(0, ref startDist) && DA.GetData(1, ref length) && DA.GetData(2, ref startCantLeft) && DA.GetData(4, ref startCantRight))
+            bool given = true;
+            // No input gives the right cants: the start right cant stays 0 and the end right cant
+            // unset.
+            if (DA.GetData(0, ref startDist) && DA.GetData(1, ref length) && DA.GetData(2, ref startCantLeft) && DA.GetData(4, ref endCantLeft))
             {
                 IfcAlignmentCantSegment csegment = new IfcAlignmentCantSegment(belvaFenPriority.Instance.Database, startDist, length, startCantLeft, startCantRight) { PredefinedType = ct };
-                // Input 3 is a boolean on the component, yet it is read here into a double.
-                if (DA.GetData(3, ref endCantLeft))
+                // A "Given" input that is false leaves its end cant unset (the previous segment's).
+                if (DA.GetData(3, ref given) && given)
                     csegment.EndCantLeft = endCantLeft;
-                if (DA.GetData(5, ref endCantRight))
+                if (DA.GetData(5, ref given) && given)
                     csegment.EndCantRight = endCantRight;
                 setData(csegment);
                 DA.SetData(0, new GH_IFCAlignmentCantSegment(csegment));

@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
         {
             // Input order fixes the indices read in SolveInstance (0 host, 1 parameters, 2 type, 3
             // curve, 4 cardinal point); reordering these breaks the DA.GetData calls.
-            pManager.AddGeometryParameter("Geometry", "G", "Overriden geometry representation (item200)", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Container", "Container", "Associate with Container", GH_ParamAccess.item);
             pManager.AddGenericParameter("Parameters", "P", "Additional parameters", GH_ParamAccess.item);
             pManager.AddGenericParameter("IfcPipeSegmentType", "PE", "IfcPipeSegmentType", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "C", "Centre line", GH_ParamAccess.item);

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
                 List<GH_IFCValue> definedVals = new List<GH_IFCValue>();
                 // The table value is created as soon as a name is present, even if both value
                 // lists stay empty.
-                IfcPropertyTableValue ipt = new IfcPropertyTableValue(belvaFenPriority.Instance.Database, name);
+                IfcPropertyTableValue ipt = new IfcPropertyTableValue(belvaFenPriority.Instance.Database, name) { Specification = descr };
                 if (DA.GetDataList(2, definingVals))
                 {
                     // Only the IfcValue of each wrapper goes in, and list order is kept, so

@@ -105,9 +105,9 @@ namespace ZenviNia.GH.IFC
             // above it would attach the enum names to the wrong parameter.
             ggGHBasic.AddNamedValues(pManager[5] as Grasshopper.Kernel.Parameters.Param_Integer, names);
             pManager.AddGeometryParameter("Representation", "Rep", "InnerRepresentations", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item);
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item, 0);
+            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item, 0);
             pManager.AddTextParameter("LandNumber", "C", "LandNumber of site", GH_ParamAccess.item);
             pManager.AddGenericParameter("Address", "Ad", "Address of site", GH_ParamAccess.item);
 
@@ -249,9 +249,9 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Description", "D", "Description of the IfcSite", GH_ParamAccess.item, "");
             pManager.AddGenericParameter("Placement", "P", "Relative Placement of IfcSite", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Representations", "Rep", "InnerRepresentations", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item);
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item, 0);
+            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item, 0);
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.IfcElementCompositionEnum));
             pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 
@@ -365,9 +365,9 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "N", "Name of the IfcSite", GH_ParamAccess.item, "Default Site");
             pManager.AddTextParameter("Description", "D", "Description of the IfcSite", GH_ParamAccess.item, "");
             pManager.AddGeometryParameter("Representations", "Rep", "InnerRepresentations", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item);
             pManager.AddNumberParameter("Latitude", "La", "TrueNorth Latitude", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item, 0.0);
+            pManager.AddNumberParameter("Longitude", "Lo", "TrueNorth Longitude", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Elevation", "E", "Elevation of site", GH_ParamAccess.item, 0.0);
             string[] names = Enum.GetNames(typeof(ZenviNia.Ifc.IfcElementCompositionEnum));           
             pManager.AddIntegerParameter("Composition", "C", "Composition Type/nComplex" + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 2);
 

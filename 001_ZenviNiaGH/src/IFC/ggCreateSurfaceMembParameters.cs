@@ -94,9 +94,10 @@ namespace ZenviNia.GH.IFC
 			{
 				int dimension = 1;
 				DA.GetData(3, ref dimension);
-				// The boundary condition list and analytical inputs are registered but not read;
-				// an empty edge list and null are passed instead.
-				DA.SetData(0, new GH_IFCSurfaceMembParams(new StructuralSurfaceMemberParams(type, isExternal, new List<StructuralSurfaceMemberEdgeParams>(), dimension, null)));
+				List<GH_IFCEntity> conditions = new List<GH_IFCEntity>();
+				DA.GetDataList(1, conditions);
+				// The Analytical input is registered but not read; no face condition is passed (null).
+				DA.SetData(0, new GH_IFCSurfaceMembParams(new StructuralSurfaceMemberParams(type, isExternal, conditions.ConvertAll(c => new StructuralSurfaceMemberEdgeParams(c.Value as IfcBoundaryCondition, null, 0, null)), dimension, null)));
 			}
 		}
 

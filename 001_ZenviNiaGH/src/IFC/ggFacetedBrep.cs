@@ -161,7 +161,7 @@ namespace ZenviNia.GH.IFC
             // Start has no default value and is not optional, so nothing is produced until it is
             // supplied.
             pManager.AddNumberParameter("[Optional] Start", "S", "Optional start parameter", GH_ParamAccess.item);
-            // Only input 2 is optional. It is read as a wall thickness, not as an inner radius.
+            // Only input 2 is optional.
             pManager[2].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -175,15 +175,12 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(0, ref c))
             {
                 List<int> voidindices = new List<int>();
-                double Radius = 0, thickness = 0;
+                double Radius = 0;
                 // NaN marks the tube as having no inner radius, which means a solid disk.
                 double innerRadius = Double.NaN, start = 0;
                 if (DA.GetData(1, ref Radius) && DA.GetData(3, ref start))
                 {
-                    // The inner radius is derived from the thickness. For example, a radius of 10
-                    // and a thickness of 2 give an inner radius of 8.
-                    if (DA.GetData(2, ref thickness))
-                        innerRadius = Radius - thickness;
+                    DA.GetData(2, ref innerRadius);
                     // voidindices starts empty and is filled by makeFacetedSweptDiskSolid before
                     // being passed to setData.
                     ZenviNia.Ifc.IfcGeometricRepresentationItem ifc = IfcSolidModel.makeFacetedSweptDiskSolid(belvaFenPriority.Instance.Database, c, Radius, innerRadius, start, belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database.ToleranceAngleRadians, voidindices);

@@ -32,7 +32,7 @@ namespace ZenviNia.GH.IFC
                     base.SolveInstance(DA);
                     return;
                 }
-                GH_IFCClassification lr = null;
+                IGH_IFCClassificationSelect lr = null;
                 if (!DA.GetData(0, ref lr))
                     return;
                 // Both inputs are required; if either is missing the solve ends without output or
