@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using Grasshopper.Kernel;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
+using ZenviNia.GH;
 using ZenviNia.GH.IFC;
 using ZenviNia.Ifc;
 
@@ -22,10 +24,10 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCCsgSolid", typeof(IfcBooleanResult)),
 			Inputs("ggCreateIFCCurtainWallType", typeof(IfcMaterialLayerSet)),
 			Inputs("ggCreateIFCCurtainWallStandardCaseAC", null, null, new ResultOf("ggCreateIFCCurtainWallType")),
-			Inputs("ggCreateIFCCurtainWallCommonPset", "Reflective", "A", "2HR", true, "A", 1.5, true),
+			Inputs("ggCreateIFCCurtainWallCommonPset", "Reflective", "A", "2HR", true, "A", 1.5, false).Then(c => Ifc2Labels(c, 6, "IsExternal") && false.Equals(Ifc2Property(GhHarness.Out(c, 0), "IsExternal"))),
 			Inputs("ggCreateIFCCurveBasedElement", null, null, typeof(GH_IFCBeamType)),
 			Inputs("ggCreateIFCCurveSegment", null, null, typeof(IfcLengthMeasure), typeof(IfcLengthMeasure)),
-			Inputs("ggCreateIFCDiscreteAccessoryType", null, null, null, "A"),
+			Inputs("ggCreateIFCDiscreteAccessoryType", null, null, null, "A", null, "Type", "Tag", "Element type").Then(c => GhHarness.Out(c, 0) is IfcDiscreteAccessoryType t && t.Tag == "Tag" && t.ElementType == "Element type"),
 			Inputs("ggCreateIFCDistributionPort", typeof(GH_IFCDistributionElement)),
 			Inputs("ggCreateIFCDoorCommonPset", "A"),
 			Inputs("ggCreateIFCDoorTypeSS", null, null, null, null, null, null, "A"),
@@ -33,27 +35,50 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
 			Inputs("ggCreateIFCElementByMappedPart", null, new ResultOf("ggCreateIFCDoorTypeSS")),
 			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
-			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, null, 1.5, null, null, null, typeof(IfcElement)),
-			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, null, null, 1.5, null, null, null, null, typeof(IfcElement)),
+			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, "Quantities", 1.5, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities"),
+			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, "Quantities", "Measured", 1.5, null, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description", "Method of Measurement") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities" && q.MethodOfMeasurement == "Measured"),
 			Inputs("ggCreateIFCElementsByLayerBlocks", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
 			Inputs("ggCreateIFCElementsByLayerBlocks_OBSOLETE", typeof(IfcBuildingStorey), (Func<object>)Ifc2BlockLayer),
 			Inputs("ggCreateIFCExternalReferenceRelationship", null, null, null, typeof(IfcMaterial)),
-			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "A", "ANSI31"),
+			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "Hatch", "ANSI31").Then(c => GhHarness.Out(c, 0) is IfcExternallyDefinedHatchStyle s && s.Location == "hatch.pat" && s.Name == "Hatch" && s.Identification == "ANSI31"),
 			Inputs("ggCreateIFCFillAreaStyle", null, typeof(IfcExternallyDefinedHatchStyle)),
 			Inputs("ggCreateIFCFlowSegment", typeof(IfcBuildingStorey), null, typeof(IfcFlowSegmentType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCFlowElements", typeof(IfcBuildingStorey), new PolylineCurve(new[] { Point3d.Origin, new Point3d(5, 0, 0), new Point3d(5, 5, 0) }), typeof(IfcPipeSegmentType), typeof(IfcPipeFittingType)),
 			Inputs("ggCreateIFCGeometricSet", typeof(IfcCurve)),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontalSegment"),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVertical", null, null, null, null, typeof(IfcAlignmentVerticalSegment)),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVerticalSegment", null, null, null, null, null, null, null, 2),
-			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcReferent", typeof(IfcAlignment)),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVerticalSegment", null, 10.0, 2.0, 50.0, 3.0, null, null, 2).Then(c => GhHarness.Out(c, 0) is IfcAlignmentVerticalSegment s && s.StartDistAlong == 10 && s.HorizontalLength == 50 && s.StartHeight == 2 && s.StartGradient == 0.02),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentCantSegment", typeof(IfcAlignment), 10.0, 0.01, 50.0, 0.02, 0.03, 0.04).Then(c => Ifc2Labels(c, 4, "End Cant Left", "Start Cant Right", "End Cant Right") && GhHarness.Out(c, 0) is IfcAlignmentCantSegment s && s.StartDistAlong == 10 && s.HorizontalLength == 50 && s.StartCantLeft == 0.01 && s.EndCantLeft == 0.02 && s.StartCantRight == 0.03 && s.EndCantRight == 0.04),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentCant", null, null, null, null, new ResultOf("ggCreateIFCIfcAlignmentCantSegment"), 1.5).Then(c => Ifc2Labels(c, 5, "Rail Head Distance") && GhHarness.Out(c, 0) is IfcAlignmentCant a && a.RailHeadDistance == 1.5),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcReferent", typeof(IfcAlignment), null, "Referent", "At the start", "3f2504e0-4f89-11d3-9a0c-0305e82c3301").Then(c => Ifc2Labels(c, 0, "Alignment", "Object Placement", "Name", "Description", "GlobalId") && GhHarness.Out(c, 0) is IfcReferent r && r.Name == "Referent" && r.Description == "At the start" && r.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301")),
 			Inputs("ggCreateIFCMaterialCommonPset", null, 0.018),
 			Inputs("ggCreateIFCMaterialDefinitionRepresentation", null, null, null, typeof(IfcStyledItem)),
 			Inputs("ggCreateIFCMaterialLayerSet", typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCOpeningElementSS_OBSOLETE", typeof(IfcExtrudedAreaSolid)),
 			Inputs("ggCreateIFCPlateStandardCaseCL_OBSOLETE", null, null, null, Rectangle()),
 			Inputs("ggCreateIFCPlateStandardCase_OBSOLETE", null, null, null, null, null, Rectangle()),
+			Inputs("ggCreateIFCDistributionSystem", null, null, null, "System", "Heating", "Heating system", "Loop").Then(c => Ifc2Labels(c, 3, "Name", "Description", "LongName", "ObjectType") && GhHarness.Out(c, 0) is IfcDistributionSystem s && s.Name == "System" && s.Description == "Heating" && s.LongName == "Heating system" && s.ObjectType == "Loop"),
+			Inputs("ggCreateIFCDistributionSystem_OBSOLETE", null, null, null, "System", "Heating", "Heating system", null, "Loop").Then(c => Ifc2Labels(c, 3, "Name", "Description", "LongName", "PredefinedType", "ObjectType") && GhHarness.Out(c, 0) is IfcDistributionSystem s && s.Name == "System" && s.Description == "Heating" && s.LongName == "Heating system" && s.ObjectType == "Loop"),
+			Inputs("ggCreateIFCDoorLiningProperties", null, null, null, null, null, null, null, null, 0.1, 0.2, 0.3).Then(c => GhHarness.Out(c, 0) is IfcDoorLiningProperties p && p.LiningOffset == 0.1 && p.ThresholdOffset == 0.2 && p.TransomOffset == 0.3),
+			Inputs("ggCreateIFCDoorWindowGlazingTypePset", null, null, null, null, null, "TOP", true, false, true, false).Then(c => Ifc2Property(GhHarness.Out(c, 0), "FrameOrientation") is string f && f != "TOP" && false.Equals(Ifc2Property(GhHarness.Out(c, 0), "HasSymmetricalSashOperation")) && true.Equals(Ifc2Property(GhHarness.Out(c, 0), "PlusMinusSashOperation")) && false.Equals(Ifc2Property(GhHarness.Out(c, 0), "LiningSwitchOn"))),
+			Inputs("ggCreateIFCFacility", null, "Facility", "Port facility", "3f2504e0-4f89-11d3-9a0c-0305e82c3301", "Port", typeof(IfcExtrudedAreaSolid)).Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement f && f.Name == "Facility" && f.Description == "Port facility" && f.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301") && f.ObjectType == "Port" && f.Representation != null),
+			Inputs("ggCreateIFCFacilityPart", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => (GhHarness.Out(c, 0) as IfcProduct)?.Representation != null),
+			Inputs("ggCreateIFCMarineFacility", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => (GhHarness.Out(c, 0) as IfcProduct)?.Representation != null),
+			Inputs("ggCreateIFCFacilityPart_OBSOLETE", null, "Deck", "Part", "Deck part", "Upper deck", typeof(IfcExtrudedAreaSolid), "3f2504e0-4f89-11d3-9a0c-0305e82c3301", null, typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement p && p.ObjectType == "Deck" && p.Name == "Part" && p.LongName == "Deck part" && p.Description == "Upper deck" && p.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301") && p.Representation != null && p.Decomposes?.RelatingObject is IfcBuildingStorey),
+			Inputs("ggCreateIFCRailwayPart", null, "Track", "Part", "Track part", "Main track", typeof(IfcExtrudedAreaSolid), "3f2504e0-4f89-11d3-9a0c-0305e82c3301").Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement p && p.ObjectType == "Track" && p.Name == "Part" && p.LongName == "Track part" && p.Description == "Main track" && p.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301") && p.Representation != null),
+			Inputs("ggCreateIFCFootingType", null, typeof(IfcRepresentationMap), null, "Footing", "Pad footing", "Pad").Then(c => GhHarness.Out(c, 0) is IfcFootingType t && t.Name == "Footing" && t.Description == "Pad footing"),
+			Inputs("ggCreateIFCOpening", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuilding)).Then(c => (GhHarness.Out(c, 0) as IfcOpeningElement)?.Representation != null),
+			Inputs("ggCreateIFCDoor", typeof(IfcExtrudedAreaSolid), "Front door", typeof(IfcBuildingStorey)).Then(c => Ifc2Labels(c, 1, "Door Name", "Location") && GhHarness.Out(c, 0) is IfcDoor d && d.Name == "Front door"),
+			Inputs("ggCreateIFCProduct", typeof(IfcBuildingStorey), "IfcBeam", null, null, null, null, typeof(IfcExtrudedAreaSolid), typeof(IfcMaterial)).Then(c => Ifc2Labels(c, 0, "Host") && Ifc2Labels(c, 5, "Object placement", "Representation", "Material") && GhHarness.Out(c, 0) is IfcElement e && e.Representation != null && e.MaterialSelect != null),
+			Inputs("ggCreateIFCDoorPanelProperties", null, "Panel").Then(c => GhHarness.Out(c, 0) is IfcDoorPanelProperties p && p.Name == "Panel"),
+			Inputs("ggCreateIFCElementAssembly", typeof(IfcBuildingStorey), null, (Func<object>)(() => new GH_IFCElementAssemblyType(new IfcElementAssemblyType(belvaFenPriority.Instance.Database, "Truss", IfcElementAssemblyTypeEnum.TRUSS))), 0).Then(c => GhHarness.Out(c, 0) is IfcElementAssembly a && a.AssemblyPlace == IfcAssemblyPlaceEnum.SITE && a.RelatingType() is IfcElementAssemblyType),
+			Inputs("ggCreateIFCDocumentInformation", null, null, null, null, null, null, null, typeof(IfcOrganization), new object[] { typeof(IfcOrganization) }).Then(c => GhHarness.Out(c, 0) is IfcDocumentInformation d && d.DocumentOwner is IfcOrganization && d.Editors.Count == 1),
+			Inputs("ggCreateIFCPset_RoofCommon", null, null, null, null, null, null, true).Then(c => Ifc2Labels(c, 6, "IsExternal") && GhHarness.Out(c, 0) is Pset_RoofCommon p && p.IsExternal),
 		};
+		/// <summary>Whether the inputs from the first given carry these labels.</summary>
+		static bool Ifc2Labels(GH_Component c, int first, params string[] labels) { return labels.Select((l, i) => c.Params.Input[first + i].Name == l).All(x => x); }
+		/// <summary>The value of the single-value property of this name in the property set.</summary>
+		static object Ifc2Property(object set, string name) { return ((set as IfcPropertySet)?[name] as IfcPropertySingleValue)?.NominalValue?.Value; }
 		/// <summary>A vertex as the vertex component makes it from a point.</summary>
 		static object Ifc2Vertex(double x, double y) { return GhHarness.Solve(new ggCreateIFCVertexPoint(), new Point3d(x, y, 0)).Params.Output[0].VolatileData.AllData(true).Cast<object>().First(); }
 		/// <summary>A layer of the active document holding an instance of a block.</summary>

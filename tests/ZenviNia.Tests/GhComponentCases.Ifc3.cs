@@ -20,15 +20,15 @@ namespace ZenviNia.Tests
 		static object Site() { return new GH_IFCSite(new IfcSite(belvaFenPriority.Instance.Database, "A")); }
 		static object Options() { return new GH_GeometryToIfcOptions(new IfcRepresentationItem.GeometryToIfcOptions(0.001, belvaFenPriority.Instance.Database)); }
 		static readonly Case[] s_ifc3 = {
-			Inputs("ggCreateIFCMember", typeof(IfcBuildingStorey), null, typeof(IfcExtrudedAreaSolid)),
+			Inputs("ggCreateIFCMember", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => (GhHarness.Out(c, 0) as IfcMember)?.Representation != null),
 			Inputs("ggCreateIFCMemberStandardCase", typeof(IfcBuildingStorey), null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCMemberStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
-			Inputs("ggCreateIFCMemberType", null, typeof(IfcMaterialProfileSet)),
+			Inputs("ggCreateIFCMemberType", null, typeof(IfcMaterialProfileSet), "Member", "Roof member", "Brace").Then(c => GhHarness.Out(c, 0) is IfcMemberType t && t.Name == "Member" && t.Description == "Roof member"),
 			Inputs("ggCreateIFCNormalisedRatioMeasure", 0.5),
 			Inputs("ggCreateIFCPileType", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCPileType_OBSOLETE", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCPipeSegmentCommonPset", "A"),
-			Inputs("ggCreateIFCPlate", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)),
+			Inputs("ggCreateIFCPlate", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => c.Params.Input[2].Description.StartsWith("Spatial structure element") && (GhHarness.Out(c, 0) as IfcPlate)?.ContainedInStructure?.RelatingStructure is IfcBuildingStorey),
 			Inputs("ggCreateIFCPlateCommonPset", "A"),
 			Inputs("ggCreateIFCPlateType", null, typeof(IfcMaterialProfile)),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCPointByDistanceExpression", typeof(IfcCircle)),

@@ -26,7 +26,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Intrusion", "I", "Intrusion", GH_ParamAccess.item) ;
             pManager.AddTextParameter("Combustible", "C", "Combustible", GH_ParamAccess.item) ;
             pManager.AddNumberParameter("Thermal", "T", "ThermalTransmittance", GH_ParamAccess.item) ;
-            pManager.AddBooleanParameter("Extended", "ET", "Extended Pset with IFC4 fields", GH_ParamAccess.item) ;
+            pManager.AddBooleanParameter("IsExternal", "IE", "Whether the curtain wall is external", GH_ParamAccess.item) ;
             // Every input is optional. An unconnected one leaves its GH_ variable null, and that
             // property is skipped.
             pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true ;
@@ -66,8 +66,7 @@ namespace ZenviNia.GH.IFC
                 ifcProps.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Combustible", new IfcLabel(pCombustible.Value), entities)) ;
             if( pThermal != null)
                 ifcProps.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(pThermal.Value), entities));
-            // The Extended input is written as the IsExternal property. False is still emitted
-            // whenever a value is supplied.
+            // False is still emitted whenever a value is supplied.
             if(extended != null)
                 ifcProps.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsExternal", new IfcBoolean(extended.Value), entities));
             // With no supplied inputs, nothing is created and the output stays empty, so an empty

@@ -75,8 +75,8 @@ namespace ZenviNia.GH.IFC
                 List<int> lstepIDs = new List<int>();
                 string guid = "", tag = "", type = "";
                 DA.GetData<String>(2, ref guid);
-                DA.GetData<String>(5, ref tag);
-                DA.GetData<String>(6, ref type);
+                DA.GetData<String>(6, ref tag);
+                DA.GetData<String>(7, ref type);
                 IfcDiscreteAccessoryType da = new IfcDiscreteAccessoryType(belvaFenPriority.Instance.Database, name, predefType) { Guid = getGuid(guid), Description = description, Tag = tag, ElementType = type };
                 da.RepresentationMaps.Add(ghR.Value as IfcRepresentationMap);
                 lstepIDs.Add(da.StepId);

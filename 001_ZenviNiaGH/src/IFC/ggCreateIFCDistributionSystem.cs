@@ -29,12 +29,12 @@ namespace ZenviNia.GH.IFC
             // Persistent value 0 is the first name of the list set just above.
             type.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(0));
 
-            pManager.AddParameter(type, "Description", "Desc", "Description", GH_ParamAccess.item);
+            pManager.AddParameter(type, "Type", "Type", "Distribution System Type", GH_ParamAccess.item);
             int index = pManager.AddTextParameter("Guid", "Guid", "Guid. Leave blank to auto generate", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("LongName", "Long", "Distribution System Long Name.", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "Nam", "Distribution System Name.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Description", "Desc", "Distribution System Description.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("LongName", "Long", "Distribution System Long Name.", GH_ParamAccess.item, "");
             pManager.AddTextParameter("ObjectType", "Typ", "Distribution System Object Type.", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("ElementTag", "Tag", "Distribution System Element Tag.", GH_ParamAccess.item, "");
             // Inputs 2 to 5 and the last input (6) are optional; the reference and the type input
             // must be supplied.
             pManager[pManager.ParamCount - 1].Optional = pManager[index].Optional = pManager[index + 1].Optional = pManager[index + 2].Optional = pManager[index + 3].Optional = true;
@@ -58,9 +58,8 @@ namespace ZenviNia.GH.IFC
             {
                 base.SolveInstance(DA);
                 string name = "", LongName = "", Description = "", ObjectType = "", elementTag = "";
-                // Text inputs are read by position: 3 is registered as Name, 4 as ObjectType, 5 as
-                // ElementTag, 6 as LongName, 2 as Guid. The variable each feeds does not follow
-                // those labels, so renaming an input is not enough to change what it sets.
+                // Text inputs are read by position: 2 Guid, 3 Name, 4 Description, 5 LongName, 6
+                // ObjectType.
                 DA.GetData(3, ref name);
                 DA.GetData(4, ref Description);
                 DA.GetData(5, ref LongName);
@@ -120,15 +119,15 @@ namespace ZenviNia.GH.IFC
             // 43 is the ordinal of NOTDEFINED in DistributionSystemEnum, the last of its 44 names.
             type.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(43));
 
-            pManager.AddParameter(type, "Description", "Desc", "Description", GH_ParamAccess.item);
+            pManager.AddParameter(type, "Type", "Type", "Distribution System Type", GH_ParamAccess.item);
             int index = pManager.AddTextParameter("Guid", "Guid", "Guid. Leave blank to auto generate", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("LongName", "Long", "Impact Protection Aid Long Name.", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Name", "Nam", "Impact Protection Aid Name.", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("ObjectType", "Typ", "Impact Protection Aid Object Type.", GH_ParamAccess.item, "");
-            pManager.AddTextParameter("ElementTag", "Desc", "ElementTag", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Description", "Desc", "Impact Protection Aid Description.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("LongName", "Long", "Impact Protection Aid Long Name.", GH_ParamAccess.item, "");
             // This input is read into predefinedType, which is never used; the type comes from
             // input 1 alone.
             pManager.AddTextParameter("PredefinedType", "Def", "Predefined Type.", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("ObjectType", "Typ", "Impact Protection Aid Object Type.", GH_ParamAccess.item, "");
             // Inputs 2 to 7 are optional, with the last one covered twice.
             pManager[pManager.ParamCount - 1].Optional = pManager[index].Optional = pManager[index + 1].Optional = pManager[index + 2].Optional = pManager[index + 3].Optional = pManager[index + 4].Optional = true;
         }

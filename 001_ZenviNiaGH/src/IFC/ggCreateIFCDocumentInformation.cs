@@ -94,7 +94,11 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(4, ref purpose);
                 DA.GetData(5, ref intendedUse);
                 DA.GetData(6, ref scope);
-                // Inputs 7 and 8, owner and authors, are never read here, so the owner stays null.
+                GH_IFCEntity ownerGoo = null;
+                if (DA.GetData(7, ref ownerGoo))
+                    owner = ownerGoo.Value as IfcActorSelect;
+                List<GH_IFCEntity> authors = new List<GH_IFCEntity>();
+                DA.GetDataList(8, authors);
                 DA.GetData(9, ref creationTime);
                 DA.GetData(10, ref lastRevisionTime);
                 DA.GetData(11, ref electronicFormat);
@@ -148,6 +152,7 @@ namespace ZenviNia.GH.IFC
                     Status = status,
                     Scope = scope
                 };
+                document.Editors.AddRange(authors.Select(a => a?.Value).OfType<IfcActorSelect>());
                 DA.SetData(0, new GH_IFCDocumentInformation(document));
                 setData(belvaFenPriority.Instance.Database, joinWith);
             }

@@ -17,11 +17,11 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int mesh = pManager.AddGeometryParameter("DoorLining", "DL", "Representation for IfcDoor", GH_ParamAccess.item);
-            pManager.AddTextParameter("Properties", "P", "IfcProperties to assign to element", GH_ParamAccess.item);
+            pManager.AddTextParameter("Door Name", "DoorName", "Custom name of Door", GH_ParamAccess.item);
             // Only the second input may be left unconnected. If the first or third input has no
             // data, SolveInstance returns and no door is produced.
             pManager[1].Optional = true;
-            pManager.AddGeometryParameter("PanelRepresentation", "PR", "IfcRepresentation for IfcDoorPanel", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Location", "L", "Spatial structure element containing the door", GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

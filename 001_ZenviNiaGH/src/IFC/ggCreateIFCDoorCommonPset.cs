@@ -284,13 +284,13 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData(7, ref thicknesstr))
                     dlp.mTransomThickness = thicknesstr;
                 double offsettr = 0;
-                if (DA.GetData(8, ref offsettr))
+                if (DA.GetData(10, ref offsettr))
                     dlp.mTransomOffset = offsettr;
                 double offsetli = 0;
-                if (DA.GetData(9, ref offsetli))
+                if (DA.GetData(8, ref offsetli))
                     dlp.mLiningOffset = offsetli;
                 double offsetth = 0;
-                if (DA.GetData(10, ref offsetth))
+                if (DA.GetData(9, ref offsetth))
                     dlp.mThresholdOffset = offsetth;
                 double thickc = 0;
                 if (DA.GetData(11, ref thickc))

@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                 DatabaseIfc db = belvaFenPriority.Instance.Database;
                 // The GlobalId comes from getGuid, so an empty string still produces a generated
                 // identifier.
-                IfcDoorPanelProperties dpp = new IfcDoorPanelProperties(db) { Guid = getGuid(guid) };
+                IfcDoorPanelProperties dpp = new IfcDoorPanelProperties(db) { Guid = getGuid(guid), Name = name };
                 if (DA.GetData(2, ref description))
                     dpp.Description = description;
                 DA.GetData(4, ref operationTypeIndex);

@@ -76,8 +76,8 @@ namespace ZenviNia.GH.IFC
             // The indices passed to GetData follow the registration order above, so inserting or
             // reordering an input shifts every later index.
             DA.GetData(0, ref _frameDepth);
-            DA.GetData(1, ref _frameThickness); DA.GetData(2, ref _overwidth); DA.GetData(3, ref _overheight); DA.GetData(4, ref _operation); DA.GetData(5, ref _frameOrientation); DA.GetData(6, ref _hasSymm); DA.GetData(7, ref _plusMinus);
-            DA.GetData(8, ref _liningSwitchOn); DA.GetData(9, ref _liningDepthFlag); DA.GetData(10, ref _liningDepth); DA.GetData(11, ref _liningThickness); DA.GetData(12, ref _liningOverwidth); DA.GetData(13, ref _liningOverheight); DA.GetData(14, ref _liningOffset);
+            DA.GetData(1, ref _frameThickness); DA.GetData(2, ref _overwidth); DA.GetData(3, ref _overheight); DA.GetData(4, ref _operation); DA.GetData(6, ref _frameOrientation); DA.GetData(7, ref _hasSymm); DA.GetData(8, ref _plusMinus);
+            DA.GetData(9, ref _liningSwitchOn); DA.GetData(10, ref _liningDepthFlag); DA.GetData(10, ref _liningDepth); DA.GetData(11, ref _liningThickness); DA.GetData(12, ref _liningOverwidth); DA.GetData(13, ref _liningOverheight); DA.GetData(14, ref _liningOffset);
             DA.GetData(15, ref _liningTopOffset); DA.GetData(16, ref _liningBottomOffset); DA.GetData(17, ref _symmAngle);
             DA.GetData(18, ref _thermalTransmittance);
             // Properties are added in the order of the checks below, and that order becomes their

@@ -106,9 +106,11 @@ namespace ZenviNia.GH.IFC
                 IfcLocalPlacement elementPlacement = productPlacement == null ? db.Factory.RootPlacement : new IfcLocalPlacement(productPlacement, db.Factory.XYPlanePlacement, ids);
 
                 IfcElementAssembly element = new IfcElementAssembly(hostProduct, elementPlacement, null)
-                { Guid = gH_IFCElemParams.Value.Guid, Name = gH_IFCElemParams.Value.Name, Description = gH_IFCElemParams.Value.Description, ObjectType = gH_IFCElemParams.Value.ObjectType, Tag = gH_IFCElemParams.Value.Tag };
+                { Guid = gH_IFCElemParams.Value.Guid, Name = gH_IFCElemParams.Value.Name, Description = gH_IFCElemParams.Value.Description, ObjectType = gH_IFCElemParams.Value.ObjectType, Tag = gH_IFCElemParams.Value.Tag, AssemblyPlace = assemblyPlace };
                 if (null == element)
                     return;
+                if (gH_IFCElementAssemblyType != null)
+                    element.setRelatingType(gH_IFCElementAssemblyType.Value as IfcElementAssemblyType);
 
                 // The element's own id is added last, after any placement ids added by the
                 // IfcLocalPlacement constructor.

@@ -27,13 +27,13 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
-            pManager.AddTextParameter("Quantity Type(s)", "Type", "Optional Quantity types." + System.Environment.NewLine + "More than one quantity type can be added to ElementQuantity." + System.Environment.NewLine + "Can be any combination of Area, Count, Length, NetArea, NetLength, NetVolume, Number, TimeSeries, TimeTableBenchmark, TimeTableReferenceIndicator, TimeTableReferenceMetric, Volume, Weight", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Description", "Desc", "Optional Description of the ElementQuantity", GH_ParamAccess.item, "");
             pManager.AddNumberParameter("Area", "A", "Area", GH_ParamAccess.item);
             pManager.AddNumberParameter("Length", "L", "Length", GH_ParamAccess.item);
             pManager.AddNumberParameter("Width", "W", "Width", GH_ParamAccess.item);
             pManager.AddNumberParameter("Volume", "V", "Volume", GH_ParamAccess.item);
-            // Type and the four measures are optional, so any combination of measures may be
-            // supplied; Name and the object input stay required.
+            // Description and the four measures are optional, so any combination of measures may
+            // be supplied; Name and the object input stay required.
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = true;
             pManager.AddGeometryParameter(ZenviNia.Properties.Settings.Default.sPD, ZenviNia.Properties.Settings.Default.sID, ZenviNia.Properties.Settings.Default.sPD, GH_ParamAccess.item);
         }
@@ -72,8 +72,6 @@ namespace ZenviNia.GH.IFC
                 GH_Number length = new GH_Number(0);
                 GH_Number width = new GH_Number(0);
                 GH_Number volume = new GH_Number(0);
-                // Input 1 is read into the quantity's Description, even though its label is
-                // Quantity Type(s).
                 DA.GetData(1, ref description);
                 List<int> ids = new List<int>();
                 List<IfcPhysicalQuantity> quants = new List<IfcPhysicalQuantity>();

@@ -28,8 +28,8 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
             int pointCoordinates = pManager.AddTextParameter("PropertySetName", "PSN", "Name for pset", GH_ParamAccess.item) ;
-            int unit = pManager.AddTextParameter("Units", "Un", "Units to be used, either 'm', 'Ft', 'In', 'mm' or 'cm'", GH_ParamAccess.item, "") ;
-            int SymbolStyle = pManager.AddTextParameter("Description", "Dcr", "Description for qty", GH_ParamAccess.item, "") ;
+            int unit = pManager.AddTextParameter("Description", "Dcr", "Description for qty", GH_ParamAccess.item, "") ;
+            int SymbolStyle = pManager.AddTextParameter("Method of Measurement", "MoM", "Method of measurement for qty", GH_ParamAccess.item, "") ;
             pManager.AddNumberParameter("Area", "A", "Area to be recorded in qty (if provided)", GH_ParamAccess.item) ;
             pManager.AddNumberParameter("Length", "L", "Length to be recorded in qty (if provided)", GH_ParamAccess.item) ;
             pManager.AddNumberParameter("Width", "W", "Width to be recorded in qty (if provided)", GH_ParamAccess.item) ;

@@ -36,8 +36,8 @@ namespace ZenviNia.GH.IFC
             // name returned by Enum.GetNames.
             index = pManager.AddIntegerParameter("CompositionType", "CT", "IfcElementCompositionEnum("+ ggGHBasic.ListPaths(values), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager[index] as Param_Integer, values);
-            // Index 2 (Name) and index 7 (CompositionType) stay required; the rest may be left
-            // unconnected.
+            // Index 2 (Description) and index 7 (CompositionType) stay required; the rest may be
+            // left unconnected.
             IGH_Param param1 = pManager[0], param2 = pManager[1], param3 = pManager[3], param4 = pManager[4], param5 = pManager[5], param6 = pManager[6];
             param1.Optional = param2.Optional = param3.Optional = param4.Optional = param5.Optional = param6.Optional = true;
         }
@@ -52,20 +52,20 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
                 List<int> ids = new List<int>();
                 IGH_Goo goo = null;
-                // The representation input is only checked for its type here. The converted item
-                // is not attached to the facility, and the error message does not stop the rest of
-                // the solve.
+                // The converted representation item is attached to the facility once it is made;
+                // the error message does not stop the rest of the solve.
                 DA.GetData(5, ref goo);
                 List<int> ForMapping = new List<int>();
+                IfcRepresentationItem iriInput = null;
                 if (goo != null)
                 {
                     if(goo is GH_IFCRepresentationItem)
                     {
-                        IfcRepresentationItem iriInput = (goo as GH_IFCRepresentationItem).Value as IfcRepresentationItem;
+                        iriInput = (goo as GH_IFCRepresentationItem).Value as IfcRepresentationItem;
                     }
                     else if(goo is GH_IFCRepresentationMap)
                     {
-                        IfcMappedItem iriInput = new IfcMappedItem((goo as GH_IFCRepresentationMap).Value as IfcRepresentationMap, ForMapping);
+                        iriInput = new IfcMappedItem((goo as GH_IFCRepresentationMap).Value as IfcRepresentationMap, ForMapping);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid Input Representation");
@@ -74,12 +74,12 @@ namespace ZenviNia.GH.IFC
                 string name = "", description = "", objectType = "", guid = "", longName = "";
                 // Nothing is created unless a name is supplied, though an empty string still
                 // counts. Without one, setData still runs with an empty id list.
-                if (DA.GetData(2, ref name))
+                if (DA.GetData(1, ref name))
                 {
                     DA.GetData(6, ref longName);
-                    DA.GetData(3, ref description);
+                    DA.GetData(2, ref description);
                     DA.GetData(4, ref objectType);
-                    DA.GetData(1, ref guid);
+                    DA.GetData(3, ref guid);
                     IfcElementCompositionEnum cet = IfcElementCompositionEnum.NOTDEFINED;
                     int ind = 0;
                     DA.GetData(7, ref ind);
@@ -107,6 +107,8 @@ namespace ZenviNia.GH.IFC
                         fac.ObjectType = gna.uzl;
                     fac.LongName = longName;
                     fac.CompositionType = cet;
+                    if (iriInput != null)
+                        fac.Representation = IfcProductDefinitionShape.CreateFromItem(iriInput, ids);
                     // Step ids are collected so setData can report every entity this solve
                     // created.
                     ids.Add(fac.StepId);

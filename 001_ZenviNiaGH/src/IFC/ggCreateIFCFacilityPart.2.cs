@@ -58,20 +58,21 @@ namespace ZenviNia.GH.IFC
             {
                 base.SolveInstance(DA);
                 IGH_Goo ob = null;
-                // The representation is only inspected; a map adds a mapped item id to the list,
-                // and nothing is assigned to the part.
+                // The representation is assigned to the part; a map adds a mapped item id to the
+                // list.
                 DA.GetData(5, ref ob);
                 List<int> lstIds = new List<int>();
+                IfcRepresentationItem tr = null;
                 if (ob != null)
                 {
                     if (ob is GH_IFCRepresentationItem)
                     {
-                        IfcRepresentationItem tr = (IfcRepresentationItem)(ob as GH_IFCRepresentationItem).Value;
+                        tr = (IfcRepresentationItem)(ob as GH_IFCRepresentationItem).Value;
                     }
                     else if (ob is GH_IFCRepresentationMap)
                     {
                         IfcRepresentationMap map = (IfcRepresentationMap)(ob as GH_IFCRepresentationMap).Value;
-                        new IfcMappedItem(map, lstIds);
+                        tr = new IfcMappedItem(map, lstIds);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Representation Item Type not recognized");
@@ -132,6 +133,8 @@ namespace ZenviNia.GH.IFC
                         site.ObjectType = "FacilityPartCommon" + enumTypeS.ToString();
                     site.LongName = tag;
                     site.CompositionType = enumTypeE;
+                    if (tr != null)
+                        site.Representation = IfcProductDefinitionShape.CreateFromItem(tr, lstIds);
                     lstIds.Add(site.StepId);
                     DA.SetData(0, new GH_IFCSpatialStructureElement(site));
                     // Aggregating first lets the placement step find the parent through the

@@ -65,9 +65,10 @@ namespace ZenviNia.GH.IFC
         }
 
         /// <summary>
-        /// SolveInstance reads inputs by index rather than by name. Index 0 is read as the parent
-        /// element, 1 as the guid, 2 as the name, 3 as the description, 4 as the objectType, 5 as
-        /// the representation, 6 as the longName, 7 as the composition and 9 as the usage.
+        /// SolveInstance reads inputs by index rather than by name. Index 1 is read as the
+        /// objectType, 2 as the name, 3 as the longName, 4 as the description, 5 as the
+        /// representation, 6 as the guid, 7 as the composition, 8 as the parent level and 9 as the
+        /// usage.
         /// </summary>
         protected override void SolveInstance(IGH_DataAccess DA)
         {
@@ -80,16 +81,17 @@ namespace ZenviNia.GH.IFC
                 // item also receives this list when it is created.
                 List<int> items = new List<int>();
                 GH_IFCRepresentationItem ghShape = axis as GH_IFCRepresentationItem;
+                IfcRepresentationItem riItem = null;
                 if (ghShape != null)
                 {
-                    IfcRepresentationItem riItem = ghShape.Value as IfcRepresentationItem;
+                    riItem = ghShape.Value as IfcRepresentationItem;
                 }
                 else
                 {
                     GH_IFCRepresentationMap mapShape = axis as GH_IFCRepresentationMap;
                     if (mapShape != null)
                     {
-                        IfcMappedItem mappedItem = new IfcMappedItem(mapShape.Value as IfcRepresentationMap, items);
+                        riItem = new IfcMappedItem(mapShape.Value as IfcRepresentationMap, items);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to retrieve representation");
@@ -100,10 +102,10 @@ namespace ZenviNia.GH.IFC
                 // to an empty string, this normally succeeds.
                 if (DA.GetData(2, ref name))
                 {
-                    DA.GetData(6, ref longName);
-                    DA.GetData(3, ref description);
-                    DA.GetData(4, ref objectType);
-                    DA.GetData(1, ref sGuid);
+                    DA.GetData(3, ref longName);
+                    DA.GetData(4, ref description);
+                    DA.GetData(1, ref objectType);
+                    DA.GetData(6, ref sGuid);
                     IfcElementCompositionEnum composition = IfcElementCompositionEnum.NOTDEFINED;
                     DA.GetData(7, ref type);
                     try
@@ -129,7 +131,7 @@ namespace ZenviNia.GH.IFC
                     // When a parent is supplied, the new element is created in the parent's
                     // database rather than in the shared model, so both end up in the same
                     // database.
-                    if (DA.GetData(0, ref ghe))
+                    if (DA.GetData(8, ref ghe))
                     {
                         parent = ghe.Value as IfcSpatialStructureElement;
                         db = parent.Database;
@@ -157,6 +159,8 @@ namespace ZenviNia.GH.IFC
                         entity.ObjectType = "Facility Part " + typeSite.ToString();
                     entity.LongName = longName;
                     entity.CompositionType = composition;
+                    if (riItem != null)
+                        entity.Representation = IfcProductDefinitionShape.CreateFromItem(riItem, items);
                     items.Add(entity.StepId);
 
                     // The output is set before aggregation and placement. The wrapper holds the
@@ -261,16 +265,17 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref axis);
                 List<int> items = new List<int>();
                 GH_IFCRepresentationItem ghShape = axis as GH_IFCRepresentationItem;
+                IfcRepresentationItem riItem = null;
                 if (ghShape != null)
                 {
-                    IfcRepresentationItem riItem = ghShape.Value as IfcRepresentationItem;
+                    riItem = ghShape.Value as IfcRepresentationItem;
                 }
                 else
                 {
                     GH_IFCRepresentationMap mapShape = axis as GH_IFCRepresentationMap;
                     if (mapShape != null)
                     {
-                        IfcMappedItem mappedItem = new IfcMappedItem(mapShape.Value as IfcRepresentationMap, items);
+                        riItem = new IfcMappedItem(mapShape.Value as IfcRepresentationMap, items);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to retrieve representation");
@@ -279,10 +284,10 @@ namespace ZenviNia.GH.IFC
                 int type = 0;
                 if (DA.GetData(2, ref name))
                 {
-                    DA.GetData(6, ref longName);
-                    DA.GetData(3, ref description);
-                    DA.GetData(4, ref objectType);
-                    DA.GetData(1, ref sGuid);
+                    DA.GetData(3, ref longName);
+                    DA.GetData(4, ref description);
+                    DA.GetData(1, ref objectType);
+                    DA.GetData(6, ref sGuid);
                     IfcElementCompositionEnum composition = IfcElementCompositionEnum.NOTDEFINED;
                     DA.GetData(7, ref type);
                     try
@@ -339,6 +344,8 @@ namespace ZenviNia.GH.IFC
                         entity.ObjectType = "Railway Part " + (typeSite != IfcRailwayPartTypeEnum.NOTDEFINED ? typeSite.ToString() : "");
                     entity.LongName = longName;
                     entity.CompositionType = composition;
+                    if (riItem != null)
+                        entity.Representation = IfcProductDefinitionShape.CreateFromItem(riItem, items);
                     items.Add(entity.StepId);
 
                     // The output wraps the entity before aggregation and placement are applied to

@@ -83,17 +83,13 @@ namespace ZenviNia.GH.IFC
                 string location = "";
                 string id = "";
                 string name = "";
-                // Short-circuit: once an earlier input yields data the later ones are not read and
-                // keep their empty defaults, e.g. a supplied Location leaves Identification and
-                // Name empty.
-                if (DA.GetData(0, ref location) || DA.GetData(1, ref id) || DA.GetData(2, ref name))
+                // Every input is read; the entity is made when any of them yields data.
+                if (DA.GetData(0, ref location) | DA.GetData(2, ref id) | DA.GetData(1, ref name))
                 {
                     // If every field ended up null or empty, no entity is made and nothing is
                     // output.
                     if (string.IsNullOrEmpty(location) && string.IsNullOrEmpty(id) && string.IsNullOrEmpty(name))
                         return;
-                    // The value read from input 1 (labelled Name) is stored as Identification and
-                    // input 2 (labelled Identification) as Name.
                     IfcExternallyDefinedHatchStyle fs = new IfcExternallyDefinedHatchStyle(belvaFenPriority.Instance.Database) { Location = location, Identification = id, Name = name };
                     GH_IFCExternallyDefinedHatchStyle GH_IFCFillStyleHatching = new GH_IFCExternallyDefinedHatchStyle(fs);
                     setData(fs);

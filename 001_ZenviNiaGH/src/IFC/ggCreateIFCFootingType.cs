@@ -74,11 +74,8 @@ namespace ZenviNia.GH.IFC
                         ms = materialGoo.Value as IfcMaterialSelect;
 
                     string guidStr = "", name = "", description = "", tag = "", elementType = "";
-                    DA.GetData(3, ref guidStr);
-                    // Input 4 is the Description text but becomes the name, and input 3 (Name) is
-                    // treated as the guid string.
-                    if (DA.GetData(4, ref name)) {
-                        DA.GetData(5, ref description);
+                    DA.GetData(3, ref name);
+                    if (DA.GetData(4, ref description)) {
                         DA.GetData(6, ref tag);
                         IfcRepresentationMap map = goo.Value as IfcRepresentationMap;
                         // ElementType is still empty here; the next line overwrites it when input

@@ -27,9 +27,9 @@ namespace ZenviNia.GH.IFC
             int guid = pManager.AddTextParameter("Guid", "GID", "Global Id, leave blank to create new guid", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "Optional Object Type", GH_ParamAccess.item);
             pManager.AddGenericParameter("Segment", "S", "Alignment Segments", GH_ParamAccess.list);
-            pManager.AddNumberParameter("Starting Distance Along", "SD", "Distance offset from origin in model units", GH_ParamAccess.item);
-            // Only Guid and ObjectType are optional; Name, Segment and Starting Distance Along
-            // must be supplied or nothing is produced.
+            pManager.AddNumberParameter("Rail Head Distance", "RHD", "Distance between the rail heads in model units", GH_ParamAccess.item);
+            // Only Guid and ObjectType are optional; Name, Segment and Rail Head Distance must be
+            // supplied or nothing is produced.
             pManager[2].Optional = pManager[3].Optional = true;
         }
 

@@ -18,11 +18,11 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddGenericParameter("IFC Alignment Horizontal", "HAlign", "IFC Alignment Horizontal", GH_ParamAccess.item);
             pManager.AddNumberParameter("Distance Along", "DAlong", "Distance Along offset position", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Start Cant", "CantST", "Cant at the beginning of the segment", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Start Cant Left", "CantST", "Cant of the left rail at the beginning of the segment", GH_ParamAccess.item);
             pManager.AddNumberParameter("Length", "Length", "Length of the segment", GH_ParamAccess.item);
-            pManager.AddNumberParameter("End Cant", "CantET", "Cant at the end of the segment", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Start Radius", "RadiusST", "Radius at the beginning of the segment", GH_ParamAccess.item);
-            pManager.AddNumberParameter("End Radius", "RadiusET", "Radius at the end of the segment", GH_ParamAccess.item);
+            pManager.AddNumberParameter("End Cant Left", "CantET", "Cant of the left rail at the end of the segment", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Start Cant Right", "CantRST", "Cant of the right rail at the beginning of the segment", GH_ParamAccess.item);
+            pManager.AddNumberParameter("End Cant Right", "CantRET", "Cant of the right rail at the end of the segment", GH_ParamAccess.item);
             string[] s = Enum.GetNames(typeof(IfcAlignmentCantSegmentTypeEnum));
             pManager.AddIntegerParameter("Segment Type", "Type", "IfcAlignmentCantSegmentTypeEnum : " + ggGHBasic.ListPaths(s), GH_ParamAccess.item, 0);
             ggGHBasic.AddNamedValues(pManager.Param(7) as Grasshopper.Kernel.Parameters.Param_Integer, s);
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
 
                 // No consistency check is made between type, cant and radii here; the values go
                 // straight to the constructor.
-                IfcAlignmentCantSegment main = new IfcAlignmentCantSegment(ghDbEnt.Value.Database, distAlong, startCant, length, startRadius, endCant, endRadius, t);
+                IfcAlignmentCantSegment main = new IfcAlignmentCantSegment(ghDbEnt.Value.Database, distAlong, length, startCant, startRadius, endCant, endRadius, t);
                 // Empty tags are ignored so the "" defaults never overwrite the segment's tags.
                 string s = "";
                 if (DA.GetData(8, ref s))

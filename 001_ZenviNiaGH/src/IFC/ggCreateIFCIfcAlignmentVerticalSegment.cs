@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // A constant gradient segment is created before the checks below, so it is
                     // still output even when those checks add errors.
-                    main = new IfcAlignmentVerticalSegment(ghDbEnt.Value.Database, distAlong, startHeight, length, endHeight);
+                    main = new IfcAlignmentVerticalSegment(ghDbEnt.Value.Database, distAlong, length, startHeight, (endHeight - startHeight) / length);
                     if (DA.GetData(5, ref radius))
                     {
                         if (Math.Abs(endHeight - radius) > eps)
@@ -108,8 +108,8 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Height at end of segment must differ from Height at beginning if not constant gradient " + endHeight + " " + startHeight);
                             return;
                         }
-                        // This constructor takes the value read above along with the type.
-                        main = new IfcAlignmentVerticalSegment(ghDbEnt.Value.Database, distAlong, startHeight, length, endHeight, radius, t);
+                        // The gradients that reach the end height over the length with this radius.
+                        main = new IfcAlignmentVerticalSegment(ghDbEnt.Value.Database, distAlong, length, startHeight, (endHeight - startHeight) / length - length / radius / 2, (endHeight - startHeight) / length + length / radius / 2, t);
                         // Clothoid segments skip the curvature checks and keep what the
                         // constructor set.
                         if (t != IfcAlignmentVerticalSegmentTypeEnum.CLOTHOID)

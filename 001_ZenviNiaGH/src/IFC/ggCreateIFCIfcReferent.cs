@@ -18,12 +18,12 @@ namespace ZenviNia.GH.IFC
         {
             // The Grasshopper input indices set here must match the DA.GetData indices used in
             // SolveInstance.
-            pManager.AddGeometryParameter("Points", "Point", "Referent Point", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Alignment", "Alignment", "Alignment hosting the referent", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Object Placement", "ObjectPlacement", "Object Placement", GH_ParamAccess.item);
-            pManager.AddTextParameter("Line", "Line", "Referent Line", GH_ParamAccess.item);
-            pManager.AddTextParameter("Curve", "Curve", "Referent Curve", GH_ParamAccess.item);
+            pManager.AddTextParameter("Name", "Name", "Referent Name", GH_ParamAccess.item);
+            pManager.AddTextParameter("Description", "Description", "Referent Description", GH_ParamAccess.item);
 
-            pManager.AddTextParameter("Tag", "Tag", "Tag", GH_ParamAccess.item);
+            pManager.AddTextParameter("GlobalId", "GlobalId", "GlobalId", GH_ParamAccess.item);
             pManager.AddTextParameter("Object Type", "Type", "Object Type", GH_ParamAccess.item);
             string[] names = Enum.GetNames(typeof(IfcReferentTypeEnum));
             pManager.AddIntegerParameter("Predefined Type", "Type", "Predefined Type, Range: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 0);
@@ -43,8 +43,7 @@ namespace ZenviNia.GH.IFC
                 GH_IFCAlignment goopL = null;
                 if (DA.GetData(0, ref goopL))
                 {
-                    // Input 0 is read as an alignment whatever its label says, and its database
-                    // decides the schema release.
+                    // The alignment's database decides the schema release.
                     IfcAlignment alignment = (goopL as GH_Goo<BaseClassIfc>).Value as IfcAlignment;
                     // Releases older than IFC4X2 stop here with an error and create nothing.
                     if (alignment.Database.Release < ReleaseVersion.IFC4X2)
@@ -63,8 +62,6 @@ namespace ZenviNia.GH.IFC
                         try { type = (IfcReferentTypeEnum)i; } catch { }
                     }
 
-                    // The Guid comes from getGuid(tag), so the tag input drives the identity of
-                    // the entity.
                     IfcReferent ele = new IfcReferent(alignment) { Name = name, Description = desc, Guid = getGuid(tag), ObjectType = objtype, PredefinedType = type };
                     GH_IFCObjectPlacement pl = null;
                     // A placement is assigned only when one is supplied; otherwise the referent

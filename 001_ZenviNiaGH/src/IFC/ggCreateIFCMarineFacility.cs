@@ -62,8 +62,8 @@ namespace ZenviNia.GH.IFC
                 do
                 {
                     IGH_Goo geom = null;
-                    // The representation is converted but never attached to the element; a map
-                    // input still adds the mapped item's step ids to stepIds.
+                    // The converted representation is attached to the element; a map input adds
+                    // the mapped item's step ids to stepIds.
                     DA.GetData(5, ref geom);
 
                     List<int> stepIds = new List<int>();
@@ -112,6 +112,8 @@ namespace ZenviNia.GH.IFC
                     ssElement.ObjectType = objecttype;
                     ssElement.LongName = longname;
                     ssElement.CompositionType = ec;
+                    if (item != null)
+                        ssElement.Representation = IfcProductDefinitionShape.CreateFromItem(item, stepIds);
                     // Before IFC4X3_RC1 the type is kept in ObjectType; for example, an empty
                     // object type with predefined type SHIPYARD becomes "MarineFacility.SHIPYARD",
                     // and NOTDEFINED gives just "MarineFacility".

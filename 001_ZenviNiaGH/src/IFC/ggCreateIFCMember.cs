@@ -41,16 +41,14 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             GH_IFCRepresentationItem ric = null;
             GH_IFCSpatialStructureElement spatial = null;
-            // Unlike the sibling components, the container is read from input 0 and the
-            // representation from input 2.
-            if (!DA.GetData<GH_IFCSpatialStructureElement>(0, ref spatial))
+            if (!DA.GetData<GH_IFCSpatialStructureElement>(2, ref spatial))
                 return;
             // A fresh params object is used when input 1 is empty. Only its GlobalId is filled in,
             // so the other copied fields keep whatever the new object holds.
             GH_IFCElemParams ep = new GH_IFCElemParams();
             if (!DA.GetData<GH_IFCElemParams>(1, ref ep))
                 ep.Value.Guid = getGuid("");
-            if (!DA.GetData<GH_IFCRepresentationItem>(2, ref ric))
+            if (!DA.GetData<GH_IFCRepresentationItem>(0, ref ric))
                 return;
             IfcMemberTypeEnum eMember = IfcMemberTypeEnum.NOTDEFINED;
             MemberTypeEnum eMemberType = MemberTypeEnum.NOTDEFINED;

@@ -51,7 +51,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Tag", "T", "Tag", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Element Type", "T", "Optional User Defined Type", GH_ParamAccess.item);
             // Optional indices 2, 4, 5 and 6 cover Name, Type, Tag and Element Type; Description
-            // at 3 is required and supplies the name.
+            // at 3 is required.
             pManager[2].Optional = pManager[4].Optional = true;
             pManager[5].Optional = pManager[6].Optional = true;
         }
@@ -73,9 +73,8 @@ namespace ZenviNia.GH.IFC
                 GH_IFCEntity gh = null;
                 if (DA.GetData(1, ref gh)) {
                     string guidStr = "", name = "", description = "", tag = "", elementType = "";
-                    DA.GetData(2, ref guidStr);
-                    if (DA.GetData(3, ref name)) {
-                        DA.GetData(4, ref description);
+                    DA.GetData(2, ref name);
+                    if (DA.GetData(3, ref description)) {
                         DA.GetData(5, ref tag);
                         List<int> identifiers = new List<int>();
 

@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
 
             GH_IFCBuilding building = null;
-            if (DA.GetData<GH_IFCBuilding>(0, ref building))
+            if (DA.GetData<GH_IFCBuilding>(2, ref building))
             {
                 GH_IFCElemParams ep = new GH_IFCElemParams();
                 if (!DA.GetData<GH_IFCElemParams>(1, ref ep))
@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC
                     ep.Value.ObjectType = "Custom Object";
 
                 GH_IFCRepresentationItem ric = null;
-                if (DA.GetData<GH_IFCRepresentationItem>(2, ref ric))
+                if (DA.GetData<GH_IFCRepresentationItem>(0, ref ric))
                 {
                     List<int> lstItems = new List<int>();
                     IfcProductDefinitionShape pds = IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)ric.Value, lstItems);

@@ -41,7 +41,7 @@ namespace ZenviNia.GH.IFC
             int index = pManager.AddGeometryParameter("Representation", "Representation", "Representation (3D Profile)", GH_ParamAccess.item);
             index = pManager.AddGenericParameter("ElemParams", "ElemParams", "Element Parameters such as Name or Guid", GH_ParamAccess.item);
             pManager[index].Optional = true;
-            index = pManager.AddGeometryParameter("Location", "Location", "Location of Element (Point or Plane)", GH_ParamAccess.item);
+            index = pManager.AddGeometryParameter("Location", "Location", "Spatial structure element containing the element", GH_ParamAccess.item);
             pManager[index].Optional = true;
             string[] names = Enum.GetNames(typeof(PlateTypeEnum));
             // The default is NOTDEFINED, which is position 10 in the enum.

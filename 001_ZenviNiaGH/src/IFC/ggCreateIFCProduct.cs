@@ -36,15 +36,15 @@ namespace ZenviNia.GH.IFC
         {
             // Input order fixes the indices read in SolveInstance. The type goes in at 1, and
             // name, description and object type at 2 to 4.
-            pManager.AddGeometryParameter("Object placement", "OP", "Object placement", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "Host product containing the product", GH_ParamAccess.item);
             ParameterIfcType<ZenviNia.Ifc.IfcProduct> paramType = new ParameterIfcType<IfcProduct>();
             pManager.AddParameter(paramType, "Type", "Type", "Grasshopper type", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Description", "Desc", "Description", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Object type", "Type", "ObjectType", GH_ParamAccess.item, "");
-            pManager.AddGenericParameter("RepName", "RepItem", "Representation Item, either IfcRepresentationItem or IfcProductDefinitionShape", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("RepIdentifier", "RepID", "Representation Identifier", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Rep. Type", "RepType", "Rep. Type", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Object placement", "OP", "Object placement", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Representation", "RepItem", "Representation Item, either IfcRepresentationItem or IfcProductDefinitionShape", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Material", "Mat", "Material", GH_ParamAccess.item);
             Grasshopper.Kernel.IGH_Param name = pManager[2], desc = pManager[3], otyp = pManager[4];
             // Everything except the host (0) and the type (1) is optional, so a bare product can
             // be built from just a host and a type name.

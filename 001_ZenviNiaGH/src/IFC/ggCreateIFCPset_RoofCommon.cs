@@ -31,8 +31,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("AcousticRating", "ACR", "Acoustic Rating", GH_ParamAccess.item);
             pManager.AddTextParameter("FireRating", "FR", "Fire Rating", GH_ParamAccess.item);            
             pManager.AddNumberParameter("ThermalTransmittance", "TT", "U-Value", GH_ParamAccess.item);
-            // The value from this input is written to IsExternal.
-            pManager.AddBooleanParameter("IsExtended", "EXT", "Is the Roof Extended?", GH_ParamAccess.item);
+            pManager.AddBooleanParameter("IsExternal", "EXT", "Is the Roof External?", GH_ParamAccess.item);
             pManager.AddBooleanParameter("LoadBearing?", "LOAD", "Is the Roof Load Bearing?", GH_ParamAccess.item);
             // Indices 1 to 7 cover every property input; only the roof list at index 0 is
             // required.
