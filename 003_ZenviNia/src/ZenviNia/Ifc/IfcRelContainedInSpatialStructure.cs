@@ -195,7 +195,7 @@ namespace ZenviNia.Ifc
         internal override void parseJObject(JObject obj)
         {
             base.parseJObject(obj);
-            RelatedElements.AddRange(GeometryStep.ParseJson<IfcProduct>(Database, obj[StringTable.DecodeString(89007)]));
+            RelatedElements.AddRange(GeometryStep.ParseJson<IfcProduct>(Database, obj[StringTable.DecodeString(88665)]));
         }
         protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
         {
