@@ -15,8 +15,11 @@ namespace ZenviNia.Tests
 	/// command line, with the answers to their prompts and file dialogs after the name.</summary>
 	public class RhinoPlugInTests
 	{
-		static RhinoPlugInTests()
+		/// <summary>Every test begins behind the date check of GGRhinoUtil.init through the tests' own call,
+		/// so the plug-in loads (once) and its commands are offered.</summary>
+		public RhinoPlugInTests()
 		{
+			ay.SetDateForTest(DateTime.Today);
 			Guid id;
 			PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id);
 		}
@@ -77,12 +80,28 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void LoadStopsAtTheDateCheckAndImportAtTheLicenceCheck()
 		{
-			Guid id;
-			Assert.Equal(LoadPlugInResult.ErrorUnknown, PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id));
+			// Without the tests' own call (in a domain of its own, where the plug-in is not yet loaded) the load
+			// fails at the date check, and its commands are not offered even past the licence check.
+			AppDomain domain = AppDomain.CreateDomain("without the date call", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(LoadAndImportWithoutTheDateCall);
+				Assert.Equal(LoadPlugInResult.ErrorUnknown, domain.GetData("load"));
+				Assert.Equal(0, domain.GetData("objects"));
+			}
+			finally { AppDomain.Unload(domain); }
 			Licensed(false);
 			int before = RhinoDoc.ActiveDoc.Objects.Count;
 			RhinoApp.RunScript("-_ggImportIFC \"" + TestModel.Write("unlicensed.ifc") + "\"", false);
 			Assert.Equal(before, RhinoDoc.ActiveDoc.Objects.Count);
+		}
+
+		static void LoadAndImportWithoutTheDateCall()
+		{
+			Guid id;
+			AppDomain.CurrentDomain.SetData("load", PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id));
+			Run("ggImportIFC", TestModel.Write("not-loaded.ifc"));
+			AppDomain.CurrentDomain.SetData("objects", RhinoDoc.ActiveDoc.Objects.Count);
 		}
 
 		[Fact]

@@ -1,7 +1,7 @@
 // Stand-in of the Rhino host (RhinoCommon): Rhino can't be had here. Only what the plug-ins call.
-// Commands are created when their plug-in loads and run by English name through RhinoApp.RunScript.
+// Commands are created when their plug-in loads and run by English name through RhinoApp.RunScript;
+// only the commands of plug-ins whose OnLoad succeeded are offered, as in Rhino.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Rhino.Commands
@@ -20,9 +20,7 @@ namespace Rhino.Commands
 
 	public abstract class Command
 	{
-		static readonly List<Command> s_commands = new List<Command>();
 		PersistentSettings m_settings;
-		protected Command() { s_commands.Add(this); }
 		public virtual Guid Id => GetType().GUID;
 		public abstract string EnglishName { get; }
 		public PlugIns.PlugIn PlugIn { get; internal set; }
@@ -31,7 +29,7 @@ namespace Rhino.Commands
 		internal Result Run(RhinoDoc doc, RunMode mode) { return RunCommand(doc, mode); }
 		internal static Command Find(string englishName)
 		{
-			return s_commands.LastOrDefault(c => string.Equals(c.EnglishName, englishName, StringComparison.OrdinalIgnoreCase));
+			return PlugIns.PlugIn.Loaded.SelectMany(p => p.m_commands).LastOrDefault(c => string.Equals(c.EnglishName, englishName, StringComparison.OrdinalIgnoreCase));
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in of the Rhino host (RhinoCommon): Rhino can't be had here. Only what the plug-ins call.
-// A plug-in is loaded as Rhino does it: its class and commands are created, then OnLoad is called.
+// A plug-in is loaded as Rhino does it: its class and commands are created, then OnLoad is called;
+// its commands are offered only when OnLoad succeeds.
 // There is no licence here: GetLicense always answers false.
 using System;
 using System.Collections.Generic;
@@ -51,7 +52,7 @@ namespace Rhino.PlugIns
 		public string Version => Assembly.GetName().Version.ToString();
 		public virtual PlugInLoadTime LoadTime => PlugInLoadTime.WhenNeeded;
 		public PersistentSettings Settings => m_settings ?? (m_settings = PersistentSettings.FromPlugInId(Id));
-		readonly List<Command> m_commands = new List<Command>();
+		internal readonly List<Command> m_commands = new List<Command>();
 		protected virtual LoadReturnCode OnLoad(ref string errorMessage) { return LoadReturnCode.Success; }
 		protected virtual void OnShutdown() { }
 		public virtual object GetPlugInObject() { return null; }
