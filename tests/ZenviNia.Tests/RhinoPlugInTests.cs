@@ -51,6 +51,22 @@ namespace ZenviNia.Tests
 			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
 			return path;
 		}
+		/// <summary>The model with a slab whose body is mapped in place, a column, a beam and a proxy
+		/// whose face set is two closed pieces, all in the storey.</summary>
+		static string Elements(string name)
+		{
+			string path = TestModel.Write(name);
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#40,#50,#60,#70),#19").Replace("ENDSEC;\nEND", "#40= IFCSLAB('2D1vLaVnf2owS7S7b0_h21',$,'Slab',$,$,#24,#41,$,.FLOOR.);\n" +
+				"#41= IFCPRODUCTDEFINITIONSHAPE($,$,(#42));\n#42= IFCSHAPEREPRESENTATION(#25,'Body','MappedRepresentation',(#43));\n#43= IFCMAPPEDITEM(#44,#47);\n#44= IFCREPRESENTATIONMAP(#2,#45);\n" +
+				"#45= IFCSHAPEREPRESENTATION(#25,'Body','SweptSolid',(#46));\n#46= IFCEXTRUDEDAREASOLID(#48,#2,#22,0.2);\n#47= IFCCARTESIANTRANSFORMATIONOPERATOR3D($,$,#1,$,$);\n#48= IFCRECTANGLEPROFILEDEF(.AREA.,'Slab',$,5.,5.);\n" +
+				"#50= IFCCOLUMN('2D1vLaVnf2owS7S7b0_h22',$,'Column',$,$,#24,#51,$,.COLUMN.);\n#51= IFCPRODUCTDEFINITIONSHAPE($,$,(#52));\n#52= IFCSHAPEREPRESENTATION(#25,'Body','SweptSolid',(#53));\n" +
+				"#53= IFCEXTRUDEDAREASOLID(#54,#2,#22,3.);\n#54= IFCRECTANGLEPROFILEDEF(.AREA.,'Column',$,0.3,0.3);\n" +
+				"#60= IFCBEAM('2D1vLaVnf2owS7S7b0_h23',$,'Beam',$,$,#24,#61,$,.BEAM.);\n#61= IFCPRODUCTDEFINITIONSHAPE($,$,(#62));\n#62= IFCSHAPEREPRESENTATION(#25,'Body','SweptSolid',(#63));\n" +
+				"#63= IFCEXTRUDEDAREASOLID(#64,#65,#22,5.);\n#64= IFCRECTANGLEPROFILEDEF(.AREA.,'Beam',$,0.2,0.4);\n#65= IFCAXIS2PLACEMENT3D(#66,#67,#68);\n#66= IFCCARTESIANPOINT((0.,0.,3.));\n#67= IFCDIRECTION((1.,0.,0.));\n#68= IFCDIRECTION((0.,1.,0.));\n" +
+				"#70= IFCBUILDINGELEMENTPROXY('2D1vLaVnf2owS7S7b0_h24',$,'Proxy',$,$,#24,#71,$,$);\n#71= IFCPRODUCTDEFINITIONSHAPE($,$,(#72));\n#72= IFCSHAPEREPRESENTATION(#25,'Body','Tessellation',(#73));\n" +
+				"#73= IFCTRIANGULATEDFACESET(#74,$,.T.,((1,3,2),(1,2,4),(2,3,4),(3,1,4),(5,7,6),(5,6,8),(6,7,8),(7,5,8)),$);\n#74= IFCCARTESIANPOINTLIST3D(((0.,0.,0.),(1.,0.,0.),(0.,1.,0.),(0.,0.,1.),(3.,0.,0.),(4.,0.,0.),(3.,1.,0.),(3.,0.,1.)));\nENDSEC;\nEND"));
+			return path;
+		}
 		static string[] RootIds(string path) { return new DatabaseIfc(path).OfType<IfcRoot>().Select(x => x.GlobalId).OrderBy(x => x, StringComparer.Ordinal).ToArray(); }
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 		static string Output(Action run)
@@ -330,8 +346,10 @@ namespace ZenviNia.Tests
 		public void OptimizeWritesTheModelWhereChosen()
 		{
 			string output = TestModel.PathOf("optimized.ifc");
-			Run("prireVikOptimize", TestModel.Write("optimize.ifc"), "_Enter", output);
+			Run("prireVikOptimize", Elements("optimize.ifc"), "_Enter", output);
 			Assert.Equal(1, Walls(output));
+			// The slab's mapped body is inlined: its extrusion alone, once.
+			Assert.IsType<IfcExtrudedAreaSolid>(new DatabaseIfc(output).OfType<IfcSlab>().Single().Representation.Representations.Single().Items.Single());
 		}
 
 		[Fact]

@@ -257,11 +257,13 @@ namespace ZenviNia.Ifc
 		protected override bool DisposeWorker(bool children)
 		{
 			// Disposing the item also disposes its styled item and removes the item from its layer
-			// assignment.
+			// assignment and from the representations that hold it.
 			if (mStyledByItem != null)
 				mStyledByItem.Dispose(children);
 			if (mLayerAssignment != null)
 				mLayerAssignment.mAssignedItems.Remove(this);
+			foreach (IfcShapeModel model in mRepresents.ToList())
+				model.Items.Remove(this);
 			return base.DisposeWorker(children);
 		}
 		internal static IfcTessellatedFaceSet CreateTessellatedFaceSet(DatabaseIfc db, IEnumerable<IfcFace> faces, IfcLogicalEnum closed, double tol)
