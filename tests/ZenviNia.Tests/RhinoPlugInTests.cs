@@ -428,13 +428,13 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void DetectStructureAnalysisAddsAMemberForTheWall()
+		public void DetectStructureAnalysisAddsMembersForTheColumnAndBeamOnly()
 		{
 			string output = TestModel.PathOf("analysis.ifc");
-			Run("prireVikDetectStructureAnalysis", TestModel.Write("analysis-source.ifc"), output);
+			Run("prireVikDetectStructureAnalysis", Elements("analysis-source.ifc"), output);
 			DatabaseIfc db = new DatabaseIfc(output);
 			Assert.Single(db.OfType<IfcStructuralAnalysisModel>());
-			Assert.Equal("Wall 1", db.OfType<IfcStructuralCurveMember>().Single().Name);
+			Assert.Equal(new[] { "Beam", "Column" }, db.OfType<IfcStructuralCurveMember>().Select(x => x.Name).OrderBy(x => x));
 		}
 
 		static string LandXml()

@@ -678,7 +678,7 @@ namespace ZenviNia.Ifc
 	{
 		/// <summary>
 		/// The analysis model of the building, with a curve member along the axis of each of its
-		/// elements that has one (only beams, columns and members with AnalysisMembersOnly, only those the filter keeps), each
+		/// linear elements that has one (beams, columns and members; only those the filter keeps), each
 		/// assigned to its element and connected at its ends to point connections that coincident
 		/// ends share (within the node seek tolerance of the detect options, if any).
 		/// </summary>
@@ -697,7 +697,7 @@ namespace ZenviNia.Ifc
 				model.SharedPlacement.Transform().TryGetInverse(out toShared);
 			foreach (IfcBuiltElement element in Extract<IfcBuiltElement>())
 			{
-				if (options.AnalysisMembersOnly && !(element is IfcBeam || element is IfcColumn || element is IfcMember))
+				if (!(element is IfcBeam || element is IfcColumn || element is IfcMember))
 					continue;
 				if (options.mFilter != null && !options.mFilter.Keeps(element))
 					continue;
