@@ -245,8 +245,8 @@ namespace ZenviNia.Tests
 			IfcTask parent = new IfcTask(SolviFen.Ifc.CommandGenerateTasks.DatabaseIfc);
 			SolviFen.Ifc.CommandGenerateTasks.Tasks.ForEach(x => parent.AddNested(x));
 			SolviFen.Ifc.CommandRenameNestedTasks.TaskParent = parent;
-			Run("prireVikRenameNestedTasks", "Stage");
-			Assert.Equal(new[] { "Stage01", "Stage02", "Stage03" }, SolviFen.Ifc.CommandGenerateTasks.Tasks.Select(x => x.Name));
+			Run("prireVikRenameNestedTasks", "Padding", "3", "Stage");
+			Assert.Equal(new[] { "Stage001", "Stage002", "Stage003" }, SolviFen.Ifc.CommandGenerateTasks.Tasks.Select(x => x.Name));
 			SolviFen.Ifc.CommandModifyIfcRoot.Object = parent;
 			Run("prireVikModifyRoot", StringTable.DecodeString(7321), "Works", "_Enter");
 			Assert.Equal("Works", parent.Name);

@@ -49,7 +49,10 @@ namespace ZenviNia.SolviFen.Ifc
             OptionInteger padding = new OptionInteger(command.Settings.GetInteger("Padding", 2));
             Input.AddOptionInteger("Increment", ref format);
             Input.AddOptionInteger("Padding", ref padding);
-            if (Input.Get() != GetResult.String)
+            GetResult result = Input.Get();
+            while (result == GetResult.Option)
+                result = Input.Get();
+            if (result != GetResult.String)
                 return Result.Failure;
 
             string name = Input.StringResult();
