@@ -716,7 +716,7 @@ internal class ModelDecimator : DirectoryFileFinder
                                 if (m.Faces.Count == 0)
                                     continue;
                                 bool disjoints = false;
-                                if (m.DisjointMeshCount > 1)
+                                if (m_options.SplitDisjointMesh && m.DisjointMeshCount > 1)
                                 {
                                     // A mesh is split only below DisjointMeshThreshold pieces, or
                                     // always when that threshold is 0. It is kept whole when every

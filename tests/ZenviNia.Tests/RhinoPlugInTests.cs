@@ -379,13 +379,15 @@ namespace ZenviNia.Tests
 			string folder = Path.Combine(TestModel.Folder, "decimate");
 			if (Directory.Exists(folder)) Directory.Delete(folder, true);
 			Directory.CreateDirectory(folder);
-			File.Copy(TestModel.Write("decimate.ifc"), Path.Combine(folder, "model.ifc"));
+			File.Copy(Elements("decimate.ifc"), Path.Combine(folder, "model.ifc"));
 			// The folder chosen on an earlier run, as the commands keep it in their settings.
 			foreach (string command in new[] { "prireVikDecimate", "prireVikRemoveCoincidentTriangulatedFaces" })
 				valtaFen.mPlugin.Settings.AddChild(command).SetString("FileSourcePath", folder);
-			Run("prireVikDecimate", "_Enter");
+			Run("prireVikDecimate", "SplitDisjointMesh", "Disabled", "_Enter");
 			Run("prireVikRemoveCoincidentTriangulatedFaces", "_Enter");
 			Assert.Equal(1, Walls(Path.Combine(folder, "Decimated", "model.ifc")));
+			// With SplitDisjointMesh off, the proxy's face set of two pieces stays one.
+			Assert.Single(new DatabaseIfc(Path.Combine(folder, "Decimated", "model.ifc")).OfType<IfcTriangulatedFaceSet>());
 			Assert.Equal(1, Walls(Path.Combine(folder, StringTable.DecodeString(99367), "model.ifc")));
 		}
 
