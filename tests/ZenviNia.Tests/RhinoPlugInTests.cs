@@ -232,7 +232,7 @@ namespace ZenviNia.Tests
 			string archive = TestModel.PathOf("issues.bcfzip");
 			Assert.True(RunInteractive("ggBcfZip", archive));
 			Directory.Delete(folder, true);
-			Assert.True(Run("ggBcfUnzip", StringTable.DecodeString(18837) + "=" + TestModel.Folder, archive));
+			Assert.True(Run("ggBcfUnzip", StringTable.DecodeString(18837), TestModel.Folder, archive));
 			Assert.Equal("<Markup />", File.ReadAllText(Path.Combine(folder, "topic", "markup.bcf")));
 			Assert.True(Run("ggBcfOpen", archive));
 		}

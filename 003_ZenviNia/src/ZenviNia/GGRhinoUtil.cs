@@ -770,7 +770,7 @@ namespace ZenviNia
                 {
                     CommandLineOption option = getString.Option();
                     if (option.Index == folderOption)
-                        folderPath = option.StringOptionValue;
+                        Rhino.Input.RhinoGet.GetString(StringTable.DecodeString(18837), true, ref folderPath);
                     result = getString.Get();
                 }
                 if (result == GetResult.Cancel)

@@ -243,8 +243,9 @@ namespace Rhino.Input.Custom
 			if (o == null || o.ListValues == null || o.CurrentListOptionIndex < 0) throw new InvalidOperationException("No enum option was selected.");
 			return (T)Enum.Parse(typeof(T), o.ListValues[o.CurrentListOptionIndex]);
 		}
-		// The next word of the queue as an option ("Name" or "Name=Value"), a number, the end
-		// ("_Enter"), or the word itself for the getter to read. False when the queue is empty.
+		// The next word of the queue as an option ("Name" or "Name=Value"; a plain option's value
+		// stays as added, as in Rhino), a number, the end ("_Enter"), or the word itself for the
+		// getter to read. False when the queue is empty.
 		protected GetResult Next(out string word)
 		{
 			m_option = null;
@@ -258,8 +259,6 @@ namespace Rhino.Input.Custom
 			CommandLineOption o = m_options.FirstOrDefault(x => string.Equals(x.EnglishName, name, StringComparison.OrdinalIgnoreCase));
 			if (o != null)
 			{
-				if (o.SetValue == null && value != null)
-					o.StringOptionValue = value;
 				if (o.SetValue != null && value == null && Input.ScriptQueue.TryNext(out value) == false)
 					return LastResult = GetResult.Cancel;
 				if (o.SetValue != null && !o.SetValue(value))
