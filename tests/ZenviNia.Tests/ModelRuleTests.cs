@@ -82,6 +82,17 @@ namespace ZenviNia.Tests
 			Assert.IsType<IfcPresentationStyleAssignment>(read.OfType<IfcStyledItem>().Single().Styles.Single());
 		}
 
+		[Fact]
+		public void SweptDiskSolidReadsBackFromJsonWithItsParameters()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			new IfcSweptDiskSolid(new IfcPolyline(new IfcCartesianPoint(db, 0, 0, 0), new IfcCartesianPoint(db, 0, 0, 3)), 0.1, 0.05) { StartParam = 0.5, EndParam = 1 };
+			string path = TestModel.PathOf("disk.ifcjson");
+			Assert.True(db.WriteFile(path));
+			IfcSweptDiskSolid read = new DatabaseIfc(path).OfType<IfcSweptDiskSolid>().Single();
+			Assert.Equal(new[] { 0.1, 0.05, 0.5, 1 }, new[] { read.Radius, read.InnerRadius, read.StartParam, read.EndParam });
+		}
+
 		// IFC2x3's instantiable elements (its schema), and the element classes here that IFC4 lacks
 		const string Ifc2x3Elements = "IfcBeam IfcBuildingElementPart IfcReinforcingBar IfcReinforcingMesh IfcTendon IfcTendonAnchor IfcBuildingElementProxy IfcColumn IfcCovering IfcCurtainWall IfcDoor IfcFooting IfcMember IfcPile IfcPlate IfcRailing IfcRamp IfcRampFlight IfcRoof IfcSlab IfcStair IfcStairFlight IfcWall IfcWallStandardCase IfcWindow IfcDistributionElement IfcDistributionControlElement IfcDistributionFlowElement IfcDistributionChamberElement IfcEnergyConversionDevice IfcFlowController IfcElectricDistributionPoint IfcFlowFitting IfcFlowMovingDevice IfcFlowSegment IfcFlowStorageDevice IfcFlowTerminal IfcFlowTreatmentDevice IfcElectricalElement IfcElementAssembly IfcDiscreteAccessory IfcFastener IfcMechanicalFastener IfcEquipmentElement IfcProjectionElement IfcEdgeFeature IfcChamferEdgeFeature IfcRoundedEdgeFeature IfcOpeningElement IfcFurnishingElement IfcTransportElement IfcVirtualElement";
 		const string NotInIfc4 = "IfcBuiltElement IfcElectricalElement IfcEquipmentElement IfcGeomodel IfcEarthworksCut";

@@ -85,9 +85,18 @@ namespace ZenviNia.Ifc
             if (!double.IsNaN(mInnerRadius) && mInnerRadius > mDatabase.Tolerance)
                 obj["InnerRadius"] = InnerRadius;
             if (!double.IsNaN(mStartParam))
-                obj["InnerRadius"] = InnerRadius;
+                obj["StartParam"] = StartParam;
             if (!double.IsNaN(mEndParam))
-                obj["InnerRadius"] = InnerRadius;
+                obj["EndParam"] = EndParam;
+        }
+        internal override void parseJObject(JObject obj)
+        {
+            base.parseJObject(obj);
+            Directrix = mDatabase.ParseJsonObject<IfcCurve>(obj["Directrix"] as JObject);
+            mRadius = extractDouble(obj["Radius"]);
+            mInnerRadius = extractDouble(obj["InnerRadius"]);
+            mStartParam = extractDouble(obj["StartParam"]);
+            mEndParam = extractDouble(obj["EndParam"]);
         }
         #endregion
         #region STEP Functions
