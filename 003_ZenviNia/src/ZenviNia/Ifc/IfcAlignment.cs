@@ -252,6 +252,38 @@ namespace ZenviNia.Ifc
 		public IfcAlignmentVertical(DatabaseIfc db) : base(db) { }
 
 		/// <summary>
+		/// Nests in the layout a constant-gradient segment for each run of the profile polyline (X
+		/// the distance along the horizontal layout, Y the height), in its order; the layout joins
+		/// the alignment (null: that of the horizontal layout). The ids of the new entities are
+		/// added to ids. A run steeper than the options' maximum slope (their angle tolerance), or
+		/// not running forward, makes nothing and gives null, with the reason in message.
+		/// </summary>
+		internal List<IfcAlignmentSegment> CreateFromPolyLinePoints(IfcAlignmentHorizontal horizontal, Polyline polyline, IfcRepresentationItem.GeometryGenerateOptions options, IfcAlignment alignment, ref string message, List<int> ids)
+		{
+			for (int i = 1; i < polyline.Count; i++)
+			{
+				Vector3d run = polyline[i] - polyline[i - 1];
+				if (Math.Atan2(Math.Abs(run.Y), run.X) > options.AngleTolerance)
+				{
+					message = "Run " + i + " from distance " + polyline[i - 1].X + " to " + polyline[i].X + " is steeper than the maximum slope of " + options.AngleTolerance + " radians";
+					return null;
+				}
+			}
+			alignment = alignment ?? horizontal?.Nests?.RelatingObject as IfcAlignment;
+			if (alignment != null && mNests == null)
+				alignment.AddNested(this);
+			List<IfcAlignmentSegment> result = new List<IfcAlignmentSegment>();
+			for (int i = 1; i < polyline.Count; i++)
+			{
+				Point3d start = polyline[i - 1], end = polyline[i];
+				IfcAlignmentVerticalSegment segment = new IfcAlignmentVerticalSegment(mDatabase, start.X, end.X - start.X, start.Y, (end.Y - start.Y) / (end.X - start.X));
+				IfcAlignmentSegment alignmentSegment = new IfcAlignmentSegment(this, segment);
+				ids.AddRange(new int[] { segment.StepId, alignmentSegment.StepId });
+				result.Add(alignmentSegment);
+			}
+			return result;
+		}
+		/// <summary>
 		/// The gradient curve of the vertical segments over the horizontal curve; the segments and
 		/// the alignment take their curves as their axis.
 		/// </summary>
