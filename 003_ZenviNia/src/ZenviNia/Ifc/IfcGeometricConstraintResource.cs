@@ -129,25 +129,62 @@ namespace ZenviNia.Ifc
 		}
 	}
 	/// <summary>
-	/// IFC4X3: a placement along a curve; CartesianPosition is its evaluated form.
+	/// A placement along a curve; CartesianPosition is its evaluated form. IFC4X3 places it by an
+	/// IfcAxis2PlacementLinear; IFC4X1 and IFC4X2 by the curve it is measured along, a distance
+	/// expression and an optional orientation.
 	/// </summary>
 	[Serializable]
 	public class IfcLinearPlacement : IfcObjectPlacement
 	{
 		internal IfcAxis2PlacementLinear mRelativePlacement = null;
 		internal IfcAxis2Placement3D mCartesianPosition = null;
+		internal IfcCurve mPlacementMeasuredAlong = null; // IFC4X1, IFC4X2
+		internal IfcPointByDistanceExpression mDistance = null; // IFC4X1, IFC4X2
+		internal IfcOrientationExpression mOrientation = null; // IFC4X1, IFC4X2
 		public IfcAxis2PlacementLinear RelativePlacement { get { return mRelativePlacement; } set { mRelativePlacement = value; } }
 		public IfcAxis2Placement3D CartesianPosition { get { return mCartesianPosition; } set { mCartesianPosition = value; } }
+		public IfcOrientationExpression Orientation { get { return mOrientation; } set { mOrientation = value; } }
 
 		internal IfcLinearPlacement() : base() { }
 		internal IfcLinearPlacement(DatabaseIfc db, IfcLinearPlacement p, DuplicateOptions options) : base(db, p, options)
 		{
-			mRelativePlacement = db.Factory.Duplicate(p.mRelativePlacement, options);
+			if (p.mRelativePlacement != null)
+				mRelativePlacement = db.Factory.Duplicate(p.mRelativePlacement, options);
 			if (p.mCartesianPosition != null)
 				mCartesianPosition = db.Factory.Duplicate(p.mCartesianPosition, options);
+			if (p.mPlacementMeasuredAlong != null)
+			{
+				mPlacementMeasuredAlong = db.Factory.Duplicate(p.mPlacementMeasuredAlong, options);
+				mDistance = db.Factory.Duplicate(p.mDistance, options);
+			}
+			if (p.mOrientation != null)
+				mOrientation = db.Factory.Duplicate(p.mOrientation, options);
 		}
 		public IfcLinearPlacement(IfcObjectPlacement relativeTo, IfcAxis2PlacementLinear placement) : base(placement.Database) { PlacementRelTo = relativeTo; mRelativePlacement = placement; }
-		protected override Transform RelativeTransform() { return mCartesianPosition == null ? Rhino.Geometry.Transform.Identity : mCartesianPosition.Transform(); }
+		/// <summary>
+		/// The IFC4X1 form: at the distance along the curve. From IFC4X3 on it is written as the
+		/// placement by the distance expression along that curve (which takes the curve as its
+		/// basis curve when it has none).
+		/// </summary>
+		public IfcLinearPlacement(IfcCurve placementMeasuredAlong, IfcPointByDistanceExpression distance) : base(placementMeasuredAlong.Database)
+		{
+			mPlacementMeasuredAlong = placementMeasuredAlong;
+			mDistance = distance;
+			if (distance.mBasisCurve == null)
+				distance.mBasisCurve = placementMeasuredAlong;
+			mRelativePlacement = new IfcAxis2PlacementLinear(distance);
+		}
+		/// <summary>
+		/// The cartesian position; without one, the plane at the distance along the curve.
+		/// </summary>
+		protected override Transform RelativeTransform()
+		{
+			if (mCartesianPosition != null)
+				return mCartesianPosition.Transform();
+			IfcPointByDistanceExpression location = mRelativePlacement?.Location;
+			Plane plane = location?.mBasisCurve == null ? Plane.Unset : location.GetPlane(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
+			return plane.IsValid ? Rhino.Geometry.Transform.PlaneToPlane(Plane.WorldXY, plane) : Rhino.Geometry.Transform.Identity;
+		}
 
 		protected override void setJSON(JObject obj, BaseClassIfc host, SetJsonOptions options)
 		{
@@ -175,16 +212,39 @@ namespace ZenviNia.Ifc
 		}
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
-			if (release < ReleaseVersion.IFC4X3)
+			if (release >= ReleaseVersion.IFC4X1 && release < ReleaseVersion.IFC4X3_RC1)
+				return mPlacementMeasuredAlong == null ? null : "#" + mPlacementMeasuredAlong.StepId + ",#" + mDistance.StepId + "," + GeometryStep.Link(mOrientation) + "," + GeometryStep.Link(mCartesianPosition);
+			if (release < ReleaseVersion.IFC4X3 || mRelativePlacement == null)
 				return null;
 			return GeometryStep.Link(mPlacementRelTo) + ",#" + mRelativePlacement.StepId + "," + GeometryStep.Link(mCartesianPosition);
 		}
 		internal override void ParseStep(string str, ref int pos, ReleaseVersion release, int len, ConcurrentDictionary<int, BaseClassIfc> dictionary)
 		{
+			if (release < ReleaseVersion.IFC4X3_RC1)
+			{
+				mPlacementMeasuredAlong = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
+				mDistance = GeometryStep.Link<IfcPointByDistanceExpression>(str, ref pos, len, dictionary);
+				mOrientation = GeometryStep.Link<IfcOrientationExpression>(str, ref pos, len, dictionary);
+				mCartesianPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
+				return;
+			}
 			PlacementRelTo = GeometryStep.Link<IfcObjectPlacement>(str, ref pos, len, dictionary);
 			mRelativePlacement = GeometryStep.Link<IfcAxis2PlacementLinear>(str, ref pos, len, dictionary);
 			mCartesianPosition = GeometryStep.Link<IfcAxis2Placement3D>(str, ref pos, len, dictionary);
 		}
+	}
+	/// <summary>
+	/// A linear placement over a span. No IFC release has it: each writes it as its own linear
+	/// placement, without the span.
+	/// </summary>
+	[Serializable]
+	public class IfcLinearSpanPlacement : IfcLinearPlacement
+	{
+		internal double mSpan = 0;
+		internal IfcLinearSpanPlacement() : base() { }
+		internal IfcLinearSpanPlacement(DatabaseIfc db, IfcLinearSpanPlacement p, DuplicateOptions options) : base(db, p, options) { mSpan = p.mSpan; }
+		public IfcLinearSpanPlacement(IfcCurve placementMeasuredAlong, IfcPointByDistanceExpression distance, double span) : base(placementMeasuredAlong, distance) { mSpan = span; }
+		public override string StepClassName { get { return "IfcLinearPlacement"; } }
 	}
 	/// <summary>
 	/// A placement at a grid intersection (IfcVirtualGridIntersection or a direction).

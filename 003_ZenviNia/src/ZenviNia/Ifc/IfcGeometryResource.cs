@@ -2730,7 +2730,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// IFC4X1 to IFC4X3_RC1 name it IfcDistanceExpression, with no basis curve.
 		/// </summary>
-		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3_RC2 ? "IfcDistanceExpression" : base.StepClassName; } }
+		public override string StepClassName { get { return mDatabase != null && mDatabase.Release < ReleaseVersion.IFC4X3_RC2 ? "IfcDistanceExpression" : "IfcPointByDistanceExpression"; } }
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
 			if (release < ReleaseVersion.IFC4X1)
@@ -2751,6 +2751,15 @@ namespace ZenviNia.Ifc
 			else
 				mBasisCurve = GeometryStep.Link<IfcCurve>(str, ref pos, len, dictionary);
 		}
+	}
+	/// <summary>
+	/// The name IFC4X1 to IFC4X3_RC1 give IfcPointByDistanceExpression, so that their files read back.
+	/// </summary>
+	[Serializable]
+	public class IfcDistanceExpression : IfcPointByDistanceExpression
+	{
+		internal IfcDistanceExpression() : base() { }
+		internal IfcDistanceExpression(DatabaseIfc db, IfcDistanceExpression e, DuplicateOptions options) : base(db, e, options) { }
 	}
 	/// <summary>
 	/// A point at a parameter of a curve.
