@@ -68,6 +68,18 @@ namespace ZenviNia.GH.IFC
         }
 
         /// <summary>
+        /// Reports an error when the model the param writes to is of a release that holds no form
+        /// of the profile the param made (the model writes none of it there).
+        /// </summary>
+        internal void checkSchemaVersion()
+        {
+            DatabaseIfc model = GetModel();
+            IfcProfileDef profile = mProfileDef?.Value as IfcProfileDef;
+            if (model != null && profile != null && string.IsNullOrEmpty(profile.StringSTEP(model.Release)))
+                AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error, Messages.ErrorVersion);
+        }
+
+        /// <summary>
         /// Returns the cached profile while the section is unchanged. Otherwise it resolves the
         /// section, falling back to the first region, then the first collection, then the first
         /// section of that collection, and builds a fresh profile.
