@@ -37,6 +37,9 @@ namespace ZenviNia.Tests
 		}
 		static readonly Case[] s_ifc4 = {
 			Inputs("ggAlignmentCantSegmentNonProjectedPlane", null, 0.5),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontal", "H", null, null, null, new object[] { typeof(IfcAlignmentHorizontalSegment) }).Then(c => ((IfcAlignmentHorizontal)GhHarness.Out(c, 0)).Name == "H"),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontalCurve"),
+			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentVerticalCurveSegments", typeof(IfcAlignmentHorizontal), null, null, null, null, new PolylineCurve(new[] { new Point3d(0, 10, 0), new Point3d(50, 10.5, 0), new Point3d(100, 10, 0) })),
 			Inputs("ggCreateIFCMappedItem", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCMappedItemCTO", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, Ifc4PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),

@@ -25,6 +25,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))),
 			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitProfileTaperDef", new ResultOf("GH_RvtRectProfile"), new ResultOf("GH_RvtIProfileDef")),
 			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
 			Inputs("ggCreateRevitFraming_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
 			Inputs("ggCreateRevitFramingSS_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),

@@ -66,6 +66,31 @@ namespace ZenviNia.Tests
 			Assert.Single(curve.Segments);
 		}
 		[Fact]
+		public void AlignmentOfALineAnArcAndAClothoidAndAVerticalFromAPolylineNestsTheirSegmentsAndReadsBack()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcProject project = new IfcProject(db, "P");
+			IfcAlignmentHorizontalSegment arc = new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 100, 0), 0, 200, 200, 50, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC);
+			Plane arcEnd = arc.PlaneAtLength(50, db.Tolerance);
+			object[] segments = { new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 0, 0), 0, 0, 0, 100, IfcAlignmentHorizontalSegmentTypeEnum.LINE), arc,
+				new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, arcEnd.OriginX, arcEnd.OriginY), 0.25, 200, 0, 40, IfcAlignmentHorizontalSegmentTypeEnum.CLOTHOID) };
+			IfcAlignmentHorizontal horizontal = (IfcAlignmentHorizontal)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignmentHorizontal(), "H", null, null, null, segments.Select(x => new GH_IFCAlignmentHorizontalSegment((IfcAlignmentHorizontalSegment)x)).ToArray<object>()), 0);
+			PolylineCurve profile = new PolylineCurve(new[] { new Point3d(0, 10, 0), new Point3d(120, 11.2, 0), new Point3d(190, 10.5, 0) });
+			ggCreateIFCIfcAlignmentVerticalCurveSegments steep = GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalCurveSegments(), new GH_IFCAlignmentHorizontal(horizontal), "V", null, null, null, profile, 0.001, 0.005);
+			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(steep, 0), GhHarness.Errors(steep).Single().Contains("Run 1 from distance 0 to 120 is steeper") });
+			IfcAlignmentVertical vertical = (IfcAlignmentVertical)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalCurveSegments(), new GH_IFCAlignmentHorizontal(horizontal), "V", null, null, null, profile, 0.001, 0.05), 0);
+			IfcAlignment alignment = (IfcAlignment)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignment(), new GH_IFCProject(project), "Axis", null, null, null, null, new GH_IFCAlignmentHorizontal(horizontal), new GH_IFCAlignmentVertical(vertical)), 0);
+			Assert.Equal(new object[] { alignment, alignment, 190.0 }, new object[] { horizontal.Nests.RelatingObject, vertical.Nests.RelatingObject, alignment.Align() });
+			string path = TestModel.PathOf("alignment-gh.ifc");
+			Assert.True(db.WriteFile(path));
+			DatabaseIfc read = new DatabaseIfc(path);
+			Assert.Empty(read.mErrors);
+			IfcAlignment back = read.OfType<IfcAlignment>().Single();
+			Assert.Equal("LINE CIRCULARARC CLOTHOID LINE", string.Join(" ", back.Extract<IfcAlignmentHorizontal>().Single().HorizontalSegments.Select(x => x.PredefinedType)));
+			Assert.Equal(new[] { "0 120 10 0.01", "120 70 11.2 -0.01" }, back.Extract<IfcAlignmentVertical>().Single().VerticalSegments.Select(x => string.Join(" ", new[] { x.StartDistAlong, x.HorizontalLength, x.StartHeight, x.StartGradient }.Select(v => Math.Round(v, 9)))));
+		}
+		[Fact]
 		public void BcfTopicDeconstructsWhileItsXmlOfHiddenNamesStopsCreateWriteAndRead()
 		{
 			GhHarness.Load(true);

@@ -68,6 +68,59 @@ namespace ZenviNia.Tests
 			Assert.Equal(3, ((IfcPolyline)sweep.Directrix).Points.Count);
 		}
 		[Fact]
+		public void RevitRectangleAndIProfilesFeedTheRevitSweep()
+		{
+			object rectangle = Run(new ZenviNia.GH.Revit.GH_RvtRectProfile(), "R", 300.0, 200.0), section = Run(new ZenviNia.GH.Revit.GH_RvtIProfileDef(), "I", 400.0, 200.0, 10.0, 15.0);
+			Assert.Equal(new[] { 300.0, 200.0, 400.0, 200.0 }, new[] { Ifc<IfcRectangleProfileDef>(rectangle).XDim, Ifc<IfcRectangleProfileDef>(rectangle).YDim, Ifc<IfcIShapeProfileDef>(section).OverallDepth, Ifc<IfcIShapeProfileDef>(section).OverallWidth });
+			Curve path = new LineCurve(Point3d.Origin, new Point3d(0, 0, 3000));
+			foreach (object profile in new[] { rectangle, section })
+				Assert.Same(Ifc<IfcProfileDef>(profile), Ifc<IfcFixedReferenceSweptAreaSolid>(Run(new ZenviNia.GH.Revit.ggCreateRvtSweep(), profile, path, Vector3d.XAxis)).SweptArea);
+			// a catalogue profile the model's release holds no form of is reported when it joins a document
+			ZenviNia.GH.Revit.GH_RvtCatalogueProfile catalogue = new ZenviNia.GH.Revit.GH_RvtCatalogueProfile { mProfileDef = new ZenviNia.GH.Revit.GH_RvtProfileDef(new IfcOpenCrossProfileDef(belvaFenPriority.Instance.Database, "O", true, new[] { 1.0 }, new[] { 0.0 }, null)) };
+			catalogue.AddedToDocument(new Grasshopper.Kernel.GH_Document());
+			Assert.Equal(new[] { "ErrorVersion" }, catalogue.RuntimeMessages(Grasshopper.Kernel.GH_RuntimeMessageLevel.Error));
+		}
+		[Fact]
+		public void LocalPlacementRelativeToAnotherAndLinearPlacementAlongAnAlignmentCurve()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcLocalPlacement parent = new IfcLocalPlacement(new IfcAxis2Placement3D(db, new Plane(new Point3d(10, 0, 0), Vector3d.XAxis, Vector3d.YAxis)));
+			IfcLocalPlacement local = Ifc<IfcLocalPlacement>(Run(new ggCreateIfcLocalPlacement(), new GH_IFCLocalPlacement(parent), new Plane(new Point3d(0, 5, 0), Vector3d.XAxis, Vector3d.YAxis)));
+			Assert.Same(parent, local.PlacementRelTo);
+			Assert.Equal(new Point3d(10, 5, 0), local.PlacementPlane().Origin);
+			IfcAlignment alignment = new IfcAlignment(new IfcProject(db, "P"));
+			new IfcAlignmentSegment(new IfcAlignmentHorizontal(alignment), new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 0, 0), System.Math.PI / 2, 0, 0, 100, IfcAlignmentHorizontalSegmentTypeEnum.LINE));
+			IfcAxis2PlacementLinear along = new IfcAxis2PlacementLinear(new IfcPointByDistanceExpression(30, alignment.Extract<IfcAlignmentHorizontal>()[0].ComputeHorizontalGeometry(alignment)));
+			GH_IFCObjectPlacement linear = (GH_IFCObjectPlacement)Run(new ggCreateIfcLinearPlacement(), new GH_IFCLocalPlacement(parent), new GH_IFCAxis2PlacementLinear(along));
+			Assert.Equal(new object[] { parent, along }, new object[] { Ifc<IfcLinearPlacement>(linear).PlacementRelTo, Ifc<IfcLinearPlacement>(linear).RelativePlacement });
+			Assert.True(Ifc<IfcLinearPlacement>(linear).PlacementPlane().Origin.DistanceTo(new Point3d(10, 30, 0)) < 1e-6);
+		}
+		/// <summary>The model written to a file of its release and read back.</summary>
+		static DatabaseIfc WrittenAndRead(DatabaseIfc db, string name)
+		{
+			string path = TestModel.PathOf(name);
+			Assert.True(db.WriteFile(path));
+			DatabaseIfc read = new DatabaseIfc(path);
+			Assert.Empty(read.mErrors);
+			return read;
+		}
+		[Fact]
+		public void Ifc4x1LinearPlacementAlongACurveReadsBackAndASpanPlacementIsWrittenAsTheReleasesOwn()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X1);
+			IfcPolyline curve = new IfcPolyline(new IfcCartesianPoint(db, 0, 0), new IfcCartesianPoint(db, 0, 100));
+			IfcLinearPlacement placement = Ifc<IfcLinearPlacement>(Run(new ggCreateIfcLinearPlacement_OBSOLETE(), new GH_IFCCurve(curve), new GH_IFCPointByDistanceExpression(new IfcPointByDistanceExpression(db, 30)), null, true));
+			Assert.Equal(new Point3d(0, 30, 0), placement.CartesianPosition.Plane().Origin);
+			IfcLinearPlacement read = WrittenAndRead(db, "linear-ifc4x1.ifc").OfType<IfcLinearPlacement>().Single();
+			Assert.Equal(new object[] { 2, 30.0, new Point3d(0, 30, 0) }, new object[] { ((IfcPolyline)read.mPlacementMeasuredAlong).Points.Count, read.mDistance.DistanceAlong, read.CartesianPosition.Plane().Origin });
+
+			db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			curve = new IfcPolyline(new IfcCartesianPoint(db, 0, 0), new IfcCartesianPoint(db, 0, 100));
+			Assert.IsType<IfcLinearSpanPlacement>(Ifc<IfcLinearPlacement>(Run(new ggCreateIfcLinearSpanPlacement_OBSOLETE(), new GH_IFCCurve(curve), new GH_IFCPointByDistanceExpression(new IfcPointByDistanceExpression(db, 30)), null, false, 5.0)));
+			read = WrittenAndRead(db, "linear-span-ifc4x3.ifc").OfType<IfcLinearPlacement>().Single();
+			Assert.Equal(new object[] { typeof(IfcLinearPlacement), 30.0, 2 }, new object[] { read.GetType(), read.RelativePlacement.Location.DistanceAlong, ((IfcPolyline)read.RelativePlacement.Location.BasisCurve).Points.Count });
+		}
+		[Fact]
 		public void FacetedBrepFromABoxBrep()
 		{
 			Brep box = Brep.CreateFromBox(new Box(new BoundingBox(new Point3d(0, 0, 0), new Point3d(1, 2, 3))));

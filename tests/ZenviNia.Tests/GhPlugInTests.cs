@@ -53,7 +53,7 @@ namespace ZenviNia.Tests
 			Assert.True(failures.Count == 0, string.Join("\n", failures));
 		}
 		/// <summary>First-commit ComponentGuid texts that are no Guid and not a plain slip (encoded or garbled): no Guid is made up for them.</summary>
-		static readonly string[] s_unreadableIds = { "ggCreateIFCElementsByLayerBlocks", "ggCreateIFCElementsByLayerBlocks_OBSOLETE", "ggCreateIFCProductDefinitionShape", "ggCreateIFCRecurrencePattern", "ggCreateIFCRepresentationMapRhinoIds", "ggCreateIFCShapeRepresentation", "ggDimensionStyle", "ggGeometryConvertOptions_OBSOLETE", "ggCreateIFCShape3_OBSOLETE", "ggCreateIFCQto_RoofBaseQuantities", "ParamIfcSensorType", "ggCreateIFCFacetedSweptDiskSolid_OBSOLETE" };
+		static readonly string[] s_unreadableIds = { "ggCreateIFCElementsByLayerBlocks", "ggCreateIFCElementsByLayerBlocks_OBSOLETE", "ggCreateIFCProductDefinitionShape", "ggCreateIFCRecurrencePattern", "ggCreateIFCRepresentationMapRhinoIds", "ggCreateIFCShapeRepresentation", "ggDimensionStyle", "ggGeometryConvertOptions_OBSOLETE", "ggCreateIFCShape3_OBSOLETE", "ggCreateIFCQto_RoofBaseQuantities", "ParamIfcSensorType", "ggCreateIFCFacetedSweptDiskSolid_OBSOLETE", "ggCreateIFCIfcAlignmentVerticalCurveSegments" };
 		/// <summary>First-commit components whose ComponentGuid is the same as another's (placeholder ids, an obsolete copy's id).</summary>
 		static readonly string[] s_sharedIds = { "prireVikAlignment", "prireVikAlignment1_OBSOLETE", "prireVikRepresentationMap_OBSOLETE", "prireVikRepresentation_OBSOLETE" };
 		/// <summary>The README's limit: a ComponentGuid parsed from a hidden string, whose accessor gives decimal text.</summary>
