@@ -59,7 +59,7 @@ namespace ZenviNia.Examples
 				new Step("ggCreateIFCBuildingStorey", 0, new From(2), 1, "Level 0"),
 				new Step("ggCreateIFCMaterial", 0, "Concrete"),
 				new Step("ggCreateIFCMaterialLayer", 0, new From(4), 1, 200.0),
-				new Step("ggCreateIFCWallType", 1, new From(5), 2, "Wall 200"),
+				new Step("ggCreateIFCWallType", 1, new From(5), 2, "Wall 200", 3, "Concrete wall, 200 mm"),
 				new Step("ggCreateIFCWallStandardCase", 0, new From(3), 1, new From(6), 2, 3000.0, 3, false, 4, new LineCurve(new Point3d(0, 0, 0), new Point3d(5000, 0, 0)), 5, 200.0),
 				new Step("ggDuplicateBake", 0, new From(0), 1, output, 2, true),
 			};
