@@ -6,8 +6,8 @@ using ZenviNia.Ifc;
 
 namespace ZenviNia.CSV
 {
-	public class ConfigCSVToIfc
-	{
-		public IfcAlignment Convert(IfcFacility facility, string fileName, string name, string indices, double indent) { throw new NotSupportedException("CSV alignment files can't be read here: the CSV reader is not part of this source (" + fileName + ")"); }
-	}
+    public class ConfigCSVToIfc
+    {
+        public IfcAlignment Convert(IfcFacility facility, string fileName, string name, string indices, double indent) { throw new NotSupportedException("CSV alignment files can't be read here: the CSV reader is not part of this source (" + fileName + ")"); }
+    }
 }

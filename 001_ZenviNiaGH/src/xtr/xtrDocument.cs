@@ -6,8 +6,8 @@ using ZenviNia.Ifc;
 
 namespace ZenviNia.xtr
 {
-	public class xtrDocument
-	{
-		public static IfcProject ConvertHorAligmentToIFC(string fileName, double deviation) { throw new NotSupportedException("XTR files can't be read here: the XTR reader is not part of this source (" + fileName + ")"); }
-	}
+    public class xtrDocument
+    {
+        public static IfcProject ConvertHorAligmentToIFC(string fileName, double deviation) { throw new NotSupportedException("XTR files can't be read here: the XTR reader is not part of this source (" + fileName + ")"); }
+    }
 }
