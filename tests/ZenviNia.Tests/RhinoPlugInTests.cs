@@ -93,8 +93,8 @@ namespace ZenviNia.Tests
 			Assert.Contains(RhinoDoc.ActiveDoc.Objects, x => x.Name == "Wall 1");
 			Assert.Equal(before + 1, RhinoDoc.ActiveDoc.Objects.Count);
 			before = RhinoDoc.ActiveDoc.Objects.Count;
-			Run("ggImportIFCMultiple", TestModel.Write("multiple.ifc"));
-			Assert.Equal(before + 1, RhinoDoc.ActiveDoc.Objects.Count);
+			Run("ggImportIFCMultiple", TestModel.Write("multiple.ifc"), TestModel.Write("multiple-2.ifc"), "_Enter");
+			Assert.Equal(before + 2, RhinoDoc.ActiveDoc.Objects.Count);
 		}
 
 		[Fact]
@@ -496,9 +496,9 @@ namespace ZenviNia.Tests
 			string duplicates = DuplicateIds("enforce.ifc");
 			Assert.True(RunAcceptingFolder("prireVikEnforceUniqueGlobalIds", duplicates));
 			Assert.Equal(2, new DatabaseIfc(duplicates).OfType<IfcWall>().Select(x => x.GlobalId).Distinct().Count());
-			string random = TestModel.Write("random.ifc");
-			Assert.True(RunAcceptingFolder("prireVikRandomGlobalIds", random));
-			Assert.Empty(RootIds(random).Intersect(ids));
+			string random = TestModel.Write("random.ifc"), random2 = TestModel.Write("random-2.ifc");
+			Assert.True(RunAcceptingFolder("prireVikRandomGlobalIds", random, random2));
+			Assert.Empty(RootIds(random).Concat(RootIds(random2)).Intersect(ids));
 		}
 
 		[Fact]

@@ -21,8 +21,8 @@ namespace ZenviNia.Ifc
         /// <summary>The IFC files to open, or null when none is chosen.</summary>
         public static string[] SeekOpenPaths()
         {
-            Rhino.UI.OpenFileDialog dialog = new Rhino.UI.OpenFileDialog() { Filter = valtaFenBasic.dlgFileDesc };
-            return dialog.ShowOpenDialog() ? new string[] { dialog.FileName } : null;
+            Rhino.UI.OpenFileDialog dialog = new Rhino.UI.OpenFileDialog() { Filter = valtaFenBasic.dlgFileDesc, MultiSelect = true };
+            return dialog.ShowOpenDialog() ? dialog.FileNames : null;
         }
         /// <summary>The IFC file to write, or an empty text when none is chosen.</summary>
         public static string SeekSavePath()

@@ -35,12 +35,18 @@ namespace Rhino.UI
 		public string Filter { get; set; } = "";
 		public string Title { get; set; } = "";
 		public string FileName { get; set; } = "";
-		// The file name comes from the queue.
+		public bool MultiSelect { get; set; }
+		public string[] FileNames { get; private set; } = new string[0];
+		// The file name comes from the queue; with MultiSelect, names are taken until Enter or the
+		// end of the words.
 		public bool ShowOpenDialog()
 		{
+			List<string> names = new List<string>();
 			string w;
-			if (!Input.ScriptQueue.TryNext(out w) || Input.ScriptQueue.IsEnter(w)) return false;
-			FileName = w;
+			while ((names.Count == 0 || MultiSelect) && Input.ScriptQueue.TryNext(out w) && !Input.ScriptQueue.IsEnter(w)) names.Add(w);
+			if (names.Count == 0) return false;
+			FileName = names[0];
+			FileNames = names.ToArray();
 			return true;
 		}
 	}
