@@ -91,7 +91,8 @@ namespace ZenviNia.Tests
 			Cannot("prireVikConvertLandXML3_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML4_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML5_OBSOLETE", "LandXML element names are hidden strings"),
-			Inputs("ggGenerateIFCConstructionSpaces", new object[] { (System.Func<object>)(() => new GH_IFCSpatialElement(Ifc5Zone())) }, TestModel.Write("ifc5-spaces.ifc"), null, "Zone"),
+			Inputs("ggGenerateIFCConstructionSpaces", new object[] { (System.Func<object>)(() => new GH_IFCSpatialElement(Ifc5Zone())) }, TestModel.Write("ifc5-spaces.ifc"), null, "Zone")
+				.Then(c => { string zone = System.IO.Path.Combine(TestModel.Folder, "Zone", "ifc5-spaces - Zone.ifc"); return System.IO.File.Exists(zone) && new DatabaseIfc(zone).Project.Name == "Project"; }), // the zone's file, with its project
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};

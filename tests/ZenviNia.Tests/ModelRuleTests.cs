@@ -208,7 +208,7 @@ namespace ZenviNia.Tests
 			foreach (bool downstream in new[] { false, true })
 			{
 				DatabaseIfc target = new DatabaseIfc(db);
-				IfcBuilding copy = target.Factory.Duplicate(building, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream });
+				IfcBuilding copy = target.Factory.Duplicate(building, new DuplicateOptions(db.Tolerance) { DuplicateDownstream = downstream, DuplicateHost = false });
 				Assert.Same(copy, target.Factory.Duplicate(building));
 				Assert.Equal(building.GlobalId, copy.GlobalId);
 				Assert.Equal(IfcChangeActionEnum.MODIFIED, copy.OwnerHistory.ChangeAction);
@@ -216,9 +216,10 @@ namespace ZenviNia.Tests
 				Assert.Empty(target.OfType<IfcSite>());
 				Assert.Equal(Lines(target), Lines(WriteAndRead(target, "duplicate.ifc")));
 			}
+			// By default the hosts come.
 			DatabaseIfc withHost = new DatabaseIfc(db);
 			List<string> hosts = new List<string>();
-			for (IfcObjectDefinition o = withHost.Factory.Duplicate(storey, new DuplicateOptions(db.Tolerance) { DuplicateHost = true }); o.Decomposes != null; o = o.Decomposes.RelatingObject)
+			for (IfcObjectDefinition o = withHost.Factory.Duplicate(storey, new DuplicateOptions(db.Tolerance)); o.Decomposes != null; o = o.Decomposes.RelatingObject)
 				hosts.Add(o.Decomposes.RelatingObject.Name);
 			Assert.Equal(new[] { "Building", "Site", "Project" }, hosts);
 			Assert.Equal(project.GlobalId, WriteAndRead(withHost, "host.ifc").Project.GlobalId);

@@ -45,12 +45,14 @@ namespace ZenviNia.Tests
 			try { return Run(words); }
 			finally { timer.Dispose(); }
 		}
-		static string DuplicateIds(string name)
+		/// <summary>The test model with a second wall, 'Wall 2', contained in the storey where the first stands.</summary>
+		static string TwoWalls(string name, string secondId = "2D1vLaVnf2owS7S7b0_h2n")
 		{
 			string path = TestModel.Write(name);
-			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('" + secondId + "',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
 			return path;
 		}
+		static string DuplicateIds(string name) { return TwoWalls(name, "1D1vLaVnf2owS7S7b0_h2n"); }
 		static string[] RootIds(string path) { return new DatabaseIfc(path).OfType<IfcRoot>().Select(x => x.GlobalId).OrderBy(x => x, StringComparer.Ordinal).ToArray(); }
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 		static string Output(Action run)
@@ -273,13 +275,19 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void ExportSelectedAndExcludingSelectedSplitTheModel()
 		{
-			SelectOnly(ImportedWall("selection.ifc"));
+			Run("ggImportIFC", TwoWalls("selection.ifc"));
+			SelectOnly(IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n"));
 			string selected = TestModel.PathOf("selected.ifc"), rest = TestModel.PathOf("rest.ifc");
 			Run("prireVikExportSelected", selected);
 			Run("prireVikExportExcludeSelected", rest);
 			Assert.Equal(1, Walls(selected));
-			Assert.Equal(0, Walls(rest));
-			Assert.Single(new DatabaseIfc(rest).OfType<IfcBuildingStorey>());
+			// The other wall comes with its project, units and storey, contained there (the
+			// containment is checked in the text: it doesn't read back, see the README).
+			DatabaseIfc db = new DatabaseIfc(rest);
+			Assert.Equal("Wall 2", db.OfType<IfcWall>().Single().Name);
+			Assert.Equal("Project", db.Project.Name);
+			Assert.NotNull(db.Project.UnitsInContext[IfcUnitEnum.LENGTHUNIT]);
+			Assert.Matches(@"IFCRELCONTAINEDINSPATIALSTRUCTURE\(.*" + db.OfType<IfcWall>().Single().StepId + @"\),#" + db.OfType<IfcBuildingStorey>().Single().StepId + @"\);", File.ReadAllText(rest));
 		}
 
 		[Fact]

@@ -10,7 +10,7 @@ namespace ZenviNia.Ifc
 	public partial class DuplicateOptions
 	{
 		private double mTolerance = 0.0001, mDeviationTolerance = double.NaN;
-		private bool mDuplicateDownstream = false, mDuplicateHost = false;
+		private bool mDuplicateDownstream = false, mDuplicateHost = true;
 		private bool mDuplicateProperties = true, mDuplicateAssociations = true, mDuplicateRepresentation = true;
 		private bool mDuplicatePresentationStyling = true, mCommonPropertySets = true, mCommonGeometry = false, mDuplicateAxisRepresentations = true;
 		internal BaseClassIfc mOwnerHistory = null;// IfcOwnerHistory

@@ -856,7 +856,10 @@ namespace ZenviNia.Ifc
 	public partial class IfcProject : IfcContext, IfcSpatialReferenceSelect
 	{
 		internal IfcProject() : base() { }
-		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// The copy becomes the project of a database that has none.
+		/// </summary>
+		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { if (db.mContext == null) db.mContext = this; }
 		/// <summary>
 		/// The products of the project's model by their GlobalId.
 		/// </summary>
