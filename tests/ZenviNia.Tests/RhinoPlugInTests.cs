@@ -166,11 +166,18 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void DiffPutsTheChangedWallOnTheModifiedLayer()
+		public void DiffPutsTheChangedWallOnTheModifiedLayerAndTheDeletedOneOnTheDeletedLayer()
 		{
-			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
-			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
-			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), RhinoDoc.ActiveDoc.Objects.FindByLayer(modified).Single().Attributes.ObjectColor.ToArgb());
+			// The revision renames and moves the first wall 10 m along x and deletes the second.
+			string revised = TestModel.Write("revised.ifc", "Wall 1 moved");
+			File.WriteAllText(revised, File.ReadAllText(revised).Replace("#24= IFCLOCALPLACEMENT(#18,#2);", "#24= IFCLOCALPLACEMENT(#18,#38);\n#37= IFCCARTESIANPOINT((10.,0.,0.));\n#38= IFCAXIS2PLACEMENT3D(#37,$,$);"));
+			Run("prireVikDiff", TwoWalls("original.ifc"), revised);
+			RhinoObject Drawn(int layerName) { return RhinoDoc.ActiveDoc.Objects.FindByLayer(RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(layerName))).Single(); }
+			RhinoObject modified = Drawn(18536);
+			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), modified.Attributes.ObjectColor.ToArgb());
+			Assert.Equal("Wall 1 moved", modified.Name);
+			Assert.Equal(7500, modified.Geometry.GetBoundingBox(true).Min.X, 6); // a profile 5 m long centred 10 m along x
+			Assert.Equal("Wall 2", Drawn(18545).Name);
 		}
 
 		[Fact]

@@ -503,7 +503,8 @@ namespace ZenviNia.Ifc
 		{
 			if (this is IfcProduct product && string.Compare(GlobalId, globalId) == 0)
 				return product;
-			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)))
+			IEnumerable<IfcObjectDefinition> contained = this is IfcSpatialElement spatial ? spatial.mContainsElements.SelectMany(x => x.RelatedElements) : Enumerable.Empty<IfcObjectDefinition>();
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)).Concat(contained))
 			{
 				IfcProduct result = o.FindProduct(globalId);
 				if (result != null)

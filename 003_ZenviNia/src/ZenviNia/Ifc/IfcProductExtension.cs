@@ -596,6 +596,18 @@ namespace ZenviNia.Ifc
 			List<IfcRepresentationItem> otherItems = p.mRepresentation == null ? new List<IfcRepresentationItem>() : p.mRepresentation.Representations.SelectMany(x => x.Items).ToList();
 			return items.Count == otherItems.Count && items.Zip(otherItems, (x, y) => x.IsEquivalentTo(y, tol)).All(x => x);
 		}
+		/// <summary>
+		/// Takes the name, description, placement and shape of the product's other version.
+		/// </summary>
+		internal override void MergeFrom(BaseClassIfc obj, IfcRoot.MergeSettings options, IfcRoot.MergeAction op)
+		{
+			if (!(obj is IfcProduct p))
+				return;
+			Name = p.Name;
+			Description = p.Description;
+			ObjectPlacement = mDatabase.Factory.Duplicate(p.mObjectPlacement, new DuplicateOptions(mDatabase.Tolerance));
+			Representation = mDatabase.Factory.Duplicate(p.mRepresentation, new DuplicateOptions(mDatabase.Tolerance));
+		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
