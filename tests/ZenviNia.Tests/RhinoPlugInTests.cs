@@ -183,11 +183,15 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void ChangeLengthUnitsScalesTheModel()
 		{
-			string path = TestModel.Write("units.ifc");
+			string path = TwoWalls("units.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#33)", "(#33,#37,#38)").Replace("ENDSEC;\nEND", "#37= IFCQUANTITYAREA('Area',$,$,15.,$);\n#38= IFCQUANTITYVOLUME('Volume',$,$,3.,$);\nENDSEC;\nEND"));
 			Run("prireVikChangeLengthUnits", path, StringTable.DecodeString(16977), "Millimetre", "_Enter");
 			DatabaseIfc db = new DatabaseIfc(path);
 			Assert.Equal(0.001, db.ScaleSI, 9);
 			Assert.Equal(3000, db.OfType<IfcExtrudedAreaSolid>().Single().Depth, 6);
+			// Areas and volumes stay in square and cubic metres.
+			Assert.Equal(15, db.OfType<IfcQuantityArea>().Single().AreaValue, 9);
+			Assert.Equal(3, db.OfType<IfcQuantityVolume>().Single().VolumeValue, 9);
 		}
 
 		[Fact]

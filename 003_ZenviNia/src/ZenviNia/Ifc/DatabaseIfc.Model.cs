@@ -84,8 +84,9 @@ namespace ZenviNia.Ifc
 			"mClothoidConstant", "mSizeInX", "mSizeInY", "mMagnitude", "mPrecision" };
 		/// <summary>
 		/// The model takes the length unit: every length it holds is converted (point coordinates,
-		/// the length attributes of its entities, length measures of properties, and length, area
-		/// and volume quantities) and its context's units are set. Coordinate operations keep the
+		/// the length attributes of its entities, length measures of properties and length
+		/// quantities) and its context's units are set; area and volume stay in square and cubic
+		/// metres, so their quantities keep their values. Coordinate operations keep the
 		/// values of their map unit.
 		/// </summary>
 		internal void kbn(IfcUnitAssignment.Length length)
@@ -99,10 +100,6 @@ namespace ZenviNia.Ifc
 					list2D.mCoordList = list2D.mCoordList.Select(x => System.Tuple.Create(x.Item1 * factor, x.Item2 * factor)).ToList();
 				else if (entity is IfcCartesianPointList3D list3D)
 					list3D.mCoordList = list3D.mCoordList.Select(x => System.Tuple.Create(x.Item1 * factor, x.Item2 * factor, x.Item3 * factor)).ToList();
-				else if (entity is IfcQuantityArea area)
-					area.mValue *= factor * factor;
-				else if (entity is IfcQuantityVolume volume)
-					volume.mValue *= factor * factor * factor;
 				else if (entity is IfcQuantityLength quantity)
 					quantity.mValue *= factor;
 				else if (entity is IfcPropertySingleValue property && property.mNominalValue is IfcLengthMeasure measure)
