@@ -131,11 +131,13 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void MergeWritesBothModelsIntoOne()
 		{
+			// The second model is in millimetres: its wall comes in metres.
 			string output = TestModel.PathOf("merged.ifc"), other = TestModel.Write("merge-b.ifc", "Wall 2");
-			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n"));
+			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n").Replace("$,.METRE.", ".MILLI.,.METRE.").Replace("5.,0.2)", "5000.,200.)").Replace("#22,3.)", "#22,3000.)"));
 			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), other, output);
 			Assert.Equal(2, Walls(output));
 			Assert.Single(new DatabaseIfc(output).OfType<IfcBuildingStorey>());
+			Assert.All(new DatabaseIfc(output).OfType<IfcExtrudedAreaSolid>(), x => Assert.Equal(3, x.Depth, 9));
 		}
 
 		[Fact]
