@@ -404,10 +404,12 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void FilterBoundingBoxKeepsWhatLiesInTheBox()
 		{
+			// The box is drawn in a millimetre document, the model is in metres (a wall 5 m long).
+			RhinoDoc.ActiveDoc.ModelUnitSystem = UnitSystem.Millimeters;
 			string inside = TestModel.PathOf("boxed.ifc"), outside = TestModel.PathOf("unboxed.ifc");
-			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "-10,-10,-10", "10,10,10", inside);
-			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "20,20,20", "30,30,30", outside);
-			Assert.Equal(1, Walls(inside));
+			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10000,-10000,-10000", "10000,10000,10000", inside);
+			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10,-10,-10", "10,10,10", outside);
+			Assert.Equal(2, Walls(inside));
 			Assert.False(File.Exists(outside));
 		}
 

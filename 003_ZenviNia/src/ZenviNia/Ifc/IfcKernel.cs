@@ -514,7 +514,8 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// Duplicates into db, with their hosts, the products below this one (and this one) whose
-		/// body (else placement origin) lies inside the box grown by tol; true when any does.
+		/// body (else placement origin) lies inside the box (in the document's units) grown by tol;
+		/// true when any does.
 		/// </summary>
 		internal bool hif(DatabaseIfc db, BoundingBox box, double tol)
 		{
@@ -524,7 +525,9 @@ namespace ZenviNia.Ifc
 			IfcProduct product = this as IfcProduct;
 			if (product == null || product is IfcSpatialElement)
 				return found;
+			// The box is in the document's units, the product in the database's.
 			BoundingBox inflated = box;
+			inflated.Transform(Transform.Scale(Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleFromCAD / mDatabase.ScaleSI));
 			inflated.Inflate(tol);
 			Brep brep = product.GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
 			Point3d origin = Point3d.Origin;
