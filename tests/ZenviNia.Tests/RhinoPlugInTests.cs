@@ -48,10 +48,11 @@ namespace ZenviNia.Tests
 			try { return Run(words); }
 			finally { timer.Dispose(); }
 		}
-		static string DuplicateIds(string name)
+		/// <summary>The test model with a second wall, 'Wall 2', contained in the storey where the first stands.</summary>
+		static string TwoWalls(string name, string secondId = "2D1vLaVnf2owS7S7b0_h2n")
 		{
 			string path = TestModel.Write(name);
-			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('1D1vLaVnf2owS7S7b0_h2n',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#28),#19", "(#28,#36),#19").Replace("ENDSEC;\nEND", "#36= IFCWALL('" + secondId + "',$,'Wall 2',$,$,#24,#27,$,.NOTDEFINED.);\nENDSEC;\nEND"));
 			return path;
 		}
 		/// <summary>The model with a slab whose body is mapped in place, a column, a beam and a proxy
@@ -70,6 +71,7 @@ namespace ZenviNia.Tests
 				"#73= IFCTRIANGULATEDFACESET(#74,$,.T.,((1,3,2),(1,2,4),(2,3,4),(3,1,4),(5,7,6),(5,6,8),(6,7,8),(7,5,8)),$);\n#74= IFCCARTESIANPOINTLIST3D(((0.,0.,0.),(1.,0.,0.),(0.,1.,0.),(0.,0.,1.),(3.,0.,0.),(4.,0.,0.),(3.,1.,0.),(3.,0.,1.)));\nENDSEC;\nEND"));
 			return path;
 		}
+		static string DuplicateIds(string name) { return TwoWalls(name, "1D1vLaVnf2owS7S7b0_h2n"); }
 		static string[] RootIds(string path) { return new DatabaseIfc(path).OfType<IfcRoot>().Select(x => x.GlobalId).OrderBy(x => x, StringComparer.Ordinal).ToArray(); }
 		static int Walls(string path) { return new DatabaseIfc(path).OfType<IfcWall>().Count(); }
 		static string Output(Action run)
@@ -128,8 +130,8 @@ namespace ZenviNia.Tests
 			Assert.Contains(RhinoDoc.ActiveDoc.Objects, x => x.Name == "Wall 1");
 			Assert.Equal(before + 1, RhinoDoc.ActiveDoc.Objects.Count);
 			before = RhinoDoc.ActiveDoc.Objects.Count;
-			Run("ggImportIFCMultiple", TestModel.Write("multiple.ifc"));
-			Assert.Equal(before + 1, RhinoDoc.ActiveDoc.Objects.Count);
+			Run("ggImportIFCMultiple", TestModel.Write("multiple.ifc"), TestModel.Write("multiple-2.ifc"), "_Enter");
+			Assert.Equal(before + 2, RhinoDoc.ActiveDoc.Objects.Count);
 		}
 
 		[Fact]
@@ -164,11 +166,13 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void MergeWritesBothModelsIntoOne()
 		{
+			// The second model is in millimetres: its wall comes in metres.
 			string output = TestModel.PathOf("merged.ifc"), other = TestModel.Write("merge-b.ifc", "Wall 2");
-			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n"));
+			File.WriteAllText(other, File.ReadAllText(other).Replace("1D1vLaVnf2owS7S7b0_h2n", "2D1vLaVnf2owS7S7b0_h2n").Replace("$,.METRE.", ".MILLI.,.METRE.").Replace("5.,0.2)", "5000.,200.)").Replace("#22,3.)", "#22,3000.)"));
 			Run("prireVikMerge", TestModel.Write("merge-a.ifc"), other, output);
 			Assert.Equal(2, Walls(output));
 			Assert.Single(new DatabaseIfc(output).OfType<IfcBuildingStorey>());
+			Assert.All(new DatabaseIfc(output).OfType<IfcExtrudedAreaSolid>(), x => Assert.Equal(3, x.Depth, 9));
 		}
 
 		[Fact]
@@ -199,21 +203,32 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
-		public void DiffPutsTheChangedWallOnTheModifiedLayer()
+		public void DiffPutsTheChangedWallOnTheModifiedLayerAndTheDeletedOneOnTheDeletedLayer()
 		{
-			Run("prireVikDiff", TestModel.Write("original.ifc"), TestModel.Write("revised.ifc", "Wall 2"));
-			Layer modified = RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(18536));
-			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), RhinoDoc.ActiveDoc.Objects.FindByLayer(modified).Single().Attributes.ObjectColor.ToArgb());
+			// The revision renames and moves the first wall 10 m along x and deletes the second.
+			string revised = TestModel.Write("revised.ifc", "Wall 1 moved");
+			File.WriteAllText(revised, File.ReadAllText(revised).Replace("#24= IFCLOCALPLACEMENT(#18,#2);", "#24= IFCLOCALPLACEMENT(#18,#38);\n#37= IFCCARTESIANPOINT((10.,0.,0.));\n#38= IFCAXIS2PLACEMENT3D(#37,$,$);"));
+			Run("prireVikDiff", TwoWalls("original.ifc"), revised);
+			RhinoObject Drawn(int layerName) { return RhinoDoc.ActiveDoc.Objects.FindByLayer(RhinoDoc.ActiveDoc.Layers.First(x => x.Name == StringTable.DecodeString(layerName))).Single(); }
+			RhinoObject modified = Drawn(18536);
+			Assert.Equal(System.Drawing.Color.Orange.ToArgb(), modified.Attributes.ObjectColor.ToArgb());
+			Assert.Equal("Wall 1 moved", modified.Name);
+			Assert.Equal(7500, modified.Geometry.GetBoundingBox(true).Min.X, 6); // a profile 5 m long centred 10 m along x
+			Assert.Equal("Wall 2", Drawn(18545).Name);
 		}
 
 		[Fact]
 		public void ChangeLengthUnitsScalesTheModel()
 		{
-			string path = TestModel.Write("units.ifc");
+			string path = TwoWalls("units.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("(#33)", "(#33,#37,#38)").Replace("ENDSEC;\nEND", "#37= IFCQUANTITYAREA('Area',$,$,15.,$);\n#38= IFCQUANTITYVOLUME('Volume',$,$,3.,$);\nENDSEC;\nEND"));
 			Run("prireVikChangeLengthUnits", path, StringTable.DecodeString(16977), "Millimetre", "_Enter");
 			DatabaseIfc db = new DatabaseIfc(path);
 			Assert.Equal(0.001, db.ScaleSI, 9);
 			Assert.Equal(3000, db.OfType<IfcExtrudedAreaSolid>().Single().Depth, 6);
+			// Areas and volumes stay in square and cubic metres.
+			Assert.Equal(15, db.OfType<IfcQuantityArea>().Single().AreaValue, 9);
+			Assert.Equal(3, db.OfType<IfcQuantityVolume>().Single().VolumeValue, 9);
 		}
 
 		[Fact]
@@ -308,13 +323,19 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void ExportSelectedAndExcludingSelectedSplitTheModel()
 		{
-			SelectOnly(ImportedWall("selection.ifc"));
+			Run("ggImportIFC", TwoWalls("selection.ifc"));
+			SelectOnly(IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n"));
 			string selected = TestModel.PathOf("selected.ifc"), rest = TestModel.PathOf("rest.ifc");
 			Run("prireVikExportSelected", selected);
 			Run("prireVikExportExcludeSelected", rest);
 			Assert.Equal(1, Walls(selected));
-			Assert.Equal(0, Walls(rest));
-			Assert.Single(new DatabaseIfc(rest).OfType<IfcBuildingStorey>());
+			// The other wall comes with its project, units and storey, contained there (the
+			// containment is checked in the text: it doesn't read back, see the README).
+			DatabaseIfc db = new DatabaseIfc(rest);
+			Assert.Equal("Wall 2", db.OfType<IfcWall>().Single().Name);
+			Assert.Equal("Project", db.Project.Name);
+			Assert.NotNull(db.Project.UnitsInContext[IfcUnitEnum.LENGTHUNIT]);
+			Assert.Matches(@"IFCRELCONTAINEDINSPATIALSTRUCTURE\(.*" + db.OfType<IfcWall>().Single().StepId + @"\),#" + db.OfType<IfcBuildingStorey>().Single().StepId + @"\);", File.ReadAllText(rest));
 		}
 
 		[Fact]
@@ -422,10 +443,12 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void FilterBoundingBoxKeepsWhatLiesInTheBox()
 		{
+			// The box is drawn in a millimetre document, the model is in metres (a wall 5 m long).
+			RhinoDoc.ActiveDoc.ModelUnitSystem = UnitSystem.Millimeters;
 			string inside = TestModel.PathOf("boxed.ifc"), outside = TestModel.PathOf("unboxed.ifc");
-			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "-10,-10,-10", "10,10,10", inside);
-			Run("prireVikFilterBoundingBox", TestModel.Write("box.ifc"), "20,20,20", "30,30,30", outside);
-			Assert.Equal(1, Walls(inside));
+			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10000,-10000,-10000", "10000,10000,10000", inside);
+			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10,-10,-10", "10,10,10", outside);
+			Assert.Equal(2, Walls(inside));
 			Assert.False(File.Exists(outside));
 		}
 
@@ -535,9 +558,9 @@ namespace ZenviNia.Tests
 			string duplicates = DuplicateIds("enforce.ifc");
 			Assert.True(RunAcceptingFolder("prireVikEnforceUniqueGlobalIds", duplicates));
 			Assert.Equal(2, new DatabaseIfc(duplicates).OfType<IfcWall>().Select(x => x.GlobalId).Distinct().Count());
-			string random = TestModel.Write("random.ifc");
-			Assert.True(RunAcceptingFolder("prireVikRandomGlobalIds", random));
-			Assert.Empty(RootIds(random).Intersect(ids));
+			string random = TestModel.Write("random.ifc"), random2 = TestModel.Write("random-2.ifc");
+			Assert.True(RunAcceptingFolder("prireVikRandomGlobalIds", random, random2));
+			Assert.Empty(RootIds(random).Concat(RootIds(random2)).Intersect(ids));
 		}
 
 		[Fact]

@@ -21,8 +21,8 @@ namespace ZenviNia.Ifc
         /// <summary>The IFC files to open, or null when none is chosen.</summary>
         public static string[] SeekOpenPaths()
         {
-            Rhino.UI.OpenFileDialog dialog = new Rhino.UI.OpenFileDialog() { Filter = valtaFenBasic.dlgFileDesc };
-            return dialog.ShowOpenDialog() ? new string[] { dialog.FileName } : null;
+            Rhino.UI.OpenFileDialog dialog = new Rhino.UI.OpenFileDialog() { Filter = valtaFenBasic.dlgFileDesc, MultiSelect = true };
+            return dialog.ShowOpenDialog() ? dialog.FileNames : null;
         }
         /// <summary>The IFC file to write, or an empty text when none is chosen.</summary>
         public static string SeekSavePath()
@@ -85,6 +85,10 @@ namespace ZenviNia.Ifc
         /// </summary>
         private static void merge(DatabaseIfc target, DatabaseIfc source, DatabaseIfc.MergeNature nature)
         {
+            // The source's lengths are taken into the target's length unit.
+            foreach (IfcUnitAssignment.Length length in System.Enum.GetValues(typeof(IfcUnitAssignment.Length)))
+                if (System.Math.Abs(IfcUnitAssignment.SiFactorLength(length) - target.ScaleSI) < 1e-9 && System.Math.Abs(source.ScaleSI - target.ScaleSI) > 1e-9)
+                    source.kbn(length);
             FactoryIfc.DuplicateMapping mapping = target.Factory.mDuplicateMapping;
             mapping.AddMapping(source.Context, target.Context.StepId);
             System.Collections.Generic.List<IfcSpatialElement> spatials = source.Context.Extract<IfcSpatialElement>();

@@ -503,7 +503,8 @@ namespace ZenviNia.Ifc
 		{
 			if (this is IfcProduct product && string.Compare(GlobalId, globalId) == 0)
 				return product;
-			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)))
+			IEnumerable<IfcObjectDefinition> contained = this is IfcSpatialElement spatial ? spatial.mContainsElements.SelectMany(x => x.RelatedElements) : Enumerable.Empty<IfcObjectDefinition>();
+			foreach (IfcObjectDefinition o in mIsDecomposedBy.SelectMany(x => x.RelatedObjects).Concat(mIsNestedBy.SelectMany(x => x.RelatedObjects)).Concat(contained))
 			{
 				IfcProduct result = o.FindProduct(globalId);
 				if (result != null)
@@ -513,7 +514,8 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// Duplicates into db, with their hosts, the products below this one (and this one) whose
-		/// body (else placement origin) lies inside the box grown by tol; true when any does.
+		/// body (else placement origin) lies inside the box (in the document's units) grown by tol;
+		/// true when any does.
 		/// </summary>
 		internal bool hif(DatabaseIfc db, BoundingBox box, double tol)
 		{
@@ -523,7 +525,9 @@ namespace ZenviNia.Ifc
 			IfcProduct product = this as IfcProduct;
 			if (product == null || product is IfcSpatialElement)
 				return found;
+			// The box is in the document's units, the product in the database's.
 			BoundingBox inflated = box;
+			inflated.Transform(Transform.Scale(Point3d.Origin, ZenviNia.SolviFen.GGRhino.mScaleFromCAD / mDatabase.ScaleSI));
 			inflated.Inflate(tol);
 			Brep brep = product.GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(mDatabase), null);
 			Point3d origin = Point3d.Origin;
@@ -856,7 +860,10 @@ namespace ZenviNia.Ifc
 	public partial class IfcProject : IfcContext, IfcSpatialReferenceSelect
 	{
 		internal IfcProject() : base() { }
-		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { }
+		/// <summary>
+		/// The copy becomes the project of a database that has none.
+		/// </summary>
+		internal IfcProject(DatabaseIfc db, IfcProject p, DuplicateOptions options) : base(db, p, options) { if (db.mContext == null) db.mContext = this; }
 		/// <summary>
 		/// The products of the project's model by their GlobalId.
 		/// </summary>
