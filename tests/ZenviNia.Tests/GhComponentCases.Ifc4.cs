@@ -35,13 +35,23 @@ namespace ZenviNia.Tests
 				return new GH_IFCBuildingElement(new IfcBuildingElementProxy(new IfcSite(db, "S"), null, IfcProductDefinitionShape.CreateFromItem(item, ids)));
 			});
 		}
+		/// <summary>A connection condition of no particular kind (the model holds none of the schema's kinds).</summary>
+		sealed class Ifc4ConnectionCondition : IfcStructuralConnectionCondition { }
 		static readonly Case[] s_ifc4 = {
 			Inputs("ggAlignmentCantSegmentNonProjectedPlane", null, 0.5),
+			Inputs("ggCreateCurveMembEndParameters", null, (Func<object>)(() => new GH_IFCEntity(new Ifc4ConnectionCondition())))
+				.Then(c => (GhHarness.Out(c, 0) as IfcStructuralCurveMember.ExtremityAttributes)?.StructuralConnectionCondition is Ifc4ConnectionCondition),
+			Inputs("ggCreateIFCBuildingStorey", typeof(IfcSite), null, "Level One", 3.0, "0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a01")
+				.Then(c => c.Params.Input[4].Name == "Guid" && GhHarness.Out(c, 0) is IfcBuildingStorey s && s.LongName == "Level One" && s.Guid == new Guid("0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a01") && s.Decomposes.RelatingObject is IfcSite),
+			Inputs("ggCreateIFCDuctSegmentSS", typeof(IfcBuildingStorey), (Func<object>)(() => new GH_IFCElemParams(new ElementParams(Guid.Empty, "D-1", "", "", ""))), new ResultOf("ggCreateIFCDuctSegmentType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)))
+				.Then(c => c.Params.Input[0].Name == "Host" && c.Params.Input[1].Name == "Parameters" && GhHarness.Out(c, 0) is IfcDuctSegment d && d.Name == "D-1"),
 			Inputs("ggCreateIFCMappedItem", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCMappedItemCTO", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, Ifc4PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCProcessPrecedence", Ifc4Task()),
 			Inputs("ggCreateIFCRelAssignsToProcess", Ifc4Task(), typeof(IfcWall)),
+			Inputs("ggCreateIFCRoadPart", null, null, null, null, null, Ifc4InPlace(db => GH_IFCRepresentationItem.makeGoo(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>()))))
+				.Then(c => GhHarness.Out(c, 0) is IfcProduct p && p.Representation != null),
 			Inputs("ggCreateIFCShape2_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCShape_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCSlabStandardCase", typeof(IfcBuildingStorey), null, null, null, Rectangle()),
@@ -62,6 +72,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCStairFlightType", null, Ifc4RepresentationMap(), null, null, "A"),
 			Inputs("ggCreateIFCStairType", null, Ifc4RepresentationMap(), null, null, "A"),
 			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, Ifc4InPlace(db => new GH_IFCStructuralSurfaceMember(new IfcStructuralSurfaceMember(new IfcStructuralAnalysisModel(new IfcSite(db, "S"), "M", IfcAnalysisModelTypeEnum.LOADING_3D), IfcStructuralSurfaceMemberTypeEnum.SHELL, 0.2)))),
+			Inputs("ggCreateIFCStructuralPointConnection", typeof(IfcStructuralAnalysisModel), null, null, null, null, null, "0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a02")
+				.Then(c => GhHarness.Out(c, 0) is IfcStructuralPointConnection p && p.Guid == new Guid("0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a02")),
 			Inputs("ggCreateIFCStyledItem", null, Ifc4InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
 			Inputs("ggCreateIFCSurfaceOfRevolution", new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 0, 1) }), new Line(Point3d.Origin, new Point3d(0, 0, 5))),
 			Inputs("ggCreateIFCSurfaceStyleRefraction", 1.5, 60.0),
@@ -84,6 +96,9 @@ namespace ZenviNia.Tests
 			Inputs("ggDimensionStyle", "Default"),
 			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
 			Inputs("ggFacetedBrep", Brep.CreateFromBox(UnitBox()), 0.001),
+			Inputs("ggReplaceOrAddProperty").Then(c => c.Params.Output[0].Name == "Property Set" && GhHarness.Out(c, 0) is IfcPropertySet),
+			Inputs("prireVikElement_OBSOLETE", Ifc4InPlace(db => { IfcBuildingElementProxy a = new IfcBuildingElementProxy(db) { Tag = "T-7" }; new IfcRelConnectsElements(a, new IfcBuildingElementProxy(db) { Name = "B" }); return GH_IFCElement.Convert(a); }))
+				.Then(c => Equals(GhHarness.Out(c, 7), "T-7") && GhHarness.Out(c, 12) is IfcBuildingElementProxy b && b.Name == "B"),
 		};
 	}
 }

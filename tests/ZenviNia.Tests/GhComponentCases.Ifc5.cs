@@ -46,7 +46,8 @@ namespace ZenviNia.Tests
 			Inputs("ggFindIFCElementByTag", typeof(IfcBeam), "T1"),
 			Inputs("ggFindIFCProduct", new GH_IFCBuildingStorey(Ifc5Model("ifc5-find.ifc").Project.Extract<IfcBuildingStorey>()[0]), "1D1vLaVnf2owS7S7b0_h2n"),
 			Inputs("ggConnectDistribution", typeof(GH_IFCPipeSegment), new ResultOf("ggCreateIFCPipeSegmentSS")),
-			Inputs("ggCreateIFCFittingElement", null, typeof(IfcPipeFittingType), typeof(GH_IFCPipeSegment), new ResultOf("ggCreateIFCPipeSegmentSS")),
+			Inputs("ggCreateIFCFittingElement", (System.Func<object>)(() => new GH_IFCElemParams(new ElementParams(System.Guid.Empty, "F-1", "", "", ""))), typeof(IfcPipeFittingType), typeof(GH_IFCPipeSegment), new ResultOf("ggCreateIFCPipeSegmentSS"))
+				.Then(c => GhHarness.Out(c, 0) is IfcPipeFitting f && f.Name == "F-1"),
 			Inputs("prireVikDatabase", typeof(IfcSite)),
 			Inputs("prireVikDecomposes", typeof(IfcBuildingStorey)),
 			Inputs("prireVikAssignMaterial", typeof(IfcMaterial), typeof(IfcColumn)),
@@ -58,7 +59,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikCartesianPointList3D", new GH_IFCCartesianPointList3D(new IfcCartesianPointList3D(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(1, 0, 0) }))),
 			Inputs("prireVikComplexProperty", new GH_IFCComplexProperty(Ifc5ComplexProperty())),
 			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Ifc5Line()) }))),
-			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(Ifc5CurveSegment())),
+			Inputs("prireVikCurveSegment", new GH_IFCCurveSegment(Ifc5CurveSegment())).Then(c => c.Params.Output[0].Name == "Placement" && GhHarness.Out(c, 0) is IfcPlacement),
 			Inputs("prireVikOpenCrossProfileDef", new GH_IFCOpenCrossProfileDef(Ifc5OpenCrossProfile())),
 			Inputs("ggCreateIFCTask", Ifc5WorkPlan()),
 			Inputs("ggCreateIFCTaskSS_OBSOLETE", Ifc5WorkPlan()),

@@ -47,7 +47,8 @@ namespace ZenviNia.Tests
 			Inputs("prireVikRepresentationItem", (Func<object>)(() => GH_IFCRepresentationItem.makeGoo(new IfcStyledItem(Ifc6FaceSet(), new IfcSurfaceStyle("Red", IfcSurfaceSide.BOTH, new IfcSurfaceStyleShading(new IfcColourRgb(Ifc6Db, System.Drawing.Color.Red)))).Item))),
 			Inputs("prireVikPlaneAt", (Func<object>)(() => GhHarness.Solve(new ggCreateIFCFixedReferenceSweptAreaSolid(), GH_IFCProfileDef.makeGoo(new IfcRectangleProfileDef(Ifc6Db, "R", 0.3, 0.2)), NurbsCurve.Create(false, 3, new[] { new Point3d(0, 0, 0), new Point3d(2, 1, 0), new Point3d(4, -1, 0), new Point3d(6, 0, 0) }), Vector3d.ZAxis).Params.Output[0].VolatileData.AllData(true).Cast<object>().First()), 1.0),
 			Inputs("prireVikMaterialLayerSet", (Func<object>)(() => GH_IFCMaterial.Convert(Ifc6LayerSet()))),
-			Inputs("prireVikMaterialLayerSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialLayerSetUsage(Ifc6LayerSet(), IfcLayerSetDirectionEnum.AXIS2, IfcDirectionSenseEnum.POSITIVE, -0.1)))),
+			Inputs("prireVikMaterialLayerSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialLayerSetUsage(Ifc6LayerSet(), IfcLayerSetDirectionEnum.AXIS2, IfcDirectionSenseEnum.POSITIVE, -0.1))))
+				.Then(c => c.Params.Input[0].Name == "IfcMaterialLayerSetUsage" && GhHarness.Out(c, 0) is IfcMaterialLayerSet),
 			Inputs("prireVikMaterialList", (Func<object>)(() => GH_IFCMaterial.Convert(new IfcMaterialList(new[] { new IfcMaterial(Ifc6Db, "Glass"), new IfcMaterial(Ifc6Db, "Aluminium") })))),
 			Inputs("prireVikMaterialProfileSetUsage", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsage(Ifc6ProfileSet(), IfcCardinalPointReference.MID)))),
 			Inputs("prireVikMaterialProfileSetUsageTapering", (Func<object>)(() => GH_IFCMaterialUsageDefinition.Convert(new IfcMaterialProfileSetUsageTapering(Ifc6ProfileSet(), IfcCardinalPointReference.MID, Ifc6ProfileSet(), IfcCardinalPointReference.TOPMID)))),
@@ -62,7 +63,8 @@ namespace ZenviNia.Tests
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "prireVikPositions", (Func<object>)(() => new GH_IFCReferent(new IfcReferent(Ifc6Db) { Name = "KM 0+100" }))),
 			Inputs("prireVikPort", (Func<object>)(() => new GH_IFCPort(new IfcDistributionPort(IfcFlowDirectionEnum.SOURCE, IfcDistributionPortTypeEnum.PIPE, IfcDistributionSystemEnum.DOMESTICCOLDWATER, new IfcPipeSegment(Ifc6Db) { Name = "Pipe" }, new IfcAxis2Placement3D(Ifc6Db, Plane.WorldXY), new System.Collections.Generic.List<int>()) { Name = "Outlet" }))),
 			Inputs("prireVikObjectTypeOf", (Func<object>)(() => Ifc6Db.OfType<IfcTypeObject>().Where(x => x.Types != null && x.Types.RelatedObjects.Count > 0).Select(GH_IFCEntity.Convert).FirstOrDefault())),
-			Inputs("prireVikDuplicate", typeof(IfcWall), typeof(IfcWall), typeof(DuplicateOptions)),
+			Inputs("prireVikDuplicate", typeof(IfcWall), (Func<object>)(() => new GH_IFCEntity(new IfcMaterial(new DatabaseIfc(false, Ifc6Db.Release), "Owner"))), typeof(DuplicateOptions))
+				.Then(c => GhHarness.Out(c, 0) is IfcWall w && w.Database != Ifc6Db),
 		};
 	}
 }

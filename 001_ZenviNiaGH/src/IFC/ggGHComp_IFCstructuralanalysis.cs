@@ -169,12 +169,14 @@ namespace ZenviNia.GH.IFC
                         // tolerance; any other value, even a negative one, is passed through
                         // unchanged.
                         IfcStructuralPointConnection pc = model.CreatePointConnection(point.Value, bnc, tol < (1.0E-6) && tol > (-1.0E-6) ? belvaFenPriority.Instance.Database.Tolerance : tol, index, null, guids);
-                        // An empty name or description leaves whatever value CreatePointConnection
-                        // assigned.
+                        // An empty name, description or GUID leaves whatever value
+                        // CreatePointConnection assigned.
                         if (!string.IsNullOrEmpty(name))
                             pc.Name = name;
                         if (!string.IsNullOrEmpty(description))
                             pc.Description = description;
+                        if (!string.IsNullOrEmpty(guidadd))
+                            pc.Guid = getGuid(guidadd);
                         // Each connection produced by this component holds one reference, and
                         // ClearData releases exactly the references recorded in
                         // mspointConnections. Incrementing without adding to that list, or the

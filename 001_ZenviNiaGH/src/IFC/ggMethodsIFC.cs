@@ -55,6 +55,11 @@ namespace ZenviNia.GH.IFC
                     // none if that segment has no system. intIds collects the step ids of the
                     // entities created, and these are handed to setData.
                     IfcPipeFitting ipf = spt.Replicate(pp0.mSinkPort, pp1.mSourcePort, pp0.AssignedSystems().OfType<IfcDistributionSystem>().FirstOrDefault(), intIds) as IfcPipeFitting;
+                    ipf.Guid = gh0.Value.Guid;
+                    ipf.Name = gh0.Value.Name;
+                    ipf.Description = gh0.Value.Description;
+                    ipf.ObjectType = gh0.Value.ObjectType;
+                    ipf.Tag = gh0.Value.Tag;
                     DA.SetData(0, new GH_IFCElement(ipf));
                     setData(belvaFenPriority.Instance.Database, intIds);
                 }

@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            pManager.AddGenericParameter("Property", "P", "Property", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Property Set", "PS", "Property Set", GH_ParamAccess.item);
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {

@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("ProjectedCRS", "PCRS", "ProjectedCRS", GH_ParamAccess.item);
             pManager.AddNumberParameter("X", "X", "X", GH_ParamAccess.item);
             pManager.AddNumberParameter("Y", "Y", "Y", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Angle", "A", "Angle", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Height", "H", "Height", GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager) { pManager.AddGenericParameter(ggGHStrings.ContextName, ggGHStrings.PlaneName, ggGHStrings.ContextName, GH_ParamAccess.item); }
         protected override void SolveInstance(IGH_DataAccess DA)

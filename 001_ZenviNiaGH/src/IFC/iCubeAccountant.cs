@@ -58,18 +58,19 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
 				List<int> ids = new List<int>();
                 IGH_Goo r = null;
-                // The representation is only checked for type. An unrecognised item raises a
-                // warning, but the element is still created.
+                IfcRepresentationItem item = null;
+                // An unrecognised representation raises a warning, but the element is still
+                // created.
                 DA.GetData(5, ref r);
                 if (r != null)
 				{
                     if (r is GH_IFCRepresentationItem cc)
                     {
-                        IfcRepresentationItem z = (IfcRepresentationItem)cc.Value;
+                        item = (IfcRepresentationItem)cc.Value;
                     }
 					else if (r is GH_IFCRepresentationMap ccc)
 					{
-                        IfcMappedItem zz = new IfcMappedItem((IfcRepresentationMap)ccc.Value, ids);
+                        item = new IfcMappedItem((IfcRepresentationMap)ccc.Value, ids);
 					}
 					else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "ggCreateIFCRoadPart.SolveInstance.runtimeMessage(0): Input items not recognised");
@@ -143,6 +144,8 @@ namespace ZenviNia.GH.IFC
 						element.ObjectType = "ROADPART" + (predefined != default(IfcRoadPartTypeEnum) ? "." + predefined : "");
 					element.LongName = longName;
 					element.CompositionType = composition;
+					if (item != null)
+						element.Representation = IfcProductDefinitionShape.CreateFromItem(item, ids);
 					// The step ids of the element and then its placement are collected here and
 					// handed to setData.
 					ids.Add(element.StepId);
@@ -197,7 +200,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "Na", "Name of building storey", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Long Name", "n", "Long name of building storey", GH_ParamAccess.item, "");
             pManager.AddNumberParameter("Elevation", "E", "Elevation of building storey", GH_ParamAccess.item, 0);
-            pManager.AddTextParameter("Products", "P", "Product guids", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Guid", "G", "Guid", GH_ParamAccess.item, "");
             pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -217,15 +220,13 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(3, ref elev);
                 string GUID = "";
                 DA.GetData(4, ref GUID);
-                GH_IFCBuilding builds = null;
+                GH_IFCSpatialStructureElement builds = null;
                 if (DA.GetData(0, ref builds))
                 {
-                    // builds.Value is cast to IfcBuilding, so the Building input must wrap a
-                    // building, not a site.
-                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(GUID), Description = longName };
+                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcSpatialElement)builds.Value, n, elev) { Guid = getGuid(GUID), LongName = longName };
                     GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
-                    // The storey is registered on the building wrapper as well as in the model.
-                    builds.AddStorey(id);
+                    // The storey is registered on a building wrapper as well as in the model.
+                    (builds as GH_IFCBuilding)?.AddStorey(id);
                     setData(storey);
                     DA.SetData(0, id);
                 }
@@ -254,7 +255,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Building Name", "Na", "Name of building storey", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Long Name", "n", "Long name of building storey", GH_ParamAccess.item, "");
             pManager.AddNumberParameter("Elevation", "E", "Elevation of building storey", GH_ParamAccess.item, 0);
-            pManager.AddTextParameter("Products", "P", "Product guids", GH_ParamAccess.item, "");
+            pManager.AddTextParameter("Guid", "G", "Guid", GH_ParamAccess.item, "");
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = true;
 			// Building is registered last here, after the optional flags are set, so it sits at
 			// index 4. Reordering inputs shifts every GetData index below.
@@ -280,7 +281,7 @@ namespace ZenviNia.GH.IFC
                 {
                     // Same construction as the main storey component, with the input indices
                     // shifted by one because Building comes last.
-                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(GUID), Description = longName };
+                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(GUID), LongName = longName };
 					GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
                     builds.AddStorey(id);
                     setData(storey);
@@ -333,7 +334,7 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData(3, ref builds))
                 {
                     // This variant has no guid input, so getGuid always receives an empty string.
-                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(""), Description = longName };
+                    IfcBuildingStorey storey = new IfcBuildingStorey((IfcBuilding)builds.Value, n, elev) { Guid = getGuid(""), LongName = longName };
                     GH_IFCBuildingStorey id = new GH_IFCBuildingStorey(storey);
                     builds.AddStorey(id);
                     setData(storey);

@@ -254,8 +254,8 @@ namespace ZenviNia.GH.IFC
         public override GH_Exposure Exposure => GH_Exposure.hidden;
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int index = pManager.AddGeometryParameter("Shape", "S", "Shape Representation.  Use either Curve or Geometry", GH_ParamAccess.item);
-            index = pManager.AddGenericParameter("Placement", "P", "Optional IfcLocalPlacement to define relative horizontal & vertical alignment", GH_ParamAccess.item);
+            int index = pManager.AddGeometryParameter("Host", "H", "Host product", GH_ParamAccess.item);
+            index = pManager.AddGenericParameter("Parameters", "P", "Optional element parameters", GH_ParamAccess.item);
             index = pManager.AddGenericParameter("Type", "T", "IfcDuctSegmentType", GH_ParamAccess.item);
             index = pManager.AddCurveParameter("ShapeCurve", "SC", "Representation of Ducting via curve", GH_ParamAccess.item);
             ParamIfcCardinalPointReference param = new ParamIfcCardinalPointReference();

@@ -50,9 +50,8 @@ namespace ZenviNia.GH.IFC
             GH_IFCBoundaryNodeCondition goo = null;
             if (DA.GetData(0, ref goo))
                 bc = (IfcBoundaryNodeCondition)goo.Value;
-            // SCC input 1 is registered but never read, so the connection condition is always
-            // null.
-            IfcStructuralConnectionCondition scc = null;
+            GH_IFCEntity sccGoo = null;
+            IfcStructuralConnectionCondition scc = DA.GetData(1, ref sccGoo) ? sccGoo.Value as IfcStructuralConnectionCondition : null;
             double supportedLength = 0;
             DA.GetData(2, ref supportedLength);
             GH_Plane plane = null;

@@ -21,7 +21,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddGeometryParameter("Transition", "Transition", "Transition", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Placement", "Placement", "Placement", GH_ParamAccess.item);
             pManager.AddGenericParameter("Start Param", "Start Param", "Start Param", GH_ParamAccess.item);
             pManager.AddGenericParameter("Length", "Length", "Length", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Parent Curve", "Parent Curve", "Parent Curve", GH_ParamAccess.item);

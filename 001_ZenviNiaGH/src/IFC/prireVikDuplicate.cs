@@ -6,7 +6,7 @@ using Grasshopper.Kernel.Types;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
-    /// Copies one entity through the factory of the database that holds the input entity.
+    /// Copies the input entity through the factory of the database that holds the owner entity.
     /// </summary>
     public class prireVikDuplicate : GH.ggGHComp
     {
@@ -31,13 +31,12 @@ namespace ZenviNia.GH.IFC
             IGH_Goo ghEntity = null;
             if(!DA.GetData(0, ref ghEntity))
                 return;
-            Ifc.DatabaseIfc db = null;
-            // Only the database is taken from the input entity; ghEntity is then reused for the
-            // input read next.
+            Ifc.BaseClassIfc entity = null;
+            // ghEntity is reused for the input read next.
             if (ghEntity is GH_IFCEntity)
-                db = ((GH_IFCEntity)ghEntity).Value.Database;
+                entity = ((GH_IFCEntity)ghEntity).Value;
             else if (ghEntity is GH_IFCGEntity)
-                db = ((GH_IFCGEntity)ghEntity).Value.Database;
+                entity = ((GH_IFCGEntity)ghEntity).Value;
             else
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Unexpected type for input Entity");
@@ -60,9 +59,9 @@ namespace ZenviNia.GH.IFC
             GH_OptionsDuplicate ghOptions = null;
             if (!DA.GetData(2, ref ghOptions))
                 return;
-            // The factory duplicates the object read from index 1. Convert may give null, and then
+            // The entity is duplicated into the owner's database. Convert may give null, and then
             // no output is set.
-            GH_IFCEntity ghDup = GH_IFCEntity.Convert(db.Factory.Duplicate(ghEntityOwner, ghOptions.Value));
+            GH_IFCEntity ghDup = GH_IFCEntity.Convert(ghEntityOwner.Database.Factory.Duplicate(entity, ghOptions.Value));
             if (ghDup == null)
                 return;
             DA.SetData(0, ghDup);

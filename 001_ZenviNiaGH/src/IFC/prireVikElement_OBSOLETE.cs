@@ -37,9 +37,8 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("ProductRepresentation", "ProductRepresentation", "Optional : Representation defines the geometry for this product. All representations are within a local coordinate systems relative to that of its host.", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Geometry", "Geometry", "Geometry from " + nameof(IfcProductDefinitionShape), GH_ParamAccess.item);
             pManager.AddTextParameter("Tag", "Tag", "Optional Tag : IfcIdentifier - Unique element instance marking for construction and fabrication quality assignment identification within a given project", GH_ParamAccess.item);
-            // The output indices set in SolveInstance do not follow this registration order from
-            // here on, so reordering or inserting a parameter shifts which data lands in which
-            // output.
+            // SolveInstance sets the outputs by these indices, so reordering or inserting a
+            // parameter shifts which data lands in which output.
             pManager.AddGenericParameter("FillsVoids", "FillsVoids", HasOpeningDoc, GH_ParamAccess.list);
             pManager.AddGenericParameter("IsConnectionRealization", "IsConnectionRealization", "", GH_ParamAccess.list);
             pManager.AddGenericParameter("ProvidesBoundaries", "ProvidesBoundaries", "", GH_ParamAccess.list);
@@ -51,6 +50,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddGenericParameter("ReferencedInStructures", "ReferencedInStructures", "", GH_ParamAccess.list);
             pManager.AddGenericParameter("ContainedInStructure", "ContainedInStructure", "Reference to the spatial structure element that this product has been contained within", GH_ParamAccess.item);
             pManager.AddGenericParameter("HasCoverings", "HasCoverings", HasCoveringsDoc, GH_ParamAccess.list);
+            pManager.AddGenericParameter("HasOpenings", "HasOpenings", "", GH_ParamAccess.list);
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
@@ -80,36 +80,36 @@ namespace ZenviNia.GH.IFC
             {
                 DA.SetData(5, new GH_IFCProductDefinitionShape(ifcElement.Representation));
             }
-            DA.SetData(6, new GH_String(ifcElement.Tag));
+            DA.SetData(7, new GH_String(ifcElement.Tag));
             // The test is on the field while the value is read through the property; an element
             // fills at most one void, so this list never holds more than one opening.
             if (ifcElement.mFillsVoids.Count > 0)
             {
                 List<GH_IFCOpeningElement> list = new List<GH_IFCOpeningElement>();
                 list.Add(new GH_IFCOpeningElement(ifcElement.FillsVoids.First().RelatingOpeningElement));
-                DA.SetDataList(7, list);
+                DA.SetDataList(8, list);
             }
             // Each relationship list yields one output item per relation, so an element with no
             // relations gives an empty list, not a null.
-            DA.SetDataList(8, from a in ifcElement.ConnectedTo
+            DA.SetDataList(12, from a in ifcElement.ConnectedTo
                               select GH_IFCElement.Convert(a.RelatedElement));
-            DA.SetDataList(9, from a in ifcElement.IsInterferedByElements
+            DA.SetDataList(13, from a in ifcElement.IsInterferedByElements
                               select GH_IFCEntity.Convert((BaseClassIfc)(a.RelatedElement as IfcProduct)));
-            DA.SetDataList(10, from a in ifcElement.InterferesElements
+            DA.SetDataList(14, from a in ifcElement.InterferesElements
                                select GH_IFCEntity.Convert((BaseClassIfc)(a.RelatedElement as IfcProduct)));
             // Every feature element is cast to an element here, so a feature that is not an
             // element throws.
-            DA.SetDataList(11, from a in ifcElement.HasProjections
+            DA.SetDataList(15, from a in ifcElement.HasProjections
                                select new GH_IFCElement((IfcElement)a.RelatedFeatureElement));
-            DA.SetDataList(12, from a in ifcElement.ReferencedInStructures
+            DA.SetDataList(16, from a in ifcElement.ReferencedInStructures
                                select GH_IFCSpatialElement.FromSpatialElement(a.RelatingStructure));
-            DA.SetDataList(13, from a in ifcElement.HasOpenings
+            DA.SetDataList(19, from a in ifcElement.HasOpenings
                                select GH_IFCFeatureElementSubtraction.FromFeatureElementSubtraction(a.RelatedOpeningElement));
-            DA.SetDataList(14, from a in ifcElement.IsConnectionRealization
+            DA.SetDataList(9, from a in ifcElement.IsConnectionRealization
                                select new GH_IFCRelationship(a));
-            DA.SetDataList(15, from a in ifcElement.ProvidesBoundaries
+            DA.SetDataList(10, from a in ifcElement.ProvidesBoundaries
                                select new GH_IFCRelSpaceBoundary(a));
-            DA.SetDataList(16, from a in ifcElement.ConnectedFrom
+            DA.SetDataList(11, from a in ifcElement.ConnectedFrom
                                select GH_IFCElement.Convert(a.RelatingElement));
             if (ifcElement.ContainedInStructure != null)
             {

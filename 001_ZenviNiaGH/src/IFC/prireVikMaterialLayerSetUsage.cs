@@ -13,7 +13,7 @@ namespace ZenviNia.GH.IFC
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter("IfcMaterialLayer", "MaterialLayer", "IfcMaterialLayer", GH_ParamAccess.item);
+            pManager.AddGenericParameter("IfcMaterialLayerSetUsage", "MaterialLayerSetUsage", "IfcMaterialLayerSetUsage", GH_ParamAccess.item);
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
