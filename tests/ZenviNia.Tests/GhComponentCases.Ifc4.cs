@@ -48,6 +48,7 @@ namespace ZenviNia.Tests
 				.Then(c => c.Params.Input[4].Name == "Guid" && GhHarness.Out(c, 0) is IfcBuildingStorey s && s.LongName == "Level One" && s.Guid == new Guid("0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a01") && s.Decomposes.RelatingObject is IfcSite),
 			Inputs("ggCreateIFCDuctSegmentSS", typeof(IfcBuildingStorey), (Func<object>)(() => new GH_IFCElemParams(new ElementParams(Guid.Empty, "D-1", "", "", ""))), new ResultOf("ggCreateIFCDuctSegmentType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)))
 				.Then(c => c.Params.Input[0].Name == "Host" && c.Params.Input[1].Name == "Parameters" && GhHarness.Out(c, 0) is IfcDuctSegment d && d.Name == "D-1"),
+			Inputs("ggCreateIfcRigidOperation", null, null, 1.5, 2.5, 7.25).Then(c => c.Params.Input[4].Name == "Height" && GhHarness.Out(c, 0) is IfcRigidOperation r && r.Height == 7.25),
 			Inputs("ggCreateIFCMappedItem", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCMappedItemCTO", Ifc4RepresentationMap()),
 			Inputs("ggCreateIFCPipeSegmentSS", typeof(IfcBuildingStorey), null, Ifc4PipeSegmentType(), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Container"))),

@@ -47,7 +47,7 @@ namespace ZenviNia.GH.IFC
                 // context's database first; using it directly would mix entities from two files.
                 if (pCRS.Database != ctx.Database)
                     pCRS = ctx.Database.Factory.Duplicate(pCRS) as IfcProjectedCRS;
-                // X and Y are wrapped as length measures while the angle is passed as a plain
+                // X and Y are wrapped as length measures while the height is passed as a plain
                 // number.
                 IfcRigidOperation crs = new IfcRigidOperation(ctx, pCRS, new IfcLengthMeasure(_X), new IfcLengthMeasure(_Y), _Angle);
                 setData(crs);
