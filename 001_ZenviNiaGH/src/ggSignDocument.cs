@@ -339,9 +339,9 @@ namespace ZenviNia.GH
                     System.Xml.XmlTextWriter stw = new System.Xml.XmlTextWriter(sw);
                     stw.Formatting = System.Xml.Formatting.Indented;
                     xml.WriteTo(stw);
-                    // Output 1 always receives the current signature, whether or not the document
+                    // Output 0 always receives the current signature, whether or not the document
                     // gets signed.
-                    DA.SetData(1, sw.ToString());
+                    DA.SetData(0, sw.ToString());
                     bool matched = false;
 
                     DocumentSignature stored = null;
@@ -387,14 +387,14 @@ namespace ZenviNia.GH
                     sw = new System.IO.StringWriter();
                     if (mSignature != null)
                     {
-                        // Output 0 is only set when a signature exists.
+                        // Output 1 is only set when a signature exists.
                         if (stored == null)
                             stored = new DocumentSignature(mSignature);
                         sw = new System.IO.StringWriter();
                         stw = new System.Xml.XmlTextWriter(sw);
                         stw.Formatting = System.Xml.Formatting.Indented;
                         mSignature.WriteTo(stw);
-                        DA.SetData(0, sw.ToString());
+                        DA.SetData(1, sw.ToString());
                     }
 
                     if (!matched)

@@ -81,6 +81,12 @@ namespace ZenviNia.Tests
 			Inputs("ggUnassignPropertySet", Ifc5Wall("ifc5-unassign.ifc"), "Pset_Test"),
 			Inputs("ggTransformElement", Ifc5Wall("ifc5-transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
 			Inputs("ggTransformRepresentation", Ifc5Wall("ifc5-transform.ifc"), Transform.Translation(new Vector3d(1, 0, 0))),
+			Inputs("ggCreateIFCSystem", typeof(IfcSite), "Services", null, null, new object[] { typeof(IfcWall) }).Then(c => GhHarness.Out(c, 0) is IfcSystem s && s.ServicesBuildings.RelatedBuildings.Contains(Labelled(c.Params.Input, "Host")) && s.IsGroupedBy.First().RelatedObjects.Contains(Labelled(c.Params.Input, "Related"))),
+			Inputs("prireVikWall", (System.Func<object>)(() => new GH_IFCWall(new IfcWall(new IfcSite(new DatabaseIfc(ModelView.Ifc4NotAssigned), "S"), null, new Line(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())))).Then(c => GhHarness.Out(c, 6) is double elevation && System.Math.Abs(elevation - 3) < 1e-9 && GhHarness.Out(c, 7) is double thickness && System.Math.Abs(thickness - 0.2) < 1e-9),
+			Inputs("prireVikProductRepresentation_OBSOLETE", (System.Func<object>)(() => new GH_IFCProductDefinitionShape(new IfcProductDefinitionShape(new IfcShapeRepresentation(Ifc5Line())) { Name = "N", Description = "D" }))).Then(c => Equals(Labelled(c.Params.Output, "Name"), "N") && Equals(Labelled(c.Params.Output, "Description"), "D")),
+			Inputs("prireVikSlab_OBSOLETE", typeof(GH_IFCSlab)).Then(c => Equals(Labelled(c.Params.Output, "Predefined Type"), ((IfcSlab)Labelled(c.Params.Input, "IFCSlab")).PredefinedType.ToString())),
+			Inputs("ggCreateIFCTaskTime", null, null, (int)ggCreateIFCTaskTime.TaskDurationEnum.ELAPSEDTIME).Then(c => GhHarness.Out(c, 0) is IfcTaskTime t && t.DurationType == IfcTaskDurationEnum.ELAPSEDTIME),
+			Inputs("ggSignDocument", false).Then(c => GhHarness.Out(c, 0) is string current && current.Length > 0 && GhHarness.Out(c, 1) == null),
 			Cannot("ggCreatePageViews", "Rhino page views: a host-only action"),
 			Cannot("ggCreatePageViewsParts", "Rhino page views: a host-only action"),
 			Cannot("prireVikConvertCSV", "the CSV alignment reader refuses here"),
@@ -95,6 +101,12 @@ namespace ZenviNia.Tests
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};
+		/// <summary>The first item given to (or set on) the parameter labelled so, unwrapped from its goo; null when none is labelled so.</summary>
+		static object Labelled(IEnumerable<Grasshopper.Kernel.IGH_Param> parameters, string label)
+		{
+			object item = parameters.FirstOrDefault(p => p.Name == label)?.VolatileData.AllData(true).Cast<object>().FirstOrDefault();
+			return Value(item) ?? item;
+		}
 		/// <summary>The test model read back from its file.</summary>
 		static DatabaseIfc Ifc5Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
 		/// <summary>A zone along a curve segment, with the property set its drawn layer names.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Rhino.Geometry;
 using ZenviNia.GH;
 using ZenviNia.GH.IDS;
@@ -19,10 +20,16 @@ namespace ZenviNia.Tests
 		static LineCurve Axis(double z) { return new LineCurve(new Point3d(0, 0, z), new Point3d(6, 0, z)); }
 		static PolylineCurve Outline(double z) { return new PolylineCurve(new[] { new Point3d(0, 0, z), new Point3d(4, 0, z), new Point3d(4, 2, z), new Point3d(0, 2, z), new Point3d(0, 0, z) }); }
 		static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-gh-" + name); }
+		/// <summary>Whether the element made is in the group of the element attributes given to the input labelled so.</summary>
+		static bool Grouped(Grasshopper.Kernel.GH_Component c, string label)
+		{
+			return Labelled(c.Params.Input, label) is ElementAttributes && GhHarness.Out(c, 0) is IfcElement element && element.HasAssignments.OfType<IfcRelAssignsToGroup>().Any();
+		}
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
 			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), s_rvtMaterial),
-			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))),
+			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3)), null, null, null, null, new ResultOf("ggCreateRevitTypeAttributes")).Then(c => Labelled(c.Params.Input, "Type") is IfcTypeProduct type && type.HasPropertySets.Any(p => p.Name == "PSet_DocumentationRevit")),
+			Inputs("ggCreateRevitColumnSS_OBSOLETE", null, new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))).Then(c => GhHarness.Out(c, 0) is IfcColumn column && column.IsTypedBy.RelatingType == Labelled(c.Params.Input, "Column Type")),
 			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
@@ -34,14 +41,17 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitArchGenericModel", (int)RevitArchGenericModelCategories.Furniture, null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitArchGenericModelSS", null, null, Brep.CreateFromBox(UnitBox()), "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M"),
+			Inputs("ggCreateRevitArchAdaptiveComponentFamily", null, "Family", null, "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M" && type.Description == "D"),
 			Inputs("ggCreateRevitInstance", new ResultOf("ggCreateRevitArchGenericModel")),
 			Inputs("ggCreateRevitAdaptiveComponent", new ResultOf("ggCreateRevitArchAdaptiveComponentFamily"), new Point3d(1, 1, 0)),
-			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
-			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions)),
-			Inputs("ggCreateRevitArchDirectShape_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
-			Inputs("ggCreateRevitStructGenericModel", null, null, Brep.CreateFromBox(UnitBox())),
-			Inputs("ggCreateRevitMass", null, Brep.CreateFromBox(UnitBox())),
-			Inputs("ggCreateRevitMass_OBSOLETE", null, Brep.CreateFromBox(UnitBox())),
+			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes")),
+			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes")),
+			Inputs("ggCreateRevitArchDirectShape_OBSOLETE", null, Brep.CreateFromBox(UnitBox()), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Element")),
+			Inputs("ggCreateRevitStructGenericModel", null, null, Brep.CreateFromBox(UnitBox()), null, "C", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M" && type.Description == "C"),
+			Inputs("ggCreateRevitMass", null, Brep.CreateFromBox(UnitBox()), null, null, "D").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Description == "D"),
+			Inputs("ggCreateRevitMass_OBSOLETE", null, Brep.CreateFromBox(UnitBox()), null, "D").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Description == "D"),
+			Inputs("ggDecomposeRevitFraming", new ResultOf("ggCreateRevitFraming")).Then(c => GhHarness.Out(c, 6) is IfcProfileDef),
 			Inputs("ggCreateRevitLoft", (object)new object[] { Outline(0), Outline(3) }),
 			Inputs("ggCreateRevitCut", new ResultOf("ggCreateRevitExtrusion"), null, new Plane(new Point3d(0, 0, 0.5), Vector3d.ZAxis)),
 			Inputs("ggCutElement", new ResultOf("ggCreateRevitWall"), Brep.CreateFromBox(UnitBox())),

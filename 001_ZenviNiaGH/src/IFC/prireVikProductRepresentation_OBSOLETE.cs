@@ -26,8 +26,8 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
-            pManager.AddTextParameter("Description", "D", "Description", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
+            pManager.AddTextParameter("Description", "D", "Description", GH_ParamAccess.item);
             pManager.AddGeometryParameter("Representations", "R", "Representations", GH_ParamAccess.list);
         }
 
@@ -40,8 +40,6 @@ namespace ZenviNia.GH.IFC
             IfcProductDefinitionShape prod = ghProd == null ? null : (IfcProductDefinitionShape)ghProd.Value;
             if (prod == null)
                 return;
-            // Output 0 is Description and output 1 is Name, yet Name is written to 0 and
-            // Description to 1.
             DA.SetData(0, prod.Name);
             DA.SetData(1, prod.Description);
             var reps = prod.Representations;

@@ -199,11 +199,11 @@ namespace ZenviNia.GH.IFC
         public override GH_Exposure Exposure { get { return GH_Exposure.quarternary; } }
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            int i = pManager.AddGenericParameter("Related", "Related", "Related objects.", GH_ParamAccess.item);
+            int i = pManager.AddGenericParameter("Host", "Host", "Host", GH_ParamAccess.item);
             int name = pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Description", "Desc", "Description", GH_ParamAccess.item, "");
             pManager.AddTextParameter("GUID", "GUID", "GUID", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Host", "Host", "Host", GH_ParamAccess.list);
+            pManager.AddGenericParameter("Related", "Related", "Related objects.", GH_ParamAccess.list);
             pManager.Param(0).Optional = pManager.Param(2).Optional = pManager.Param(3).Optional = pManager.Param(4).Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

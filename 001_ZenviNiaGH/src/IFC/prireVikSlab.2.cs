@@ -33,7 +33,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "Description", "Description", GH_ParamAccess.item);
             pManager.AddGenericParameter("IsTypedBy", "IsTypedBy", "IsTypedBy", GH_ParamAccess.item);
-            pManager.AddTextParameter("DiffControl", "DiffControl", "DiffControl", GH_ParamAccess.item);
+            pManager.AddTextParameter("Predefined Type", "Predefined Type", "Predefined Type", GH_ParamAccess.item);
 
             pManager.AddCurveParameter("OutlineTop", "OutlineTop", "OutlineTop", GH_ParamAccess.item);
             pManager.AddNumberParameter("Elevation", "Elevation", "Elevation", GH_ParamAccess.item);
@@ -59,8 +59,8 @@ namespace ZenviNia.GH.IFC
                     // relating type is not an IfcTypeProduct.
                     if(slab.IsTypedBy!=null)
                         DA.SetData(3, new GH_IFCTypeProduct(slab.IsTypedBy.RelatingType as IfcTypeProduct));
-                    // The DiffControl output holds the predefined type as its enum name, not a
-                    // user-defined object type.
+                    // The predefined type is output as its enum name, not a user-defined object
+                    // type.
                     DA.SetData(4, new GH_String(slab.PredefinedType.ToString()));
 
                     // GetTopPerimeter writes the elevation through this ref argument. It keeps 0

@@ -76,14 +76,11 @@ namespace ZenviNia.GH.IFC
                     Rhino.Geometry.Curve outline = wall.GetTopOutline(ref minThickness, ref maxThickness, ref elev, ref unifiedThickness, wall.Database.Tolerance);
                     if(outline!=null)
                     {
-                        // Output 6, registered as Elevation, receives minThickness, and output 7,
-                        // registered as Thickness, receives maxThickness. The elevation written by
-                        // GetTopOutline is never set on any output.
                         DA.SetData(5, outline);
-                        DA.SetData(6, minThickness);
+                        DA.SetData(6, elev);
                         DA.SetData(7, maxThickness);
-                        // For a wall with thicknesses between 200 and 300, output 6 gets 200,
-                        // output 7 gets 300 and output 8 gets the unified flag.
+                        // For a wall with thicknesses between 200 and 300, Thickness gets 300 and
+                        // DiffControl the unified flag (false).
                         DA.SetData(8, unifiedThickness);
                     }
                     else

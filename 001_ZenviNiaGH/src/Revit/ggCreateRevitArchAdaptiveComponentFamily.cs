@@ -35,8 +35,8 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Type Mark", "typ", "Type Mark", GH_ParamAccess.item);
             pManager.AddGenericParameter("Parameter", "p", "Parameter", GH_ParamAccess.list);
             pManager.AddGenericParameter("Type Attributes", "ta", "Type Attributes", GH_ParamAccess.item);
-            // Shape is optional here and is never read; only category, name, description,
-            // parameters and type attributes are used.
+            // Shape is optional here and is never read; only category, name, description, type
+            // mark, parameters and type attributes are used.
             pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -64,8 +64,9 @@ namespace ZenviNia.GH.Revit
                         GH_TypeAttributes att = null;
                         DA.GetData(6, ref att);
                         List<int> cids = new List<int>();
-                        string desc = "";
+                        string desc = "", tag = "";
                         DA.GetData(3, ref desc);
+                        DA.GetData(4, ref tag);
                         IfcElementType et = null;
                         // Category 0 is tested numerically and produces a furniture type tagged as
                         // a system family; any other value not listed falls to a building element
@@ -95,8 +96,8 @@ namespace ZenviNia.GH.Revit
                             // so setData receives it even when no parameters are connected.
                             cids.Add(et.StepId);
                             et.Guid = getGuid("");
-                            // The description input is stored as the type's tag.
-                            et.Tag = desc;
+                            et.Tag = tag;
+                            et.Description = desc;
                             // The output is set before the parameters are attached; the property
                             // set is related to the same type object afterwards.
                             DA.SetData(0, new GH_RvtTypeProduct(et as IfcTypeProduct));

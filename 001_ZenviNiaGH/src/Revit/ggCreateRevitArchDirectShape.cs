@@ -42,7 +42,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Tag", "M", "Optional Tag", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "OT", "ObjectType", GH_ParamAccess.item);
             pManager.AddGenericParameter("IfcProperties", "P", "Zero or more IfcProperties", GH_ParamAccess.list);
-            pManager.AddGenericParameter("Colour", "RGB", "Colour", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Attributes", "A", "Optional Attributes.", GH_ParamAccess.item);
 
             // Only Category, Geometry and Options are required. Options and Category still fall
             // back to defaults when unset.

@@ -37,10 +37,10 @@ namespace ZenviNia.GH.Revit
             pManager.AddGenericParameter("Material", "M", "Material", GH_ParamAccess.item);
             pManager.AddTextParameter("Tag", "T", "Optional Tag to identify element in BIM application", GH_ParamAccess.item);
             pManager.AddTextParameter("Type Name", "TN", "Optional Name for Element Type", GH_ParamAccess.item);
-            pManager.AddGenericParameter("Element", "E", "Optional Element", GH_ParamAccess.list);
-            pManager.AddGenericParameter("Shared Parameters", "SP", "Shared Parameters", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Shared Parameters", "SP", "Shared Parameters", GH_ParamAccess.list);
+            pManager.AddGenericParameter("Element", "E", "Optional Element", GH_ParamAccess.item);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance Tolerance for Geometry to IfcRepresentation conversion", GH_ParamAccess.item, 0.001 * ZenviNia.SolviFen.GGRhino.mScaleToCAD);
-            // Inputs 2 to 6 (material, tag, type name, element, shared parameters) may be left
+            // Inputs 2 to 6 (material, tag, type name, shared parameters, element) may be left
             // empty; the category, body and tolerance inputs above them keep their registration
             // order, so these indices must change if inputs are reordered.
             foreach(int i in new int[] { 2, 3, 4, 5, 6})

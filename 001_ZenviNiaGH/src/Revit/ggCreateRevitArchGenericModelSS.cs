@@ -35,8 +35,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Type Mark", "typ", "Type Mark", GH_ParamAccess.item);
             pManager.AddGenericParameter("Parameter", "p", "Parameter", GH_ParamAccess.list);
             pManager.AddGenericParameter("Type Attributes", "ta", "Type Attributes", GH_ParamAccess.item);
-            // Inputs 3 to 6 are optional; unlike the material variant, this one never reads input
-            // 4.
+            // Inputs 3 to 6 are optional.
             pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -56,7 +55,7 @@ namespace ZenviNia.GH.Revit
                     try { t = (RevitArchGenericModelCategories)tVal; }
                     catch (Exception) { }
                 }
-                string name = "", desc = "";
+                string name = "", desc = "", tag = "";
                 // With an empty name or no shape nothing is created, and the output is left unset
                 // rather than set to null.
                 if (DA.GetData(1, ref name) && !string.IsNullOrEmpty(name))
@@ -67,6 +66,7 @@ namespace ZenviNia.GH.Revit
                         GH_TypeAttributes att = null;
                         DA.GetData(6, ref att);
                         DA.GetData(3, ref desc);
+                        DA.GetData(4, ref tag);
 
                         List<GH_RvtParameter> sps = new List<GH_RvtParameter>();
                         List<IfcPropertySetDefinition> psets = new List<IfcPropertySetDefinition>();
@@ -88,9 +88,8 @@ namespace ZenviNia.GH.Revit
                         try
                         {
                             IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(belvaFenPriority.Instance.Database.Tolerance, belvaFenPriority.Instance.Database);
-                            // Type mark is passed as empty and material as null whatever is
-                            // connected.
-                            if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, "", desc, shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
+                            // Material is passed as null whatever is connected.
+                            if (ggCreateRevitArchGenericModel.createTypeElement(getGuid(""), name, tag, desc, shape, null, t, options, psets, cids, mGeneratedObjects) is IfcTypeProduct bep)
                             {
                                 // Type attributes are applied before the type is declared in the
                                 // model context.

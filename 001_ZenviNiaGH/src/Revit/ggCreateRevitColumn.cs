@@ -49,7 +49,7 @@ namespace ZenviNia.GH.Revit
                 DA.GetData(1, ref reference);
 
                 // Type attributes are optional, so a failed read is ignored.
-                GH_ElementAttributes ghAttr = null; DA.GetData(7, ref ghAttr); //not an error
+                GH_TypeAttributes ghAttr = null; DA.GetData(7, ref ghAttr); //not an error
 
                 Line a = Line.Unset;
                 if (!DA.GetData(2, ref a))
@@ -94,7 +94,7 @@ namespace ZenviNia.GH.Revit
                     // Attributes are attached after output so a failure there still leaves the
                     // column in the model.
                     if (ghAttr != null)
-                        ghAttr.Value.applyAttributes(c);
+                        ghAttr.Value.applyAttributes(ghElementType.Value as IfcColumnType);
 
                     return;
                 }

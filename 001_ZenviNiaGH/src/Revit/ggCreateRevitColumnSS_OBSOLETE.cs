@@ -23,7 +23,7 @@ namespace ZenviNia.GH.Revit
             // also attached as named values.
             int id = pManager.AddIntegerParameter("Structural framing usage", "U", "Specify structural framing usage: " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 7);
             (pManager[id] as Grasshopper.Kernel.Parameters.Param_Integer).AddNamedValues(names);
-            pManager.AddGenericParameter("Profile", "P", "Profile (in Revit the profile is always a Rectangle defined by Width, Depth)", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Column Type", "T", "Column Type", GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item, "");
             pManager.AddLineParameter("Axis", "L", "Axis, always vertical in rvt, when flipped part below Anchor point is ignored", GH_ParamAccess.item);
             pManager.AddVectorParameter("Reference direction", "R", "Reference direction (optional) which defines the Width direction of the section profile and perpendicular plane to the allowed Angle", GH_ParamAccess.item);
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
                         }
                     }
                 }
-                // Reached when the profile or the axis is missing.
+                // Reached when the column type or the axis is missing.
                 DA.SetData(0, null);
             }
             catch (Exception ex)

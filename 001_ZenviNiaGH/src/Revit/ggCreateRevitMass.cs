@@ -65,7 +65,6 @@ namespace ZenviNia.GH.Revit
 						if (DA.GetData(3, ref mat))
 							material = mat.Value as IfcMaterial;
 						string description = "", tag = "";
-						// Description is read here but never placed on the type.
 						DA.GetData(4, ref description);
 						DA.GetData(5, ref tag);
 						
@@ -94,6 +93,7 @@ namespace ZenviNia.GH.Revit
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
+							typeMass.Description = description;
 							typeMass.ElementType = "Conceptual Mass";
 							typeMass.SetMaterial(material);
 							typeMass.RepresentationMaps.Add(representationMap);

@@ -83,6 +83,7 @@ namespace ZenviNia.GH.Revit
 							entities.Add(typeMass.StepId);			
 							typeMass.Guid = guid;
 							typeMass.Tag = tag;
+							typeMass.Description = description;
 							typeMass.ElementType = "Conceptual Mass";
 							typeMass.SetMaterial(material);
 							typeMass.RepresentationMaps.Add(representationMap);

@@ -207,7 +207,7 @@ namespace ZenviNia.GH.Revit
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int p = pManager.AddTextParameter("Type", "T", "Official type string for a circular pipe profile, e.g. http://en.wikipedia.org/wiki/European_pipe_dimensions ", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Radius", "R", "Profile Radius", GH_ParamAccess.item);
+            pManager.AddNumberParameter("Diameter", "D", "Profile Diameter", GH_ParamAccess.item);
             pManager.AddNumberParameter("Wall Thickness", "T", "Profile Wall Thickness", GH_ParamAccess.item, 0);
             // Only the type string and wall thickness may be omitted. The radius is required for
             // any output.

@@ -29,8 +29,8 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("Tag", "Tg", "Element Tag", GH_ParamAccess.item);
             pManager.AddTextParameter("ObjectType", "oT", "Element ObjectType", GH_ParamAccess.item);
             pManager.AddGenericParameter("Property", "Ps", "Property to set", GH_ParamAccess.list);
-            pManager.AddGenericParameter("Guid", "Guid", "Guid", GH_ParamAccess.item);
-            // Inputs 3 to 7 (Material, Tag, ObjectType, Property, Guid) are optional; Category has
+            pManager.AddGenericParameter("Attributes", "A", "Optional Attributes.", GH_ParamAccess.item);
+            // Inputs 3 to 7 (Material, Tag, ObjectType, Property, Attributes) are optional; Category has
             // a default, while Geometry and Options are required.
             pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }
@@ -198,8 +198,6 @@ namespace ZenviNia.GH.Revit
                     // The element's own step id is recorded in story so setData includes it along
                     // with the geometry created above.
                     story.Add(element.StepId);
-                    // The Guid comes from getGuid rather than the Guid input, which is read into
-                    // att and, when supplied, applied through att.Value.Set.
                     element.Guid = getGuid("");
                     element.Tag = tag;
                     if (!string.IsNullOrEmpty(objectType) && string.IsNullOrEmpty(element.ObjectType))

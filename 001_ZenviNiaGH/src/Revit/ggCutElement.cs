@@ -158,7 +158,7 @@ namespace ZenviNia.GH.Revit
           // unchanged and fall to the proxy type in the switch below.
           try { retVal = (RevitStructGenericModelCategories)modelCategoryAsInt; } catch (Exception) { }
         }
-        string strType = "", strComments = "";
+        string strType = "", strComments = "", strMark = "";
         GH_TypeAttributes attributes = null; DA.GetData(7, ref attributes);
         // An empty type name gives a null output, just like a missing one.
         if (DA.GetData(1, ref strType) && !string.IsNullOrEmpty(strType))
@@ -171,8 +171,8 @@ namespace ZenviNia.GH.Revit
               material = (ghmat.Value as IfcMaterial);
             List<GH_RvtParameter> properties = new List<GH_RvtParameter>();
             List<IfcPropertySetDefinition> defs = new List<IfcPropertySetDefinition>();
-            // The mark at input 5 is registered but never read here.
             DA.GetData(4, ref strComments);
+            DA.GetData(5, ref strMark);
             List<int> generatedObjects = new List<int>();
             if (DA.GetDataList(6, properties))
             {
@@ -187,6 +187,7 @@ namespace ZenviNia.GH.Revit
               IfcTypeProduct type = convertGEometricToIfc(getGuid(""), strType, strComments, "", pts, material, retVal, defs, generatedObjects, mGeneratedObjects);
               if (type != null)
               {
+                type.Tag = strMark;
                 if (attributes != null)
                   attributes.Value.applyAttributes(type);
                 // The type is declared on the project context so it is written even when no
@@ -273,6 +274,7 @@ namespace ZenviNia.GH.Revit
       generatedObjects.Add(elm.StepId);
       elm.Guid = guidOut;
       elm.ElementType = key;
+      elm.Description = strComments;
       elm.SetMaterial(material);
       // irm is added without a null check, so a failed conversion leaves a null entry among the
       // maps.

@@ -61,16 +61,16 @@ namespace ZenviNia.GH.Revit
                             DA.SetData(3, cr);
                         }
                     }
-                    // Justification and material are available only when the material is a
+                    // Justification and profile are available only when the material is a
                     // profile-set usage; for any other material, outputs 5 and 6 stay empty.
                     if (member.MaterialSelect is IfcMaterialProfileSetUsage mpsu)
                     {
                         // This returns the cardinal point name as stored, not the integer index
                         // used by the create component's Start input.
                         DA.SetData(5, mpsu.CardinalPoint.ToString());
-                        IfcMaterial material = mpsu.PrimaryMaterial();
-                        if (material != null)
-                            DA.SetData(6, new GH_RvtMaterial(material));
+                        IfcProfileDef profile = mpsu.ForProfileSet?.MaterialProfiles.Select(x => x.Profile).FirstOrDefault();
+                        if (profile != null)
+                            DA.SetData(6, new GH_RvtProfileDef(profile));
                     }
                     // Single values are gathered from every related property set, not only the one
                     // written by the create component, so output order follows the relationships.
