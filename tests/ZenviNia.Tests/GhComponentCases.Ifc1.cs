@@ -22,7 +22,7 @@ namespace ZenviNia.Tests
 		static readonly DatabaseIfc s_ifc1Library = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_ifc1Alignment = new DatabaseIfc(false, ReleaseVersion.IFC4X1);
 		static readonly DatabaseIfc s_ifc1Openings = new DatabaseIfc(false, ReleaseVersion.IFC4A1), s_ifc1Schedule = new DatabaseIfc(false, ReleaseVersion.IFC4A1);
 		/// <summary>A straight wall 6 long, 0.2 thick and 3 high on a site, in a model of its own.</summary>
-		static GH_IFCWall Ifc1Wall() { return new GH_IFCWall(new IfcWall(new IfcSite(s_ifc1Openings, "Site"), null, new Line(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())); }
+		static GH_IFCWall Ifc1Wall() { return new GH_IFCWall(new IfcWall(new IfcSite(s_ifc1Openings, "Site"), null, new LineCurve(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>())); }
 		static GH_IFCDoorType Ifc1DoorType() { return new GH_IFCDoorType(new IfcDoorType(s_ifc1Openings, "Door", IfcDoorTypeEnum.DOOR), 0.9, 2.1); }
 		static GH_IFCWindowType Ifc1WindowType() { return new GH_IFCWindowType(new IfcWindowType(s_ifc1Openings, "Window", IfcWindowTypeEnum.WINDOW), 1.2, 1.0); }
 		static readonly Plane s_ifc1InWall = new Plane(new Point3d(2, 0, 0), Vector3d.XAxis, Vector3d.ZAxis);

@@ -20,6 +20,16 @@ namespace ZenviNia.Tests
 		static LineCurve Axis(double z) { return new LineCurve(new Point3d(0, 0, z), new Point3d(6, 0, z)); }
 		static PolylineCurve Outline(double z) { return new PolylineCurve(new[] { new Point3d(0, 0, z), new Point3d(4, 0, z), new Point3d(4, 2, z), new Point3d(0, 2, z), new Point3d(0, 0, z) }); }
 		static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "zenvinia-gh-" + name); }
+		/// <summary>The plane, in world coordinates, of the half space clipping a wall's body (its top); Plane.Unset when the body is not clipped.</summary>
+		static Plane Top(object wall)
+		{
+			IfcProduct product = (IfcProduct)wall;
+			if (!(product.Representation.Representations[0].Items[0] is IfcBooleanClippingResult clipped && clipped.SecondOperand is IfcHalfSpaceSolid half))
+				return Plane.Unset;
+			Plane plane = half.getSurface();
+			plane.Transform(product.ObjectPlacement.Transform());
+			return plane;
+		}
 		/// <summary>Whether the element made is in the group of the element attributes given to the input labelled so.</summary>
 		static bool Grouped(Grasshopper.Kernel.GH_Component c, string label)
 		{
@@ -35,8 +45,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
 			Inputs("ggCreateRevitFraming_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
 			Inputs("ggCreateRevitFramingSS_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
-			Inputs("ggCreateRevitWall", null, 3.0, false, Axis(0), 0.0),
-			Inputs("ggCreateRevitWall_OBSOLETE", null, 3.0, false, Axis(0), 0.0),
+			Inputs("ggCreateRevitWall", null, 3.0, false, new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 0, 5), new Point3d(0, 0, 5), new Point3d(0, 0, 0) })).Then(c => Math.Abs(Top(GhHarness.Out(c, 0)).OriginZ - 3) < 1e-9 && Top(GhHarness.Out(c, 0)).ZAxis.Z > 1 - 1e-9),
+			Inputs("ggCreateRevitWall_OBSOLETE", null, 3.0, false, Axis(0), 10.0).Then(c => Math.Abs(Vector3d.VectorAngle(Top(GhHarness.Out(c, 0)).ZAxis, Vector3d.ZAxis) - Math.PI / 18) < 1e-9),
 			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),

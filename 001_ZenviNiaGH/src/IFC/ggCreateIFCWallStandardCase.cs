@@ -81,13 +81,13 @@ namespace ZenviNia.GH.IFC
                         DA.GetDataList(6, positions);
                         // When no wall exists yet, thickness becomes mandatory. The axis is
                         // reduced to an exact Line or Arc when the curve matches within tolerance,
-                        // so the simpler constructors are used.
+                        // so the wall is extruded or revolved rather than swept.
                         if (wall == null && DA.GetData(5, ref width))
                         {
                             if (crv1.IsLinear(tol))
-                                wall = new IfcWall(build, wallType, new Line(crv1.PointAtStart, crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
+                                wall = new IfcWall(build, wallType, new LineCurve(crv1.PointAtStart, crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
                             else if (crv1.IsArc(tol))
-                                wall = new IfcWall(build, wallType, new Arc(crv1.PointAtStart, crv1.PointAt(crv1.Domain.Mid), crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
+                                wall = new IfcWall(build, wallType, new ArcCurve(new Arc(crv1.PointAtStart, crv1.PointAt(crv1.Domain.Mid), crv1.PointAtEnd)), width, dSlope, reverse, positions, indexRep);
                             else
                                 wall = new IfcWall(build, wallType, crv1, width, dSlope, reverse, positions, indexRep);
                         }
@@ -195,9 +195,9 @@ namespace ZenviNia.GH.IFC
                             if (DA.GetData(6, ref width))
                             {
                                 if (crv1.IsLinear(tol))
-                                    wall = new IfcWall(build, wallType, new Line(crv1.PointAtStart, crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
+                                    wall = new IfcWall(build, wallType, new LineCurve(crv1.PointAtStart, crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
                                 else if (crv1.IsArc(tol))
-                                    wall = new IfcWall(build, wallType, new Arc(crv1.PointAtStart, crv1.PointAt(crv1.Domain.Mid), crv1.PointAtEnd), width, dSlope, reverse, positions, indexRep);
+                                    wall = new IfcWall(build, wallType, new ArcCurve(new Arc(crv1.PointAtStart, crv1.PointAt(crv1.Domain.Mid), crv1.PointAtEnd)), width, dSlope, reverse, positions, indexRep);
                                 else
                                     wall = new IfcWall(build, wallType, crv1, width, dSlope, reverse, positions, indexRep);
                             }

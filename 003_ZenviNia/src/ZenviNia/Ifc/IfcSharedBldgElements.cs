@@ -406,23 +406,63 @@ namespace ZenviNia.Ifc
 		}
 		/// <summary>
 		/// A wall from its planar outline (a closed curve in a vertical plane): the outline extruded
-		/// by the thickness of the type's layers, moved by the offset along its normal, on the side
-		/// of the normal unless reversed.
+		/// by the thickness of the type's layers, on the side of its normal. Sloped, its top follows
+		/// the outline; else, given a height, the top is cut level at the height above the outline's
+		/// lowest point.
 		/// </summary>
-		public IfcWall(IfcProduct host, IfcWallType type, Curve boundary, double offset, bool reverse, double tolerance, List<int> genData) : base(host, null, null)
+		public IfcWall(IfcProduct host, IfcWallType type, Curve boundary, double height, bool sloped, double tolerance, List<int> genData) : base(host, null, null)
 		{
 			Plane pln = Plane.Unset;
 			IfcRepresentationItem.ConvertCurveOptions options = new IfcRepresentationItem.ConvertCurveOptions(tolerance, tolerance, mDatabase.ToleranceAngleRadians);
-			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, offset, "Wall", options, genData, ref pln);
-			setStandardCase(profile, type, 0, !reverse, pln, null, genData);
+			IfcProfileDef profile = getAreaProfile(mDatabase, type.Name, boundary, 0, "Wall", options, genData, ref pln);
+			List<Plane> top = sloped || height <= tolerance ? null : new List<Plane>() { new Plane(new Point3d(0, 0, boundary.GetBoundingBox(true).Min.Z + height), Vector3d.ZAxis) };
+			setStandardCase(profile, type, 0, true, pln, top, genData);
 		}
 		/// <summary>
-		/// A straight wall along the axis, the height of the extrusion up from it: across the axis
-		/// the layers of the type (or the width when it has no layer set), centred on the axis and
-		/// running to its other side when reversed. Each plane clips the wall (the side its normal
-		/// points to is removed).
+		/// A straight wall along the axis, the height up from it, across the axis the layers of the
+		/// type centred on the axis. Sloped, its top follows the axis; else the top rises at the slope
+		/// (in degrees) along the wall from the height at the axis' start. Each plane clips the wall
+		/// (the side its normal points to is removed).
 		/// </summary>
-		public IfcWall(IfcProduct host, IfcWallType type, Line axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		public IfcWall(IfcProduct host, IfcWallType type, Line axis, double slope, double height, bool sloped, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			setStraight(type, axis, 0, height + rise(axis.Length, slope, sloped), false, topClipped(clippings, axis.From, axis.Direction, slope, height, sloped), genData);
+		}
+		/// <summary>
+		/// A wall along an arc, the height up from it, across the arc the layers of the type centred
+		/// on it. Sloped, its top follows the arc; else the top rises at the slope (in degrees) from
+		/// the height at the arc's start towards its end. Each plane clips the wall (the side its
+		/// normal points to is removed).
+		/// </summary>
+		public IfcWall(IfcProduct host, IfcWallType type, Arc axis, double slope, double height, bool sloped, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		{
+			setArc(type, axis, 0, height + rise(axis.Length, slope, sloped), false, topClipped(clippings, axis.StartPoint, axis.EndPoint - axis.StartPoint, slope, height, sloped), genData);
+		}
+		/// <summary>
+		/// How far the top of a wall that is not sloped rises above its height along the run.
+		/// </summary>
+		static double rise(double run, double slope, bool sloped) { return sloped || slope <= 0 ? 0 : run * Math.Tan(slope * Math.PI / 180); }
+		/// <summary>
+		/// The clipping planes with, for a wall that is not sloped, its top: the height above the
+		/// start, rising at the slope (in degrees) along the run in plan.
+		/// </summary>
+		static List<Plane> topClipped(List<Plane> clippings, Point3d start, Vector3d run, double slope, double height, bool sloped)
+		{
+			if (sloped || slope == 0)
+				return clippings;
+			run.Z = 0;
+			run.Unitize();
+			double angle = slope * Math.PI / 180;
+			List<Plane> planes = clippings == null ? new List<Plane>() : new List<Plane>(clippings);
+			planes.Add(new Plane(start + Vector3d.ZAxis * height, run * Math.Cos(angle) + Vector3d.ZAxis * Math.Sin(angle), Vector3d.CrossProduct(Vector3d.ZAxis, run)));
+			return planes;
+		}
+		/// <summary>
+		/// The body of a straight wall along the axis, the height of the extrusion up from it: across
+		/// the axis the layers of the type (or the width when it has no layer set), centred on the
+		/// axis and running to its other side when reversed, clipped by the planes.
+		/// </summary>
+		void setStraight(IfcWallType type, Line axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData)
 		{
 			DatabaseIfc db = mDatabase;
 			IfcMaterialLayerSet layerSet = null;
@@ -441,26 +481,7 @@ namespace ZenviNia.Ifc
 			// The rectangle is centred on its position: halfway along the axis, on the axis.
 			IfcExtrudedAreaSolid extrusion = new IfcExtrudedAreaSolid(profile, new Plane(new Point3d(length / 2, 0, 0), Vector3d.XAxis, Vector3d.YAxis), height, genData);
 			genData.Add(extrusion.StepId);
-			IfcBooleanClippingResult clipped = null;
-			if (clippings != null)
-			{
-				Transform toLocal = Transform.ChangeBasis(Plane.WorldXY, pln);
-				foreach (Plane clipping in clippings)
-				{
-					Plane local = clipping;
-					local.Transform(toLocal);
-					clipped = new IfcBooleanClippingResult(clipped == null ? (IfcBooleanOperand)extrusion : clipped, new IfcHalfSpaceSolid(db, local, false, genData));
-					genData.Add(clipped.StepId);
-				}
-			}
-			IfcShapeRepresentation sr = clipped == null ? new IfcShapeRepresentation(extrusion) : new IfcShapeRepresentation(clipped);
-			genData.Add(sr.StepId);
-			Representation = new IfcProductDefinitionShape(sr);
-			genData.Add(Representation.StepId);
-			IfcObjectPlacement placement = ObjectPlacement;
-			ObjectPlacement = host.RelativePlacement(pln, genData);
-			if (placement != null && placement.mPlacesObject.Count == 0)
-				placement.Dispose(true);
+			setLinearBody(extrusion, pln, clippings, genData);
 			if (layerSet != null)
 			{
 				IfcMaterialLayerSetUsage usage = new IfcMaterialLayerSetUsage(layerSet, IfcLayerSetDirectionEnum.AXIS2, reverse ? IfcDirectionSenseEnum.NEGATIVE : IfcDirectionSenseEnum.POSITIVE, reverse ? thickness / 2 : -thickness / 2);
@@ -469,12 +490,11 @@ namespace ZenviNia.Ifc
 			}
 		}
 		/// <summary>
-		/// A wall along an arc: its section across the arc (the layers of the type, or the width when
-		/// it has no layer set, by the height up from the arc) revolved about the arc's centre
-		/// through the arc's angle. Each plane clips the wall (the side its normal points to is
-		/// removed).
+		/// The body of a wall along an arc: its section across the arc (the layers of the type, or
+		/// the width when it has no layer set, by the height up from the arc) revolved about the
+		/// arc's centre through the arc's angle, clipped by the planes.
 		/// </summary>
-		public IfcWall(IfcProduct host, IfcWallType type, Arc axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
+		void setArc(IfcWallType type, Arc axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData)
 		{
 			IfcMaterialLayerSet layerSet = null;
 			if (type != null)
@@ -504,12 +524,24 @@ namespace ZenviNia.Ifc
 			}
 		}
 		/// <summary>
-		/// A wall along a curve in plan: its section (the layers of the type, or the width when it
-		/// has no layer set, by the height up from the curve) swept along the curve, kept upright.
-		/// Each plane clips the wall (the side its normal points to is removed).
+		/// A wall along a curve in plan, the height up from it: across the curve the layers of the
+		/// type (or the width when it has no layer set), centred on it and running to its other
+		/// side when reversed. Along a line it is extruded, along an arc revolved, along any other
+		/// curve its section is swept along the curve, kept upright. Each plane clips the wall (the
+		/// side its normal points to is removed).
 		/// </summary>
 		public IfcWall(IfcProduct host, IfcWallType type, Curve axis, double width, double height, bool reverse, List<Plane> clippings, List<int> genData) : base(host, null, null)
 		{
+			if (axis is LineCurve line)
+			{
+				setStraight(type, line.Line, width, height, reverse, clippings, genData);
+				return;
+			}
+			if (axis is ArcCurve arc)
+			{
+				setArc(type, arc.Arc, width, height, reverse, clippings, genData);
+				return;
+			}
 			DatabaseIfc db = mDatabase;
 			IfcMaterialLayerSet layerSet = null;
 			if (type != null)
