@@ -209,7 +209,7 @@ namespace ZenviNia.GH.Revit
             int p = pManager.AddTextParameter("Type", "T", "Official type string for a circular pipe profile, e.g. http://en.wikipedia.org/wiki/European_pipe_dimensions ", GH_ParamAccess.item);
             pManager.AddNumberParameter("Diameter", "D", "Profile Diameter", GH_ParamAccess.item);
             pManager.AddNumberParameter("Wall Thickness", "T", "Profile Wall Thickness", GH_ParamAccess.item, 0);
-            // Only the type string and wall thickness may be omitted. The radius is required for
+            // Only the type string and wall thickness may be omitted. The diameter is required for
             // any output.
             pManager[0].Optional = pManager[2].Optional = true;
         }
@@ -230,8 +230,7 @@ namespace ZenviNia.GH.Revit
                 // database tolerance. A thickness of zero or below tolerance gives a solid circle.
                 if (DA.GetData(2, ref wallThickness) && wallThickness > belvaFenPriority.Instance.Database.Tolerance)
                 {
-                    // The constructor receives half of the entered value, so an entry of 100
-                    // becomes 50.
+                    // The constructor takes the radius, half of the entered diameter.
                     IfcCircleHollowProfileDef or = new IfcCircleHollowProfileDef(belvaFenPriority.Instance.Database, type, radius / 2, wallThickness, entities);
                     DA.SetData(0, new GH_RvtProfileDef(or));
                     setData(belvaFenPriority.Instance.Database, entities);
