@@ -157,14 +157,18 @@ namespace ZenviNia.Ifc
 				IfcRelAssociates dup = db.Factory.Duplicate(associates, new DuplicateOptions(options) { DuplicateDownstream = false });
 				dup.RelatedObjects.Add(this);
 			}
-			// With its host, the object is aggregated by the copy of the object it is part of.
+			// With its host, the object is aggregated by (or nested in) the copy of the object it is part of.
 			if (options.DuplicateHost && o.mDecomposes != null && o.mDecomposes.RelatingObject != null)
 				db.Factory.Duplicate(o.mDecomposes.RelatingObject, new DuplicateOptions(options) { DuplicateDownstream = false }).AddAggregated(this);
-			// Downstream, the objects aggregated below come with the copy.
+			if (options.DuplicateHost && o.mNests != null)
+				db.Factory.Duplicate(o.mNests, new DuplicateOptions(options) { DuplicateDownstream = false }).RelatedObjects.Add(this);
+			// Downstream, the objects aggregated and nested below come with the copy.
 			if (options.DuplicateDownstream)
 			{
 				foreach (IfcRelAggregates aggregates in o.mIsDecomposedBy)
 					db.Factory.Duplicate(aggregates, options);
+				foreach (IfcRelNests nests in o.mIsNestedBy)
+					db.Factory.Duplicate(nests, options);
 			}
 		}
 
@@ -658,10 +662,12 @@ namespace ZenviNia.Ifc
 		protected IfcObject(DatabaseIfc db, IfcObject o, DuplicateOptions options) : base(db, o, options)
 		{
 			mObjectType = o.mObjectType;
+			// The type comes with what it holds (as the object does); its typing relationship brings no
+			// other occurrences.
 			if (o.mIsTypedBy != null)
 			{
-				IfcTypeObject type = db.Factory.Duplicate(o.mIsTypedBy.RelatingType, new DuplicateOptions(options) { DuplicateDownstream = false });
-				setRelatingType(type);
+				db.Factory.Duplicate(o.mIsTypedBy.RelatingType, options);
+				db.Factory.Duplicate(o.mIsTypedBy, new DuplicateOptions(options) { DuplicateDownstream = false }).RelatedObjects.Add(this);
 			}
 			foreach (IfcRelDefinesByProperties rdp in o.mIsDefinedBy)
 			{
@@ -796,6 +802,9 @@ namespace ZenviNia.Ifc
 				mRepresentationContexts.Add(db.Factory.Duplicate(context, options));
 			if (c.mUnitsInContext != null)
 				mUnitsInContext = db.Factory.Duplicate(c.mUnitsInContext, options);
+			if (options.DuplicateDownstream)
+				foreach (IfcRelDeclares declares in c.mDeclares)
+					db.Factory.Duplicate(declares, options);
 		}
 		/// <summary>
 		/// The sizes of the spatial elements below the context that pass the filter, as text
@@ -1186,6 +1195,9 @@ namespace ZenviNia.Ifc
 			foreach (IfcRepresentationMap map in t.mRepresentationMaps)
 				mRepresentationMaps.Add(db.Factory.Duplicate(map, options));
 			mTag = t.mTag;
+			if (options.DuplicateDownstream)
+				foreach (IfcRelAssignsToProduct assigns in t.mReferencedBy)
+					db.Factory.Duplicate(assigns, options);
 		}
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
@@ -1979,7 +1991,17 @@ namespace ZenviNia.Ifc
 
 		protected IfcProcess() : base() { }
 		protected IfcProcess(DatabaseIfc db) : base(db) { }
-		protected IfcProcess(DatabaseIfc db, IfcProcess p, DuplicateOptions options) : base(db, p, options) { mIdentification = p.mIdentification; mLongDescription = p.mLongDescription; }
+		protected IfcProcess(DatabaseIfc db, IfcProcess p, DuplicateOptions options) : base(db, p, options)
+		{
+			mIdentification = p.mIdentification;
+			mLongDescription = p.mLongDescription;
+			if (!options.DuplicateDownstream)
+				return;
+			foreach (IfcRelAssignsToProcess assigns in p.mOperatesOn)
+				db.Factory.Duplicate(assigns, options);
+			foreach (IfcRelSequence sequence in p.mIsPredecessorTo)
+				db.Factory.Duplicate(sequence, options);
+		}
 		/// <summary>
 		/// This process is nested in the parent, directly or through other processes.
 		/// </summary>
@@ -2025,7 +2047,13 @@ namespace ZenviNia.Ifc
 
 		protected IfcControl() : base() { }
 		protected IfcControl(DatabaseIfc db) : base(db) { }
-		protected IfcControl(DatabaseIfc db, IfcControl c, DuplicateOptions options) : base(db, c, options) { mIdentification = c.mIdentification; }
+		protected IfcControl(DatabaseIfc db, IfcControl c, DuplicateOptions options) : base(db, c, options)
+		{
+			mIdentification = c.mIdentification;
+			if (options.DuplicateDownstream)
+				foreach (IfcRelAssignsToControl assigns in c.mControls)
+					db.Factory.Duplicate(assigns, options);
+		}
 		/// <summary>
 		/// Bakes the products this control controls on the layer; while level + 1 is below levels,
 		/// those of the controls nested in it too.
@@ -2078,7 +2106,11 @@ namespace ZenviNia.Ifc
 		public override IBaseClassIfc Relating() { return mRelatingProcess; }
 
 		internal IfcRelAssignsToProcess() : base() { }
-		internal IfcRelAssignsToProcess(DatabaseIfc db, IfcRelAssignsToProcess r, DuplicateOptions options) : base(db, r, options) { RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProcessSelect; }
+		internal IfcRelAssignsToProcess(DatabaseIfc db, IfcRelAssignsToProcess r, DuplicateOptions options) : base(db, r, options)
+		{
+			RelatingProcess = db.Factory.Duplicate(r.mRelatingProcess as BaseClassIfc, new DuplicateOptions(options) { DuplicateDownstream = false }) as IfcProcessSelect;
+			mQuantityInProcess = db.Factory.Duplicate(r.mQuantityInProcess, options);
+		}
 		public IfcRelAssignsToProcess(IfcProcessSelect relating, IfcObjectDefinition related) : base(related) { RelatingProcess = relating; }
 		public IfcRelAssignsToProcess(IfcProcessSelect relating, IEnumerable<IfcObjectDefinition> related) : base(related, (relating as BaseClassIfc).Database) { RelatingProcess = relating; }
 
@@ -2467,6 +2499,7 @@ namespace ZenviNia.Ifc
 			mDescription = c.mDescription;
 			mGeodeticDatum = c.mGeodeticDatum;
 			mVerticalDatum = c.mVerticalDatum;
+			db.Factory.Duplicate(c.mHasCoordinateOperation, options);
 		}
 		/// <summary>
 		/// IFC4 requires the geodetic datum; IFC4X3 has it optional.

@@ -35,7 +35,11 @@ namespace ZenviNia.Ifc
 
 		protected IfcMaterialDefinition() : base() { }
 		protected IfcMaterialDefinition(DatabaseIfc db) : base(db) { }
-		protected IfcMaterialDefinition(DatabaseIfc db, IfcMaterialDefinition m, DuplicateOptions options) : base(db, m) { }
+		protected IfcMaterialDefinition(DatabaseIfc db, IfcMaterialDefinition m, DuplicateOptions options) : base(db, m)
+		{
+			foreach (IfcMaterialProperties properties in m.mHasProperties)
+				db.Factory.Duplicate(properties, options);
+		}
 
 		/// <summary>
 		/// The object takes this material, through the first relationship that associates it.
@@ -362,6 +366,7 @@ namespace ZenviNia.Ifc
 			addProfiles(m.mMaterialProfiles.Select(x => db.Factory.Duplicate(x, options)));
 			if (m.mCompositeProfile != null)
 				mCompositeProfile = db.Factory.Duplicate(m.mCompositeProfile, options);
+			mTaperEnd = db.Factory.Duplicate(m.mTaperEnd, options);
 		}
 		public IfcMaterialProfileSet(string name, IfcMaterialProfile profile) : base(profile.Database) { Name = name; addProfiles(new IfcMaterialProfile[] { profile }); }
 		public IfcMaterialProfileSet(string name, IEnumerable<IfcMaterialProfile> profiles) : base(profiles.First().Database) { Name = name; addProfiles(profiles); }

@@ -96,6 +96,9 @@ namespace ZenviNia.Ifc
 				IfcSpatialElement host = db.Factory.Duplicate(p.mContainedInStructure.RelatingStructure, new DuplicateOptions(options) { DuplicateDownstream = false });
 				host.AddElement(this);
 			}
+			if (options.DuplicateDownstream)
+				foreach (IfcRelAssignsToProduct assigns in p.mReferencedBy)
+					db.Factory.Duplicate(assigns, options);
 		}
 		protected IfcProduct(IfcObjectPlacement placement) : base(placement.Database) { ObjectPlacement = placement; }
 		/// <summary>
@@ -1013,7 +1016,13 @@ namespace ZenviNia.Ifc
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
 
 		internal IfcSpace() : base() { }
-		internal IfcSpace(DatabaseIfc db, IfcSpace s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mInteriorOrExteriorSpace = s.mInteriorOrExteriorSpace; mElevationWithFlooring = s.mElevationWithFlooring; }
+		internal IfcSpace(DatabaseIfc db, IfcSpace s, DuplicateOptions options) : base(db, s, options)
+		{
+			mPredefinedType = s.mPredefinedType; mInteriorOrExteriorSpace = s.mInteriorOrExteriorSpace; mElevationWithFlooring = s.mElevationWithFlooring;
+			if (options.DuplicateDownstream)
+				foreach (IfcRelSpaceBoundary boundary in s.mBoundedBy)
+					db.Factory.Duplicate(boundary, options);
+		}
 		public IfcSpace(IfcSpatialElement host, string name) : base(host, name) { }
 		public IfcSpace(IfcSpatialElement host, string name, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, name, placement, representation) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcSpace(host, Name); }
@@ -1074,7 +1083,13 @@ namespace ZenviNia.Ifc
 		public SET<IfcRelSpaceBoundary> BoundedBy { get { return mBoundedBy; } }
 
 		internal IfcExternalSpatialElement() : base() { }
-		internal IfcExternalSpatialElement(DatabaseIfc db, IfcExternalSpatialElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcExternalSpatialElement(DatabaseIfc db, IfcExternalSpatialElement e, DuplicateOptions options) : base(db, e, options)
+		{
+			mPredefinedType = e.mPredefinedType;
+			if (options.DuplicateDownstream)
+				foreach (IfcRelSpaceBoundary boundary in e.mBoundedBy)
+					db.Factory.Duplicate(boundary, options);
+		}
 		public IfcExternalSpatialElement(IfcSpatialElement host, string name) : base(host, name) { }
 		internal override IfcSpatialElement MapToCopy(IfcSpatialElement host) { return new IfcExternalSpatialElement(host, Name); }
 
@@ -1269,13 +1284,17 @@ namespace ZenviNia.Ifc
 		protected IfcElement(DatabaseIfc db, IfcElement e, DuplicateOptions options) : base(db, e, options)
 		{
 			mTag = e.mTag;
+			// With its host, a filling element comes in the copy of the opening it fills.
+			if (options.DuplicateHost)
+				foreach (IfcRelFillsElement fills in e.mFillsVoids)
+					db.Factory.Duplicate(fills, new DuplicateOptions(options) { DuplicateDownstream = false });
 			if (!options.DuplicateDownstream)
 				return;
-			foreach (IfcRelVoidsElement voids in e.mHasOpenings)
-			{
-				IfcFeatureElementSubtraction opening = db.Factory.Duplicate(voids.RelatedOpeningElement, new DuplicateOptions(options) { DuplicateHost = false });
-				new IfcRelVoidsElement(this, opening);
-			}
+			// Downstream, the openings, projections, ports and coverings of the element and its
+			// connections and interferences with others come with the copy.
+			DuplicateOptions o = new DuplicateOptions(options) { DuplicateHost = false };
+			foreach (IfcRelationship rel in new IEnumerable<IfcRelationship>[] { e.mHasOpenings, e.mHasProjections, e.mHasPorts, e.mHasCoverings, e.mConnectedTo, e.mInterferesElements }.SelectMany(x => x))
+				db.Factory.Duplicate(rel, o);
 		}
 		protected IfcElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		protected IfcElement(IfcObjectPlacement placement) : base(placement) { }
@@ -1849,7 +1868,12 @@ namespace ZenviNia.Ifc
 
 		protected IfcFeatureElementSubtraction() : base() { }
 		protected IfcFeatureElementSubtraction(DatabaseIfc db) : base(db) { }
-		protected IfcFeatureElementSubtraction(DatabaseIfc db, IfcFeatureElementSubtraction e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcFeatureElementSubtraction(DatabaseIfc db, IfcFeatureElementSubtraction e, DuplicateOptions options) : base(db, e, options)
+		{
+			// With its host, the feature comes in the copy of the element it voids.
+			if (options.DuplicateHost && e.mVoidsElement != null)
+				db.Factory.Duplicate(e.mVoidsElement, new DuplicateOptions(options) { DuplicateDownstream = false });
+		}
 		/// <summary>
 		/// The feature voids the host and is placed relative to it.
 		/// </summary>
@@ -1868,7 +1892,12 @@ namespace ZenviNia.Ifc
 
 		protected IfcFeatureElementAddition() : base() { }
 		protected IfcFeatureElementAddition(DatabaseIfc db) : base(db) { }
-		protected IfcFeatureElementAddition(DatabaseIfc db, IfcFeatureElementAddition e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcFeatureElementAddition(DatabaseIfc db, IfcFeatureElementAddition e, DuplicateOptions options) : base(db, e, options)
+		{
+			// With its host, the feature comes in the copy of the element it projects from.
+			if (options.DuplicateHost && e.mProjectsElements != null)
+				db.Factory.Duplicate(e.mProjectsElements, new DuplicateOptions(options) { DuplicateDownstream = false });
+		}
 		protected IfcFeatureElementAddition(IfcElement host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(placement, representation) { new IfcRelProjectsElement(host, this); }
 	}
 
@@ -1885,7 +1914,13 @@ namespace ZenviNia.Ifc
 		public SET<IfcRelFillsElement> HasFillings { get { return mHasFillings; } }
 
 		internal IfcOpeningElement() : base() { }
-		internal IfcOpeningElement(DatabaseIfc db, IfcOpeningElement e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcOpeningElement(DatabaseIfc db, IfcOpeningElement e, DuplicateOptions options) : base(db, e, options)
+		{
+			mPredefinedType = e.mPredefinedType;
+			if (options.DuplicateDownstream)
+				foreach (IfcRelFillsElement fills in e.mHasFillings)
+					db.Factory.Duplicate(fills, new DuplicateOptions(options) { DuplicateHost = false });
+		}
 		/// <summary>
 		/// The opening's extrusions are lengthened by the minimum thickness of the scale
 		/// (Numerator / Denominator), so that they still pass through hosts thickened to it.
@@ -2035,7 +2070,11 @@ namespace ZenviNia.Ifc
 		public IfcRelServicesBuildings ServicesBuildings { get { return mServicesBuildings; } }
 
 		internal IfcSystem() : base() { }
-		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options) { }
+		internal IfcSystem(DatabaseIfc db, IfcSystem s, DuplicateOptions options) : base(db, s, options)
+		{
+			if (options.DuplicateDownstream && s.mServicesBuildings != null)
+				db.Factory.Duplicate(s.mServicesBuildings, options);
+		}
 		public IfcSystem(DatabaseIfc db, string name) : base(db, name) { }
 		public IfcSystem(IfcSpatialElement e, string name) : base(e.Database, name) { new IfcRelServicesBuildings(this, e); }
 		/// <summary>
@@ -2180,7 +2219,12 @@ namespace ZenviNia.Ifc
 
 		protected IfcPort() : base() { }
 		protected IfcPort(DatabaseIfc db) : base(db) { }
-		protected IfcPort(DatabaseIfc db, IfcPort p, DuplicateOptions options) : base(db, p, options) { }
+		protected IfcPort(DatabaseIfc db, IfcPort p, DuplicateOptions options) : base(db, p, options)
+		{
+			if (options.DuplicateDownstream)
+				foreach (IfcRelConnectsPorts connects in p.mConnectedTo)
+					db.Factory.Duplicate(connects, options);
+		}
 		/// <summary>
 		/// The port is nested under its element (IFC4) or connected to it (IFC2x3).
 		/// </summary>
@@ -2990,7 +3034,12 @@ namespace ZenviNia.Ifc
 		public SET<IfcRelPositions> Positions { get { return mPositions; } }
 		protected IfcPositioningElement() : base() { }
 		protected IfcPositioningElement(DatabaseIfc db) : base(db) { }
-		protected IfcPositioningElement(DatabaseIfc db, IfcPositioningElement e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcPositioningElement(DatabaseIfc db, IfcPositioningElement e, DuplicateOptions options) : base(db, e, options)
+		{
+			if (options.DuplicateDownstream)
+				foreach (IfcRelPositions positions in e.mPositions)
+					db.Factory.Duplicate(positions, options);
+		}
 	}
 	public enum IfcGridTypeEnum { RECTANGULAR, RADIAL, TRIANGULAR, IRREGULAR, USERDEFINED, NOTDEFINED };
 	/// <summary>

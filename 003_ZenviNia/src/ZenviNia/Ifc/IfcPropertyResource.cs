@@ -403,7 +403,11 @@ namespace ZenviNia.Ifc
 
 		protected IfcPropertyDefinition() : base() { }
 		protected IfcPropertyDefinition(DatabaseIfc db) : base(db) { }
-		protected IfcPropertyDefinition(DatabaseIfc db, IfcPropertyDefinition p, DuplicateOptions options) : base(db, p, options) { }
+		protected IfcPropertyDefinition(DatabaseIfc db, IfcPropertyDefinition p, DuplicateOptions options) : base(db, p, options)
+		{
+			foreach (IfcRelAssociates associates in p.mHasAssociations)
+				db.Factory.Duplicate(associates, new DuplicateOptions(options) { DuplicateDownstream = false }).RelatedObjects.Add(this);
+		}
 	}
 
 	/// <summary>
@@ -583,6 +587,7 @@ namespace ZenviNia.Ifc
 			mLiningDepth = p.mLiningDepth; mLiningThickness = p.mLiningThickness; mThresholdDepth = p.mThresholdDepth; mThresholdThickness = p.mThresholdThickness;
 			mTransomThickness = p.mTransomThickness; mTransomOffset = p.mTransomOffset; mLiningOffset = p.mLiningOffset; mThresholdOffset = p.mThresholdOffset;
 			mCasingThickness = p.mCasingThickness; mCasingDepth = p.mCasingDepth; mLiningToPanelOffsetX = p.mLiningToPanelOffsetX; mLiningToPanelOffsetY = p.mLiningToPanelOffsetY;
+			mShapeAspectStyle = db.Factory.Duplicate(p.mShapeAspectStyle, options);
 		}
 		public IfcDoorLiningProperties(DatabaseIfc db) : base(db, "") { }
 
@@ -631,6 +636,7 @@ namespace ZenviNia.Ifc
 		internal IfcDoorPanelProperties(DatabaseIfc db, IfcDoorPanelProperties p, DuplicateOptions options) : base(db, p, options)
 		{
 			mPanelDepth = p.mPanelDepth; mPanelWidth = p.mPanelWidth; mPanelOperation = p.mPanelOperation; mPanelPosition = p.mPanelPosition;
+			mShapeAspectStyle = db.Factory.Duplicate(p.mShapeAspectStyle, options);
 		}
 		public IfcDoorPanelProperties(DatabaseIfc db) : base(db, "") { }
 
@@ -673,6 +679,7 @@ namespace ZenviNia.Ifc
 			mLiningDepth = p.mLiningDepth; mLiningThickness = p.mLiningThickness; mTransomThickness = p.mTransomThickness; mMullionThickness = p.mMullionThickness;
 			mFirstTransomOffset = p.mFirstTransomOffset; mSecondTransomOffset = p.mSecondTransomOffset; mFirstMullionOffset = p.mFirstMullionOffset; mSecondMullionOffset = p.mSecondMullionOffset;
 			mLiningOffset = p.mLiningOffset; mLiningToPanelOffsetX = p.mLiningToPanelOffsetX; mLiningToPanelOffsetY = p.mLiningToPanelOffsetY;
+			mShapeAspectStyle = db.Factory.Duplicate(p.mShapeAspectStyle, options);
 		}
 		public IfcWindowLiningProperties(DatabaseIfc db) : base(db, "") { }
 
@@ -719,6 +726,7 @@ namespace ZenviNia.Ifc
 		internal IfcWindowPanelProperties(DatabaseIfc db, IfcWindowPanelProperties p, DuplicateOptions options) : base(db, p, options)
 		{
 			mOperationType = p.mOperationType; mPanelPosition = p.mPanelPosition; mFrameDepth = p.mFrameDepth; mFrameThickness = p.mFrameThickness;
+			mShapeAspectStyle = db.Factory.Duplicate(p.mShapeAspectStyle, options);
 		}
 		public IfcWindowPanelProperties(DatabaseIfc db) : base(db, "") { }
 		public IfcWindowPanelProperties(DatabaseIfc db, IfcWindowPanelOperationEnum operationType, IfcWindowPanelPositionEnum panelPosition) : base(db, "") { mOperationType = operationType; mPanelPosition = panelPosition; }

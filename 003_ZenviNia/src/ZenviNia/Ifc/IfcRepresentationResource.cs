@@ -96,6 +96,7 @@ namespace ZenviNia.Ifc
 				mWorldCoordinateSystem = db.Factory.Duplicate(c.mWorldCoordinateSystem, options);
 			if (c.mTrueNorth != null)
 				mTrueNorth = db.Factory.Duplicate(c.mTrueNorth, options);
+			db.Factory.Duplicate(c.mHasCoordinateOperation, options);
 		}
 		public IfcGeometricRepresentationContext(DatabaseIfc db, int dimension, double precision) : base(db)
 		{
@@ -291,6 +292,8 @@ namespace ZenviNia.Ifc
 			mRepresentationIdentifier = r.mRepresentationIdentifier;
 			mRepresentationType = r.mRepresentationType;
 			mItems.AddRange(r.mItems.Select(x => x.DuplicateItem(db, options) as RepresentationItem));
+			if (options.DuplicatePresentationStyling && r.mLayerAssignment != null)
+				db.Factory.Duplicate(r.mLayerAssignment, new DuplicateOptions(options) { DuplicateDownstream = false }).AssignedItems.Add(this);
 		}
 		/// <summary>
 		/// Keeps Represents of the items in step with the representations that hold them.
@@ -826,6 +829,7 @@ namespace ZenviNia.Ifc
 			mName = a.mName;
 			mDescription = a.mDescription;
 			mProductDefinitional = a.mProductDefinitional;
+			PartOfProductDefinitionShape = db.Factory.Duplicate(a.mPartOfProductDefinitionShape as BaseClassIfc, options) as IfcProductRepresentationSelect;
 		}
 		public IfcShapeAspect(IfcShapeModel representation) : base(representation.Database) { addRepresentations(new IfcShapeModel[] { representation }); }
 		public IfcShapeAspect(IEnumerable<IfcShapeModel> representations) : base(representations.First().Database) { addRepresentations(representations); }

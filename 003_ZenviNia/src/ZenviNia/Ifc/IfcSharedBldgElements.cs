@@ -908,7 +908,7 @@ namespace ZenviNia.Ifc
 		public IfcStairFlightTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcStairFlight() : base() { }
-		internal IfcStairFlight(DatabaseIfc db, IfcStairFlight e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcStairFlight(DatabaseIfc db, IfcStairFlight e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mNumberOfRisers = e.mNumberOfRisers; mNumberOfTreads = e.mNumberOfTreads; mRiserHeight = e.mRiserHeight; mTreadLength = e.mTreadLength; }
 		public IfcStairFlight(DatabaseIfc db) : base(db) { }
 		public IfcStairFlight(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
@@ -945,7 +945,7 @@ namespace ZenviNia.Ifc
 		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDoor() : base() { }
-		internal IfcDoor(DatabaseIfc db, IfcDoor e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcDoor(DatabaseIfc db, IfcDoor e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mOverallHeight = e.mOverallHeight; mOverallWidth = e.mOverallWidth; mOperationType = e.mOperationType; mUserDefinedOperationType = e.mUserDefinedOperationType; }
 		public IfcDoor(DatabaseIfc db) : base(db) { }
 		public IfcDoor(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
@@ -1012,7 +1012,7 @@ namespace ZenviNia.Ifc
 		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWindow() : base() { }
-		internal IfcWindow(DatabaseIfc db, IfcWindow e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcWindow(DatabaseIfc db, IfcWindow e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mOverallHeight = e.mOverallHeight; mOverallWidth = e.mOverallWidth; mPartitioningType = e.mPartitioningType; mUserDefinedPartitioningType = e.mUserDefinedPartitioningType; }
 		public IfcWindow(DatabaseIfc db) : base(db) { }
 		public IfcWindow(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
@@ -1470,7 +1470,7 @@ namespace ZenviNia.Ifc
 		public IfcDoorTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcDoorType() : base() { }
-		internal IfcDoorType(DatabaseIfc db, IfcDoorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		internal IfcDoorType(DatabaseIfc db, IfcDoorType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mOperationType = t.mOperationType; mParameterTakesPrecedence = t.mParameterTakesPrecedence; mUserDefinedOperationType = t.mUserDefinedOperationType; }
 		public IfcDoorType(DatabaseIfc db, string name, IfcDoorTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal IfcDoorTypeOperationEnum mOperationType = IfcDoorTypeOperationEnum.NOTDEFINED;
@@ -1542,7 +1542,7 @@ namespace ZenviNia.Ifc
 		public IfcWindowTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcWindowType() : base() { }
-		internal IfcWindowType(DatabaseIfc db, IfcWindowType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		internal IfcWindowType(DatabaseIfc db, IfcWindowType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mPartitioningType = t.mPartitioningType; mParameterTakesPrecedence = t.mParameterTakesPrecedence; mUserDefinedPartitioningType = t.mUserDefinedPartitioningType; }
 		public IfcWindowType(DatabaseIfc db, string name, IfcWindowTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 		/// <summary>
 		/// The base quantities of the type (Qto_WindowBaseQuantities: Width, Height, Area and
@@ -1632,7 +1632,7 @@ namespace ZenviNia.Ifc
 		public IfcElementAssemblyTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcElementAssembly() : base() { }
-		internal IfcElementAssembly(DatabaseIfc db, IfcElementAssembly e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcElementAssembly(DatabaseIfc db, IfcElementAssembly e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mAssemblyPlace = e.mAssemblyPlace; }
 		public IfcElementAssembly(DatabaseIfc db) : base(db) { }
 		public IfcElementAssembly(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
@@ -1763,7 +1763,7 @@ namespace ZenviNia.Ifc
 		public IfcFurnitureTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcFurnitureType() : base() { }
-		internal IfcFurnitureType(DatabaseIfc db, IfcFurnitureType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		internal IfcFurnitureType(DatabaseIfc db, IfcFurnitureType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mAssemblyPlace = t.mAssemblyPlace; }
 		public IfcFurnitureType(DatabaseIfc db, string name, IfcFurnitureTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal IfcAssemblyPlaceEnum mAssemblyPlace = IfcAssemblyPlaceEnum.NOTDEFINED;

@@ -152,7 +152,7 @@ namespace ZenviNia.Ifc
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastener() : base() { }
-		internal IfcMechanicalFastener(DatabaseIfc db, IfcMechanicalFastener e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcMechanicalFastener(DatabaseIfc db, IfcMechanicalFastener e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mNominalDiameter = e.mNominalDiameter; mNominalLength = e.mNominalLength; }
 		public IfcMechanicalFastener(DatabaseIfc db) : base(db) { }
 		public IfcMechanicalFastener(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 
@@ -193,7 +193,7 @@ namespace ZenviNia.Ifc
 		public IfcMechanicalFastenerTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcMechanicalFastenerType() : base() { }
-		internal IfcMechanicalFastenerType(DatabaseIfc db, IfcMechanicalFastenerType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		internal IfcMechanicalFastenerType(DatabaseIfc db, IfcMechanicalFastenerType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; mNominalDiameter = t.mNominalDiameter; mNominalLength = t.mNominalLength; }
 		public IfcMechanicalFastenerType(DatabaseIfc db, string name, IfcMechanicalFastenerTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal double mNominalDiameter = double.NaN, mNominalLength = double.NaN;

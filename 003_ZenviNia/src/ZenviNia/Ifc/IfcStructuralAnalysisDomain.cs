@@ -230,8 +230,14 @@ namespace ZenviNia.Ifc
 	[Serializable]
 	public abstract partial class IfcStructuralMember : IfcStructuralItem
 	{
+		internal SET<IfcRelConnectsStructuralMember> mConnectedBy = new SET<IfcRelConnectsStructuralMember>();
 		protected IfcStructuralMember() : base() { }
-		protected IfcStructuralMember(DatabaseIfc db, IfcStructuralMember m, DuplicateOptions options) : base(db, m, options) { }
+		protected IfcStructuralMember(DatabaseIfc db, IfcStructuralMember m, DuplicateOptions options) : base(db, m, options)
+		{
+			if (options.DuplicateDownstream)
+				foreach (IfcRelConnectsStructuralMember connects in m.mConnectedBy)
+					db.Factory.Duplicate(connects, options);
+		}
 		protected IfcStructuralMember(IfcStructuralAnalysisModel model) : base(model) { }
 
 		/// <summary>
@@ -402,6 +408,7 @@ namespace ZenviNia.Ifc
 		internal IfcRelConnectsStructuralMember(DatabaseIfc db, IfcRelConnectsStructuralMember r, DuplicateOptions options) : base(db, r, options)
 		{
 			mRelatingStructuralMember = db.Factory.Duplicate(r.mRelatingStructuralMember, options);
+			mRelatingStructuralMember?.mConnectedBy.Add(this);
 			mRelatedStructuralConnection = db.Factory.Duplicate(r.mRelatedStructuralConnection, options);
 			if (r.mAppliedCondition != null)
 				mAppliedCondition = db.Factory.Duplicate(r.mAppliedCondition, options);
@@ -411,7 +418,7 @@ namespace ZenviNia.Ifc
 			if (r.mConditionCoordinateSystem != null)
 				mConditionCoordinateSystem = db.Factory.Duplicate(r.mConditionCoordinateSystem, options);
 		}
-		public IfcRelConnectsStructuralMember(IfcStructuralMember member, IfcStructuralConnection connection) : base(member.Database) { mRelatingStructuralMember = member; mRelatedStructuralConnection = connection; }
+		public IfcRelConnectsStructuralMember(IfcStructuralMember member, IfcStructuralConnection connection) : base(member.Database) { mRelatingStructuralMember = member; mRelatedStructuralConnection = connection; member.mConnectedBy.Add(this); }
 
 		protected override string BuildStringSTEP(ReleaseVersion release)
 		{
@@ -422,6 +429,7 @@ namespace ZenviNia.Ifc
 		{
 			base.ParseStep(str, ref pos, release, len, dictionary);
 			mRelatingStructuralMember = GeometryStep.Link<IfcStructuralMember>(str, ref pos, len, dictionary);
+			mRelatingStructuralMember?.mConnectedBy.Add(this);
 			mRelatedStructuralConnection = GeometryStep.Link<IfcStructuralConnection>(str, ref pos, len, dictionary);
 			mAppliedCondition = GeometryStep.Link<IfcBoundaryCondition>(str, ref pos, len, dictionary);
 			mAdditionalConditions = GeometryStep.Link<IfcStructuralConnectionCondition>(str, ref pos, len, dictionary);
@@ -795,7 +803,12 @@ namespace ZenviNia.Ifc
 		public IfcGlobalOrLocalEnum GlobalOrLocal { get { return mGlobalOrLocal; } set { mGlobalOrLocal = value; } }
 
 		protected IfcStructuralActivity() : base() { }
-		protected IfcStructuralActivity(DatabaseIfc db, IfcStructuralActivity a, DuplicateOptions options) : base(db, a, options) { mAppliedLoad = db.Factory.Duplicate(a.mAppliedLoad, options); mGlobalOrLocal = a.mGlobalOrLocal; }
+		protected IfcStructuralActivity(DatabaseIfc db, IfcStructuralActivity a, DuplicateOptions options) : base(db, a, options)
+		{
+			mAppliedLoad = db.Factory.Duplicate(a.mAppliedLoad, options);
+			mGlobalOrLocal = a.mGlobalOrLocal;
+			db.Factory.Duplicate(a.mAssignedToStructuralItem, new DuplicateOptions(options) { DuplicateDownstream = false });
+		}
 		protected IfcStructuralActivity(IfcStructuralLoadGroup group, IfcStructuralItem item, IfcStructuralLoad load, bool global) : base(group.Database)
 		{
 			mAppliedLoad = load;
@@ -924,6 +937,8 @@ namespace ZenviNia.Ifc
 		{
 			mRelatingElement = db.Factory.Duplicate(r.mRelatingElement, options);
 			mRelatedStructuralActivity = db.Factory.Duplicate(r.mRelatedStructuralActivity, options);
+			if (mRelatedStructuralActivity != null)
+				mRelatedStructuralActivity.mAssignedToStructuralItem = this;
 		}
 		public IfcRelConnectsStructuralActivity(IfcProduct element, IfcStructuralActivity activity) : base(element.Database) { mRelatingElement = element; mRelatedStructuralActivity = activity; activity.mAssignedToStructuralItem = this; }
 

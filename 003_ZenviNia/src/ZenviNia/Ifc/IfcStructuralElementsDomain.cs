@@ -90,7 +90,7 @@ namespace ZenviNia.Ifc
 		public IfcPileTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcPile() : base() { }
-		internal IfcPile(DatabaseIfc db, IfcPile e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcPile(DatabaseIfc db, IfcPile e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; mConstructionType = e.mConstructionType; }
 		public IfcPile(DatabaseIfc db) : base(db) { }
 		public IfcPile(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
@@ -150,7 +150,7 @@ namespace ZenviNia.Ifc
 	{
 		protected IfcReinforcingElement() : base() { }
 		protected IfcReinforcingElement(DatabaseIfc db) : base(db) { }
-		protected IfcReinforcingElement(DatabaseIfc db, IfcReinforcingElement e, DuplicateOptions options) : base(db, e, options) { }
+		protected IfcReinforcingElement(DatabaseIfc db, IfcReinforcingElement e, DuplicateOptions options) : base(db, e, options) { mSteelGrade = e.mSteelGrade; }
 		protected IfcReinforcingElement(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		internal string mSteelGrade = "";
 		public string SteelGrade { get { return mSteelGrade; } set { mSteelGrade = value ?? ""; } }
@@ -181,7 +181,10 @@ namespace ZenviNia.Ifc
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBar() : base() { }
-		internal IfcReinforcingBar(DatabaseIfc db, IfcReinforcingBar e, DuplicateOptions options) : base(db, e, options) { mPredefinedType = e.mPredefinedType; }
+		internal IfcReinforcingBar(DatabaseIfc db, IfcReinforcingBar e, DuplicateOptions options) : base(db, e, options)
+		{
+			mPredefinedType = e.mPredefinedType; mNominalDiameter = e.mNominalDiameter; mCrossSectionArea = e.mCrossSectionArea; mBarLength = e.mBarLength; mBarRole = e.mBarRole; mBarSurface = e.mBarSurface; mBarSurfaceSet = e.mBarSurfaceSet;
+		}
 		public IfcReinforcingBar(DatabaseIfc db) : base(db) { }
 		public IfcReinforcingBar(IfcObjectDefinition host, IfcObjectPlacement placement, IfcProductDefinitionShape representation) : base(host, placement, representation) { }
 		/// <summary>
@@ -269,7 +272,10 @@ namespace ZenviNia.Ifc
 		public IfcReinforcingBarTypeEnum PredefinedType { get { return mPredefinedType; } set { mPredefinedType = value; } }
 
 		internal IfcReinforcingBarType() : base() { }
-		internal IfcReinforcingBarType(DatabaseIfc db, IfcReinforcingBarType t, DuplicateOptions options) : base(db, t, options) { mPredefinedType = t.mPredefinedType; }
+		internal IfcReinforcingBarType(DatabaseIfc db, IfcReinforcingBarType t, DuplicateOptions options) : base(db, t, options)
+		{
+			mPredefinedType = t.mPredefinedType; mNominalDiameter = t.mNominalDiameter; mCrossSectionArea = t.mCrossSectionArea; mBarLength = t.mBarLength; mBarSurface = t.mBarSurface; mBarSurfaceSet = t.mBarSurfaceSet; mBendingShapeCode = t.mBendingShapeCode;
+		}
 		public IfcReinforcingBarType(DatabaseIfc db, string name, IfcReinforcingBarTypeEnum predefinedType) : base(db) { Name = name; mPredefinedType = predefinedType; }
 
 		internal double mNominalDiameter = double.NaN, mCrossSectionArea = double.NaN, mBarLength = double.NaN;
