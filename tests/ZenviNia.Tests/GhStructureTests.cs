@@ -122,7 +122,9 @@ namespace ZenviNia.Tests
 			new IfcMaterialProperties("Pset_MaterialCommon", new[] { new IfcPropertySingleValue(db, "MassDensity", new IfcReal(2400)) }, concrete);
 			M<IfcWallType>().MaterialSelect = new IfcMaterialLayerSet(new IfcMaterialLayer(concrete, 0.2, "Core"), "Wall");
 			M<IfcColumnType>().MaterialSelect = new IfcMaterialProfileSet("Base", new IfcMaterialProfile("P", concrete, solid.SweptArea)) { mTaperEnd = new IfcMaterialProfileSet("Top", new IfcMaterialProfile("P", concrete, solid.SweptArea)) };
-			M<IfcDoorType>().HasPropertySets.Add(new IfcDoorLiningProperties(db) { LiningDepth = 0.1, mShapeAspectStyle = new IfcShapeAspect(wall.Representation.Representations[0]) { PartOfProductDefinitionShape = wall.Representation } });
+			IfcShapeAspect aspect = new IfcShapeAspect(wall.Representation.Representations[0]) { PartOfProductDefinitionShape = wall.Representation };
+			M<IfcDoorType>().HasPropertySets.AddRange(new IfcPreDefinedPropertySet[] { new IfcDoorLiningProperties(db) { LiningDepth = 0.1, mShapeAspectStyle = aspect }, new IfcDoorPanelProperties(db) { mShapeAspectStyle = aspect } });
+			M<IfcWindowType>().HasPropertySets.AddRange(new IfcPreDefinedPropertySet[] { new IfcWindowLiningProperties(db) { mShapeAspectStyle = aspect }, new IfcWindowPanelProperties(db) { mShapeAspectStyle = aspect } });
 			wall.setRelatingType(M<IfcWallType>());
 			new IfcRelAssociatesClassification(new IfcClassification(db, "Uniclass"), new IfcPropertySet(wall, "Pset_WallCommon", new IfcPropertySingleValue(db, "LoadBearing", new IfcBoolean(true))));
 			IfcProjectedCRS crs = new IfcProjectedCRS(db, "EPSG:3857");

@@ -72,7 +72,7 @@ namespace ZenviNia.Ifc
 			if (finish != DateTime.MinValue)
 				mFinishTime = IfcDateTime.CreateDateTimeSelect(db, finish, lines);
 		}
-		private static IfcDateTimeSelect duplicate(DatabaseIfc db, IfcDateTimeSelect d, DuplicateOptions options)
+		internal static IfcDateTimeSelect duplicate(DatabaseIfc db, IfcDateTimeSelect d, DuplicateOptions options)
 		{
 			return d is BaseClassIfc entity ? db.Factory.Duplicate(entity, options) as IfcDateTimeSelect : d;
 		}
@@ -199,8 +199,9 @@ namespace ZenviNia.Ifc
 		internal IfcScheduleTimeControl() : base() { }
 		internal IfcScheduleTimeControl(DatabaseIfc db, IfcScheduleTimeControl c, DuplicateOptions options) : base(db, c, options)
 		{
-			mActualStart = c.mActualStart; mEarlyStart = c.mEarlyStart; mLateStart = c.mLateStart; mScheduleStart = c.mScheduleStart;
-			mActualFinish = c.mActualFinish; mEarlyFinish = c.mEarlyFinish; mLateFinish = c.mLateFinish; mScheduleFinish = c.mScheduleFinish; mStatusTime = c.mStatusTime;
+			Func<IfcDateTimeSelect, IfcDateTimeSelect> date = d => IfcWorkControl.duplicate(db, d, options);
+			mActualStart = date(c.mActualStart); mEarlyStart = date(c.mEarlyStart); mLateStart = date(c.mLateStart); mScheduleStart = date(c.mScheduleStart);
+			mActualFinish = date(c.mActualFinish); mEarlyFinish = date(c.mEarlyFinish); mLateFinish = date(c.mLateFinish); mScheduleFinish = date(c.mScheduleFinish); mStatusTime = date(c.mStatusTime);
 			mScheduleDuration = c.mScheduleDuration; mActualDuration = c.mActualDuration; mRemainingTime = c.mRemainingTime; mFreeFloat = c.mFreeFloat; mTotalFloat = c.mTotalFloat;
 			mStartFloat = c.mStartFloat; mFinishFloat = c.mFinishFloat; mCompletion = c.mCompletion; mIsCritical = c.mIsCritical;
 		}
@@ -386,7 +387,7 @@ namespace ZenviNia.Ifc
 		public string Status { get { return mStatus; } set { mStatus = value ?? ""; } }
 
 		internal IfcCostSchedule() : base() { }
-		internal IfcCostSchedule(DatabaseIfc db, IfcCostSchedule s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mStatus = s.mStatus; mSubmittedOn = s.mSubmittedOn; mUpdateDate = s.mUpdateDate; }
+		internal IfcCostSchedule(DatabaseIfc db, IfcCostSchedule s, DuplicateOptions options) : base(db, s, options) { mPredefinedType = s.mPredefinedType; mStatus = s.mStatus; mSubmittedOn = IfcWorkControl.duplicate(db, s.mSubmittedOn, options); mUpdateDate = IfcWorkControl.duplicate(db, s.mUpdateDate, options); }
 		/// <summary>
 		/// A cost schedule declared in the project; a submission time of DateTime.MinValue is unset.
 		/// </summary>
