@@ -372,11 +372,13 @@ namespace ZenviNia.Tests
 			string path = TestModel.Write("size.ifc"), output = "";
 			StringWriter writer = new StringWriter();
 			TextWriter console = Console.Out;
-			Console.SetOut(TextWriter.Synchronized(writer));
+			TextWriter synced = TextWriter.Synchronized(writer);
+			Console.SetOut(synced);
 			try
 			{
 				Run("prireVikFileSizeSummary", path);
-				Assert.True(SpinWait.SpinUntil(() => (output = writer.ToString()).Contains("Level 1"), 20000));
+				// The task writes on while the text is read: read it under the writer's own lock.
+				Assert.True(SpinWait.SpinUntil(() => { lock (synced) return (output = writer.ToString()).Contains("Level 1"); }, 20000));
 			}
 			finally { Console.SetOut(console); }
 			Assert.Contains(path + " " + (new FileInfo(path).Length / 1024.0).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " kB", output);
