@@ -1,5 +1,5 @@
 // Does what Rhino does at start and at its command line, over the Rhino stand-in:
-// loads ZenviNia.dll as a plug-in, runs one command with the given answers, lists the document.
+// loads ZenviNia.dll as a plug-in, opens its document, runs one command with the given answers, lists the document.
 // Usage: RhinoHost.exe <CommandEnglishName> [answer ...]
 using System;
 using System.IO;
@@ -15,7 +15,6 @@ namespace ZenviNia.Examples
 	{
 		static int Main(string[] args)
 		{
-			RhinoDoc doc = RhinoDoc.ActiveDoc;
 			string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZenviNia.dll");
 			Type[] types;
 			try { types = Assembly.LoadFrom(path).GetTypes(); }
@@ -25,6 +24,7 @@ namespace ZenviNia.Examples
 			Guid id;
 			LoadPlugInResult load = PlugIn.LoadPlugIn(path, out id);
 			Console.WriteLine("LoadPlugIn: " + load + " (" + id + ")");
+			RhinoDoc doc = RhinoDoc.Create(null);
 			if (args.Length == 0)
 				return load == LoadPlugInResult.Success ? 0 : 1;
 

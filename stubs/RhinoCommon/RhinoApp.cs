@@ -68,6 +68,6 @@ namespace Rhino
 	}
 	public class DocumentOpenEventArgs : DocumentEventArgs
 	{
-		DocumentOpenEventArgs() : base(null) { }
+		internal DocumentOpenEventArgs(RhinoDoc doc) : base(doc) { }
 	}
 }

@@ -31,8 +31,14 @@ namespace Rhino
 		public static RhinoDoc ActiveDoc => s_active ?? (s_active = new RhinoDoc());
 		public static RhinoDoc FromRuntimeSerialNumber(uint serialNumber) { return s_docs.Find(d => d.RuntimeSerialNumber == serialNumber); }
 		public static event EventHandler<DocumentEventArgs> DocumentPropertiesChanged;
-		// No document is ever opened here, so this is never raised.
-		public static event EventHandler<DocumentOpenEventArgs> EndOpenDocument { add { } remove { } }
+		public static event EventHandler<DocumentOpenEventArgs> EndOpenDocument;
+		// Opens a new document as the active one, as Rhino does at start after loading its plug-ins; no template is read here.
+		public static RhinoDoc Create(string modelTemplateFileName)
+		{
+			s_active = new RhinoDoc();
+			EndOpenDocument?.Invoke(null, new DocumentOpenEventArgs(s_active));
+			return s_active;
+		}
 		internal static void RaiseDocumentPropertiesChanged(RhinoDoc doc) { DocumentPropertiesChanged?.Invoke(null, new DocumentEventArgs(doc)); }
 
 		public uint RuntimeSerialNumber { get; }

@@ -16,12 +16,13 @@ namespace ZenviNia.Tests
 	public class RhinoPlugInTests
 	{
 		/// <summary>Every test begins behind the date check of GGRhinoUtil.init through the tests' own call,
-		/// so the plug-in loads (once) and its commands are offered.</summary>
+		/// so the plug-in loads (once) and its commands are offered; then the host opens its document, as Rhino does.</summary>
 		public RhinoPlugInTests()
 		{
 			ay.SetDateForTest(DateTime.Today);
 			Guid id;
 			PlugIn.LoadPlugIn(typeof(GGRhinoUtil).Assembly.Location, out id);
+			RhinoDoc.Create(null);
 		}
 		static void Licensed(bool valid) { FileValidator.Validator.SetStatusForTest(valid ? FileValidator.VALIDATE.VALID : FileValidator.VALIDATE.NOTLICENSED); }
 		static bool Run(params string[] words) { return Script("-_", words); }
@@ -445,8 +446,7 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void FilterBoundingBoxKeepsWhatLiesInTheBox()
 		{
-			// The box is drawn in a millimetre document, the model is in metres (a wall 5 m long).
-			RhinoDoc.ActiveDoc.ModelUnitSystem = UnitSystem.Millimeters;
+			// The box is drawn in the millimetre document the host opened, the model is in metres (a wall 5 m long).
 			string inside = TestModel.PathOf("boxed.ifc"), outside = TestModel.PathOf("unboxed.ifc");
 			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10000,-10000,-10000", "10000,10000,10000", inside);
 			Run("prireVikFilterBoundingBox", TwoWalls("box.ifc"), "-10,-10,-10", "10,10,10", outside);
