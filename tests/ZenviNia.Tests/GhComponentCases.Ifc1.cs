@@ -83,16 +83,17 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
 			Inputs("ggCreateIFCBeamSS2", new ResultOf("ggCreateIFCExtrudedArea"), "Beam B2", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.MaterialSelect == Ifc1In(c, "Material")),
-			Inputs("ggCreateIFCBeamStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCBeamStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), null, null, null, "Beam B3")
+				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.Name == (string)Ifc1In(c, "Name")),
 			Inputs("ggCreateIFCBeamStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCBeamType", null, new object[] { new ResultOf("ggCreateIFCMaterialProfileSet"), new ResultOf("ggCreateIFCRepresentationMap") }, null, "Beam type", null, null, "Glulam")
 				.Then(c => c.Params.Output[0].VolatileData.AllData(true).Cast<GH_IFCBeamType>().Count(t => ((IfcBeamType)t.Value).ElementType == (string)Ifc1In(c, "Element Type")) == 2),
 			Inputs("ggCreateIFCBoltXY", Plane.WorldXY, new object[] { Point3d.Origin, new Point3d(0.1, 0, 0) }, new ResultOf("ggCreateIFCBoltProperty"), new ResultOf("ggCreateIFCBeam"))
 				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastener f && f.ConnectedFrom.Any(r => r.RelatingElement == Ifc1In(c, "Element"))),
 			Inputs("ggCreateIFCBooleanUnion", new object[] { new object[] { new ResultOf("ggCreateIFCExtrudedArea"), new ResultOf("ggCreateIFCCsgSolid") } }),
-			Inputs("ggCreateIFCBridge", null, s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"), (Func<object>)(() => new GH_IFCLocalPlacement(new IfcLocalPlacement(ZenviNia.GH.belvaFenPriority.Instance.Database.Factory.XYPlanePlacement))))
+			Inputs("ggCreateIFCBridge", new ResultOf("ggCreateIFCSite"), s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"), (Func<object>)(() => new GH_IFCLocalPlacement(new IfcLocalPlacement(ZenviNia.GH.belvaFenPriority.Instance.Database.Factory.XYPlanePlacement))))
 				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")
-					&& b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
+					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host") && b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBridge_OBSOLETE", null, s_ifc1GlobalId, "River bridge", "Over the river")
 				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")),
 			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
@@ -106,9 +107,10 @@ namespace ZenviNia.Tests
 				.Then(c => GhHarness.Out(c, 0) is IfcBuiltSystem s && s.ObjectType == (string)Ifc1In(c, "ObjectType")),
 			Inputs("ggCreateIFCCableCarrierSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
 			Inputs("ggCreateIFCCableSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
+			Inputs("ggCreateIFCCircleHollowProfileDef", "CHS", 0.3, 0.01).Then(c => c.Params.Input[1].Name == "Diameter" && GhHarness.Out(c, 0) is IfcCircleHollowProfileDef p && p.Radius == 0.15 && p.WallThickness == 0.01),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
 			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType"))
-				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType")),
+				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType") && Equals(col.getHost(), Ifc1In(c, "Host"))),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType")),
 			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Ifc1Segment(0), Ifc1Segment(10) } }),
 			Inputs("ggCreateIFCCostValue", "Labour", "Night work", null, null, null, null, "NetVolume", "Concrete volume")

@@ -31,7 +31,7 @@ namespace ZenviNia.Tests
 		static bool Ifc3SiteLands(GH_Component c) { return GhHarness.Out(c, 0) is IfcSite s && Equals(s.RefElevation, Ifc3In(c, "Elevation")) && Equals(s.RefLatitude?.Angle(), Ifc3In(c, "Latitude")); }
 		static readonly Case[] s_ifc3 = {
 			Inputs("ggCreateIFCMember", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => (GhHarness.Out(c, 0) as IfcMember)?.Representation != null),
-			Inputs("ggCreateIFCMemberStandardCase", typeof(IfcBuildingStorey), null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCMemberStandardCase", typeof(IfcBuildingStorey), null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Host"))),
 			Inputs("ggCreateIFCMemberStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCMemberType", null, typeof(IfcMaterialProfileSet), "Member", "Roof member", "Brace").Then(c => GhHarness.Out(c, 0) is IfcMemberType t && t.Name == "Member" && t.Description == "Roof member"),
 			Inputs("ggCreateIFCNormalisedRatioMeasure", 0.5),

@@ -42,6 +42,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitColumnSS_OBSOLETE", null, new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))).Then(c => GhHarness.Out(c, 0) is IfcColumn column && column.IsTypedBy.RelatingType == Labelled(c.Params.Input, "Column Type")),
 			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
 			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitFoundation", new ResultOf("ggCreateRevitFoundationType"), null, null, null, new ResultOf("ggCreateRevitTypeAttributes")).Then(c => Labelled(c.Params.Input, "FootingType") is IfcTypeProduct type && type.HasPropertySets.Any(p => p.Name == "PSet_DocumentationRevit")),
 			Inputs("GH_RvtCircProfile", null, 0.3).Then(c => c.Params.Input[1].Name == "Diameter" && GhHarness.Out(c, 0) is IfcCircleProfileDef p && p.Radius == 0.15),
 			Inputs("ggCreateRevitProfileTaperDef", new ResultOf("GH_RvtRectProfile"), new ResultOf("GH_RvtIProfileDef")),
 			Inputs("ggCreateRevitFraming", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),

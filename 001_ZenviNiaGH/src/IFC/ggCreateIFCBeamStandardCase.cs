@@ -29,7 +29,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddIntegerParameter("CardinalPoint", "C", "CardinalPoint : " + ggGHBasic.ListPaths(names), GH_ParamAccess.item, 5);
             ggGHBasic.AddNamedValues(pManager[4] as Param_Integer, names);
             pManager.AddPlaneParameter("Offset", "S", "Positional Offset added to the placement defined by Apex, Top & RefDirection", GH_ParamAccess.list);
-            pManager.AddTextParameter("Tag", "T", "Tag", GH_ParamAccess.item);
+            pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
             pManager.AddTextParameter("Description", "D", "Description", GH_ParamAccess.item);
             IGH_Param param_Vector3 = pManager[3];
             IGH_Param param_Plane5 = pManager[5];

@@ -25,14 +25,13 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int iIndName = pManager.AddTextParameter("Name", "Name", "Profile Name", GH_ParamAccess.item);
-            // The value is halved before use, so this input acts as a diameter: 200 gives a radius
-            // of 100.
-            int iIndRad = pManager.AddNumberParameter("Radius", "Radius", "Radius", GH_ParamAccess.item);
+            // The value is halved before use: a diameter of 200 gives a radius of 100.
+            int iIndRad = pManager.AddNumberParameter("Diameter", "Diameter", "Diameter", GH_ParamAccess.item);
 
             pManager.AddNumberParameter("Thickness", "Thickness", "Thickness", GH_ParamAccess.item, 0);
             pManager.AddBooleanParameter("IsParameter", "IsParameter", "isParameter", GH_ParamAccess.item, true);
             pManager.AddPlaneParameter("Plane", "Plane", "Plane", GH_ParamAccess.item);
-            // Only Radius is required; without it nothing is produced.
+            // Only Diameter is required; without it nothing is produced.
             pManager[0].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)

@@ -103,7 +103,7 @@ namespace ZenviNia.GH.IFC
                     if (DA.GetData(5, ref radius))
                     {
                         // Values closer than eps count as equal.
-                        if (Math.Abs(endHeight - radius) < eps)
+                        if (Math.Abs(endHeight - startHeight) < eps)
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Height at end of segment must differ from Height at beginning if not constant gradient " + endHeight + " " + startHeight);
                             return;

@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter("_curve", "_curve", "Curve defining geometry", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "Host product containing the member", GH_ParamAccess.item);
             pManager.AddGenericParameter("IfcMemberType", "IfcMemberType", "IfcMemberType", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining geometry. Only to be used with \"Longitudinal\" MemberType", GH_ParamAccess.item);
             pManager.AddVectorParameter("NormalArcVector", "NormalArcVector", "Normal direction to beam when curve is an arc.  Only to be used with \"Longitudinal\" MemberType", GH_ParamAccess.item);

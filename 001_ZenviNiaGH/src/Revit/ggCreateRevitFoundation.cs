@@ -66,6 +66,8 @@ namespace ZenviNia.GH.Revit
                 }
                 GH_ElementAttributes geleA = null;
                 DA.GetData(6, ref geleA);
+                GH_TypeAttributes ghTA = null;
+                DA.GetData(4, ref ghTA);
                 Line loc = Line.Unset;
                 if (!DA.GetData(2, ref loc))
                 {
@@ -102,6 +104,8 @@ namespace ZenviNia.GH.Revit
                 // instance.
                 if (null != geleA)
                     geleA.Value.applyAttributes(fdn);
+                if (null != ghTA)
+                    ghTA.Value.applyAttributes((IfcFootingType)ght.Value);
             }
             catch (Exception ex)
             {
