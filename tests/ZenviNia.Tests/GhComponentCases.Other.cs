@@ -37,7 +37,7 @@ namespace ZenviNia.Tests
 		}
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
-			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), new ResultOf("ggCreateIFCMaterial")).Then(c => GhHarness.Out(c, 0) is IfcColumnType type && ((IfcMaterialProfileSet)type.MaterialSelect).MaterialProfiles.Single().Material == Labelled(c.Params.Input, "Material")),
 			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3)), null, null, null, null, new ResultOf("ggCreateRevitTypeAttributes")).Then(c => Labelled(c.Params.Input, "Type") is IfcTypeProduct type && type.HasPropertySets.Any(p => p.Name == "PSet_DocumentationRevit")),
 			Inputs("ggCreateRevitColumnSS_OBSOLETE", null, new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))).Then(c => GhHarness.Out(c, 0) is IfcColumn column && column.IsTypedBy.RelatingType == Labelled(c.Params.Input, "Column Type")),
 			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
@@ -51,7 +51,9 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitWall_OBSOLETE", null, 3.0, false, Axis(0), 10.0).Then(c => Math.Abs(Vector3d.VectorAngle(Top(GhHarness.Out(c, 0)).ZAxis, Vector3d.ZAxis) - Math.PI / 18) < 1e-9),
 			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer)),
 			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
+			Inputs("ggCreateRevitRoof", new ResultOf("ggCreateRevitRoofType")),
 			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),
+			Inputs("ggCreateRevitWallType", "Wall", new ResultOf("ggCreateIFCMaterialLayer")).Then(c => GhHarness.Out(c, 0) is IfcWallType type && ((IfcMaterialLayerSet)type.MaterialSelect).MaterialLayers.Single() == Labelled(c.Params.Input, "Material Layers")),
 			Inputs("ggCreateRevitArchGenericModel", (int)RevitArchGenericModelCategories.Furniture, null, Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateRevitArchGenericModelSS", null, null, Brep.CreateFromBox(UnitBox()), "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M"),
 			Inputs("ggCreateRevitArchAdaptiveComponentFamily", null, "Family", null, "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M" && type.Description == "D"),

@@ -80,11 +80,11 @@ namespace ZenviNia.Tests
 		}
 
 		/// <summary>Each entity of a STEP file, each reference replaced by the class and a hash of what it refers to, sorted; the
-		/// elements of a containment, written as bare numbers after its hidden separator (README), are only counted.</summary>
+		/// elements of a containment, the first written onto its hidden separator (README), are only counted.</summary>
 		static List<string> Entities(string path)
 		{
 			Dictionary<string, string> lines = File.ReadLines(path).Select(l => Regex.Match(l, @"^(#\d+)\s*=\s*(.*);$")).Where(m => m.Success).ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value), done = new Dictionary<string, string>();
-			string of(string id) => done.TryGetValue(id, out string s) ? s : done[id] = Regex.Replace(lines[id], @"'(?:[^']|'')*'|#\d+|(?<=')\d[\d,]*(?=\))",
+			string of(string id) => done.TryGetValue(id, out string s) ? s : done[id] = Regex.Replace(lines[id], @"'(?:[^']|'')*'|#\d+|(?<=')\d[\d,#]*(?=\))",
 				m => m.Value[0] == '#' ? lines[m.Value].Split('(')[0] + of(m.Value).GetHashCode().ToString("x") : m.Value[0] == '\'' ? m.Value : m.Value.Split(',').Length.ToString());
 			return lines.Keys.Select(of).OrderBy(x => x).ToList();
 		}

@@ -237,6 +237,17 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void StoreyWritesEachElementItContainsAsALink()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			IfcBuildingStorey storey = new IfcBuildingStorey(new IfcBuilding(db, "Building"), "Level 1", 0);
+			IfcBuildingElementProxy first = new IfcBuildingElementProxy(db), second = new IfcBuildingElementProxy(db);
+			IfcRelContainedInSpatialStructure contained = new IfcRelContainedInSpatialStructure(new IfcProduct[] { second, first }, storey);
+			// the first id follows the hidden separator that opens the list
+			Assert.EndsWith(first.StepId + ",#" + second.StepId + "),#" + storey.StepId + ");", contained.StringSTEP(db.Release));
+		}
+
+		[Fact]
 		public void LandXmlUnitsAndBasePointSetTheProject()
 		{
 			XmlDocument doc = new XmlDocument();

@@ -25,12 +25,36 @@ namespace ZenviNia.GH.Revit
         /// their own wrapper type.
         /// </summary>
         internal GH_RvtMaterial(GH_IFCMaterial ifc) : this((IfcMaterial)ifc.Value) { }
+        /// <summary>
+        /// An IFC material (as the IFC Material component gives it, or the IfcMaterial itself) is
+        /// taken as the Revit material it wraps.
+        /// </summary>
+        public override bool CastFrom(object source)
+        {
+            IfcMaterial material = (source as GH_IFCMaterial)?.Value as IfcMaterial ?? source as IfcMaterial;
+            if (material == null)
+                return false;
+            Value = material;
+            return true;
+        }
     }
     public class GH_RvtMaterialLayer : GH_IFCMaterialLayer
     {
         public GH_RvtMaterialLayer() : base() { }
         internal GH_RvtMaterialLayer(IfcMaterialLayer ife) : base(ife) { }
         internal GH_RvtMaterialLayer(GH_RvtMaterialLayer ifc) : this((IfcMaterialLayer)ifc.Value) { }
+        /// <summary>
+        /// An IFC material layer (as the IFC Material Layer component gives it, or the
+        /// IfcMaterialLayer itself) is taken as the Revit material layer it wraps.
+        /// </summary>
+        public override bool CastFrom(object source)
+        {
+            IfcMaterialLayer layer = (source as GH_IFCMaterialLayer)?.Value as IfcMaterialLayer ?? source as IfcMaterialLayer;
+            if (layer == null)
+                return false;
+            Value = layer;
+            return true;
+        }
     }
     public class GH_RvtElement : GH_IFCElement
     {

@@ -212,7 +212,7 @@ namespace ZenviNia.Ifc
                 return "";
             // Related ids are sorted ascending, so the same model always writes the same line.
             // RelatingStructure must be set whenever there are elements.
-            return base.BuildStringSTEP(release) + StringTable.DecodeString(88967) + string.Join(",", mRelatedElements.OrderBy(x => x.StepId).Select(x =>x.StepId.ToString())) + "),#" + mRelatingStructure.StepId.ToString();
+            return base.BuildStringSTEP(release) + StringTable.DecodeString(88967) + string.Join(",#", mRelatedElements.OrderBy(x => x.StepId).Select(x =>x.StepId.ToString())) + "),#" + mRelatingStructure.StepId.ToString();
         }
         internal override void ParseStep(string str, ref int pos, ReleaseVersion schema, int rev, ConcurrentDictionary<int, BaseClassIfc> d)
         {
