@@ -82,6 +82,8 @@ namespace ZenviNia.Tests
 			IfcAlignmentVertical vertical = (IfcAlignmentVertical)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalCurveSegments(), new GH_IFCAlignmentHorizontal(horizontal), "V", null, null, null, profile, 0.001, 0.05), 0);
 			IfcAlignment alignment = (IfcAlignment)GhHarness.Out(GhHarness.Solve(new ggCreateIFCIfcAlignment(), new GH_IFCProject(project), "Axis", null, null, null, null, new GH_IFCAlignmentHorizontal(horizontal), new GH_IFCAlignmentVertical(vertical)), 0);
 			Assert.Equal(new object[] { alignment, alignment, 190.0 }, new object[] { horizontal.Nests.RelatingObject, vertical.Nests.RelatingObject, alignment.Align() });
+			IfcGradientCurve gradient = (IfcGradientCurve)alignment.Representation.Representations[0].Items[0];
+			Assert.Equal("CONTSAMEGRADIENT CONTSAMEGRADIENT CONTSAMEGRADIENT DISCONTINUOUS / CONTINUOUS DISCONTINUOUS", string.Join(" ", ((IfcCompositeCurve)gradient.BaseCurve).Segments.Select(x => x.Transition)) + " / " + string.Join(" ", gradient.Segments.Select(x => x.Transition))); // the profile's kink
 			string path = TestModel.PathOf("alignment-gh.ifc");
 			Assert.True(db.WriteFile(path));
 			DatabaseIfc read = new DatabaseIfc(path);
@@ -89,6 +91,39 @@ namespace ZenviNia.Tests
 			IfcAlignment back = read.OfType<IfcAlignment>().Single();
 			Assert.Equal("LINE CIRCULARARC CLOTHOID LINE", string.Join(" ", back.Extract<IfcAlignmentHorizontal>().Single().HorizontalSegments.Select(x => x.PredefinedType)));
 			Assert.Equal(new[] { "0 120 10 0.01", "120 70 11.2 -0.01" }, back.Extract<IfcAlignmentVertical>().Single().VerticalSegments.Select(x => string.Join(" ", new[] { x.StartDistAlong, x.HorizontalLength, x.StartHeight, x.StartGradient }.Select(v => Math.Round(v, 9)))));
+		}
+		[Fact]
+		public void PointByDistanceExpressionLiesOnTheLayoutOfAnAlignmentWithCantAndOfOneReadFromAFile()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcAlignmentHorizontal horizontal = new IfcAlignmentHorizontal(db);
+			new IfcAlignmentSegment(horizontal, new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 0, 0), 0, 0, 0, 40, IfcAlignmentHorizontalSegmentTypeEnum.LINE));
+			new IfcAlignmentSegment(horizontal, new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(db, 40, 0), 0, 100, 100, 60, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC));
+			IfcAlignmentVertical vertical = new IfcAlignmentVertical(db);
+			new IfcAlignmentSegment(vertical, new IfcAlignmentVerticalSegment(db, 0, 100, 0, 0.01));
+			IfcAlignmentCant cant = new IfcAlignmentCant(db, 1.5);
+			new IfcAlignmentSegment(cant, new IfcAlignmentCantSegment(db, 0, 100, 0.05, -0.05));
+			Func<object, ggCreateIFCPointByDistanceExpression> at50 = layout => GhHarness.Solve(new ggCreateIFCPointByDistanceExpression(), layout, 50.0);
+			ggCreateIFCPointByDistanceExpression unnested = at50(new GH_IFCAlignmentHorizontal(horizontal));
+			Assert.Equal(new object[] { null, 0, 1 }, new object[] { GhHarness.Out(unnested, 0), GhHarness.Errors(unnested).Length, unnested.RuntimeMessages(Grasshopper.Kernel.GH_RuntimeMessageLevel.Warning).Count() });
+			GhHarness.Solve(new ggCreateIFCIfcAlignment(), new GH_IFCSite(new IfcSite(new IfcProject(db, "P"), "S")), "Axis", null, null, null, null, new GH_IFCAlignmentHorizontal(horizontal), new GH_IFCAlignmentVertical(vertical), new GH_IFCAlignmentCant(cant));
+			IfcPointByDistanceExpression onHorizontal = (IfcPointByDistanceExpression)GhHarness.Out(at50(new GH_IFCAlignmentHorizontal(horizontal)), 0);
+			Assert.True(onHorizontal.Location.DistanceTo(horizontal.PlaneAt(50, db.Tolerance).Origin) < 1e-3);
+			Assert.True(((IfcPointByDistanceExpression)GhHarness.Out(at50(new GH_IFCAlignmentVertical(vertical)), 0)).Location.DistanceTo(vertical.PlaneAt(50, db.Tolerance).Origin) < 0.01);
+
+			// read from a file: layouts without an axis, the horizontal drawn as a polyline with a kink
+			DatabaseIfc file = new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2);
+			IfcAlignment drawn = new IfcAlignment(new IfcSite(new IfcProject(file, "P"), "S"));
+			new IfcAlignmentSegment(new IfcAlignmentHorizontal(drawn), new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(file, 0, 0), 0, 0, 0, 40, IfcAlignmentHorizontalSegmentTypeEnum.LINE));
+			new IfcAlignmentSegment(drawn.Extract<IfcAlignmentHorizontal>()[0], new IfcAlignmentHorizontalSegment(new IfcCartesianPoint(file, 40, 0), Math.PI / 2, 0, 0, 30, IfcAlignmentHorizontalSegmentTypeEnum.LINE));
+			new IfcAlignmentSegment(new IfcAlignmentVertical(drawn), new IfcAlignmentVerticalSegment(file, 0, 70, 0, 0));
+			string path = TestModel.PathOf("alignment-layouts.ifc");
+			Assert.True(file.WriteFile(path));
+			IfcAlignment read = new DatabaseIfc(path).OfType<IfcAlignment>().Single();
+			IfcPointByDistanceExpression onRead = (IfcPointByDistanceExpression)GhHarness.Out(at50(new GH_IFCAlignmentHorizontal(read.Extract<IfcAlignmentHorizontal>()[0])), 0);
+			Assert.True(onRead.Location.DistanceTo(new Point3d(40, 10, 0)) < 1e-6);
+			Assert.Equal("CONTINUOUS DISCONTINUOUS", string.Join(" ", ((IfcCompositeCurve)onRead.BasisCurve).Segments.Select(x => x.Transition))); // the kink
 		}
 		[Fact]
 		public void BcfTopicDeconstructsWhileItsXmlOfHiddenNamesStopsCreateWriteAndRead()

@@ -34,6 +34,9 @@ namespace ZenviNia.GH.IFC
       curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentHorizontal).Value as IfcAlignmentHorizontal).LayoutCurve();
       else if (data1 is GH_IFCAlignmentVertical ghifcAlignmentVertical)
       curve = (((GH_Goo<BaseClassIfc>) ghifcAlignmentVertical).Value as IfcAlignmentVertical).LayoutCurve();
+      // With no curve the input is reported as a missing one is, and nothing is made.
+      if (curve == null)
+      {this.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input parameter " + Params.Input[0].NickName + " holds no curve"); return;}
       // Distance expressions on curves need IFC4X3_RC3 or later, so earlier releases get an error
       // naming the release in use.
       if (curve.Database.Release < ReleaseVersion.IFC4X3_RC3)

@@ -124,14 +124,24 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The curve computed for the layout: the axis curve of the alignment it is nested in (a
 		/// gradient curve for a vertical layout, the horizontal curve under it for a horizontal
-		/// one); null before the alignment's geometry is computed.
+		/// one; a cant curve is looked through to its base). An alignment with no axis yet (as one
+		/// read from a file) has it computed from its horizontal and vertical layouts; null without
+		/// an alignment or a horizontal layout.
 		/// </summary>
 		internal IfcCurve LayoutCurve()
 		{
 			IfcAlignment alignment = mNests == null ? null : mNests.RelatingObject as IfcAlignment;
-			if (alignment == null || alignment.Representation == null)
+			if (alignment == null)
 				return null;
-			IfcCurve curve = alignment.Representation.Representations.SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			if (alignment.Representation == null)
+			{
+				IfcCompositeCurve horizontal = alignment.Extract<IfcAlignmentHorizontal>().FirstOrDefault()?.ComputeHorizontalGeometry(alignment);
+				if (horizontal != null)
+					alignment.Extract<IfcAlignmentVertical>().FirstOrDefault()?.ComputeVerticalGeometry(alignment, horizontal);
+			}
+			IfcCurve curve = alignment.Representation?.Representations.SelectMany(x => x.Items).OfType<IfcCurve>().FirstOrDefault();
+			if (curve is IfcSegmentedReferenceCurve reference)
+				curve = reference.BaseCurve;
 			IfcGradientCurve gradient = curve as IfcGradientCurve;
 			if (this is IfcAlignmentVertical)
 				return gradient;
@@ -516,13 +526,14 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The curve segment of this segment: a line, an arc of a circle or a part of a clothoid,
 		/// placed at the start point along the start direction. The following segment is where it
-		/// ends; the segment's own length is used.
+		/// ends (keeping the gradient only where it starts in the direction this one ends); the
+		/// segment's own length is used.
 		/// </summary>
 		internal IfcCurveSegment GenerateCurveSegment(IfcAlignmentHorizontalSegment next)
 		{
 			DatabaseIfc db = mDatabase;
 			IfcAxis2Placement2D placement = new IfcAxis2Placement2D(db, new Point2d(mStartPoint.Location.X, mStartPoint.Location.Y), new Vector2d(Math.Cos(mStartDirection), Math.Sin(mStartDirection)));
-			IfcTransitionCode transition = next == null ? IfcTransitionCode.DISCONTINUOUS : IfcTransitionCode.CONTSAMEGRADIENT;
+			IfcTransitionCode transition = next == null ? IfcTransitionCode.DISCONTINUOUS : PlaneAtLength(mSegmentLength, db.Tolerance).XAxis.IsParallelTo(next.Plane().XAxis, db.ToleranceAngleRadians) == 1 ? IfcTransitionCode.CONTSAMEGRADIENT : IfcTransitionCode.CONTINUOUS;
 			IfcAxis2Placement2D origin = new IfcAxis2Placement2D(new IfcCartesianPoint(db, 0, 0));
 			double k0 = curvature(mStartRadiusOfCurvature), k1 = curvature(mEndRadiusOfCurvature);
 			if (mPredefinedType == IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC && k0 != 0)
@@ -627,6 +638,8 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The curve segment of this segment in the distance-height plane: a line along its
 		/// gradient, or an arc of the radius that turns its start gradient into its end gradient.
+		/// It keeps the gradient into the next segment only where that starts at the gradient this
+		/// one ends at.
 		/// </summary>
 		internal IfcCurveSegment generateCurveSegment(IfcAlignmentVerticalSegment next)
 		{
@@ -634,7 +647,8 @@ namespace ZenviNia.Ifc
 			Vector2d direction = new Vector2d(1, mStartGradient);
 			direction.Unitize();
 			IfcAxis2Placement2D placement = new IfcAxis2Placement2D(db, new Point2d(mStartDistAlong, mStartHeight), direction);
-			IfcTransitionCode transition = next == null ? IfcTransitionCode.DISCONTINUOUS : IfcTransitionCode.CONTSAMEGRADIENT;
+			double endGradient = mPredefinedType == IfcAlignmentVerticalSegmentTypeEnum.CONSTANTGRADIENT ? mStartGradient : mEndGradient;
+			IfcTransitionCode transition = next == null ? IfcTransitionCode.DISCONTINUOUS : Math.Abs(Math.Atan(endGradient) - Math.Atan(next.mStartGradient)) <= db.ToleranceAngleRadians ? IfcTransitionCode.CONTSAMEGRADIENT : IfcTransitionCode.CONTINUOUS;
 			double angle = Math.Atan(mEndGradient) - Math.Atan(mStartGradient);
 			if (mPredefinedType != IfcAlignmentVerticalSegmentTypeEnum.CONSTANTGRADIENT && Math.Abs(angle) > 1e-12)
 			{
