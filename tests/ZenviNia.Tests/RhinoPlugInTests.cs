@@ -476,11 +476,16 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void DetectStructureAnalysisAddsMembersForTheColumnAndBeamOnly()
 		{
-			string output = TestModel.PathOf("analysis.ifc");
-			Run("prireVikDetectStructureAnalysis", Elements("analysis-source.ifc"), output);
+			string source = Elements("analysis-source.ifc"), output = TestModel.PathOf("analysis.ifc");
+			// The column's body is mapped from a representation map, moved 2 along X.
+			File.WriteAllText(source, File.ReadAllText(source).Replace("(#25,'Body','SweptSolid',(#53))", "(#25,'Body','MappedRepresentation',(#55));\n#55= IFCMAPPEDITEM(#56,#58);\n" +
+				"#56= IFCREPRESENTATIONMAP(#2,#57);\n#57= IFCSHAPEREPRESENTATION(#25,'Body','SweptSolid',(#53));\n#58= IFCCARTESIANTRANSFORMATIONOPERATOR3D($,$,#59,$,$);\n#59= IFCCARTESIANPOINT((2.,0.,0.))"));
+			Run("prireVikDetectStructureAnalysis", source, output);
 			DatabaseIfc db = new DatabaseIfc(output);
 			Assert.Single(db.OfType<IfcStructuralAnalysisModel>());
 			Assert.Equal(new[] { "Beam", "Column" }, db.OfType<IfcStructuralCurveMember>().Select(x => x.Name).OrderBy(x => x));
+			IfcEdge column = db.OfType<IfcStructuralCurveMember>().Single(x => x.Name == "Column").Representation.Representations.Single().Items.OfType<IfcEdge>().Single();
+			Assert.Equal(new[] { new Point3d(2, 0, 0), new Point3d(2, 0, 3) }, new[] { column.EdgeStart.Location, column.EdgeEnd.Location });
 		}
 
 		static string LandXml()

@@ -710,9 +710,11 @@ namespace ZenviNia.Ifc
 				if (options.mFilter != null && !options.mFilter.Keeps(element))
 					continue;
 				IfcStructuralMember.StructuralAnalysisMemberVariables variables = element.GetStructuralModel(generate, null);
-				if (variables == null || !variables.LocalAxis.IsValid || variables.LocalAxis.Length < db.Tolerance)
+				Line axis = variables != null ? variables.LocalAxis : element.ReverseEngineerAxis();
+				if (variables == null && axis.IsValid && element.ObjectPlacement != null)
+					axis.Transform(element.ObjectPlacement.Transform());
+				if (!axis.IsValid || axis.Length < db.Tolerance)
 					continue;
-				Line axis = variables.LocalAxis;
 				axis.Transform(toShared);
 				IfcVertexPoint start = new IfcVertexPoint(new IfcCartesianPoint(db, axis.From)), end = new IfcVertexPoint(new IfcCartesianPoint(db, axis.To));
 				IfcStructuralCurveMember member = new IfcStructuralCurveMember(model, IfcStructuralCurveMemberTypeEnum.RIGID_JOINED_MEMBER, new IfcDirection(db, 0, 0, 1)) { Name = element.Name };
