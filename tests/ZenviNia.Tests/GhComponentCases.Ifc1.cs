@@ -94,8 +94,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCBridge", new ResultOf("ggCreateIFCSite"), s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"), (Func<object>)(() => new GH_IFCLocalPlacement(new IfcLocalPlacement(ZenviNia.GH.belvaFenPriority.Instance.Database.Factory.XYPlanePlacement))))
 				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")
 					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host") && b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
-			Inputs("ggCreateIFCBridge_OBSOLETE", null, s_ifc1GlobalId, "River bridge", "Over the river")
-				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")),
+			Inputs("ggCreateIFCBridge_OBSOLETE", null, s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"))
+				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId") && Ifc3Shapes(b, Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
 			Inputs("ggCreateIFCBuildingCommonPset", "A"),
 			Inputs("ggCreateIFCBuildingElementPartType", null, new ResultOf("ggCreateIFCRepresentationMap"), "Insulation board", s_ifc1GlobalId)
@@ -111,7 +111,8 @@ namespace ZenviNia.Tests
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
 			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType"))
 				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType") && Equals(col.getHost(), Ifc1In(c, "Host"))),
-			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType")),
+			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType"))
+				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && Equals(col.getHost(), Ifc1In(c, "Host"))),
 			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Ifc1Segment(0), Ifc1Segment(10) } }),
 			Inputs("ggCreateIFCCostValue", "Labour", "Night work", null, null, null, null, "NetVolume", "Concrete volume")
 				.Then(c => GhHarness.Out(c, 0) is IfcCostValue v && v.Category == (string)Ifc1In(c, "CategoryString") && v.Condition == (string)Ifc1In(c, "Condition") && v.Name == (string)Ifc1In(c, "BasisQuantityName") && v.Description == (string)Ifc1In(c, "BasisQuantityDescription")),

@@ -52,19 +52,18 @@ namespace ZenviNia.GH.IFC
                 base.SolveInstance(DA);
                 List<int> ids = new List<int>();
                 IGH_Goo goo = null;
-                // The representation input is only type-checked here. Nothing converted from it
-                // ends up on the bridge.
                 DA.GetData(5, ref goo);
                 List<int> ForMapping = new List<int>();
+                IfcRepresentationItem iriInput = null;
                 if (goo != null)
                 {
                     if(goo is GH_IFCRepresentationItem)
                     {
-                        IfcRepresentationItem iriInput = (goo as GH_IFCRepresentationItem).Value as IfcRepresentationItem;
+                        iriInput = (goo as GH_IFCRepresentationItem).Value as IfcRepresentationItem;
                     }
                     else if(goo is GH_IFCRepresentationMap)
                     {
-                        IfcMappedItem iriInput = new IfcMappedItem((goo as GH_IFCRepresentationMap).Value as IfcRepresentationMap, ForMapping);
+                        iriInput = new IfcMappedItem((goo as GH_IFCRepresentationMap).Value as IfcRepresentationMap, ForMapping);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, gcv.uzl);
@@ -111,6 +110,8 @@ namespace ZenviNia.GH.IFC
                         bridge.ObjectType = gcv.uzl + ((int)bridgeType == 0 ? "" : gcv.uzl + bridgeType.ToString());
                     bridge.LongName = longName;
                     bridge.CompositionType = cet;
+                    if (iriInput != null)
+                        bridge.Representation = IfcProductDefinitionShape.CreateFromItem(iriInput, ids);
                     ids.Add(bridge.StepId);
                     // The output is set before aggregation and placement, but it wraps the same
                     // object, so the later changes still show on it.

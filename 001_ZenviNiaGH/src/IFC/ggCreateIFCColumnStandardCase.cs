@@ -107,7 +107,7 @@ namespace ZenviNia.GH.IFC
         public override GH_Exposure Exposure { get { return GH_Exposure.hidden; } }
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter("Object Placement", "OP", "Object Placement, may be defined as Plane or Geometry (Curve, BRep, Mesh, Point3d)", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "Host product containing the column", GH_ParamAccess.item);
             pManager.AddGenericParameter("Parameters", "P", "Object common parameters.  Connect any object of class GH_IFCElementParams", GH_ParamAccess.item);
             pManager.AddGenericParameter("ColumnType", "CT", "Associated ColumnType.  Connect any object of class GH_IFCColumnType", GH_ParamAccess.item);
             pManager.AddLineParameter("Line", "L", "Line for Column axis", GH_ParamAccess.item);

@@ -174,7 +174,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGeometryParameter("_Curve", "_Curve", "Curve defining geometry", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "Host product containing the member", GH_ParamAccess.item);
             pManager.AddGenericParameter("Parameters", "Parameters", "IfcElementParameters to set all standard element inputs", GH_ParamAccess.item);
             pManager.AddGenericParameter("_IfcMemberType", "_IfcMemberType", "IfcMemberType", GH_ParamAccess.item);
             pManager.AddCurveParameter("Curve", "Curve", "Curve defining geometry. Only to be used with \"Longitudinal\" MemberType", GH_ParamAccess.item);

@@ -16,7 +16,7 @@ namespace ZenviNia.GH.Revit
         public override Grasshopper.Kernel.GH_Exposure Exposure => Grasshopper.Kernel.GH_Exposure.hidden;
         protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter("Profile", "P", "Profile (in Revit the profile is always a Rectangle defined by Width, Depth)", Grasshopper.Kernel.GH_ParamAccess.item);
+            pManager.AddGenericParameter("Column Type", "T", "Column Type", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddTextParameter("Name", "N", "Name", Grasshopper.Kernel.GH_ParamAccess.item, "");
             pManager.AddLineParameter("Axis", "L", "Axis, always vertical in rvt, when flipped part below Anchor point is ignored", Grasshopper.Kernel.GH_ParamAccess.item);
             pManager.AddVectorParameter("Reference direction", "R", "Reference direction (optional) which defines the Width direction of the section profile and perpendicular plane to the allowed Angle", Grasshopper.Kernel.GH_ParamAccess.item);
@@ -25,7 +25,7 @@ namespace ZenviNia.GH.Revit
             pManager.AddGenericParameter("Host?", "?", "Host²", Grasshopper.Kernel.GH_ParamAccess.item);
 
             // Indices 1, 3, 4, 5 and 6 are Name, Reference direction, Angle, Properties and Host;
-            // only Profile and Axis must be supplied.
+            // only Column Type and Axis must be supplied.
             pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = true;
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.Revit
                         }
                     }
                 }
-                // Reached when the profile or the axis is missing.
+                // Reached when the column type or the axis is missing.
                 DA.SetData(0, null);
             }
             catch (Exception ex)
