@@ -94,8 +94,9 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCBridge", new ResultOf("ggCreateIFCSite"), s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"), (Func<object>)(() => new GH_IFCLocalPlacement(new IfcLocalPlacement(ZenviNia.GH.belvaFenPriority.Instance.Database.Factory.XYPlanePlacement))))
 				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId")
 					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host") && b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
-			Inputs("ggCreateIFCBridge_OBSOLETE", null, s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"))
-				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId") && Ifc3Shapes(b, Ifc1In(c, "Representation"))),
+			Inputs("ggCreateIFCBridge_OBSOLETE", new ResultOf("ggCreateIFCSite"), s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"))
+				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId") && Ifc3Shapes(b, Ifc1In(c, "Representation"))
+					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host")),
 			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
 			Inputs("ggCreateIFCBuildingCommonPset", "A"),
 			Inputs("ggCreateIFCBuildingElementPartType", null, new ResultOf("ggCreateIFCRepresentationMap"), "Insulation board", s_ifc1GlobalId)

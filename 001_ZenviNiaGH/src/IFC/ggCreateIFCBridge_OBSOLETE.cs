@@ -24,7 +24,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int index;
-            pManager.AddGeometryParameter("ObjectPlacement", "OP", "IfcObjectPlacement", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "(Optional) Host spatial structure element", GH_ParamAccess.item);
             index = pManager.AddTextParameter("GlobalId", "GUID", "IfcElement.GUID", GH_ParamAccess.item, "");
             index = pManager.AddTextParameter("Name", "N", "IfcElement.Name", GH_ParamAccess.item,gcs.uzl);
             pManager.AddTextParameter("Description", "D", "IfcElement.Description", GH_ParamAccess.item);
