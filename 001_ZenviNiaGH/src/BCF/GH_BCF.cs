@@ -14,7 +14,7 @@ namespace ZenviNia.GH.BCF
         private string print = "";
         public GH_BCFEntity() : base() { }
         /// <summary>
-        /// Duplicate goes through here and shares the same entity instance; the underlying BCF
+        /// Copies made here share the same entity instance; the underlying BCF
         /// object is not cloned.
         /// </summary>
         internal GH_BCFEntity(GH_BCFEntity bcfEntity) : this(bcfEntity.Value) { }
@@ -36,7 +36,7 @@ namespace ZenviNia.GH.BCF
         {
             return false;
         }
-        public override IGH_Goo Duplicate() { return new GH_BCFEntity(this); }
+        public override IGH_Goo Duplicate() { return (IGH_Goo)MemberwiseClone(); }
 
         override public bool IsValid => true;
         public override string TypeDescription => Value == null ? "BCF Entity" : Value.getKW;
