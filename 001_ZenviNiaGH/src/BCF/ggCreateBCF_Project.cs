@@ -22,10 +22,11 @@ namespace ZenviNia.GH.BCF
         {
             pManager.AddTextParameter("ProjectID", "ID", "Project ID", GH_ParamAccess.item);
             pManager.AddTextParameter("ProjectName", "Name", "Project Name", GH_ParamAccess.item);
-            // This input is not marked optional, so the component waits for a schema path even
-            // though its description calls it optional.
+            // This input is marked optional, so the component solves without a schema path,
+            // as its description says.
             pManager.AddTextParameter("ExtensionSchema", "XSD", "Optional path to Extensions Schema", GH_ParamAccess.item);
             pManager[1].Optional = true;
+            pManager[2].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
