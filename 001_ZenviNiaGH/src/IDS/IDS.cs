@@ -200,7 +200,7 @@ namespace ZenviNia.GH.IDS
                 app.Entity = ghEntity.Value as Entity;
             }
             List<GH_IDSPropertyType> attributes = new List<GH_IDSPropertyType>();
-            if (DA.GetDataList<GH_IDSPropertyType>(4, attributes) && attributes.Count > 0)
+            if (DA.GetDataList<GH_IDSPropertyType>(2, attributes) && attributes.Count > 0)
             {
                 bGet = true;
                 app.Attributes.AddRange(attributes.Select(x => x.Value as ZenviNia.IDS.Attribute));
