@@ -94,8 +94,8 @@ namespace ZenviNia.GH.IFC
                                 Vector3d direction = (pline[1] - pline[0]);
                                 // wdir is perpendicular to both the reference and the path. For
                                 // example, a fixed reference (1,0,0) and a direction (0,0,5) give
-                                // wdir (0,-5,0) and refDir (25,0,0).
-                                Vector3d wdir = Vector3d.CrossProduct(fixedref, direction);
+                                // wdir (0,5,0) and refDir (25,0,0).
+                                Vector3d wdir = Vector3d.CrossProduct(direction, fixedref);
                                 // refDir lies in the plane of the path and the reference,
                                 // perpendicular to the path, so the profile keeps the orientation
                                 // the fixed reference sets.
