@@ -267,12 +267,12 @@ namespace ZenviNia.GH.IFC
 						if (siVolume == null && convVolume == null)
 							loUnits.Add(project.Factory.SIVolume);
 					}
-					// Angle units are always appended, whatever the supplied list holds, so a
-					// caller-supplied plane-angle unit ends up next to this one rather than
-					// replacing it.
-					if (project.Factory.Options.AngleUnitsInRadians)
+					// An angle unit is appended only when the supplied list holds no plane-angle
+					// unit, so a caller-supplied one is kept on its own.
+					bool hasAngle = loUnits.OfType<IfcNamedUnit>().Any(x => x.UnitType == IfcUnitEnum.PLANEANGLEUNIT);
+					if (!hasAngle && project.Factory.Options.AngleUnitsInRadians)
 						loUnits.Add(new IfcSIUnit(project, IfcUnitEnum.PLANEANGLEUNIT, IfcSIPrefix.NONE, IfcSIUnitName.RADIAN));
-					else
+					else if (!hasAngle)
 						loUnits.Add(project.Factory.ConversionUnit(IfcConversionBasedUnit.CommonUnitName.degree));
 
 					IfcUnitAssignment assignment = new IfcUnitAssignment(loUnits);
