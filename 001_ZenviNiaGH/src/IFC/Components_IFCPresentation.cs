@@ -172,10 +172,13 @@ namespace ZenviNia.GH.IFC
                 try { side = (IfcSurfaceSide)s; }
                 catch (Exception) { }
 
-            // Input 4 (lighting) is registered but never read here; the lighting argument is
-            // always passed as null.
+            // Input 4 (lighting) is read as generic data and passed on when it holds an
+            // IfcSurfaceStyleLighting.
             GH_IFCSurfaceStyleShading GH_shadingStyle = null;
             DA.GetData(3, ref GH_shadingStyle);
+
+            IGH_Goo GH_lightingStyle = null;
+            DA.GetData(4, ref GH_lightingStyle);
 
             GH_IFCSurfaceStyleRefraction GH_refractionStyle = null;
             DA.GetData(5, ref GH_refractionStyle);
@@ -184,10 +187,10 @@ namespace ZenviNia.GH.IFC
             // neither, no output is set and only a warning is shown.
             if (GH_shadingStyle != null || GH_refractionStyle != null)
             {
-                // The constructor arguments are, in order: name, side, shading, lighting (null),
+                // The constructor arguments are, in order: name, side, shading, lighting,
                 // refraction, and two trailing nulls. A wrapper whose value is not of the expected
                 // type becomes null through the "as" cast instead of throwing.
-                IfcSurfaceStyle surfaceStyle = new IfcSurfaceStyle(styleName, side, GH_shadingStyle == null ? null : GH_shadingStyle.Value as IfcSurfaceStyleShading, null
+                IfcSurfaceStyle surfaceStyle = new IfcSurfaceStyle(styleName, side, GH_shadingStyle == null ? null : GH_shadingStyle.Value as IfcSurfaceStyleShading, GH_lightingStyle == null ? null : GH_lightingStyle.ScriptVariable() as IfcSurfaceStyleLighting
                     , GH_refractionStyle == null ? null : GH_refractionStyle.Value as IfcSurfaceStyleRefraction, null, null);
                 DA.SetData(0, GH_IFCPresentationStyle.Convert(surfaceStyle));
                 setData(surfaceStyle);
