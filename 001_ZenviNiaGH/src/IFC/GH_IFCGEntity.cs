@@ -220,11 +220,16 @@ namespace ZenviNia.GH.IFC
         /// <see cref="IGH_GeometricGoo)"/></summary>
         protected virtual BoundingBox calcBoundingBox()
         {
-            // Uses minimal meshing and bakes each time it runs, so a repeated calculation can add
-            // duplicate geometry to the lists.
-            bake(MeshingParameters.Minimal, IfcProduct.GeometryCache.GH);
+            // Uses minimal meshing and bakes only when nothing has baked yet, so a repeated
+            // calculation does not add duplicate geometry to the lists.
+            if (!mAreGeometriesValidated)
+                bake(MeshingParameters.Minimal, IfcProduct.GeometryCache.GH);
             BoundingBox result = BoundingBox.Empty;
             foreach (Mesh mesh in mMeshes)
+                result.Union(mesh.GetBoundingBox(false));
+            foreach (Extrusion ext in mExtrusions)
+                result.Union(ext.GetBoundingBox(false));
+            foreach (Mesh mesh in mEdgeMeshes)
                 result.Union(mesh.GetBoundingBox(false));
             foreach (Brep brep in mBreps)
                 result.Union(brep.GetBoundingBox(false));
