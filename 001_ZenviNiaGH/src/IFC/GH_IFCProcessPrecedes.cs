@@ -25,9 +25,9 @@ namespace ZenviNia.GH.IFC
 
         public override string ToString()
         {
-            // Throws when the process or lag time is unset, which is the case for a
-            // default-constructed instance.
-            return theProcess.ToString() + ", " + theLagTime.ToString() + ", " + theSequence.ToString();
+            // An unset process or lag time, as in a default-constructed instance, shows as
+            // empty text.
+            return theProcess?.ToString() + ", " + theLagTime?.ToString() + ", " + theSequence.ToString();
         }
         
     }
@@ -36,7 +36,7 @@ namespace ZenviNia.GH.IFC
     public class GH_ProcessPrecedes : GH_Goo<ProcessPrecedes>
     {
         /// <summary>
-        /// A default instance is not null, but its ToString still fails until the process and lag
+        /// A default instance is not null, but its process and lag stay unset until they
         /// are set.
         /// </summary>
         public GH_ProcessPrecedes() : base(new ProcessPrecedes()) { }
