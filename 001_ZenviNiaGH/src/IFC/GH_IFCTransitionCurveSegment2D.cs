@@ -15,7 +15,7 @@ namespace ZenviNia.GH.IFC
     {
         processGeometry(a.GetCurve(new IfcRepresentationItem.GeometryGenerateOptions(a.Database), null), MeshingParameters.Minimal);
     }
-    public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCCurveSegment2D(this); }
-    public override IGH_Goo Duplicate() { return new GH_IFCCurveSegment2D(this); }
+    public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCTransitionCurveSegment2D(this); }
+    public override IGH_Goo Duplicate() { return new GH_IFCTransitionCurveSegment2D(this); }
   }
 }
