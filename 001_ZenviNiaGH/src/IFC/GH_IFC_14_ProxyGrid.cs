@@ -49,8 +49,8 @@ namespace ZenviNia.GH.IFC
     }
     /// <summary>
     /// Spatial container that previews, bakes and bounds the element wrappers added to it.
-    /// mElements is filled only through AddElement and RemoveElement; copies start with an empty
-    /// list.
+    /// mElements is filled only through AddElement and RemoveElement; copies take the same
+    /// elements.
     /// </summary>
     public class GH_IFCSpatialStructureElement : GH_IFCSpatialElement
     {
@@ -62,10 +62,9 @@ namespace ZenviNia.GH.IFC
         internal List<GH_IFCElement> mElements = new List<GH_IFCElement>();
         public GH_IFCSpatialStructureElement() : base() { }
         /// <summary>
-        /// The copy shares the same IFC entity but does not copy mElements, so a duplicate has no
-        /// elements to preview, bake or bound.
+        /// The copy shares the same IFC entity and the same contained elements.
         /// </summary>
-        internal GH_IFCSpatialStructureElement(GH_IFCSpatialStructureElement a) : base((IfcSpatialElement)a.Value) { }
+        internal GH_IFCSpatialStructureElement(GH_IFCSpatialStructureElement a) : base((IfcSpatialElement)a.Value) { mElements.AddRange(a.mElements); }
         internal GH_IFCSpatialStructureElement(IfcSpatialStructureElement a) : base(a) { }
         internal void AddElement(GH_IFCElement a)
         {
@@ -165,7 +164,7 @@ namespace ZenviNia.GH.IFC
         }
         public override IGH_GeometricGoo DuplicateGeometry()
         {
-            return new GH_IFCSpatialStructureElement(this);
+            return (IGH_GeometricGoo)Duplicate();
         }
     }
     /// <summary>
@@ -176,10 +175,11 @@ namespace ZenviNia.GH.IFC
         internal List<GH_IFCBuildingStorey> mStoreys = new List<GH_IFCBuildingStorey>();
         public GH_IFCBuilding() : base() { }
         /// <summary>
-        /// The copy does not copy mStoreys.
+        /// The copy takes the same elements and storeys.
         /// </summary>
-        internal GH_IFCBuilding(GH_IFCBuilding a) : base((IfcSpatialStructureElement)a.Value) { }
+        internal GH_IFCBuilding(GH_IFCBuilding a) : base(a) { mStoreys.AddRange(a.mStoreys); }
         internal GH_IFCBuilding(IfcBuilding a) : base(a) { }
+        public override IGH_Goo Duplicate() { return new GH_IFCBuilding(this); }
         internal void AddStorey(GH_IFCBuildingStorey a)
         {
             mStoreys.Add(a);
@@ -213,10 +213,11 @@ namespace ZenviNia.GH.IFC
         /// The copy rebuilds mPlane from the entity's current mElevation rather than copying the
         /// plane.
         /// </summary>
-        internal GH_IFCBuildingStorey(GH_IFCBuildingStorey a) : this((IfcBuildingStorey)a.Value) { }
+        internal GH_IFCBuildingStorey(GH_IFCBuildingStorey a) : this((IfcBuildingStorey)a.Value) { mElements.AddRange(a.mElements); }
         internal GH_IFCBuildingStorey(IfcBuildingStorey a) : base(a) {
             mPlane = new Rhino.Geometry.Plane(new Rhino.Geometry.Point3d(0, 0, a.mElevation), Rhino.Geometry.Vector3d.ZAxis);
         }
+        public override IGH_Goo Duplicate() { return new GH_IFCBuildingStorey(this); }
         internal override void DrawViewportWiresOverride(Grasshopper.Kernel.GH_PreviewWireArgs a)
         {
             double d = Grasshopper.CentralSettings.PreviewPlaneRadius;
@@ -261,7 +262,8 @@ namespace ZenviNia.GH.IFC
     {
         internal List<GH_IFCBuilding> mBuildings = new List<GH_IFCBuilding>();
         public GH_IFCSite(IfcSite p) : base(p) { }
-        internal GH_IFCSite(GH_IFCSite a) : this((IfcSite)a.Value) { }
+        internal GH_IFCSite(GH_IFCSite a) : this((IfcSite)a.Value) { mElements.AddRange(a.mElements); mBuildings.AddRange(a.mBuildings); }
+        public override IGH_Goo Duplicate() { return new GH_IFCSite(this); }
         internal void AddBuilding(GH_IFCBuilding a)
         {
             mBuildings.Add(a);
@@ -292,7 +294,8 @@ namespace ZenviNia.GH.IFC
     public class GH_IFCSpace : GH_IFCSpatialStructureElement
     {
         public GH_IFCSpace() : base() { }
-        internal GH_IFCSpace(GH_IFCSpace a) : this((IfcSpace)a.Value) { }
+        internal GH_IFCSpace(GH_IFCSpace a) : this((IfcSpace)a.Value) { mElements.AddRange(a.mElements); }
+        public override IGH_Goo Duplicate() { return new GH_IFCSpace(this); }
         internal GH_IFCSpace(IfcSpace a) : base(a) { }
     }
 }

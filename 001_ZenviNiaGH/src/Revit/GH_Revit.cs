@@ -14,7 +14,8 @@ namespace ZenviNia.GH.Revit
     {
         public GH_RvtBuildingStorey() : base() { }
         internal GH_RvtBuildingStorey(IfcBuildingStorey ife) : base(ife) { }
-        internal GH_RvtBuildingStorey(GH_RvtBuildingStorey ifc) : this((IfcBuildingStorey)ifc.Value) {}
+        internal GH_RvtBuildingStorey(GH_RvtBuildingStorey ifc) : base(ifc) {}
+        public override Grasshopper.Kernel.Types.IGH_Goo Duplicate() { return new GH_RvtBuildingStorey(this); }
     }
     public class GH_RvtMaterial : GH_IFCMaterial
     {
