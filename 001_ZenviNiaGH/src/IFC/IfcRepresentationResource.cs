@@ -250,14 +250,14 @@ namespace ZenviNia.GH.IFC
   public class GH_IFCPoint : GH_IFCGeometricRepresentationItem
   {
     public GH_IFCPoint() : base() { }
-    internal GH_IFCPoint(GH_IFCPoint a) : base(a.Value as IfcPoint) { }
+    internal GH_IFCPoint(GH_IFCPoint a) : this(a.Value as IfcPoint) { }
     /// <summary>
-    /// Only a valid location produces preview geometry; an invalid one leaves the wrapper empty but
-    /// still castable.
+    /// Only a valid location produces preview geometry; no point (as in a copy of an empty wrapper)
+    /// or an invalid location leaves the wrapper empty but still castable.
     /// </summary>
     internal GH_IFCPoint(IfcPoint a) : base(a)
     {
-        if (a.Location.IsValid)
+        if (a != null && a.Location.IsValid)
             processGeometry(new Point(a.Location), MeshingParameters.Minimal);
     }
     public override IGH_GeometricGoo DuplicateGeometry() { return new GH_IFCPoint(this); }
@@ -292,7 +292,7 @@ namespace ZenviNia.GH.IFC
     public GH_IFCPointByDistanceExpression() : base() { }
     internal GH_IFCPointByDistanceExpression(GH_IFCPointByDistanceExpression a) : base(a.Value as IfcPointByDistanceExpression) { }
     internal GH_IFCPointByDistanceExpression(IfcPointByDistanceExpression a) : base(a) { }
-    public override IGH_GeometricGoo DuplicateGeometry() {  return new GH_IFCPoint(this); }
+    public override IGH_GeometricGoo DuplicateGeometry() {  return new GH_IFCPointByDistanceExpression(this); }
     public override bool CastFrom(object source) { return false; }
     /// <summary>
     /// Uses the active document's absolute tolerance when a document is open, and otherwise the
@@ -335,7 +335,7 @@ namespace ZenviNia.GH.IFC
       target = default(T);
       return false;
     }
-    public override IGH_Goo Duplicate() { return new GH_IFCPoint(this); }
+    public override IGH_Goo Duplicate() { return new GH_IFCPointByDistanceExpression(this); }
   }
   public class GH_IFCDirection : GH_IFCGeometricRepresentationItem
   {
