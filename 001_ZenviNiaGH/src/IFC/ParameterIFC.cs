@@ -115,7 +115,7 @@ namespace ZenviNia.GH.IFC
     { public override Guid ComponentGuid { get { return new Guid("5F76A14D-AB58-426D-8C7E-CAE74EC90ACE"); } } }
     public class ParamIfcDoorTypeOperation : ggEnumParam<Ifc.IfcDoorTypeOperationEnum>
     { public override Guid ComponentGuid { get { return new Guid("9051C704-04EA-470E-A99A-005EC2D23F0B"); } } }
-    public class ParamIfcFootingType : ggEnumParam<ggCreateIFCDoorType.DoorTypeEnum>
+    public class ParamIfcFootingType : ggEnumParam<ggCreateIFCFootingType.FootingTypeEnum>
     { public override Guid ComponentGuid { get { return new Guid("426F5F73-C07C-46B9-BA2A-DBDA12F4BD16"); } } }
     public class ParamIfcMemberType : ggEnumParam<ggCreateIFCMemberType.MemberTypeEnum>
     { public override Guid ComponentGuid { get { return new Guid("50079CC0-A6B2-40FA-851E-5E627F5B08D2"); } } }
