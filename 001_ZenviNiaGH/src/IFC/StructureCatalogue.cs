@@ -256,13 +256,16 @@ namespace ZenviNia.GH.IFC
 		}
 
 		/// <summary>
-		/// Collection is optional in stored files. When it is absent, the shared static collection
-		/// is used.
+		/// Catalogue and Collection are optional in stored files. When one is absent, the shared
+		/// static region or collection is used.
 		/// </summary>
 		public override bool Read(GH_IO.Serialization.GH_IReader reader)
 		{
-			string text = reader.GetString("Catalogue");
-			mRegion = text;
+			if (reader.ItemExists("Catalogue"))
+			{
+				string text = reader.GetString("Catalogue");
+				mRegion = text;
+			}
 			mSRC = StructureModel.mCatalogue.getCatalogue(mRegion);
 			if (reader.ItemExists("Collection"))
 			{
