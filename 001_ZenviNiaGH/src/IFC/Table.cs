@@ -122,10 +122,9 @@ namespace ZenviNia.GH.IFC
                         guids.Add(doc.Objects.Add(te));
                         ts = Math.Max(ts, textHeight(te));
                     }
-                    // The step adds 2 * RowBuffer, not ColumnBuffer, while the widths were built
-                    // with ColumnBuffer, so text lines up with the column widths only when the two
-                    // buffers are equal.
-                    x += colWidths[i] + 2 * RowBuffer;
+                    // The step is the column width alone, since each width already includes
+                    // 2 * ColumnBuffer.
+                    x += colWidths[i];
                 }
             }
             // When there is no header, ts is 0, so this second line sits 2 * RowBuffer below the
@@ -152,7 +151,7 @@ namespace ZenviNia.GH.IFC
                     }
                     // colWidths has one entry per column, and every row length is at most that
                     // count, so the index stays in range.
-                    x += colWidths[i] + 2 * RowBuffer;
+                    x += colWidths[i];
                 }
                 y += -ts - 2 * RowBuffer;
                 guids.Add(doc.Objects.AddLine(pl.PointAt(0, y), pl.PointAt(width, y)));
