@@ -10,8 +10,8 @@ namespace ZenviNia.GH.IFC
     using GH = Grasshopper;
 
     /// <summary>
-    /// Grasshopper node that places an IfcPointOnCurve on an existing bounded curve, either given
-    /// directly or taken from the geometry of an edge curve.
+    /// Grasshopper node that places an IfcPointOnCurve on an existing bounded curve given directly,
+    /// or on the curve (bounded or not) of an edge curve.
     /// </summary>
     public class ggCreateIFCPointOnCurve : ggGHComp
     {
@@ -44,7 +44,7 @@ namespace ZenviNia.GH.IFC
             GH.Kernel.Types.IGH_Goo goo = null;
             if (!DA.GetData(0, ref goo))
                 return;
-            IfcBoundedCurve crv = null;
+            IfcCurve crv = null;
             GH_IFCBoundedCurve gh_IfcCrv = goo as GH_IFCBoundedCurve;
             // Two wrapper types are accepted; any other input, including a plain drawn curve,
             // stops here with an error message.
@@ -56,9 +56,9 @@ namespace ZenviNia.GH.IFC
                     AddRuntimeMessage(GH.Kernel.GH_RuntimeMessageLevel.Error, "Invalid Curve Input");
                     return;
                 }
-                // The cast to IfcBoundedCurve yields null when the edge geometry is not bounded,
-                // and that null is passed on to the point constructor unchecked.
-                crv = ((IfcEdgeCurve)(edg.Value)).EdgeGeometry as IfcBoundedCurve;
+                // The edge's own curve is taken, bounded or not (a line or circle), as the point's
+                // basis curve.
+                crv = ((IfcEdgeCurve)(edg.Value)).EdgeGeometry;
             }
             else
                 crv = (IfcBoundedCurve)gh_IfcCrv.Value;
