@@ -58,6 +58,7 @@ namespace ZenviNia.GH.IFC
                 // set has that name.
                 tup.Item1.HasProperties.Remove(tup.Item2.Name);
             }
+            mlist.Clear();
             // Undo the additions before the base class clears its own data.
             base.ClearData();
         }
