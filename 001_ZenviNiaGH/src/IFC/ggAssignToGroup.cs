@@ -60,6 +60,7 @@ namespace ZenviNia.GH.IFC
 				foreach (IfcRelAssignsToGroup rag in tag.Item1.mIsGroupedBy)
 					rag.RelatedObjects.Remove(tag.Item2);
 			}
+			mDone.Clear();
 			base.ClearData();
 		}
 
