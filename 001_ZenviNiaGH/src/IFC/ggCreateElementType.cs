@@ -156,9 +156,9 @@ namespace ZenviNia.GH.IFC
         {
             EventHandler onClickEvent = new EventHandler(On_Click);
             menu.Items.Add(new ToolStripSeparator());
-            // The item text holds a tab and newline; the click handler compares it against
+            // The item text holds a tab; the click handler compares it against
             // "EMPTY\tSAVE" without regard to case.
-            ToolStripMenuItem tsFilePath = new ToolStripMenuItem("Empty\tSave\n", null, onClickEvent);
+            ToolStripMenuItem tsFilePath = new ToolStripMenuItem("Empty\tSave", null, onClickEvent);
             menu.Items.Add(tsFilePath);
             menu.Items.Add(new ToolStripSeparator());
             menu.Items.Add(ContextMenuStripExtensions.Constructor(typeof(IfcElement), onClickEvent, onClickEvent));
