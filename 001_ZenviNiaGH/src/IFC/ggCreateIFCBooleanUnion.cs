@@ -42,6 +42,11 @@ namespace ZenviNia.GH.IFC
                 }
                 // The first item is the base of the chain; if it is not an operand the whole
                 // component stops, unlike later items which are only skipped.
+                if (objs[0] == null)
+                {
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input cannot be Null");
+                    return;
+                }
                 IfcBooleanOperand ifcBaseOperand = objs[0].Value as IfcBooleanOperand;
                 if (ifcBaseOperand == null)
                 {
