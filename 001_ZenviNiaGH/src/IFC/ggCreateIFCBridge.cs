@@ -151,7 +151,7 @@ namespace ZenviNia.GH.IFC
 
                     // The output is set last, after the placement and shape are attached.
                     DA.SetData(0, new GH_IFCSpatialStructureElement(bridge));
-                    setData(belvaFenPriority.Instance.Database, ids);
+                    setData(db, ids);
                 }
             }
             catch (Exception ex)

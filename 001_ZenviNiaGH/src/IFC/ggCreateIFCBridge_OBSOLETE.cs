@@ -130,9 +130,8 @@ namespace ZenviNia.GH.IFC
                     else
                         bridge.ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, axis);
                     ids.Add(bridge.ObjectPlacement.StepId);
+                    setData(db, ids);
                 }
-                // This runs even when no name was given, reporting an empty id list.
-                setData(belvaFenPriority.Instance.Database, ids);
             }
             catch (Exception ex)
             {

@@ -251,9 +251,8 @@ namespace ZenviNia.GH.IFC
                 else
                     building.ObjectPlacement = new IfcLocalPlacement(placementHost.ObjectPlacement, axis);
                 InverseIndices.Add(building.ObjectPlacement.StepId);
-                // Publishes the step ids that were created, using the assembly-wide database, not
-                // necessarily the parent's database m.
-                setData(belvaFenPriority.Instance.Database, InverseIndices);
+                // Publishes the step ids that were created, using the building's own database.
+                setData(building.Database, InverseIndices);
             }
             catch (Exception ex)
             {

@@ -128,10 +128,8 @@ namespace ZenviNia.GH.IFC
                     else
                         fac.ObjectPlacement = new IfcLocalPlacement(host.ObjectPlacement, axis);
                     ids.Add(fac.ObjectPlacement.StepId);
+                    setData(db, ids);
                 }
-                // The ids are reported against the active database even when the elements were
-                // built in a container's database.
-                setData(belvaFenPriority.Instance.Database, ids);
             }
             catch (Exception ex)
             {

@@ -151,9 +151,8 @@ namespace ZenviNia.GH.IFC
                     else
                         site.ObjectPlacement = new IfcLocalPlacement(parent.ObjectPlacement, objectPlacement);
                     lstIds.Add(site.ObjectPlacement.StepId);
-                    // Collected step ids, part then placement, go to setData with the shared
-                    // database.
-                    setData(belvaFenPriority.Instance.Database, lstIds);
+                    // Collected step ids, part then placement, go to setData with db.
+                    setData(db, lstIds);
                 }
             }
             catch (Exception e)

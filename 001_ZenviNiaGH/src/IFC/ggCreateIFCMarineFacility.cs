@@ -136,9 +136,7 @@ namespace ZenviNia.GH.IFC
                     else
                         ssElement.ObjectPlacement = new IfcLocalPlacement(hostproduct.ObjectPlacement, axis);
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
-                    // The recorded step ids are handed to setData along with the active database,
-                    // which may differ from db when a host from another model is connected.
-                    setData(belvaFenPriority.Instance.Database, stepIds);
+                    setData(db, stepIds);
 
                 } while (false);
             }

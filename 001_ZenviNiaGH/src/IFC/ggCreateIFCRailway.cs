@@ -133,8 +133,7 @@ namespace ZenviNia.GH.IFC
                     else
                         ssElement.ObjectPlacement = new IfcLocalPlacement(hostproduct.ObjectPlacement, axis);
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
-                    // The step ids are stored against the active database, not against db.
-                    setData(belvaFenPriority.Instance.Database, stepIds);
+                    setData(db, stepIds);
 
                 } while (false);
             }

@@ -119,7 +119,7 @@ namespace ZenviNia.GH.IFC
                     else
                         ssElement.ObjectPlacement = new IfcLocalPlacement(hostproduct.ObjectPlacement, axis);
                     stepIds.Add(ssElement.ObjectPlacement.StepId);
-                    setData(belvaFenPriority.Instance.Database, stepIds);
+                    setData(db, stepIds);
 
                 } while (false);
             }

@@ -121,7 +121,7 @@ namespace ZenviNia.GH.IFC
 					}
 
 					GH_IFCSite ifcSite = new GH_IFCSite(site);
-                    setData(belvaFenPriority.Instance.Database, indices);
+                    setData(site.Database, indices);
                     DA.SetData(0, ifcSite);
 				}
 			}

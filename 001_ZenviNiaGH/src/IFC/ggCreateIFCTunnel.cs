@@ -138,9 +138,7 @@ namespace ZenviNia.GH.IFC
                     else
                         parent.ObjectPlacement = new IfcLocalPlacement(ifcHost.ObjectPlacement, placement);
                     relatedItems.Add(parent.ObjectPlacement.StepId);
-                    // The step ids are reported against the shared assembly database, even when
-                    // the model came from the input element.
-                    setData(belvaFenPriority.Instance.Database, relatedItems);
+                    setData(model, relatedItems);
                 }
             }
             catch (Exception ex)
