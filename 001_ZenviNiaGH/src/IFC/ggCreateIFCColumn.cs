@@ -66,8 +66,7 @@ namespace ZenviNia.GH.IFC
 
                     IfcColumn pc = new IfcColumn(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
-                        Guid = getGuid(""),
-                        Name = globalID.Value,
+                        Guid = getGuid(globalID.Value),
                         PredefinedType = ct,
                     };
                     reps.Add(pc.StepId);
