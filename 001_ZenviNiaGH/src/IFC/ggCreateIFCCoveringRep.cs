@@ -71,8 +71,7 @@ namespace ZenviNia.GH.IFC
 
                     IfcCovering cov = new IfcCovering(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
-                        Guid = getGuid(""),
-                        Name = globalID.Value,
+                        Guid = getGuid(globalID.Value),
                         PredefinedType = temp1
                     };
                     cov.SetMaterial(material);
