@@ -56,8 +56,7 @@ namespace ZenviNia.GH.IFC
 
                     IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
-                        Guid = getGuid(""),
-                        Name = globalID.Value
+                        Guid = getGuid(globalID.Value)
                     };
                     cw.SetMaterial(material);
                     if(cw != null)
