@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddGeometryParameter("TransitionCurve", "TC", "Profile on Left for Sweep", GH_ParamAccess.item);
 			pManager.AddTextParameter("GlobalId", "G", "Global id as string guid.  If not set a new one will be generated", GH_ParamAccess.item);
 			pManager.AddGeometryParameter("Location", "L", "Location for Wall", GH_ParamAccess.item);
-            // Only GlobalId is optional; without it the Name stays the empty string.
+            // Only GlobalId is optional; without it a new one is generated.
             Params.GetParam(1).Optional = true;
 		}
 		protected override void RegisterOutputParams(GH_OutputParamManager pManager) 
@@ -48,8 +48,7 @@ namespace ZenviNia.GH.IFC
 
                     IfcCurtainWall cw = new IfcCurtainWall(host2, place2, IfcProductDefinitionShape.CreateFromItem((IfcRepresentationItem)rep.Value, reps))
                     {
-                        Guid = getGuid(""),
-                        Name = globalID
+                        Guid = getGuid(globalID)
                     };
                     // Appending the wall's step id after its shape ids keeps the element last in
                     // the list given to setData.
