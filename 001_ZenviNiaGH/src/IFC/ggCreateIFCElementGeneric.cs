@@ -108,7 +108,7 @@ namespace ZenviNia.GH.IFC
                             }
                             // An open curve ends the solve with an error and no output. A plate
                             // needs a closed outline.
-                            if (geoCL.CastTo(out Curve c))
+                            else if (geoCL.CastTo(out Curve c))
                             {
                                 if (!c.IsClosed)
                                 {
