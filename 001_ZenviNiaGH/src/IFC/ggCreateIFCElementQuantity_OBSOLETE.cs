@@ -89,14 +89,14 @@ namespace ZenviNia.GH.IFC
                         if (userLengthUnit == Units.Length.mm)
                         {
                             ifcLengthUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE);
-                            ifcAreaUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.AREAUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE);
-                            ifcVolumeUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.METRE);
+                            ifcAreaUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.AREAUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.SQUARE_METRE);
+                            ifcVolumeUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.MILLI, IfcSIUnitName.CUBIC_METRE);
                         }
                         else if (userLengthUnit == Units.Length.cm)
                         {
                             ifcLengthUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.LENGTHUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE);
-                            ifcAreaUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.AREAUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE);
-                            ifcVolumeUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.METRE);
+                            ifcAreaUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.AREAUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.SQUARE_METRE);
+                            ifcVolumeUnit = new IfcSIUnit(belvaFenPriority.Instance.Database, IfcUnitEnum.VOLUMEUNIT, IfcSIPrefix.CENTI, IfcSIUnitName.CUBIC_METRE);
                         }
                         else if (userLengthUnit == Units.Length.inch)
                         {
@@ -154,13 +154,13 @@ namespace ZenviNia.GH.IFC
                     DA.GetData(1, ref description);
                     DA.GetData(2, ref methodOfMeasurement);
                     List<IfcPhysicalQuantity> ifcQuantities = new List<IfcPhysicalQuantity>(); double v;
-                    // The scaled value, not the raw input, goes into both the total and the
-                    // quantity. With feet, a length of 10 adds 3.048 to the length total.
+                    // The scaled value goes into the total; the quantity keeps the raw input,
+                    // tagged with the chosen unit. With feet, a length of 10 adds 3.048 to the length total.
                     if (DA.GetData(3, ref ghA))
                     {
                         v = ghA.Value * sqf;
                         cdj += v;
-                        IfcQuantityArea eqa = new IfcQuantityArea(belvaFenPriority.Instance.Database, "Area", v) { Unit = ifcAreaUnit };
+                        IfcQuantityArea eqa = new IfcQuantityArea(belvaFenPriority.Instance.Database, "Area", ghA.Value) { Unit = ifcAreaUnit };
                         ifcQuantities.Add(eqa);
                     }
                     DA.SetData(1, new GH_Number(cdj));
@@ -168,7 +168,7 @@ namespace ZenviNia.GH.IFC
                     {
                         v = ghL.Value * ft;
                         cdk += v;
-                        IfcQuantityLength eql = new IfcQuantityLength(belvaFenPriority.Instance.Database, "Length", v) { Unit = ifcLengthUnit };
+                        IfcQuantityLength eql = new IfcQuantityLength(belvaFenPriority.Instance.Database, "Length", ghL.Value) { Unit = ifcLengthUnit };
                         ifcQuantities.Add(eql);
                     }
                     DA.SetData(2, new GH_Number(cdk));
@@ -177,7 +177,7 @@ namespace ZenviNia.GH.IFC
                         // Width uses the length factor and length unit.
                         v = ghW.Value * ft;
                         cdl += v;
-                        IfcQuantityLength eql = new IfcQuantityLength(belvaFenPriority.Instance.Database, "Width", v) { Unit = ifcLengthUnit };
+                        IfcQuantityLength eql = new IfcQuantityLength(belvaFenPriority.Instance.Database, "Width", ghW.Value) { Unit = ifcLengthUnit };
                         ifcQuantities.Add(eql);
                     }
                     DA.SetData(3, new GH_Number(cdl));
@@ -185,7 +185,7 @@ namespace ZenviNia.GH.IFC
                     {
                         v = ghV.Value * cuf;
                         cdm += v;
-                        IfcQuantityVolume eqv = new IfcQuantityVolume(belvaFenPriority.Instance.Database, "Volume", v) { Unit = ifcVolumeUnit };
+                        IfcQuantityVolume eqv = new IfcQuantityVolume(belvaFenPriority.Instance.Database, "Volume", ghV.Value) { Unit = ifcVolumeUnit };
                         ifcQuantities.Add(eqv);
                     }
                     DA.SetData(4, new GH_Number(cdm));
