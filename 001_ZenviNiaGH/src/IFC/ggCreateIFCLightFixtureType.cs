@@ -36,10 +36,8 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             ParamIfcLightFixtureType objectT = new ParamIfcLightFixtureType();
-            // Seeds the parameter with all enum names, then appends the integer 3, which is
+            // Seeds the parameter with the single integer 3, which is
             // NOTDEFINED in the local enum.
-            string[] strs = Enum.GetNames(typeof(LightFixtureTypeEnum));
-            objectT.SetPersistentData(strs);
             objectT.PersistentData.Append(new GH_Integer(3));
             // Inputs, in order: 0 PredefinedType, 1 RepresentationMap, 2 Material, 3 GUID, 4 Name,
             // 5 Description, 6 Tag, 7 ElementType. SolveInstance reads them by these indices.
