@@ -79,9 +79,9 @@ namespace ZenviNia.GH.IFC
                     ZenviNia.Ifc.IfcMappedItem map = rep as ZenviNia.Ifc.IfcMappedItem;
                     if (shape != null || map != null)
                     {
-                        // Geometry needs a placement; when none is given, WorldXY is set relative
-                        // to the host, and host must be non-null here.
-                        if (objectPlacement == null)
+                        // Geometry needs a placement; when none is given and a host exists, WorldXY
+                        // is set relative to the host.
+                        if (objectPlacement == null && host != null)
                             objectPlacement = host.RelativePlacement(Rhino.Geometry.Plane.WorldXY, ids);
                         ZenviNia.Ifc.IfcShapeRepresentation sr = null;
                         // A mapped item is wrapped as a mapped representation; any other geometric
@@ -134,9 +134,9 @@ namespace ZenviNia.GH.IFC
             ZenviNia.Ifc.IfcElement element = product as ZenviNia.Ifc.IfcElement;
             if (element != null)
                 element.SetMaterial(material);
-            // The classification reference is duplicated only when its model view differs from the
-            // target database.
-            if (clr.Database.ModelView != db.ModelView)
+            // The classification reference is duplicated only when it belongs to a database other
+            // than the target database.
+            if (clr.Database != db)
                 clr = db.Factory.Duplicate(clr);
             clr.Associate(product);
             ids.Add(product.StepId);

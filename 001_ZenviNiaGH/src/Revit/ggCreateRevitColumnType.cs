@@ -66,9 +66,9 @@ namespace ZenviNia.GH.Revit
                     if(gip!=null)
                     {
                         uniformProfile = gip.Value as IfcProfileDef;
-                        // A profile from another model view is duplicated into the writer's
+                        // A profile from another database is duplicated into the writer's
                         // database so that references stay within one model.
-                        if (uniformProfile.Database.ModelView != belvaFenPriority.Instance.Database.ModelView)
+                        if (uniformProfile.Database != belvaFenPriority.Instance.Database)
                             uniformProfile = belvaFenPriority.Instance.Database.Factory.Duplicate(uniformProfile) as IfcProfileDef;
                     }
                     else
