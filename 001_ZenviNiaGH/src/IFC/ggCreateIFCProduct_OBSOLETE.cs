@@ -55,11 +55,11 @@ namespace ZenviNia.GH.IFC
             if (!DA.GetData<GH_IFCProduct>(0, ref ghProduct))
                 return;
             IfcProduct host = ghProduct.Value as IfcProduct;
-            string sTag = "", sName = "", sDescription = "";
-            if (!DA.GetData<string>(1, ref sTag))
+            string sType = "", sTag = "", sName = "", sDescription = "";
+            if (!DA.GetData<string>(1, ref sType))
                 return;
-            DA.GetData<string>(2, ref sName);
-            DA.GetData<string>(3, ref sDescription);
+            DA.GetData<string>(2, ref sTag);
+            DA.GetData<string>(3, ref sName);
             IfcRepresentationItem rep = null;
             if(DA.GetData<GH_IFCRepresentationItem>(4,ref ghRep))
                 rep = ghRep.Value as IfcRepresentationItem;
@@ -89,11 +89,11 @@ namespace ZenviNia.GH.IFC
                 pds = new IfcProductDefinitionShape(sr);
                 refs.Add(pds.StepId);
             }
-            // The factory first tries to build a product for the tag and falls back to a generic
+            // The factory first tries to build a product of the type and falls back to a generic
             // element when it returns null.
-            IfcProduct product = host.Database.Factory.ConstructProduct(sTag, host, placement, pds);
+            IfcProduct product = host.Database.Factory.ConstructProduct(sType, host, placement, pds);
             if (product == null)
-                product = host.Database.Factory.ConstructElement(sTag, host, placement, pds);
+                product = host.Database.Factory.ConstructElement(sType, host, placement, pds);
 
             GH_IFCMaterial ghMaterial = null;
             IfcMaterial material = null;
@@ -109,11 +109,14 @@ namespace ZenviNia.GH.IFC
                 product.Guid = gri.mRhinoId;
             else
                 product.Guid = getGuid();
-            // Material applies only to elements. Other products skip it, and a null material is
+            // Material and tag apply only to elements. Other products skip them, and a null material is
             // passed when none was given.
             IfcElement elem = product as IfcElement;
             if(elem!=null)
+            {
                 elem.SetMaterial(material);
+                elem.Tag = sTag;
+            }
             refs.Add(product.StepId);
 
             // Hands the collected step ids to the shared assembly database once the product
