@@ -35,8 +35,8 @@ namespace ZenviNia.GH.IFC
             int index = pManager.AddGeometryParameter("Representation", "Representation", "Representation (3D Profile)", GH_ParamAccess.item);
             index = pManager.AddTextParameter("Name", "Name", "Name of element", GH_ParamAccess.item);
             pManager[index].Optional = true;
-            index = pManager.AddGeometryParameter("Location", "Location", "Location of Element (Point or Plane)", GH_ParamAccess.item);
-            pManager[index].Optional = true;
+            index = pManager.AddGeometryParameter("Location", "Location", "Spatial structure element that contains the element", GH_ParamAccess.item);
+            pManager[index].Optional = false;
             ParamIfcRailingType x = new ParamIfcRailingType();
             ggGHBasic.AddNamedValues(x, Enum.GetNames(typeof(RailingTypeEnum)));
             index = pManager.AddParameter(x, "PredefinedType", "PredefinedType", "PredefinedType", GH_ParamAccess.item);
@@ -57,7 +57,10 @@ namespace ZenviNia.GH.IFC
             DA.GetData(1, ref name);
             GH_IFCSpatialStructureElement l = null;
             if (!DA.GetData(2, ref l))
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Location needs a spatial structure element");
                 return;
+            }
             IfcRailingTypeEnum pt = IfcRailingTypeEnum.NOTDEFINED;
             RailingTypeEnum prt = RailingTypeEnum.NOTDEFINED;
             int prti = 0;
