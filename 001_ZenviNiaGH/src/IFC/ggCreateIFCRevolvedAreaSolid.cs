@@ -38,9 +38,10 @@ namespace ZenviNia.GH.IFC
                 List<int> indices = new List<int>();
                 if (ghc is GH_IFCProfileDef)
                 {
-                    // A profile definition is revolved with the WorldXY position and the raw
-                    // angle, with no ScaleAngle conversion.
-                    IfcRevolvedAreaSolid ifcEAS = new IfcRevolvedAreaSolid((ghc as GH_IFCProfileDef).Value as IfcProfileDef, Plane.WorldXY, l, angle, indices);
+                    // A profile definition is revolved with the WorldXY position and the
+                    // angle divided by the profile database's angle scale.
+                    IfcProfileDef profile = (ghc as GH_IFCProfileDef).Value as IfcProfileDef;
+                    IfcRevolvedAreaSolid ifcEAS = new IfcRevolvedAreaSolid(profile, Plane.WorldXY, l, angle / profile.Database.ScaleAngle(), indices);
                     DA.SetData(0, new GH_IFCSolidModel((IfcSolidModel)ifcEAS));
                     // This branch registers with the profile's own database and returns early, so
                     // the shared setData below is skipped.

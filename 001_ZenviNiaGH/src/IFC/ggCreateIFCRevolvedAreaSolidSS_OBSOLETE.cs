@@ -63,9 +63,9 @@ namespace ZenviNia.GH.IFC
                     // Rebuilds the plane from origin and axes, so only those parts of the input
                     // plane are kept.
                     Plane pl = new Plane(ptnt, ghPlane.Value.XAxis, ghPlane.Value.YAxis);
-                    // The angle is passed straight through without ScaleAngle conversion, unlike
-                    // the curve branch of the newer component.
-                    GH_IFCSolidModel ghSModel = new GH_IFCSolidModel((IfcSolidModel)new IfcRevolvedAreaSolid((IfcProfileDef)ghProfile.Value, pl, l, ghAngle.Value, indices));
+                    // The angle is divided by the profile database's angle scale, as in the newer
+                    // component.
+                    GH_IFCSolidModel ghSModel = new GH_IFCSolidModel((IfcSolidModel)new IfcRevolvedAreaSolid((IfcProfileDef)ghProfile.Value, pl, l, ghAngle.Value / ghProfile.Value.Database.ScaleAngle(), indices));
                     DA.SetData(0, ghSModel);
                     setData(belvaFenPriority.Instance.Database, indices);
                 }

@@ -130,8 +130,8 @@ namespace ZenviNia.GH.IFC
         plane2 = arc.Plane;
         Vector3d zAxis1 = plane2.ZAxis;
         // The revolution axis runs through the arc centre along its plane normal, and the sweep
-        // angle is the arc angle.
-        IfcRevolvedAreaSolid ifcRevolvedAreaSolid = new IfcRevolvedAreaSolid(profile, position, new Line(origin1, zAxis1), arc.Angle, stepIDs);
+        // angle is the arc angle in the profile database's angle unit.
+        IfcRevolvedAreaSolid ifcRevolvedAreaSolid = new IfcRevolvedAreaSolid(profile, position, new Line(origin1, zAxis1), arc.Angle / profile.Database.ScaleAngle(), stepIDs);
         if (ifcRevolvedAreaSolid == null)
           return;
         GH_IFCSweptAreaSolid y = new GH_IFCSweptAreaSolid((IfcSweptAreaSolid) ifcRevolvedAreaSolid);
