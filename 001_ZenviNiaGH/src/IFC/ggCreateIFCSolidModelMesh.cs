@@ -55,13 +55,12 @@ namespace ZenviNia.GH.IFC
                 bool mergeCoP = true;
                 bool createVoid = true;
                 bool buildExtrusion = true;
-                // faceBased is never read from an input, so it always stays true.
                 bool faceBased = true;
-                // Inputs 3 to 5 are read in order into merge coplanar, create void and build
-                // extrusion, so each flag follows its input position.
+                // Inputs 3 to 5 are read in order into merge coplanar, build extrusion and face
+                // based, so each flag follows its input position.
                 DA.GetData(3, ref mergeCoP);
-                DA.GetData(4, ref createVoid);
-                DA.GetData(5, ref buildExtrusion);
+                DA.GetData(4, ref buildExtrusion);
+                DA.GetData(5, ref faceBased);
                 List<int> messageGuid = new List<int>();
                 if (!DA.GetData(0, ref geom))
                     return;
