@@ -31,7 +31,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Detect Extrusion", "Extrusion", "", GH_ParamAccess.item, true);
             pManager.AddBooleanParameter("Face Based Extrusion", "Face-based", "When converting a mesh derived from an extrusion, this classifies the extrusion as either a FACEBASED or SWEPTSOLID", GH_ParamAccess.item, true);
             pManager.AddNumberParameter("Target Extrusion Depth", "Depth", "Target extrusion depth", GH_ParamAccess.item);
-            // Only the tolerance and the target extrusion depth may be left unconnected.
+            // Only the short line length and the target extrusion depth may be left unconnected.
             pManager[2].Optional = pManager[8].Optional = true;
         }
 
@@ -50,9 +50,9 @@ namespace ZenviNia.GH.IFC
             double tol = db.Tolerance;
             double depth = tol;
             // The solve runs only when the short line length input yields a value.
-            if (DA.GetData(1, ref length))
+            if (DA.GetData(2, ref length))
             {
-                DA.GetData(2, ref tol);
+                DA.GetData(1, ref tol);
                 DA.GetData(3, ref depth);
                 bool mergeCoP = true;
                 bool createVoid = true;
@@ -71,8 +71,8 @@ namespace ZenviNia.GH.IFC
                     return;
                 if (geom != null && geom.IsValid)
                 {
-                    // The length input is passed as the first constructor argument, while the min
-                    // depth input is stored as ShortLineLength.
+                    // The length input is passed as the first constructor argument and is stored
+                    // as ShortLineLength.
                     GeometryToIfcOptions conversionOptions = new GeometryToIfcOptions(length, null, belvaFenPriority.Instance.Database as DatabaseIfc)
                     {
                         Tolerance = tol,
@@ -80,7 +80,7 @@ namespace ZenviNia.GH.IFC
                         DetectVoidingFeatures = createVoid,
                         MergeMeshCoPlanarFaces = mergeCoP,
                         DetectExtrusions = buildExtrusion,
-                        ShortLineLength = depth,
+                        ShortLineLength = length,
                         TargetExtrusionDepth = extrusionDepth
                     };
                         List<int> messageGuid = new List<int>();
