@@ -83,7 +83,7 @@ namespace ZenviNia.GH.IFC
             if (ghMaxPersonAccessRatio != null)
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaximumPersonAccessRatio", new IfcAreaMeasure(ghMaxPersonAccessRatio.Value * dArea), lstAssignments));
             if (ghMaxPersonSeats != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaximumPersonSeats", new IfcLengthMeasure(ghMaxPersonSeats.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaximumPersonSeats", new IfcCountMeasure(ghMaxPersonSeats.Value), lstAssignments));
             if (ghIsOutdoor != null)
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "IsOutdoor", new IfcBoolean(ghIsOutdoor.Value), lstAssignments));
             // With no supplied inputs there is no set, so the output stays empty rather than
