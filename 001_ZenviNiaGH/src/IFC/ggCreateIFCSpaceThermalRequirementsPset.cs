@@ -96,6 +96,10 @@ namespace ZenviNia.GH.IFC
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignCapacityPower", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalCoolingDesignCapacity.Value), lstAssignments));
             if (ghNumberMechanicalCoolingDesignFlowrate != null)
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignWaterflow", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalCoolingDesignFlowrate.Value), lstAssignments));
+            if (ghNumberMechanicalHeatingDesignAirflow != null)
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignAirflowRate", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignAirflow.Value), lstAssignments));
+            if (ghNumberMechanicalHeatingDesignCapacity != null)
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignCapacityPower", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignCapacity.Value), lstAssignments));
             if (ghNumberMechanicalHeatingDesignFlowrate != null)
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignWaterflow", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignFlowrate.Value), lstAssignments));
             if (ghNumberUnderfloorHeatingDesignCapacity != null)
