@@ -42,7 +42,7 @@ namespace ZenviNia.GH.IFC {
                         return;
                     }
                     Plane plane = new Plane();
-                    crvPlanar.TryGetPlane(out plane);
+                    crvPlanar.TryGetPlane(out plane, tol);
                     // The length is saved before unitizing and then multiplied back, so v keeps
                     // the input direction and magnitude.
                     double l = vector.Value.Length;
