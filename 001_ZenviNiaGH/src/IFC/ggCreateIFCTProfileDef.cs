@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
 
             // Depth, flange width, web thickness and flange thickness are required; the radii,
             // slopes, area flag and plane are optional.
-            Params.Input[0].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = true;
+            Params.Input[0].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = pManager[11].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
