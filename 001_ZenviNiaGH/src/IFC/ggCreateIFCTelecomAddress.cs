@@ -231,7 +231,7 @@ namespace ZenviNia.GH.IFC
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddGenericParameter(awn.uzl(120790), awn.uzl(119636), awn.uzl(120790), GH_ParamAccess.list);
+            pManager.AddGenericParameter(awn.uzl(120790), awn.uzl(119636), awn.uzl(120790), GH_ParamAccess.item);
             pManager.AddGenericParameter(awn.uzl(119648), awn.uzl(114615), awn.uzl(119648), GH_ParamAccess.item);
 
             string[] strs = Enum.GetNames(typeof(SequenceEnum));
