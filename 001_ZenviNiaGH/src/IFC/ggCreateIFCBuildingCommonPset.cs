@@ -230,12 +230,12 @@ namespace ZenviNia.GH.IFC
                             p.Slope = slope;
                             // Assigning Slope first and then calling setAngleUnits lets it register
                             // the angle unit on the set when the input was in degrees.
-                            setAngleUnits(degrees1, p, "Slope");
+                            setAngleUnits(!degrees1, p, "Slope");
                         }
                         if (DA.GetData(4, ref roll))
                         {
                             p.Roll = roll;
-                            setAngleUnits(degrees2, p, "Roll");
+                            setAngleUnits(!degrees2, p, "Roll");
                         }
                         bool isExternal = false, loadBearing = false;
                         if (DA.GetData(5, ref isExternal))

@@ -100,10 +100,10 @@ namespace ZenviNia.GH.IFC
         {            
             Param_Number pn = Params.Input[4] as Param_Number;
             if (pn != null)
-                useAngleUnitsInRadiansForSlope = pn.UseDegrees;
+                useAngleUnitsInRadiansForSlope = !pn.UseDegrees;
             pn = Params.Input[5] as Param_Number;
             if (pn != null)
-                useAngleUnitsInRadiansForRoll = pn.UseDegrees;
+                useAngleUnitsInRadiansForRoll = !pn.UseDegrees;
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
