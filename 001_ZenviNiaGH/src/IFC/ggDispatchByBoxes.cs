@@ -57,7 +57,7 @@ namespace ZenviNia.GH.IFC
                 // Default tolerance comes from the model; a connected value replaces it and is
                 // taken in document units.
                 double tolerance = od.Database.Tolerance;
-                DA.GetData(4, ref tolerance);
+                bool hasTolerance = DA.GetData(4, ref tolerance);
                 GH_IFCDelegate<IfcElement, bool> delegateEvaluate = null;
                 List<Plane> planes = new List<Plane>();
                 DA.GetDataList(5, planes);
@@ -74,7 +74,7 @@ namespace ZenviNia.GH.IFC
                     // matching how plane origins are scaled below.
                     b2.Transform(Transform.Scale(Point3d.Origin, scale));
                     // Example: a tolerance of 10 with a scale of 0.001 gives 0.01 in model units.
-                    dispatches.Add(new DispatchByBox(b2, tolerance * scale));
+                    dispatches.Add(new DispatchByBox(b2, hasTolerance ? tolerance * scale : tolerance));
                 }
                 // The manager takes the model tolerance, not the input one; the input tolerance
                 // reaches only the box definitions.
