@@ -241,7 +241,7 @@ namespace ZenviNia.GH.IFC
 
         protected override System.Drawing.Bitmap Icon => ZenviNia.Properties.Resources.vek;
 
-        public override Guid ComponentGuid => new Guid("3015540C-52C9-4F08-AC4E-D50IFC70CEBA");
+        public override Guid ComponentGuid => new Guid("3015540C-52C9-4F08-AC4E-D501FC70CEBA");
     }
     /// <summary>
     /// Hidden predecessor of the Brep component. It accepts only a Brep, offers no tolerance input
