@@ -81,16 +81,16 @@ namespace ZenviNia.GH.IFC
                     opts.TriangulateNonPlanarQuads = false;
                     foreach (IfcRepresentationItem item in model.Items)
                     {
-                        // Mapped items are skipped and never added to items. If the body holds
-                        // mapped items, the count test below can miss a split, and the clear at
-                        // the end removes them.
+                        // Mapped items are skipped and never added to items. They are left out of
+                        // the count test below and kept on the original product after the clear
+                        // at the end.
                         if (!(item is IfcMappedItem))
                         {
                             IfcGeometricRepresentationItem igri = item as IfcGeometricRepresentationItem;
                             List<IfcRepresentationItem> dependent = new List<IfcRepresentationItem>();
                             List<GeometryBase> geometries = igri.GenerateGeometry(options, cache, ref dependent);
                             // Only a single resulting geometry is examined further. A single
-                            // non-mesh geometry, or a mesh with one piece, adds nothing to items.
+                            // non-mesh geometry, or a mesh with one piece, keeps the original item.
                             if (geometries.Count == 1)
                             {
                                 Mesh mesh = geometries[0] as Mesh;
@@ -127,6 +127,7 @@ namespace ZenviNia.GH.IFC
                                     }
                                     else items.Add(igri);
                                 }
+                                else items.Add(igri);
                             }
                             else
                             {
@@ -138,7 +139,7 @@ namespace ZenviNia.GH.IFC
                     // Only grow the product when splitting yielded more items than the body held.
                     // Equal counts mean every item was either kept or replaced by a single piece,
                     // so nothing needs duplicating.
-                    if (items.Count > model.Items.Count)
+                    if (items.Count > model.Items.Count(x => !(x is IfcMappedItem)))
                     {
                         // The property-set relations are detached from the original before it is
                         // duplicated. ToList copies the matches first because Remove changes the
@@ -163,9 +164,12 @@ namespace ZenviNia.GH.IFC
                         }
                         // Clearing and re-adding only after the duplicates are made keeps items[0]
                         // on the original product. Any mapped items that were skipped above are
-                        // dropped here too.
+                        // added back to the original product.
+                        List<IfcRepresentationItem> mapped = model.Items.Where(x => x is IfcMappedItem).ToList();
                         model.Items.Clear();
                         model.Items.Add(items[0]);
+                        foreach (IfcRepresentationItem mappedItem in mapped)
+                            model.Items.Add(mappedItem);
                     }
                 }
             }
