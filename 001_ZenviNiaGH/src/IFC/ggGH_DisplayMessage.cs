@@ -65,6 +65,7 @@ namespace ZenviNia.GH.IFC
             {
 
                 mMainLayers[layer.Id] = layer;
+                mSecondaryLayers.Remove(layer.Id);
                 RhinoObject[] objs = rhinoDoc.Objects.FindByLayer(layer);
                 if (objs != null)
                 {
