@@ -17,7 +17,7 @@ namespace ZenviNia.GH.IFC
         {
             pManager.AddGenericParameter(Environment.tts, Environment.ttt, Environment.tts, GH_ParamAccess.item);
             pManager.AddTextParameter(Environment.ttr, Environment.tuf, Environment.tue, GH_ParamAccess.item);
-            pManager.AddTextParameter(Environment.tur, Environment.taq, Environment.tap, GH_ParamAccess.item, "");
+            pManager.AddTextParameter(Environment.tur, Environment.taq, Environment.tap, GH_ParamAccess.item);
             pManager.AddGenericParameter(Environment.tsj, Environment.tsk, Environment.tsk, GH_ParamAccess.item);
             pManager.AddGenericParameter(Environment.trh, Environment.trv, Environment.trv, GH_ParamAccess.item);
             pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = true;
