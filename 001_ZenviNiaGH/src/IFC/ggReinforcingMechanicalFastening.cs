@@ -180,7 +180,7 @@ namespace ZenviNia.GH.IFC
                         ifcMLS = new IfcMaterialLayerSet((ghProp as GH_IFCMaterialLayer).Value as IfcMaterialLayer, name) { Description = description };
                         lStepIds.Add(ifcMLS.StepId);
                     }
-                    else
+                    else if (ghProp != null)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid LayerSet input");
                         return;
