@@ -77,7 +77,7 @@ namespace ZenviNia.GH.IFC
                     Completed.setStatus(layers[i++], false, o.Id);
             }
             else
-                i = end;
+                i = Math.Max(end, 0);
             if (Prior != null)
             {
                 while (i < sel)
