@@ -75,6 +75,7 @@ namespace ZenviNia.GH.IFC
             {
             pManager.AddGenericParameter("IfcProducts", "IfcProducts", "IfcProducts", GH_ParamAccess.list);
             pManager.AddNumberParameter("Tolerance", "Tol", "Tolerance for healing edges (default 0.001 if not supplied)", GH_ParamAccess.item);
+            pManager[1].Optional = true;
             }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
             {
@@ -166,7 +167,7 @@ namespace ZenviNia.GH.IFC
                         // A null result leaves the mesh as it was, so a failed boolean does not
                         // mark the product changed.
                         Mesh[] union = Mesh.CreateBooleanDifference(new List<Mesh>() { m }, MeshIntersect);
-                        if(union!=null)
+                        if(union!=null && union.Length > 0)
                             {
                             if(union.Length != 1)
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "IfcProduct (" + Elements[i].ToString() + ") generated multiple meshes from boolean difference operation, first is used");
