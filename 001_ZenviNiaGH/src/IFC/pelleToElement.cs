@@ -154,7 +154,8 @@ namespace ZenviNia.GH.IFC
                 // Each product and its original representation are recorded before the
                 // representation is cleared, so that ClearData can put them back. The list keeps
                 // growing until ClearData runs.
-                m_representations.Add(new Tuple<IfcProduct, IfcProductDefinitionShape>(product, product.Representation));
+                if (!m_representations.Any(t => t.Item1 == product))
+                    m_representations.Add(new Tuple<IfcProduct, IfcProductDefinitionShape>(product, product.Representation));
                 product.Representation = null;
             }
         }
@@ -162,8 +163,8 @@ namespace ZenviNia.GH.IFC
         protected override System.Drawing.Bitmap Icon { get { return Properties.Resources.override_comp; } }
         /// <summary>
         /// Representations are restored here before the base clears, so every solve is undone when
-        /// the component recomputes. If a product appeared twice, a later entry would hold null,
-        /// and since entries are replayed in order, that null would win.
+        /// the component recomputes. If a product appears twice, only its first entry is recorded,
+        /// so its original representation is the one put back.
         /// </summary>
         public override void ClearData()
         {
@@ -206,7 +207,7 @@ namespace ZenviNia.GH.IFC
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Product unplaced" + p.ToString());
                         else
                         {
-                            if(p.Representation != null)
+                            if(p.Representation != null && product.Representation != null)
                             {
                                 Plane planeO = Plane.WorldXY;
                                 planeO.Transform(p.PlacementTransform());
@@ -220,8 +221,8 @@ namespace ZenviNia.GH.IFC
                                 product.Representation.MergeRepresentations(p.Representation, new Plane(ptSpace, ptXSpace, ptYSpace));
                             }
                             // After its geometry has been merged into the host representation, or
-                            // when it has none, the product itself is removed. It is disposed even
-                            // when it has no representation to absorb.
+                            // when it or the host has none, the product itself is removed. It is
+                            // disposed even when it has no representation to absorb.
                             p.Dispose(false);
                         }
                     }
