@@ -13,8 +13,8 @@ using ZenviNia.Ifc;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
-    /// Segment is registered as a number parameter but receives GH_IFCAlignmentVerticalSegment
-    /// items, so it depends on Grasshopper casting those values. base.SolveInstance is not called
+    /// Segment is registered as a generic parameter and receives GH_IFCAlignmentVerticalSegment
+    /// items. base.SolveInstance is not called
     /// here.
     /// </summary>
     public class prireVikAlignmentVertical : prireVikImportComponent
@@ -27,7 +27,7 @@ namespace ZenviNia.GH.IFC
         }
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
-            int index = (int)pManager.AddParameter(new Grasshopper.Kernel.Parameters.Param_Number(), "Segment", "S", "List of AlignmentVerticalSegments", GH_ParamAccess.list);
+            int index = (int)pManager.AddParameter(new Grasshopper.Kernel.Parameters.Param_GenericObject(), "Segment", "S", "List of AlignmentVerticalSegments", GH_ParamAccess.list);
             pManager.AddNumberParameter("Length", "L", "Horizontal projected length", GH_ParamAccess.item);
 
         }
