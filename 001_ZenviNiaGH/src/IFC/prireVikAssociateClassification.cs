@@ -56,16 +56,15 @@ namespace ZenviNia.GH.IFC
                     // to share it.
                     ZenviNia.Ifc.DatabaseIfc db = l[0].Database;
                     ZenviNia.Ifc.IfcClassificationSelect ifcClass = lr.IfcClassification;
-                    // A classification from a database with a different model view is duplicated
+                    // A classification from a different database is duplicated
                     // into the target one before it is referenced.
-                    if (ifcClass.Database.ModelView != db.ModelView)
+                    if (ifcClass.Database != db)
                         ifcClass = db.Factory.Duplicate(ifcClass);
                     List<int> ids = new List<int>();
                     ZenviNia.Ifc.IfcRelAssociatesClassification ra = new ZenviNia.Ifc.IfcRelAssociatesClassification(ifcClass);
                     ids.Add(ra.StepId);
-                    // Conversion runs over the raw input list, not the filtered one, so skipped
-                    // entries arrive here as null.
-                    ra.RelatedObjects.AddRange(lod.ConvertAll(x => x?.Value as ZenviNia.Ifc.IfcDefinitionSelect));
+                    // Only the filtered valid objects are added to the relationship.
+                    ra.RelatedObjects.AddRange(l);
                     DA.SetData(0, new GH_IFCEntity(ra));  
                     // Only the relationship's step id is reported to setData.
                     setData(db, ids);
