@@ -70,9 +70,6 @@ namespace ZenviNia.GH.IFC
                 }
                 LandXmlDocument doc = LandXmlDocument.LoadFromFile(xmlFile);
                 List<string> messages = new List<string>();
-                // Factor from the file's length unit to SI metres; e.g. a file in millimetres
-                // gives 0.001, so a deviation of 5 becomes 0.005 m.
-                double fileToModelFactor = IfcUnitAssignment.SiFactorLength(doc.GetLengthUnit());
 
                 GH_IFCProject parentProject = null;
                 GH_IFCSpatialStructureElement parent = null;
@@ -82,9 +79,9 @@ namespace ZenviNia.GH.IFC
                 double deviation = 0;
                 if (DA.GetData(1, ref parentProject) && DA.GetData(3, ref deviation))
                 {
-                    // The deviation is scaled by the file's length unit, not the Rhino model unit,
-                    // to get metres.
-                    ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = deviation * fileToModelFactor };
+                    // The deviation is scaled by the Rhino model unit to get metres.
+                    double modelToMetres = Rhino.RhinoMath.UnitScale(Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem, Rhino.UnitSystem.Meters);
+                    ConfigLandXMLToIfc config = new ConfigLandXMLToIfc() { DeviationToleranceInMetres = deviation * modelToMetres };
                     bool forceCubic = false;
                     // ForceCubic is only set when read and true, leaving the config default
                     // otherwise.
