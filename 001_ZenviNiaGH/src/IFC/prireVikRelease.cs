@@ -80,13 +80,15 @@ namespace ZenviNia.GH.IFC
                             remap = remapper.m_function;
 
                         Ifc.DuplicateOptions options = new Ifc.DuplicateOptions(tolerance);
-                        // Releases not listed below, including the default IFC4X3_RC2, fall
-                        // through to the IFC2x3 coordination view.
+                        // Releases are matched by name to their IFC4 family model view, the IFC4X4
+                        // draft to the IFC4X3 one; releases outside the IFC4 family fall through
+                        // to the IFC2x3 coordination view.
+                        string release = version.ToString();
                         Ifc.ModelView mv = Ifc.ModelView.Ifc2x3Coordination;
-                        if (version == Ifc.ReleaseVersion.IFC4) mv = Ifc.ModelView.Ifc4NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X1) mv = Ifc.ModelView.Ifc4X1NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X2) mv = Ifc.ModelView.Ifc4X2NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X3) mv = Ifc.ModelView.Ifc4X3NotAssigned;
+                        if (release.StartsWith("IFC4X3") || release.StartsWith("IFC4X4")) mv = Ifc.ModelView.Ifc4X3NotAssigned;
+                        else if (release.StartsWith("IFC4X2")) mv = Ifc.ModelView.Ifc4X2NotAssigned;
+                        else if (release.StartsWith("IFC4X1")) mv = Ifc.ModelView.Ifc4X1NotAssigned;
+                        else if (release.StartsWith("IFC4")) mv = Ifc.ModelView.Ifc4NotAssigned;
                         // The converted project lives in a new database produced by duplicate. The
                         // source database is only read from here on.
                         Ifc.IfcProject project = db.Project.duplicate(mv, options, remap) as Ifc.IfcProject;
@@ -179,11 +181,12 @@ namespace ZenviNia.GH.IFC
                         }
 
                         Ifc.DuplicateOptions options = new Ifc.DuplicateOptions(tolerance);
+                        string release = version.ToString();
                         Ifc.ModelView mv = Ifc.ModelView.Ifc2x3Coordination;
-                        if (version == Ifc.ReleaseVersion.IFC4) mv = Ifc.ModelView.Ifc4NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X1) mv = Ifc.ModelView.Ifc4X1NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X2) mv = Ifc.ModelView.Ifc4X2NotAssigned;
-                        else if (version == Ifc.ReleaseVersion.IFC4X3) mv = Ifc.ModelView.Ifc4X3NotAssigned;
+                        if (release.StartsWith("IFC4X3") || release.StartsWith("IFC4X4")) mv = Ifc.ModelView.Ifc4X3NotAssigned;
+                        else if (release.StartsWith("IFC4X2")) mv = Ifc.ModelView.Ifc4X2NotAssigned;
+                        else if (release.StartsWith("IFC4X1")) mv = Ifc.ModelView.Ifc4X1NotAssigned;
+                        else if (release.StartsWith("IFC4")) mv = Ifc.ModelView.Ifc4NotAssigned;
                         // No remapper input exists here, so names are never remapped.
                         Ifc.IfcProject project = db.Project.duplicate(mv, options, null) as Ifc.IfcProject;
 
