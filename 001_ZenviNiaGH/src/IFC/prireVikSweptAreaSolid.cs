@@ -22,7 +22,7 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
         {
             pManager.AddGeometryParameter("SweptArea", "SweptArea", "SweptArea", GH_ParamAccess.item);
-            pManager.AddCurveParameter("Solid", "Solid", "Solid", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Solid", "Solid", "Solid", GH_ParamAccess.item);
         }
 
         protected override void SolveInstance(IGH_DataAccess DA)
