@@ -321,6 +321,8 @@ namespace ZenviNia.GH.IFC
             // Each product is given a new GH_IFCProduct wrapper.
             DA.SetDataList(0, added.Select(x => new GH_IFCProduct(x)));
             DA.SetDataList(1, deleted.Select(x => new GH_IFCProduct(x)));
+            DA.SetDataList(2, addedt.Select(x => new GH_IFCTypeProduct(x)));
+            DA.SetDataList(3, deletedt.Select(x => new GH_IFCTypeProduct(x)));
         }
 
         /// <summary>
