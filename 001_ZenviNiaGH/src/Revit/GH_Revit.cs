@@ -133,9 +133,9 @@ namespace ZenviNia.GH.Revit
         internal GH_RvtProfileDef(IfcProfileDef ifc) : base(ifc) { }
         internal GH_RvtProfileDef(IfcProfileDef ifc, IfcProfileDef end) : base(ifc) { mEndTaper = end; }
         /// <summary>
-        /// The copy drops mEndTaper, so a duplicate has no end profile.
+        /// The copy carries over mEndTaper together with the wrapped profile.
         /// </summary>
-        internal GH_RvtProfileDef(GH_RvtProfileDef ifc) : this((IfcProfileDef)ifc.Value) { }
+        internal GH_RvtProfileDef(GH_RvtProfileDef ifc) : this((IfcProfileDef)ifc.Value, ifc.mEndTaper) { }
     }
     public class GH_RvtTypeProduct : GH_IFCTypeProduct
     {
