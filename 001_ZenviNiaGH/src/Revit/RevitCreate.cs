@@ -103,7 +103,9 @@ namespace ZenviNia.GH.Revit
                         }
                     }
                     // If cutters exist but the first one is not a boolean operand and no planes
-                    // are given, ibr stays null here and the solid is built from null.
+                    // are given, ibr stays null here and no solid is built.
+                    if (ibr == null)
+                        return;
                     IfcCsgSolid csg = new IfcCsgSolid(ibr);
                     // The solid's own id goes in last, after every boolean step it wraps.
                     entityLabels.Add(csg.StepId);
