@@ -20,7 +20,7 @@ or edges of structural members, or of structural point connections
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddTextParameter("Name", "N", "Name of the boundary condition (descriptive) to facilitate re-use", GH_ParamAccess.item);
-            // Optional, yet an unset name makes GetData fail and no condition is produced.
+            // Optional; an unset name leaves the condition with an empty name.
             pManager[0].Optional = true;
             int index = pManager.AddBooleanParameter("TranslationalStiffnessX", "X", "", GH_ParamAccess.item, false);
             pManager.AddBooleanParameter("TranslationalStiffnessY", "Y", "", GH_ParamAccess.item, false);
@@ -39,7 +39,7 @@ or edges of structural members, or of structural point connections
             {
                 base.SolveInstance(DA);
                 string name = "";
-                if (DA.GetData(0, ref name))
+                DA.GetData(0, ref name);
                 {
 
                     bool x = false, y = false, z = false, rx = false, ry = false, rz = false;
