@@ -21,8 +21,7 @@ or edges of structural members, or of structural point connections
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddTextParameter("Name", "N", "Name of the boundary condition (descriptive) to facilitate re-use", GH_ParamAccess.item);
-            // Although optional, an unset name makes GetData fail and the component outputs
-            // nothing.
+            // Optional; when unset the condition is created with an empty name.
             pManager[0].Optional = true;
             int index = pManager.AddBooleanParameter("ReleaseStartForceX", "SFX", "Release end force X", GH_ParamAccess.item, false);
             pManager.AddBooleanParameter("ReleaseStartForceY", "SFY", "Release end force Y", GH_ParamAccess.item, false);
@@ -41,7 +40,7 @@ or edges of structural members, or of structural point connections
             {
                 base.SolveInstance(DA);
                 string name = "";
-                if (DA.GetData(0, ref name))
+                DA.GetData(0, ref name);
                 {
 
                     bool x = false, y = false, z = false, rx = false, ry = false, rz = false;
