@@ -37,15 +37,14 @@ namespace ZenviNia.GH.Revit
             {
                 base.SolveInstance(DA);
                 string strGUID = "";
-                // The Name input is read into strGUID and becomes the annotation's GlobalId, not
-                // its Name.
+                // The Name input is read into strGUID and becomes the annotation's Name.
                 if (DA.GetData(0, ref strGUID))
                 {
                     // The annotation hangs off the project root element, not a building storey as
                     // the description says.
                     IfcAnnotation annot = new IfcAnnotation(belvaFenPriority.Instance.Database.Project.RootElement())
                     {
-                        GlobalId = strGUID, ObjectType = "DRAWING"
+                        Name = strGUID, ObjectType = "DRAWING"
                     };
                     GH_IFCAnnotation ghp = new GH_IFCAnnotation(annot);
                     setData(annot);
