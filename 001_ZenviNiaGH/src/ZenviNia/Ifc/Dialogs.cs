@@ -307,8 +307,6 @@ namespace ZenviNia.Ifc
                     }
                 }
             }
-            else
-                tsmi.Click += addEvent;
             return tsmi;
         }
 
@@ -361,8 +359,6 @@ namespace ZenviNia.Ifc
                     }
                 }
             }
-            else
-                tsmi.Click += addEvent;
             return tsmi;
         }
         /// <summary>
