@@ -394,7 +394,7 @@ namespace ZenviNia.Ifc
                     bool firstReversed = axisEdge.IsReversed();
                     List<oz> fuses = firstLinks.ConvertAll<oz>((t) => { return new oz(t, firstReversed); });
                     List<pa> endLinks = htz(first.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
-                    bool endReversed = axisEdge.IsReversed();
+                    bool endReversed = first.IsReversed();
                     List<oz> ends = endLinks.ConvertAll<oz>((t) => { return new oz(t, endReversed); });
                     oy lastFirstNode = ends[0].vhg, lastEndNode = fuses[0].vhg;
                     Rhino.Geometry.Point3d startPoint = axis.ClosestPoint(lastEndNode.vhf, false);
@@ -433,6 +433,7 @@ namespace ZenviNia.Ifc
                             lnodesOuter.Add(nextt);
                             pa link = new pa(lfc, lastLoc, nextt);
                             lplinksOuterOut.Add(link);
+                            lastLoc = nextt;
                         }
                         pa linkout = new pa(lfc, lastLoc, nextNode);
                         lplinksOuterOut.Add(linkout);
