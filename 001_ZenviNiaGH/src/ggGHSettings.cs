@@ -236,7 +236,7 @@ namespace ZenviNia.GH
         {//Called after document has been opened
             while (mActiveSettings != null)
             {//Settings that are loaded with the file are processed after the file load
-                if (FindSettings(doc) == null)
+                if (!doc.Objects.Any(ob => ob is ggGHSettingsDocObject))
                     doc.AddObject(mActiveSettings, false, int.MaxValue);//File did not have ggGHSettingsDocObject but we should keep the newly created one
                 mActiveSettings.vBeforeSettings.UpdateModels(false);
                 mActiveSettings.vDev9Settings.UpdateModels(true);//Models for components from Dev9 onwards are already read from the file so we just make sure that changes made after file load are transferred to the Models
