@@ -35,6 +35,7 @@ namespace ZenviNia.GH
             {
                 foreach (ggFileGuid fg in fileMap.Values)
                     fg.ClearData();
+                mGuid = InstanceGuid;
                 // Issuing restarts at the first stored id, so a re-solve hands out the same ids in
                 // the same order.
                 ifcFile.uniqueIdNumber = 0;
@@ -49,8 +50,8 @@ namespace ZenviNia.GH
             {
                 foreach (ggFileGuid fg in fileMap.Values)
                     fg.ClearData();
-                ifcFile.uniqueIdNumber = 0;
             }
+            ifcFile.uniqueIdNumber = 0;
             base.ClearData();
         }
 
@@ -60,15 +61,15 @@ namespace ZenviNia.GH
             if (file == FileIndex)
                 return;
             FileIndex = file;
-            // With no existing or generated objects there is nothing to renumber. The index is
-            // still recorded so the first solution uses it.
-            if (mExistData.Count == 0 && mGeneratedObjects.Count == 0)
-                return;
             // Negative indices share the entry for file 0 when it is looked up. A missing entry is
             // stored under the raw index, and the out parameter replaces ifcFile with the chosen
             // store.
             if (!fileMap.TryGetValue(Math.Max(file, 0), out ifcFile))
                 fileMap[file] = ifcFile = new ggFileGuid();
+            // With no existing or generated objects there is nothing to renumber. The index is
+            // still recorded so the first solution uses it.
+            if (mExistData.Count == 0 && mGeneratedObjects.Count == 0)
+                return;
             ifcFile.uniqueIdNumber = 0;
             // Restart issuing for the newly selected file, then re-solve so every output is
             // rebuilt with that file's ids.
