@@ -196,8 +196,8 @@ namespace ZenviNia.SolviFen
             {
                 fbd.SelectedPath = mPath;
 
-                // Pressing Enter (Nothing) accepts the current folder and leaves the loop. Only
-                // the Cancel option aborts the command.
+                // Pressing Enter (Nothing) accepts the current folder and leaves the loop. The
+                // Cancel option or an aborted prompt ends the command.
                 GetOption go = new GetOption();
                 go.AcceptNothing(true);
                 updateGetOptions(go);
@@ -224,6 +224,8 @@ namespace ZenviNia.SolviFen
                     }
                     else if (res == GetResult.Nothing)
                         break;
+                    else
+                        return Result.Cancel;
                 }
             }
             // The folder is stored before processing starts, so it is remembered even if the run
@@ -413,6 +415,8 @@ namespace ZenviNia.SolviFen
                 }
                 else if (res == GetResult.Nothing)
                     break;
+                else
+                    return Result.Cancel;
             }
             
             // The option objects hold what the user edited. They are copied back here only after

@@ -161,6 +161,8 @@ namespace ZenviNia.SolviFen
                         }
                         else if (res == GetResult.Nothing)
                             break;
+                        else if (res == GetResult.Cancel)
+                            return Result.Cancel;
                     }
                 }
             }
