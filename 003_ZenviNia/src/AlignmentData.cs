@@ -260,7 +260,7 @@ using Rhino.Geometry;
 				// A zero-length closing segment is appended after the last real segment, unless
 				// that segment is within tolerance of zero length. It continues the same geometry
 				// type from the last end point, so the layout has an explicit end.
-				if (previous != null && previousSegment.SegmentLength > options.Tolerance)
+				if (previous != null && previousSegment != null && previousSegment.SegmentLength > options.Tolerance)
 				{
 					Point3d lastPoint = Point3d.Unset;
 					if (endPoint != null)
