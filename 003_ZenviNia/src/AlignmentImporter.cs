@@ -71,10 +71,10 @@ internal class AlignmentImporter
 
                 List<IfcAlignmentHorizontalSegment> segments = new List<IfcAlignmentHorizontalSegment>();
                 char type = str[0];
-                // Horizontal records use uppercase type letters. 'Q' (cant) and 'W' end the block,
-                // and any lowercase letter starts the vertical block. An empty line would throw on
-                // str[0].
-                while (char.IsUpper(type) && type != 'Q' && type != 'W')
+                // Horizontal records use uppercase type letters. 'Q' (cant), 'W' and 'N' (next
+                // header) end the block, and any lowercase letter starts the vertical block. An
+                // empty line would throw on str[0].
+                while (char.IsUpper(type) && type != 'Q' && type != 'W' && type != 'N')
                 {
                     tokens = str.Split(';');
                     double s = 0, x = 0, y = 0, theta = 0, k0 = 0, k1 = 0;
@@ -122,6 +122,8 @@ internal class AlignmentImporter
 
                     //Get next line
                     str = lines[line++];
+                    if (string.IsNullOrEmpty(str))
+                        break;
 
                     type = str[0];
                 }
@@ -191,6 +193,8 @@ internal class AlignmentImporter
                             if (line == lines.Length)
                                 break;
                             str = lines[line++];
+                            if (string.IsNullOrEmpty(str))
+                                break;
                             type = str[0];
                         }
 
@@ -323,6 +327,9 @@ internal class AlignmentImporter
                         }
                     }
                 }
+                // A header line that ended the blocks above is read again by the outer loop.
+                if (type == 'N')
+                    line--;
             }
         }
         return proj;
