@@ -63,10 +63,10 @@ class CantProfile : LandXmlBase
         double tol = db.Tolerance;
         double additional = 1.0e-3, ts = additional;
         bool minusPlus = string.Compare(Side, "cw", true) == 0;
-        // Cant values are scaled by 1e-3 only when the database scale is SI; otherwise ts becomes
-        // zero and every cant value is zero.
+        // Cant values are scaled by 1e-3 when the database scale is SI; otherwise the factor is
+        // further divided by the database SI scale.
         if (Abs(1 - db.ScaleSI) > tol)
-            ts = 0;
+            ts = additional / db.ScaleSI;
         IfcAlignmentCant cant =  new IfcAlignmentCant(ifc, Offset);
         for (int i = 0; i < Segments.Count - 1; i++) 
         {
