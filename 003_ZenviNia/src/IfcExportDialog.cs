@@ -205,7 +205,8 @@ class IfcExportDialog : ResultDialog
     }
     StructDocOptions op = ZenviNia.GGRhinoUtil.Instance.docOptions;
     // Reads the choice back by name, so the combo text must stay an exact enum name.
-    Enum.TryParse<ModelView>(comboMVD.SelectedValue.ToString(), out m_mv);
+    if (comboMVD.SelectedValue != null)
+      Enum.TryParse<ModelView>(comboMVD.SelectedValue.ToString(), out m_mv);
 
     SharedState.Instance.Options.detectExtrusion = m_cbDetectExtrusions.Checked.Value;
     // With the empty item selected an empty plane name is stored, which reselects that item next
