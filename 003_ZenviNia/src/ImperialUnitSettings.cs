@@ -22,9 +22,9 @@ internal class ImperialUnitSettings : LandXmlBase
         // The "decimal-" prefix is stripped so that the rest of the value can match an angularType
         // name.
         if (n.Attributes["angularUnit"] is XmlAttribute att && att != null)
-            Enum.TryParse(att.Value.Replace("decimal-", ""), out ret.DirectionUnit);
+            Enum.TryParse(att.Value.Replace("decimal-", ""), out ret.AngularUnit);
         if (n.Attributes["directionUnit"] is XmlAttribute att1 && att1 != null)
-            Enum.TryParse(att1.Value.Replace("decimal-", ""), out ret.AngularUnit);
+            Enum.TryParse(att1.Value.Replace("decimal-", ""), out ret.DirectionUnit);
         return ret;
     }
     internal IfcUnitAssignment.Length ToIfcLengthUnit()
