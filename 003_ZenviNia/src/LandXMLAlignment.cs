@@ -211,9 +211,9 @@ internal class VerticalAlignment : LandXmlBase
         DatabaseIfc db = c.Database;
         double start = dist;
         List<IfcAlignmentVerticalSegment> segments = new List<IfcAlignmentVerticalSegment>();
-        // Elements.Count of one fails on Elements[1]; a list of exactly two skips the loop and
+        // A single element yields no segments; a list of exactly two skips the loop and
         // only the closing run after it can add a segment.
-        if (Elements.Count > 0)
+        if (Elements.Count > 1)
         {
             Point3d pt = Elements[0].ToPoint3d();
             // Each element's Y is taken as station and its X as height, so a Point2d here holds
@@ -295,7 +295,7 @@ internal class VerticalAlignment : LandXmlBase
                         segments.Add(segment);
                         // The reached position is put at the curve end on the outgoing grade,
                         // measured back from the next point.
-                        position = new Point2d(current.X + length / 2, next.Y - gradientOut * (next.X - (current.X + length / 2)));
+                        position = new Point2d(curveStart + length, next.Y - gradientOut * (next.X - (curveStart + length)));
                     }
                     else
                     {
