@@ -35,9 +35,8 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
     /// </summary>
     internal static void AddRecentLayerName(String name) {
         // The "by" test ignores case here, while ApplyLayerEntity calls this only for entries
-        // starting with an exact "By". With the code as shown, every name that reaches this method
-        // returns at this check.
-        if (name.ToLower().StartsWith("by"))
+        // starting with an exact "By". A name that does not start with "by" returns at this check.
+        if (!name.ToLower().StartsWith("by"))
             return;
         if (recentNames.Contains(name)) {
             recentOrder.Remove(name);
@@ -196,7 +195,7 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
     }
     /// <summary>
     /// The eventWatcher dec/deb pair wraps the layer edits. The early return when the Custom prompt
-    /// is cancelled skips deb, so the state saved from dec is not passed back.
+    /// is cancelled calls deb first, so the state saved from dec is passed back.
     /// </summary>
     private void ApplyLayerEntity(string entity, string parentText, bool recursive) {
         bool watcherState = ZenviNia.GGRhinoUtil.Instance.eventWatcher.dec();
@@ -208,8 +207,11 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
             // and input "X" give "IfcWall X".
             getString.SetCommandPrompt("Enter " + parentText + " entry (BY prefix for ‘By’ redefinition):");
             if (getString.Get() != Rhino.Input.GetResult.String)
+            {
+                ZenviNia.GGRhinoUtil.Instance.eventWatcher.deb(watcherState);
                 return;
-            entity = parentText + " " + getString.StringResult();
+            }
+            entity = getString.StringResult();
         }
         // The keyword order matters. "Remove" stores an empty string, "Use Layer" maps to "Same as
         // Layer", and "Keep Direction" stores just the parent text. Anything else not starting
@@ -217,7 +219,7 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
         // SOLIDWALL".
         if (string.Compare(entity, "Remove", true) == 0)
             entity = "";
-        else if (string.Compare(entity, "Use Layer", true) == 0)
+        else if (string.Compare(entity, "Use Layer", true) == 0 || string.Compare(entity, "Same as Layer", true) == 0)
             entity = "Same as Layer";
         else if (string.Compare("Keep Direction", entity, true) == 0)
             entity = parentText;
