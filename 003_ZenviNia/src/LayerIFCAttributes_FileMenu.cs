@@ -130,7 +130,7 @@ internal class LayerNode : TreeGridItem
         string us = layer.GetUserString(key);
         if (!string.IsNullOrEmpty(us))
             t = key + " " + us;
-        ButtonMenuItem item = new ButtonMenuItem { Text = t };
+        ButtonMenuItem item = new ButtonMenuItem { Text = t, Tag = key };
         item.Click += onClickStringMenu;
         return item;
     }
@@ -184,10 +184,10 @@ internal class LayerNode : TreeGridItem
         ButtonMenuItem b = sender as ButtonMenuItem;
         if (b == null)
             return;
-        // String captions are built as "key value" with no '=', so the whole caption, value
-        // included, becomes the prompt and the key.
-        string k = b.Text;
-        string def = "";
+        // String captions are built as "key value" with no '=', so the key is taken from the tag
+        // and the default from the stored value.
+        string k = b.Tag as string ?? b.Text;
+        string def = GetLayer().GetUserString(k) ?? "";
         int i = k.IndexOf('=');
         if (i > 0)
         {
