@@ -19,9 +19,9 @@ internal class MetricUnitSettings : LandXmlBase
         // The "decimal-" prefix is removed before the value is matched against the angularType
         // names.
         if (n.Attributes["angularUnit"] is XmlAttribute att && att != null)
-            Enum.TryParse(att.Value.Replace("decimal-", ""), out ret.DirectionUnit);
+            Enum.TryParse(att.Value.Replace("decimal-", ""), out ret.AngularUnit);
         if (n.Attributes["directionUnit"] is XmlAttribute att1 && att1 != null)
-            Enum.TryParse(att1.Value.Replace("decimal-", ""), out ret.AngularUnit);
+            Enum.TryParse(att1.Value.Replace("decimal-", ""), out ret.DirectionUnit);
         return ret;
     }
     internal IfcUnitAssignment.Length ToIfcLengthUnit()
