@@ -599,7 +599,8 @@ internal class ModelDecimator : DirectoryFileFinder
                         }
                     }
                 }
-                // Representations of the same RepresentationType are merged into the first one.
+                // Representations of the same RepresentationIdentifier and RepresentationType are
+                // merged into the first one.
                 // For example, two 'Body' representations become one holding both item lists.
                 if (ifcProduct.Representation.Representations.Count > 1)
                 {
@@ -607,13 +608,14 @@ internal class ModelDecimator : DirectoryFileFinder
                     foreach (IfcShapeRepresentation img in ifcProduct.Representation.Representations.ToList())
                     {
                         IfcShapeRepresentation existing;
-                        if (imgBySt.TryGetValue(img.RepresentationType, out existing))
+                        string repKey = img.RepresentationIdentifier + "|" + img.RepresentationType;
+                        if (imgBySt.TryGetValue(repKey, out existing))
                         {
                             existing.Items.AddRange(img.Items);
                             ifcProduct.Representation.Representations.Remove(img);
                         }
                         else
-                            imgBySt[img.RepresentationType] = img;
+                            imgBySt[repKey] = img;
                     }
                 }
                 foreach (IfcShapeRepresentation ifcRepresentationNEW in ifcProduct.Representation.Representations.ToList())
@@ -635,13 +637,13 @@ internal class ModelDecimator : DirectoryFileFinder
                                 {
                                     IfcRepresentationItem clone = obj;
 
-                                    // Duplicating into a scratch database leaves the shared map
-                                    // items untouched. If duplication fails, the original item is
-                                    // transformed in place instead.
+                                    // Duplicating through a scratch database and back into the product's
+                                    // database leaves the shared map items untouched. If duplication
+                                    // fails, the original item is transformed in place instead.
                                     DatabaseIfc dbi = new DatabaseIfc(clone.Database);
                                     IfcRepresentationItem dup = clone.DuplicateItem(dbi, new DuplicateOptions(dbi.Tolerance));
                                     if (dup != null)
-                                        clone = dup;
+                                        clone = db.Factory.Duplicate(dup, new DuplicateOptions(db.Tolerance));
 
                                     clone.TransformGeometry(transformer);
                                     if (ifcMappedItem.StyledByItem != null)
