@@ -195,7 +195,7 @@ internal class BcfVisualizationInfo : BcfEntity
     /// </summary>
     internal void WriteXml(XmlWriter writer, double schemaVersion)
     {
-        XmlDocument doc = XmlDocument();
+        XmlDocument doc = new XmlDocument();
         ToXml(doc, schemaVersion);
         doc.WriteTo(writer);
     }
