@@ -33,8 +33,7 @@ internal class SiteCollection : LandXmlBase
         sites.Add(new Tuple<SiteElement, XmlNode>(s, xn));
       }
     }
-    // Any exception from a site's parse is swallowed, leaving that site and any unfinished ones
-    // partly filled while still in the list.
+    // Any exception from a site's parse is passed on to the caller.
     try
     {
       if (sites.Count > 0)
@@ -42,6 +41,7 @@ internal class SiteCollection : LandXmlBase
     }
     catch
     {
+      throw;
     }
     return result;
   }
