@@ -81,7 +81,7 @@ internal class Specification : BaseclassIDS
 		{
 			string name = childNode.Name;
 			if (string.Compare(name, StringTable.DecodeString(13265), true) == 0)
-				specification.Name = childNode.Value;
+				specification.Name = childNode.InnerText;
 			else if (string.Compare(name, StringTable.DecodeString(11096), true) == 0)
 				specification.Applicability = Applicability.Parse(childNode);
 		}
