@@ -182,9 +182,9 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
           oterm2 = true;
       }
     }
-    // End radius goes in the start radius slot and start radius in the end slot, and the same
+    // Start radius goes in the start radius slot and end radius in the end slot, and the same
     // direction flag is passed for both ends.
-    IfcCurveSegment2D arc = new IfcTransitionCurveSegment2D(StartPoint.CreateCartesianPoint(d, v), rotation, Length, EndRadius, StartRadius, ccw, ccw, trans);
+    IfcCurveSegment2D arc = new IfcTransitionCurveSegment2D(StartPoint.CreateCartesianPoint(d, v), rotation, Length, StartRadius, EndRadius, ccw, ccw, trans);
     return arc;
   }
   /// <summary>
@@ -235,8 +235,8 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
     }
     // NaN or infinite radii become zero, which this segment form uses for a straight end. For
     // example, 250 clockwise gives -250 and an infinite radius gives 0.
-    double rad = EndRadius;
-    double radEnd = StartRadius;
+    double rad = StartRadius;
+    double radEnd = EndRadius;
     if (double.IsNaN(rad) || double.IsInfinity(rad))
       rad = 0;
     if (double.IsNaN(radEnd) || double.IsInfinity(radEnd))
