@@ -52,7 +52,7 @@ class TaskSelectionCommand : IfcTaskEditor
             List<Guid> guids = new List<Guid>();
             // Loops until the user chooses the finish option; picks and other options are handled
             // in between.
-            while (go.OptionIndex() != opt_idx)
+            while (go.OptionIndex() != opt_idx && rc != GetResult.Cancel)
             {
                 switch (rc)
                 {
