@@ -32,14 +32,14 @@ internal class TriangleGroup : LandXmlBase
             surf.Triangles.Add(p);
             items.Add(new Tuple<Triangle, XmlNode>(p, nn));
         }
-        // Any parse failure is swallowed; triangles not yet parsed keep empty indices and fail
-        // later when converted.
+        // Any parse failure is passed on to the caller so no triangle is returned with empty
+        // indices.
         try
         {
             if (items.Count > 0)
                 Parallel.ForEach(items, parallelOptions, t => t.Item1.Parse(t.Item2));
         }
-        catch { }
+        catch { throw; }
         return surf;
     }
 
