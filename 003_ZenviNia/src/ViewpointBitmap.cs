@@ -63,7 +63,7 @@ internal class BcfBitmap : BcfEntity
             // Two element names are accepted for the format. An unrecognised value is ignored, so
             // ImageFormat keeps its default enum value.
             if (string.Compare(m.Name, StringTable.DecodeString(8505), true) == 0 || string.Compare(m.Name, StringTable.DecodeString(8448), true) == 0)
-                Enum.TryParse<BitmapFormat>(m.InnerText, out b.ImageFormat);
+                Enum.TryParse<BitmapFormat>(m.InnerText, true, out b.ImageFormat);
             else if (string.Compare(m.Name, StringTable.DecodeString(8459), true) == 0)
                 b.Filename = m.InnerText;
             else if (string.Compare(m.Name, StringTable.DecodeString(8478), true) == 0)
