@@ -50,6 +50,8 @@ namespace Rhino.Display
 		public void SetCameraLocation(Point3d cameraLocation, bool updateTargetLocation) { CameraLocation = cameraLocation; }
 		public void SetCameraTarget(Point3d targetLocation, bool updateCameraLocation) { CameraTarget = targetLocation; }
 		public bool ChangeToParallelProjection(bool symmetricFrustum) { IsPerspectiveProjection = false; return true; }
+		public double Camera35mmLensLength { get; set; } = 50.0;
+		public bool ChangeToPerspectiveProjection(bool symmetricFrustum, double lensLength) { IsPerspectiveProjection = true; Camera35mmLensLength = lensLength; return true; }
 	}
 
 	public class RhinoView

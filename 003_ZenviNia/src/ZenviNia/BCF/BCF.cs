@@ -49,7 +49,7 @@ namespace ZenviNia.BCF
                 // the new view's default mode.
                 cloneView.MainViewport.DisplayMode = activeView.MainViewport.DisplayMode;
 
-                cloneView.MainViewport.ChangeToParallelProjection(true);
+                cloneView.MainViewport.ChangeToPerspectiveProjection(true, cloneView.MainViewport.Camera35mmLensLength);
                 // Points and offsets are scaled by mScaleToCAD into document units, and the camera
                 // is placed at target plus direction. For example, viewpoint (1,2,0), direction
                 // (0,0,5) and scale 1000 give target (1000,2000,0) and camera (1000,2000,5000).
@@ -72,6 +72,7 @@ namespace ZenviNia.BCF
                 Rhino.Display.RhinoView cloneView = CreateNewView ? doc.Views.Add(string.IsNullOrEmpty(SnapshotName) ? "BCF Snapshot" : SnapshotName, Rhino.Display.DefinedViewportProjection.Perspective, activeView.ScreenRectangle, true) : activeView;
                 cloneView.MainViewport.DisplayMode = activeView.MainViewport.DisplayMode;
 
+                cloneView.MainViewport.ChangeToParallelProjection(true);
                 // Same placement rule as the perspective branch: target is the scaled viewpoint,
                 // camera is target plus the scaled direction.
                 Rhino.Geometry.Point3d pTarget = Visualization.OrthogonalCamera.CameraViewPoint.ToPoint3d() * ZenviNia.SolviFen.GGRhino.mScaleToCAD, pCamera = pTarget + Visualization.OrthogonalCamera.CameraDirection.ToVector3d() * ZenviNia.SolviFen.GGRhino.mScaleToCAD;
