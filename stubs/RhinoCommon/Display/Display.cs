@@ -52,6 +52,14 @@ namespace Rhino.Display
 		public bool ChangeToParallelProjection(bool symmetricFrustum) { IsPerspectiveProjection = false; return true; }
 		public double Camera35mmLensLength { get; set; } = 50.0;
 		public bool ChangeToPerspectiveProjection(bool symmetricFrustum, double lensLength) { IsPerspectiveProjection = true; Camera35mmLensLength = lensLength; return true; }
+		// The lens length is taken on the 24 mm side of a 36 x 24 mm frame, laid on the view's 800 x 600 rectangle.
+		public bool GetCameraAngle(out double halfDiagonalAngle, out double halfVerticalAngle, out double halfHorizontalAngle)
+		{
+			halfVerticalAngle = Math.Atan(12.0 / Camera35mmLensLength);
+			halfHorizontalAngle = Math.Atan(16.0 / Camera35mmLensLength);
+			halfDiagonalAngle = Math.Atan(20.0 / Camera35mmLensLength);
+			return true;
+		}
 	}
 
 	public class RhinoView

@@ -86,7 +86,7 @@ internal class BcfPerspectiveCamera : BcfCamera
     }
     /// <summary>
     /// The direction is the full target-minus-location vector, scaled like the location, not a unit
-    /// vector. FieldOfView is not taken from the viewport and keeps its default of 1.0.
+    /// vector. FieldOfView is the viewport's vertical lens angle in degrees, kept within 45 to 60.
     /// </summary>
     internal BcfPerspectiveCamera(RhinoViewport rhVP)
     {
@@ -95,6 +95,9 @@ internal class BcfPerspectiveCamera : BcfCamera
         CameraDirection = new DoubleVector3((rhVP.CameraTarget - rhVP.CameraLocation) * scale);
         // The up vector is a direction, so it is copied without unit scaling.
         CameraUpVector = new DoubleVector3(rhVP.CameraUp.X, rhVP.CameraUp.Y, rhVP.CameraUp.Z);
+        double halfDiagonal, halfVertical, halfHorizontal;
+        rhVP.GetCameraAngle(out halfDiagonal, out halfVertical, out halfHorizontal);
+        FieldOfView = Math.Max(45.0, Math.Min(60.0, 2.0 * halfVertical * 180.0 / Math.PI));
     }
     /// <summary>
     /// Location and direction are scaled back with mScaleToCAD, the reverse of the mScaleFromCAD
