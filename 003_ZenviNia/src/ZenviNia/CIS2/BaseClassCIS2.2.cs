@@ -127,7 +127,7 @@ namespace ZenviNia.CIS2
         {
             // Components are rounded to 8 decimals, and z is written only when it was set, so a 2D
             // direction writes back as two values rather than gaining a NaN third.
-            return base.BuildStringSTEP() + "(" + ParserSTEP.DoubleToString(Math.Round(x, 8)) + "," + ParserSTEP.DoubleToString(Math.Round(y, 8)) + (double.IsNaN(z) ? "" : "," + ParserSTEP.DoubleToString(Math.Round(z, 8))) + ")";
+            return base.BuildStringSTEP() + ",(" + ParserSTEP.DoubleToString(Math.Round(x, 8)) + "," + ParserSTEP.DoubleToString(Math.Round(y, 8)) + (double.IsNaN(z) ? "" : "," + ParserSTEP.DoubleToString(Math.Round(z, 8))) + ")";
         }
         internal override void ParseArguments(string str, ref int ipos, int step_version)
         {
