@@ -144,7 +144,7 @@ namespace ZenviNia.CIS2
 
                                     }
                                     line += l;
-                                    line.Trim();
+                                    line = line.Trim();
                                 }
                                 if (line.EndsWith(";"))
                                     break;
