@@ -90,12 +90,12 @@ namespace ZenviNia.CIS2
             if (value.StartsWith("UNCERTAINTY_MEASURE_WITH_UNIT(LENGTH_MEASURE"))
             {
                 measureType = " UNCERTAINTY_MEASURE_WITH_UNIT(LENGTH_MEASURE";
-                Value = ParserSTEP.ParseDouble(value.Substring(15, value.Length - 16));
+                Value = ParserSTEP.ParseDouble(value.Substring(45, value.Length - 47));
             }
             else if (value.StartsWith("PLANE_ANGLE_MEASURE"))
             {
                 measureType = "PLANE_ANGLE_MEASURE";
-                Value = ParserSTEP.ParseDouble(value.Substring(24, value.Length - 25));
+                Value = ParserSTEP.ParseDouble(value.Substring(20, value.Length - 21));
             }
             else
             {
