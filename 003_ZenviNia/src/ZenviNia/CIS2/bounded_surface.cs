@@ -46,7 +46,7 @@ namespace ZenviNia.CIS2
 					mControl_points_list = STEP.ParserSTEP.StripListListLink(s, ref pos, len);
 					string tmp = STEP.ParserSTEP.StripField(s, ref pos, len);
 					if (tmp[0] == '.')
-						Enum.TryParse(tmp.Replace("_THE_SURFACE", ""), true, out mSurface_form);
+						Enum.TryParse(tmp.Replace(".", "").Replace("_THE_SURFACE", ""), true, out mSurface_form);
 					mU_closed = ParserCIS2.StripLogical(s, ref pos, len);
 					mV_closed = ParserCIS2.StripLogical(s, ref pos, len);
 					mSelf_intersect = ParserCIS2.StripLogical(s, ref pos, len);
@@ -58,14 +58,14 @@ namespace ZenviNia.CIS2
 					VKnotMultiplicities.AddRange(STEP.ParserSTEP.StripListInt(s, ref pos, len));
 					UKnots.AddRange(STEP.ParserSTEP.StripListDouble(s, ref pos, len));
 					VKnots.AddRange(STEP.ParserSTEP.StripListDouble(s, ref pos, len));
-					if (!Enum.TryParse<knot_type>(STEP.ParserSTEP.StripField(s, ref pos, len).Replace("_FORM", ""), true, out KnotSpec))
+					if (!Enum.TryParse<knot_type>(STEP.ParserSTEP.StripField(s, ref pos, len).Replace(".", "").Replace("_FORM", ""), true, out KnotSpec))
 						KnotSpec = knot_type.unspecified;
 				}
-				else if (string.Compare(label, "RATIONAL_B_SPLINE_SURFACE", true) == 0
-							|| string.Compare(label, "UNIFORM_SURFACE", true) == 0
+				else if (string.Compare(label, "UNIFORM_SURFACE", true) == 0
 							|| string.Compare(label, "QUASI_UNIFORM_SURFACE", true) == 0)
 					pos++;
-				else if (string.Compare(label, "RATIONAL_B_SPLINE_SURFACE_WITH_KNOTS", true) == 0)
+				else if (string.Compare(label, "RATIONAL_B_SPLINE_SURFACE", true) == 0
+							|| string.Compare(label, "RATIONAL_B_SPLINE_SURFACE_WITH_KNOTS", true) == 0)
 				{
 					isRationalBSplineSurface = true;
 					// Weights form a grid of the same shape as the control points.
