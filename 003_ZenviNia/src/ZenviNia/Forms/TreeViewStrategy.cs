@@ -135,10 +135,11 @@ namespace ZenviNia.Forms
         {
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcObjectDefinition obj && obj.Nests is IfcRelNests nests)
             {
-                // Swaps this object with its neighbour in the nesting relationship. For the first
-                // item this gives index - 1 = -1, and for MoveNodeDown on the last item, index + 1
-                // = Count.
+                // Swaps this object with its neighbour in the nesting relationship. The first item
+                // is not moved up, and MoveNodeDown does not move the last item down.
                 int index = nests.RelatedObjects.IndexOf(obj);
+                if (index <= 0)
+                    return;
                 nests.RelatedObjects.Move(index, index - 1);
                 // Nested items sit under a relationship node, so the grandparent is the node that
                 // owns the relationship and it is the one reloaded.
@@ -158,6 +159,8 @@ namespace ZenviNia.Forms
             if (CurrentNode is TreeNodeBaseIfc node && node.DataItem is IfcObjectDefinition obj && obj.Nests is IfcRelNests nests)
             {
                 int index = nests.RelatedObjects.IndexOf(obj);
+                if (index + 1 >= nests.RelatedObjects.Count)
+                    return;
                 nests.RelatedObjects.Move(index, index + 1);
                 TreeNodeBaseIfc grandParent = node.Parent.Parent as TreeNodeBaseIfc;
                 ReloadNode(grandParent, true);
