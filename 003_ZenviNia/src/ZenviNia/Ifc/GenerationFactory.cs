@@ -123,7 +123,7 @@ namespace ZenviNia.Ifc
                             }
                         }
                     }
-                    else
+                    else if (attributes.MaterialIndex >= 0)
                     {
                         material = doc.Materials[attributes.MaterialIndex];
                     }
@@ -143,6 +143,12 @@ namespace ZenviNia.Ifc
                     return existing;
                 }
                 IfcSurfaceStyle materialStyle = new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, material.DiffuseColor))) { Name = material.Name };
+                if (db.Release <= ReleaseVersion.IFC2x3)
+                {
+                    IfcPresentationStyleAssignment materialAssignment = new IfcPresentationStyleAssignment(materialStyle);
+                    stylesByMaterial[material.Id] = materialAssignment;
+                    return materialAssignment;
+                }
                 stylesByMaterial[material.Id] = materialStyle;
                 return materialStyle;
             }
