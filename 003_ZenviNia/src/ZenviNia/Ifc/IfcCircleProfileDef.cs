@@ -103,11 +103,13 @@ namespace ZenviNia.Ifc
 			// profile placement and then t.
 			Rhino.Geometry.Point3d min = new Rhino.Geometry.Point3d(-mRadius, -mRadius, 0), max = new Rhino.Geometry.Point3d(mRadius, mRadius, 0);
 			Rhino.Geometry.Transform t2 = t * Transform();
-			min.Transform(t2);
-			max.Transform(t2);
 			Rhino.Geometry.BoundingBox bb = Rhino.Geometry.BoundingBox.Empty;
-			bb.Union(min);
-			bb.Union(max);
+			foreach (Rhino.Geometry.Point3d corner in new Rhino.Geometry.Point3d[] { min, max, new Rhino.Geometry.Point3d(-mRadius, mRadius, 0), new Rhino.Geometry.Point3d(mRadius, -mRadius, 0) })
+			{
+				Rhino.Geometry.Point3d p = corner;
+				p.Transform(t2);
+				bb.Union(p);
+			}
 			return bb;
 		}
         internal bool ContainsPoint(Rhino.Geometry.Point2d pos, double radius, double tolerance)
