@@ -173,7 +173,7 @@ namespace ZenviNia.Ifc
                     }
                 }
             }
-            if (gOptions.MaxFacesFacetedAsBrep == 0 || mCfsFaces.Count < maxFaces)
+            if (gOptions.MaxFacesFacetedAsBrep <= 0 || mCfsFaces.Count <= maxFaces)
             {
                 Rhino.Geometry.Brep brep = hug(maxFaces, false, gOptions.Tolerance, gOptions.AngleTolerance);
                 if (brep != null && brep.IsValid)

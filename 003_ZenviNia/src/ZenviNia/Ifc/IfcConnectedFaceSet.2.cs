@@ -102,8 +102,8 @@ namespace ZenviNia.Ifc
 						}
 					}
 				}
-			// A limit of 0 means no limit on faces for the brep.
-			if (options.MaxFacesFacetedAsBrep == 0 || mCfsFaces.Count < maxFaces)
+			// A limit of 0 or less means no limit on faces for the brep.
+			if (options.MaxFacesFacetedAsBrep <= 0 || mCfsFaces.Count <= maxFaces)
 				{
 				Brep brep = getBrep(maxFaces, false, options.Tolerance, options.AngleTolerance) ;
 				if (brep != null && brep.IsValid)
@@ -422,7 +422,7 @@ namespace ZenviNia.Ifc
 					reversed.UseFirst = rail.IsReversed() ;
 					List<PathPoint> lines1 = edgesA.ConvertAll<PathPoint>(new Converter<Edge, PathPoint>(reversed.WrapFirst)) ;
 					List<Edge> edgesB = GetEdgeSegments(revolve2.Edge, container, outer, options, maxFaces, octree, vertices, edgeLookup, ref vertexIndex) ;
-					reversed.UseSecond = rail.IsReversed() ;
+					reversed.UseSecond = revolve2.IsReversed() ;
 					List<PathPoint> lines2 = edgesB.ConvertAll<PathPoint>(new Converter<Edge, PathPoint>(reversed.WrapSecond)) ;
 					Vertex t1 = lines2[0].Start;
 					Vertex t2 = lines1[0].Start;
@@ -461,6 +461,7 @@ namespace ZenviNia.Ifc
 							loopB.Add(t);
 							Edge edge = new Edge(outer, t1A, t);
 							lines3.Add(edge);
+							t1A = t ;
 							}
 						Edge edgeA = new Edge(outer, t1A, t2A) ;
 						lines3.Add(edgeA);
