@@ -176,7 +176,7 @@ namespace ZenviNia.Ifc {
             if (!xy.IsValid && approxNature == IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature.BYPASS) {
                 xy = ArcCalculator.FitBestPlane(polyline1, deviation, -1.0);
                 Rhino.Geometry.BoundingBox bb = face.GetBoundingBox(xy);
-                double h = Math.Max(bb.Max.Z, bb.Min.Z);
+                double h = Math.Max(Math.Abs(bb.Max.Z), Math.Abs(bb.Min.Z));
                 Rhino.Geometry.Vector2d vec = new Rhino.Geometry.Vector2d(bb.Max.X - bb.Min.X, bb.Max.Y - bb.Min.Y);
                 // Height is weighed against extent in the plane. With an extent of length 10, any
                 // height above 0.4 rejects the plane, since 25 times 0.4 is 10.
