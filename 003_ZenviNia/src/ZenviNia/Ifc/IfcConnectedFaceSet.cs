@@ -242,8 +242,8 @@ namespace ZenviNia.Ifc
 				return null;
 			List<Brep> breps = new();
 			List<IfcFace> faceList = CfsFaces.ToList();
-			// The brep path is used only when the first face is advanced; otherwise the caller
-			// falls back to a mesh.
+			// The brep path is used only when every face is advanced; otherwise the caller falls
+			// back to a mesh.
 			if(faceList[0] is IfcAdvancedFace aface0)
 			{
 				Brep aBrep = aface0.getBrep(options, cache);
@@ -260,6 +260,8 @@ namespace ZenviNia.Ifc
 					if (aBrep != null)
 						breps.Add(aBrep);
 				}
+				else
+					return null;
 			}
 			if (breps.Count == 0)
 				return null;
