@@ -117,7 +117,8 @@ namespace ZenviNia.Ifc
 			if (tol > 0)
 			{
 				Vector3d dir = eas.ExtrudedDirection.Vector3d;
-				dir.IsParallelTo(Vector3d.ZAxis, tol);
+				if (dir.IsParallelTo(Vector3d.ZAxis, tol) == 0)
+					return null;
 			}
 			return eas;
 		}
@@ -151,7 +152,7 @@ namespace ZenviNia.Ifc
 			IfcAxis2Placement3D position = Position;
 			if(position != null)
 			{
-				double fac = Math.Pow(1, -(digits + 1)) / mDepth;
+				double fac = Math.Pow(10, -(digits + 1)) / mDepth;
 				position.RefDirection?.reverseVector(fac);
 				position.Axis?.reverseVector(fac); }
 			}
@@ -393,7 +394,7 @@ namespace ZenviNia.Ifc
 										mc = jc[ic];
 										if (mc.TryGetPlane(out plane, tol))
 										{
-											if (profileOnExtrusion.ClosestPoint(plane.Origin).DistanceTo(profileOnExtrusion.Origin) < tol)
+											if (profileOnExtrusion.ClosestPoint(plane.Origin).DistanceTo(plane.Origin) < tol)
 											{
 												if (profileOnExtrusion.ZAxis.IsParallelTo(profileOnExtrusion.ZAxis, aTol) != 0)
 												{
@@ -437,7 +438,7 @@ namespace ZenviNia.Ifc
 									if (profileOnExtrusion.ClosestPoint(mc.PointAtStart).DistanceTo(mc.PointAtStart) < tol)
 									{
 										if (profileOnExtrusion1.ClosestPoint(mc.PointAtEnd).DistanceTo(mc.PointAtEnd) < tol ||
-											profileOnExtrusion.ClosestPoint(mc.PointAtStart).DistanceTo(mc.PointAtStart) < tol)
+											profileOnExtrusion.ClosestPoint(mc.PointAtEnd).DistanceTo(mc.PointAtEnd) < tol)
 											continue;
 									}
 									else if (profileOnExtrusion1.ClosestPoint(mc.PointAtStart).DistanceTo(mc.PointAtStart) < tol)
@@ -561,7 +562,7 @@ namespace ZenviNia.Ifc
 				return null;
 			if (profile is IfcCompositeProfileDef)
 				return null;
-			Vector3d direction = ExtrudedDirection.Vector3d;
+			Vector3d direction = ExtrudedDirection?.Vector3d ?? Vector3d.ZAxis;
 			if (!direction.IsValid)
 				return null;
 			// Only extrusions along the local Z axis can be built as an Extrusion. Any other
@@ -826,7 +827,7 @@ namespace ZenviNia.Ifc
 		{
 			double tol = options.Tolerance;
 			double angTol = options.AngleTolerance;
-			Vector3d normal = ExtrudedDirection.Vector3d;
+			Vector3d normal = ExtrudedDirection?.Vector3d ?? Vector3d.ZAxis;
 			if (normal == Vector3d.Unset)
 				return null;
 			IfcProfileDef profile = SweptArea;
@@ -1025,7 +1026,7 @@ namespace ZenviNia.Ifc
 					// and p2 and p3 share Y in plane coordinates.
 					if (Math.Abs(p0.X - p3.X) < tol && Math.Abs(p0.Y - p1.Y) < tol && Math.Abs(p1.X - p2.X) < tol && Math.Abs(p2.Y - p3.Y) < tol)
 					{
-						profile = new IfcRectangleProfileDef(m, name, Math.Abs(p3.Y - p0.Y), Math.Abs(p1.X - p0.X), map);
+						profile = new IfcRectangleProfileDef(m, name, Math.Abs(p1.X - p0.X), Math.Abs(p3.Y - p0.Y), map);
 						position = new IfcAxis2Placement3D(m, plane, map);
 					}
 				}
@@ -1059,7 +1060,7 @@ namespace ZenviNia.Ifc
 				if (c.TryGetCircle(out circle, tol))
 				{
 					IfcCircleProfileDef cp = new IfcCircleProfileDef(m, "", circle.Radius, map);
-					cp.Position = circle.Center.DistanceTo(Point3d.Origin) < m.Tolerance ? new IfcAxis2Placement2D(m, new Point2d(circle.Center.X, circle.Center.Y), map) : null;
+					cp.Position = circle.Center.DistanceTo(Point3d.Origin) > m.Tolerance ? new IfcAxis2Placement2D(m, new Point2d(circle.Center.X, circle.Center.Y), map) : null;
 					profile = cp;
 				}
 				else
@@ -1177,7 +1178,7 @@ namespace ZenviNia.Ifc
 			BoundingBox bb = SweptArea.GetBoundingBox(location, options, null);
 			if (!bb.IsValid)
 				return BoundingBox.Empty;
-			Line vect = new Line(Point3d.Origin, Point3d.Origin + ExtrudedDirection.Vector3d * mDepth);
+			Line vect = new Line(Point3d.Origin, Point3d.Origin + GetExtrusionVector());
 			vect.Transform(location);
 			Vector3d moveup = vect.To - vect.From;
 			Point3d[] corners = bb.GetCorners();
@@ -1195,7 +1196,7 @@ namespace ZenviNia.Ifc
 				return extNative.GetBoundingBox(plane);
 			Transform location = getTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(plane, location, tol);
-			Point3d corner = Point3d.Origin + ExtrudedDirection.Vector3d * mDepth;
+			Point3d corner = Point3d.Origin + GetExtrusionVector();
 			Point3d projected = Point3d.Unset;
 			corner.Transform(location);
 			if (plane.RemapToPlaneSpace(corner, out projected))
@@ -1208,7 +1209,7 @@ namespace ZenviNia.Ifc
 		{
 			Transform trans = getTransform();
 			BoundingBox bb = SweptArea.GetBoundingBox(trans, new GeometryGenerateOptions(precision, precision, Math.PI / 180), null);
-			Point3d corner = Point3d.Origin + mDepth * ExtrudedDirection.Vector3d;
+			Point3d corner = Point3d.Origin + GetExtrusionVector();
 			corner.Transform(trans);
 			bb.Union(corner);
 			bb.Transform(loc);
@@ -1564,7 +1565,7 @@ namespace ZenviNia.Ifc
 				Plane planeOpening = other.getPlane();
 				if (plane.XAxis.IsPerpendicularTo(planeOpening.XAxis))
 				{
-					if (Math.Abs(yOpening - yOpening) > tol)
+					if (Math.Abs(xOpening - yOpening) > tol)
 						return null;
 				}
 				else
