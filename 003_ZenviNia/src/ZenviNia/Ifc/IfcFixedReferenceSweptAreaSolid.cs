@@ -164,10 +164,10 @@ namespace ZenviNia.Ifc
 				double r = cDef.Radius;
 				Brep[] breps = null;
 				IfcCircleHollowProfileDef cDef2 = cDef as IfcCircleHollowProfileDef;
-				if (cDef2 != null && cDef2.WallThickness < tol)
+				if (cDef2 == null || cDef2.WallThickness < tol)
 					breps = Brep.CreatePipe(path, r, true, PipeCapMode.Flat, false, tol, fa);
 				else
-					breps = Brep.CreatePipe(path, r, true, PipeCapMode.Flat, false, tol, fa);
+					breps = Brep.CreateThickPipe(path, r - cDef2.WallThickness, r, true, PipeCapMode.Flat, false, tol, fa);
 				if (breps != null && breps.Length == 1)
 					return breps[0];
 			}
