@@ -168,7 +168,7 @@ namespace ZenviNia.Ifc
                                                 vIndices.Add(vd.Index);
                                                 current = vd;
                                             }
-                                            trimData.Add(new Edge(plane, current, brep.Vertices[edge.EndVertex.VertexIndex]));
+                                            trimData.Add(new Edge(plane, current, brep.Vertices[isStart ? edge.StartVertex.VertexIndex : edge.EndVertex.VertexIndex]));
                                             // The whole ring is stored under the first arc edge
                                             // and the other edges get empty lists, so a later
                                             // trace that finds these edge indices in brepEdges
