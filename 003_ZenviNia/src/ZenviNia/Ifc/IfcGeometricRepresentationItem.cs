@@ -245,7 +245,7 @@ namespace ZenviNia.Ifc
                {
                   List<IfcFace> fs = IfcConnectedFaceSet.GetFaceList(new DatabaseIfc(ModelView.Ifc2x3Coordination), mergedBrep, opts);
                   if (fs != null && fs.Count > 0)
-                     geom = IfcRepresentationItem.CreateTessellatedFaceSet(db, fs, mergedBrep.IsSolid == true ? IfcLogicalEnum.FALSE : IfcLogicalEnum.TRUE, opts.Tolerance);
+                     geom = IfcRepresentationItem.CreateTessellatedFaceSet(db, fs, mergedBrep.IsSolid == true ? IfcLogicalEnum.TRUE : IfcLogicalEnum.FALSE, opts.Tolerance);
                }
             }
          }
