@@ -651,7 +651,7 @@ namespace ZenviNia.Ifc
                 List<IfcRepresentationItem> items = new List<IfcRepresentationItem>();
                 foreach (IfcShapeModel srep in Representations)
                 {
-                    if (srep.ContextOfItems == null || srep.ContextOfItems.StepId == context.StepId)
+                    if (srep.ContextOfItems == null || (context != null && srep.ContextOfItems.StepId == context.StepId))
                         items.AddRange(srep.Items);
                 }
                 if (items.Count > 0)
@@ -796,7 +796,9 @@ namespace ZenviNia.Ifc
                             List<Guid> idsAlt = new List<Guid>();
                             foreach (IfcRepresentationItem repit in repitems)
                             {
-                                idsAlt = repit.BakeGeometry(f, attrs2, transform, scale, opts2, attrAssigned);
+                                List<Guid> idsItem = repit.BakeGeometry(f, attrs2, transform, scale, opts2, attrAssigned);
+                                if (idsItem != null)
+                                    idsAlt.AddRange(idsItem);
                             }
                             if (idsAlt != null && idsAlt.Count > 0)
                             {
