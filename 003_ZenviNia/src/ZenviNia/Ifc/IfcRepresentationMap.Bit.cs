@@ -537,7 +537,7 @@ namespace ZenviNia.Ifc
             {
                 IfcMappedItem imi = i as IfcMappedItem;
                 if (imi != null)
-                    items.AddRange(imi.GetRepresentationItems(parent));
+                    items.AddRange(imi.GetRepresentationItems(p));
                 else
                 {
                     IfcRepresentationItem ri = Database.Factory.ForcedDuplicate(i, options, "") as IfcRepresentationItem;
