@@ -672,7 +672,7 @@ namespace ZenviNia.Ifc
                     w.InnerLoops.Add(pts_t1);
                 }
             }
-            return CreatePolyhedronFromLoops(m_DB, asweepers, bottomAngle, genData);
+            return CreatePolyhedronFromLoops(m_DB, asweepers, m_DB.Tolerance, genData);
         }
         #endregion Curves
         #region VolumeModels
