@@ -651,9 +651,8 @@ namespace ZenviNia.Ifc.Utilities
                     bool useCentre = false, useBottom = false;
                     if (DelegateEvaluateIsProductByBoundingBoxCentre != null && DelegateEvaluateIsProductByBoundingBoxCentre(prod))
                         useCentre = true;
-                    // This receives el, which is null for a space. The delegate must accept null
-                    // when spaces are dispatched.
-                    if (DelegateEvaluateBoundingBoxBottomMid != null && DelegateEvaluateBoundingBoxBottomMid(el))
+                    // This receives the product itself, so spaces are passed as well as elements.
+                    if (DelegateEvaluateBoundingBoxBottomMid != null && DelegateEvaluateBoundingBoxBottomMid(prod))
                         useBottom = true;
                     if (useCentre || useBottom)
                     {
