@@ -19,8 +19,8 @@ namespace ZenviNia.InfraGML
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
             // These prefixes must be supplied when serializing so that xlink and gml attributes
             // are written with stable names.
-            ns.Add("http://www.fujitsu.com/global/services/software/interstage/xlink", "xlink");
-            ns.Add("http://www.opengis.net/gml/3.2", "gml");
+            ns.Add("xlink", "http://www.w3.org/1999/xlink");
+            ns.Add("gml", "http://www.opengis.net/gml/3.2");
             return ns;
         }
     }
@@ -41,9 +41,9 @@ namespace ZenviNia.InfraGML
             LandInfraDataset ret = new LandInfraDataset();
             foreach(XmlNode child in node.ChildNodes)
             {
-                string name = child.Name;
-                // Element names are compared case-insensitively by qualified name. A prefixed
-                // element such as "core:featureMember" would therefore not match.
+                string name = child.LocalName;
+                // Element names are compared case-insensitively by local name. A prefixed
+                // element such as "core:featureMember" therefore matches.
                 if (string.Compare(name, "DatasetID", true) == 0)
                     ret.DatasetID = DatasetID.Parse(child);
                 else if (string.Compare(name, "featureMember", true) == 0)
@@ -77,10 +77,10 @@ namespace ZenviNia.InfraGML
             {
                 // Only an "Id" child whose first child is "value" sets the ID. Otherwise it
                 // remains empty.
-                if (string.Compare(child.Name, "Id", true) == 0)
+                if (string.Compare(child.LocalName, "Id", true) == 0)
                 {
                     XmlNode idCh = child.FirstChild;
-                    if (idCh != null && string.Compare(idCh.Name, "value", true) == 0)
+                    if (idCh != null && string.Compare(idCh.LocalName, "value", true) == 0)
                         result.ID = idCh.InnerText;
                 }
             }
