@@ -263,7 +263,7 @@ namespace ZenviNia.SolviFen
             // DecimateOptions default when no setting exists. The doubles are limited to 0 and
             // above and the integers to 0 through int.MaxValue.
             OptionToleranceDblIndex = new OptionDouble(_Options.DeviationTolerance, 0.0, double.MaxValue);
-            OptionProcessShapesOptionIndex = new OptionToggle(_Options.IFC2x3ShapeRepresentations, "On", "Off");
+            OptionProcessShapesOptionIndex = new OptionToggle(_Options.IFC2x3ShapeRepresentations, "Off", "On");
             OptionMergeDepthDblIndex = new OptionInteger(_Options.ElementAssemblyMergeThreshold, 0, int.MaxValue);
             OptionDiagonThreshDblIndex = new OptionDouble(_Options.BoundingBoxDiagonalThreshold, 0.0, double.MaxValue);
             OptionPlanThreshDblIndex = new OptionDouble(_Options.BoundingBoxPlanDimensionThreshold, 0.0, double.MaxValue);
@@ -356,6 +356,8 @@ namespace ZenviNia.SolviFen
                 }
                 else if (getRes == GetResult.Nothing)
                     break;
+                else if (getRes == GetResult.Cancel)
+                    return Result.Cancel;
             }
             // The option objects hold the values edited at the prompt. They are copied back into
             // _Options only after Enter ends the loop; choosing Exit returns before this point, so
