@@ -89,8 +89,11 @@ namespace ZenviNia.SolviFen
             OptionDouble thk = new OptionDouble(0.002 * GGRhino.mScaleToCAD);
             getOption.AddOptionDouble("MinThick", ref thk);
             getOption.SetCommandPrompt("3dPrintImportOptions");
+            getOption.AcceptNothing(true);
             GetResult res = getOption.Get();
             while (res == GetResult.Option) res = getOption.Get();
+            if (res == GetResult.Cancel)
+                return Result.Cancel;
             GGRhinoUtil.Instance.ImportFor3dPrint(doc, sca.CurrentValue, thk.CurrentValue * GGRhino.mScaleFromCAD * 1000);
             return Result.Success;
         }

@@ -132,13 +132,16 @@ namespace ZenviNia.SolviFen
             Rhino.Input.Custom.OptionDouble overlapOption = new Rhino.Input.Custom.OptionDouble(0.002 * SolviFen.mScaleToCAD);
             opt.AddOptionDouble("MinimumOverlap", ref overlapOption);
             opt.SetCommandPrompt("Prepare model for 3d Print");
-            // Each option click returns Option and prompts again; any other result, including a
-            // cancel, ends the loop, and the import still runs with the current values.
+            opt.AcceptNothing(true);
+            // Each option click returns Option and prompts again; Enter ends the loop and the
+            // import runs with the current values, and a cancel ends the command.
             while (true)
             {
                 Rhino.Input.GetResult rc = opt.Get();
                 if (rc == Rhino.Input.GetResult.Option)
                     continue;
+                if (rc == Rhino.Input.GetResult.Cancel)
+                    return Rhino.Commands.Result.Cancel;
                 break;
             }
             // The overlap is entered in model units, converted to SI through mScaleFromCAD, then
