@@ -47,7 +47,8 @@ namespace ZenviNia
           IfcValue ifcv = single.NominalValue;
           if(ifcv != null)
           {
-            double dv = Convert.ToDouble(ifcv.Value);
+            double dv = double.NaN;
+            try { dv = Convert.ToDouble(ifcv.Value); } catch (Exception) { }
             if(!double.IsNaN(dv))
             {
               dMin = Math.Min(dv, dMin);
