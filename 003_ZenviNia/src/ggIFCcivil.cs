@@ -70,7 +70,7 @@ class PipeNetwork : LandXmlBase
         else if (PipeNetworkKind == pipeNetworkType.sanitary)
             distributionSystem = IfcDistributionSystemEnum.SEWAGE;
         else if (PipeNetworkKind == pipeNetworkType.water)
-            distributionSystem = IfcDistributionSystemEnum.DRAINAGE;
+            distributionSystem = IfcDistributionSystemEnum.WATERSUPPLY;
         IfcDistributionSystem system = new IfcDistributionSystem(building, Name, distributionSystem);
 
         Dictionary<string, ShapeDefinition> structures = new Dictionary<string, ShapeDefinition>();
@@ -194,7 +194,7 @@ class PipeNetwork : LandXmlBase
                     }
                 }
                 // Z defaults to off.Z and is overwritten by a matching invert entry. The invert
-                // Size replaces Z outright, so off.Z is not added to it.
+                // Size plus off.Z replaces Z, matching the chamber placement.
                 Point3d start = new Point3d(s0.Info.ToPoint3d().X + off.X, s0.Info.ToPoint3d().Y + off.Y, off.Z);
                 Point3d end = new Point3d(s1.Info.ToPoint3d().X + off.X, s1.Info.ToPoint3d().Y + off.Y, off.Z);
                 ProfileEntry invStart = null;
@@ -202,7 +202,7 @@ class PipeNetwork : LandXmlBase
                 {
                     if (string.Compare(sInv.Kind, p.Name, true) == 0)
                     {
-                        start.Z = sInv.Size;
+                        start.Z = sInv.Size + off.Z;
                         invStart = sInv;
                         break;
                     }
@@ -211,7 +211,7 @@ class PipeNetwork : LandXmlBase
                 {
                     if (string.Compare(sInv.Kind, p.Name, true) == 0)
                     {
-                        end.Z = sInv.Size;
+                        end.Z = sInv.Size + off.Z;
                         break;
                     }
                 }
