@@ -110,6 +110,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCCableSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
 			Inputs("ggCreateIFCCircleHollowProfileDef", "CHS", 0.3, 0.01).Then(c => c.Params.Input[1].Name == "Diameter" && GhHarness.Out(c, 0) is IfcCircleHollowProfileDef p && p.Radius == 0.15 && p.WallThickness == 0.01),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
+			Inputs("ggCreateIFCColumn", typeof(IfcExtrudedAreaSolid), s_ifc1GlobalId, new ResultOf("ggCreateIFCBuildingStorey"))
+				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.GlobalId == (string)Ifc1In(c, "GlobalId")),
 			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType"))
 				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType") && Equals(col.getHost(), Ifc1In(c, "Host"))),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType"))
