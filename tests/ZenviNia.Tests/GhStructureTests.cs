@@ -53,6 +53,14 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void MechanicalFastenerTypeIsMadeWithoutAMaterial()
+		{
+			Load(true);
+			IfcMechanicalFastenerType type = Out(Solve(new ggCreateIFCMechanicalFastenerType(), null, 0.02, 0.1, null, null, "M20"), 0) as IfcMechanicalFastenerType;
+			Assert.Equal("M20", type?.Name);
+		}
+
+		[Fact]
 		public void WallOfAWallTypeIsExtrudedAndContained()
 		{
 			IfcSite site = Site(ModelView.Ifc4NotAssigned);
