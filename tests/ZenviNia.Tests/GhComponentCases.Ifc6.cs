@@ -31,7 +31,7 @@ namespace ZenviNia.Tests
 			Inputs("prireVikReadFile_OBSOLETE", TestModel.Write("component-obsolete.ifc")),
 			Inputs("prireVikReadFileSS2_OBSOLETE", TestModel.Write("component-ss2.ifc")),
 			Inputs("prireVikReadFileSS3_OBSOLETE", TestModel.Write("component-ss3.ifc")),
-			Inputs("prireVikChangeRelease", TestModel.Write("release.ifc")),
+			Inputs("prireVikChangeRelease", TestModel.Write("release.ifc"), (int)ReleaseVersion.IFC4X3_RC2).Then(c => (GhHarness.Out(c, 0) as IfcProject)?.Database.Release == ReleaseVersion.IFC4X3),
 			Inputs("prireVikChangeRelease_OBSOLETE", TestModel.Write("release-obsolete.ifc")),
 			Inputs("prireVikToJSON", typeof(IfcMaterial)),
 			Inputs("prireVikToJSON_OBSOLETE", typeof(IfcMaterial)),

@@ -36,6 +36,12 @@ namespace ZenviNia.Tests
 			Assert.Equal(-10000, ((IfcStructuralLoadSingleForce)action.AppliedLoad).Force.Z, 6);
 		}
 		[Fact]
+		public void EndReleaseIsMadeWithItsOptionalNameLeftUnset()
+		{
+			GhHarness.Load(true);
+			Assert.True(GhHarness.Out(GhHarness.Solve(new ggCreateEndRelease()), 0) is IfcBoundaryNodeCondition);
+		}
+		[Fact]
 		public void WorkPlanIsDeclaredOnItsProjectAndASequenceLinksTwoTasks()
 		{
 			GhHarness.Load(true);
