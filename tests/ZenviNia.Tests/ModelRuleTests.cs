@@ -255,6 +255,8 @@ namespace ZenviNia.Tests
 			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4X3);
 			Assert.Equal(1000, MetricUnitSettings.Parse(doc.DocumentElement.ChildNodes[0]).CreateUnitAssignment(db).ScaleSI(IfcUnitEnum.LENGTHUNIT));
 			Assert.Equal(1200.0 / 3937, ImperialUnitSettings.Parse(doc.DocumentElement.ChildNodes[1]).CreateUnitAssignment(db).ScaleSI(IfcUnitEnum.LENGTHUNIT), 9);
+			doc.LoadXml("<Units><Metric linearUnit=\"meter\" angularUnit=\"radians\" directionUnit=\"grads\"/></Units>");
+			Assert.Equal(Math.PI / 200, UnitSettings.Parse(doc.DocumentElement).GetAngleFactor(), 12); // directions follow directionUnit
 
 			string path = TestModel.PathOf("road.xml");
 			File.WriteAllText(path, "<LandXML/>");
@@ -264,6 +266,14 @@ namespace ZenviNia.Tests
 			IfcSite site = WriteAndRead(project.Database, "road.ifc").OfType<IfcSite>().Single();
 			Assert.Equal(ParserIfc.HashGlobalID("road.Site_"), site.GlobalId);
 			Assert.Equal(new Point3d(100, 200, 0), site.ObjectPlacement.PlacementPlane().Origin);
+		}
+
+		[Fact]
+		public void LandXmlSpiralRunsFromItsStartRadiusToItsEndRadius()
+		{
+			Spiral3 spiral = new Spiral3() { StartPoint = new SpiralPoint(new Point2d(0, 0)), Station = 0, Length = 50, StartRadius = double.PositiveInfinity, EndRadius = 250, Clockwise = ZenviNia.LandXML.clockwise.ccw };
+			IfcAlignmentHorizontalSegment segment = spiral.CreateSegment(new DatabaseIfc(ReleaseVersion.IFC4X3), null, null, Vector2d.Zero, new ConversionTolerances(), out bool joined);
+			Assert.Equal(new[] { 0.0, 250.0 }, new[] { segment.StartRadiusOfCurvature, segment.EndRadiusOfCurvature });
 		}
 
 		[Fact]
