@@ -314,6 +314,19 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void ContourByATextPropertyColoursNothing()
+		{
+			string path = TestModel.Write("contour-text.ifc");
+			File.WriteAllText(path, File.ReadAllText(path).Replace("IFCREAL(5.)", "IFCLABEL('Steel')"));
+			Run("ggImportIFC", path);
+			ggContourByProperty.Property = GGRhinoUtil.Instance.ActiveDatabase.OfType<IfcPropertySingleValue>().Single();
+			Rhino.DocObjects.RhinoObject wall = IfcElement.FindRhinoObject(RhinoDoc.ActiveDoc, "1D1vLaVnf2owS7S7b0_h2n");
+			wall.Attributes.ColorSource = ObjectColorSource.ColorFromLayer;
+			Run("prireVikContourByProperty");
+			Assert.Equal(ObjectColorSource.ColorFromLayer, wall.Attributes.ColorSource);
+		}
+
+		[Fact]
 		public void NamedCPlaneIsAddedAtTheSurveyPoint()
 		{
 			Run("prireVikNamedCPlane", "Northing", "10", "Easting", "20", "Survey");
