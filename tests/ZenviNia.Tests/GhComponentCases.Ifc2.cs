@@ -35,6 +35,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCDoorWindowShadingTypePset", 0.5),
 			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
 			Inputs("ggCreateIFCElementByMappedPart", null, new ResultOf("ggCreateIFCDoorTypeSS")),
+			Inputs("ggCreateIFCExtrudedAreaSS", Rectangle(), new Vector3d(0, 0, 3)).Then(c => GhHarness.Out(c, 0) is IfcExtrudedAreaSolid e && e.SweptArea is IfcRectangleProfileDef r && r.XDim == 4 && r.YDim == 2),
 			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
 			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, "Quantities", 1.5, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities"),
 			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, "Quantities", "Measured", 1.5, null, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description", "Method of Measurement") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities" && q.MethodOfMeasurement == "Measured"),
