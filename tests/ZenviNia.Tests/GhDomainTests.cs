@@ -148,6 +148,8 @@ namespace ZenviNia.Tests
 				zip.CreateEntry(topic.Guid + "/");
 			ggReadBCFFile read = GhHarness.Solve(new ggReadBCFFile(), made);
 			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(read, 0), GhHarness.Errors(read).Any() });
+			// a project of an ID and a name, its extension schema left unconnected
+			Assert.IsType<BcfProjectExtension>(GhHarness.Out(GhHarness.Solve(new ggCreateBCF_Project(), "P1", "Tower"), 0));
 		}
 		[Fact]
 		public void RevitColumnTypeIsAnIfcColumnTypeOfItsProfileInItsMaterial()

@@ -66,6 +66,9 @@ namespace ZenviNia.Tests
 			Assert.Equal("S", sweep.SweptArea.ProfileName);
 			Assert.Equal(new double[] { 0, 0, 1 }, new double[] { sweep.FixedReference.DirectionRatioX, sweep.FixedReference.DirectionRatioY, sweep.FixedReference.DirectionRatioZ });
 			Assert.Equal(3, ((IfcPolyline)sweep.Directrix).Points.Count);
+			// simplified along one straight segment: the profile's x axis follows the fixed reference
+			var simplified = Ifc<IfcExtrudedAreaSolid>(Run(new ggCreateIFCFixedReferenceSweptAreaSolid(), Profile("S"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), Vector3d.YAxis, true));
+			Assert.Equal(new double[] { 0, 1, 0 }, new double[] { simplified.Position.RefDirection.DirectionRatioX, simplified.Position.RefDirection.DirectionRatioY, simplified.Position.RefDirection.DirectionRatioZ });
 		}
 		[Fact]
 		public void RevitRectangleAndIProfilesFeedTheRevitSweep()
