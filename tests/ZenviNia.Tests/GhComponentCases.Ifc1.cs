@@ -127,6 +127,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCLine", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCDirection")),
 			Inputs("ggCreateIFCLine_OBSOLETE", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCPoint")),
 			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), new ResultOf("ggCreateIFCSIUnit")),
+			Inputs("ggCreateIFCPointOnCurve", new GH_IFCEdgeCurve(new IfcEdgeCurve(new IfcVertexPoint(s_ifc1Curves, Point3d.Origin), new IfcVertexPoint(s_ifc1Curves, new Point3d(10, 0, 0)), new IfcLine(new IfcCartesianPoint(s_ifc1Curves, 0, 0, 0), new IfcVector(s_ifc1Curves, Vector3d.XAxis)), true)), 2.0)
+				.Then(c => GhHarness.Out(c, 0) is IfcPointOnCurve p && p.BasisCurve is IfcLine),
 			InOwnDatabase("ggCreateIFCProject"),
 			InOwnDatabase("ggCreateIFCProjectLibrary"),
 			InOwnDatabase("ggCreateIFCProjectLibrary_OBSOLETE"),
