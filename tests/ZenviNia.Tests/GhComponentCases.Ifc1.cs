@@ -110,6 +110,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCCableSegmentType", null, new ResultOf("ggCreateIFCMaterialProfileSet")),
 			Inputs("ggCreateIFCCircleHollowProfileDef", "CHS", 0.3, 0.01).Then(c => c.Params.Input[1].Name == "Diameter" && GhHarness.Out(c, 0) is IfcCircleHollowProfileDef p && p.Radius == 0.15 && p.WallThickness == 0.01),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCClothoid"),
+			Inputs("ggCreateIFCColumn", typeof(IfcExtrudedAreaSolid), s_ifc1GlobalId, new ResultOf("ggCreateIFCBuildingStorey"))
+				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.GlobalId == (string)Ifc1In(c, "GlobalId")),
 			Inputs("ggCreateIFCColumnStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCColumnType"))
 				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && col.IsTypedBy?.RelatingType == Ifc1In(c, "ColumnType") && Equals(col.getHost(), Ifc1In(c, "Host"))),
 			Inputs("ggCreateIFCColumnStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCColumnType"))
@@ -125,6 +127,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCLine", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCDirection")),
 			Inputs("ggCreateIFCLine_OBSOLETE", new ResultOf("ggCreateIFCPoint"), new ResultOf("ggCreateIFCPoint")),
 			Inputs("ggCreateIFCMeasureWithUnit", new ResultOf("ggCreateIFCLengthMeasure"), new ResultOf("ggCreateIFCSIUnit")),
+			Inputs("ggCreateIFCPointOnCurve", new GH_IFCEdgeCurve(new IfcEdgeCurve(new IfcVertexPoint(s_ifc1Curves, Point3d.Origin), new IfcVertexPoint(s_ifc1Curves, new Point3d(10, 0, 0)), new IfcLine(new IfcCartesianPoint(s_ifc1Curves, 0, 0, 0), new IfcVector(s_ifc1Curves, Vector3d.XAxis)), true)), 2.0)
+				.Then(c => GhHarness.Out(c, 0) is IfcPointOnCurve p && p.BasisCurve is IfcLine),
 			InOwnDatabase("ggCreateIFCProject"),
 			InOwnDatabase("ggCreateIFCProjectLibrary"),
 			InOwnDatabase("ggCreateIFCProjectLibrary_OBSOLETE"),

@@ -14,7 +14,8 @@ namespace ZenviNia.GH.Revit
     {
         public GH_RvtBuildingStorey() : base() { }
         internal GH_RvtBuildingStorey(IfcBuildingStorey ife) : base(ife) { }
-        internal GH_RvtBuildingStorey(GH_RvtBuildingStorey ifc) : this((IfcBuildingStorey)ifc.Value) {}
+        internal GH_RvtBuildingStorey(GH_RvtBuildingStorey ifc) : base(ifc) {}
+        public override Grasshopper.Kernel.Types.IGH_Goo Duplicate() { return new GH_RvtBuildingStorey(this); }
     }
     public class GH_RvtMaterial : GH_IFCMaterial
     {
@@ -132,9 +133,9 @@ namespace ZenviNia.GH.Revit
         internal GH_RvtProfileDef(IfcProfileDef ifc) : base(ifc) { }
         internal GH_RvtProfileDef(IfcProfileDef ifc, IfcProfileDef end) : base(ifc) { mEndTaper = end; }
         /// <summary>
-        /// The copy drops mEndTaper, so a duplicate has no end profile.
+        /// The copy carries over mEndTaper together with the wrapped profile.
         /// </summary>
-        internal GH_RvtProfileDef(GH_RvtProfileDef ifc) : this((IfcProfileDef)ifc.Value) { }
+        internal GH_RvtProfileDef(GH_RvtProfileDef ifc) : this((IfcProfileDef)ifc.Value, ifc.mEndTaper) { }
     }
     public class GH_RvtTypeProduct : GH_IFCTypeProduct
     {
