@@ -582,7 +582,7 @@ namespace ZenviNia
                 ggBasic.printMessage(StringTable.DecodeString(19753));
                 return Result.Failure;
             }
-            if (ActiveDatabase.kbh(filePath, globalIds))
+            if (ActiveDatabase.WriteProductsWithHosts(filePath, globalIds))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19774) + filePath);
                 return Result.Success;
@@ -619,7 +619,7 @@ namespace ZenviNia
             }
             if (globalIds.Count == 0)
                 return Result.Failure;
-            if (ActiveDatabase.kbh(filePath, globalIds))
+            if (ActiveDatabase.WriteProductsWithHosts(filePath, globalIds))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19782) + filePath);
                 return Result.Success;
@@ -848,7 +848,7 @@ namespace ZenviNia
         {
             string path = filename;
             if (string.IsNullOrEmpty(path))
-                path = DatabaseIfc.kbf(showDialogs);
+                path = DatabaseIfc.AskFileToRead(showDialogs);
             if (string.IsNullOrEmpty(path))
                 return false;
             try
@@ -885,7 +885,7 @@ namespace ZenviNia
         }
         /// <summary>
         /// Only the first file goes through the full import with dialogs. The remaining files are
-        /// added with kbu using the same options. If the first import fails, the others are skipped
+        /// added with AddToDocument using the same options. If the first import fails, the others are skipped
         /// and the options are not saved.
         /// </summary>
         public bool ImportModel(RhinoDoc doc, List<string> filenames, bool showDialogs, PersistentSettings settingsCommand)
@@ -905,7 +905,7 @@ namespace ZenviNia
                         DatabaseIfc db = new DatabaseIfc(filename);
                         // The source file name is updated per file before each import.
                         options.hks = Path.GetFileName(filename);
-                        db.kbu(doc, options);
+                        db.AddToDocument(doc, options);
                     }
                 }
             }
@@ -1074,7 +1074,7 @@ namespace ZenviNia
                     length = (IfcUnitAssignment.Length)option.CurrentListOptionIndex;
                 res = go.Get();
             }
-            db.kbn(length);
+            db.ChangeLengthUnit(length);
             db.WriteFile();
             db.Dispose();
             return true;
@@ -1224,7 +1224,7 @@ namespace ZenviNia
             dup.CommonPropertySets = commonPropertySets;
             dup.CommonGeometry = commonGeometry;
             dup.DuplicateAxisRepresentations = duplicateAxis;
-            db.kbo(optimizeOptions, dup).WriteFile();
+            db.OptimizedCopy(optimizeOptions, dup).WriteFile();
             return true;
         }
         public bool OptimizeFolderModels(PersistentSettings settings)
@@ -1276,7 +1276,7 @@ namespace ZenviNia
                 // units get the same physical tolerance.
                 IfcRepresentationItem.GeometryOptimizeOptions optimizeOptions = new IfcRepresentationItem.GeometryOptimizeOptions(tolerance / db.ScaleSI, db.Tolerance, db.ToleranceAngleRadians);
                 DuplicateOptions dup = new DuplicateOptions(db.Tolerance);
-                DatabaseIfc optimized = db.kbo(optimizeOptions, dup);
+                DatabaseIfc optimized = db.OptimizedCopy(optimizeOptions, dup);
                 // Output files keep their base name and extension with a suffix added. They are
                 // written into a subfolder of the source folder, so the inputs are not
                 // overwritten.
@@ -1450,7 +1450,7 @@ namespace ZenviNia
                 {
                     project = new IfcProject(db, hostLayer.Name) { UnitsInContext = unitAssignment };
                     project.Guid = hostLayer.Id;
-                    db.kcd(project, null, new anb(hostLayer), options.mFormatProvider, factory);
+                    db.ApplyLayerAttributes(project, null, new anb(hostLayer), options.mFormatProvider, factory);
                     // The project has already been generated at this point, but without child
                     // layers the export is reported as failed.
                     if (childLayers == null || childLayers.Length == 0)
@@ -1462,7 +1462,7 @@ namespace ZenviNia
                     if (objectsFromLayer != null && objectsFromLayer.Length > 0)
                         ggBasic.printMessage(StringTable.DecodeString(6862) + objectsFromLayer.Length.ToString() + StringTable.DecodeString(6875));
                     foreach (Rhino.DocObjects.Layer child in childLayers)
-                        db.kbv(project, pl, child, true, options, factory, null);
+                        db.ExportLayer(project, pl, child, true, options, factory, null);
                     if (placement != null)
                     {
                         // Every top-level product with a local placement is given the same
@@ -1772,7 +1772,7 @@ namespace ZenviNia
                     guidString = ParserIfc.EncodeGuid(item.Id);
                 guidStrings.Add(guidString);
             }
-            return ActiveDatabase.kbh(filePath, guidStrings) ? Result.Success : Result.Failure;
+            return ActiveDatabase.WriteProductsWithHosts(filePath, guidStrings) ? Result.Success : Result.Failure;
         }
         /// <summary>
         /// Walks up the parent layers until a layer carrying the storey key is found. Storeys are

@@ -88,7 +88,7 @@ namespace ZenviNia.Ifc
             // The source's lengths are taken into the target's length unit.
             foreach (IfcUnitAssignment.Length length in System.Enum.GetValues(typeof(IfcUnitAssignment.Length)))
                 if (System.Math.Abs(IfcUnitAssignment.SiFactorLength(length) - target.ScaleSI) < 1e-9 && System.Math.Abs(source.ScaleSI - target.ScaleSI) > 1e-9)
-                    source.kbn(length);
+                    source.ChangeLengthUnit(length);
             FactoryIfc.DuplicateMapping mapping = target.Factory.mDuplicateMapping;
             mapping.AddMapping(source.Context, target.Context.StepId);
             System.Collections.Generic.List<IfcSpatialElement> spatials = source.Context.Extract<IfcSpatialElement>();

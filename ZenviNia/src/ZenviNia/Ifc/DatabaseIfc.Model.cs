@@ -24,7 +24,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The IFC file to read: chosen in the open dialog, else typed at the command line.
 		/// </summary>
-		internal static string kbf(bool showDialogs)
+		internal static string AskFileToRead(bool showDialogs)
 		{
 			if (showDialogs)
 				return UtilityIFC.SeekOpenPath();
@@ -36,7 +36,7 @@ namespace ZenviNia.Ifc
 		/// Writes to the path a model of the products whose GlobalId is in globalIds, each with its
 		/// hosts but without what it holds.
 		/// </summary>
-		internal bool kbh(string filePath, HashSet<string> globalIds)
+		internal bool WriteProductsWithHosts(string filePath, HashSet<string> globalIds)
 		{
 			DatabaseIfc db = new DatabaseIfc(this);
 			DuplicateOptions options = new DuplicateOptions(db.Tolerance) { DuplicateDownstream = false, DuplicateHost = true };
@@ -59,7 +59,7 @@ namespace ZenviNia.Ifc
 		/// Optimizes the geometry of every shape, then gives a copy of the model as it is reached
 		/// from its context.
 		/// </summary>
-		internal DatabaseIfc kbo(IfcRepresentationItem.GeometryOptimizeOptions options, DuplicateOptions duplicateOptions)
+		internal DatabaseIfc OptimizedCopy(IfcRepresentationItem.GeometryOptimizeOptions options, DuplicateOptions duplicateOptions)
 		{
 			foreach (IfcProductDefinitionShape shape in this.OfType<IfcProductDefinitionShape>().ToList())
 				shape.OptimizeGeometry(options);
@@ -89,7 +89,7 @@ namespace ZenviNia.Ifc
 		/// metres, so their quantities keep their values. Coordinate operations keep the
 		/// values of their map unit.
 		/// </summary>
-		internal void kbn(IfcUnitAssignment.Length length)
+		internal void ChangeLengthUnit(IfcUnitAssignment.Length length)
 		{
 			double factor = ScaleSI / IfcUnitAssignment.SiFactorLength(length);
 			foreach (BaseClassIfc entity in this)
@@ -121,7 +121,7 @@ namespace ZenviNia.Ifc
 		/// Adds the model to the document: the products below its context are baked on a layer
 		/// named after the source file (else the context).
 		/// </summary>
-		internal bool kbu(Rhino.RhinoDoc doc, IfcObjectDefinition.RhinoGenerateOptions options)
+		internal bool AddToDocument(Rhino.RhinoDoc doc, IfcObjectDefinition.RhinoGenerateOptions options)
 		{
 			if (mContext == null)
 				return false;
@@ -145,7 +145,7 @@ namespace ZenviNia.Ifc
 		{
 			if (showDialogs && !chooseImportOptions(doc, options))
 				return false;
-			return kbu(doc, options);
+			return AddToDocument(doc, options);
 		}
 		/// <summary>
 		/// The options dialog, filled from the options, gives them the choices made (tolerance in
@@ -187,7 +187,7 @@ namespace ZenviNia.Ifc
 		/// class; none when proxies are hidden) in the container, its geometry in the coordinates
 		/// of plane. Child layers follow when recursive.
 		/// </summary>
-		internal void kbv(IfcObjectDefinition host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, IfcSpatialElement container)
+		internal void ExportLayer(IfcObjectDefinition host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, IfcSpatialElement container)
 		{
 			string entity = layer.GetUserString("IFCEntity");
 			BaseClassIfc constructed = string.IsNullOrEmpty(entity) ? null : Construct(entity);
@@ -198,7 +198,7 @@ namespace ZenviNia.Ifc
 				layerObject.Guid = layer.Id;
 				if (layerObject is IfcProduct product)
 					product.ObjectPlacement = placementBelow(host);
-				kcd(layerObject, host, new anb(layer), options.mFormatProvider, factory);
+				ApplyLayerAttributes(layerObject, host, new anb(layer), options.mFormatProvider, factory);
 				host = layerObject;
 				if (layerObject is IfcSpatialElement spatial)
 					container = spatial;
@@ -223,7 +223,7 @@ namespace ZenviNia.Ifc
 			if (recursive && layer.GetChildren() != null)
 			{
 				foreach (Layer child in layer.GetChildren())
-					kbv(host, plane, child, true, options, factory, container);
+					ExportLayer(host, plane, child, true, options, factory, container);
 			}
 		}
 		/// <summary>
@@ -276,7 +276,7 @@ namespace ZenviNia.Ifc
 		/// read in format); one naming a property of a template of the factory applicable to obj
 		/// goes into obj's property set of the template's name.
 		/// </summary>
-		internal void kcd(IfcObjectDefinition obj, IfcObjectDefinition host, anb layer, System.IFormatProvider format, GenerationFactory factory)
+		internal void ApplyLayerAttributes(IfcObjectDefinition obj, IfcObjectDefinition host, anb layer, System.IFormatProvider format, GenerationFactory factory)
 		{
 			if (host != null)
 				host.AddAggregated(obj);
