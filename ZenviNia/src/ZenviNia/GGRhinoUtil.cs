@@ -1450,7 +1450,7 @@ namespace ZenviNia
                 {
                     project = new IfcProject(db, hostLayer.Name) { UnitsInContext = unitAssignment };
                     project.Guid = hostLayer.Id;
-                    db.ApplyLayerAttributes(project, null, new anb(hostLayer), options.mFormatProvider, factory);
+                    db.ApplyLayerAttributes(project, null, new AttributeLayer(hostLayer), options.mFormatProvider, factory);
                     // The project has already been generated at this point, but without child
                     // layers the export is reported as failed.
                     if (childLayers == null || childLayers.Length == 0)

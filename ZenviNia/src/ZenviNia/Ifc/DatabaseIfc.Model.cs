@@ -198,7 +198,7 @@ namespace ZenviNia.Ifc
 				layerObject.Guid = layer.Id;
 				if (layerObject is IfcProduct product)
 					product.ObjectPlacement = placementBelow(host);
-				ApplyLayerAttributes(layerObject, host, new anb(layer), options.mFormatProvider, factory);
+				ApplyLayerAttributes(layerObject, host, new AttributeLayer(layer), options.mFormatProvider, factory);
 				host = layerObject;
 				if (layerObject is IfcSpatialElement spatial)
 					container = spatial;
@@ -276,7 +276,7 @@ namespace ZenviNia.Ifc
 		/// read in format); one naming a property of a template of the factory applicable to obj
 		/// goes into obj's property set of the template's name.
 		/// </summary>
-		internal void ApplyLayerAttributes(IfcObjectDefinition obj, IfcObjectDefinition host, anb layer, System.IFormatProvider format, GenerationFactory factory)
+		internal void ApplyLayerAttributes(IfcObjectDefinition obj, IfcObjectDefinition host, AttributeLayer layer, System.IFormatProvider format, GenerationFactory factory)
 		{
 			if (host != null)
 				host.AddAggregated(obj);
