@@ -1048,7 +1048,7 @@ namespace ZenviNia
             DatabaseIfc filtered = new DatabaseIfc(db);
             bool found = false;
             foreach (IfcObjectDefinition objectDefinition in db.Context.IsDecomposedBy.SelectMany(x => x.RelatedObjects))
-                found = objectDefinition.hif(filtered, box, db.Tolerance) | found;
+                found = objectDefinition.DuplicateInsideBox(filtered, box, db.Tolerance) | found;
             // Returns null rather than an empty database when nothing falls inside the box.
             if (!found)
                 return null;
@@ -1569,7 +1569,7 @@ namespace ZenviNia
             settings.SetDouble(StringTable.DecodeString(5724), difTolerance * db.ScaleSI);
             settings.SetEnumValue(StringTable.DecodeString(6140), mView);
             ggBasic.printMessage(StringTable.DecodeString(6090));
-            IfcContext context = db.Context.gly(mView, new DuplicateOptions(difTolerance), null);
+            IfcContext context = db.Context.DuplicateContext(mView, new DuplicateOptions(difTolerance), null);
 
             context.Database.WriteFile(location);
             db.Dispose();

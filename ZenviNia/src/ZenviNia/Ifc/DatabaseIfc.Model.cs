@@ -63,7 +63,7 @@ namespace ZenviNia.Ifc
 		{
 			foreach (IfcProductDefinitionShape shape in this.OfType<IfcProductDefinitionShape>().ToList())
 				shape.OptimizeGeometry(options);
-			return mContext.gly(mModelView, duplicateOptions, new DatabaseIfc(this)).Database;
+			return mContext.DuplicateContext(mModelView, duplicateOptions, new DatabaseIfc(this)).Database;
 		}
 		/// <summary>
 		/// The fields (m and the schema's attribute name) of the attributes the schema gives as

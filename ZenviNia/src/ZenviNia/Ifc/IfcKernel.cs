@@ -521,11 +521,11 @@ namespace ZenviNia.Ifc
 		/// body (else placement origin) lies inside the box (in the document's units) grown by tol;
 		/// true when any does.
 		/// </summary>
-		internal bool hif(DatabaseIfc db, BoundingBox box, double tol)
+		internal bool DuplicateInsideBox(DatabaseIfc db, BoundingBox box, double tol)
 		{
 			bool found = false;
 			foreach (IfcObjectDefinition o in DecomposedIfcProducts())
-				found = o.hif(db, box, tol) | found;
+				found = o.DuplicateInsideBox(db, box, tol) | found;
 			IfcProduct product = this as IfcProduct;
 			if (product == null || product is IfcSpatialElement)
 				return found;
@@ -825,7 +825,7 @@ namespace ZenviNia.Ifc
 		/// A copy of the context and all that is aggregated below it in db, or (when null) in a new
 		/// database of the model view with this one's tolerance and scale.
 		/// </summary>
-		internal IfcContext gly(ModelView view, DuplicateOptions options, DatabaseIfc db)
+		internal IfcContext DuplicateContext(ModelView view, DuplicateOptions options, DatabaseIfc db)
 		{
 			if (db == null)
 				db = new DatabaseIfc(view) { Tolerance = mDatabase.Tolerance, ScaleSI = mDatabase.ScaleSI };
@@ -970,7 +970,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// A copy of the project and all it holds in a new database with the settings of this one.
 		/// </summary>
-		public IfcProject DuplicateProject(DuplicateOptions options) { return gly(mDatabase.ModelView, options, new DatabaseIfc(mDatabase)) as IfcProject; }
+		public IfcProject DuplicateProject(DuplicateOptions options) { return DuplicateContext(mDatabase.ModelView, options, new DatabaseIfc(mDatabase)) as IfcProject; }
 		/// <summary>
 		/// A project read from file (STEP, ifcJSON or ifcXML) becomes its database's project.
 		/// </summary>
