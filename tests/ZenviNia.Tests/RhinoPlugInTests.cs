@@ -560,7 +560,7 @@ namespace ZenviNia.Tests
 			DatabaseIfc db = new DatabaseIfc(DuplicateIds("duplicate-ids.ifc"));
 			System.Collections.Generic.HashSet<string> ids = new System.Collections.Generic.HashSet<string>();
 			foreach (IfcProduct product in db.Context.Extract<IfcProduct>())
-				product.hxs(ids, db.Context);
+				product.MakeGlobalIdUnique(ids, db.Context);
 			Assert.Equal(new[] { "1D1vLaVnf2owS7S7b0_h2n", ParserIfc.HashGlobalID("1D1vLaVnf2owS7S7b0_h2n" + db.Context.GlobalId) }, db.OfType<IfcWall>().Select(x => x.GlobalId));
 		}
 

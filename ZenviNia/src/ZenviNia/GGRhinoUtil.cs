@@ -948,7 +948,7 @@ namespace ZenviNia
                 // The same set is passed to every product, so uniqueness is enforced across the
                 // whole file.
                 foreach (IfcProduct product in products)
-                    product.hxs(globalIds, context);
+                    product.MakeGlobalIdUnique(globalIds, context);
                 // Output keeps the source file name. Choosing the source folder as the output
                 // folder overwrites the inputs.
                 string outputPath = Path.Combine(folderDialog.SelectedPath, name + extension);
@@ -1387,7 +1387,7 @@ namespace ZenviNia
                             Point3d coordinatePlaneOrigin = referencePlane.Origin;
                             if (!string.IsNullOrEmpty(adjustMeasurement))
                             {
-                                IfcNamedUnit ifcMapUnit = IfcNamedUnit.hfx(db, adjustMeasurement);
+                                IfcNamedUnit ifcMapUnit = IfcNamedUnit.LengthUnitByName(db, adjustMeasurement);
                                 if(ifcMapUnit == null)
                                     ggBasic.printMessage(StringTable.DecodeString(6552) + adjustMeasurement + StringTable.DecodeString(6650));
                                 else
@@ -1516,9 +1516,9 @@ namespace ZenviNia
             foreach (var item in db)
             {
                 if (item is IfcOpeningElement)
-                    ((IfcOpeningElement)item).hrf(printRef);
+                    ((IfcOpeningElement)item).ExtendToMinimumThickness(printRef);
                 else if (item is IfcSlab)
-                    ((IfcSlab)item).lql(printRef);
+                    ((IfcSlab)item).KeepTopAtMinimumThickness(printRef);
             }
             foreach (var item in db)
                 item.ApplyUnitScale(printRef);

@@ -386,7 +386,7 @@ namespace ZenviNia.Ifc
 		/// with its prefix (MILLIMETRE, METRE, KILOMETRE...) or inch, foot, yard, mile or US
 		/// survey foot; null for any other name.
 		/// </summary>
-		internal static IfcNamedUnit hfx(DatabaseIfc db, string name)
+		internal static IfcNamedUnit LengthUnitByName(DatabaseIfc db, string name)
 		{
 			string key = name.Trim().ToUpper().Replace(" ", "").Replace("_", "");
 			foreach (IfcSIPrefix prefix in Enum.GetValues(typeof(IfcSIPrefix)))

@@ -572,7 +572,7 @@ namespace ZenviNia.Ifc
 		/// A GlobalId already in globalIds is replaced by one hashed from it and the context's, until
 		/// it is new; the id is then added.
 		/// </summary>
-		internal void hxs(HashSet<string> globalIds, IfcContext context)
+		internal void MakeGlobalIdUnique(HashSet<string> globalIds, IfcContext context)
 		{
 			while (!globalIds.Add(GlobalId))
 				GlobalId = ParserIfc.HashGlobalID(GlobalId + context.GlobalId);
@@ -1937,7 +1937,7 @@ namespace ZenviNia.Ifc
 		/// The opening's extrusions are lengthened by the minimum thickness of the scale
 		/// (Numerator / Denominator), so that they still pass through hosts thickened to it.
 		/// </summary>
-		internal void hrf(BaseClassIfc.UnitScale scale)
+		internal void ExtendToMinimumThickness(BaseClassIfc.UnitScale scale)
 		{
 			foreach (IfcExtrudedAreaSolid extrusion in Extract<IfcExtrudedAreaSolid>())
 				extrusion.Depth += scale.Numerator / scale.Denominator;

@@ -623,7 +623,7 @@ namespace ZenviNia.Ifc
 		/// moved back along their direction by what they grow when the scale is applied, so the slab
 		/// keeps its top.
 		/// </summary>
-		internal void lql(BaseClassIfc.UnitScale scale)
+		internal void KeepTopAtMinimumThickness(BaseClassIfc.UnitScale scale)
 		{
 			double minimum = scale.Numerator / scale.Denominator;
 			foreach (IfcExtrudedAreaSolid extrusion in Extract<IfcExtrudedAreaSolid>())
