@@ -32,7 +32,7 @@ namespace ZenviNia.Ifc
 			bool closedX = bf.IsClosed(0);
 			bool closedY = bf.IsClosed(1);
 			bool closed = closedX || closedY;
-			List<TessellatedFaceBuilder.FaceVertex> aciTria = pMeshFaceSet.uad.jqd();
+			List<TessellatedFaceBuilder.FaceVertex> aciTria = pMeshFaceSet.AllVertices.GetVertices();
 			bool hasPlane = pl.IsValid;
 			int id = -1;
 			IEnumerable<TessellatedFaceBuilder.FaceVertex> orderedValues = aciTria.OrderBy(x => x.Index);
@@ -49,13 +49,13 @@ namespace ZenviNia.Ifc
 					edgePoints.Add(aci);
 					mm.Vertices.Add(aci.Point);
 					if (closed)
-						bbox.Union(aci.jon());
+						bbox.Union(aci.UVPoint());
 					else
 						bbox.Union(aci.Point);
 					id = aci.Index;
 				}
 			}
-			List<TessellatedFaceBuilder.FaceVertex> edgePointsNormal = pMeshFaceSet.uac.jqd();
+			List<TessellatedFaceBuilder.FaceVertex> edgePointsNormal = pMeshFaceSet.OuterBoundary.GetVertices();
 			List<Point3d> pts = new List<Point3d>();
 			List<IfcRepresentationItem.LoopPoint> newOpenings = new List<IfcRepresentationItem.LoopPoint>();
 			// This is the starting spacing between split points. For an open face with deviation
@@ -77,7 +77,7 @@ namespace ZenviNia.Ifc
 				TessellatedFaceBuilder.FaceVertex prev = edgePointsNormal.Last();
 				foreach (TessellatedFaceBuilder.FaceVertex aci in edgePointsNormal)
 				{
-					pts.Add(closed ? aci.jon() : aci.Point);
+					pts.Add(closed ? aci.UVPoint() : aci.Point);
 					if (!closed)
 					{
 						// This counts how many pieces the segment needs so that no piece is longer
@@ -115,7 +115,7 @@ namespace ZenviNia.Ifc
 					foreach (SharedEdge td in toBeDoneEdges)
 					{
 						// On closed faces the distance test uses the UV split point with z set to
-						// 0, to match the points that jon() put into pts.
+						// 0, to match the points that UVPoint() put into pts.
 						Point3d p = closed ? new Point3d(td.SplitUv.X, td.SplitUv.Y, 0) : td.SplitPoint;
 						// The distance test runs first. Because && short-circuits, an edge key is
 						// stored in addedEdges only when its split point is far enough from every
@@ -156,7 +156,7 @@ namespace ZenviNia.Ifc
 							// edgePointsBackup grows in step with newMesh.Vertices, so vertex
 							// indices keep matching when the edges are collected again below.
 							edgePointsBackup.Add(aci);
-							pts.Add(closed ? aci.jon() : aci.Point);
+							pts.Add(closed ? aci.UVPoint() : aci.Point);
 						}
 					}
 					List<Tuple<int, int, int>> meshFaceInfo = dummyFaceSet.Triangulate(meshPointOctree, options.Tolerance);

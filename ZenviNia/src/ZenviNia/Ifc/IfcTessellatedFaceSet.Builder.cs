@@ -27,13 +27,13 @@ namespace ZenviNia.Ifc
 				internal Point3d Point = Point3d.Unset;
 				internal FaceVertex(int index, Point2d uv) { Index = index; UV = uv; }
 				internal FaceVertex(int index, Point2d uv, Nature nature) : this(index, uv) { mNature = nature; }
-				internal Point3d jon() { return new Point3d(UV.X, UV.Y, 0); }
+				internal Point3d UVPoint() { return new Point3d(UV.X, UV.Y, 0); }
 			}
 			internal class LoopBoundary
 			{
 				private List<FaceVertex> mVertices = new List<FaceVertex>();
 				internal LoopBoundary(List<FaceVertex> vertices, double tol) { mVertices.AddRange(vertices); }
-				internal List<FaceVertex> jqd() { return new List<FaceVertex>(mVertices); }
+				internal List<FaceVertex> GetVertices() { return new List<FaceVertex>(mVertices); }
 			}
 			internal class FaceSolver
 			{
@@ -64,7 +64,7 @@ namespace ZenviNia.Ifc
 			}
 
 			internal bool Failed = false;
-			internal LoopBoundary uac = null, uad = null;
+			internal LoopBoundary OuterBoundary = null, AllVertices = null;
 
 			private static double cross(Point2d a, Point2d b, Point2d c) { return (b.X - a.X) * (c.Y - a.Y) - (b.Y - a.Y) * (c.X - a.X); }
 			private static bool inTriangle(Point2d p, Point2d a, Point2d b, Point2d c, double sign, double tol)
@@ -81,8 +81,8 @@ namespace ZenviNia.Ifc
 				List<FaceVertex> loop = new List<FaceVertex>(solver.mOuter);
 				if (loop.Count > 3 && loop[0].UV.DistanceTo(loop[loop.Count - 1].UV) < tol)
 					loop.RemoveAt(loop.Count - 1);
-				uac = new LoopBoundary(loop, tol);
-				uad = new LoopBoundary(loop.Concat(solver.mInner.SelectMany(x => x.jqd())).Concat(solver.mAdded).ToList(), tol);
+				OuterBoundary = new LoopBoundary(loop, tol);
+				AllVertices = new LoopBoundary(loop.Concat(solver.mInner.SelectMany(x => x.GetVertices())).Concat(solver.mAdded).ToList(), tol);
 				if (solver.mInner.Count > 0 || loop.Count < 3)
 				{
 					Failed = true;
