@@ -26,7 +26,7 @@ namespace ZenviNia.IDS
 		/// Before IDS 1.0 the cardinality is stated as occurrence bounds: required gives minOccurs 1,
 		/// a facet that is not allowed gives maxOccurs 0.
 		/// </summary>
-		protected void etn(XmlElement element, bool required, bool allowed)
+		protected void SetOccurrence(XmlElement element, bool required, bool allowed)
 		{
 			element.SetAttribute("minOccurs", required ? "1" : "0");
 			element.SetAttribute("maxOccurs", allowed ? "unbounded" : "0");
@@ -68,7 +68,7 @@ namespace ZenviNia.IDS
 			{
 				XmlElement value = doc.CreateElement("value", n.NamespaceURI);
 				n.AppendChild(value);
-				Element.evt(value, doc);
+				Element.WriteValue(value, doc);
 			}
 		}
 	}

@@ -82,7 +82,7 @@ internal class CardinalityOnlyNode : XmlNodeBase, Facet
         // except Prohibited sets the second.
         if (p < 1.0)
         {
-            etn(n, Cardinality == ConditionalCardinality.Required, Cardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, Cardinality == ConditionalCardinality.Required, Cardinality != ConditionalCardinality.Prohibited);
         }
         else if (Cardinality != 0)
         {

@@ -153,18 +153,18 @@ internal class ComplexElementNode : BaseclassIDS
         string innerText = StringTable.DecodeString(13060);
         XmlElement xmlElement = doc.CreateElement(StringTable.DecodeString(13167), innerText);
         n.AppendChild(xmlElement);
-        Primary.evt(xmlElement, doc);
+        Primary.WriteValue(xmlElement, doc);
         // The tag for the second child depends on p: one name is used below 1.0 and another from
         // 1.0 on.
         XmlElement xmlElement2 = doc.CreateElement((!(p < 1.0)) ? StringTable.DecodeString(13179) : StringTable.DecodeString(11435), innerText);
         n.AppendChild(xmlElement2);
-        Secondary.evt(xmlElement2, doc);
+        Secondary.WriteValue(xmlElement2, doc);
         // A null Tertiary writes no third child.
         if (Tertiary != null)
         {
             XmlElement xmlElement3 = doc.CreateElement(StringTable.DecodeString(11436), innerText);
             n.AppendChild(xmlElement3);
-            Tertiary.evt(xmlElement3, doc);
+            Tertiary.WriteValue(xmlElement3, doc);
         }
         if (!string.IsNullOrEmpty(Text))
         {

@@ -27,7 +27,7 @@ namespace ZenviNia.IDS
 			{
 				XmlElement name = doc.CreateElement("name", xmlNamespace);
 				element.AppendChild(name);
-				Name.evt(name, doc);
+				Name.WriteValue(name, doc);
 			}
 			return element;
 		}
@@ -65,7 +65,7 @@ namespace ZenviNia.IDS
 			{
 				XmlElement predefinedType = doc.CreateElement("predefinedType", xmlNamespace);
 				element.AppendChild(predefinedType);
-				PredefinedType.evt(predefinedType, doc);
+				PredefinedType.WriteValue(predefinedType, doc);
 			}
 			return element;
 		}
@@ -100,13 +100,13 @@ namespace ZenviNia.IDS
 			{
 				XmlElement name = doc.CreateElement("name", IdsNamespace);
 				element.AppendChild(name);
-				Name.evt(name, doc);
+				Name.WriteValue(name, doc);
 			}
 			if (Value != null)
 			{
 				XmlElement value = doc.CreateElement("value", IdsNamespace);
 				element.AppendChild(value);
-				Value.evt(value, doc);
+				Value.WriteValue(value, doc);
 			}
 			return element;
 		}

@@ -111,10 +111,10 @@ internal class LabelledCardinalityNode : LinkedXmlNodeBase, Facet
             n.SetAttribute(StringTable.DecodeString(14269), EntryLabel);
         }
         // Versions before 1.0 have no cardinality attribute. Required and Prohibited are expressed
-        // through the two flags passed to etn.
+        // through the two flags passed to SetOccurrence.
         if (p < 1.0)
         {
-            etn(n, EntryCardinality == ConditionalCardinality.Required, EntryCardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, EntryCardinality == ConditionalCardinality.Required, EntryCardinality != ConditionalCardinality.Prohibited);
         }
         else if (EntryCardinality != 0)
         {

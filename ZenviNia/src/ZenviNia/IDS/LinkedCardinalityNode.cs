@@ -106,7 +106,7 @@ internal class LinkedCardinalityNode : ComplexElementNode
         // Below 1.0 the link cardinality becomes two flags: Required, and not Prohibited.
         if (p < 1.0)
         {
-            etn(n, LinkCardinality == ConditionalCardinality.Required, LinkCardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, LinkCardinality == ConditionalCardinality.Required, LinkCardinality != ConditionalCardinality.Prohibited);
         }
         else if (LinkCardinality != 0)
         {

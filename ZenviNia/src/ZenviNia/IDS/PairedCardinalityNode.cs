@@ -114,7 +114,7 @@ internal class PairedCardinalityNode : ComplexElementNode, Facet
         // or above it.
         if (p < 1.0)
         {
-            etn(n, PairCardinality == ConditionalCardinality.Required, PairCardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, PairCardinality == ConditionalCardinality.Required, PairCardinality != ConditionalCardinality.Prohibited);
         }
         else if (PairCardinality != 0)
         {

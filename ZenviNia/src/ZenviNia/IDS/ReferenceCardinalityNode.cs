@@ -86,7 +86,7 @@ internal class ReferenceCardinalityNode : ContextualXmlNodeBase, Facet
         base.WriteContent(n, doc, p);
         if (p < 1.0)
         {
-            etn(n, ReferenceCardinality == ConditionalCardinality.Required, ReferenceCardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, ReferenceCardinality == ConditionalCardinality.Required, ReferenceCardinality != ConditionalCardinality.Prohibited);
         }
         else if (ReferenceCardinality != 0)
         {

@@ -24,7 +24,7 @@ namespace ZenviNia.IDS
 		/// <summary>
 		/// Writes the value into the given element.
 		/// </summary>
-		internal abstract void evt(XmlElement element, XmlDocument doc);
+		internal abstract void WriteValue(XmlElement element, XmlDocument doc);
 	}
 
 	/// <summary>
@@ -35,7 +35,7 @@ namespace ZenviNia.IDS
 		private string mValue = "";
 		internal string Value { get { return mValue; } set { mValue = value; } }
 		internal ValueString(string value) { mValue = value; }
-		internal override void evt(XmlElement element, XmlDocument doc)
+		internal override void WriteValue(XmlElement element, XmlDocument doc)
 		{
 			XmlElement simpleValue = doc.CreateElement("simpleValue", element.NamespaceURI);
 			simpleValue.InnerText = Value;

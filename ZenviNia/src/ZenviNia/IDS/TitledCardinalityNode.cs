@@ -109,7 +109,7 @@ internal class TitledCardinalityNode : XmlNodeBase, Facet
         // any other value gives (false, true).
         if (p < 1.0)
         {
-            etn(n, SectionCardinality == ConditionalCardinality.Required, SectionCardinality != ConditionalCardinality.Prohibited);
+            SetOccurrence(n, SectionCardinality == ConditionalCardinality.Required, SectionCardinality != ConditionalCardinality.Prohibited);
         }
         else if (SectionCardinality != 0)
         {
