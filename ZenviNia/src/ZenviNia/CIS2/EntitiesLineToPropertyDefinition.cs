@@ -143,7 +143,7 @@ namespace ZenviNia.CIS2
             while (!string.IsNullOrEmpty(subline))
             {
                 subf = subline;
-                ParserSTEP.dag(subf, out int start, out fld, out subline);
+                ParserSTEP.NextComplexRecord(subf, out int start, out fld, out subline);
                 len = subline.Length;
                 if (string.IsNullOrEmpty(fld))
                     break;

@@ -34,7 +34,7 @@ namespace ZenviNia.CIS2
 				string label, s;
 				// Each pass splits off one labelled sub-record; label is its name and s its
 				// arguments followed by the remaining records.
-				ParserSTEP.dag(rem, out has, out label, out s);
+				ParserSTEP.NextComplexRecord(rem, out has, out label, out s);
 				len = s.Length;
 				rem = s;
 				if (string.IsNullOrEmpty(label))

@@ -32,7 +32,7 @@ namespace ZenviNia.CIS2
 			{
 				int has;
 				string label, s;
-				ParserSTEP.dag(rem, out has, out label, out s);
+				ParserSTEP.NextComplexRecord(rem, out has, out label, out s);
 				len = s.Length;
 				rem = s;
 				if (string.IsNullOrEmpty(label))

@@ -85,7 +85,7 @@ namespace ZenviNia.CIS2 {
       // The loop walks the remaining text one keyword group at a time; b is reset to 0 for each
       // group, so it is an offset into the current remainder, not into the original string.
       for (; !string.IsNullOrEmpty(str); str = ((b >= str.Length) ? "" : str.Substring(b))) {
-        ParserSTEP.dag(str, out int position, out string keyword, out str);
+        ParserSTEP.NextComplexRecord(str, out int position, out string keyword, out str);
         // An empty keyword or any keyword not handled below ends parsing, and later groups are
         // ignored.
         c = str.Length; if (string.IsNullOrEmpty(keyword)) { return; }

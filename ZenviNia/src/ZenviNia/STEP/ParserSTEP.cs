@@ -169,7 +169,7 @@ namespace ZenviNia.STEP
 		/// starts (-1 when there is none), label the name, remainder the text after its opening
 		/// parenthesis (its arguments, then the records after it).
 		/// </summary>
-		public static void dag(string str, out int position, out string label, out string remainder)
+		public static void NextComplexRecord(string str, out int position, out string label, out string remainder)
 		{
 			position = -1;
 			label = remainder = "";
