@@ -9,7 +9,7 @@ internal static class ConstructionPlaneSource
     /// <summary>
     /// Plane.Unset when no view is active.
     /// </summary>
-    internal static Plane dch()
+    internal static Plane ActiveConstructionPlane()
     {
         RhinoDoc doc = RhinoDoc.ActiveDoc;
         if (doc == null || doc.Views.ActiveView == null)

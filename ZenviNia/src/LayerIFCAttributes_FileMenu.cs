@@ -220,7 +220,7 @@ internal class LayerNode : TreeGridItem
     }
     private void onClickGlobalAxesMenu(object sender, EventArgs e)
     {
-        Plane p = ConstructionPlaneSource.dch();
+        Plane p = ConstructionPlaneSource.ActiveConstructionPlane();
         if (p.IsValid == false)
             return;
         Layer curLay = GetLayer();
