@@ -17,7 +17,7 @@ namespace ZenviNia.Tests
 			File.WriteAllText(Path.Combine(folder, "test-region.xml"), "<Region Title=\"EU\"><Collection Title=\"IPE\"><Section Title=\"IPE 200\" Shape=\"I\" Depth=\"0.2\" Width=\"0.1\" WebThickness=\"0.0056\" FlangeThickness=\"0.0085\" FilletRadius=\"0.012\" /></Collection></Region>");
 			try
 			{
-				StructureModel.mCatalogue.awo(output);
+				StructureModel.mCatalogue.ExportToFolder(output);
 				XmlDocument doc = new XmlDocument();
 				doc.Load(Path.Combine(output, "EU.xml"));
 				XmlElement section = (XmlElement)doc.SelectSingleNode("/Region/Collection[@Title='IPE']/Section");

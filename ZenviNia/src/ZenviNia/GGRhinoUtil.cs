@@ -377,7 +377,7 @@ namespace ZenviNia
             folderDialog.SelectedPath = StringTable.DecodeString(20665);
             if (folderDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return Result.Failure;
-            Structure.StructureModel.mCatalogue.awo(folderDialog.SelectedPath);
+            Structure.StructureModel.mCatalogue.ExportToFolder(folderDialog.SelectedPath);
             return Result.Success;
         }
         public bool ConvertInfraGMLToIfc()

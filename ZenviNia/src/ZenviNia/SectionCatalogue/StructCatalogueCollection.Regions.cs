@@ -11,7 +11,7 @@ namespace ZenviNia.SectionCatalogue
 	/// <summary>
 	/// The section catalogue: regions, each holding collections of sections. It is read from the
 	/// region files (one XML file for each region) in the Catalogue folder beside this assembly,
-	/// the same files that awo writes.
+	/// the same files that ExportToFolder writes.
 	/// </summary>
 	public partial class StructCatalogueCollection
 	{
@@ -94,7 +94,7 @@ namespace ZenviNia.SectionCatalogue
 		/// <summary>
 		/// Exports the catalogue to the folder, one region file for each region.
 		/// </summary>
-		internal void awo(string folder)
+		internal void ExportToFolder(string folder)
 		{
 			Directory.CreateDirectory(folder);
 			foreach (StructRegCollection region in mRegions.Values)
