@@ -1297,7 +1297,7 @@ namespace ZenviNia
             {
                 db = new DatabaseIfc(mView);
                 db.SerializationOptions.WriteFullFilePath = Instance.GetSetting(StringTable.DecodeString(6308), true);
-                db.Tolerance = options.kcr.Tolerance;
+                db.Tolerance = options.GeometryOptions.Tolerance;
                 db.FileName = filePath;
                 Layer[] childLayers = hostLayer.GetChildren();
                 List<Layer> layersUsed = new List<Layer>();
@@ -1305,7 +1305,7 @@ namespace ZenviNia
                 IfcUnitAssignment unitAssignment = new IfcUnitAssignment(db);
                 unitAssignment.SetUnits(IfcUnitAssignment.TranslateLength(doc.ModelUnitSystem));
                 string key = hostLayer.GetUserString(StringTable.DecodeString(6278));
-                GenerationFactory factory = new GenerationFactory(options.kct);
+                GenerationFactory factory = new GenerationFactory(options.StyleFromMaterial);
                 // Every document material is registered before any geometry is exported, so
                 // objects can refer to it.
                 foreach (Material m in doc.Materials)

@@ -10,12 +10,12 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		public class ExportOptions
 		{
-			internal IfcRepresentationItem.GeometryToIfcOptions kcr = null;
+			internal IfcRepresentationItem.GeometryToIfcOptions GeometryOptions = null;
 			internal IFormatProvider mFormatProvider = null;
 			/// <summary>
 			/// Styles come from the object's colour, not its material, unless set.
 			/// </summary>
-			internal bool kct = false;
+			internal bool StyleFromMaterial = false;
 			internal bool HideProxies { get; set; } = false;
 			/// <summary>
 			/// The types an element made from a block instance takes, by the name of the block.
@@ -24,7 +24,7 @@ namespace ZenviNia.Ifc
 
 			public ExportOptions(IfcRepresentationItem.GeometryToIfcOptions geometryOptions, IFormatProvider formatProvider)
 			{
-				kcr = geometryOptions;
+				GeometryOptions = geometryOptions;
 				mFormatProvider = formatProvider;
 			}
 		}

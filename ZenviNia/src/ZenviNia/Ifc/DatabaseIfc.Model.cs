@@ -205,7 +205,7 @@ namespace ZenviNia.Ifc
 			}
 			foreach (RhinoObject rhinoObject in Rhino.RhinoDoc.ActiveDoc.Objects.FindByLayer(layer))
 			{
-				List<IfcRepresentationItem> items = add(rhinoObject, plane, options.kcr, true, factory);
+				List<IfcRepresentationItem> items = add(rhinoObject, plane, options.GeometryOptions, true, factory);
 				if (items.Count == 0 || (!(constructed is IfcElement) && options.HideProxies))
 					continue;
 				IfcElement element = constructed is IfcElement ? Construct(entity) as IfcElement : new IfcBuildingElementProxy(this);
@@ -238,7 +238,7 @@ namespace ZenviNia.Ifc
 			string entity = layer.GetUserString("IFCEntity");
 			foreach (InstanceObject instance in Rhino.RhinoDoc.ActiveDoc.Objects.FindByLayer(layer).OfType<InstanceObject>())
 			{
-				List<IfcRepresentationItem> items = add(instance, plane, options.kcr, true, factory);
+				List<IfcRepresentationItem> items = add(instance, plane, options.GeometryOptions, true, factory);
 				if (items.Count == 0)
 					continue;
 				IfcElement element = (string.IsNullOrEmpty(entity) ? null : Construct(entity)) as IfcElement ?? new IfcBuildingElementProxy(this);
