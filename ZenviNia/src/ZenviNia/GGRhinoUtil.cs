@@ -856,7 +856,7 @@ namespace ZenviNia
                 ActiveDatabase = new DatabaseIfc(path);
                 // The active database is replaced before the import. It stays replaced even if the
                 // import throws afterwards.
-                options.hks = Path.GetFileName(path);
+                options.SourceFileName = Path.GetFileName(path);
                 return ActiveDatabase.ImportModel(doc, showDialogs, options);
             }
             catch (Exception e)
@@ -904,7 +904,7 @@ namespace ZenviNia
                         ggBasic.printMessage(StringTable.DecodeString(16400) + filename);
                         DatabaseIfc db = new DatabaseIfc(filename);
                         // The source file name is updated per file before each import.
-                        options.hks = Path.GetFileName(filename);
+                        options.SourceFileName = Path.GetFileName(filename);
                         db.AddToDocument(doc, options);
                     }
                 }

@@ -125,7 +125,7 @@ namespace ZenviNia.Ifc
 		{
 			if (mContext == null)
 				return false;
-			string name = string.IsNullOrEmpty(options.hks) ? mContext.Name : options.hks;
+			string name = string.IsNullOrEmpty(options.SourceFileName) ? mContext.Name : options.SourceFileName;
 			Layer layer = doc.Layers.FirstOrDefault(x => !x.IsDeleted && x.ParentLayerId == System.Guid.Empty && string.Compare(x.Name, name, true) == 0);
 			if (layer == null)
 				layer = doc.Layers[doc.Layers.Add(new Layer() { Name = name })];

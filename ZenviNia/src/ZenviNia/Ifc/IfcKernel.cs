@@ -435,7 +435,7 @@ namespace ZenviNia.Ifc
 			/// <summary>
 			/// The name of the file the objects come from, given to the layer they are made on.
 			/// </summary>
-			public string hks = "";
+			public string SourceFileName = "";
 
 			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions) { GeometryOptions = geometryOptions; }
 			public RhinoGenerateOptions(IfcRepresentationItem.GeometryGenerateOptions geometryOptions, IFormatProvider formatProvider) : this(geometryOptions) { FormatProvider = formatProvider; }
@@ -456,7 +456,7 @@ namespace ZenviNia.Ifc
 				MechanicalFastenersAsPoints = options.MechanicalFastenersAsPoints;
 				IncludedFilter = options.IncludedFilter;
 				ExcludedFilter = options.ExcludedFilter;
-				hks = options.hks;
+				SourceFileName = options.SourceFileName;
 			}
 		}
 		#endregion
