@@ -304,8 +304,8 @@ namespace ZenviNia.Ifc
 			}
 			if (host == null)
 				unhosted.Add(this);
-			else if (mContainedInStructure == null || mContainedInStructure.RelatingStructure != host.co)
-				host.co.AddElement(this);
+			else if (mContainedInStructure == null || mContainedInStructure.RelatingStructure != host.Element)
+				host.Element.AddElement(this);
 		}
 		/// <summary>
 		/// The product's placement plane, the swept solid of its body (the first operand of a

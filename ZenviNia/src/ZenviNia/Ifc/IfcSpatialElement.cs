@@ -969,14 +969,14 @@ namespace ZenviNia.Ifc
         /// </summary>
         internal class SpatialHostCandidate
         {
-            internal IfcSpatialElement co;
+            internal IfcSpatialElement Element;
             private Polyline pln;
             private double minz = 0, maxz = 0;
             internal Brep brep;
             internal BoundingBox boundingBox = BoundingBox.Empty;
             internal SpatialHostCandidate(IfcSpatialElement e, bool brepBool) 
             { 
-                co = e;
+                Element = e;
                 brep = e.GenerateBrep(new IfcRepresentationItem.GeometryGenerateOptions(e.mDatabase), null);
                 if (brep != null)
                 {
@@ -1058,7 +1058,7 @@ namespace ZenviNia.Ifc
         {
             List<SpatialHostCandidate> c = collectHostCandidates(starting, brepBool);
             assignSpatialHosts(c, stuffTypes, brepBool, tol, ref temp);
-            return c.ConvertAll(x => x.co);            
+            return c.ConvertAll(x => x.Element);            
         }
         private void assignSpatialHosts(IEnumerable<SpatialHostCandidate> puts, Func<IfcProduct, SpatialHostDetectRequirement> stuffTypes, bool brepBool, double bigtol, ref List<IfcProduct> temp)
         {
