@@ -122,7 +122,7 @@ using Rhino.Geometry;
 						}
 						else
 						{
-							Spiral3 spiral = element as Spiral3;
+							AlignmentSpiral spiral = element as AlignmentSpiral;
 							if (spiral != null)
 							{
 								startPoint = spiral.StartPoint;
@@ -230,7 +230,7 @@ using Rhino.Geometry;
 							}
 							else
 							{
-								Spiral3 spiral = element as Spiral3;
+								AlignmentSpiral spiral = element as AlignmentSpiral;
 								if (spiral != null)
 								{
 									startPoint = spiral.StartPoint;
@@ -294,7 +294,7 @@ using Rhino.Geometry;
 						// A spiral ending at a radius within tolerance of zero is continued as a
 						// line. Otherwise it is continued as an arc of that end radius.
 						ZenviNia.Ifc.IfcAlignmentHorizontalSegmentTypeEnum type = Math.Abs(radius) > options.Tolerance ? ZenviNia.Ifc.IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC : ZenviNia.Ifc.IfcAlignmentHorizontalSegmentTypeEnum.LINE;
-						Spiral3 spiral = previous as Spiral3;
+						AlignmentSpiral spiral = previous as AlignmentSpiral;
 						if (spiral != null)
 						{
 							double direction = double.NaN;

@@ -70,9 +70,9 @@ internal class AlignmentSegment : LandXmlBase, AlignmentElement
         }
         // Length is passed as read and may be NaN here, unlike the horizontal segment overload.
         IfcLineSegment2D segment = new IfcLineSegment2D(StartPoint.CreateCartesianPoint(m, offset), direction, Length);
-        // Tangential only when the previous element is a Spiral3 whose Offset matches StartStation
+        // Tangential only when the previous element is a AlignmentSpiral whose Offset matches StartStation
         // within the angle tolerance after scaling.
-        if (previous is Spiral3 spiral && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
+        if (previous is AlignmentSpiral spiral && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
             tangential = true;
         return segment;
     }
@@ -96,7 +96,7 @@ internal class AlignmentSegment : LandXmlBase, AlignmentElement
         }
         // Both start and end radii are 0 for a line segment.
         IfcAlignmentHorizontalSegment segment = new IfcAlignmentHorizontalSegment(StartPoint.CreateCartesianPoint(m, offset), direction, 0, 0, length, IfcAlignmentHorizontalSegmentTypeEnum.LINE);
-        if (previous is Spiral3 spiral && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
+        if (previous is AlignmentSpiral spiral && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
             tangential = true;
         return segment;
     }

@@ -154,7 +154,7 @@ internal class HorizontalSegment : LandXmlBase, AlignmentElement
         // StartPoint is dereferenced here without a check, so every path reaching this line needs
         // a start point.
         IfcCircularArcSegment2D arc = new IfcCircularArcSegment2D(StartPoint.CreateCartesianPoint(db, offset), direction, Length, Radius, Rotation == clockwise.ccw);
-        Spiral3 spiral = previous as Spiral3;
+        AlignmentSpiral spiral = previous as AlignmentSpiral;
         // Marks the arc as continuing a preceding spiral when the spiral's Offset and this
         // StartStation, scaled to radians, differ by less than the angle tolerance.
         if (spiral != null && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
@@ -235,7 +235,7 @@ internal class HorizontalSegment : LandXmlBase, AlignmentElement
         // radius for a constant-curvature arc.
         double signedRadius = (Rotation == clockwise.ccw ? 1 : -1) * radius;
         IfcAlignmentHorizontalSegment segment = new IfcAlignmentHorizontalSegment(StartPoint.CreateCartesianPoint(db, offset), direction, signedRadius, signedRadius, length, IfcAlignmentHorizontalSegmentTypeEnum.CIRCULARARC);
-        Spiral3 spiral = previous as Spiral3;
+        AlignmentSpiral spiral = previous as AlignmentSpiral;
         if (spiral != null && Math.Abs((spiral.Offset - StartStation) * tolerances.AngleScale) < tolerances.AngleToleranceRadians)
             matchesPrevious = true;
         return segment;

@@ -33,8 +33,8 @@ internal class Alignment2 : LandXmlBase
                 alignment.Children.Add(AlignmentSegment.Parse(c));
             else if (string.Compare(name, HorizontalSegment.ElementTag, true) == 0)
                 alignment.Children.Add(HorizontalSegment.Parse(c));
-            else if (string.Compare(name, Spiral3.SpiralElementTag, true) == 0)
-                alignment.Children.Add(Spiral3.Parse(c));
+            else if (string.Compare(name, AlignmentSpiral.SpiralElementTag, true) == 0)
+                alignment.Children.Add(AlignmentSpiral.Parse(c));
         }
         return alignment;
     }

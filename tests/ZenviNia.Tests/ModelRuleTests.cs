@@ -271,7 +271,7 @@ namespace ZenviNia.Tests
 		[Fact]
 		public void LandXmlSpiralRunsFromItsStartRadiusToItsEndRadius()
 		{
-			Spiral3 spiral = new Spiral3() { StartPoint = new SpiralPoint(new Point2d(0, 0)), Station = 0, Length = 50, StartRadius = double.PositiveInfinity, EndRadius = 250, Clockwise = ZenviNia.LandXML.clockwise.ccw };
+			AlignmentSpiral spiral = new AlignmentSpiral() { StartPoint = new SpiralPoint(new Point2d(0, 0)), Station = 0, Length = 50, StartRadius = double.PositiveInfinity, EndRadius = 250, Clockwise = ZenviNia.LandXML.clockwise.ccw };
 			IfcAlignmentHorizontalSegment segment = spiral.CreateSegment(new DatabaseIfc(ReleaseVersion.IFC4X3), null, null, Vector2d.Zero, new ConversionTolerances(), out bool joined);
 			Assert.Equal(new[] { 0.0, 250.0 }, new[] { segment.StartRadiusOfCurvature, segment.EndRadiusOfCurvature });
 		}

@@ -10,7 +10,7 @@ using ZenviNia.LandXML;
 /// Transition spiral read from a LandXML spiral element and converted to either a transition curve
 /// segment or a horizontal alignment segment.
 /// </summary>
-internal class Spiral3 : LandXmlBase, AlignmentElement
+internal class AlignmentSpiral : LandXmlBase, AlignmentElement
 {
   double mLength;
   internal clockwise Clockwise;
@@ -74,15 +74,15 @@ internal class Spiral3 : LandXmlBase, AlignmentElement
   internal PointData SuperelevationSection { get { return mSuperelevationSection; } set { mSuperelevationSection = value; } }
   #endregion
 
-  internal Spiral3() { }
+  internal AlignmentSpiral() { }
 
   /// <summary>
   /// Child elements can appear in any order, so each is matched by name, case-insensitively; a
   /// repeated child replaces the earlier one.
   /// </summary>
-  new internal static Spiral3 Parse(XmlNode n)
+  new internal static AlignmentSpiral Parse(XmlNode n)
   {
-    Spiral3 result = new Spiral3();
+    AlignmentSpiral result = new AlignmentSpiral();
 
     foreach (XmlNode xn in n.ChildNodes)
     {
