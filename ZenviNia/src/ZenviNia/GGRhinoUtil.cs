@@ -377,7 +377,7 @@ namespace ZenviNia
             folderDialog.SelectedPath = StringTable.DecodeString(20665);
             if (folderDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return Result.Failure;
-            Structure.StructureModel.mCatalogue.awo(folderDialog.SelectedPath);
+            Structure.StructureModel.mCatalogue.ExportToFolder(folderDialog.SelectedPath);
             return Result.Success;
         }
         public bool ConvertInfraGMLToIfc()
@@ -582,7 +582,7 @@ namespace ZenviNia
                 ggBasic.printMessage(StringTable.DecodeString(19753));
                 return Result.Failure;
             }
-            if (ActiveDatabase.kbh(filePath, globalIds))
+            if (ActiveDatabase.WriteProductsWithHosts(filePath, globalIds))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19774) + filePath);
                 return Result.Success;
@@ -619,7 +619,7 @@ namespace ZenviNia
             }
             if (globalIds.Count == 0)
                 return Result.Failure;
-            if (ActiveDatabase.kbh(filePath, globalIds))
+            if (ActiveDatabase.WriteProductsWithHosts(filePath, globalIds))
             {
                 ggBasic.printMessage(StringTable.DecodeString(19782) + filePath);
                 return Result.Success;
@@ -848,7 +848,7 @@ namespace ZenviNia
         {
             string path = filename;
             if (string.IsNullOrEmpty(path))
-                path = DatabaseIfc.kbf(showDialogs);
+                path = DatabaseIfc.AskFileToRead(showDialogs);
             if (string.IsNullOrEmpty(path))
                 return false;
             try
@@ -856,7 +856,7 @@ namespace ZenviNia
                 ActiveDatabase = new DatabaseIfc(path);
                 // The active database is replaced before the import. It stays replaced even if the
                 // import throws afterwards.
-                options.hks = Path.GetFileName(path);
+                options.SourceFileName = Path.GetFileName(path);
                 return ActiveDatabase.ImportModel(doc, showDialogs, options);
             }
             catch (Exception e)
@@ -885,7 +885,7 @@ namespace ZenviNia
         }
         /// <summary>
         /// Only the first file goes through the full import with dialogs. The remaining files are
-        /// added with kbu using the same options. If the first import fails, the others are skipped
+        /// added with AddToDocument using the same options. If the first import fails, the others are skipped
         /// and the options are not saved.
         /// </summary>
         public bool ImportModel(RhinoDoc doc, List<string> filenames, bool showDialogs, PersistentSettings settingsCommand)
@@ -904,8 +904,8 @@ namespace ZenviNia
                         ggBasic.printMessage(StringTable.DecodeString(16400) + filename);
                         DatabaseIfc db = new DatabaseIfc(filename);
                         // The source file name is updated per file before each import.
-                        options.hks = Path.GetFileName(filename);
-                        db.kbu(doc, options);
+                        options.SourceFileName = Path.GetFileName(filename);
+                        db.AddToDocument(doc, options);
                     }
                 }
             }
@@ -948,7 +948,7 @@ namespace ZenviNia
                 // The same set is passed to every product, so uniqueness is enforced across the
                 // whole file.
                 foreach (IfcProduct product in products)
-                    product.hxs(globalIds, context);
+                    product.MakeGlobalIdUnique(globalIds, context);
                 // Output keeps the source file name. Choosing the source folder as the output
                 // folder overwrites the inputs.
                 string outputPath = Path.Combine(folderDialog.SelectedPath, name + extension);
@@ -1048,7 +1048,7 @@ namespace ZenviNia
             DatabaseIfc filtered = new DatabaseIfc(db);
             bool found = false;
             foreach (IfcObjectDefinition objectDefinition in db.Context.IsDecomposedBy.SelectMany(x => x.RelatedObjects))
-                found = objectDefinition.hif(filtered, box, db.Tolerance) | found;
+                found = objectDefinition.DuplicateInsideBox(filtered, box, db.Tolerance) | found;
             // Returns null rather than an empty database when nothing falls inside the box.
             if (!found)
                 return null;
@@ -1074,7 +1074,7 @@ namespace ZenviNia
                     length = (IfcUnitAssignment.Length)option.CurrentListOptionIndex;
                 res = go.Get();
             }
-            db.kbn(length);
+            db.ChangeLengthUnit(length);
             db.WriteFile();
             db.Dispose();
             return true;
@@ -1224,7 +1224,7 @@ namespace ZenviNia
             dup.CommonPropertySets = commonPropertySets;
             dup.CommonGeometry = commonGeometry;
             dup.DuplicateAxisRepresentations = duplicateAxis;
-            db.kbo(optimizeOptions, dup).WriteFile();
+            db.OptimizedCopy(optimizeOptions, dup).WriteFile();
             return true;
         }
         public bool OptimizeFolderModels(PersistentSettings settings)
@@ -1276,7 +1276,7 @@ namespace ZenviNia
                 // units get the same physical tolerance.
                 IfcRepresentationItem.GeometryOptimizeOptions optimizeOptions = new IfcRepresentationItem.GeometryOptimizeOptions(tolerance / db.ScaleSI, db.Tolerance, db.ToleranceAngleRadians);
                 DuplicateOptions dup = new DuplicateOptions(db.Tolerance);
-                DatabaseIfc optimized = db.kbo(optimizeOptions, dup);
+                DatabaseIfc optimized = db.OptimizedCopy(optimizeOptions, dup);
                 // Output files keep their base name and extension with a suffix added. They are
                 // written into a subfolder of the source folder, so the inputs are not
                 // overwritten.
@@ -1297,7 +1297,7 @@ namespace ZenviNia
             {
                 db = new DatabaseIfc(mView);
                 db.SerializationOptions.WriteFullFilePath = Instance.GetSetting(StringTable.DecodeString(6308), true);
-                db.Tolerance = options.kcr.Tolerance;
+                db.Tolerance = options.GeometryOptions.Tolerance;
                 db.FileName = filePath;
                 Layer[] childLayers = hostLayer.GetChildren();
                 List<Layer> layersUsed = new List<Layer>();
@@ -1305,7 +1305,7 @@ namespace ZenviNia
                 IfcUnitAssignment unitAssignment = new IfcUnitAssignment(db);
                 unitAssignment.SetUnits(IfcUnitAssignment.TranslateLength(doc.ModelUnitSystem));
                 string key = hostLayer.GetUserString(StringTable.DecodeString(6278));
-                GenerationFactory factory = new GenerationFactory(options.kct);
+                GenerationFactory factory = new GenerationFactory(options.StyleFromMaterial);
                 // Every document material is registered before any geometry is exported, so
                 // objects can refer to it.
                 foreach (Material m in doc.Materials)
@@ -1387,7 +1387,7 @@ namespace ZenviNia
                             Point3d coordinatePlaneOrigin = referencePlane.Origin;
                             if (!string.IsNullOrEmpty(adjustMeasurement))
                             {
-                                IfcNamedUnit ifcMapUnit = IfcNamedUnit.hfx(db, adjustMeasurement);
+                                IfcNamedUnit ifcMapUnit = IfcNamedUnit.LengthUnitByName(db, adjustMeasurement);
                                 if(ifcMapUnit == null)
                                     ggBasic.printMessage(StringTable.DecodeString(6552) + adjustMeasurement + StringTable.DecodeString(6650));
                                 else
@@ -1450,7 +1450,7 @@ namespace ZenviNia
                 {
                     project = new IfcProject(db, hostLayer.Name) { UnitsInContext = unitAssignment };
                     project.Guid = hostLayer.Id;
-                    db.kcd(project, null, new anb(hostLayer), options.mFormatProvider, factory);
+                    db.ApplyLayerAttributes(project, null, new AttributeLayer(hostLayer), options.mFormatProvider, factory);
                     // The project has already been generated at this point, but without child
                     // layers the export is reported as failed.
                     if (childLayers == null || childLayers.Length == 0)
@@ -1462,7 +1462,7 @@ namespace ZenviNia
                     if (objectsFromLayer != null && objectsFromLayer.Length > 0)
                         ggBasic.printMessage(StringTable.DecodeString(6862) + objectsFromLayer.Length.ToString() + StringTable.DecodeString(6875));
                     foreach (Rhino.DocObjects.Layer child in childLayers)
-                        db.kbv(project, pl, child, true, options, factory, null);
+                        db.ExportLayer(project, pl, child, true, options, factory, null);
                     if (placement != null)
                     {
                         // Every top-level product with a local placement is given the same
@@ -1516,9 +1516,9 @@ namespace ZenviNia
             foreach (var item in db)
             {
                 if (item is IfcOpeningElement)
-                    ((IfcOpeningElement)item).hrf(printRef);
+                    ((IfcOpeningElement)item).ExtendToMinimumThickness(printRef);
                 else if (item is IfcSlab)
-                    ((IfcSlab)item).lql(printRef);
+                    ((IfcSlab)item).KeepTopAtMinimumThickness(printRef);
             }
             foreach (var item in db)
                 item.ApplyUnitScale(printRef);
@@ -1569,7 +1569,7 @@ namespace ZenviNia
             settings.SetDouble(StringTable.DecodeString(5724), difTolerance * db.ScaleSI);
             settings.SetEnumValue(StringTable.DecodeString(6140), mView);
             ggBasic.printMessage(StringTable.DecodeString(6090));
-            IfcContext context = db.Context.gly(mView, new DuplicateOptions(difTolerance), null);
+            IfcContext context = db.Context.DuplicateContext(mView, new DuplicateOptions(difTolerance), null);
 
             context.Database.WriteFile(location);
             db.Dispose();
@@ -1772,7 +1772,7 @@ namespace ZenviNia
                     guidString = ParserIfc.EncodeGuid(item.Id);
                 guidStrings.Add(guidString);
             }
-            return ActiveDatabase.kbh(filePath, guidStrings) ? Result.Success : Result.Failure;
+            return ActiveDatabase.WriteProductsWithHosts(filePath, guidStrings) ? Result.Success : Result.Failure;
         }
         /// <summary>
         /// Walks up the parent layers until a layer carrying the storey key is found. Storeys are
