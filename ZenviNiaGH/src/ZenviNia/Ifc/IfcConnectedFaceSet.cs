@@ -14,13 +14,13 @@ namespace ZenviNia.Ifc
 {
     public partial class IfcConnectedFaceSet : IfcTopologicalRepresentationItem
     {
-        private static List<Rhino.Geometry.Polyline> htb(Rhino.Geometry.BrepFace brepFace, double dDistanceTol, double linLength, Dictionary<int, Polyline> polylines)
+        private static List<Rhino.Geometry.Polyline> CollectLoopPolylines(Rhino.Geometry.BrepFace brepFace, double dDistanceTol, double linLength, Dictionary<int, Polyline> polylines)
         {
             List<Polyline> rc = new List<Polyline>();
             Rhino.Geometry.BrepLoop outerLoop = brepFace.OuterLoop;
             if (outerLoop == null)
                 return rc;
-            Polyline l = htc(outerLoop, dDistanceTol, linLength, polylines);
+            Polyline l = BuildLoopPolyline(outerLoop, dDistanceTol, linLength, polylines);
             // A closed rim repeats its start point, so at least four points are needed for a real
             // triangle. Shorter rims are dropped.
             if (l.Count > 3)
@@ -29,14 +29,14 @@ namespace ZenviNia.Ifc
             {
                 if (loop.LoopType == Rhino.Geometry.BrepLoopType.Inner)
                 {
-                    Polyline inner = htc(loop, dDistanceTol, linLength, polylines);
+                    Polyline inner = BuildLoopPolyline(loop, dDistanceTol, linLength, polylines);
                     if (inner.Count > 3)
                         rc.Add(inner);
                 }
             }
             return rc;
         }
-        private static Polyline htc(Rhino.Geometry.BrepLoop loop, double dDistanceTol, double linLength, Dictionary<int, Polyline> polylines)
+        private static Polyline BuildLoopPolyline(Rhino.Geometry.BrepLoop loop, double dDistanceTol, double linLength, Dictionary<int, Polyline> polylines)
         {
             Polyline rim = new Polyline();
             // The rim starts at the first trim's start point, with trim reversal taken into
@@ -85,15 +85,15 @@ namespace ZenviNia.Ifc
             // A solid brep becomes a closed shell; anything else becomes an open shell.
             if (brep.IsSolid)
             {
-                return IfcClosedShell.krb(db, brep, options);
+                return IfcClosedShell.CreateFromBrep(db, brep, options);
             }
-            return IfcOpenShell.lrb(db, brep, options);
+            return IfcOpenShell.CreateFromBrep(db, brep, options);
         }
-        internal override System.Collections.Generic.List<Rhino.Geometry.GeometryBase> __ndd6b025d7072e87f6c1a2599(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref System.Collections.Generic.List<IfcRepresentationItem> failures)
+        internal override System.Collections.Generic.List<Rhino.Geometry.GeometryBase> GenerateGeometry(IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, ref System.Collections.Generic.List<IfcRepresentationItem> failures)
         {
             if(options.ConnectedFaceSetsAsMesh)
             {
-                Rhino.Geometry.Mesh m = __n80a294835fa1d2634c1ff310(options, cache);
+                Rhino.Geometry.Mesh m = GetAdjustedMesh(options, cache);
                 if (m != null)
                     return new List<Rhino.Geometry.GeometryBase>() { m };
                 ggBasic.printMessage("Failed to create Mesh for IfcConnectedFaceSet:" + ToString());
@@ -105,7 +105,7 @@ namespace ZenviNia.Ifc
             if(options.MaxFacesFacetedAsBrep>0 && mCfsFaces.Count>options.MaxFacesFacetedAsBrep)
             {
                 ggBasic.printMessage("Number of Faces too high (" + mCfsFaces.Count.ToString() + ") producing mesh for IfcConnectedFaceSet:" + StepId.ToString());
-                Rhino.Geometry.Mesh m = __n80a294835fa1d2634c1ff310(options, cache);
+                Rhino.Geometry.Mesh m = GetAdjustedMesh(options, cache);
                 if (m != null)
                     return new List<Rhino.Geometry.GeometryBase>() { m };
                 ggBasic.printMessage("Failed to create Mesh for IfcConnectedFaceSet:" + ToString());
@@ -136,13 +136,13 @@ namespace ZenviNia.Ifc
             }
             return breps;
         }
-        internal override System.Collections.Generic.List<Rhino.Geometry.GeometryBase> __n134754371a27225b03fea874(IfcRepresentationItem.GeometryGenerateOptions gOptions, System.Collections.Generic.List<IfcRepresentationItem> openings, System.Collections.Generic.List<Rhino.Geometry.Transform> openingTransforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> failures)
+        internal override System.Collections.Generic.List<Rhino.Geometry.GeometryBase> GenerateGeometryFromItems(IfcRepresentationItem.GeometryGenerateOptions gOptions, System.Collections.Generic.List<IfcRepresentationItem> openings, System.Collections.Generic.List<Rhino.Geometry.Transform> openingTransforms, IfcProduct.GeometryCache cache, ref List<IfcRepresentationItem> failures)
         {
             Mesh m = null;
             int maxFaces = gOptions.MaxFacesFacetedAsBrep;
             if (gOptions.ConnectedFaceSetsAsMesh)
             {
-                m = this.__n80a294835fa1d2634c1ff310(gOptions, cache);
+                m = this.GetAdjustedMesh(gOptions, cache);
                 if (m != null && openings.Count > 0)
                 {
                     // With openings present the face limit is lifted, so the brep path below is
@@ -151,7 +151,7 @@ namespace ZenviNia.Ifc
                     List<Mesh> cutters = new List<Mesh>();
                     for (int i = 0; i < openings.Count; i++)
                     {
-                        Mesh opening = openings[i].__n80a294835fa1d2634c1ff310(gOptions, cache);
+                        Mesh opening = openings[i].GetAdjustedMesh(gOptions, cache);
                         if (opening != null && opening.IsValid)
                         {
                             opening.Transform(openingTransforms[i]);
@@ -175,10 +175,10 @@ namespace ZenviNia.Ifc
             }
             if (gOptions.MaxFacesFacetedAsBrep <= 0 || mCfsFaces.Count <= maxFaces)
             {
-                Rhino.Geometry.Brep brep = hug(maxFaces, false, gOptions.Tolerance, gOptions.AngleTolerance);
+                Rhino.Geometry.Brep brep = getBrep(maxFaces, false, gOptions.Tolerance, gOptions.AngleTolerance);
                 if (brep != null && brep.IsValid)
                 {
-                    List<Rhino.Geometry.GeometryBase> opens = igo(brep, openings, openingTransforms, gOptions, cache, ref failures);
+                    List<Rhino.Geometry.GeometryBase> opens = ConvertBrepsToGeometry(brep, openings, openingTransforms, gOptions, cache, ref failures);
                     if (opens != null && opens.Count > 0)
                         return opens;
                 }
@@ -188,7 +188,7 @@ namespace ZenviNia.Ifc
                 return new List<Rhino.Geometry.GeometryBase>() { m };
             return null;
         }
-        internal override bool __n24a19cdf41f82ba9f9171cd0(Rhino.Geometry.Transform t)
+        internal override bool TransformPoints(Rhino.Geometry.Transform t)
         {
             List<IfcCartesianPoint> pts = this.Extract<IfcCartesianPoint>();
             Dictionary<int, IfcCartesianPoint> cpts = new Dictionary<int, IfcCartesianPoint>();
@@ -206,7 +206,7 @@ namespace ZenviNia.Ifc
             return true;
         }
 
-        internal static void htd(Rhino.Geometry.Mesh m, Rhino.Geometry.BrepFace face, pm ctx, IfcRepresentationItem.GeometryOptions opts, Dictionary<int, oy> nodes, Dictionary<string, pa> links, ZenviNia.Geometry.NodeOctree localOctree, Dictionary<int, List<global::pa>> faceLinks, List<int> indices, ref int tagNumbering)
+        internal static void AddMeshFaces(Rhino.Geometry.Mesh m, Rhino.Geometry.BrepFace face, pm ctx, IfcRepresentationItem.GeometryOptions opts, Dictionary<int, oy> nodes, Dictionary<string, pa> links, ZenviNia.Geometry.NodeOctree localOctree, Dictionary<int, List<global::pa>> faceLinks, List<int> indices, ref int tagNumbering)
         {
             if (m.Faces.Count == 0)
                 return;
@@ -215,7 +215,7 @@ namespace ZenviNia.Ifc
             if (m.Faces.Count == 1 || (m.Faces.Count == 2 && m.Faces.TriangleCount == 2))
             {
                 pf nface = new pf(ctx, ctx.edq.Count, Rhino.Geometry.Plane.Unset);
-                ow face1 = hua(face.OuterLoop, ctx, nface, face.OrientationIsReversed, opts, localOctree, nodes, faceLinks, ref tagNumbering);
+                ow face1 = TraceLoop(face.OuterLoop, ctx, nface, face.OrientationIsReversed, opts, localOctree, nodes, faceLinks, ref tagNumbering);
                 nface.ecr.Add(face1);
             }
             else
@@ -271,7 +271,7 @@ namespace ZenviNia.Ifc
                 }
             }
         }
-        private static bool hte(Rhino.Geometry.BrepFace face, Rhino.Geometry.RevSurface revSurface, pm ctx, IfcRepresentationItem.GeometryOptions opts, int vertexLimit, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<pa>> faceLinks, Dictionary<int, oy> nodes, Dictionary<string, pa> links, List<List<oz>> tLinks, List<int> indices, ref int tagNumbering)
+        private static bool TryAddRevolvedFace(Rhino.Geometry.BrepFace face, Rhino.Geometry.RevSurface revSurface, pm ctx, IfcRepresentationItem.GeometryOptions opts, int vertexLimit, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<pa>> faceLinks, Dictionary<int, oy> nodes, Dictionary<string, pa> links, List<List<oz>> tLinks, List<int> indices, ref int tagNumbering)
         {
             pf lfc = new pf(null, -1, Rhino.Geometry.Plane.Unset);
             List<Rhino.Geometry.BrepTrim> trims = face.OuterLoop.Trims.ToList();
@@ -310,7 +310,7 @@ namespace ZenviNia.Ifc
                     cs = Rhino.Geometry.Curve.JoinCurves(cs, dDistanceTol);
                 if (cs.Length != 1)
                     return false;
-                Rhino.Geometry.Polyline outline = py.eit(cs[0], dDistanceTol / 2, dTol, opts.ShortLineLength, vertexLimit, opts.AngleTolerance);
+                Rhino.Geometry.Polyline outline = ArcCalculator.polylineFromCurveUniform(cs[0], dDistanceTol / 2, dTol, opts.ShortLineLength, vertexLimit, opts.AngleTolerance);
                 List<Rhino.Geometry.Point3d> rp = new List<Rhino.Geometry.Point3d>();
                 // The end points of the outline are skipped, so only interior points seed the
                 // sections.
@@ -324,7 +324,7 @@ namespace ZenviNia.Ifc
                             css = Rhino.Geometry.Curve.JoinCurves(css, dDistanceTol);
                         foreach (Rhino.Geometry.Curve c in css)
                         {
-                            Rhino.Geometry.Polyline oline = py.eit(c, dDistanceTol / 2, dTol, opts.ShortLineLength, vertexLimit, opts.AngleTolerance);
+                            Rhino.Geometry.Polyline oline = ArcCalculator.polylineFromCurveUniform(c, dDistanceTol / 2, dTol, opts.ShortLineLength, vertexLimit, opts.AngleTolerance);
                             // Only the interior points of each section polyline are collected as
                             // extra mesh points.
                             for (int j = 1; j < oline.Count - 1; j++)
@@ -338,19 +338,19 @@ namespace ZenviNia.Ifc
                 double tol1 = 0;
                 List<oy> cnodes = new List<oy>();
                 IfcTessellatedFaceSet.atm.ato.Nature nature = IfcTessellatedFaceSet.atm.ato.Nature.General;
-                zy input = hts(face, face.OuterLoop, ctx, opts, vertexLimit, octree, faceLinks, nodes, links, false, tLinks, ref tol1, ref cnodes, ref tagNumbering, ref inputPlane, ref nature);
-                // nature is reset to General whatever hts returned.
+                zy input = TrimLoopVertices(face, face.OuterLoop, ctx, opts, vertexLimit, octree, faceLinks, nodes, links, false, tLinks, ref tol1, ref cnodes, ref tagNumbering, ref inputPlane, ref nature);
+                // nature is reset to General whatever TrimLoopVertices returned.
                 nature = IfcTessellatedFaceSet.atm.ato.Nature.General;
                 IfcTessellatedFaceSet.atm map = new IfcTessellatedFaceSet.atm();
                 List<zy> undone = new List<zy>();
-                Rhino.Geometry.Mesh mout = htv(face, input, undone, rp, plane, ref map, ref cpPlane, opts, opts.DeviationTolerance, 0, nature);
+                Rhino.Geometry.Mesh mout = BuildProjectedMesh(face, input, undone, rp, plane, ref map, ref cpPlane, opts, opts.DeviationTolerance, 0, nature);
                 if (mout != null && mout.IsValid)
                 {
                     foreach (Rhino.Geometry.Point3d pt in mout.Vertices.ToPoint3dArray())
                     {
-                        htx(pt, octree, nodes, ctx, ref indices, ref tagNumbering);
+                        FindOrAddVertex(pt, octree, nodes, ctx, ref indices, ref tagNumbering);
                     }
-                    htd(mout, face, ctx, opts, nodes, links, octree, faceLinks, indices, ref tagNumbering);
+                    AddMeshFaces(mout, face, ctx, opts, nodes, links, octree, faceLinks, indices, ref tagNumbering);
                     return true;
                 }
             }
@@ -390,10 +390,10 @@ namespace ZenviNia.Ifc
                 // Both neighbours of the axis trim must be seams; otherwise false is returned.
                 if (first.TrimType == Rhino.Geometry.BrepTrimType.Seam && end.TrimType == Rhino.Geometry.BrepTrimType.Seam)
                 {
-                    List<pa> firstLinks = htz(axisEdge.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
+                    List<pa> firstLinks = GetEdgeSegments(axisEdge.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
                     bool firstReversed = axisEdge.IsReversed();
                     List<oz> fuses = firstLinks.ConvertAll<oz>((t) => { return new oz(t, firstReversed); });
-                    List<pa> endLinks = htz(first.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
+                    List<pa> endLinks = GetEdgeSegments(first.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
                     bool endReversed = first.IsReversed();
                     List<oz> ends = endLinks.ConvertAll<oz>((t) => { return new oz(t, endReversed); });
                     oy lastFirstNode = ends[0].vhg, lastEndNode = fuses[0].vhg;
@@ -429,7 +429,7 @@ namespace ZenviNia.Ifc
                         foreach (Rhino.Geometry.Point3d ptt in profile)
                         {
                             Rhino.Geometry.Point3d outPt = end_Plane.PointAt(ptt.X, ptt.Y, ptt.Z);
-                            oy nextt = htx(outPt, octree, nodes, ctx, ref indices, ref tagNumbering);
+                            oy nextt = FindOrAddVertex(outPt, octree, nodes, ctx, ref indices, ref tagNumbering);
                             lnodesOuter.Add(nextt);
                             pa link = new pa(lfc, lastLoc, nextt);
                             lplinksOuterOut.Add(link);
@@ -438,7 +438,7 @@ namespace ZenviNia.Ifc
                         pa linkout = new pa(lfc, lastLoc, nextNode);
                         lplinksOuterOut.Add(linkout);
                         lnodesOuter.Add(nextNode);
-                        htp(ctx, outerNodes, lnodesOuter, lastFirstNode, lastEndNode, nextNode, outerLinks, lplinksOuterOut, pen.ebi);
+                        AddTriangles(ctx, outerNodes, lnodesOuter, lastFirstNode, lastEndNode, nextNode, outerLinks, lplinksOuterOut, pen.ebi);
                         outerNodes = lnodesOuter;
                         lastEndNode = nextNode;
                         outerLinks = lplinksOuterOut;
@@ -446,7 +446,7 @@ namespace ZenviNia.Ifc
                     oz lastf = fuses.Last();
                     // The last band joins the final column to the saved first column, closing the
                     // revolution.
-                    htp(ctx, outerNodes, inList, lastFirstNode, lastEndNode, lastf.vhh, outerLinks, inLinks, lastf.ebi);
+                    AddTriangles(ctx, outerNodes, inList, lastFirstNode, lastEndNode, lastf.vhh, outerLinks, inLinks, lastf.ebi);
                     return true;
                 }
             }
