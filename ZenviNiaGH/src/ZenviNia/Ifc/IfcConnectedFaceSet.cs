@@ -200,13 +200,13 @@ namespace ZenviNia.Ifc
                     continue;
                 Rhino.Geometry.Point3d p = cpt.Location;
                 p.Transform(t);
-                cpt.vvs = p;
+                cpt.mLocation = p;
                 cpts[cpt.StepId] = cpt;
             }
             return true;
         }
 
-        internal static void AddMeshFaces(Rhino.Geometry.Mesh m, Rhino.Geometry.BrepFace face, pm ctx, IfcRepresentationItem.GeometryOptions opts, Dictionary<int, oy> nodes, Dictionary<string, pa> links, ZenviNia.Geometry.NodeOctree localOctree, Dictionary<int, List<global::pa>> faceLinks, List<int> indices, ref int tagNumbering)
+        internal static void AddMeshFaces(Rhino.Geometry.Mesh m, Rhino.Geometry.BrepFace face, MeshSection ctx, IfcRepresentationItem.GeometryOptions opts, Dictionary<int, Vertex> nodes, Dictionary<string, Edge> links, ZenviNia.Geometry.NodeOctree localOctree, Dictionary<int, List<Edge>> faceLinks, List<int> indices, ref int tagNumbering)
         {
             if (m.Faces.Count == 0)
                 return;
@@ -214,9 +214,9 @@ namespace ZenviNia.Ifc
             // loop instead of from the mesh faces.
             if (m.Faces.Count == 1 || (m.Faces.Count == 2 && m.Faces.TriangleCount == 2))
             {
-                pf nface = new pf(ctx, ctx.edq.Count, Rhino.Geometry.Plane.Unset);
-                ow face1 = TraceLoop(face.OuterLoop, ctx, nface, face.OrientationIsReversed, opts, localOctree, nodes, faceLinks, ref tagNumbering);
-                nface.ecr.Add(face1);
+                Face nface = new Face(ctx, ctx.Faces.Count, Rhino.Geometry.Plane.Unset);
+                FaceLoop face1 = TraceLoop(face.OuterLoop, ctx, nface, face.OrientationIsReversed, opts, localOctree, nodes, faceLinks, ref tagNumbering);
+                nface.Bounds.Add(face1);
             }
             else
             {
@@ -227,53 +227,53 @@ namespace ZenviNia.Ifc
                 for (int j = 0; j < m.Faces.Count; j++)
                 {
                     Rhino.Geometry.MeshFace f = m.Faces[j];
-                    oy n0 = nodes[indices[f.A]], n1 = nodes[indices[f.B]], n2 = nodes[indices[f.C]];
+                    Vertex n0 = nodes[indices[f.A]], n1 = nodes[indices[f.B]], n2 = nodes[indices[f.C]];
                     // A triangle with two corners on the same node is degenerate and is skipped.
-                    if (n0.vhd == n1.vhd || n1.vhd == n2.vhd || n2.vhd == n0.vhd)
+                    if (n0.Index == n1.Index || n1.Index == n2.Index || n2.Index == n0.Index)
                         continue;
-                    Plane plane = new Plane(n0.vhf, n1.vhf, n2.vhf);
-                    pf nface = new pf(ctx, ctx.edq.Count, plane);
-                    List<oy> lnodes = new List<oy>();
+                    Plane plane = new Plane(n0.Point, n1.Point, n2.Point);
+                    Face nface = new Face(ctx, ctx.Faces.Count, plane);
+                    List<Vertex> lnodes = new List<Vertex>();
                     lnodes.Add(n0);
                     lnodes.Add(n1);
                     lnodes.Add(n2);
-                    List<Tuple<oy, oy>> ts = new List<Tuple<oy, oy>>();
-                    ts.Add(new Tuple<oy, oy>(n0, n1));
-                    ts.Add(new Tuple<oy, oy>(n1, n2));
+                    List<Tuple<Vertex, Vertex>> ts = new List<Tuple<Vertex, Vertex>>();
+                    ts.Add(new Tuple<Vertex, Vertex>(n0, n1));
+                    ts.Add(new Tuple<Vertex, Vertex>(n1, n2));
                     if (f.IsQuad)
                     {
-                        oy n3 = nodes[indices[f.D]];
+                        Vertex n3 = nodes[indices[f.D]];
                         lnodes.Add(n3);
-                        ts.Add(new Tuple<oy, oy>(n2, n3));
-                        ts.Add(new Tuple<oy, oy>(n3, n0));
+                        ts.Add(new Tuple<Vertex, Vertex>(n2, n3));
+                        ts.Add(new Tuple<Vertex, Vertex>(n3, n0));
                     }
                     else
-                        ts.Add(new Tuple<oy, oy>(n2, n0));
-                    List<pa> plinks = new List<pa>();
-                    foreach (Tuple<oy, oy> t in ts)
+                        ts.Add(new Tuple<Vertex, Vertex>(n2, n0));
+                    List<Edge> plinks = new List<Edge>();
+                    foreach (Tuple<Vertex, Vertex> t in ts)
                     {
-                        pa olink = null;
-                        string par = pa.ecc(t.Item1, t.Item2);
+                        Edge olink = null;
+                        string par = Edge.GetKey(t.Item1, t.Item2);
                         // An existing link is the edge already created by a neighbouring face.
-                        // This face is recorded on it through ebo instead of adding a duplicate
+                        // This face is recorded on it through SecondFace instead of adding a duplicate
                         // link.
                         if (links.TryGetValue(par, out olink))
-                            olink.ebo = nface;
+                            olink.SecondFace = nface;
                         else
                         {
-                            olink = new pa(nface, t.Item1, t.Item2);
-                            links[olink.vhi] = olink;
+                            olink = new Edge(nface, t.Item1, t.Item2);
+                            links[olink.Key] = olink;
                         }
                         plinks.Add(olink);
                     }
-                    ow face1 = new ow(nface, lnodes, plinks);
-                    nface.ecr.Add(face1);
+                    FaceLoop face1 = new FaceLoop(nface, lnodes, plinks);
+                    nface.Bounds.Add(face1);
                 }
             }
         }
-        private static bool TryAddRevolvedFace(Rhino.Geometry.BrepFace face, Rhino.Geometry.RevSurface revSurface, pm ctx, IfcRepresentationItem.GeometryOptions opts, int vertexLimit, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<pa>> faceLinks, Dictionary<int, oy> nodes, Dictionary<string, pa> links, List<List<oz>> tLinks, List<int> indices, ref int tagNumbering)
+        private static bool TryAddRevolvedFace(Rhino.Geometry.BrepFace face, Rhino.Geometry.RevSurface revSurface, MeshSection ctx, IfcRepresentationItem.GeometryOptions opts, int vertexLimit, ZenviNia.Geometry.NodeOctree octree, Dictionary<int, List<Edge>> faceLinks, Dictionary<int, Vertex> nodes, Dictionary<string, Edge> links, List<List<PathPoint>> tLinks, List<int> indices, ref int tagNumbering)
         {
-            pf lfc = new pf(null, -1, Rhino.Geometry.Plane.Unset);
+            Face lfc = new Face(null, -1, Rhino.Geometry.Plane.Unset);
             List<Rhino.Geometry.BrepTrim> trims = face.OuterLoop.Trims.ToList();
             // Only faces with a single outer loop are handled.
             if (face.Loops.Count > 1)
@@ -336,13 +336,13 @@ namespace ZenviNia.Ifc
                     }
                 }
                 double tol1 = 0;
-                List<oy> cnodes = new List<oy>();
-                IfcTessellatedFaceSet.atm.ato.Nature nature = IfcTessellatedFaceSet.atm.ato.Nature.General;
-                zy input = TrimLoopVertices(face, face.OuterLoop, ctx, opts, vertexLimit, octree, faceLinks, nodes, links, false, tLinks, ref tol1, ref cnodes, ref tagNumbering, ref inputPlane, ref nature);
+                List<Vertex> cnodes = new List<Vertex>();
+                IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature nature = IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature.General;
+                IfcRepresentationItem.ClosedPointList input = TrimLoopVertices(face, face.OuterLoop, ctx, opts, vertexLimit, octree, faceLinks, nodes, links, false, tLinks, ref tol1, ref cnodes, ref tagNumbering, ref inputPlane, ref nature);
                 // nature is reset to General whatever TrimLoopVertices returned.
-                nature = IfcTessellatedFaceSet.atm.ato.Nature.General;
-                IfcTessellatedFaceSet.atm map = new IfcTessellatedFaceSet.atm();
-                List<zy> undone = new List<zy>();
+                nature = IfcTessellatedFaceSet.TessellatedFaceBuilder.FaceVertex.Nature.General;
+                IfcTessellatedFaceSet.TessellatedFaceBuilder map = new IfcTessellatedFaceSet.TessellatedFaceBuilder();
+                List<IfcRepresentationItem.ClosedPointList> undone = new List<IfcRepresentationItem.ClosedPointList>();
                 Rhino.Geometry.Mesh mout = BuildProjectedMesh(face, input, undone, rp, plane, ref map, ref cpPlane, opts, opts.DeviationTolerance, 0, nature);
                 if (mout != null && mout.IsValid)
                 {
@@ -390,21 +390,21 @@ namespace ZenviNia.Ifc
                 // Both neighbours of the axis trim must be seams; otherwise false is returned.
                 if (first.TrimType == Rhino.Geometry.BrepTrimType.Seam && end.TrimType == Rhino.Geometry.BrepTrimType.Seam)
                 {
-                    List<pa> firstLinks = GetEdgeSegments(axisEdge.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
+                    List<Edge> firstLinks = GetEdgeSegments(axisEdge.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
                     bool firstReversed = axisEdge.IsReversed();
-                    List<oz> fuses = firstLinks.ConvertAll<oz>((t) => { return new oz(t, firstReversed); });
-                    List<pa> endLinks = GetEdgeSegments(first.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
+                    List<PathPoint> fuses = firstLinks.ConvertAll<PathPoint>((t) => { return new PathPoint(t, firstReversed); });
+                    List<Edge> endLinks = GetEdgeSegments(first.Edge, ctx, lfc, opts, vertexLimit, octree, nodes, faceLinks, ref tagNumbering);
                     bool endReversed = first.IsReversed();
-                    List<oz> ends = endLinks.ConvertAll<oz>((t) => { return new oz(t, endReversed); });
-                    oy lastFirstNode = ends[0].vhg, lastEndNode = fuses[0].vhg;
-                    Rhino.Geometry.Point3d startPoint = axis.ClosestPoint(lastEndNode.vhf, false);
-                    Rhino.Geometry.Plane axisPlane = new Rhino.Geometry.Plane(startPoint, lastFirstNode.vhf, lastEndNode.vhf);
+                    List<PathPoint> ends = endLinks.ConvertAll<PathPoint>((t) => { return new PathPoint(t, endReversed); });
+                    Vertex lastFirstNode = ends[0].Start, lastEndNode = fuses[0].Start;
+                    Rhino.Geometry.Point3d startPoint = axis.ClosestPoint(lastEndNode.Point, false);
+                    Rhino.Geometry.Plane axisPlane = new Rhino.Geometry.Plane(startPoint, lastFirstNode.Point, lastEndNode.Point);
                     Rhino.Geometry.Polyline profile = new Rhino.Geometry.Polyline();
-                    List<oy> outerNodes = new List<oy>();
+                    List<Vertex> outerNodes = new List<Vertex>();
                     for (int i = 1; i < ends.Count; i++)
                     {
-                        var node = ends[i].vhg;
-                        var pt = node.vhf;
+                        var node = ends[i].Start;
+                        var pt = node.Point;
                         // The profile is stored in axisPlane coordinates. At each step it is
                         // remapped into end_Plane, which carries the profile around to the next
                         // node.
@@ -415,27 +415,27 @@ namespace ZenviNia.Ifc
                     outerNodes.Add(lastEndNode);
                     // The first column of nodes and links is kept so the final band can close back
                     // onto it.
-                    List<oy> inList = new List<oy>(outerNodes);
-                    List<pa> outerLinks = ends.ConvertAll<pa>((t) => { return t.vhh; });
-                    List<pa> inLinks = new List<pa>(outerLinks);
+                    List<Vertex> inList = new List<Vertex>(outerNodes);
+                    List<Edge> outerLinks = ends.ConvertAll<Edge>((t) => { return t.vhh; });
+                    List<Edge> inLinks = new List<Edge>(outerLinks);
                     for (int i = 1; i < fuses.Count; i++)
                     {
                         var pen = fuses[i - 1];
-                        oy nextNode = fuses[i].vhg;
-                        Rhino.Geometry.Plane end_Plane = new Rhino.Geometry.Plane(startPoint, lastFirstNode.vhf, nextNode.vhf);
-                        List<oy> lnodesOuter = new List<oy>();
-                        List<pa> lplinksOuterOut = new List<pa>();
-                        oy lastLoc = lastFirstNode;
+                        Vertex nextNode = fuses[i].Start;
+                        Rhino.Geometry.Plane end_Plane = new Rhino.Geometry.Plane(startPoint, lastFirstNode.Point, nextNode.Point);
+                        List<Vertex> lnodesOuter = new List<Vertex>();
+                        List<Edge> lplinksOuterOut = new List<Edge>();
+                        Vertex lastLoc = lastFirstNode;
                         foreach (Rhino.Geometry.Point3d ptt in profile)
                         {
                             Rhino.Geometry.Point3d outPt = end_Plane.PointAt(ptt.X, ptt.Y, ptt.Z);
-                            oy nextt = FindOrAddVertex(outPt, octree, nodes, ctx, ref indices, ref tagNumbering);
+                            Vertex nextt = FindOrAddVertex(outPt, octree, nodes, ctx, ref indices, ref tagNumbering);
                             lnodesOuter.Add(nextt);
-                            pa link = new pa(lfc, lastLoc, nextt);
+                            Edge link = new Edge(lfc, lastLoc, nextt);
                             lplinksOuterOut.Add(link);
                             lastLoc = nextt;
                         }
-                        pa linkout = new pa(lfc, lastLoc, nextNode);
+                        Edge linkout = new Edge(lfc, lastLoc, nextNode);
                         lplinksOuterOut.Add(linkout);
                         lnodesOuter.Add(nextNode);
                         AddTriangles(ctx, outerNodes, lnodesOuter, lastFirstNode, lastEndNode, nextNode, outerLinks, lplinksOuterOut, pen.ebi);
@@ -443,7 +443,7 @@ namespace ZenviNia.Ifc
                         lastEndNode = nextNode;
                         outerLinks = lplinksOuterOut;
                     }
-                    oz lastf = fuses.Last();
+                    PathPoint lastf = fuses.Last();
                     // The last band joins the final column to the saved first column, closing the
                     // revolution.
                     AddTriangles(ctx, outerNodes, inList, lastFirstNode, lastEndNode, lastf.vhh, outerLinks, inLinks, lastf.ebi);
