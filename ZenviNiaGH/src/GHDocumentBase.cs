@@ -29,8 +29,8 @@ namespace ZenviNia.GH
         private bool restricted;
         internal static GHDocumentHandler Current;
         internal ulong currentDocumentId;
-        internal Dictionary<ulong, at> ifc2x3Data = new Dictionary<ulong, at>();
-        internal Dictionary<ulong, at> ifc4Data = new Dictionary<ulong, at>();
+        internal Dictionary<ulong, GHDocumentData> ifc2x3Data = new Dictionary<ulong, GHDocumentData>();
+        internal Dictionary<ulong, GHDocumentData> ifc4Data = new Dictionary<ulong, GHDocumentData>();
         internal IfcProduct.GeometryCache geometryCache;
         internal GHDocumentHandler()
         {
@@ -190,11 +190,11 @@ namespace ZenviNia.GH
             belvaFenPriority.Instance.Ifc4Database = null;
             Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
             if (ifc4Data.ContainsKey(documentID))
-                belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].boj;
+                belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].Database;
             else
             {
-                at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
-                belvaFenPriority.Instance.Ifc4Database = data.boj;
+                GHDocumentData data = new GHDocumentData(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
+                belvaFenPriority.Instance.Ifc4Database = data.Database;
                 IfcSite site = new IfcSite(belvaFenPriority.Instance.Ifc4Database, awn.uzl(28134));
                 new IfcBuilding(site, awn.uzl(28047));
                 // Units come from the active Rhino document, then from the settings, and are
@@ -209,7 +209,7 @@ namespace ZenviNia.GH
             }
             if (ifc2x3Data.ContainsKey(documentID))
             {
-                belvaFenPriority.Instance.Database = ifc2x3Data[documentID].boj;
+                belvaFenPriority.Instance.Database = ifc2x3Data[documentID].Database;
                 // When the IFC2x3 data already exists, this returns early and catalogue profiles
                 // are not refreshed.
                 return;
@@ -219,8 +219,8 @@ namespace ZenviNia.GH
                 ModelView viewTarget = ModelView.Ifc2x3Coordination;
                 if (settings != null)
                     viewTarget = settings.vDev9Settings.modelView;
-                at data = new at(target.RuntimeID, viewTarget);
-                belvaFenPriority.Instance.Database = data.boj;
+                GHDocumentData data = new GHDocumentData(target.RuntimeID, viewTarget);
+                belvaFenPriority.Instance.Database = data.Database;
                 if (settings != null)
                 {
                     belvaFenPriority.Instance.Database.Factory.Options.AngleUnitsInRadians = settings.vDev9Settings.angleUnitsInRadians;
@@ -273,11 +273,11 @@ namespace ZenviNia.GH
                     ggGHSettingsDocObject settings = ggGHSettingsDocObject.FindSettings(target);
                     belvaFenPriority.Instance.Ifc4Database = null;
                     if (ifc4Data.ContainsKey(documentID))
-                        belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].boj;
+                        belvaFenPriority.Instance.Ifc4Database = ifc4Data[documentID].Database;
                     else
                     {
-                        at data = new at(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
-                        belvaFenPriority.Instance.Ifc4Database = data.boj;
+                        GHDocumentData data = new GHDocumentData(documentID, settings == null ? ModelView.Ifc4DesignTransfer : settings.vBeforeSettings.modelView);
+                        belvaFenPriority.Instance.Ifc4Database = data.Database;
                         // Here the project's Guid is taken from the Grasshopper document, so it
                         // stays the same whenever this document is loaded.
                         IfcProject project = new IfcProject(new IfcBuilding(belvaFenPriority.Instance.Ifc4Database, awn.uzl(27788)), awn.uzl(27802), settings == null ? IfcUnitAssignment.Length.Metre : settings.vBeforeSettings.myUnitsLength());
@@ -286,11 +286,11 @@ namespace ZenviNia.GH
                     }
 
                     if (ifc2x3Data.ContainsKey(documentID))
-                        belvaFenPriority.Instance.Database = ifc2x3Data[documentID].boj;
+                        belvaFenPriority.Instance.Database = ifc2x3Data[documentID].Database;
                     else
                     {
-                        at data = new at(documentID, settings == null ? ModelView.Ifc2x3Coordination : settings.vDev9Settings.modelView);
-                        belvaFenPriority.Instance.Database = data.boj;
+                        GHDocumentData data = new GHDocumentData(documentID, settings == null ? ModelView.Ifc2x3Coordination : settings.vDev9Settings.modelView);
+                        belvaFenPriority.Instance.Database = data.Database;
                         ifc2x3Data.Add(documentID, data);
                     }
 

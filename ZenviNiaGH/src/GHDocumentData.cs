@@ -6,12 +6,12 @@ namespace ZenviNia.GH
     /// The database the document handler keeps for one Grasshopper document (by its RuntimeID) and
     /// one model view.
     /// </summary>
-    internal class at
+    internal class GHDocumentData
     {
-        internal DatabaseIfc boj;
-        internal at(ulong documentId, ModelView view)
+        internal DatabaseIfc Database;
+        internal GHDocumentData(ulong documentId, ModelView view)
         {
-            boj = new DatabaseIfc(false, view);
+            Database = new DatabaseIfc(false, view);
         }
     }
     /// <summary>
