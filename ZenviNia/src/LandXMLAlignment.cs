@@ -291,7 +291,7 @@ internal class VerticalAlignment : LandXmlBase
                             curveStart = position.X;
                         }
                         IfcAlignmentVerticalSegment segment = new IfcAlignmentVerticalSegment(db, curveStart - start, length, height, gradientIn, gradientOut, IfcAlignmentVerticalSegmentTypeEnum.PARABOLICARC);
-                        segment.ktl();
+                        segment.SetParabolicArcRadius();
                         segments.Add(segment);
                         // The reached position is put at the curve end on the outgoing grade,
                         // measured back from the next point.

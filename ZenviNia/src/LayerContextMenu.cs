@@ -194,11 +194,11 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
         }
     }
     /// <summary>
-    /// The eventWatcher dec/deb pair wraps the layer edits. The early return when the Custom prompt
-    /// is cancelled calls deb first, so the state saved from dec is passed back.
+    /// The eventWatcher Suspend/Enable pair wraps the layer edits. The early return when the Custom prompt
+    /// is cancelled calls Enable first, so the state saved from Suspend is passed back.
     /// </summary>
     private void ApplyLayerEntity(string entity, string parentText, bool recursive) {
-        bool watcherState = ZenviNia.GGRhinoUtil.Instance.eventWatcher.dec();
+        bool watcherState = ZenviNia.GGRhinoUtil.Instance.eventWatcher.Suspend();
         if (string.Compare(entity, "Custom", true) == 0)
         {
             Rhino.RhinoApp.SetFocusToMainWindow();
@@ -208,7 +208,7 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
             getString.SetCommandPrompt("Enter " + parentText + " entry (BY prefix for ‘By’ redefinition):");
             if (getString.Get() != Rhino.Input.GetResult.String)
             {
-                ZenviNia.GGRhinoUtil.Instance.eventWatcher.deb(watcherState);
+                ZenviNia.GGRhinoUtil.Instance.eventWatcher.Enable(watcherState);
                 return;
             }
             entity = getString.StringResult();
@@ -245,7 +245,7 @@ class LayerContextMenu : Eto.Forms.ContextMenu {
             Rhino.RhinoDoc.ActiveDoc.Layers.Modify(layer, layer.Index, true);
             node.UpdateDisplayText(layer);
         }
-        ZenviNia.GGRhinoUtil.Instance.eventWatcher.deb(watcherState);
+        ZenviNia.GGRhinoUtil.Instance.eventWatcher.Enable(watcherState);
     }
     private List<Eto.Forms.MenuItem> BuildLayerTypeItems(EventHandler<EventArgs> handler) {
         List<Eto.Forms.MenuItem> items = new List<Eto.Forms.MenuItem>();

@@ -124,7 +124,7 @@ internal class AlignmentFileReader
                 {
                     previousVertical.EndGradient = grad;
                     if (previousVertical.PredefinedType == IfcAlignmentVerticalSegmentTypeEnum.PARABOLICARC)
-                        previousVertical.ktl();
+                        previousVertical.SetParabolicArcRadius();
                 }
             }
             else

@@ -144,7 +144,7 @@ namespace ZenviNia.GH
 				List<int> list = (identifyObsolete ? IdentitifyObsolete(doc, project) : new List<int>());
 				if (filename.EndsWith(awn.uzl(24872)))
 				{
-					database.kcg(filename, Rhino.RhinoDoc.ActiveDoc);
+					database.WriteArchive(filename, Rhino.RhinoDoc.ActiveDoc);
 				}
 				else
 				{

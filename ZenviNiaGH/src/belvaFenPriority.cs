@@ -144,8 +144,8 @@ namespace ZenviNia.GH
                 if (Rhino.RhinoDoc.ActiveDoc != null)
                     GGRhino.setScales(Rhino.RhinoDoc.ActiveDoc);
                 RHINOEventWatcher watcher = new RHINOEventWatcher();
-                watcher.ded();
-                watcher.deb(true);
+                watcher.Disable();
+                watcher.Enable(true);
             }
             catch (Exception ex)
             {

@@ -369,7 +369,7 @@ namespace ZenviNia
         }
         public int disableEventWatcher()
         {
-            return Instance.eventWatcher.dec() ? 0 : 3;
+            return Instance.eventWatcher.Suspend() ? 0 : 3;
         }
         public Result exportCat()
         {
@@ -1480,10 +1480,10 @@ namespace ZenviNia
                     return false;
                 }
                 ggBasic.printMessage(StringTable.DecodeString(6731) + filePath);
-                // Paths with this ending are written through kcg together with the document. All
+                // Paths with this ending are written through WriteArchive together with the document. All
                 // others use a plain WriteFile.
                 if (filePath.EndsWith(StringTable.DecodeString(6964)))
-                    db.kcg(filePath, doc);
+                    db.WriteArchive(filePath, doc);
                 else
                 {
                     db.WriteFile(filePath);
@@ -1839,10 +1839,10 @@ namespace ZenviNia
         internal bool StartEventWatcher()
         {
             RHINOEventWatcher ew = eventWatcher;
-            ew.ded();
+            ew.Disable();
             // The watcher is stopped before it is restarted, so a second init does not attach it
             // twice.
-            eventWatcher.deb(true);
+            eventWatcher.Enable(true);
             return true;
         }
 

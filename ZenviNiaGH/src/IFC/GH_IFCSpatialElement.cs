@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
     public class GH_IFCSpatialStructureElement : GH_IFCSpatialElement
     {
         /// <summary>
-        /// Built on first lookup from imx() and never rebuilt, so products added to the entity
+        /// Built on first lookup from ContainedProductsByGlobalId() and never rebuilt, so products added to the entity
         /// later are not found.
         /// </summary>
         private Dictionary<string, IfcProduct> mProducts;
@@ -81,7 +81,7 @@ namespace ZenviNia.GH.IFC
         internal IfcProduct FindProduct(string a)
         {
             if (mProducts == null)
-                mProducts = (Value as IfcSpatialStructureElement).imx();
+                mProducts = (Value as IfcSpatialStructureElement).ContainedProductsByGlobalId();
             IfcProduct r = null;
             if (mProducts.TryGetValue(a, out r))
                 return r;

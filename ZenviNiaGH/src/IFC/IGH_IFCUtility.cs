@@ -261,7 +261,7 @@ namespace ZenviNia.GH.IFC
             List<ZenviNia.Ifc.BaseClassIfc> others = new List<ZenviNia.Ifc.BaseClassIfc>();
             // Products are placed relative to the world XY plane. Objects generated alongside them
             // are collected in others instead of being returned.
-            List<ZenviNia.Ifc.IfcObjectDefinition> created = model.jcf(product, Rhino.Geometry.Plane.WorldXY, layer, split, settings, factory, others);
+            List<ZenviNia.Ifc.IfcObjectDefinition> created = model.ExportLayerBlocks(product, Rhino.Geometry.Plane.WorldXY, layer, split, settings, factory, others);
             // The factory is updated before others is appended, so mGeneratedObjects receives the
             // factory's objects first and then the extra ones.
             factory.CollectEntities(mGeneratedObjects);

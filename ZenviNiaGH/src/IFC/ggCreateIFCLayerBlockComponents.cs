@@ -68,7 +68,7 @@ namespace ZenviNia.GH.IFC
                 // Types are keyed by Name, so a later type with a duplicate name replaces an
                 // earlier one. A value that is not an IfcTypeProduct comes through as null here.
                 foreach (IfcTypeProduct typeProduct in typeProducts.Select((goo) => goo.Value as IfcTypeProduct))
-                    conversionOptions.jcx[typeProduct.Name] = typeProduct;
+                    conversionOptions.TypesByBlockName[typeProduct.Name] = typeProduct;
             }
             // The boolean input has a default of true, so a missing value is rare. The false
             // initial value only applies when GetData fails.
@@ -94,7 +94,7 @@ namespace ZenviNia.GH.IFC
             List<BaseClassIfc> generated = new List<BaseClassIfc>();
             // The generated list collects every new IFC entity for the base component. The
             // returned definitions are the ones passed to the output.
-            List<IfcObjectDefinition> objectDefinitions = product.Database.jcf(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);
+            List<IfcObjectDefinition> objectDefinitions = product.Database.ExportLayerBlocks(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);
             mGeneratedObjects.AddRange(generated);
             // These are kept so ClearData can dispose them. Without this, repeated solves would
             // leave the old elements in the database.
@@ -165,13 +165,13 @@ namespace ZenviNia.GH.IFC
             if (DA.GetDataList(2, typeProducts))
             {
                 foreach (IfcTypeProduct typeProduct in typeProducts.Select((goo) => goo.Value as IfcTypeProduct))
-                    conversionOptions.jcx[typeProduct.Name] = typeProduct;
+                    conversionOptions.TypesByBlockName[typeProduct.Name] = typeProduct;
             }
             bool inputFlag = false; DA.GetData(4, ref inputFlag);
             Plane placementPlane = product.ObjectPlacement.PlacementPlane();
             GenerationFactory factory = new GenerationFactory(false);
             List<BaseClassIfc> generated = new List<BaseClassIfc>();
-            List<IfcObjectDefinition> objectDefinitions = product.Database.jcf(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);
+            List<IfcObjectDefinition> objectDefinitions = product.Database.ExportLayerBlocks(product, placementPlane, layer, inputFlag, conversionOptions, factory, generated);
             mGeneratedObjects.AddRange(generated);
             // Passes all accumulated generated objects to the factory after generation, a step the
             // newer component does not take.

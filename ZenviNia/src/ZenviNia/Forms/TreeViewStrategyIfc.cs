@@ -689,10 +689,10 @@ namespace ZenviNia.Forms
         internal void RedrawEntity(BaseClassIfc entity)
         {
             RHINOEventWatcher eventWatcher = GGRhinoUtil.Instance.eventWatcher;
-            eventWatcher.deb(false);
+            eventWatcher.Enable(false);
             entity.DrawGeometry(true);
             Rhino.RhinoDoc.ActiveDoc.Views.Redraw();
-            GGRhinoUtil.Instance.eventWatcher.deb(true);
+            GGRhinoUtil.Instance.eventWatcher.Enable(true);
         }
         /// <summary>
         /// Only nodes holding an IfcObject show a decomposition. For other nodes, or when no node

@@ -20,7 +20,7 @@ namespace ZenviNia.Ifc
 			/// <summary>
 			/// The types an element made from a block instance takes, by the name of the block.
 			/// </summary>
-			internal System.Collections.Generic.Dictionary<string, IfcTypeProduct> jcx = new System.Collections.Generic.Dictionary<string, IfcTypeProduct>();
+			internal System.Collections.Generic.Dictionary<string, IfcTypeProduct> TypesByBlockName = new System.Collections.Generic.Dictionary<string, IfcTypeProduct>();
 
 			public ExportOptions(IfcRepresentationItem.GeometryToIfcOptions geometryOptions, IFormatProvider formatProvider)
 			{

@@ -232,7 +232,7 @@ namespace ZenviNia.Ifc
 		/// instance's geometry in the coordinates of plane; it takes the type of its block's name.
 		/// The elements are returned; they and their placements and shapes are added to generated.
 		/// </summary>
-		internal List<IfcObjectDefinition> jcf(IfcProduct host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, List<BaseClassIfc> generated)
+		internal List<IfcObjectDefinition> ExportLayerBlocks(IfcProduct host, Plane plane, Layer layer, bool recursive, ExportOptions options, GenerationFactory factory, List<BaseClassIfc> generated)
 		{
 			List<IfcObjectDefinition> result = new List<IfcObjectDefinition>();
 			string entity = layer.GetUserString("IFCEntity");
@@ -251,7 +251,7 @@ namespace ZenviNia.Ifc
 				element.Representation = new IfcProductDefinitionShape(shape);
 				host.AddElement(element);
 				IfcTypeProduct type;
-				if (options.jcx.TryGetValue(instance.InstanceDefinition.Name, out type))
+				if (options.TypesByBlockName.TryGetValue(instance.InstanceDefinition.Name, out type))
 					element.setRelatingType(type);
 				result.Add(element);
 				generated.AddRange(new BaseClassIfc[] { element, element.ObjectPlacement, shape, element.Representation });
@@ -259,7 +259,7 @@ namespace ZenviNia.Ifc
 			if (recursive && layer.GetChildren() != null)
 			{
 				foreach (Layer child in layer.GetChildren())
-					result.AddRange(jcf(host, plane, child, true, options, factory, generated));
+					result.AddRange(ExportLayerBlocks(host, plane, child, true, options, factory, generated));
 			}
 			return result;
 		}

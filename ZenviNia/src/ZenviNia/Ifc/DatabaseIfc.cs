@@ -224,7 +224,7 @@ namespace ZenviNia.Ifc
 		/// Writes a zip archive holding the model as an .ifc file and, when the document is saved,
 		/// its .3dm file.
 		/// </summary>
-		internal bool kcg(string fileName, Rhino.RhinoDoc doc)
+		internal bool WriteArchive(string fileName, Rhino.RhinoDoc doc)
 		{
 			if (File.Exists(fileName))
 				File.Delete(fileName);

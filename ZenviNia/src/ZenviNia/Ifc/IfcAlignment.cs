@@ -614,7 +614,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The radius of a parabolic arc: its horizontal length over its change of gradient.
 		/// </summary>
-		internal void ktl()
+		internal void SetParabolicArcRadius()
 		{
 			if (Math.Abs(mEndGradient - mStartGradient) > 1e-12)
 				mRadiusOfCurvature = mHorizontalLength / (mEndGradient - mStartGradient);

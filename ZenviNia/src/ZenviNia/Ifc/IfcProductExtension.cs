@@ -841,7 +841,7 @@ namespace ZenviNia.Ifc
 		/// <summary>
 		/// The products contained in this element, by GlobalId.
 		/// </summary>
-		internal Dictionary<string, IfcProduct> imx()
+		internal Dictionary<string, IfcProduct> ContainedProductsByGlobalId()
 		{
 			Dictionary<string, IfcProduct> result = new Dictionary<string, IfcProduct>();
 			foreach (IfcProduct product in mContainsElements.SelectMany(x => x.RelatedElements))

@@ -94,7 +94,7 @@ namespace ZenviNia.SolviFen
     public class RHINOEventWatcher
     {
         /// <summary>Starts (true) or stops (false) watching.</summary>
-        internal void deb(bool enable)
+        internal void Enable(bool enable)
         {
             RhinoDoc.DocumentPropertiesChanged -= onDocumentChanged;
             RhinoDoc.EndOpenDocument -= onDocumentOpened;
@@ -104,9 +104,9 @@ namespace ZenviNia.SolviFen
             RhinoDoc.EndOpenDocument += onDocumentOpened;
         }
         /// <summary>Stops watching.</summary>
-        internal void ded() { deb(false); }
+        internal void Disable() { Enable(false); }
         /// <summary>Stops watching, for the command that disables the watcher.</summary>
-        internal bool dec() { ded(); return true; }
+        internal bool Suspend() { Disable(); return true; }
 
         private void onDocumentChanged(object sender, DocumentEventArgs e) { GGRhino.setScales(e.Document); }
         private void onDocumentOpened(object sender, DocumentOpenEventArgs e) { GGRhino.setScales(e.Document); }
