@@ -198,8 +198,8 @@ namespace ZenviNia.GH
             if (doc == null)
                 return mActiveSettings = new ggGHSettingsDocObject();
             foreach (IGH_DocumentObject ob in doc.Objects)
-                if (ob is ggGHSettingsDocObject dob)
-                    return dob;
+                if (ob is ggGHSettingsDocObject ConvertPlainValue)
+                    return ConvertPlainValue;
             // Returns null when the document has none. EnsureSettings then adds one.
             return null;
         }

@@ -110,7 +110,7 @@ namespace ZenviNia.GH.IFC
         /// <summary>
         /// The plain value of an IFC value (a number, text, boolean...) in its Grasshopper goo.
         /// </summary>
-        internal static IGH_Goo dob(object value) { return GH_Convert.ToGoo(value); }
+        internal static IGH_Goo ConvertPlainValue(object value) { return GH_Convert.ToGoo(value); }
         /// <summary>Defined in Grasshopper: <see cref="IGH_Goo"/> <see cref="M:bool CastTo(out Q target)"/></summary>
         public override bool CastTo<Q>(out Q target)
         {

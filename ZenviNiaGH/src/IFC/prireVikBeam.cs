@@ -53,10 +53,10 @@ namespace ZenviNia.GH.IFC
                 DA.SetData(3, new GH_IFCBeamType((IfcBeamType)ifcBeam.IsTypedBy.RelatingType));
             }
             DA.SetData(4, new GH_String(ifcBeam.PredefinedType.ToString()));
-            // The plane starts unset and is filled by cnd alongside the curve; its Y axis
+            // The plane starts unset and is filled by GetAxisCurve alongside the curve; its Y axis
             // becomes the lateral axis output.
             Plane plane = Plane.Unset;
-            Curve curve = cnd(ifcBeam, ref plane);
+            Curve curve = GetAxisCurve(ifcBeam, ref plane);
             if (curve == null)
             {
                 base.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No curve defined");

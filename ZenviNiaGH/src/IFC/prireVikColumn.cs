@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
             Rhino.Geometry.Plane placement = Rhino.Geometry.Plane.Unset;
             // Geometry writes placement by reference; without a curve the plane stays unset and is
             // never used.
-            Rhino.Geometry.Curve c = cnd(col, ref placement);
+            Rhino.Geometry.Curve c = GetAxisCurve(col, ref placement);
             if (null != c)
                 DA.SetData(5, c);
             else

@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
             Rhino.Geometry.Plane pln = Rhino.Geometry.Plane.Unset;
             // pln remains Plane.Unset unless Geometry finds a curve, which is why the solve stops
             // when no curve comes back.
-            Rhino.Geometry.Curve c = cnd(element, ref pln);
+            Rhino.Geometry.Curve c = GetAxisCurve(element, ref pln);
             if (null != c)
                 DA.SetData(4, c);
             else

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
         /// element's placement. It returns null when neither the bounded curve, the swept solid nor
         /// the reverse-engineered axis gives a curve.
         /// </summary>
-        internal Rhino.Geometry.Curve cnd(IfcElement element, ref Plane plane)
+        internal Rhino.Geometry.Curve GetAxisCurve(IfcElement element, ref Plane plane)
         {
             Transform transform = element.PlacementTransform();
             plane = Plane.WorldXY;

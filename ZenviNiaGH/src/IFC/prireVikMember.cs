@@ -66,7 +66,7 @@ namespace ZenviNia.GH.IFC
             Rhino.Geometry.Plane placement = Rhino.Geometry.Plane.Unset;
             // Geometry fills placement by reference, so placement stays Plane.Unset unless a curve
             // is found.
-            Rhino.Geometry.Curve c = cnd(member, ref placement);
+            Rhino.Geometry.Curve c = GetAxisCurve(member, ref placement);
             if (null != c)
                 DA.SetData(5, c);
             else

@@ -64,7 +64,7 @@ namespace ZenviNia.GH.IFC
             // indices do not line up with it.
             foreach (IfcValue val in pseGoo.EnumerationValues)
                 if (val != null)
-                    values.Add(GH_IFCEntity.dob(val.Value));
+                    values.Add(GH_IFCEntity.ConvertPlainValue(val.Value));
             // An empty enumeration still sets an empty list on output 2, so that output is cleared
             // rather than left unset.
             DA.SetDataList(2, values);

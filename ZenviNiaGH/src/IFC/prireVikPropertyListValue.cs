@@ -62,11 +62,11 @@ namespace ZenviNia.GH.IFC
             // list.
             foreach (IfcValue val in plvGoo.ListValues)
                 if (val != null)
-                    values.Add(GH_IFCEntity.dob(val.Value));
+                    values.Add(GH_IFCEntity.ConvertPlainValue(val.Value));
             // An empty list is still set, which clears output 2 for this iteration.
             DA.SetDataList(2, values);
             IfcUnit unit = plvGoo.Unit;
-            // Without a unit output 3 is left unset; the unit goes through doa rather than dob
+            // Without a unit output 3 is left unset; the unit goes through Convert rather than ConvertPlainValue
             // because it is an entity, not a plain value.
             if (unit != null)
                 DA.SetData(3, GH_IFCEntity.Convert(unit));

@@ -65,7 +65,7 @@ namespace ZenviNia.GH.IFC
             // match it, so output 1 stays empty.
             if (prop is IfcPropertySingleValue psv && psv.NominalValue != null)
             {
-                DA.SetData(1, GH_IFCEntity.dob(psv.NominalValue.Value));
+                DA.SetData(1, GH_IFCEntity.ConvertPlainValue(psv.NominalValue.Value));
                 return;
             }
             // For a bounded value only the set point is taken; upper and lower bounds are not
@@ -75,7 +75,7 @@ namespace ZenviNia.GH.IFC
                 // No set point leaves output 1 empty.
                 if (pbv.SetPointValue == null)
                     return;
-                DA.SetData(1, GH_IFCEntity.dob(pbv.SetPointValue.Value));
+                DA.SetData(1, GH_IFCEntity.ConvertPlainValue(pbv.SetPointValue.Value));
                 return;
             }
             // Only the first enumeration value is taken, so a multi-value enumeration loses the
@@ -84,7 +84,7 @@ namespace ZenviNia.GH.IFC
             {
                 // First() throws on an empty enumeration, and the first entry is dereferenced
                 // without a null check.
-                DA.SetData(1, GH_IFCEntity.dob(petValue.EnumerationValues.First().Value));
+                DA.SetData(1, GH_IFCEntity.ConvertPlainValue(petValue.EnumerationValues.First().Value));
             }
         }
         
@@ -208,7 +208,7 @@ namespace ZenviNia.GH.IFC
             // A missing nominal value leaves output 2 unset while name, specification and unit are
             // still set.
             if(psvGoo.NominalValue != null)
-                DA.SetData(2, GH_IFCEntity.dob(psvGoo.NominalValue.Value));
+                DA.SetData(2, GH_IFCEntity.ConvertPlainValue(psvGoo.NominalValue.Value));
             IfcUnit unit = psvGoo.Unit;
             // Output 3 is set only when a unit exists, unlike the obsolete readers which set null
             // explicitly.
@@ -280,7 +280,7 @@ namespace ZenviNia.GH.IFC
             DA.SetData(0, psvGoo.Name);
             DA.SetData(1, psvGoo.Specification);
             if(psvGoo.NominalValue != null)
-                DA.SetData(2, GH_IFCEntity.dob(psvGoo.NominalValue.Value));
+                DA.SetData(2, GH_IFCEntity.ConvertPlainValue(psvGoo.NominalValue.Value));
             IfcUnit unit = psvGoo.Unit;
             // Null is set explicitly when there is no unit, so output 3 is cleared for this
             // iteration either way.
@@ -352,7 +352,7 @@ namespace ZenviNia.GH.IFC
             // Skipped when no nominal value exists, leaving output 2 empty while the other outputs
             // are set.
             if (psvGoo.NominalValue != null)
-                DA.SetData(2, GH_IFCEntity.dob(psvGoo.NominalValue.Value));
+                DA.SetData(2, GH_IFCEntity.ConvertPlainValue(psvGoo.NominalValue.Value));
             IfcUnit unit = psvGoo.Unit;
             // Sets null explicitly when no unit exists, the same as the PartOfPSets reader.
             DA.SetData(3, (unit != null ? GH_IFCEntity.Convert(unit) : null));
