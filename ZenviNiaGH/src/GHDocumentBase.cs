@@ -184,6 +184,7 @@ namespace ZenviNia.GH
             target.SolutionEnd -= new GH_Document.SolutionEndEventHandler(OnSolutionEnd);
             target.SolutionEnd += new GH_Document.SolutionEndEventHandler(OnSolutionEnd);
             ulong documentID = target.RuntimeID;
+            currentDocumentId = documentID;
             ggGHSettingsDocObject settings = ggGHSettingsDocObject.FindSettings(target);
             // Cleared first so that no reference to the database of the last document is left
             // behind.

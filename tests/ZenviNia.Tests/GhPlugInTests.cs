@@ -26,6 +26,31 @@ namespace ZenviNia.Tests
 		}
 
 		[Fact]
+		public void EachOpenDocumentSolvesIntoItsOwnDatabases()
+		{
+			GhHarness.Load(true);
+			DatabaseIfc shared = belvaFenPriority.Instance.Database, shared4 = belvaFenPriority.Instance.Ifc4Database;
+			GH_Document first = new GH_Document(), second = new GH_Document();
+			try
+			{
+				Grasshopper.Instances.DocumentServer.AddDocument(first);
+				first.NewSolution(false);
+				DatabaseIfc ofFirst = belvaFenPriority.Instance.Database;
+				Grasshopper.Instances.DocumentServer.AddDocument(second);
+				Assert.NotSame(ofFirst, belvaFenPriority.Instance.Database);
+				first.NewSolution(false);
+				Assert.Same(ofFirst, belvaFenPriority.Instance.Database);
+			}
+			finally
+			{
+				Grasshopper.Instances.DocumentServer.RemoveDocument(first);
+				Grasshopper.Instances.DocumentServer.RemoveDocument(second);
+				belvaFenPriority.Instance.Database = shared;
+				belvaFenPriority.Instance.Ifc4Database = shared4;
+			}
+		}
+
+		[Fact]
 		public void EveryComponentAndParameterLoadsAsGrasshopperLoadsIt()
 		{
 			GhHarness.Load(false);
