@@ -62,7 +62,7 @@ namespace ZenviNia.GH.IFC
       {
         base.SolveInstance(DA);
         Grasshopper.Kernel.Types.IGH_Goo gObject = null;
-        DA.GetData(5, ref gObject);
+        DA.GetData(0, ref gObject);
         IfcRepresentationItem item = null;
         List<int> lstPriorities = new List<int>();
         if (gObject != null)
@@ -90,9 +90,9 @@ namespace ZenviNia.GH.IFC
         // produces no output and no error.
         if (DA.GetData(2, ref name))
         {
-          DA.GetData(6, ref longName);
+          DA.GetData(4, ref longName);
           DA.GetData(3, ref description);
-          DA.GetData(4, ref tag);
+          DA.GetData(6, ref tag);
           DA.GetData(1, ref guid);
           ElementCompositionEnum composition = ElementCompositionEnum.NOTDEFINED;
           IfcElementCompositionEnum eComposition = IfcElementCompositionEnum.NOTDEFINED;
@@ -244,20 +244,21 @@ namespace ZenviNia.GH.IFC
         Grasshopper.Kernel.Types.IGH_Goo gooTemp = null;
         DA.GetData(0, ref gooTemp);
         List<int> lstPriorities = new List<int>();
+        IfcRepresentationItem item = null;
         Grasshopper.Kernel.Types.IGH_Goo gObject = gooTemp;
         if (gObject != null)
         {
           GH_IFCRepresentationItem ghItem = gObject as GH_IFCRepresentationItem;
           if (ghItem != null)
           {
-            IfcRepresentationItem item = (IfcRepresentationItem)ghItem.Value;
+            item = (IfcRepresentationItem)ghItem.Value;
           }
           else
           {
             GH_IFCRepresentationMap ghMap = gObject as GH_IFCRepresentationMap;
             if (ghMap != null)
             {
-              IfcMappedItem item = new IfcMappedItem((IfcRepresentationMap)ghMap.Value, lstPriorities);
+              item = new IfcMappedItem((IfcRepresentationMap)ghMap.Value, lstPriorities);
             }
             else
               AddRuntimeMessage(Grasshopper.Kernel.GH_RuntimeMessageLevel.Warning, "Input parameter Representation failed to collect data");
@@ -272,8 +273,8 @@ namespace ZenviNia.GH.IFC
         // Input 1 is read as the building name, and nothing is built unless it is collected.
         if (DA.GetData(1, ref name))
         {
-          DA.GetData(2, ref longName);
-          DA.GetData(3, ref description);
+          DA.GetData(3, ref longName);
+          DA.GetData(2, ref description);
           DA.GetData(4, ref tag);
           DA.GetData(5, ref guid);
           ElementCompositionEnum composition = ElementCompositionEnum.NOTDEFINED;
@@ -289,6 +290,8 @@ namespace ZenviNia.GH.IFC
           IfcPostalAddress oPostal = building.BuildingAddress;
           if (oPostal != null)
             lstPriorities.Add(oPostal.StepId);
+          if (item != null)
+            building.Representation = IfcProductDefinitionShape.CreateFromItem(item, lstPriorities);
           setData(belvaFenPriority.Instance.Database, lstPriorities);
           // The output is set before aggregation, so failed composition checks still return the
           // building.
