@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Grasshopper.Kernel;
 using ZenviNia.GH;
 using Rhino.Geometry;
 using ZenviNia.GH.IFC;
@@ -18,6 +19,9 @@ namespace ZenviNia.Tests
 		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
+			// a constituent as the reading components give it (converted from the model)
+			Inputs("ggCreateIFCMaterialConstituentSet", "Door", null, new object[] { (Func<object>)(() => GH_IFCMaterial.Convert(new IfcMaterialConstituent("Frame", new IfcMaterial(Ifc6Db, "Oak")))) })
+				.Then(c => GhHarness.Out(c, 0) is IfcMaterialConstituentSet s && s.MaterialConstituents.Values.Single().Name == "Frame"),
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
 			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, null, typeof(IfcProduct)),
 			Inputs("ggCreateIFCStructuralLoadLinear", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralCurveMember), new Vector3d(0, 0, -5)),

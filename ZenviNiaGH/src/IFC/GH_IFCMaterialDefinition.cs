@@ -45,11 +45,9 @@ namespace ZenviNia.GH.IFC {
             IfcMaterialConstituentSet imcs = a as IfcMaterialConstituentSet;
             if (imcs != null)
                 return new GH_IFCMaterialConstituentSet(imcs);
-            // A constituent is wrapped as a plain GH_IFCEntity here, so the result is not an
-            // GH_IFCMaterialSelect or IGH_IFCResourceObjectSelect wrapper.
             IfcMaterialConstituent imc = a as IfcMaterialConstituent;
             if (imc != null)
-                return new GH_IFCEntity(imc);
+                return new GH_IFCMaterialConstituent(imc);
             return new GH_IFCMaterialDefinition(a);
         }
         /// <summary>
