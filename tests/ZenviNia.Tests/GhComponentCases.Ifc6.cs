@@ -17,11 +17,16 @@ namespace ZenviNia.Tests
 		static IfcCurveSegment Ifc6Segment() { return new IfcCurveSegment(IfcTransitionCode.CONTINUOUS, new IfcAxis2Placement2D(Ifc6Db, Point2d.Origin, Vector2d.XAxis), 0, 10, Ifc6Path()); }
 		static IfcPointByDistanceExpression[] Ifc6Along(IfcCurve path) { return new[] { new IfcPointByDistanceExpression(0, path), new IfcPointByDistanceExpression(10, path) }; }
 		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
+		/// <summary>The angle tolerance given in degrees, as the input's description asks, reaches the options in radians.</summary>
+		static bool Ifc6AngleInDegrees(GH_Component c) { return GhHarness.Out(c, 0) is IfcRepresentationItem.GeometryToIfcOptions o && Math.Abs(o.AngleTolerance - 2 * Math.PI / 180) < 1e-12; }
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			// a constituent as the reading components give it (converted from the model)
 			Inputs("ggCreateIFCMaterialConstituentSet", "Door", null, new object[] { (Func<object>)(() => GH_IFCMaterial.Convert(new IfcMaterialConstituent("Frame", new IfcMaterial(Ifc6Db, "Oak")))) })
 				.Then(c => GhHarness.Out(c, 0) is IfcMaterialConstituentSet s && s.MaterialConstituents.Values.Single().Name == "Frame"),
+			Inputs("ggGeometryConvertOptions3_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
+			Inputs("ggGeometryConvertOptions4_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
+			Inputs("ggGeometryConvertOptions5_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
 			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, null, typeof(IfcProduct)),
 			Inputs("ggCreateIFCStructuralLoadLinear", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralCurveMember), new Vector3d(0, 0, -5)),

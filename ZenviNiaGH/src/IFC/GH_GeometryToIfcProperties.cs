@@ -52,9 +52,9 @@ namespace ZenviNia.GH.IFC
             // 0.001 they become 0.5, 0.01 and 1. A ScaleSI of zero would make them infinite.
             double scale = belvaFenPriority.Instance.Database.ScaleSI;
             double scaleLength = 0.0005 / scale, scaleLine = 0.00001 / scale, tol = 0.001 / scale;
-            // The default is one degree in radians, about 0.01745. A value wired into input 3
-            // replaces it and is passed on without conversion.
-            double theta = 1 * Math.PI / 180;
+            // The default is one degree. A value wired into input 3 replaces it, in degrees as its
+            // description says, and is turned into radians for the options.
+            double theta = 1;
             // NaN stands for no arc radius limit. It stays NaN unless input 4 supplies a value.
             double maxArcRadius = double.NaN;
             DA.GetData(0, ref scaleLength);
@@ -88,7 +88,7 @@ namespace ZenviNia.GH.IFC
                 // Input 1 ("Tolerance") is held in scaleLine and input 2 ("Short Line Threshold")
                 // in tol, so Tolerance takes scaleLine and ShortLineLength takes tol. Scale input
                 // 0 goes to the constructor, not to a property.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = triangulateAll };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta * Math.PI / 180, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = triangulateAll };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
@@ -136,7 +136,7 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             double scale = belvaFenPriority.Instance.Database.ScaleSI;
             double scaleLength = 0.0005 / scale, scaleLine = 0.00001 / scale, tol = 0.001 / scale;
-            double theta = 1 * Math.PI / 180;
+            double theta = 1;
             double maxArcRadius = double.NaN;
             DA.GetData(0, ref scaleLength);
             DA.GetData(1, ref scaleLine);
@@ -156,7 +156,7 @@ namespace ZenviNia.GH.IFC
                     depth = double.NaN;
                 // TriangulateAllFaces is fixed to false because this variant exposes no input for
                 // it.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta * Math.PI / 180, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, GenerateSweptSolids = swept, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
@@ -203,7 +203,7 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             double scale = belvaFenPriority.Instance.Database.ScaleSI;
             double scaleLength = 0.0005 / scale, scaleLine = 0.00001 / scale, tol = 0.001 / scale;
-            double theta = 1 * Math.PI / 180;
+            double theta = 1;
             double maxArcRadius = double.NaN;
             DA.GetData(0, ref scaleLength);
             DA.GetData(1, ref scaleLine);
@@ -222,7 +222,7 @@ namespace ZenviNia.GH.IFC
                     depth = double.NaN;
                 // GenerateSweptSolids is not assigned here, so whatever the options object holds
                 // by default is kept.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ShortLineLength = tol, AngleTolerance = theta * Math.PI / 180, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, MaxArcRadius = maxArcRadius, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }
