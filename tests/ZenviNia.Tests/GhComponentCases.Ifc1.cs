@@ -80,7 +80,7 @@ namespace ZenviNia.Tests
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
 			Inputs("ggCreateIFCBeam", new ResultOf("ggCreateIFCExtrudedArea"), new GH_IFCElemParams(new ElementParams { Name = "Beam B1" }), new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.Name == (Ifc1In(c, "ElementData") as ElementParams)?.Name && b.ContainedInStructure.RelatingStructure == Ifc1In(c, "Location") && b.MaterialSelect == Ifc1In(c, "Material")),
-			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
+			Inputs("ggCreateIFCBeamCommonPset", "NEW", null, 0.4).Then(c => ((GhHarness.Out(c, 0) as IfcPropertySet)?["Height"] as IfcPropertySingleValue)?.NominalValue is IfcPositiveLengthMeasure),
 			Inputs("ggCreateIFCBeamSS2", new ResultOf("ggCreateIFCExtrudedArea"), "Beam B2", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.MaterialSelect == Ifc1In(c, "Material")),
 			Inputs("ggCreateIFCBeamStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), null, null, null, "Beam B3")

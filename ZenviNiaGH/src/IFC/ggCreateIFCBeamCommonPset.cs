@@ -56,8 +56,8 @@ namespace ZenviNia.GH.IFC
             // registration in setData below.
             if (sstatus != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Status", new IfcIdentifier(sstatus.Value), ids));
             if (isp != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Span", new IfcPositiveLengthMeasure(isp.Value), ids));
-            // Height is written as a plane angle measure, the same measure type as Slope.
-            if (ih != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Height", new IfcPlaneAngleMeasure(ih.Value), ids));
+            // Height is written as a positive length measure, the same measure type as Span.
+            if (ih != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Height", new IfcPositiveLengthMeasure(ih.Value), ids));
             if (islo != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Slope", new IfcPlaneAngleMeasure(islo.Value), ids));
             if (sup != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Supporting", new IfcBoolean(sup.Value), ids));
             if (iw != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(iw.Value), ids));
