@@ -88,6 +88,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCBeamStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCBeamType", null, new object[] { new ResultOf("ggCreateIFCMaterialProfileSet"), new ResultOf("ggCreateIFCRepresentationMap") }, null, "Beam type", null, null, "Glulam")
 				.Then(c => c.Params.Output[0].VolatileData.AllData(true).Cast<GH_IFCBeamType>().Count(t => ((IfcBeamType)t.Value).ElementType == (string)Ifc1In(c, "Element Type")) == 2),
+			Inputs("ggCreateIFCBoltProperty", null, null, new ResultOf("ggCreateIfcClassification"), null, null, null, 0.003, 0.002)
+				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastenerType t && 0.003.Equals(Ifc2Property(t.HasPropertySets.First(), "StartRadius")) && 0.002.Equals(Ifc2Property(t.HasPropertySets.First(), "EndRadius"))),
 			Inputs("ggCreateIFCBoltXY", Plane.WorldXY, new object[] { Point3d.Origin, new Point3d(0.1, 0, 0) }, new ResultOf("ggCreateIFCBoltProperty"), new ResultOf("ggCreateIFCBeam"))
 				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastener f && f.ConnectedFrom.Any(r => r.RelatingElement == Ifc1In(c, "Element"))),
 			Inputs("ggCreateIFCBooleanUnion", new object[] { new object[] { new ResultOf("ggCreateIFCExtrudedArea"), new ResultOf("ggCreateIFCCsgSolid") } }),

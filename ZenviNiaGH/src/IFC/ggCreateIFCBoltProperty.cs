@@ -66,9 +66,9 @@ namespace ZenviNia.GH.IFC
                         // Numeric properties are written only when strictly positive, so the 0
                         // defaults leave them out of the set.
                         if (DA.GetData<GH_Number>(6, ref ghMinD) && ghMinD.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Length", new IfcLengthMeasure(ghMinD.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "StartRadius", new IfcLengthMeasure(ghMinD.Value), lstepIDs));
                         if (DA.GetData<GH_Number>(7, ref ghL) && ghL.Value > 0.0)
-                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Length", new IfcLengthMeasure(ghL.Value), lstepIDs));
+                            lProperty.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "EndRadius", new IfcLengthMeasure(ghL.Value), lstepIDs));
                         bool lowerDefined = false;
                         GH_String ghTxt = null;
                         if (DA.GetData<GH_String>(8, ref ghTxt) && !string.IsNullOrEmpty(ghTxt.Value))
