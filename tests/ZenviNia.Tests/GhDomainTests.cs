@@ -42,6 +42,14 @@ namespace ZenviNia.Tests
 			Assert.True(GhHarness.Out(GhHarness.Solve(new ggCreateEndRelease()), 0) is IfcBoundaryNodeCondition);
 		}
 		[Fact]
+		public void BoltTypeOfANewClassificationIsClassifiedByIt()
+		{
+			GhHarness.Load(true);
+			IfcClassification classification = (IfcClassification)GhHarness.Out(GhHarness.Solve(new ggCreateIfcClassification(), "Bolts"), 0);
+			IfcMechanicalFastenerType bolt = (IfcMechanicalFastenerType)GhHarness.Out(GhHarness.Solve(new ggCreateIFCBoltProperty(), null, null, new GH_IFCClassification(classification)), 0);
+			Assert.Contains<IfcDefinitionSelect>(bolt, classification.ClassificationForObjects.SelectMany(r => r.RelatedObjects));
+		}
+		[Fact]
 		public void WorkPlanIsDeclaredOnItsProjectAndASequenceLinksTwoTasks()
 		{
 			GhHarness.Load(true);

@@ -103,7 +103,7 @@ namespace ZenviNia.GH.IFC
                         IfcMechanicalFastenerType mft = new IfcMechanicalFastenerType(belvaFenPriority.Instance.Database, "", ghMaxD.Value, ghLength.Value, ghAnchor.Value ? IfcMechanicalFastenerTypeEnum.BOLT : IfcMechanicalFastenerTypeEnum.USERDEFINED, lstepIDs)
                         { Guid = getGuid(""), ElementType = ghAnchor.Value ? "" : "BOLT" };
                         lPset.ForEach(x => mft.HasPropertySets.Add(x));
-                        (ghC.Value as IfcClassification).mClassificationForObjects.First().RelatedObjects.Add(mft);
+                        (ghC.Value as IfcClassification).Associate(mft);
 
                         DA.SetData(0, new GH_IFCMechanicalFastenerType(mft));
                         setData(belvaFenPriority.Instance.Database, lstepIDs);
