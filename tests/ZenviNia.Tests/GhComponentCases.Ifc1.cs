@@ -80,7 +80,7 @@ namespace ZenviNia.Tests
 			Cannot("ggCreateCurveMemb", "deprecated: its solve only reports that"),
 			Inputs("ggCreateIFCBeam", new ResultOf("ggCreateIFCExtrudedArea"), new GH_IFCElemParams(new ElementParams { Name = "Beam B1" }), new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.Name == (Ifc1In(c, "ElementData") as ElementParams)?.Name && b.ContainedInStructure.RelatingStructure == Ifc1In(c, "Location") && b.MaterialSelect == Ifc1In(c, "Material")),
-			Inputs("ggCreateIFCBeamCommonPset", "NEW"),
+			Inputs("ggCreateIFCBeamCommonPset", "NEW", null, 0.4).Then(c => ((GhHarness.Out(c, 0) as IfcPropertySet)?["Height"] as IfcPropertySingleValue)?.NominalValue is IfcPositiveLengthMeasure),
 			Inputs("ggCreateIFCBeamSS2", new ResultOf("ggCreateIFCExtrudedArea"), "Beam B2", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCMaterial"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBeam b && b.MaterialSelect == Ifc1In(c, "Material")),
 			Inputs("ggCreateIFCBeamStandardCase", new ResultOf("ggCreateIFCBuildingStorey"), new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), null, null, null, "Beam B3")
@@ -88,6 +88,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCBeamStandardCase_OBSOLETE", new ResultOf("ggCreateIFCBuildingStorey"), null, new ResultOf("ggCreateIFCBeamType"), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
 			Inputs("ggCreateIFCBeamType", null, new object[] { new ResultOf("ggCreateIFCMaterialProfileSet"), new ResultOf("ggCreateIFCRepresentationMap") }, null, "Beam type", null, null, "Glulam")
 				.Then(c => c.Params.Output[0].VolatileData.AllData(true).Cast<GH_IFCBeamType>().Count(t => ((IfcBeamType)t.Value).ElementType == (string)Ifc1In(c, "Element Type")) == 2),
+			Inputs("ggCreateIFCBoltProperty", null, null, new ResultOf("ggCreateIfcClassification"), null, null, null, 0.003, 0.002)
+				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastenerType t && 0.003.Equals(Ifc2Property(t.HasPropertySets.First(), "StartRadius")) && 0.002.Equals(Ifc2Property(t.HasPropertySets.First(), "EndRadius"))),
 			Inputs("ggCreateIFCBoltXY", Plane.WorldXY, new object[] { Point3d.Origin, new Point3d(0.1, 0, 0) }, new ResultOf("ggCreateIFCBoltProperty"), new ResultOf("ggCreateIFCBeam"))
 				.Then(c => GhHarness.Out(c, 0) is IfcMechanicalFastener f && f.ConnectedFrom.Any(r => r.RelatingElement == Ifc1In(c, "Element"))),
 			Inputs("ggCreateIFCBooleanUnion", new object[] { new object[] { new ResultOf("ggCreateIFCExtrudedArea"), new ResultOf("ggCreateIFCCsgSolid") } }),
