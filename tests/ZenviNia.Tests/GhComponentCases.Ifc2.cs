@@ -36,6 +36,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCEdge", (Func<object>)(() => Ifc2Vertex(0, 0)), (Func<object>)(() => Ifc2Vertex(5, 0))),
 			Inputs("ggCreateIFCElementByMappedPart", null, new ResultOf("ggCreateIFCDoorTypeSS")),
 			Inputs("ggCreateIFCExtrudedAreaSS", Rectangle(), new Vector3d(0, 0, 3)).Then(c => GhHarness.Out(c, 0) is IfcExtrudedAreaSolid e && e.SweptArea is IfcRectangleProfileDef r && r.XDim == 4 && r.YDim == 2),
+			Inputs("ggCreateIFCExtrudedAreaSS3", Rectangle(), Plane.WorldXY, 3.0).Then(c => GhHarness.Out(c, 0) is IfcExtrudedAreaSolid && Ifc2BoxGivesNoProfile()),
 			Inputs("ggCreateIFCFace", (Func<object>)(() => new[] { Ifc2Vertex(0, 0), Ifc2Vertex(4, 0), Ifc2Vertex(0, 2) })),
 			Inputs("ggCreateIFCElementQuantitySS_OBSOLETE", null, "Quantities", 1.5, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities"),
 			Inputs("ggCreateIFCElementQuantity_OBSOLETE", null, "Quantities", "Measured", 1.5, null, null, null, null, typeof(IfcElement)).Then(c => Ifc2Labels(c, 1, "Description", "Method of Measurement") && GhHarness.Out(c, 0) is IfcElementQuantity q && q.Description == "Quantities" && q.MethodOfMeasurement == "Measured"),
@@ -85,6 +86,12 @@ namespace ZenviNia.Tests
 		{
 			GH_Component arc = GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalSegment(), c.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), 10.0, 499.0, 50.0, 500.0, 500.0, 500.0, (int)IfcAlignmentVerticalSegmentTypeEnum.CIRCULARARC);
 			return GhHarness.Out(arc, 0) is IfcAlignmentVerticalSegment s && s.StartHeight == 499;
+		}
+		/// <summary>A box (six faces, so no one planar profile) solved beside the case: a warning and no solid, not an error.</summary>
+		static bool Ifc2BoxGivesNoProfile()
+		{
+			GH_Component box = GhHarness.Solve(new ggCreateIFCExtrudedAreaSS3(), Brep.CreateFromBox(UnitBox()), Plane.WorldXY, 3.0);
+			return GhHarness.Errors(box).Length == 0 && box.RuntimeMessages(GH_RuntimeMessageLevel.Warning).Any() && GhHarness.Out(box, 0) == null;
 		}
 		static object Ifc2Property(object set, string name) { return ((set as IfcPropertySet)?[name] as IfcPropertySingleValue)?.NominalValue?.Value; }
 		/// <summary>A vertex as the vertex component makes it from a point.</summary>

@@ -84,8 +84,9 @@ namespace ZenviNia.GH.IFC
                         brep2.Transform(Transform.ChangeBasis(Plane.WorldXY, pln));
                 }
                 // pln2 is overwritten here by the profile's output plane and is not used
-                // afterwards.
-                IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcArbitraryClosedProfileDef.create(db, NAME_BREP, brep2, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pln.ZAxis, ids, out pln2), pln, depth, ids);
+                // afterwards. A brep that gives no profile gives no solid.
+                IfcProfileDef profile = IfcArbitraryClosedProfileDef.create(db, NAME_BREP, brep2, new IfcRepresentationItem.ConvertCurveOptions(tol, tol, angleTol), pln.ZAxis, ids, out pln2);
+                IfcExtrudedAreaSolid eas = profile == null ? null : new IfcExtrudedAreaSolid(profile, pln, depth, ids);
                 if (eas == null)
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to parse brep");
                 else
@@ -110,7 +111,8 @@ namespace ZenviNia.GH.IFC
                     // The curve path builds its options from the database, unlike the brep path,
                     // which passes the tolerances in explicitly.
                     IfcRepresentationItem.ConvertCurveOptions convertOptions = new IfcRepresentationItem.ConvertCurveOptions(db);
-                    IfcExtrudedAreaSolid eas = new IfcExtrudedAreaSolid(IfcProfileDef.Convert(db, NAME_CURVE, crv2, convertOptions, ids), pln, depth, ids);
+                    IfcProfileDef profile = IfcProfileDef.Convert(db, NAME_CURVE, crv2, convertOptions, ids);
+                    IfcExtrudedAreaSolid eas = profile == null ? null : new IfcExtrudedAreaSolid(profile, pln, depth, ids);
                     if (eas == null)
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Unable to parse brep");
                     else
