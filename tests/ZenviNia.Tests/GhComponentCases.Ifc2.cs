@@ -45,7 +45,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCExternalReferenceRelationship", null, null, null, typeof(IfcMaterial)),
 			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "Hatch", "ANSI31").Then(c => GhHarness.Out(c, 0) is IfcExternallyDefinedHatchStyle s && s.Location == "hatch.pat" && s.Name == "Hatch" && s.Identification == "ANSI31"),
 			Inputs("ggCreateIFCFillAreaStyle", null, typeof(IfcExternallyDefinedHatchStyle)),
-			Inputs("ggCreateIFCFlowSegment", typeof(IfcBuildingStorey), null, typeof(IfcFlowSegmentType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))),
+			Inputs("ggCreateIFCFlowSegment", typeof(IfcBuildingStorey), null, typeof(IfcFlowSegmentType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(Ifc2DuctAlongAnArc),
 			Inputs("ggCreateIFCFlowElements", typeof(IfcBuildingStorey), new PolylineCurve(new[] { Point3d.Origin, new Point3d(5, 0, 0), new Point3d(5, 5, 0) }), typeof(IfcPipeSegmentType), typeof(IfcPipeFittingType)),
 			Inputs("ggCreateIFCGeometricSet", typeof(IfcCurve)),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontalSegment"),
@@ -86,6 +86,15 @@ namespace ZenviNia.Tests
 		{
 			GH_Component arc = GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalSegment(), c.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), 10.0, 499.0, 50.0, 500.0, 500.0, 500.0, (int)IfcAlignmentVerticalSegmentTypeEnum.CIRCULARARC);
 			return GhHarness.Out(arc, 0) is IfcAlignmentVerticalSegment s && s.StartHeight == 499;
+		}
+		/// <summary>A duct segment type and an arc solved beside the case, in its container: a duct segment along the arc.</summary>
+		static bool Ifc2DuctAlongAnArc(GH_Component c)
+		{
+			DatabaseIfc db = belvaFenPriority.Instance.Database;
+			IfcDuctSegmentType type = new IfcDuctSegmentType(db, "D", IfcDuctSegmentTypeEnum.RIGIDSEGMENT);
+			type.SetMaterial(new IfcMaterialProfileSet("D", new IfcMaterialProfile("D", new IfcMaterial(db, "Steel"), new IfcRectangleProfileDef(db, "D", 0.3, 0.2))));
+			GH_Component duct = GhHarness.Solve(new ggCreateIFCFlowSegment(), c.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), null, new GH_IFCDuctSegmentType(type), new ArcCurve(new Arc(Point3d.Origin, new Point3d(5, 5, 0), new Point3d(10, 0, 0))));
+			return GhHarness.Errors(duct).Length == 0 && GhHarness.Out(duct, 0) is IfcDuctSegment;
 		}
 		/// <summary>A box (six faces, so no one planar profile) solved beside the case: a warning and no solid, not an error.</summary>
 		static bool Ifc2BoxGivesNoProfile()

@@ -9,8 +9,8 @@ using ZenviNia.Ifc;
 namespace ZenviNia.GH.IFC
 {
     /// <summary>
-    /// Creates a flow segment from a curve in a container. Straight curves go through the segment
-    /// type; arcs, polylines and other curves become pipe segments.
+    /// Creates a flow segment from a curve in a container, through the segment type: a pipe segment
+    /// of a pipe segment type, a duct segment of a duct segment type.
     /// </summary>
     public class ggCreateIFCFlowSegment : ggCreateIFCElementGeneric
     {
@@ -82,8 +82,8 @@ namespace ZenviNia.GH.IFC
             if (cu.Value.IsLinear(tol))
             {
                 Line crv = new Line(cu.Value.PointAtStart, cu.Value.PointAtEnd);
-                // Only this branch uses the flow segment type's own factory. A null result ends
-                // the solve with no output.
+                // The flow segment type's own factory gives the segment, in every branch. A null
+                // result (a type of another kind) ends the solve with no output.
                 IfcFlowSegment segment = t.IfcFlowSegment(h, d, crv, pt, ids);
                 if (segment == null)
                     return;
@@ -98,24 +98,20 @@ namespace ZenviNia.GH.IFC
             }
             else
             {
-                // Every non-linear branch casts the type to IfcPipeSegmentType, so a type of any
-                // other kind fails the cast here.
                 Arc crv = Arc.Unset;
                 // Arcs are tried before polylines, so a curve that is a true arc within tolerance
                 // keeps its arc form.
                 if (cu.Value.TryGetArc(out crv, tol))
                 {
-                    IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, crv, pt, ids)
-                    {
-                        Guid = param.Value.Guid,
-                        Name = param.Value.Name,
-                        Description = param.Value.Description,
-                        ObjectType = param.Value.ObjectType,
-                        Tag = param.Value.Tag
-                    };
+                    IfcFlowSegment segment = t.IfcFlowSegment(h, d, crv, pt, ids);
                     if (segment == null)
                         return;
-                    GH_IFCPipeSegment ghObj = new GH_IFCPipeSegment(segment);
+                    segment.Guid = param.Value.Guid;
+                    segment.Name = param.Value.Name;
+                    segment.Description = param.Value.Description;
+                    segment.ObjectType = param.Value.ObjectType;
+                    segment.Tag = param.Value.Tag;
+                    GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                     setData(belvaFenPriority.Instance.Database, ids);
                     DA.SetData(0, ghObj);
                 }
@@ -126,17 +122,15 @@ namespace ZenviNia.GH.IFC
                     Polyline pline = new Polyline();
                     if (cu.Value.TryGetPolyline(out pline))
                     {
-                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, pline, ids)
-                        {
-                            Guid = param.Value.Guid,
-                            Name = param.Value.Name,
-                            Description = param.Value.Description,
-                            ObjectType = param.Value.ObjectType,
-                            Tag = param.Value.Tag
-                        };
+                        IfcFlowSegment segment = t.IfcFlowSegment(h, d, pline, ids);
                         if (segment == null)
                             return;
-                        GH_IFCPipeSegment ghObj = new GH_IFCPipeSegment(segment);
+                        segment.Guid = param.Value.Guid;
+                        segment.Name = param.Value.Name;
+                        segment.Description = param.Value.Description;
+                        segment.ObjectType = param.Value.ObjectType;
+                        segment.Tag = param.Value.Tag;
+                        GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                         setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, ghObj);
                     }
@@ -145,17 +139,15 @@ namespace ZenviNia.GH.IFC
                         // This is the fallback for any other curve, which is passed on unchanged
                         // with the cardinal point.
                         Curve crv2 = cu.Value;
-                        IfcPipeSegment segment = new IfcPipeSegment(h, (IfcPipeSegmentType)type.Value, d, crv2, pt, ids)
-                        {
-                            Guid = param.Value.Guid,
-                            Name = param.Value.Name,
-                            Description = param.Value.Description,
-                            ObjectType = param.Value.ObjectType,
-                            Tag = param.Value.Tag
-                        };
+                        IfcFlowSegment segment = t.IfcFlowSegment(h, d, crv2, pt, ids);
                         if (segment == null)
                             return;
-                        GH_IFCPipeSegment ghObj = new GH_IFCPipeSegment(segment);
+                        segment.Guid = param.Value.Guid;
+                        segment.Name = param.Value.Name;
+                        segment.Description = param.Value.Description;
+                        segment.ObjectType = param.Value.ObjectType;
+                        segment.Tag = param.Value.Tag;
+                        GH_IFCFlowSegment ghObj = GH_IFCFlowSegment.FromFlowSegment(segment);
                         setData(belvaFenPriority.Instance.Database, ids);
                         DA.SetData(0, ghObj);
                     }

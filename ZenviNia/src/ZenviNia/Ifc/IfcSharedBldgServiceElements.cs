@@ -166,9 +166,9 @@ namespace ZenviNia.Ifc
 		protected IfcFlowSegmentType(DatabaseIfc db) : base(db) { }
 		protected IfcFlowSegmentType(DatabaseIfc db, IfcFlowSegmentType t, DuplicateOptions options) : base(db, t, options) { }
 		/// <summary>
-		/// A segment of this type along the line in the host: a pipe segment (with its ports in the
-		/// system) of a pipe segment type, a duct segment of a duct segment type; null for other
-		/// kinds of type.
+		/// A segment of this type along the line (arc, polyline or curve) in the host: a pipe segment
+		/// (with its ports in the system) of a pipe segment type, a duct segment of a duct segment
+		/// type; null for other kinds of type.
 		/// </summary>
 		internal IfcFlowSegment IfcFlowSegment(IfcProduct host, IfcDistributionSystem system, Line line, IfcCardinalPointReference cardinalPoint, List<int> genData)
 		{
@@ -176,6 +176,30 @@ namespace ZenviNia.Ifc
 				return new IfcPipeSegment(host, pipeType, system, line, cardinalPoint, genData);
 			if (this is IfcDuctSegmentType ductType)
 				return new IfcDuctSegment(host, ductType, line, cardinalPoint, null, genData);
+			return null;
+		}
+		internal IfcFlowSegment IfcFlowSegment(IfcProduct host, IfcDistributionSystem system, Arc arc, IfcCardinalPointReference cardinalPoint, List<int> genData)
+		{
+			if (this is IfcPipeSegmentType pipeType)
+				return new IfcPipeSegment(host, pipeType, system, arc, cardinalPoint, genData);
+			if (this is IfcDuctSegmentType ductType)
+				return new IfcDuctSegment(host, ductType, arc, cardinalPoint, null, genData);
+			return null;
+		}
+		internal IfcFlowSegment IfcFlowSegment(IfcProduct host, IfcDistributionSystem system, Polyline polyline, List<int> genData)
+		{
+			if (this is IfcPipeSegmentType pipeType)
+				return new IfcPipeSegment(host, pipeType, system, polyline, genData);
+			if (this is IfcDuctSegmentType ductType)
+				return new IfcDuctSegment(host, ductType, polyline, null, genData);
+			return null;
+		}
+		internal IfcFlowSegment IfcFlowSegment(IfcProduct host, IfcDistributionSystem system, Curve curve, IfcCardinalPointReference cardinalPoint, List<int> genData)
+		{
+			if (this is IfcPipeSegmentType pipeType)
+				return new IfcPipeSegment(host, pipeType, system, curve, cardinalPoint, genData);
+			if (this is IfcDuctSegmentType ductType)
+				return new IfcDuctSegment(host, ductType, curve, cardinalPoint, null, genData);
 			return null;
 		}
 	}
