@@ -46,6 +46,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCExternallyDefinedHatchStyle", "hatch.pat", "Hatch", "ANSI31").Then(c => GhHarness.Out(c, 0) is IfcExternallyDefinedHatchStyle s && s.Location == "hatch.pat" && s.Name == "Hatch" && s.Identification == "ANSI31"),
 			Inputs("ggCreateIFCFillAreaStyle", null, typeof(IfcExternallyDefinedHatchStyle)),
 			Inputs("ggCreateIFCFlowSegment", typeof(IfcBuildingStorey), null, typeof(IfcFlowSegmentType), new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(Ifc2DuctAlongAnArc),
+			Inputs("ggCreateIFCFooting", typeof(IfcExtrudedAreaSolid), "Pad", typeof(IfcBuildingStorey)).Then(c => Ifc2Labels(c, 1, "Footing Name", "Location") && GhHarness.Out(c, 0) is IfcFooting f && f.Name == "Pad"),
 			Inputs("ggCreateIFCFlowElements", typeof(IfcBuildingStorey), new PolylineCurve(new[] { Point3d.Origin, new Point3d(5, 0, 0), new Point3d(5, 5, 0) }), typeof(IfcPipeSegmentType), typeof(IfcPipeFittingType)),
 			Inputs("ggCreateIFCGeometricSet", typeof(IfcCurve)),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentHorizontalSegment"),

@@ -35,6 +35,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCMemberStandardCase_OBSOLETE", typeof(IfcBuildingStorey), null, null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Host"))),
 			Inputs("ggCreateIFCMemberType", null, typeof(IfcMaterialProfileSet), "Member", "Roof member", "Brace").Then(c => GhHarness.Out(c, 0) is IfcMemberType t && t.Name == "Member" && t.Description == "Roof member"),
 			Inputs("ggCreateIFCNormalisedRatioMeasure", 0.5),
+			Inputs("ggCreateIFCPile", typeof(IfcExtrudedAreaSolid), "P1", typeof(IfcBuildingStorey)).Then(c => Ifc3In(c, "Pile Name") as string == "P1" && Ifc3In(c, "Location") is IfcBuildingStorey && GhHarness.Out(c, 0) is IfcPile p && p.Name == "P1"),
 			Inputs("ggCreateIFCPileType", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCPileType_OBSOLETE", null, typeof(IfcMaterialProfileSet)),
 			Inputs("ggCreateIFCPipeSegmentCommonPset", "A"),

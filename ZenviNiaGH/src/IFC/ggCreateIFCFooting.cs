@@ -19,7 +19,7 @@ namespace ZenviNia.GH.IFC
         {
             int mesh = pManager.AddGeometryParameter("Footing Representation", "R", "Representation for IfcFooting", GH_ParamAccess.item);
             int name = pManager.AddTextParameter("Footing Name", "FootingName", "Custom name of Footing", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Footing", "Footing", "Representation for IfcFooting", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Location", "L", "Spatial structure element containing the footing", GH_ParamAccess.item);
             ParamIfcFootingType mParamTyoe = new ParamIfcFootingType();
             ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(FootingTypeEnum)));
             pManager.AddParameter(mParamTyoe, "FootingType", "FootingType", "FootingType", GH_ParamAccess.item);

@@ -22,8 +22,8 @@ namespace ZenviNia.GH.IFC
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             int mesh = pManager.AddGeometryParameter("Pile Representation", "R", "Representation for IfcPile", GH_ParamAccess.item);
-            int elementType = pManager.AddTextParameter("Pile Type", "PileType", "Custom name of Pile", GH_ParamAccess.item);
-            pManager.AddGeometryParameter("Pile", "Pile", "Representation for IfcPile", GH_ParamAccess.item);
+            int elementType = pManager.AddTextParameter("Pile Name", "PileName", "Custom name of Pile", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Location", "L", "Spatial structure element containing the pile", GH_ParamAccess.item);
             ParamIfcPileType mParamTyoe = new ParamIfcPileType();
             ggGHBasic.AddNamedValues(mParamTyoe, Enum.GetNames(typeof(PileTypeEnum)));
             pManager.AddParameter(mParamTyoe, "PileType", "PileType", "PileType", GH_ParamAccess.item);
