@@ -53,6 +53,7 @@ namespace ZenviNia.Tests
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentCantSegment", typeof(IfcAlignment), 10.0, 0.01, 50.0, 0.02, 0.03, 0.04).Then(c => Ifc2Labels(c, 4, "End Cant Left", "Start Cant Right", "End Cant Right") && GhHarness.Out(c, 0) is IfcAlignmentCantSegment s && s.StartDistAlong == 10 && s.HorizontalLength == 50 && s.StartCantLeft == 0.01 && s.EndCantLeft == 0.02 && s.StartCantRight == 0.03 && s.EndCantRight == 0.04),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcAlignmentCant", null, null, null, null, new ResultOf("ggCreateIFCIfcAlignmentCantSegment"), 1.5).Then(c => Ifc2Labels(c, 5, "Rail Head Distance") && GhHarness.Out(c, 0) is IfcAlignmentCant a && a.RailHeadDistance == 1.5),
 			Inputs(ReleaseVersion.IFC4X3_ADD2, "ggCreateIFCIfcReferent", typeof(IfcAlignment), null, "Referent", "At the start", "3f2504e0-4f89-11d3-9a0c-0305e82c3301").Then(c => Ifc2Labels(c, 0, "Alignment", "Object Placement", "Name", "Description", "GlobalId") && GhHarness.Out(c, 0) is IfcReferent r && r.Name == "Referent" && r.Description == "At the start" && r.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301")),
+			Inputs("ggCreateIFCMaterial").Then(c => Ifc2MaterialClearsFromItsPropertiesDatabase()),
 			Inputs("ggCreateIFCMaterialCommonPset", null, 0.018),
 			Inputs("ggCreateIFCMaterialDefinitionRepresentation", null, null, null, typeof(IfcStyledItem)),
 			Inputs("ggCreateIFCMaterialLayerSet", typeof(IfcMaterialLayer)),
@@ -85,6 +86,17 @@ namespace ZenviNia.Tests
 		{
 			GH_Component arc = GhHarness.Solve(new ggCreateIFCIfcAlignmentVerticalSegment(), c.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), 10.0, 499.0, 50.0, 500.0, 500.0, 500.0, (int)IfcAlignmentVerticalSegmentTypeEnum.CIRCULARARC);
 			return GhHarness.Out(arc, 0) is IfcAlignmentVerticalSegment s && s.StartHeight == 499;
+		}
+		/// <summary>A material solved beside the case with properties of another database is made there, and cleared from there: the shared database keeps its entity of the same number.</summary>
+		static bool Ifc2MaterialClearsFromItsPropertiesDatabase()
+		{
+			DatabaseIfc other = new DatabaseIfc(false, ReleaseVersion.IFC4A1), shared = belvaFenPriority.Instance.Database;
+			GH_IFCEntity properties = new GH_IFCEntity(new IfcMaterialProperties("Properties", new IfcProperty[0], new IfcMaterial(other, "Concrete")));
+			GH_Component material = GhHarness.Solve(new ggCreateIFCMaterial(), "Grout", null, null, properties);
+			IfcMaterial grout = (IfcMaterial)GhHarness.Out(material, 0);
+			BaseClassIfc sameNumber = shared[grout.StepId];
+			material.ClearData();
+			return grout.Database == other && other[grout.StepId] == null && shared[grout.StepId] == sameNumber;
 		}
 		static object Ifc2Property(object set, string name) { return ((set as IfcPropertySet)?[name] as IfcPropertySingleValue)?.NominalValue?.Value; }
 		/// <summary>A vertex as the vertex component makes it from a point.</summary>

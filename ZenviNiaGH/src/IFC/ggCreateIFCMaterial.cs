@@ -48,9 +48,9 @@ namespace ZenviNia.GH.IFC
                 if (DA.GetData(3, ref matInfoEnt))
                     db = matInfoEnt.Value.Database;
                 GH_IFCMaterial matGoo = new GH_IFCMaterial(new IfcMaterial(db, name, indexPropInfo) { Description = description, Category = category });
-                // setData always gets the shared database, even when the material was created in
-                // the properties' database.
-                setData(belvaFenPriority.Instance.Database, indexPropInfo);
+                // setData gets the database the material was created in, so its index is cleared
+                // from there.
+                setData(db, indexPropInfo);
                 DA.SetData(0, matGoo);
             }
             catch (Exception err)
