@@ -82,7 +82,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCStructuralLoadCase", null, "Wind", null, (int)IfcActionTypeEnum.EXTRAORDINARY_A).Then(c => GhHarness.Out(c, 0) is IfcStructuralLoadCase l && c.Params.Input[3].Name == "ActionType" && l.ActionType == IfcActionTypeEnum.EXTRAORDINARY_A),
 			Inputs("ggCreateIFCTextLiteral", null, null, null, 2.0, 5.0).Then(c => GhHarness.Out(c, 0) is IfcTextLiteralWithExtent t && Equals(t.Extent.SizeInX, Ifc3In(c, "Width")) && Equals(t.Extent.SizeInY, Ifc3In(c, "Height"))),
 			Inputs("ggCreateIFCTransportElement", typeof(IfcBuildingStorey), typeof(IfcExtrudedAreaSolid), "Lift A").Then(c => GhHarness.Out(c, 0) is IfcTransportElement t && Equals(t.Name, Ifc3In(c, "Name"))),
-			Inputs("ggCreateIFCWindowType", null, null, null, null, null, null, null, "Window A").Then(c => GhHarness.Out(c, 0) is IfcWindowType t && Equals(t.Name, Ifc3In(c, "Name"))),
+			Inputs("ggCreateIFCWindowType", null, null, null, null, null, null, null, "Window A", "0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a03").Then(c => GhHarness.Out(c, 0) is IfcWindowType t && Equals(t.Name, Ifc3In(c, "Name")) && t.Guid == new Guid("0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a03")),
 			Inputs("ggCreateIFCPropertyTableValue", "Rate", "Per hour").Then(c => GhHarness.Out(c, 0) is IfcProperty p && Equals(p.Specification, Ifc3In(c, "Description"))),
 			Inputs("ggCreateIFCFacetedSweptDiskSolid", null, 0.5, 0.2).Then(c => GhHarness.Out(c, 0) is IfcSweptDiskSolid s && Equals(s.InnerRadius, Ifc3In(c, "[Optional] Inner Radius"))),
 			Inputs("ggCreateIfcAlignmentCantSegment", 10.0, 20.0, 0.03, null, 0.07).Then(c => GhHarness.Out(c, 0) is IfcAlignmentCantSegment s && Equals(s.EndCantLeft, Ifc3In(c, "End Cant Left")) && s.StartCantRight == 0),

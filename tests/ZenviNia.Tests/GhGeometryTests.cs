@@ -52,6 +52,19 @@ namespace ZenviNia.Tests
 			Assert.Equal(IfcProfileTypeEnum.AREA, profile.ProfileType);
 		}
 		[Fact]
+		public void ProfileFromACatalogueSectionTakesTheGivenName()
+		{
+			string region = System.IO.Path.Combine(ZenviNia.SectionCatalogue.StructCatalogueCollection.CatalogueFolder, "profile-region.xml");
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(region));
+			System.IO.File.WriteAllText(region, "<Region Title=\"EU\"><Collection Title=\"IPE\"><Section Title=\"IPE 200\" Shape=\"I\" Depth=\"0.2\" Width=\"0.1\" WebThickness=\"0.0056\" FlangeThickness=\"0.0085\" FilletRadius=\"0.012\" /></Collection></Region>");
+			try
+			{
+				ZenviNia.Structure.StructureModel.mCatalogue = new ZenviNia.SectionCatalogue.StructCatalogueCollection();
+				Assert.Equal("Beam B1", Ifc<IfcIShapeProfileDef>(Run(new ggCreateIFCProfileDefSS(), "IPE 200", "Beam B1", true, (int)IfcCardinalPointReference.MID)).ProfileName);
+			}
+			finally { System.IO.File.Delete(region); }
+		}
+		[Fact]
 		public void ExtrudedAreaSolidFromAProfile()
 		{
 			IfcExtrudedAreaSolid solid = Ifc<IfcExtrudedAreaSolid>(Extrusion(3));

@@ -82,13 +82,12 @@ namespace ZenviNia.GH.IFC
                             ZenviNia.Structure.Props.StructBaseProperties cp = ZenviNia.Structure.Props.StructBaseProperties.Parse(sVal);
                             if (cp != null)
                             {
-                                // The title is taken before scaling, and it is cp.Title, not the
-                                // possibly user-supplied name, that is passed on to build the
-                                // profile.
+                                // The profile takes the user-supplied name, or the section's
+                                // title when the name is empty.
                                 if (text == "")
                                     text = cp.Title;
                                 cp = cp.scale(1 / belvaFenPriority.Instance.Database.ScaleSI);
-                                fProfile = cp.Create(belvaFenPriority.Instance.Database, cp.Title, 1, linkedObjIds);
+                                fProfile = cp.Create(belvaFenPriority.Instance.Database, text, 1, linkedObjIds);
                             }
                         }
                     }

@@ -91,21 +91,21 @@ namespace ZenviNia.GH.IFC
             // Each property is added only when its input was supplied, and in this fixed order, so
             // the set lists properties in the order of these checks and not in input order.
             if (ghNumberMechanicalCoolingDesignAirflow != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignAirflowRate", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalCoolingDesignAirflow.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignAirflowRate", new IfcVolumetricFlowRateMeasure(ghNumberMechanicalCoolingDesignAirflow.Value), lstAssignments));
             if (ghNumberMechanicalCoolingDesignCapacity != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignCapacityPower", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalCoolingDesignCapacity.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignCapacityPower", new IfcPowerMeasure(ghNumberMechanicalCoolingDesignCapacity.Value), lstAssignments));
             if (ghNumberMechanicalCoolingDesignFlowrate != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignWaterflow", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalCoolingDesignFlowrate.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalCoolingDesignWaterflow", new IfcVolumetricFlowRateMeasure(ghNumberMechanicalCoolingDesignFlowrate.Value), lstAssignments));
             if (ghNumberMechanicalHeatingDesignAirflow != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignAirflowRate", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignAirflow.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignAirflowRate", new IfcVolumetricFlowRateMeasure(ghNumberMechanicalHeatingDesignAirflow.Value), lstAssignments));
             if (ghNumberMechanicalHeatingDesignCapacity != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignCapacityPower", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignCapacity.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignCapacityPower", new IfcPowerMeasure(ghNumberMechanicalHeatingDesignCapacity.Value), lstAssignments));
             if (ghNumberMechanicalHeatingDesignFlowrate != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignWaterflow", new IfcThermodynamicTemperatureMeasure(ghNumberMechanicalHeatingDesignFlowrate.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MechanicalHeatingDesignWaterflow", new IfcVolumetricFlowRateMeasure(ghNumberMechanicalHeatingDesignFlowrate.Value), lstAssignments));
             if (ghNumberUnderfloorHeatingDesignCapacity != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UnderfloorHeatingDesignCapacityPower", new IfcThermodynamicTemperatureMeasure(ghNumberUnderfloorHeatingDesignCapacity.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UnderfloorHeatingDesignCapacityPower", new IfcPowerMeasure(ghNumberUnderfloorHeatingDesignCapacity.Value), lstAssignments));
             if (ghNumberUnderfloorHeatingDesignFlowrate != null)
-                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UnderfloorHeatingDesignWaterflow", new IfcThermodynamicTemperatureMeasure(ghNumberUnderfloorHeatingDesignFlowrate.Value), lstAssignments));
+                lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UnderfloorHeatingDesignWaterflow", new IfcVolumetricFlowRateMeasure(ghNumberUnderfloorHeatingDesignFlowrate.Value), lstAssignments));
             if (ghNumberUnderfloorHeatingDesignInletTemperature != null)
                 lstProperties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UnderfloorHeatingDesignInletWaterTemperature", new IfcThermodynamicTemperatureMeasure(ghNumberUnderfloorHeatingDesignInletTemperature.Value), lstAssignments));
             if (ghNumberUnderfloorHeatingDesignOutletTemperature != null)
