@@ -95,11 +95,13 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCWorkPlan", typeof(IfcProject)),
 			Inputs("ggCreateIFCWorkSchedule", typeof(IfcProject), null, null, null, null, null, null, null, null, new DateTime(2024, 1, 2)),
 			Inputs("ggCreateIfcTransitionCurveSegment2D_OBSOLETE", null, null, null, null, null, null, (int)IfcTransitionCurveType.CLOTHOIDCURVE),
-			Inputs("ggDeleteIFCProduct", Ifc4Plates()),
+			Inputs("ggDeleteIFCProduct", Ifc4Plates(), false).Then(c => Ifc3In(c, "IFC") is IfcProduct p && p.Database[p.StepId] == p),
 			Inputs("ggDetectPlates", Ifc4Plates()),
 			Inputs("ggDimensionStyle", "Default"),
 			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
 			Inputs("ggFacetedBrep", Brep.CreateFromBox(UnitBox()), 0.001),
+			Inputs("ggMorphToIFCBuildingElementProxy", Ifc4InPlace(db => new GH_IFCBuildingElement(new IfcWall(db) { Name = "W" })))
+				.Then(c => Ifc3In(c, "Building Element") is IfcWall w && GhHarness.Out(c, 0) is IfcBuildingElementProxy p && p.Name == "W" && w.Database[w.StepId] == p),
 			Inputs("ggReplaceOrAddProperty").Then(c => c.Params.Output[0].Name == "Property Set" && GhHarness.Out(c, 0) is IfcPropertySet),
 			Inputs("prireVikElement_OBSOLETE", Ifc4InPlace(db => { IfcBuildingElementProxy a = new IfcBuildingElementProxy(db) { Tag = "T-7" }; new IfcRelConnectsElements(a, new IfcBuildingElementProxy(db) { Name = "B" }); return GH_IFCElement.Convert(a); }))
 				.Then(c => Equals(GhHarness.Out(c, 7), "T-7") && GhHarness.Out(c, 12) is IfcBuildingElementProxy b && b.Name == "B"),

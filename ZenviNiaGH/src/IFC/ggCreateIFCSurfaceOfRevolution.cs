@@ -79,9 +79,15 @@ namespace ZenviNia.GH.IFC {
                     List<int> idOffset = new List<int>();
                     IfcRepresentationItem.ConvertCurveOptions opts = new IfcRepresentationItem.ConvertCurveOptions(belvaFenPriority.Instance.Database);
                     IfcProfileDef profile = IfcProfileDef.Convert(belvaFenPriority.Instance.Database, "Profile", crvPlanar, opts, idOffset);
-                    profile.ProfileType = IfcProfileTypeEnum.CURVE;
-                    GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfRevolution(profile, plane, new IfcAxis1Placement(belvaFenPriority.Instance.Database, Point3d.Origin, Vector3d.YAxis, idOffset), idOffset));
-                    DA.SetData(0, ghSurf);
+                    // A profile that can't be converted is warned of and gives no output, but setData
+                    // still runs with the ids already created.
+                    if (profile == null)
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Profile curve could not be converted");
+                    else {
+                        profile.ProfileType = IfcProfileTypeEnum.CURVE;
+                        GH_IFCSurface ghSurf = new GH_IFCSurface(new IfcSurfaceOfRevolution(profile, plane, new IfcAxis1Placement(belvaFenPriority.Instance.Database, Point3d.Origin, Vector3d.YAxis, idOffset), idOffset));
+                        DA.SetData(0, ghSurf);
+                    }
                     // idOffset collects the step ids created during this solve and is handed over
                     // with the model.
                     setData(belvaFenPriority.Instance.Database, idOffset);

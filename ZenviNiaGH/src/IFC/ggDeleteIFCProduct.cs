@@ -34,13 +34,9 @@ namespace ZenviNia.GH.IFC
             GH_Boolean b = null;
             if (!DA.GetData(1, ref b))
                 return;
-            // With Delete off, the wrapped value is disposed with false and no owner history is
-            // written.
+            // With Delete off, the product is left untouched and no owner history is written.
             if (!b.Value)
-            {
-                product.Value.Dispose(false);
                 return;
-            }
             // Only IfcProduct values get a new owner history; any other value wrapped in the goo
             // is left unchanged.
             Ifc.IfcProduct p = product.Value as Ifc.IfcProduct;

@@ -41,9 +41,9 @@ namespace ZenviNia.GH.IFC
             // Clears any type relation carried over from the source element, so the proxy is not
             // typed by the original element's type.
             proxy.IsTypedBy = null;
-            // Stores the proxy in the model under its own step id, replacing whatever entity
-            // already holds that id.
-            belvaFenPriority.Instance.Database[proxy.StepId] = proxy;
+            // Stores the proxy in the model under the element's step id, so it replaces the
+            // element there and what refers to the element refers to the proxy.
+            builtElement.ReplaceDatabase(proxy);
             DA.SetData(0, new GH_IFCBuildingElement(proxy));
         }
 
