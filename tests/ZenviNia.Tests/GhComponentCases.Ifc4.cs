@@ -103,6 +103,8 @@ namespace ZenviNia.Tests
 			Inputs("ggReplaceOrAddProperty").Then(c => c.Params.Output[0].Name == "Property Set" && GhHarness.Out(c, 0) is IfcPropertySet),
 			Inputs("prireVikElement_OBSOLETE", Ifc4InPlace(db => { IfcBuildingElementProxy a = new IfcBuildingElementProxy(db) { Tag = "T-7" }; new IfcRelConnectsElements(a, new IfcBuildingElementProxy(db) { Name = "B" }); return GH_IFCElement.Convert(a); }))
 				.Then(c => Equals(GhHarness.Out(c, 7), "T-7") && GhHarness.Out(c, 12) is IfcBuildingElementProxy b && b.Name == "B"),
+			Inputs("prireVikElement2_OBSOLETE", Ifc4InPlace(db => { IfcBuildingElementProxy a = new IfcBuildingElementProxy(db); new IfcRelCoversBldgElements(a, new IfcCovering(db) { Name = "C" }); return GH_IFCElement.Convert(a); }))
+				.Then(c => Labelled(c.Params.Output, "HasCoverings") is IfcCovering covering && covering.Name == "C"),
 		};
 	}
 }

@@ -98,8 +98,9 @@ namespace ZenviNia.Tests
 			Cannot("prireVikConvertLandXML3_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML4_OBSOLETE", "LandXML element names are hidden strings"),
 			Cannot("prireVikConvertLandXML5_OBSOLETE", "LandXML element names are hidden strings"),
-			Inputs("ggGenerateIFCConstructionSpaces", new object[] { (System.Func<object>)(() => new GH_IFCSpatialElement(Ifc5Zone())) }, TestModel.Write("ifc5-spaces.ifc"), null, "Zone")
-				.Then(c => { string zone = System.IO.Path.Combine(TestModel.Folder, "Zone", "ifc5-spaces - Zone.ifc"); return System.IO.File.Exists(zone) && new DatabaseIfc(zone).Project.Name == "Project"; }), // the zone's file, with its project
+			Inputs("ggGenerateIFCConstructionSpaces", new object[] { (System.Func<object>)(() => new GH_IFCSpatialElement(Ifc5Zone())) }, Ifc5TwoPartModel("ifc5-spaces.ifc"), null, "Zone", new GH_IFCDelegate<IfcElement, bool>("all", e => true), false)
+				.Then(c => { string zone = System.IO.Path.Combine(TestModel.Folder, "Zone", "ifc5-spaces - Zone.ifc"); return System.IO.File.Exists(zone) && new DatabaseIfc(zone).Project.Name == "Project"
+					&& new DatabaseIfc(zone).OfType<IfcPolygonalFaceSet>().Any(f => f.Coordinates.Points().Any(p => p.X > 4)); }), // the zone's file, with its project and the second part's own faces
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
 		};
@@ -111,6 +112,29 @@ namespace ZenviNia.Tests
 		}
 		/// <summary>The test model read back from its file.</summary>
 		static DatabaseIfc Ifc5Model(string name) { return new DatabaseIfc(TestModel.Write(name)); }
+		/// <summary>The test model with a proxy in the storey whose body is two tetrahedra as polygonal face sets, the second 5 along X, written under the name.</summary>
+		static string Ifc5TwoPartModel(string name)
+		{
+			const string parts = @"#36= IFCCARTESIANPOINTLIST3D(((0.,0.,0.),(1.,0.,0.),(0.,1.,0.),(0.,0.,1.)));
+#37= IFCINDEXEDPOLYGONALFACE((1,3,2));
+#38= IFCINDEXEDPOLYGONALFACE((1,2,4));
+#39= IFCINDEXEDPOLYGONALFACE((1,4,3));
+#40= IFCINDEXEDPOLYGONALFACE((2,3,4));
+#41= IFCPOLYGONALFACESET(#36,$,(#37,#38,#39,#40),$);
+#42= IFCCARTESIANPOINTLIST3D(((5.,0.,0.),(6.,0.,0.),(5.,1.,0.),(5.,0.,1.)));
+#43= IFCINDEXEDPOLYGONALFACE((1,3,2));
+#44= IFCINDEXEDPOLYGONALFACE((1,2,4));
+#45= IFCINDEXEDPOLYGONALFACE((1,4,3));
+#46= IFCINDEXEDPOLYGONALFACE((2,3,4));
+#47= IFCPOLYGONALFACESET(#42,$,(#43,#44,#45,#46),$);
+#48= IFCSHAPEREPRESENTATION(#25,'Body','Tessellation',(#41,#47));
+#49= IFCPRODUCTDEFINITIONSHAPE($,$,(#48));
+#50= IFCBUILDINGELEMENTPROXY('2Xq0Vs5Kb1Fx8Ue3Rt7Yh9',$,'Parts',$,$,#24,#49,$,.NOTDEFINED.);
+";
+			string path = TestModel.Write(name);
+			System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("(#28),#19)", "(#28,#50),#19)").Replace("ENDSEC;\nEND-ISO", parts + "ENDSEC;\nEND-ISO"));
+			return path;
+		}
 		/// <summary>A zone along a curve segment, with the property set its drawn layer names.</summary>
 		static IfcSpatialZone Ifc5Zone()
 		{

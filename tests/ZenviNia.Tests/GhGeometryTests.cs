@@ -151,6 +151,14 @@ namespace ZenviNia.Tests
 			Assert.Same(Ifc<IfcExtrudedAreaSolid>(second), result.SecondOperand);
 		}
 		[Fact]
+		public void DispatchDefinitionOfASpaceWithoutGeometryGivesNoneAlsoWithATest()
+		{
+			IfcSpace space = new IfcSpace(new IfcBuilding(new DatabaseIfc(ReleaseVersion.IFC4A1), "B"), "Empty");
+			ggDispatchDefinition dispatch = GhHarness.Solve(new ggDispatchDefinition(), new GH_IFCSpace(space), null, new GH_IFCDelegate<IfcElement, bool>("all", e => true));
+			Assert.Equal(new[] { "No valid geometry found in Space " + space }, GhHarness.Errors(dispatch));
+			Assert.Empty(dispatch.Params.Output[0].VolatileData.AllData(true));
+		}
+		[Fact]
 		public void MappedItemOfARepresentationMap()
 		{
 			object solid = Extrusion(2);

@@ -249,12 +249,11 @@ namespace ZenviNia.GH.IFC
                                     {
                                         if (e.Representation != null)
                                         {
-                                            // Placement and body are read from the filtered
-                                            // element, not from the nested part e. The split
-                                            // geometry of each part is therefore measured and
-                                            // rebuilt from the parent's first body item.
-                                            Transform xform = elem.ObjectPlacement.Transform();
-                                            IfcShapeModel shape = elem.Representation.bodyShape();
+                                            // Placement and body are read from the part e, so
+                                            // each part is measured and rebuilt from its own body
+                                            // item.
+                                            Transform xform = e.ObjectPlacement.Transform();
+                                            IfcShapeModel shape = e.Representation.bodyShape();
                                             IfcRepresentationItem ri = shape.Items.First();
                                             if (ri is IfcTessellatedFaceSet ifctfs)
                                             {

@@ -452,9 +452,9 @@ namespace ZenviNia.GH.IFC
                         // On sheet i every detail hides all part layers except layer i; for three
                         // parts, sheet 1 hides lays[0] and lays[2] and shows only lays[1].
                         for (int j = 0; j < i; j++)
-                            lays[j].SetPerViewportVisible(dv.Id, false);
+                            lays[j].SetPerViewportVisible(dv.Viewport.Id, false);
                         for (int j = i + 1; j < lays.Count; j++)
-                            lays[j].SetPerViewportVisible(dv.Id, false);
+                            lays[j].SetPerViewportVisible(dv.Viewport.Id, false);
                     }
                     wall.AddSheetObjects(rpv);
                 }

@@ -74,14 +74,14 @@ namespace ZenviNia.GH.IFC
             if (Completed != null)
             {
                 while (i < end)
-                    Completed.setStatus(layers[i++], false, o.Id);
+                    Completed.setStatus(layers[i++], false, o.Viewport.Id);
             }
             else
                 i = Math.Max(end, 0);
             if (Prior != null)
             {
                 while (i < sel)
-                    Prior.setStatus(layers[i++], false, o.Id);
+                    Prior.setStatus(layers[i++], false, o.Viewport.Id);
             }
             int j = sel + 1;
             if (Next != null)
@@ -89,21 +89,21 @@ namespace ZenviNia.GH.IFC
                 // The next range is clamped to the last layer.
                 int endsel = Math.Min(sel + Next.Count, layers.Count - 1);
                 while (j <= endsel)
-                    Next.setStatus(layers[j++], false, o.Id);
+                    Next.setStatus(layers[j++], false, o.Viewport.Id);
             }
             if (Future == null)
             {
                 while (j < layers.Count)
-                    layers[j++].setNothingVisible(o.Id);
+                    layers[j++].setNothingVisible(o.Viewport.Id);
             }
             else
             {
                 while (j < layers.Count)
-                    Future.setStatus(layers[j++], false, o.Id);
+                    Future.setStatus(layers[j++], false, o.Viewport.Id);
             }
             // The active stage is set last and passes true, so only its secondary layers become
             // visible.
-            Active.setStatus(layers[sel], true, o.Id);
+            Active.setStatus(layers[sel], true, o.Viewport.Id);
         }
     }
 }

@@ -145,6 +145,9 @@ namespace ZenviNia.GH.IFC
                 dd = new DispatchBrep(brep, tol);
             else if (gref.CastTo(out pln))
                 dd = new DispatchHalfSpaced(pln, tol);
+            // When no branch made a definition, nothing is output.
+            if (dd == null)
+                return;
 
             // The same holder is reused for both optional tests. GetData only assigns it when that
             // input has data.
@@ -154,8 +157,6 @@ namespace ZenviNia.GH.IFC
             if (DA.GetData(3, ref tst))
                 dd.DelegateIsExcludedElement = tst.m_function;
 
-            // When no branch matched, dd is still null at this point and that null gets wrapped in
-            // the output.
             DA.SetData(0, new GH_DispatchDefinition(dd));
         }
         public override Guid ComponentGuid => new Guid("aa2cabb6-0ded-4dc8-aea6-21bd15f8e9fb");

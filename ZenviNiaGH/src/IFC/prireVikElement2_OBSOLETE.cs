@@ -37,7 +37,7 @@ namespace ZenviNia.GH.IFC
 			pManager.AddGenericParameter("ProvidesBoundaries", "PB", "ProvidesBoundaries", Grasshopper.Kernel.GH_ParamAccess.list);
 			pManager.AddGenericParameter("ConnectedFrom", "CF", "ConnectedFrom", Grasshopper.Kernel.GH_ParamAccess.list);
 			pManager.AddGenericParameter("ContainedInStructure", "CIS", "ContainedInStructure", Grasshopper.Kernel.GH_ParamAccess.list);
-			pManager.AddGenericParameter("ContainedInStructureRecursive", "CISR", "ContainedInStructureRecursive", Grasshopper.Kernel.GH_ParamAccess.list);
+			pManager.AddGenericParameter("HasCoverings", "HC", "HasCoverings", Grasshopper.Kernel.GH_ParamAccess.list);
 		}
 
 		protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
