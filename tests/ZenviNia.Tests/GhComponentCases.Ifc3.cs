@@ -28,7 +28,7 @@ namespace ZenviNia.Tests
 			return item?.GetType().GetProperty("Value")?.GetValue(item) ?? item;
 		}
 		static bool Ifc3Shapes(object product, object item) { return product is IfcProduct p && p.Representation != null && p.Representation.Representations.SelectMany(r => r.Items).Any(i => Equals(i, item)); }
-		static bool Ifc3SiteLands(GH_Component c) { return GhHarness.Out(c, 0) is IfcSite s && Equals(s.RefElevation, Ifc3In(c, "Elevation")) && Equals(s.RefLatitude?.Angle(), Ifc3In(c, "Latitude")); }
+		static bool Ifc3SiteLands(GH_Component c) { return GhHarness.Out(c, 0) is IfcSite s && Equals(s.RefElevation, Ifc3In(c, "Elevation")) && Equals(s.RefLatitude?.Angle(), Ifc3In(c, "Latitude")) && Equals(s.RefLongitude?.Angle(), Ifc3In(c, "Longitude")); }
 		static readonly Case[] s_ifc3 = {
 			Inputs("ggCreateIFCMember", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => (GhHarness.Out(c, 0) as IfcMember)?.Representation != null),
 			Inputs("ggCreateIFCMemberStandardCase", typeof(IfcBuildingStorey), null, new LineCurve(Point3d.Origin, new Point3d(5, 0, 0))).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Host"))),
@@ -78,6 +78,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCSite", null, null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
 			Inputs("ggCreateIFCSiteSS3_OBSOLETE", null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
 			Inputs("ggCreateIFCSiteSS1_OBSOLETE", null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
+			Inputs("ggCreateIFCSiteSS_OBSOLETE", null, null, 12.5, 3.0, 7.0, null, typeof(IfcProject)).Then(Ifc3SiteLands),
+			Inputs("ggCreateIFCSiteSS2_OBSOLETE", null, null, null, null, null, null, null, 0).Then(c => GhHarness.Out(c, 0) is IfcSite s && s.CompositionType == IfcElementCompositionEnum.COMPLEX),
 			Inputs("ggCreateIFCSpace", typeof(IfcBuildingStorey)).Then(c => GhHarness.Out(c, 0) is IfcProduct p && Equals(p.getHost(), Ifc3In(c, "Parent"))),
 			Inputs("ggCreateIFCStructuralLoadCase", null, "Wind", null, (int)IfcActionTypeEnum.EXTRAORDINARY_A).Then(c => GhHarness.Out(c, 0) is IfcStructuralLoadCase l && c.Params.Input[3].Name == "ActionType" && l.ActionType == IfcActionTypeEnum.EXTRAORDINARY_A),
 			Inputs("ggCreateIFCTextLiteral", null, null, null, 2.0, 5.0).Then(c => GhHarness.Out(c, 0) is IfcTextLiteralWithExtent t && Equals(t.Extent.SizeInX, Ifc3In(c, "Width")) && Equals(t.Extent.SizeInY, Ifc3In(c, "Height"))),
@@ -92,6 +94,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCRoad", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCRailway", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCTunnel", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
+			Inputs("ggCreateIFCBridgePart", null, null, null, null, null, new ResultOf("ggCreateIFCBoundingBox")).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCSimplePropertyTemplate", null, null, null, null, null, null, Ifc4InPlace(db => new GH_IFCEntity(new IfcPropertyEnumeration(db, "Colours", new IfcValue[] { new IfcLabel("Red") })))).Then(c => GhHarness.Out(c, 0) is IfcSimplePropertyTemplate t && t.Enumerators != null && Equals(t.Enumerators, Ifc3In(c, "Enumerators"))),
 			Inputs("ggCreateSurfaceMembParameters", null, typeof(IfcBoundaryNodeCondition)).Then(c => GhHarness.Out(c, 0) is StructuralSurfaceMemberParams p && p.Edges.Count == 1 && Equals(p.Edges[0].BoundaryCondition, Ifc3In(c, "BoundaryCondition"))),
 			Inputs("ggCreateIFCSanitaryTerminalElement", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "IFCRepresentationItem"))),

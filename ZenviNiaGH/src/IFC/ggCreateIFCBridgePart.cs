@@ -59,20 +59,21 @@ namespace ZenviNia.GH.IFC
             {
                 base.SolveInstance(DA);
                 IGH_Goo ob = null;
-                // The representation input is read, but nothing read from it is attached to the
-                // part; only a map produces a mapped item whose ids are collected.
+                // The representation is assigned to the part; a map adds a mapped item id to the
+                // list.
                 DA.GetData(5, ref ob);
                 List<int> lstIds = new List<int>();
+                IfcRepresentationItem tr = null;
                 if (ob != null)
                 {
                     if (ob is GH_IFCRepresentationItem)
                     {
-                        IfcRepresentationItem tr = (IfcRepresentationItem)(ob as GH_IFCRepresentationItem).Value;
+                        tr = (IfcRepresentationItem)(ob as GH_IFCRepresentationItem).Value;
                     }
                     else if (ob is GH_IFCRepresentationMap)
                     {
                         IfcRepresentationMap map = (IfcRepresentationMap)(ob as GH_IFCRepresentationMap).Value;
-                        new IfcMappedItem(map, lstIds);
+                        tr = new IfcMappedItem(map, lstIds);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Representation Item Type not recognized");
@@ -135,6 +136,8 @@ namespace ZenviNia.GH.IFC
                     site.CompositionType = enumTypeE;
                     // The part's step id is collected first, then its placement id, for setData.
                     lstIds.Add(site.StepId);
+                    if (tr != null)
+                        site.Representation = IfcProductDefinitionShape.CreateFromItem(tr, lstIds);
                     DA.SetData(0, new GH_IFCSpatialStructureElement(site));
                     // Aggregation must happen before placement because the placement looks up the
                     // parent through the aggregation relation.

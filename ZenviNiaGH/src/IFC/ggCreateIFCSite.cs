@@ -199,7 +199,7 @@ namespace ZenviNia.GH.IFC
 					try { et = (ElementCompositionEnum)composition; Enum.TryParse<IfcElementCompositionEnum>(et.ToString(), out ct); }
 					catch (Exception) { }
                     List<int> indices = new List<int>();
-                    IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description };
+                    IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description, CompositionType = ct };
 					indices.Add(site.StepId);
 					if (DA.GetData(0, ref item))
 					{
@@ -294,7 +294,7 @@ namespace ZenviNia.GH.IFC
 					string Description = "";
 					string guidIFC = "";
 					DA.GetData(1, ref Description);
-					double elevation = 0;
+					double elevation = 0, lat = 0, lon = 0;
 					DA.GetData(4, ref elevation);
 					DA.GetData(5, ref guidIFC);
 					GH_IFCProject project = null;
@@ -303,6 +303,10 @@ namespace ZenviNia.GH.IFC
 						List<int> indices = new List<int>();
 						IfcSite site = new IfcSite((IfcProject)belvaFenPriority.Instance.Database.Project, Name) { Guid = getGuid(guidIFC), Description = Description, RefElevation = elevation };
 						indices.Add(site.StepId);
+						if (DA.GetData(2, ref lat))
+							site.RefLatitude = new IfcCompoundPlaneAngleMeasure(lat);
+						if (DA.GetData(3, ref lon))
+							site.RefLongitude = new IfcCompoundPlaneAngleMeasure(lon);
 						// First throws if the project has no aggregation relation; the exception
 						// is reported by the catch below.
 						IfcRelAggregates rel = ((IfcProject)project.Value).mIsDecomposedBy.First();
