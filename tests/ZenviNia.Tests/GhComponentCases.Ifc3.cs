@@ -74,7 +74,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCRoofType", null, typeof(IfcMaterialLayer)),
 			Inputs("ggCreateIFCSectionedSpine", (Func<object>)(() => new object[] { new GH_IFCProfileDef(new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "A", 1, 1)), new GH_IFCProfileDef(new IfcRectangleProfileDef(belvaFenPriority.Instance.Database, "B", 1, 1)) }), new object[] { Plane.WorldXY, new Plane(new Point3d(0, 0, 5), Vector3d.ZAxis) }),
 			Inputs("ggCreateIFCShadingDeviceType", null, null, null, null, "A"),
-			Inputs("ggCreateIFCShape", Tetrahedron(), (Func<object>)Options),
+			Inputs("ggCreateIFCShape", Tetrahedron(), (Func<object>)Options).Then(c => Ifc4MadeAndClearedIn(new ggCreateIFCShape(), db => new object[] { Brep.CreateFromBox(UnitBox()), Options(), new GH_IFCStyledItem(new IfcStyledItem(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, System.Drawing.Color.Red))))) })),
 			Inputs("ggCreateIFCSite", null, null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
 			Inputs("ggCreateIFCSiteSS3_OBSOLETE", null, null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),
 			Inputs("ggCreateIFCSiteSS1_OBSOLETE", null, null, null, null, null, 12.5, 3.0, 7.0).Then(Ifc3SiteLands),

@@ -35,6 +35,24 @@ namespace ZenviNia.Tests
 				return new GH_IFCBuildingElement(new IfcBuildingElementProxy(new IfcSite(db, "S"), null, IfcProductDefinitionShape.CreateFromItem(item, ids)));
 			});
 		}
+		/// <summary>The component solved beside the case with inputs of another database: its result is made there and cleared from there, and the shared database keeps its entity of the same number.</summary>
+		static bool Ifc4MadeAndClearedIn(Grasshopper.Kernel.GH_Component component, Func<DatabaseIfc, object[]> inputs)
+		{
+			DatabaseIfc other = new DatabaseIfc(false, ReleaseVersion.IFC4A1), shared = belvaFenPriority.Instance.Database;
+			BaseClassIfc made = GhHarness.Out(GhHarness.Solve(component, inputs(other)), 0) as BaseClassIfc;
+			BaseClassIfc sameNumber = made == null ? null : shared[made.StepId];
+			component.ClearData();
+			return made != null && made.Database == other && other[made.StepId] == null && shared[made.StepId] == sameNumber;
+		}
+		/// <summary>A style of the shared database given to an item of another database of the same release is copied there.</summary>
+		static bool Ifc4StyleCopiedToTheItemsDatabase()
+		{
+			DatabaseIfc other = new DatabaseIfc(false, belvaFenPriority.Instance.Database.Release);
+			object item = GH_IFCRepresentationItem.makeGoo(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(other, "R", 1, 1), Plane.WorldXY, 1, new List<int>()));
+			return GhHarness.Out(GhHarness.Solve(new ggCreateIFCStyledItem(), item, Ifc4Red(belvaFenPriority.Instance.Database)), 0) is IfcStyledItem s && s.Styles.TrueForAll(x => x.Database == other);
+		}
+		static object Ifc4Site(DatabaseIfc db) { return new GH_IFCSite(new IfcSite(db, "S")); }
+		static object Ifc4Red(DatabaseIfc db) { return new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))); }
 		/// <summary>A connection condition of no particular kind (the model holds none of the schema's kinds).</summary>
 		sealed class Ifc4ConnectionCondition : IfcStructuralConnectionCondition { }
 		static readonly Case[] s_ifc4 = {
@@ -55,8 +73,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCProcessPrecedence", Ifc4Task()),
 			Inputs("ggCreateIFCRelAssignsToProcess", Ifc4Task(), typeof(IfcWall)),
 			Inputs("ggCreateIFCRoadPart", null, null, null, null, null, Ifc4InPlace(db => GH_IFCRepresentationItem.makeGoo(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>()))))
-				.Then(c => GhHarness.Out(c, 0) is IfcProduct p && p.Representation != null),
-			Inputs("ggCreateIFCShape2_OBSOLETE", Brep.CreateFromBox(UnitBox())),
+				.Then(c => GhHarness.Out(c, 0) is IfcProduct p && p.Representation != null && Ifc4MadeAndClearedIn(new ggCreateIFCRoadPart(), db => new object[] { Ifc4Site(db), null, "Part" })),
+			Inputs("ggCreateIFCShape2_OBSOLETE", Brep.CreateFromBox(UnitBox())).Then(c => Ifc4MadeAndClearedIn(new ggCreateIFCShape2_OBSOLETE(), db => new object[] { Brep.CreateFromBox(UnitBox()), null, null, null, null, null, null, null, null, new GH_IFCEntity(new IfcSite(db, "S")) })),
 			Inputs("ggCreateIFCShape_OBSOLETE", Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateIFCSlabStandardCase", typeof(IfcBuildingStorey), null, null, null, Rectangle()),
 			Inputs("ggCreateIFCSlabStandardCaseSS2_OBSOLETE", typeof(IfcBuildingStorey), null, null, null, null, Rectangle()),
@@ -78,7 +96,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCStructuralLoadPlanar", typeof(IfcStructuralLoadCase), null, null, Ifc4InPlace(db => new GH_IFCStructuralSurfaceMember(new IfcStructuralSurfaceMember(new IfcStructuralAnalysisModel(new IfcSite(db, "S"), "M", IfcAnalysisModelTypeEnum.LOADING_3D), IfcStructuralSurfaceMemberTypeEnum.SHELL, 0.2)))),
 			Inputs("ggCreateIFCStructuralPointConnection", typeof(IfcStructuralAnalysisModel), null, null, null, null, null, "0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a02")
 				.Then(c => GhHarness.Out(c, 0) is IfcStructuralPointConnection p && p.Guid == new Guid("0f7a9b6c-2d4e-4f10-8a3b-5c6d7e8f9a02")),
-			Inputs("ggCreateIFCStyledItem", null, Ifc4InPlace(db => new GH_IFCSurfaceStyle(new IfcSurfaceStyle(new IfcSurfaceStyleShading(new IfcColourRgb(db, Color.Red)))))),
+			Inputs("ggCreateIFCStyledItem", null, Ifc4InPlace(Ifc4Red))
+				.Then(c => Ifc4MadeAndClearedIn(new ggCreateIFCStyledItem(), db => new object[] { new GH_IFCBuildingElement(new IfcBuildingElementProxy(new IfcSite(db, "S"), null, IfcProductDefinitionShape.CreateFromItem(new IfcExtrudedAreaSolid(new IfcRectangleProfileDef(db, "R", 1, 1), Plane.WorldXY, 1, new List<int>()), new List<int>()))), Ifc4Red(db) }) && Ifc4StyleCopiedToTheItemsDatabase()),
 			Inputs("ggCreateIFCSurfaceOfRevolution", new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(3, 0, 0), new Point3d(3, 0, 1) }), new Line(Point3d.Origin, new Point3d(0, 0, 5))),
 			Inputs("ggCreateIFCSurfaceStyleRefraction", 1.5, 60.0),
 			Inputs("ggCreateIFCSystemByClassification", null, Ifc4ClassificationReference("IfcDistributionSystem")),

@@ -55,7 +55,8 @@ namespace ZenviNia.Tests
 			Inputs("ggSplitDisjoint", new GH_IFCProject(Ifc5Model("ifc5-disjoint.ifc").Project)),
 			Inputs("ggFindIFCDuplicates", Ifc5Twice(Ifc5Wall("ifc5-duplicates.ifc")), 0.001),
 			Inputs("prireVikElementRemoveOverlaps", new object[] { Ifc5MeshProduct(1) }, 0.001),
-			Inputs("ggCreateIFCShape3_OBSOLETE", Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false),
+			Inputs("ggCreateIFCShape3_OBSOLETE", Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false)
+				.Then(c => Ifc4MadeAndClearedIn(new ggCreateIFCShape3_OBSOLETE(), db => new object[] { Brep.CreateFromBox(UnitBox()), 0.001, null, 0.001, false, false, true, true, null, false, new GH_IFCEntity(new IfcSite(db, "S")) })),
 			Inputs("prireVikCartesianPointList3D", new GH_IFCCartesianPointList3D(new IfcCartesianPointList3D(new DatabaseIfc(ReleaseVersion.IFC4X3_ADD2), new[] { Point3d.Origin, new Point3d(1, 0, 0) }))),
 			Inputs("prireVikComplexProperty", new GH_IFCComplexProperty(Ifc5ComplexProperty())),
 			Inputs("prireVikCompositeCurve", new GH_IFCCompositeCurve(new IfcCompositeCurve(new IfcSegment[] { new IfcCompositeCurveSegment(IfcTransitionCode.CONTINUOUS, true, Ifc5Line()) }))),

@@ -150,9 +150,8 @@ namespace ZenviNia.GH.IFC
                     else
                         site.ObjectPlacement = new IfcLocalPlacement(parent.ObjectPlacement, objectPlacement);
                     lstIds.Add(site.ObjectPlacement.StepId);
-                    // Ids are handed over against the shared database even when a host switched db
-                    // to another one.
-                    setData(belvaFenPriority.Instance.Database, lstIds);
+                    // Ids are handed over against db, the host's database when a host switched it.
+                    setData(db, lstIds);
                 }
             }
             catch (Exception e)

@@ -182,8 +182,8 @@ namespace ZenviNia.GH.IFC
                     items.Add(entity.ObjectPlacement.StepId);
 
                     // The step ids of the entity and its placement are handed to setData against
-                    // the shared model, even when the entity was created in the parent's database.
-                    setData(belvaFenPriority.Instance.Database, items);
+                    // the database the entity was created in.
+                    setData(db, items);
                 }
             }
             catch (Exception ex)
@@ -364,8 +364,8 @@ namespace ZenviNia.GH.IFC
                     else
                         entity.ObjectPlacement = new IfcLocalPlacement(parent.ObjectPlacement, location);
                     items.Add(entity.ObjectPlacement.StepId);
-                    // Both collected step ids are passed to setData with the shared model.
-                    setData(belvaFenPriority.Instance.Database, items);
+                    // Both collected step ids are passed to setData with the element's database.
+                    setData(db, items);
                 }
             }
             catch (Exception ex)

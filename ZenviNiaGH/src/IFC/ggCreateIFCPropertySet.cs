@@ -46,8 +46,8 @@ namespace ZenviNia.GH.IFC
                     DA.GetDataList(3, properties);
                     if (properties.Count == 0)
                     {
-                        // Only this constructor receives the application label. The branch with
-                        // properties builds the set from name and list alone.
+                        // With no property to take a database from, the set is made in the shared
+                        // one. The branch with properties builds it in theirs.
                         IfcPropertySet pset = new IfcPropertySet(belvaFenPriority.Instance.Database, name) { Guid = getGuid(guid), Description = descr };
                         setData(pset);
                         DA.SetData(0, new GH_IFCPropertySet(pset));

@@ -86,12 +86,12 @@ namespace ZenviNia.GH.IFC
                             RhinoObject ro = Rhino.RhinoDoc.ActiveDoc?.Objects.Find(gg.ReferenceID);
                             if (ro != null && ro.Geometry is Extrusion)
                             {
-                                IfcGeometricRepresentationItem ir = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, (Extrusion)ro.Geometry, iO, gg.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem ir = IfcExtrudedAreaSolid.CreateFromExtrusion(db, (Extrusion)ro.Geometry, iO, gg.ReferenceID, ids, mGeneratedObjects);
                                 if (ir != null)
                                 {
                                     ir.mRhinoId = gg.ReferenceID;
                                     DA.SetData(0, new GH_IFCGeometricRepresentationItem(ir));
-                                    setData(belvaFenPriority.Instance.Database, ids);
+                                    setData(db, ids);
                                     // If the extrusion conversion returns null, execution falls
                                     // through to the generic brep and mesh paths below.
                                     return;
@@ -115,7 +115,7 @@ namespace ZenviNia.GH.IFC
                                     // result kept when welding closes it.
                                     if (!m.IsClosed)
                                     {
-                                        NodeOctree octree = new NodeOctree(belvaFenPriority.Instance.Database.Tolerance);
+                                        NodeOctree octree = new NodeOctree(db.Tolerance);
                                         Dictionary<int, int> dict = new Dictionary<int, int>();
                                         Mesh mo = new Mesh();
                                         for (int i = 0; i < m.Vertices.Count; i++)
@@ -161,7 +161,7 @@ namespace ZenviNia.GH.IFC
                                                 if (itfs != null)
                                                 {
                                                     DA.SetData(0, new GH_IFCTessellatedFaceSet(itfs));
-                                                    setData(belvaFenPriority.Instance.Database, ids);
+                                                    setData(db, ids);
                                                     return;
                                                 }
                                             }
@@ -180,18 +180,18 @@ namespace ZenviNia.GH.IFC
                                         if (itfs != null)
                                         {
                                             DA.SetData(0, new GH_IFCTessellatedFaceSet(itfs));
-                                            setData(belvaFenPriority.Instance.Database, ids);
+                                            setData(db, ids);
                                             return;
                                         }
                                     }
                                     // A closed mesh becomes a faceted brep when the release is
                                     // IFC2x3 or earlier, or when building the tessellated face set
                                     // returns null.
-                                    IfcFacetedBrep ifb = new IfcFacetedBrep(belvaFenPriority.Instance.Database, closed, iO);
+                                    IfcFacetedBrep ifb = new IfcFacetedBrep(db, closed, iO);
                                     ifb.mRhinoId = gg.ReferenceID;
                                     mGeneratedObjects.Add(ifb);
                                     DA.SetData(0, new GH_IFCFacetedBrep(ifb));
-                                    setData(belvaFenPriority.Instance.Database, ids);
+                                    setData(db, ids);
                                 }
                                 else this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Geometry: " + (gg.ReferenceID != Guid.Empty ? " " + gg.ReferenceID.ToString() : "") + " not recognized");
                                 return;
@@ -274,10 +274,10 @@ namespace ZenviNia.GH.IFC
                             // faces; a duplicate is converted so the input brep is untouched.
                             Brep b = brep.DuplicateBrep();
                             BoundingBox bBox = b.GetBoundingBox(false);
-                            IfcGeometricRepresentationItem geom = IfcSolidModel.ConvertBrep(belvaFenPriority.Instance.Database, b, iO, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem geom = IfcSolidModel.ConvertBrep(db, b, iO, ids, mGeneratedObjects);
                             geom.mRhinoId = gg.ReferenceID;
                             DA.SetData(0, new GH_IFCGeometricRepresentationItem(geom));
-                            setData(belvaFenPriority.Instance.Database, ids);
+                            setData(db, ids);
                             return;
                         }
                         catch (Exception e)

@@ -48,9 +48,8 @@ namespace ZenviNia.GH.IFC
 
             DatabaseIfc db = belvaFenPriority.Instance.Database;
             GH_IFCEntity hostEntity = null;
-            // A connected host entity switches db to that entity's database. Several later calls
-            // still pass belvaFenPriority.Instance.Database, so in those branches the result is
-            // built in the global database, not db.
+            // A connected host entity switches db to that entity's database, where the result is
+            // built.
             if (DA.GetData(9, ref hostEntity))
                 db = hostEntity.Value.Database;
 
@@ -82,7 +81,7 @@ namespace ZenviNia.GH.IFC
                     targetDepth = double.NaN;
                 if (DA.GetData(0, ref goo) && goo.IsValid)
                 {
-                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, belvaFenPriority.Instance.Database) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
+                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(design, null, db) { Tolerance = tol, ExtrusionFaceBased = engineering, DetectVoidingFeatures = voidPerimeters, MergeMeshCoPlanarFaces = mergeFaces, DetectExtrusions = extrusions, ShortLineLength = shortLine, TargetExtrusionDepth = targetDepth };
                     List<int> ids = new List<int>();
                     // Referenced Rhino extrusions are tried first through
                     // IfcExtrudedAreaSolid.convert, with fresh options built from design only. The
@@ -96,12 +95,12 @@ namespace ZenviNia.GH.IFC
                             Extrusion extrusion = ro.Geometry as Extrusion;
                             if(extrusion!=null)
                             {
-                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, belvaFenPriority.Instance.Database), goo.ReferenceID, ids, mGeneratedObjects);
+                                IfcGeometricRepresentationItem gri = IfcExtrudedAreaSolid.CreateFromExtrusion(db, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(design, db), goo.ReferenceID, ids, mGeneratedObjects);
                                 if(gri!=null)
                                 {
                                     gri.mRhinoId = goo.ReferenceID;
                                     DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
-                                    setData(belvaFenPriority.Instance.Database, ids);
+                                    setData(db, ids);
                                     return;
                                 }
                             }
@@ -149,10 +148,10 @@ namespace ZenviNia.GH.IFC
                             BoundingBox bb = brep2.GetBoundingBox(false);
                             // The result is dereferenced with no null check. A null return ends up
                             // as an exception caught below and reported as an error message.
-                            IfcGeometricRepresentationItem gri = IfcSolidModel.ConvertBrepWithGuid(belvaFenPriority.Instance.Database, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
+                            IfcGeometricRepresentationItem gri = IfcSolidModel.ConvertBrepWithGuid(db, brep2, options, goo.ReferenceID, ids, mGeneratedObjects);
                             gri.mRhinoId = goo.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(gri));
-                            setData(belvaFenPriority.Instance.Database, ids);
+                            setData(db, ids);
                         }
                         else
                         {
@@ -164,7 +163,7 @@ namespace ZenviNia.GH.IFC
                                 // Meshes that come out closed then continue as faceted Breps.
                                 if (!mesh.IsClosed)
                                 {
-                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(belvaFenPriority.Instance.Database.Tolerance);
+                                    Geometry.NodeOctree octree = new Geometry.NodeOctree(db.Tolerance);
                                     Dictionary<int, int> map = new Dictionary<int, int>();
                                     Mesh welded = new Mesh();
                                     for (int a = 0; a < mesh.Vertices.Count; a++)
@@ -212,7 +211,7 @@ namespace ZenviNia.GH.IFC
                                             if (tfc != null)
                                             {
                                                 DA.SetData(0, new GH_IFCTessellatedFaceSet(tfc));
-                                                setData(belvaFenPriority.Instance.Database, ids);
+                                                setData(db, ids);
                                                 return;
                                             }
                                         }
@@ -226,10 +225,10 @@ namespace ZenviNia.GH.IFC
                                 // Closed meshes, whether welded or already closed, are duplicated
                                 // before the faceted Brep is built from them.
                                 Mesh mesh2 = mesh.DuplicateMesh();
-                                IfcFacetedBrep brp = new IfcFacetedBrep(belvaFenPriority.Instance.Database, mesh2, options) { mRhinoId = goo.ReferenceID };
+                                IfcFacetedBrep brp = new IfcFacetedBrep(db, mesh2, options) { mRhinoId = goo.ReferenceID };
                                 mGeneratedObjects.Add(brp);
                                 DA.SetData(0, new GH_IFCFacetedBrep(brp));
-                                setData(belvaFenPriority.Instance.Database, ids);
+                                setData(db, ids);
                             }
                             else
                                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Unsupported geometry provided to Create IFCShape" + (goo.ReferenceID != Guid.Empty ? "(Rhino Id: " + goo.ReferenceID.ToString() : "") + ". Did you want to created a Reference?");

@@ -54,9 +54,9 @@ namespace ZenviNia.GH.IFC
                 foreach (IfcStyleAssignmentSelect a in styles.Where(x => x != null).Select(x => x.IfcStyleAssignment))
                 {
                     IfcStyleAssignmentSelect assign = a;
-                    // Styles from a database of a different schema version are duplicated into the
-                    // target's database before assignment.
-                    if (a.Database.mRelease != bc.Database.mRelease)
+                    // Styles from another database are duplicated into the target's database before
+                    // assignment.
+                    if (a.Database.DatabaseId != bc.Database.DatabaseId)
                         assign = bc.Database.Factory.Duplicate<IfcStyleAssignmentSelect>(a);
                     assignments.Add(assign);
                 }
@@ -102,7 +102,7 @@ namespace ZenviNia.GH.IFC
                     {
                         isi.Name = name;
                         DA.SetData(0, new GH_IFCStyledItem(isi));
-                        setData(belvaFenPriority.Instance.Database, usedIds);
+                        setData(product.Database, usedIds);
                     }
                     return;
                 }

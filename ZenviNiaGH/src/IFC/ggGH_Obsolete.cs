@@ -130,8 +130,8 @@ namespace ZenviNia.GH.IFC
             IGH_GeometricGoo geom = null;
             DatabaseIfc db = belvaFenPriority.Instance.Database;
             GH_IFCEntity gh = null;
-            // A supplied IFC entity redirects which database's tolerance and release steer the
-            // conversion.
+            // A supplied IFC entity redirects the conversion into its database, whose tolerance
+            // and release steer it.
             if (DA.GetData(10, ref gh))
                 db = gh.Value.Database;
             double curveMaxDistBetweenArcAndSegment = 0;
@@ -157,7 +157,7 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(9, ref generateAdvancedBreps);
                 if (DA.GetData(0, ref geom) && geom.IsValid)
                 {
-                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, null, belvaFenPriority.Instance.Database) { Tolerance = minimumEdgeLength, ExtrusionFaceBased = faceBasedExtrusions, DetectVoidingFeatures = voidingFeatures, MergeMeshCoPlanarFaces = mergeMesh, DetectExtrusions = detectExtrusions, ShortLineLength = size, TargetExtrusionDepth = extrusionDepth, GenerateAdvancedBreps = generateAdvancedBreps };
+                    IfcRepresentationItem.GeometryToIfcOptions options = new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, null, db) { Tolerance = minimumEdgeLength, ExtrusionFaceBased = faceBasedExtrusions, DetectVoidingFeatures = voidingFeatures, MergeMeshCoPlanarFaces = mergeMesh, DetectExtrusions = detectExtrusions, ShortLineLength = size, TargetExtrusionDepth = extrusionDepth, GenerateAdvancedBreps = generateAdvancedBreps };
                     List<int> colourInts = new List<int>();
                     // Extrusion shortcut. It only applies to geometry that references an object in
                     // the active document whose stored geometry is an Rhino Extrusion. If no solid
@@ -169,12 +169,12 @@ namespace ZenviNia.GH.IFC
                         {
                             if (ro.Geometry is Extrusion extrusion)
                             {
-                                IfcGeometricRepresentationItem solid = IfcExtrudedAreaSolid.CreateFromExtrusion(belvaFenPriority.Instance.Database, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, belvaFenPriority.Instance.Database), geom.ReferenceID, colourInts, mGeneratedObjects);
+                                IfcGeometricRepresentationItem solid = IfcExtrudedAreaSolid.CreateFromExtrusion(db, extrusion, new IfcRepresentationItem.GeometryToIfcOptions(curveMaxDistBetweenArcAndSegment, db), geom.ReferenceID, colourInts, mGeneratedObjects);
                                 if (solid != null)
                                 {
                                     solid.mRhinoId = geom.ReferenceID;
                                     DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(solid));
-                                    setData(belvaFenPriority.Instance.Database, colourInts);
+                                    setData(db, colourInts);
                                     return;
                                 }
                             }
@@ -265,10 +265,10 @@ namespace ZenviNia.GH.IFC
                             // geometry held by the input parameter.
                             Brep finalBrep = brep.DuplicateBrep();
                             finalBrep.GetBoundingBox(false);
-                            IfcGeometricRepresentationItem solid = IfcSolidModel.ConvertBrep(belvaFenPriority.Instance.Database, finalBrep, options, colourInts, mGeneratedObjects);
+                            IfcGeometricRepresentationItem solid = IfcSolidModel.ConvertBrep(db, finalBrep, options, colourInts, mGeneratedObjects);
                             solid.mRhinoId = geom.ReferenceID;
                             DA.SetData(0, GH_IFCGeometricRepresentationItem.makeGoo(solid));
-                            setData(belvaFenPriority.Instance.Database, colourInts);
+                            setData(db, colourInts);
                         }
                     }
                     else if (((IGH_Goo)geom).CastTo<Mesh>(out Mesh m))
@@ -279,7 +279,7 @@ namespace ZenviNia.GH.IFC
                         {
                                 // Points within the database tolerance are treated as the same
                                 // vertex by the octree lookup.
-                                NodeOctree nree = new NodeOctree(belvaFenPriority.Instance.Database.Tolerance);
+                                NodeOctree nree = new NodeOctree(db.Tolerance);
                                 // Maps each original vertex index to its welded index. For
                                 // example, vertices 3 and 7 lying within tolerance both map to the
                                 // single welded vertex they share.
@@ -326,7 +326,7 @@ namespace ZenviNia.GH.IFC
                                         if (fs != null)
                                         {
                                             DA.SetData(0, new GH_IFCTessellatedFaceSet(fs));
-                                            setData(belvaFenPriority.Instance.Database, colourInts);
+                                            setData(db, colourInts);
                                             return;
                                         }
                                     }
@@ -340,10 +340,10 @@ namespace ZenviNia.GH.IFC
                         // Closed meshes, whether originally closed or closed by welding, become a
                         // faceted Brep built from a copy of the mesh.
                         Mesh mesh = m.DuplicateMesh();
-                        IfcFacetedBrep rep = new IfcFacetedBrep(belvaFenPriority.Instance.Database, mesh, options) { mRhinoId = geom.ReferenceID };
+                        IfcFacetedBrep rep = new IfcFacetedBrep(db, mesh, options) { mRhinoId = geom.ReferenceID };
                         mGeneratedObjects.Add(rep);
                         DA.SetData(0, new GH_IFCFacetedBrep(rep));
-                        setData(belvaFenPriority.Instance.Database, colourInts);
+                        setData(db, colourInts);
                     }
                     else
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Item has not been recognised at GeometryBase " + (geom.ReferenceID != Guid.Empty ? "Id " + geom.ReferenceID.ToString() : "") + " - only Brep, Mesh or Extrusion can be converted to geometry");

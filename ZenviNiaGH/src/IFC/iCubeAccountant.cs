@@ -163,7 +163,7 @@ namespace ZenviNia.GH.IFC
                     else
                         element.ObjectPlacement = new IfcLocalPlacement(prnt.ObjectPlacement, lcs);
                     ids.Add(element.ObjectPlacement.StepId);
-					setData(belvaFenPriority.Instance.Database, ids);
+					setData(db, ids);
 				}
 			}
 			catch (Exception ex)
