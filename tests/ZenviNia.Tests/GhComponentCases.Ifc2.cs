@@ -73,7 +73,6 @@ namespace ZenviNia.Tests
 				&& Ifc4MadeAndClearedIn(new ggCreateIFCFacilityPart_OBSOLETE(), db => new object[] { null, null, null, null, null, null, null, null, Ifc4Site(db) })),
 			Inputs("ggCreateIFCRailwayPart", null, "Track", "Part", "Track part", "Main track", typeof(IfcExtrudedAreaSolid), "3f2504e0-4f89-11d3-9a0c-0305e82c3301").Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement p && p.ObjectType == "Track" && p.Name == "Part" && p.LongName == "Track part" && p.Description == "Main track" && p.Guid == new Guid("3f2504e0-4f89-11d3-9a0c-0305e82c3301") && p.Representation != null
 				&& Ifc4MadeAndClearedIn(new ggCreateIFCRailwayPart(), db => new object[] { Ifc4Site(db) })),
-			Inputs("ggCreateIFCBridgePart").Then(c => Ifc4MadeAndClearedIn(new ggCreateIFCBridgePart(), db => new object[] { Ifc4Site(db) })),
 			Inputs("ggCreateIFCFootingType", null, typeof(IfcRepresentationMap), null, "Footing", "Pad footing", "Pad").Then(c => GhHarness.Out(c, 0) is IfcFootingType t && t.Name == "Footing" && t.Description == "Pad footing"),
 			Inputs("ggCreateIFCOpening", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuilding)).Then(c => (GhHarness.Out(c, 0) as IfcOpeningElement)?.Representation != null),
 			Inputs("ggCreateIFCDoor", typeof(IfcExtrudedAreaSolid), "Front door", typeof(IfcBuildingStorey)).Then(c => Ifc2Labels(c, 1, "Door Name", "Location") && GhHarness.Out(c, 0) is IfcDoor d && d.Name == "Front door"),

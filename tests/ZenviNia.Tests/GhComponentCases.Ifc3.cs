@@ -94,7 +94,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCRoad", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCRailway", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
 			Inputs("ggCreateIFCTunnel", null, null, null, null, null, typeof(IfcExtrudedAreaSolid)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
-			Inputs("ggCreateIFCBridgePart", null, null, null, null, null, new ResultOf("ggCreateIFCBoundingBox")).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation"))),
+			Inputs("ggCreateIFCBridgePart", null, null, null, null, null, new ResultOf("ggCreateIFCBoundingBox")).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "Representation")) && Ifc4MadeAndClearedIn(new ggCreateIFCBridgePart(), db => new object[] { Ifc4Site(db) })),
 			Inputs("ggCreateIFCSimplePropertyTemplate", null, null, null, null, null, null, Ifc4InPlace(db => new GH_IFCEntity(new IfcPropertyEnumeration(db, "Colours", new IfcValue[] { new IfcLabel("Red") })))).Then(c => GhHarness.Out(c, 0) is IfcSimplePropertyTemplate t && t.Enumerators != null && Equals(t.Enumerators, Ifc3In(c, "Enumerators"))),
 			Inputs("ggCreateSurfaceMembParameters", null, typeof(IfcBoundaryNodeCondition)).Then(c => GhHarness.Out(c, 0) is StructuralSurfaceMemberParams p && p.Edges.Count == 1 && Equals(p.Edges[0].BoundaryCondition, Ifc3In(c, "BoundaryCondition"))),
 			Inputs("ggCreateIFCSanitaryTerminalElement", typeof(IfcExtrudedAreaSolid), null, typeof(IfcBuildingStorey)).Then(c => Ifc3Shapes(GhHarness.Out(c, 0), Ifc3In(c, "IFCRepresentationItem"))),

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using Rhino.Geometry;
 using ZenviNia.GH;
@@ -114,7 +115,8 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCWorkPlan", typeof(IfcProject)),
 			Inputs("ggCreateIFCWorkSchedule", typeof(IfcProject), null, null, null, null, null, null, null, null, new DateTime(2024, 1, 2)),
 			Inputs("ggCreateIfcTransitionCurveSegment2D_OBSOLETE", null, null, null, null, null, null, (int)IfcTransitionCurveType.CLOTHOIDCURVE),
-			Inputs("ggDeleteIFCProduct", Ifc4Plates(), false).Then(c => Ifc3In(c, "IFC") is IfcProduct p && p.Database[p.StepId] == p),
+			Inputs("ggDeleteIFCProduct", Ifc4Plates(), false).Then(c => Ifc3In(c, "IFC") is IfcProduct p && p.Database[p.StepId] == p
+				&& GhHarness.Errors(GhHarness.Solve(new ggDeleteIFCProduct(), c.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), true)).Length == 0 && p.Database[p.StepId] == p && p.OwnerHistory.ChangeAction == IfcChangeActionEnum.DELETED),
 			Inputs("ggDetectPlates", Ifc4Plates()),
 			Inputs("ggDimensionStyle", "Default"),
 			Inputs("ggDispatchElementsToModels", typeof(IfcBuildingStorey), new GH_IFCDelegate<IfcElement, string>("class", e => e.StepClassName), new GH_IFCDelegate<IfcElement, bool>("all", e => true)),
