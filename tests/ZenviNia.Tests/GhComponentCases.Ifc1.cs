@@ -169,6 +169,8 @@ namespace ZenviNia.Tests
 			Inputs("prireVikSetByName", new object[] { new object[] { typeof(IfcWall), new ResultOf("ggCreateIFCBeam") } }),
 			Inputs("prireVikTransitionCurveSegment2D_OBSOLETE", new GH_IFCTransitionCurveSegment2D(new IfcTransitionCurveSegment2D(new IfcCartesianPoint(s_ifc1Alignment, 0, 0), 0, 50, double.PositiveInfinity, 200, true, true, IfcTransitionCurveType.CLOTHOIDCURVE))),
 			Inputs("prireVikTranslateProject", Ifc1File("translate.ifc"), Ifc1TempPath("translated.ifc"), new Point3d(10, 0, 0)),
+			Inputs("prireVikSpaceBoundary", (Func<object>)(() => { IfcSite site = new IfcSite(s_ifc1Openings, "Bounded"); return new GH_IFCRelSpaceBoundary(new IfcRelSpaceBoundary(new IfcSpace(site, "Room"), new IfcWall(site, null, new LineCurve(Point3d.Origin, new Point3d(6, 0, 0)), 0.2, 3, false, null, new List<int>()), IfcPhysicalOrVirtualEnum.PHYSICAL, IfcInternalOrExternalEnum.INTERNAL)); }))
+				.Then(c => GhHarness.Out(c, 3) is IfcSpace && GhHarness.Out(c, 4) is IfcWall),
 		};
 	}
 }

@@ -19,6 +19,13 @@ namespace ZenviNia.Tests
 		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
 		/// <summary>The angle tolerance given in degrees, as the input's description asks, reaches the options in radians.</summary>
 		static bool Ifc6AngleInDegrees(GH_Component c) { return GhHarness.Out(c, 0) is IfcRepresentationItem.GeometryToIfcOptions o && Math.Abs(o.AngleTolerance - 2 * Math.PI / 180) < 1e-12; }
+		/// <summary>The reader solved again on a file that holds no project or library (not merged) ends without an error.</summary>
+		static bool Ifc6ReadsAFileWithoutContext(GH_Component reader)
+		{
+			string path = TestModel.PathOf("no-context.ifc");
+			System.IO.File.WriteAllText(path, "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION(('ViewDefinition [NotAssigned]'),'2;1');\nFILE_NAME('no-context.ifc','2026-12-13T00:00:00',(''),(''),'','','');\nFILE_SCHEMA(('IFC4'));\nENDSEC;\nDATA;\n#1= IFCCARTESIANPOINT((0.,0.,0.));\nENDSEC;\nEND-ISO-10303-21;\n");
+			return GhHarness.Errors(GhHarness.Solve(reader, path, false)).Length == 0;
+		}
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			// a constituent as the reading components give it (converted from the model)
@@ -37,9 +44,9 @@ namespace ZenviNia.Tests
 			Inputs("prireVikExternalReferenceRelationship", null, null, typeof(IfcExternalReference), typeof(IfcMaterial)),
 			Inputs("prireVikParseJSON", "{\"type\":\"IfcMaterial\",\"Name\":\"Steel\"}"),
 			Inputs("prireVikReadFile", TestModel.Write("component.ifc")),
-			Inputs("prireVikReadFile_OBSOLETE", TestModel.Write("component-obsolete.ifc")),
-			Inputs("prireVikReadFileSS2_OBSOLETE", TestModel.Write("component-ss2.ifc")),
-			Inputs("prireVikReadFileSS3_OBSOLETE", TestModel.Write("component-ss3.ifc")),
+			Inputs("prireVikReadFile_OBSOLETE", TestModel.Write("component-obsolete.ifc")).Then(c => Ifc6ReadsAFileWithoutContext(new prireVikReadFile_OBSOLETE())),
+			Inputs("prireVikReadFileSS2_OBSOLETE", TestModel.Write("component-ss2.ifc")).Then(c => Ifc6ReadsAFileWithoutContext(new prireVikReadFileSS2_OBSOLETE())),
+			Inputs("prireVikReadFileSS3_OBSOLETE", TestModel.Write("component-ss3.ifc")).Then(c => Ifc6ReadsAFileWithoutContext(new prireVikReadFileSS3_OBSOLETE())),
 			Inputs("prireVikChangeRelease", TestModel.Write("release.ifc"), (int)ReleaseVersion.IFC4X3_RC2).Then(c => (GhHarness.Out(c, 0) as IfcProject)?.Database.Release == ReleaseVersion.IFC4X3),
 			Inputs("prireVikChangeRelease_OBSOLETE", TestModel.Write("release-obsolete.ifc")),
 			Inputs("prireVikToJSON", typeof(IfcMaterial)),

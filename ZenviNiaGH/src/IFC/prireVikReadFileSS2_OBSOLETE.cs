@@ -156,9 +156,8 @@ namespace ZenviNia.GH.IFC
                 foreach (IfcMaterial matl in context.Database.OfType<IfcMaterial>())
                     materials.Add(new GH_IFCMaterial(matl));
             DA.SetDataList(1, materials);
-            // This reads db.Context without the null check used for materials, so it depends on
-            // the file yielding a context.
-            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
+            if (db.Context != null)
+                DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
         }
         public override Guid ComponentGuid
         {

@@ -148,9 +148,8 @@ namespace ZenviNia.GH.IFC
                 }
             }
             DA.SetDataList(1, ifcMaterials);
-            // Uses dBase.Context directly, without the null check applied to the materials loop
-            // above.
-            DA.SetDataList(2, dBase.Context.DeclaredTypes().ConvertAll(x => GH_IFCTypeObject.Convert(x)));
+            if (dBase.Context != null)
+                DA.SetDataList(2, dBase.Context.DeclaredTypes().ConvertAll(x => GH_IFCTypeObject.Convert(x)));
             DA.SetDataList(3, presentationLayer);
         }
         public override Guid ComponentGuid { get { return new Guid("fbac6e54-73ba-4440-8ef5-c07c66ae2814"); } }

@@ -141,9 +141,8 @@ namespace ZenviNia.GH.IFC
                 foreach (IfcMaterial matl in context.Database.OfType<IfcMaterial>())
                     materials.Add(new GH_IFCMaterial(matl));
             DA.SetDataList(1, materials);
-            // This relies on db.Context being non-null; the materials block above guards against
-            // null but this line does not.
-            DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
+            if (db.Context != null)
+                DA.SetDataList(2, db.Context.DeclaredTypes().ConvertAll((a) => GH_IFCTypeObject.Convert(a)));
         }
         public override Guid ComponentGuid
         {
