@@ -19,6 +19,12 @@ namespace ZenviNia.Tests
 		static IfcPolygonalFaceSet Ifc6FaceSet() { return new IfcPolygonalFaceSet(new IfcCartesianPointList3D(Ifc6Db, new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0), new Point3d(0, 0, 1) }), new[] { new IfcIndexedPolygonalFace(Ifc6Db, 1, 3, 2), new IfcIndexedPolygonalFace(Ifc6Db, 1, 2, 4), new IfcIndexedPolygonalFace(Ifc6Db, 1, 4, 3), new IfcIndexedPolygonalFace(Ifc6Db, 2, 3, 4) }); }
 		/// <summary>The angle tolerance given in degrees, as the input's description asks, reaches the options in radians.</summary>
 		static bool Ifc6AngleInDegrees(GH_Component c) { return GhHarness.Out(c, 0) is IfcRepresentationItem.GeometryToIfcOptions o && Math.Abs(o.AngleTolerance - 2 * Math.PI / 180) < 1e-12; }
+		/// <summary>Each quantity read in the unit attached to it (millimetres chosen) is the value given in model units: area, two lengths, volume.</summary>
+		static bool Ifc6QuantitiesInTheirUnits(GH_Component c)
+		{
+			double s = ZenviNia.SolviFen.GGRhino.mScaleFromCAD;
+			return GhHarness.Out(c, 0) is IfcPropertySet set && set.HasProperties.Values.Cast<IfcPropertySingleValue>().Zip(new[] { 10 * s * s, 4 * s, 2.5 * s, 25 * s * s * s }, (p, given) => Math.Abs(((IfcMeasureValueBase)p.NominalValue).Measure * ((IfcNamedUnit)p.Unit).SIFactor() - given) < 1e-9 * given).Count(x => x) == 4;
+		}
 		static readonly Case[] s_ifc6 = {
 			Inputs("ggCreateIFCDoorWindowMaterialConstituentSet", typeof(IfcMaterial)),
 			// a constituent as the reading components give it (converted from the model)
@@ -27,8 +33,10 @@ namespace ZenviNia.Tests
 			Inputs("ggGeometryConvertOptions3_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
 			Inputs("ggGeometryConvertOptions4_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
 			Inputs("ggGeometryConvertOptions5_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
-			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15),
-			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, null, typeof(IfcProduct)),
+			// the stresses in kPa (the default unit), the ultimate one stored as a pressure in Pa as the yield one is
+			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15)
+				.Then(c => GhHarness.Out(c, 0) is IfcPropertySet s && ((IfcPropertySingleValue)s.HasProperties["YieldStress"]).NominalValue is IfcPressureMeasure yield && yield.Measure == 355000 && ((IfcPropertySingleValue)s.HasProperties["UltimateStress"]).NominalValue is IfcPressureMeasure ultimate && ultimate.Measure == 490000),
+			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, (int)Units.Length.mm, typeof(IfcProduct)).Then(Ifc6QuantitiesInTheirUnits),
 			Inputs("ggCreateIFCStructuralLoadLinear", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralCurveMember), new Vector3d(0, 0, -5)),
 			Inputs("ggCreateIFCStructuralLoadPoint", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralPointConnection), new Vector3d(0, 0, -5)),
 			Inputs("ggDelta", typeof(IfcProject), (Func<object>)(() => new GH_IFCProject(new DatabaseIfc(TestModel.Write("delta.ifc")).Context as IfcProject))),

@@ -76,7 +76,9 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateBoundaryNodeConditionSS", "Fixed"),
 			Inputs("ggCreateEndRelease", "Pinned"),
 			Inputs("ggCreateCurveAnalytic", new ResultOf("ggCreateRevitColumn")),
-			Inputs("ggCreateCurveAnalytic_OBSOLETE", new ResultOf("ggCreateRevitColumn")),
+			// two members whose ends lie 0.05 apart share the connection there within the tolerance given (0.1)
+			Inputs("ggCreateCurveAnalytic_OBSOLETE", new ResultOf("ggCreateRevitColumn"), null, null, null, null, null, null, 0.1, new object[] { new LineCurve(Point3d.Origin, new Point3d(5, 0, 0)), new LineCurve(new Point3d(5.05, 0, 0), new Point3d(10, 0, 0)) })
+				.Then(c => c.Params.Output[0].VolatileData.AllData(true).Cast<object>().Select(g => ((IfcProduct)Value(g)).Representation.Representations[0].Items[0] as IfcEdge).ToArray() is IfcEdge[] edges && edges.Length == 2 && edges[0].EdgeEnd == edges[1].EdgeStart),
 			Inputs("ggSpecificBake", typeof(IfcWall), TempFile("specific.ifc"), true),
 			Inputs("ggStreamBake", TempFile("stream.ifc"), true),
 			Inputs("ggDuplicateBake", typeof(IfcProject), TempFile("duplicate.ifc"), true),

@@ -202,10 +202,16 @@ namespace ZenviNia.GH.IFC {
                     Units.Length unit = (Units.Length)unitIndex;
                     if (unit != Units.Length.m) {
                         if (unit == Units.Length.mm) {
+                            lengthFactor = 0.001;
+                            areaFactor = 1E-06;
+                            volumeFactor = 1E-09;
                             lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                             areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                             volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.MILLI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                         } else if (unit == Units.Length.cm) {
+                            lengthFactor = 0.01;
+                            areaFactor = 0.0001;
+                            volumeFactor = 1E-06;
                             lengthUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.LENGTHUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                             areaUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.AREAUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
                             volumeUnit = new ZenviNia.Ifc.IfcSIUnit(belvaFenPriority.Instance.Database, ZenviNia.Ifc.IfcUnitEnum.VOLUMEUNIT, ZenviNia.Ifc.IfcSIPrefix.CENTI, ZenviNia.Ifc.IfcSIUnitName.METRE);
@@ -259,8 +265,8 @@ namespace ZenviNia.GH.IFC {
                 // Area scales with the square of the model scale. With a scale of 0.001 and inches
                 // chosen, 1,000,000 model units become 1 m², then 1 / 0.000645, about 1550 in².
                 areaFactor = ZenviNia.SolviFen.GGRhino.mScaleFromCAD * ZenviNia.SolviFen.GGRhino.mScaleFromCAD / areaFactor;
-                // Volume scales with the cube of the model scale. When the unit is metres or a
-                // metric prefix, the factor stays 1.0, so only the model scale applies.
+                // Volume scales with the cube of the model scale. When the unit is metres, the
+                // factor stays 1.0, so only the model scale applies.
                 volumeFactor = ZenviNia.SolviFen.GGRhino.mScaleFromCAD * ZenviNia.SolviFen.GGRhino.mScaleFromCAD * ZenviNia.SolviFen.GGRhino.mScaleFromCAD / volumeFactor;
                 GH_IFCRoot root = new GH_IFCRoot();
                 // Returning here comes after the unit entities have been created, so a missing

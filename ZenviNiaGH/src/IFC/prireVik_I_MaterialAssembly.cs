@@ -153,7 +153,7 @@ namespace ZenviNia.GH.IFC
             if (ghYield != null)
                 list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "YieldStress", new IfcPressureMeasure(ghYield.Value * f), steplist));
             if (ghUltimate != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UltimateStress", new IfcPositiveRatioMeasure(ghUltimate.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UltimateStress", new IfcPressureMeasure(ghUltimate.Value * f), steplist));
             if (ghStrain != null)
                 list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "UltimateStrain", new IfcNormalisedRatioMeasure(ghStrain.Value), steplist));
             // If no numeric input is supplied, no property set is built and the output stays

@@ -140,18 +140,18 @@ The entity is a sub-type of a physical or virtual IfcMember. As a structural ana
                         }
                     }
                 }
-                // Named area but read from the Tolerance input, so the model tolerance is what
-                // arrives in the Area attribute.
-                double area = 0;
+                // The model tolerance from the Tolerance input; ends of members within it share a
+                // connection.
+                double tol = 0;
                 int matId = 1, iUpdate = 1, it = 1;
 
                 // Outputs are read without checking success; each keeps its initial value of 1, or
                 // 0 for the tolerance, if reading fails.
-                DA.GetData(4, ref iUpdate); DA.GetData(5, ref matId); DA.GetData(6, ref it);  DA.GetData(7, ref area);
+                DA.GetData(4, ref iUpdate); DA.GetData(5, ref matId); DA.GetData(6, ref it);  DA.GetData(7, ref tol);
                 IfcElement element = ghElementI.Value as IfcElement;
 
                 List<int> warnings = new List<int>();
-                IfcStructuralCurveMember.AnalyticalAttributes attributes = new IfcStructuralCurveMember.AnalyticalAttributes(){ PredefinedType = type, Area = area, MaterialId = matId, TypeId = it, Start = start, End = end };
+                IfcStructuralCurveMember.AnalyticalAttributes attributes = new IfcStructuralCurveMember.AnalyticalAttributes(){ PredefinedType = type, Tolerance = tol, MaterialId = matId, TypeId = it, Start = start, End = end };
                 List<IfcStructuralCurveMember> members = element.CreateStructuralCurveMembers(attributes, iUpdate, points, curves, new IfcRepresentationItem.GeometryGenerateOptions(element.Database), null, warnings);
                 setData(belvaFenPriority.Instance.Database, warnings);
                 // A null or empty result leaves the output unset instead of emitting an empty

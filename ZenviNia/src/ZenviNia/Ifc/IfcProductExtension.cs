@@ -1445,7 +1445,7 @@ namespace ZenviNia.Ifc
 		/// </summary>
 		internal List<IfcStructuralCurveMember> CreateStructuralCurveMembers(IfcStructuralCurveMember.AnalyticalAttributes attributes, int update, List<Point3d> points, List<Curve> curves, IfcRepresentationItem.GeometryGenerateOptions options, IfcProduct.GeometryCache cache, List<int> ids)
 		{
-			IfcStructuralCurveMember.GenerateParameters parameters = new IfcStructuralCurveMember.GenerateParameters() { CurveType = attributes.PredefinedType, StartAttributes = attributes.Start, EndAttributes = attributes.End };
+			IfcStructuralCurveMember.GenerateParameters parameters = new IfcStructuralCurveMember.GenerateParameters() { CurveType = attributes.PredefinedType, Tolerance = attributes.Tolerance, StartAttributes = attributes.Start, EndAttributes = attributes.End };
 			return GenerateStructuralCurveMembers(parameters, 1, points, curves, options, cache, ids);
 		}
 		/// <summary>

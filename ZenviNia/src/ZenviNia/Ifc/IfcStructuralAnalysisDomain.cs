@@ -300,13 +300,14 @@ namespace ZenviNia.Ifc
 			public ExtremityAttributes StartAttributes = null, EndAttributes = null;
 		}
 		/// <summary>
-		/// The attributes of the analytical member of a Revit element: its type, area, the Revit
-		/// ids of its material and type, and its start and end attributes.
+		/// The attributes of the analytical member of a Revit element: its type, the tolerance within
+		/// which member ends share a connection, the Revit ids of its material and type, and its start
+		/// and end attributes.
 		/// </summary>
 		public class AnalyticalAttributes
 		{
 			public IfcStructuralCurveMemberTypeEnum PredefinedType = IfcStructuralCurveMemberTypeEnum.NOTDEFINED;
-			public double Area = 0;
+			public double Tolerance = 0;
 			public int MaterialId = 0, TypeId = 0;
 			public ExtremityAttributes Start = null, End = null;
 		}
