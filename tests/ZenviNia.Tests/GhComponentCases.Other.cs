@@ -35,6 +35,20 @@ namespace ZenviNia.Tests
 		{
 			return Labelled(c.Params.Input, label) is ElementAttributes && GhHarness.Out(c, 0) is IfcElement element && element.HasAssignments.OfType<IfcRelAssignsToGroup>().Any();
 		}
+		/// <summary>Whether the type made carries the common property set named, with IsExternal false as its Is External input is given.</summary>
+		static bool NotExternal(Grasshopper.Kernel.GH_Component c, string pset)
+		{
+			return GhHarness.Out(c, 0) is IfcTypeObject type && type.FindPropertySet(pset) is IfcPropertySet set && set["IsExternal"] is IfcPropertySingleValue v && Equals(v.NominalValue?.Value, false);
+		}
+		/// <summary>A slab the component makes beside the case (of the case's type, from a closed curve, with a parameter) and then clears, as on its next solve: the property set of its parameters leaves the model with it.</summary>
+		static bool SlabPropertiesCleared(Grasshopper.Kernel.GH_Component component, Grasshopper.Kernel.GH_Component given)
+		{
+			object parameter = new GH_RvtParameter(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "P", new IfcText("V"), new System.Collections.Generic.List<int>()));
+			GhHarness.Solve(component, given.Params.Input[0].VolatileData.AllData(true).Cast<object>().First(), Outline(0), null, new[] { parameter });
+			IfcPropertySetDefinition set = (GhHarness.Out(component, 0) as IfcObject)?.IsDefinedBy.SelectMany(r => r.RelatingPropertyDefinition).FirstOrDefault(p => p.Name == "Attributes");
+			component.ClearData();
+			return set != null && belvaFenPriority.Instance.Database[set.StepId] == null;
+		}
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
 			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), new ResultOf("ggCreateIFCMaterial")).Then(c => GhHarness.Out(c, 0) is IfcColumnType type && ((IfcMaterialProfileSet)type.MaterialSelect).MaterialProfiles.Single().Material == Labelled(c.Params.Input, "Material")),
@@ -51,18 +65,18 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateRevitFramingSS_OBSOLETE", null, new ResultOf("ggCreateRevitFramingType"), null, Axis(3)),
 			Inputs("ggCreateRevitWall", null, 3.0, false, new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 0, 5), new Point3d(0, 0, 5), new Point3d(0, 0, 0) })).Then(c => Math.Abs(Top(GhHarness.Out(c, 0)).OriginZ - 3) < 1e-9 && Top(GhHarness.Out(c, 0)).ZAxis.Z > 1 - 1e-9),
 			Inputs("ggCreateRevitWall_OBSOLETE", null, 3.0, false, Axis(0), 10.0).Then(c => Math.Abs(Vector3d.VectorAngle(Top(GhHarness.Out(c, 0)).ZAxis, Vector3d.ZAxis) - Math.PI / 18) < 1e-9),
-			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer)),
-			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer)),
-			Inputs("ggCreateRevitRoof", new ResultOf("ggCreateRevitRoofType")),
-			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer)),
-			Inputs("ggCreateRevitWallType", "Wall", new ResultOf("ggCreateIFCMaterialLayer")).Then(c => GhHarness.Out(c, 0) is IfcWallType type && ((IfcMaterialLayerSet)type.MaterialSelect).MaterialLayers.Single() == Labelled(c.Params.Input, "Material Layers")),
+			Inputs("ggCreateRevitFloorType_OBSOLETE", "Floor", null, typeof(GH_RvtMaterialLayer), null, false).Then(c => NotExternal(c, "Pset_SlabCommon")),
+			Inputs("ggCreateRevitRoofTypeSS", "Roof", null, typeof(GH_RvtMaterialLayer), null, false).Then(c => NotExternal(c, "Pset_SlabCommon")),
+			Inputs("ggCreateRevitRoof", new ResultOf("ggCreateRevitRoofType")).Then(c => SlabPropertiesCleared(new ggCreateRevitRoof(), c)),
+			Inputs("ggCreateRevitWallTypeSS_OBSOLETE", "Wall", null, typeof(GH_RvtMaterialLayer), null, false).Then(c => NotExternal(c, "Pset_WallCommon")),
+			Inputs("ggCreateRevitWallType", "Wall", new ResultOf("ggCreateIFCMaterialLayer"), false).Then(c => GhHarness.Out(c, 0) is IfcWallType type && ((IfcMaterialLayerSet)type.MaterialSelect).MaterialLayers.Single() == Labelled(c.Params.Input, "Material Layers") && NotExternal(c, "Pset_WallCommon")),
 			Inputs("ggCreateRevitArchGenericModel", (int)RevitArchGenericModelCategories.Furniture, null, Brep.CreateFromBox(UnitBox())),
 			Inputs("ggCreateRevitArchGenericModelSS", null, null, Brep.CreateFromBox(UnitBox()), "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M"),
 			Inputs("ggCreateRevitArchAdaptiveComponentFamily", null, "Family", null, "D", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M" && type.Description == "D"),
 			Inputs("ggCreateRevitInstance", new ResultOf("ggCreateRevitArchGenericModel")),
 			Inputs("ggCreateRevitAdaptiveComponent", new ResultOf("ggCreateRevitArchAdaptiveComponentFamily"), new Point3d(1, 1, 0)),
-			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes")),
-			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), typeof(GH_GeometryToIfcOptions), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes")),
+			Inputs("ggCreateRevitArchDirectShape", null, Brep.CreateFromBox(UnitBox()), null, null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes") && Labelled(c.Params.Input, "Options") == null),
+			Inputs("ggCreateRevitStructDirectShape", null, Brep.CreateFromBox(UnitBox()), null, null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Attributes") && Labelled(c.Params.Input, "Options") == null),
 			Inputs("ggCreateRevitArchDirectShape_OBSOLETE", null, Brep.CreateFromBox(UnitBox()), null, null, null, null, new ResultOf("ggCreateRevitElementAttributes")).Then(c => Grouped(c, "Element")),
 			Inputs("ggCreateRevitStructGenericModel", null, null, Brep.CreateFromBox(UnitBox()), null, "C", "M").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Tag == "M" && type.Description == "C"),
 			Inputs("ggCreateRevitMass", null, Brep.CreateFromBox(UnitBox()), null, null, "D").Then(c => GhHarness.Out(c, 0) is IfcTypeProduct type && type.Description == "D"),
@@ -99,6 +113,8 @@ namespace ZenviNia.Tests
 			Inputs("ggSetHost", new ResultOf("ggCreateRevitWall"), new ResultOf("ggCreateRevitDoor")),
 			Inputs("ggGlobalIdPool", 10),
 			Cannot("ggTransformBCFFile", "rewriting a BCF file's viewpoints writes BCF XML, whose element names are hidden strings (Invalid name character)"),
+			Inputs("ggCreateRevitRoofType", null, null, false).Then(c => NotExternal(c, "Pset_SlabCommon")),
+			Inputs("ggCreateRevitFloor").Then(c => SlabPropertiesCleared(new ggCreateRevitFloor(), c)),
 		};
 	}
 }

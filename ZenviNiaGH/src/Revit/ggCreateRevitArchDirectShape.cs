@@ -44,9 +44,9 @@ namespace ZenviNia.GH.Revit
             pManager.AddGenericParameter("IfcProperties", "P", "Zero or more IfcProperties", GH_ParamAccess.list);
             pManager.AddGenericParameter("Attributes", "A", "Optional Attributes.", GH_ParamAccess.item);
 
-            // Only Category, Geometry and Options are required. Options and Category still fall
-            // back to defaults when unset.
-            pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
+            // Only Category and Geometry are required. Options and Category still fall back to
+            // defaults when unset.
+            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

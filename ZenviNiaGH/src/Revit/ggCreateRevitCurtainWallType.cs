@@ -59,7 +59,8 @@ namespace ZenviNia.GH.Revit
                     {
                         bool iExterior = true;
                         List<int> stepIds = new List<int>();   
-                        // The Is External value is read but never applied to the type.
+                        // Is External is applied below as the type's Pset_WallCommon, written
+                        // only when false, as true is treated as the default.
                         DA.GetData(2, ref iExterior);
                         string tag = "";
                         DA.GetData(3, ref tag);
@@ -72,6 +73,8 @@ namespace ZenviNia.GH.Revit
                         // created entities can be tracked; the layer set comes before the type.
                         stepIds.Add(type.MaterialSelect.StepId);
                         stepIds.Add(type.StepId);
+                        if (!iExterior)
+                            stepIds.Add(new Pset_WallCommon(type) { IsExternal = false }.StepId);
 
                         GH_TypeAttributes attributes = null;
                         DA.GetData(5, ref attributes);
@@ -206,6 +209,9 @@ namespace ZenviNia.GH.Revit
                         belvaFenPriority.Instance.Database.Context.AddDeclared(type);
                         stepIds.Add(type.MaterialSelect.StepId);
                         stepIds.Add(type.StepId);
+                        // Is External is written only when false, as for the single-list type.
+                        if (!iExterior)
+                            stepIds.Add(new Pset_WallCommon(type) { IsExternal = false }.StepId);
 
                         if (attributes != null)
                             attributes.Value.applyAttributes(type);

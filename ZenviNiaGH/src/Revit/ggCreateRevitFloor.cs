@@ -126,9 +126,6 @@ namespace ZenviNia.GH.Revit
                         if (e != null)
                         {
                             GH_RvtSlab gh = new GH_RvtSlab(e);
-                            // Here setData runs before the property set is added, so that set's
-                            // step id is not in the list passed to it.
-                            setData(belvaFenPriority.Instance.Database, added);
                             List<GH_RvtParameter> pms = new List<GH_RvtParameter>();
                             if (DA.GetDataList(3, pms))
                             {
@@ -138,6 +135,7 @@ namespace ZenviNia.GH.Revit
                             }
                             if (ghAtt != null)
                                 ghAtt.Value.applyAttributes(e);
+                            setData(belvaFenPriority.Instance.Database, added);
                             DA.SetData(0, gh);
                             return;
                         }

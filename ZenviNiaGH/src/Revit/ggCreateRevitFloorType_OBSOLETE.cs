@@ -60,7 +60,8 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetDataList(1, xList) | DA.GetDataList(2, zList) | DA.GetDataList(3, yList))
                 {
                     bool b = true;
-                    // The IsExternal flag is read but does not affect the type built here.
+                    // IsExternal is applied as the type's Pset_SlabCommon, written only when
+                    // false, as true is treated as the default.
                     DA.GetData(4, ref b);
                     DA.GetData(5, ref tag);
                     List<IfcMaterialLayer> layers = new List<IfcMaterialLayer>();
@@ -110,6 +111,8 @@ namespace ZenviNia.GH.Revit
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
+                    if (!b)
+                        ids.Add(new Pset_SlabCommon(st) { IsExternal = false }.StepId);
                     // Appends to the attributes object when one is connected; nothing happens
                     // otherwise.
                     types?.Value.applyAttributes(st);

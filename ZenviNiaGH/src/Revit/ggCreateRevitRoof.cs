@@ -119,9 +119,6 @@ namespace ZenviNia.GH.Revit
                         if (e != null)
                         {
                             GH_RvtSlab gh = new GH_RvtSlab(e);
-                            // Runs before the property set is added, so that set's step id is
-                            // absent from the list passed here.
-                            setData(belvaFenPriority.Instance.Database, added);
                             List<GH_RvtParameter> pms = new List<GH_RvtParameter>();
                             if (DA.GetDataList(3, pms))
                             {
@@ -131,6 +128,7 @@ namespace ZenviNia.GH.Revit
                             }
                             if (ghAtt != null)
                                 ghAtt.Value.applyAttributes(e);
+                            setData(belvaFenPriority.Instance.Database, added);
                             DA.SetData(0, gh);
                             return;
                         }

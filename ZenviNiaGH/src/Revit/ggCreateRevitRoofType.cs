@@ -57,19 +57,22 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetDataList(1, layers))
                 {
                     bool b = true;
-                    // IsExternal is read but not used when building the type.
+                    // IsExternal is applied as the type's Pset_SlabCommon, written only when
+                    // false, as true is treated as the default.
                     DA.GetData(2, ref b);
                     DA.GetData(3, ref tag);
                     List<int> ids = new List<int>();
                     // Layers keep their input order and any category they carry, unlike the
                     // three-group variants; layer step ids are not added to ids, only the layer
-                    // set and the type.
+                    // set, the type and its property sets.
                     IfcSlabType st = new IfcSlabType(name, new IfcMaterialLayerSet(layers.ConvertAll(x => x.Value as IfcMaterialLayer), name), IfcSlabTypeEnum.ROOF) { Guid = getGuid(""), Tag = tag };
                     // The type is declared in the shared building-story context before its ids are
                     // recorded.
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
+                    if (!b)
+                        ids.Add(new Pset_SlabCommon(st) { IsExternal = false }.StepId);
                     types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);
                     List<GH_RvtParameter> ps = new List<GH_RvtParameter>();

@@ -60,7 +60,8 @@ namespace ZenviNia.GH.Revit
                 if (DA.GetDataList(1, xList) | DA.GetDataList(2, zList) | DA.GetDataList(3, yList))
                 {
                     bool b = true;
-                    // IsExternal is read but does not influence the built type.
+                    // IsExternal is applied as the type's Pset_SlabCommon, written only when
+                    // false, as true is treated as the default.
                     DA.GetData(4, ref b);
                     DA.GetData(5, ref tag);
                     List<IfcMaterialLayer> layers = new List<IfcMaterialLayer>();
@@ -105,6 +106,8 @@ namespace ZenviNia.GH.Revit
                     belvaFenPriority.Instance.Database.Context.AddDeclared(st);
                     ids.Add(st.MaterialSelect.StepId);
                     ids.Add(st.StepId);
+                    if (!b)
+                        ids.Add(new Pset_SlabCommon(st) { IsExternal = false }.StepId);
                     // Appends only when type attributes are connected.
                     types?.Value.applyAttributes(st);
                     GH_RvtSlabType ghST = new GH_RvtSlabType(st);

@@ -30,9 +30,9 @@ namespace ZenviNia.GH.Revit
             pManager.AddTextParameter("ObjectType", "oT", "Element ObjectType", GH_ParamAccess.item);
             pManager.AddGenericParameter("Property", "Ps", "Property to set", GH_ParamAccess.list);
             pManager.AddGenericParameter("Attributes", "A", "Optional Attributes.", GH_ParamAccess.item);
-            // Inputs 3 to 7 (Material, Tag, ObjectType, Property, Attributes) are optional; Category has
-            // a default, while Geometry and Options are required.
-            pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
+            // Inputs 2 to 7 (Options, Material, Tag, ObjectType, Property, Attributes) are optional;
+            // Category has a default, while Geometry is required.
+            pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
