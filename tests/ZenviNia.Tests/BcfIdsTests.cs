@@ -39,6 +39,14 @@ namespace ZenviNia.Tests
 			Assert.Equal(int.MaxValue, applicability.Maximum);
 		}
 
+		[Fact]
+		public void ColoringReadsTheComponentsItColours()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml("<Color><Component/><Component/></Color>");
+			Assert.Equal(2, ZenviNia.BCF.BcfComponentsColoring.Parse(doc.DocumentElement).ColoredComponents.Count);
+		}
+
 		[Theory]
 		[InlineData("Required", "1", "unbounded")]
 		[InlineData("Optional", "0", "unbounded")]

@@ -128,6 +128,8 @@ namespace ZenviNia.Tests
 				.Then(c => Equals(GhHarness.Out(c, 7), "T-7") && GhHarness.Out(c, 12) is IfcBuildingElementProxy b && b.Name == "B"),
 			Inputs("prireVikElement2_OBSOLETE", Ifc4InPlace(db => { IfcBuildingElementProxy a = new IfcBuildingElementProxy(db); new IfcRelCoversBldgElements(a, new IfcCovering(db) { Name = "C" }); return GH_IFCElement.Convert(a); }))
 				.Then(c => Labelled(c.Params.Output, "HasCoverings") is IfcCovering covering && covering.Name == "C"),
+			Inputs("ggCreateIFCRevolvedAreaSolid", typeof(IfcProfileDef), new Line(new Point3d(1, 5, 0), new Point3d(1, 10, 0)), Math.PI / 2)
+				.Then(c => GhHarness.Out(c, 0) is IfcRevolvedAreaSolid s && s.GetTransformedArc(Transform.Identity) is Arc arc && arc.StartPoint.DistanceTo(Point3d.Origin) < 1e-9 && arc.EndPoint.DistanceTo(new Point3d(1, 0, 1)) < 1e-9),
 		};
 	}
 }

@@ -35,14 +35,23 @@ namespace ZenviNia.Tests
 		{
 			return Labelled(c.Params.Input, label) is ElementAttributes && GhHarness.Out(c, 0) is IfcElement element && element.HasAssignments.OfType<IfcRelAssignsToGroup>().Any();
 		}
+		/// <summary>Whether the type the component makes again from the case's inputs (its profile tapered) takes its end's material profile with it when its data is cleared, as before each solution.</summary>
+		static bool TaperEndCleared(Grasshopper.Kernel.GH_Component c)
+		{
+			Grasshopper.Kernel.GH_Component again = GhHarness.Solve((Grasshopper.Kernel.GH_Component)Activator.CreateInstance(c.GetType()), c.Params.Input.Select(p => p.VolatileData.AllData(true).Cast<object>().FirstOrDefault()).ToArray());
+			IfcMaterialProfile end = ((IfcMaterialProfileSet)((IfcTypeProduct)GhHarness.Out(again, 0)).MaterialSelect).mTaperEnd.MaterialProfiles.Single();
+			bool made = end.Database[end.StepId] == end;
+			again.ClearData();
+			return made && end.Database[end.StepId] == null;
+		}
 		static readonly Case[] s_other = {
 			Inputs("ggCreateRevitMaterialLayer_OBSOLETE", s_rvtMaterial, 0.2),
-			Inputs("ggCreateRevitColumnType", "C1", typeof(IfcProfileDef), new ResultOf("ggCreateIFCMaterial")).Then(c => GhHarness.Out(c, 0) is IfcColumnType type && ((IfcMaterialProfileSet)type.MaterialSelect).MaterialProfiles.Single().Material == Labelled(c.Params.Input, "Material")),
+			Inputs("ggCreateRevitColumnType", "C1", new ResultOf("ggCreateRevitProfileTaperDef"), new ResultOf("ggCreateIFCMaterial")).Then(c => GhHarness.Out(c, 0) is IfcColumnType type && ((IfcMaterialProfileSet)type.MaterialSelect).MaterialProfiles.Single().Material == Labelled(c.Params.Input, "Material") && TaperEndCleared(c)),
 			Inputs("ggCreateRevitColumn", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3)), null, null, null, null, new ResultOf("ggCreateRevitTypeAttributes")).Then(c => Labelled(c.Params.Input, "Type") is IfcTypeProduct type && type.HasPropertySets.Any(p => p.Name == "PSet_DocumentationRevit")),
 			Inputs("ggCreateRevitColumnSS_OBSOLETE", null, new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))).Then(c => GhHarness.Out(c, 0) is IfcColumn column && column.IsTypedBy.RelatingType == Labelled(c.Params.Input, "Column Type")),
 			Inputs("ggCreateRevitColumnSS1_OBSOLETE", new ResultOf("ggCreateRevitColumnType"), null, new Line(Point3d.Origin, new Point3d(0, 0, 3))).Then(c => GhHarness.Out(c, 0) is IfcColumn column && column.IsTypedBy.RelatingType == Labelled(c.Params.Input, "Column Type")),
-			Inputs("ggCreateRevitFramingType", "B1", typeof(IfcProfileDef), s_rvtMaterial),
-			Inputs("ggCreateRevitFoundationType", "F1", typeof(GH_RvtProfileDef), s_rvtMaterial),
+			Inputs("ggCreateRevitFramingType", "B1", new ResultOf("ggCreateRevitProfileTaperDef"), s_rvtMaterial).Then(TaperEndCleared),
+			Inputs("ggCreateRevitFoundationType", "F1", new ResultOf("ggCreateRevitProfileTaperDef"), s_rvtMaterial).Then(TaperEndCleared),
 			Inputs("ggCreateRevitFoundation", new ResultOf("ggCreateRevitFoundationType"), null, null, null, new ResultOf("ggCreateRevitTypeAttributes")).Then(c => Labelled(c.Params.Input, "FootingType") is IfcTypeProduct type && type.HasPropertySets.Any(p => p.Name == "PSet_DocumentationRevit")),
 			Inputs("GH_RvtCircProfile", null, 0.3).Then(c => c.Params.Input[1].Name == "Diameter" && GhHarness.Out(c, 0) is IfcCircleProfileDef p && p.Radius == 0.15),
 			Inputs("ggCreateRevitProfileTaperDef", new ResultOf("GH_RvtRectProfile"), new ResultOf("GH_RvtIProfileDef")),

@@ -64,6 +64,24 @@ namespace ZenviNia.Tests
 			Assert.Equal(Guid.Empty, ParserIfc.DecodeGlobalID(globalId));
 		}
 		[Fact]
+		public void Cis2LineTakesItsDirectionFromItsVector()
+		{
+			ZenviNia.CIS2.DatabaseCIS2 cis = new ZenviNia.CIS2.DatabaseCIS2();
+			ZenviNia.CIS2.BaseClassCIS2[] entities = { new ZenviNia.CIS2.cartesian_point(), new ZenviNia.CIS2.direction(), new ZenviNia.CIS2.vector(), new ZenviNia.CIS2.line() };
+			string[] arguments = { "'',(1.,2.,0.)", "'',(1.,0.,0.)", "'',#2,5.", "'',#1,#3" };
+			for (int i = 0, pos = 0; i < entities.Length; i++, pos = 0)
+			{
+				entities[i].ParseArguments(arguments[i], ref pos, arguments[i].Length);
+				cis[i + 1] = entities[i];
+			}
+			ZenviNia.CIS2.line line = (ZenviNia.CIS2.line)entities[3];
+			Assert.True(line.isXYPlane(out Rhino.Geometry.Plane plane, 0.001));
+			Assert.Equal(Rhino.Geometry.Vector3d.XAxis, plane.XAxis);
+			IfcLine converted = (IfcLine)line.convert(new DatabaseIfc(false, ReleaseVersion.IFC4), Rhino.Geometry.Transform.Translation(0, 0, 3), false);
+			Assert.Equal(new Rhino.Geometry.Point3d(1, 2, 3), converted.Pnt.Location);
+			Assert.Equal(Rhino.Geometry.Vector3d.XAxis, converted.Dir.Vector3d);
+		}
+		[Fact]
 		public void StringsAndRealsAreWrittenAsIso10303_21()
 		{
 			string encoded = ParserSTEP.Encode("Bâtiment 'α' \\ 😀");

@@ -322,6 +322,7 @@ namespace ZenviNia.GH.Revit
                         if (endTaper != null)
                         {
                             IfcMaterialProfile matProfile2 = new IfcMaterialProfile(endTaper.ProfileName, material, endTaper);
+                            entityLabels.Add(matProfile2.StepId);
                             matProfileSet.mTaperEnd = new IfcMaterialProfileSet(endTaper.ProfileName, matProfile2);
                             entityLabels.Add(matProfileSet.mTaperEnd.StepId);
                         }

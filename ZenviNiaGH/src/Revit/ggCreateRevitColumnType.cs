@@ -116,6 +116,7 @@ namespace ZenviNia.GH.Revit
                     if(taperEndProfile!=null)
                     {
                         IfcMaterialProfile mpt = new IfcMaterialProfile(taperEndProfile.ProfileName,ghMaterial.Value as IfcMaterial, taperEndProfile);
+                        entities.Add(mpt.StepId);
                         // The taper end gets its own profile set attached to the main set rather
                         // than a second entry in it.
                         mps.mTaperEnd = new IfcMaterialProfileSet(taperEndProfile.ProfileName, mpt);

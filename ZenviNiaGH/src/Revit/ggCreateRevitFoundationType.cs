@@ -101,6 +101,7 @@ namespace ZenviNia.GH.Revit
                             if(profileEnd != null)
                             {
                                 IfcMaterialProfile matProfEnd = new IfcMaterialProfile(profileEnd.ProfileName, mat.Value as IfcMaterial, profileEnd);
+                                ids.Add(matProfEnd.StepId);
                                 profSet.mTaperEnd = new IfcMaterialProfileSet(profileEnd.ProfileName, matProfEnd);
                                 ids.Add(profSet.mTaperEnd.StepId);
                             }

@@ -199,8 +199,7 @@ internal class BcfComponentsColoring : BcfEntity
         TintColor = color;
     }
     /// <summary>
-    /// Only the colour is read here; child components are not parsed, so ColoredComponents is
-    /// always empty after Parse.
+    /// Every child is parsed as a component, as ToXml writes them.
     /// </summary>
     internal static BcfComponentsColoring Parse(XmlNode n)
     {
@@ -216,6 +215,8 @@ internal class BcfComponentsColoring : BcfEntity
             }
             catch (Exception) { }
         }
+        foreach (XmlNode x in n.ChildNodes)
+            c.ColoredComponents.Add(BcfComponent.Parse(x));
         return c;
     }
     internal override XmlElement ToXml(XmlDocument xmlDoc, double bcfVersion)

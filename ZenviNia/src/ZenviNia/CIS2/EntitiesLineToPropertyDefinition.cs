@@ -42,7 +42,7 @@ namespace ZenviNia.CIS2
         internal override IfcCurve convert(DatabaseIfc m, Transform transform, bool twoD)
         {
             Point3d p1 = StartPoint.ToPoint3d();
-            Point3d p2 = p1 + (database[DirectionId] as direction).ToVector3d();
+            Point3d p2 = p1 + Direction.Direction.ToVector3d();
             p1.Transform(transform);
             p2.Transform(transform);
             // In 2D output the Z coordinates of both transformed points are dropped.
@@ -53,7 +53,7 @@ namespace ZenviNia.CIS2
         internal override bool isXYPlane(out Plane p, double tolerance)
         {
             Point3d p1 = StartPoint.ToPoint3d();
-            Vector3d v1 = (database[DirectionId] as direction).ToVector3d();
+            Vector3d v1 = Direction.Direction.ToVector3d();
             // The second plane axis must not be parallel to the line, so X is used when the line
             // lies within a tenth of a degree (PI/1800) of Z; otherwise Z is used. This method
             // always returns true.

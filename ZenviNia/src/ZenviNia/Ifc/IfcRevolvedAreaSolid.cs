@@ -296,7 +296,7 @@ namespace ZenviNia.Ifc
             Vector3d v1 = Point3d.Origin - p;
             v1.Unitize();
             Vector3d v2 = Vector3d.CrossProduct(v0, v1);
-            return new Arc(new Plane(p, v1, v2), line.From.DistanceTo(Point3d.Origin), mAngle * mDatabase.ScaleAngle());
+            return new Arc(new Plane(p, v1, v2), p.DistanceTo(Point3d.Origin), mAngle * mDatabase.ScaleAngle());
         }
 
         public override BoundingBox GetBoundingBox(bool accurate, double tol)
