@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
 using Xunit;
@@ -143,6 +144,16 @@ namespace ZenviNia.Tests
 			var brep = Ifc<IfcFacetedBrep>(Run(new ggCreateIFCSolidModelMesh(), box));
 			Assert.Equal(6, brep.Outer.CfsFaces.Count);
 			Assert.All(brep.Outer.CfsFaces, face => Assert.Equal(4, ((IfcPolyLoop)face.Bounds.Single().Bound).Polygon.Count));
+		}
+		[Fact]
+		public void PolygonFacesOfABoxBrepRunAlongTheEdgesOfEachFace()
+		{
+			// Each face uses half of its edges reversed; its polygon still goes corner to corner along them.
+			Brep box = Brep.CreateFromBox(new Box(new BoundingBox(new Point3d(0, 0, 0), new Point3d(1, 2, 3))));
+			List<IfcFace> faces = IfcConnectedFaceSet.BuildFacesFromBrep(new DatabaseIfc(ReleaseVersion.IFC4A1), box, new List<int>());
+			Assert.Equal(6, faces.Count);
+			Assert.All(faces.Select(face => ((IfcPolyLoop)face.Bounds.Single().Bound).Polygon.Select(x => x.Location).ToList()), corners =>
+				Assert.All(corners.Select((p, i) => p - corners[(i + 1) % corners.Count]), side => Assert.Equal(1, new[] { side.X, side.Y, side.Z }.Count(d => d != 0))));
 		}
 		[Fact]
 		public void TriangulatedFaceSetFromAMesh()

@@ -270,7 +270,7 @@ namespace ZenviNia.Ifc
 					{
 						BrepEdge e = bl.Trims[t].Edge;
 						if (e != null)
-							verts.Add(points[tree.Find(e.PointAtStart).Index]);
+							verts.Add(points[tree.Find(bl.Trims[t].IsReversed() ? e.PointAtEnd : e.PointAtStart).Index]);
 					}
 					IfcPolyLoop loop = new IfcPolyLoop(verts);
 					// entities collects the step id of every entity created here, in creation
@@ -321,7 +321,7 @@ namespace ZenviNia.Ifc
 					{
 						Brep bb = b.DuplicateBrep();
 						bb.Edges.SplitEdgeAtParameters(be.EdgeIndex, new List<double>() { be.Domain.Mid });
-						return PrepareBrepForConversion(bb, tol, tol);
+						return PrepareBrepForConversion(bb, tol, angleToleranceDegrees);
 					}
 				}
 				for (int i = 0; i < b.Faces.Count; i++)

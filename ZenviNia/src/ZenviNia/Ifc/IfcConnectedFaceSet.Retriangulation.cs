@@ -106,6 +106,10 @@ namespace ZenviNia.Ifc
 				while (true)
 				{
 					int si = mm.Vertices.Count;
+					// This snapshot of the last pass's mesh (the input's copy before the first pass)
+					// is taken before the mesh is rebuilt, so the code can go back to it when a pass
+					// accepts no split or triangulation gives no faces.
+					previous = newMesh.DuplicateMesh();
 					newMesh = mm.DuplicateMesh();
 					List<TessellatedFaceBuilder.FaceVertex> edgePointsBackup = new List<TessellatedFaceBuilder.FaceVertex>(edgePoints);
 					// The divisor grows with each pass and stops at 30: 15, 20, 25, then 30. The
@@ -134,15 +138,10 @@ namespace ZenviNia.Ifc
 						// If the very first pass accepts nothing, the copy of the input is
 						// returned unchanged. If a later pass accepts nothing, the mesh built so
 						// far is kept.
-						if (iterations != 1)
-							break;
-						newMesh = m;
+						newMesh = iterations != 1 ? previous : m;
 						break;
 					}
 					TessellatedFaceBuilder dummyFaceSet = new TessellatedFaceBuilder();
-					// This snapshot is taken before new vertices are added, so the code can go
-					// back to it when triangulation gives no faces.
-					previous = newMesh.DuplicateMesh();
 					insertNewPoints = false;
 					List<TessellatedFaceBuilder.FaceVertex> addedPoints = meshPointOctree.AddPoints(newOpenings, edgeNature, minLength, minLength, tol, ref si);
 					if (addedPoints.Count > 0)
@@ -161,7 +160,10 @@ namespace ZenviNia.Ifc
 					}
 					List<Tuple<int, int, int>> meshFaceInfo = dummyFaceSet.Triangulate(meshPointOctree, options.Tolerance);
 					if (dummyFaceSet.Failed)
+					{
+						newMesh = previous;
 						break;
+					}
 					// An empty triangulation would leave the mesh with no faces, so the mesh from
 					// before this pass is used instead.
 					if (meshFaceInfo.Count == 0)

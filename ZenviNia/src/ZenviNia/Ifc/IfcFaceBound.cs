@@ -37,12 +37,12 @@ namespace ZenviNia.Ifc
         public IfcLoop Bound 
         { 
             get { return mBound; } 
-            // Assigning a loop also points the loop's mLoopOf back at this bound. Assigning null
-            // only clears the field.
+            // Assigning a loop also points the loop's mLoopOf back at this bound; the loop it
+            // replaces no longer points at this bound.
             set 
             {
                 if (mBound != null)
-                    mBoundOf = null;
+                    mBound.mLoopOf = null;
                 mBound = value; 
                 if(value != null) 
                     mBound.mLoopOf = this; 
