@@ -42,7 +42,7 @@ namespace ZenviNia.Tests
 			Inputs("ggGeometryConvertOptions5_OBSOLETE", null, null, null, 2.0).Then(Ifc6AngleInDegrees),
 			// the stresses in kPa (the default unit), the ultimate one stored as a pressure in Pa as the yield one is
 			Inputs("ggCreateIFCMaterialSteelCommonPset", 355.0, 490.0, 0.3, 1.2e-5, 355.0, 490.0, 0.15)
-				.Then(c => GhHarness.Out(c, 0) is IfcPropertySet s && ((IfcPropertySingleValue)s.HasProperties["YieldStress"]).NominalValue is IfcPressureMeasure yield && yield.Measure == 355000 && ((IfcPropertySingleValue)s.HasProperties["UltimateStress"]).NominalValue is IfcPressureMeasure ultimate && ultimate.Measure == 490000),
+				.Then(c => GhHarness.Out(c, 0) is IfcPropertySet s && ((IfcPropertySingleValue)s.HasProperties["YieldStress"]).NominalValue is IfcPressureMeasure yield && yield.Measure == 355000 && ((IfcPropertySingleValue)s.HasProperties["UltimateStress"]).NominalValue is IfcPressureMeasure ultimate && ultimate.Measure == 490000 && ((IfcPropertySingleValue)s.HasProperties["ThermalExpansionCoefficient"]).NominalValue is IfcThermalExpansionCoefficientMeasure),
 			Inputs("ggCreateIFCQuantitivePropertySet", "A", null, 10.0, 4.0, 2.5, 25.0, (int)Units.Length.mm, typeof(IfcProduct)).Then(Ifc6QuantitiesInTheirUnits),
 			Inputs("ggCreateIFCStructuralLoadLinear", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralCurveMember), new Vector3d(0, 0, -5)),
 			Inputs("ggCreateIFCStructuralLoadPoint", typeof(IfcStructuralLoadCase), null, null, typeof(IfcStructuralPointConnection), new Vector3d(0, 0, -5)),

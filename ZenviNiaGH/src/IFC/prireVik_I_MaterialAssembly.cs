@@ -149,7 +149,7 @@ namespace ZenviNia.GH.IFC
             if (ghPoisson != null)
                 list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "PoissonRatio", new IfcPositiveRatioMeasure(ghPoisson.Value), steplist));
             if (ghExpansion != null)
-                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalExpansionCoefficient", new IfcModulusOfElasticityMeasure(ghExpansion.Value), steplist));
+                list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalExpansionCoefficient", new IfcThermalExpansionCoefficientMeasure(ghExpansion.Value), steplist));
             if (ghYield != null)
                 list.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "YieldStress", new IfcPressureMeasure(ghYield.Value * f), steplist));
             if (ghUltimate != null)

@@ -112,6 +112,7 @@ namespace ZenviNia.Ifc
 	[Serializable] public class IfcLinearStiffnessMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcLinearStiffnessMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcEnergyMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcEnergyMeasure(double value) : base(value) { } }
 	[Serializable] public class IfcPowerMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcPowerMeasure(double value) : base(value) { } }
+	[Serializable] public class IfcThermalExpansionCoefficientMeasure : IfcMeasureValueBase, IfcDerivedMeasureValue { public IfcThermalExpansionCoefficientMeasure(double value) : base(value) { } }
 
 	/// <summary>
 	/// An angle as degrees, minutes, seconds and millionths of a second, each with the sign of the
