@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rhino.Geometry;
+using ZenviNia.GH;
 using ZenviNia.GH.IFC;
+using ZenviNia.GH.Revit;
 using ZenviNia.Ifc;
 using ZenviNia.Ifc.Utilities.Dispatch;
 
@@ -104,7 +106,19 @@ namespace ZenviNia.Tests
 					&& new DatabaseIfc(zone).OfType<IfcPolygonalFaceSet>().Any(f => f.Coordinates.Points().Any(p => p.X > 4)); }), // the zone's file, with its project and the second part's own faces
 			Cannot("prireVikAlignmentCant", "sets no output: the first commit reads the cant and stops there"),
 			Cannot("ggUniclass2015Classification", "no Uniclass 2015 classification ships (README)"),
+			Inputs("ggCreateRevitModelCurve", Rectangle(), "Dashed").Then(Ifc5ModelCurveCleared),
 		};
+		/// <summary>The model curve made again from the case's inputs takes its annotation and its curve style with it when its data is cleared, as before each solution.</summary>
+		static bool Ifc5ModelCurveCleared(Grasshopper.Kernel.GH_Component c)
+		{
+			DatabaseIfc db = belvaFenPriority.Instance.Database;
+			int styles = db.OfType<IfcCurveStyle>().Count(s => s.Name == "Dashed");
+			Grasshopper.Kernel.GH_Component again = GhHarness.Solve(new ggCreateRevitModelCurve(), Rectangle(), "Dashed");
+			IfcAnnotation annotation = (IfcAnnotation)GhHarness.Out(again, 0);
+			bool made = db[annotation.StepId] == annotation && db.OfType<IfcCurveStyle>().Count(s => s.Name == "Dashed") == styles + 1;
+			again.ClearData();
+			return made && db[annotation.StepId] == null && db.OfType<IfcCurveStyle>().Count(s => s.Name == "Dashed") == styles;
+		}
 		/// <summary>The first item given to (or set on) the parameter labelled so, unwrapped from its goo; null when none is labelled so.</summary>
 		static object Labelled(IEnumerable<Grasshopper.Kernel.IGH_Param> parameters, string label)
 		{

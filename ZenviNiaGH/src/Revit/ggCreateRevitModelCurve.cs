@@ -79,6 +79,7 @@ namespace ZenviNia.GH.Revit
                     // reference is not kept. The style takes the tag as its name.
                     new IfcStyledItem(item, curveStyle) { Name = tag };
                 }
+                setData(belvaFenPriority.Instance.Database, deleteMe);
                 DA.SetData(0, new GH_IFCProduct(ifcelem));
 
             }
