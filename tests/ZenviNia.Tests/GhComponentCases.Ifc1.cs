@@ -105,9 +105,10 @@ namespace ZenviNia.Tests
 				.Then(c => GhHarness.Out(c, 0) is IfcBuildingElementPartType t && t.Name == (string)Ifc1In(c, "Name") && t.GlobalId == (string)Ifc1In(c, "GUID")),
 			Inputs("ggCreateIFCBuildingElementProxy", new ResultOf("ggCreateIFCExtrudedArea"), null, new ResultOf("ggCreateIFCBuildingStorey"))
 				.Then(c => GhHarness.Out(c, 0) is IfcBuildingElementProxy p && p.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
-			Inputs("ggCreateIFCBuildingSS2_OBSOLETE", null, null, null, new ResultOf("ggCreateIFCSite")),
+			Inputs("ggCreateIFCBuildingSS2_OBSOLETE", "Main", null, s_ifc1GlobalId, new ResultOf("ggCreateIFCSite"))
+				.Then(c => GhHarness.Out(c, 0) is IfcBuilding b && b.Name == (string)Ifc1In(c, "Name") && b.GlobalId == (string)Ifc1In(c, "Guid")),
 			Inputs("ggCreateIFCBuildingSS3_OBSOLETE", new ResultOf("ggCreateIFCExtrudedArea"), "Main", "Offices", "Block A")
-				.Then(c => GhHarness.Out(c, 0) is IfcBuilding b && b.Description == (string)Ifc1In(c, "Description") && b.LongName == (string)Ifc1In(c, "LongName") && Ifc3Shapes(b, Ifc1In(c, "Representation"))),
+				.Then(c => GhHarness.Out(c, 0) is IfcBuilding b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.LongName == (string)Ifc1In(c, "LongName") && Ifc3Shapes(b, Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBuildingSS4_OBSOLETE", new ResultOf("ggCreateIFCExtrudedArea"), null, "Main", "Offices", "Block A", null, "B-01")
 				.Then(c => GhHarness.Out(c, 0) is IfcBuilding b && b.Name == (string)Ifc1In(c, "Name") && b.LongName == (string)Ifc1In(c, "LongName") && b.ObjectType == (string)Ifc1In(c, "Tag") && Ifc3Shapes(b, Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBuildingSystem", new ResultOf("ggCreateIFCBuildingStorey"), null, null, null, null, null, "Ductwork")

@@ -81,6 +81,7 @@ namespace ZenviNia.Tests
 			Inputs("ggCreateIFCElementAssembly", typeof(IfcBuildingStorey), null, (Func<object>)(() => new GH_IFCElementAssemblyType(new IfcElementAssemblyType(belvaFenPriority.Instance.Database, "Truss", IfcElementAssemblyTypeEnum.TRUSS))), 0).Then(c => GhHarness.Out(c, 0) is IfcElementAssembly a && a.AssemblyPlace == IfcAssemblyPlaceEnum.SITE && a.RelatingType() is IfcElementAssemblyType),
 			Inputs("ggCreateIFCDocumentInformation", null, null, null, null, null, null, null, typeof(IfcOrganization), new object[] { typeof(IfcOrganization) }).Then(c => GhHarness.Out(c, 0) is IfcDocumentInformation d && d.DocumentOwner is IfcOrganization && d.Editors.Count == 1),
 			Inputs("ggCreateIFCPset_RoofCommon", null, null, null, null, null, null, true).Then(c => Ifc2Labels(c, 6, "IsExternal") && GhHarness.Out(c, 0) is Pset_RoofCommon p && p.IsExternal),
+			Inputs("ggGeometryConvertOptions2_OBSOLETE", null, null, null, null, null, null, null, null, 25.0).Then(c => Ifc2Labels(c, 8, "Max Arc Radius") && GhHarness.Out(c, 0) is IfcRepresentationItem.GeometryToIfcOptions o && o.MaxArcRadius == 25 && double.IsNaN(o.TargetExtrusionDepth)),
 		};
 		/// <summary>Whether the inputs from the first given carry these labels.</summary>
 		static bool Ifc2Labels(GH_Component c, int first, params string[] labels) { return labels.Select((l, i) => c.Params.Input[first + i].Name == l).All(x => x); }

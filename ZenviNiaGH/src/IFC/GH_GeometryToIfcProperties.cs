@@ -232,9 +232,9 @@ namespace ZenviNia.GH.IFC
     }
 
     /// <summary>
-    /// Oldest variant. There are no angle or arc-radius reads in SolveInstance, the booleans start
-    /// at index 3, and the tolerance defaults come from the active document and the database rather
-    /// than from ScaleSI.
+    /// Oldest variant. There is no angle read in SolveInstance, the booleans start at index 3, the
+    /// arc radius is the last input, and the tolerance defaults come from the active document and
+    /// the database rather than from ScaleSI.
     /// </summary>
     public class ggGeometryConvertOptions2_OBSOLETE : ggGHComp
     {
@@ -267,7 +267,7 @@ namespace ZenviNia.GH.IFC
             pManager.AddBooleanParameter("Extrusion Face Based", "F", "By default, Extrusion detection anticipates closed boundaries at each end of geometry (true).  If set to false, only first / last face of mesh must have a closed boundary with other faces having border edges extruded along the deetcted direction.", GH_ParamAccess.item, true);
             pManager.AddNumberParameter("Max Arc Radius", "R", "By default, there is no limit to radius of IfcCircle (may be impractical for rendering in some applications).  Threshold for maximum radius would work only with circular plat bases (solid or hollow) of a specified depth Z (* S ^ 3)", GH_ParamAccess.item);
             // Inputs 1 and 8 are marked optional. Input 8 is the one SolveInstance reads as the
-            // target depth.
+            // maximum arc radius.
             pManager[1].Optional = pManager[8].Optional = true;
         }
         protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
@@ -291,12 +291,12 @@ namespace ZenviNia.GH.IFC
                 DA.GetData(5, ref extrusions);
                 DA.GetData(6, ref adv);
                 DA.GetData(7, ref ext);
-                double depth = double.NaN;
-                if (!DA.GetData(8, ref depth))
-                    depth = double.NaN;
-                // MaxArcRadius and AngleTolerance are not assigned in this variant, so the options
-                // object keeps its own values for them.
-                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, ShortLineLength = tol, TargetExtrusionDepth = depth, GenerateAdvancedBreps = adv, TriangulateAllFaces = false };
+                double maxArcRadius = double.NaN;
+                if (!DA.GetData(8, ref maxArcRadius))
+                    maxArcRadius = double.NaN;
+                // TargetExtrusionDepth and AngleTolerance are not assigned in this variant, so the
+                // options object keeps its own values for them.
+                Ifc.IfcRepresentationItem.GeometryToIfcOptions gto = new Ifc.IfcRepresentationItem.GeometryToIfcOptions(scaleLength, db : belvaFenPriority.Instance.Database) { Tolerance = scaleLine, ExtrusionFaceBased = ext, DetectVoidingFeatures = voids, MergeMeshCoPlanarFaces = merge, DetectExtrusions = extrusions, ShortLineLength = tol, MaxArcRadius = maxArcRadius, GenerateAdvancedBreps = adv, TriangulateAllFaces = false };
                 DA.SetData(0, new GH_GeometryToIfcOptions(gto));
             }
         }

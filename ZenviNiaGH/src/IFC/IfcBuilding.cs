@@ -217,7 +217,7 @@ namespace ZenviNia.GH.IFC
     {
       int index = 0;
       index = pManager.AddGeometryParameter("Representation", "Representation", "(Optional) Geomety based representation of building; can include IfcMappedItems from compoennt Rep Object", GH_ParamAccess.item);
-      index = pManager.AddTextParameter("Guid", "Guid", "(Optional) Unique Id, if unspecified will be generated", GH_ParamAccess.item, "BUILDING");
+      index = pManager.AddTextParameter("Name", "Name", "(Optional) Name", GH_ParamAccess.item, "BUILDING");
       index = pManager.AddTextParameter("Description", "Description", "(Optional) Description", GH_ParamAccess.item, "NODESCRIPTION");
       index = pManager.AddTextParameter("LongName", "LongName", "(Optional) LongName", GH_ParamAccess.item, "NONAME");
       index = pManager.AddTextParameter("ObjectType", "ObjectType", "(Optional) Object Type", GH_ParamAccess.item, "");
@@ -382,9 +382,9 @@ namespace ZenviNia.GH.IFC
     protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
     {
       int index = 0;
-      index = pManager.AddTextParameter("Guid", "Guid", "(Optional) Unique Id, if unspecified will be generated", GH_ParamAccess.item);
+      index = pManager.AddTextParameter("Name", "Name", "Name", GH_ParamAccess.item);
       index = pManager.AddTextParameter("Description", "Description", "(Optional) Description", GH_ParamAccess.item, "");
-      index = pManager.AddTextParameter("LongName", "LongName", "(Optional) LongName", GH_ParamAccess.item);
+      index = pManager.AddTextParameter("Guid", "Guid", "(Optional) Unique Id, if unspecified will be generated", GH_ParamAccess.item);
       // index is 2, so only inputs 1 and 2 are optional. Input 0 (the name) and the aggregate
       // input added next are required.
       pManager[index].Optional = pManager[index - 1].Optional = true;
