@@ -72,6 +72,14 @@ namespace ZenviNia.Tests
 			return new GH_IFCProduct(new IfcBuildingElementProxy(site, new IfcLocalPlacement(site.ObjectPlacement, site.Database.Factory.XYPlanePlacement), null) { Name = "Column C1", Description = "Precast", ObjectType = "Pier" });
 		}
 		static bool Ifc1ProductOutputs(GH_Component c, string placement) { return (string)Ifc1Out(c, "Name") == "Column C1" && (string)Ifc1Out(c, "Description") == "Precast" && (string)Ifc1Out(c, "ObjectType") == "Pier" && Ifc1Out(c, placement) is IfcObjectPlacement; }
+		/// <summary>Whether the mapped item the component (solved again, a representation map on its Representation input at 5) puts on what it makes leaves the model with it when its data is cleared, as before each solution.</summary>
+		static bool Ifc1MappedItemCleared(GH_Component component)
+		{
+			object map = GhHarness.Solve(new ggCreateIFCRepresentationMap(), Tetrahedron()).Params.Output[0].VolatileData.AllData(true).Cast<object>().First();
+			IfcRepresentationItem item = (GhHarness.Out(GhHarness.Solve(component, null, null, null, null, null, map), 0) as IfcProduct)?.Representation?.Representations.SelectMany(r => r.Items).FirstOrDefault();
+			component.ClearData();
+			return item is IfcMappedItem mapped && mapped.Database[mapped.StepId] == null;
+		}
 		static readonly Case[] s_ifc1 = {
 			InOwnDatabase("ggAssembleTask", new GH_IFCTask(new IfcTask(s_ifc1Schedule) { Name = "Excavate" })),
 			InOwnDatabase("ggCompareIFCProducts", Ifc1ProjectOfAProxy(), new GH_IFCProject(new IfcProject(new DatabaseIfc(false, ReleaseVersion.IFC4A1), "After")))
@@ -98,7 +106,7 @@ namespace ZenviNia.Tests
 					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host") && b.ObjectPlacement == Ifc1In(c, "Placement") && b.Representation.Representations.SelectMany(r => r.Items).Any(i => i == Ifc1In(c, "Representation"))),
 			Inputs("ggCreateIFCBridge_OBSOLETE", new ResultOf("ggCreateIFCSite"), s_ifc1GlobalId, "River bridge", "Over the river", null, new ResultOf("ggCreateIFCExtrudedArea"))
 				.Then(c => GhHarness.Out(c, 0) is IfcSpatialStructureElement b && b.Name == (string)Ifc1In(c, "Name") && b.Description == (string)Ifc1In(c, "Description") && b.GlobalId == (string)Ifc1In(c, "GlobalId") && Ifc3Shapes(b, Ifc1In(c, "Representation"))
-					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host")),
+					&& b.Decomposes.RelatingObject == Ifc1In(c, "Host") && Ifc1MappedItemCleared(new ggCreateIFCBridge_OBSOLETE())),
 			Inputs("ggCreateIFCBSplineSurface", Brep.CreateFromCornerPoints(Point3d.Origin, new Point3d(4, 0, 0), new Point3d(4, 2, 1), new Point3d(0, 2, 0), 0.01)),
 			Inputs("ggCreateIFCBuildingCommonPset", "A"),
 			Inputs("ggCreateIFCBuildingElementPartType", null, new ResultOf("ggCreateIFCRepresentationMap"), "Insulation board", s_ifc1GlobalId)

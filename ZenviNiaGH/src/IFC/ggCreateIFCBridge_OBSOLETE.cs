@@ -53,7 +53,7 @@ namespace ZenviNia.GH.IFC
                 List<int> ids = new List<int>();
                 IGH_Goo goo = null;
                 DA.GetData(5, ref goo);
-                List<int> ForMapping = new List<int>();
+                List<int> ForMapping = ids;
                 IfcRepresentationItem iriInput = null;
                 if (goo != null)
                 {

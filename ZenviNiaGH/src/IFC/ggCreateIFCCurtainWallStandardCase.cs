@@ -66,8 +66,8 @@ namespace ZenviNia.GH.IFC
             if (!(DA.GetData(6, ref goop6)))
                 return;
             GH_IFCElemParams goops3 = new GH_IFCElemParams();
-            // The component's Guid goes into the default bundle when none is supplied, but the
-            // bundle is not applied to the wall afterwards.
+            // The component's Guid goes into the default bundle when none is supplied; the bundle
+            // gives the wall its GlobalId, Name, Description, ObjectType and Tag.
             if (!DA.GetData(1, ref goops3))
                 goops3.Value.Guid = getGuid();
             if (!(DA.GetData(5, ref o)))
@@ -76,7 +76,7 @@ namespace ZenviNia.GH.IFC
             Curve curve = o.DuplicateCurve();
             // Argument order is curve, height, angle, flip, then tolerance; height and angle are
             // both doubles, so swapping them would still compile.
-            IfcCurtainWall curtainWall = new IfcCurtainWall(host, (IfcCurtainWallType)goop4.Value, curve, goop6.Value, goop5.Value, goop7.Value, num, lis2);
+            IfcCurtainWall curtainWall = new IfcCurtainWall(host, (IfcCurtainWallType)goop4.Value, curve, goop6.Value, goop5.Value, goop7.Value, num, lis2) { GlobalId = goops3.Value.GlobalId, Name = goops3.Value.Name, Description = goops3.Value.Description, ObjectType = goops3.Value.ObjectType, Tag = goops3.Value.Tag };
             if (curtainWall == null)
                 return;
             GH_IFCBuildingElement result = new GH_IFCBuildingElement(curtainWall);

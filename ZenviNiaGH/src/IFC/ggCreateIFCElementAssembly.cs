@@ -34,7 +34,7 @@ namespace ZenviNia.GH.IFC
         {
             // Input order fixes the indices read in SolveInstance: 0 host product, 1 element
             // parameters, 2 type, 3 place.
-            pManager.AddGeometryParameter("Object Placement", "OP", "ZenviNia Object Placement", GH_ParamAccess.item);
+            pManager.AddGeometryParameter("Host", "H", "ZenviNia host product", GH_ParamAccess.item);
             pManager.AddGenericParameter("ElementParameters", "EleParams", "ZenviNia IFC Element Parameters", GH_ParamAccess.item);
             pManager.AddGenericParameter("Type", "Type", "Grasshopper Element Type", GH_ParamAccess.item);
             string[] types = Enum.GetNames(typeof(AssemblyPlaceEnum));

@@ -55,7 +55,7 @@ namespace ZenviNia.GH.IFC
                 // The converted representation item is attached to the facility once it is made;
                 // the error message does not stop the rest of the solve.
                 DA.GetData(5, ref goo);
-                List<int> ForMapping = new List<int>();
+                List<int> ForMapping = ids;
                 IfcRepresentationItem iriInput = null;
                 if (goo != null)
                 {
