@@ -240,16 +240,16 @@ namespace ZenviNia.GH
         }
 
         /// <summary>
-        /// Disposes whichever databases are current, which may belong to a document other than the
-        /// one being removed.
+        /// Disposes the databases of the document being removed, which may be other than the
+        /// current one.
         /// </summary>
         public void OnDocumentRemoved(Grasshopper.Kernel.GH_DocumentServer sender, GH_Document doc)
         {
             documentClosed = true;
-            if (belvaFenPriority.Instance.Database != null)
-                belvaFenPriority.Instance.Database.Dispose();
-            if (belvaFenPriority.Instance.Ifc4Database != null)
-                belvaFenPriority.Instance.Ifc4Database.Dispose();
+            if (ifc2x3Data.ContainsKey(doc.RuntimeID))
+                ifc2x3Data[doc.RuntimeID].Database.Dispose();
+            if (ifc4Data.ContainsKey(doc.RuntimeID))
+                ifc4Data[doc.RuntimeID].Database.Dispose();
             if (ifc2x3Data.ContainsKey(doc.RuntimeID))
                 ifc2x3Data.Remove(doc.RuntimeID);
             if (ifc4Data.ContainsKey(doc.RuntimeID))

@@ -107,6 +107,7 @@ namespace ZenviNia.Tests
 			Inputs("ggDuplicateBake", typeof(IfcProject), TempFile("duplicate.ifc"), true),
 			Inputs("ggIDS_Applicability", typeof(GH_IDSEntity), null, new GH_IDSPropertyType(new ZenviNia.IDS.Attribute())).Then(c => GhHarness.Out(c, 0) is Applicability a && a.Attributes.Count == 1),
 			Inputs("ggIDS_ApplicabilityEntityExpanded", "IfcWall"),
+			Inputs("ggIDS_Info", "Walls", null, null, null, null, null, null, "Design").Then(c => GhHarness.Out(c, 0) is IDSInformation i && i.Milestone == (string)Labelled(c.Params.Input, "Milestone")),
 			Inputs("ggIDS_IDS", TempFile("walls.ids"), typeof(GH_IDSInfo), (Func<object>)(() => new GH_IDSSpecification(new Specification(new Applicability(typeof(IfcWall)), "Walls")))),
 			Inputs("ggCreateBCF_Bitmap", new System.Drawing.Bitmap(4, 4), "snapshot.png", false),
 			Cannot("ggCreateBCF_Topic", "a BCF item's display text writes its XML: the topic's Guid format is a hidden string (FormatException)"),

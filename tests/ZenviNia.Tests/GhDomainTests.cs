@@ -143,8 +143,11 @@ namespace ZenviNia.Tests
 		public void BcfTopicDeconstructsWhileItsXmlOfHiddenNamesStopsCreateWriteAndRead()
 		{
 			GhHarness.Load(true);
-			ggCreateBCF_Topic create = GhHarness.Solve(new ggCreateBCF_Topic(), null, null, null, null, "Clash", null, null, null, null, "ann@site");
+			DefineSnapshot[] snapshots = { new DefineSnapshot(null, "Top"), new DefineSnapshot(null, "Front") };
+			ggCreateBCF_Topic create = GhHarness.Solve(new ggCreateBCF_Topic(), null, null, null, null, "Clash", null, null, null, null, "ann@site", null, null, null, null, null, null, null, null, null, snapshots.Select(s => (object)new GH_BCFViewpoint { Value = new BcfViewpoint(), snapshot = s }).ToArray());
 			Assert.Equal(new object[] { null, true }, new object[] { GhHarness.Out(create, 0), GhHarness.Errors(create).Any() });
+			// two viewpoints of no index, their snapshots unnamed, each get a snapshot file of their own
+			Assert.NotEqual(snapshots[0].SnapshotName, snapshots[1].SnapshotName);
 			BcfTopic topic = new BcfTopic(Guid.NewGuid(), "Clash", DateTime.Now, "ann@site") { TopicStatus = "Open" };
 			ggDeconstructBCF_Topic parts = GhHarness.Solve(new ggDeconstructBCF_Topic(), new GH_BCFTopic { Value = topic });
 			Assert.Equal(new object[] { topic.Guid.ToString(), "Open", "Clash", "ann@site" }, new[] { 0, 2, 4, 9 }.Select(i => GhHarness.Out(parts, i)).ToArray());

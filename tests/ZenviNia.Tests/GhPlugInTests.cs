@@ -38,8 +38,13 @@ namespace ZenviNia.Tests
 				DatabaseIfc ofFirst = belvaFenPriority.Instance.Database;
 				Grasshopper.Instances.DocumentServer.AddDocument(second);
 				Assert.NotSame(ofFirst, belvaFenPriority.Instance.Database);
+				DatabaseIfc ofSecond4 = belvaFenPriority.Instance.Ifc4Database;
 				first.NewSolution(false);
 				Assert.Same(ofFirst, belvaFenPriority.Instance.Database);
+				// closing the other document empties its model and keeps the active one's
+				DatabaseIfc ofFirst4 = belvaFenPriority.Instance.Ifc4Database;
+				Grasshopper.Instances.DocumentServer.RemoveDocument(second);
+				Assert.Equal(new[] { true, false }, new[] { ofFirst4.Any(), ofSecond4.Any() });
 			}
 			finally
 			{

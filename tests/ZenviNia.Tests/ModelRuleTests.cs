@@ -93,6 +93,17 @@ namespace ZenviNia.Tests
 			Assert.Equal(new[] { 0.1, 0.05, 0.5, 1 }, new[] { read.Radius, read.InnerRadius, read.StartParam, read.EndParam });
 		}
 
+		[Fact]
+		public void ShellBasedSurfaceModelOfAPolyLoopAndAnEdgeLoopFaceMovesItsPolygonPoints()
+		{
+			DatabaseIfc db = new DatabaseIfc(ReleaseVersion.IFC4);
+			IfcCartesianPoint corner = new IfcCartesianPoint(db, 1, 0, 0);
+			IfcFace polygon = new IfcFace(new IfcFaceOuterBound(new IfcPolyLoop(new IfcCartesianPoint(db, 0, 0, 0), corner, new IfcCartesianPoint(db, 0, 1, 0))));
+			IfcFace edges = new IfcFace(new[] { new IfcVertexPoint(db, new Point3d(0, 0, 1)), new IfcVertexPoint(db, new Point3d(1, 0, 1)), new IfcVertexPoint(db, new Point3d(0, 1, 1)) }, new List<int>());
+			new IfcShellBasedSurfaceModel(new IfcOpenShell(new[] { polygon, edges })).TransformBoundaryPoints(Transform.Translation(0, 0, 5));
+			Assert.Equal(new Point3d(1, 0, 5), corner.Location);
+		}
+
 		// IFC2x3's instantiable elements (its schema), and the element classes here that IFC4 lacks
 		const string Ifc2x3Elements = "IfcBeam IfcBuildingElementPart IfcReinforcingBar IfcReinforcingMesh IfcTendon IfcTendonAnchor IfcBuildingElementProxy IfcColumn IfcCovering IfcCurtainWall IfcDoor IfcFooting IfcMember IfcPile IfcPlate IfcRailing IfcRamp IfcRampFlight IfcRoof IfcSlab IfcStair IfcStairFlight IfcWall IfcWallStandardCase IfcWindow IfcDistributionElement IfcDistributionControlElement IfcDistributionFlowElement IfcDistributionChamberElement IfcEnergyConversionDevice IfcFlowController IfcElectricDistributionPoint IfcFlowFitting IfcFlowMovingDevice IfcFlowSegment IfcFlowStorageDevice IfcFlowTerminal IfcFlowTreatmentDevice IfcElectricalElement IfcElementAssembly IfcDiscreteAccessory IfcFastener IfcMechanicalFastener IfcEquipmentElement IfcProjectionElement IfcEdgeFeature IfcChamferEdgeFeature IfcRoundedEdgeFeature IfcOpeningElement IfcFurnishingElement IfcTransportElement IfcVirtualElement";
 		const string NotInIfc4 = "IfcBuiltElement IfcElectricalElement IfcEquipmentElement IfcGeomodel IfcEarthworksCut";
@@ -312,8 +323,8 @@ namespace ZenviNia.Tests
 			Assert.Equal(Text, ((ValueString)read.Attributes.Single().Value).Value);
 			Assert.Equal(new[] { 1, 3 }, new[] { read.Minimum, read.Maximum });
 
-			IDSInformation info = IDSInformation.Parse(new IDSInformation() { Title = Text, Date = new DateTime(2024, 5, 1) }.ToXmlElement(new XmlDocument()));
-			Assert.Equal(Text, info.Title);
+			IDSInformation info = IDSInformation.Parse(new IDSInformation() { Title = Text, Date = new DateTime(2024, 5, 1), Milestone = "Design" }.ToXmlElement(new XmlDocument()));
+			Assert.Equal(new[] { Text, "Design" }, new[] { info.Title, info.Milestone });
 			Assert.Equal(new DateTime(2024, 5, 1), info.Date);
 		}
 

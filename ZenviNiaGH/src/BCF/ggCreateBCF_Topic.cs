@@ -124,9 +124,9 @@ namespace ZenviNia.GH.BCF
                             topic.Snapshots.Add(obj.snapshot);
                             // A snapshot without a file name gets one derived from the index
                             // padded to three digits, e.g. index 7 gives "007." plus the image
-                            // suffix.
+                            // suffix; a viewpoint without an index gives its guid instead.
                             if (string.IsNullOrEmpty(obj.snapshot.SnapshotName))
-                                obj.snapshot.SnapshotName = vp.Index.ToString("000") + "." + BCF_IMAGESUFFIX;
+                                obj.snapshot.SnapshotName = (vp.Index == int.MaxValue ? vp.Guid.ToString("N") : vp.Index.ToString("000")) + "." + BCF_IMAGESUFFIX;
                             // The viewpoint's reference is set after the default so both always
                             // point to the same file name.
                             vp.SnapshotReference = obj.snapshot.SnapshotName;
@@ -134,7 +134,7 @@ namespace ZenviNia.GH.BCF
                         if(obj.bimSnippet!=null)
                         {
                             if (string.IsNullOrEmpty(obj.bimSnippet.Reference))
-                                obj.bimSnippet.Reference = vp.Index.ToString("000") + "." + BCF_SNIPPETSUFFIX;
+                                obj.bimSnippet.Reference = (vp.Index == int.MaxValue ? vp.Guid.ToString("N") : vp.Index.ToString("000")) + "." + BCF_SNIPPETSUFFIX;
                             vp.BimSnippetReference = obj.bimSnippet.Reference;
                             vp.BimSnippet = obj.bimSnippet;
                         }

@@ -123,7 +123,7 @@ namespace ZenviNia.GH.IDS
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
             base.SolveInstance(DA);
-            string title = "", copyright = "", version = "", author = "", purpose = "", description = "";
+            string title = "", copyright = "", version = "", author = "", purpose = "", description = "", milestone = "";
             if (DA.GetData<string>(0, ref title))
             {
                 IDSInformation info = new IDSInformation();
@@ -139,12 +139,12 @@ namespace ZenviNia.GH.IDS
                 DateTime time = DateTime.Now;
                 if(DA.GetData<DateTime>(4, ref time))
                     info.Date = time;
-                // The Milestone input is registered but never read here, so it has no effect on
-                // the output.
                 if (DA.GetData<string>(5, ref description))
                     info.Description = description;
                 if (DA.GetData<string>(6, ref purpose))
                     info.Purpose = purpose;
+                if (DA.GetData<string>(7, ref milestone))
+                    info.Milestone = milestone;
                 DA.SetData(0, new GH_IDSInfo(info));
             }
         }

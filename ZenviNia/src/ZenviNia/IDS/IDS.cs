@@ -9,7 +9,7 @@ namespace ZenviNia.IDS
 	/// </summary>
 	internal class IDSInformation
 	{
-		private string mTitle = "", mCopyright = "", mVersion = "", mDescription = "", mAuthor = "", mPurpose = "";
+		private string mTitle = "", mCopyright = "", mVersion = "", mDescription = "", mAuthor = "", mPurpose = "", mMilestone = "";
 		private DateTime mDate = DateTime.MinValue;
 		internal string Title { get { return mTitle; } set { mTitle = value; } }
 		internal string Copyright { get { return mCopyright; } set { mCopyright = value; } }
@@ -18,6 +18,7 @@ namespace ZenviNia.IDS
 		internal string Author { get { return mAuthor; } set { mAuthor = value; } }
 		internal DateTime Date { get { return mDate; } set { mDate = value; } }
 		internal string Purpose { get { return mPurpose; } set { mPurpose = value; } }
+		internal string Milestone { get { return mMilestone; } set { mMilestone = value; } }
 		internal IDSInformation() { }
 		internal static IDSInformation Parse(XmlNode n)
 		{
@@ -39,6 +40,8 @@ namespace ZenviNia.IDS
 					info.Date = XmlConvert.ToDateTime(childNode.InnerText, XmlDateTimeSerializationMode.Unspecified);
 				else if (name == "purpose")
 					info.Purpose = childNode.InnerText;
+				else if (name == "milestone")
+					info.Milestone = childNode.InnerText;
 			}
 			return info;
 		}
@@ -56,6 +59,7 @@ namespace ZenviNia.IDS
 			if (Date > DateTime.MinValue)
 				append(doc, element, "date", Date.ToString("yyyy-MM-dd"));
 			append(doc, element, "purpose", Purpose);
+			append(doc, element, "milestone", Milestone);
 			return element;
 		}
 		private static void append(XmlDocument doc, XmlElement element, string name, string value)

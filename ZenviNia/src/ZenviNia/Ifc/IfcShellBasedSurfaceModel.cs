@@ -312,8 +312,8 @@ namespace ZenviNia.Ifc
       List<IfcCartesianPoint> l = new List<IfcCartesianPoint>();
       foreach (IfcShell shell in SbsmBoundary)
         foreach (IfcFace face in shell.CfsFaces)
-          foreach (var bound in face.orderedBounds().Select(x => x.Bound).OfType<IfcLoop>())
-            foreach (IfcCartesianPoint cp in (bound as IfcPolyLoop).Polygon)
+          foreach (var bound in face.orderedBounds().Select(x => x.Bound).OfType<IfcPolyLoop>())
+            foreach (IfcCartesianPoint cp in bound.Polygon)
             {
               // Points shared by several loops are moved once, keyed by StepId. Otherwise a shared
               // vertex would be transformed again for each face that uses it.
