@@ -124,7 +124,8 @@ namespace ZenviNia.Tests
 				.Then(c => GhHarness.Out(c, 0) is IfcColumn col && Equals(col.getHost(), Ifc1In(c, "Host"))),
 			InOwnDatabase("ggCreateIFCCompositeCurveFromSegments", new object[] { new object[] { Ifc1Segment(0), Ifc1Segment(10) } }),
 			Inputs("ggCreateIFCCostValue", "Labour", "Night work", null, null, null, null, "NetVolume", "Concrete volume")
-				.Then(c => GhHarness.Out(c, 0) is IfcCostValue v && v.Category == (string)Ifc1In(c, "CategoryString") && v.Condition == (string)Ifc1In(c, "Condition") && v.Name == (string)Ifc1In(c, "BasisQuantityName") && v.Description == (string)Ifc1In(c, "BasisQuantityDescription")),
+				.Then(c => GhHarness.Out(c, 0) is IfcCostValue v && v.Category == (string)Ifc1In(c, "CategoryString") && v.Condition == (string)Ifc1In(c, "Condition") && v.Name == (string)Ifc1In(c, "BasisQuantityName") && v.Description == (string)Ifc1In(c, "BasisQuantityDescription")
+					&& GhHarness.Out(GhHarness.Solve(new ggCreateIFCCostValue(), "Labour", "Night work"), 0) is IfcCostValue),
 			InOwnDatabase("ggCreateIFCDoorStandardCase", Ifc1Wall(), Ifc1DoorType(), s_ifc1InWall),
 			InOwnDatabase("ggCreateIFCDoorStandardCase_OBSOLETE", Ifc1Wall(), null, Ifc1DoorType(), s_ifc1InWall),
 			Inputs("ggCreateIFCFastenerWeldPset", "A"),

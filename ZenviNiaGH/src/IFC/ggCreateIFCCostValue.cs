@@ -41,8 +41,8 @@ namespace ZenviNia.GH.IFC
             ggGHBasic.AddNamedValues(pManager[8] as Param_Integer, enumDescs);
             pManager.AddGenericParameter("Component", "Q", "Sub Cost Values. Either CostValue or CostItem", GH_ParamAccess.list);
             pManager.AddGenericParameter("Sub Items", "Q", "Optional sub items", GH_ParamAccess.list);
-            // Every input except the last one, "Sub Items", is optional.
-            pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = true;
+            // Every input is optional.
+            pManager[0].Optional = pManager[1].Optional = pManager[2].Optional = pManager[3].Optional = pManager[4].Optional = pManager[5].Optional = pManager[6].Optional = pManager[7].Optional = pManager[8].Optional = pManager[9].Optional = pManager[10].Optional = true;
         }
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {

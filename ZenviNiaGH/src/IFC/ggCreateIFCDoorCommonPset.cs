@@ -57,9 +57,9 @@ namespace ZenviNia.GH.IFC
             pManager.AddTextParameter("Frame Thickness", "ft", "thickness of the door frame", GH_ParamAccess.item);
             pManager.AddTextParameter("Operation Type", "op", "Operation type of the door", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Fire Exit", "fx", "", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Smoke Stop", "sp", "Smoke stop of the door", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Acoustic Rating", "ar", "Acoustic rating of the door", GH_ParamAccess.item);
-            pManager.AddNumberParameter("Fire Rating", "fr", "Fire resistance rating for the timetag process", GH_ParamAccess.item);
+            pManager.AddBooleanParameter("Smoke Stop", "sp", "Smoke stop of the door", GH_ParamAccess.item);
+            pManager.AddTextParameter("Acoustic Rating", "ar", "Acoustic rating of the door", GH_ParamAccess.item);
+            pManager.AddTextParameter("Fire Rating", "fr", "Fire resistance rating for the timetag process", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Security", "sec", "Indicates whether the door is part of a security system", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Self Closing", "sc", "Indicates whether the door is fitted with an automatic closing device.", GH_ParamAccess.item);
             pManager.AddBooleanParameter("Hinge Swivel", "hs", "", GH_ParamAccess.item);
@@ -120,11 +120,11 @@ namespace ZenviNia.GH.IFC
             DA.GetData(6, ref operationType);
             Types.GH_Boolean fireExit = null;
             DA.GetData(7, ref fireExit);
-            Types.GH_Number smokeStop = null;
+            Types.GH_Boolean smokeStop = null;
             DA.GetData(8, ref smokeStop);
-            Types.GH_Number acousticRating = null;
+            Types.GH_String acousticRating = null;
             DA.GetData(9, ref acousticRating);
-            Types.GH_Number fireRating = null;
+            Types.GH_String fireRating = null;
             DA.GetData(10, ref fireRating);
             Types.GH_Boolean security = null;
             DA.GetData(11, ref security);
@@ -160,14 +160,14 @@ namespace ZenviNia.GH.IFC
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "OperationType", new IfcLabel(operationType.Value), ids));
             if (fireExit != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireExit", new IfcBoolean(fireExit.Value), ids));
-            // SmokeStop, AcousticRating and FireRating are stored with the measure types used
-            // here; a change to the value type changes what downstream readers see.
+            // SmokeStop is stored as a boolean, AcousticRating and FireRating as labels, the value
+            // types that Pset_DoorCommon gives them.
             if (smokeStop != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SmokeStop", new IfcVolumetricFlowRateMeasure(smokeStop.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SmokeStop", new IfcBoolean(smokeStop.Value), ids));
             if (acousticRating != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "AcousticRating", new IfcThermalTransmittanceMeasure(acousticRating.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "AcousticRating", new IfcLabel(acousticRating.Value), ids));
             if (fireRating != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireRating", new IfcPositiveRatioMeasure(fireRating.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FireRating", new IfcLabel(fireRating.Value), ids));
             if (security != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Security", new IfcBoolean(security.Value), ids));
             if (selfClosing != null)

@@ -27,13 +27,13 @@ namespace ZenviNia.GH.IFC
         /// </summary>
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int index = pManager.AddIntegerParameter("Frame Depth", "Depth", "This attribute defines the depth of the frame that sits in the wall", GH_ParamAccess.item);
+            int index = pManager.AddNumberParameter("Frame Depth", "Depth", "This attribute defines the depth of the frame that sits in the wall", GH_ParamAccess.item);
 
             index = pManager.AddNumberParameter("Frame Thickness", "FrameThickness", "This attribute defines the thickness of the frame. Normally this thickness is the same as the total thickness of the door or window", GH_ParamAccess.item);
             index = pManager.AddNumberParameter("Over Width", "Overwidth", "An indication of overwidth value for this window or door type when the hardware parameters are not provided", GH_ParamAccess.item);
             pManager.AddNumberParameter("Over Height", "Overheight", "An indication of overheight value for this window or door type when the hardware parameters are not provided", GH_ParamAccess.item);
-            // Operation and Window Panel Position carry an empty-string default, so even when left
-            // unconnected they still yield a value rather than staying unset.
+            // Operation and Window Panel Position carry an empty-string default; left unconnected,
+            // that empty value adds no property.
             pManager.AddTextParameter("Operation", "Operation", "The operation method of the door or window. This derived attribute is meant to provide a single parameter that will describe the operation of the door or window based on the settings of the various parameters for the window or door like hinge, hand orientation, gun and lock bar settings", GH_ParamAccess.item, "");
             pManager.AddTextParameter("Window Panel Position", "WindowPanelPosition", "The position of the window panel. It is allowed to be one of the predefined values, hence expressed by a keyword (TOP, MIDDLE, BOTTOM, LEFT, RIGHT)", GH_ParamAccess.item, "");
             pManager.AddBooleanParameter("Frame Orientation", "FrameOrientation", "Flag that specifies whether the frame is on the deviation side of the door or window (true) or the connection side (false)", GH_ParamAccess.item);
@@ -68,15 +68,15 @@ namespace ZenviNia.GH.IFC
             base.SolveInstance(DA);
             // Each holder starts as null, and GetData leaves it null when its input has no value;
             // the null checks below rely on that.
-            GH_Integer _frameDepth = null;
+            GH_Number _frameDepth = null;
             GH_Number _frameThickness = null, _overwidth = null, _overheight = null;
-            GH_String _operation = null, _frameOrientation = null;
+            GH_String _operation = null, _windowPanelPosition = null, _frameOrientation = null;
             GH_Boolean _hasSymm = null, _plusMinus = null, _liningSwitchOn = null, _liningDepthFlag = null;
             GH_Number _liningDepth = null, _liningThickness = null, _liningOverwidth = null, _liningOverheight = null, _liningOffset = null, _liningTopOffset = null, _liningBottomOffset = null, _symmAngle = null, _thermalTransmittance = null;
             // The indices passed to GetData follow the registration order above, so inserting or
             // reordering an input shifts every later index.
             DA.GetData(0, ref _frameDepth);
-            DA.GetData(1, ref _frameThickness); DA.GetData(2, ref _overwidth); DA.GetData(3, ref _overheight); DA.GetData(4, ref _operation); DA.GetData(6, ref _frameOrientation); DA.GetData(7, ref _hasSymm); DA.GetData(8, ref _plusMinus);
+            DA.GetData(1, ref _frameThickness); DA.GetData(2, ref _overwidth); DA.GetData(3, ref _overheight); DA.GetData(4, ref _operation); DA.GetData(5, ref _windowPanelPosition); DA.GetData(6, ref _frameOrientation); DA.GetData(7, ref _hasSymm); DA.GetData(8, ref _plusMinus);
             DA.GetData(9, ref _liningSwitchOn); DA.GetData(10, ref _liningDepthFlag); DA.GetData(10, ref _liningDepth); DA.GetData(11, ref _liningThickness); DA.GetData(12, ref _liningOverwidth); DA.GetData(13, ref _liningOverheight); DA.GetData(14, ref _liningOffset);
             DA.GetData(15, ref _liningTopOffset); DA.GetData(16, ref _liningBottomOffset); DA.GetData(17, ref _symmAngle);
             DA.GetData(18, ref _thermalTransmittance);
@@ -88,15 +88,17 @@ namespace ZenviNia.GH.IFC
             List<int> ids = new List<int>();
             // Each property is created in the shared model held by the assembly singleton, so even
             // an unused property still ends up in that model.
-            if (_frameDepth != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameDepth", new IfcCountMeasure(_frameDepth.Value), ids));
+            if (_frameDepth != null) properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameDepth", new IfcPositiveLengthMeasure(_frameDepth.Value), ids));
             if (_frameThickness != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameThickness", new IfcPositiveLengthMeasure(_frameThickness.Value), ids));
             if (_overwidth != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Overwidth", new IfcPositiveLengthMeasure(_overwidth.Value), ids));
             if (_overheight != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Overheight", new IfcPositiveLengthMeasure(_overheight.Value), ids));
-            if (_operation != null)
+            if (_operation != null && !string.IsNullOrEmpty(_operation.Value))
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "Operation", new IfcLabel(_operation.Value), ids));
+            if (_windowPanelPosition != null && !string.IsNullOrEmpty(_windowPanelPosition.Value))
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "WindowPanelPosition", new IfcLabel(_windowPanelPosition.Value), ids));
             if (_frameOrientation != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "FrameOrientation", new IfcLabel(_frameOrientation.Value), ids));
             if (_hasSymm != null)
@@ -110,21 +112,21 @@ namespace ZenviNia.GH.IFC
             if (_liningDepthFlag != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningDepth", new IfcBoolean(_liningDepthFlag.Value), ids));
             if (_liningDepth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningDepth", new IfcNormalisedRatioMeasure(_liningDepth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningDepth", new IfcPositiveLengthMeasure(_liningDepth.Value), ids));
             if (_liningThickness != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningThickness", new IfcNormalisedRatioMeasure(_liningThickness.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningThickness", new IfcPositiveLengthMeasure(_liningThickness.Value), ids));
             if (_liningOverwidth != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverwidth", new IfcNormalisedRatioMeasure(_liningOverwidth.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverwidth", new IfcPositiveLengthMeasure(_liningOverwidth.Value), ids));
             if (_liningOverheight != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverheight", new IfcNormalisedRatioMeasure(_liningOverheight.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOverheight", new IfcPositiveLengthMeasure(_liningOverheight.Value), ids));
             if (_liningOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOffset", new IfcNormalisedRatioMeasure(_liningOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningOffset", new IfcLengthMeasure(_liningOffset.Value), ids));
             if (_liningTopOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetX", new IfcNormalisedRatioMeasure(_liningTopOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetX", new IfcLengthMeasure(_liningTopOffset.Value), ids));
             if (_liningBottomOffset != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetY", new IfcNormalisedRatioMeasure(_liningBottomOffset.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "LiningToPanelOffsetY", new IfcLengthMeasure(_liningBottomOffset.Value), ids));
             if (_symmAngle != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ConstructionSymmetricalOperationAngle", new IfcThermalTransmittanceMeasure(_symmAngle.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ConstructionSymmetricalOperationAngle", new IfcPlaneAngleMeasure(_symmAngle.Value), ids));
             if (_thermalTransmittance != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "ThermalTransmittance", new IfcThermalTransmittanceMeasure(_thermalTransmittance.Value), ids));
             // An empty list means no input held a value, so neither a set nor the recorded ids are

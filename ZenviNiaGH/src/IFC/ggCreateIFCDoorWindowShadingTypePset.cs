@@ -52,11 +52,11 @@ namespace ZenviNia.GH.IFC
             if (_operabilityPercentage != null)
                 properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "OperabilityPercentage", new IfcNormalisedRatioMeasure(_operabilityPercentage.Value), ids));
             if (_maxSlatsAngle != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaxSlatsAngle", new IfcPositiveLengthMeasure(_maxSlatsAngle.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaxSlatsAngle", new IfcPlaneAngleMeasure(_maxSlatsAngle.Value), ids));
             if (_materialReflectionPercentage != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaterialReflectionPercentage", new IfcPositiveLengthMeasure(_materialReflectionPercentage.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "MaterialReflectionPercentage", new IfcNormalisedRatioMeasure(_materialReflectionPercentage.Value), ids));
             if (_solarTransmittance != null)
-                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SolarTransmittance", new IfcPositiveLengthMeasure(_solarTransmittance.Value), ids));
+                properties.Add(new IfcPropertySingleValue(belvaFenPriority.Instance.Database, "SolarTransmittance", new IfcNormalisedRatioMeasure(_solarTransmittance.Value), ids));
             // With no supplied input there is nothing to record, so the output is left unset.
             if (properties.Count > 0)
             {
